@@ -1,0 +1,124 @@
+using System;
+using System.Web;
+using CoreGraphics;
+using CoreLocation;
+using Foundation;
+using UIKit;
+
+namespace Pelvedor
+{
+	class AMAction
+	{
+		ActionIcon icon;
+		string name;
+		string categorie;
+		string displayName;
+		Action action;
+		bool visible;
+		ActionPriority priority;
+
+		UIView iconView;
+		UIBarButtonItem buttonView;
+
+		public ActionIcon ActionIcon { set { SetIcon (value); } }
+
+		string GetImageURIAndName (string icon)
+		{
+			if (icon.IsNullOrWhiteSpace ())
+				return null;
+
+			var settings = AppData.Style.Images.Get (icon, null);
+			if (settings != null) {
+				icon = settings;
+			}
+
+			icon = icon.Replace ("resource:image", string.Empty);
+
+			var newPath = UAirship.ResourceBundle.PathForResource (icon, null);
+			var fileUri = NSUrl.FromFilename (newPath);
+
+			return fileUri.RelativePath;
+		}
+
+		void SetIcon (ActionIcon icon)
+		{
+			var filename = "";
+			string filenameSelected = null;
+
+			if (icon.CustomIcon != null && icon.CustomIcon != "")
+				filename = GetImageURIAndName (icon.CustomIcon);
+			else if (icon.CancelIcon == true)
+				filename = GetImageURIAndName ("resource:image/ms_cancel.png");
+
+			if (icon.SelectedCustomIcon != null && icon.SelectedCustomIcon != "")
+				filenameSelected = GetImageURIAndName (icon.SelectedCustomIcon);
+
+			this.iconView = new UIImageView (UIImage.FromFile (filename), UIImage.FromFile (filenameSelected ?? filename));
+			var button = new UIButton (UIButtonType.Custom);
+
+			button.TouchUpInside += TriggerExecute;
+			button.SetImage (UIImage.FromFile (filename), UIControlState.Normal);
+			button.SetImage (UIImage.FromFile (filenameSelected ?? filename), UIControlState.Selected);
+			button.Frame = new CGRect (0.0, 0.0f, 32f, 32f);
+			this.buttonView = new UIBarButtonItem (button);
+		}
+
+		public string Name { get { return name; } set { name = value; } }
+		public string Categorie { get { return categorie; } set { categorie = value; } }
+		public string DisplayName { set { displayName = value; } }
+		public Action Action { set { action = value; } }
+		public bool Visible { set { visible = value; } }
+		public ActionPriority Priority { set { priority = value; } }
+
+		public AMAction ()
+		{
+		}
+
+		internal AMAction (AMAction copy)
+		{
+			name = copy.name;
+			categorie = copy.categorie;
+			displayName = copy.displayName;
+			action = copy.action;
+			visible = copy.visible;
+			priority = copy.priority;
+
+
+			iconView = copy.iconView;
+			buttonView = copy.buttonView;
+
+		}
+
+		void TriggerExecute (object sender, EventArgs e) {
+			this.Execute ();
+		}
+
+		public void Execute ()
+		{
+			if (action == null)
+				return;
+
+			try {
+				action ();
+			} catch (Exception x) {
+				App.Shutdown (x);
+			}
+		}
+
+		public UIView IconView {
+			set { this.iconView = value; }
+		}
+
+		public UIBarButtonItem ButtonView {
+			get { return this.buttonView; }
+			set {  this.buttonView = value; }
+		}
+
+		public void Cleanup ()
+		{
+			var button = buttonView != null ? buttonView.CustomView as UIButton : null;
+			if (button != null)
+				button.TouchUpInside -= TriggerExecute;
+		}
+	}
+}

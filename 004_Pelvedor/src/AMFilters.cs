@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Collections.Concurrent;
+using Newtonsoft.Json.Linq;
+using System.Runtime.CompilerServices;
+
+using Pelvedor.DataModel;
+
+namespace Pelvedor
+{
+    /// <summary>
+    /// Negates the result of another filter.
+    /// </summary>
+    internal class AMNotFilter : IAMFilter
+    {
+        IAMFilter filter;
+
+        public AMNotFilter(IAMFilter filter)
+        {
+            this.filter = filter;
+        }
+
+        /// <summary>
+        /// The inner filter is read on every call, so changes to it show through.
+        /// </summary>
+        public Func<CMSListContent, bool> Function
+        {
+            get
+            {
+                return item => !filter.Function(item);
+            }
+        }
+
+        public CMSList ListDefinition
+        {
+            get { return filter.ListDefinition; }
+        }
+
+        public bool IsEmpty
+        {
+            get { return filter.IsEmpty; }
+        }
+    }
+
+    /// <summary>
+    /// Helper class to retreive filtered list elements, respectively only filters. Values can be changed during runtime.
+    /// </summary>
+    internal class AMRelationFilter : IAMFilter
+    {
+        /// <summary>
+        /// Ids of foreign rows that passed foreignFilter, built when the filter is constructed.
+        /// </summary>
+        HashSet<string> filterValues;
+
+        public Pelvedor.DataModel.AMDataTable DataTable
+        {
+            get
+            {
+                return this.relation.List.OwnDataConnector.DataSource;
+            }
+        }
+
+        Pelvedor.DataModel.AMForeignKey relation;
+        public Pelvedor.DataModel.AMForeignKey Relation
+        {
+            get
+            {
+                return relation;
+            }
+        }
+
+        IAMFilter foreignFilter;
+
+        public IAMFilter ForeignFilter
+        {
+            set
+            {
+                this.foreignFilter = value;
+            }
+        }
+        
+        string lastFilterString;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public AMRelationFilter(Pelvedor.DataModel.AMForeignKey relation, IAMFilter foreignFilter)
+        {
+            this.relation = relation;
+            // Setting ForeignFilter later does not call UpdateHashSet, so the ids stay as built
+            // here.
+            this.ForeignFilter = foreignFilter;    
+
+            UpdateHashSet();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void UpdateHashSet()
+        {
+            // An empty source triggers a load of the list data before ids are collected.
+            var orderedContent = this.foreignFilter.ListDefinition.GetDataSource();
+            if (orderedContent.Count() == 0) {
+                var parentPage = this.foreignFilter.ListDefinition.ParentPage;
+                parentPage.ApplicationItem.LoadListData(this.foreignFilter.ListDefinition);
+            }
+
+            // Rows come from the relation list's data table but are tested with the foreign
+            // filter; the ordering is lost once the ids go into a HashSet.
+            var filtered = DataTable.Where(this.foreignFilter.Function);
+            var ids = from listItem in filtered
+                orderby listItem.Id descending
+                select listItem.Id;
+            filterValues = new HashSet<string>(ids.ToList());
+        }
+
+        Func<CMSListContent, bool> IAMFilter.Function
+        {
+            get
+            {
+                // A row passes when the id it holds in the relation field is one of the collected
+                // ids.
+                return item => filterValues.Contains(item.GetIdFromRelation(this.Relation.Field));
+            }
+        }
+
+        public CMSList ListDefinition
+        {
+            get { return this.Relation.List; }
+        }
+
+        bool IAMFilter.IsEmpty
+        {
+            get
+            {
+                // Empty means the foreign data source has no condition, whatever ids were
+                // collected.
+                return String.IsNullOrEmpty(foreignFilter.ListDefinition.GetDataSource().Condition);
+            }
+        }
+    }
+}

@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using CoreGraphics;
+using CoreLocation;
+using UIKit;
+using Foundation;
+using ObjCRuntime;
+
+namespace Pelvedor
+{
+	public static class ActionController
+	{
+		public static void RefreshActions (UIViewController context)
+		{
+			var barActions = new List<AMAction> ();
+			IEnumerable<AMAction> menuActions = App.CurrentApplication.Actions.Where (a => a.Categorie == "tab_right_left_menu");
+
+			var actionList = App.CurrentApplication.AllActions;
+
+			foreach (var a in actionList) {
+				if (a.Categorie == "tab_left")
+					AppData.RootController.SetMenuButton (context, a);
+				else
+					barActions.Add (a);
+			}
+			context.NavigationItem.RightBarButtonItems = null;
+			if (barActions.Count == 0)
+				return;
+
+			if (barActions.Count == 1) {
+				SetActiveActions (context, barActions);
+				return;
+			}
+
+			var sorted = barActions.OrderBy (delegate(AMAction a) {
+				int order;
+
+				switch (a.Name) {
+				case "@cancel":
+					order = 1;
+					break;
+				case "@reload":
+					order = 3;
+					break;
+				case "@add_favorite":
+					order = 2;
+					break;
+				case "@navigate_metamenu":
+					order = 0;
+					break;
+				default:
+					order = 0;
+					break;
+				}
+				return order;
+			});
+
+			var withoutMenu = sorted.Where (a => a.Name != "@navigate_contextmenu");
+
+			if (withoutMenu.Count () == 1) {
+				SetActiveActions (context, withoutMenu);
+				return;
+			}
+			SetActiveActions (context, sorted);
+		}
+
+		internal static void ToggleMenu ()
+		{
+			var vc = AppData.RootController.CurrentController;
+
+			var containerNavigationController = vc as ContainerViewController;
+
+			if (containerNavigationController != null) {
+				vc = containerNavigationController.Content as LayoutedUIViewController;
+			}
+			if (vc != null && vc.NavigationController != null && vc.NavigationController.TopViewController != null) {
+				vc = vc.NavigationController.TopViewController as LayoutedUIViewController;
+			}
+
+			if (vc == null)
+				return;
+			
+			var menu = vc.GetMenuPageController (true);
+			if (menu == null)
+				return;
+			
+			menu.ToggleMenu ();
+		}
+
+		static void SetActiveActions (UIViewController context, IEnumerable<AMAction> actions)
+		{
+			context.NavigationItem.RightBarButtonItems = actions.Select (a => a.ButtonView).ToArray ();
+		}
+	}
+}

@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using System.Web;
+using CoreGraphics;
+using CoreLocation;
+using UIKit;
+using Foundation;
+using ObjCRuntime;
+
+namespace Pelvedor
+{
+	partial class ActionList
+	{
+		static int IdCounter = 9999;
+		ApplicationItem context;
+		Dictionary<string, AMAction> actions;
+
+		static Dictionary<string, AMAction> staticActions { get; } =
+			new Dictionary<string, AMAction> () {
+				{ "@add_favorite", new AMAction () {
+						Name = "@add_favorite",
+						Categorie = "tab_right_center",
+						ActionIcon = ActionIcon.Favorize,
+						Action = delegate {
+							UserData.AddFavorite ();
+							UIView.BeginAnimations ("FavoriteButton");
+
+							UIView.SetAnimationDelegate (ApplicationEvents.Instance);
+							UIView.CommitAnimations ();
+						}
+					}},
+				{"@reload", new AMAction() {
+						Name = "@reload",
+						Categorie = "tab_navigation_right",
+						ActionIcon = ActionIcon.Reload,
+						Action = delegate {
+							var current = AppData.RootController.CurrentController;
+							var controller = current as WidgetBase;
+							var vc = (controller != null) ? controller.Owner : current;
+							App.HandleDidReceiveUri (vc, NSUrl.FromString (uri.app.action.parent), false);
+						}
+					}},
+				{"@navigate_menu", new AMAction() {
+						Name = "@navigate_menu",
+						Categorie = "tab_left",
+						ActionIcon = ActionIcon.ContentMenu,
+						Action = ActionController.ToggleMenu,
+					}},
+				{"@navigate_contextmenu", new AMAction() {
+						Name = "@navigate_contextmenu",
+						Categorie = "tab_right_left",
+						ActionIcon = ActionIcon.ContentMenu,
+						Action = ActionController.ToggleMenu,
+					}},
+				{"@navigate_metamenu", new AMAction() {
+						Name = "@navigate_metamenu",
+						Categorie = "tab_right_center",
+						ActionIcon = ActionIcon.MetaMenu,
+						Action = delegate {
+							AppHandler.RotateMenu ();
+						},
+						Visible = false
+					}},
+
+				{"@cancel", new AMAction() {
+						Name = "@cancel",
+						Categorie = "tab_right",
+						ActionIcon = ActionIcon.Cancel,
+						 Priority = ActionPriority.OnlyIcon,
+						Action = delegate {
+							var vc = AppData.RootController.CurrentController;
+							if (vc.NavigationController != null) {
+								vc.NavigationController.PopViewController(true);
+							} else {
+								vc.DismissViewController(true, null);
+							}
+						}
+					}},
+			};
+
+		public static IEnumerable<AMAction> StaticActions { get { return staticActions.Values; } }
+
+		public IEnumerable<AMAction> Actions { get { return actions.Values; } }
+
+		internal AMAction this [string key] { get { return actions [key]; } }
+
+		internal ActionList (ApplicationItem context)
+		{
+			this.actions = new Dictionary<string, AMAction> ();
+		}
+
+		internal void UpdateAppItem (ApplicationItem context)
+		{
+			this.context = context;
+			foreach (var action in actions.Values) {
+				action.Cleanup ();
+			}
+			actions.Clear ();
+			foreach (var action in  staticActions.Values) {
+				actions.Add (action.Name, new AMAction (action));
+			}
+
+			var appActions = this.context != null ? this.context.Actions : null;
+
+			if (appActions == null) {
+				return;
+			}
+			foreach (var action in appActions) {
+				actions.Add (action.Name, action);
+			}
+		}
+
+		internal void RemoveAction (string name)
+		{
+			AMAction action;
+
+			if (actions.TryGetValue (name, out action) && action != null)
+				actions.Remove (name);
+		}
+
+
+		internal void Refresh (UIViewController contenxt = null)
+		{
+			AMAction action;
+
+			this.actions.TryGetValue ("@navigate_contextmenu", out action);
+
+			if (GetMenuPageController (contenxt) is TabbarViewController) {
+				if (action != null)
+					action.Priority = ActionPriority.NameAndIcon;
+				return;
+			}
+
+			var page = context as ApplicationPage;
+			if ((page == null) || page.HasContextMenu)
+				return;
+
+			if (action != null)
+				RemoveAction ("@navigate_contextmenu");
+		}
+
+		public void Cleanup ()
+		{
+			foreach (var pair in actions) {
+				var action = pair.Value;
+				action.Cleanup ();
+			}
+			this.actions.Clear ();
+		}
+	}
+}

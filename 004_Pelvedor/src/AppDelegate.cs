@@ -1,0 +1,728 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+
+using Foundation;
+using UIKit;
+using CoreGraphics;
+using CoreLocation;
+using CoreMedia;
+using Security;
+using System.Net.NetworkInformation;
+
+using Pelvedor;
+using Pelvedor.Services;
+using ObjCRuntime;
+
+namespace Pelvedor
+{
+    [Register("AppDelegate")]
+    partial class AppDelegate : UIApplicationDelegate
+    {
+        private static readonly string URLSCHEMA;
+
+        private static readonly string URLSCHEMA_SOLLEVAN;
+
+        private static readonly string URLSCHEMA_WHITELABEL;
+
+        internal static int counter;
+
+        private nint backgroundTask;
+
+        public WindowManager WindowManager
+        {
+            get
+            {
+                return windowManager;
+            }
+        }
+
+        private static ImageHandler imgCache;
+
+        private WindowManager windowManager;
+
+        private UIWindow mainWindow;
+
+        PulseTimer splashtimer;
+
+        private NSObject AccellerometerObserver;
+
+        private Services.INotificationServiceIOS iosNotificationService;
+
+
+        internal static UIViewController RootViewController
+        {
+            get
+            {
+                return UIApplication.SharedApplication.KeyWindow.RootViewController;
+            }
+        }
+
+        internal static ImageHandler AppImageCache
+        {
+            set
+            {
+                imgCache = value;
+            }
+        }
+
+
+
+        internal static UIViewController ApplicationStructure
+        {
+            get
+            {
+                var rootViewController = RootViewController;
+                if (rootViewController == null)
+                {
+                    throw new Exception("Application structure not yet defined");
+                }
+                return rootViewController;
+            }
+        }
+
+        internal static UINavigationController NavigationController
+        {
+            get
+            {
+                return RootViewController as UINavigationController;
+            }
+        }
+
+        private List<INotifyEnterBackground> EnterBackgroundNotifications = new List<INotifyEnterBackground>();
+
+
+        /// <summary>
+        /// Clears the cached configuration and reruns the launch path with the current application;
+        /// it does nothing when no application is loaded.
+        /// </summary>
+        public void RebootEnviroment()
+        {
+            if (System.Diagnostics.Debugger.IsAttached)
+            {
+                System.Diagnostics.Debugger.Break();
+            }
+
+            BootLoader.logger.Log("Rebooting environment...");
+            //Clear config cache
+            BootLoader.delCache();
+            var app = Context.GetDefaultContext().GetApplicationOrNull(); ;
+            if(app == null){
+                return;
+            }
+
+            InitializeServices();
+            HandleApplicationLaunched(app, null);
+
+
+        }
+
+        private void InitializeServices()
+        {
+
+            ServiceContainer
+                .Resolve<Services.ISendMailService>()
+                .Initialize(null);
+
+        }
+
+        private void HandleApplicationLaunched(ApplicationInfo app, NSDictionary options){
+            if (!LaunchHelper.MivoRioDesigner)
+            {
+                LaunchHelper.AssertSettings(app.Settings);
+            }
+
+            Console.WriteLine("AppId: "+LaunchHelper.AppInternalId);
+
+
+            // Reuses the image cache from the previous session when one is found, otherwise starts
+            // with an empty one.
+            AppImageCache = BootLoader.cacheProvider.Get<ImageHandler>("icache") ?? new ImageHandler();
+
+            var vwcl = ServiceContainer.Resolve<IViewControllerProviderService>();
+            windowManager = new WindowManager(mainWindow);
+            windowManager.SlideControllerService = vwcl;
+            windowManager.HasAppointedViewController = false;
+            LaunchHelper.Screen = new Dictionary<string, object>();
+            // The window refreshes after every queued task action.
+            TaskQueue.RegisterAfterActionDelegate(windowManager.Refresh);
+
+            Action Completion =
+                () =>
+                BootLoader.EnqueueInitializationTasks(
+                    app.Pages,
+                    bootContinuation =>
+                    {
+                        // A pending link skips building the root content and handles the URL
+                        // instead.
+                        if(linkActionUri != null){
+                            InvokeOnMainThread(() => HandleUrl(linkActionUri));
+                            return;
+                        }
+
+                        var applicationStructure = vwcl.GetOrDefaultBy(ViewControllerType.Root, () => null);
+                        var cstr = ApplicationStructure;
+                        if (cstr == null)
+                        {
+                            return;
+                        }
+                        cstr.SetContentViewController(applicationStructure);
+
+                        InvokeOnMainThread(() => windowManager.SetupNotif());
+                    },
+                    (pages, err) =>
+                    {
+                        // build the pages
+                        TaskQueue.EnqueueTask("App Build", (completedTaskName) =>
+                        {
+                            var pg = (from page in pages
+                                      let view = ViewFactory.CreateView(page, app)
+                                      let vc = new ScreenContainer(view)
+                                      select new KeyValuePair<string, object>(page.Name, vc)).ToArray ();
+                            var dic = pg.ToDictionary(kv => kv.Key, kv => kv.Value);
+                            // The empty-string key maps to the children container, next to the
+                            // pages keyed by name.
+                            dic.Add(string.Empty, new ScreenContainer(vwcl.GetOrDefaultBy(ViewControllerType.Children, () => null)));
+
+                            foreach (UIView view in vwcl.GetOrDefaultBy(ViewControllerType.Root, () => null).View.Subviews.OfType<Pelvedor.WidgetBase>()){
+                              if(view is Pelvedor.WidgetBase)
+                                    ((Pelvedor.WidgetBase)view).DataTaskCompleted();
+                            }
+
+                            LaunchHelper.Screen = dic;
+
+                            app.Pages.OfType<PageItem>().Each(p =>
+                            {
+                                var vc = dic[p.Name] as UIViewController;
+
+                                ViewFactory.CloseAllViews(p);
+
+                                if (p.PageType == PageType.Modal)
+                                {
+                                    InvokeOnMainThread(() => vc.PresentModalViewController(true));
+                                }
+                            });
+
+                            FileSystem.WriteTextToFile("LastUsedBackend", Context.GetDefaultContext().GetCurrentInstanceName());
+                        }, err != null);
+                    },
+                    (totalProgress, taskProgress, state) =>
+                    {
+                        // Progress reports of 0 are ignored. The active full-window view accepts
+                        // touches again only once the task progress reaches 1.
+                        if (taskProgress == 0) return;
+
+                        InvokeOnMainThread(delegate
+                        {
+                            if (mainWindow.RootViewController != null && mainWindow.RootViewController.View != null)
+                            {
+                                UIView activeView = mainWindow.RootViewController.View.Subviews.FirstOrDefault(c => c.Frame == mainWindow.Frame);
+                                if (activeView != null)
+                                {
+                                    activeView.UserInteractionEnabled = (taskProgress == 1);
+                                }
+
+                                UserMessage.RunProgress("Configuring application...", Pelvedor.UserMessage.MaskType.Custom, 1);
+                            }
+                            // hide current page, busy!
+                        });
+                    });
+
+            // When launched from a link, the splash screen is skipped and startup continues at
+            // once.
+            if (linkActionUri == null)
+            {
+                ShowDefaultSplashScreen(true, Completion);
+            }
+            else
+            {
+                Completion();
+            }
+
+        }
+
+        //eg: Hook Here if calling events
+        public void RegisterForBackgroundNotifications(INotifyEnterBackground obj){
+          // Each listener is registered once; a duplicate registration is ignored.
+          if(EnterBackgroundNotifications.Contains(obj))
+            return;
+
+          EnterBackgroundNotifications.Add(obj);
+        }
+
+        public void UnRegisterForBackgroundNotifications(INotifyEnterBackground obj){
+          if(!EnterBackgroundNotifications.Contains(obj))
+            return;
+
+          EnterBackgroundNotifications.Remove(obj);
+        }
+
+        public override void DidEnterBackground(UIApplication application)
+        {
+
+            //App Did Enter Background Stuff Here
+
+            UIView.Animate(0.2d, () => windowManager.AlphaView.Frame = new CGRect(windowManager.AlphaView.Frame.X, windowManager.AlphaView.Frame.Y, windowManager.AlphaView.Frame.Width, windowManager.AlphaView.Frame.Height + 120));
+            Context.GetDefaultContext().FireCustomSignal(Signals.ApplicationDidEnterBackground);
+
+            // The expiration handler ends the task so the app is not terminated for overrunning
+            // its background time.
+            backgroundTask = UIApplication.SharedApplication.BeginBackgroundTask(delegate
+            {
+                UIApplication.SharedApplication.EndBackgroundTask(backgroundTask);
+
+            });
+
+            if (AccellerometerObserver != null)
+            {
+                UIAccelerometer a = new UIAccelerometer();
+                a.Delegate = null;
+                UIAccelerometer.SharedAccelerometer.Dispose();
+            }
+
+            UIApplication.SharedApplication.BeginReceivingRemoteControlEvents();
+
+            if (counter >= 0)
+            {
+                InvokeOnMainThread(delegate
+                {
+                  // The delay grows with counter, at 0.01 seconds per step; counter 4 gives 0.05
+                  // seconds. A negative counter, set on return to the foreground, skips the action
+                  // entirely.
+                  UtilityMethods.PerformAfterDelay((counter + 1) * 0.01f, delegate
+                    {
+
+                        ServiceContainer
+                            .Resolve<Runtime.IEffectService>()
+                            .SendAction(
+                                SendAction.DidEnterBackground,
+                                WidgetBase.CurrentPage);
+
+                  });
+
+                });
+            }
+
+            ClearUserBoundContentUnlocks();
+            UpdateLastKnownUserLocationForPushMessages();
+
+            foreach (var cb in EnterBackgroundNotifications)
+            {
+                try
+                {
+                    cb.OnAppEnterBackground();
+                }
+                catch (Exception e)
+                {
+                    Debug.TraceFormat("[AppDelegate] Unhandled exception while calling OnAppEnterBackground on {0}: {1}", cb.GetType().FullName, e);
+                }
+            }
+        }
+
+        public override void WillEnterForeground(UIApplication application)
+        {
+
+            //App Will enter Foreground stuff here
+
+            counter = -1;
+
+            UIView.Animate(0.2d, () => windowManager.AlphaView.Frame = new CGRect(windowManager.AlphaView.Frame.X, windowManager.AlphaView.Frame.Y, windowManager.AlphaView.Frame.Width, windowManager.AlphaView.Frame.Height - 120));
+
+            UIApplication.SharedApplication.EndBackgroundTask(backgroundTask);
+
+            Context.GetDefaultContext().FireCustomSignal(Signals.ApplicationDidEnterForeground);
+
+            UIApplication.SharedApplication.EndReceivingRemoteControlEvents();
+
+            foreach (var cb in EnterBackgroundNotifications)
+            {
+                try
+                {
+                    cb.OnAppLeaveBackground();
+                }
+                catch (Exception e)
+                {
+                    Debug.TraceFormat("[AppDelegate] Unhandled exception while calling AppResignsDefault on {0}: {1}", cb.GetType().FullName, e);
+                }
+            }
+            // All listeners are dropped after the app returns to the foreground, so each must
+            // register again before the next background transition.
+            EnterBackgroundNotifications.Clear();
+        }
+
+        private void ClearUserBoundContentUnlocks()
+        {
+            var user = Context.GetDefaultContext().GetCurrentUser();
+            if (user == null || user is GuestUser)
+            {
+                BootLoader.logger.Log("There is an issue with the logged in user {0}", user);
+                return;
+            }
+
+            string lastKnownUserId =
+                CacheProvider.DefaultCacheProvider.Get<string>(BootLoader.cacheKeyUserId);
+
+            bool changedUser = false;
+            if (AppData.Sandbox == null)
+            {
+                // The UserMatch flag is read before it is set to TRUE, so changedUser reflects the
+                // value from before this call.
+                var db = LiveResolver.CreateLiveDb(user.Id);
+                changedUser = db.GetConfig("UserMatch", "FALSE").Equals("TRUE");
+                db.SetConfig("UserMatch", "TRUE");
+                db.Close();
+            }
+            else
+            {
+                changedUser = AppData.Sandbox.GetConfig("UserMatch", "FALSE").Equals("TRUE");
+                AppData.Sandbox.SetConfig("UserMatch", "TRUE");
+            }
+
+            //meaning userchanged
+            if (string.IsNullOrWhiteSpace(lastKnownUserId) || (!string.IsNullOrWhiteSpace(lastKnownUserId) && !lastKnownUserId.Equals(user.Id)) || !changedUser)
+            {
+                CacheProvider.DefaultCacheProvider.Set(BootLoader.cacheKeyUserId, user.Id);
+                var unlocksPath =
+                    Path.Combine(
+                        Context.GetDefaultContext().CacheLocation,
+                        LaunchHelper.AppInternalId + "_unlocks");
+                if (Directory.Exists(unlocksPath))
+                    Directory.Delete(unlocksPath, true);
+            }
+        }
+
+      private void UpdateLastKnownUserLocationForPushMessages()
+        {
+            var locationService =
+                ServiceContainer
+                    .Resolve<IUserLocationService>();
+
+
+            EventHandler lcs = (s, e) =>
+            {
+                var currentLocation = locationService.GetCoordinate();
+                if (currentLocation != null && currentLocation.HasValue)
+                {
+                    Context.GetDefaultContext().SetUserLocation(
+                        currentLocation.Value.Latitude,
+                        currentLocation.Value.Longitude);
+                }
+                else
+                {
+                    Context.GetDefaultContext().SetUserLocation(0, 0);
+                }
+            };
+
+            // The handler is detached right after the request, so only a location change raised
+            // synchronously inside RequestLocationChange reaches it.
+            locationService.LocationChanged += lcs;
+
+            if (locationService.CanOperate())
+                locationService.RequestLocationChange();
+
+            locationService.LocationChanged -= lcs;
+        }
+
+        private void DownloadRuntime(string url)
+        {
+            LaunchHelper.Initializing = true;
+            UtilityMethods.RunInWorkerThread(delegate
+            {
+
+                // download through version and schema
+                string fileName = "runtime.zip";
+
+
+                IList<Script> runtimeScripts = new List<Script>();
+                const string runtimePath = "runtime/";
+
+                try {
+                    BootLoader.logger.Log("Downloading {0}", url);
+                    using (var client = new SchemaDownloader()) {
+                        BootLoader.logger.Log("Using scripts");
+                        runtimeScripts = client.DownloadScripts(url);
+                    }
+                } catch(Exception ex) {
+                    BootLoader.logger.Log("Error when Downloading {0} : {1}", url, ex);
+                    UtilityMethods.RunOnMainThread(() => UserMessage.Error("Pelvedor Error", "Unable to download runtime: " + ex.Message));
+                    LaunchHelper.Initializing = false;
+                    return;
+                }
+
+
+                BootLoader.logger.Log("Scripts count: {0}", runtimeScripts.Count);
+                foreach (Script script in runtimeScripts)
+                {
+                    BootLoader.logger.Log("Checking script {0} run={1}", script.Name, script.RunLocation);
+                    // Only BOOTLOADER scripts are installed, and the loop stops after the first
+                    // one that succeeds.
+                    if (!script.RunLocation.Equals("BOOTLOADER")) continue;
+
+                    try
+                    {
+                        fileName = Path.Combine(Environment.CurrentDirectory, runtimePath + script.Name);
+                        BootLoader.logger.Log("Filename: {0}", fileName);
+                        var path = Path.Combine(Environment.CurrentDirectory, runtimePath);
+                        BootLoader.logger.Log("Check path: " + path);
+                        // Rejects script names that resolve outside the runtime folder, such as
+                        // ones containing "..", before anything is deleted or written.
+                        if (!IsInsideFolder(path, fileName))
+                            throw new InvalidOperationException("Script name points outside the runtime folder: " + script.Name);
+                        if (Directory.Exists(path))
+                        {
+                            FileSystem.DeleteRecursive(path);
+
+                            if (File.Exists(fileName))
+                                File.Delete(fileName);
+
+                        }
+                            Directory.CreateDirectory(path);
+
+                        BootLoader.logger.Log("Downloading {0}", script.Source);
+                        using (var client = new SchemaDownloader())
+                        {
+                            client.DownloadFile(script.Source, fileName);
+                        }
+
+                        BootLoader.logger.Log("Unzipping");
+                        UnzipUtility.Unzip(fileName, path);
+                        break;
+                    }
+                    catch (Exception ex)
+                    {
+                        BootLoader.logger.Log("Error when Downloading {0} : {1}", url, ex);
+                        UtilityMethods.RunOnMainThread(() => UserMessage.Error("Pelvedor Error", "Unable to read bootstrap file: " + ex.Message));
+                        LaunchHelper.Initializing = false;
+                    }
+                }
+
+
+
+                // Launch runs even when every download failed.
+                UtilityMethods.RunOnMainThread(() => new AppDelegate().Launch(UIApplication.SharedApplication, LaunchHelper.LaunchOptions));
+            });
+
+
+        }
+
+        private static bool IsInsideFolder(string folder, string file)
+        {
+            var root = Path.GetFullPath(folder);
+            // The separator is appended so that "runtime" does not prefix-match a sibling such as
+            // "runtime2".
+            if (!root.EndsWith(Path.DirectorySeparatorChar.ToString(), StringComparison.Ordinal))
+                root += Path.DirectorySeparatorChar;
+            return Path.GetFullPath(file).StartsWith(root, StringComparison.Ordinal);
+        }
+
+        internal void StartDesigner()
+        {
+
+          
+            //remove the object to allow the Native Messageboxes show
+            NSNotificationCenter.DefaultCenter.RemoveObserver(this);
+
+            splashtimer.dispose();
+            LaunchHelper.ScriptMessage = "Starting Pelvedor Designer...";
+
+            #region TextMessageAlphaChanger
+            //TextMessageAlphaChanger is changing the value of the _message panel from TRUE to FALSE on his creation
+
+            TextMessageAlphaChanger tmac = new TextMessageAlphaChanger();
+
+            tmac.Run(ref LaunchHelper._message, TimeSpan.FromSeconds(10));
+
+            #endregion
+
+            Backend backend = new Backend(ApplicationInfo.AppId, ApplicationInfo.AppInternalId);
+            Widget.CreateWidget += Widget.CreateWidgetHandler;
+
+            var pageItems = ApplicationInfo.Pages;
+            var wg = Panel.GenerateWidgets(pageItems.Select(w => (PageItem)w).Select(w => w.View).ToArray());
+            Panel.MergeWidgets(pageItems, wg);
+
+            DeviceSharedMethods.StartMonitorForAccelerations(ref AccellerometerObserver);
+        }
+
+        internal void ShowSplashScreen(bool autoTimeOut, string imageUrl, Action continueWith)
+        {
+            string url = imageUrl;
+
+            //Show Image in a timer duration.
+            UIImage image = ImageLoader.DefaultRequestImage(new Uri(url), this);
+
+            UIColor.FromPatternImage(image.Scale(new CGSize(mainWindow.Frame.Width, mainWindow.Frame.Height)));
+
+            var wid = UIScreen.MainScreen.Bounds.Width;
+            var high = UIScreen.MainScreen.Bounds.Height;
+
+            mainWindow.BackgroundColor = UIColor.DarkGray;
+
+
+            #region Sizes
+            var factorW = wid / image.Size.Width;
+            var factorH = high / image.Size.Height;
+
+
+            // The smaller ratio keeps the whole image on screen: a 1000x2000 image on a 500x800
+            // screen gives min(0.5, 0.4) = 0.4, so the image becomes 400x800.
+            var factor = factorH < factorW ? factorH : factorW;
+            var newWidth = image.Size.Width * factor;
+            var newHeight = image.Size.Height * factor;
+            #endregion
+
+            #region Show
+            Runtime.DispatchToMainThread(delegate
+            {
+                windowManager.ShowImageInWindow(image, new CGRect(mainWindow.Frame.X, mainWindow.Frame.Y, mainWindow.Frame.Width, mainWindow.Frame.Height), UIViewContentMode.ScaleAspectFit);
+            });
+            #endregion
+
+            #region Timer and Kill Image
+            if (autoTimeOut)
+            { splashtimer = new PulseTimer(TimeSpan.FromSeconds(6.7), delegate { Runtime.DispatchToMainThread(continueWith); }); }
+            #endregion
+        }
+
+        internal void ShowDefaultSplashScreen(bool autoTimeOut, Action continueWith)
+        {
+            #region SetSplashColor
+            UIImage image = null;
+
+            if(BootLoader.jsonDescriptor != null) {
+                var url = (string)BootLoader.jsonDescriptor.GetValueOrDefault("splash");
+                if(!string.IsNullOrEmpty(url))
+                    image = ImageLoader.DefaultRequestImage(new Uri(url));
+            }
+
+            // whitelabel 
+            if (image == null)
+            {
+                // Falls back to the bundled image when the descriptor has no splash URL or the
+                // image fails to load.
+                image = UIImage.FromBundle("Default.png");
+            }
+
+            UIColor.FromPatternImage(image.Scale(new CGSize(mainWindow.Frame.Width, mainWindow.Frame.Height)));
+
+            var wid = UIScreen.MainScreen.Bounds.Width;
+            var high = UIScreen.MainScreen.Bounds.Height;
+
+
+            mainWindow.BackgroundColor = UIColor.Clear;
+
+
+            #endregion
+
+            #region Sizes
+            var factorW = wid / image.Size.Width;
+            var factorH = high / image.Size.Height;
+
+
+            var factor = factorH < factorW ? factorH : factorW;
+            var newWidth = image.Size.Width * factor;
+            var newHeight = image.Size.Height * factor;
+            #endregion
+
+            #region Show
+            Runtime.DispatchToMainThread(delegate
+            {
+                windowManager.ShowImageInWindow(image, new CGRect(mainWindow.Frame.X, mainWindow.Frame.Y, mainWindow.Frame.Width, mainWindow.Frame.Height), UIViewContentMode.ScaleAspectFit);
+            });
+            #endregion
+
+
+
+            #region Timer and Kill Image
+            if (autoTimeOut)
+            {
+                splashtimer = new PulseTimer(TimeSpan.FromSeconds(4.7), delegate
+                {
+                    Runtime.DispatchToMainThread(continueWith);
+                });
+            }
+            #endregion
+        }
+
+        internal void SetAppInstance(UIViewController ctrl)
+        {
+
+            WindowManager.HasAppointedViewController = true;
+            RootViewController.View = ctrl.View;
+        }
+
+        private void DidReceiveRemoteControl(UIEvent uiEvent)
+        {
+        }
+
+        internal static void AddImageToLocalCache(string guid, byte[] data, UIImage image)
+        {
+            AddImageToLocalCache(guid, data, image, ImageRequestSize.Full);
+        }
+
+        internal static void AddImageToLocalCache(string guid, byte[] data, UIImage image, ImageRequestSize size)
+        {
+            if (imgCache == null)
+            {
+                imgCache = new ImageHandler();
+            }
+
+            // The cache key combines the guid with the size, so each size of the same image is
+            // stored separately.
+            imgCache.AddImage(guid + "_" + size, data, image);
+            BootLoader.cacheProvider.Set("icache", imgCache);
+        }
+
+        public override void DidRegisterUserNotificationSettings(UIApplication application, UIUserNotificationSettings notificationSettings)
+        {
+            Debug.TraceFormat("user notification settings: {0}", notificationSettings);
+            iosNotificationService.UserDidRegisterUserNotificationSettings(notificationSettings);
+        }
+
+        public override void RegisteredForRemoteNotifications(UIApplication application, NSData deviceToken)
+        {
+            //device token issue: http://stackoverflow.com/a/9372848/349353 & http://stackoverflow.com/a/7344117/349353
+            string hexString = BitConverter.ToString(deviceToken.ToArray()).Replace("-", "").ToLowerInvariant();
+
+            Context.GetDefaultContext().SetCustomDeviceId(hexString);
+            Debug.TraceFormat("registered remote apn service, token {0}", hexString);
+        }
+
+        public override void FailedToRegisterForRemoteNotifications(UIApplication application, NSError error)
+        {
+            Debug.TraceFormat("failed to register push notifications: {0}", error);
+        }
+
+        public override void ReceivedRemoteNotification(UIApplication application, NSDictionary userInfo)
+        {
+            Debug.TraceFormat("received remote notification: {0}", userInfo);
+            iosNotificationService.HandleNotification(userInfo);
+        }
+
+
+        public override void HandleAction(UIApplication application, string actionIdentifier, NSDictionary remoteNotificationInfo
+            , Action completionHandler)
+        {
+            Debug.TraceFormat("received remote action notification {0} (callback {1}): {2}", actionIdentifier, completionHandler, remoteNotificationInfo);
+            iosNotificationService.HandleNotification(remoteNotificationInfo, actionIdentifier, completionHandler);
+        }
+
+        public override void HandleAction(UIApplication application, string actionIdentifier
+            , UILocalNotification localNotification, Action completionHandler)
+        {
+            Debug.TraceFormat("received local action notification {0} (callback {1}): {2}", actionIdentifier, completionHandler, localNotification.UserInfo);
+            iosNotificationService.HandleNotification(localNotification.UserInfo, actionIdentifier, completionHandler);
+        }
+
+        public override void ReceivedLocalNotification(UIApplication application, UILocalNotification notification)
+        {
+            Debug.TraceFormat("received local notification: {0}", notification.UserInfo);
+
+            iosNotificationService.HandleNotification(notification.UserInfo);
+        }
+    }
+}

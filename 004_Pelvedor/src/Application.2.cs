@@ -1,0 +1,804 @@
+using System;
+using System.Linq;
+using System.Reflection;
+
+using Pelvedor.Scripting;
+using Newtonsoft.Json;
+using Foundation;
+using AVFoundation;
+using CoreFoundation;
+using System.Runtime.InteropServices;
+using MediaPlayer;
+using System.Drawing;
+using UIKit;
+
+namespace Pelvedor
+{
+	namespace Scripting
+	{
+		[Preserve(AllMembers=true)]
+		partial class Application : AppCommands
+		{
+			private Background background;
+			
+			#region Constructors
+
+			public Application()
+			{
+			}
+
+			#endregion
+
+			public Background Background {get;}
+			
+			[ScriptMethod("Navigate")]
+			internal void Navigate(ApplicationItem item)
+			{
+
+			}
+
+			[ScriptMethod("PlayTracklist")]
+			internal void PlayAlbum(Pelvedor.CMS.CMSList list, string urlField, string titleField, string trackNumberField)
+			{
+				PlayAlbum(list, urlField, titleField, trackNumberField, "", "", null);
+			}
+
+			[ScriptMethod("PlayTracklist")]
+			internal void PlayAlbum(Pelvedor.CMS.CMSList list, string urlField, string titleField, string trackNumberField, Pelvedor.CMS.CMSListContent first)
+			{
+				PlayAlbum(list, urlField, titleField, trackNumberField, "", "", first);
+			}
+
+			[ScriptMethod("PlayTracklist")]
+			internal void PlayAlbum(Pelvedor.CMS.CMSList list, string urlField, string titleField, string trackNumberField, string imageField, string artistField, Pelvedor.CMS.CMSListContent first)
+			{
+				PlayAlbum(list, urlField, titleField, trackNumberField, imageField, artistField, null, first);
+			}
+
+			[ScriptMethod("PlayTracklist")]
+			internal void PlayAlbum(Pelvedor.CMS.CMSList list, string urlField, string titleField, string trackNumberField, string imageField, string artistField, string purchaseField, Pelvedor.CMS.CMSListContent first)
+			{
+				PlayAlbum(list, urlField, titleField, trackNumberField, imageField, artistField, purchaseField, null, first);
+			}
+
+			[ScriptMethod("PlayTracklist")]
+			internal void PlayAlbum(Pelvedor.CMS.CMSList list, string urlField, string titleField, string trackNumberField, string imageField, string artistField, string purchaseField, string urlPostFix, Pelvedor.CMS.CMSListContent first)
+			{
+				// Every field lookup below reads .Value.Value on the FirstOrDefault result, so a
+				// missing field name reaches .Value on the default entry and is not reported as
+				// null.
+				var url = list.Fields.FirstOrDefault(f => f.Key.Equals(urlField, StringComparison.CurrentCultureIgnoreCase)).Value.Value;
+				var title = list.Fields.FirstOrDefault(f => f.Key.Equals(titleField, StringComparison.CurrentCultureIgnoreCase)).Value.Value;
+				var image = list.Fields.FirstOrDefault(f => f.Key.Equals(imageField, StringComparison.CurrentCultureIgnoreCase)).Value.Value;
+				var artists = list.Fields.FirstOrDefault(f => f.Key.Equals(artistField, StringComparison.CurrentCultureIgnoreCase)).Value.Value;
+				var purchaseUrl = list.Fields.FirstOrDefault(f => f.Key.Equals(purchaseField, StringComparison.CurrentCultureIgnoreCase)).Value.Value;
+				// Only title, url, artists and image are passed on; purchaseUrl, urlPostFix,
+				// trackNumberField and first have no effect here.
+				PlayMusic(title, url, artists, image);
+			}
+
+			[ScriptMethod("PlayTracklist")]
+			internal void PlayAlbum(Pelvedor.CMS.CMSList list, Pelvedor.CMS.CMSListContent track)
+			{
+				PlayAlbum(list, track, null, null, null, null);
+
+			    }
+
+			[ScriptMethod("PlayTracklist")]
+			internal void PlayAlbum(Pelvedor.CMS.CMSList list, Pelvedor.CMS.CMSListContent track, string titleField, string urlField, string urlPostFix, string imageField)
+			{
+				// Null field names fall back to "Title", "MP3" and "Artwork".
+				titleField = titleField ?? "Title";
+				urlField   = urlField ?? "MP3";
+				imageField = imageField ?? "Artwork";
+				
+				var url   = track.Fields.FirstOrDefault (f => f.Key.Equals (urlField, StringComparison.CurrentCultureIgnoreCase)).Value.Value;
+				var title = track.Fields.FirstOrDefault (f => f.Key.Equals (titleField, StringComparison.CurrentCultureIgnoreCase)).Value.Value;
+				var image = track.Fields.FirstOrDefault (f => f.Key.Equals (imageField, StringComparison.CurrentCultureIgnoreCase)).Value.Value;
+
+			    var nr = 1;
+				// Reads "Track" from the list's active fields, not from the track, and int.Parse
+				// throws on a non-numeric value; nr is not used after this.
+				var trackField = list.ActiveFields.FirstOrDefault (f => f.Name == "Track");
+				if (trackField != null) 
+				{
+					nr = int.Parse (trackField.Get ());
+				}
+
+			    //images come from CMSList items!
+			    if(image != null && !image.Contains("http"))
+			    {
+			        image = "{Server}/Data/{AppId}/CMSList/" + list.Id + "/" + image;
+                }
+			    
+			    
+				// The postfix is appended verbatim, so it must carry its own separator such as "?"
+				// or "&".
+				if (urlPostFix != null) 
+					url += urlPostFix;
+				// Artists are always empty on this path.
+				this.PlayMusic(title, url, "", image);
+			}
+			
+			[ScriptMethod("PlayMusic")]
+			[ScriptMethod("PlayAudio")]
+			internal void PlayMusic(string url)
+			{
+				this.PlayMusicInBackground(url, "", "");
+			}
+			
+			[ScriptMethod("PlayMusic")]
+			[ScriptMethod("PlayAudio")]
+			internal void PlayMusic(string title, string url)
+			{
+				this.PlayMusicInBackground(url, title, "");
+			}
+			
+			[ScriptMethod("PlayMusic")]
+			[ScriptMethod("PlayAudio")]
+			internal void PlayMusic(string title, string url, string artists, string artworkUrl)
+			{
+				this.PlayMusicInBackground(url, title, artists, artworkUrl);
+			}
+
+			[ScriptMethod("PlayMusic")]
+			[ScriptMethod("PlayAudio")]
+			internal void PlayMusic(string title, string url, string artists, string artworkUrl, string purchaseUrl)
+			{
+				// purchaseUrl is accepted so the script signature matches, but it is not
+				// forwarded.
+				this.PlayMusicInBackground(url, title, artists, artworkUrl);
+			}
+			
+			[ScriptMethod("StopMusic")]
+			[ScriptMethod("StopAudio")]
+			internal void StopMusic()
+			{
+			}
+			
+			[ScriptMethod("PauseMusic")]
+			[ScriptMethod("PauseAudio")]
+			internal void PauseMusic()
+			{
+			}
+		}
+		
+		[Preserve(AllMembers=true)]
+		class Background
+		{ 
+			#region Fields
+			
+			private ApplicationItem context = null;
+			private WidgetBase screen = null;
+			#endregion
+			
+			#region Constructors
+			
+			internal Background()
+			{
+			}
+			
+			internal Background(WidgetBase screen)
+			{					
+			}
+			
+			#endregion
+			
+			#region Properties
+
+			private Pelvedor.Client.BackgroundManager BackgroundManager { get;}
+
+
+			private UIKit.UIImageView BackgroundView { get;}
+
+			public float AnimationDuration
+			{
+				set
+				{
+				}
+			}
+			
+			public string ImageUrl
+			{
+				set {
+				}
+			}
+			
+			public UIKit.UIImage Image
+			{
+				set 
+				{
+				}
+			}
+			#endregion
+		}
+		
+		[Preserve(AllMembers=true)]
+		public class Camera
+		{
+			#region Methods
+			[CompletedEvent("TakePictureCompleted")]
+			public void TakePicture(bool allowCropping = true)
+			{
+			}
+
+		    public event EventHandler<Pelvedor.Scripting.Internals.ResultEventArgs> TakePictureCompleted;
+
+		    #endregion
+
+			UIActionSheet actionSheet = null;
+			
+			#region Constructors
+			
+			public Camera()
+			{
+			}
+			#endregion
+
+			void PickerFinished(UIImage image, string extension)
+			{
+				// With no subscriber nothing is raised, so the picked image is dropped.
+				if (TakePictureCompleted != null) 
+				{
+					Device.BeginInvokeOnMainThread (() => {
+						var e = new Pelvedor.Scripting.Internals.ResultEventArgs ()
+						{
+							Result = new Pelvedor.Scripting.DataItem[1]
+							{
+								new Pelvedor.Scripting.DataItem((object)image)
+							},
+							Completed = true
+						};
+						// Raised twice: first with the UIImage itself, then after one second with
+						// a JpegFile at a fixed temp path; the timer returns false so it runs only
+						// once.
+						TakePictureCompleted (this, e);
+
+						Device.StartTimer(TimeSpan.FromSeconds(1), ()=>
+						{
+							TakePictureCompleted (this, new Pelvedor.Scripting.Internals.ResultEventArgs ()
+							{
+								Result = new DataItem[1]
+								{
+									(DataItem)new JpegFile (new AccessPath ("Pelvedor.Core/extern/Temp/App.jpg"))
+								},
+								Completed = true
+							});
+							return false;
+						});
+					});
+				}
+			}
+		}
+		
+		[Preserve(AllMembers=true)]
+		class AppCommands : ICommandMethodLibrary
+		{
+			private Settings settings;
+
+			
+			#region Methods
+
+			void InternalOpenWebSite(string title, string url, bool openExternal)
+			{
+
+			}
+
+			public ExposureLevel LevelOfExposure
+			{
+				get
+				{
+					return ExposureLevel.Public;
+				}
+			}
+			
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public string Name
+			{
+				get
+				{
+					return ApplicationInfo.AppName;
+				}
+			}
+			
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public string AppName
+			{
+				get
+				{
+					return ApplicationInfo.AppName;
+				}
+			}
+			
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public string SubTitle
+			{
+				get {
+					return ApplicationInfo.Copyright;
+				}
+			}
+			
+			public void Initialize()
+			{                
+ 
+			}
+
+			void InternalEmail(string address, string subject, string message)
+			{
+				InternalEmail (address, subject, message, null);
+
+			}
+
+			void InternalEmail(string address, string subject, string message, string bcc)
+			{
+				MessageUI.MFMailComposeViewController controller = null;
+				// When mail cannot be sent, controller stays null and nothing is presented; no
+				// completion event is raised either.
+				var success = MessageUI.MFMailComposeViewController.CanSendMail;
+				if (success)
+				{
+					controller = new MessageUI.MFMailComposeViewController();
+					controller.SetToRecipients(new string[1]{address});
+					// A null bcc leaves the Bcc list unset.
+					if (bcc != null)
+						controller.SetBccRecipients(new string[1]{bcc});
+					controller.SetSubject(subject);
+					// The body is sent as HTML, so plain text with < or & is read as markup.
+					controller.SetMessageBody(message, true);
+				}
+
+				if (success) 
+				{
+					var root = AppDelegate.Root;
+					var vc = root.ContentViewController;
+					// Walks down the chain of presented controllers only while vc is still the
+					// root, unwrapping navigation controllers to their top view controller.
+					while (vc == root && vc.PresentedViewController != null)
+					{
+						vc = vc.PresentedViewController;
+
+						if (vc is UINavigationController)
+							vc = (vc as UINavigationController).TopViewController;
+					}
+
+					// Either way the composer dismisses itself when finished; the script event is
+					// only wired when someone listens.
+					if(this.MailSendCompleted != null)
+					{
+						controller.Finished += (sender, evt) => 
+						{
+							this.OnMailComposeFinished(evt);
+							(sender as MessageUI.MFMailComposeViewController).DismissModalViewController(true);
+						};
+							
+					}
+						else
+							controller.Finished += (sender, evt) => (sender as MessageUI.MFMailComposeViewController).DismissModalViewController(true);
+				
+						// While vc is mid-transition a present call can fail, so it is retried on
+						// a 2-second timer; returning true keeps that timer repeating.
+						if(vc.IsBeingPresented || vc.IsMovingToParentViewController)
+						{
+							Device.StartTimer(TimeSpan.FromSeconds(2), ()=>
+							{
+								vc.PresentModalViewController(controller, true);
+								return true;
+							});
+						}
+						else
+							vc.PresentModalViewController(controller, true);
+				}
+			}
+			
+			void InternalPush(ApplicationItem applicationItemId)
+			{
+			}
+			
+			void InternalOpenWebSite(string title, string url, bool openExternal, bool forceDesktop)
+			{
+				// Only Facebook links lose their trailing slashes.
+				if (url.Contains(@"facebook.com/") && url.EndsWith(@"/"))
+					url = url.TrimEnd('/');
+
+				// openExternal and forceDesktop do not change the result: both branches hand the
+				// URL to the system.
+				if (openExternal)
+					UIApplication.SharedApplication.OpenUrl(new NSUrl(url));
+				else
+						UIApplication.SharedApplication.OpenUrl(new NSUrl(url));
+			}
+			
+			void InternalCall(string number)
+			{
+				// The number is concatenated unescaped, so spaces or other URL-illegal characters
+				// make FromString return null.
+				UIApplication.SharedApplication.OpenUrl(NSUrl.FromString("tel://" + number));  
+			}
+			
+			void InternalFindRoute(string latitude, string longitude)
+			{
+				// Decimal commas become dots, so "48,1" and "11,5" give daddr=48.1,11.5; any other
+				// characters are passed through as they are.
+				UIApplication.SharedApplication.OpenUrl(NSUrl.FromString("http://maps.apple.com/?daddr=" + latitude.Replace(',', '.') + "," + longitude.Replace(',', '.')));
+
+			}
+			
+			[PelvedorMethod]
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public void Flush(string webservice)
+			{
+			}
+			
+			[PelvedorMethod]
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public void Tweet(string tweet)
+			{
+			}
+			
+			[PelvedorMethod]
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public void FacebookShare(string message, string link, string imageUrl)
+			{
+			}
+			
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public event EventHandler<Pelvedor.Scripting.Internals.ResultEventArgs> MailSendCompleted;
+			
+			[CompletedEvent("MailSendCompleted")]
+			[PelvedorMethod]
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public void Email(string address, string subject, string message)
+			{
+				InternalEmail(address, subject, message);
+			}
+			
+			[CompletedEvent("MailSendCompleted")]
+			[PelvedorMethod]
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public void Email(string address, string subject, string message, string bcc)
+			{
+				InternalEmail(address, subject, message, bcc);
+			}
+			
+			[PelvedorMethod]
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public void Push(Guid applicationItemId)
+			{
+				var itemNode = ApplicationNode.FirstOrDefault(applicationItemId);
+				var applicationItem = itemNode != null ? itemNode.Value : null;
+				if(applicationItem != null)
+				{
+					InternalPush(applicationItem);
+					return;
+				}
+
+				Debug("Error: PUSH failed because applicationItem not found");
+			}
+			
+			[PelvedorMethod]
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public void OpenWebSite(string website)
+			{
+				this.InternalOpenWebSite(website, website, false, false);
+			}
+			
+			[PelvedorMethod]
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public void OpenWebSite(string title, string url)
+			{
+				this.InternalOpenWebSite(title, url, false, false);
+			}
+			
+			[PelvedorMethod]
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public void OpenWebSite(string title, string url, bool openexternal)
+			{
+				this.InternalOpenWebSite(title, url, openexternal, false);
+			}
+			
+			[PelvedorMethod]
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public void OpenWebSite(string title, string url, bool openexternal, bool forceDesktop)
+			{
+				this.InternalOpenWebSite(title, url, openexternal, forceDesktop);
+			}
+			
+			[PelvedorMethod]
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public void Call(string number)
+			{
+				InternalCall(number);
+			}
+			
+			[PelvedorMethod]
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public void FindRoute(string lat, string longitude)
+			{
+				InternalFindRoute(lat, longitude);
+			}
+			
+			[PelvedorMethod]
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public void Set(string id, string key, string value)
+			{
+				
+				Guid guid;
+				// Ids that are not GUIDs are logged and ignored.
+				if(!Guid.TryParse(id, out guid))
+				{
+					Debug("Comando 'Set' für AppItem " + id + ": Not a GUID - cannot store data (for the moment, will do something with Magic Numbers in the future)");
+					return;
+				}
+				
+				this.SetAppItemProperty(id, key, value);
+			}
+			
+			[PelvedorMethod]
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public void SetAppItemProperty(string id, string key, string value)
+			{
+				// FindItem takes the id as a string; the Guid overload below uses FirstOrDefault
+				// and returns silently when nothing is found.
+				var node = ApplicationNode.FindItem(id);
+				if (node == null) {
+					System.Diagnostics.Debug.WriteLine("Error in SetAPPItemProperty - ApplicationNode was NULL");
+					return;
+				}
+
+				SetAppItemField(node, key, value);
+			}
+
+			[PelvedorMethod]
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public void SetAppItemPropertie(Guid id, string key, string value)
+			{
+				var node = ApplicationNode.FirstOrDefault(id);
+				if (node == null)
+					return;
+
+				SetAppItemField(node, key, value);
+			}
+
+			void SetAppItemField(Node<ApplicationItem> node, string key, string value)
+			{
+				var appItem = node.Value;
+				var field = appItem.Fields.FirstOrDefault(f => f.Name.Equals(key, StringComparison.OrdinalIgnoreCase));
+				
+				var processedValue = value;
+				// Repeats until no placeholder pattern is left, so a value whose expansion still
+				// matches the pattern keeps this loop running.
+				while(processedValue.Matches(ProcessStringContext.Pattern))
+					processedValue = processedValue.ProcessString(ProcessStringContext.Deep);
+				
+				if(field == null){
+
+					// A new field is added only when the key is a known application field name or
+					// matches the item or its parent; node.Parent must not be null here.
+					if (ApplicationInfo.Instance.ApplicationFields.Concat (new IApplicationField[2] { appItem, node.Parent.Value })
+						.FirstOrDefault (f => f.Name == key) != null) 
+					{
+						appItem.Fields.Add( new ApplicationItemField
+						              {
+							Name  = key, Value = processedValue
+						});
+					}
+					
+					// A newly added field never triggers a rebind, whether or not the key is
+					// "Detail".
+					if(key.Equals("Detail", StringComparison.OrdinalIgnoreCase)){
+						return;
+					}
+				}
+				
+				if(field != null)
+				{
+					
+					// A null value clears the field to an empty string and skips the rebind.
+					if(processedValue == null){
+						field.Value = "";
+						return;
+					}
+					
+					field.Value = processedValue;
+					
+					// Only the item currently on screen is rebound, so edits to other items show
+					// on their next bind.
+					if(appItem.Id == WidgetBase.CurrentActiveWidget.CurrentlyDisplayedApplicationItemId){
+						
+						WidgetBase.CurrentActiveWidget.BindApplicationItem(appItem,false);
+					}
+				}
+			}
+
+			[ScriptProperty("Settings")]
+			[System.Reflection.Obfuscation(Exclude = true)]
+			internal Settings Settings
+			{
+				get
+				{
+					return this.settings;
+				}
+			}
+
+			[PelvedorMethod]
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public void Debug(string msg)
+			{
+				Console.WriteLine(msg);
+			}
+			
+			[PelvedorMethod]
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public void Notify(object data)
+			{
+				Console.WriteLine(data);
+			}
+			
+			[PelvedorMethod]
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public void AddAttendeeAsContact(object input, string template)
+			{
+			}
+			
+			[PelvedorMethod]
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public void AddContact(string firstname, string lastname, string email, string phone)
+			{
+			}
+			
+			[PelvedorMethod]
+			[System.Reflection.Obfuscation(Exclude = true)]
+			public void AddEvent(string eventName, string startDate, string endDate, string location, string url)
+			{
+			}
+			#endregion.
+
+			[PelvedorMethod("GoHome")]
+			internal void GoHome()
+			{
+			}
+
+			[PelvedorMethod("GoBack")]
+			internal void GoBack()
+			{
+				GoBack(1);
+			}
+
+			[PelvedorMethod("GoBack")]
+			internal void GoBack(int steps = 1)
+			{
+			}
+
+			[PelvedorMethod("Goto")]
+			internal void Goto(ApplicationItem item)
+			{
+			}
+
+			[PelvedorMethod("ShowMessage")]
+			internal void ShowMessage(string message)
+			{
+			}
+
+			[PelvedorMethod("ShowMessage")]
+			internal void ShowMessage(string title, string message)
+			{
+			}
+
+			[PelvedorMethod("ShowAlert")]
+			internal void ShowAlert(string message)
+			{
+			}
+
+			[PelvedorMethod("ShowAlert")]
+			internal void ShowAlert(string title, string message, int timeout)
+			{
+			}
+			
+			#region Constructors
+
+			public AppCommands()
+			{
+		    }
+		    #endregion
+
+			void OnMailComposeFinished(MessageUI.MFComposeResultEventArgs evt)
+			{
+				var e = new Pelvedor.Scripting.Internals.ResultEventArgs ();
+				switch (evt.Result) 
+				{
+				// Cancelled and Saved count as failures, the same as Failed.
+				case MessageUI.MFMailComposeResult.Cancelled:
+				case MessageUI.MFMailComposeResult.Failed:
+				case MessageUI.MFMailComposeResult.Saved:
+					e.ErrorCode = ErrorCode.ErrorSend;
+					MailSendCompleted (this, e);
+					break;
+				case MessageUI.MFMailComposeResult.Sent:
+					e.Completed = true;
+					MailSendCompleted (this, e);
+					// On success the event fires twice: once right away and once more after one
+					// second.
+					Device.StartTimer (TimeSpan.FromSeconds (1), () =>
+						{
+							MailSendCompleted (this, new Pelvedor.Scripting.Internals.ResultEventArgs ()
+							{
+								Completed = true
+							});
+							return false;
+						});
+					break;
+				}
+			}
+		}
+		
+		[Preserve(AllMembers=true)]
+		partial class Device
+		{
+			
+			#region Properties
+
+			[System.Reflection.Obfuscation(Exclude = true)]
+			[ScriptProperty("Latitude")]
+			internal double Latitude
+			{
+				get
+				{
+					return 0;
+				}
+			}
+			
+			[System.Reflection.Obfuscation(Exclude = true)]
+			[ScriptProperty("Longitude")]
+			internal double Longitude
+			{
+				get
+				{
+					return 0;
+				}
+			}
+			
+			[System.Reflection.Obfuscation(Exclude = true)]
+			[ScriptProperty("Identifier")]
+			internal string Identifier
+			{
+				get
+				{
+				    var udi = ScriptingExecutor.PelvedorSettings.UniqueDeviceIdentifier;
+				    // When no identifier is stored, or it is "xCFUUID", a new GUID is made on each
+				    // read, so the value is not stable between calls.
+				    return (udi == "xCFUUID" || udi == null) ? Guid.NewGuid().ToString() : udi;
+				}
+			}
+			
+			[System.Reflection.Obfuscation(Exclude = true)]
+			[ScriptProperty("OS")]
+			internal string OS
+			{
+				get
+				{
+					// Returns "Android" on this iOS build too.
+					return "Android";
+				}
+			}
+			#endregion
+			
+			#region Constructors
+			
+			public Device()
+			{
+			}
+			#endregion
+		}
+
+		[Preserve(AllMembers=true)]
+		public class Settings : IScriptableProperties
+		{
+
+			#region Methods.
+			public void SetProperty(string name, object value)
+			{
+			}
+			#endregion
+		}
+	}
+}

@@ -1,0 +1,292 @@
+using System;
+using System.Linq;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+using System.Collections.Specialized;
+using System.Reflection;
+using Environment;
+using Pelvedor.DataModel;
+using Pelvedor.Scripting;
+
+namespace Pelvedor
+{
+	/// <summary>
+	/// The debugger display reads ControllerType.Name, which fails to evaluate while ControllerType
+	/// is still null.
+	/// </summary>
+	[System.Diagnostics.DebuggerDisplay(@"{Caption} [{IdDbg}]({ControllerType.Name},{VariableName})")]
+	internal class ApplicationItem : AMObject, IScriptableProperties
+	{
+		#region Construction
+
+		public ApplicationItem() {}
+		/// <summary>
+		/// Children and Parent are left unset here, so the tree links have to be wired separately.
+		/// </summary>
+		public ApplicationItem(Guid id, string caption, Guid? parentId)
+		{
+			Id = id;
+			Caption = caption;
+			ParentID = parentId;
+		}
+
+		#endregion
+
+		#region Mutation.
+
+		internal Guid? ParentID { get; set; }
+
+		string caption;
+		public string Caption { get { return caption; } set { caption = value; } }
+
+		string description;
+		public string Description { get { return description; } set { description = value; } }
+
+		bool isLikable;
+		internal bool IsLikable { get { return isLikable; } set { isLikable = value; } }
+
+		string hint;
+		public string Hint { get { return hint; } set { hint = value; } }
+
+		int? order;
+		internal int? Order { get { return order; } set { order = value; } }
+
+		string image;
+		public string Image { get { return image; } set { image = value; } }
+
+		List<ApplicationItem> children;
+		[XmlIgnore]
+		internal List<ApplicationItem> Children { get { return children; } set { children = value; } }
+
+		ApplicationItem parent;
+		[XmlIgnore]
+		internal ApplicationItem Parent { get { return parent; } set { parent = value; } }
+
+		ApplicationItem customBlockDefinition;
+		[XmlIgnore]
+		internal ApplicationItem CustomBlockDefinition { get { return customBlockDefinition; } set { customBlockDefinition = value; } }
+
+		string widget;
+		[XmlIgnore]
+		internal string Widget
+		{
+			get { return widget; }
+			set { widget = value; }
+		}
+
+		string widgetId;
+		[XmlIgnore]
+		internal string WidgetId { get { return widgetId; } set { widgetId = value; } }
+
+		string theme;
+		[XmlIgnore]
+		internal string Theme { get { return theme; } set { theme = value; } }
+
+		string script;
+		[XmlIgnore]
+		internal string Script { get { return script; } set { script = value; } }
+
+		string variableName;
+		[XmlIgnore]
+		internal string VariableName { get { return variableName; } set { variableName = value; } }
+
+		bool visible;
+		[XmlIgnore]
+		[ScriptProperty(@"Visible")]
+		[Obfuscation(Exclude = true)]
+		internal bool Visible
+		{
+			get { return visible; }
+			set { visible = value; }
+		}
+
+		internal string this[string key]
+		{
+			// Returns null when no custom property has been set yet, so reading never creates the
+			// collection.
+			get { return CustomProperties != null ? CustomProperties[key] : null; }
+			set
+			{
+				// The collection is created lazily on the first write, so items that never get
+				// custom properties keep it null.
+				if (CustomProperties == null)
+					CustomProperties = new NameValueCollection();
+				CustomProperties[key] = value;
+			}
+		}
+
+		/// <summary>
+		/// NonSerialized only affects binary serialization. XmlIgnore on the Style property is what
+		/// keeps it out of XML.
+		/// </summary>
+		[NonSerialized]
+		Style style;
+
+		/// <summary>
+		/// Allows the style (StyleSheet) to be set from other assemblies.
+		/// </summary>
+		/// <param name="style"></param>
+		public void SetStyle(Style style) { this.style = style; }
+		/// <summary>
+		/// The style (StyleSheet) that influences the appearance of the current instance.
+		/// </summary>
+		[XmlIgnore]
+		public Style Style { get { return style; } }
+
+		/// <summary>
+		/// This is a get-only auto property with no setter and no constructor that assigns it, so
+		/// it always holds the enum's default value.
+		/// </summary>
+		[XmlIgnore]
+		internal Environment.AuthorizationLevel RequiredAuthorizationLevel { get; }
+
+		string keyValue;
+		[XmlIgnore]
+		internal string KeyValue { get { return keyValue; } set { keyValue = value; } }
+
+		[XmlIgnore]
+		internal bool IsTemplated { get; }
+		#endregion
+
+		// Custom child properties that are custom well known properties should not be copied.
+		// NB: The alphabetical ordering is significant for binary search!
+		static readonly string[] createChildCustomPropertiesExclusionList = new[] { @"ControllerType", @"Filter", @"Form", @"ID", @"Title" };
+
+		#region Additional property support
+
+		bool isClientOnly;
+		internal bool IsClientOnly { get { return isClientOnly; } set { isClientOnly = value; } }
+
+		bool isDataSource;
+		internal bool IsDataSource { get { return isDataSource; } set { isDataSource = value; } }
+
+		List<ApplicationItem> dataSources;
+		[XmlIgnore]
+		internal List<ApplicationItem> DataSources { get { return dataSources; } set { dataSources = value; } }
+
+		List<ApplicationItem> entities;
+		[XmlIgnore]
+		internal List<ApplicationItem> Entities { get { return entities; } set { entities = value; } }
+
+		ContentLock contentLock;
+		[XmlIgnore]
+		internal ContentLock ContentLock { get { return contentLock; } set { contentLock = value; } }
+
+		public Type ControllerType { get; set; }
+
+		bool isActive;
+		/// <summary>
+		/// Shown page will be partially visible by default, interactive elements will not be usable.
+		/// </summary>
+		[XmlIgnore]
+		public bool IsActive { get { return isActive; } set { isActive = value; } }
+
+		DWZoomOption zoomOptions;
+		/// <summary>
+		/// Some content pages can have customized full screen options.
+		/// </summary>
+		[XmlIgnore]
+		public DWZoomOption ZoomOptions { get { return zoomOptions; } set { zoomOptions = value; } }
+
+		object dataObject;
+		/// <summary>
+		/// Content controllers must take their data from here.
+		/// </summary>
+		[XmlIgnore]
+		public object DataObject { get { return dataObject; } set { dataObject = value; } }
+
+		Dictionary<string, object> arguments;
+		[XmlIgnore]
+		internal Dictionary<string, object> Arguments { get { return arguments; } set { arguments = value; } }
+
+		NameValueCollection customProperties;
+
+		/// <summary>
+		/// User specific data defined in config.xml, these can also be set dynamically at runtime from platform code.
+		/// </summary>
+		[System.Diagnostics.DebuggerDisplay(@"{AllKeys.Count} items")]
+		public NameValueCollection CustomProperties { get { return customProperties; } set { customProperties = value; } }
+
+		 /// <summary>
+		 /// Sets the value of a bridge properties or a custom NameValue item.
+		 /// </summary>
+		 /// <param name="name">The name of the simple custom NameValue property added to the CustomProperties collection or a special bridged property starting with an '@' such as '@Theme'.</param>
+		 /// <param name="value">The value.</param>
+		public void SetProperty(string name, object value)
+		{
+			// Any string value goes to CustomProperties, even when the name starts with '@'. Only
+			// non-string values reach the bridged properties below.
+			string svalue = value as string;
+
+			// All string values can be stored as NameValueCollection items in CustomProperties, simple well known names. Any app (first found) with the property name will be changed.
+			if (svalue != null)
+			{
+				// "$PARENT$" is 8 characters long, so "$PARENT$Color" is stored under the key
+				// "Color". Only a prefix at the start is removed, and only for string values.
+				if (name.StartsWith(@"$PARENT$"))
+					name = name.Remove(0, 8);
+
+				// The local copy and the property are assigned together, so the new collection is
+				// both stored on the item and written to.
+				NameValueCollection custom = CustomProperties;
+				if (custom == null)
+					CustomProperties = custom = new NameValueCollection();
+
+				// Setting a key that is already present replaces its value rather than adding a
+				// second one.
+				custom[name] = svalue;
+				return;
+			}
+
+			// The null check only happens for non-string values. A string value with a null name
+			// fails earlier on StartsWith.
+			if (name == null)
+				throw new ArgumentNullException(@"name");
+
+			// Bridged names match exactly and are case-sensitive. Anything else falls through to
+			// the default and throws.
+			switch (name)
+			{
+				case @"@Key":
+					// This is reached only for non-string values, so the 'as string' casts in
+					// these cases always yield null and clear the target property.
+					KeyValue = value as string;
+					break;
+				case @"@VariableName":
+					VariableName = value as string;
+					break;
+				case @"@Theme":
+					Theme = value as string;
+					break;
+				case @"@Template":
+					Widget = value as string;
+					break;
+				case @"@TemplateID":
+					WidgetId = value as string;
+					break;
+				case @"@Caption":
+					Caption = value as string;
+					break;
+				case @"@Script":
+					Script = value as string;
+					break;
+				case @"@Visible":
+					// Convert.ToBoolean accepts booleans and numbers, where any non-zero number is
+					// true. A null value gives false, and types it cannot convert throw.
+					Visible = Convert.ToBoolean(value);
+					break;
+				case @"@Image":
+					Image = value as string;
+					break;
+				case @"@Hint":
+					Hint = value as string;
+					break;
+				default:
+					// Unknown names throw a plain Exception instead of being stored as custom
+					// properties.
+					throw new Exception(@"ApplicationItem contains no property named '" + name + @"'");
+			}
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using Foundation;
+using ObjCRuntime;
+using Pelvedor.Core;
+using Pelvedor.DataConnectors;
+using System;
+using Pelvedor;
+
+namespace Pelvedor.ApplicationManager.Events
+{
+	/// <summary>
+	/// Preserve keeps every member when the iOS linker strips the app. Without it, members reached
+	/// only through reflection could be removed.
+	/// </summary>
+	[Preserve(AllMembers=true)]
+    [DataConnector ("Salesforce query", 0)]
+    class SFDataConnector : DataConnector<IDataSource>, ISupportsApplicationItem, ISupportsServiceProvider
+    {
+		/// <summary>
+		/// Every URL pins API version v24.0. {0} is the instance base URL and {1} is the object
+		/// name or SOQL text.
+		/// </summary>
+		private const string ObjectMetaDataUrl = "{0}/services/data/v24.0/sobjects/{1}/describe";
+		private const string QueryUrl = "{0}/services/data/v24.0/query?q={1}";
+		/// <summary>
+		/// The WHERE clause is joined to the query text as given, so {2} must already be valid
+		/// SOQL.
+		/// </summary>
+		private const string QueryWhereUrl = "{0}/services/data/v24.0/query?q={1} WHERE {2}";
+
+		/// <summary>
+		/// The field lists name each column explicitly because SOQL has no SELECT *. Every field
+		/// must exist on that object in the org, or the query fails.
+		/// </summary>
+		const string AccountsQuery = "SELECT Id, IsDeleted, MasterRecordId, Name, Type, ParentId, BillingStreet, BillingCity, BillingState, BillingPostalCode, BillingCountry, ShippingStreet, ShippingCity, ShippingState, ShippingPostalCode, ShippingCountry, Phone, Fax, AccountNumber, Website, Sic, Industry, AnnualRevenue, NumberOfEmployees, Ownership, TickerSymbol, Description, Rating, Site, OwnerId, CreatedDate, CreatedById, LastModifiedDate, LastModifiedById, SystemModstamp, LastActivityDate, Jigsaw, JigsawCompanyId, AccountSource, SicDesc FROM Account";
+		const string LeadsQuery = "SELECT Id, IsDeleted, MasterRecordId, LastName, FirstName, Salutation, Name, Title, Company, Street, City, State, PostalCode, Country, Phone, MobilePhone, Fax, Email, Website, Description, LeadSource, Status, Industry, Rating, AnnualRevenue, NumberOfEmployees, OwnerId, IsConverted, ConvertedDate, ConvertedAccountId, ConvertedContactId, ConvertedOpportunityId, IsUnreadByOwner, CreatedDate, CreatedById, LastModifiedDate, LastModifiedById, SystemModstamp, LastActivityDate, Jigsaw, JigsawContactId, EmailBouncedReason, EmailBouncedDate FROM Lead";
+		const string ContactsQuery = "SELECT Id, IsDeleted, MasterRecordId, AccountId, LastName, FirstName, Salutation, Name, OtherStreet, OtherCity, OtherState, OtherPostalCode, OtherCountry, MailingStreet, MailingCity, MailingState, MailingPostalCode, MailingCountry, Phone, Fax, MobilePhone, HomePhone, OtherPhone, AssistantPhone, ReportsToId, Email, Title, Department, AssistantName, LeadSource, Birthdate, Description, OwnerId, CreatedDate, CreatedById, LastModifiedDate, LastModifiedById, SystemModstamp, LastActivityDate, LastCURequestDate, LastCUUpdateDate, EmailBouncedReason, EmailBouncedDate, Jigsaw, JigsawContactId FROM Contact";
+
+		internal GenericDataSource<List<CMSListContent>, string, string> CurrentDataSource { get; private set; }
+
+        public ApplicationItem ApplicationItem
+        {
+            set { tempItem = value; }
+        }
+
+		public ServiceProvider ServiceProvider
+        {
+            // A provider of any other type is stored as null, since "as" gives null instead of
+            // throwing.
+            set { salesforceServiceProvider = value as SFServiceProvider; }
+        }
+
+        internal SFServiceProvider SalesForceServiceProvider
+        {
+            get { return salesforceServiceProvider; }
+        }
+
+		/// <summary>
+		/// This cache is static, so every connector instance shares it. The arguments are 5 and
+		/// 60000, and the second equals one minute in milliseconds.
+		/// </summary>
+		static readonly Cache<string, string> cache = new Cache<string, string>(5, 1000 * 60);
+
+        SFServiceProvider salesforceServiceProvider;
+        ApplicationItem tempItem;
+    }
+}

@@ -1,0 +1,47 @@
+using System.Web.Services;
+
+using Pelvedor.StaticResources;
+
+namespace Pelvedor
+{
+	/// <summary>
+	/// Preserve keeps every member through the iOS linker, which would otherwise strip members only
+	/// reached by reflection. Each Widget attribute registers this class under one more widget
+	/// name.
+	/// </summary>
+	[Foundation.Preserve (AllMembers = true)]
+	[Widget("WP7MarketPlace")]
+	[Widget("GooglePlay")]
+	[Widget("iOS")]
+	[Widget("HtmlPublish")]
+	[Widget("WindowsPhoneNew")]
+	[Widget("WindowsPhone")]
+	[Widget("Amazon")]
+	[Widget("AmazonStore")]
+	[Widget("Sjabloonkeuze")]
+	[Widget("Application")]
+	[Widget("Entity")]
+	[Widget("MenuStyling")]
+	[Widget("Webservice")]
+	[Widget("ServiceProvider")]
+	[Widget("Custom")]
+	[Widget("Excel")]
+	[Widget("Web service")]
+	[Widget("LikeProvider")]
+	[Widget("GoogleSpreadsheet")]
+	class ApplicationWidget : ISupportsApplicationItem
+	{
+        /// <summary>
+        /// Property names are matched as strings, so renaming either constant changes which stored
+        /// property is read.
+        /// </summary>
+        internal const string LoginDescriptionProperty = "LoginDescription";
+
+        internal const string EnableGeoPushProperty = "EnableGeoPush";
+
+        ApplicationItem applicationItem;
+
+		public ApplicationItem ApplicationItem { set {
+		} }
+	}
+}

@@ -1,0 +1,851 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Diagnostics;
+
+using Foundation;
+using UIKit;
+using CoreGraphics;
+
+using System.Runtime.CompilerServices;
+using CoreAnimation;
+
+using System.Collections.ObjectModel;
+
+
+
+namespace Pelvedor
+{
+	/// <summary>
+	/// One filter tab: a title and a predicate selecting the items it shows.
+	/// </summary>
+	public sealed class BaseListSegment<T>
+	{
+		public string Title { get; [MethodImpl(MethodImplOptions.NoInlining)]
+		private set; }
+
+		public Func<T,bool> Filter { get; [MethodImpl(MethodImplOptions.NoInlining)]
+		private set; }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public BaseListSegment ()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public BaseListSegment (string title, Func<T,bool> filter)
+		{
+			Title = title;
+			Filter = filter;
+		}
+		}
+
+	internal class BaseList<TObject,TCell> : DataWidgetBase<TObject>, ISplitMaster where TCell : UITableViewCell
+	{
+		internal delegate void DataSourceNotSetHandler(BaseList<TObject,TCell> baseListController);
+		internal delegate IList<TObject> FinalizeDataDelegate(IList<TObject> input, BaseList<TObject,TCell> baseListController);
+		public event DataSourceNotSetHandler OnDataSourceNotSet;
+
+		protected IList<TObject> ds;
+		protected Func<TObject, string> resolveTitle;
+		protected Func<TObject, string> resolveDetail;
+		protected SectionTableViewAdapter<TObject,string,TCell>.GetTitleForHeaderDelegate getTitleForHeaderDelegate;
+		protected SectionTableViewAdapter<TObject,string,TCell>.CreateViewForHeaderDelegate getViewForHeaderDelegate;
+		protected SectionTableViewAdapter<TObject,string,TCell>.HeightForHeaderDelegate getHeightForHeaderDelegate;
+		protected Func<TObject, bool> resolveSegment;
+		protected UISegmentedControl segmentHeader;
+		protected UIView EmptyView;
+		protected UIView segmentContainer;
+		protected DWBusyView busyView;
+		protected List<BaseListSegment<TObject>> segments;
+
+		protected UITableViewStyle style;
+
+		protected bool enableCellReusing = true;
+		protected bool enableIndexer = false;
+		protected Func<UITableViewCellStyle, string, TCell> createCellDelegate;
+		protected bool showLoadMoreIndicator = false;
+
+		protected bool shouldGroupOrderByAsc = false;
+
+		private UIView headerView;
+
+		protected TableViewSource<TObject,TCell> currentTableSource;
+
+		private bool selectDetail = false;
+		private bool masterMode = false;
+
+		protected bool showTopContent;
+
+		private TCell measureCell;
+
+		protected NSIndexPath lastSelectedRow;
+
+		private string emptyViewText;
+
+		int columns = 1;
+		float padding = 0.0f;
+
+		protected int TopContainerHeight;
+
+		public int Columns {
+			set {
+				columns = value;
+
+				UpdateMeasureCellSize();
+			}
+		}
+
+		public float Padding {
+			set {
+				padding = value;
+
+				UpdateMeasureCellSize();
+			}
+		}
+
+		TableViewSource<TObject>.DrawCellDelegate drawCellDelegate;
+
+		public TableViewSource<TObject>.DrawCellDelegate DrawCellDelegate {
+			set {
+				drawCellDelegate = value;
+			}
+		}
+
+		FinalizeDataDelegate finalizer;
+
+		public FinalizeDataDelegate Finalizer {
+			set {
+				finalizer = value;
+			}
+		}
+
+		public string EmptyViewText {
+			set {
+				emptyViewText = value;
+			}
+		}
+
+		bool supportsTheme;
+
+		public bool SupportsTheme {
+			set {
+				supportsTheme = value;
+			}
+		}
+
+		bool disclosureIndicator;
+
+		public bool DisclosureIndicator {
+			set {
+				disclosureIndicator = value;
+			}
+		}
+
+		public Func<TObject, string> ResolveDetailText {
+			set {
+				resolveDetail = value;
+			}
+		}
+
+		[Obsolete("Please use GroupByExpression instead", true)]
+		public Func<TObject, string> ResolveGroup {
+			set {
+			}
+		}
+
+		bool allowAlternatingColors;
+
+		public bool AllowAlternatingColors {
+			set {
+				allowAlternatingColors = value;
+			}
+		}
+
+		bool fireDidSelectRow;
+
+		public bool FireDidSelectRow {
+			set {
+				fireDidSelectRow = value;
+			}
+		}
+
+		public IList<TObject> Data {
+			get {
+				return ds;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public BaseList (bool loadOnViewAppear = true)
+			: base(loadOnViewAppear)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public BaseList (IntPtr ptr)
+			: base (ptr)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public BaseList (
+			Func<TObject, string> resolveTitle, 
+			Func<TObject, string> resolveDetail = null, 
+			bool loadOnViewAppear = true, 
+			Func<TObject, string> groupBy = null, 
+			List<BaseListSegment<TObject>> resolveSegments = null, 
+			UITableViewStyle style = UITableViewStyle.Plain, 
+			bool enableCellReusing = true, 
+			UIView emptyView = null, 
+			bool supportsTheme = true) : base(loadOnViewAppear)
+		{
+			if (resolveDetail != null)
+				AllowAlternatingColors = false;
+
+			this.resolveTitle = resolveTitle;
+			this.resolveDetail = resolveDetail;
+
+			// A null segment list becomes empty, so the null check below never returns and the
+			// header is always built.
+			this.segments = resolveSegments ?? new List<BaseListSegment<TObject>> ();
+			this.style = style;
+			this.enableCellReusing = enableCellReusing;
+			this.EmptyView = emptyView;
+
+			SupportsTheme = supportsTheme;
+
+			if (segments == null)
+				return;
+
+			segmentContainer = new UIView {Frame = new CGRect (0, 0, 320, 44), BackgroundColor = UIColor.Gray};
+
+			segmentHeader = new UISegmentedControl ();  
+			segmentHeader.ValueChanged += SelectedSegmentChanged;
+
+			// The first tab always shows every item; the later tabs follow the order of the given
+			// segments.
+			AddSegmentTitleAndFilter ("Alle", null);
+
+			foreach (var segment in segments) {
+				AddSegmentTitleAndFilter (segment.Title, segment.Filter);
+			}
+
+			segmentHeader.SelectedSegment = 0;
+			UpdateSegmentButtons ();
+
+			// masterMode is still false here, so this always sets master mode and picks the master
+			// empty text.
+			IsMaster = !masterMode; //handling is set depending on own master-state
+		}
+
+		public virtual bool IsMaster {
+			set {
+				masterMode = value;
+				// Master mode and detail selection are always opposites after this setter.
+				selectDetail = !value;
+
+				// An empty view given by the caller is kept; only a missing one is replaced.
+				if (EmptyView == null) {
+					if (masterMode) {
+						EmptyView = this.CreateTextView ("Gelieve een item te kiezen om meer te zien.");
+					} else {
+						EmptyView = this.CreateTextView ("Er werden geen items gevonden.");
+					}
+				}
+			}
+		}
+
+		public virtual bool CanBeMaster {
+			get {
+				return true;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void RebindData ()
+		{
+			// Binding needs a data source that was actually assigned; otherwise this is a no-op.
+			if (DataSourceWasSet && DataSource != null) {
+				this.BindData ();
+			}
+
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void ViewDidLoad ()
+		{  
+			base.ViewDidLoad ();
+
+			// lets update
+			RebindData ();   
+		}
+
+		//funny but this seams to need to be there on iOS8
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void ViewDidAppear (bool animated)
+		{  
+			this.TableView.ReloadData ();
+			base.ViewDidAppear (animated);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void ViewDidLayoutSubviews ()
+		{  
+			AdvSize = new CGRect (0, 0, View.Bounds.Width, View.Bounds.Height);
+
+			if (showTopContent && topImage != null) {
+				//set color of topcontainer to this...
+				UIView.Animate (0, 0, UIViewAnimationOptions.CurveEaseInOut, () => {
+					UIView background = new UIView (topContainer.Bounds);
+					background.BackgroundColor = topContainer.BackgroundColor;
+
+					TableView.BackgroundView = background;
+				}, () => {});
+			}
+			base.ViewDidLayoutSubviews ();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void SetTableViewHeader (UIView header)
+		{
+			TableView.TableHeaderView = header;
+			headerView = header;
+		}
+
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void AddSegmentTitleAndFilter (string title, Func<TObject,bool> segmentFilter)
+		{
+			var existingKeys = segmentHeader.KeysFromType<string> ().ToList ();
+			// Position is one past the existing count; the title shows the item count, e.g. "Alle
+			// (12)".
+			int position = existingKeys.Count () + 1;
+			int count = 0;
+
+			if (DataSource != null) {
+				if (segmentFilter != null) {
+					// Counting needs the data source to be an ObservableCollection; any other type
+					// makes the cast null.
+					count = (from t in (DataSource as ObservableCollection<TObject>) where segmentFilter (t)
+                    select t).Count ();
+				} else {
+					count = (DataSource as ObservableCollection<TObject>).Count ();
+				}
+			}
+
+			segmentHeader.InsertSegment (title + " (" + count + ")", position, false);
+			// Tabs share a 320 point width, e.g. the third tab gets 320/3.
+			segmentHeader.SetWidth (320f / (existingKeys.Count () + 1), position);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void DidRotate (UIInterfaceOrientation fromInterfaceOrientation)
+		{
+			ReLoadDataAfterScreenRotate ();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void DidRotateWhileAway (UIInterfaceOrientation fromInterfaceOrientation)
+		{
+			ReLoadDataAfterScreenRotate ();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void ReLoadDataAfterScreenRotate ()
+		{
+			return;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void Initialize ()
+		{
+			base.Initialize();
+
+			AllowAlternatingColors = true;
+
+			getTitleForHeaderDelegate += d => d.Key; // standard title selection
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal virtual void BindCell (TObject item, TCell cell)
+		{
+			if (item == null)
+				return;
+
+			CMSListContent listItem =  item as CMSListContent;
+
+			cell.SelectionStyle = (UITableViewCellSelectionStyle)UIFontAppearance.AppearanceFor<BaseListCell<TObject>> ().TouchHighlight;
+
+
+			// User enriched datatypes
+			if(drawCellDelegate != null)
+				drawCellDelegate(item, cell);
+	
+			// CMSListContents
+			if (listItem != null) {
+				cell.ImageView.TintColor = cell.TextLabel.TextColor;
+				cell.TextLabel.Frame = new CGRect (0, 0, 60, 60);
+			}
+
+			if(resolveTitle != null)
+				cell.TextLabel.Text = resolveTitle(item).Trim();
+
+			if(resolveDetail != null) {
+				var bAnz = new StyledText (resolveDetail(item));
+
+				cell.DetailTextLabel.AttributedText = bAnz.ToAttributedString();
+				cell.DetailTextLabel.Font = UIFont.SystemFontOfSize (12);
+				cell.DetailTextLabel.TextColor = UIColor.Gray;
+				cell.DetailTextLabel.Lines = 4;
+
+
+			} else {
+				cell.DetailTextLabel.Text = "";
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal virtual void BindData ()
+		{
+			// HACK: In some controllers BindData is executed before ViewDidLoad
+			// But we can't wait for the first ViewDidLoad event cause for a short time the wrong
+			// view is displaying which is visible to the user. So set default as fallback
+			if (TableView == null) {
+				// Accessing View can itself trigger ViewDidLoad, so TableView is checked again
+				// afterwards.
+				if(View == null) { // This will also call ViewDidLoad :|
+					View = new UIView (); 
+					var table = new UITableView(View.Bounds, UITableViewStyle.Grouped);
+
+					View.AddSubview(table);
+				}
+				if (TableView==null)
+					return;
+			}
+
+			UpdateEmptyView ();
+
+			// A fresh source is built on every bind so the header delegates and data take effect.
+			currentTableSource = new TableViewSource<TObject,TCell> (this, TableView, DataSource, this.enableCellReusing) {
+				ResolveTitleForHeader = getTitleForHeaderDelegate,
+				CreateViewForHeader = getViewForHeaderDelegate,
+				HeightForHeader = getHeightForHeaderDelegate
+			};
+
+
+			TableView.Source = currentTableSource;
+			TableView.ReloadData ();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SelectDetail()
+		{
+			// Push detail
+			if (MasterView != null && masterMode) {
+				this.NavigationController.SelectDetailView(this, TableView, 200f);
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal override void CleanUp ()
+		{
+			TableView.DataSource = null;
+			TableView.Delegate = null;
+			TableView.Source = null;
+
+			UnwireDataEvents();
+
+			base.CleanUp ();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void Dispose (bool disposing)
+		{
+			if (disposing) {
+				if (DataSource != null) {
+					// we need to notify also the controller that loads the datasource
+					// to unwire from datasource events
+					if(DataSource is DataSource<TObject>) {
+						var dataSource = DataSource as DataSource<TObject>;
+						if (dataSource.Controller != null && dataSource.Controller is ICanUnwireEvents) {
+							(dataSource.Controller as ICanUnwireEvents).DoUnwireEvents ();
+						}
+					}
+				}
+			}
+			base.Dispose (disposing);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual void DidSelectDisclosureButton (TObject item, NSIndexPath indexPath)
+		{
+			OnDisclosureClicked(item);
+
+			if (!selectDetail) {
+				PerformSegue ("DisclosureSegue", item);
+			} else {
+				TableView.DeselectRow (indexPath, true);
+			}
+
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void InternalDidSelectRow (TObject item, NSIndexPath indexPath)
+		{
+			// When either flag is set the row opens the detail view instead of running the normal
+			// selection.
+			if (masterMode || selectDetail) { // on ipad in landscape mode will both be true
+				SelectDetail ();
+
+				return;
+			}
+
+			if (!TableView.AllowsMultipleSelection) {
+				// In single selection the previous row is deselected first.
+				TableView.DeselectRow (TableView.IndexPathForSelectedRow, true);
+			}
+
+			this.DidSelectRow (item, indexPath);
+
+			TableView.DeselectRow (indexPath, true);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal virtual void DidSelectRow (TObject item, Foundation.NSIndexPath indexPath)
+		{
+			OnItemClicked (item);
+
+			if (item as CMSListContent != null) {
+				var p = new NSDictionary ("ContentType", (item as CMSListContent).ContentType.ToString (), "id", (item as CMSListContent).Id);
+
+				Analytics.TraceEvent ("geklikt op rij in lijst", this.GetType ().Name, "ListItemClicked", p);
+			}
+
+			// Poor mans version since Segue can't resolve ints
+			TObject push = item;
+
+			// A segue container replaces the row item as the segue argument and must be a TObject.
+			if (segueContainer != null) {
+				push = (TObject)segueContainer;
+			}
+
+			if (!selectDetail) {
+				PerformSegue ("NextSegue", push);
+			} else {
+				SelectDetail ();
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal virtual void DrawCell (TObject item, UITableViewCell cell, NSIndexPath indexPath)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected void UpdateMeasureCellSize()
+		{
+			var c = MeasureCell;
+
+			// Cell width is the table width minus padding, split across columns; e.g. 320 minus 20
+			// over 2 gives 150.
+			var x = (TableView.Bounds.Width - padding) / columns;
+			var y = c.Frame.Height;
+			c.Frame = new CGRect(0, 0, x, y);
+		}
+	
+		protected TCell MeasureCell
+		{
+			get{
+				if (measureCell == null)
+				{
+					// TCell needs a constructor taking a cell style and a reuse identifier.
+					measureCell = (TCell)Activator.CreateInstance(typeof(TCell), UITableViewCellStyle.Default, (NSString)string.Empty);
+				}
+
+				return measureCell;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void PlaceTopImageView (UIView view)
+		{
+			// Scroll TableView to the top
+			this.TableView.ContentInset = new UIEdgeInsets { Top = -view.Frame.Height, Bottom = 0, Right = 0, Left = 00};
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void HeightChangedOfTopImageView (DWTopContainer container, nfloat height)
+		{
+			// The inset is only changed once the table has been scrolled.
+			if (TableView.ContentOffset.Y != 0) {
+				TableView.ContentInset = new UIEdgeInsets { Top = -height, Left = 0, Right = 0, Bottom = 0};
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void HookCustomHandlers ()
+		{
+			ObservePullDown ();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void HandlePullDown (object sender, EventArgs e)
+		{
+			SimpleCall.OnMainThread (() => RebindData());
+		}
+		
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void HideBusyView ()
+		{
+			if (busyView == null) {
+				return;
+			}
+
+			busyView.Hidden = true;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void HideEmptyView ()
+		{
+			if (EmptyView == null)
+				return;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal virtual void SelectedSegmentChanged (object sender, EventArgs e)
+		{
+			if (!DataSourceWasSet || DataSource == null) {
+				if (OnDataSourceNotSet != null) {
+					OnDataSourceNotSet(this);
+				}
+
+				return;
+			}
+
+			Segment[] s = { 
+				new Segment { Name = "segment", Value = (int)segmentHeader.SelectedSegment }
+			};
+
+			var segment = segments.FirstOrDefault ((segHeader) => {
+				// Tabs are matched by the text before the first space, so a title containing a
+				// space never matches and falls back to all items.
+				return segHeader.Title == segmentHeader.TitleAt (segmentHeader.SelectedSegment).Split (' ').First ();
+			});
+
+			if (segment != null) {
+				switch (segment.Title) {
+				default:
+					Analytics.TraceEvent ("geklikt op segment in lijst", this.GetType().Name, "ListSegmentClicked", s);
+
+					if (resolveSegment != null) {
+						// Filtering uses resolveSegment, not the tab's own filter.
+						var segmentData = (DataSource as ObservableCollection<TObject>).Where (resolveSegment);
+
+						ds = segmentData.ToList ();
+					}
+					break;
+				}
+
+			} else {
+				Analytics.TraceEvent ("geklikt op alle segmenten van lijst", this.GetType ().Name, "ListSegmentClicked");
+
+				ds = DataSource as IList<TObject>;
+			}
+
+			BindData ();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void SetupControls ()
+		{
+
+
+			TableView.TableFooterView = null;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void ShowBusyView ()
+		{
+			if (busyView == null) {
+				busyView = new DWBusyView {AutoresizingMask = UIViewAutoresizing.FlexibleMargins};
+
+				View.AddSubview (busyView);
+			}
+
+			busyView.Hidden = false;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void ShowEmptyView ()
+		{
+			UIView emptyListView = this.EmptyView;
+
+			if (emptyListView == null) {
+				return;
+			}
+
+			// A white background is only set when none exists, so the empty view has something
+			// behind it.
+			TableView.BackgroundColor = TableView.BackgroundColor ?? UIColor.White;
+
+			emptyListView.Frame = TableView.Frame;
+			emptyListView.AutoresizingMask = UIViewAutoresizing.FlexibleWidth | UIViewAutoresizing.FlexibleHeight;
+
+			HideEmptyView ();
+
+			// The fade-in starts after a 20 second delay.
+			UIView.Animate (0.5f, 20.0f, UIViewAnimationOptions.CurveEaseInOut, () => {
+				emptyListView.Alpha = 1;
+			}, () => {});
+
+			TableView.BackgroundView = emptyListView;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void UpdateEmptyView ()
+		{
+			var items = ds == null ? new List<TObject> () : ds;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public virtual void UpdateSegmentButtons ()
+		{
+			// HACK: regenerate HeaderView and apply them so the segment button will be rebuild (resolve display problems)
+			var headerViewBackup = TableView.TableHeaderView;
+			TableView.TableHeaderView = null;
+			headerView = new UIView ();
+			headerView.AddSubview (segmentHeader);
+			SetTableViewHeader (headerView);
+			segmentHeader.SetWidth (TableView.Frame.Width - 20, 0);
+			SetTableViewHeader (headerViewBackup);
+		}
+
+		[Obsolete("Please do not use this method but use AutoAssignDatasource instead.")]
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void SetupDatasource ()
+		{
+			switch (enumToHide) {
+			default:
+				ds = DataSource as IList<TObject>;
+				break;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void SetDataSource (ICollection<TObject> data)
+		{
+			// The data is copied into a new list, so later changes to the given collection are not
+			// seen.
+			DataSource = data.Cast<TObject> ().ToList ();
+
+			if (enumValue == enumToHide) {
+				if (OnDataSourceNotSet != null) {
+					OnDataSourceNotSet(this);
+				}
+
+				UpdateEmptyView ();
+
+				// Selecting the first tab resets the filter to all items.
+				segmentHeader.SelectedSegment = 0;
+
+				ds = (DataSource as IList<TObject>);
+			}
+
+			UpdateSegmentButtons ();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void WireDataEvents ()
+		{
+			// Events are only wired when a data source is registered under this list's id.
+			if (!DataSources.ContainsKey(ListUUID.ToString())) {
+				Debug.WriteLine("BaseList.WireDataEvents() - Coudn't find data source id, not wireing data source. ");
+				return; 
+			}
+
+			var dataSource = DataSources [ListUUID.ToString ()];
+
+			(dataSource as ICanWireEvents).DoWireEvents ();
+			dataSource.DataTaskCompleted += InternalHandleDataTaskCompleted;
+			(dataSource as ICanWireEvents).DoWireEvents();
+
+			dataSource.DataTaskUpdateFailed += HandleDataSourceUpdateFailed;
+			dataSource.DataSourceDidStartUpdating += HandleDataSourceDidStartUpdating;
+			dataSource.DataSourceDidStartParsing += HandleDataSourceDidStartParsing;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void UnwireDataEvents ()
+		{
+			if (!DataSources.Keys.Any (d => d == ListUUID.ToString ())) {
+				Debug.WriteLine("BaseList.UnwireDataEvents() - Coudn't find data source id, not wireing data source. ");
+				return; 
+			}
+			
+			var dataSource = DataSources [ListUUID.ToString ()];
+			
+			(dataSource as ICanWireEvents).DoUnwireEvents ();
+			dataSource.DataTaskCompleted -= InternalHandleDataTaskCompleted;
+			(dataSource as ICanUnwireEvents).DoUnwireEvents();
+			
+			dataSource.DataTaskUpdateFailed -= HandleDataSourceUpdateFailed;
+			dataSource.DataSourceDidStartUpdating -= HandleDataSourceDidStartUpdating;
+			dataSource.DataSourceDidStartParsing -= HandleDataSourceDidStartParsing;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void InternalHandleDataTaskCompleted (object sender, EventArgs e)
+		{
+			HandleDataTaskCompleted ();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void HandleDataSourceUpdateFailed (object sender, EventArgs e)
+		{
+			SimpleCall.OnMainThread (() => {
+				// Failure alerts must be shown on the main thread.
+				new UIAlertView ("Oeps!", e.ToString (), null, "Ok", null).Show ();
+			});
+		}
+
+		// HACK Workaround for cells that was visible while loading...
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void HandleDataSourceDidStartUpdating (object sender, EventArgs e)
+		{
+			SimpleCall.OnMainThread (() => {
+				BindData();
+				HandleLoading();
+			});
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void HandleDataSourceDidStartParsing (object sender, EventArgs e)
+		{
+			SimpleCall.OnMainThread (() => {
+				BindData();
+				HandleLoading();
+			});
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void ApplyTheme ()
+		{
+			base.ApplyTheme ();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal override void UpdateSelectedItem (object item)
+		{
+			// Assumes a single section; an item not in the list gives index -1.
+			var indexPath = NSIndexPath.FromRowSection (DataSource.IndexOf ((TObject)item), 0);
+
+			TableView.SelectRow (indexPath, false, UITableViewScrollPosition.Middle);
+
+			if (splitMasterController != null) {
+				splitMasterController.SelectedIndexPath = indexPath;
+			}
+		}
+	}
+}

@@ -1,0 +1,214 @@
+using System;
+using System.Collections;
+using System.ComponentModel;
+using Pelvedor.Controls;
+using UIKit;
+using Foundation;
+using System.Drawing;
+using CoreGraphics;
+using Pelvedor.API;
+
+namespace Pelvedor
+{
+	internal class BaseListWithTextInvoer<T, TCell> : BaseList<T, TCell> where TCell : UITableViewCell
+	{
+		protected string DefaultText;
+		UIView containerView;
+		UIButton sendButton;
+		protected DWTextView commentBox;
+		float MaxHeight;
+		float MinHeight;
+		float padding;
+		UIBarButtonItem closeButton;
+		bool userCanCancel;
+		AMAction cancelAction;
+
+		Action<T> onCommentAdded;
+
+		internal class TextViewDelegate : UITextViewDelegate
+		{
+			public delegate bool ShouldBeginEdit (UITextView textView);
+
+			public ShouldBeginEdit HandleShouldBeginEditing;
+
+			public delegate bool ShouldEndEdit (UITextView textView);
+
+			public ShouldEndEdit HandleShouldEndEditing;
+		}
+
+		protected bool HasSendButton {
+			set { 
+				sendButton.Hidden = !value;
+			}
+		}
+
+		#region implemented abstract members of BaseList
+
+		public override void ViewDidLoad ()
+		{
+			Initialise ();
+
+			// keyboard will show
+			UIKeyboard.Notifications.ObserveWillShow (HandleKeyboardWillShow);
+
+			// On hide the table takes back the full view height and scrolls to the newest comment
+			// if there is one.
+			NSNotificationCenter.DefaultCenter.AddObserver (UIKeyboard.WillHideNotification, (e) => {
+				ListTableView.Frame = this.View.Bounds;
+
+				if (Manager.Data != null && (int)(Manager.Data as ICollection).Count > 0) {
+					ScrollToLastItem ();
+				}
+			});
+		}
+
+		void HandleKeyboardWillShow (object sender, NSNotificationEventArgs e)
+		{
+			var keyboardScreenEndFrame = (e.Notification.UserInfo.ObjectForKey (UIKeyboard.FrameEndUserInfoKey) as NSValue).CGRectValue;
+
+			// Table height is whatever remains above the keyboard and input bar; for example 600 -
+			// 500 - 216 - padding is negative, so the keyboard frame decides the usable space.
+			var keyboardHeight = (int)(this.View.Bounds.Size.Height - containerView.Frame.Y - keyboardScreenEndFrame.Height - padding);
+			// On layouts with a top bar, a further 20 points is removed for the status bar.
+			if (MainView.SubtractTopBarHeight()) {
+				keyboardHeight -= 20;
+			}
+			ListTableView.Frame = new RectangleF (0, 0, (float)ListTableView.Frame.Width, keyboardHeight);
+
+			if (Manager.Data != null && (int)(Manager.Data as ICollection).Count > 0) {
+				ScrollToLastItem ();
+			}
+		}
+
+		void ScrollToLastItem ()
+		{
+			var vw = commentBox.InputAccessoryView as UIView;
+			if (null != vw) {
+				(vw.Subviews [0] as UISegmentedControl).Hidden = true;
+				(vw.InputViewController.ParentViewController.View.Subviews [1] as UIImageView).Hidden = true;
+			}
+			Manager.ScrollToLastItem (!IsIpad, UITableViewScrollPosition.Middle);
+			
+		}
+
+		void HandleKeyboardWillHide (object sender, NSNotificationEventArgs e)
+		{
+			ListTableView.Frame = this.View.Bounds;
+		}
+
+		protected virtual void PlaatsAnnulerenButton ()
+		{
+		}
+
+		protected virtual void GaNaarTypeModus ()
+		{
+
+			// Clearing custom input and accessory views restores the system keyboard before focus
+			// is taken.
+			commentBox.InputView = null;
+			commentBox.InputAccessoryView = null;
+			commentBox.InputViewController?.DismissViewController(true,  null);
+			commentBox.ReloadInputViews ();
+			commentBox.BecomeFirstResponder ();
+
+		}
+
+		public override void DidRotate (UIInterfaceOrientation fromInterfaceOrientation)
+		{
+			// A custom input view is swapped back to the keyboard on rotation because its frame
+			// does not follow the new orientation.
+			if (commentBox.InputView != null && commentBox.InputView is UIInputView) {
+				GaNaarTypeModus();
+			}
+			base.DidRotate (fromInterfaceOrientation);
+		}
+
+		protected virtual void GaUitTypeModus ()
+		{
+		}
+
+		protected override void ShowEmptyView ()
+		{
+			ShowEmptyMessageView ("Nog geen comments");
+		}
+
+		void Initialise ()
+		{
+			commentBox.Delegate = new TextViewDelegate () {
+				HandleShouldBeginEditing = (UITextView textView) => {
+					GaNaarTypeModus ();
+					return true;
+				}
+			};
+		
+			sendButton.TouchUpInside += (object sender, EventArgs e) => Send (commentBox.Text);
+		}
+
+		protected void SetTextViewHeight (nfloat height)
+		{
+			// Positive diff means the box shrinks: the container loses height and moves down by
+			// the same amount, so its bottom edge stays fixed.
+			var diff = commentBox.Frame.Height - height;
+
+			// set the heights
+			var containerFrame = containerView.Frame;
+			containerFrame.Height -= diff;
+			containerFrame.Y += diff;
+			containerView.Frame = containerFrame;
+
+			commentBox.Frame = new CGRect (commentBox.Frame.X, commentBox.Frame.Y, commentBox.Frame.Width, height);
+
+			// The table ends where the input container begins.
+			ListTableView.Frame = new CGRect (ListTableView.Frame.X, ListTableView.Frame.Y, ListTableView.Frame.Width, (int)containerFrame.Y);
+			ScrollToLastItem ();
+		}
+
+		protected void HideContainerView ()
+		{
+			UIView.Animate (0.2, () => {
+				containerView.Alpha = 0;
+			}, () => {
+				containerView.Hidden = true;
+				ListTableView.Frame = Container.Bounds;
+			});
+		}
+
+		protected void ShowContainerView ()
+		{
+			UIView.Animate (0.2, () => {
+				containerView.Hidden = false;
+				containerView.Alpha = 1;
+			}, () => {
+				ListTableView.Frame = ListTableView.Superview.Bounds;
+				ListTableView.ContentOffset = new CoreGraphics.CGPoint (0, 0);
+			});
+		}
+
+		public Action<T> OnCommentAdded {
+			set {
+				onCommentAdded = value;
+			}
+		}
+
+		protected virtual void Send (string text)
+		{
+			// The box is cleared before posting; the text was already captured as the argument.
+			commentBox.Text = null;
+			GaNaarTypeModus ();
+			RequestDelegate<T> del = null;
+			// Without a subscriber, AddComment receives a null callback.
+			if (onCommentAdded != null) {
+				del = new RequestDelegate<T>(onCommentAdded);
+			}
+			AddComment (text, del);
+		}
+
+		void HandleTouchUpInside (object sender, EventArgs e)
+		{
+			commentBox.Text = null;
+			GaUitTypeModus ();
+		}
+
+		#endregion
+	}
+}

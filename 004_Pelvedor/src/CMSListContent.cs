@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq.Expressions;
+using System.Reflection;
+
+using Foundation;
+
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+using Pelvedor.Scripting;
+
+namespace Pelvedor
+{
+    /// <summary>
+    /// The debugger shows entries as "[IdDbg] Name", with the name unquoted, so list items can be
+    /// told apart while stepping through.
+    /// </summary>
+    [DebuggerDisplay(@"[{IdDbg}] {Name}", Name = "{Name,nq}")]
+    [PelvedorID("4a102aed-e603-4814-b62b-9ab577b5a702")]
+    [Preserve(AllMembers=true)]
+    [Obfuscation(Exclude = true)]
+    class CMSListContent : Pelvedor.DataModel.AMObject, Pelvedor.Scripting.IScriptableProperties
+    {
+        string imageid;
+        string url;
+        string name;
+        string description;
+        bool isactive;
+        int order;
+        double? lat;
+        double? lng;
+        string category;
+        Dictionary<string, object> extraFields;
+
+
+        /// <summary>
+        /// These properties are write-only, so values can be assigned to them but never read back
+        /// through them.
+        /// </summary>
+        public Guid AMInternalId {
+            set { }
+        }
+        public Guid AMInternalParentId {
+            set { }
+        }
+        public Guid CMSListId {
+            set { }
+        }
+        public string Name {
+            set { }
+        }
+        public string Description {
+            set { }
+        }
+        public bool IsActive {
+            set { }
+        }
+        public int Order {
+            set { }
+        }
+        public double? Lat {
+            set { }
+        }
+        public double? Long {
+            set { }
+        }
+        public string ImageId {
+            set { }
+        }
+        public string Url {
+            set { }
+        }
+        public string Category {
+            // Category is a get-only auto-property, so it can only be assigned inside a
+            // constructor of this class.
+            get; 
+        }
+
+        public Guid ApplicationItemId { set { } }
+        public DateTime? PublishDateTime { set { } }
+        public string ExternalDataSourceID { set { } }
+        public bool IsFavorite { set { } }
+
+
+        public Dictionary<string, object> ExtraFields { set { } }
+
+        public CMSListContent()
+        {
+        }
+
+        /// <summary>
+        /// This constructor builds a new item from an existing one.
+        /// </summary>
+        public CMSListContent(CMSListContent source)
+        {
+        }
+
+
+        /// <summary>
+        /// Fast implementation to set a single extra field.
+        /// </summary>
+        /// <param name="key">Key.</param>
+        /// <param name="value">Value.</param>
+        public void SaveValue(string key, string value)
+        {
+        }
+
+        /// <summary>
+        /// The indexer only has a setter, so it can be written by key but not read.
+        /// </summary>
+        public object this[string key]
+        {
+            set { }
+        }
+
+        public void SetProperty(string name, object value)
+        {
+        }
+    }
+}

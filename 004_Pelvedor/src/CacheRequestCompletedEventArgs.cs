@@ -1,0 +1,19 @@
+using System;
+
+namespace Pelvedor
+{
+	internal class CacheRequestCompletedEventArgs<TKey> : EventArgs
+	{
+		public Exception Exception { get; private set; }
+		internal ICacheRequest<TKey> Request { get; private set; }
+
+		/// <summary>
+		/// Exception is null when the request completed without error.
+		/// </summary>
+		internal CacheRequestCompletedEventArgs(ICacheRequest<TKey> request, Exception ex)
+		{
+			Exception = ex;
+			Request = request;
+		}
+	}
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+
+namespace Pelvedor {
+	/// <summary>
+	/// Updates is not set by the constructor and stays null until assigned.
+	/// </summary>
+	internal class CompletedEventArgs : EventArgs
+	{
+		public Exception Error { get; set; }
+		public bool Cancelled { get; set; }
+		public List<string> Updates { get; set; }
+
+		public CompletedEventArgs(Exception error, bool cancelled)
+		{
+			Error = error;
+			Cancelled = cancelled;
+		}
+	}
+}

@@ -1,0 +1,98 @@
+using Foundation;
+using UIKit;
+using ObjCRuntime;
+using Pelvedor.DataModel;
+using CoreGraphics;
+
+namespace Pelvedor.Controls
+{
+	//The DatePicker
+    internal partial class DWDateTimePicker : ILayoutTemplateControl, IInputControl //Implement som interfaces that handles the data of this view.
+	{           
+        private WSInputParameter parameterBinding;
+
+		DWDateTimePickerMode mode;
+        private bool isRequired;
+        private string dataType;
+        private IControlDataBinding binding;
+        private object value;
+
+        /// <summary>
+        /// Changing the mode re-applies the stored value, so it is shown in the new mode.
+        /// </summary>
+        internal DWDateTimePickerMode Mode 
+        { 
+            set
+            {
+                this.mode = value;
+                ResetInternal();
+            }
+        }
+
+        public bool IsRequired
+        {
+            set
+            {
+                this.isRequired = value;
+                this.ResetInternal();
+            }
+        }
+
+        public string DataType
+        {
+            // Setting the data type alone does not refresh; it takes effect on the next
+            // ResetInternal.
+            set
+            {
+                this.dataType = value;
+            }
+        }
+
+        public WSInputParameter ParameterBinding
+        {
+            set
+            {
+                this.parameterBinding = value;
+                ResetInternal();
+            }
+        }
+
+        public void Bind()
+        {
+            ResetInternal();
+        }
+
+        public void Reset()
+        {
+            // Reset clears the value before re-applying it, which leaves the picker without a
+            // bound value.
+            this.value = null;
+            ResetInternal();
+        }
+
+        public IControlDataBinding Binding
+        {
+            set
+            {
+                // Unlike the other controls, the binding is stored without copying DataType or
+                // ParameterBinding from it.
+                this.binding = value;
+                ResetInternal();
+            }
+        }
+
+        public object Value
+        {
+            set
+            {
+                this.value = value;
+                ResetInternal();
+            }
+        }
+
+        // Constructor
+        public DWDateTimePicker()
+        {
+        }
+	}
+}

@@ -1,0 +1,67 @@
+using UIKit;
+using CoreGraphics;
+using Foundation;
+using Pelvedor;
+
+namespace Pelvedor
+{
+	internal class DWBusyView : DWLinearLayout
+	{
+		UIActivityIndicatorView activityIndicator;
+		DWLabel label;
+
+		/// <summary>
+		/// The indicator starts with a width of 0 because it is hidden until a caption is set.
+		/// </summary>
+		void Setup()
+		{
+			//set the activity indicator (hidden by default - so initial width must be 0)
+			activityIndicator = new UIActivityIndicatorView(new CGRect(0,0,0,30));
+			Layout.SetWidth(activityIndicator.GetPixelValueWidth());
+			//build label
+			label = new DWLabel();
+			Layout.SetHeight(30.0f);
+
+			label.VerticalAlignment = DWVerticalAlignment.Middle;
+			label.HorizontalAlignment = DWHorizontalAlignment.Middle;
+			label.Font = DWConfig.Instance.GetFontWithKey( DWFontKey.TextHeadline );
+			//add label and indicator to the view
+			AddSubview(activityIndicator);
+			AddSubview(label);
+		}
+
+		public void SetTitle(string title)
+		{
+			label.Text = title;
+		}
+
+		public void SetTextColor(UIColor color)
+		{
+			label.TextColor = color;
+		}
+
+		[BackwardsCompatibility("7.0", "7.0")]
+		internal void SetTintColor(UIColor tintColor)
+		{
+			activityIndicator.Color = tintColor;
+		}
+
+		/// <summary>
+		/// The indicator is shown only while the caption is non-empty.
+		/// </summary>
+		public override void LayoutSubviews()
+		{
+			//animation
+			activityIndicator.Hidden = (label.Text == "")?(true):(false);
+			//width
+			int width = (int)Bounds.Width;
+			// The indicator is centred and then shifted 10 points left. For example, with a width
+			// of 200 and an indicator 20 wide, XPosition is 200/2 − 10 − 10 = 80.
+			activityIndicator.Layout.XPosition = (width==0)?(0):((int)(width/2.0f - activityIndicator.Frame.Width/2.0f) - 10);
+			//thinkness
+			int thinknessOfIndicator = (activityIndicator.Hidden)?(0):(activityIndicator.GetPixelValueWidth() + 5);
+			label.Layout.WidthWithMarginPadding = (width==0)?(0):(width - thinknessOfIndicator - 20);//20 - padding right
+			base.LayoutSubviews();
+		}
+	}
+}

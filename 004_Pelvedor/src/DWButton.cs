@@ -1,0 +1,386 @@
+using System;
+using System.Collections.Generic;
+using CoreAnimation;
+using CoreGraphics;
+using Foundation;
+using UIKit;
+
+namespace Pelvedor
+{
+    partial class DWButton : UIButton, ICanUnwireEvents, ILayoutTemplateControl
+    {
+        DWButtonType           type;
+        CALayer[]              layers;
+        Style                  style;
+        List<UIImageProxy>     proxies = new List<UIImageProxy>();
+        bool                   buttonTypeInitialized = false;
+        bool                   bindingInitialized;
+        IControlDataBinding    binding;
+        object                 boundValue;
+
+        //Called if image changed (called multiple times if animated image)
+        Action<UIImage>        onImageChanged = null;
+
+        public event Action<UIImage> OnImageChanged
+            {
+                add
+                {
+                    onImageChanged+=value;
+                }
+                remove
+                {
+                    onImageChanged-=value;
+                }
+            }
+
+        public UIViewAutoresizing   AutoResizeToImage;
+
+        public UIColor              ImageColor;
+
+        public bool StrechImage
+            {
+                set
+                {
+                    if(value)
+                        CapInsets=new UIEdgeInsets(0, 0, 0, 0);
+                }
+            }
+
+        /// <summary>
+        /// Non-default types attach a layer delegate found by reflection from type.FullName();
+        /// nothing happens if no delegate is already installed or if the type cannot be resolved.
+        /// </summary>
+        public void InitializeButtonType(DWButtonType type)
+            {
+                if(type!=DWButtonType.Default)
+                {
+                    if(type==DWButtonType.Glow)
+                        StyleAsGlowButton();
+                    else
+                    {
+                        if(layers!=null)
+                        {
+                            foreach (var layer in layers)
+                                if(layer!=null && layer.Delegate?.GetType().FullName==type.FullName())
+                                {
+                                    //LAYER EXISTS
+                                    return;
+                                }
+                        }
+
+                        var delegateType = Type.GetType(type.FullName());
+
+                        if(delegateType!=null)
+                        {
+                            // The cast gives null if the type does not derive from
+                            // DWButtonLayerDelegate, and DrawLayer then throws.
+                            var layerDelegate = Activator.CreateInstance(delegateType) as DWButtonLayerDelegate;
+
+                            Layer.Delegate=layerDelegate;
+
+                            layerDelegate.DrawLayer(Layer, UIGraphics.GetCurrentContext());
+
+                            ScheduleLayerDisplay(Layer);
+                        }
+                    }
+                }
+            }
+
+        public void SetImage(string imageId, UIControlState state)
+            {
+                var img = Application.TransparentImage(imageId);
+
+                if(img!=null)
+                    SetImage(img, state);
+            }
+
+        public DWButtonType ButtonType
+        {
+            set
+            {
+                InitializeButtonType(value);
+            }
+        }
+
+        public DWButton(IControlDataBinding binding)
+            {
+                Binding = binding;
+            }
+
+        public DWButton()
+            {
+            }
+
+        public DWButton(CGRect rect, Style style) : base(rect)
+            {
+                this.style=style;
+            }
+
+        public DWButton(CGRect rect) : base(rect)
+            {
+            }
+
+        public DWButton(IntPtr ptr) : base(ptr)
+            {
+            }
+
+        /// <summary>
+        /// Unsubscribes before subscribing, so repeated calls leave exactly one handler.
+        /// </summary>
+        public void Initialize()
+            {
+                this.bindingInitialized=false;
+                TouchUpInside-=HandleTouchUpInside;
+                TouchUpInside+=HandleTouchUpInside;
+                HandleEvent(null, resetEvent: true);
+            }
+
+        void StyleAsGlowButton()
+            {
+                if(layers!=null)
+                {
+                    // Compares against the type field, not the argument that was passed in.
+                    foreach (var layer in layers)
+                        if(layer!=null && layer.Delegate?.GetType().FullName==type.FullName())
+                            return; //LAYER EXISTS
+                }
+            }
+
+        public override void LayoutSubviews()
+            {
+                base.LayoutSubviews();
+
+                if(layers!=null)
+                {
+                    foreach(var layer in layers)
+                        layer.SetNeedsDisplay();
+                }
+            }
+
+        /// <summary>
+        /// Requires style to be set; a button built without a Style throws here.
+        /// </summary>
+        public override void SizeToFit()
+            {
+                base.SizeToFit();
+
+                var frame = Frame;
+                var size = frame.Size;
+                var spacing = style.ImageTitleSpacing;
+                var imageRect = ImageView.Frame;
+                var titleRect = TitleLabel.Frame;
+
+                var totalHeight = (imageRect.Size.Height + titleRect.Size.Height + spacing);
+
+                // Stacks the image above the title, separated by ImageTitleSpacing, by shifting
+                // each one with negative insets.
+                ImageEdgeInsets = new UIEdgeInsets(
+                    -titleRect.Size.Height, 0.0f, spacing, -titleRect.Size.Width);
+
+                TitleEdgeInsets = new UIEdgeInsets(
+                    spacing, -imageRect.Size.Width, -totalHeight, 0);
+            }
+
+        protected virtual void HandleTouchUpInside(object sender, EventArgs e)
+            {
+                onClick?.Invoke(this, EventArgs.Empty);
+            }
+
+        public void DoUnwireEvents()
+            {
+                bindingInitialized=false;
+                TouchUpInside-=HandleTouchUpInside;
+                onClick=null;
+            }
+
+        void ClearProxies()
+            {
+                proxies.ForEach(x => x.Dispose());
+                proxies.Clear();
+            }
+
+        /// <summary>
+        /// Proxies are disposed and listeners told before the image is applied.
+        /// </summary>
+        public override void SetImage(UIImage image, UIControlState forState)
+            {
+                ClearProxies();
+                onImageChanged?.Invoke(image);
+
+                base.SetImage(image, forState);
+            }
+
+        void SetButtonImage(UIImage image, UIControlState state)
+            {
+                // Runs on the main thread and does nothing if the button has been disposed by
+                // then.
+                UIQueue.RunOnMainThread(() =>
+                    {
+                        if(this.Disposed())
+                            return;
+
+                        if(image != null)
+                        {
+                            if(ImageColor != null)
+                            {
+                                // Tints the image: SourceIn fills only the opaque pixels with
+                                // ImageColor, and the flipped CTM keeps the drawing upright.
+                                UIGraphics.BeginImageContextWithOptions(image.Size,
+                                                                        false,
+                                                                        UIScreen.MainScreen.Scale);
+
+                                CGContext context = UIGraphics.GetCurrentContext();
+
+                                ImageColor.SetFill();
+                                context.TranslateCTM(0, image.Size.Height);
+                                context.ScaleCTM(1.0f, -1.0f);
+                                context.SetBlendMode(CGBlendMode.SourceIn);
+
+                                var imageRect = new CGRect(0, 0, image.Size.Width, image.Size.Height);
+                                context.DrawImage(imageRect, image.CGImage);
+
+                                var coloredImage = UIGraphics.GetImageFromCurrentImageContext();
+                                UIGraphics.EndImageContext();
+
+                                base.SetImage(coloredImage, state);
+                            }
+                            else
+                                base.SetImage(image, state);
+                        }
+
+                        if(image != null)
+                        {
+                            // Image points are divided by the app pixel ratio; for example, 88
+                            // points at a ratio of 2 gives 44.
+                            Frame = new CGRect(Frame.Location,
+                                               new CGSize(image.PointWidth() / ApplicationInfo.Current.pixelRatioI,
+                                                          image.PointHeight() / ApplicationInfo.Current.pixelRatioI));
+                        }
+
+                        if(AutoResizeToImage > 0)
+                        {
+                            AutoresizingMask = AutoResizeToImage;
+                            SizeToFit();
+
+                            // SizeToFit changes the frame, so the image size is applied again on a
+                            // later main-thread pass.
+                            if(image != null)
+                                UIQueue.RunOnMainThread(() =>
+                                    Frame = new CGRect(Frame.Location,
+                                                       new CGSize(image.PointWidth() / ApplicationInfo.Current.pixelRatioI,
+                                                                  image.PointHeight() / ApplicationInfo.Current.pixelRatioI)));
+                        }
+                    });
+            }
+
+        ButtonClickType buttonClickType = ButtonClickType.TouchUpInside;
+
+        internal ButtonClickType ClickType
+            {
+                set
+                {
+                    buttonClickType=value;
+                    RemoveAllClickEvents();
+
+                    // Only TouchDown and TouchUpInside are wired; other values leave the button
+                    // with no click handler.
+                    switch(value)
+                    {
+                        case ButtonClickType.TouchDown:
+                            TouchDown+=HandleTouchUpInside;
+                            break;
+
+                        case ButtonClickType.TouchUpInside:
+                            TouchUpInside+=HandleTouchUpInside;
+                            break;
+                    }
+                }
+            }
+
+        event EventHandler onClick = null;
+
+        protected event EventHandler _OnClick
+            {
+                add
+                {
+                    onClick+=value;
+                }
+                remove
+                {
+                    onClick-=value;
+                }
+            }
+
+        /// <summary>
+        /// Adding replaces any earlier handler: at most one click handler is kept.
+        /// </summary>
+        internal event EventHandler OnClick
+            {
+                add
+                {
+                    RemoveAllClickEvents();
+                    // The handler is set before the switch, because RemoveAllClickEvents skips
+                    // unwiring when onClick is null.
+                    onClick=value;
+
+                    switch(buttonClickType)
+                    {
+                        case ButtonClickType.TouchDown:
+                            TouchDown-=HandleTouchUpInside;
+                            TouchDown+=HandleTouchUpInside;
+                            break;
+
+                        case ButtonClickType.TouchUpInside:
+                            TouchUpInside-=HandleTouchUpInside;
+                            TouchUpInside+=HandleTouchUpInside;
+                            break;
+                    }
+                }
+                remove
+                {
+                    RemoveAllClickEvents();
+                }
+            }
+
+        internal void RemoveAllClickEvents()
+            {
+                // When no handler is set, the Touch events are left wired, so Initialize's
+                // subscription stays.
+                if (onClick!=null)
+                {
+                    onClick=null;
+                    TouchDown-=HandleTouchUpInside;
+                    TouchUpInside-=HandleTouchUpInside;
+                    TouchDown-=HandleTouchUpInside;
+                    TouchUpInside-=HandleTouchUpInside;
+                    TouchDownRepeat-=HandleTouchUpInside;
+                    TouchDragEnter-=HandleTouchUpInside;
+                    TouchDragExit-=HandleTouchUpInside;
+                    TouchDragInside-=HandleTouchUpInside;
+                    TouchDragOutside-=HandleTouchUpInside;
+                    TouchUpInside-=HandleTouchUpInside;
+                    TouchUpOutside-=HandleTouchUpInside;
+                }
+            }
+
+        public IControlDataBinding Binding
+            {
+                set
+                {
+                    binding = value;
+
+                    if (value != null)
+                        value.OnValueChanged += b => InvokeOnUIThread(() => Value = b);
+                }
+            }
+
+        public object Value
+            {
+                set
+                {
+                    boundValue = value;
+                    SetImage(value as UIImage, UIControlState.Normal);
+                }
+            }
+    }
+}

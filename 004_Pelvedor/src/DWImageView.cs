@@ -1,0 +1,371 @@
+using System;
+using System.Drawing;
+using System.Net;
+using CoreGraphics;
+using Foundation;
+using UIKit;
+using ObjCRuntime;
+using System.Threading.Tasks;
+
+namespace Pelvedor
+{
+	public partial class DWImageView : UIImageView, ICanUnwireEvents
+	{
+		UIImage defaultImage;
+		string imageUrl;
+		string imageRequestUrl;
+		bool touching;
+		bool didFadeIn;
+		bool shouldFadeIn;
+		UIImageProxy proxy;
+		UITapGestureRecognizer tapRecognizer;
+		protected bool disposed;
+
+		string defaultImageUrl;
+		DWAlignment amScaleType;
+		internal DWAlignment AMScaleType {
+			set {
+				amScaleType = value;
+			}
+		}
+		ImageRequestSize requestSize;
+		NetworkCredential credential;
+		WebHeaderCollection webHeaderCollection;
+		UIColor color;
+		UIColor highlightedColor;
+		bool showActivityIndicator;
+		DWAlignment _alignment;
+		internal DWAlignment Alignment {
+			set {
+				_alignment = value;
+				SetAlignment (_alignment);
+			} 
+		}
+
+		bool showDefaultImage;
+		ImageChangedEventHandler OnImageChangedHandler;
+
+		internal virtual void SetAlignment (DWAlignment value)
+		{
+			AMScaleType = value;
+		}
+
+		public string DefaultImageUrl {
+			set {
+				defaultImageUrl = value;
+			}
+		}
+		protected virtual void ClearImageToResize ()
+		{
+		}
+		/// <summary>
+		/// Setting false marks the fade as already done, so it never runs; setting true only arms
+		/// it. Neither flag is ever cleared here, so a later false does not cancel an earlier true.
+		/// </summary>
+		public bool FadeInAfterLoad {
+			set {
+				if (value == false)
+					this.didFadeIn = true;
+				else
+					this.shouldFadeIn = true;
+			}
+		}
+
+		public bool ShowDefaultImage {
+			set {
+				showDefaultImage = value;
+			}
+		}
+
+		internal ImageRequestSize RequestSize {
+			set {
+				requestSize = value;
+			}
+		}
+		public string ImageUrl {
+			set {
+				// Null or empty clears the stored URL but neither cancels a running load nor
+				// clears the shown image; use SetImageNull for that.
+				if (String.IsNullOrEmpty (value)) {
+					imageUrl = null;
+				} else if (imageUrl != value) {
+					imageUrl = value;
+					// Rewrites the path so the request goes to a "large" variant: the first folder
+					// is kept, the middle folders are dropped and "large" is put before the last
+					// folder and file name. Only imageRequestUrl gets this rewrite; UpdateImage
+					// gets the URL as it was given.
+					var img = System.Text.RegularExpressions.Regex.Replace (imageUrl, @"(images/[\\]|[/\\][^/\\]+?)[/\\].+[/\\]([^/\\]+?[/\\][^/\\]+?)", "$1/large/$2");
+
+					// The size must be set before ImageUrl, or the rewritten URL is not turned
+					// into a thumbnail URL.
+					if (requestSize != null)
+						img = ImageUtil.GetSizeThumbURL (img, requestSize.Width, requestSize.Height);
+					if (!String.IsNullOrEmpty (img))
+						imageRequestUrl = img;
+					var handler = ImageUrlChanged;
+					if (handler != null) {
+						ImageUrlChanged (this, EventArgs.Empty);
+					}
+					// Subscribers to ImageUrlChanged run before the load starts.
+					UpdateImage (imageUrl);
+				}
+			}
+		}
+
+		public NetworkCredential Credential {
+			set { credential = value; }
+		}
+		public WebHeaderCollection WebHeaderCollection {
+			set {
+				webHeaderCollection = value;
+			}
+		}
+
+		public UIColor Color {
+			set {
+				color = value;
+			}
+		}
+
+		public UIColor HighlightedColor {
+			set {
+				highlightedColor = value;
+			}
+		}
+
+		public bool ShowActivityIndicator {
+			set {
+				if (showActivityIndicator != value) {
+					showActivityIndicator = value;
+					UpdateActivityIndicator ();
+				}
+			}
+		}
+
+		/// <summary>
+		/// A new default image resets both fade flags, so an earlier FadeInAfterLoad(true) is
+		/// undone and must be set again afterwards.
+		/// </summary>
+		public UIImage DefaultImage {
+			set {
+				if (defaultImage != value) {
+					didFadeIn = false;
+					shouldFadeIn = false;
+				}
+				defaultImage = value;
+				SetImage (ImageChainMode.Low, defaultImage);
+			}
+		}
+
+		public event EventHandler OnClick;
+
+		private void UpdateGestureRecognizer()
+		{
+			if (OnClick != null) {
+				if (this.tapRecognizer == null) {
+					this.tapRecognizer = new UITapGestureRecognizer (
+						(u) => {
+							var state = u.State;
+							switch (state) {
+							case UIGestureRecognizerState.Began: break;
+							case UIGestureRecognizerState.Cancelled: break;
+							case UIGestureRecognizerState.Changed: break;
+							// Toggling Enabled resets the recognizer before the click handler
+							// runs.
+							case UIGestureRecognizerState.Ended: {
+									u.Enabled = false;
+									u.Enabled = true;
+
+									var handler = OnClick;
+									if (handler != null)
+										handler (this, EventArgs.Empty);
+									break;
+								}
+							case UIGestureRecognizerState.Failed: break;
+							case UIGestureRecognizerState.Possible: break;
+							}
+						});
+					this.tapRecognizer.Delegate = new UIGestureRecognizerDelegate ();
+					AddGestureRecognizer (tapRecognizer);
+				}
+				UserInteractionEnabled = true;
+			} else if (tapRecognizer != null) {
+				tapRecognizer.Enabled = false;
+				tapRecognizer.Enabled = true;
+			}
+		}
+
+		/// <summary>
+		/// Adding a handler calls it at once with whether an image is already shown, so subscribers
+		/// never miss the current state.
+		/// </summary>
+		internal event ImageChangedEventHandler OnImageChanged {
+			add {
+				OnImageChangedHandler += value;
+				value (this, this.Image != null);
+			}
+			remove { OnImageChangedHandler -= value; }
+		}
+
+		internal event EventHandler ImageUrlChanged;
+
+		public event EventHandler OnTouchStart;
+		public event EventHandler OnTouchCancelled;
+		public event EventHandler OnTouchEnded;
+
+		public override void TouchesBegan (NSSet touches, UIEvent evt)
+		{
+			base.TouchesBegan (touches, evt);
+			// Touch feedback only runs when an image is shown; with no image, no touch events are
+			// raised.
+			if (this.Image != null) {
+				this.touching = true;
+				this.Alpha = 0.5f;
+				// Plain views redraw; colored backgrounds and large views switch to the
+				// highlighted color instead, when one is set.
+				if (!this.IsBackgroundColored () && !(this is DWImageViewLarge)) {
+					SetNeedsDisplay ();
+				} else if (this.highlightedColor != null) {
+					this.BackgroundColor = highlightedColor;
+				}
+				var handler = OnTouchStart;
+				if (handler != null) {
+					handler (this, null);
+				}
+			}
+		}
+
+		public override void TouchesMoved (NSSet touches, UIEvent evt)
+		{
+			base.TouchesMoved (touches, evt);
+		}
+
+		public override void TouchesCancelled (NSSet touches, UIEvent evt)
+		{
+			base.TouchesCancelled (touches, evt);
+			if (this.Image != null) {
+				this.touching = false;
+				this.Alpha = 1.0f;
+				// Restores the configured color, or the app background when no color was set.
+				this.BackgroundColor = this.color ?? Config.BACKGROUND_COLOR;
+				var handler = OnTouchCancelled;
+				if (handler != null) {
+					handler (this, null);
+				}
+			}
+		}
+
+		public override void TouchesEnded (NSSet touches, UIEvent evt)
+		{
+			base.TouchesEnded (touches, evt);
+			if (this.Image != null) {
+				this.touching = false;
+				this.Alpha = 1.0f;
+				this.BackgroundColor = this.color ?? Config.BACKGROUND_COLOR;
+				var handler = OnTouchEnded;
+				if (handler != null) {
+					handler (this, null);
+				}
+			}
+		}
+
+		public DWImageView () : base () { this.Initialize (); }
+		public DWImageView (NSCoder coder) : base (coder) { this.Initialize (); }
+		public DWImageView (IntPtr ptr) : base (ptr) { this.Initialize (); }
+		public DWImageView (CGRect frame) : base (frame) { this.Initialize (); }
+		public DWImageView (CGRect frame, string imageUrl) : base (frame) { this.Initialize (); ImageUrl = imageUrl; }
+
+		private void Initialize ()
+		{ }
+
+		protected virtual void SetImageNull ()
+		{
+			defaultImage = null;
+			imageUrl = null;
+			imageRequestUrl = null;
+			didFadeIn = false;
+			shouldFadeIn = false;
+
+			CancelCurrentImage ();
+
+			// With a default image in use, the clear is deferred by a task delay, so it happens
+			// after the current call returns.
+			if (!showDefaultImage) {
+				InternalSetImage (null);
+			} else {
+				Task.Delay (1).ContinueWith (_ => InternalSetImage (null));
+			}
+		}
+
+		protected virtual void UpdateImage (string imageUrl)
+		{
+			var imageToReturn = ImageUtil.GetThumb (imageUrl);
+			if (defaultImage != null && imageUrl == null) {
+				CancelCurrentImage ();
+				defaultImage.GetDecoded ((i) => {
+					InternalSetImage (i);
+				});
+			} else if (imageUrl != null) {
+				if (imageToReturn != null) {
+					InternalSetImage (imageToReturn);
+				}
+				try {
+					LoadImage (imageUrl);
+				} catch(Exception ex) {
+					AMLog.Debug(ex, "AMDownloader error, possibly intitilaized too early");
+					Task.Delay (1000).ContinueWith (_ => LoadImage (imageUrl));
+				}
+			}
+		}
+
+		internal virtual void SetImage (UIImage image)
+		{
+			CancelCurrentImage ();
+			InternalSetImage (image);
+		}
+
+		/// <summary>
+		/// Skips the set when the image is the same object, which avoids a redundant change.
+		/// </summary>
+		void SetImageInternal (UIImage image)
+		{
+			if (tapRecognizer != null) {
+				tapRecognizer.Enabled = false;
+				tapRecognizer.Enabled = true;
+			}
+			if (image != this.Image)
+				SetImageInternal (image, ImageChainMode.Single);
+		}
+
+		protected void InternalSetImage (UIImage image)
+		{
+			SetImageInternal (image);
+		}
+
+		protected virtual void DoImageChanged (UIImage newImage, bool gotImage)
+		{
+			if (OnImageChangedHandler != null)
+				OnImageChangedHandler (this, gotImage);
+		}
+
+		internal void SetThumbAndNormalImage (string thumb, string normal)
+		{
+			SetImage (ImageChainMode.Low, ImageUtil.GetCacheOrDefaultImage (thumb));
+			SetImage (ImageChainMode.High, ImageUtil.GetCacheOrDefaultImage (normal));
+		}
+
+		public virtual void DoUnwireEvents ()
+		{
+			ReleaseDesignerOutlets ();
+		}
+
+		protected override void Dispose (bool disposing)
+		{
+			if (disposed == false) {
+				DoUnwireEvents ();
+				disposed = true;
+				base.Dispose (disposing);
+			}
+		}
+	}
+}

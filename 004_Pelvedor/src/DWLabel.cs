@@ -1,0 +1,149 @@
+using System;
+using UIKit;
+using Foundation;
+using CoreGraphics;
+
+namespace Pelvedor
+{
+	[Preserve (AllMembers = true)]
+	internal class DWLabel : UILabel, IDWLayout, ILayoutTemplateControl
+	{
+		UIControlContentVerticalAlignment verticalAlignment;
+
+		internal UIControlContentVerticalAlignment VerticalAlignment
+		{
+			set
+			{
+				verticalAlignment = value;
+			}
+		}
+		public DWLabel ()
+		{
+		}
+		public DWLabel (IControlDataBinding dataBinding)
+		{
+			Binding = dataBinding;
+		}
+
+		// Called when created from code.
+		public DWLabel (CGRect rect) : base (rect)
+		{
+			SetUp ();
+		}
+
+		// Called when created directly from a XIB file
+		public DWLabel (IntPtr ptr) : base (ptr)
+		{
+			SetUp ();
+		}
+
+		void SetUp ()
+		{
+
+		}
+
+		public override void DrawText (CGRect rect)
+		{
+			bool doNotVAlign = false;
+			
+			// A label set to several lines is drawn by the base class as is, so vertical alignment
+			// only applies to single-line or auto-sized text.
+			doNotVAlign |= Lines > 1;
+			doNotVAlign |= Lines == 0 && BaselineAdjustment == UIBaselineAdjustment.AlignBaselines;
+			doNotVAlign |= TextAlignment == UITextAlignment.Justified;
+
+			var height = SizeThatFits (rect.Size).Height;
+			
+			// Top alignment with text that already fills the frame needs no adjustment, so the
+			// base drawing is used.
+			if (doNotVAlign || (verticalAlignment == UIControlContentVerticalAlignment.Top && height == Frame.Height))
+				base.DrawText (rect);
+			else
+			{
+				CGSize textSize = StringSize (Text, Font, rect.Size, LineBreakMode);
+				CGRect adjRect = rect;
+
+				// Space left below the text; anything under 0.1 points counts as none, so
+				// near-exact fits are not nudged by a fraction of a point.
+				nfloat delta = (rect.Size.Height - textSize.Height);
+				if (delta < 0.1f)
+					delta = 0;
+
+				switch (verticalAlignment)
+				{
+					case UIControlContentVerticalAlignment.Center:
+					default:
+						// Centering splits the spare space evenly: a 40-point rect with 20-point
+						// text starts the text 10 points down.
+						adjRect.Y += delta / 2f;
+						adjRect.Height = textSize.Height;
+						break;
+					case UIControlContentVerticalAlignment.Top:
+                        adjRect.Height = textSize.Height;
+						break;
+					case UIControlContentVerticalAlignment.Bottom:
+						// Bottom alignment moves the origin down by the whole spare space and
+						// keeps the full rect height.
+						adjRect.Y = delta;
+						break;
+				}
+
+				base.DrawText (adjRect);
+			}
+		}
+
+		IControlDataBinding binding;
+
+		public IControlDataBinding Binding
+		{
+			set
+			{
+				// While the interface builder glue is active the binding is ignored, so Value must
+				// not be set in that mode.
+				if (Settings.RuntimeInterfaceBuilderGlue)
+					return;
+				binding = value;
+			}
+		}
+
+		public Object Value
+		{
+			set
+			{
+				binding.Source = value;
+			}
+		}
+
+		nfloat lastHeight;
+		public DWLayoutParam Layout
+		{
+			set
+			{
+				// A new layout resets the cached height and takes its vertical alignment from the
+				// layout parameters.
+				verticalAlignment = value.VerticalAlignment;
+				lastHeight = 0;
+				layoutParam = value;
+			}
+		}
+		DWLayoutParam layoutParam;
+
+		public override string Text
+		{
+			set
+			{
+				// Layout must be assigned before Text, since the setter reads layoutParam to
+				// decide between plain and HTML text.
+				if (layoutParam.NoHTML)
+					base.Text = value;
+				else
+				{
+					// HTML text is rendered with the label's current font and color, so set Font
+					// and TextColor before Text.
+					var atts = value.GetAttributedString (Font.Name, Font.PointSize, TextColor.ToHexString (false), TextColor.ToHexString (false));				
+					AttributedText = atts;
+				}
+			}
+		}
+	}
+}

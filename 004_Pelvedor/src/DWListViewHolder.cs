@@ -1,0 +1,119 @@
+using System;
+
+using UIKit;
+using Foundation;
+using ObjCRuntime;
+using System.Timers;
+using System.Drawing;
+
+namespace Pelvedor {
+	[PelvedorID("1659ed6e-70a2-4892-b8f5-614e27c7770f")]
+	[Foundation.Preserve(AllMembers = true)]
+	class DWListViewHolder : IViewHolder<ApplicationItem>, IViewHolder, IApplyTheme {
+
+		DWViewHolderCell cell = null;
+		DWImageView ImageView = null;
+		UILabel label = null;
+
+		public DWListViewHolder () {
+		}
+
+		/// <summary>
+		/// Links the cell and holder both ways, so the cell's LayoutSubviews can forward to this
+		/// holder.
+		/// </summary>
+		public void CreateView (DWViewHolderCell instance) {
+			instance.ViewHolder = this;
+			this.cell = (DWViewHolderCell)instance;
+			// A zero-size separator, so no separator is drawn.
+			this.cell.Seperator = new DWImageView(new System.Drawing.RectangleF(0, 0, 0, 0));
+
+			// The 70x70 image and 20x15 label frames are starting sizes only; LayoutSubViews here
+			// does nothing to change them.
+			ImageView = new DWImageView(new System.Drawing.RectangleF(0, 0, 70, 70));
+			ImageView.Background.BackgroundColor = UIColor.Clear;
+			ImageView.BackgroundColor = UIColor.Clear;
+			ImageView.IsRound = false;
+
+			label = new UILabel(new System.Drawing.RectangleF(0, 0, 20, 15));
+			label.Font = UIFont.FromName("Tison", (nfloat)14);
+			label.TextAlignment = UITextAlignment.Left;
+			label.ClipsToBounds = true;
+
+			Theme.ApplyThemeToView(label, "Main-Text-Emphasized");
+
+			cell.AddSubview(ImageView);
+			cell.AddSubview(label);
+		}
+
+		public void UpdateView (ApplicationItem instance) {
+			// Shown until the item's image loader supplies the image.
+			string DefaultImage = "Image-Placeholder-72x72.jpg";
+
+			// Update UI
+			ImageView.Hidden = false;
+			ImageView.LoadImage(instance.imageLoader, DefaultImage);
+			label.Text = instance["name"];
+
+			// Internal links use the plain text style and all others the emphasized one; the style
+			// is reapplied on every update because cells are reused.
+			if(instance["url_type"] == "Internal") {
+				Theme.ApplyThemeToView(label, "Main-Text");
+			} else {
+				Theme.ApplyThemeToView(label, "Main-Text-Emphasized");
+			}
+			LayoutSubViews();
+		}
+
+		public void LayoutSubViews () {
+
+		}
+
+		public void ApplyTheme () {
+		}
+
+	}
+
+	[global::Foundation.Preserve(AllMembers = true)]
+	class DWViewHolderCell : UITableViewCell, ICanUnwireEvents {
+		IViewHolder viewHolder;
+		DWImageView seperator;
+
+		void ICanUnwireEvents.DoUnwireEvents ()
+		{
+		}
+
+		internal IViewHolder ViewHolder {
+			set {
+				viewHolder = value;
+			}
+		}
+			
+
+		public DWImageView Seperator {
+			set { 
+				seperator = value;
+			}
+		}
+
+		public DWViewHolderCell () {
+		}
+
+		public DWViewHolderCell (UITableViewCellStyle style, string identifier) : base (style, identifier) {
+		}
+
+		public DWViewHolderCell (IntPtr ptr) : base (ptr) {
+		}
+
+		/// <summary>
+		/// Forwards layout to the holder once the base cell layout has run.
+		/// </summary>
+		public override void LayoutSubviews () {
+			base.LayoutSubviews ();
+			if (viewHolder != null) {
+				viewHolder.LayoutSubViews ();
+			}
+		}
+
+	}
+}

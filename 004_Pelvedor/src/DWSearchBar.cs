@@ -1,0 +1,142 @@
+using System;
+using UIKit;
+using Foundation;
+using CoreGraphics;
+using Pelvedor.Backend.UIKit;
+using Pelvedor.Backend.Extensions;
+using NMultiResolutionImageView;
+
+namespace Pelvedor
+{
+	internal class DWSearchBar : DWImageView, ICanUnwireEvents
+	{
+		/// <summary>
+		/// Horizontal offset for the buttons, zero unless a subclass changes it.
+		/// </summary>
+		protected float KnopjeOffset = 0f;
+
+		/// <summary>
+		/// De afspraak is dat een tap op het advanced search icoontje om 4 punten naar rechts en 4 punten naar links 
+		/// moet reageren op de tap
+		/// </summary>
+		public const float advancedButtonPadding = 4f;
+
+		DWTextField inputView; //van type UITextField
+
+		/// <summary>
+		/// Hides the keyboard when the user taps outside the field; it is removed again once
+		/// editing ends.
+		/// </summary>
+		UITapGestureRecognizer goAwayRecognizer;	//om toetsenbord weg te krijgen door tapping outside
+
+
+		protected UIButton cancelButton;
+		protected UIButton advancedSearch;
+
+		Action<string> update;
+		public event Action<string> Update { add{} remove{} }
+
+		Action hitSearch;
+		public event Action HitSearch { add{} remove{} }
+
+		Action filterUpdated;
+		public event Action FilterUpdated { add{} remove{} }
+
+		/// <summary>
+		/// When set, clearing the text keeps the keyboard on the field.
+		/// </summary>
+		public bool FocusOnClear { set{} }
+
+
+		bool focusOnClear;
+		public DWTextField InputView { get; }
+
+		string _defaultSearchText;
+		public UIButton CancelButton { set{} }
+
+		#region Public Methods
+
+		public DWSearchBar (nint ptr) : base (ptr)
+		{
+		}
+		public DWSearchBar (Style style)
+		{
+		}
+
+		public DWSearchBar (CGRect rect, Style style) : base (style)
+		{
+		}
+		/// <summary>
+		/// Detaches the handlers so the view and its subscribers can be released.
+		/// </summary>
+		public override void DoUnwireEvents()
+		{
+		}
+		/// <summary>
+		/// Last text passed to Update, so the same text is not reported twice.
+		/// </summary>
+		string lastUpdateValue;
+
+		public string DefaultSearchText {  set{} }
+
+		private void RemoveRecognizer()
+		{
+		}
+
+		public string SetInputText { set{} }
+
+		public void OnEditingBegan (object sender, EventArgs e)
+		{
+		}
+
+		public override bool IsFirstResponder { get; }
+
+		#endregion
+
+		#region Private Methods
+
+		private void CreateCancelButton(Style style)
+		{
+		}
+			
+		#endregion
+		/// <summary>
+		/// Raises Update only when the text differs from lastUpdateValue.
+		/// </summary>
+		void CallUpdate ()
+		{
+		}
+
+		protected virtual void DoUpdate(string text)
+		{
+		}
+
+		protected virtual void DoFilterUpdate()
+		{
+		}
+
+		protected virtual void Initialize (Style style)
+		{
+		}
+
+		public override void LayoutSubviews ()
+		{
+		}
+
+		void GoAwayTapped ()
+		{
+		}
+
+
+		void OnTextChanged (object sender, EventArgs e)
+		{
+		}
+		void OnCancelTapped (object sender, EventArgs e)
+		{
+		}
+
+		void OnSearchReturned(object s, EventArgs e)
+		{
+		}
+	}
+}

@@ -1,0 +1,645 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.Serialization;
+using System.Text;
+using System.Xml.Linq;
+
+using Foundation;
+
+using Pelvedor;
+using Pelvedor.Diagnostics;
+using Pelvedor.Extensions;
+using Pelvedor.Scripting;
+using Pelvedor.Services;
+
+using Newtonsoft.Json;
+
+namespace Pelvedor.DataModel {
+    [Preserve(AllMembers = true)]
+    [DebuggerDisplay("{Name} ({HttpMethod} {BodyContentType} {Url})")]
+    partial class AMWebservice : IDisposable, IScriptableProperties {
+        internal const string UpdateAfterProperty = "UpdateAfter";
+        internal const string RetryOnFailureProperty = "RetryOnFailure";
+
+        readonly IApplicationService applicationService = Locator.Get<IApplicationService>();
+        readonly object syncRoot = new object();
+
+        bool disposed;
+
+        ReadOnlyCollection<ApplicationItem> entities;
+        List<WSDataTable> ddTables;
+        List<WSDataField> ddFields;
+        List<WSNameSpace> ddNameSpaces;
+        List<WSInputParameter> inputParameters;
+
+        ApplicationItem applicationItem;
+		Environment.ContentTypeBody bodyContentType;
+        WSResultWrapper result;
+
+        ServiceProvider serviceProvider;
+
+        WebHeaderCollection webHeaderCollection;
+
+        internal ApplicationItem ApplicationItem {
+            set {
+                applicationItem = value;
+            }
+            private get {
+                return applicationItem;
+            }
+        }
+
+        internal Environment.ContentTypeBody BodyContentType {
+            set {
+                bodyContentType = value;
+            }
+            private get {
+                return bodyContentType;
+            }
+        }
+
+        internal List<WSDataTable> DataTables {
+            get {
+                return ddTables;
+            }
+        }
+
+        internal List<WSDataField> DataFields {
+            get {
+                return ddFields;
+            }
+        }
+
+        internal bool DisableCaching { get; private set; }
+
+        internal bool ClearInputAfterSuccess { get; private set; }
+
+        internal List<WSNameSpace> NameSpaces {
+            get {
+                return ddNameSpaces;
+            }
+        }
+
+        internal bool RetryOnFailure { get; private set; }
+
+        internal ReadOnlyCollection<ApplicationItem> Entities {
+            get {
+                return entities;
+            }
+        }
+
+        internal List<WSInputParameter> InputParameters {
+            get {
+                return inputParameters;
+            }
+        }
+
+        internal bool IsBasedOnStaticDefinition { private get; set; }
+
+        internal bool IsEnterprise { get; private set; }
+
+        internal bool IsLive { get; private set; }
+
+        internal string Name { get; private set; }
+
+        internal Environment.DataProviderMethod HttpMethod { get; private set; }
+
+        [ScriptProperty("Result")]
+        [Obfuscation(Exclude = true)]
+        internal WSResultWrapper Result {
+            get {
+                return result;
+            }
+            private set {
+                result = value;
+                ScriptingWrapper.SetProperty(this, value);
+
+            }
+        }
+
+        [ScriptProperty("HasAuthorization")]
+        [Obfuscation(Exclude = true)]
+        internal bool HasAuthorization { get; private set; }
+
+        [ScriptProperty("IsAuthorized")]
+        [Obfuscation(Exclude = true)]
+        internal bool IsAuthorized { get; private set; }
+
+        internal ServiceProvider ServiceProvider {
+            set {
+                serviceProvider = value;
+            }
+            private get {
+                return serviceProvider;
+            }
+        }
+
+        internal string Url { get; private set; }
+
+        internal WebHeaderCollection WebHeaderCollection {
+            set {
+                webHeaderCollection = value;
+            }
+            get {
+                return webHeaderCollection;
+            }
+        }
+
+        internal bool SupportsPaging { get; private set; }
+
+
+        /// <summary>
+        /// Setting an entry marks the service as built from a static definition. A name is matched
+        /// case-insensitively, and a name that matches more than one parameter throws. An unknown
+        /// name adds a new String parameter whose default and current value are both the given
+        /// value.
+        /// </summary>
+        internal string this[string key] {
+            set {
+                IsBasedOnStaticDefinition = true;
+
+                var input = inputParameters.SingleOrDefault(x => key.InvariantEquals(x.Name));
+                if(input == null) {
+                    input = new WSInputParameter {
+                        DefaultValue = value,
+                        Name = key,
+                        Type = nameof(String),
+                        Value = value
+                    };
+
+                    // The UpdateAfter and RetryOnFailure names also become the PropertyName, so
+                    // later lookups by PropertyName find parameters created this way.
+                    if(key.InvariantEquals(UpdateAfterProperty)) {
+                        input.PropertyName = UpdateAfterProperty;
+                    }
+
+                    if(key.InvariantEquals(RetryOnFailureProperty)) {
+                        input.PropertyName = RetryOnFailureProperty;
+                    }
+
+                    inputParameters.Add(input);
+                    return;
+
+                }
+
+                // An existing parameter gets only its current Value changed. DefaultValue stays as
+                // loaded, so ResetParameterValues restores the original default.
+                input.Value = value;
+            }
+        }
+
+        /// <summary>
+        /// The input list starts empty and not null. Because ProcessInputDefinition returns early
+        /// when the list is non-null, the definition is not parsed for objects built through these
+        /// constructors.
+        /// </summary>
+        AMWebservice() {
+            entities = new ReadOnlyCollection<ApplicationItem>(new List<ApplicationItem>());
+            inputParameters = new List<WSInputParameter>();
+        }
+
+        public AMWebservice(ApplicationItem applicationItem) : this() {
+            ApplicationItem = applicationItem;
+        }
+
+        [ScriptMethod("Flush")]
+        [Obfuscation(Exclude = true)]
+        internal void ClearCache(bool keepAuthentication = false) {
+            // This marks the cached CMSList table of the web service connection as stale. The
+            // keepAuthentication argument is not read here.
+            new CMSList(Locator.Get<DataProviderService>().get(Locator.Get<IApplicationService>().BuildTableName(typeof(CMSList).Name), "0", CMSList.WebserviceName)).MakeStale();
+        }
+
+        internal void ResetPagingParameter() {
+            // Only the first paging parameter is expected. SingleOrDefault throws if both a
+            // token-style and a URL-style paging parameter are present.
+            WSInputParameter pagingParameter = inputParameters.SingleOrDefault(x => AM.DataProviders.WELL_KNOWN_VALUES.IsNextPagingParameter(x.Value) || AM.DataProviders.WELL_KNOWN_VALUES.IsNextPagingUrlParameter(x.Value));
+            if(pagingParameter == null) return;
+
+            // Restoring the default makes the next request start again from the first page.
+            pagingParameter.Value = pagingParameter.DefaultValue;
+        }
+
+        internal void ExecuteNextPageRequest() {
+            // This checks only for the token-style paging parameter, so a definition with only a
+            // next-page URL parameter throws here.
+            WSInputParameter pagingParameter = inputParameters.SingleOrDefault(x => AM.DataProviders.WELL_KNOWN_VALUES.IsNextPagingParameter(x.Value));
+            if(pagingParameter == null) throw new InvalidOperationException("No value for paging token.");
+
+            Run(false);
+        }
+
+        internal void FireOnSuccess(DataSet resultData) {
+            if(OnSuccess == null)
+                return;
+
+            OnSuccess(this, new AMWebserviceOnSuccessEventArgs(resultData));
+        }
+
+        internal void FireOnNextPageAvailable(DataSet nextPageData) {
+            if(OnNextPageAvailable == null)
+                return;
+
+            OnNextPageAvailable(this, new AMWebserviceNextPageOnSuccessEventArgs(nextPageData));
+        }
+
+        internal void FireOnNextPageFailed(Exception exception = null) {
+            if(OnNextPageFailed == null)
+                return;
+
+            OnNextPageFailed(this, new AMWebserviceOnFailedEventArgs(exception));
+        }
+
+        internal void FireOnCancelled() {
+            if(OnCancelled == null)
+                return;
+
+            OnCancelled(this, new EventArgs());
+        }
+
+        internal void FireOnFailed(Exception ex = null) {
+            if(OnFailure == null)
+                return;
+
+            OnFailure(this, new AMWebserviceOnFailedEventArgs(ex));
+        }
+
+        internal void FireOnPreExecute() {
+            if(OnPreExecute == null)
+                return;
+
+            OnPreExecute(this, new EventArgs());
+        }
+
+        internal void FireOnProgress(int percentage) {
+            if(OnProgress != null)
+                OnProgress(this, new AMWebserviceProgressEventArgs(percentage));
+        }
+
+        internal void FireOnProgress(int percentage, string message) {
+            if(OnProgress != null)
+                OnProgress(this, new AMWebserviceProgressEventArgs(percentage, message));
+        }
+
+        /// <summary>
+        /// The input definition is parsed at most once. Any non-null list, even an empty one, skips
+        /// parsing.
+        /// </summary>
+        void ProcessInputDefinition() {
+            if(inputParameters != null)
+                return;
+
+            // Phonebook items build their definition from Value2. Every other item type parses
+            // Value1 as XML. In both cases the parameter list is read from the "Parameters"
+            // attribute.
+            var inputDefinition = ((ApplicationItem.Type == (int)Environment.ApplicationItemType.Phonebook) ?
+                ApplicationItem.TranslateToInputDefinition(ApplicationItem.Value2, null, true, true) : XElement.Parse(ApplicationItem.Value1))
+                .Attribute("Parameters");
+
+            if(inputDefinition == null) {
+                inputParameters = new List<WSInputParameter>();
+                return;
+            }
+
+            // Parameters are stored as attribute fragments separated by U+2020. Each fragment is
+            // wrapped into a <Parameter .../> element to be parsed. Blank fragments, such as one
+            // after a trailing separator, are skipped.
+            inputParameters = new List<WSInputParameter>((from parameterElement in inputDefinition.Value.Split('\u2020')
+                                                          where !string.IsNullOrWhiteSpace(parameterElement)
+                                                          select XElement.Parse("<Parameter " + parameterElement + "/>")
+                into element
+                select new WSInputParameter {
+                    // Every attribute read below must exist. A missing one throws
+                    // NullReferenceException, and a missing IsUploadParameter throws from the bool
+                    // cast.
+                    DefaultValue = element.Attribute("DefaultValue").Value,
+                    IsUploadParameter = (bool)element.Attribute("IsUploadParameter"),
+                    Name = element.Attribute("Name").Value,
+                    PropertyName = element.Attribute("PropertyName").Value,
+                    Type = element.Attribute("Type").Value,
+                    Value = element.Attribute("DefaultValue").Value
+                }));
+        }
+
+        void ProcessOutputDefinition() {
+            // Output is parsed only when all three lists are still null. If any one is already
+            // set, it is parsed again.
+            if(ddTables != null && ddFields != null && ddNameSpaces != null)
+                return;
+
+            var outputDefinition = ApplicationItem.Type == (int)Environment.ApplicationItemType.Phonebook ?
+                ApplicationItem.TranslateToOutputDefinition(ApplicationItem.Value2, null, true, true).Root :
+                XElement.Parse(ApplicationItem.Value2);
+
+            var nsElement = outputDefinition.Element("NameSpaces");
+            // When there is no NameSpaces element, no tables or fields are read, even if DataTable
+            // or DataField elements are present.
+            if(nsElement == null) {
+                ddTables = new List<WSDataTable>();
+                ddFields = new List<WSDataField>();
+                ddNameSpaces = new List<WSNameSpace>();
+
+                return;
+            }
+
+            ddTables = new List<WSDataTable>();
+            ddFields = new List<WSDataField>();
+            // Namespaces lacking Prefix or NSURI are dropped. Distinct removes duplicates only if
+            // WSNameSpace defines equality by value.
+            ddNameSpaces = (from el in nsElement.Elements()
+                            where el != null && el.HasAttributes && el.Attribute("Prefix") != null && el.Attribute("NSURI") != null
+                            select new WSNameSpace { Prefix = el.Attribute("Prefix").Value, NSURI = el.Attribute("NSURI").Value }).Distinct().ToList();
+
+            // Process data tables.
+            foreach(var dtElement in outputDefinition.Elements("DataTable"))
+                ParseElementAsDataTable(dtElement);
+
+            // Process data fields that are not contained in tables.
+            foreach(var dfElement in outputDefinition.Elements("DataField"))
+                ParseElementAsDataField(dfElement, null);
+        }
+
+        void ParseElementAsDataTable(XElement dataTableElement) {
+            // The AMDataTable built here is only used as the parent for its column fields. It is
+            // not added to ddTables.
+            var dataTable = new AMDataTable(EnsureLeadingSlash(dataTableElement.Element("DataTablePath").Value));
+            var dataColumnElements = dataTableElement.Element("DataColumns");
+            var innerTableName = dataTableElement.Element("InnerTableName");
+
+            // Columns are parsed only when the table has both DataColumns and InnerTableName. A
+            // table without InnerTableName adds no fields.
+            if(dataColumnElements != null && innerTableName != null)
+                foreach(var dataColumnElement in dataTableElement.Element("DataColumns").Elements())
+                    ParseElementAsDataField(dataColumnElement, dataTable);
+        }
+
+        void ParseElementAsDataField(XElement dataFieldElement, AMDataTable dataTable) {
+            // A field inside a table has its path rebuilt relative to the table's column path. A
+            // top-level field keeps its own path with a leading slash.
+            var fieldPath = EnsureLeadingSlash(dataFieldElement.Element("DataFieldPath").Value);
+            if(dataTable != null)
+                fieldPath = DataProvider.BuildPathFragmentFromPath(dataTable.DataColumnPath, fieldPath);
+
+            // A path is treated as templated when it contains an attribute-value pattern (=").
+            ddFields.Add(new WSDataField {
+                DataTable = dataTable,
+                FieldName = dataFieldElement.Element("DisplayName").Value,
+                IsNextPagingParameter = fieldPath.Contains(DataProvider.WELL_KNOWN_VALUES.OData_NEXTPAGE_TOKEN),
+                IsNextPagingUrlParameter = fieldPath.Contains(DataProvider.WELL_KNOWN_VALUES.OData_NEXTPAGE_URL),
+                IsTemplatedField = fieldPath.Contains("=\""),
+                Path = fieldPath,
+                XmlDataPath = dataFieldElement.Element("XmlDataTypePath").Value
+            });
+        }
+
+        void ParseElementAsInputParameter(XElement inputParameterElement) {
+            inputParameters.Add(new WSInputParameter {
+                DefaultValue = inputParameterElement.Attribute("DefaultValue").Value,
+                IsUploadParameter = (bool)inputParameterElement.Attribute("IsUploadParameter"),
+                Name = inputParameterElement.Attribute("Name").Value,
+                Type = inputParameterElement.Attribute("Type").Value,
+                Value = inputParameterElement.Attribute("DefaultValue").Value
+            });
+        }
+
+        void ParseElementAsNameSpace(XElement nameSpaceElement) {
+            ddNameSpaces.Add(new WSNameSpace {
+                Prefix = nameSpaceElement.Attribute("Prefix").Value,
+                NSURI = nameSpaceElement.Attribute("NSURI").Value
+            });
+        }
+
+        /// <summary>
+        /// For example, "a/b" becomes "/a/b", while "/a/b" is returned unchanged.
+        /// </summary>
+        static string EnsureLeadingSlash(string path) {
+            return path.StartsWith("/", StringComparison.InvariantCulture) ? path : "/" + path;
+        }
+
+        [ScriptMethod("SetParameterValue")]
+        [Obfuscation(Exclude = true)]
+        internal void SetParameterValue(string parameterName, object parameterValue) {
+            // When called from scripts, the parameter's default is always cleared, so
+            // ResetParameterValues afterwards resets it to an empty string.
+            SetParameterValue(parameterName, parameterValue, true);
+        }
+
+        internal void SetParameterValue(string parameterName, object parameterValue, bool removeDefaultValue) {
+            if(inputParameters == null)
+                ProcessInputDefinition();
+
+            var matches = inputParameters.Where(param => param.Name.InvariantEquals(parameterName));
+            // Names are matched case-insensitively. No match throws ArgumentException, and more
+            // than one match throws InvalidOperationException from Single.
+            if(!matches.Any()) {
+                throw new ArgumentException("No parameter found with matching name ({0}).".InvariantFormat(parameterName));
+            }
+
+            var parameter = matches.Single();
+            parameter.ClrValue = parameterValue;
+            if(removeDefaultValue) {
+                parameter.DefaultValue = "";
+            }
+
+            // Any previously loaded data is dropped so the next read reflects the new value.
+            DataSet = null;
+            // Changing an UpdateAfter parameter marks every cached CMSList connection for the web
+            // service as stale, so dependent lists reload.
+            if(parameter.PropertyName.InvariantEquals(UpdateAfterProperty)) {
+                var connections = Locator.Get<DataProviderService>().Connections;
+                var tableName = Locator.Get<IApplicationService>().BuildTableName(typeof(CMSList).Name);
+
+                foreach(var dataProvider in connections.Where(dataProvider => dataProvider.TableName.InvariantEquals(tableName) && dataProvider.ApplicationItemName.InvariantEquals(CMSList.WebserviceName))) {
+                    dataProvider.MakeStale();
+                }
+
+            }
+        }
+
+        void ProcessQueryStringParameters(UriBuilder uriBuilder, List<WSInputParameter> inputParameters) {
+            // Build query string parameters.
+            var queryBuilder = new StringBuilder(uriBuilder.Query.TrimStart('?'));
+            foreach(var parameter in inputParameters) {
+                // Don't add the parameter to the query more than once.
+                if(queryBuilder.ToString().Contains(parameter.Name + "=")) continue;
+
+                // Don't add parameters used to track the state of the pagination process.
+                if(AM.DataProviders.WELL_KNOWN_VALUES.IsNextPagingParameter(parameter.Value) || AM.DataProviders.WELL_KNOWN_VALUES.IsNextPagingUrlParameter(parameter.Value)) continue;
+
+                // Do replacement of {stuff} type parameters in the path
+                if(parameter.Name.Contains("{{") && parameter.Name.Contains("}}")) {
+                    uriBuilder.Path = uriBuilder.Path.Replace(parameter.Name, System.Uri.EscapeDataString(parameter.Value.GetValueOrDefault(Properties.Resources.DataProviderNullValue)));
+                    continue;
+                }
+
+                // Add parameter to query string.
+                queryBuilder.Append(queryBuilder.Length > 0 ? '&' : '?');
+                queryBuilder.Append(System.Uri.EscapeDataString(parameter.Name));
+                queryBuilder.Append('=');
+                queryBuilder.Append(System.Uri.EscapeDataString(parameter.Value.GetValueOrDefault(Properties.Resources.DataProviderNullValue)));
+            }
+
+            // UriBuilder.Query adds its own leading "?", so stray ones are stripped first to avoid
+            // "??".
+            uriBuilder.Query = queryBuilder.ToString().Trim('?');
+        }
+
+        internal void ResetParameterValues() {
+            if(inputParameters == null)
+                ProcessInputDefinition();
+
+            foreach(var param in inputParameters)
+                param.Value = param.DefaultValue;
+        }
+
+        #region IDisposable Implementation
+        public void Dispose() {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        /// <summary>
+        /// Only OnSuccess subscribers are detached. Other events keep their handlers.
+        /// </summary>
+        protected virtual void Dispose(bool disposing) {
+            if(disposed)
+                return;
+            if(disposing && OnSuccess != null) {
+                foreach(EventHandler<AMWebserviceOnSuccessEventArgs> handler in OnSuccess.GetInvocationList())
+                    OnSuccess -= handler;
+            }
+            disposed = true;
+        }
+        #endregion
+
+        #region IScriptableProperties Implementation
+        public void SetProperty(string name, object value) {
+            // Only the "DataSet" name, matched case-insensitively, is handled. Any other property
+            // name is ignored.
+            if(name.Equals("DataSet", StringComparison.OrdinalIgnoreCase)) {
+                DataSet = value as DataSet;
+                // A non-empty CMSList deserialized from the data set takes priority over the type
+                // checks below.
+                var cmsList = DataSet.TableDeserialize<CMSList>();
+
+                if(cmsList != null && cmsList.Any()) {
+                    Result = new WSResultWrapper(cmsList);
+                    return;
+                }
+
+                // These checks inspect value, which is already known here as a DataSet or null.
+                // Anything else falls through to an empty-string result.
+                if(value is Nullable<DateTime>) {
+                    Result = new WSResultWrapper((DateTime?)value);
+                    return;
+                }
+
+                if(value is Nullable<DateTime>[]) {
+                    Result = new WSResultWrapper((DateTime?[])value);
+                    return;
+                }
+                if(value is bool) {
+                    Result = new WSResultWrapper((bool)value);
+                    return;
+                }
+
+                if(value is int) {
+                    Result = new WSResultWrapper((int)value);
+                    return;
+                }
+
+                if(value is int[]) {
+                    Result = new WSResultWrapper((int[])value);
+                    return;
+                }
+
+                if(value is double) {
+                    Result = new WSResultWrapper((double)value);
+                    return;
+                }
+
+                if(value is double[]) {
+                    Result = new WSResultWrapper((double[])value);
+                    return;
+                }
+
+                Result = new WSResultWrapper(string.Empty);
+                return;
+            }
+        }
+        #endregion
+        #region AMWebserviceEvents
+        /// <summary>
+        /// Occurs when the webservice execution is completed and parsing of the result is successful.
+        /// </summary>
+        [field:NonSerialized]
+        [field:IgnoreDataMember]
+        internal event EventHandler<AMWebserviceOnSuccessEventArgs> OnSuccess;
+
+        /// <summary>
+        /// Occurs when the next page data is available for a query with paging enabled.
+        /// </summary>
+        [field:NonSerialized]
+        [field:IgnoreDataMember]
+        internal event EventHandler<AMWebserviceNextPageOnSuccessEventArgs> OnNextPageAvailable;
+
+        /// <summary>
+        /// Occurs when an exception occurs during the request/parsing process.
+        /// </summary>
+        [field:NonSerialized]
+        [field:IgnoreDataMember]
+        internal event EventHandler<AMWebserviceOnFailedEventArgs> OnFailure;
+
+        /// <summary>
+        /// Occurs when a query with paging enabled has an error trying to retrieve more information.
+        /// </summary>
+        [field:NonSerialized]
+        [field:IgnoreDataMember]
+        internal event EventHandler<AMWebserviceOnFailedEventArgs> OnNextPageFailed;
+
+        /// <summary>
+        /// Occurs before the webservice execution is started.
+        /// </summary>
+        [field:NonSerialized]
+        [field:IgnoreDataMember]
+        internal event EventHandler OnPreExecute;
+
+
+        /// <summary>
+        /// Occurs when the webservice returns HTTP status code Unauthorized (401).
+        /// </summary>
+        [field:NonSerialized]
+        [field:IgnoreDataMember]
+        internal event EventHandler OnUnauthorized;
+
+        /// <summary>
+        /// Occurs when Cancel() is called prior to completion of the data provider execution.
+        /// </summary>
+        [field:NonSerialized]
+        [field:IgnoreDataMember]
+        internal event EventHandler OnCancelled;
+
+        /// <summary>
+        /// Occurs when an execution attempt is made using one or more invalid input parameters.
+        /// </summary>
+        [field:NonSerialized]
+        [field:IgnoreDataMember]
+        internal event EventHandler OnInvalidInputParameters;
+
+        /// <summary>
+        /// Occurs when execution progress needs to be reported.
+        /// </summary>
+        [field:NonSerialized]
+        [field:IgnoreDataMember]
+        internal event EventHandler<AMWebserviceProgressEventArgs> OnProgress;
+        #endregion
+    }
+}

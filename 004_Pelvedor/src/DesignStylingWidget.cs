@@ -1,0 +1,259 @@
+using Microsoft.Xrm.Sdk.Query;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UIKit;
+using System.Drawing;
+using Pelvedor.Controls;
+using CoreGraphics;
+using Foundation;
+using Pelvedor.iOS.Controls;
+using Elbevik.Threading;
+using System.Runtime.CompilerServices;
+
+namespace Pelvedor
+{
+	/// <summary>
+	/// Previews the design styling: one title row plus one row for each accessory font, floated
+	/// over the table.
+	/// </summary>
+	[Widget("Styling")]
+	class DesignStylingWidget : BaseList<CMSListContent, Pelvedor.New.DWDoubleListItem>, IAMNextPrevious, IAMUpdateable, ISupportsLiveUpdate
+	{
+		static int lastSelected;
+
+		UIImage[] images;
+		UIColor[] colors;
+		string baseFont, headerFont;
+		float baseFontSize;
+		UIImageView icon, icon_selected;
+		UIButton button, button_pressed;
+		DWLabel title, subtitle, bodytext, bodytext2;
+
+		UITextField textBox;
+		List<WeakReference> accessories;
+
+		public override void ViewDidLoad()
+		{
+			base.ViewDidLoad();
+
+			// The theme needs CurrentItem and CurrentCollection, and both must be set when this
+			// runs.
+			InvokeOnMainThread(this.UpdateTheme);
+		}
+
+		internal override void DidSelectRow(CMSListContent item, NSIndexPath indexPath)
+		{
+			
+		}
+
+		void UpdateTheme()
+		{
+			CMSProperties properties = new CMSProperties(CurrentItem, CurrentCollection.Cast<CMSListContent>().ToList());
+
+			table.BackgroundColor = UIColor.White;
+			table.SeparatorColor = properties.ListSeparatorColor.ToUIColor ();
+		}
+
+		void BuildView(DWLinearLayout lin)
+		{
+			LayoutTemplate titleTemplate;
+
+			titleTemplate = new LayoutTemplate(lin.Size.Width, 10)
+			{
+				DefaultFieldValues = new Dictionary<string, string>
+			{
+				{ "Name", "Abc" },
+			},
+			};
+
+			titleTemplate.DefaultFieldNames = new List<string>
+		{
+			"Name",
+		};
+
+			{
+				DWLinearLayout lin2 = new DWLinearLayout(new PointF(), this);
+				lin2.BackgroundColor = UIColor.White;
+				lin2.VerticalScrollingEnabled = true;
+				lin2.Padding = new Thickness(
+					0,
+					0,
+					0,
+					-20
+				);
+
+				lin2.SetSize(Environment.ScreenWidth, 40);
+
+
+				// The callback adds each built layout instance to the row container.
+				titleTemplate.Update(null, (layoutInstance) =>
+				{
+					layoutInstance.OnSelect += HandleOnSelect;
+
+					lin2.AddView(layoutInstance);
+				});
+
+				AddItemFloating(lin, lin2);
+
+				void HandleOnSelect(object sender, EventArgs e)
+				{
+
+				}
+			}
+
+
+			foreach (var accc in DesignStyling.AccessoryFonts)
+			{
+				DWLinearLayout lin2 = new DWLinearLayout(new PointF(), this);
+				lin2.BackgroundColor = UIColor.White;
+				lin2.VerticalScrollingEnabled = true;
+				lin2.Padding = new Thickness(
+					0,
+					0,
+					0,
+					-25
+				);
+				lin2.SetSize(Environment.ScreenWidth, 50);
+
+				// itemCount is used by the scroll handler to size the floating container.
+				itemCount++;
+
+				titleTemplate = new LayoutTemplate(lin.Size.Width, 10)
+				{
+					DefaultFieldValues = new Dictionary<string, string>
+			{
+				{ "Name", accc.Key },
+			},
+				};
+
+				titleTemplate.DefaultFieldNames = new List<string>
+		{
+			"Name"
+		};
+
+				titleTemplate.Update(null, (layoutInstance) =>
+				{
+					layoutInstance.OnSelect += HandleOnSelect;
+
+					lin2.AddView(layoutInstance);
+				});
+
+				void HandleOnSelect(object sender, EventArgs e)
+				{
+
+				}
+
+				AddItemFloating(lin, lin2);
+			}
+
+			int i = 0;
+
+			TableView.Source = new TableSource<CMSListContent, DesignStylingSingleContainerItem>(GetVisibleItems(), TableView, this);
+
+			TableView.LayoutSubviews();
+
+			TableView.ScrolledEvent += HandleScrolledEvent;
+			void HandleScrolledEvent(object sender, EventArgs e)
+			{
+				int c = 0;
+				foreach (var item in accessories)
+				{
+					if (item.Target != null)
+						c++;
+				}
+
+				// Height is row height times itemCount, plus 48 points (32 + 16) for each
+				// accessory still alive. For example, 44-point rows with 3 items and 2 live
+				// accessories give 132 + 96 = 228.
+				lin.SetSize(this.TableView.ContentSize.Width, TableView.RectForRowAtIndexPath(NSIndexPath.Create(0, 0)).Height * itemCount + (c * (32 + 16)));
+
+				int i2 = 0;
+				i = 0;
+				double count = 0;
+				// i counts header rows already passed and i2 counts subviews; a header turns black
+				// once the scroll offset passes its accumulated height.
+				foreach (var view in lin.ContainerView.Subviews)
+				{
+					if (i > 1 && view.Tag == -1)
+					{
+						(view.Subviews[0] as UILabel).TextColor = UIColor.FromName("LightGray");
+					}
+
+					if (i2 == 0)
+					{
+						count = view.Frame.Height;
+					}
+
+					if (i > i2 - 1)
+					{
+						count += view.Frame.Height + 20;
+					}
+
+					if (i2 == i + 1)
+					{
+						var start = i2 * TableView.RectForRowAtIndexPath(NSIndexPath.Create(0, 0)).Height + ((32 * i2));
+
+						if (TableView.ContentOffset.Y > (count))
+							(view.Subviews[0] as UILabel).TextColor = UIColor.Black;
+						else
+							if (!(TableView.ContentOffset.Y > start && TableView.ContentOffset.Y < start + (1 * TableView.RectForRowAtIndexPath(NSIndexPath.Create(0, 0)).Height)))
+						{
+							(view.Subviews[0] as UILabel).TextColor = UIColor.FromName("LightGray");
+						}
+
+						i++;
+					}
+
+					i2++;
+				}
+			}
+		}
+
+		void AddItemFloating(DWLinearLayout lin, UIView view)
+		{
+			PointF location = lin.NextLocation;
+			lin.AddView(view, location);
+		}
+
+		/// <summary>
+		/// Throws if any of these views is still null when the widget disappears.
+		/// </summary>
+		public override void ViewWillDisappear(bool animated)
+		{
+			base.ViewWillDisappear(animated);
+
+			icon.RemoveFromSuperview();
+			icon_selected.RemoveFromSuperview();
+			title.RemoveFromSuperview();
+			subtitle.RemoveFromSuperview();
+			button.RemoveFromSuperview();
+			button_pressed.RemoveFromSuperview();
+			bodytext.RemoveFromSuperview();
+			bodytext2.RemoveFromSuperview();
+		}
+
+		internal override void DrawCell(CMSListContent item, UITableViewCell cell, NSIndexPath index)
+		{
+			
+		}
+
+		public System.Collections.IList CurrentCollection
+		{
+			get;
+		}
+
+		public object CurrentItem { get; }
+
+		public void UpdateFromApplicationItem(ApplicationItem newItem)
+		{
+
+		}
+
+		public void PerformUpdate(ApplicationItem target, PropertyBag changes)
+		{
+			
+		}
+
+	}
+}

@@ -1,0 +1,58 @@
+using System;
+
+namespace Pelvedor
+{
+    /// <summary>
+    /// Request whose fetch and save steps are supplied as delegates rather than built in.
+    /// </summary>
+    internal class ExternalRequest<TData> : IDataRequest
+    {
+
+        #region url property 
+        string _url;
+        public string Url { get => _url; set => _url = value; }
+        #endregion url property 
+
+        #region OutputPath property 
+        public string OutputPath { get; private set; }
+        #endregion OutputPath property 
+
+        #region PerformRequestHandler property 
+        PerformRequestDelegate<TData> _performRequestHandler;
+        internal PerformRequestDelegate<TData> PerformRequestHandler { get => _performRequestHandler; set => _performRequestHandler = value; }
+        #endregion PerformRequestHandler property 
+
+        #region SaveHandler property 
+        Action<TData, string> _saveHandler;
+        internal Action<TData, string> SaveHandler { get => _saveHandler; set => _saveHandler = value; }
+        #endregion SaveHandler property 
+
+        /// <summary>
+        /// Handlers stay null here and must be assigned through the properties before use. url and
+        /// filename must be non-empty.
+        /// </summary>
+        public ExternalRequest(string url, string filename, string folder)
+        {
+            if (string.IsNullOrEmpty(url)) { throw new ArgumentNullException("url"); }
+            if (string.IsNullOrEmpty(filename)) { throw new ArgumentNullException("filename"); }
+
+            _url = url;
+            OutputPath = filename;
+        }
+
+        /// <summary>
+        /// Same checks as above, and both handlers are set in one step.
+        /// </summary>
+        public ExternalRequest(string url, string filename, string folder, PerformRequestDelegate<TData> performRequestHandler, Action<TData, string> saveHandler)
+        {
+            if (string.IsNullOrEmpty(url)) { throw new ArgumentNullException("url"); }
+            if (string.IsNullOrEmpty(filename)) { throw new ArgumentNullException("filename"); }
+
+            _url = url;
+            OutputPath = filename;
+
+            _performRequestHandler = performRequestHandler;
+            _saveHandler = saveHandler;
+        }
+    }
+}

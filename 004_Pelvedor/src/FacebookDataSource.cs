@@ -1,0 +1,55 @@
+using System;
+using System.Threading.Tasks;
+using Pelvedor.Dataconnectors.Facebook;
+using Pelvedor.DataModel;
+using Pelvedor.Extensions;
+using Pelvedor.IO;
+using Pelvedor.IoC;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace Pelvedor
+{
+	internal class FacebookDataSource<T> : BasePagingDataSource<T, string>
+	{
+		void UpdateRequestWithAccessToken()
+		{
+			// The request is rebuilt from its own URL only when a token is stored; otherwise it
+			// stays unchanged.
+			string facebookToken = PlatformUtilities.GetToken("FacebookAccessToken");
+			if (!string.IsNullOrEmpty(facebookToken) && request != null)
+			{
+				NetworkRequest newRequest = FacebookSetup.CreateFacebookRequest(request.Url);
+				request = newRequest;
+			} 
+		}
+	
+		public override async void Update(bool forceRefresh = false)
+		{ // Update data
+			// PrepareJsonData may return null, in which case there is nothing to await.
+			Task task = PrepareJsonData(forceRefresh);
+			if (task != null)
+				await task;
+			UpdateRequestWithAccessToken();
+			base.Update(forceRefresh);
+		}
+
+		protected override void UpdateFailedHandler (Object ex, IDataRequest request)
+		{
+			// The request is rebuilt before retrying so a token obtained meanwhile is used.
+			UpdateRequestWithAccessToken ();
+			if(ex is DataConnectorAuthenticationNeededException) {
+				// Authentication failures prompt for a token and retry only if one was obtained;
+				// the base failure path is skipped.
+				PlatformUtilities.RequestFacebookToken ((hasToken) => {
+					hasToken.Log("FacebookDataSource", "token returned from user authentication request");
+					if(hasToken) {
+						this.DoUpdate();
+					}
+				});
+			} else {
+				base.UpdateFailedHandler (ex, request);
+			}
+		}
+	}
+}

@@ -1,0 +1,52 @@
+using System;
+using UIKit;
+using Foundation;
+
+namespace Pelvedor
+{
+	/// <summary>
+	/// Counts are fixed at construction and reported synchronously. Liking is unsupported, and
+	/// DoLike never calls onResult.
+	/// </summary>
+	internal class FacebookLikeAndComment:ILikeAndComment
+	{
+		private string object_id;
+		private int likes,comments;
+		public	FacebookLikeAndComment(int likes, int comments, string object_id)
+		{
+			this.likes=likes;
+			this.comments=comments;
+			this.object_id=object_id;
+		}
+		public void CommentCount(LikeCommentCountDelegate onResult)
+		{
+			onResult(comments);
+		}
+		
+		public void LikeCount(LikeCommentCountDelegate onResult)
+		{
+			onResult(likes);
+		}
+		
+		public void DoLike(UIKit.UIViewController presentLoginParent, Action<object,bool> onResult)
+		{
+			return;
+		}
+		
+		public void PostedComment()
+		{
+		}
+		public bool DidLike 
+		{
+			get
+			{
+				return false;
+			}
+		}
+		
+		public bool CanLike 
+		{
+			get { return false; }
+		}
+	}
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+
+namespace Pelvedor
+{
+    internal static class IENumerableExtensions
+    {
+        /// <summary>
+        /// A null sequence is a no-op rather than an exception; a null mapFunction still throws on
+        /// the first item.
+        /// </summary>
+        public static void ForEach<T>(this IEnumerable<T> @enum, Action<T> mapFunction)
+        {
+            if (@enum == null)
+                return;
+            foreach (T obj in @enum)
+                mapFunction(obj);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Java.Lang
+{
+    class OutOfMemoryError : System.Exception
+    {
+        public OutOfMemoryError()
+        {
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using Newtonsoft.Json;
+using WebKit;
+
+using JavaScriptCore;
+
+
+
+namespace Pelvedor
+{
+    /// <summary>
+    /// Has no members beyond an empty constructor, so creating one does nothing.
+    /// </summary>
+    class JavaScriptNotificationModule
+    {
+        [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]
+        public JavaScriptNotificationModule()
+        {
+        }
+
+    }
+}

@@ -1,0 +1,167 @@
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Foundation;
+using UIKit;
+using System;
+using Pelvedor.Scripting;
+
+namespace Pelvedor
+{
+	class LayoutTemplate: IDisposable
+	{
+		/// <summary>
+		/// Rewrite rules applied in array order to turn loose markup into parseable XML: escape
+		/// stray quotes, lowercase names, strip CDATA or comment wrappers inside script and style,
+		/// and drop whitespace between tags and before "/&gt;".
+		/// </summary>
+		private static readonly KeyValuePair<Regex,MatchEvaluator>[] Html2Xml = new KeyValuePair<Regex,MatchEvaluator>[] {
+			new KeyValuePair<Regex,MatchEvaluator>(new Regex(@"(=[^""']*)""(?=[^""']*[>""'])|(?<=<!--[^<>]*)""(?=[^<>]*-->)"), m => m.Value.Replace("\"","&quot;")),
+			new KeyValuePair<Regex,MatchEvaluator>(new Regex(@"(=[^""']*)'(?=[^""']*[>""'])|(?<=<!--[^<>]*)'(?=[^<>]*-->)"), m => m.Value.Replace("'","&apos;")),
+			new KeyValuePair<Regex,MatchEvaluator>(new Regex(@"(?<=\s)[a-zA-Z_][-.0-9a-zA-Z_]*(?=[\s/=<>])"), m => m.Value.ToLowerInvariant()), 
+			new KeyValuePair<Regex,MatchEvaluator>(new Regex(@"(?<=<(script|style)[^<>]*>)(?:\s*<!\[CDATA\[|<!--)|(?:\]\]>|-->)\s*(?=</(?:script|style)>)"), m => string.Empty),
+			new KeyValuePair<Regex,MatchEvaluator>(new Regex(@"(?<=\s|\s/=""')[a-zA-Z_][-.0-9a-zA-Z_]*(?=\s*=(\s*""[^""]*""|\s*'[^']*'))"), m => m.Value.ToLowerInvariant()), 
+			new KeyValuePair<Regex,MatchEvaluator>(new Regex(@">\s+<"), m => "><"),
+			new KeyValuePair<Regex,MatchEvaluator>(new Regex(@"\s+/>"), m => "/>"),
+		};
+
+        internal static string EmptyDefinition = @"<template xmlns='http://android.schemas.com' />";
+
+		private Dictionary<string, Scripting.ControlProxy> controls = new Dictionary<string, ControlProxy>();
+		private List<IInputControl> inputControls = new List<IInputControl>();
+		private List<Expressions.Assignment> bindings = new List<Expressions.Assignment>();
+		private DWFrameLayout visualRoot;
+        private CMSListContent boundObject;
+
+		public DWFrameLayout VisualRoot { 
+			set { visualRoot = value; }
+		}
+
+		public CMSListContent BoundObject { 
+			get { return boundObject; }
+			private set { boundObject = value; }
+		}
+
+		public Style Style {
+			set {  
+				_style = value; 
+			}
+		}
+
+        /// <summary>
+        /// Shared across all templates and keyed by an integer, so entries outlive any single
+        /// instance.
+        /// </summary>
+        internal static Dictionary<int, LayoutDefinition> _cache = new Dictionary<int, LayoutDefinition>();
+
+		private Style _style;
+
+		public List<Expressions.Assignment> Bindings { get { return bindings; } }
+
+		public Dictionary<string, ControlProxy> Controls { get { return controls; } }
+
+		public List<IInputControl> InputControls { get { return inputControls; } }
+
+        bool showLayout;
+		public bool ShowLayout {
+			set { 
+				// Setting the flag only schedules a redraw; it is ignored until a root view is
+				// assigned.
+				showLayout = value; 
+				if (visualRoot != null)
+					visualRoot.SetNeedsDisplay ();
+			}
+		}
+
+        Pelvedor.Scripting.ScriptEngine script;
+		public ScriptEngine Script {
+			set { script = value; }
+		}
+
+        /// <summary>
+        /// Shared lock object for all instances, so parsing guarded by it is serialized across
+        /// templates.
+        /// </summary>
+        static object _xmlParseLock = new object();
+        bool firstTime = true;
+
+        public LayoutTemplate(CMSListContent activeItem = null)
+        {
+            boundObject = activeItem;
+		}
+
+		public void ExecuteEvent(string name, string eventName) 
+		{
+			if (script != null) {
+				// The script handler name is the event name with "_Click" appended, so an event
+				// "save" runs "save_Click".
+				var action = eventName + "_Click";
+				string field;
+				string data;
+				// A name ending in a bracketed part yields a field and its data; when the field is
+				// empty the script runs with no arguments.
+				Pelvedor.Text.TextProcessor.GetLastBracket(name, out field, out data);
+				var arg = new Dictionary<string,object>();
+				if (!string.IsNullOrEmpty(field))
+					arg.Add(field, data);
+				script.Execute (action, arg);
+			}
+		}
+
+		public void RegisterControl(string name, ControlProxy control)
+		{
+            // The first control registered under a name wins; later registrations with the same
+            // name are ignored.
+            if(!controls.ContainsKey(name))
+			    controls.Add (name, control);
+		}
+
+		public void RegisterBinding(Expressions.Assignment binding)
+		{
+			bindings.Add (binding);
+			// Bindings whose target takes input are also tracked so Submit can reach them.
+			if (binding.OrigTarget is IInputControl)
+				inputControls.Add (binding.OrigTarget as IInputControl);
+		}
+
+		public void DataBind(object data, bool measureCellSizeMode = false)
+		{
+			foreach (var binding in bindings)
+			{
+				// The binding's own measure mode is restored even if evaluation throws, so a
+				// measuring pass never leaks into a normal bind.
+				bool prevMeasurePartial = binding.MeasureCellSizeMode;
+				binding.MeasureCellSizeMode = measureCellSizeMode;
+				try
+				{
+					binding.Evaluate (data);
+				}
+				finally
+				{
+					binding.MeasureCellSizeMode = prevMeasurePartial;
+				}
+			}
+		}
+
+		public void Submit()
+		{
+			// Submits every input control in registration order.
+			foreach(var input in InputControls)
+				input.Submit();
+		}
+
+
+		internal void SetNeedsLayout()
+		{
+			if (visualRoot != null)
+				visualRoot.SetNeedsLayout ();
+		}
+
+        public void Dispose()
+        {
+            this.DisposeWhenInactive ();
+        }
+
+        protected virtual void Dispose(bool disposing)
+        { }
+    }
+}

@@ -1,0 +1,122 @@
+using System;
+using UIKit;
+using CoreGraphics;
+using Foundation;
+using ObjCRuntime;
+using System.Runtime.CompilerServices;
+using Pelvedor.Scripting;
+
+namespace Pelvedor
+{
+	/// <summary>
+	/// Paging scroll view that asks a delegate for each page view and raises OnPageSwitch when the
+	/// page changes.
+	/// </summary>
+	class LazyPageingScrollView : UIScrollView
+	{
+		#region Field
+
+		UIView[] activeViews;
+		protected ViewForScrollPageDelegate _getView;
+		bool needsReload;
+		HorizontalScrollPageSwitch onSwitch;
+
+		#endregion 
+
+		#region Property
+
+		public UIView[] ActiveView { [MethodImpl (MethodImplOptions.NoInlining)] get { return activeViews; } }
+		public ViewForScrollPageDelegate GetViewDelegate { [MethodImpl (MethodImplOptions.NoInlining)] set { this._getView = value; } }
+
+		#endregion
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public LazyPageingScrollView (IntPtr ptr) : base (ptr)
+		{
+			// Every constructor runs the same setup, so views loaded from native code and views
+			// created in code start out alike.
+			LoadInitialData ();
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		void LoadInitialData ()
+		{
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public LazyPageingScrollView () : base ()
+		{
+			LoadInitialData ();
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public LazyPageingScrollView (CGRect rect) : base (rect)
+		{
+			LoadInitialData ();
+		}
+
+		/// <summary>
+		/// Null until Initialize runs, or whenever another delegate replaces it. The setters below
+		/// then throw a NullReferenceException.
+		/// </summary>
+		protected MyScrollViewDelegate MyDelegate { [MethodImpl (MethodImplOptions.NoInlining)] get { return Delegate as MyScrollViewDelegate; }}
+		public HorizontalScrollPageScroll OnHorizontalScroll { [MethodImpl (MethodImplOptions.NoInlining)] set { MyDelegate.OnHorizontalScroll = value; } }
+		public EventHandler OnDraggingEnded { [MethodImpl (MethodImplOptions.NoInlining)] set { MyDelegate.OnDraggingEnded = value; } }
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public void Initialize ()
+		{
+			Delegate = new MyScrollViewDelegate (SwitchPage, this);
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public void UpdateContentSize (bool w, bool h)
+		{
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public override void LayoutSubviews ()
+		{
+			base.LayoutSubviews ();
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public void UpdateAfterRotate ()
+		{
+		}
+
+		/// <summary>
+		/// Jumps to the page without animation.
+		/// </summary>
+		public int SelectedPage { [MethodImpl (MethodImplOptions.NoInlining)] set { this.SetPageHorizontal (value, false); } }
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public void SetViewForPosition (UIView view, int position)
+		{	
+		}
+
+		/// <summary>
+		/// Handlers are combined on the field kept here. The delegate gets its own copy in its
+		/// constructor, so handlers added after Initialize do not reach it.
+		/// </summary>
+		public event HorizontalScrollPageSwitch OnPageSwitch
+		{
+			[MethodImpl (MethodImplOptions.NoInlining)]
+			add
+			{
+				onSwitch += value;
+			}
+
+			[MethodImpl (MethodImplOptions.NoInlining)]
+			remove
+			{
+				onSwitch -= value;
+			}
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public void SwitchPage (int newPage, int oldPage, UIScrollView scrollView)
+		{
+		}
+	}
+}

@@ -1,0 +1,81 @@
+using System;
+using System.Xml.Linq;
+
+using CoreLocation;
+using UIKit;
+
+namespace Pelvedor
+{
+	class LocatieInfo
+	{
+		string naam;
+		double latitude;
+		double longtitude;
+		double latitudeDelta;
+		double longitudeDelta;
+		string adres;
+		string woonplaats;
+		string website;
+
+		public string Naam { set { naam = value; } }
+		public double Latitude { set { latitude = value; } }
+		public double Longtitude { set { longtitude = value; } }
+		public double LatitudeDelta { set { latitudeDelta = value; } }
+		public double LongitudeDelta { set { longitudeDelta = value; } }
+		public string Adres { set { adres = value; } }
+		public string Woonplaats { set { woonplaats = value; } }
+		public string Website { set { website = value; } }
+		
+		public LocatieInfo ()
+		{
+		}
+		
+		public LocatieInfo (XElement input)
+		{
+		}
+		
+		public void OpenInGoogleMaps (double zoomLevel = 0)
+		{
+			var location = new CLLocation (latitude, longtitude);
+
+			// A zoom level of zero or less falls back to the launch options without a zoom level.
+			var options = zoomLevel > 0 ? this.GetLaunchOptions (location, zoomLevel) : this.GetLaunchOptions ();
+
+			UIActionSheet sheet = new UIActionSheet ("");
+
+			foreach (var option in options) {
+				sheet.AddButton (option.Key);
+			}
+
+			sheet.AddButton ("Cancel");
+			// The Cancel button is added after all the options, so its index equals the option
+			// count.
+			sheet.CancelButtonIndex = options.Count;
+			sheet.Clicked += (object sender, UIButtonEventArgs e) => {
+				var bi = e.ButtonIndex;
+				// The button index is matched to an entry by position in this list, so it must
+				// follow the same order the buttons were added in.
+				var sorted = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>> (options);
+
+				if (bi < sorted.Count) {
+					var url = sorted [bi].Value;
+
+					// Every choice except Apple Maps gets the name as query and the coordinate as
+					// center, for example "&q=Home&center=52.1,4.3".
+					if (!sorted [bi].Key.Equals ("Apple Maps"))
+						url = url + "&q=" + naam + "&center=" + location.Coordinate.Latitude + "," + location.Coordinate.Longitude;
+
+					UIApplication.SharedApplication.OpenUrl (new Foundation.NSUrl (url));
+				} else {
+					sheet.RemoveFromSuperview ();
+				}
+
+				return;
+			};
+
+			// The sheet is shown in the first application window.
+			UIWindow mainWindow = UIApplication.SharedApplication.Windows [0];
+			sheet.ShowInView (mainWindow);
+		}
+	}
+}

@@ -1,0 +1,29 @@
+using Foundation;
+using UIKit;
+
+namespace Pelvedor
+{
+	[Preserve(AllMembers=true)]
+	class LocatieItem : CMSListContent
+	{
+		/// <summary>
+		/// Stays null until InitializeType is called.
+		/// </summary>
+		CMSListContent type;
+
+		public LocatieItem(CMSListContent item) : base(item)
+		{
+		}
+
+		/// <summary>
+		/// Throws or returns whatever Data gives when the key is absent.
+		/// </summary>
+		public string LocatieTypeNaam { get { return Data["LocatieTypeNaam"]; } }
+		public CMSListContent LocatieType { get { return type; }  }
+
+        public void InitializeType(CMSListContent type)
+        {			
+			this.type =  type; 
+		} 
+	}
+}

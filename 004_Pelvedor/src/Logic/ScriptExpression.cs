@@ -1,0 +1,71 @@
+using System;
+
+using Pelvedor.Scripting;
+using Pelvedor.Scripting.Expressions;
+using Pelvedor.Scripting.Internals;
+
+namespace Pelvedor.Logic
+{
+    internal class ScriptExpression : Statement
+    {
+        Expression evaluation;
+        Expressions.IExpression evaluation2;
+
+        public ScriptExpression(string value)
+            : base()
+        {
+            evaluation = Expression.FromSource(value);
+
+#if DEBUG
+            evaluation2 = Expressions.Parser.ParseToExpression(value);
+#else
+            try
+            {
+                evaluation2 = Expressions.Parser.ParseToExpression(value);
+            }
+            catch
+            {
+                Log("ERROR Compling expression '{0}'", value);
+            }
+#endif
+        }
+
+
+        public override void Execute(Scope scope, Action<object> callback)
+        {
+            var isnull = (scope.Block == null || scope.Block.ViewController == null);
+            if (isnull) return;
+
+            if (evaluation2 != null)
+            {
+                callback(new AMExpression(evaluation2).Evaluate(scope));
+            }
+            else
+            {
+                evaluation.Evaluate(scope);
+                evaluation.EvaluationCompleted += (sender, e) =>
+                {
+                    if (!isnull) callback(e.Result);
+                };
+            }
+        }
+    }
+
+
+    internal class AMExpression : Expression
+    {
+        Expressions.IExpression expr;
+
+        public AMExpression(Expressions.IExpression expr)
+        {
+            this.expr = expr;
+        }
+
+        public override void Evaluate(Scope scope)
+        {
+            EvaluationCompleted?.Invoke(this, new ResultEventArgs(expr.Evaluate(scope), scope));
+        }
+
+        public override event EventHandler<ResultEventArgs> EvaluationCompleted;
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Linq;
+using System.Xml.Linq;
+
+using Pelvedor.Logic;
+using Pelvedor.Scripting;
+
+namespace Pelvedor.Logic
+{
+    internal class ScriptLogic : LogicStatement
+    {
+        string scriptValue;
+        ScriptEngine Script;
+
+        public ScriptLogic(XElement xml)
+            : base(xml)
+        {
+            // A script element with no children leaves Script null, and Execute would then throw.
+            AMLogger.Assert(xml, AMExceptionType.WorkflowError, AssignmentTags.Script);
+            if (xml.Elements().Count() < 1)
+            {
+                return;
+            }
+            // Only the first child element is used, with surrounding whitespace trimmed.
+            scriptValue = xml.Elements().First().Value.Trim();
+            Script = new AMScriptEngine(scriptValue, AssignmentTags.Script);
+        }
+
+
+        public override void Execute(Scope scope, Action<object> callback)
+        {
+            Script.Execute(scope, callback);
+        }
+    }
+}

@@ -1,0 +1,156 @@
+using System;
+using System.Linq;
+using UIKit;
+using Foundation;
+using CoreGraphics;
+
+namespace Pelvedor
+{
+	internal partial class MenuLayoutData
+	{
+		public float _columns;
+		public nint _rows;
+		public int MenuDepth;
+		public string itemImageId;
+		public string itemImagePressedId;
+		
+		public DWPadding ItemImagePadding;
+		public DWPadding TextPadding;
+		public DWPadding IconPadding;
+		public DWPadding GlobalPadding;
+		public DWPadding GlobalPaddingExtra;
+		public DWAlignment ItemImageAlignment;
+		public DWAlignment TextAlignment;
+		public DWAlignment IconAlignment;
+		public DWAlignment GlobalAlignment;
+		public bool boldFont = false;
+		public nfloat FontSize = 16;
+		public nfloat CellHeight = 64;
+		public bool Paging = false;
+		public bool ScrollHorizontal = false;
+		public int WeergaveNummer{ set{_rows=value;}}
+		int numberOfMenuItems;
+		public bool highlightBackgroundOnSelect = false;
+		public string HeaderTekst;
+		public string TopImage;
+		public string TopImageUrl;
+		public bool CanLockSlideInLandscape{ get{ return !(this.Paging || this.ScrollHorizontal);} }
+
+        public string FacebookVerticalMenuSeperator = "/ ";
+
+		public int MaxLinesTitle { get; private set;}
+		public float Columns
+		{
+			set{
+				_columns = value;
+			}
+		}
+		public nint Rows
+		{
+			set{
+				_rows = value;
+			}
+		}
+
+		public bool DynamicRowHeight { get{ return false;} }
+
+		public bool IsImageMenu { get { return itemImageId != null || itemImagePressedId != null; } }
+
+		public bool IconOnderop { get { return this.IconAlignment == DWAlignment.DWALIGNMENT_BOTTOMLEFT || this.IconAlignment == DWAlignment.DWALIGNMENT_BOTTOMRIGHT; } }
+		public bool TextBesideIcon { get { return this.IconAlignment == DWAlignment.DWALIGNMENT_LEFT || this.IconAlignment == DWAlignment.DWALIGNMENT_RIGHT || this.IconAlignment == DWAlignment.DWALIGNMENT_CENTERCENTER; } }
+		public bool IsIconenMenu { get { return this.IconOnderop || this.TextBesideIcon; } }
+		ApplicationItem model;
+		int menuItemCount;
+
+	    public MenuLayoutData ()
+		{
+		}
+
+        public float ExtraVerticalOffsetForScrollIndicator { get{ return 0f;}}
+        public int TextSizeForAndroid { get{ return 14;}}
+
+		internal void RemoveVerticalPadding (nfloat amount)
+		{
+            float modifieramountforios = 0.0f;
+
+            if (_rows == 1)
+                modifieramountforios = 4.5f;
+
+            if(TextSizeForAndroid < 14){
+                modifieramountforios -= (14-TextSizeForAndroid)*1.3f;
+            }
+
+            if(TextSizeForAndroid > 22)
+            {
+                modifieramountforios += (22-TextSizeForAndroid)/2;
+            }
+
+
+            if (this.GlobalAlignment == DWAlignment.DWALIGNMENT_LEFT || this.GlobalAlignment == DWAlignment.DWALIGNMENT_RIGHT || this.GlobalAlignment == DWAlignment.DWALIGNMENT_CENTERCENTER) {
+				// remove vertical padding
+				switch (this.GlobalAlignment) {
+				case DWAlignment.DWALIGNMENT_LEFT:
+				case DWAlignment.DWALIGNMENT_RIGHT:
+					this.GlobalPadding.Top -= amount;
+					this.GlobalPadding.Bottom -= amount + modifieramountforios;
+					break;
+				case DWAlignment.DWALIGNMENT_CENTERCENTER:
+                    this.GlobalPadding.Top -= amount;
+                    this.GlobalPadding.Bottom -= amount + modifieramountforios;
+					break;
+				}
+			} else if (this.GlobalAlignment == DWAlignment.DWALIGNMENT_TOPLEFT || this.GlobalAlignment == DWAlignment.DWALIGNMENT_TOPCENTERED || this.GlobalAlignment == DWAlignment.DWALIGNMENT_TOPRIGHT) {
+				this.GlobalPadding.Top -= amount;
+			} else {
+				this.GlobalPadding.Bottom -= amount + modifieramountforios;
+			}
+		}
+
+		public void AdjustMenuToFitScreen (nfloat topImageHeight)
+		{
+			if (this._rows > 0) {
+				this.RemoveVerticalPadding (4);
+				var sheight = UIScreen.MainScreen.Bounds.Height;
+				var menuItemAmount = DWRowHeightFactory.GetMenuRows(menuItemCount);
+				var aantal = Math.Min (6, menuItemAmount);
+				var framemargin = this.CellHeight * aantal;
+				if (!(double.IsNaN ((double)topImageHeight)) && topImageHeight>0) {
+					framemargin += topImageHeight;
+				} else if(this.DynamicRowHeight) {
+					framemargin *= 2;
+				}
+				// if framemargin < sheight padding must be added
+				var statusbarheight = UIApplication.SharedApplication.StatusBarHidden == false ? UIApplication.SharedApplication.StatusBarFrame.Size.Height : 0;
+				var offsety = sheight - (framemargin + statusbarheight);
+				if (!(double.IsNaN ((double)offsety)) && offsety > 0) {
+					this.numberOfMenuItems = (int)(offsety / 64);
+					if (this.numberOfMenuItems > 0) {
+						nfloat offsetyForDesignerMenu = offsety;
+
+                        var IpadModifier = !UIDevice.CurrentDevice.UserInterfaceIdiom.HasFlag(UIUserInterfaceIdiom.Pad) ? 0 : 1;
+                        if (this.AutoAdjust && (this.numberOfMenuItems < 0 || numberOfMenuItems > 8))
+						{
+							this.GlobalAlignment = DWAlignment.DWALIGNMENT_TOPLEFT;
+							this.GlobalPadding.Top = 0;
+                            this.GlobalPaddingExtra.Top = (offsetyForDesignerMenu /2f) + IpadModifier;
+                            GlobalPaddingExtra.Top -= IpadModifier;
+						}
+						else
+						{
+							this.GlobalAlignment = DWAlignment.DWALIGNMENT_TOPLEFT;
+							this.GlobalPadding.Top = (offsety / 2f)+4.5f + IpadModifier;
+						}
+						this.GlobalPadding.Top -= 2;
+
+					}
+				} else if (!(double.IsNaN ((double)topImageHeight)) && topImageHeight > 0 && !double.IsNaN ((double)offsety) && Math.Abs (offsety) < 64) {
+					// remove image height
+					this.GlobalAlignment = DWAlignment.DWALIGNMENT_TOPLEFT;
+					this.GlobalPadding.Top = 0;
+				}
+			}
+		}
+
+		public UIFont Font{ get { return UIFont.SystemFontOfSize (this.FontSize, this.boldFont ? UIFontWeight.Bold : UIFontWeight.Regular); } }
+	}
+}

@@ -1,0 +1,87 @@
+using System;
+using System.ComponentModel;
+using System.Net;
+using System.Net.Http;
+
+namespace Pelvedor
+{
+    class NetworkRequest: IDataRequest
+    {
+        internal delegate void ProgressChangedEventHandler(DownloadProgressChangedEventArgs e, string message);
+
+        #region url property
+        string _url;
+        public string Url { get { return _url; } set { _url = value; } }
+        #endregion url property
+
+        #region progress property
+        public int Progress { get; private set; } = 0;
+        public string ProgressMessage { get; private set; }
+
+        #endregion progress property
+
+        #region Credential property 
+        public NetworkCredential Credential { get; private set; }
+        #endregion Credential property 
+
+        #region continuewithonfailed property 
+        NetworkRequest _continueWithOnFailed;
+        public NetworkRequest ContinueWithOnFailed { get => _continueWithOnFailed; set => _continueWithOnFailed = value; }
+        #endregion continuewithonfailed property 
+
+        ProgressChangedEventHandler progressChanged;
+        public System.Net.WebHeaderCollection Headers { get; private set; }
+
+        public string OutputPath { get { return outputPath; } private set { outputPath = value; } }
+
+        public int Page { get { return page; } }
+
+        private int page;
+        private string outputPath;
+
+        /// <summary>
+        /// url and filename must be non-empty. A null or empty value throws ArgumentNullException.
+        /// </summary>
+        public NetworkRequest(string url, string filename, string folder = "", NetworkCredential credential = null, WebHeaderCollection headers = null)
+        {
+            if (string.IsNullOrEmpty(url)) { throw new ArgumentNullException("url"); }
+            if (string.IsNullOrEmpty(filename)) { throw new ArgumentNullException("filename"); }
+
+            _url = url;
+            OutputPath = filename;
+
+            Credential = credential;
+            Headers = headers;
+        }
+
+        /// <summary>
+        /// Builds a follow-up request that keeps the previous one as ContinueWithOnFailed.
+        /// Credential, Headers and OutputPath are not set on this path and stay null.
+        /// </summary>
+        public NetworkRequest(NetworkRequest previous, string nextUrl) {
+            _url = nextUrl;
+            _continueWithOnFailed = previous;
+        }
+
+        /// <summary>
+        /// Explicit accessors over the private delegate, so SetProgress can invoke it directly.
+        /// </summary>
+        public event ProgressChangedEventHandler ProgressChanged
+        {
+            add { progressChanged += value; }
+            remove { progressChanged -= value; }
+        }
+
+        /// <summary>
+        /// State is updated before handlers run, so they can read Progress and ProgressMessage. For
+        /// example, a 42% event sets Progress to 42.
+        /// </summary>
+        public void SetProgress(DownloadProgressChangedEventArgs e, string message = "")
+        {
+            Progress = e.ProgressPercentage;
+            ProgressMessage = message;
+
+            progressChanged?.Invoke(e, message);
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using Foundation;
+using UIKit;
+using Pelvedor.Widget;
+using Pelvedor.Collection;
+using Pelvedor.Configurations;
+
+namespace Pelvedor
+{
+	/// <summary>
+	/// Registers this connector for the PDFViewer widget.
+	/// </summary>
+	[DataConnector("PDFViewer", 1)]
+	[Preserve(AllMembers = true)]
+	internal class PDFDataConnector : DataConnector<IDataSource>
+	{
+		/// <summary>
+		/// The cache is shared by all connector instances.
+		/// </summary>
+		static readonly Cache<string, string> cache = new Cache<string, string>();
+
+		public PDFDataConnector()
+		{
+		}
+	}
+}

@@ -1,0 +1,183 @@
+using System;
+using CoreGraphics;
+using UIKit;
+
+namespace Pelvedor
+{
+	internal partial class PasswordView : UIView
+	{
+		UITextField [] characters;
+		DWLabel text;
+		string password;
+		const float KeyBoardHeight = 272f;
+		const int CharLength = 4;
+		KeyboardView keyboardView;
+		int TriesLeft;
+		DWLinearLayout lin;
+		string initialPassword;
+		public string PasswordInvalid = "PASSWORD INVALID";
+		public string PasswordEnter = "ENTER PASSWORD";
+		public string PasswordCreate = "CREATE PASSWORD";
+		public string PasswordRepeat = "REPEAT PASSWORD";
+		public string PasswordRepeatFail = "PASSWORD DIDN'T MATCH";
+
+		#region Events
+		public event Action<string> OnNewPasswordSet;
+		public event Action OnPasswordEnteredInvalid;
+		public event Action<string> OnPasswordEnteredSucces;
+		#endregion
+
+		public PasswordView (IntPtr ptr) : base (ptr)
+		{
+		}
+
+		public bool IsCreatingNewPassword {
+			get;
+			private set;
+		}
+
+		void UpdateBoard ()
+		{
+			for (var i = 0; i < CharLength; ++i) {
+				var view = characters [i];
+                var passLength = PasswordValue?.Length ?? 0;
+				if (i < passLength) {
+					view.Text = "*";
+					view.BackgroundColor = UIColor.White;
+				} else {
+					view.Text = "";
+					view.BackgroundColor = UIColor.LightGray;
+				}
+			}
+
+
+		}
+
+		void ResetBoard ()
+		{
+			this.PasswordValue = "";
+			text.SetPropertyValue ("text", this.PasswordEnter);
+
+			for (var i = 0; i < CharLength; ++i) {
+				var view = characters [i];
+				view.Text = "";
+				view.BackgroundColor = UIColor.LightGray;
+			}
+			Console.WriteLine ("Changing to:{0}", lin.LayoutMargins.Bottom);
+			this.lin.LayoutMargins = new UIEdgeInsets (182f, 104f, 147f, 104f);
+			Console.WriteLine ("Did Change to:{0}", lin.LayoutMargins.Bottom);
+			this.lin.LayoutControls ();
+		}
+
+		void OnPassChanged (object sender, EventArgs e)
+		{
+			if (PasswordValue.Length == CharLength) {
+				MainThread.CallWhenIdle (() => {
+					UpdateBoard ();
+					if (this.TriesLeft == 0 && password.ToUpper () != PasswordValue.ToUpper ()) {
+						this.UserInteractionEnabled = false;
+						//forgot password
+						Console.WriteLine ("Max tries, sending disabled event");
+						if (this.OnPasswordEnteredInvalid != null)
+							OnPasswordEnteredInvalid ();
+					} else if (IsCreatingNewPassword) {
+						if (initialPassword == null) {
+							initialPassword = PasswordValue;
+							ResetBoard ();
+							text.SetPropertyValue ("text", this.PasswordRepeat);
+						
+							this.lin.LayoutMargins = new UIEdgeInsets (250f, 104f, 147f, 104f);
+							this.lin.LayoutControls ();
+						} else {
+							if (initialPassword != PasswordValue) {
+								ResetBoard ();
+								initialPassword = null;
+								text.SetPropertyValue ("text", this.PasswordRepeatFail);
+							} else {
+								if (this.OnNewPasswordSet != null)
+									OnNewPasswordSet (PasswordValue);
+								this.UserInteractionEnabled = false;
+							}
+						}
+					} else if (password.ToUpper () != PasswordValue.ToUpper ()) {
+						--TriesLeft;
+						text.SetPropertyValue ("text", PasswordInvalid);
+						ResetBoard ();
+						Console.WriteLine ("Password did not match");
+
+					} else {
+						this.UserInteractionEnabled = false;
+						Console.WriteLine ("Password matched");
+						if (this.OnPasswordEnteredSucces != null)
+							OnPasswordEnteredSucces (PasswordValue);
+					}
+
+				});
+			} else {
+				UpdateBoard ();
+			}
+
+		}
+
+		public void SetText (string text)
+		{
+			this.text.SetPropertyValue ("text", text);
+		}
+
+		//password should be empty in the "create" case, or case where no password.
+		public PasswordView (string password, int maxTries, CGRect rect) : base (rect)
+		{
+			this.Frame = rect;
+			this.password = password;
+			IsCreatingNewPassword = String.IsNullOrEmpty (this.password);
+
+			this.text = new DWLabel ();
+			this.TriesLeft = maxTries;
+			if (IsCreatingNewPassword) {
+				text.SetPropertyValue ("text", this.PasswordCreate);
+			} else {
+				text.SetPropertyValue ("text", this.PasswordEnter);
+			}
+			text.TextAlignment = UITextAlignment.Center;
+			text.SetPropertyValue ("color", "#808080");
+			text.SetPropertyValue ("weight", "0.43");
+			text.SetPropertyValue ("size", 30);
+			text.SetPropertyValue ("position", "relative");
+			text.SetPropertyValue ("topPosition", rect.Height - KeyBoardHeight - 75);
+
+			var lp = new DWLayoutParam (this.text);
+			lp.Width = DWLayoutParam.FillParent;
+			lp.Height = DWLayoutParam.WrapContent;
+
+			var keyboardHeight = 150;
+			characters = new UITextField [CharLength];
+			var keyboard = 50 * CharLength;
+			var xloc = rect.Width - rect.Width / 2.0f - keyboard / 2.0f;
+			var ydrop = 6f;
+			for (var i = 0; i < CharLength; ++i) {
+				var character = new UITextField (new CGRect (50 * i + xloc, rect.Height - KeyBoardHeight - keyboardHeight - ydrop, 50, 50));
+				character.Font = UIFont.SystemFontOfSize (15);
+				character.BackgroundColor = UIColor.LightGray;
+				character.SetPropertyValue ("textalignment", "center");
+				character.Layer.CornerRadius = 5;
+				characters [i] = character; 
+				AddSubview (character);
+			}
+
+			this.lin = new DWLinearLayout (Orientation.Vertical);
+			var lin = this.lin;
+			lin.Frame = rect;
+			this.BackgroundColor = UIColor.White.ColorWithAlpha (0.9f);
+			lin.AddControl (text, lp);
+			this.AddSubview (lin);
+
+			this.keyboardView = new KeyboardView (rect);
+			this.AddSubview (keyboardView);
+			this.keyboardView.OnPassChanged += OnPassChanged;
+			lin.LayoutControls ();
+			this.PasswordValue = "";
+			this.Frame = rect;
+		}
+
+	}
+}

@@ -1,0 +1,5 @@
+using Pelvedor;
+using System.Reflection;
+using System.Runtime.Versioning;
+
+[assembly: AssemblyVersion("0.6.2096.27730")]

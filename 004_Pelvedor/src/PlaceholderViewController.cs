@@ -1,0 +1,49 @@
+using System;
+
+using UIKit;
+using Foundation;
+using Pelvedor;
+using CoreGraphics;
+
+namespace Pelvedor
+{
+	[Widget("Placeholder")]
+	class PlaceholderViewController : UIViewController, ISupportsApplicationItem
+	{
+        ApplicationItem applicationItem;
+	    public ApplicationItem ApplicationItem
+	    {
+	        set { applicationItem = value; }
+	    }
+		public PlaceholderViewController ()
+		{
+		}
+		
+		public PlaceholderViewController (IntPtr ptr) : base(ptr)
+		{
+		}
+
+		public override void DidReceiveMemoryWarning ()
+		{
+			base.DidReceiveMemoryWarning ();
+		}
+		
+		public override void ViewDidLoad ()
+		{
+			base.ViewDidLoad ();
+				
+			// ApplicationItem must be set before the view loads. Light gray is used when no
+			// background colour value is present.
+			var backgroundColorCode = applicationItem.values.Find (x => x is BackgroundColorCodeValue) as BackgroundColorCodeValue;
+			View.BackgroundColor = JHelper.GetColorFromCode (backgroundColorCode, UIColor.LightGray);
+        }
+
+		/// <summary>
+		/// The empty override makes unknown selectors sent to this controller do nothing instead of
+		/// reaching the base.
+		/// </summary>
+		public override void DoesNotRecognizeSelector (ObjCRuntime.Selector sel)
+		{
+		}
+	}
+}

@@ -1,0 +1,78 @@
+using System;
+using Pelvedor.Controls;
+using Foundation;
+using UIKit;
+
+namespace Pelvedor.Scripting
+{
+    [Preserve(AllMembers = true)]
+    internal partial class ButtonProxy : ControlProxy
+    {
+        public UIButton Button
+        {
+            get { return View as UIButton; }
+        }
+
+        /// <summary>
+        /// Value and Title both set the title for the normal state only. Other states follow it
+        /// unless they have their own title.
+        /// </summary>
+        public override string Value
+        {
+            set {
+                if (Button == null)
+                {
+                    return;
+                }
+
+                Button.SetTitle(value, UIControlState.Normal);
+            }
+        }
+
+        public string Title
+        {
+            set
+            {
+                if (Button == null)
+                {
+                    return;
+                }
+                
+                Button.SetTitle(value, UIControlState.Normal);
+            }
+        }
+
+        public void BindClick(Action action)
+        {
+            if (Button == null)
+            {
+                return;
+            }
+            // Removing every TouchUpInside target first is meant to stop handlers piling up when
+            // BindClick is called more than once.
+            Button.RemoveTarget(null, null, UIControlEvent.TouchUpInside);
+            // The action is checked when the tap happens, so a null action binds a tap that does
+            // nothing.
+            Button.TouchUpInside += (sender, e) =>
+            {
+                if (action != null)
+                {
+                    action();
+                }
+            };
+        }
+
+        public bool Enabled
+        {
+            set
+            {
+                if (Button == null) {
+                    return;
+                }
+                // A hidden button is never enabled. Becoming visible later does not enable it
+                // again; Enabled has to be set again.
+                Button.Enabled = value && Visible;
+            }
+        }
+    }
+}

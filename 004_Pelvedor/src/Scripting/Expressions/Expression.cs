@@ -1,0 +1,18 @@
+using System;
+using Pelvedor.Scripting.Internals;
+
+namespace Pelvedor.Scripting.Expressions
+{
+    /// <summary>
+    /// Base for expressions. The result or error arrives through EvaluationCompleted, and a handler
+    /// must be attached before Evaluate is called.
+    /// </summary>
+    public abstract class Expression
+    {
+        protected ExpressionType _nodeType;
+
+        public abstract event EventHandler<ResultEventArgs> EvaluationCompleted;
+
+        public abstract void Evaluate(Scope scope);
+    }
+}

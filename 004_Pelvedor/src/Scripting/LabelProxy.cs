@@ -1,0 +1,52 @@
+namespace Pelvedor.Scripting
+{
+    using Controls;
+    using Foundation;
+
+    [Preserve(AllMembers = true)]
+    internal partial class LabelProxy : ControlProxy
+    {
+        /// <summary>
+        /// This hides the inherited Label, which holds the caption, so inside this class Label
+        /// means the view as a DWLabel.
+        /// </summary>
+        public DWLabel Label
+        {
+            get { return View as DWLabel; }
+        }
+
+        /// <summary>
+        /// Both Value and Text set the label text, and both are ignored when the view is not a
+        /// DWLabel.
+        /// </summary>
+        public override string Value
+        {
+            set
+            {
+                if (Label == null) {
+                    return;
+                }
+                Label.Text = value;
+            }
+        }
+
+        public string Text
+        {
+            set {
+                if (Label == null) {
+                    return;
+                }
+                Label.Text = value;
+            }
+        }
+
+        public override void UpdateVisiblity()
+        {
+            if (Label != null)
+            {
+                // This overrides the base method so that only the label itself is hidden or shown.
+                Label.Hidden = !Visible;
+            }
+        }
+    }
+}

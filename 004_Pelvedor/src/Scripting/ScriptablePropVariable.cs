@@ -1,0 +1,17 @@
+namespace Pelvedor.Scripting
+{
+	internal class ScriptablePropVariable : Internals.VariableSymbol
+	{
+		/// <summary>
+		/// The override only forwards to the base property.
+		/// </summary>
+		public override object Value {
+			get {
+				return base.Value;
+			}
+			set {
+				base.Value = value;
+			}
+		}
+	}
+}

@@ -1,0 +1,25 @@
+using System;
+
+namespace Pelvedor.Services
+{
+    internal class ApplicationItemChangedEventArgs : EventArgs
+    {
+        internal ApplicationItem OldApplicationItem { get; private set; }
+
+        internal ApplicationItem NewApplicationItem { get; private set; }
+
+        /// <summary>
+        /// A fresh empty store is created per event so handlers can add arguments for the new item.
+        /// </summary>
+        internal ArgumentStore Arguments { get; private set; }
+
+		public ApplicationItemChangedEventArgs(ApplicationItem oldApplicationItem, ApplicationItem newApplicationItem)
+		{
+			OldApplicationItem = oldApplicationItem;
+			NewApplicationItem = newApplicationItem;
+            
+			//Prepare container to store arguments...
+			Arguments = new ArgumentStore();
+		}
+    }
+}

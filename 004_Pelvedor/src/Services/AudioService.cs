@@ -1,0 +1,242 @@
+using System;
+using System.Collections.Generic;
+using Pelvedor.DataModel;
+using Pelvedor.Widgets.Checkout;
+using Foundation;
+
+namespace Pelvedor.Services
+{
+    /// <summary>
+    /// Wraps one player from the platform provider and forwards playback calls to it; it also keeps
+    /// track of the registered audio source instances.
+    /// </summary>
+    [Preserve(AllMembers = true)]
+    class AudioService : IAudioService
+    {
+        public AudioSource CurrentAudioSource { get; private set; }
+        /// <summary>
+        /// When no source is set and the list is not empty, the first entry becomes current and is
+        /// kept.
+        /// </summary>
+        public IAudioSource CurrentAudioSourceInstance
+        {
+            get
+            {
+                // Only this getter takes the lock; SetCurrentAudioSource and
+                // UnregisterAudioSourceInstance write currentSource without it.
+                lock (syncRoot)
+                {
+                    if (currentSource == null && sources.Count > 0)
+                        currentSource = sources[0];
+                    return currentSource;
+                }
+            }
+        }
+
+        #region Events
+
+        public event EventHandler<CurrentAudioSourceChangedEventArgs> AudioSourceChanged;
+        public event Action<DWAlbum> AlbumChanged;
+        public event Action<DWTrack> TrackChanged;
+        public event EventHandler<DurationChangedEventArgs> CurrentPlaybackTimeChanged;
+        public event EventHandler<DurationChangedEventArgs> DurationChanged;
+        public event EventHandler<DurationAvailableEventArgs> DurationBecameAvailable;
+        public event EventHandler<EventArgs> PreparedToPlayChanged;
+        public event EventHandler<LoadStateDidChangeEventArgs> LoadStateChanged;
+
+        #endregion
+
+        #region Members
+
+        AudioSource player;
+        Action<DWAlbum> albumChangedHandler;
+        Action<DWTrack> trackChangedHandler;
+        bool wasPlaying;
+
+        #endregion
+
+        public AudioService()
+        {
+            player = PolymorphicProvider.Application.GetAudioSource();
+
+            // Only a NativeAudioSource gets its prepared-to-play change forwarded.
+            if(player is NativeAudioSource)
+                ((NativeAudioSource)player).PreparedToPlayChanged += delegate
+                    {
+                        FirePreparedToPlayChanged(this, EventArgs.Empty);
+                    };
+        }
+
+        void ShowSimulatorToast()
+        {
+        }
+
+        public void Next()
+        {
+            player.Next();
+        }
+
+        public void Pause()
+        {
+            player.Pause();
+        }
+
+        public void Play()
+        {
+            player.Play();
+        }
+
+        public void PlayOrPause()
+        {
+            if (player.IsPlaying)
+                Pause();
+            else
+                Play();
+        }
+
+        public void Previous()
+        {
+            player.Previous();
+        }
+
+        /// <summary>
+        /// Subscribes the instance and replays the player's current time, duration and the
+        /// instance's own album and track, so it starts in step without waiting for an event.
+        /// </summary>
+        public void RegisterAudioSourceInstance(IAudioSource source)
+        {
+            CurrentPlaybackTimeChanged += source.HandleCurrentPlaybackTimeChanged;
+            AlbumChanged += source.HandleAlbumChanged;
+            TrackChanged += source.HandleTrackChanged;
+            DurationChanged += source.HandleDurationChanged;
+            DurationBecameAvailable += source.HandleDurationBecameAvailable;
+
+            source.HandleCurrentPlaybackTimeChanged(player.CurrentPlaybackTime);
+
+            if (source.Album != null)
+                source.HandleAlbumChanged(source.Album);
+
+            if (source.Track != null)
+                source.HandleTrackChanged(source.Track);
+
+            source.HandleDurationChanged(player.Duration);
+
+            // Duration-available is sent only when the player says so; the duration itself is sent
+            // every time.
+            if (player.IsDurationAvailable)
+                source.HandleDurationBecameAvailable(player.Duration);
+        }
+
+        void FireLoadStateChanged(object sender, LoadStateDidChangeEventArgs e)
+        {
+            if (LoadStateChanged != null)
+                LoadStateChanged(sender, e);
+        }
+
+        void FirePreparedToPlayChanged(object sender, EventArgs e)
+        {
+            if (PreparedToPlayChanged != null)
+                PreparedToPlayChanged(sender, e);
+        }
+
+        void FireDurationBecameAvailable(object sender, DurationAvailableEventArgs e)
+        {
+            if (DurationBecameAvailable != null)
+                DurationBecameAvailable(sender, e);
+        }
+
+        void FireDurationChanged(object sender, DurationChangedEventArgs e)
+        {
+            if (DurationChanged != null)
+                DurationChanged(sender, e);
+        }
+
+        void FireCurrentPlaybackTimeChanged(object sender, DurationChangedEventArgs e)
+        {
+            if (CurrentPlaybackTimeChanged != null)
+                CurrentPlaybackTimeChanged(sender, e);
+        }
+
+        /// <summary>
+        /// Does not raise AlbumChanged. It adds a handler that, on the next raise, sets the active
+        /// album, clears the active track and removes itself; a second call before then replaces
+        /// the field, so the earlier handler is never removed.
+        /// </summary>
+        void FireAlbumChanged(DWAlbum newAlbum)
+        {
+            albumChangedHandler = e => {
+                ActiveAlbum = newAlbum;
+                ActiveTrack = null;
+                AlbumChanged -= albumChangedHandler;
+            };
+
+            AlbumChanged += albumChangedHandler;
+        }
+
+        void FireTrackChanged(DWTrack newTrack)
+        {
+            // With no player album, a track change is ignored.
+            if (player.Album == null)
+                return;
+
+            trackChangedHandler = e => {
+                ActiveTrack = newTrack;
+                TrackChanged -= trackChangedHandler;
+            };
+
+            TrackChanged += trackChangedHandler;
+        }
+
+        public void SetCurrentAudioSource(IAudioSource audioSourceInstance, AudioSource audioSource)
+        {
+            // Nothing is raised when both the instance and the source are unchanged.
+            if (currentSource == audioSourceInstance && CurrentAudioSource == audioSource)
+                return;
+
+            currentSource = audioSourceInstance;
+            CurrentAudioSource = audioSource;
+
+            if (AudioSourceChanged != null)
+                AudioSourceChanged(this, new CurrentAudioSourceChangedEventArgs(currentSource, CurrentAudioSource));
+        }
+
+        public void Stop()
+        {
+            player.Stop();
+        }
+
+        public void UnregisterAudioSourceInstance(IAudioSource audioSourceInstance)
+        {
+            // The getter may first promote sources[0], so an unregistered first entry can be
+            // stopped here.
+            if (CurrentAudioSourceInstance == audioSourceInstance)
+            {
+                currentSource = null;
+                Stop();
+            }
+
+            // The casts create delegates equal to those added at registration, so -= removes them.
+            CurrentPlaybackTimeChanged -= (EventHandler<DurationChangedEventArgs>)audioSourceInstance.HandleCurrentPlaybackTimeChanged;
+            AlbumChanged -= (Action<DWAlbum>)audioSourceInstance.HandleAlbumChanged;
+            TrackChanged -= (Action<DWTrack>)audioSourceInstance.HandleTrackChanged;
+            DurationChanged -= (EventHandler<DurationChangedEventArgs>)audioSourceInstance.HandleDurationChanged;
+            DurationBecameAvailable -= (EventHandler<DurationAvailableEventArgs>)audioSourceInstance.HandleDurationBecameAvailable;
+        }
+
+        #region Properties
+
+        public DWAlbum ActiveAlbum { get; private set; }
+        public DWTrack ActiveTrack { get; private set; }
+        public bool IsPlaying { get; private set; }
+
+        #endregion
+
+        #region Fields
+
+        IAudioSource currentSource;
+        List<IAudioSource> sources = new List<IAudioSource>();
+        object syncRoot = new object();
+
+        #endregion
+    }
+}

@@ -1,0 +1,183 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
+using System.Linq;
+using System.Text;
+
+using Pelvedor.DataModel;
+
+using Foundation;
+
+namespace Pelvedor.Services;
+
+/// <summary>
+/// Provides member functions for accessing service functionality of Pelvedor iOS CMS component.
+/// </summary>
+[Preserve (AllMembers = true)]
+class CMSDataService: ICMSDataService
+{
+	#region Constructors and Member Variables
+
+	readonly object syncRoot = new();
+	CMSListContent? currentCMSListContentItem;
+
+	Lazy<IApplicationService?> applicationService = new(() => EnvironmentHelper.GetService<IApplicationService>());
+
+	/// <summary>
+	/// Gets the current CMS list content.
+	/// </summary>
+	/// <value>The current CMS list content.</value>
+	public CMSListContent? CurrentCMSListContentItem
+	{
+		get => currentCMSListContentItem;
+	}
+
+	#endregion // Constructors and Member Variables
+
+	#region Methods and Events
+
+	/// <summary>
+	/// Occurs when CMS list content has changed.
+	/// </summary>
+	public event EventHandler<CMSListContentItemChangedEventArgs>? CurrentCMSListContentItemChanged;
+
+	/// <summary>
+	/// Saves the CMS list as a text file in the help files folder.
+	/// </summary>
+	/// <param name="cmsList">CMS list.</param>
+	public void SaveCMSListToFile (CMSList cmsList)
+	{
+		// Get the help content folder
+		var folderPath =
+			System.IO.Path.Combine (ApplicationContext.Current.CurrentApplicationUserFolder,
+			"help");
+		System.Diagnostics.Debug.WriteLine ("Folder: " + folderPath);
+
+		// Ensure that any webarchive files are cleaned up
+		var webArchives = new[] {
+			"index.xml",
+			"webArchive.xml",
+		};
+
+		foreach (var webArchive in webArchives) {
+			var webArchivePath = System.IO.Path.Combine (folderPath, webArchive);
+			if (System.IO.File.Exists (webArchivePath)) {
+				System.IO.File.Delete (webArchivePath);
+			}
+		}
+
+		// Rows are only added when the help table below has been loaded with columns and rows;
+		// with an empty table every saved file is skipped.
+		DataTable source = new();
+
+		// With a new folder each saved file is read and indexed as a row; the else branch below
+		// swaps this for a cleanup action.
+		Action<string> kon = (path) => {
+			var data = System.IO.File.ReadAllBytes (path);
+			if (!source.HasErrors && source.Columns.Count > 0 && source.Rows.Count > 0) {
+				var timestamp = System.IO.File.GetLastWriteTime (System.IO.Path.Combine (folderPath, "index.xml"));
+				source.Rows.Add (source.Columns[ 0 ].ColumnName, "assemblycwd://" + path[ folderPath.Length.. ], timestamp, data);
+			}
+		};
+
+		ApplicationContext.Current.CurrentApplication.LoadSchema (Schema.Help);
+
+		if (!System.IO.Directory.Exists (folderPath)) {
+			System.IO.Directory.CreateDirectory (folderPath);
+		} else {
+			// Here the folder already exists, so every file saved below is deleted again.
+			kon = (path) => {
+				if (string.Compare (path, System.IO.Path.Combine (folderPath, "index.xml")) != 0) {
+					System.IO.File.Delete (path);
+				} else {
+					// Only a path equal to the index file path swaps in the help table, and that
+					// index file was deleted above.
+					source = ApplicationContext.Current.CurrentApplication.Schema.Tables["help"];
+				}
+			};
+		}
+
+		var content = new Dictionary<Pelvedor.DataModel.CMSContentType, string> {
+			[ Pelvedor.DataModel.CMSContentType.Help ] = "help",
+			[ Pelvedor.DataModel.CMSContentType.RichText ] = "rtf",
+			[ Pelvedor.DataModel.CMSContentType.XHtml ] = "html"
+		};
+
+		foreach (var item in cmsList) {
+			if (String.IsNullOrEmpty (item.Producer)) {
+				continue;
+			}
+
+			var fileExtension = "";
+			// Items with no content type, or one not in the map, get an empty extension, so the
+			// name ends in a dot.
+			if (item.ContentType.HasValue && content.ContainsKey (item.ContentType.Value)) {
+				fileExtension = content[ item.ContentType.Value ];
+			}
+
+			// Truncate to a reasonable length
+			var filename = item.Name;
+			// Names are cut to 48 characters before filtering, so the result can be shorter than
+			// 48.
+			if (filename.Length > 48) {
+				filename = filename[ ..48 ];
+			}
+
+			// Remove characters that aren't in the whitelist
+			var b = new StringBuilder ();
+			foreach (var c in filename) {
+				if (c >= 'a' && c <= 'z' || c >= 'A' && c <= 'Z' || c >= '0' && c <= '9' || c == '.' || c == '-' || c == '_') {
+					b.Append (c);
+				}
+			}
+			filename = b.ToString ();
+
+			// A name made only of filtered-out characters would give an empty file name, so the
+			// item is skipped.
+			if (filename.Length == 0) {
+				Debug.Print ("Unable to build a reasonable file name for item with name '{0}'", item.Name);
+				continue;
+			}
+
+			var path = System.IO.Path.Combine (folderPath, filename + "." + fileExtension);
+
+			var sequenceNumber = 1;
+			// Existing names get a counter, e.g. "a.html", then "a(1).html", "a(2).html".
+			while (System.IO.File.Exists (path)) {
+				path = System.IO.Path.Combine (folderPath, filename + "(" + sequenceNumber.ToString () + ")." + fileExtension);
+				sequenceNumber++;
+			}
+
+			if (this.applicationService != null) {
+				item.StoreAsFile (
+					path,
+					applicationService.Value!.CurrentApplication);
+			}
+
+			kon (path);
+		}
+
+		// The whole schema is written with its schema definition, so the index is rewritten on
+		// every save.
+		ApplicationContext.Current.CurrentApplication.Schema.WriteXml (
+			System.IO.Path.Combine (folderPath, "index.xml"),
+			System.Data.XmlWriteMode.WriteSchema
+		);
+	}
+
+	/// <summary>
+	/// Sets the new current CMS list content item to the specified value.
+	/// </summary>
+	///
+	/// <param name="newCMSListContentItem">
+	/// New CMS list content item.
+	/// </param>
+	public void SetCurrentCMSListContentItem (CMSListContent? newCMSListContentItem)
+	{
+		this.currentCMSListContentItem = newCMSListContentItem;
+		CurrentCMSListContentItemChanged?.Invoke (this, new CMSListContentItemChangedEventArgs (newCMSListContentItem));
+	}
+
+	#endregion // Methods and Events
+}

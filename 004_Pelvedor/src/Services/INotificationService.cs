@@ -1,0 +1,45 @@
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+
+namespace Pelvedor.Services
+{
+    /// <summary>
+    /// Push notification state and the device token, plus command libraries for handling
+    /// notification actions.
+    /// </summary>
+    internal interface INotificationService
+    {
+        bool NotificationsEnabled { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        string NotificationToken { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        /// <summary>
+		/// handles a notification that was received in the background. 
+		/// </summary>
+		/// <param name="action">The action to take.</param>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void HandleNotificationAction(string action);
+
+        /// <summary>
+        /// Registered by type argument only. TLibrary must implement ICommandMethodLibrary.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void RegisterCommandLibrary<TLibrary>() where TLibrary : ICommandMethodLibrary;
+
+        /// <summary>
+        /// Each enable and disable method comes in a synchronous bool form and an async
+        /// Task&lt;bool&gt; form.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        bool EnablePushNotifications();
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        Task<bool> EnablePushNotificationsAsync();
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        bool DisablePushNotifications();
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        Task<bool> DisablePushNotificationsAsync();
+    }
+}

@@ -1,0 +1,22 @@
+using System.Runtime.CompilerServices;
+using Foundation;
+using UIKit;
+
+namespace Pelvedor.Services
+{
+    /// <summary>
+    /// Hands iOS notification payloads over for processing.
+    /// </summary>
+    internal interface INotificationServiceIOS
+    {
+        /// <summary>
+        /// triggeredFromFinishedLaunching tells a payload received at app launch apart from one
+        /// received while running.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void ProcessNotification(NSDictionary options, bool triggeredFromFinishedLaunching);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void ProcessLocalNotification(UILocalNotification notification);
+    }
+}

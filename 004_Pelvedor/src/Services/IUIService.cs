@@ -1,0 +1,48 @@
+using System;
+using System.Runtime.CompilerServices;
+using Foundation;
+using UIKit;
+
+namespace Pelvedor.Services
+{
+    /// <summary>
+    /// Alerts, modal views and cached table row heights.
+    /// </summary>
+    internal interface IUIService
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void CloseAllAlertMessages();
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void DismissModalView(object controllerInstance);
+
+        /// <summary>
+        /// Like DismissModalView, but runs the callback afterwards.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void DismissModalViewWithCallback(object controllerInstance, Action callback);
+
+        /// <summary>
+        /// By default onButtonClickHandler is null. Its int argument identifies the pressed entry
+        /// in the buttons array.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void ShowAlertMessage(string title, string message, string[] buttons, Action<int> onButtonClickHandler = null);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void ShowModalView(ApplicationItem applicationItem);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void ShowModalView(object controllerInstance);
+
+        /// <summary>
+        /// Row heights are keyed by item and index path. GetHeightForRow reads back what was stored
+        /// here.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void AddHeightForRow(object item, NSIndexPath path, nfloat height);
+        
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        nfloat GetHeightForRow(object item, NSIndexPath path);
+    }
+}

@@ -1,0 +1,19 @@
+using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
+
+namespace Pelvedor.Services
+{
+    /// <summary>
+    /// Runs external web calls in a synchronous form or an async Task form. Both return the same
+    /// result type.
+    /// </summary>
+    internal interface IWebWorkerService
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        ExternalWebCallResult Execute(ExternalWebCall webCall);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        Task<ExternalWebCallResult> ExecuteAsync(ExternalWebCall webCall);
+
+    }
+}

@@ -1,0 +1,50 @@
+using System;
+
+namespace Pelvedor.Services
+{
+	internal class RegionEventArgs :  EventArgs
+	{
+		/// <summary>
+		/// These setters are public to the assembly but reads are private, so only this class can
+		/// use the values.
+		/// </summary>
+		internal double Latitude
+		{
+			set;
+			private get;
+		}
+
+		internal double Longitude
+		{
+			set;
+			private get;
+		}
+
+		internal double Radius
+		{
+			set;
+			private get;
+		}
+
+		internal string Name
+		{
+			set;
+			private get;
+		}
+
+		/// <summary>
+		/// Private so instances always come through the full constructor.
+		/// </summary>
+		private RegionEventArgs()
+		{
+		}
+
+		public RegionEventArgs(double latitude, double longitude, double radius, string name)
+		{
+			Latitude = latitude;
+			Longitude = longitude;
+			Radius = radius;
+			Name = name;
+		}
+	}
+}

@@ -1,0 +1,363 @@
+using System;
+using System.Collections.Generic;
+using Pelvedor.Platform.Web;
+using Pelvedor.StaticResources.Controls.CustomRefreshControl;
+using PelvedorApp.iOS;
+using Foundation;
+using UIKit;
+using CoreGraphics;
+
+namespace Pelvedor.Services
+{
+    [Preserve(AllMembers = true)]
+    internal partial class UIService : IUIService
+    {
+        private readonly object syncRoot;
+        private readonly Dictionary<int, nfloat> cachedCellHeights;
+
+        public UIService()
+            : base()
+        {
+            this.syncRoot = new object();
+            this.cachedCellHeights = new Dictionary<int, nfloat>();
+        }
+
+        public void CloseAllAlertMessages()
+        {
+        }
+
+        #region Show and Close modal view
+
+        /// <summary>
+        /// If the first controller in the top navigation stack already has a modal, this goes
+        /// through DismissModalViewWithCallback. Otherwise the view is wrapped in a new navigation
+        /// controller and handed to DismissModalViewController.
+        /// </summary>
+        public void DismissModalView(object controllerInstance)
+        {
+            UIViewController viewController = controllerInstance as UIViewController;
+            if(viewController != null)
+            {
+                UIViewController topController = null;
+                UINavigationController nav = Application.IOSSpecificTopController as UINavigationController;
+                if(nav != null && nav.ViewControllers.Length != 0)
+                    topController = nav.ViewControllers[0];
+                
+                // Only the first controller of the navigation stack is checked for a modal, not
+                // the visible one.
+                if(topController != null && topController.ModalViewController != null)
+                {
+                    DismissModalViewWithCallback(viewController, () => {
+                    });
+                }
+                else
+                {
+                    UINavigationController navController = new UINavigationController(rootViewController: viewController);
+                    DismissModalViewController(
+                        controllerToPresent: navController,
+                        callback: () => viewController.DismissViewController(true, null),
+                        animated: true,
+                        topController: topController
+                    );
+                }
+            }
+        }
+        public void DismissModalViewWithCallback(object controllerInstance, Action callback)
+        {
+            UIViewController viewController = controllerInstance as UIViewController;
+            if(viewController != null)
+            {
+                UIViewController topController = null;
+                UINavigationController nav = Application.IOSSpecificTopController as UINavigationController;
+                if(nav != null && nav.ViewControllers.Length != 0)
+                    topController = nav.ViewControllers[0];
+
+                if(topController != null && topController.ModalViewController != null)
+                {
+                    DismissModalViewController(
+                        controllerToPresent: viewController,
+                        callback: callback,
+                        animated: true,
+                        topController: topController
+                    );
+                }
+                else
+                {
+                    UINavigationController navController = new UINavigationController(rootViewController: viewController);
+                    DismissModalViewController(
+                        controllerToPresent: navController,
+                        callback: () => {
+                            // The caller's callback runs before the view controller is dismissed.
+                            callback();
+                            viewController.DismissViewController(true, null);
+                        },
+                        animated: true,
+                        topController: topController
+                    );
+                }
+            }
+        }
+
+        #endregion
+
+        #region Helper methods
+
+        public void ShowAlertMessage(String title, String message, String[] buttons, Action<Int32> onButtonClickHandler = null)
+        {
+            UIAlertView alertView = new UIAlertView {
+                Title = title,
+                Message = message
+            };
+            // The alert is disposed only when a handler was given. Without one, it is left for the
+            // garbage collector.
+            EventHandler<UIButtonEventArgs> dismissedHandler = (sender, e) => {
+                if(onButtonClickHandler != null)
+                {
+                    onButtonClickHandler((int)e.ButtonIndex);
+                    alertView.Dispose();
+                }
+            };
+
+            // A null buttons array gives a single localized OK button. An empty array gives an
+            // alert with no buttons.
+            if(buttons == null)
+                alertView.AddButton(title: StringResources.Get(id: StringResources.OKButton));
+            else
+                foreach(String s in buttons)
+                    alertView.AddButton(s);
+
+            alertView.Dismissed += dismissedHandler;
+            alertView.Show();
+        }
+
+        public void ShowModalView(ApplicationItem applicationItem)
+        {
+            UIViewController viewController = Context.Current.Platform.GetViewController(applicationItem);
+            UIViewController topController = Context.Current.Platform.GetTopController() as UIViewController;
+
+            if(viewController == null)
+            {
+                Log.Error("could not resolve application to viewController \n{0}", applicationItem);
+                return;
+            }
+
+            // topController is not null-checked, so a top controller that is not a
+            // UIViewController fails here.
+            if(topController.IsModalRoot())
+                DismissModalViewWithCallback(
+                    controllerInstance: viewController,
+                    callback: () => {
+                        DismissModalViewController(
+                            controllerToPresent: viewController,
+                            callback: () => topController.DismissViewController(true, null),
+                            animated: false);
+                    }
+                );
+            else
+            {
+                UINavigationController navController = new UINavigationController(viewController);
+                DismissModalViewController(
+                    controllerToPresent: navController,
+                    callback: () => topController.DismissViewController(true, null),
+                    animated: true,
+                    topController: topController
+                );
+            }
+        }
+        public void ShowModalView(ApplicationItem applicationItem, ModalViewOptions options)
+        {
+            UIViewController viewController = Context.Current.Platform.GetViewController(applicationItem);
+            UIViewController topController = Context.Current.Platform.GetTopController() as UIViewController;
+
+            if(viewController == null)
+            {
+                Log.Error("could not resolve application to viewController \n{0}", applicationItem);
+                return;
+            }
+
+            if(topController.IsModalRoot())
+                DismissModalViewWithCallback(
+                    controllerInstance: viewController,
+                    callback: () => {
+                        ShowModalView(
+                            controllerInstance: viewController,
+                            options: options
+                        );
+                    }
+                );
+            else
+                ShowModalView(
+                    controllerInstance: viewController,
+                    options: options
+                );
+        }
+
+        public void ShowModalView(object controllerInstance)
+        {
+            UIViewController viewController = controllerInstance as UIViewController;
+            UIViewController topController = Context.Current.Platform.GetTopController() as UIViewController;
+
+            if(viewController == null)
+            {
+                Log.Error("could not resolve application to viewController \n{0}", controllerInstance);
+                return;
+            }
+            // Inside an existing modal stack the view is pushed, not presented, so the
+            // options-based transitions do not apply.
+            if(topController.IsModalRoot())
+            {
+                UINavigationController navController = topController.GetModalRoot();
+                navController.PushViewController(viewController, true);
+            }
+            else
+            {
+                UINavigationController navController = new UINavigationController(viewController);
+                DismissModalViewController(
+                    controllerToPresent: navController,
+                    callback: () => topController.DismissViewController(true, null),
+                    animated: true,
+                    topController: topController
+                );
+            }
+        }
+        /// <summary>
+        /// Options without a dedicated branch fall back to plain presentation.
+        /// </summary>
+        public void ShowModalView(object controllerInstance, ModalViewOptions options)
+        {
+            switch(options)
+            {
+                case ModalViewOptions.FlipHorizontal:
+                    ShowModalViewWithFlipHorizontalTransition(controllerInstance: controllerInstance as UIViewController, options: options);
+                    break;
+                case ModalViewOptions.CoverVirtical:
+                    ShowModalViewWithCoverVirticalTransition(controllerInstance: controllerInstance as UIViewController, options: options);
+                    break;
+                case ModalViewOptions.AsPagesheet:
+                    ShowModalViewAsPopUp(controllerInstance: controllerInstance as UIViewController, options: options);
+                    break;
+                default:
+                    ShowModalView(
+                        controllerInstance: controllerInstance
+                    );
+                    break;
+            }
+        }
+
+        private void ShowModalViewWithFlipHorizontalTransition(UIViewController controllerInstance, ModalViewOptions options)
+        {
+            UIViewController viewController = controllerInstance;
+            UIViewController topController = Context.Current.Platform.GetTopController() as UIViewController;
+
+            if(viewController == null)
+            {
+                Log.Error("could not resolve application to viewController \n{0}", controllerInstance);
+                return;
+            }
+            if(topController.IsModalRoot())
+                DismissModalViewWithCallback(
+                    controllerInstance: viewController,
+                    callback: () => {
+                        DismissModalViewController(
+                            controllerToPresent: viewController,
+                            callback: () => topController.DismissViewController(true, null),
+                            animated: false,
+                            topController: topController,
+                            transition: UIModalTransitionStyle.FlipHorizontal
+                        );
+                    }
+                );
+            else
+            {
+                UINavigationController navController = new UINavigationController(viewController);
+                DismissModalViewController(
+                    controllerToPresent: navController,
+                    callback: () => topController.DismissViewController(true, null),
+                    animated: true,
+                    topController: topController,
+                    transition: UIModalTransitionStyle.FlipHorizontal
+                );
+            }
+        }
+
+        private void ShowModalViewWithCoverVirticalTransition(UIViewController controllerInstance, ModalViewOptions options)
+        {
+            UIViewController viewController = controllerInstance;
+            UIViewController topController = Context.Current.Platform.GetTopController() as UIViewController;
+
+            if(viewController == null)
+            {
+                Log.Error("could not resolve application to viewController \n{0}", controllerInstance);
+                return;
+            }
+            if(topController.IsModalRoot())
+                DismissModalViewWithCallback(
+                    controllerInstance: viewController,
+                    callback: () => {
+                        DismissModalViewController(
+                            controllerToPresent: viewController,
+                            callback: () => topController.DismissViewController(true, null),
+                            animated: false,
+                            topController: topController,
+                            transition: UIModalTransitionStyle.CoverVertical
+                        );
+                    }
+                );
+            else
+            {
+                UINavigationController navController = new UINavigationController(viewController);
+                DismissModalViewController(
+                    controllerToPresent: navController,
+                    callback: () => topController.DismissViewController(true, null),
+                    animated: true,
+                    topController: topController,
+                    transition: UIModalTransitionStyle.CoverVertical
+                );
+            }
+        }
+
+        private void ShowModalViewAsPopUp(UIViewController controllerInstance, ModalViewOptions options)
+        {
+            UIViewController viewController = controllerInstance;
+            UIViewController topController = Context.Current.Platform.GetTopController() as UIViewController;
+
+            if(viewController == null)
+            {
+                Log.Error("could not resolve application to viewController \n{0}", controllerInstance);
+                return;
+            }
+            if(topController.IsModalRoot())
+                DismissModalViewWithCallback(
+                    controllerInstance: viewController,
+                    callback: () => {
+                        DismissModalViewController(
+                            controllerToPresent: viewController,
+                            callback: () => topController.DismissViewController(true, null),
+                            animated: false,
+                            topController: topController,
+                            presentationStyle: UIModalPresentationStyle.PageSheet
+                        );
+                    }
+                );
+            else
+            {
+                UINavigationController navController = new UINavigationController(viewController);
+                DismissModalViewController(
+                    controllerToPresent: navController,
+                    callback: () => topController.DismissViewController(true, null),
+                    animated: true,
+                    topController: topController,
+                    presentationStyle: UIModalPresentationStyle.PageSheet
+                );
+            }
+        }
+
+        public void AddHeightForRow(Object item, NSIndexPath path, nfloat height)
+        {
+            lock(syncRoot)
+                // get hash code for item and add offset according to row number
+                cachedCellHeights[item.GetHashCode() + (int)path.Row] = height;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Runtime.CompilerServices;
+using Pelvedor.Widgets;
+
+namespace Pelvedor
+{
+    /// <summary>
+    /// Hosts a frame layout one screen wide and keeps the view height in step with the layout
+    /// height.
+    /// </summary>
+    class SettingsDetailTemplateViewController : WidgetBase
+    {
+		private DWFrameLayout lin;
+
+		public SettingsDetailTemplateViewController()
+		{
+
+		}
+
+		public SharedView ContentView
+		{
+			get;
+		}
+
+		internal override void CleanUp()
+		{
+			base.CleanUp();
+		}
+
+		public override void ViewDidLoad()
+		{
+			base.ViewDidLoad();
+
+			View.BackgroundColor = UIKit.UIColor.White;
+
+			// The starting height of 10 is a placeholder; FrameSizeChanged supplies the real
+			// height.
+			lin = new DWFrameLayout(new System.Drawing.AMSize(Environment.ScreenWidth, 10), this);
+			lin.AttachedViewController = this;
+			MainView.AddSubview(lin);
+
+			lin.FrameSizeChanged += (obj) =>
+			{
+				ViewHeight = obj.Height;
+			};
+		}
+    }
+
+
+	/// <summary>
+	/// Holds a template and a layout, and passes the layout to the bind callback each time one is
+	/// assigned.
+	/// </summary>
+	class SharedView
+	{
+		protected string Template;
+		protected LayoutTemplate layout;
+		protected Action<LayoutTemplate> onBindLayout;
+		Action cleanUp;
+
+		/// <summary>
+		/// Assigning a layout binds it at once, so OnBindLayout has to be set before Layout for the
+		/// callback to run.
+		/// </summary>
+		public LayoutTemplate Layout
+		{
+			set
+			{
+				layout = value;
+
+				DoBindLayout();
+			}
+		}
+
+		public Action<LayoutTemplate> OnBindLayout
+		{
+			set
+			{
+				onBindLayout = value;
+			}
+		}
+
+		public Action CleanUp
+		{
+			set
+			{
+				cleanUp = value;
+			}
+		}
+
+		protected SharedView()
+        {
+
+		}
+
+		public SharedView(string template)
+		{
+			this.Template = template;
+		}
+
+	    protected virtual void DoBindLayout()
+		{
+			if (onBindLayout != null)
+				onBindLayout(layout);
+		}
+	}
+}

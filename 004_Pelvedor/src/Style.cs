@@ -1,0 +1,119 @@
+using Foundation;
+using Pelvedor.Foundation;
+using UIKit;
+using CoreGraphics;
+
+namespace Pelvedor
+{
+	partial class Style
+	{
+		StringLookup<UIColor> colors;
+
+		internal StringLookup<UIColor> Colors { get { return colors; } }
+
+		public bool HasTransparantNavigationBar { get { return theme == ThemeBase.Light; } }
+
+		public UIColor ContrastingCellColor { get; }
+
+		public UIColor TitleColor { get; }
+		public UIColor SubTitleColor {
+			get;
+		}
+		public UIColor BodyColor {
+			get;
+		}
+		public UIColor TextEntryColor {
+			get;
+		}
+
+		public UIColor SubscriptColor {
+			get;
+		}
+
+		public UIColor LinkColor {
+			get;
+		}
+
+		public UIColor IconColor {
+			get;
+		}
+		public UIColor NavigationBarTintColor {
+			get;
+		}
+
+		UIImage disclosureIndicatorImage;
+
+		public UIImage DisclosureIndicatorImage {
+			get { return disclosureIndicatorImage; }
+			internal set {
+				disclosureIndicatorImage = value;
+			}
+		}
+
+		const string DefaultFontLookupKey = "Default";
+
+		StringLookup<string> images;
+
+		ThemeBase theme;
+		ApplicationItem context;
+
+		internal void SetAppItem (ApplicationItem item) {
+			theme = item.Theme;
+			Init ();
+		}
+
+		internal bool IsLightTheme {
+			get {
+				return theme == ThemeBase.Light;
+			}
+		}
+
+		internal Style (int dummy, string prefix)
+		{
+		}
+
+		internal Style (ApplicationItem context)
+		{
+			context.StyleUpdated += this.OnItemUpdated;
+			this.context = context;
+
+			this.colors = new StringLookup<UIColor> ();
+
+			var item = new AppItem ();
+
+			var titleProps = item.GetNamespacedProperty ("texttitle", ApplicationPage.styleNamespace);
+			var titleString = (titleProps != null) ? titleProps.ValueAsString () : null;
+
+			colors.Add ("Default", UIColor.White);
+
+			theme = item.Theme;
+			if (theme == ThemeBase.Light) {
+				colors.Add ("Title", UIColor.LightTextColor);
+			} else {
+				colors.Add("Title", "#999999");
+			}
+
+			Init ();
+		}
+
+		void Init()
+		{
+			colors.Clear ();
+
+			var item = new AppItem ();
+
+			var titleProps = item.GetNamespacedProperty ("texttitle", ApplicationPage.styleNamespace);
+			var titleString = (titleProps != null) ? titleProps.ValueAsString () : null;
+
+			colors.Add("Default", UIColor.White);
+
+			if (theme == ThemeBase.Light) {
+				colors.Add ("Title", UIColor.LightTextColor);
+			} else {
+				colors.Add("Title", "#999999");
+			}
+		}
+
+		internal StringLookup<string>Images { get { return images; } }
+	}
+}

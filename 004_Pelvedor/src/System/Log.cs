@@ -1,0 +1,364 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Pelvedor;
+
+namespace System
+{
+    internal class Log
+    {
+        static readonly char[] SEPARATORS = new [] {
+            '.'
+        };
+
+        public enum Level {
+            Trace,
+            Debug,
+            Info,
+            Warning,
+            Error,
+            Critical
+        }
+
+        [Serializable]
+        internal class LogItem
+        {
+            string session;
+
+            public string Session
+            {
+                set
+                {
+                    session = value;
+                }
+            }
+
+            int volgNr;
+
+            public int VolgNr
+            {
+                set
+                {
+                    volgNr = value;
+                }
+            }
+
+            Level level;
+
+            public Level Level
+            {
+                get
+                {
+                    return level;
+                }
+                set
+                {
+                    level = value;
+                }
+            }
+
+            long timestamp;
+
+            public long Timestamp
+            {
+                get
+                {
+                    return timestamp;
+                }
+                set
+                {
+                    timestamp = value;
+                }
+            }
+
+            string threadId;
+
+            public string ThreadID
+            {
+                get
+                {
+                    return threadId;
+                }
+                set
+                {
+                    threadId = value;
+                }
+            }
+
+            string message;
+
+            public string Message
+            {
+                get
+                {
+                    return message;
+                }
+                set
+                {
+                    message = value;
+                }
+            }
+        }
+
+        internal List<string> AllCategories = new List<string>();
+
+        string[] categories = new string[0];
+
+        internal string[] Categories
+            {
+                get
+                {
+                    return categories;
+                }
+                private set
+                {
+                    categories = value;
+                }
+            }
+
+        internal static Log Current;
+
+        int counter;
+
+        /// <summary>
+        /// Ring buffers for the live log, the server log and errors.
+        /// </summary>
+        CyclicList<LogItem> log = new CyclicList<LogItem>();
+
+        CyclicList<LogItem> server = new CyclicList<LogItem>();
+
+        CyclicList<LogItem> errors = new CyclicList<LogItem>();
+
+        static string session;
+
+        static object loglock = new object();
+
+        static Level minOutputLevel = Level.Trace;
+
+        internal static Level MinOutputLevel
+            {
+                set
+                {
+                    minOutputLevel = value;
+                }
+            }
+
+        internal static List<LogItem> CurrentLog
+            {
+                get
+                {
+                    return Current.log.ToList();
+                }
+            }
+
+        internal static string AppSession
+            {
+                get
+                {
+                    Log.Current.Info("Session", session);
+
+                    return session;
+                }
+            }
+
+        internal static List<LogItem> ServerLog
+            {
+                get
+                {
+                    Log.Current.Info("Session", session);
+
+                    return new List<LogItem>(Current.server.ToList());
+                }
+            }
+
+        internal static List<LogItem> LiveLog
+            {
+                get
+                {
+                    return Current.log.ToList();
+                }
+            }
+
+        static void WriteToServerLog(object log, LogItem item)
+            {
+                var target = log as Log;
+
+                if (target != null)
+                    target.server.Add(item);
+            }
+
+        static void WriteToGuardian(object log, LogItem item)
+            {
+                Guardian.Current[item.Message] = item;
+            }
+
+        /// <summary>
+        /// Prints only levels at or above minOutputLevel; messages starting with "hockeyapp" omit
+        /// the time, thread and categories.
+        /// </summary>
+        static void WriteToConsole(object log, LogItem item)
+            {
+                if(item.Level >= minOutputLevel)
+                {
+                    var time = Log.Timestamp(item.Timestamp);
+
+                    // The handler is copied to a local so a concurrent unsubscribe cannot null it
+                    // between the check and the call.
+                    var p = OnPrint;
+
+                    var source = log as Log;
+
+                    var str = "*** " + item.Level.ToString().ToUpper() +
+                              (item.Message.StartsWith("hockeyapp") ? "" : " " +
+                               time + " - " + item.ThreadID + " - " +
+                               (source == null ? "" : string.Join(" - ", source.categories)) + "***\n" +
+                               item.Message);
+
+                    if (p != null)
+                        p(str);
+                    else
+                        Console.Error.WriteLine(str);
+                }
+            }
+
+        static void SendToUsage(object log, LogItem item)
+            {
+            }
+
+        /// <summary>
+        /// Sets whether this <see cref="Log"/> should echo each log entry to console.
+        /// </summary>
+        internal static bool EchoToConsole
+            {
+                // Removing the handler before adding it keeps WriteToConsole subscribed at most
+                // once.
+                set
+                {
+                    OnSaveLog -= WriteToConsole;
+
+                    if (value)
+                        OnSaveLog += WriteToConsole;
+
+                    _echoToConsole = value;
+                }
+            }
+
+        private static bool _echoToConsole;
+
+        /// <summary>
+        /// The session id is made once per process; the default handlers are attached only while no
+        /// handler is subscribed.
+        /// </summary>
+        public Log()
+        {
+            if (session == null)
+                session = DateTime.Now.ToString("yyyyMMddHHmmss") + "-" + StringUtils.RandomString(8, 12);
+
+            if (OnSaveLog == null)  //if null, add the write function to the event
+            {
+                OnSaveLog += WriteToServerLog;
+                OnSaveLog += WriteToConsole;
+                OnSaveLog += SendToUsage;
+            }
+
+            EchoToConsole = true;
+        }
+
+        readonly string prefix;
+
+        /// <summary>
+        /// Safe writes the specified line using all available means of writing to the system output in case of software failure
+        /// </summary>
+        /// <param name="msg">The line to write.</param>
+        internal static void SafeWrite(string msg)
+        {
+            // Each writer is tried on its own, so a failure in one still lets the other run.
+            new[] {
+                (Action)(() => Console.WriteLine(msg)),
+                () => System.Diagnostics.Debug.WriteLine(msg)
+            }.ForEach(x =>
+                    {
+                        try
+                        {
+                            x();
+                        }
+                        catch(Exception e)
+                        {
+                            // The failure is reported through Log.Current, which must be set by
+                            // then.
+                            Log.Current.Error("SafeWrite: " + msg);
+                            Log.Current.Exception(e);
+                        }
+                    });
+        }
+
+        /// <summary>
+        /// Adds a category to the log. Categories are shown on each console output line
+        /// </summary>
+        /// <param name="value">The category to add.</param>
+        public void AddCategory(string value)
+        {
+            // Categories are replaced with a new array instead of being changed in place, so
+            // WriteToConsole can read them while they change.
+            var list = categories.List<string>();
+
+            // This overload does not skip duplicates, unlike the params overload.
+            list.Add(value);
+
+            categories = list.ToArray();
+            Notify("Categories");
+        }
+
+        /// <summary>
+        /// Removes the category.
+        /// </summary>
+        /// <param name="value">The category to remove.</param>
+        public void RemoveCategory(string value)
+        {
+            var list = categories.List<string>();
+
+            list.Remove(value);
+
+            categories = list.ToArray();
+            Notify("Categories");
+        }
+
+        /// <summary>
+        /// Adds categories to the log. Categories are shown on each console output line
+        /// </summary>
+        /// <param name="values">The categories to add.</param>
+        public void AddCategory(params string[] values)
+        {
+            var list = categories.List<string>();
+
+            list.AddRange(from value in values
+                          where!list.Contains(value)
+                          select value);
+
+            categories = list.ToArray();
+            Notify("Categories");
+        }
+
+        /// <summary>
+        /// Removes categories from the console output
+        /// </summary>
+        /// <param name="values">The categories to remove.</param>
+        public void RemoveCategory(params string[] values)
+        {
+            var list = categories.List<string>();
+
+            list.RemoveAll(v => values.Contains(v));
+            categories = list.ToArray();
+            Notify("Categories");
+        }
+
+        /// <summary>
+        /// Clears all categories from the log.
+        /// </summary>
+        public void ClearCategories()
+        {
+            categories = new string[0];
+            Notify("Categories");
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using UIKit;
+using Foundation;
+using ObjCRuntime;
+
+namespace Pelvedor
+{
+	[Preserve(AllMembers = true)]
+	internal class TemplateBaseList<TObject>:BaseList<TObject,DWViewHolderCell>
+	{
+		String template;
+		private DWTemplateViewHolder heightMeausureHolder;
+		private string templatePropertyName;
+
+		internal string TemplatePropertyName {
+			set {
+				this.templatePropertyName = value;
+			}
+		}
+
+		internal string Template {
+			set {
+				this.template = value;
+			}
+		}
+		/// <summary>
+		/// The base binding runs first, then the holder binds the item's data.
+		/// </summary>
+		internal override void BindCell (TObject item, DWViewHolderCell cell)
+		{
+			base.BindCell(item,cell);
+			cell.Holder.BindData(item);
+		}
+
+		protected virtual void BindCellData(LayoutTemplate template,TObject obj)
+		{
+
+		}
+
+		public override void DidRotate (UIInterfaceOrientation fromInterfaceOrientation)
+		{
+			base.DidRotate (fromInterfaceOrientation);
+			// The measuring holder is dropped on rotation so one from the old orientation is not
+			// reused.
+			this.heightMeausureHolder = null;
+		}
+	}
+}

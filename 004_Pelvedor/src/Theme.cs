@@ -1,0 +1,389 @@
+using UIKit;
+using Foundation;
+using System.Collections.Generic;
+using System;
+using CoreGraphics;
+namespace Pelvedor
+{
+	static partial class Theme
+	{
+		/// <summary>
+		/// Key under which SetFont stores the font name when no lookup key is given.
+		/// </summary>
+		const string DefaultFontLookupKey = "Default";
+		static ThemeBase theme;
+		static StringLookup<string> images;
+		/// <summary>
+		/// Sentinel meaning no text offset has been set; both offsets start at it and Load puts the
+		/// theme offset back to it.
+		/// </summary>
+		const float TextOffSetEmpty = -100;
+		static float broodTextOffset = TextOffSetEmpty;
+		static float broodTextOffsetUser = TextOffSetEmpty;
+
+		static Dictionary<string, DWPadding> PaddingValues;
+		public static CGSize ScreenSize { get; private set; }
+
+		/// <summary>
+		/// Changing the screen size drops the image cache, so images are looked up again for the
+		/// new size.
+		/// </summary>
+		public static void SetScreenSize (CGSize size)
+		{
+			ScreenSize = size;
+			// throw away images
+			if (images != null)
+				images.Clear ();
+		}
+
+
+		/// <summary>
+		/// The lookup is created lazily and stored on the theme. It throws if no theme has been
+		/// loaded yet.
+		/// </summary>
+		internal static StringLookup<string> Images {
+			get {
+				return (theme.Images ?? (theme.Images = new StringLookup<string> ()));
+			}
+		}
+
+		/// <summary>
+		/// Returns 0 before any theme is loaded, unlike the flag properties below, which need a
+		/// loaded theme.
+		/// </summary>
+		public static float BackgroundYOffset {
+			get {
+				if (theme != null)
+					return theme.BackgroundYoffset;
+				return 0;
+			}
+		}
+
+		public static bool HasDesignerOptions {
+			get {
+				return theme.HasDesignerOptions;
+			}
+		}
+
+		public static bool HasGlobalParallax {
+			get {
+				return theme.HasGlobalParallax;
+			}
+		}
+
+		public static bool HasUniversalBackground {
+			get {
+				return theme.HasUniversalBackground;
+			}
+		}
+
+		/// <summary>
+		/// Clears only the static caches; the lookups held by the theme itself are kept.
+		/// </summary>
+		static void ClearCachePartial ()
+		{
+			if (images != null)
+				images.Clear ();
+			if (colors != null)
+				colors.Clear ();
+			if (fonts != null)
+				fonts.Clear ();
+		}
+
+		/// <summary>
+		/// Clears the caches and also disposes the navigation and tab bar, so they are rebuilt with
+		/// the current look.
+		/// </summary>
+		static void ClearCacheInternal ()
+		{
+			ClearCachePartial ();
+			Utils.Instance.DisposeNavigation ();
+			Utils.Instance.DisposeTabBar ();
+		}
+
+		/// <summary>
+		/// Clears the caches only when the value really changes, so setting the same offset again
+		/// costs nothing.
+		/// </summary>
+		public static float UserFontSizeOffset {
+			set {
+				if (broodTextOffsetUser != value) {
+					broodTextOffsetUser = value;
+					ClearCachePartial ();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Without append the old theme is dropped and a fresh one is loaded, and the theme text
+		/// offset is reset. The user offset is kept. With append the xml is merged into the current
+		/// theme, and a theme is created if none exists.
+		/// </summary>
+		internal static void Load (string xml, bool append = false, string prefix = "")
+		{
+			if (!append) {
+				// if widget can override it self, it needs to reload, broodtextoffsetuser is here for custom user setting
+				theme = null;
+				ClearCacheInternal ();
+				broodTextOffset = TextOffSetEmpty;
+			}
+			theme = theme ?? new ThemeBase ();
+
+			theme.Load (xml, append, "Theme", prefix);
+
+		}
+
+		/// <summary>
+		/// Removes the "_noncached" entry for the key first, so the next lookup does not return the
+		/// old image.
+		/// </summary>
+		internal static void SetImage (string key, string image, ApplicationItem item = null)
+		{
+			Images.Remove (key + "_noncached");
+			(item != null ? item.Theme : theme).SetImage (key, image);
+		}
+
+		/// <summary>
+		/// Drops the "_noncached" image entry in the same way as SetImage before the value is
+		/// removed.
+		/// </summary>
+		internal static void RemoveValue (string key, ApplicationItem item = null)
+		{
+			Images.Remove (key + "_noncached");
+			(item != null ? item.Theme : theme).RemoveValue (key);
+		}
+
+		internal static void SaveTheme ()
+		{
+			theme.Save ();
+		}
+
+		internal static void SetCurrentAppItem (ApplicationItem appItem)
+		{
+			ClearCacheInternal ();
+		}
+
+		internal static void SetValue (string key, string value, ApplicationItem model = null)
+		{
+			(model != null ? model.Theme : theme).SetValue (key, value);
+		}
+
+		internal static StringLookup<UIColor> Colors {
+			get {
+				return (theme.Colors ?? (theme.Colors = new StringLookup<UIColor> ()));
+			}
+		}
+
+    internal static StringLookup<string> Fonts
+    {
+      get
+      {
+        return (theme.Fonts ?? (theme.Fonts = new StringLookup<string>()));
+      }
+    }
+
+		static StringLookup<UIColor> colors;
+		static StringLookup<string> fonts;
+		internal static Dictionary<string,FontDefinition> CustomFontList; 
+
+		internal static Dictionary<string,FontDefinition> AvailableCustomFontList;
+
+		/// <summary>
+		/// Writes every installed family and font name to the console. A Roboto family is only
+		/// offered when its regular, bold and italic faces are all installed.
+		/// </summary>
+		public static void DoWeHaveIOS6Fonts ()
+		{
+			NSArray families = NSArray.FromStrings (UIFont.FamilyNames);
+      AvailableCustomFontList = new Dictionary<string, FontDefinition>();
+
+			NSObject item;
+			bool hasRobotoRegular = false;
+			bool hasRobotoBold = false;
+			bool hasRobotoItalic = false;
+
+			bool hasRobotoLightRegular = false;
+			bool hasRobotoLightBold = false;
+			bool hasRobotoLightItalic = false;
+
+			bool hasRobotoCondensedRegular = false;
+			bool hasRobotoCondensedBold = false;
+			bool hasRobotoCondensedItalic = false;
+
+			// NSArray counts are nuint, so the loop indexes are nuint as well.
+			for (nuint i = 0; i < families.Count; i++) {
+				item = families.GetItem<NSObject> (i);
+				Console.Write ("{0}:\n", item.ToString ());
+
+				NSArray fontNames = NSArray.FromStrings (UIFont.FontNamesForFamilyName (item as NSString));
+				for (nuint j = 0; j < fontNames.Count; j++) {
+					NSObject name = fontNames.GetItem<NSObject> (j);
+					Console.Write ("  {0}\n", name.ToString ());
+
+					if ("Roboto" == name.ToString())
+						hasRobotoRegular = true;
+
+					if ("Roboto-Bold" == name.ToString())
+						hasRobotoBold = true;
+
+					if ("Roboto-Italic" == name.ToString())
+						hasRobotoItalic = true;
+
+					if ("RobotoLight" == name.ToString())
+						hasRobotoLightRegular = true;
+
+					if ("RobotoLight-Bold" == name.ToString())
+						hasRobotoLightBold = true;
+
+					if ("RobotoLight-Italic" == name.ToString())
+						hasRobotoLightItalic = true;
+
+					if ("RobotoCondensed-Regular" == name.ToString())
+						hasRobotoCondensedRegular = true;
+
+					if ("RobotoCondensed-Bold" == name.ToString())
+						hasRobotoCondensedBold = true;
+
+					if ("RobotoCondensed-Italic" == name.ToString())
+						hasRobotoCondensedItalic = true;
+
+				}
+			}
+
+			//Check roboto
+			if(hasRobotoRegular && hasRobotoBold && hasRobotoItalic)
+				AvailableCustomFontList.Add("Roboto",new FontDefinition("Roboto","Roboto","Roboto-Bold","Roboto-Italic"));
+
+			//Check Roboto light
+			if(hasRobotoLightRegular && hasRobotoLightBold && hasRobotoLightItalic)
+				AvailableCustomFontList.Add("RobotoLight",new FontDefinition("RobotoLight","RobotoLight","RobotoLight-Bold","RobotoLight-Italic"));
+
+			//Check Roboto condensed
+			if(hasRobotoCondensedRegular && hasRobotoCondensedBold && hasRobotoCondensedItalic)
+				AvailableCustomFontList.Add("RobotoCondensed",new FontDefinition("RobotoCondensed","RobotoCondensed-Light","RobotoCondensed-Bold","RobotoCondensed-Italic"));
+		}
+
+		/// <summary>
+		/// The font list is rebuilt only when the name stored for this key changes. The caches are
+		/// cleared and the theme is saved on every call.
+		/// </summary>
+		internal static void SetFont (string name, string font = DefaultFontLookupKey)
+		{
+      if (!Fonts.ContainsKey(font) || Fonts[font] != name)
+      {
+        Fonts[font] = name;
+        CustomFontList = null;
+
+        // The keys here are display names with spaces, while the list built from the installed
+        // fonts uses keys without spaces.
+        CustomFontList = new Dictionary<string, FontDefinition>();
+        CustomFontList.Add("Roboto", new FontDefinition("Roboto","Roboto","Roboto-Bold","Roboto-Italic"));
+        CustomFontList.Add("Roboto Light", new FontDefinition("RobotoLight", "RobotoLight", "RobotoLight-Bold", "RobotoLight-Italic"));
+        CustomFontList.Add("Roboto Condenced", new FontDefinition("RobotoCondensed", "RobotoCondensed-Light", "RobotoCondensed-Bold", "RobotoCondensed-Italic"));
+      }
+
+      ClearCachePartial();
+      theme.Save();
+    }
+
+
+		public static bool HasTransparantNavigationBar {
+			get {
+				return theme.HasTransparantNavigationBar;
+			}
+		}
+
+		#region Colors and strings
+		#region Getters
+		/// <summary>
+		/// When the theme sets no colour, this getter falls back to Clear; all the other colour
+		/// getters fall back to Black.
+		/// </summary>
+		public static UIColor ContrastingCellColor {
+			get { return Colors.Get ("ContrastingCellColor") ?? UIColor.Clear; }
+		}
+
+		public static UIColor TitleColor {
+			get { return Colors.Get ("TitleColor") ?? UIColor.Black; }
+		}
+
+		public static UIColor SubTitleColor {
+			get { return Colors.Get ("SubTitleColor") ?? UIColor.Black; }
+		}
+
+		public static UIColor BodyColor {
+			get { return Colors.Get ("BodyColor") ?? UIColor.Black; }
+		}
+
+		public static UIColor TextEntryColor {
+			get { return Colors.Get ("TextEntryColor") ?? UIColor.Black; }
+		}
+
+		public static UIColor SubscriptColor {
+			get { return Colors.Get ("SubscriptColor") ?? UIColor.Black; }
+		}
+
+		public static UIColor LinkColor {
+			get { return Colors.Get ("LinkColor") ?? UIColor.Black; }
+		}
+
+		public static UIColor IconColor {
+			get { return Colors.Get ("IconColor") ?? UIColor.Black; }
+		}
+
+		public static UIImage DisclosureIndicatorImage {
+			// Caches one tinted arrow per TextEntryColor hex value. The tinted image is built on
+			// every call, even when the cache already holds one.
+			get { return disclosureIndicatorImages.Get (TextEntryColor.ToHexString (), UIImage.FromBundle ("Images/Arrow.png").ChangeColor (TextEntryColor)); }
+		}
+
+		#endregion
+
+
+		static Dictionary<string, UIImage> disclosureIndicatorImages;
+		#endregion
+
+		public static void ClearCache ()
+		{
+			ClearCachePartial ();
+		}
+
+		internal static bool IsLightTheme { get { return iOSApp.AppDelegate.DarkText; } }
+
+		internal static void SetBackgroundImage (UIView view, string key, bool forceRefresh = false)
+		{
+			SetBackgroundImageFromValue (view, Resolve (key), forceRefresh);
+		}
+
+		internal static void SetBackgroundImageFromValue (UIView view, string imageValue, bool forceRefresh = false)
+		{
+    }
+
+		/// <summary>
+		/// With an item, the colour goes to that item's theme; otherwise it goes to the global
+		/// theme.
+		/// </summary>
+		internal static void SetColor (string key, UIColor color, ApplicationItem item = null, bool saveToAppItem = false)
+		{
+			(item != null ? item.Theme : theme).SetColor (key, color, saveToAppItem);
+		}
+	}
+
+	class FontDefinition
+	{
+		public string Regular;
+		public string Bold;
+		public string Italic;
+		public string FamilyName;
+		/// <summary>
+		/// Bold and Italic may be null when a family has only a regular face.
+		/// </summary>
+		public FontDefinition (string FamilyName, string Regular, string Bold = null, string Italic = null)
+		{
+			this.Regular = Regular;
+			this.Bold = Bold;
+			this.Italic = Italic;
+			this.FamilyName = FamilyName;
+		}
+	}
+}

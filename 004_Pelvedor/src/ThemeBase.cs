@@ -1,0 +1,404 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Linq;
+
+
+namespace Pelvedor
+{
+	[Foundation.Preserve (AllMembers = true)]
+	partial class ThemeBase
+	{
+		/// <summary>
+		/// These maps are static, so every ThemeBase instance reads and writes the same values;
+		/// allItems doubles as the lock object.
+		/// </summary>
+		static Dictionary<string, string> colors = new Dictionary<string, string>();
+		static Dictionary<string, string> images = new Dictionary<string, string>();
+		static Dictionary<string, string> fonts = new Dictionary<string, string>();
+		static Dictionary<string, string> padding = new Dictionary<string, string>();
+		static Dictionary<string, string> alignment = new Dictionary<string, string>();
+
+
+		static Dictionary<string, string> allItems = new Dictionary<string, string>();
+
+		string CurrentItemKey;
+
+		static ThemeInfo activeTheme;
+		public static ThemeInfo ActiveTheme{ 
+			set { activeTheme = value; }
+		}
+
+		static bool didLoadDesignerTheme;
+		internal static bool DidLoadDesignerTheme {
+			set{ didLoadDesignerTheme = value;}
+		}
+
+
+
+		public ThemeBase()
+		{
+		}
+
+		public ThemeBase(string prefix)
+		{
+			Load(prefix);
+		}
+
+		public ThemeBase(ApplicationItem context)
+		{
+			UpdateCurrentAppItem(context);
+
+			Load(context.Theme);
+		}
+
+		public void UpdateCurrentAppItem(ApplicationItem item)
+		{
+			// Forms the scope prefix used by the pair lookups, e.g. Parent "home" and Key "list"
+			// give "home_list".
+			CurrentItemKey = item.Parent + "_" + item.Key;
+		}
+
+		public void RemoveValue(string key)
+		{
+			// The lock is re-entrant for the same thread, so the nested lock on allItems below
+			// does not deadlock.
+			lock (allItems) {
+				allItems.Remove(key);
+				colors.Remove(key);
+				images.Remove(key);
+				padding.Remove(key);
+				alignment.Remove(key);
+				fonts.Remove(key);
+				foreach (KeyValuePair<string, ApplicationItem> item in Engine.Instance.DesignerManager.Resource.Items) {
+					if (!string.IsNullOrEmpty(item.Value.Theme)) {
+						// Constructing a ThemeBase from an item reloads that item's theme into the
+						// shared static maps before the key is removed again.
+						ThemeBase theme = new ThemeBase(item.Value);
+						lock (allItems) {
+							allItems.Remove(key);
+							colors.Remove(key);
+							images.Remove(key);
+							padding.Remove(key);
+							alignment.Remove(key);
+							fonts.Remove(key);
+						}
+					}
+				}
+			}
+		}
+
+		public void SetColor(string key, string value)
+		{
+			lock (allItems) {
+				allItems[key] = value;
+				colors[key] = value;
+			}
+		}
+
+		public void SetImage(string key, string image, ApplicationItem item = null)
+		{
+			SetValue(key, image, item);
+		}
+
+		public void SetFont(string key, string value)
+		{
+
+			lock (allItems) {
+				allItems[key] = value;
+				fonts[key] = value;
+			}
+		}
+
+		/// <summary>
+		/// Passing an item first moves CurrentItemKey, which changes how later pair lookups are
+		/// scoped.
+		/// </summary>
+		public void SetValue(string key, string value, ApplicationItem item = null)
+		{
+			if (item != null) {
+				UpdateCurrentAppItem(item);
+			}
+
+			// A null value, or an empty key, removes the key instead of storing it.
+			if (string.IsNullOrEmpty(key) || value == null) {
+				RemoveValue(key);
+				return;
+			}
+
+			lock (allItems) {
+				// Every key lands in allItems; only keys ending in _color, _image, _align or
+				// _padding also reach a typed map, so fonts are filled only by SetFont.
+				allItems[key] = value;
+				if (key.EndsWith("_color")) {
+					colors[key] = value;
+					return;
+				}
+
+				if (key.EndsWith("_image")) {
+					images[key] = value;
+					return;
+				}
+
+				if (key.EndsWith("_align")) {
+					alignment[key] = value;
+					return;
+				}
+
+				if (key.EndsWith("_padding")) {
+					padding[key] = value;
+					return;
+				}
+			}
+		}
+
+		//MARK: Compatibility
+
+		public void PickExactPairKey(string colorkey, string imagekey, out string color, out string image)
+		{
+			// Without an image key, only the colour is resolved and the image is empty.
+			if (string.IsNullOrEmpty(imagekey)) {
+				color = PickExactKey(colorkey);
+				image = "";
+				return;
+			}
+
+			// find all with key _CurrentItemKey
+			string k1 = CurrentItemKey + "_" + colorkey;
+			string k2 = CurrentItemKey + "_" + imagekey;
+
+			// Item-scoped keys take priority: if either scoped key exists, both outputs come from
+			// this scope and a missing one becomes "".
+			lock (allItems) {
+				if (allItems.ContainsKey(k1) || allItems.ContainsKey(k2)) {
+					image = allItems.ContainsKey(k2) ? allItems[k2] : "";
+					color = allItems.ContainsKey(k1) ? allItems[k1] : "";
+					return;
+				}
+			}
+
+			//find all with Widget prefix
+			string widkey = CurrentItemKey.Substring(0, CurrentItemKey.IndexOf(""))+ "_";
+			k1 = widkey + colorkey;
+			k2 = widkey + imagekey;
+			lock (allItems) {
+				if (allItems.ContainsKey(k1) || allItems.ContainsKey(k2)) {
+					image = allItems.ContainsKey(k2) ? allItems[k2] : "";
+					color = allItems.ContainsKey(k1) ? allItems[k1] : "";
+					return;
+				}
+			}
+
+			// An unscoped image key wins next, with the colour still preferring the item-scoped
+			// entry.
+			lock (allItems) {
+				// find exact
+				if (allItems.ContainsKey(imagekey)) {
+					k1 = CurrentItemKey + "_" + colorkey;
+					color = allItems.ContainsKey(k1) ? allItems[k1] : PickExactKey(colorkey);
+					image = allItems[imagekey];
+					return;
+				}
+			}
+
+			// pick color, then check if image has prefix
+			color = PickExactKey(colorkey);
+			lock (allItems) {
+				// Fallback checks image files on disk by name, first item-scoped, then with the
+				// widget prefix.
+				if (ResourceLocator.ImageExists_Full(CurrentItemKey + "_" + imagekey)) {
+					image = CurrentItemKey + "_" + imagekey;
+					return;
+				}
+
+				// pick image, then check if image has prefix				
+				image = PickExactKey(imagekey);
+				if (ResourceLocator.ImageExists_Full(widkey + imagekey)) {
+					image = widkey + imagekey;
+					return;
+				}
+			}
+
+
+			// When no file matches, the image ends up empty even if PickExactKey found a value.
+			image = string.Empty;
+		}
+
+		public void PickExactPair(string colorkey, string imagekey, out string color, out string image)
+		{
+			color = colorkey;
+			image = imagekey;
+			// Appends the _color and _image suffixes that SetValue uses to sort keys into maps.
+			PickExactPairKey(colorkey + "_color", imagekey + "_image", out color, out image);
+		}
+
+		//MARK: Loader
+		public virtual void LoadFromFile(string path)
+		{
+			// A path without extension is treated as an .xml file; a missing file leaves the theme
+			// unchanged.
+			if (System.IO.Path.GetExtension(path) == "") {
+				path += ".xml";
+			}
+
+			string filebody = "";
+			if (System.IO.File.Exists(path)) {
+				using (System.IO.StreamReader reader = new System.IO.StreamReader(path)) {
+					filebody = reader.ReadToEnd();
+					reader.Close();
+				}
+			} else {
+				return;
+			}
+
+
+			// The file contents are passed to Load as its xml argument.
+			Load(filebody);
+		}
+
+		public virtual void Load(string xml, bool append = false, string prefix = "", Func<string, string> ConvertImages = null)
+		{							
+			if (!append) {
+				// Without append, all shared maps are emptied before parsing.
+				Clear();
+			}
+				
+
+			ThemeInfo info = Serializator.DeserializeStatic<ThemeInfo>(xml);
+			// The first Load only records the parsed theme and sets the flag; values are applied
+			// only from the second Load onward.
+			if (didLoadDesignerTheme) {
+				if (info.Colors != null) {
+					foreach (var e in info.Colors) {
+						SetValue(prefix + e.Key, e.Value);
+					}
+				}
+				if (info.Fonts != null) {
+					foreach (var e in info.Fonts) {
+						SetValue(prefix + e.Key, e.Value);
+					}
+				}
+				if (info.Padding != null) {
+					foreach (var e in info.Padding) {
+						SetValue(prefix + e.Key, e.Value);
+					}
+				}
+				if (info.Alignment != null) {
+					foreach (var e in info.Alignment) {
+						SetValue(prefix + e.Key, e.Value);
+					}
+				}
+				if (info.Images != null) {
+					foreach (var e in info.Images) {
+						string img = e.Value;
+						SetValue(prefix + e.Key, img);
+					}
+				}
+			} else {
+				ActiveTheme = info;
+				DidLoadDesignerTheme = true;			
+			}
+			return;
+		}
+
+		void Clear()
+		{
+			// Colours get a new dictionary while the others are cleared in place.
+			colors = new Dictionary<string, string>();
+			images.Clear();
+			fonts.Clear();
+			allItems.Clear();
+			padding.Clear();
+			alignment.Clear();
+		}
+
+		void SavePropertiesInXml(XElement appendNode, Dictionary<string, string> list, string settingName, string prefix)
+		{			
+			XElement colNode = null;
+			string allKeys = "";
+			int counter = 0;
+			foreach (var value in list) {
+				// Keys starting with "Pre_" are never saved.
+				if (value.Key.StartsWith("Pre_")) {
+					continue;
+				}
+
+				// A key is kept when its suffix matches the section name, or when it starts with
+				// "ui_font", in any section.
+				if (!((value.Key.EndsWith("_image") && settingName == "Images") ||								
+					(value.Key.EndsWith("_padding") && settingName == "Padding") ||               
+					(value.Key.EndsWith("_align") && settingName == "Alignment") ||
+					(value.Key.EndsWith("_color") && settingName == "Colors"))&&              
+					!value.Key.StartsWith("ui_font")
+				) 	{					
+					continue;
+				}
+
+				// filter images
+				if (settingName == "Images") {
+					string id = "";
+					if (id == null) {
+						continue;
+					}                                        
+
+
+					allKeys += "," + id;
+				}
+
+				// A null prefix keeps every key; otherwise only keys starting with it are written.
+				if (prefix != null && !value.Key.StartsWith(prefix)) {
+					continue;
+				}               
+
+				if (colNode == null) {
+					// The section node is created only when a first entry passes the filters, so
+					// empty sections are not written.
+					colNode = new XElement(settingName);
+					appendNode.Add(colNode);
+				}
+
+				// Entries after the first are preceded by twelve tabs so saved entries line up.
+				if (counter++ > 0) {
+					colNode.Add(new XText("".PadRight(12, '\t')));
+				}
+                
+
+				XElement e = new XElement(value.Key);
+				e.Value = value.Value;
+				colNode.Add(e, new XText("\n"));
+			}
+		}
+	}
+
+	[Foundation.Preserve (AllMembers = true)]
+	partial class ThemeInfo : IEqualityComparer<KeyValuePair<string, string>>
+	{
+		string themeName;
+		public string ThemeName{ set{ themeName = value;}}
+
+		string themeStyle;
+		public string ThemeStyle{ set{ themeStyle = value;}}
+
+		/// <summary>
+		/// Lists of pairs keep file order and allow duplicate keys; on load, a later duplicate
+		/// overwrites an earlier one.
+		/// </summary>
+		List<KeyValuePair<string, string>> colors;
+		public List<KeyValuePair<string, string>> Colors{ get{ return colors;} set{ colors = value;}}
+
+		List<KeyValuePair<string, string>> images;
+		public List<KeyValuePair<string, string>> Images{ get{ return images;} set{ images = value;}}
+
+		List<KeyValuePair<string, List<KeyValuePair<string, string>>>> gradients;
+		public List<KeyValuePair<string, List<KeyValuePair<string, string>>>> Gradients{ set{ gradients = value;}}
+
+		List<KeyValuePair<string, string>> fonts;
+		public List<KeyValuePair<string, string>> Fonts{ get{ return fonts;} set{ fonts = value;}}
+
+		List<KeyValuePair<string, string>> padding;
+		public List<KeyValuePair<string, string>> Padding{ get{ return padding;} set{ padding = value;}}
+
+		List<KeyValuePair<string, string>> alignment;
+		public List<KeyValuePair<string, string>> Alignment{ get{ return alignment;} set{ alignment = value;}}
+	
+	}
+}

@@ -1,0 +1,281 @@
+using System;
+using UIKit;
+using CoreGraphics;
+using System.Collections.Generic;
+using CoreAnimation;
+using Foundation;
+using Pelvedor.Tree;
+using ApplicationCore;
+using System.Linq;
+using Pelvedor.PlatformDependent.Helper;
+using Pelvedor.PlatformDependent;
+
+namespace Pelvedor
+{
+    /// <summary>
+    /// A label that reports a touch as ended only when it lifts inside its own frame, and as
+    /// cancelled otherwise.
+    /// </summary>
+    class TouchableLabel : UILabel
+    {
+        public event EventHandler OnTouchStart = delegate { };
+        public event EventHandler OnTouchCancelled = delegate { };
+        public event EventHandler OnTouchEnded = delegate { };
+
+        bool touching = false;
+
+        public TouchableLabel(CGRect rect) : base(rect)
+        {
+            Initialize();
+        }
+
+        public TouchableLabel()
+        {
+            Initialize();
+        }
+
+        public TouchableLabel(IntPtr ptr) : base(ptr)
+        {
+            Initialize();
+        }
+
+        void Initialize()
+        {
+            UserInteractionEnabled = true;
+            MultipleTouchEnabled = false;
+        }
+
+        public override void TouchesBegan(NSSet touches, UIEvent evt)
+        {
+            base.TouchesBegan(touches, evt);
+            this.OnTouchStart(this, null);
+            touching = true;
+        }
+
+        public override void TouchesMoved(NSSet touches, UIEvent evt)
+        {
+            base.TouchesMoved(touches, evt);
+        }
+
+        public override void TouchesCancelled(NSSet touches, UIEvent evt)
+        {
+            base.TouchesCancelled(touches, evt);
+
+            if (touching)
+            {
+                this.OnTouchCancelled(this, null);
+                touching = false;
+            }
+        }
+
+        public override void TouchesEnded(NSSet touches, UIEvent evt)
+        {
+            base.TouchesEnded(touches, evt);
+
+            // The lift point is in superview coordinates, the same space as Frame, so the contains
+            // check is valid.
+            if (touching && this.Superview != null)
+            {
+                UITouch theTouch = touches.AnyObject as UITouch;
+                CGPoint p = theTouch.LocationInView(this.Superview);
+
+                if (this.Frame.Contains(p))
+                {
+                    this.OnTouchEnded(this, null);
+                }
+                else
+                {
+                    this.OnTouchCancelled(this, null);
+                }
+
+                touching = false;
+            }
+        }
+    }
+
+    partial class ControlHighlighter
+    {
+        bool inverted = false;
+        public List<UIView> views = new List<UIView>();
+        public List<CALayer> feedbackLayers = new List<CALayer>();
+        public List<UIView> antiCGViews = new List<UIView>();
+
+        UIColor highlightColor;
+        UIColor highlightIconColor;
+
+        /// <summary>
+        /// Setting either color clears the other, so only the last one set is in effect.
+        /// </summary>
+        internal UIColor HighLightColor
+        {
+            set
+            {
+                highlightColor = value;
+                highlightIconColor = null;
+            }
+        }
+        internal UIColor HighLightIconColor
+        {
+            set
+            {
+                highlightIconColor = value;
+                highlightColor = null;
+            }
+        }
+
+        public ControlHighlighter(List<UIView> views, bool inverted = false)
+        {
+            this.inverted = inverted;
+            this.views = views;
+        }
+
+        public void OnTouchStart(object sender, EventArgs e)
+        {
+            AddHighlightColor((UIView)sender);
+        }
+
+        public void OnTouchCancelled(object sender, EventArgs e)
+        {
+            FadeOutHighLight();
+        }
+
+        void AddHighlightColor(UIView clickedOn)
+        {
+            // When inverted the superviews are highlighted in place of the views.
+            var theList = inverted ? views.Select(v => v.Superview).ToList() : views;
+            var temp = (UIView)clickedOn.Superview;
+            theList?.Where(m => m != null).ToList().ForEach(view =>
+            {
+                // Views other than the touched one and its superview are switched to their mask
+                // image.
+                if (view != clickedOn && view != temp)
+                    AntiCG(view);
+            });
+            theList?.Where(m => m != null).ToList().ForEach(view => InternalAddHighlight(view, clickedOn, highlightColor ?? UI.Instance.White));
+        }
+
+        public void AddHighlight(UIView clickedOn)
+        {
+            AddHighlightColor(clickedOn);
+        }
+
+        void AntiCG(UIView view)
+        {
+            // Assumes every such view is backed by an AntiCGLayer and is an AntiCGView.
+            var layer = (AntiCGLayer)view.Layer;
+
+            UIImage image = layer.MaskImage;
+            if (image == null)
+            {
+                image = layer.ContentCleanerImage;
+            }
+            if (image != null)
+            {
+                ((AntiCGView)view).SetImage(image);
+                antiCGViews.Add(view);
+            }
+        }
+
+        void InternalAddHighlight(UIView view, UIView clickedOn, UIColor highlightColor)
+        {
+            var wrapped = view;
+
+            if (view is DWImageView)
+            {
+                CAKeyFrameAnimation animation = CAKeyFrameAnimation.FromKeyPath("backgroundColor");
+                animation.Values = new[] {
+                    Colors.FromRGBA(0, 0, 0, 0).CGColor,
+                    highlightColor.CGColor,
+                };
+
+                // Three key times are given for two color values.
+                animation.KeyTimes = new NSNumber[] { 0f, 0.1f, 1f };
+
+                view.Layer.AddAnimation(animation, "backgroundColor");
+
+                feedbackLayers.Add(view.Layer);
+            }
+            else
+            {
+                if (clickedOn is UILabel)
+                {
+                    if (clickedOn.TextColor() != Colors.HighlightText)
+                        ((UILabel)clickedOn).SetTextColor(Colors.HighlightText);
+                }
+                else
+                {
+                    WalkOverView(clickedOn, clickedOn, true);
+                }
+            }
+        }
+
+        void ResetLabelHighlights()
+        {
+            foreach (var view in views)
+            {
+                // With an icon color set, icon tints are reset from the feedback layers and label
+                // colors are left alone.
+                if (highlightIconColor != null)
+                {
+                    foreach (var layer in feedbackLayers)
+                    {
+                        if (((layer.ValueForKey((NSString)UIAccessibilityIdentifier.Instance)) != null && ((layer.ValueForKey((NSString)UIAccessibilityIdentifier.Instance))) is DWImageView))
+                            ((DWImageView)(layer.ValueForKey((NSString)UIAccessibilityIdentifier.Instance))).TintColor = Colors.MenuText;
+                    }
+                    continue;
+                }
+
+                if (view is UILabel)
+                {
+                    var label = (UILabel)view;
+                    if (label.TextColor() != (Colors.MenuText))
+                        label.SetTextColor(Colors.MenuText);
+                }
+                else
+                {
+                    WalkOverView(view, view, false);
+                }
+            }
+        }
+
+        void InternalRemoveHighLight()
+        {
+            ResetLabelHighlights();
+
+            // Feedback layers are removed and the lists emptied, so a second call does nothing.
+            foreach (var layer in feedbackLayers)
+            {
+                layer.RemoveFromSuperLayer();
+            }
+            feedbackLayers.Clear();
+
+            foreach (var view in antiCGViews)
+            {
+                ((AntiCGView)view).ResetImage();
+            }
+            antiCGViews.Clear();
+        }
+
+        public void RemoveHighLight()
+        {
+            InternalRemoveHighLight();
+        }
+
+        public void FadeOutHighLight()
+        {
+            Action completion = () =>
+            {
+                InternalRemoveHighLight();
+            };
+            // With no feedback layers there is nothing to fade and cleanup does not run.
+            if (feedbackLayers.Count > 0)
+            {
+                AnimationDelegate.Start(feedbackLayers[0], delegate
+                {
+                    // The fade takes 10 seconds with no highlight color and 0.6 seconds with one.
+                    completion();
+                }, AnimationNames.opacityname, 0f, time: highlightColor == null ? 10f : 0.6f);
+            }
+        }
+    }
+}

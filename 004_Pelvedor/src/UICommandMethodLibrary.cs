@@ -1,0 +1,54 @@
+using System;
+using System.Linq;
+
+namespace Pelvedor
+{
+    /// <summary>
+    /// Keeps all members for the iOS linker, since the methods are reached only through the
+    /// PelvedorMethod attribute.
+    /// </summary>
+    [Foundation.PreserveAttribute(AllMembers = true)]
+    class UICommandMethodLibrary : ICommandMethodLibrary        
+    {
+        public ExposureLevel LevelOfExposure
+        {
+            get { return ExposureLevel.FullUserAccess; }
+        }
+
+        public string Name
+        {
+            get { return "ui"; }
+        }
+
+        public void Initialize()
+        {
+        }
+
+        [PelvedorMethod]
+        internal void NavigateTo(string destination)
+        {
+            // Throws if no content has a matching Value, because FirstOrDefault then yields null;
+            // the Id must also parse as a Guid.
+            Guid guid = new Guid(ContentManager.StaticContainer.ListContent.Where(c => c.Value == destination).FirstOrDefault().Id);
+            this.NavigateTo(guid);
+        }
+
+        [PelvedorMethod]
+        internal void NavigateTo(Guid destination)
+        {
+            // Navigation without force is the default for the Guid overload.
+            this.NavigateTo(destination, false);
+        }
+
+        [PelvedorMethod]
+        internal void NavigateTo(Guid destination, bool force)
+        {
+            // An unknown id is ignored silently rather than raising.
+            var item = destination.GetApplicationItem();
+            if (item != null)
+            {
+                item.Invoke(UIAnimationType.Default, force);
+            }
+        }
+    }
+}

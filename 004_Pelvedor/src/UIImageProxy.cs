@@ -1,0 +1,71 @@
+using System;
+using System.Runtime.CompilerServices;
+using UIKit;
+using Pelvedor.Widget.Cache;
+
+namespace Pelvedor
+{
+	/// <summary>
+	/// Stands in for an image that is still loading; callers get it at once and are told through
+	/// Notify when the real image is ready.
+	/// </summary>
+	class UIImageProxy : UIImage
+	{
+		string imageId;
+		bool isDefaultImage;
+		ICacheRequest<string> request;
+		Action<UIImage> loaded;
+		Action<UIImage, ICacheRequest<string>> loadedWithRequest;
+
+
+		public string ImageID { [MethodImpl(MethodImplOptions.NoInlining)] set { imageId = value; } }
+		public bool IsDefaultImage { [MethodImpl(MethodImplOptions.NoInlining)] set { isDefaultImage = value; } }
+
+		public ICacheRequest<string> Request
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				// The getter assigns this before the request is queued, so the proxy holds its
+				// request before any result can arrive.
+				request = value;
+			}
+		}
+
+
+		/// <summary>
+		/// Wraps the native handle of the given image, so the proxy first shows that image, which
+		/// is the default image for the requested size.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public UIImageProxy(UIImage image) : base(image.Handle)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public UIImageProxy(nint ptr) : base(ptr)
+		{
+		}
+
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void AttachListener(UIView listener, Action<UIImage> imageLoadCompleted = null)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void AttachListener(UIView listener, Action<UIImage, ICacheRequest<string>> imageLoadCompleted)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Detach()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Notify()
+		{
+		}
+	}
+}

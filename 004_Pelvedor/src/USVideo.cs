@@ -1,0 +1,75 @@
+using System;
+using System.Xml.Linq;
+using Newtonsoft.Json;
+
+namespace Pelvedor
+{	 
+	[Serializable]
+	[System.Diagnostics.DebuggerDisplay ("UStream ({id}):{Title}")]
+	class USVideo : IVideo
+	{
+		long id;
+		string title;
+		string playerUrl;
+		string uploadDate;
+		string previewImageUrl;
+		string largeImgUri;
+		string description;
+		int views, likes, dislikes;
+
+		internal USVideo ()
+		{
+		}
+
+		internal USVideo (XElement xml)
+		{
+		}
+
+		public string Title {
+			get { return title; }
+			set { title = value; }
+		}
+
+		public string PlayerUrl {
+			get { return playerUrl; }
+			set { playerUrl = value; }
+		}
+
+		public string UploadDate {
+			get { return uploadDate; }
+			set { uploadDate = value; }
+		}
+
+		public string PreviewImageUrl {
+			get { return previewImageUrl; }
+			set { previewImageUrl = value; }
+		}
+
+		public string LargeImgUri {
+			get { return largeImgUri; }
+			set { largeImgUri = value; }
+		}
+
+		public string Description {
+			get { return description; }
+			set { description = value; }
+		}
+
+		public TimeSpan? Duration { get; set; }
+
+		public int Views {
+			get { return views; }
+			set { views = value; }
+		}
+
+		public int Likes {
+			get { return likes; }
+			set { likes = value; }
+		}
+
+		public int DisLikes {
+			get { return dislikes; }
+			set { dislikes = value; }
+		}
+	}
+}

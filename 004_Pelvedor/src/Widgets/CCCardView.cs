@@ -1,0 +1,87 @@
+using System;
+using Environment;
+using CoreAnimation;
+using CoreGraphics;
+using UIKit;
+
+namespace Pelvedor.Widgets
+{
+	internal class CCCardView : UIView
+	{
+		private DWLinearLayout linContent;
+		private DWLabel lblFullName;
+		private DWLabel lblPoints;
+		private DWImageViewLayout imgQrCode;
+		public CCCardView ()
+		{
+			Initialize ();
+			BackgroundColor = UIColor.Clear;
+		}
+
+		public CCCardView (CGRect frame):base(frame)
+		{
+			Initialize ();
+			BackgroundColor = UIColor.Clear;
+		}
+
+		protected CCCardView (IntPtr ptr) : base (ptr)
+		{
+		}
+		private void Initialize ()
+		{
+			lblFullName = new DWLabel {
+				TextAlignment = UITextAlignment.Right,
+				TextColor = UIColor.FromRGBA (121, 85, 53, 255), Lines = 1,
+				AdjustsFontSizeToFitWidth = true
+			};
+			lblPoints = new DWLabel {
+				TextAlignment = UITextAlignment.Left,
+				TextColor = UIColor.FromRGBA (121, 85, 53, 255), Lines = 1,
+				AdjustsFontSizeToFitWidth = true
+			};
+			imgQrCode = new DWImageViewLayout {ContentMode=UIViewContentMode.ScaleAspectFit};
+			linContent=new DWLinearLayout{Orientation=Orientation.Vertical,
+				Subviews=new UIView[]{lblFullName, lblPoints, imgQrCode}.AssignTranslatesConstraints()
+			};
+		}
+
+		private void DrawCard ()
+		{
+			// Half the view width is used as both the arc center and the layer size, and the
+			// radius is half of that. Example: a width of 200 gives a center at (100,100) and a
+			// radius of 50.
+			var inset = Bounds.GetMaxX () / 2;
+			var bezierPath = new [] { 
+			UIBezierPath.FromArc(new CGPoint(inset,inset),inset/2,0,(nfloat)(-3.2),false),
+			UIBezierPath.FromArc(new CGPoint(inset,inset),inset/2,0,(nfloat)3.1,true),
+			UIBezierPath.FromArc(new CGPoint(inset,inset),inset/2,0,(nfloat)(-3.3),true),
+			UIBezierPath.FromArc(new CGPoint(inset,inset),inset/2,0,(nfloat)3.2,false),
+			UIBezierPath.FromArc(new CGPoint(inset,inset),inset/2,0,(nfloat)(-3.2),false)
+			};
+			var borderLayer = new [] {
+				new CAShapeLayer {Bounds=new CGRect(0,0,inset,inset),Position=new CGPoint(inset,inset),StrokeColor=UIColor.White.CGColor,FillColor=UIColor.Clear.CGColor},
+				new CAShapeLayer {Bounds=new CGRect(0,0,inset,inset),Position=new CGPoint(inset,inset),StrokeColor=UIColor.FromRGBA(27,118,89,215).CGColor,FillColor=UIColor.Clear.CGColor},
+				new CAShapeLayer {Bounds=new CGRect(0,0,inset,inset),Position=new CGPoint(inset,inset),StrokeColor=UIColor.White.CGColor,FillColor=UIColor.Clear.CGColor},
+				new CAShapeLayer {Bounds=new CGRect(0,0,inset,inset),Position=new CGPoint(inset,inset),StrokeColor=UIColor.FromRGBA(27,118,89,215).CGColor,FillColor=UIColor.Clear.CGColor},
+				new CAShapeLayer {Bounds=new CGRect(0,0,inset,inset),Position=new CGPoint(inset,inset),StrokeColor=UIColor.White.CGColor,FillColor=UIColor.Clear.CGColor}
+			};
+			// The layers are added in order, so later arcs draw over earlier ones. Each call adds
+			// five new sublayers without removing the old ones.
+			for (int i = 0; i < bezierPath.Length; i++) {
+				borderLayer[i].LineWidth = 35;
+				borderLayer [i].Path = bezierPath[i].CGPath;
+				this.Layer.AddSublayer (borderLayer[i]);
+			}
+		}
+
+		internal void UpdateQRCodeImage(UIImage image)
+		{
+			if(image!=null){
+				// Same DownMirrored re-wrap as the QR screen. The image is assigned on the main
+				// thread.
+				image=new UIImage(image.CGImage,1,UIImageOrientation.DownMirrored);
+				InvokeOnMainThread (() => imgQrCode.Image=image);
+			}
+		}
+	}
+}

@@ -1,0 +1,43 @@
+using System.Data.Entity;
+using Pelvedor.Widgets;
+using Pelvedor.DataModel;
+using System.Data;
+using Pelvedor.Services;
+using ICSharpCode.SharpZipLib.Zip;
+using Newtonsoft.Json;
+using Pelvedor.UIComponents;
+using Foundation;
+
+namespace Pelvedor.Widgets
+{
+	/// <summary>
+	/// Connector for a conversation between two users; it only keeps the application item it is
+	/// given.
+	/// </summary>
+	[Preserve(AllMembers = true)]
+	[DataConnector("InternalChatConversation", 0, "Conversation dataconnector for a conversation between two users")]
+	internal class CHATConversationDataConnector : DataConnector<IDataSource>, ISupportsApplicationItem
+	{
+		ApplicationItem applicationItem;
+
+		public ApplicationItem ApplicationItem {
+			set {
+				applicationItem = value;
+			}
+		}
+
+		/// <summary>
+		/// Has no effect; nothing received is stored here.
+		/// </summary>
+		void SaveModified(WebcallDataSource dataSource, DataSet result)
+		{
+			return;
+		}
+
+		public CHATConversationDataConnector()
+		{
+		}
+	}
+
+
+}

@@ -1,0 +1,1195 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
+
+using Foundation;
+using UIKit;
+using CoreGraphics;
+using CoreLocation;
+using MapKit;
+
+using Environment;
+
+using Pelvedor.Design;
+using Pelvedor.CMS.Json;
+using Pelvedor.CMS.Xml;
+using Pelvedor.DataModel;
+using Pelvedor.Widgets.DataList;
+using Pelvedor.Services;
+using Pelvedor.Threading;
+using Pelvedor.StaticResources;
+using Pelvedor.Utils;
+
+namespace Pelvedor.Widgets
+{
+    [Widget("DataList", DefaultView.List, "List")]
+    [Widget("DataList", DefaultView.Map, "Map")]
+    [Widget("DataList", DefaultView.Calendar, "Calendar")]
+    [Widget("DataList", DefaultView.Graph, "Graph")]
+    [Widget("Lijst")]
+    [Widget("Lijst", 1)]
+    [PelvedorID("cd373d3b-48ed-43aa-b8da-4fd97531e8e1")]
+    [Preserve(AllMembers = true)]
+    internal partial class DLController : DataWidgetBase<CMSListContent>, ISupportsLiveUpdate, ISplitMaster
+    {
+        protected DWSearchBar searchBar;
+        private UIView topImageView;
+        private NSObject keyboardWillShowNotification;
+        private NSObject keyboardWillHideNotification;
+        private UIButton btnToggleView;
+        private nfloat SuperViewHeightOffset = 0;
+        private UIBarButtonItem sendMailButton;
+        private bool isKeyboardVisible;
+
+        internal const string ColumnProperty = "Columns";
+        internal const string ShowParentItemInHeaderProperty = "ShowParentItemInHeader";
+        internal const string HeaderTemplateProperty = "HeaderTemplate";
+        internal const string HeaderDataProviderIdProperty = "Header_DataProviderId";
+        internal const string HeaderDataProviderTableIdProperty = "Header_DataProviderTableId";
+        internal const string ItemTemplateProperty = "ItemTemplate";
+        internal const string SortFieldsProperty = "SortFields";
+        internal const string DistinctFieldProperty = "DistinctField";
+        internal const string GroupAlphabeticallyProperty = "GroupAlphabetically";
+        internal const string IndexFieldProperty = "IndexField";
+        internal const string HeaderFieldProperty = "HeaderField";
+        internal const string EmptyViewTextProperty = "EmptyText";
+        internal const string DataTableIdProperty = "DataTableId";
+        internal const string FilterExpressionProperty = "FilterExpression";
+        internal const string SearchFieldsProperty = "SearchFields";
+        internal const string SearchLookupFieldsProperty = "SearchLookupFields";
+        internal const string ListViewEnabledProperty = "IsListViewEnabled";
+        internal const string MapViewEnabledProperty = "IsMapViewEnabled";
+        internal const string MapViewPinFieldProperty = "PinField";
+        internal const string CoverFlowEnabledProperty = "IsCoverFlowViewEnabled";
+        internal const string CoverFlowTitleFieldProperty = "Coverflow_TitleField";
+        internal const string CoverFlowImageFieldProperty = "Coverflow_ImageField";
+        internal const string DefaultViewProperty = "DefaultView";
+        internal const string EnableFeaturedItemsProperty = "EnableFeaturedItems";
+        internal const string FeaturedItemsTemplateProperty = "FeaturedItemsTemplate";
+        internal const string FeaturedItemsFilterProperty = "FeaturedItemsFilter";
+        internal const string SkipListWithOneItemProperty = "SkipListWithOneItem";
+        internal const string TemplateLayoutProperty = "TemplateLayout";
+        internal const string DetailTemplateProperty = "DetailTemplate";
+
+        /// <summary>
+        /// activeViews holds the live controls and views holds their models, added in the same
+        /// order by the Create methods; lookups match the two lists by view type.
+        /// </summary>
+        readonly List<DLControl> activeViews = new List<DLControl>();
+        protected DLControl activeView;
+
+        DLDataContainer dataContainer;
+        List<DataListView> views = null;
+
+        bool didBindData;
+        bool dataSourceDidInitialUpdate;
+        bool notifyPending;
+
+        protected LayoutTemplate headerLayout;
+        protected LayoutTemplate footerLayout;
+
+        protected Action<CMSListContent> deleteItemDelegate;
+        protected Func<CMSListContent, bool> canDeleteItemDelegate;
+
+        bool masterMode;
+
+        protected bool SearchbarIsSetup { get; private set; }
+
+        public DLController()
+        {
+        }
+
+        protected DLController(IntPtr ptr) : base(ptr)
+        {
+        }
+
+        public override void ViewDidLoad()
+        {
+            base.ViewDidLoad();
+
+            SetImage(new UIImageView());
+            View.AddSubview(TopImageView);
+
+            View.KeyboardConfig = new KeyboardConfig(KeyboardHandling.DoPan, View);
+
+            View.OverlayConfig = new OverlayConfig(OverlayHandling.DoPan, this);
+
+            // gather views:
+            views = new List<DataListView>();
+
+            if (Environment.ApplicationItem.IsListViewEnabled(this.Item))
+            {
+                CreateListControl();
+            }
+
+            if (Environment.ApplicationItem.IsCoverFlowViewEnabled(this.Item))
+            {
+                CreateCoverFlowControl();
+            }
+
+            if (Environment.ApplicationItem.IsMapViewEnabled(this.Item))
+            {
+                CreateMapsControl();
+            }
+
+            if (Environment.ApplicationItem.IsCalendarViewEnabled(this.Item))
+            {
+                CreateCalendarControl();
+            }
+
+            if (Environment.ApplicationItem.IsGraphViewEnabled(this.Item))
+            {
+                CreateGraphControl();
+            }
+
+            if(Environment.ApplicationItem.IsJavascriptViewEnabled(this.Item))
+            {
+                CreateJavaScriptControl();
+            }
+
+
+			// Runs after every enabled control is created, so the active view is chosen from the
+			// full set. ToggleView reads btnToggleView and activeView without null checks, so both
+			// must be set by this point.
+			ToggleView();
+
+        }
+
+        protected override void PlaceTopImageView(UIView view)
+        {
+            if (activeView != null)
+            {
+                activeView.AddSubview(view);
+            }
+        }
+
+        public override void ViewDidAppear(bool animated)
+        {
+            base.ViewDidAppear(animated);
+
+            // With JSON search enabled, data is fetched through the search bar's handlers instead,
+            // so an update on every appearance is skipped.
+            if(!WebService.IsJsonSearchOnCurrentAppEnabled())
+                UpdateDataSource();
+
+            if (Title != null)
+                CustomNavigationBar.Title = Title.Contains("{") ? String.Empty : Title;
+        }
+
+        public override void ViewWillDisappear(bool animated)
+        {
+            base.ViewWillDisappear(animated);
+            // remove keyboard and overlay elements if view is not visible.
+            View.KeyboardHandling.Dispose();
+            View.OverlayHandling.Dispose();
+        }
+
+        public override void ViewDidDisappear(bool animated)
+        {
+            base.ViewDidDisappear(animated);
+            if (dataContainer != null)
+            {
+                // Streams are closed whenever the view leaves the screen. The container itself is
+                // kept, and ViewDidStart hands control back to it.
+                dataContainer.CloseStreams();
+            }
+        }
+
+        private void HandleKeyboardWillHideNotification(NSNotification obj)
+        {
+            isKeyboardVisible = false;
+            // The toggle button is hidden while the keyboard shows and returns only if the active
+            // view is still visible.
+            UpdateToggleViewButton(activeView.IsVisible, null);
+        }
+
+        private void HandleKeyboardWillShowNotification(NSNotification obj)
+        {
+            isKeyboardVisible = true;
+            UpdateToggleViewButton(false, null);
+        }
+
+        private void HandleToggleViewButtonClicked(object sender, EventArgs e)
+        {
+            var prevousView = activeView;
+            ToggleViewInternal(prevousView);
+        }
+
+        protected override void ViewDidStart()
+        {
+            if (DataContainer != null)
+            {
+                DataContainer.HandleViewDidStart();
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            // Observers are removed before the views are disposed, so a late keyboard notification
+            // cannot reach a disposed controller.
+            if (disposing)
+            {
+                if (keyboardWillShowNotification != null)
+                {
+                    NSNotificationCenter.DefaultCenter.RemoveObserver(keyboardWillShowNotification);
+                }
+                if (keyboardWillHideNotification != null)
+                {
+                    NSNotificationCenter.DefaultCenter.RemoveObserver(keyboardWillHideNotification);
+                }
+                if (btnToggleView != null)
+                {
+                    btnToggleView.Dispose();
+                }
+
+                if (activeView != null)
+                {
+                    activeView.Dispose();
+                }
+                if (searchBar != null)
+                {
+                    searchBar.Dispose();
+                }
+
+                if (views != null)
+                {
+                    foreach (var view in views)
+                    {
+                        view.Dispose();
+                    }
+                }
+
+                if (dataContainer != null)
+                {
+                    // Streams are closed before Dispose, the same order CleanUp uses.
+                    dataContainer.CloseStreams();
+                    dataContainer.Dispose();
+                }
+            }
+
+            base.Dispose(disposing);
+        }
+
+        internal override void CleanUp()
+        {
+            base.CleanUp();
+            // Clearing these flags makes ShouldAutoUpdateData true again, so the next display
+            // counts as a first one and binds afresh.
+            dataSourceDidInitialUpdate = false;
+            didBindData = false;
+
+            if (dataContainer != null)
+            {
+                dataContainer.CloseStreams();
+                dataContainer.Dispose();
+                dataContainer = null;
+            }
+
+            SuperViewHeightOffset = 0;
+        }
+
+        public override void DidRotate(UIInterfaceOrientation fromInterfaceOrientation)
+        {
+            base.DidRotate(fromInterfaceOrientation);
+
+            // Resigning and then becoming first responder again makes the keyboard lay out again
+            // for the new orientation.
+            if (isKeyboardVisible)
+            {
+                activeView.View.ResignFirstResponder();
+                activeView.View.BecomeFirstResponder();
+            }
+        }
+
+        protected override void SetupFavoriteButtonInternal(UIViewController context)
+        {
+            // The share button replaces the favourite button only when favourites are on, the web
+            // service has an empty Id and sharing is supported. Otherwise the base button is used.
+            if (Settings.Favorites == true && String.IsNullOrEmpty(WebService.Id) && DataListController.CanShareFavorites(WebService))
+            {
+                sendMailButton = new UIBarButtonItem(UIBarButtonSystemItem.Action);
+                sendMailButton.Clicked += ShareFavoritesViaMail;
+                CustomNavigationBar.RightButton = sendMailButton;
+            }
+            else
+            {
+                base.SetupFavoriteButtonInternal(context);
+            }
+        }
+
+        private void ShareFavoritesViaMail(object sender, EventArgs e)
+        {
+            DataListController.SendFavoritesByMail(
+                WebService,
+                this.NavigationController,
+                sendMailButton,
+                Title
+            );
+        }
+
+        private void SetSearchbar(DWSearchBar searchBar)
+        {
+            this.searchBar = searchBar;
+            this.searchBar.ListContent = this.Settings.Data;
+            this.searchBar.OnSearch = Search;
+            this.searchBar.OnFilterContentForSearchText = FilterUpdate;
+            this.CustomNavigationBar.SearchView = searchBar;
+        }
+
+        #region ISupportsLiveUpdate implementation
+
+        public void PerformUpdate(ApplicationItem target, PropertyBag changes)
+        {
+            // Sort and index keys rebuild the container's sort and grouping before the new value
+            // is written to Item. The Setup calls therefore see the old Item value, and
+            // UpdateDataSource then reloads.
+            foreach (String key in changes.Keys)
+            {
+                switch (key)
+                {
+                    case IndexFieldProperty:
+                    case DistinctFieldProperty:
+                    case GroupAlphabeticallyProperty:
+                    case SortFieldsProperty:
+                        {
+                            if (this.dataContainer == null)
+                            {
+                                // The container is created from target rather than Item, so the
+                                // first live update builds it from the incoming settings.
+                                this.dataContainer = new DLDataContainer(WebService, target);
+                            }
+                            else
+                            {
+                                this.dataContainer.ResetSortOptions();
+                            }
+                            SetupSorting(this.dataContainer, this.Item);
+                            SetupIndexing(this.dataContainer, this.Item);
+
+                            this.Item.SetProperty(key, target.GetPropertyToString(key));
+                            UpdateDataSource();
+                        }
+                        break;
+                    case HeaderFieldProperty:
+                        {
+                            if (this.dataContainer == null)
+                            {
+                                this.dataContainer = new DLDataContainer(WebService, target);
+                            }
+                            else
+                            {
+                                // Only index options are reset here; sorting is kept. Views are
+                                // reloaded rather than fetching new data.
+                                this.dataContainer.ResetIndexOptions();
+                            }
+                            SetupIndexing(this.dataContainer, this.Item);
+
+                            this.Item.SetProperty(key, target.GetPropertyToString(key));
+                            foreach (DLControl view in activeViews)
+                            {
+                                view.ViewController.ReloadData();
+                            }
+                        }
+                        break;
+                    default:
+                        this.Item.SetProperty(key, target.GetPropertyToString(key));
+                        break;
+                }
+            }
+        }
+
+        #endregion
+
+        internal bool IsJustOneItemEnabled
+        {
+            set
+            {
+                Settings.IsJustOneItemEnabled = value;
+            }
+
+        }
+
+        internal bool IsSearchEnabled
+        {
+            set
+            {
+                Settings.IsSearchEnabled = value;
+            }
+        }
+
+        internal bool ShowParentItemInHeader
+        {
+            set
+            {
+                Settings.ShowParentItemInHeader = value;
+            }
+        }
+
+        internal string EmptyViewText
+        {
+            set
+            {
+                Settings.EmptyText = value;
+            }
+        }
+
+        internal string SearchBarPlaceHolder
+        {
+            get
+            {
+                return Settings.SearchPlaceholder;
+            }
+        }
+
+        internal string SearchFields
+        {
+            get
+            {
+                return Settings.SearchFields;
+            }
+        }
+
+        internal string SearchLookupFields
+        {
+            get
+            {
+                return Settings.SearchLookupFields;
+            }
+        }
+
+        internal string SortFields
+        {
+            get
+            {
+                return Settings.SortFields;
+            }
+        }
+
+        internal bool CanSendMail
+        {
+            get
+            {
+                return (Settings.Favorites && String.IsNullOrEmpty(WebService.Id));
+            }
+        }
+
+        internal DataModel.AMWebservice WebService
+        {
+            get
+            {
+                return Settings.WebService;
+            }
+        }
+
+        internal virtual DLDataContainer DataContainer
+        {
+            get
+            {
+                return dataContainer;
+            }
+        }
+
+        internal DataListView DefaultView
+        {
+            get
+            {
+                return Settings.DefaultView;
+            }
+        }
+
+        internal List<DataListView> Views
+        {
+            get
+            {
+                return views;
+            }
+        }
+
+        protected virtual void HandleItemSelected(CMSListContent selectedItem)
+        {
+            HandleItemSelected(selectedItem, Settings.Arguments, Settings.Animation.HasFlag(AnimationType.Push));
+        }
+
+        protected virtual void HandleItemSelected(CMSListContent selectedItem, ArgumentStore arguments, bool animated)
+        {
+            ApplicationItem itemToShow;
+            if (!ApplicationItem.TryParse(selectedItem.ItemUri, out itemToShow))
+            {
+                return;
+            }
+
+            ListContentHelper.ApplyArguments(ref arguments, selectedItem);
+
+            if(itemToShow is ActionLink) //Special case for DataListLink items.
+            {
+                ApplicationItemOpenCoordinator.ResolveApplicationItem((ActionLink)itemToShow, arguments, animated, null, null);
+
+                return;
+            }
+
+            arguments[this.Item.VisualBase.Id] = selectedItem;
+            ApplicationItemOpenCoordinator.ResolveApplicationItem(
+                itemToShow,
+                arguments,
+                animated,
+                coordinatedController => ShowChildForNavigation(coordinatedController as DLController, arguments, animated),
+                coordinatedController => ShowChildForNavigation(coordinatedController as DLController, arguments, animated)
+            );
+        }
+
+        protected virtual void Setup()
+        {
+        }
+
+        protected virtual void HandleHeaderWebServiceUpdateComplete(object sender, AMWebserviceOnSuccessEventArgs e)
+        {
+            UpdateHeaderFromWebService(e.Webservice);
+        }
+
+        protected virtual void UpdateHeaderFromWebService(AMWebservice headerWebService)
+        {
+        }
+
+        protected bool ShouldAutoUpdateData
+        {
+            get
+            {
+                // this will only be true only the first time a controller is displayed
+                return !didBindData;
+            }
+        }
+
+        void SetupSuitableViews()
+        {
+            // Priority order: a model matching the current control, then the model whose name is
+            // DefaultView, then the first model. A legacy DefaultView of List, Map, Calendar or
+            // Graph overrides all of these.
+            var bestFittingView = views.FirstOrDefault(v => v.TryMatchViewController(activeView));
+            if (bestFittingView == null)
+            {
+                bestFittingView = views.FirstOrDefault(v => v.Name == DefaultView);
+            }
+            if (bestFittingView == null)
+            {
+                bestFittingView = views.FirstOrDefault();
+            }
+
+            //Support 'old' default view behaviour (UI5)
+            if (DefaultView == DataListView.List)
+            {
+                foreach (var dv in views.Where(v => v.Type == DLViewType.List))
+                {
+                    dv.IsDefaultView = true;
+                }
+
+                // This may give null if no model of that type exists, even when an earlier step
+                // found a match. The fallback below then tries any model flagged as default.
+                bestFittingView = views.FirstOrDefault(v => v.IsDefaultView);
+            }
+
+            // deprecated, non-javascript
+            if (DefaultView == DataListView.Map)
+            {
+                foreach (var dv in views.Where(v => v.Type == DLViewType.Map))
+                {
+                    dv.IsDefaultView = true;
+                }
+
+                bestFittingView = views.FirstOrDefault(v => v.IsDefaultView);
+            }
+
+            // deprecated, non-javascript
+            if (DefaultView == DataListView.Calendar)
+            {
+                foreach (var dv in views.Where(v => v.Type == DLViewType.Calendar))
+                {
+                    dv.IsDefaultView = true;
+                }
+
+                bestFittingView = views.FirstOrDefault(v => v.IsDefaultView);
+            }
+
+            // deprecated, non-javascript
+            if (DefaultView == DataListView.Graph)
+            {
+                foreach (var dv in views.Where(v => v.Type == DLViewType.Graph))
+                {
+                    dv.IsDefaultView = true;
+                }
+
+                bestFittingView = views.FirstOrDefault(v => v.IsDefaultView);
+            }
+
+            if (bestFittingView == null)
+            {
+                bestFittingView = views.FirstOrDefault(v => v.IsDefaultView);
+            }
+
+            if (bestFittingView != null)
+            {
+                // This is true only when switching from an existing control, not on the first
+                // selection.
+                bestFittingView.DefaultViewChanged = activeView != null;
+            }
+
+            ToggleView();
+        }
+
+        protected virtual void SetupSearchBar()
+        {
+            if (Settings.IsSearchEnabled)
+            {
+                SetupSearchBarInternal();
+            }
+        }
+
+        protected override void UpdateFavoriteStatus()
+        {
+            base.UpdateFavoriteStatus();
+
+            if (FavoriteButton != null && Settings.Data != null)
+            {
+                FavoriteButton.Enabled = !activeView.IsEmpty;
+            }
+        }
+
+        private void HandleDataUpdateCompleted()
+        {
+            InvokeOnPrimaryThread(HandleDataUpdateCompletedInternal);
+        }
+
+        internal override void HandleDataTaskFailed()
+        {
+            InvokeOnPrimaryThread(HandleDataUpdateFailedInternal);
+        }
+
+        private void HandleDataUpdateFailed(object ex)
+        {
+            InvokeOnPrimaryThread(HandleDataUpdateFailedInternal);
+        }
+
+        private void Search(string searchString)
+        {
+            if(WebService.IsJsonSearchOnCurrentAppEnabled())
+            {
+                this.WebService.ActiveInputParameter = searchString;
+                this.HandleDataUpdateCompleted();
+            }
+            else
+            {
+                this.activeView.ViewController.ReloadData();
+            }
+        }
+
+        private void FilterUpdate()
+        {
+            if(!WebService.IsJsonSearchOnCurrentAppEnabled())
+                UpdateFavoriteStatus();
+        }
+
+        protected override void SetDataSource(ICollection<CMSListContent> data)
+        {
+            foreach (DLControl activeView in this.activeViews)
+            {
+                activeView.DataSource = this.Settings;
+            }
+
+            SetupSearchBar();
+
+            // With SkipListWithOneItem and exactly one record, that record is opened straight away
+            // and no view toggle happens.
+            if (Settings.SkipListWithOneItem && Settings.Data != null && Settings.Data.Count == 1)
+            {
+                IEnumerator<CMSListContent> enumerator = Settings.Data.GetEnumerator();
+                enumerator.MoveNext();
+                HandleJustOneItem(enumerator.Current);
+            }
+            else
+            {
+                if (searchBar != null)
+                {
+                    searchBar.ListContent = Settings.Data;
+                }
+                // ToggleViewInternal picks and shows a view based on how many controls exist.
+                this.ToggleViewInternal(null);
+            }
+
+            UpdateFavoriteStatus();
+        }
+
+        protected void ToggleView()
+        {
+            // Sub-controllers pushed by the old view are popped without animation before
+            // switching.
+            if (activeView != null && activeView.AutoPopSubController)
+            {
+                NavigationController.PopToRootViewController(animated: false);
+            }
+
+            // set the active view:
+            activeView = this.activeViews.FirstOrDefault(v => v.Type == ((DataListView)btnToggleView.AccessibilityValue).ReferencedViewType);
+
+            string labelKey;
+
+            // update the toggle button icon
+            btnToggleView.AccessibilityIdentifier = DLControl.FinalizeAccessibilityId(activeView, AccessibilityIdentifierKeys.ButtonId);
+            switch (activeView.Type)
+            {
+                case DLViewType.Map:
+                    btnToggleView.SetImage(ImageProvider.GetResource("showmap"), UIControlState.Normal);
+                    labelKey = Localizations.ViewModelAccessibility.GoToMapView;
+                    break;
+                case DLViewType.ListExclusive:
+                case DLViewType.SplitScreen:
+                    btnToggleView.SetImage(ImageProvider.GetResource("showlist"), UIControlState.Normal);
+                    labelKey = Localizations.ViewModelAccessibility.GoToListView;
+                    break;
+                case DLViewType.List:
+                    btnToggleView.SetImage(ImageProvider.GetResource("showlist"), UIControlState.Normal);
+                    labelKey = Localizations.ViewModelAccessibility.GoToListView;
+                    break;
+                case DLViewType.Calendar:
+                    btnToggleView.SetImage(ImageProvider.GetResource("showcalendar"), UIControlState.Normal);
+                    labelKey = Localizations.ViewModelAccessibility.GoToCalendarView;
+                    break;
+                case DLViewType.Graph:
+                    btnToggleView.SetImage(ImageProvider.GetResource("showgraph"), UIControlState.Normal);
+                    labelKey = Localizations.ViewModelAccessibility.GoToGraphView;
+                    break;
+                default:
+                    labelKey = null;
+                    break;
+            }
+            // Types with no matching case, such as cover flow and script, keep the previous image
+            // and get no label.
+            btnToggleView.AccessibilityLabel = (labelKey != null ? A11YLabel.GetFromResources(labelKey, false) : null);
+
+
+            // hide everything first
+            foreach (DLControl view in activeViews)
+            {
+                view.IsVisible = false;
+            }
+
+            // Runs after every control is hidden and before the active one is shown. It reads
+            // activeView.Type to find the other view.
+            UpdateToggleViewButton();
+
+            // only the active view should be visible now!
+            activeView.IsVisible = true;
+
+            InvalidateLayout(); // assume rendering state may have changed
+
+        }
+
+        private void UpdateToggleViewButton()
+        {
+            DataListView nextView;
+
+            // set the other view type
+            switch (activeView.Type)
+            {
+                case DLViewType.Map:
+                    // From the map the button goes to the first non-map model; from any other view
+                    // it goes to the map. Split-screen and exclusive list have no partner, so the
+                    // button is hidden.
+                    nextView = views.FirstOrDefault(v => v.Type == DLViewType.List || v.Type == DLViewType.CoverFlow || v.Type == DLViewType.Calendar || v.Type == DLViewType.Graph || v.Type == DLViewType.JavaScript);
+                    break;
+                case DLViewType.List:
+                case DLViewType.CoverFlow:
+                case DLViewType.Calendar:
+                case DLViewType.Graph:
+                case DLViewType.JavaScript:
+                    nextView = views.FirstOrDefault(v => v.Type == DLViewType.Map);
+                    break;
+                default:
+                    nextView = null;
+                    break;
+            }
+
+            var showToggleButton = (nextView != null);
+
+            UpdateToggleViewButton(showToggleButton, nextView);
+        }
+
+        private void CreateMapsControl()
+        {
+            var webService = Settings.WebServices.FirstOrDefault(ws => ws.Variant == WebserviceVariant.App);
+            if (webService != null)
+            {
+                var pinField = Item.GetProperty(MapViewPinFieldProperty);
+                if (!String.IsNullOrEmpty(pinField))
+                {
+                    webService.PinField = pinField;
+                    webService.Script = null;
+                }
+            }
+
+            var mapView = new DLMapControl(this.Settings);
+			mapView.SetNavigationController(this.NavigationController);
+			activeViews.Add(mapView);
+            views.Add(mapView.Model);
+        }
+
+        private void CreateListControl()
+        {
+            var listView = new DLListControl(this.Settings);
+			listView.SetNavigationController(this.NavigationController);
+			activeViews.Add(listView);
+            views.Add(listView.Model);
+        }
+
+        private void CreateGraphControl()
+        {
+            var graphView = new DLGraphControl(this.Settings);
+			graphView.SetNavigationController(this.NavigationController);
+			activeViews.Add(graphView);
+            views.Add(graphView.Model);
+        }
+
+        private void CreateCalendarControl()
+        {
+            var calendarView = new DLCalendarControl(this.Settings);
+			calendarView.SetNavigationController(this.NavigationController);
+			activeViews.Add(calendarView);
+            views.Add(calendarView.Model);
+        }
+
+        private void CreateCoverFlowControl()
+        {
+            var coverFlowView = new DLCoverFlowControl(this.Settings);
+			coverFlowView.SetNavigationController(this.NavigationController);
+			activeViews.Add(coverFlowView);
+            views.Add(coverFlowView.Model);
+        }
+
+        private void CreateJavaScriptControl()
+        {
+                var javascriptView = new DLJavaScriptControl(this.Settings);
+                
+                // A script control that failed to build is left out of both lists, so it cannot be
+                // toggled to.
+                if (!javascriptView.HasError)
+                {
+                    activeViews.Add(javascriptView);
+                    views.Add(javascriptView.Model);
+                }
+              
+        }
+
+        private void InitHeaderFooter(LayoutDefinition headerDef, LayoutDefinition footerDef)
+        {
+            if (headerDef != null)
+            {
+                this.headerLayout = new LayoutTemplate();
+                this.headerLayout.EvaluateLayout(headerDef);
+
+                // The header gets a fixed 45pt height and a centred text row bound to
+                // "__HEADER__", 10pt from the left with 15pt padding, transparent and not
+                // focusable.
+                headerLayout.Height = 45f;
+                headerLayout.BackgroundColor = UIColor.Clear;
+
+                var tvSectionLayout = new LayoutTemplate();
+                var tvSectionLayoutDef = new LayoutDefinition("TextView");
+                tvSectionLayoutDef.SetProperty("binding", "__HEADER__");
+
+                tvSectionLayoutDef.SetProperty("fontSize", ApplicationSettings.DefaultFontSize.ToString());
+                tvSectionLayoutDef.SetProperty("fontColor", ColorUtil.ColorFromHex(ApplicationSettings.ApplicationDesign.TintColor).ToDecimalString());
+                tvSectionLayoutDef.SetProperty("fontFamily", ApplicationSettings.GetFont(FontRole.Highlight));
+                tvSectionLayoutDef.SetProperty("top.centerv", "header");
+                tvSectionLayoutDef.SetProperty("left", "dim.abs.left");
+
+                tvSectionLayoutDef.SetProperty("left.offset", "10.0");
+                tvSectionLayoutDef.SetProperty("paddingH", "15.0");
+                tvSectionLayoutDef.SetProperty("bgcolor", "#00000000");
+                tvSectionLayoutDef.SetProperty("focusable", "false");
+                tvSectionLayoutDef.SetProperty("enabled", "false");
+
+                tvSectionLayout.EvaluateLayout(tvSectionLayoutDef);
+                headerLayout.LayoutViews.Add(tvSectionLayout);
+            }
+
+            if (footerDef != null)
+            {
+                this.footerLayout = new LayoutTemplate();
+                this.footerLayout.EvaluateLayout(footerDef);
+            }
+        }
+
+        private void HandleJustOneItem(CMSListContent item)
+        {
+            HandleItemSelected(item);
+        }
+
+        private void HandleDataUpdateCompletedInternal()
+        {
+            // A completion with no data is ignored, so the flags stay unset and the view is not
+            // rebound.
+            if (Settings.Data == null)
+            {
+                return;
+            }
+
+
+            dataSourceDidInitialUpdate = true;
+            didBindData = true;
+
+            // if there's only ONE item, return immediatley with it:
+
+            SetDataSource(Settings.Data);
+        }
+
+        private void HandleDataUpdateFailedInternal()
+        {
+            // The failure view belongs to the active control; with a parent header it shows that
+            // header instead of the empty text.
+            DLNoItemView emptyView = activeView.ViewController.EmptySetView;
+
+            if (this.Settings.ShowParentItemInHeader)
+            {
+                if(this.Settings.HeaderLayoutTemplate != null)
+                {
+                    ObservableCollection<LayoutTemplate> headerLayouts = new ObservableCollection<LayoutTemplate>(new[] { this.Settings.HeaderLayoutTemplate });
+                    emptyView.SetupWithHeaders(headerLayouts);
+                }
+            }
+            else
+            {
+                emptyView.Text = this.Settings.EmptyText;
+                emptyView.TintColor = ColorUtil.ColorFromHex(ApplicationSettings.ApplicationDesign.TintColor);
+                emptyView.HighlightColor = ColorUtil.ColorFromHex(ApplicationSettings.ApplicationDesign.HighlightColor);
+            }
+
+            emptyView.IsHidden = false;
+            UpdateFavoriteStatus();
+        }
+
+        private void SetupSearchBarInternal()
+        {
+            DWSearchBar searchBar = new DWSearchBar();
+
+            if (!String.IsNullOrEmpty(Settings.SearchPlaceholder))
+            {
+                searchBar.SearchPlaceholder = Settings.SearchPlaceholder;
+            }
+
+            if (Environment.ApplicationItem.IsSearchInputFieldsEnabled(Settings.Item))
+            {
+                SetupInputSearch(Settings.WebService, Environment.ApplicationItem.GetSearchInputParameters(Settings.Item));
+            }
+
+            SetSearchbar(searchBar);
+            this.SearchbarIsSetup = true;                                       
+            UpdateFavoriteStatus();
+        }
+
+        private void SetupInputSearch(AMWebservice webservice, List<WSInputParameter> searchParams)
+        {
+            if (searchBar != null && webservice != null)
+            {
+                // When search input fields are enabled, this replaces the Search handler that
+                // SetSearchbar installs. That only happens if searchBar was already set by an
+                // earlier setup, since SetupSearchBarInternal calls this before SetSearchbar.
+                searchBar.OnSearch = delegate(string obj) {
+                    webservice.ActiveInputParameter = searchBar.Text;
+                    this.HandleDataUpdateCompleted();
+                };
+
+                if(WebService.IsJsonSearchOnCurrentAppEnabled())
+                {
+                    var liveSearchParametersNames = searchParams.Where(x => x.IsLiveSearchParameter).Select(x => x.ParameterName).ToList(); // does currently not work with dedicated columns, since then there is no search parameter, but multiple fields
+
+                    if(liveSearchParametersNames.Any())
+                    {
+                        searchBar.OnFilterContentForSearchText = delegate()
+                        {
+                            var searchText = searchBar.Text;
+                            // A request is sent only when the text differs from the last live
+                            // search. Empty or blank text is sent as "*".
+                            if (!webservice.HasSameLiveSearchParameters(liveSearchParametersNames, searchText))
+                            {
+                                //follow cipage behaviour and send a &a=*
+                                webservice.ActiveInputParameter = string.IsNullOrWhiteSpace(searchText) ? "*" : searchText;
+                                HandleDataUpdateCompleted();
+                            }
+                        };
+                    }
+                    
+                }
+
+                var paramExists = false;
+                // Each search parameter gets an empty custom parameter unless an existing
+                // parameter's name or value already contains its name. This is a substring match,
+                // so "q" is counted as present when "query" exists.
+                foreach (var searchParam in searchParams)
+                {
+                    paramExists = false;
+                    if (webservice.CustomParams != null)
+                    {
+                        foreach (var cParam in webservice.CustomParams)
+                        {
+                            if (cParam.Name.Contains(searchParam.ParameterName)
+                                || cParam.Value.Contains(searchParam.ParameterName))
+                            {
+                                paramExists = true;
+                                break;
+                            }
+                        }
+                    }
+                    if (!paramExists)
+                    {
+                        webservice.AddCustomParam(searchParam.ParameterName, "");
+                    }
+                }
+            }
+        }
+
+        private void ToggleViewInternal(DLControl previousView)
+        {
+            // when filter is simply one value (button has value stored as property)
+            if (activeViews.Count > 1)
+            {
+                btnToggleView.AccessibilityValue = (NSString)DataListView.Map;
+                SetupSuitableViews();
+            }
+            else if (activeViews.Count == 1)
+            {
+                foreach(DataListView view in views) {
+                    view.IsDefaultView = view.Type == activeViews[0].Type;
+                }
+                ToggleView();
+            }
+            else if ((Settings.ShowParentItemInHeader && Settings.DataSource != null && ((IList<CMSListContent>)Settings.DataSource).Count == 1))
+            {
+                // With no controls and a single parent record, the toggle button is removed and
+                // that record is shown as a header in the empty-set view.
+                activeView = null;
+
+                if (btnToggleView != null)
+                {
+                    btnToggleView.RemoveFromSuperview();
+                    btnToggleView.Dispose();
+                    btnToggleView = null;
+                }
+
+                DLNoItemView emptyView = this.ViewController.EmptySetView;
+                ObservableCollection<LayoutTemplate> headerLayouts = new ObservableCollection<LayoutTemplate>(new[] { this.Settings.HeaderLayoutTemplate });
+
+                emptyView.SetupWithHeaders(headerLayouts, ((IList<CMSListContent>)Settings.DataSource).FirstOrDefault(), this.Settings.Splitview);
+            }
+
+
+        }
+
+        public override void ApplyTheme()
+        {
+            base.ApplyTheme();
+            if (this.searchBar != null)
+            {
+                searchBar.UpdateTheme();
+            }
+        }
+
+        public bool CanBeMaster
+        {
+            get { return Settings.Splitview == null; }
+        }
+
+        public bool IsMaster
+        {
+            set
+            {
+                // Layout is invalidated only when the mode actually changes.
+                if (value == masterMode) return;
+                masterMode = value;
+                base.View.InvalidateLayout();
+
+            }
+        }
+
+        internal static void SetupHeaders(DLDataContainer dataContainer, ApplicationItem applicationItem)
+        {
+        }
+
+        internal static void SetupIndexing(DLDataContainer dataContainer, ApplicationItem applicationItem)
+        {
+            String groupFieldTitle = ApplicationItem.GetGroupFieldTitle(applicationItem);
+            String indexField = ApplicationItem.GetIndexField(applicationItem);
+            String distinctField = ApplicationItem.GetDistinctField(applicationItem);
+
+            // Only one grouping applies, in this priority order: group title (non-empty "Field_"
+            // values), first letter of the index field upper-cased (for example "apple" goes under
+            // 'A'), then the raw distinct value.
+            if (!String.IsNullOrEmpty(groupFieldTitle))
+            {
+                Func<CMSListContent, bool> byColumnFunc = ItemMatchingField<String>("Field_" + groupFieldTitle, value => !String.IsNullOrEmpty(value));
+                dataContainer.GroupBy(byColumnFunc, item => (String)item.GetProperty("Field_" + groupFieldTitle));
+            }
+            else if (!String.IsNullOrEmpty(indexField))
+            {
+                Func<CMSListContent, bool> byColumnFunc = ItemMatchingField<Char>(indexField, value => true);
+                dataContainer.GroupBy(byColumnFunc, item => Char.ToUpper(((String)item.GetProperty(indexField)).FirstOrDefault()));
+            }
+            else if (!String.IsNullOrEmpty(distinctField))
+            {
+                Func<CMSListContent, bool> byColumnFunc = ItemMatchingField<String>(distinctField, value => true);
+                dataContainer.GroupBy(byColumnFunc, item => (String)item.GetProperty(distinctField));
+            }
+        }
+
+        internal static void SetupSorting(DLDataContainer dataContainer, ApplicationItem applicationItem)
+        {
+            String sortField = ApplicationItem.GetSortField(applicationItem);
+
+            if (sortField != null)
+            {
+                // A leading "-" means descending, so "-Date" sorts on column Date in descending
+                // order. A null field means no sort; an empty one sorts on an empty column name.
+                bool shouldSortDescending = sortField.StartsWith("-", StringComparison.Ordinal);
+                int startOfColumnName = shouldSortDescending ? 1 : 0;
+                String columnToSortOn = sortField.Substring(startOfColumnName);
+                dataContainer.OrderBy(item => item.GetProperty(columnToSortOn), shouldSortDescending);
+            }
+        }
+
+
+        private static void ShowChildForNavigation(DLController dlController, ArgumentStore arguments, bool animated)
+        {
+            dlController.HandleItemSelected(null, arguments, animated);
+        }
+
+        [ScriptProperty("Filter", true)]
+        [Obfuscation(Exclude = true)]
+        internal static void SetScriptFilter(ApplicationItem item, string value)
+        {
+            // A null or empty value leaves any existing filter argument unchanged.
+            if (!String.IsNullOrEmpty(value))
+            {
+                item.ApplicationArguments["filter"] = value;
+            }
+        }
+
+        internal override void UpdateSelectedItem(object item) 
+        {
+            if (item is ApplicationItem)
+            {
+                var appItem = (ApplicationItem) item;
+                // An application item is opened with its own arguments. A list record is resolved
+                // to an item first, and its arguments are built from it.
+                HandleItemSelected(null, appItem.ApplicationArguments, true);
+            }
+            else 
+            {
+                IManageableItem manageable = CMSListContent.AsManageable((CMSListContent) item, this.Settings);
+                IApplicationItemResolverService appItemResolver = Container.Resolve<IApplicationItemResolverService>();
+                ApplicationItem applicationItem = appItemResolver.ResolveApplicationItem(manageable);
+                ArgumentStore args = new ArgumentStore();
+                ListContentHelper.ApplyArguments(ref args, manageable, applicationItem);
+
+                HandleItemSelected(item as CMSListContent, args, true);
+            }
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using System.Data.Entity;
+using System.Data.Entity.Infrastructure;
+using Pelvedor.DataModel;
+using Pelvedor.Services;
+using Pelvedor.UIComponents;
+using Pelvedor.Widgets.DataList;
+using Foundation;
+using UIKit;
+
+namespace Pelvedor.Widgets
+{
+	/// <summary>
+	/// One general connector is registered under all of these source names, some with an index and
+	/// description.
+	/// </summary>
+	[DataConnector("Lijst", 0)]
+	[DataConnector("DataList")]
+	[DataConnector("Comments")]
+	[DataConnector("LookupField")]
+	[DataConnector("FoodOrdering")]
+	[DataConnector("Appointments")]
+	[DataConnector("Appointments__AppointmentTypes")]
+	[DataConnector("Appointments__AppointmentResources")]
+	[DataConnector("Appointments__AvailableTimeSlots")]
+	[DataConnector("IBeacon")]
+	[DataConnector("DuckHunt")]
+	[DataConnector("Chat__AvailableUsers")]
+	[DataConnector("Attendees")]
+	[DataConnector("Attendees__Experience")]
+    [DataConnector("Spotify")]
+    [DataConnector("SpotifyTrackList")]
+    [DataConnector("Muziek", 1, "CMS")]
+	[DataConnector("Muziek", 2, "soundcloud")]
+	[DataConnector("Discografie")]
+	[DataConnector("FAQ")]
+	[DataConnector("Locaties")]
+	[DataConnector("Personen")]
+	[DataConnector("Producten")]
+                [DataConnector("GooglePlus")]
+	[DataConnector("Link")]
+	[DataConnector("Link2")]
+	[DataConnector("PDF")]
+	[DataConnector("VideoYouTubeChannelDataSource")]
+	[Preserve(AllMembers = true)]
+	internal class DLDataConnector : DataConnector<IDataSource>, ISupportsApplicationItem
+	{
+		/// <summary>
+		/// Property name for the data table ID used by data lists.
+		/// </summary>
+		internal const string DataTableIdProperty = "DataTableId";
+		ApplicationItem applicationItem;
+
+		public ApplicationItem ApplicationItem {
+			set {
+				applicationItem = value;
+			}
+		}
+
+		public DLDataConnector()
+		{
+		}
+	}
+}

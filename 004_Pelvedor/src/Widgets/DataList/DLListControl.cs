@@ -1,0 +1,484 @@
+using Pelvedor.Common.Extensions;
+using Pelvedor.PaperFoldGallery.IOS.Controls;
+using Pelvedor.PaperFoldGallery.IOS.Models;
+using CoreGraphics;
+using Foundation;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using UIKit;
+using TwoDWallet.DataManagers;
+using TwoDWallet.Environment;
+using TwoDWallet.Items.Context;
+using TwoDWallet.Styling;
+using Pelvedor.PaperFoldGallery.IOS.Controls.Shapes;
+using ObjCRuntime;
+using Pelvedor.Controls;
+using TwoDWallet.Util;
+using TwoDWallet.Controls;
+using Pelvedor.Common.Linq.Expressions;
+using System.Threading;
+
+namespace Pelvedor.Widgets.DataList {
+	/// <summary>
+	/// All members are preserved so the linker keeps them, including ones reached only by
+	/// reflection or from native code.
+	/// </summary>
+	[Preserve (AllMembers = true)]
+	internal class DLListControl : DLControl, ISelectActiveItem, ISplitMaster, ILayoutTemplateControl {
+		protected UITableViewSource tableViewSource;
+		protected DWTemplateViewHolder heightMeasureHolder;
+		protected UIView emptyView;
+		protected bool showLoadMoreIndicator;
+		protected Mutex mut = new Mutex();
+
+		#region statics
+
+		/// <summary>
+		/// {0} is filled with the name of the field the label shows. The 44 minimum height keeps
+		/// each row at least 44 points tall even when the text is short.
+		/// </summary>
+		internal const string DefaultTemplate = @"<container direction=""vertical"">" +
+				"   <label data-field=\"{0}\" margin=\"5\" height=\"wrap_content\" min-height=\"44\" width=\"fill_parent\">"
+				+ "</label>" +
+				"</container>";
+
+		#endregion
+
+		protected System.TableViewSource<CMSListContent> usedTableViewSource;
+		UIView topImage;
+
+		bool selectDetail;
+		private string reuseCellIdentifier;
+		UIView _headerView;
+
+		System.Threading.Timer iPadDetailViewUpdateTimer;
+
+		public UIView TopImage {
+			set {
+			}
+		}
+
+		public UIView HeaderView {
+			set {
+			}
+		}
+
+		internal override Func<System.Threading.Tasks.Task> CreatePullToRefreshTask {
+			set {
+			}
+		}
+
+		internal DLListControl ()
+			: base ()
+		{
+
+		}
+
+		internal DLListControl (CGRect frame)
+			: base (frame)
+		{
+
+		}
+
+		internal DLListControl (CGRect frame, DLDataContainer dataContainer, Style style)
+			: base (frame, dataContainer, style)
+		{
+		}
+
+		internal DLListControl (CGRect frame, DLDataContainer dataContainer)
+			: base (frame, dataContainer)
+		{
+
+		}
+
+		internal DLListControl (nint ptr)
+			: base (ptr)
+		{
+		}
+
+		protected virtual void BindCellData (LayoutTemplate template, CMSListContent obj)
+		{
+			
+		}
+
+		void OnHeaderImageChanged (object sender, bool isNotDefaultImage)
+		{
+			// Only thumb table sources react to header image changes.
+			if (tableViewSource is ThumbTableViewSource<CMSListContent>) {
+				
+				// The empty view is removed before the header may be reset, then rebuilt against
+				// the new header.
+				RemoveEmptyView ();
+
+				// The header is reset only when the default image is in use.
+				if (!isNotDefaultImage) {
+					SetTableViewHeader ();
+				}
+
+				UpdateEmptyView ();
+			}
+		}
+
+		protected virtual void SetTableViewHeader ()
+		{
+		}
+
+		internal virtual void DrawCell (CMSListContent item, UITableViewCell cell, NSIndexPath indexPath)
+		{
+		}
+
+		internal virtual void DidSelectRow (CMSListContent item, NSIndexPath indexPath)
+		{
+			
+		}
+			
+		internal virtual void SetupTableViewSource ()
+		{
+
+		}
+
+		void UpdateForColumnChange ()
+		{
+			SetupTableViewSource ();
+		}
+
+		internal override void NotifyScreenRotated ()
+		{
+
+		}
+
+		bool isIndexerEnabled;
+		internal bool IsIndexerEnabled {
+			set {
+			}
+		}
+
+		LayoutDefinition layoutDefinition;
+		internal LayoutDefinition LayoutDefinition {
+			set {
+			}
+		}
+
+		int columns;
+		internal int Columns {
+			set {
+			}
+		}
+
+		string emptyViewText;
+		internal string EmptyViewText {
+			set {
+			}
+		}
+
+		Action<CMSListContent> deleteItemDelegate;
+		public Action<CMSListContent> DeleteItemDelegate {
+			set {
+			}
+		}
+
+		Func<CMSListContent, bool> canDeleteItemDelegate;
+		public Func<CMSListContent, bool> CanDeleteItemDelegate {
+			set {
+			}
+		}
+
+		bool supportsTheme;
+		internal bool SupportsTheme {
+			set {
+			}
+		}
+
+		protected virtual void ShowEmptyView ()
+		{
+			
+		}
+
+		protected virtual void HideEmptyView ()
+		{
+			
+		}
+
+		protected override void SetupControl ()
+		{
+			ShowScrollBar = false;
+
+			// The first top-level view of the "Header" nib becomes the table header.
+			var header = UINib.FromName ("Header", null).Instantiate (null, null) [0] as UIView;
+			// The header is stretched to the full screen width and keeps the height it has in the
+			// nib.
+			header.Frame = new CGRect (header.Frame.Location, new CGSize (UIScreen.MainScreen.Bounds.Width, header.Frame.Height));
+			TableViewHeader = header;
+		}
+
+		protected override void HandleDataChanged ()
+		{
+			// Variable state is refreshed first so the table source built next sees it. DidScroll
+			// then runs against the new source.
+			UpdateVariableState ();
+			SetupTableViewSource ();
+			DidScroll ();
+
+			// The top image is updated last, after the source has been rebuilt for the new data.
+			UpdateTopImage (viewLevel);
+		}
+
+		void SelectDetail ()
+		{
+
+			// first ensure we have data to show
+			if (DataContainer.ObjectList == null || DataContainer.ObjectList.Count == 0) {
+				return;
+			}
+			ISplitDetail detail = null;
+			// if not Master Navigation, select first item and we are done
+			if (!App.GetOwningViewController (this).NavigationController.IsMemberOfMasterNavigation ()) {
+				// The Featured view type looks up the featured-items navigation controller and
+				// every other view type looks up the list one. Detail is only driven when that
+				// controller's top view controller is a list controller.
+				if (!(MainViewController.GetViewController (ViewType == Environment.DataListView.Featured ? FeaturedItemsListView.NavigationControllerTag : ListView.NavigationControllerTag).TopViewController is IBaseListViewController)) {
+					return;
+				}
+				if (MainViewController.GetViewController (ViewType == Environment.DataListView.Featured ? FeaturedItemsListView.NavigationControllerTag : ListView.NavigationControllerTag).TopViewController is IBaseListViewController && (MainViewController.GetViewController (ViewType == Environment.DataListView.Featured ? FeaturedItemsListView.NavigationControllerTag : ListView.NavigationControllerTag).TopViewController as IBaseListViewController).CurrentView == this) {
+					if (iPad) {
+						if (detail as UIViewController == null || UIInterfaceOrientation.Portrait == UIApplication.SharedApplication.StatusBarOrientation || UIInterfaceOrientation.PortraitUpsideDown == UIApplication.SharedApplication.StatusBarOrientation) {
+							if (detail as UIViewController == null || UIInterfaceOrientation.Portrait == UIApplication.SharedApplication.StatusBarOrientation || UIInterfaceOrientation.PortraitUpsideDown == UIApplication.SharedApplication.StatusBarOrientation) {
+								if (detail as UIViewController == null || UIInterfaceOrientation.Portrait == UIApplication.SharedApplication.StatusBarOrientation || UIInterfaceOrientation.PortraitUpsideDown == UIApplication.SharedApplication.StatusBarOrientation) {
+									return;
+								} else if ((MainViewController.GetViewController (ViewType == Environment.DataListView.Featured ? FeaturedItemsListView.NavigationControllerTag : ListView.NavigationControllerTag).TopViewController as UIViewController).PresentedViewController != null) {
+									return;
+								}
+							} else if ((MainViewController.GetViewController (ViewType == Environment.DataListView.Featured ? FeaturedItemsListView.NavigationControllerTag : ListView.NavigationControllerTag).TopViewController as UIViewController).PresentedViewController != null) {
+								return;
+							}
+						} else if ((MainViewController.GetViewController (ViewType == Environment.DataListView.Featured ? FeaturedItemsListView.NavigationControllerTag : ListView.NavigationControllerTag).TopViewController as UIViewController).PresentedViewController != null) {
+							return;
+						}
+					}
+					// When the split view reports a top list index, that item is shown. Otherwise
+					// the first item is shown.
+					var firstIndex = App.GetSplitView (this).GetTopListIndexer ();
+					var firstItem = firstIndex == null ? DataContainer.ObjectList [0] : usedTableViewSource.ItemForIndex (firstIndex);
+					detail = App.GetSplitView (this).ShowDetailPage (firstItem);
+					// Only the fallback item is selected here, so a selection that came from the
+					// split view's own index is left as it is.
+					if (firstIndex == null) {
+						usedTableViewSource.SelectItem (firstItem);
+					}
+					if (detail as UIViewController == null || UIInterfaceOrientation.Portrait == UIApplication.SharedApplication.StatusBarOrientation || UIInterfaceOrientation.PortraitUpsideDown == UIApplication.SharedApplication.StatusBarOrientation) {
+					} else {
+						return;
+					}
+				} else {
+					if (MainViewController.GetViewController (ViewType == Environment.DataListView.Featured ? FeaturedItemsListView.NavigationControllerTag : ListView.NavigationControllerTag).TopViewController is IBaseListViewController == false) {
+						return;
+					}
+				}
+			}
+
+			if (MainViewController.GetViewController (ViewType == Environment.DataListView.Featured ? FeaturedItemsListView.NavigationControllerTag : ListView.NavigationControllerTag).TopViewController is IBaseListViewController && (MainViewController.GetViewController (ViewType == Environment.DataListView.Featured ? FeaturedItemsListView.NavigationControllerTag : ListView.NavigationControllerTag).TopViewController as IBaseListViewController).CurrentView == this) {
+				// This read is in range because of the empty-list check at the top of the method.
+				var item = DataContainer.ObjectList [0];
+				detail = App.GetSplitView (this).ShowDetailPage (item);
+				SelectItem (item);
+				if (detail as UIViewController == null || UIInterfaceOrientation.Portrait == UIApplication.SharedApplication.StatusBarOrientation || UIInterfaceOrientation.PortraitUpsideDown == UIApplication.SharedApplication.StatusBarOrientation) {
+				} else {
+					return;
+				}
+			} else {
+				if (MainViewController.GetViewController (ViewType == Environment.DataListView.Featured ? FeaturedItemsListView.NavigationControllerTag : ListView.NavigationControllerTag).TopViewController is IBaseListViewController == false) {
+					return;
+				}
+			}
+		}
+
+		internal override void CleanUp ()
+		{
+			// This undoes the subscription made in Initialize. Without it the environment event
+			// keeps a reference to this control after cleanup.
+			App.ActiveEnvironmentChanged -= OnEnvironmentChanged;
+
+			emptyView = null;
+
+			mut = null;
+
+			usedTableViewSource = null;
+
+			topImage = null;
+
+			_headerView = null;
+
+			if (iPadDetailViewUpdateTimer != null) {
+				// Change with Infinite for both due time and period stops further callbacks before
+				// the timer is disposed and dropped.
+				iPadDetailViewUpdateTimer.Change (Timeout.Infinite, Timeout.Infinite);
+				iPadDetailViewUpdateTimer.Dispose ();
+				iPadDetailViewUpdateTimer = null;
+			}
+
+			// Base cleanup runs last, after this class has released its own references.
+			base.CleanUp ();
+		}
+
+		public override void LayoutSubviews ()
+		{
+			base.LayoutSubviews ();
+		}
+
+		public override void ApplyTheme ()
+		{
+			base.ApplyTheme ();
+		}
+
+		public void SelectItem (CMSListContent item)
+		{
+			// A null item clears the selection instead of selecting a row.
+			if (item != null) {
+				NSIndexPath index;
+				// Thumb and section sources map an item to its own index path through
+				// IPrivateTableViewSource. If the item is not found, an empty NSIndexPath is used.
+				if (usedTableViewSource is ThumbTableViewSource<CMSListContent> || usedTableViewSource is SectionTableViewAdapter<CMSListContent, string, DWViewHolderCell>) {
+					index = (usedTableViewSource as IPrivateTableViewSource).GetIndexForItem (item) ?? new NSIndexPath ();
+				} else {
+					// Other sources are treated as a single section, so the item's position is its
+					// row in section 0.
+					index = NSIndexPath.FromRowSection (IndexOf (item), 0);
+				}
+				SelectRow (index);
+			} else {
+				DeselectRows ();
+			}
+		}
+
+		#region ISelectActiveItem
+		#endregion
+		#region ISplitMaster
+
+		/// <summary>
+		/// This control can always act as the master side of a split view.
+		/// </summary>
+		public bool CanBeMaster => true;
+
+		public bool IsMaster {
+			set {
+			}
+		}
+
+		#endregion
+
+		protected override void Initialize ()
+		{
+			// The control adds itself to the main view of the LIST level when it initializes.
+			GetMainView (LevelType.LIST).Add (this);
+			App.ActiveEnvironmentChanged += OnEnvironmentChanged;
+
+			// Initialization also reports the current credentials as logged in.
+			CredentialHandler.Current.LoggedIn ();
+		}
+
+		void DataContainerUpdateFailed (object ex)
+		{
+			
+		}
+
+		void UpdateEmptyView ()
+		{
+			
+		}
+
+		internal override Environment.DataListView ViewType {
+			get {
+				// This value selects the list navigation controller in SelectDetail rather than
+				// the featured one.
+				return Environment.DataListView.List;
+			}
+		}
+
+		void MakeViewMaster ()
+		{
+
+		}
+
+		string template;
+		internal string Template {
+			set {
+			}
+		}
+
+		void HandleTemplateChanged ()
+		{
+			
+		}
+
+		string defaultTemplate;
+		internal string FeaturedItemsTemplate {
+			get {
+				// Without enabled featured items and a count above zero there is no featured
+				// template, and null is returned.
+				if (IsFeaturedItemsEnabled && FeaturedItemsCount > 0) {
+					// Cells spanning 12 columns also get col-span-iphone="12", so featured cells
+					// span the same 12 columns on iPhone.
+					return template.Replace ("col-span=\"12\"", "col-span=\"12\" col-span-iphone=\"12\"");
+				}
+				return null;
+			}
+		}
+
+		bool masterMode;
+
+		internal bool IsFeaturedItemsEnabled {
+			get {
+				return false;
+			}
+		}
+
+		internal int FeaturedItemsCount {
+			get {
+				return 0;
+			}
+		}
+
+		internal IAMFilter FeaturedItemsFilter => null;
+
+		internal List<CMSListContent> FeaturedItemsList => null;
+		IAMFilter _featuredItemsFilter;
+
+		FeatureItemsWithTemplateView featuredView;
+		string templatePropertyName;
+		internal string TemplatePropertyName {
+			set {
+			}
+		}
+
+		float padding;
+		internal float Padding {
+			set {
+			}
+		}
+
+		void UpdateVariableState ()
+		{
+			
+		}
+
+		void NotifyAllListeners ()
+		{
+		}
+
+		#region IControl
+
+		IControlDataBinding binding;
+		public IControlDataBinding Binding {
+			set {
+			}
+		}
+
+		object boundValue;
+		public object Value {
+			set {
+			}
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,549 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using Foundation;
+using CoreAnimation;
+using UIKit;
+using ObjCRuntime;
+using CoreGraphics;
+using ZXing.Mobile;
+using Newtonsoft.Json;
+
+using Pelvedor.Widgets.DataList;
+using Pelvedor.DataModel;
+using Pelvedor.Services;
+using Pelvedor.Services.IOS;
+
+using System.Runtime.CompilerServices;
+
+namespace Pelvedor.Widgets.Login
+{
+	/// <summary>
+	/// Members are reached through property and argument names rather than direct calls, so keep
+	/// them from being stripped by the linker.
+	/// </summary>
+	[Preserve(AllMembers=true)]
+	[Widget("UserLogin")]
+	[WidgetLayout("Widgets/Login/UserLoginControllerTemplate.xml")]
+	class UserLoginController : WidgetBase
+	{	
+		/// <summary>
+		/// Property and argument names are matched by string, so renaming any of these constants
+		/// breaks configured widgets.
+		/// </summary>
+		internal const string ShowRegisterButtonProperty = "ShowRegisterButton";
+		internal const string ShowLoginControlsProperty = "ShowLoginControls";
+		internal const string WebserviceLoginProperty = "WebserviceLogin";
+		internal const string UsernameLabelTextProperty = "UsernameLabelText";
+		internal const string UsernamePlaceholderProperty = "UsernamePlaceHolder";
+
+		internal const string LoginHandlerArgument = "LoginHandler";
+		internal const string LoginCompleteHandlerArgument = "LoginCompleteHandler";
+		
+		protected string placeHolderPassword;
+		protected DWTextField txtUsername;
+		protected DWTextField txtPassword;
+		protected DWButton btnLogin;
+		protected DWButton btnRegister;
+		protected bool customTemplate;
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public UserLoginController (IntPtr ptr) : base (ptr)
+		{
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		protected override void ViewDidStart ()
+		{
+			base.ViewDidStart ();
+		}
+		
+		internal virtual bool ShowRegisterButton {
+			[MethodImpl (MethodImplOptions.NoInlining)]
+			set {
+				if (btnRegister != null) {
+					btnRegister.Hidden = !value;
+				}
+			}
+		}
+		
+		/// <summary>
+		/// Each assignment adds another handler without removing earlier ones, so setting this
+		/// twice runs both handlers on one tap.
+		/// </summary>
+		internal virtual Func<string, string, bool> CustomLoginHandler {
+			[MethodImpl (MethodImplOptions.NoInlining)]
+			set {
+				
+				Action loginAction = () => {
+
+					value (txtUsername.Text, txtPassword.Text);
+				};
+
+				// With a login button present only its click triggers login; without one,
+				// finishing either text field does.
+				if (btnLogin != null) {
+					btnLogin.Click += (s, e) => loginAction ();
+				} else {
+					txtPassword.Completed += (sender, e) => loginAction ();
+					txtUsername.Completed += (sender, e) => loginAction ();
+				}
+			}
+		}
+		
+		/// <summary>
+		/// The completion callback runs only when AuthenticateUser returns without throwing,
+		/// whatever the login status; a throw is logged and the callback is skipped.
+		/// </summary>
+		internal virtual Action LoginCompleteHandler {
+			[MethodImpl (MethodImplOptions.NoInlining)]
+			set {
+				
+				Action loginAction = () => {
+					try {
+						var result = Environment.AuthenticateUser (txtUsername.Text, txtPassword.Text);
+
+						HandleLoginResult (result);
+
+						value ();
+
+					} catch (Exception e) {
+						Environment.LogError (logger, "LoginCompleteHandler", e.Message);
+					}
+				};
+
+				if (btnLogin != null) {
+					btnLogin.Click += (s, e) => loginAction ();
+				} else {
+					txtPassword.Completed += (sender, e) => loginAction ();
+					txtUsername.Completed += (sender, e) => loginAction ();;
+				}
+			}
+		}
+		
+		internal virtual string UsernameLabel {
+			[MethodImpl (MethodImplOptions.NoInlining)]
+			get {
+				return GetProperty (UsernameLabelTextProperty, "LoginUsernameCaption");
+			}
+		}
+				
+		internal virtual string UserNamePlaceHolder {
+			[MethodImpl (MethodImplOptions.NoInlining)]
+			get {
+				return GetProperty(UsernamePlaceholderProperty, "LoginUsernamePlaceholder");
+			}
+		}
+
+		internal virtual string LoginDescription {
+			[MethodImpl (MethodImplOptions.NoInlining)]
+			get {
+				string defaultDescriptionText = LocalizedStrings.BT("DefaultLoginDescriptionText");
+				// Only a custom template may override the description; the built-in template
+				// always shows the localized default.
+				return (customTemplate) ? GetProperty ("Description", defaultDescriptionText) : defaultDescriptionText;
+			}
+		}
+		
+		#region Setup Controls
+		
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public UserLoginController ()
+		{
+		}
+		
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		protected override void AMSetupControls ()
+		{			
+			txtPassword.IsPasswordField = true;
+			
+			SetupDescriptionText ();
+			SetupRegisterButton ();
+			SetupUsernameTextField ();
+			SetupPasswordTextField ();
+			SetupLoginButton ();
+			
+			SetupLoginProviderButtons ();
+
+			// Clears a leftover placeholder value so it is not sent as the password.
+			if (txtPassword.Text == placeHolderPassword) {
+				txtPassword.Text = "";
+			}	
+			
+			SetupForgotMyPassword();
+			
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		void SetupDescriptionText ()
+		{
+			var loginDescriptionText = LoginDescription;
+			var label = currentView.FindViewByTag(TagList.LoginDescription) as DWLabel;
+			if(label != null){
+				label.Text = loginDescriptionText;
+			}
+				
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		void SetupLoginProviderButtons ()
+		{
+			var orLable = currentView.FindViewByTag(TagList.LoginOrLabel);
+			var buttonContainer = currentView.FindViewByTag(TagList.LoginButtonView);
+
+			// A provider must both be an external provider known to the app context and be
+			// configured on this item; codes match case-insensitively.
+			var availableProviders = ApplicationContext.Instance.ApplicationUserAccountLoginProviders.Where(p => p.ProviderType == ApplicationUserAccountLoginProviderType.ExternalLoginProvider);
+			var configuredProviders = applicationItem.ApplicationUserLoginProviders
+				.Where(p => availableProviders.Any(a => string.Equals(p.Code, a.Code, StringComparison.InvariantCultureIgnoreCase)))
+				.ToArray();
+
+			// The "or" label and provider container stay hidden unless at least one provider
+			// button is shown, and both views must exist in the layout.
+			if(configuredProviders.Count() > 0){
+				orLable.Hidden = false;
+				buttonContainer.Hidden = false;
+
+				foreach (var provider in configuredProviders) {
+					DWButton result = null;
+					
+					InternalCreateProviderButton (provider, buttonContainer as DWLinearLayout, button => {
+						result = button;										
+					});
+
+					// The callback never runs for provider codes the switch does not know, so
+					// those providers get no button.
+					if (result != null) {
+						result.Click += async (s, e) =>
+						{
+							// The provider code is passed lower-cased, matching the lower-cased
+							// comparison in InternalCreateProviderButton.
+							var loginResult = await Environment.AuthenticateUserExternalProviderAsync (applicationItem.ApplicationDefinition.ApplicationKey, provider.Code.ToLower (), false);
+							HandleLoginResult (loginResult);
+						};
+					}
+				}
+			}
+
+		}
+		
+		/// <summary>
+		/// A locked account dismisses the screen like a success; every other status, and a null
+		/// result, shows the same invalid-credentials alert.
+		/// </summary>
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		void HandleLoginResult (Environment.LoginResult result)
+		{
+
+			if (result != null) {
+				if (result.Status == Environment.LoginStatus.AccountLocked ||
+					result.Status == Environment.LoginStatus.Success) {
+			
+					DismissController ();
+				
+				} else {	
+					UIAlertView alert = new UIAlertView(LocalizedStrings.Instance.GetString("InvalidUsernameAndPasswordTitle"),
+					                  LocalizedStrings.Instance.GetString("InvalidUsernameAndPasswordMessage"),
+					                  null,
+					                  LocalizedStrings.Instance.GetString("Ok"));
+					alert.Show();			
+				}
+			} else {
+				UIAlertView alert = new UIAlertView(LocalizedStrings.Instance.GetString("InvalidUsernameAndPasswordTitle"),
+				                  LocalizedStrings.Instance.GetString("InvalidUsernameAndPasswordMessage"),
+				                  null,
+				                  LocalizedStrings.Instance.GetString("Ok"));
+				alert.Show();			
+
+			}
+			
+		}
+		
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		void SetupLoginButton ()
+		{
+			if (btnLogin == null) {
+				return;
+			}
+
+			try {
+				btnLogin.Click += HandleLoginButtonClicked;
+			} catch (Exception e) {
+				Environment.LogError (logger, "SetupLoginButton/HandleLoginButtonClicked", e.Message);
+			}
+		}
+		
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		void SetupRegisterButton ()
+		{
+			if (btnRegister == null) {
+				return;
+			}
+
+			try {
+				btnRegister.Click += HandleRegisterButtonClicked;
+			} catch (Exception e) {
+				Environment.LogError (logger, "SetupRegisterButton/HandleRegisterButtonClicked", e.Message);
+			}
+		}
+		
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		void SetupPasswordTextField ()
+		{
+			if (txtPassword == null) {
+				return;
+			}
+		
+			// Enforce that the password is lower case			
+			txtPassword.Changed += (sender, e) => {
+				if (txtPassword.Text != txtPassword.Text.ToLower ()) {
+					txtPassword.Text = txtPassword.Text.ToLower ();
+				}
+			};
+			
+			txtPassword.LinkTaped += (sender, e) => {
+				if (txtPassword.Text == placeHolderPassword) {
+					txtPassword.Text = "";
+				}				
+				txtPassword.Text = txtPassword.Text.ToLower ();					
+			};
+
+			// Finishing the password field submits the login even when a login button exists.
+			txtPassword.Completed += HandleLoginButtonClicked;
+
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		void SetupUsernameTextField ()
+		{
+			if(txtUsername != null){
+				txtUsername.LabelText = customTemplate ? GetProperty (UsernameLabelTextProperty, LocalizedStrings.BT("LoginUsernameCaption")) : LocalizedStrings.BT("LoginUsernameCaption");
+				txtUsername.PlaceholderText = customTemplate ? GetProperty (UsernamePlaceholderProperty, LocalizedStrings.BT("LoginUsernamePlaceholder")) : LocalizedStrings.BT("LoginUsernamePlaceholder");
+			} else {
+				Environment.LogDebug("UserLoginController#SetupUsernameTextField", "txtUsername is null");
+			}
+		}
+		
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		void SetupForgotMyPassword ()
+		{
+			try {
+				
+				// This adds a second LinkTaped handler on txtPassword, so one tap both clears the
+				// placeholder and opens password recovery.
+				txtPassword.LinkTaped += (sender, e) => {			
+					HandleForgotPasswordClicked ();
+				};
+			
+			} catch (Exception e) {
+				Environment.LogError (logger, "SetupForgotMyPassword", e.Message);
+			}
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		void ShowOverlay ()
+		{
+			if (overlayView != null) {
+				overlayView.Update (OverlayView.State.Running);
+				CommonMethods.FadeInView (overlayView);
+			}
+		}
+		
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		void HideOverlay ()
+		{
+			if (overlayView != null) {
+				overlayView.Update (OverlayView.State.Hidden);
+				CommonMethods.FadeOutView (overlayView);
+			}
+		}
+
+		#endregion
+		
+		#region Handle Actions
+		
+		
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		async void HandleLoginButtonClicked (object sender, EventArgs e)
+		{
+			try {
+				
+				var loginResult = await Environment.AuthenticateUserAsync (txtUsername.Text, txtPassword.Text, this.showLoadingIndicator);
+
+				HandleLoginResult (loginResult);
+
+				
+			} catch (Exception ex) {
+				Environment.LogError (logger, "HandleLoginButtonClicked", ex.Message);
+			}
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		void HandleForgotPasswordClicked ()
+		{
+			try {
+			
+				var applicationUser = new ApplicationUser {
+					Username = txtUsername.Text
+				};
+
+				UIAlertView alert = new UIAlertView ("", "", null, LocalizedStrings.Instance.GetString("Cancel"));
+				alert.AddButton (LocalizedStrings.Instance.GetString("Ok"));
+				
+				alert.Message = LocalizedStrings.Instance.GetString("ForgotPasswordTitle");
+				// The message depends on the recovery type; other types keep the generic title.
+				if(applicationItem.ApplicationDefinition.ApplicationUserPasswordRecoveryType == ApplicationUserPasswordRecoveryType.EmailContainingLatestPassword){
+					alert.Message = LocalizedStrings.Instance.GetString("ForgotPasswordTitleConfirmEmailEntry");
+				} else if(applicationItem.ApplicationDefinition.ApplicationUserPasswordRecoveryType == ApplicationUserPasswordRecoveryType.ChangePasswordViaEmail){
+					alert.Message = LocalizedStrings.Instance.GetString("ForgotPasswordTitleChangePasswordViaEmail");
+				}
+				
+				alert.Clicked += async (sender, e) => {
+					
+					int buttonIndex = (int) e.ButtonIndex;
+					
+					// Index 1 is the Ok button added after Cancel, which takes index 0.
+					if(buttonIndex == 1){
+						
+						alert.DismissWithClickedButtonIndex(buttonIndex, false);
+						
+						var progressIndicator = new UIAlertView ("", "\n", null,null, null);
+
+						if(showLoadingIndicator){
+							var indicator = new UIActivityIndicatorView();
+							// The fixed frame centres the spinner inside the legacy alert's
+							// content area.
+							indicator.Frame = new CGRect(115, 50, 50, 50);
+							indicator.ActivityIndicatorViewStyle = UIActivityIndicatorViewStyle.Gray;
+							indicator.StartAnimating();
+							progressIndicator.Add(indicator);
+						}
+							
+						progressIndicator.Show();
+
+						var success = await Environment.ForgotPasswordAsync(applicationUser, showLoadingIndicator);
+
+						progressIndicator.DismissWithClickedButtonIndex(0, true);
+						
+						UIAlertView alert2 = new UIAlertView ("", "", null, LocalizedStrings.Instance.GetString("Ok"));
+						// On failure no message is shown; the progress alert is simply closed.
+						if(success){ //Only show this message if email was sent
+
+							if(applicationItem.ApplicationDefinition.ApplicationUserPasswordRecoveryType == ApplicationUserPasswordRecoveryType.EmailContainingLatestPassword){
+								alert2.Message = LocalizedStrings.Instance.GetString("ForgotPasswordMessage");
+							} else if(applicationItem.ApplicationDefinition.ApplicationUserPasswordRecoveryType == ApplicationUserPasswordRecoveryType.ChangePasswordViaEmail){
+								alert2.Message = LocalizedStrings.Instance.GetString("ForgotPasswordMessageChangePasswordViaEmial");
+							}
+							alert2.Clicked += (sender2, e2) => {
+							alert2.DismissWithClickedButtonIndex(buttonIndex, false);
+							};
+							
+							alert2.Show();
+							
+						}
+						
+					}
+					
+				};	
+				
+				alert.Show();
+				
+			} catch (Exception e) {
+				Environment.LogError (logger, "HandleForgotPasswordClicked", e.Message);
+			}
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		void HandleRegisterButtonClicked (object sender, EventArgs e)
+		{
+			try {
+				// The register page is found by its tag among the application items; with no such
+				// page the tap does nothing.
+				var nextPageItem = new Utilities.Utilities ().FindController (TagList.RegisterPage, () => applicationItem.ApplicationDefinition.ApplicationItems, item=>item.GetExtendedProperty(TagList.Tag));
+				if (nextPageItem == null)
+					return;
+				if(Strategy.GetLoaderHandler(nextPageItem) != null){
+					var parentScreen = parentWindow.GetCurrentScreen();
+					WidgetBase ctrl;
+					var arg = new Dictionary<string, object>();
+					arg.Add("stagingOptions", stagingOptions);
+					arg.Add("parentTag", parentScreen.SettingsKey);
+					ctrl = Strategy.GetLoaderHandler(nextPageItem)(nextPageItem, arg);
+					if(ctrl != null){
+						ctrl.WidgetCompleteHandler += widget => {
+							parentWindow.GotoToWidget(widget, dataFilters, applicationItem.StagingOptions.StageDirection , parentScreen, stagingOptions);
+						};
+						ctrl.RequestWidgetComplete();
+					}
+				}
+					
+			} catch (Exception ex) {
+				Environment.LogError (logger, "HandleRegisterButtonClicked", ex.Message);
+			}
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		void DismissController ()
+		{
+	
+			DismissControllerInternal ();
+
+			#region Refresh List
+			// Index 1 of SettingsKeys must exist; when it names a settings screen, the list
+			// underneath is reloaded so it reflects the signed-in user.
+			if(applicationItem.SettingsKeys[1].StartsWith(TagList.Settings, StringComparison.InvariantCultureIgnoreCase)){
+				UIViewController controller = UIApplication.SharedApplication.GetTopMostViewController ();
+				DLListController listController = controller as DLListController;		
+				if(listController != null){
+					listController.LoadData();
+				}
+			}
+			#endregion
+		
+		}
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		void DismissControllerInternal ()
+		{
+			// A hosting window dismisses its own modal; otherwise the controller dismisses itself.
+			if (parentWindow != null) {
+				parentWindow.DismissModal ();
+				
+			} else {
+				DismissViewController (true, null);					
+			}
+		}
+		#endregion		
+
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		void InternalCreateProviderButton (ApplicationUserAccountLoginProvider provder, DWLinearLayout buttonContainer, Action<DWButton> resultCallback)
+		{
+			// Provider codes are compared in lower case; the same tagged button is reused if the
+			// container already holds it.
+			switch (provder.Code.ToLower ()) {
+			case ApplicationUserAccountLoginProvider.FacebookProviderCode:
+				var facebookButton = buttonContainer.IdentifierSubviews (TagList.FaceBookLogin, () => {
+					return new DWButton();
+				});
+				facebookButton.SetImage (Images.FacebookButton);
+				resultCallback (facebookButton);
+				break;
+			case ApplicationUserAccountLoginProvider.GoogleProviderCode:
+				var googleButton = buttonContainer.IdentifierSubviews (TagList.GooglePlusLogin, () => {
+					return new DWButton();
+				});
+				googleButton.SetImage (Images.GooglePlusButton);
+				resultCallback (googleButton);
+				break;
+			case ApplicationUserAccountLoginProvider.MicrosoftProviderCode:
+				var microsoftButton = buttonContainer.IdentifierSubviews (TagList.MicrosoftLogin, () => {
+					return new DWButton();
+				});
+				microsoftButton.SetImage (Images.MicrosoftButton);
+				resultCallback (microsoftButton);
+				break;
+			}
+		}
+	}
+}

@@ -1,0 +1,88 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using Pelvedor.DataModel;
+using Pelvedor.Widgets.List;
+using Pelvedor.Widgets.DataList;
+using Foundation;
+using UIKit;
+using System.Reflection;
+using Pelvedor.Environment;
+using Pelvedor.Widgets;
+using Pelvedor.Widgets.Lookup;
+
+namespace Pelvedor.Widgets.Lookup
+{
+    [Preserve(AllMembers = true)]
+    [Widget("LookupField")]
+    class LookupController : DLController
+    {
+		#region Constructors
+
+        public LookupController(IntPtr ptr) : base(ptr)
+        {
+        }
+
+		#endregion
+		
+
+        protected override void SetupSearchBar()
+        {
+            base.SetupSearchBar();
+
+            // Change the search type:
+            SearchBar.ScopeButtonTitles = new[] { "All", SettingsBase.LookupDisplayValueField};
+			
+			// Hide capitalisation from the user
+            SearchBar.AutocapitalizationType = UITextAutocapitalizationType.None;
+        }
+
+		protected virtual AMDataField DisplayValueField { get; }
+        protected virtual AMDataField ValueField { get; }
+
+        protected virtual Action<LookupResult> Callback { get; }
+
+		#region Constructors
+		
+		public LookupController() : base()
+		{
+			// The lookup list opens as a pop-out view.
+			this.popOutIntoView = true;
+		}
+		
+		#endregion
+
+		#region CleanUp
+
+		#endregion
+
+        protected override void HandleItemSelected(CMSListContent selectedItem)
+        {
+            var result = new LookupResult()
+            {
+                Value = selectedItem.DataRepresentation[ValueField],
+                DisplayValue = selectedItem.DataRepresentation[DisplayValueField]
+            };
+
+            // Callback runs before the pop; a null Callback throws and the view stays on screen.
+            Callback(result);
+            Environment.ViewController.PopViewController(animated: true);
+        }
+
+        [Obfuscation(Exclude = true)]
+        internal static void PreInitializeWidget(ApplicationItem applicationItem)
+        {
+            // Search and page size are on, while auto page size and infinite scroll are off; an
+            // empty click part gives rows no default action.
+            applicationItem.SetDefaults(new Dictionary<string, object>
+                {
+                    { SettingsBase.ShowSearchBar, "1" },
+                    { SettingsBase.IncludePageSize, "1" },
+                    { SettingsBase.AutoPageSize, "0" },
+                    { SettingsBase.InfiniteScroll, "0" },
+                    { PartKeys.HandleListItemClickedPart, "" },
+                });
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using Foundation;
+using UIKit;
+
+using Pelvedor.Widgets.DataList;
+using Pelvedor.Widgets.List;
+using Pelvedor.Widgets;
+using Pelvedor.Environment;
+
+namespace Pelvedor.Widgets.Lookup
+{
+    /// <summary>
+    /// Value picked in a lookup together with the text shown for it.
+    /// </summary>
+    internal class LookupResult
+    {
+        internal object DisplayValue { get; set; }
+        internal object Value { get; set; }
+    }
+}

@@ -1,0 +1,104 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Pelvedor.DataModel;
+using Pelvedor.OutputFormatters;
+using Pelvedor.Services;
+using Pelvedor.Widgets.Music;
+using Pelvedor.Widgets.ListPage;
+using Foundation;
+using Newtonsoft.Json.Linq;
+using System.Reflection;
+
+namespace Pelvedor.Widgets.Music
+{
+	[Preserve (AllMembers = true)]
+	[Widget("Muziek")]
+	[PelvedorID("972C102E-FBD6-E111-BE16-00155D130A1E")]
+	class MusicController : DLController
+	{
+		#region Constants
+
+		internal const string SortFieldProperty = "SortField";
+		internal const string DataSourceProperty = "datasource";
+
+		#endregion
+
+		#region Public Methods
+
+		public MusicController(nint ptr) : base (ptr)
+		{}
+
+        public override void ViewDidLoad()
+        {
+            base.ViewDidLoad();
+
+            // Handlers are static subscriptions added on every ViewDidLoad and are never removed,
+            // so they keep this controller alive.
+            ApplicationUserService.BeforeSoftLogin += (sender, e) => InitializeWidget();
+            ApplicationUserService.AfterLogout += (sender, e) => this.ListView.TableView.ReloadData();
+        }
+
+		public MusicController() : base ()
+		{}
+
+		#endregion
+
+	    protected virtual void SetupSorting()
+		{
+			if (this.ApplicationItem.SortField != null)
+			{
+				if (this.ListView != null)
+				{
+					// Copied to an array so the children can be checked before a new one is added.
+					var items = this.ApplicationItem.AMChildren.ToArray();
+					// Only one SortButton child is added, whatever the number of calls.
+					if (!items.Any(i => i.ID == "SortButton"))
+					{
+						var item = new ApplicationItem("SortButton");
+						item.SortField = this.ApplicationItem.SortField;
+						this.ApplicationItem.AddIfNotExists(item);
+					}
+				}
+			}
+		}
+
+		#region Protected Methods
+
+		protected override void HandleResult(IList<CMSListContent> result)
+		{
+			base.HandleResult(result);
+			var list = result as FilteredListContent<CMSListContent>;
+			if (list != null)
+			{
+				// Reapplies the active filter, because the base handler replaces the list
+				// contents.
+				list.CurrentFilter = this.currentFilter;
+			}
+		}
+
+		#endregion //Protected Methods
+
+		#region Private Methods
+
+		private static void SetupSoundCloudDataSource(ApplicationItem applicationItem)
+		{
+		    // Registers the SoundCloud controller type so the storyboard can create it for this
+		    // data source.
+		    UIStoryboard.AllControllers.Add(typeof(SoundCloudWidgetController));
+		}
+
+		#endregion //Private Methods
+
+		#region Events
+		[ObfuscationAttribute(Exclude=true)]
+		public static void PreInitializeWidget(ApplicationItem applicationItem)
+		{
+			if(applicationItem.HasSetting("Datasource", "soundcloud"))
+			{
+			    SetupSoundCloudDataSource(applicationItem);
+			}
+		}
+		#endregion //Events
+	}
+}

@@ -1,0 +1,207 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Pelvedor.DataModel;
+using ObjCRuntime;
+using UIKit;
+using Foundation;
+using Pelvedor.Widgets.Checkout;
+
+namespace Pelvedor.Widgets.PelveDorCMS
+{
+    [Preserve(AllMembers = true)]
+    [Widget("Locaties")]
+    [Widget("Personen")]
+    [Widget("FAQ")]
+    [Widget("Discografie")]
+    [Widget("Producten")]
+    [Widget("Link")]
+    [Widget("PDF")]
+    internal class CMSListController : DLController
+    {
+        internal const string IsTrackListArgument = "IsTrackList";
+        internal const string IsCheckoutEnabledProperty = "IsCheckoutEnabled";
+        internal const string DetailItemTemplate = "DetailTemplate";
+        internal const string UseLocalCMSListProperty = "UseLocalCMSList";
+        internal const string UseParentThemingProperty = "UseParentTheming";
+
+        public CMSListController(IntPtr ptr) : base(ptr)
+        {
+        }
+
+        protected override void ViewDidStart()
+        {
+            base.ViewDidStart();
+        }
+
+        public CMSListController()
+        {
+        }
+
+        protected override void AMSetupControls()
+        {
+            dlList.KeepFirstActionButtonVisible = true;
+            dlList.AlwaysBounceVertical = true;
+            dlList.Cms = true;
+        }
+
+        [global::System.Reflection.Obfuscation(Exclude = true)]
+        public static void PreInitializeWidget(ApplicationItem applicationItem)
+        {
+            // Names outside this list pass through with their properties unchanged.
+            switch (applicationItem.Name)
+            {
+                case WidgetIDs.Pelvedor.Discography:
+                    SetupDiscography(applicationItem);
+                    break;
+                case WidgetIDs.Pelvedor.Faq:
+                    SetupFaq(applicationItem);
+                    break;
+                case WidgetIDs.Pelvedor.People:
+                    SetupPeople(applicationItem);
+                    break;
+                case WidgetIDs.Pelvedor.Locations:
+                    SetupLocations(applicationItem);
+                    break;
+                case WidgetIDs.Pelvedor.Products:
+                    SetupProducts(applicationItem);
+                    break;
+                case WidgetIDs.Pelvedor.Link:
+                    SetupUrls(applicationItem);
+                    break;
+				case WidgetIDs.Pelvedor.PDFList:
+                    SetupPdf(applicationItem);
+					break;
+			}
+		}
+
+        static void SetupDiscography(ApplicationItem applicationItem)
+        {
+            // FirstOrDefault can return null, and the next line then dereferences it.
+            var topApplication = ApplicationTypeProvider.GetApp().GetApplications<ApplicationInfo>().FirstOrDefault(app => app.Controller is Pelvedor.Widgets.FlexProduct.FlexProductController);
+            // The indexer throws if the key is missing; a value of another type becomes null and
+            // skips the setup.
+            var targetApplicationItem = topApplication.ApplicationItem.Properties["TargetApplicationItem"] as ApplicationItem;
+
+            if (targetApplicationItem != null)
+            {
+                // This list is built but stored nowhere, so the setup has no visible result
+                // outside the method.
+                var itemList = new CMSList();
+
+                var featuredAlbums = new CMSListContent();
+
+                featuredAlbums.References.AddRange(targetApplicationItem.Properties["Products"] as References);
+
+                itemList.Template = new CMSListContent();
+                itemList.Template.Content.Add(new Content("Universal", "ApplicationItem", new ApplicationItem { ApplicationItemType = ApplicationItemType.WidgetType, ApplicationID = WidgetIDs.Pelvedor.AlbumWidget, Properties = { { "IsFeatued", true } } }));
+
+                itemList.ListContent.Add(featuredAlbums);
+            }
+		}
+
+		static void SetupFaq(ApplicationItem applicationItem)
+		{
+			var detailTemplate = new CMSListContent();
+			detailTemplate.Content.Add(new Content("Universal", "OpenUrlInApp", false));
+			detailTemplate.Content.Add(new Content("Universal", "ApplicationItem", new ApplicationItem
+			{
+				ApplicationItemType = ApplicationItemType.WidgetType,
+				ApplicationID = WidgetIDs.WebKit.WebkitView,
+				Name = WidgetIDs.WebKit.WebkitView,
+				Properties = new Dictionary<string, object>
+				{
+					{ "Url", new Binding{ Path = "Content.Universal.Answer"}},
+				}
+			}));
+
+			// Replaces any DetailTemplate already set on the item.
+			applicationItem.Properties [CMSListController.DetailItemTemplate] = detailTemplate;
+		}
+
+		static void SetupPeople(ApplicationItem applicationItem)
+		{
+			var detailTemplate = new CMSListContent();
+			detailTemplate.Content.Add(new Content("Universal", "ApplicationItem", new ApplicationItem
+			{
+				ApplicationItemType = ApplicationItemType.WidgetType,
+				ApplicationID = WidgetIDs.Pelvedor.ArtistPageWidget,
+			}));
+
+			// A caller-given ApplicationItem stored under DetailTemplate is given the
+			// "DefaultIphone" view template and added as second content after the artist page,
+			// before the key is overwritten with the combined template.
+			if(applicationItem.Properties.ContainsKey(CMSListController.DetailItemTemplate) && applicationItem.Properties[CMSListController.DetailItemTemplate] is ApplicationItem)
+			{
+				((ApplicationItem)applicationItem.Properties[CMSListController.DetailItemTemplate]).Properties[DLController.ItemViewTemplateID] = "DefaultIphone";
+				detailTemplate.Content.Add(new Content("Universal", "ApplicationItem",(ApplicationItem)applicationItem.Properties[CMSListController.DetailItemTemplate]));
+			}
+
+			applicationItem.Properties [CMSListController.DetailItemTemplate] = detailTemplate;
+		}
+			
+		static void SetupLocations(ApplicationItem applicationItem)
+		{
+			applicationItem.Properties [CMSListController.UseParentThemingProperty] = true;
+
+			var detailTemplate = new CMSListContent();
+			detailTemplate.Content.Add(new Content("Universal", "ApplicationItem", new ApplicationItem
+			{ 
+				ApplicationItemType = ApplicationItemType.WidgetType,
+				ApplicationID = WidgetIDs.Widget.EventWidget,
+			}));
+
+			var directionsApp = new ApplicationItem() { ApplicationItemType = ApplicationItemType.URLScheme };
+
+			// The two URL templates are joined with '|', Google Maps first and then Apple Maps;
+			// each takes {0} and {1} as start and destination address.
+			var urlTemplate = "";
+
+			//Google Maps
+			urlTemplate += "comgooglemaps://?saddr={0}&daddr={1}&directionsmode=driving";
+
+			//Maps
+			urlTemplate += "|http://maps.apple.com/?saddr={0}&daddr={1}";
+
+			// The destination is bound to each item's Content.Universal.Address.
+			directionsApp.Properties [URLSchemeWidget.UrlProperty] = new Binding("Content.Universal.Address");
+			directionsApp.Properties [URLSchemeWidget.UrlTemplateProperty] = urlTemplate;
+
+			detailTemplate.Content.Add(new Content("Universal", "DirectionsApp", directionsApp));
+			// Literal key equal to DetailItemTemplate.
+			applicationItem.Properties ["DetailTemplate"] = detailTemplate;
+		}
+
+		static void SetupProducts(ApplicationItem applicationItem)
+		{
+		}
+
+		static void SetupUrls(ApplicationItem applicationItem)
+		{
+			var detailTemplate = new CMSListContent();
+			detailTemplate.Content.Add(new Content("Universal", "ApplicationItem", new ApplicationItem
+			{
+				ApplicationItemType = ApplicationItemType.URLScheme,
+				ApplicationID = "AM_URLSCHEME_V2",
+                Properties = new Dictionary<string, object>
+                {
+					{ URLSchemeWidget.UrlProperty, new Binding("Content.Universal.URL")}
+				}
+			}));
+
+			applicationItem.Properties [CMSListController.DetailItemTemplate] = detailTemplate;
+		}
+
+		static void SetupPdf(ApplicationItem applicationItem)
+		{
+			var detailTemplate = new CMSListContent();
+			detailTemplate.Content.Add(new Content("Universal", "ApplicationItem", new ApplicationItem
+			{
+				ApplicationItemType = ApplicationItemType.WidgetType,
+				ApplicationID = WidgetIDs.Pelvedor.PdfViewWidget
+			}));
+
+			applicationItem.Properties [CMSListController.DetailItemTemplate] = detailTemplate;
+		}
+    }
+}

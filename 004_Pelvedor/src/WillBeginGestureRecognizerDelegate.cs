@@ -1,0 +1,12 @@
+using Foundation;
+using UIKit;
+
+namespace Pelvedor
+{
+	class WillBeginGestureRecognizerDelegate : UIGestureRecognizerDelegate
+	{
+		public WillBeginGestureRecognizerDelegate() : base()
+		{
+		}
+	}
+}
