@@ -19,6 +19,11 @@ namespace Valvonix.Signature
             X = x;
             Y = y;
         }
+
+        public Point Clone ()
+        {
+            return new Point (X, Y);
+        }
     }
 
     /// <summary>
@@ -157,7 +162,6 @@ namespace Valvonix.Signature
                     TouchStart (path2, te.X, te.Y);
                     // Since we need to modify last point, create a new one
                     if (stroke.Count > 0) {
-                        // Clone is called on Point; it is not defined in the Point class shown.
                         var last = stroke.Last ().Clone ();
                         stroke.RemoveAt (stroke.Count - 1);
                         stroke.Add (last);

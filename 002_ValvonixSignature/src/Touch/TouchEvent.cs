@@ -30,8 +30,7 @@ namespace Valvonix.Signature.Touch
         }
 
         /// <summary>
-        /// GetSpline is defined in another part of this partial class; the result is built from the
-        /// same touch set used for X and Y.
+        /// Built from the same touch set used for X and Y.
         /// </summary>
         public IEnumerable<Point> TouchHistory
         {
@@ -76,6 +75,28 @@ namespace Valvonix.Signature.Touch
             get
             {
                 return (nfloat)this.TouchPoints.Average(p => p.Y);
+            }
+        }
+
+        /// <summary>
+        /// The points each touch passed since the previous event: from its previous location up to,
+        /// not including, its current one, one point per stroke-width step, in view-local space.
+        /// </summary>
+        private IEnumerable<Point> GetSpline(NSSet touches)
+        {
+            foreach (UITouch touch in touches)
+            {
+                var from = touch.PreviousLocationInView(this.view);
+                var to = touch.LocationInView(this.view);
+                var dx = to.X - from.X;
+                var dy = to.Y - from.Y;
+                var steps = Math.Max(1, (int)(Math.Sqrt(dx * dx + dy * dy) / 3));
+                for (var i = 0; i < steps; i++)
+                {
+                    yield return new Point(
+                        from.X + dx * i / steps - this.view.Bounds.X,
+                        from.Y + dy * i / steps - this.view.Bounds.Y);
+                }
             }
         }
 

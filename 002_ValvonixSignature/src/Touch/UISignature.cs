@@ -124,6 +124,11 @@ namespace Valvonix.Signature.Touch
             }
         }
 
+        private void StrokeColorChanged()
+        {
+            SetNeedsDisplay();
+        }
+
         private void FireNonEmpty()
         {
             var nonEmpty = NonEmpty;

@@ -142,7 +142,7 @@ namespace Pelvedor.PaperFoldGallery
 
 	// @interface HCPaperFoldGalleryView : UIView
 	[BaseType (typeof(UIView))]
-	interface HCPaperFoldGalleryView
+	public interface HCPaperFoldGalleryView
 	{
 		// -(void)bouncesToHintNextPage;
 		[Export ("bouncesToHintNextPage")]
@@ -262,7 +262,7 @@ namespace Pelvedor.PaperFoldGallery
 
 	// @protocol HCPaperFoldGalleryViewDatasource <NSObject>
 	[BaseType (typeof(NSObject))]
-	interface HCPaperFoldGalleryViewDatasource
+	public interface HCPaperFoldGalleryViewDatasource
 	{
 	}
 
@@ -270,7 +270,7 @@ namespace Pelvedor.PaperFoldGallery
 	[BaseType (typeof(NSObject))]
 	[Protocol]
 	[Model]
-	interface HCPaperFoldGalleryViewDelegate
+	public interface HCPaperFoldGalleryViewDelegate
 	{
 		// @optional -(void)paperFoldGalleryView:(HCPaperFoldGalleryView *)galleryView didScrollToPageNumber:(NSInteger)pageNumber;
 		[Export ("paperFoldGalleryView:didScrollToPageNumber:")]
