@@ -16,6 +16,11 @@ namespace Pelvedor
 		internal static string Url;
 		internal static string OAuthUrl;
 
+		/// <summary>
+		/// The services of the runtime; AppData.Services reads them from here.
+		/// </summary>
+		internal static readonly ServiceRegistry Instance = new ServiceRegistry();
+
 		internal const string APP_INFO_WIDGET_NAME = "AppInfo";  // The widget name for Version info
 		internal const string PELVEDOR_OWN = "1000AA"; // the drawing number for pelvedor's apps own on AppStore
 		internal const string PELVEDOR_PREVIEW = "1000AB"; // the drawing number for pelvedor's apps own on TestFlight/SXDistribute

@@ -7,7 +7,6 @@ using System.Xml.Serialization;
 using Pelvedor.DataModel;
 using Pelvedor.Scripting;
 
-using Pelvedor.Serialization;
 using Pelvedor.LanguageResource;
 
 namespace Pelvedor
@@ -42,6 +41,49 @@ namespace Pelvedor
 		Scope scriptScope;
 
 		public string Name { get; set; }
+
+		/// <summary>
+		/// The drawing number that identifies the application on the server.
+		/// </summary>
+		public string DrawingNumber
+		{
+			get { return drawingNumber; }
+			set { drawingNumber = value; }
+		}
+
+		/// <summary>
+		/// The id the server gives every publication of the application.
+		/// </summary>
+		public string ApplicationUuid { get; set; }
+
+		/// <summary>
+		/// The client (platform) code the application was published for.
+		/// </summary>
+		public int ClientIdentification { get; set; }
+
+		/// <summary>
+		/// Set when the application was removed from the device; it stays in the list of installed
+		/// applications until that list is saved.
+		/// </summary>
+		public bool IsDeleted { get; set; }
+
+		/// <summary>
+		/// When the application is next checked for an update, and how long after a check the next
+		/// one is due.
+		/// </summary>
+		public DateTime NextUpdateCheck { get; set; }
+
+		public TimeSpan NextUpdateCheckInterval { get; set; }
+
+		/// <summary>
+		/// The large icon of the application on the server; null when it has none.
+		/// </summary>
+		public Uri LargeIconUrl { get; set; }
+
+		/// <summary>
+		/// How long locked content stays open after it was unlocked.
+		/// </summary>
+		public TimeSpan ContentUnlockDuration { get; set; }
 
 		public string Description { get; set; }
 
@@ -133,6 +175,28 @@ namespace Pelvedor
 
 		[XmlIgnore]
 		internal List<ApplicationItem> Items { get; set; }
+
+		/// <summary>
+		/// The folder that holds the installed files of the application, below the installation
+		/// path; ends in a path separator.
+		/// </summary>
+		[XmlIgnore]
+		internal string WorkFolder => Services.ContextService.Context.InstallationPath + DrawingNumber + System.IO.Path.DirectorySeparatorChar;
+
+		/// <summary>
+		/// The data of the last update package, and the data the running application is built from.
+		/// </summary>
+		[XmlIgnore]
+		internal System.Data.DataSet UpdateData { get; set; }
+
+		[XmlIgnore]
+		internal System.Data.DataSet RuntimeData { get; set; }
+
+		/// <summary>
+		/// How long loading the application took.
+		/// </summary>
+		[XmlIgnore]
+		internal TimeSpan LoadTime { get; set; }
 
 		#region Helper region
 
@@ -409,7 +473,7 @@ namespace Pelvedor
 		/// </summary>
 		internal void RemoveById(Guid id)
 		{
-			Items.RemoveAll(item => item.ApplicationItemId == id);
+			Items.RemoveAll(item => item.Id == id);
 		}
 
 		/// <summary>

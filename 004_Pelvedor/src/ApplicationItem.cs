@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Collections.Specialized;
 using System.Reflection;
-using Environment;
 using Pelvedor.DataModel;
 using Pelvedor.Scripting;
 
@@ -38,6 +37,21 @@ namespace Pelvedor
 
 		string caption;
 		public string Caption { get { return caption; } set { caption = value; } }
+
+		string name;
+		/// <summary>
+		/// The name the definition gives the item, e.g. "MainMenu" or "Checkout".
+		/// </summary>
+		public string Name { get { return name; } set { name = value; } }
+
+		ModuleType module;
+		internal ModuleType Module { get { return module; } set { module = value; } }
+
+		string type;
+		/// <summary>
+		/// The item type named by the definition, e.g. "InboundPhoneGap".
+		/// </summary>
+		internal string Type { get { return type; } set { type = value; } }
 
 		string description;
 		public string Description { get { return description; } set { description = value; } }
@@ -194,6 +208,21 @@ namespace Pelvedor
 		/// </summary>
 		[XmlIgnore]
 		public object DataObject { get { return dataObject; } set { dataObject = value; } }
+
+		List<AMAction> actions;
+		/// <summary>
+		/// The actions the definition adds to this item (see ActionList).
+		/// </summary>
+		[XmlIgnore]
+		internal List<AMAction> Actions { get { return actions; } set { actions = value; } }
+
+		/// <summary>
+		/// Drops the data fetched for this item, so the next screen built for it loads it again.
+		/// </summary>
+		internal void Invalidate()
+		{
+			dataObject = null;
+		}
 
 		Dictionary<string, object> arguments;
 		[XmlIgnore]

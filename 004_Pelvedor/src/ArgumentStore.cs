@@ -8,11 +8,24 @@ namespace Pelvedor
         #region Class Members ===========================================================================================
         private readonly object syncRoot = new object();
         private readonly Dictionary<string, object> argumentsStore = new Dictionary<string, object>();
+
+        /// <summary>
+        /// A place for out values that the caller does not need (e.g. a TryParse inside an Assert).
+        /// </summary>
+        internal static long SuppressedOutVariable;
         #endregion ======================================================================================================
 
         #region Properties ============================================================================================
         internal object this[string key]
         {
+            get
+            {
+                lock (this.syncRoot)
+                {
+                    object value;
+                    return this.argumentsStore.TryGetValue(key.ToUpper(), out value) ? value : null;
+                }
+            }
             set
             {
                 // The lock guards the dictionary, which is not thread-safe on its own.
@@ -24,5 +37,21 @@ namespace Pelvedor
             }
         }
         #endregion ======================================================================================================
+
+        /// <summary>
+        /// Enumerates a copy of the arguments, so the store may change while it is read.
+        /// </summary>
+        public IEnumerator<KeyValuePair<string, object>> GetEnumerator()
+        {
+            lock (this.syncRoot)
+            {
+                return new List<KeyValuePair<string, object>>(this.argumentsStore).GetEnumerator();
+            }
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using UIKit;
 using CoreGraphics;
-using XObjects;
 
 namespace Pelvedor
 {
@@ -25,7 +24,7 @@ namespace Pelvedor
         
         private DWPadding padding;
 
-        private DWPadding clientPadding = DWPadding.Empty;
+        private DWPadding clientPadding = DWPadding.Zero;
         private UIView backgroundView;
 
         /// <summary>
@@ -310,6 +309,139 @@ namespace Pelvedor
 
         private UIView cleanerTrigger;
 
+        /// <summary>
+        /// Runs the cleaner once its trigger view has left this view, then forgets it.
+        /// </summary>
+        private void CleanerSafetyCheck()
+        {
+            if (this.cleaner == null || this.cleanerTrigger == null || this.cleanerTrigger.Superview != null)
+                return;
+            var action = this.cleaner;
+            this.cleaner = null;
+            action();
+        }
+
+        /// <summary>
+        /// Stops the keyboard observers and takes every docked view out, so nothing holds on to
+        /// this view any more.
+        /// </summary>
+        internal void CleanUp()
+        {
+            if (this.keyboardWillShowNotification != null)
+                Foundation.NSNotificationCenter.DefaultCenter.RemoveObserver(this.keyboardWillShowNotification);
+            if (this.keyboardWillHideNotification != null)
+                Foundation.NSNotificationCenter.DefaultCenter.RemoveObserver(this.keyboardWillHideNotification);
+            this.keyboardWillShowNotification = null;
+            this.keyboardWillHideNotification = null;
+            this.cleaner = null;
+            this.cleanerTrigger = null;
+            if (this.slots != null)
+            {
+                for (int i = 0; i < this.slots.Length; i++)
+                {
+                    if (this.slots[i] != null)
+                        this.slots[i].RemoveFromSuperview();
+                    this.slots[i] = null;
+                }
+            }
+        }
+
+        private bool isPhone
+        {
+            get { return UIDevice.CurrentDevice.UserInterfaceIdiom == UIUserInterfaceIdiom.Phone; }
+        }
+
+        /// <summary>
+        /// The controller whose view holds this view, found through the responder chain; null when
+        /// there is none.
+        /// </summary>
+        internal UIViewController ViewController
+        {
+            get
+            {
+                for (UIResponder responder = this.NextResponder; responder != null; responder = responder.NextResponder)
+                {
+                    var controller = responder as UIViewController;
+                    if (controller != null)
+                        return controller;
+                }
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Stores the padding of one docked view in the side of the padding its slot stands for; a
+        /// view that is not docked is ignored.
+        /// </summary>
+        private void setUiElementPadding(UIView element, nfloat value)
+        {
+            if (element == null || this.slots == null)
+                return;
+            if (this.padding == null)
+                this.padding = new DWPadding();
+            switch ((DockSlot)Array.IndexOf(this.slots, element))
+            {
+                case DockSlot.Top:
+                    this.padding.Top = value;
+                    break;
+                case DockSlot.Right:
+                    this.padding.Right = value;
+                    break;
+                case DockSlot.Bottom:
+                    this.padding.Bottom = value;
+                    break;
+                case DockSlot.Left:
+                    this.padding.Left = value;
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Applies a changed padding to the docked views at once; before Setup there is nothing to
+        /// apply it to.
+        /// </summary>
+        private void HandleExtraiPadPadding(DWPadding value)
+        {
+            if (this.slots == null)
+                return;
+            this.Padding = value;
+        }
+
+        /// <summary>
+        /// True while the stored keyboard height may be reused.
+        /// </summary>
+        private bool KeyboardOnTrack;
+
+        private double currentKeyBoardHeight;
+
+        /// <summary>
+        /// A keyboard height is trusted when it is above zero and below the screen height.
+        /// </summary>
+        private bool ObservedDeviation(double keyboardHeight)
+        {
+            return keyboardHeight > 0 && keyboardHeight < UIScreen.MainScreen.Bounds.Height;
+        }
+
+        #region IDWLayoutHost
+
+        public bool ForceMeasure { get { return false; } }
+
+        /// <summary>
+        /// The bounds less the padding.
+        /// </summary>
+        public AMSize MaxSize
+        {
+            get
+            {
+                var p = this.padding ?? DWPadding.Zero;
+                return new AMSize(this.Bounds.Width - p.Left - p.Right, this.Bounds.Height - p.Top - p.Bottom);
+            }
+        }
+
+        public AMSize MaxClientSize { get { return MaxSize; } }
+
+        #endregion
+
         internal enum DockSlot
         {
             Top,
@@ -528,12 +660,12 @@ namespace Pelvedor
                         inset.Bottom = 0;
                     }
                 }
-                if (container != null)
+                if (containerView != null)
                 {
                     // Adds at least the container's bottom edge. For example, with the container
                     // bottom at 300, a minimum of 400 and an inset of 50, max(300, 350) = 350 is
                     // added, for a bottom inset of 400.
-                    var min = (nfloat)Math.Max(container.Frame.Bottom, minimalBottomContentInset - inset.Bottom);
+                    var min = (nfloat)Math.Max(containerView.Frame.Bottom, minimalBottomContentInset - inset.Bottom);
                     inset.Bottom += min;
                 }
                 // A background view replaces the left, bottom and right insets with plain padding,
@@ -611,9 +743,9 @@ namespace Pelvedor
                 // The inset is only lowered here, never raised. For example, with a container
                 // bottom of 300, a minimum of 216 and an inset of 100, 84 < 100, so the inset
                 // becomes max(0, 216 - 300) = 0.
-                if (container!= null && container.Frame.Bottom - minimalBottomContentInset < inset.Bottom)
+                if (containerView!= null && containerView.Frame.Bottom - minimalBottomContentInset < inset.Bottom)
                 {
-                    inset.Bottom = (nfloat)Math.Max(0, minimalBottomContentInset - container.Frame.Bottom);
+                    inset.Bottom = (nfloat)Math.Max(0, minimalBottomContentInset - containerView.Frame.Bottom);
                     scrollView.ContentInset = inset;
                 }
                 scrollView.SetNeedsDisplay();

@@ -112,7 +112,17 @@ namespace Pelvedor
         /// </summary>
         public object this[string key]
         {
-            set { }
+            get
+            {
+                object value;
+                return extraFields != null && extraFields.TryGetValue(key, out value) ? value : null;
+            }
+            set
+            {
+                if (extraFields == null)
+                    extraFields = new Dictionary<string, object>();
+                extraFields[key] = value;
+            }
         }
 
         public void SetProperty(string name, object value)

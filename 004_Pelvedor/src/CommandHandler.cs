@@ -6,7 +6,7 @@ using System.Diagnostics;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using Pelvedor.Expressions;
-using Pelvedor.Expressions.Parser;
+using static Pelvedor.Expressions.Parser;
 using Foundation;
 using Newtonsoft.Json.Linq;
 
@@ -77,9 +77,29 @@ namespace Pelvedor
 			return;
 		}
 
+		/// <summary>
+		/// The object the control resolver knows by this name; null when there is no resolver or
+		/// it knows none.
+		/// </summary>
+		public object GetObject(string name)
+		{
+			ControlResolver resolver = this.controlResolver;
+			if (resolver == null)
+			{
+				return null;
+			}
+			return resolver(name);
+		}
+
 		public virtual void HandleError(string command, Exception error)
 		{
 			this.OnError(error);
+			return;
+		}
+
+		protected virtual void OnError(Exception error)
+		{
+			Log.Error(error);
 			return;
 		}
 
@@ -167,6 +187,24 @@ namespace Pelvedor
 
 			internal CommandMethodLibraryInstance()
 			{
+				return;
+			}
+
+			/// <summary>
+			/// Collects the methods of commandLibraryType that carry commandMethodAttributeType,
+			/// bound to result's instance, into result.Commands.
+			/// </summary>
+			internal static void GetCommandsForInstance(Type commandLibraryType, Type commandMethodAttributeType, CommandMethodLibraryInstance result)
+			{
+				List<CommandMethodInfo> commands = new List<CommandMethodInfo>();
+				foreach (MethodInfo method in commandLibraryType.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				{
+					if (method.IsDefined(commandMethodAttributeType, true))
+					{
+						commands.Add(new CommandMethodInfo(method, result.instance, method.GetParameters()));
+					}
+				}
+				result.Commands = commands.AsReadOnly();
 				return;
 			}
 		}

@@ -24,7 +24,7 @@ namespace Pelvedor
             OnSizeChanged = null;
         }
 
-        public DWLayoutParam Layout { set { layout = value; } }
+        public DWLayoutParam Layout { get { return layout; } set { layout = value; } }
 
         public DWFrameLayout() : base () {}
         public DWFrameLayout(CGRect frame) : base(frame) { }
@@ -35,6 +35,20 @@ namespace Pelvedor
         }
 
 		bool forceMeasure;
+
+		public bool ForceMeasure { get { return forceMeasure; } }
+
+		/// <summary>
+		/// The room this layout gives its children: its bounds.
+		/// </summary>
+		public AMSize MaxSize { get { return new AMSize(Bounds.Size); } }
+
+		/// <summary>
+		/// The size asked of this layout, or its bounds when it has no layout parameters.
+		/// </summary>
+		public AMSize MaxClientSize { get { return layout != null ? layout.ClientSize : MaxSize; } }
+
+		public AMSize? DeclaredSize { get; set; }
 		public override CGRect Frame { 
 			set { 
 				base.Frame = value;
@@ -110,7 +124,7 @@ namespace Pelvedor
                         // The cell size is clipped to the smallest declared ancestor size, e.g. a
                         // 320 by 80 cell under 300 by 100 gives 300 by 80.
                         param.ClientSize = layoutTemplateControlSizes.Where(l => l != null).Aggregate(bounds.Size, (sz, lt) => 
-                            new CGSize(Math.Min((float)sz.Width, (float)lt.DeclaredSize.Width), Math.Min((float)sz.Height, (float)lt.DeclaredSize.Height)));
+                            new CGSize(Math.Min((float)sz.Width, (float)lt.DeclaredSize.Value.Width), Math.Min((float)sz.Height, (float)lt.DeclaredSize.Value.Height)));
                     }
                     break;
                 }

@@ -2,6 +2,7 @@ using System;
 using UIKit;
 using Foundation;
 using CoreGraphics;
+using System.Drawing;
 
 namespace Pelvedor
 {
@@ -23,6 +24,14 @@ namespace Pelvedor
 		public DWLabel (IControlDataBinding dataBinding)
 		{
 			Binding = dataBinding;
+		}
+
+		/// <summary>
+		/// A label with plain text; no layout parameters are needed for it.
+		/// </summary>
+		public DWLabel (string text)
+		{
+			base.Text = text;
 		}
 
 		// Called when created from code.
@@ -110,13 +119,19 @@ namespace Pelvedor
 		{
 			set
 			{
-				binding.Source = value;
+				binding.Value = value;
 			}
 		}
 
 		nfloat lastHeight;
+		public AMSize? DeclaredSize { get; set; }
+
 		public DWLayoutParam Layout
 		{
+			get
+			{
+				return layoutParam;
+			}
 			set
 			{
 				// A new layout resets the cached height and takes its vertical alignment from the
@@ -130,6 +145,10 @@ namespace Pelvedor
 
 		public override string Text
 		{
+			get
+			{
+				return base.Text;
+			}
 			set
 			{
 				// Layout must be assigned before Text, since the setter reads layoutParam to

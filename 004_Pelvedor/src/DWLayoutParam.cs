@@ -23,12 +23,38 @@ namespace Pelvedor
 
         public IDWLayout LayoutControl { get; private set; }
 
-        DWPadding margin;
+        DWPadding margin = DWPadding.Zero;
         public DWPadding Margin { set { margin = value; } }
         public AMSize MinSize { get; set; }
         public AMSize MaxSize { get; set; }
         DWAlignment gravity;
         public DWAlignment Gravity { set { gravity = value; } }
+
+        /// <summary>
+        /// The vertical part of Gravity as a control alignment; stretch or none gives Fill.
+        /// </summary>
+        public UIControlContentVerticalAlignment VerticalAlignment
+        {
+            get
+            {
+                switch (gravity & VerticalAlignments.All)
+                {
+                    case VerticalAlignments.Top:
+                        return UIControlContentVerticalAlignment.Top;
+                    case VerticalAlignments.Center:
+                        return UIControlContentVerticalAlignment.Center;
+                    case VerticalAlignments.Bottom:
+                        return UIControlContentVerticalAlignment.Bottom;
+                    default:
+                        return UIControlContentVerticalAlignment.Fill;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Text is shown as given instead of being read as HTML.
+        /// </summary>
+        public bool NoHTML { get; set; }
         public float Weight;
 
         float border;
@@ -54,7 +80,7 @@ namespace Pelvedor
             if (!(ClientSize.Width < 0))
                 return;
             var total = parentLayout.ForceMeasure ? parentLayout.MaxClientSize.Width : parentLayout.MaxSize.Width;
-            var h = margin.Horizontal().Width;
+            var h = margin.Left + margin.Right;
             // Fill width is the parent width less horizontal margins, floored at MinSize, e.g. 320
             // minus 16 gives 304; height becomes -1 so it is measured later.
             ClientSize = new AMSize(Math.Max(MinSize.Width, total - h), -1);
@@ -67,7 +93,7 @@ namespace Pelvedor
             if (!(ClientSize.Height < 0))
                 return;
             var total = parentLayout.ForceMeasure ? parentLayout.MaxClientSize.Height : parentLayout.MaxSize.Height;
-            var v = margin.Vertical().Height;
+            var v = margin.Top + margin.Bottom;
             // Same as width: parent height less vertical margins, at least MinSize.
             ClientSize = new AMSize(-1, Math.Max(MinSize.Height, total - v));
             if (LayoutControl != null)
@@ -127,7 +153,7 @@ namespace Pelvedor
 
             // When the control is itself a layout, its own size replaces ClientSize before the
             // frame is set.
-            control.Frame = new CGRect(point, child == null ? ClientSize : ClientSize = new AMSize((UIView) child));
+            control.Frame = new CGRect(point, child == null ? ClientSize : ClientSize = new AMSize(((UIView) child).Bounds.Size));
             if (wasHidden)
                 control.Hidden = true;
         }

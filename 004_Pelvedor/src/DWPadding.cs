@@ -15,7 +15,74 @@ namespace Pelvedor
         public nfloat Right { get; set; }
         public nfloat Bottom { get; set; }
 
+        /// <summary>
+        /// Sets all four sides; reads the smallest of them.
+        /// </summary>
+        public nfloat All
+        {
+            get { return (nfloat)Math.Min(Math.Min((double)Top, (double)Bottom), Math.Min((double)Left, (double)Right)); }
+            set
+            {
+                SetAll(value);
+                Changed(value);
+            }
+        }
+
+        /// <summary>
+        /// Sets left and right; reads the smaller of the two.
+        /// </summary>
+        public nfloat Horizontal
+        {
+            get { return (nfloat)Math.Min((double)Left, (double)Right); }
+            set
+            {
+                this.Left = value;
+                this.Right = value;
+                Changed(value);
+            }
+        }
+
+        /// <summary>
+        /// Sets top and bottom; reads the smaller of the two.
+        /// </summary>
+        public nfloat Vertical
+        {
+            get { return (nfloat)Math.Min((double)Top, (double)Bottom); }
+            set
+            {
+                this.Top = value;
+                this.Bottom = value;
+                Changed(value);
+            }
+        }
+
         #endregion
+
+        private Action<DWPadding, nfloat> listener;
+
+        /// <summary>
+        /// The listener is called with this padding and the new value after All, Horizontal or
+        /// Vertical is set; a new listener replaces the old one.
+        /// </summary>
+        internal void setListener(Action<DWPadding, nfloat> listener)
+        {
+            this.listener = listener;
+        }
+
+        private void Changed(nfloat value)
+        {
+            var handler = listener;
+            if (handler != null)
+                handler(this, value);
+        }
+
+        /// <summary>
+        /// A copy of the four sides without the listener.
+        /// </summary>
+        internal DWPadding Copy()
+        {
+            return new DWPadding(this);
+        }
 
         /// <summary>
         /// Builds a new instance on every read, so callers may change the result without affecting

@@ -1,13 +1,9 @@
 using System.Diagnostics;
 
-using Pelvedor.Persistency;
-
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Xml.Serialization;
-
-using Pelvedor.StaticResources;
 
 namespace Pelvedor
 {

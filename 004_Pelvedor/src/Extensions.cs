@@ -1,13 +1,11 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
-using Pelvedor.Widget.Cache;
 using CoreAnimation;
 using CoreGraphics;
 using Newtonsoft.Json;
 using Foundation;
 using UIKit;
-using HMS.DWIOS.NativeApp.Services;
 using ObjCRuntime;
 
 namespace Pelvedor

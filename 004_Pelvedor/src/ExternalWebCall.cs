@@ -25,7 +25,7 @@ namespace Pelvedor
 
 		private NetworkCredential credentials;
 
-		private global::Environment.DataProviderMethod httpMethod;
+		private Pelvedor.Environment.DataProviderMethod httpMethod;
 
 		private string url;
 
@@ -56,7 +56,7 @@ namespace Pelvedor
 			}
 		}
 
-		public global::Environment.DataProviderMethod HttpMethod
+		public Pelvedor.Environment.DataProviderMethod HttpMethod
 		{
 			set
 			{
@@ -105,7 +105,7 @@ namespace Pelvedor
 			return;
 		}
 
-		public ExternalWebCall(string url, global::Environment.DataProviderMethod httpMethod) : this()
+		public ExternalWebCall(string url, Pelvedor.Environment.DataProviderMethod httpMethod) : this()
 		{
 			this.Url = url;
 			this.HttpMethod = httpMethod;

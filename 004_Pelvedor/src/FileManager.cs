@@ -4,7 +4,6 @@ using System.Security.Cryptography;
 
 
 using Pelvedor;
-using Pelvedor.Threading;
 
 #pragma warning disable 0618
 #pragma warning disable 1591

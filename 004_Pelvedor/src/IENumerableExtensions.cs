@@ -16,5 +16,13 @@ namespace Pelvedor
             foreach (T obj in @enum)
                 mapFunction(obj);
         }
+
+        /// <summary>
+        /// A new list holding the items, so changing it leaves the source as it is.
+        /// </summary>
+        public static List<T> List<T>(this IEnumerable<T> @enum)
+        {
+            return new List<T>(@enum);
+        }
     }
 }

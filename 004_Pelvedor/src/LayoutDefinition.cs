@@ -5,9 +5,6 @@ using Newtonsoft.Json;
 using Foundation;
 using CoreGraphics;
 using Valvonix.Signature.Touch;
-using Pelvedor.PdfReader;
-using Pelvedor.Touch;
-using Pelvedor.DataSource;
 
 using AVFoundation;
 using MediaPlayer;
@@ -88,6 +85,21 @@ namespace Pelvedor
         /// </summary>
         public bool OrientationIsVertical { [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]get; }
         [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]
+        public LayoutDefinitionLabel(LayoutDefinition definition, LayoutDefinitionSettings settings)
+            : base(settings)
+        {
+            this.definition = definition;
+        }
+
+        /// <summary>
+        /// A label has no values of its own.
+        /// </summary>
+        protected override string GetValue(string value)
+        {
+            return null;
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]
         public void UpdateControlMargin(DWPadding margin)
         {
         }
@@ -152,9 +164,38 @@ namespace Pelvedor
         public LayoutDefinitionLabel Label { [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]set { label = value; } }
         public DWAlignment Align;
         public float Flex;
+        public SizingType WidthSizing = SizingType.MatchParent;
+        public SizingType HeightSizing = SizingType.WrapContent;
+        /// <summary>
+        /// Margin values as written: one for all sides, two for vertical and horizontal, or four.
+        /// </summary>
+        public System.nfloat[] MarginArray = new System.nfloat[0];
+        public float BorderWidth;
+        public string BorderColor;
+        /// <summary>
+        /// Alignment words as written, e.g. "top left"; null when none is given.
+        /// </summary>
+        public string Alignment;
+        public float Weight;
         private string id;
         public float ParallaxScrollSpeed { [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]private set; [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]get; }
         public string Id { [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]set { id = value; } }
+        public LayoutDefinition(LayoutDefinitionSettings settings)
+            : base(settings)
+        {
+        }
+
+        /// <summary>
+        /// Reads from the extra fields; null when the key is missing.
+        /// </summary>
+        protected override string GetValue(string value)
+        {
+            string result;
+            if (extraFields != null && value != null && extraFields.TryGetValue(value, out result))
+                return result;
+            return null;
+        }
+
         [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]
         private void Initialize()
         {

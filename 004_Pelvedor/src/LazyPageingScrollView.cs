@@ -90,6 +90,14 @@ namespace Pelvedor
 		/// </summary>
 		public int SelectedPage { [MethodImpl (MethodImplOptions.NoInlining)] set { this.SetPageHorizontal (value, false); } }
 
+		/// <summary>
+		/// Scrolls so that the page fills the view, one view width per page.
+		/// </summary>
+		public void SetPageHorizontal (int page, bool animated)
+		{
+			SetContentOffset (new CGPoint (page * Bounds.Width, 0), animated);
+		}
+
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void SetViewForPosition (UIView view, int position)
 		{	

@@ -4,9 +4,6 @@ using System.Data;
 using System.Linq;
 
 using Pelvedor.DataModel;
-using Pelvedor.Threading;
-using Pelvedor.Resources;
-using Pelvedor.Exceptions;
 using System.Runtime.CompilerServices;
 using Pelvedor.Services;
 

@@ -209,10 +209,10 @@ namespace Pelvedor{
 		Pelvedor.PulseTimer memoryWatch;
 
 		private void Initialize(){
-			applicationUpdateService = new Services.IApplicationUpdateService();
-			applicationDeploymentService   = new Services.IApplicationDeploymentService();
-			applicationService = new Services.IApplicationService();
-			cmsDataService = new Services.ICMSDataService();
+			applicationUpdateService = AppData.Instance.Resolve<Services.IApplicationUpdateService>(true);
+			applicationDeploymentService   = AppData.Instance.Resolve<Services.IApplicationDeploymentService>(true);
+			applicationService = AppData.Instance.Resolve<Services.IApplicationService>(true);
+			cmsDataService = AppData.Instance.Resolve<Services.ICMSDataService>(true);
 		}
 
 		private void HandleCurrentApplicationItemChanged(object sender,ApplicationItemChangedEventArgs e){

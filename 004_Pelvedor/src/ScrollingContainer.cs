@@ -2,8 +2,6 @@ using System;
 using Foundation;
 using UIKit;
 using CoreGraphics;
-using Valvonix.Lib.Ui;
-using Pelvedor.Touch;
 using System.Collections.Generic;
 
 namespace Pelvedor
@@ -64,7 +62,7 @@ namespace Pelvedor
 
         public void Initialize()
         {
-            this.OnPageSwitch = this.PageSwitch;
+            this.OnPageSwitch += this.PageSwitch;
         }
 
 		public bool AutoScroll {
@@ -76,7 +74,7 @@ namespace Pelvedor
         [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]
         private void StartTimer()
         {
-            DoBeginInvokeOnMainThread(this.CreateTimer);
+            BeginInvokeOnMainThread(this.CreateTimer);
         }
 
         [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]

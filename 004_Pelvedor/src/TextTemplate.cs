@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Pelvedor.AzureClient;
 using Pelvedor.DataModel;
 using Pelvedor.Expressions;
 using Pelvedor.Scripting;

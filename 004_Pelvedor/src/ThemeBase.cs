@@ -151,6 +151,25 @@ namespace Pelvedor
 			}
 		}
 
+		/// <summary>
+		/// The light theme; compared by reference.
+		/// </summary>
+		internal static readonly ThemeBase Light = new ThemeBase();
+
+		/// <summary>
+		/// The value stored under exactly this key, without any item or widget prefix; "" when
+		/// there is none.
+		/// </summary>
+		public string PickExactKey(string key)
+		{
+			if (string.IsNullOrEmpty(key))
+				return "";
+			lock (allItems) {
+				string value;
+				return allItems.TryGetValue(key, out value) ? value : "";
+			}
+		}
+
 		//MARK: Compatibility
 
 		public void PickExactPairKey(string colorkey, string imagekey, out string color, out string image)
@@ -399,6 +418,19 @@ namespace Pelvedor
 
 		List<KeyValuePair<string, string>> alignment;
 		public List<KeyValuePair<string, string>> Alignment{ get{ return alignment;} set{ alignment = value;}}
+
+		/// <summary>
+		/// Two entries are the same when their keys are, whatever their values.
+		/// </summary>
+		public bool Equals(KeyValuePair<string, string> x, KeyValuePair<string, string> y)
+		{
+			return x.Key == y.Key;
+		}
+
+		public int GetHashCode(KeyValuePair<string, string> obj)
+		{
+			return obj.Key == null ? 0 : obj.Key.GetHashCode();
+		}
 	
 	}
 }

@@ -9,7 +9,7 @@ namespace Pelvedor.DataModel
 	[Serializable]
 	public class AMObject {
 		/// <summary>
-		/// Sets the id of the object.
+		/// Gets or sets the id of the object.
 		/// </summary>
 		/// <value>
 		/// The id.
@@ -17,15 +17,21 @@ namespace Pelvedor.DataModel
 		public virtual Guid Id
 		{
 			// Virtual, so derived model objects can override how the id is set.
+			get
+			{
+				return id;
+			}
 			set
 			{
+				id = value;
 			}
 		}
 
+		Guid id;
 
 		public string IdDbg
 		{
-			get;
+			get { return Id.ToString(); }
 		}
 
 	}

@@ -15,7 +15,6 @@ using System.Xml.Linq;
 using Foundation;
 
 using Pelvedor;
-using Pelvedor.Diagnostics;
 using Pelvedor.Extensions;
 using Pelvedor.Scripting;
 using Pelvedor.Services;

@@ -6,7 +6,6 @@ using System.Runtime.CompilerServices;
 using Foundation;
 
 using Pelvedor.DataModel;
-using Pelvedor.Diagnostics;
 using Pelvedor.Extensions;
 using Pelvedor.Services;
 

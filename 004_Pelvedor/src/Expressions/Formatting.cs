@@ -1,5 +1,4 @@
 using Pelvedor.Scripting;
-using Pelvedor.Xamarin;
 using Foundation;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using Pelvedor.Scripting;
-using Pelvedor.Xamarin;
 
 namespace Pelvedor.Expressions
 {

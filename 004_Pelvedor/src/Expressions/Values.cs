@@ -1,6 +1,5 @@
 using Pelvedor.Scripting;
 using Foundation;
-using Pelvedor.Xamarin;
 
 namespace Pelvedor.Expressions
 {

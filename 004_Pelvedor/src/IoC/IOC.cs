@@ -94,23 +94,29 @@ namespace Pelvedor.IoC
 
 		internal Type DeclaringType { get; private set; }
 
+		internal Type ServiceType { get { return DeclaringType; } set { DeclaringType = value; DeclaringTypeName = TypeTranslator.GetJsonTypeName(value); } }
+
 		internal string DeclaringTypeName { get; private set; }
 
 		internal Type ImplementingType { get; private set; }
 
+		internal Type ServiceImplementationType { get { return ImplementingType; } set { ImplementingType = value; ImplementingTypeName = TypeTranslator.GetJsonTypeName(value); } }
+
+		internal object Instance { get; set; }
+
 		internal string ImplementingTypeName { get; private set; }
 
-		internal RegistrationType RegistrationType { get; private set; }
+		internal RegistrationType RegistrationType { get; set; }
 
 		internal object Tag { get; private set; }
 
-		internal object OriginalContainer { get; private set; }
+		internal object OriginalContainer { get; set; }
 
 		#endregion
 
 		#region constructors
 
-		private RegisteredServiceTypeInfo() { }
+		internal RegisteredServiceTypeInfo() { }
 
 		/// <exception cref="ArgumentNullException" />
 		/// <exception cref="RegistrationException" />
@@ -153,7 +159,9 @@ namespace Pelvedor.IoC
 
 		internal Type Type { get; private set; }
 
-		internal object Tag { get; private set; }
+		internal Type ServiceType { get { return Type; } set { Type = value; } }
+
+		internal object Tag { get; set; }
 
 		internal int HashCode { get; private set; }
 
@@ -161,7 +169,7 @@ namespace Pelvedor.IoC
 
 		#region constructors
 
-		private ServiceInfo() { }
+		internal ServiceInfo() { }
 
 		/// <exception cref="ArgumentNullException" />
 		public ServiceInfo(Type serviceType, object tag)
@@ -176,6 +184,18 @@ namespace Pelvedor.IoC
 		}
 
 		#endregion
+
+		public override bool Equals(object obj)
+		{
+			var other = obj as ServiceInfo;
+			return other != null && other.Type == this.Type && object.Equals(other.Tag, this.Tag);
+		}
+
+		public override int GetHashCode()
+		{
+			CalculateHashCode();
+			return _hashCode;
+		}
 
 		#region private methods
 

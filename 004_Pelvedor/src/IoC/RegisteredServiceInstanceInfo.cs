@@ -12,7 +12,7 @@ namespace Pelvedor.IoC
 		/// </summary>
 		public RegisteredServiceInstanceInfo(Type declaringType, object implementingInstance,
 			RegistrationType registrationType, object tag, object originalContainer)
-			: base(declaringType, implementingInstance.GetType(), registrationType, tag, originalContainer)
+			: base(declaringType, implementingInstance.GetType(), tag, registrationType, originalContainer)
 		{
 			ImplementingInstance = implementingInstance;
 		}

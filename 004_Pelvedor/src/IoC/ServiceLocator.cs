@@ -292,6 +292,50 @@ namespace Pelvedor.IoC
         }
 
         /// <summary>
+        /// Gets the service registered without a tag on the default locator.
+        /// </summary>
+        /// <typeparam name="TService">Type which is registered.</typeparam>
+        /// <returns>The service, or the default value when none is registered.</returns>
+        internal static TService Get<TService>()
+        {
+            return (TService)(Default.GetService(typeof(TService), null) ?? default(TService));
+        }
+
+        /// <summary>
+        /// Gets a registered service: the registered instance, the single instance (made on first
+        /// use) or a new instance for per-call registrations. Null when nothing is registered.
+        /// </summary>
+        private object GetService(Type serviceType, object tag)
+        {
+            ServiceInfo serviceInfo = new ServiceInfo
+                                      {
+                                          ServiceType = serviceType,
+                                          Tag = tag
+            };
+
+            lock (this.synchronizationToken)
+            {
+                RegisteredServiceTypeInfo registration;
+                if (!this.registeredTypes.TryGetValue(serviceInfo, out registration))
+                {
+                    return null;
+                }
+
+                if (registration.RegistrationType == RegistrationType.PerCall)
+                {
+                    return Activator.CreateInstance(registration.ServiceImplementationType, true);
+                }
+
+                if (registration.Instance == null && registration.RegistrationType == RegistrationType.Single)
+                {
+                    registration.Instance = Activator.CreateInstance(registration.ServiceImplementationType, true);
+                }
+
+                return registration.Instance;
+            }
+        }
+
+        /// <summary>
         /// Removes the specified instance from the service locator.
         /// </summary>
         /// <param name="serviceType">Type which is registered.</param>

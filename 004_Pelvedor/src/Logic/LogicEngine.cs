@@ -1,6 +1,7 @@
 #pragma warning disable RECS0135 // Function does not reach its end or a 'return' statement by the end of execution
-using Pelvedor.Exceptions;
 using Pelvedor.Expressions;
+using Pelvedor.IoC;
+using Pelvedor.LanguageResource;
 using Pelvedor.Scripting;
 using Pelvedor.Xamarin;
 using Foundation;
@@ -22,6 +23,26 @@ namespace Pelvedor.Logic
         /// every engine construction, so a later engine replaces the table used by earlier ones.
         /// </summary>
         private static Dictionary<string, Func<XElement, Statement>> Parsers;
+
+        /// <summary>
+        /// Builds the statement for an element through the parser table; an element the table
+        /// does not know is logged and yields null.
+        /// </summary>
+        internal static Statement ParseStatement(XElement element)
+        {
+            if (Parsers != null && Parsers.TryGetValue(element.Name.LocalName, out var parser))
+                return parser(element);
+            ParseError("Unknown statement {0}", element.Name.LocalName);
+            return null;
+        }
+
+        /// <summary>
+        /// Compiles the element's text as an expression.
+        /// </summary>
+        internal static IExpression ParseExpression(XElement element)
+        {
+            return Parser.ParseToExpression(element.Value);
+        }
 
         /// <summary>
         /// Builds the parser table. Each local factory logs through ParseError rather than
@@ -466,6 +487,10 @@ namespace Pelvedor.Logic
 
         public Scope scope
         {
+            get
+            {
+                return currentScope;
+            }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
@@ -480,7 +505,7 @@ namespace Pelvedor.Logic
         {
             LogHelper.LogWriteLine("LogicEngine called");
             MakeConverters();
-            System.Globalization.CultureInfo culture = new System.Globalization.CultureInfo(Settings.Current.Language ?? "en");
+            System.Globalization.CultureInfo culture = new System.Globalization.CultureInfo(LanguageResources.Localizable.Language ?? "en");
             // Keeps only the <lang> blocks whose two-letter code belongs to the translation
             // context and replaces them with their inner text; every other block becomes empty.
             // The code is taken from characters 1–2 after "<lang", so for "<lang en>Hi</lang>" the
@@ -580,7 +605,7 @@ namespace Pelvedor.Logic
                         {
                             continue;
                         }
-                        SetBeaconToBeMonitored(StopMonitoring, @event.name, @event2.region.UUID, @event2.region.major, @event2.region.minor);
+                        SetBeaconToBeMonitored(StopMonitoring, @event.Name, @event2.region.UUID, @event2.region.major, @event2.region.minor);
                     }
                 }
             }
@@ -597,7 +622,7 @@ namespace Pelvedor.Logic
             LogHelper.LogWriteLine("Handler {0} requested for {1}", @event, name);
             // Only the first event with a matching name is used, so duplicate names shadow later
             // ones.
-            Event param = events.FirstOrDefault(e => e.name == name);
+            Event param = events.FirstOrDefault(e => e.Name == name);
             if (param != null)
             {
                 // A matching sub-event runs its own handlers and returns, without checking or

@@ -33,7 +33,7 @@ namespace Pelvedor.Logic
 
             childStatments = xml.Elements().Select(e =>
             {
-                return ParseElement(e);
+                return LogicEngine.ParseStatement(e);
             })
               .ToList();
         }

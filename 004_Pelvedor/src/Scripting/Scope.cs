@@ -12,6 +12,7 @@ namespace Pelvedor.Scripting
     {
         private Scope _parent;
         private readonly Dictionary<string, Symbol> _symbols;
+        private readonly CommandHandler _commandHandler;
 
         public Scope Parent
         {
@@ -36,6 +37,15 @@ namespace Pelvedor.Scripting
         {
             _symbols = new Dictionary<string, Symbol>();
             _parent = parent;
+        }
+
+        /// <summary>
+        /// A root scope whose names are resolved through the command handler.
+        /// </summary>
+        internal Scope(CommandHandler commandHandler)
+            : this((Scope)null)
+        {
+            _commandHandler = commandHandler;
         }
 
         /// <summary>

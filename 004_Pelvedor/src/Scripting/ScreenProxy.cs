@@ -9,11 +9,11 @@ namespace Pelvedor.Scripting
     [Preserve(AllMembers = true)]
     internal class ScreenProxy : IScriptableProperties
     {
-        protected ISupportsApplicationItem screen;
+        protected WidgetBase screen;
         protected WidgetBase screenInstance;
         private Background background;
 
-        internal ScreenProxy(ISupportsApplicationItem screen)
+        internal ScreenProxy(WidgetBase screen)
         {
             this.screen = screen;
             // The background wrapper is created once per proxy and shared by every read.
@@ -36,7 +36,7 @@ namespace Pelvedor.Scripting
         {
             get
             {
-                return screen.SelectedListContent;
+                return screen.SelectedItem;
             }
         }
 
@@ -46,7 +46,7 @@ namespace Pelvedor.Scripting
         {
             set
             {
-                screen.SelectedListContent = value;
+                screen.SelectedItem = value;
             }
         }
 
@@ -56,7 +56,7 @@ namespace Pelvedor.Scripting
         {
             set
             {
-                screen.DataList = value;
+                screen.ActiveCMSList = value;
             }
         }
 

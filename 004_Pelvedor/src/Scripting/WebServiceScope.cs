@@ -11,6 +11,11 @@ namespace Pelvedor.Scripting
         /// </summary>
         private ApplicationInfo app;
 
+        public WebServiceScope(Scope parent)
+            : base(parent)
+        {
+        }
+
         private void FireOnPrepare(object sender, EventArgs e)
         {
 

@@ -4,7 +4,6 @@ using System.Data;
 using System.IO;
 using System.Diagnostics;
 
-using Pelvedor.Diagnostics;
 using Pelvedor.Securing;
 using Pelvedor.DataModel;
 using Pelvedor.Resources;

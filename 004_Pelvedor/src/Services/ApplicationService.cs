@@ -8,7 +8,6 @@ using Foundation;
 using CoreGraphics;
 using System.Xml.Serialization;
 
-using Pelvedor.Diagnostics;
 using Pelvedor.Services;
 using Pelvedor.Resources;
 using Pelvedor.Services.REST;
@@ -60,6 +59,56 @@ namespace Pelvedor.Services{
         /// </value>
         public ApplicationItem CurrentApplicationItem{
             get { return currentApplicationItem;}
+        }
+
+        /// <summary>
+        /// Sets the current application item and fires CurrentApplicationItemChanged when it changes.
+        /// </summary>
+        public ApplicationItem CurrentItem{
+            set{
+                var old = currentApplicationItem;
+                if (old == value)
+                    return;
+                currentApplicationItem = value;
+                var handler = CurrentApplicationItemChanged;
+                if (handler != null)
+                    handler(this, new ApplicationItemChangedEventArgs(old, value));
+            }
+        }
+
+        /// <summary>
+        /// The installed, not deleted application with the highest version that holds the item.
+        /// </summary>
+        public ApplicationInfo FindLatestPublishedApplicationInfo(Guid applicationItemId){
+            lock (syncRoot){
+                return installedApplications.Values
+                    .Where(a => !a.IsDeleted && a.Items != null && a.Items.Any(i => i.Id == applicationItemId))
+                    .OrderByDescending(a => a.Version)
+                    .FirstOrDefault();
+            }
+        }
+
+        /// <summary>
+        /// The installed, not deleted application with the given drawing number; null when there is none.
+        /// </summary>
+        public System.Threading.Tasks.Task<ApplicationInfo> ApplicationInformation(string drawingNumber){
+            ApplicationInfo app;
+            lock (syncRoot){
+                if (drawingNumber == null || !installedApplications.TryGetValue(drawingNumber, out app) || app.IsDeleted)
+                    app = null;
+            }
+            return System.Threading.Tasks.Task.FromResult(app);
+        }
+
+        /// <summary>
+        /// Builds the data table name for the given kind: the drawing number of the current
+        /// application, an underscore and the name.
+        /// </summary>
+        public string BuildTableName(string name){
+            var app = CurrentApplication;
+            if (app == null || string.IsNullOrEmpty(app.DrawingNumber))
+                return name;
+            return app.DrawingNumber + "_" + name;
         }
         
         /// <summary>
@@ -161,9 +210,9 @@ namespace Pelvedor.Services{
                 // Version 0 records the initial-video usage for the item itself. Any other version
                 // records an access usage under that version, using the current item's client id.
                 if (e.Version == 0){
-                    if (e.ApplicationItem == null || e.ApplicationItem.RelatedApplication == null)
+                    if (e.NewApplicationItem == null || e.NewApplicationItem.RelatedApplication == null)
                         return;
-                    AddUsage(e.ApplicationItem.ID, AmUsageType.USUARIO_VIDEO_INICIAL, null, e.ApplicationItem.RelatedApplication.ClientIdentification);
+                    AddUsage(e.NewApplicationItem.ID, AmUsageType.USUARIO_VIDEO_INICIAL, null, e.NewApplicationItem.RelatedApplication.ClientIdentification);
                 }else
                     AddUsage(e.Version, AmUsageType.USUARIO_ACCESO, null, CurrentApplicationItem.ClientIdentification);
             };
@@ -303,14 +352,14 @@ namespace Pelvedor.Services{
         /// root only walks the subtree.
         /// </summary>
         void RemoveFromApplicationHierarchy(ApplicationItem root, ApplicationItem applicationItem){
-            for (int i = 0; i < applicationItem.Childs.Count; i++)
-                RemoveFromApplicationHierarchy(applicationItem, applicationItem.Childs[i]);
+            for (int i = 0; i < applicationItem.Children.Count; i++)
+                RemoveFromApplicationHierarchy(applicationItem, applicationItem.Children[i]);
             if (root == null)
                 return;
-            if (root.Childs == null)
+            if (root.Children == null)
                 return;
-            if (root.Childs.Contains(applicationItem))
-                root.Childs.Remove(applicationItem);
+            if (root.Children.Contains(applicationItem))
+                root.Children.Remove(applicationItem);
         }
 
         #endregion moving resources
@@ -337,7 +386,7 @@ namespace Pelvedor.Services{
         /// </summary>
         static void RestoreMissingNodes(ApplicationInfo app, List<ApplicationItem> missing, out List<ApplicationItem> killList){
             Debug.Log(MessageType.Service,"Attempting to restore {0} missing nodes from {1}|{2}",
-                         missing.Count, app.DrawingNumber, app.ApplicationName);
+                         missing.Count, app.DrawingNumber, app.Name);
             if (app == null)
                 throw new ArgumentException("No application specified");
             if (missing == null)
@@ -370,7 +419,7 @@ namespace Pelvedor.Services{
                 // order is compared before Order is assigned below.
                 var obj = app.objectStore.Search(a => a.Order == order - 1).FirstOrDefault();
                 if (obj != null){
-                    var childs = obj.Childs.OrderBy(a => a.Order);
+                    var childs = obj.Children.OrderBy(a => a.Order);
                     for (int i = 0; i < childs.Count(); i++){
                         if (childs.ElementAt(i).Order < applicationItem.Order)
                             continue;

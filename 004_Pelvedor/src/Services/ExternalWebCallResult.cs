@@ -17,7 +17,7 @@ namespace Pelvedor.Services
 		internal Exception Error { [MethodImpl(MethodImplOptions.NoInlining)] set { error = value; } }
 		internal bool Cancelled { [MethodImpl(MethodImplOptions.NoInlining)] set { cancelled = value; } }
 		internal string Result { [MethodImpl(MethodImplOptions.NoInlining)] set { result = value; } }
-		internal ExternalWebCall WebCall { [MethodImpl(MethodImplOptions.NoInlining)] private set { webCall = value; } }
+		internal ExternalWebCall WebCall { [MethodImpl(MethodImplOptions.NoInlining)] get { return webCall; } [MethodImpl(MethodImplOptions.NoInlining)] private set { webCall = value; } }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal ExternalWebCallResult(ExternalWebCall webCall)

@@ -10,7 +10,12 @@ namespace System
 	[Serializable]
 	public class GenericWeakReference<TObjectType>:WeakReference where TObjectType : class
 	{
-
+		/// <summary>
+		/// Holds target weakly.
+		/// </summary>
+		public GenericWeakReference(TObjectType target) : base(target)
+		{
+		}
 
 #pragma warning disable 0809
 
@@ -23,7 +28,7 @@ namespace System
 			// Only a setter is declared here; reading Target uses the getter inherited from
 			// WeakReference.
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-			set { }
+			set { base.Target = value; }
 		}
 		
 		/// <summary>
@@ -34,7 +39,7 @@ namespace System
 			
 			// TObjectType is limited to reference types, because only objects can be held weakly.
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-			set { }
+			set { Target = value; }
 		}
 
 		

@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
+using System.Threading;
 using Pelvedor;
 
 namespace System
 {
-    internal class Log
+    internal class Log : INotifyPropertyChanged
     {
         static readonly char[] SEPARATORS = new [] {
             '.'
@@ -132,6 +134,18 @@ namespace System
         static string session;
 
         static object loglock = new object();
+
+        /// <summary>
+        /// Receives every saved entry, with the <see cref="Log"/> that saved it.
+        /// </summary>
+        internal static event Action<object, LogItem> OnSaveLog;
+
+        /// <summary>
+        /// Receives the console lines in place of Console.Error when set.
+        /// </summary>
+        internal static event Action<string> OnPrint;
+
+        public event PropertyChangedEventHandler PropertyChanged;
 
         static Level minOutputLevel = Level.Trace;
 
@@ -265,6 +279,184 @@ namespace System
         }
 
         readonly string prefix;
+
+        /// <summary>
+        /// The current stack, for messages that must show where they were raised.
+        /// </summary>
+        internal static string StackTrace
+        {
+            get
+            {
+                return System.Environment.StackTrace;
+            }
+        }
+
+        /// <summary>
+        /// Formats a LogItem timestamp (ticks of local time) as time of day.
+        /// </summary>
+        internal static string Timestamp(long ticks)
+        {
+            return new DateTime(ticks).ToString("HH:mm:ss.fff");
+        }
+
+        /// <summary>
+        /// The log the static methods write to; made on first use when none is set.
+        /// </summary>
+        static Log Default
+        {
+            get
+            {
+                lock (loglock)
+                {
+                    if (Current == null)
+                        Current = new Log();
+
+                    return Current;
+                }
+            }
+        }
+
+        internal static void Trace(string message, params object[] args)
+        {
+            Default.Save(Level.Trace, message, args);
+        }
+
+        internal static void Debug(string message, params object[] args)
+        {
+            Default.Save(Level.Debug, message, args);
+        }
+
+        internal static void Info(string message, params object[] args)
+        {
+            Default.Save(Level.Info, message, args);
+        }
+
+        internal static void Warning(string message, params object[] args)
+        {
+            Default.Save(Level.Warning, message, args);
+        }
+
+        internal static void Error(string message, params object[] args)
+        {
+            Default.Save(Level.Error, message, args);
+        }
+
+        internal static void Error(Exception e)
+        {
+            Default.Exception(e);
+        }
+
+        /// <summary>
+        /// Logs the exception as an error raised in context.
+        /// </summary>
+        internal static void LogError(string context, Exception e)
+        {
+            Default.Save(Level.Error, context + ": " + (e == null ? "null exception" : e.ToString()), null);
+        }
+
+        /// <summary>
+        /// Appends the server log to Logs/[session].log in the cache folder and empties it.
+        /// </summary>
+        internal static void SaveLogs()
+        {
+            var current = Default;
+            List<LogItem> items;
+
+            lock (loglock)
+            {
+                items = current.server.ToList();
+                current.server = new CyclicList<LogItem>();
+            }
+
+            if (items.Count == 0)
+                return;
+
+            var folder = IO.Path.Combine(Dirs.Cache, "Logs");
+
+            IO.Directory.CreateDirectory(folder);
+            IO.File.AppendAllLines(IO.Path.Combine(folder, session + ".log"),
+                                   items.Select(item => Timestamp(item.Timestamp) + " " + item.Level + " " + item.ThreadID + " " + item.Message));
+        }
+
+        internal void Info(object message, params object[] args)
+        {
+            Save(Level.Info, Convert.ToString(message), args);
+        }
+
+        internal void Error(object message, params object[] args)
+        {
+            Save(Level.Error, Convert.ToString(message), args);
+        }
+
+        internal void Exception(Exception e)
+        {
+            Save(Level.Error, e == null ? "null exception" : e.ToString(), null);
+        }
+
+        /// <summary>
+        /// Formats the message with its arguments; arguments the message has no place for are
+        /// appended, so ("StartTask", error) logs both.
+        /// </summary>
+        static string Format(string message, object[] args)
+        {
+            message = message ?? "";
+
+            if (args == null || args.Length == 0)
+                return message;
+
+            try
+            {
+                var formatted = string.Format(message, args);
+
+                if (formatted != message)
+                    return formatted;
+            }
+            catch (FormatException)
+            {
+            }
+
+            return message + " " + string.Join(" ", args);
+        }
+
+        /// <summary>
+        /// Keeps the entry in the live log (and errors in the error log), then hands it to the
+        /// OnSaveLog handlers.
+        /// </summary>
+        void Save(Level level, string message, object[] args)
+        {
+            LogItem item;
+
+            lock (loglock)
+            {
+                item = new LogItem
+                {
+                    Session = session,
+                    VolgNr = ++counter,
+                    Level = level,
+                    Timestamp = DateTime.Now.Ticks,
+                    ThreadID = Thread.CurrentThread.ManagedThreadId.ToString(),
+                    Message = Format(message, args)
+                };
+
+                log.Add(item);
+
+                if (level >= Level.Error)
+                    errors.Add(item);
+            }
+
+            var handlers = OnSaveLog;
+
+            if (handlers != null)
+                handlers(this, item);
+        }
+
+        void Notify(string propertyName)
+        {
+            var handler = PropertyChanged;
+
+            if (handler != null)
+                handler(this, new PropertyChangedEventArgs(propertyName));
+        }
 
         /// <summary>
         /// Safe writes the specified line using all available means of writing to the system output in case of software failure

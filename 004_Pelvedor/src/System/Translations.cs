@@ -39,7 +39,7 @@ namespace System
             /// </summary>
             Dictionary<string, string> strings = new Dictionary<string, string>();
 
-            partial class TranslationMap
+            partial class TranslationMap : IEnumerable<KeyValuePair<string, string>>
             {
                 Dictionary<string, Dictionary<string, string>> map = new Dictionary<string, Dictionary<string, string>>();
 
@@ -83,6 +83,53 @@ namespace System
                             return null;
                         }
                     }
+
+                /// <summary>
+                /// Records value under id and key; Count counts the id/key pairs.
+                /// </summary>
+                public void Add(string id, string key, string value)
+                {
+                    Dictionary<string, string> props;
+
+                    if(!map.TryGetValue(id, out props))
+                        map[id] = props = new Dictionary<string, string>();
+
+                    if(!props.ContainsKey(key))
+                        Count++;
+
+                    props[key] = value;
+                }
+
+                /// <summary>
+                /// Records a translation under a flat key: the part before the first dot is the id,
+                /// and a key without a dot goes under the application id "*".
+                /// </summary>
+                public void Add(string key, string translation)
+                {
+                    var dot = key.IndexOf(".");
+
+                    if(dot < 0)
+                        Add("*", key, translation);
+                    else
+                        Add(key.Substring(0, dot), key.Substring(dot + 1), translation);
+                }
+
+                /// <summary>
+                /// The non-empty values as "id.key" pairs, as Flatten gives them.
+                /// </summary>
+                public IEnumerator<KeyValuePair<string, string>> GetEnumerator()
+                {
+                    var flat = new Dictionary<string, string>();
+
+                    Flatten(flat);
+
+                    return flat.GetEnumerator();
+                }
+
+                Collections.IEnumerator Collections.IEnumerable.GetEnumerator()
+                {
+                    return GetEnumerator();
+                }
 
                 /// <summary>
                 /// Copies every non-empty value into dest as "id.key", overwriting existing keys;

@@ -38,6 +38,33 @@ namespace CoreGraphics
 		public CGRect Inset (nfloat dx, nfloat dy) => new CGRect (X + dx, Y + dy, Width - 2 * dx, Height - 2 * dy);
 		public void Offset (nfloat dx, nfloat dy) { X += dx; Y += dy; }
 
+		public static CGRect Union (CGRect a, CGRect b)
+		{
+			if (a.IsEmpty)
+				return b;
+			if (b.IsEmpty)
+				return a;
+			var x = NMath.Min (a.X, b.X);
+			var y = NMath.Min (a.Y, b.Y);
+			return new CGRect (x, y, NMath.Max (a.Right, b.Right) - x, NMath.Max (a.Bottom, b.Bottom) - y);
+		}
+
+		public CGRect UnionWith (CGRect rect) => Union (this, rect);
+
+		/// <summary>The overlap of the two rectangles; Empty when they do not overlap.</summary>
+		public static CGRect Intersect (CGRect a, CGRect b)
+		{
+			var x = NMath.Max (a.X, b.X);
+			var y = NMath.Max (a.Y, b.Y);
+			var r = NMath.Min (a.Right, b.Right);
+			var btm = NMath.Min (a.Bottom, b.Bottom);
+			return r < x || btm < y ? Empty : new CGRect (x, y, r - x, btm - y);
+		}
+
+		public void Intersect (CGRect rect) => this = Intersect (this, rect);
+		public static CGRect FromLTRB (nfloat left, nfloat top, nfloat right, nfloat bottom) => new CGRect (left, top, right - left, bottom - top);
+		public void Inflate (nfloat x, nfloat y) { X -= x; Y -= y; Width += 2 * x; Height += 2 * y; }
+
 		public static bool operator == (CGRect a, CGRect b) => a.X == b.X && a.Y == b.Y && a.Width == b.Width && a.Height == b.Height;
 		public static bool operator != (CGRect a, CGRect b) => !(a == b);
 		public static implicit operator System.Drawing.RectangleF (CGRect r) => new System.Drawing.RectangleF ((float) r.X, (float) r.Y, (float) r.Width, (float) r.Height);

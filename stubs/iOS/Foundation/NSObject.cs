@@ -8,10 +8,42 @@ namespace Foundation
 	{
 		public NSObject () { }
 		public NSObject (NSCoder coder) { }
-		protected NSObject (IntPtr handle) { }
+		protected NSObject (NSObjectFlag flag) { }
+		protected internal NSObject (IntPtr handle) { }
 
 		public virtual IntPtr Handle => IntPtr.Zero;
 		public virtual string Description => ToString ();
+		public virtual Class Class => new Class (GetType ());
+
+		/// <summary>Queues the action on the main loop; when already on it, runs it at once, as iOS does.</summary>
+		public void InvokeOnMainThread (Action action)
+		{
+			if (NSThread.IsMain)
+				action ();
+			else
+				NSRunLoop.Main.Invoke (action);
+		}
+
+		public void BeginInvokeOnMainThread (Action action) => NSRunLoop.Main.Enqueue (action);
+
+		public virtual void DoesNotRecognizeSelector (Selector sel)
+		{
+			throw new InvalidOperationException ("Unrecognized selector: " + sel?.Name);
+		}
+
+		public virtual bool IsKindOfClass (Class aClass) => aClass?.Type != null && aClass.Type.IsInstanceOfType (this);
+
+		public static NSObject FromObject (object obj)
+		{
+			switch (obj) {
+			case null: return null;
+			case NSObject o: return o;
+			case string s: return new NSString (s);
+			case bool b: return NSNumber.FromBoolean (b);
+			case IConvertible c when !(obj is DateTime): return NSNumber.FromDouble (Convert.ToDouble (c));
+			default: return new NSString (obj.ToString ());
+			}
+		}
 
 		public void Dispose ()
 		{
@@ -23,6 +55,11 @@ namespace Foundation
 		{
 		}
 
-		public bool Equals (NSObject other) => ReferenceEquals (this, other);
+		public bool Equals (NSObject other) => Equals ((object) other);
+	}
+
+	public class NSObjectFlag
+	{
+		public static readonly NSObjectFlag Empty = null;
 	}
 }

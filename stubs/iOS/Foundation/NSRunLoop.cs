@@ -1,6 +1,9 @@
-// Stand-in of the iOS SDK: the main thread's run loop, a queue of work run in order by the host.
+// Stand-in of the iOS SDK: the main thread's run loop, a queue of work run in order by the host, and its timers.
+// Time on the loop is virtual: when nothing is queued, the clock jumps to the next one-shot timer.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
 
 namespace Foundation
 {
@@ -8,18 +11,75 @@ namespace Foundation
 	{
 		static readonly object gate = new object ();
 		static readonly Queue<Action> queue = new Queue<Action> ();
+		static readonly List<NSTimer> timers = new List<NSTimer> ();
+		static int running;
 
 		public static NSRunLoop Main { get; } = new NSRunLoop ();
 		public static NSRunLoop Current => Main;
 
+		/// <summary>The loop's clock in seconds since the program started; it only moves forward when a timer is due.</summary>
+		public double Now { get; private set; }
+
 		public void Enqueue (Action action)
 		{
-			lock (gate)
+			lock (gate) {
 				queue.Enqueue (action);
+				Monitor.PulseAll (gate);
+			}
+		}
+
+		/// <summary>Runs the action on the main loop and waits for it when the loop is running on another thread;
+		/// otherwise it is queued.</summary>
+		internal void Invoke (Action action)
+		{
+			if (Volatile.Read (ref running) == 0) {
+				Enqueue (action);
+				return;
+			}
+			using (var done = new ManualResetEventSlim ()) {
+				Exception error = null;
+				Enqueue (() => {
+					try {
+						action ();
+					} catch (Exception e) {
+						error = e;
+					} finally {
+						done.Set ();
+					}
+				});
+				done.Wait ();
+				if (error != null)
+					throw error;
+			}
+		}
+
+		public void AddTimer (NSTimer timer, NSString forMode) => AddTimer (timer);
+		public void AddTimer (NSTimer timer, NSRunLoopMode forMode) => AddTimer (timer);
+
+		internal void AddTimer (NSTimer timer)
+		{
+			lock (gate) {
+				if (!timers.Contains (timer)) {
+					timer.FireTime = Now + Math.Max (0, timer.TimeInterval);
+					timers.Add (timer);
+				}
+				Monitor.PulseAll (gate);
+			}
+		}
+
+		internal void RemoveTimer (NSTimer timer)
+		{
+			lock (gate)
+				timers.Remove (timer);
 		}
 
 		public bool HasPendingWork {
 			get { lock (gate) return queue.Count > 0; }
+		}
+
+		/// <summary>True while a one-shot timer waits to fire.</summary>
+		public bool HasPendingTimers {
+			get { lock (gate) return timers.Any (t => !t.Repeats); }
 		}
 
 		/// <summary>Runs one queued item; false when nothing was queued.</summary>
@@ -31,15 +91,75 @@ namespace Foundation
 					return false;
 				next = queue.Dequeue ();
 			}
-			next ();
+			Interlocked.Increment (ref running);
+			try {
+				next ();
+			} finally {
+				Interlocked.Decrement (ref running);
+			}
 			return true;
 		}
 
-		/// <summary>Runs queued work until the queue is empty.</summary>
+		/// <summary>Fires the next timer that is due by the next one-shot timer, moving the clock to it;
+		/// false when no one-shot timer is pending.</summary>
+		public bool FireNextTimer ()
+		{
+			NSTimer next;
+			lock (gate) {
+				var oneShot = timers.Where (t => !t.Repeats).OrderBy (t => t.FireTime).FirstOrDefault ();
+				if (oneShot == null)
+					return false;
+				next = timers.Where (t => t.FireTime <= oneShot.FireTime).OrderBy (t => t.FireTime).First ();
+				if (next.FireTime > Now)
+					Now = next.FireTime;
+				if (next.Repeats)
+					next.FireTime = Now + Math.Max (next.TimeInterval, 0.001);
+				else
+					timers.Remove (next);
+			}
+			Interlocked.Increment (ref running);
+			try {
+				next.Fire ();
+			} finally {
+				Interlocked.Decrement (ref running);
+			}
+			return true;
+		}
+
+		/// <summary>Runs queued work until the queue is empty (timers are left waiting).</summary>
 		public void RunUntilIdle ()
 		{
 			while (RunOnce ()) {
 			}
 		}
+
+		/// <summary>Runs queued work and fires one-shot timers (and the repeating ones due before them) until
+		/// nothing is queued and no one-shot timer is pending. Work queued from other threads is waited for
+		/// up to <paramref name="settle"/> after the loop falls idle.</summary>
+		public void RunUntilDone (TimeSpan settle = default (TimeSpan))
+		{
+			NSThread.MarkMain ();
+			while (true) {
+				RunUntilIdle ();
+				if (FireNextTimer ())
+					continue;
+				if (settle <= TimeSpan.Zero)
+					return;
+				lock (gate) {
+					if (queue.Count == 0 && !timers.Any (t => !t.Repeats) && !Monitor.Wait (gate, settle))
+						return;
+				}
+			}
+		}
+	}
+
+	public enum NSRunLoopMode
+	{
+		Default,
+		Common,
+		EventTracking,
+		ModalPanel,
+		UITracking,
+		Other = 1000,
 	}
 }

@@ -642,8 +642,14 @@ namespace Pelvedor.DataModel
 	[Preserve (AllMembers = true)]
 	internal partial class AMCustomPropertyItem
 	{
+		private Guid _applicationItemId;
 		private string _key;
 		private string _value;
+
+		private void SetProperty<T>(ref T field, T value)
+		{
+			field = value;
+		}
 
 		/// <summary>
 		/// Gets the unique ApplicationItemId for the AMCustomPropertyItem.
@@ -709,6 +715,15 @@ namespace Pelvedor.DataModel
 		private bool _isForeign;
 		private int _filterType;
 		private int? _order;
+		private Guid _dataTableId;
+		private Guid _dataTypeId;
+		private Guid? _foreignDataTableId;
+		private Guid? _foreignDataFieldId;
+
+		private void SetProperty<T>(ref T field, T value)
+		{
+			field = value;
+		}
 
 		/// <summary>
 		/// Gets the unique table id this field belongs to.
@@ -852,6 +867,15 @@ namespace Pelvedor.DataModel
 		private string _displayName;
 		private string _pluralDisplayName;
 		private bool _isArray;
+		private Guid? _applicationId;
+		private Guid? _defaultFieldId1;
+		private Guid? _defaultFieldId2;
+		private Guid? _defaultFieldId3;
+
+		private void SetProperty<T>(ref T field, T value)
+		{
+			field = value;
+		}
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="AMDataTable"/> class.

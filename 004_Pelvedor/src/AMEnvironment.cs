@@ -1,0 +1,12 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// The backend environment a build talks to.
+	/// </summary>
+	internal enum AMEnvironment
+	{
+		Debug,
+		Stage,
+		Release
+	}
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace Pelvedor
+{
+	/// <summary>
+	/// Stand-in of the billing backend, which is not part of this build: every purchase answers
+	/// unpaid, so the features a purchase unlocks stay locked.
+	/// </summary>
+	internal static class BillingService
+	{
+		/// <summary>
+		/// Whether the purchase made for the given item has been paid.
+		/// </summary>
+		internal static bool IsPaid(Guid purchaseItemId)
+		{
+			return false;
+		}
+	}
+}

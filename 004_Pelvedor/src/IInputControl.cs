@@ -1,0 +1,16 @@
+using Pelvedor.DataModel;
+
+namespace Pelvedor
+{
+    /// <summary>
+    /// A form control whose value feeds a web service input parameter.
+    /// </summary>
+    interface IInputControl
+    {
+        bool IsRequired { set; }
+        string DataType { set; }
+        WSInputParameter ParameterBinding { set; }
+        void Bind();
+        void Reset();
+    }
+}

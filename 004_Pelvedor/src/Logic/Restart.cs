@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Linq;
+
+using Pelvedor.Scripting;
+
+namespace Pelvedor.Logic
+{
+    /// <summary>
+    /// Restarts the application.
+    /// </summary>
+    internal class Restart : Statement
+    {
+        readonly XElement xml;
+
+        public Restart(XElement xml)
+            : base(xml)
+        {
+            this.xml = xml;
+        }
+
+        public override void Execute(Scope scope, Action<object> callback)
+        {
+            throw new NotImplementedException("The Restart statement is not written yet.");
+        }
+    }
+}

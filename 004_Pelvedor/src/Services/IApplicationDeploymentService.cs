@@ -1,0 +1,15 @@
+using System;
+using Pelvedor.DataModel;
+
+namespace Pelvedor.Services
+{
+	/// <summary>
+	/// Installs the updates of an application.
+	/// </summary>
+	internal interface IApplicationDeploymentService
+	{
+		void ProcessUpdate(ApplicationInfo application, out AMDeploymentInfo deploymentInformation);
+
+		void GetUpdate(ApplicationInfo application, Action afterUpdate);
+	}
+}

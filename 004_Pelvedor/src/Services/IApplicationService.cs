@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace Pelvedor.Services
+{
+	/// <summary>
+	/// Keeps the installed applications and the application and item in front.
+	/// </summary>
+	internal interface IApplicationService
+	{
+		/// <summary>
+		/// The installed applications keyed by drawing number.
+		/// </summary>
+		Dictionary<string, ApplicationInfo> InstalledApplications { get; }
+
+		/// <summary>
+		/// Sets the application item in front.
+		/// </summary>
+		ApplicationItem CurrentItem { set; }
+
+		/// <summary>
+		/// The newest installed (not deleted) application that holds the item with the given id.
+		/// </summary>
+		ApplicationInfo FindLatestPublishedApplicationInfo(Guid applicationItemId);
+
+		/// <summary>
+		/// The name of the data table that holds the rows of the given kind for the application in front.
+		/// </summary>
+		string BuildTableName(string name);
+
+		/// <summary>
+		/// The information of the installed application with the given drawing number; null when it
+		/// is not installed.
+		/// </summary>
+		Task<ApplicationInfo> ApplicationInformation(string drawingNumber);
+
+		void PerformSynchronizedOperation(Action<IApplicationService> operation);
+	}
+}

@@ -1,0 +1,11 @@
+namespace Pelvedor
+{
+    /// <summary>
+    /// The app-wide signals a context fires to its listeners.
+    /// </summary>
+    internal enum Signals
+    {
+        ApplicationDidEnterBackground,
+        ApplicationDidEnterForeground,
+    }
+}

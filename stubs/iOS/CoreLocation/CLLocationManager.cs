@@ -1,0 +1,176 @@
+// Stand-in of the iOS SDK: the location manager of a device without GPS or Bluetooth: location services are
+// off, ranging is not available, no fix and no region event ever arrives.
+using System;
+using Foundation;
+
+namespace CoreLocation
+{
+	public class CLLocationManager : NSObject
+	{
+		public CLLocationManager () { }
+
+		public static bool LocationServicesEnabled => false;
+		public static bool HeadingAvailable => false;
+		public static bool SignificantLocationChangeMonitoringAvailable => false;
+		public static bool IsRangingAvailable => false;
+		public static bool IsMonitoringAvailable (Type regionClass) => false;
+		public static CLAuthorizationStatus Status => CLAuthorizationStatus.Restricted;
+
+		public virtual NSObject Delegate { get; set; }
+		public virtual double DesiredAccuracy { get; set; } = CLLocation.AccuracyBest;
+		public virtual double DistanceFilter { get; set; } = -1;
+		public virtual bool PausesLocationUpdatesAutomatically { get; set; } = true;
+		public virtual bool AllowsBackgroundLocationUpdates { get; set; }
+		public virtual CLLocation Location => null;
+		public virtual double MaximumRegionMonitoringDistance => -1;
+		public virtual NSSet MonitoredRegions => new NSSet ();
+		public virtual NSSet RangedRegions => new NSSet ();
+
+		public virtual void RequestWhenInUseAuthorization () { }
+		public virtual void RequestAlwaysAuthorization () { }
+		public virtual void StartUpdatingLocation () { }
+		public virtual void StopUpdatingLocation () { }
+		public virtual void RequestLocation () { }
+		public virtual void StartMonitoringSignificantLocationChanges () { }
+		public virtual void StopMonitoringSignificantLocationChanges () { }
+		public virtual void StartUpdatingHeading () { }
+		public virtual void StopUpdatingHeading () { }
+		public virtual void StartMonitoring (CLRegion region) { }
+		public virtual void StopMonitoring (CLRegion region) { }
+		public virtual void RequestState (CLRegion region) { }
+		public virtual void StartRangingBeacons (CLBeaconRegion region) { }
+		public virtual void StopRangingBeacons (CLBeaconRegion region) { }
+
+		public event EventHandler<CLLocationsUpdatedEventArgs> LocationsUpdated { add { } remove { } }
+		public event EventHandler<NSErrorEventArgs> Failed { add { } remove { } }
+		public event EventHandler<CLAuthorizationChangedEventArgs> AuthorizationChanged { add { } remove { } }
+		public event EventHandler<CLRegionEventArgs> RegionEntered { add { } remove { } }
+		public event EventHandler<CLRegionEventArgs> RegionLeft { add { } remove { } }
+		public event EventHandler<CLRegionStateDeterminedEventArgs> DidDetermineState { add { } remove { } }
+		public event EventHandler<CLRegionBeaconsRangedEventArgs> DidRangeBeacons { add { } remove { } }
+		public event EventHandler<CLRegionBeaconsFailedEventArgs> RangingBeaconsDidFailForRegion { add { } remove { } }
+		public event EventHandler<CLRegionErrorEventArgs> MonitoringFailed { add { } remove { } }
+		public event EventHandler<CLRegionEventArgs> DidStartMonitoringForRegion { add { } remove { } }
+	}
+
+	public enum CLAuthorizationStatus
+	{
+		NotDetermined = 0, Restricted, Denied, AuthorizedAlways, AuthorizedWhenInUse, Authorized = AuthorizedAlways,
+	}
+
+	public enum CLRegionState : long
+	{
+		Unknown, Inside, Outside,
+	}
+
+	public class CLLocation : NSObject
+	{
+		public const double AccuracyBest = -1;
+		public const double AccuracyBestForNavigation = -2;
+		public const double AccuracyNearestTenMeters = 10;
+		public const double AccuracyHundredMeters = 100;
+		public const double AccuracyKilometer = 1000;
+		public const double AccuracyThreeKilometers = 3000;
+
+		public CLLocation (double latitude, double longitude) { Coordinate = new CLLocationCoordinate2D (latitude, longitude); }
+
+		public virtual CLLocationCoordinate2D Coordinate { get; }
+		public virtual double Altitude => 0;
+		public virtual double HorizontalAccuracy => 0;
+		public virtual double VerticalAccuracy => -1;
+		public virtual double Speed => -1;
+		public virtual double Course => -1;
+
+		/// <summary>The great-circle distance in metres.</summary>
+		public virtual double DistanceFrom (CLLocation location)
+		{
+			const double r = 6371000;
+			double rad (double d) => d * Math.PI / 180;
+			var dLat = rad (location.Coordinate.Latitude - Coordinate.Latitude);
+			var dLon = rad (location.Coordinate.Longitude - Coordinate.Longitude);
+			var a = Math.Sin (dLat / 2) * Math.Sin (dLat / 2) + Math.Cos (rad (Coordinate.Latitude)) * Math.Cos (rad (location.Coordinate.Latitude)) * Math.Sin (dLon / 2) * Math.Sin (dLon / 2);
+			return 2 * r * Math.Asin (Math.Min (1, Math.Sqrt (a)));
+		}
+	}
+
+	public class CLRegion : NSObject
+	{
+		protected CLRegion (string identifier) { Identifier = identifier; }
+
+		public virtual string Identifier { get; }
+		public virtual bool NotifyOnEntry { get; set; } = true;
+		public virtual bool NotifyOnExit { get; set; } = true;
+	}
+
+	public class CLCircularRegion : CLRegion
+	{
+		public CLCircularRegion (CLLocationCoordinate2D center, double radius, string identifier) : base (identifier)
+		{
+			Center = center;
+			Radius = radius;
+		}
+
+		public virtual CLLocationCoordinate2D Center { get; }
+		public virtual double Radius { get; }
+		public virtual bool ContainsCoordinate (CLLocationCoordinate2D coordinate) =>
+			new CLLocation (Center.Latitude, Center.Longitude).DistanceFrom (new CLLocation (coordinate.Latitude, coordinate.Longitude)) <= Radius;
+	}
+
+	public class CLBeaconRegion : CLRegion
+	{
+		public CLBeaconRegion (NSUuid proximityUuid, string identifier) : base (identifier) { ProximityUuid = proximityUuid; }
+		public CLBeaconRegion (NSUuid proximityUuid, ushort major, string identifier) : this (proximityUuid, identifier) { Major = major; }
+		public CLBeaconRegion (NSUuid proximityUuid, ushort major, ushort minor, string identifier) : this (proximityUuid, major, identifier) { Minor = minor; }
+
+		public virtual NSUuid ProximityUuid { get; }
+		public virtual NSNumber Major { get; }
+		public virtual NSNumber Minor { get; }
+		public virtual bool NotifyEntryStateOnDisplay { get; set; }
+	}
+
+	public class CLLocationsUpdatedEventArgs : EventArgs
+	{
+		public CLLocationsUpdatedEventArgs (CLLocation [] locations) { Locations = locations; }
+		public CLLocation [] Locations { get; set; }
+	}
+
+	public class CLAuthorizationChangedEventArgs : EventArgs
+	{
+		public CLAuthorizationChangedEventArgs (CLAuthorizationStatus status) { Status = status; }
+		public CLAuthorizationStatus Status { get; set; }
+	}
+
+	public class CLRegionEventArgs : EventArgs
+	{
+		public CLRegionEventArgs (CLRegion region) { Region = region; }
+		public CLRegion Region { get; set; }
+	}
+
+	public class CLRegionStateDeterminedEventArgs : EventArgs
+	{
+		public CLRegionStateDeterminedEventArgs (CLRegionState state, CLRegion region) { State = state; Region = region; }
+		public CLRegionState State { get; set; }
+		public CLRegion Region { get; set; }
+	}
+
+	public class CLRegionBeaconsRangedEventArgs : EventArgs
+	{
+		public CLRegionBeaconsRangedEventArgs (CLBeacon [] beacons, CLBeaconRegion region) { Beacons = beacons; Region = region; }
+		public CLBeacon [] Beacons { get; set; }
+		public CLBeaconRegion Region { get; set; }
+	}
+
+	public class CLRegionBeaconsFailedEventArgs : EventArgs
+	{
+		public CLRegionBeaconsFailedEventArgs (CLBeaconRegion region, NSError error) { Region = region; Error = error; }
+		public CLBeaconRegion Region { get; set; }
+		public NSError Error { get; set; }
+	}
+
+	public class CLRegionErrorEventArgs : EventArgs
+	{
+		public CLRegionErrorEventArgs (CLRegion region, NSError error) { Region = region; Error = error; }
+		public CLRegion Region { get; set; }
+		public NSError Error { get; set; }
+	}
+}

@@ -1,0 +1,7 @@
+// Stand-in of the iOS SDK: an autorelease pool; there is nothing to release here.
+namespace Foundation
+{
+	public class NSAutoreleasePool : NSObject
+	{
+	}
+}

@@ -1,0 +1,64 @@
+// Stand-in of the iOS SDK: the movie player of a device without audio or video output: it keeps its URL and
+// settings, but playback never starts (the state stays Stopped and nothing loads).
+using System;
+using CoreGraphics;
+using Foundation;
+using UIKit;
+
+namespace MediaPlayer
+{
+	public class MPMoviePlayerController : NSObject
+	{
+		public MPMoviePlayerController () { }
+		public MPMoviePlayerController (NSUrl url) { ContentUrl = url; }
+
+		public virtual NSUrl ContentUrl { get; set; }
+		public virtual UIView View { get; } = new UIView (new CGRect (0, 0, 320, 240));
+		public virtual UIView BackgroundView { get; } = new UIView ();
+		public virtual MPMovieControlStyle ControlStyle { get; set; } = MPMovieControlStyle.Default;
+		public virtual MPMoviePlaybackState PlaybackState => MPMoviePlaybackState.Stopped;
+		public virtual MPMovieLoadState LoadState => MPMovieLoadState.Unknown;
+		public virtual MPMovieScalingMode ScalingMode { get; set; } = MPMovieScalingMode.AspectFit;
+		public virtual MPMovieRepeatMode RepeatMode { get; set; }
+		public virtual bool ShouldAutoplay { get; set; } = true;
+		public virtual bool Fullscreen { get; set; }
+		public virtual bool AllowsAirPlay { get; set; }
+		public virtual double CurrentPlaybackTime { get; set; }
+		public virtual double Duration => 0;
+		public virtual double PlayableDuration => 0;
+		public virtual float CurrentPlaybackRate { get; set; }
+		public virtual bool IsPreparedToPlay => false;
+
+		public virtual void SetFullscreen (bool fullscreen, bool animated) => Fullscreen = fullscreen;
+		public virtual void PrepareToPlay () { }
+		public virtual void Play () { }
+		public virtual void Pause () { }
+		public virtual void Stop () { }
+	}
+
+	public enum MPMovieControlStyle : long
+	{
+		None, Embedded, Fullscreen, Default = Embedded,
+	}
+
+	public enum MPMoviePlaybackState : long
+	{
+		Stopped, Playing, Paused, Interrupted, SeekingForward, SeekingBackward,
+	}
+
+	[Flags]
+	public enum MPMovieLoadState : ulong
+	{
+		Unknown = 0, Playable = 1 << 0, PlaythroughOK = 1 << 1, Stalled = 1 << 2,
+	}
+
+	public enum MPMovieScalingMode : long
+	{
+		None, AspectFit, AspectFill, Fill,
+	}
+
+	public enum MPMovieRepeatMode : long
+	{
+		None, One,
+	}
+}

@@ -1,0 +1,82 @@
+// Stand-in of the iOS SDK: an action sheet keeps its buttons; shown, it sits on top of the window until a
+// button index is chosen (DismissWithClickedButtonIndex), which raises Clicked and Dismissed.
+using System;
+using System.Collections.Generic;
+using CoreGraphics;
+using Foundation;
+
+namespace UIKit
+{
+	public class UIActionSheet : UIView
+	{
+		readonly List<string> buttons = new List<string> ();
+
+		public UIActionSheet () { }
+		public UIActionSheet (string title) { Title = title; }
+
+		public UIActionSheet (string title, NSObject del, string cancelTitle, string destroy, params string [] other)
+		{
+			Title = title;
+			if (destroy != null)
+				DestructiveButtonIndex = AddButton (destroy);
+			foreach (var o in other ?? new string [0])
+				if (o != null)
+					AddButton (o);
+			if (cancelTitle != null)
+				CancelButtonIndex = AddButton (cancelTitle);
+		}
+
+		public virtual string Title { get; set; }
+		public virtual nint CancelButtonIndex { get; set; } = -1;
+		public virtual nint DestructiveButtonIndex { get; set; } = -1;
+		public virtual nint FirstOtherButtonIndex => CancelButtonIndex == 0 || DestructiveButtonIndex == 0 ? 1 : 0;
+		public virtual nint ButtonCount => buttons.Count;
+		public virtual bool Visible => Superview != null;
+		public virtual UIActionSheetStyle Style { get; set; }
+
+		public event EventHandler<UIButtonEventArgs> Clicked;
+		public event EventHandler<UIButtonEventArgs> Dismissed;
+		public event EventHandler Presented;
+		public event EventHandler Canceled;
+
+		public virtual nint AddButton (string title)
+		{
+			buttons.Add (title);
+			return buttons.Count - 1;
+		}
+
+		public virtual string ButtonTitle (nint index) => index >= 0 && index < buttons.Count ? buttons [(int) index] : null;
+
+		public virtual void ShowInView (UIView view)
+		{
+			var host = view?.Window ?? view;
+			if (host == null)
+				return;
+			Frame = host.Bounds;
+			host.AddSubview (this);
+			Presented?.Invoke (this, EventArgs.Empty);
+		}
+
+		public virtual void ShowFrom (UIBarButtonItem item, bool animated) => ShowInView (UIApplication.SharedApplication?.KeyWindow);
+		public virtual void ShowFrom (CGRect rect, UIView inView, bool animated) => ShowInView (inView);
+		public virtual void ShowFromToolbar (UIToolbar view) => ShowInView (view);
+
+		public virtual void DismissWithClickedButtonIndex (nint buttonIndex, bool animated)
+		{
+			Clicked?.Invoke (this, new UIButtonEventArgs (buttonIndex));
+			RemoveFromSuperview ();
+			Dismissed?.Invoke (this, new UIButtonEventArgs (buttonIndex));
+		}
+	}
+
+	public enum UIActionSheetStyle : long
+	{
+		Automatic = -1, Default = 0, BlackTranslucent = 2, BlackOpaque = 1,
+	}
+
+	public class UIButtonEventArgs : EventArgs
+	{
+		public UIButtonEventArgs (nint buttonIndex) { ButtonIndex = buttonIndex; }
+		public nint ButtonIndex { get; set; }
+	}
+}
