@@ -1,6 +1,6 @@
 using System;
 using System.Net;
-using Pelvedor.PaperFoldGallery.IOS;
+using Pelvedor.IoC;
 using Pelvedor.Services;
 
 namespace Pelvedor
@@ -10,7 +10,7 @@ namespace Pelvedor
 	/// </summary>
 	internal static partial class AppData
 	{
-		internal static readonly long BootTime = ClockUtil.MonotonicMillis;
+		internal static readonly long BootTime = System.Environment.TickCount;
 		internal const int MaxAppAge = 20160;
 
 		internal static string Url;
@@ -19,11 +19,19 @@ namespace Pelvedor
 		/// <summary>
 		/// The services of the runtime; AppData.Services reads them from here.
 		/// </summary>
-		internal static readonly ServiceRegistry Instance = new ServiceRegistry();
+		internal static readonly ServiceLocator Instance = ServiceLocator.Default;
+
+		/// <summary>
+		/// The configuration database of a simulated session (the designer); null on a device,
+		/// where each user has a live database instead.
+		/// </summary>
+		internal static LiveDb Sandbox { get; set; }
 
 		internal const string APP_INFO_WIDGET_NAME = "AppInfo";  // The widget name for Version info
 		internal const string PELVEDOR_OWN = "1000AA"; // the drawing number for pelvedor's apps own on AppStore
 		internal const string PELVEDOR_PREVIEW = "1000AB"; // the drawing number for pelvedor's apps own on TestFlight/SXDistribute
+
+		internal static string DrawingNumber { get; set; }
 
 		public static string Branding {
 			get { return DrawingNumber ?? (DrawingNumber = "1000AA"); }
@@ -73,7 +81,7 @@ namespace Pelvedor
 		}
 
 		internal static CMSListContent CurrentCMSListItem {
-			set { Services.ICmsDataService.CurrentCMSListItem = value; }
+			set { Services.ICmsDataService.SetCurrentCMSListContentItem(value); }
 		}
 
 		internal static LayoutTemplate CurrentTemplate {
@@ -102,8 +110,13 @@ namespace Pelvedor
 
 		internal static bool IsTablet {
 			set {
-				isTablet = _deviceSimulation.IsTabletDevice(_deviceSimulation);
+				isTablet = IsTabletDevice(_deviceSimulation);
 			}
+		}
+
+		private static bool IsTabletDevice(AMDeviceSimulation deviceSimulation)
+		{
+			return deviceSimulation != AMDeviceSimulation.None || UIKit.UIDevice.CurrentDevice.UserInterfaceIdiom == UIKit.UIUserInterfaceIdiom.Pad;
 		}
 
 		internal static void UpdateTabletMode(bool designerIsOpen)
@@ -114,7 +127,7 @@ namespace Pelvedor
 		internal static AMDeviceSimulation DeviceSimulation {
 			set {
 				_deviceSimulation = value;
-				isTablet = _deviceSimulation.IsTabletDevice(_deviceSimulation);
+				isTablet = IsTabletDevice(_deviceSimulation);
 			}
 		}
 
@@ -238,8 +251,8 @@ namespace Pelvedor
 				MarkAsChanged = false;
 				TemplateIsRerunning = false;
 
-				var nodeInstanceDataService = Instance.Resolve<INodeInstanceDataService>();
-				nodeInstanceDataService.ClearInstance ();
+				var nodeInstanceDataService = ServiceLocator.Get<INodeInstanceDataService>();
+				nodeInstanceDataService?.ClearInstance ();
 
 				// Globals:
 				AppViewControllerBase.ClearInstance();
@@ -252,22 +265,22 @@ namespace Pelvedor
 				XElementExtensions.ClearInstance();
 				AmTimeZone.ClearInstance();
 
-				Instance.Clear<IInputState> ();
-				Instance.Clear<IHudService> ();
-				Instance.Clear<IApplicationService>();
-				Instance.Clear<IApplicationUserAccountService>();
-				Instance.ClearResolver<ICMSDataService>();
-				Instance.Clear<IExternalCMSDataService>();
-				Instance.ClearResolver<IApplicationService>();
-				Instance.ClearResolver<IPelvedorService>();
-				Instance.ClearResolver<IApplicationUserAccountService>();
-				Instance.ClearResolver<ICMSDataService>();
-				Instance.ClearResolver<IApplicationUserAccountService>();
-				Instance.ClearResolver<IUsersManager>();
-				Instance.ClearResolver<IUsersManagerInternal>();
-				Instance.ClearResolver<IInputState>();
-				Instance.ClearResolver<IExternalCMSDataService>();
-				Instance.ClearResolver<IMixedRequestService>();
+				Instance.RemoveInstance(typeof(IInputState));
+				Instance.RemoveInstance(typeof(IHudService));
+				Instance.RemoveInstance(typeof(IApplicationService));
+				Instance.RemoveInstance(typeof(IApplicationUserAccountService));
+				Instance.RemoveInstance(typeof(ICMSDataService));
+				Instance.RemoveInstance(typeof(IExternalCMSDataService));
+				Instance.RemoveInstance(typeof(IApplicationService));
+				Instance.RemoveInstance(typeof(IPelvedorService));
+				Instance.RemoveInstance(typeof(IApplicationUserAccountService));
+				Instance.RemoveInstance(typeof(ICMSDataService));
+				Instance.RemoveInstance(typeof(IApplicationUserAccountService));
+				Instance.RemoveInstance(typeof(IUsersManager));
+				Instance.RemoveInstance(typeof(IUsersManagerInternal));
+				Instance.RemoveInstance(typeof(IInputState));
+				Instance.RemoveInstance(typeof(IExternalCMSDataService));
+				Instance.RemoveInstance(typeof(IMixedRequestService));
 
 				Services.RegisterServices ();
 				
@@ -283,76 +296,76 @@ namespace Pelvedor
 		internal static class Services
 		{
 			internal static IUIService IUIService {
-				get { return Instance.Resolve<IUIService>(true); }
+				get { return ServiceLocator.Get<IUIService>(); }
 			}
 
 			internal static IApplicationService IApplicationService {
-				get { return Instance.Resolve<IApplicationService>(true); }
+				get { return ServiceLocator.Get<IApplicationService>(); }
 			}
 
 			internal static IPelvedorService IPelvedorService {
-				get { return Instance.Resolve<IPelvedorService>(true); }
+				get { return ServiceLocator.Get<IPelvedorService>(); }
 			}
 
 			internal static IPelvedorUsageService IPelvedorUsageService {
-				get { return Instance.Resolve<IPelvedorUsageService>(true); }
+				get { return ServiceLocator.Get<IPelvedorUsageService>(); }
 			}
 
 			internal static IApplicationUserAccountService IApplicationUserAccountService {
-				get { return Instance.Resolve<IApplicationUserAccountService> (); }
+				get { return ServiceLocator.Get<IApplicationUserAccountService>(); }
 			}
 
 			internal static IApplicationSettingsService IApplicationSettingsService {
-				get { return Instance.Resolve<IApplicationSettingsService>(); }
+				get { return ServiceLocator.Get<IApplicationSettingsService>(); }
 			}
 
 			internal static ICMSDataService ICmsDataService {
-				get { return Instance.Resolve<ICMSDataService>(true); }
+				get { return ServiceLocator.Get<ICMSDataService>(); }
 			}
 
 			internal static INotificationService INotificationService {
-				get { return Instance.Resolve<INotificationService>(); }
+				get { return ServiceLocator.Get<INotificationService>(); }
 			}
 
 			internal static IUserLocationService IUserLocationService {
-				get { return Instance.Resolve<IUserLocationService>(); }
+				get { return ServiceLocator.Get<IUserLocationService>(); }
 			}
 
 			internal static IValidationService IValidationService {
-				get { return Instance.Resolve<IValidationService>(); }
+				get { return ServiceLocator.Get<IValidationService>(); }
 			}
 
 			internal static IWebWorkerService IWebWorkerService {
-				get { return Instance.Resolve<IWebWorkerService>(); }
+				get { return ServiceLocator.Get<IWebWorkerService>(); }
 			}
 
 			internal static IExternalCMSDataService IExternalCMSDataService {
-				get { return Instance.Resolve<IExternalCMSDataService>(); }
+				get { return ServiceLocator.Get<IExternalCMSDataService>(); }
 			}
 
 			internal static IShareService IShareService {
-				get { return Instance.Resolve<IShareService>();  }
+				get { return ServiceLocator.Get<IShareService>();  }
 			}
 
 			internal static IDispatcherService IDispatcherService
 			{
-				get { return Instance.Resolve<IDispatcherService>(); }
+				get { return ServiceLocator.Get<IDispatcherService>(); }
 			}
 
 			internal static INewsletterService INewsletterService {
-				get { return Instance.Resolve<INewsletterService>(); }
+				get { return ServiceLocator.Get<INewsletterService>(); }
 			}
 
 			internal static IMessageService IMessageService {
-				get { return Instance.Resolve<IMessageService>(); }
+				get { return ServiceLocator.Get<IMessageService>(); }
 			}
 
 			internal static IInternalNotificationService IInternalNotificationService {
-				get { return Instance.Resolve<IInternalNotificationService>(); }
+				get { return ServiceLocator.Get<IInternalNotificationService>(); }
 			}
 
 			internal static IAudioService IAudioService {
-				get { return Instance.Resolve<IAudioService>(); }
+				get { return ServiceLocator.Get<IAudioService>(); }
 			}
 
 			static Services() {
@@ -380,8 +393,8 @@ namespace Pelvedor
 			}
 
 			private static void EnsureServiceRegistration<TService>(out Lazy<TService> lazyServiceResolver) {
-				if (Instance.IsRegistered<TService>()) {
-					lazyServiceResolver = new Lazy<TService>(Instance.Resolve<TService>);
+				if (Instance.IsRegistered(typeof(TService))) {
+					lazyServiceResolver = new Lazy<TService>(ServiceLocator.Get<TService>);
 				} else {
 					lazyServiceResolver = null;
 				}
@@ -413,7 +426,7 @@ namespace Pelvedor
 		/// </summary>
 		internal static string VersionXml {
 			get {
-				var url = TheApp.Current.Url ();
+				var url = Url;
 				url += "/versions.xml";
 				var client = new WebClient ();
 				return client.DownloadString (url);
@@ -421,8 +434,8 @@ namespace Pelvedor
 		}
 
 		internal static void CheckForRuntimeUpdate(Action<string> onUpdateAvailable, bool force = false) {
-			if (!inLiveviewSession || _deviceSimulation == AMDeviceSimulation.None || TheApp.Current.Url().Contains(Constants.LiveViewPort + "")) {
-				var url = TheApp.Current.Url();
+			if (!inLiveviewSession || _deviceSimulation == AMDeviceSimulation.None || (mitaDex?.LiveViewUrl != null && Url != null && Url.Contains(mitaDex.LiveViewUrl))) {
+				var url = Url;
 				try {
 					new WebClient().DownloadStringAsync(new Uri(string.Concat(url, "/versions.xml")));
 				} catch (Exception) { // If the runtime fails to reach the versions file, make sure, not to start downloading the app.

@@ -11,11 +11,11 @@ using UIKit;
 using CoreGraphics;
 using CoreLocation;
 using CoreMedia;
-using Security;
 using System.Net.NetworkInformation;
 
 using Pelvedor;
 using Pelvedor.Services;
+using Pelvedor.IoC;
 using ObjCRuntime;
 
 namespace Pelvedor
@@ -64,6 +64,10 @@ namespace Pelvedor
 
         internal static ImageHandler AppImageCache
         {
+            get
+            {
+                return imgCache ?? (imgCache = new ImageHandler());
+            }
             set
             {
                 imgCache = value;
@@ -110,7 +114,7 @@ namespace Pelvedor
             BootLoader.logger.Log("Rebooting environment...");
             //Clear config cache
             BootLoader.delCache();
-            var app = Context.GetDefaultContext().GetApplicationOrNull(); ;
+            var app = ContextService.Context.GetApplicationOrNull(); ;
             if(app == null){
                 return;
             }
@@ -123,11 +127,107 @@ namespace Pelvedor
 
         private void InitializeServices()
         {
+            var services = ServiceLocator.Default;
+            services.RegisterInstance(typeof(IApplicationService), new ApplicationService(ServiceLocator.Get<ICMSDataService>()), null, null);
+            services.RegisterType<IViewControllerProviderService, ViewControllerProviderService>(null, RegistrationType.Single, false);
+            services.RegisterType<Services.ISendMailService, Services.SendMailService>(null, RegistrationType.Single, false);
+            services.RegisterType<Runtime.IEffectService, EffectService>(null, RegistrationType.Single, false);
+            services.RegisterType<IUserLocationService, UserLocationService>(null, RegistrationType.Single, false);
 
-            ServiceContainer
-                .Resolve<Services.ISendMailService>()
+            ServiceLocator
+                .Get<Services.ISendMailService>()
                 .Initialize(null);
 
+        }
+
+        /// <summary>
+        /// An app link the app was opened with; once the boot is done it is handled instead of
+        /// showing the app's structure.
+        /// </summary>
+        private NSUrl linkActionUri;
+
+        private static bool runtimeDownloaded;
+
+        /// <summary>
+        /// The installed application in front (StartDesigner reads its id and pages).
+        /// </summary>
+        internal ApplicationInfo ApplicationInfo
+        {
+            get { return ContextService.Context.GetApplicationOrNull(); }
+        }
+
+        /// <summary>
+        /// Whether the screen is large enough to show the given screen type in full; on a phone's
+        /// screen it is shown in its compact form.
+        /// </summary>
+        internal static bool IsAppDisplayableForScreenSize(Type type)
+        {
+            return UIScreen.MainScreen.Bounds.Width >= 768;
+        }
+
+        public override bool FinishedLaunching(UIApplication application, NSDictionary launchOptions)
+        {
+            LaunchHelper.LaunchOptions = launchOptions;
+            if (launchOptions != null)
+                linkActionUri = launchOptions[UIApplication.LaunchOptionsUrlKey] as NSUrl;
+
+            Launch(application, launchOptions);
+            return true;
+        }
+
+        /// <summary>
+        /// Opens the main window and launches the installed application; when none is installed,
+        /// the runtime is downloaded first and Launch runs again.
+        /// </summary>
+        internal void Launch(UIApplication application, NSDictionary options)
+        {
+            mainWindow = new UIWindow(UIScreen.MainScreen.Bounds);
+            mainWindow.RootViewController = new UINavigationController();
+            mainWindow.MakeKeyAndVisible();
+
+            InitializeServices();
+            iosNotificationService = ServiceLocator.Get<Services.INotificationServiceIOS>();
+
+            ((ApplicationService)ServiceLocator.Get<IApplicationService>()).LoadApplications();
+            var app = ContextService.Context.GetApplicationOrNull();
+            if (app == null)
+            {
+                // The runtime is downloaded once; when it brings no application either, the user
+                // is told.
+                if (runtimeDownloaded)
+                {
+                    UserMessage.Error("Pelvedor Error", "No application is installed.");
+                    return;
+                }
+                runtimeDownloaded = true;
+                DownloadRuntime(LaunchHelper.RuntimeUrl);
+                return;
+            }
+
+            HandleApplicationLaunched(app, options);
+        }
+
+        public override bool OpenUrl(UIApplication application, NSUrl url, string sourceApplication, NSObject annotation)
+        {
+            HandleUrl(url);
+            return true;
+        }
+
+        /// <summary>
+        /// Opens the page an app link names (its host, e.g. app://Login), presented as a page.
+        /// </summary>
+        internal void HandleUrl(NSUrl url)
+        {
+            linkActionUri = null;
+            object screen;
+            if (url == null || url.Host == null || !LaunchHelper.Screen.TryGetValue(url.Host, out screen))
+            {
+                BootLoader.logger.Log("No page for link {0}", url);
+                return;
+            }
+            var controller = screen as UIViewController;
+            if (controller != null && controller.PresentingViewController == null)
+                controller.PresentModalViewController(true);
         }
 
         private void HandleApplicationLaunched(ApplicationInfo app, NSDictionary options){
@@ -143,7 +243,7 @@ namespace Pelvedor
             // with an empty one.
             AppImageCache = BootLoader.cacheProvider.Get<ImageHandler>("icache") ?? new ImageHandler();
 
-            var vwcl = ServiceContainer.Resolve<IViewControllerProviderService>();
+            var vwcl = ServiceLocator.Get<IViewControllerProviderService>();
             windowManager = new WindowManager(mainWindow);
             windowManager.SlideControllerService = vwcl;
             windowManager.HasAppointedViewController = false;
@@ -188,14 +288,14 @@ namespace Pelvedor
                             // pages keyed by name.
                             dic.Add(string.Empty, new ScreenContainer(vwcl.GetOrDefaultBy(ViewControllerType.Children, () => null)));
 
-                            foreach (UIView view in vwcl.GetOrDefaultBy(ViewControllerType.Root, () => null).View.Subviews.OfType<Pelvedor.WidgetBase>()){
+                            foreach (var view in vwcl.GetOrDefaultBy(ViewControllerType.Root, () => null).ChildViewControllers.OfType<Pelvedor.WidgetBase>()){
                               if(view is Pelvedor.WidgetBase)
                                     ((Pelvedor.WidgetBase)view).DataTaskCompleted();
                             }
 
                             LaunchHelper.Screen = dic;
 
-                            app.Pages.OfType<PageItem>().Each(p =>
+                            app.Pages.OfType<PageItem>().ForEach(p =>
                             {
                                 var vc = dic[p.Name] as UIViewController;
 
@@ -207,7 +307,7 @@ namespace Pelvedor
                                 }
                             });
 
-                            FileSystem.WriteTextToFile("LastUsedBackend", Context.GetDefaultContext().GetCurrentInstanceName());
+                            FileSystem.WriteTextToFile("LastUsedBackend", ContextService.Context.GetCurrentInstanceName());
                         }, err != null);
                     },
                     (totalProgress, taskProgress, state) =>
@@ -267,7 +367,7 @@ namespace Pelvedor
             //App Did Enter Background Stuff Here
 
             UIView.Animate(0.2d, () => windowManager.AlphaView.Frame = new CGRect(windowManager.AlphaView.Frame.X, windowManager.AlphaView.Frame.Y, windowManager.AlphaView.Frame.Width, windowManager.AlphaView.Frame.Height + 120));
-            Context.GetDefaultContext().FireCustomSignal(Signals.ApplicationDidEnterBackground);
+            ContextService.Context.FireCustomSignal(Signals.ApplicationDidEnterBackground);
 
             // The expiration handler ends the task so the app is not terminated for overrunning
             // its background time.
@@ -296,8 +396,8 @@ namespace Pelvedor
                   UtilityMethods.PerformAfterDelay((counter + 1) * 0.01f, delegate
                     {
 
-                        ServiceContainer
-                            .Resolve<Runtime.IEffectService>()
+                        ServiceLocator
+                            .Get<Runtime.IEffectService>()
                             .SendAction(
                                 SendAction.DidEnterBackground,
                                 WidgetBase.CurrentPage);
@@ -334,7 +434,7 @@ namespace Pelvedor
 
             UIApplication.SharedApplication.EndBackgroundTask(backgroundTask);
 
-            Context.GetDefaultContext().FireCustomSignal(Signals.ApplicationDidEnterForeground);
+            ContextService.Context.FireCustomSignal(Signals.ApplicationDidEnterForeground);
 
             UIApplication.SharedApplication.EndReceivingRemoteControlEvents();
 
@@ -356,7 +456,7 @@ namespace Pelvedor
 
         private void ClearUserBoundContentUnlocks()
         {
-            var user = Context.GetDefaultContext().GetCurrentUser();
+            var user = ContextService.Context.GetCurrentUser();
             if (user == null || user is GuestUser)
             {
                 BootLoader.logger.Log("There is an issue with the logged in user {0}", user);
@@ -388,7 +488,7 @@ namespace Pelvedor
                 CacheProvider.DefaultCacheProvider.Set(BootLoader.cacheKeyUserId, user.Id);
                 var unlocksPath =
                     Path.Combine(
-                        Context.GetDefaultContext().CacheLocation,
+                        ContextService.Context.CacheLocation,
                         LaunchHelper.AppInternalId + "_unlocks");
                 if (Directory.Exists(unlocksPath))
                     Directory.Delete(unlocksPath, true);
@@ -398,8 +498,8 @@ namespace Pelvedor
       private void UpdateLastKnownUserLocationForPushMessages()
         {
             var locationService =
-                ServiceContainer
-                    .Resolve<IUserLocationService>();
+                ServiceLocator
+                    .Get<IUserLocationService>();
 
 
             EventHandler lcs = (s, e) =>
@@ -407,13 +507,13 @@ namespace Pelvedor
                 var currentLocation = locationService.GetCoordinate();
                 if (currentLocation != null && currentLocation.HasValue)
                 {
-                    Context.GetDefaultContext().SetUserLocation(
+                    ContextService.Context.SetUserLocation(
                         currentLocation.Value.Latitude,
                         currentLocation.Value.Longitude);
                 }
                 else
                 {
-                    Context.GetDefaultContext().SetUserLocation(0, 0);
+                    ContextService.Context.SetUserLocation(0, 0);
                 }
             };
 
@@ -464,9 +564,9 @@ namespace Pelvedor
 
                     try
                     {
-                        fileName = Path.Combine(Environment.CurrentDirectory, runtimePath + script.Name);
+                        fileName = Path.Combine(System.Environment.CurrentDirectory, runtimePath + script.Name);
                         BootLoader.logger.Log("Filename: {0}", fileName);
-                        var path = Path.Combine(Environment.CurrentDirectory, runtimePath);
+                        var path = Path.Combine(System.Environment.CurrentDirectory, runtimePath);
                         BootLoader.logger.Log("Check path: " + path);
                         // Rejects script names that resolve outside the runtime folder, such as
                         // ones containing "..", before anything is deleted or written.
@@ -489,7 +589,7 @@ namespace Pelvedor
                         }
 
                         BootLoader.logger.Log("Unzipping");
-                        UnzipUtility.Unzip(fileName, path);
+                        using (var zip = File.OpenRead(fileName)) ZipUtils.Extract(zip, path);
                         break;
                     }
                     catch (Exception ex)
@@ -526,7 +626,7 @@ namespace Pelvedor
             //remove the object to allow the Native Messageboxes show
             NSNotificationCenter.DefaultCenter.RemoveObserver(this);
 
-            splashtimer.dispose();
+            splashtimer.Dispose();
             LaunchHelper.ScriptMessage = "Starting Pelvedor Designer...";
 
             #region TextMessageAlphaChanger
@@ -688,7 +788,7 @@ namespace Pelvedor
             //device token issue: http://stackoverflow.com/a/9372848/349353 & http://stackoverflow.com/a/7344117/349353
             string hexString = BitConverter.ToString(deviceToken.ToArray()).Replace("-", "").ToLowerInvariant();
 
-            Context.GetDefaultContext().SetCustomDeviceId(hexString);
+            ContextService.Context.SetCustomDeviceId(hexString);
             Debug.TraceFormat("registered remote apn service, token {0}", hexString);
         }
 

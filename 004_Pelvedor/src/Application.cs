@@ -3,8 +3,6 @@ using System.Runtime.CompilerServices;
 using UIKit;
 using CoreGraphics;
 
-using Valvonix.Lib.Ui;
-
 namespace Pelvedor
 {
 	class Application
@@ -12,8 +10,8 @@ namespace Pelvedor
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		static void Main (string[] args)
 		{
-			// The same App type is passed as both the principal and the delegate class.
-			UIApplication.Main (args, typeof(App), typeof(Pelvedor.App));
+			// The same AppDelegate type is passed as both the principal and the delegate class.
+			UIApplication.Main (args, typeof(AppDelegate), typeof(Pelvedor.AppDelegate));
 		}
 	}
 }

@@ -23,6 +23,18 @@ namespace Pelvedor
 		/// </summary>
 		public static readonly ApplicationInfo Empty = new ApplicationInfo();
 
+		/// <summary>
+		/// The application in front, as the application service keeps it; null before one is loaded.
+		/// </summary>
+		internal static ApplicationInfo Current
+		{
+			get
+			{
+				var applicationService = IoC.ServiceLocator.Get<Services.IApplicationService>();
+				return applicationService != null ? applicationService.CurrentApplication : null;
+			}
+		}
+
 		[NonSerialized]
 		readonly CmsData cmsData = new CmsData();
 		[NonSerialized]
@@ -182,6 +194,94 @@ namespace Pelvedor
 		/// </summary>
 		[XmlIgnore]
 		internal string WorkFolder => Services.ContextService.Context.InstallationPath + DrawingNumber + System.IO.Path.DirectorySeparatorChar;
+
+		/// <summary>
+		/// The file in the work folder that defines the application's settings and pages.
+		/// </summary>
+		internal const string DefinitionFileName = "application.xml";
+
+		[NonSerialized]
+		List<ApplicationItem> pages;
+
+		[NonSerialized]
+		Dictionary<string, string> settings;
+
+		/// <summary>
+		/// The pages of the application, in order, read from its definition file; each page holds
+		/// the items shown on it. Reading them also fills Items.
+		/// </summary>
+		[XmlIgnore]
+		internal List<ApplicationItem> Pages
+		{
+			get
+			{
+				if (pages == null)
+					LoadDefinition();
+				return pages;
+			}
+		}
+
+		/// <summary>
+		/// The application's settings from its definition file, by name.
+		/// </summary>
+		[XmlIgnore]
+		internal Dictionary<string, string> Settings
+		{
+			get
+			{
+				if (settings == null)
+					LoadDefinition();
+				return settings;
+			}
+		}
+
+		[XmlIgnore]
+		internal string AppId => DrawingNumber;
+
+		[XmlIgnore]
+		internal string AppInternalId => Settings.ContainsKey("AppInternalId") ? Settings["AppInternalId"] : null;
+
+		void LoadDefinition()
+		{
+			var file = System.IO.Path.Combine(WorkFolder, DefinitionFileName);
+			var loadedPages = new List<ApplicationItem>();
+			var loadedSettings = new Dictionary<string, string>();
+			var items = new List<ApplicationItem>();
+			if (System.IO.File.Exists(file))
+			{
+				var root = System.Xml.Linq.XDocument.Load(file).Root;
+				foreach (var setting in root.Elements("settings").Elements("setting"))
+					loadedSettings[(string)setting.Attribute("name")] = (string)setting.Attribute("value");
+				foreach (var pageElement in root.Elements("page"))
+				{
+					var page = new PageItem { PageType = (string)pageElement.Attribute("type") == "Modal" ? PageType.Modal : PageType.Normal };
+					ReadItem(page, pageElement);
+					page.Children = new List<ApplicationItem>();
+					items.Add(page);
+					foreach (var itemElement in pageElement.Elements("item"))
+					{
+						var item = new ApplicationItem();
+						ReadItem(item, itemElement);
+						item.Parent = page;
+						page.Children.Add(item);
+						items.Add(item);
+					}
+					loadedPages.Add(page);
+				}
+			}
+			settings = loadedSettings;
+			pages = loadedPages;
+			Items = items;
+		}
+
+		static void ReadItem(ApplicationItem item, System.Xml.Linq.XElement element)
+		{
+			item.Id = Guid.NewGuid();
+			item.Name = (string)element.Attribute("name");
+			item.Caption = (string)element.Attribute("caption") ?? item.Name;
+			item.Widget = (string)element.Attribute("widget");
+			item.Script = (string)element.Element("script");
+		}
 
 		/// <summary>
 		/// The data of the last update package, and the data the running application is built from.
@@ -354,7 +454,7 @@ namespace Pelvedor
 		/// serialized, so a deserialized instance gets a new root scope.
 		/// </summary>
 		[XmlIgnore]
-		internal Scope ScriptScope => scriptScope ?? (scriptScope = Scope.CreateRootScope());
+		internal Scope ScriptScope => scriptScope ?? (scriptScope = new Scope((Scope)null));
 
 		[XmlIgnore]
 		internal ApplicationUser ApplicationUserInstance
@@ -376,8 +476,138 @@ namespace Pelvedor
 		[XmlIgnore]
 		internal string DefaultLanguage { get; set; } = LanguageResources.Localizable.Language;
 
+		/// <summary>
+		/// The name of the application's translations backup: id and language, as JSON.
+		/// </summary>
+		[XmlIgnore]
+		internal string backupFile => Id + "_" + DefaultLanguage + ".json";
+
 		[XmlIgnore]
 		internal bool OpenEverythingInExternalBrowser { get; set; }
+
+		/// <summary>
+		/// The table of the update data that holds the custom properties (columns Key and Value).
+		/// </summary>
+		internal const string CustomPropertiesTableName = "customproperties";
+
+		/// <summary>
+		/// The custom properties of the application, as the last update gave them.
+		/// </summary>
+		[XmlIgnore]
+		internal List<AMCustomPropertyItem> Properties { get; set; } = new List<AMCustomPropertyItem>();
+
+		/// <summary>
+		/// Set while an update of the application is being installed.
+		/// </summary>
+		[XmlIgnore]
+		internal bool Updating { get; set; }
+
+		/// <summary>
+		/// The hash of the application as it was installed (see GetBaseHashGuid).
+		/// </summary>
+		public Guid AmFirstGenerationHash { get; set; }
+
+		/// <summary>
+		/// What the last installed update changed, and whether that change needs a restart.
+		/// </summary>
+		[XmlIgnore]
+		internal bool IsWebservicesUpdated { get; set; }
+
+		[XmlIgnore]
+		internal bool WebservicesForceRestart { get; set; }
+
+		[XmlIgnore]
+		internal bool IsResourcesUpdated { get; set; }
+
+		[XmlIgnore]
+		internal bool ResourcesForceRestart { get; set; }
+
+		[XmlIgnore]
+		internal bool IsInitFunctionsUpdated { get; set; }
+
+		[XmlIgnore]
+		internal bool InitFunctionsForceRestart { get; set; }
+
+		/// <summary>
+		/// Whether the application receives push notifications, as the last deployment set it.
+		/// </summary>
+		public bool PushActive { get; set; }
+
+		/// <summary>
+		/// The translation of the application and the parts it covers, from the last update.
+		/// </summary>
+		[XmlIgnore]
+		internal string Translation { get; set; }
+
+		[XmlIgnore]
+		internal TranslationFlags TranslationFlags { get; set; }
+
+		/// <summary>
+		/// Reads the custom properties from the custom properties table of the update data; without
+		/// that table the properties stay as they are.
+		/// </summary>
+		internal void ProcessCustomUpdates()
+		{
+			if (UpdateData == null || !UpdateData.Tables.Contains(CustomPropertiesTableName))
+				return;
+			var properties = new List<AMCustomPropertyItem>();
+			foreach (System.Data.DataRow row in UpdateData.Tables[CustomPropertiesTableName].Rows)
+				properties.Add(new AMCustomPropertyItem { Key = row["Key"] as string, Value = row["Value"] as string });
+			Properties = properties;
+		}
+
+		/// <summary>
+		/// Puts the children of every item in order and finds the items outside the tree (their
+		/// parent is not among the items): missing gets those with an order, which can be put back;
+		/// killList those without one.
+		/// </summary>
+		internal void RestoreOrder(out List<ApplicationItem> missing, out List<ApplicationItem> killList)
+		{
+			missing = new List<ApplicationItem>();
+			killList = new List<ApplicationItem>();
+			if (Items == null)
+				return;
+			var ids = new HashSet<Guid>(Items.Select(item => item.Id));
+			foreach (var item in Items)
+			{
+				if (item.Children != null)
+					item.Children.Sort((a, b) => (a.Order ?? int.MaxValue).CompareTo(b.Order ?? int.MaxValue));
+				if (item.ParentID != null && !ids.Contains(item.ParentID.Value))
+					(item.Order == null ? killList : missing).Add(item);
+			}
+		}
+
+		/// <summary>
+		/// The deployment information of the update package downloaded to the work folder, with the
+		/// installed version and hash beside it; null when no package is there.
+		/// </summary>
+		internal AMDeploymentInfo CheckDeploymentInfo()
+		{
+			var file = System.IO.Path.Combine(WorkFolder, ConstantData.ITEM_ServerUpdate);
+			if (!System.IO.File.Exists(file))
+				return null;
+			var data = new System.Data.DataSet();
+			data.ReadXml(file);
+			var info = new AMDeploymentInfo(data);
+			info.LocalVersion = Version.ToString();
+			info.LocalHashValue = AmFirstGenerationHash;
+			return info;
+		}
+
+		/// <summary>
+		/// A hash of what makes up the installed application: drawing number, uuid, version and the
+		/// hashes of its items.
+		/// </summary>
+		internal Guid GetBaseHashGuid()
+		{
+			var text = new System.Text.StringBuilder();
+			text.Append(DrawingNumber).Append('|').Append(ApplicationUuid).Append('|').Append(Version);
+			if (Items != null)
+				foreach (var item in Items)
+					text.Append('|').Append(item.GetBaseHashGuid());
+			using (var md5 = System.Security.Cryptography.MD5.Create())
+				return new Guid(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(text.ToString())));
+		}
 
 		#endregion
 
@@ -499,14 +729,14 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// The first list stored under an alias is kept and later lists with the same alias are
+		/// The first list stored under a name is kept and later lists with the same name are
 		/// ignored. A null list, or a missing Lists dictionary, goes straight to AddAltering
 		/// without the lookup.
 		/// </summary>
 		internal void AddCmsList(CMSList list)
 		{
 			CMSList existingList;
-			if (list == null || cmsData.Lists == null || !cmsData.Lists.TryGetValue(list.Alias, out existingList))
+			if (list == null || cmsData.Lists == null || !cmsData.Lists.TryGetValue(list.Name, out existingList))
 				cmsData.AddAltering(list);
 		}
 

@@ -29,6 +29,35 @@ namespace Pelvedor
 			ParentID = parentId;
 		}
 
+		/// <summary>
+		/// A copy of the item that belongs to the given service provider and application: its
+		/// values and custom properties are copied, its tree links are not.
+		/// </summary>
+		public ApplicationItem(ApplicationItem item, ServiceProvider serviceProvider, string drawingNumber)
+		{
+			Id = item.Id;
+			ParentID = item.ParentID;
+			caption = item.caption;
+			name = item.name;
+			module = item.module;
+			type = item.type;
+			description = item.description;
+			hint = item.hint;
+			order = item.order;
+			image = item.image;
+			widget = item.widget;
+			widgetId = item.widgetId;
+			theme = item.theme;
+			script = item.script;
+			variableName = item.variableName;
+			visible = item.visible;
+			keyValue = item.keyValue;
+			if (item.customProperties != null)
+				customProperties = new NameValueCollection(item.customProperties);
+			ServiceProvider = serviceProvider;
+			DrawingNumber = drawingNumber;
+		}
+
 		#endregion
 
 		#region Mutation.
@@ -94,7 +123,17 @@ namespace Pelvedor
 
 		string theme;
 		[XmlIgnore]
-		internal string Theme { get { return theme; } set { theme = value; } }
+		internal string Theme { get { return theme; } set { theme = value; StyleUpdated?.Invoke(this, EventArgs.Empty); } }
+
+		/// <summary>
+		/// Raised when the item's theme changes, so styles built from it can read it again.
+		/// </summary>
+		internal event EventHandler StyleUpdated;
+
+		/// <summary>
+		/// The screen background this item shows, when it has its own.
+		/// </summary>
+		internal BackgroundHolder BackgroundHolder { get; set; }
 
 		string script;
 		[XmlIgnore]
@@ -186,6 +225,31 @@ namespace Pelvedor
 		[XmlIgnore]
 		internal ContentLock ContentLock { get { return contentLock; } set { contentLock = value; } }
 
+		/// <summary>
+		/// The kind of lock on the item's content, and its cipher hash: the lock type's number,
+		/// encrypted, which ContentLock checks before it trusts the type.
+		/// </summary>
+		[XmlIgnore]
+		internal Environment.ContentLockType ContentLockType { get; set; }
+
+		[XmlIgnore]
+		internal string ContentLockCipherHash { get; set; }
+
+		/// <summary>
+		/// The authorization level an authorization lock asks for, and the user groups of which a
+		/// user-group lock asks one.
+		/// </summary>
+		[XmlIgnore]
+		internal int LockAuthorizationLevel { get; set; }
+
+		[XmlIgnore]
+		internal List<Guid> LockUserGroups { get; set; }
+
+		/// <summary>
+		/// The short description shown with the item in lists; translated with the item's fields.
+		/// </summary>
+		public string DescriptionShort { get; set; }
+
 		public Type ControllerType { get; set; }
 
 		bool isActive;
@@ -222,6 +286,71 @@ namespace Pelvedor
 		internal void Invalidate()
 		{
 			dataObject = null;
+		}
+
+		/// <summary>
+		/// The service provider the item was published under, and the drawing number of the
+		/// application it belongs to.
+		/// </summary>
+		[XmlIgnore]
+		internal ServiceProvider ServiceProvider { get; set; }
+
+		[XmlIgnore]
+		internal string DrawingNumber { get; set; }
+
+		[XmlIgnore]
+		internal Guid? Uuid { get; set; }
+
+		[XmlIgnore]
+		internal bool IsLeaf { get; set; }
+
+		/// <summary>
+		/// Set on an item put back into the tree, so its filter applies to the items below it.
+		/// </summary>
+		[XmlIgnore]
+		internal bool IsFilterParent { get; set; }
+
+		/// <summary>
+		/// The hash of the item as it was installed (see GetBaseHashGuid).
+		/// </summary>
+		[XmlIgnore]
+		internal Guid AmFirstGenerationHash { get; set; }
+
+		/// <summary>
+		/// Records where the item's place in the tree comes from (e.g. "DB"), as the custom
+		/// property ParentHierarchyData.
+		/// </summary>
+		internal void ParentHierarchyData(string source)
+		{
+			this[@"ParentHierarchyData"] = source;
+		}
+
+		/// <summary>
+		/// A hash of what makes up the item: id, parent, order, caption, name and type.
+		/// </summary>
+		internal Guid GetBaseHashGuid()
+		{
+			string text = string.Join(@"|", Id, ParentID, Order, Caption, Name, Type);
+			using (var md5 = System.Security.Cryptography.MD5.Create())
+				return new Guid(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(text)));
+		}
+
+		/// <summary>
+		/// A new row of the given item table holding the item's values, for the columns the table has.
+		/// </summary>
+		internal System.Data.DataRow GetDataRow(System.Data.DataTable table)
+		{
+			var row = table.NewRow();
+			var values = new Dictionary<string, object>
+			{
+				{ @"Id", Id }, { @"ParentID", ParentID }, { @"Caption", Caption }, { @"Name", Name },
+				{ @"Type", Type }, { @"Description", Description }, { @"Hint", Hint }, { @"Order", Order },
+				{ @"Image", Image }, { @"Widget", Widget }, { @"VariableName", VariableName }
+			};
+			foreach (var value in values)
+				if (table.Columns.Contains(value.Key))
+					row[value.Key] = value.Value ?? DBNull.Value;
+			return row;
 		}
 
 		Dictionary<string, object> arguments;

@@ -61,8 +61,8 @@ namespace Pelvedor
         /// </summary>
         void InitView(CGRect rect)
         {
-            theView = new DWView(rect);
-            imageView = new DWImageView(settings.behavior);
+            theView = new UIView(rect);
+            imageView = new DWImageView();
             backgroundManager = new ScrollBackgroundController(imageView);
 
             imageView.BackgroundColor = settings.BackgroundColor;
@@ -77,7 +77,7 @@ namespace Pelvedor
                 view.Frame = rect;
                 theView.AddSubview(view);
                 view.ClipsToBounds = true;
-                view.AutoresizingMask = UIViewAutoresizing.LeftMargin | UIViewAutoresizing.RightMargin | UIViewAutoresizing.FlexibleHeight | UIViewAutoresizing.FlexibleWidth;
+                view.AutoresizingMask = UIViewAutoresizing.FlexibleLeftMargin | UIViewAutoresizing.FlexibleRightMargin | UIViewAutoresizing.FlexibleHeight | UIViewAutoresizing.FlexibleWidth;
             }
 
             DoUnwireEvents();
@@ -93,7 +93,7 @@ namespace Pelvedor
             imageView.UpdateImageToAppropriateSize(imageUrl);
 
             // A new handler is added on each Load against the newly built imageView.
-            imageView.ValueChanged += (sender, isNotDefaultImage) =>
+            imageView.OnImageChanged += (sender, isNotDefaultImage) =>
             {
                 // The image may finish loading after the view was removed or disposed; reading
                 // Superview.Frame then would fail, so it bails out.
@@ -104,12 +104,12 @@ namespace Pelvedor
 
                 backgroundManager.IPad = View.Superview.Frame;
 
-                // Registered under this object's hash code, so the reset runs once the screen has
-                // loaded, with the final frame.
-                Scene.Instance.Dialogs.AfterScreenLoad.Register(() =>
+                // Queued on the main loop, so the reset runs once the screen has loaded, with the
+                // final frame.
+                theView.BeginInvokeOnMainThread(() =>
                 {
-                    backgroundManager.ResetToCurrentState();
-                }, GetHashCode());
+                    backgroundManager?.ResetToCurrentState();
+                });
 
                 // When the image is the default one, ready is never called, so the caller's
                 // fade-in and removal of the old background do not run.
@@ -145,7 +145,7 @@ namespace Pelvedor
             // Hidden but not Alpha, so a faded view stays invisible.
             if (animated)
             {
-                UIView.Animate(Transitions.ScreenTransitionDuration, () =>
+                UIView.Animate(BackgroundManager.AnimationDuration, () =>
                 {
                     imageView.Alpha = 0;
                 }, onGone);

@@ -6,7 +6,6 @@ using Foundation;
 using UIKit;
 using CoreAnimation;
 using CoreGraphics;
-using CoreImage;
 
 namespace Pelvedor
 {
@@ -145,7 +144,7 @@ namespace Pelvedor
                 // Here the overlay colour becomes topColor, which is Clear, so the color argument
                 // is not used on this path.
                 color = topColor;
-                UIView overlay = new DWView();
+                UIView overlay = new UIView();
                 overlay.BackgroundColor = color;
                 overlay.Frame = new CGRect(view.Frame.Width - size , view.Frame.Height, size, 2);
                 // The same mask is set on both the overlay and its parent, so both resize with
@@ -194,12 +193,12 @@ namespace Pelvedor
                 {
                     // Removes the first subview that is not the new background; with several old
                     // subviews, only one is removed per call.
-                    Subviews.FirstOrDefault(v => v != bg.View).SafeClose();
+                    Subviews.FirstOrDefault(v => v != bg.View)?.DisposeWhenInactive();
                 };
 
                 if (toAnimate)
                 {
-                    UIView.Animate(Transitions.ScreenTransitionDuration, animation, action);
+                    UIView.Animate(AnimationDuration, animation, action);
                 }
                 else
                 {

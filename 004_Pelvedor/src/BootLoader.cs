@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Security.Cryptography;
@@ -11,6 +13,65 @@ namespace Pelvedor
     /// </summary>
     class BootLoader
     {
+        internal const string cacheKeyUserId = "LastKnownUserId";
+
+        /// <summary>
+        /// Writes the start-up steps to the console.
+        /// </summary>
+        internal static readonly BootLog logger = new BootLog();
+
+        /// <summary>
+        /// Keeps values across launches, such as the image cache and the last user.
+        /// </summary>
+        internal static CacheProvider cacheProvider = CacheProvider.DefaultCacheProvider;
+
+        /// <summary>
+        /// The runtime descriptor a download delivered (e.g. its "splash" address); null when the
+        /// app starts from its installation.
+        /// </summary>
+        internal static IDictionary<string, object> jsonDescriptor;
+
+        /// <summary>
+        /// Clears the cached configuration, so the next launch reads it again.
+        /// </summary>
+        internal static void delCache()
+        {
+            jsonDescriptor = null;
+            cacheProvider.Clear();
+        }
+
+        /// <summary>
+        /// Queues the start-up of the given pages: one task per page reports progress, then
+        /// pagesLoaded gets the pages (and the error, if a step failed), then completed is called
+        /// with a continuation that ends the boot.
+        /// </summary>
+        internal static void EnqueueInitializationTasks<TPage>(IEnumerable<TPage> pages, Action<Action> completed,
+            Action<IEnumerable<TPage>, Exception> pagesLoaded, Action<float, float, object> progress)
+        {
+            var list = (pages ?? Enumerable.Empty<TPage>()).ToList();
+            Exception error = null;
+            for (int i = 0; i < list.Count; i++)
+            {
+                var page = list[i];
+                var step = i + 1;
+                TaskQueue.EnqueueTask("Initialize " + page, name =>
+                {
+                    try
+                    {
+                        progress((float)step / list.Count, 1f, page);
+                    }
+                    catch (Exception ex)
+                    {
+                        error = ex;
+                    }
+                }, false);
+            }
+            TaskQueue.EnqueueTask("Pages", name => pagesLoaded(list, error), false);
+            TaskQueue.EnqueueTask("Boot", name => completed(() => Initializing = false), false);
+        }
+
+        internal static bool Initializing { get; private set; } = true;
+
         int percentage;   
 
         string message;
@@ -39,6 +100,7 @@ namespace Pelvedor
         {
             set
             {
+                delayToStart = value;
             }
         }
 
@@ -46,23 +108,57 @@ namespace Pelvedor
         {
             set
             {
+                waitTimeForCompletion = value;
             }
         }
 
+        /// <summary>
+        /// The work done when no WorkAction is set: reports that there is nothing to update.
+        /// </summary>
         void CheckForUpdate(ProgressCallback progress, object userData)
         {
+            progress(100, "Up to date");
+        }
+
+        /// <summary>
+        /// Starts the work on a background thread, after DelayToStart milliseconds.
+        /// </summary>
+        public void Start(object userState = null)
+        {
+            UserState = userState;
+            MyTask = Interlocked.Increment(ref LastTask);
+            notify = new AutoResetEvent(false);
+            var notifier = new Thread(Notifier) { IsBackground = true, Name = "BootLoader notifier " + MyTask };
+            notifier.Start();
+            worker = new Thread(DoWork) { IsBackground = true, Name = "BootLoader " + MyTask };
+            worker.Start(userState);
         }
 
         public event EventHandler<ProgressEventArgs> Progress;
 
         public event EventHandler<CompletedEventArgs> Completed;
 
+        bool cancelled;
+        bool done;
+
         public void Cancel()
         {
+            cancelled = true;
+        }
+
+        /// <summary>
+        /// Whether the work has finished (done, failed or cancelled).
+        /// </summary>
+        public bool WasCompleted
+        {
+            get { return done; }
         }
 
         void FireCompleted(System.Exception error)
         {
+            done = true;
+            notify.Set();
+            Completed?.Invoke(this, new CompletedEventArgs(error, cancelled));
         }
 
         /// <summary>
@@ -71,14 +167,41 @@ namespace Pelvedor
         /// </summary>
         void UpdateProgress(int perc = -1, string msg = null)
         {
+            if (perc != -1)
+                percentage = perc;
+            if (msg != null)
+                message = msg;
+            notify.Set();
         }
 
+        /// <summary>
+        /// Raises Progress each time the progress changes, until the work is done.
+        /// </summary>
         void Notifier()
         {
+            while (true)
+            {
+                notify.WaitOne();
+                if (done)
+                    return;
+                Progress?.Invoke(this, new ProgressEventArgs { Percentage = percentage, Message = message });
+            }
         }
 
         void DoWork(object userstate)
         {
+            if (delayToStart > 0)
+                Thread.Sleep(delayToStart);
+            try
+            {
+                if (!cancelled)
+                    (WorkAction ?? new WorkActionDelegate(CheckForUpdate))((perc, msg) => UpdateProgress(perc, msg), userstate);
+                FireCompleted(null);
+            }
+            catch (System.Exception ex)
+            {
+                FireCompleted(ex);
+            }
         }
 
         internal delegate void WorkActionDelegate(ProgressCallback progress, object userState);

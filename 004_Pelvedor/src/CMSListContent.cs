@@ -67,7 +67,8 @@ namespace Pelvedor
             set { }
         }
         public string ImageId {
-            set { }
+            get { return imageid; }
+            set { imageid = value; }
         }
         public string Url {
             set { }

@@ -37,4 +37,48 @@ class CoffeeEncryption
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	void Passphrase(string passphrase) { }
+
+	/// <summary>
+	/// Text helpers over the stream cipher: the text is taken as UTF-8, and a cipher hash given
+	/// as text is Base64.
+	/// </summary>
+	internal byte[] Encrypt(string plaintext)
+	{
+		using (var input = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(plaintext ?? string.Empty)))
+		using (var output = new MemoryStream())
+		{
+			EncryptStream(input, output);
+			return output.ToArray();
+		}
+	}
+
+	internal string Decrypt(byte[] cyphertext)
+	{
+		using (var input = new MemoryStream(cyphertext ?? new byte[0]))
+		using (var output = new MemoryStream())
+		{
+			DecryptStream(input, output);
+			return System.Text.Encoding.UTF8.GetString(output.ToArray());
+		}
+	}
+
+	internal string Decrypt(string cyphertext)
+	{
+		return cyphertext == null ? null : Decrypt(System.Convert.FromBase64String(cyphertext));
+	}
+
+	/// <summary>
+	/// Encrypts the plain file the staging path is named after (the staging path less its last
+	/// extension) into the staging file and then puts that in place of the target. The key file at
+	/// keyPath, when it exists, holds the passphrase to use instead of this instance's.
+	/// </summary>
+	internal void EncryptAndWriteToTargetFile(string keyPath, string stagingPath, string targetPath)
+	{
+		var crypto = File.Exists(keyPath) ? new CoffeeEncryption(File.ReadAllText(keyPath)) : this;
+		using (var plaintext = File.OpenRead(Path.ChangeExtension(stagingPath, null)))
+		using (var cyphertext = File.Create(stagingPath))
+			crypto.EncryptStream(plaintext, cyphertext);
+		File.Copy(stagingPath, targetPath, true);
+		File.Delete(stagingPath);
+	}
 }

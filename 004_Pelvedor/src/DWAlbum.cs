@@ -191,6 +191,31 @@ namespace Pelvedor
 			get { return ((IList<DWTrack>)tracks).IsReadOnly; }
 		}
 
+		public int IndexOf(DWTrack item)
+		{
+			return tracks.IndexOf(item);
+		}
+
+		public bool Contains(DWTrack item)
+		{
+			return tracks.Contains(item);
+		}
+
+		public bool Remove(DWTrack item)
+		{
+			return tracks.Remove(item);
+		}
+
+		public IEnumerator<DWTrack> GetEnumerator()
+		{
+			return tracks.GetEnumerator();
+		}
+
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return tracks.GetEnumerator();
+		}
+
 		#endregion
 	}
 }

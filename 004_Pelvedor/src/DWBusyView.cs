@@ -1,3 +1,4 @@
+using System;
 using UIKit;
 using CoreGraphics;
 using Foundation;
@@ -10,6 +11,12 @@ namespace Pelvedor
 		UIActivityIndicatorView activityIndicator;
 		DWLabel label;
 
+		public DWBusyView() : base(Orientation.horizontal)
+		{
+			Layout = new DWLayoutParam(SizingType.MatchParent, SizingType.WrapContent);
+			Setup();
+		}
+
 		/// <summary>
 		/// The indicator starts with a width of 0 because it is hidden until a caption is set.
 		/// </summary>
@@ -17,14 +24,14 @@ namespace Pelvedor
 		{
 			//set the activity indicator (hidden by default - so initial width must be 0)
 			activityIndicator = new UIActivityIndicatorView(new CGRect(0,0,0,30));
-			Layout.SetWidth(activityIndicator.GetPixelValueWidth());
+			Layout.SetWidth((int)activityIndicator.Frame.Width);
 			//build label
-			label = new DWLabel();
+			label = new DWLabel { Layout = new DWLayoutParam { NoHTML = true } };
 			Layout.SetHeight(30.0f);
 
-			label.VerticalAlignment = DWVerticalAlignment.Middle;
-			label.HorizontalAlignment = DWHorizontalAlignment.Middle;
-			label.Font = DWConfig.Instance.GetFontWithKey( DWFontKey.TextHeadline );
+			label.VerticalAlignment = UIControlContentVerticalAlignment.Center;
+			label.TextAlignment = UITextAlignment.Center;
+			label.Font = UIFont.PreferredHeadline;
 			//add label and indicator to the view
 			AddSubview(activityIndicator);
 			AddSubview(label);
@@ -57,9 +64,11 @@ namespace Pelvedor
 			int width = (int)Bounds.Width;
 			// The indicator is centred and then shifted 10 points left. For example, with a width
 			// of 200 and an indicator 20 wide, XPosition is 200/2 − 10 − 10 = 80.
-			activityIndicator.Layout.XPosition = (width==0)?(0):((int)(width/2.0f - activityIndicator.Frame.Width/2.0f) - 10);
+			var indicatorFrame = activityIndicator.Frame;
+			indicatorFrame.X = (width==0)?(0):((int)(width/2.0f - activityIndicator.Frame.Width/2.0f) - 10);
+			activityIndicator.Frame = indicatorFrame;
 			//thinkness
-			int thinknessOfIndicator = (activityIndicator.Hidden)?(0):(activityIndicator.GetPixelValueWidth() + 5);
+			int thinknessOfIndicator = (activityIndicator.Hidden)?(0):((int)activityIndicator.Frame.Width + 5);
 			label.Layout.WidthWithMarginPadding = (width==0)?(0):(width - thinknessOfIndicator - 20);//20 - padding right
 			base.LayoutSubviews();
 		}

@@ -26,6 +26,25 @@ namespace Pelvedor
 
         public DWLayoutParam Layout { get { return layout; } set { layout = value; } }
 
+        /// <summary>
+        /// The one content view of this layout; setting it replaces the subviews with it.
+        /// </summary>
+        public UIView SubView
+        {
+            get { return Subviews.FirstOrDefault(); }
+            set
+            {
+                this.ClearSubviews();
+                if (value != null)
+                    AddSubview(value);
+            }
+        }
+
+        /// <summary>
+        /// The app item a tap on this layout's content opens.
+        /// </summary>
+        public ApplicationItem AppItemContext { get; set; }
+
         public DWFrameLayout() : base () {}
         public DWFrameLayout(CGRect frame) : base(frame) { }
 
@@ -143,7 +162,7 @@ namespace Pelvedor
         {
 			base.SetNeedsLayout ();
             // Each layout request also records the current height into the view holder cell.
-            var set = new DWViewHolderSetter((ControlCell) View.ValueKey);
+            var set = new DWViewHolderSetter(this.TopMostParent<UITableViewCell>());
             set.Height = Bounds.Height;
         }
 

@@ -6,6 +6,7 @@ using Foundation;
 using UIKit;
 using ObjCRuntime;
 using System.Threading.Tasks;
+using Pelvedor.Controls;
 
 namespace Pelvedor
 {
@@ -28,7 +29,7 @@ namespace Pelvedor
 				amScaleType = value;
 			}
 		}
-		ImageRequestSize requestSize;
+		CGSize? requestSize;
 		NetworkCredential credential;
 		WebHeaderCollection webHeaderCollection;
 		UIColor color;
@@ -77,7 +78,7 @@ namespace Pelvedor
 			}
 		}
 
-		internal ImageRequestSize RequestSize {
+		internal CGSize? RequestSize {
 			set {
 				requestSize = value;
 			}
@@ -99,7 +100,7 @@ namespace Pelvedor
 					// The size must be set before ImageUrl, or the rewritten URL is not turned
 					// into a thumbnail URL.
 					if (requestSize != null)
-						img = ImageUtil.GetSizeThumbURL (img, requestSize.Width, requestSize.Height);
+						img = ImageUtil.GetSizeThumbURL (img, requestSize.Value.Width, requestSize.Value.Height);
 					if (!String.IsNullOrEmpty (img))
 						imageRequestUrl = img;
 					var handler = ImageUrlChanged;
@@ -157,7 +158,28 @@ namespace Pelvedor
 			}
 		}
 
-		public event EventHandler OnClick;
+		EventHandler onClick;
+
+		/// <summary>
+		/// Assigning replaces any earlier handler; a handler makes the view take taps.
+		/// </summary>
+		public EventHandler OnClick {
+			get { return onClick; }
+			set {
+				onClick = value;
+				UpdateGestureRecognizer ();
+			}
+		}
+
+		/// <summary>
+		/// The app item a tap on this image opens.
+		/// </summary>
+		internal ApplicationItem AppItemContext { get; set; }
+
+		/// <summary>
+		/// Marks the image as one to be read for a QR code.
+		/// </summary>
+		internal bool FetchStrichcodeForQRCode { get; set; }
 
 		private void UpdateGestureRecognizer()
 		{
@@ -274,6 +296,55 @@ namespace Pelvedor
 		public DWImageView (IntPtr ptr) : base (ptr) { this.Initialize (); }
 		public DWImageView (CGRect frame) : base (frame) { this.Initialize (); }
 		public DWImageView (CGRect frame, string imageUrl) : base (frame) { this.Initialize (); ImageUrl = imageUrl; }
+		internal DWImageView (CMSListContent item) : base () { this.Initialize (); ImageUrl = item.ImageId; }
+
+		/// <summary>
+		/// The image already loaded for the path, or the file at that path; false when neither is
+		/// there.
+		/// </summary>
+		internal static bool TryLoadImage (string imagePath, out UIImage image)
+		{
+			image = ImageUtil.GetCacheOrDefaultImage (imagePath);
+			return image != null;
+		}
+
+		bool hideImageUntilLoaded;
+
+		/// <summary>
+		/// While set, the view stays hidden until an image has arrived.
+		/// </summary>
+		internal void HideImageUntilLoaded (bool hide)
+		{
+			hideImageUntilLoaded = hide;
+			if (hide && this.Image == null)
+				this.Hidden = true;
+		}
+
+		/// <summary>
+		/// Loads the image in the size the view has on screen, in device pixels.
+		/// </summary>
+		internal void UpdateImageToAppropriateSize (string url)
+		{
+			var scale = UIScreen.MainScreen.Scale;
+			if (Bounds.Width > 0 && Bounds.Height > 0)
+				RequestSize = new CGSize (Bounds.Width * scale, Bounds.Height * scale);
+			ImageUrl = url;
+		}
+
+		/// <summary>
+		/// The constraint of the superview that places this view on the given attribute, or a
+		/// zero constraint when it has none.
+		/// </summary>
+		internal NSLayoutConstraint LayoutPosition (NSLayoutAttribute attribute)
+		{
+			if (Superview != null) {
+				foreach (var constraint in Superview.Constraints) {
+					if (constraint.FirstItem == this && constraint.FirstAttribute == attribute)
+						return constraint;
+				}
+			}
+			return NSLayoutConstraint.Create (this, attribute, NSLayoutRelation.Equal, null, NSLayoutAttribute.NoAttribute, 1, 0);
+		}
 
 		private void Initialize ()
 		{ }
@@ -312,7 +383,7 @@ namespace Pelvedor
 				try {
 					LoadImage (imageUrl);
 				} catch(Exception ex) {
-					AMLog.Debug(ex, "AMDownloader error, possibly intitilaized too early");
+					Debug.Error("AMDownloader error, possibly intitilaized too early: {0}", ex);
 					Task.Delay (1000).ContinueWith (_ => LoadImage (imageUrl));
 				}
 			}
@@ -335,6 +406,112 @@ namespace Pelvedor
 			}
 			if (image != this.Image)
 				SetImageInternal (image, ImageChainMode.Single);
+		}
+
+		/// <summary>
+		/// A low link never replaces an image of the high link already shown; the high link and a
+		/// single image replace whatever is shown.
+		/// </summary>
+		internal void SetImage (ImageChainMode mode, UIImage image)
+		{
+			if (mode == ImageChainMode.Low && shownChainMode == ImageChainMode.High && this.Image != null)
+				return;
+			if (mode != ImageChainMode.Low)
+				CancelCurrentImage ();
+			SetImageInternal (image, mode);
+		}
+
+		ImageChainMode shownChainMode;
+		UIActivityIndicatorView activityIndicator;
+
+		/// <summary>
+		/// Shows the image; the first image after an armed FadeInAfterLoad fades in once.
+		/// </summary>
+		void SetImageInternal (UIImage image, ImageChainMode mode)
+		{
+			shownChainMode = mode;
+			if (hideImageUntilLoaded && image != null)
+				this.Hidden = false;
+			bool fade = shouldFadeIn && !didFadeIn && image != null;
+			this.Image = image;
+			if (fade) {
+				didFadeIn = true;
+				this.Alpha = 0;
+				UIView.Animate (0.3, () => this.Alpha = 1);
+			}
+			UpdateActivityIndicator ();
+			DoImageChanged (image, image != null);
+		}
+
+		/// <summary>
+		/// The indicator spins in the middle while an asked image has not arrived yet.
+		/// </summary>
+		void UpdateActivityIndicator ()
+		{
+			bool busy = showActivityIndicator && imageUrl != null && (this.Image == null || this.Image == defaultImage);
+			if (busy && activityIndicator == null) {
+				activityIndicator = new UIActivityIndicatorView (UIActivityIndicatorViewStyle.Gray) {
+					Center = new CGPoint (Bounds.GetMidX (), Bounds.GetMidY ()),
+					AutoresizingMask = UIViewAutoresizing.FlexibleMargins,
+				};
+				AddSubview (activityIndicator);
+				activityIndicator.StartAnimating ();
+			} else if (!busy && activityIndicator != null) {
+				activityIndicator.StopAnimating ();
+				activityIndicator.RemoveFromSuperview ();
+				activityIndicator = null;
+			}
+		}
+
+		/// <summary>
+		/// Stops listening to the image still loading, so a late result no longer replaces what is
+		/// shown.
+		/// </summary>
+		void CancelCurrentImage ()
+		{
+			if (proxy != null) {
+				proxy.Detach ();
+				proxy = null;
+			}
+		}
+
+		/// <summary>
+		/// Asks the image cache for the image (the rewritten request URL when there is one); a
+		/// cached image is shown at once, one still loading is shown when it arrives.
+		/// </summary>
+		internal void LoadImage (string url)
+		{
+			CancelCurrentImage ();
+			var image = AppDelegate.AppImageCache [imageRequestUrl ?? url];
+			var loading = image as UIImageProxy;
+			if (loading == null) {
+				if (image != null)
+					InternalSetImage (image);
+				return;
+			}
+			proxy = loading;
+			UpdateActivityIndicator ();
+			loading.AttachListener (this, (i) => {
+				if (proxy == loading)
+					InternalSetImage (i);
+			});
+		}
+
+		internal bool IsBackgroundColored ()
+		{
+			return this.BackgroundColor != null && this.BackgroundColor.ValueAlpha () > 0;
+		}
+
+		/// <summary>
+		/// Lets go of what the view holds on to: the image still loading and the tap recognizer.
+		/// </summary>
+		void ReleaseDesignerOutlets ()
+		{
+			CancelCurrentImage ();
+			if (tapRecognizer != null) {
+				RemoveGestureRecognizer (tapRecognizer);
+				tapRecognizer = null;
+			}
 		}
 
 		protected void InternalSetImage (UIImage image)

@@ -45,8 +45,25 @@ namespace Pelvedor
 			base.Dispose (disposing);
 		}
 
+		/// <summary>
+		/// Raised on a single tap on the image, and on a double tap that the zoom does not take.
+		/// </summary>
+		internal event EventHandler OnSingleTap;
+		internal event EventHandler OnDoubleTap;
+
 		private void Initialize()
 		{
+			var singleTap = new UITapGestureRecognizer (() => {
+				var handler = OnSingleTap;
+				if (handler != null)
+					handler (this, EventArgs.Empty);
+			});
+			AddGestureRecognizer (singleTap);
+			OnDoubleTouchFallBack += (s, e) => {
+				var handler = OnDoubleTap;
+				if (handler != null)
+					handler (this, e);
+			};
 		}
 	}
 }

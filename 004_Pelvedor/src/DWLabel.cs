@@ -51,6 +51,36 @@ namespace Pelvedor
 
 		}
 
+		/// <summary>
+		/// The app item a tap on this label opens.
+		/// </summary>
+		internal ApplicationItem AppItemContext { get; set; }
+
+		EventHandler onClick;
+		UITapGestureRecognizer tapRecognizer;
+
+		/// <summary>
+		/// Assigning replaces any earlier handler; a handler makes the label take taps.
+		/// </summary>
+		internal EventHandler OnClick
+		{
+			get { return onClick; }
+			set
+			{
+				onClick = value;
+				if (value != null && tapRecognizer == null)
+				{
+					tapRecognizer = new UITapGestureRecognizer (() => {
+						var handler = onClick;
+						if (handler != null)
+							handler (this, EventArgs.Empty);
+					});
+					AddGestureRecognizer (tapRecognizer);
+				}
+				UserInteractionEnabled = value != null;
+			}
+		}
+
 		public override void DrawText (CGRect rect)
 		{
 			bool doNotVAlign = false;

@@ -74,6 +74,25 @@ namespace Pelvedor
 			ClientSize = size;
 		}
 
+        public void SetWidth(nfloat width)
+        {
+            ClientSize = new AMSize(width, ClientSize.HeightNF);
+        }
+
+        public void SetHeight(nfloat height)
+        {
+            ClientSize = new AMSize(ClientSize.WidthNF, height);
+        }
+
+        /// <summary>
+        /// The width the control takes including its horizontal margins; ClientSize gets the width
+        /// without them.
+        /// </summary>
+        public nfloat WidthWithMarginPadding
+        {
+            set { SetWidth(value - margin.Left - margin.Right); }
+        }
+
         public void CalcFillWidth(IDWLayoutHost parentLayout)
         {
             // Only a negative width means fill; a known width is kept.

@@ -2,6 +2,7 @@ using System;
 using UIKit;
 using Foundation;
 using CoreGraphics;
+using System.Drawing;
 
 namespace Pelvedor
 {

@@ -1,11 +1,4 @@
-using Pelvedor.DataSource;
-using Pelvedor.DataSource.Messages;
-using Pelvedor.PdfReader;
-using Pelvedor.Touch;
-using Pelvedor.Touch.DataSource;
 using CoreGraphics;
-using Drawing;
-using Fusion.CrossPlatform.Layout;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -168,12 +161,12 @@ namespace Pelvedor
             // when that is also missing.
             if (DWImageView.TryLoadImage(imagePath, out loadedImage ))
                 dummy = loadedImage;
-            else if (Pelvedor.FoundationStarter.AppResources.Instance.DummyImage != null)
-                dummy = Pelvedor.FoundationStarter.AppResources.Instance.DummyImage.NativeImage;
+            else if (UIImage.FromBundle("Images/dummy.png") != null)
+                dummy = UIImage.FromBundle("Images/dummy.png");
             else
                 dummy = null;
 
-            var imageView = new DWImageView(imagePath, DWImageView.ImageType.CMS, dummy);
+            var imageView = new DWImageView { DefaultImage = dummy, ImageUrl = imagePath };
             return imageView;
         }
 

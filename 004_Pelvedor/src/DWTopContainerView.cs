@@ -3,13 +3,7 @@ using UIKit;
 using System.Linq;
 using CoreGraphics;
 using Newtonsoft.Json;
-using Valvonix.Lib.Ui;
-using Valvonix.Lib.Ui.Transition;
-using Fusion.CrossPlatform.Layout;
-using Pelvedor.DataSource;
 using Foundation;
-using Pelvedor.Touch;
-using Drawing;
 
 namespace Pelvedor
 {
@@ -93,9 +87,9 @@ namespace Pelvedor
                 {
                     // For a scroll view only its direct DWImageView children get handlers; deeper
                     // views and other types are skipped.
-                    if (cell.View is UIScrollView)
+                    if (cell.SubView is UIScrollView)
                     {
-                        var view = cell.View as UIScrollView;
+                        var view = cell.SubView as UIScrollView;
 
                         foreach (var child in view.Subviews)
                         {
@@ -108,45 +102,53 @@ namespace Pelvedor
 
                                 // Assigning OnClick replaces any earlier handler, so moving the
                                 // view again does not stack calls.
-                                imageView.OnClick = async (object s, EventArgs e) =>
+                                imageView.OnClick = (object s, EventArgs e) =>
                                 {
-                                    await Pelvedor.Touch.Action.Run(imageView.AppItemContext, cell.AppItemContext);
+                                    ApplicationContext.NavigateOrPushItem(imageView.AppItemContext ?? cell.AppItemContext);
                                 };
                             }
                         }
                     }
-                    else if (cell.View is DWImageView)
+                    else if (cell.SubView is DWImageView)
                     {
-                        var imageView = cell.View as DWImageView;
+                        var imageView = cell.SubView as DWImageView;
                         imageView.AppItemContext = cell.AppItemContext;
 
-                        imageView.OnClick = async (object s, EventArgs e) =>
+                        imageView.OnClick = (object s, EventArgs e) =>
                         {
-                            await Pelvedor.Touch.Action.Run(imageView.AppItemContext, cell.AppItemContext);
+                            ApplicationContext.NavigateOrPushItem(imageView.AppItemContext ?? cell.AppItemContext);
                         };
                     }
-                    else if (cell.View is DWLabel)
+                    else if (cell.SubView is DWLabel)
                     {
-                        var label = cell.View as DWLabel;
+                        var label = cell.SubView as DWLabel;
                         label.AppItemContext = cell.AppItemContext;
 
-                        label.OnClick = async (object s, EventArgs e) =>
+                        label.OnClick = (object s, EventArgs e) =>
                         {
-                            await Pelvedor.Touch.Action.Run(label.AppItemContext, cell.AppItemContext);
+                            ApplicationContext.NavigateOrPushItem(label.AppItemContext ?? cell.AppItemContext);
                         };
                     }
-                    else if (cell.View is PDFCrop)
+                    else if (cell.SubView is PDFCrop)
                     {
-                        var pdf = cell.View as PDFCrop;
+                        var pdf = cell.SubView as PDFCrop;
                         pdf.AppItemContext = cell.AppItemContext;
-                        pdf.OnClick = async (object o, EventArgs e) =>
+                        pdf.OnClick = (object o, EventArgs e) =>
                         {
-                            await Pelvedor.Touch.Action.Run(pdf.AppItemContext, cell.AppItemContext);
+                            ApplicationContext.NavigateOrPushItem(pdf.AppItemContext ?? cell.AppItemContext);
                         };
                     }
                 }
 
             }
+        }
+
+        /// <summary>
+        /// The header height for the screen: 9 to 16 of its width, at most half its height.
+        /// </summary>
+        internal nfloat SuggestNewTopHeight(CGSize screenSize)
+        {
+            return NMath.Min(screenSize.Width * 9 / 16, screenSize.Height / 2);
         }
 
         [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]

@@ -2864,7 +2864,8 @@ namespace Pelvedor
             Basic = 0x04,
             StaticLogin = 0x05,
 			OAuth1OneLegged = 0x06,
-			SHA1Signature = 0x07
+			SHA1Signature = 0x07,
+			NoAuthentication = 0x08
         }
 
         /// <summary>

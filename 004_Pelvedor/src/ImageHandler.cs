@@ -3,13 +3,52 @@ using System.Net;
 using System.Text.RegularExpressions;
 using Foundation;
 using UIKit;
-using Pelvedor.Widget.Cache;
 using System.Runtime.CompilerServices;
 
 namespace Pelvedor
 {
 	internal partial class ImageHandler
 	{
+		readonly System.Collections.Generic.Dictionary<string, UIImage> localImages = new System.Collections.Generic.Dictionary<string, UIImage>();
+
+		/// <summary>
+		/// Keeps an image the app received (e.g. uploaded or downloaded) under its key; the
+		/// image is made from data when none is given.
+		/// </summary>
+		internal void AddImage(string key, byte[] data, UIImage image)
+		{
+			if (image == null && data != null)
+				image = UIImage.LoadFromData(NSData.FromArray(data));
+			lock (localImages)
+				localImages[key] = image;
+		}
+
+		internal UIImage GetLocalImage(string key)
+		{
+			UIImage image;
+			lock (localImages)
+				return localImages.TryGetValue(key, out image) ? image : null;
+		}
+
+		/// <summary>
+		/// A name that is a resource id of the server (a Guid) rather than a url or a file.
+		/// </summary>
+		static bool HasWebResource(string name)
+		{
+			Guid id;
+			return !string.IsNullOrEmpty(name) && Guid.TryParse(name, out id);
+		}
+
+		/// <summary>
+		/// The image shown while an image of the given size loads: the bundle's "DefaultImage",
+		/// else a blank image of the size.
+		/// </summary>
+		static UIImage DefaultImage(ImageRequestSize size)
+		{
+			var side = size == ImageRequestSize.Mobile ? 320 : 1024;
+			return UIImage.FromBundle("DefaultImage") ?? new UIImage(new CoreGraphics.CGSize(side, side));
+		}
+
 		//see if a web url is a file request
 		static Regex guidAndColor = new Regex("^https[?]://(?<filename>([0-9]+))[?](colorId=(?<imageid>([0-9A-Fa-f]+))[&])");
 
@@ -193,7 +232,7 @@ namespace Pelvedor
 					{
 						// A failed load only shows a message; the proxy is never notified and
 						// keeps the default image.
-						new MessageBoxView("Fout opgetreden", "Geen foto", "OK");
+						new UIAlertView("Fout opgetreden", "Geen foto", null, "OK").Show();
 					}
 				});
 

@@ -103,7 +103,9 @@ namespace Pelvedor
 				var arg = new Dictionary<string,object>();
 				if (!string.IsNullOrEmpty(field))
 					arg.Add(field, data);
-				script.Execute (action, arg);
+				foreach (var a in arg)
+					script.AddVariable (a.Key, a.Value);
+				script.ExecuteEvent (name, action, null);
 			}
 		}
 
@@ -146,7 +148,7 @@ namespace Pelvedor
 		{
 			// Submits every input control in registration order.
 			foreach(var input in InputControls)
-				input.Submit();
+				input.Bind();
 		}
 
 

@@ -73,9 +73,9 @@ namespace Pelvedor
 			
 
 #region synchronous login
-		public LoginResult Login(ProgressCallback prgs, object state, DataSourceSettings settings, string loginIdentity, string loginToken, bool isreset)
+		public Environment.LoginResult Login(ProgressCallback prgs, object state, DataSourceSettings settings, string loginIdentity, string loginToken, bool isreset)
 		{
-            return LoginResult.OkayContinue;
+            return Environment.LoginResult.Success;
 		}
 #endregion
 

@@ -9,10 +9,8 @@ using System.Net;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using System.Timers;
-using Pelvedor.CMS;
 using Pelvedor.DataModel;
 using Pelvedor.Services;
-using Pelvedor.Security;
 
 namespace Pelvedor{
 	internal partial class MitaDexManager {
@@ -70,7 +68,7 @@ namespace Pelvedor{
 				// A null url keeps the address the service already has.
 				this.client.Url  = url == null ? service.Url : url;
 				this.usageService = usage;
-				this.loginManager = new LoginManager();
+				this.loginManager = new LoginManager(service);
 
 				BaseUrl = "http://{0}.app";
 				ServiceUrl = "{0}/api/v3";
@@ -85,7 +83,7 @@ namespace Pelvedor{
 
 				// Assumes DreamApp is already set; otherwise the NullReferenceException goes to
 				// the catch below and the remaining setup is skipped.
-				ExceptionHandler.PelvedorServerURL = string.Format(System.Globalization.CultureInfo.InvariantCulture, UsageServiceUrl, DreamApp.Name);
+				ContextService.Context.ApplicationUsageUrl = string.Format(System.Globalization.CultureInfo.InvariantCulture, UsageServiceUrl, DreamApp.Name);
 
 				// For example, with server "x/" this yields "x//checkversion/index.json", because
 				// UsageServiceUrl ends in a slash.
@@ -209,10 +207,10 @@ namespace Pelvedor{
 		Pelvedor.PulseTimer memoryWatch;
 
 		private void Initialize(){
-			applicationUpdateService = AppData.Instance.Resolve<Services.IApplicationUpdateService>(true);
-			applicationDeploymentService   = AppData.Instance.Resolve<Services.IApplicationDeploymentService>(true);
-			applicationService = AppData.Instance.Resolve<Services.IApplicationService>(true);
-			cmsDataService = AppData.Instance.Resolve<Services.ICMSDataService>(true);
+			applicationUpdateService = IoC.ServiceLocator.Get<Services.IApplicationUpdateService>();
+			applicationDeploymentService   = IoC.ServiceLocator.Get<Services.IApplicationDeploymentService>();
+			applicationService = IoC.ServiceLocator.Get<Services.IApplicationService>();
+			cmsDataService = IoC.ServiceLocator.Get<Services.ICMSDataService>();
 		}
 
 		private void HandleCurrentApplicationItemChanged(object sender,ApplicationItemChangedEventArgs e){
@@ -230,7 +228,7 @@ namespace Pelvedor{
 
 		 
 		private void HandleCurrentApplicationChanged(object sender,ApplicationChangedEventArgs e){
-			Pelvedor.Log.TrackEvent("Switch application", e.NewValue.Name);
+			Log.Info("Switch application {0}", e.NewApplication.Name);
 		}
 
 
@@ -407,6 +405,11 @@ namespace Pelvedor{
 
 		}
 
+		void CreateDataFolders() {
+			DataFolderService.GetFolder("application");
+			DataFolderService.GetFolder("data");
+		}
+
 		static bool didRegisterClasses;
 		void RegisterClasses() {
 			MitaDexManager.didRegisterClasses = true;
@@ -459,7 +462,7 @@ namespace Pelvedor{
 							// throws, is logged, and the loop goes on to the next app.
 							app.downLoadUrl = app.downLoadUrl.Replace("\\/", "/");
 						} catch(Exception ex) {
-							Log.Error("SaveLogs", ex.Message.Self());
+							Log.Error("SaveLogs", ex.Message);
 						}
 					}
 				}
@@ -478,7 +481,7 @@ namespace Pelvedor{
 			if(tasks == null) {
 				tasks =new  List<BootLoader>();
 			}
-			var runner = new BootLoader(task, taskData);
+			var runner = new BootLoader { WorkAction = task };
 			tasks.Add(runner);
 			EventHandler<CompletedEventArgs> onFinished = null;
 			onFinished = (object sender, CompletedEventArgs e) => {
@@ -501,7 +504,7 @@ namespace Pelvedor{
 						// directly would throw.
 						tasks.ToList().ForEach((BootLoader worker) => {
 
-							worker.Kill();
+							worker.Cancel();
 							tasks.Remove(worker);
 
 						});
@@ -511,8 +514,8 @@ namespace Pelvedor{
 				}
 			};
 			runner.Completed += onFinished;
-			runner.DelayStart = DelayStart;
-			runner.Work(runner);
+			runner.DelayToStart = DelayStart;
+			runner.Start(taskData);
 			if(WaitForCompletion > 0) { 
 				WaitForCompletion = WaitForCompletion * 1200;
 				for(var i = 0; i < WaitForCompletion; i++) {
@@ -526,7 +529,7 @@ namespace Pelvedor{
 
 		internal void KillTasks() {
 			// Throws if no task was ever started, because tasks is only created in StartTask.
-			tasks.ForEach(task => task.Kill());
+			tasks.ForEach(task => task.Cancel());
 		}
 	}
 	static class DataTagManager {

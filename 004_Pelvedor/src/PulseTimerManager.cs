@@ -20,6 +20,15 @@ namespace Pelvedor
             Info = info;
         }
 
+        /// <summary>
+        /// A one-shot timer that runs action once dueTime has passed.
+        /// </summary>
+        public PulseTimer(TimeSpan dueTime, Action action)
+            : this(PulseTimerManager.Current, new PulseTimerManager.TimerInfo { StartAt = DateTime.Now + dueTime })
+        {
+            Action = action;
+        }
+
         public void Dispose()
         {
             Cancel();
@@ -61,11 +70,11 @@ namespace Pelvedor
         }
 
         /// <summary>
-        /// Only pings the manager with the unchanged info; any cancel state must be decided inside
-        /// PingTimer.
+        /// A cancelled timer has no action left; PingTimer then drops it.
         /// </summary>
         public void Cancel()
         {
+            Info.Action = null;
             mgr.PingTimer(Info);
         }
     }
@@ -131,7 +140,7 @@ namespace Pelvedor
             /// one thread.
             /// </summary>
             static int LastId = 0;
-            internal int Id;
+            internal int Id = ++LastId;
             public long NextTick { get; set; }
             public long StartTick { get; set; }
             public long Interval { get; set; }
@@ -146,10 +155,47 @@ namespace Pelvedor
         /// </summary>
         int lastUsed = 0;
 
-        static PulseTimerManager Current = new PulseTimerManager();
+        internal static PulseTimerManager Current = new PulseTimerManager();
 
+        readonly Dictionary<int, Foundation.NSTimer> scheduled = new Dictionary<int, Foundation.NSTimer>();
+
+        /// <summary>
+        /// (Re)schedules the timer on the main loop from its current settings: it first runs at
+        /// StartAt, then every Interval milliseconds when Interval is set, until StopAt. A timer
+        /// without an action is dropped.
+        /// </summary>
         public void PingTimer(TimerInfo timer)
         {
+            lock (scheduled)
+            {
+                Foundation.NSTimer old;
+                if (scheduled.TryGetValue(timer.Id, out old))
+                {
+                    old.Invalidate();
+                    scheduled.Remove(timer.Id);
+                }
+                if (timer.Action == null || (timer.StopAt != default(DateTime) && timer.StopAt <= DateTime.Now))
+                    return;
+                var due = timer.StartAt - DateTime.Now;
+                if (due < TimeSpan.Zero)
+                    due = TimeSpan.Zero;
+                scheduled[timer.Id] = Foundation.NSTimer.CreateScheduledTimer(due, t => Fire(timer));
+            }
+        }
+
+        void Fire(TimerInfo timer)
+        {
+            lock (scheduled)
+                scheduled.Remove(timer.Id);
+            var action = timer.Action;
+            if (action == null || (timer.StopAt != default(DateTime) && timer.StopAt <= DateTime.Now))
+                return;
+            action();
+            if (timer.Interval > 0)
+            {
+                timer.StartAt = DateTime.Now.AddMilliseconds(timer.Interval);
+                PingTimer(timer);
+            }
         }
 
         internal static void Suspend()

@@ -24,6 +24,22 @@ namespace Pelvedor {
 	internal class Runtime:RuntimeBase 
 	{
 		/// <summary>
+		/// Tells a screen about what happens to the app, such as going to the background.
+		/// </summary>
+		internal interface IEffectService
+		{
+			void SendAction(SendAction action, WidgetBase page);
+		}
+
+		/// <summary>
+		/// Runs the action on the main loop.
+		/// </summary>
+		internal static void DispatchToMainThread(Action action)
+		{
+			UtilityMethods.RunOnMainThread(action);
+		}
+
+		/// <summary>
 		/// Initializes the specified debug.
 		/// </summary>
 		/// <param name="debug">If set to <c>true</c> debug.</param>

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Security.Cryptography;
 using Pelvedor.DataModel;
-using Pelvedor.Services.Usage;
 
 namespace Pelvedor
 {

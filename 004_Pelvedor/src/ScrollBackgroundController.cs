@@ -1,3 +1,4 @@
+using System;
 using UIKit;
 using CoreGraphics;
 using Foundation;
@@ -7,7 +8,7 @@ namespace Pelvedor
 	/// <summary>
 	/// Shifts two background views vertically according to the step reached.
 	/// </summary>
-	class ScrollBackgroundController
+	class ScrollBackgroundController : IDisposable
 	{
 		private UIView view1;
 		private UIView view2;
@@ -20,6 +21,16 @@ namespace Pelvedor
 		public int CurrentStep
 		{
 			set { this.currentStep = value; }
+		}
+
+		CGRect container;
+
+		/// <summary>
+		/// The frame of the area the background fills (on an iPad not the whole screen).
+		/// </summary>
+		public CGRect IPad
+		{
+			set { container = value; }
 		}
 
 		#endregion
@@ -53,6 +64,26 @@ namespace Pelvedor
 			this.view2.Frame = newRect2;
 		}
 
+		/// <summary>
+		/// Back to the first step: the views fill the container again, at its top.
+		/// </summary>
+		public void ResetToCurrentState()
+		{
+			currentStep = 0;
+			foreach (var view in new[] { view1, view2 }) {
+				if (view == null)
+					continue;
+				var frame = view.Frame;
+				view.Frame = new CGRect(frame.X, 0, container.Width > 0 ? container.Width : frame.Width, container.Height > 0 ? container.Height : frame.Height);
+			}
+		}
+
+		public void Dispose()
+		{
+			view1 = null;
+			view2 = null;
+		}
+
 		#endregion
 	
 		#region Constructor
@@ -60,6 +91,14 @@ namespace Pelvedor
 		public ScrollBackgroundController()
 		{
 
+		}
+
+		/// <summary>
+		/// One view moves as both the front and the back view.
+		/// </summary>
+		public ScrollBackgroundController(UIView view)
+		{
+			SetValues(view, view, view.Frame);
 		}
 
 		/// <summary>

@@ -4,10 +4,8 @@ using System.Collections.ObjectModel;
 using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
-#if __MOBILE__
 using Pelvedor.DataModel;
 using Foundation;
-#endif
 
 
 namespace Pelvedor
@@ -25,6 +23,14 @@ namespace Pelvedor
             get { return this.item; }
             private set { this.item = value; }
         }
+
+        /// <summary>
+        /// The client code the provider was published for, and the client code (as text) of the
+        /// provider an item was published under.
+        /// </summary>
+        internal int ClientIdentification { get; set; }
+
+        internal string LocalIdentification { get; set; }
 
         internal ReadOnlyCollection<WSInputParameter> DataProviderAuthorizationParameters =>
             this.dataProviderAuthorizationParameters ?? (this.dataProviderAuthorizationParameters =
@@ -55,21 +61,21 @@ namespace Pelvedor
             }
         }
 
-        internal ServiceProviderType Type =>
+        internal Environment.ServiceProviderType Type =>
             this.DataProviderAuthorizationParameters.FirstOrDefault(t =>
                         t.InputParameterType == WSInputParameterType.OAuthAuthorizationUrl ||
                         t.InputParameterType == WSInputParameterType.OAuthAccessToken) != null ?
-                        ServiceProviderType.OAuth :
+                        Environment.ServiceProviderType.OAuth1 :
                         this.DataProviderAuthorizationParameters.FirstOrDefault(t =>
                         t.InputParameterType == WSInputParameterType.OAuth2AccessToken ||
                         t.InputParameterType == WSInputParameterType.OAuth2ClientId ||
                         t.InputParameterType == WSInputParameterType.OAuth2ClientSecret ||
                         t.InputParameterType == WSInputParameterType.OAuth2AuthorizationFilterUri ||
                         t.InputParameterType == WSInputParameterType.OAuth2AuthorizationCode) != null ?
-                        ServiceProviderType.OAuth2 :
+                        Environment.ServiceProviderType.OAuth2 :
                         this.DataProviderAuthorizationParameters.FirstOrDefault(
                             w => w.InputParameterType == WSInputParameterType.RegistrationToken) != null ?
-                            ServiceProviderType.OAuth2 : ServiceProviderType.NoAuthentication;
+                            Environment.ServiceProviderType.OAuth2 : Environment.ServiceProviderType.NoAuthentication;
 
         #region Indexer ================================================================================================
         internal WSInputParameter this[string authorizationParameterName] =>
@@ -123,7 +129,7 @@ namespace Pelvedor
 
         private void Initialize()
         {
-            if (this.Type != ServiceProviderType.NoAuthentication)
+            if (this.Type != Environment.ServiceProviderType.NoAuthentication)
             {
                 this.AuthorizationParameters.Load(this.ApplicationItem.AuthorizationParameters);
             }
@@ -168,7 +174,7 @@ namespace Pelvedor
                 }
             }
             // Access token 
-            if (!String.IsNullOrEmpty(token.ExpiresOn))
+            if (!String.IsNullOrEmpty(token.AccessToken))
             {
                 var paramter = this.DataProviderAuthorizationParameters.FirstOrDefault(t =>
                     t.InputParameterType == WSInputParameterType.OAuth2AccessToken
@@ -311,7 +317,7 @@ namespace Pelvedor
 
         internal void ProcessOutputParameterValues(Dictionary<string, string> values)
         {
-            if (this.Type != ServiceProviderType.OAuth && this.Type != ServiceProviderType.OAuth2)
+            if (this.Type != Environment.ServiceProviderType.OAuth1 && this.Type != Environment.ServiceProviderType.OAuth2)
             {
                 return;
             }

@@ -60,7 +60,7 @@ namespace Pelvedor
 
         private Dictionary<string, object> sessionObjects = new Dictionary<string, object>();
 
-        internal CoffeeEncryption Crypto { get; } = new CoffeeEncryption();
+        internal CoffeeEncryption Crypto { get; } = new CoffeeEncryption(Guid.NewGuid().ToString("N"));
 
         internal CoffeeEncryption DesignerCrypto { set; private get; }
 

@@ -6,6 +6,7 @@ namespace Pelvedor
 	class StringLookup<T>
 	{
 		Func<string[], T> picker;
+		readonly System.Collections.Generic.Dictionary<string, T> values = new System.Collections.Generic.Dictionary<string, T> ();
 
 		public StringLookup (Func<string[], T> picker = null)
 		{
@@ -16,8 +17,24 @@ namespace Pelvedor
 		/// Keys without '|', or with no picker, give default(T); a picker always receives at least
 		/// two parts, e.g. "a|b" gives ["a","b"].
 		/// </summary>
+		/// <summary>
+		/// Stores a value under the key; a stored value is found before the picker is asked.
+		/// </summary>
+		public void Add (string key, T value)
+		{
+			values [key] = value;
+		}
+
+		public void Clear ()
+		{
+			values.Clear ();
+		}
+
 		public T this [string key] {
 			get {
+				T stored;
+				if (values.TryGetValue (key, out stored))
+					return stored;
 				if (picker != null && key.IndexOf ('|') >= 0) {
 					string[] ends = key.Split ('|');
 				

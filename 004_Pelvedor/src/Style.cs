@@ -1,5 +1,5 @@
+using System;
 using Foundation;
-using Pelvedor.Foundation;
 using UIKit;
 using CoreGraphics;
 
@@ -58,8 +58,13 @@ namespace Pelvedor
 		ApplicationItem context;
 
 		internal void SetAppItem (ApplicationItem item) {
-			theme = item.Theme;
+			theme = new ThemeBase (item);
 			Init ();
+		}
+
+		void OnItemUpdated (object sender, EventArgs e)
+		{
+			SetAppItem (context);
 		}
 
 		internal bool IsLightTheme {
@@ -79,18 +84,18 @@ namespace Pelvedor
 
 			this.colors = new StringLookup<UIColor> ();
 
-			var item = new AppItem ();
+			var item = context;
 
-			var titleProps = item.GetNamespacedProperty ("texttitle", ApplicationPage.styleNamespace);
-			var titleString = (titleProps != null) ? titleProps.ValueAsString () : null;
+			var titleProps = item ["texttitle"];
+			var titleString = (titleProps != null) ? titleProps : null;
 
 			colors.Add ("Default", UIColor.White);
 
-			theme = item.Theme;
+			theme = new ThemeBase (item);
 			if (theme == ThemeBase.Light) {
 				colors.Add ("Title", UIColor.LightTextColor);
 			} else {
-				colors.Add("Title", "#999999");
+				colors.Add("Title", UIColor.FromRGB (0x99, 0x99, 0x99));
 			}
 
 			Init ();
@@ -100,17 +105,17 @@ namespace Pelvedor
 		{
 			colors.Clear ();
 
-			var item = new AppItem ();
+			var item = context ?? new ApplicationItem ();
 
-			var titleProps = item.GetNamespacedProperty ("texttitle", ApplicationPage.styleNamespace);
-			var titleString = (titleProps != null) ? titleProps.ValueAsString () : null;
+			var titleProps = item ["texttitle"];
+			var titleString = (titleProps != null) ? titleProps : null;
 
 			colors.Add("Default", UIColor.White);
 
 			if (theme == ThemeBase.Light) {
 				colors.Add ("Title", UIColor.LightTextColor);
 			} else {
-				colors.Add("Title", "#999999");
+				colors.Add("Title", UIColor.FromRGB (0x99, 0x99, 0x99));
 			}
 		}
 

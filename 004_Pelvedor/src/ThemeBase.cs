@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
+using Pelvedor.IoC;
 
 
 namespace Pelvedor
@@ -55,7 +56,7 @@ namespace Pelvedor
 		{
 			// Forms the scope prefix used by the pair lookups, e.g. Parent "home" and Key "list"
 			// give "home_list".
-			CurrentItemKey = item.Parent + "_" + item.Key;
+			CurrentItemKey = item.Parent + "_" + item.KeyValue;
 		}
 
 		public void RemoveValue(string key)
@@ -69,7 +70,7 @@ namespace Pelvedor
 				padding.Remove(key);
 				alignment.Remove(key);
 				fonts.Remove(key);
-				foreach (KeyValuePair<string, ApplicationItem> item in Engine.Instance.DesignerManager.Resource.Items) {
+				foreach (KeyValuePair<string, ApplicationItem> item in ThemedItems()) {
 					if (!string.IsNullOrEmpty(item.Value.Theme)) {
 						// Constructing a ThemeBase from an item reloads that item's theme into the
 						// shared static maps before the key is removed again.
@@ -317,6 +318,22 @@ namespace Pelvedor
 				DidLoadDesignerTheme = true;			
 			}
 			return;
+		}
+
+		/// <summary>
+		/// The items of every installed application, by key.
+		/// </summary>
+		static IEnumerable<KeyValuePair<string, ApplicationItem>> ThemedItems()
+		{
+			var service = ServiceLocator.Get<Services.IApplicationService>();
+			if (service == null || service.InstalledApplications == null)
+				yield break;
+			foreach (var app in service.InstalledApplications.Values) {
+				if (app.Items == null)
+					continue;
+				foreach (var item in app.Items)
+					yield return new KeyValuePair<string, ApplicationItem>(item.KeyValue, item);
+			}
 		}
 
 		void Clear()

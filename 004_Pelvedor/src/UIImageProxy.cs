@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using UIKit;
-using Pelvedor.Widget.Cache;
 
 namespace Pelvedor
 {

@@ -52,7 +52,7 @@ namespace Pelvedor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void Initialize ()
 		{
-			ImageView = new DWImageView {ImageDisplayMode = DWImageDisplayMode.ScaleAspectFitLeft};
+			ImageView = new DWImageView {ContentMode = UIViewContentMode.ScaleAspectFit, Alignment = DWAlignment.Left};
 
 			this.AddSubview (ImageView);
 
@@ -89,9 +89,9 @@ namespace Pelvedor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void WireEvents ()
 		{
-			ImageView.OnHasImage += OnImageChanged;
+			ImageView.OnImageChanged += OnImageChanged;
 			DidZoom += OnDidZoom;
-			DragEnded += delegate {
+			DraggingEnded += delegate {
 				OnDidZoom (this, null);
 			};
 
@@ -100,19 +100,19 @@ namespace Pelvedor
 			fallBackTapRecognizer.RequireGestureRecognizerToFail (doubleTapRecognizer);
 
 			ZoomingEnded += OnZoomingEnded;
-			Decelerated += OnDidZoom;
+			DecelerationEnded += OnDidZoom;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void DoUnwireEvents ()
 		{
-			ImageView.OnHasImage -= OnImageChanged;
+			ImageView.OnImageChanged -= OnImageChanged;
 			DidZoom -= OnDidZoom;
 
 			ImageView.RemoveGestureRecognizer (doubleTapRecognizer);       
 
 			ZoomingEnded -= OnZoomingEnded;
-			Decelerated -= OnDidZoom;
+			DecelerationEnded -= OnDidZoom;
 
 		}
 
@@ -138,9 +138,9 @@ namespace Pelvedor
 					// e.g. padding 11 and 800x600 give 780/580.
 					var paddingMax = Math.Min (padding.Vertical, padding.Horizontal) - 1;
 					if (Frame.Width >= Frame.Height)
-						aspectRatio = (ImageView.Image.Size.Width - (paddingMax) * 2) / (ImageView.Image.Size.Height - (paddingMax) * 2);
+						aspectRatio = (nfloat)((ImageView.Image.Size.Width - (paddingMax) * 2) / (ImageView.Image.Size.Height - (paddingMax) * 2));
 										else 
-						aspectRatio = (ImageView.Image.Size.Width - (paddingMax) * 2) / (ImageView.Image.Size.Height - (paddingMax) * 2);
+						aspectRatio = (nfloat)((ImageView.Image.Size.Width - (paddingMax) * 2) / (ImageView.Image.Size.Height - (paddingMax) * 2));
 				}
 
 	
@@ -313,6 +313,30 @@ namespace Pelvedor
 		}
 
 		private bool fillOutHeight = false;
+
+		/// <summary>
+		/// Detail mode zooms around the last tap on reset; normal mode zooms fully out.
+		/// </summary>
+		public UIViewMode ViewMode { get; set; }
+
+		public bool ZoomedIn { get; private set; }
+
+		/// <summary>
+		/// When set, a new frame keeps the content around the last tap in view.
+		/// </summary>
+		public bool AutoAdjustInsetOnTransform { get; set; }
+
+		/// <summary>
+		/// Insets that let content of the given size be scrolled to the middle of the view, e.g. a
+		/// 200 by 100 rect in a 320 by 480 view gives 60 at the sides and 190 at top and bottom.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void AdjustContentInsetForZoomRectSize (CGSize size)
+		{
+			var horizontal = NMath.Max (0, (Bounds.Width - size.Width) / 2);
+			var vertical = NMath.Max (0, (Bounds.Height - size.Height) / 2);
+			ContentInset = new UIEdgeInsets (vertical, horizontal, vertical, horizontal);
+		}
 
 		public float ZoomLevel {
 			set;

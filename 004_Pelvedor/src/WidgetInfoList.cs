@@ -24,6 +24,24 @@ namespace Pelvedor
 			AppInfo
 		};
 
+		/// <summary>
+		/// Makes the widget that shows a designer view.
+		/// </summary>
+		internal static event Func<UIKit.UIView, WidgetBase> CreateWidget;
+
+		internal static WidgetBase CreateWidgetHandler(UIKit.UIView view)
+		{
+			var widget = new WidgetBase();
+			widget.View = view;
+			return widget;
+		}
+
+		internal static WidgetBase OnCreateWidget(UIKit.UIView view)
+		{
+			var create = CreateWidget;
+			return create == null ? null : create(view);
+		}
+
 		internal static Dictionary<string, List<DisplayTypePair>> Views
 		{
 			// Created lazily on first access, so callers never get null.

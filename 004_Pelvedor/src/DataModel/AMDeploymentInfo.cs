@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Pelvedor.DownloadDataService.UserDataService;
 
 namespace Pelvedor.DataModel
 {
@@ -33,6 +32,58 @@ namespace Pelvedor.DataModel
 		/// </summary>
 		Dictionary<string, object> extraFields;
 
+		/// <summary>
+		/// The table of a deployment data set that holds the deployment information: one row, a
+		/// column per property.
+		/// </summary>
+		internal const string TableName = "deploymentinfo";
+
+		public AMDeploymentInfo()
+		{
+		}
+
+		/// <summary>
+		/// The deployment information in the first row of the deployment table of the data set;
+		/// properties whose column is missing or empty keep their default.
+		/// </summary>
+		public AMDeploymentInfo(System.Data.DataSet data)
+		{
+			if (data == null || !data.Tables.Contains(TableName) || data.Tables[TableName].Rows.Count == 0)
+				return;
+			var row = data.Tables[TableName].Rows[0];
+			Func<string, string> text = column => row.Table.Columns.Contains(column) && !row.IsNull(column) ? row[column].ToString() : null;
+			Version = text("Version");
+			DrawingNumber = text("DrawingNumber");
+			Guid hash;
+			if (Guid.TryParse(text("HashValue"), out hash))
+				HashValue = hash;
+			usageUrl = text("UsageUrl");
+			imageUrl = text("ImageUrl");
+			updateUrl = text("UpdateUrl");
+			runtimeVersion = text("RuntimeVersion");
+			bool flag;
+			if (bool.TryParse(text("PushMessageEnabled"), out flag))
+				pushMessageEnabled = flag;
+			if (bool.TryParse(text("IsAnalyticsEnabled"), out flag))
+				isAnalyticsEnabled = flag;
+			if (bool.TryParse(text("IsLogsEnabled"), out flag))
+				isLogsEnabled = flag;
+		}
+
+		/// <summary>
+		/// The version, drawing number and hash the server gives the application, beside the
+		/// installed version and hash.
+		/// </summary>
+		internal string Version { get; set; }
+
+		internal string DrawingNumber { get; set; }
+
+		internal Guid HashValue { get; set; }
+
+		internal string LocalVersion { get; set; }
+
+		internal Guid LocalHashValue { get; set; }
+
 		public Guid Current
 		{
 			set
@@ -56,22 +107,37 @@ namespace Pelvedor.DataModel
 
 		public string ImageUrl
 		{
+			get
+			{
+				return imageUrl;
+			}
 			set
 			{
+				imageUrl = value;
 			}
 		}
 
 		public string UsageUrl
 		{
+			get
+			{
+				return usageUrl;
+			}
 			set
 			{
+				usageUrl = value;
 			}
 		}
 
 		public string UpdateUrl
 		{
+			get
+			{
+				return updateUrl;
+			}
 			set
 			{
+				updateUrl = value;
 			}
 		}
 
@@ -112,15 +178,25 @@ namespace Pelvedor.DataModel
 
 		public bool PushMessageEnabled
 		{
+			get
+			{
+				return pushMessageEnabled;
+			}
 			set
 			{
+				pushMessageEnabled = value;
 			}
 		}
 
 		public string RuntimeVersion
 		{
+			get
+			{
+				return runtimeVersion;
+			}
 			set
 			{
+				runtimeVersion = value;
 			}
 		}
 
@@ -133,15 +209,25 @@ namespace Pelvedor.DataModel
 
 		public bool IsLogsEnabled
 		{
+			get
+			{
+				return isLogsEnabled;
+			}
 			set
 			{
+				isLogsEnabled = value;
 			}
 		}
 
 		public bool IsAnalyticsEnabled
 		{
+			get
+			{
+				return isAnalyticsEnabled;
+			}
 			set
 			{
+				isAnalyticsEnabled = value;
 			}
 		}
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using Pelvedor.DataModel;
-using Pelvedor.DownloadDataService.UserDataService;
 using ICSharpCode.SharpZipLib.Zip;
 using Pelvedor.ApplicationPackage.Enums;
 

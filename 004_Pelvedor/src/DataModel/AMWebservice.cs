@@ -15,9 +15,9 @@ using System.Xml.Linq;
 using Foundation;
 
 using Pelvedor;
-using Pelvedor.Extensions;
 using Pelvedor.Scripting;
 using Pelvedor.Services;
+using Pelvedor.IoC;
 
 using Newtonsoft.Json;
 
@@ -28,7 +28,7 @@ namespace Pelvedor.DataModel {
         internal const string UpdateAfterProperty = "UpdateAfter";
         internal const string RetryOnFailureProperty = "RetryOnFailure";
 
-        readonly IApplicationService applicationService = Locator.Get<IApplicationService>();
+        readonly IApplicationService applicationService = ServiceLocator.Get<IApplicationService>();
         readonly object syncRoot = new object();
 
         bool disposed;
@@ -154,6 +154,16 @@ namespace Pelvedor.DataModel {
 
         internal bool SupportsPaging { get; private set; }
 
+        /// <summary>
+        /// Set by a required, searchable input parameter: the service can be searched.
+        /// </summary>
+        internal bool SearchEnabled { get; set; }
+
+        /// <summary>
+        /// The data the last run returned; null until then and after a parameter changes.
+        /// </summary>
+        internal DataSet DataSet { get; private set; }
+
 
         /// <summary>
         /// Setting an entry marks the service as built from a static definition. A name is matched
@@ -165,22 +175,22 @@ namespace Pelvedor.DataModel {
             set {
                 IsBasedOnStaticDefinition = true;
 
-                var input = inputParameters.SingleOrDefault(x => key.InvariantEquals(x.Name));
+                var input = inputParameters.SingleOrDefault(x => string.Equals(key, x.Name, StringComparison.OrdinalIgnoreCase));
                 if(input == null) {
                     input = new WSInputParameter {
                         DefaultValue = value,
                         Name = key,
-                        Type = nameof(String),
+                        DataType = nameof(String),
                         Value = value
                     };
 
                     // The UpdateAfter and RetryOnFailure names also become the PropertyName, so
                     // later lookups by PropertyName find parameters created this way.
-                    if(key.InvariantEquals(UpdateAfterProperty)) {
+                    if(string.Equals(key, UpdateAfterProperty, StringComparison.OrdinalIgnoreCase)) {
                         input.PropertyName = UpdateAfterProperty;
                     }
 
-                    if(key.InvariantEquals(RetryOnFailureProperty)) {
+                    if(string.Equals(key, RetryOnFailureProperty, StringComparison.OrdinalIgnoreCase)) {
                         input.PropertyName = RetryOnFailureProperty;
                     }
 
@@ -214,13 +224,13 @@ namespace Pelvedor.DataModel {
         internal void ClearCache(bool keepAuthentication = false) {
             // This marks the cached CMSList table of the web service connection as stale. The
             // keepAuthentication argument is not read here.
-            new CMSList(Locator.Get<DataProviderService>().get(Locator.Get<IApplicationService>().BuildTableName(typeof(CMSList).Name), "0", CMSList.WebserviceName)).MakeStale();
+            new CMSList(ServiceLocator.Get<DataProviderService>().get(ServiceLocator.Get<IApplicationService>().BuildTableName(typeof(CMSList).Name), "0", CMSList.WebserviceName)).MakeStale();
         }
 
         internal void ResetPagingParameter() {
             // Only the first paging parameter is expected. SingleOrDefault throws if both a
             // token-style and a URL-style paging parameter are present.
-            WSInputParameter pagingParameter = inputParameters.SingleOrDefault(x => AM.DataProviders.WELL_KNOWN_VALUES.IsNextPagingParameter(x.Value) || AM.DataProviders.WELL_KNOWN_VALUES.IsNextPagingUrlParameter(x.Value));
+            WSInputParameter pagingParameter = inputParameters.SingleOrDefault(x => DataProvider.WELL_KNOWN_VALUES.IsNextPagingParameter(x.Value) || DataProvider.WELL_KNOWN_VALUES.IsNextPagingUrlParameter(x.Value));
             if(pagingParameter == null) return;
 
             // Restoring the default makes the next request start again from the first page.
@@ -230,7 +240,7 @@ namespace Pelvedor.DataModel {
         internal void ExecuteNextPageRequest() {
             // This checks only for the token-style paging parameter, so a definition with only a
             // next-page URL parameter throws here.
-            WSInputParameter pagingParameter = inputParameters.SingleOrDefault(x => AM.DataProviders.WELL_KNOWN_VALUES.IsNextPagingParameter(x.Value));
+            WSInputParameter pagingParameter = inputParameters.SingleOrDefault(x => DataProvider.WELL_KNOWN_VALUES.IsNextPagingParameter(x.Value));
             if(pagingParameter == null) throw new InvalidOperationException("No value for paging token.");
 
             Run(false);
@@ -247,7 +257,7 @@ namespace Pelvedor.DataModel {
             if(OnNextPageAvailable == null)
                 return;
 
-            OnNextPageAvailable(this, new AMWebserviceNextPageOnSuccessEventArgs(nextPageData));
+            OnNextPageAvailable(this, new AMWebserviceNextPageOnSuccessEventArgs(nextPageData, SupportsPaging));
         }
 
         internal void FireOnNextPageFailed(Exception exception = null) {
@@ -323,7 +333,7 @@ namespace Pelvedor.DataModel {
                     IsUploadParameter = (bool)element.Attribute("IsUploadParameter"),
                     Name = element.Attribute("Name").Value,
                     PropertyName = element.Attribute("PropertyName").Value,
-                    Type = element.Attribute("Type").Value,
+                    DataType = element.Attribute("Type").Value,
                     Value = element.Attribute("DefaultValue").Value
                 }));
         }
@@ -355,7 +365,7 @@ namespace Pelvedor.DataModel {
             // WSNameSpace defines equality by value.
             ddNameSpaces = (from el in nsElement.Elements()
                             where el != null && el.HasAttributes && el.Attribute("Prefix") != null && el.Attribute("NSURI") != null
-                            select new WSNameSpace { Prefix = el.Attribute("Prefix").Value, NSURI = el.Attribute("NSURI").Value }).Distinct().ToList();
+                            select new WSNameSpace { Prefix = el.Attribute("Prefix").Value, Uri = el.Attribute("NSURI").Value }).Distinct().ToList();
 
             // Process data tables.
             foreach(var dtElement in outputDefinition.Elements("DataTable"))
@@ -404,7 +414,7 @@ namespace Pelvedor.DataModel {
                 DefaultValue = inputParameterElement.Attribute("DefaultValue").Value,
                 IsUploadParameter = (bool)inputParameterElement.Attribute("IsUploadParameter"),
                 Name = inputParameterElement.Attribute("Name").Value,
-                Type = inputParameterElement.Attribute("Type").Value,
+                DataType = inputParameterElement.Attribute("Type").Value,
                 Value = inputParameterElement.Attribute("DefaultValue").Value
             });
         }
@@ -412,7 +422,7 @@ namespace Pelvedor.DataModel {
         void ParseElementAsNameSpace(XElement nameSpaceElement) {
             ddNameSpaces.Add(new WSNameSpace {
                 Prefix = nameSpaceElement.Attribute("Prefix").Value,
-                NSURI = nameSpaceElement.Attribute("NSURI").Value
+                Uri = nameSpaceElement.Attribute("NSURI").Value
             });
         }
 
@@ -435,15 +445,15 @@ namespace Pelvedor.DataModel {
             if(inputParameters == null)
                 ProcessInputDefinition();
 
-            var matches = inputParameters.Where(param => param.Name.InvariantEquals(parameterName));
+            var matches = inputParameters.Where(param => string.Equals(param.Name, parameterName, StringComparison.OrdinalIgnoreCase));
             // Names are matched case-insensitively. No match throws ArgumentException, and more
             // than one match throws InvalidOperationException from Single.
             if(!matches.Any()) {
-                throw new ArgumentException("No parameter found with matching name ({0}).".InvariantFormat(parameterName));
+                throw new ArgumentException(string.Format(System.Globalization.CultureInfo.InvariantCulture, "No parameter found with matching name ({0}).", parameterName));
             }
 
             var parameter = matches.Single();
-            parameter.ClrValue = parameterValue;
+            parameter.Value = parameterValue;
             if(removeDefaultValue) {
                 parameter.DefaultValue = "";
             }
@@ -452,11 +462,11 @@ namespace Pelvedor.DataModel {
             DataSet = null;
             // Changing an UpdateAfter parameter marks every cached CMSList connection for the web
             // service as stale, so dependent lists reload.
-            if(parameter.PropertyName.InvariantEquals(UpdateAfterProperty)) {
-                var connections = Locator.Get<DataProviderService>().Connections;
-                var tableName = Locator.Get<IApplicationService>().BuildTableName(typeof(CMSList).Name);
+            if(string.Equals(parameter.PropertyName, UpdateAfterProperty, StringComparison.OrdinalIgnoreCase)) {
+                var connections = ServiceLocator.Get<DataProviderService>().Connections;
+                var tableName = ServiceLocator.Get<IApplicationService>().BuildTableName(typeof(CMSList).Name);
 
-                foreach(var dataProvider in connections.Where(dataProvider => dataProvider.TableName.InvariantEquals(tableName) && dataProvider.ApplicationItemName.InvariantEquals(CMSList.WebserviceName))) {
+                foreach(var dataProvider in connections.Where(dataProvider => string.Equals(dataProvider.TableName, tableName, StringComparison.OrdinalIgnoreCase) && string.Equals(dataProvider.ApplicationItemName, CMSList.WebserviceName, StringComparison.OrdinalIgnoreCase))) {
                     dataProvider.MakeStale();
                 }
 
@@ -471,11 +481,11 @@ namespace Pelvedor.DataModel {
                 if(queryBuilder.ToString().Contains(parameter.Name + "=")) continue;
 
                 // Don't add parameters used to track the state of the pagination process.
-                if(AM.DataProviders.WELL_KNOWN_VALUES.IsNextPagingParameter(parameter.Value) || AM.DataProviders.WELL_KNOWN_VALUES.IsNextPagingUrlParameter(parameter.Value)) continue;
+                if(DataProvider.WELL_KNOWN_VALUES.IsNextPagingParameter(parameter.Value) || DataProvider.WELL_KNOWN_VALUES.IsNextPagingUrlParameter(parameter.Value)) continue;
 
                 // Do replacement of {stuff} type parameters in the path
                 if(parameter.Name.Contains("{{") && parameter.Name.Contains("}}")) {
-                    uriBuilder.Path = uriBuilder.Path.Replace(parameter.Name, System.Uri.EscapeDataString(parameter.Value.GetValueOrDefault(Properties.Resources.DataProviderNullValue)));
+                    uriBuilder.Path = uriBuilder.Path.Replace(parameter.Name, System.Uri.EscapeDataString(Convert.ToString(parameter.Value ?? string.Empty, System.Globalization.CultureInfo.InvariantCulture)));
                     continue;
                 }
 
@@ -483,7 +493,7 @@ namespace Pelvedor.DataModel {
                 queryBuilder.Append(queryBuilder.Length > 0 ? '&' : '?');
                 queryBuilder.Append(System.Uri.EscapeDataString(parameter.Name));
                 queryBuilder.Append('=');
-                queryBuilder.Append(System.Uri.EscapeDataString(parameter.Value.GetValueOrDefault(Properties.Resources.DataProviderNullValue)));
+                queryBuilder.Append(System.Uri.EscapeDataString(Convert.ToString(parameter.Value ?? string.Empty, System.Globalization.CultureInfo.InvariantCulture)));
             }
 
             // UriBuilder.Query adds its own leading "?", so stray ones are stripped first to avoid

@@ -6,10 +6,9 @@ using System.Runtime.CompilerServices;
 using Foundation;
 
 using Pelvedor.DataModel;
-using Pelvedor.Extensions;
 using Pelvedor.Services;
 
-using Environment = Pelvedor.DataModel.Environment;
+using Environment = Pelvedor.Environment;
 
 namespace Pelvedor.DataModel {
     [DebuggerDisplay("{Token} v{AuthorizationLevel}")]
@@ -110,10 +109,10 @@ namespace Pelvedor.DataModel {
 
         internal Environment.AuthorizationLevel Level {
             get {
-                // Values at or below None, or not defined in the enum, map to None. For example,
-                // -3 or 99 both give None.
-                if(authorizationLevel <= (int)Environment.AuthorizationLevel.None || !Enum.IsDefined(typeof(Environment.AuthorizationLevel), authorizationLevel)) {
-                    return Environment.AuthorizationLevel.None;
+                // Values at or below Unauthorized, or not defined in the enum, map to Unauthorized.
+                // For example, -3 or 99 both give Unauthorized.
+                if(authorizationLevel <= (int)Environment.AuthorizationLevel.Unauthorized || !Enum.IsDefined(typeof(Environment.AuthorizationLevel), authorizationLevel)) {
+                    return Environment.AuthorizationLevel.Unauthorized;
                 }
 
                 return (Environment.AuthorizationLevel)authorizationLevel;
@@ -131,7 +130,7 @@ namespace Pelvedor.DataModel {
             // unchanged.
             requiresLogin = false;
             token = null;
-            authorizationLevel = (int)Environment.AuthorizationLevel.None;
+            authorizationLevel = (int)Environment.AuthorizationLevel.Unauthorized;
             fullName = null;
             emailAddress = null;
             phoneNumber = null;
@@ -147,6 +146,29 @@ namespace Pelvedor.DataModel {
         internal void Save() {
         }
 
+        /// <summary>
+        /// The user stored on the device for the given account; a user of no or another account
+        /// gives the null user.
+        /// </summary>
+        internal static ApplicationUser FromStorage(Guid userId) {
+            var settings = IoC.ServiceLocator.Get<IApplicationSettingsService>();
+            var user = settings != null ? settings.LoadApplicationUser() : null;
+            if(user == null || (user.AccountId != Guid.Empty && user.AccountId != userId)) {
+                return CreateNull();
+            }
+
+            return user;
+        }
+
+        /// <summary>
+        /// A user that is not signed in: no token and the Unauthorized level.
+        /// </summary>
+        internal static ApplicationUser CreateNull() {
+            return new ApplicationUser {
+                AuthorizationLevel = (int)Environment.AuthorizationLevel.Unauthorized
+            };
+        }
+
         string GetLevelName() {
             // The app initialization token is reported as "System" whatever the stored
             // authorization level is.
@@ -155,15 +177,15 @@ namespace Pelvedor.DataModel {
             }
 
             switch(authorizationLevel) {
-                case(int)Environment.AuthorizationLevel.None:
+                case(int)Environment.AuthorizationLevel.Unauthorized:
                 return "None";
-                case(int)Environment.AuthorizationLevel.Basic:
+                case(int)Environment.AuthorizationLevel.Authorized:
                 return "Basic";
-                case(int)Environment.AuthorizationLevel.Developer:
+                case(int)Environment.AuthorizationLevel.PelveDor:
                 return "Developer";
-                case(int)Environment.AuthorizationLevel.Management:
+                case(int)Environment.AuthorizationLevel.Manager:
                 return "Management";
-                case(int)Environment.AuthorizationLevel.Publish:
+                case(int)Environment.AuthorizationLevel.Boss:
                 return "Publish";
             }
 

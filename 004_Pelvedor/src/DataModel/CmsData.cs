@@ -19,12 +19,66 @@ namespace Pelvedor.DataModel
 		/// </summary>
 		readonly object syncRoot = new object();
 
+		/// <summary>
+		/// The encrypted JSON of every list, keyed by the list's id.
+		/// </summary>
+		readonly Dictionary<Guid, byte[]> encryptedDictionary = new Dictionary<Guid, byte[]>();
+
+		static string ContentDataDirectory
+		{
+			get { return System.IO.Path.Combine(FileSystem.DocumentsFolder, "ContentData"); }
+		}
+
+		/// <summary>
+		/// The lists by name; the first list of a name wins.
+		/// </summary>
+		internal Dictionary<string, CMSList> Lists
+		{
+			get
+			{
+				var lists = new Dictionary<string, CMSList>();
+				foreach (var list in Values)
+				{
+					if (list != null && list.Name != null && !lists.ContainsKey(list.Name))
+						lists.Add(list.Name, list);
+				}
+				return lists;
+			}
+		}
+
+		/// <summary>
+		/// Stores the list under its own id, replacing a list stored there before; null is ignored.
+		/// </summary>
+		internal void AddAltering(CMSList list)
+		{
+			if (list == null)
+				return;
+			Add(list.Id, list);
+		}
+
+		/// <summary>
+		/// Decrypts every entry; the entries are copied under the lock first.
+		/// </summary>
+		public IEnumerator GetEnumerator()
+		{
+			List<KeyValuePair<Guid, byte[]>> entries;
+			lock (syncRoot)
+			{
+				entries = encryptedDictionary.ToList();
+			}
+			foreach (var entry in entries)
+			{
+				var crypto = new CoffeeEncryption(entry.Key.ToString("N"));
+				yield return new KeyValuePair<Guid, CMSList>(entry.Key, JsonConvert.DeserializeObject<CMSList>(crypto.Decrypt(entry.Value)));
+			}
+		}
+
         public void Add(Guid key, CMSList value)
 		{
 			lock (syncRoot) {
                 // Each entry is encrypted with a key derived from its own Guid, so entries cannot
                 // be decrypted with another entry's key.
-                var crypto = new CoffeeEncryption(EncryptionKey.DataKeyString(key));
+                var crypto = new CoffeeEncryption(key.ToString("N"));
                 var data = JsonConvert.SerializeObject(value);
                 var bytes = crypto.Encrypt(data);
 

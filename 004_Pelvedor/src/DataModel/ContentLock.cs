@@ -37,7 +37,16 @@ namespace Pelvedor.DataModel
                 {
                     throw new ArgumentNullException("value");
                 }
+                LockType = applicationItem.ContentLockType;
             }
+        }
+
+        /// <summary>
+        /// Keyed from the item's own id, so a cipher hash only validates for its own item.
+        /// </summary>
+        CoffeeEncryption Crypto
+        {
+            get { return crypto ?? (crypto = new CoffeeEncryption(applicationItem.Id.ToString())); }
         }
 
         internal bool IsLocked_
@@ -86,19 +95,17 @@ namespace Pelvedor.DataModel
             set
             {
                 // In developer mode the key is prefixed so developer settings stay apart from user
-                // settings; otherwise the current user-based key is kept, falling back to the raw
-                // key.
-                var userBasedKey = Environment.IsDevelopoper ?
-                                        string.Format("__Developoper_{0}", key) : applicationSettingsService.Value.UserBasedKey;
-                applicationSettingsService.Value.UserBasedKey = userBasedKey ?? key;
-                var oldValue = applicationSettingsService.Value[key];
+                // settings; otherwise the raw key is used. Values are stored per item.
+                var userBasedKey = Environment.IsDevelopment ?
+                                        string.Format("__Developoper_{0}", key) : key;
+                var oldValue = applicationSettingsService.Value.LoadValue(userBasedKey, null, applicationItem) as string;
                 // Writing a value equal to the stored one is skipped; a null value is always
                 // written.
                 if (value != null && value.Equals(oldValue))
                 {
                     return;
                 }
-                applicationSettingsService.Value[key] = value;
+                applicationSettingsService.Value.SaveValue(userBasedKey, value, applicationItem);
             }
         }
 
@@ -106,8 +113,8 @@ namespace Pelvedor.DataModel
 
         private ContentLock()
         {
-            applicationSettingsService = Services.Injector.Instance.Populate<IApplicationSettingsService>();
-            applicationService = Services.Injector.Instance.Populate<IApplicationService>();
+            applicationSettingsService = new Lazy<IApplicationSettingsService>(() => IoC.ServiceLocator.Get<IApplicationSettingsService>());
+            applicationService = IoC.ServiceLocator.Get<IApplicationService>();
         }
 
         public ContentLock(ApplicationItem instance)
@@ -121,16 +128,16 @@ namespace Pelvedor.DataModel
             // unlock window has expired.
             switch (LockType)
             {
-                case Environment.ContentLockType.VerificationCode:
+                case Environment.ContentLockType.PinCode:
                     userBoundLock = new PinCodeLock(instance);
                     break;
-                case Environment.ContentLockType.GeoFencing:
+                case Environment.ContentLockType.GpsLocation:
                     userBoundLock = new GeoLock(instance);
                     break;
-                case Environment.ContentLockType.Authorization:
+                case Environment.ContentLockType.AuthorizationLevel:
                     userBoundLock = new AuthorizationLock(instance);
                     break;
-                case Environment.ContentLockType.UserGroup:
+                case Environment.ContentLockType.UserGroups:
                     userBoundLock = new UserGroupLock(instance);
                     break;
                 default:
@@ -165,10 +172,8 @@ namespace Pelvedor.DataModel
             Debug.Assert(applicationItem != null);
             ValidateIntegrity();
             // The key is the prefix plus the item id, so each item keeps its own unlock time.
-            string unlockedKey = "__ContentIsUnlocked" + applicationItem.AppItemId;
-            applicationSettingsService.Value.UserBasedKey = "user_based" + unlockedKey;
-            Debug.Assert(applicationSettingsService.Value.UserBasedKey == unlockedKey);
-            var unlockedSetting = applicationSettingsService.Value[unlockedKey];
+            string unlockedKey = ContentLockValueKey + applicationItem.Id;
+            var unlockedSetting = applicationSettingsService.Value.LoadValue(unlockedKey, null, applicationItem) as string;
             // A missing setting counts as tick 0, so the first unlock always asks the user-bound
             // lock.
             var ticksString = unlockedSetting ?? "0";
@@ -176,10 +181,10 @@ namespace Pelvedor.DataModel
             var ticks = long.Parse(ticksString);
             // Ticks are 100-nanosecond units of local time; one second is 10,000,000 ticks.
             var diff = DateTime.Now.Ticks - ticks;
-            var lockDuration = applicationService.FindLatestPublishedApplicationInfo(applicationItem.AppItemId).ContentUnlockDuration;
+            var lockDuration = applicationService.FindLatestPublishedApplicationInfo(applicationItem.Id).ContentUnlockDuration;
             // Within the allowed duration since the last unlock, the item opens without asking
             // again; otherwise the user-bound lock must succeed.
-            if (diff > CallDurationUnlockedTicks(lockDuration))
+            if (diff > lockDuration.Ticks)
             {
                 var success = UserBoundLock.TryToUnlock(arguments);
                 if (success)
@@ -188,10 +193,8 @@ namespace Pelvedor.DataModel
                     // The unlock time is stored only on success, so a failed attempt does not
                     // extend the window.
                     unlockedSetting = DateTime.Now.Ticks.ToString();
-                    var key = "__ContentIsUnlocked" + applicationItem.AppItemId;
-                    applicationSettingsService.Value.UserBasedKey = "user_based" + key;
-                    Debug.Assert(applicationSettingsService.Value.UserBasedKey == key);
-                    applicationSettingsService.Value[key] = unlockedSetting;
+                    var key = ContentLockValueKey + applicationItem.Id;
+                    applicationSettingsService.Value.SaveValue(key, unlockedSetting, applicationItem);
                     if (DidUnlock != null)
                     {
                         DidUnlock(this, EventArgs.Empty);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Foundation;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -35,11 +36,29 @@ namespace Pelvedor.DataModel
         private ApplicationItem lockedApplicationItem;
 
         /// <summary>
+        /// Set by a successful TryToUnlock; IsLocked reports its inverse.
+        /// </summary>
+        protected bool unlocked;
+
+        /// <summary>
+        /// The signed-in user as stored by the settings service, or null when none is stored.
+        /// </summary>
+        protected static ApplicationUser CurrentUser
+        {
+            get
+            {
+                var settings = IoC.ServiceLocator.Get<IApplicationSettingsService>();
+                return settings != null ? settings.LoadApplicationUser() : null;
+            }
+        }
+
+        /// <summary>
         /// Throws on null after assigning, so the field can still hold null once the exception is
         /// raised.
         /// </summary>
         internal ApplicationItem LockedApplicationItem
         {
+            get { return lockedApplicationItem; }
             set
             {
                 lockedApplicationItem = value;
@@ -68,6 +87,54 @@ namespace Pelvedor.DataModel
         {
             LockedApplicationItem = item;
         }
+
+        internal override bool IsLocked()
+        {
+            return !unlocked;
+        }
+
+        /// <summary>
+        /// The device position comes in as LATITUDE and LONGITUDE; it unlocks when it lies within
+        /// the fence's radius (metres) of its centre.
+        /// </summary>
+        internal override bool TryToUnlock(ArgumentStore arguments)
+        {
+            if (!enabled || arguments == null || arguments["Latitude"] == null || arguments["Longitude"] == null)
+            {
+                return false;
+            }
+            var deviceLat = Convert.ToDouble(arguments["Latitude"], System.Globalization.CultureInfo.InvariantCulture);
+            var deviceLng = Convert.ToDouble(arguments["Longitude"], System.Globalization.CultureInfo.InvariantCulture);
+            unlocked = DistanceInMeters(lat, lng, deviceLat, deviceLng) <= radius;
+            return unlocked;
+        }
+
+        /// <summary>
+        /// Sets the fence from LATITUDE, LONGITUDE and RADIUS; the lock stays disabled when one is
+        /// missing.
+        /// </summary>
+        internal override bool PerformInitialSetup(ArgumentStore arguments)
+        {
+            if (arguments == null || arguments["Latitude"] == null || arguments["Longitude"] == null || arguments["Radius"] == null)
+            {
+                return false;
+            }
+            lat = Convert.ToDouble(arguments["Latitude"], System.Globalization.CultureInfo.InvariantCulture);
+            lng = Convert.ToDouble(arguments["Longitude"], System.Globalization.CultureInfo.InvariantCulture);
+            radius = Convert.ToDouble(arguments["Radius"], System.Globalization.CultureInfo.InvariantCulture);
+            enabled = true;
+            return true;
+        }
+
+        static double DistanceInMeters(double lat1, double lng1, double lat2, double lng2)
+        {
+            const double earthRadius = 6371000d;
+            var dLat = (lat2 - lat1) * Math.PI / 180d;
+            var dLng = (lng2 - lng1) * Math.PI / 180d;
+            var a = Math.Sin(dLat / 2) * Math.Sin(dLat / 2) +
+                    Math.Cos(lat1 * Math.PI / 180d) * Math.Cos(lat2 * Math.PI / 180d) * Math.Sin(dLng / 2) * Math.Sin(dLng / 2);
+            return earthRadius * 2 * Math.Atan2(Math.Sqrt(a), Math.Sqrt(1 - a));
+        }
     }
 
     sealed partial class PinCodeLock : UserBoundContentLock
@@ -93,6 +160,39 @@ namespace Pelvedor.DataModel
         internal PinCodeLock(ApplicationItem lockedContentApplicationItem)
         {
             LockedApplicationItem = lockedContentApplicationItem;
+            applicationSettingsService = IoC.ServiceLocator.Get<Services.IApplicationSettingsService>();
+            pinCodeCrypto = new CoffeeEncryption(lockedContentApplicationItem.Id.ToString());
+            PassCode = applicationSettingsService?.LoadValue(PinCodeLockValueKey, null, lockedContentApplicationItem, pinCodeCrypto) as string;
+        }
+
+        internal override bool IsLocked()
+        {
+            return !unlocked;
+        }
+
+        /// <summary>
+        /// Unlocks when PINCODE equals the code stored by PerformInitialSetup.
+        /// </summary>
+        internal override bool TryToUnlock(ArgumentStore arguments)
+        {
+            var entered = arguments != null ? arguments["PinCode"] as string : null;
+            unlocked = !string.IsNullOrEmpty(PassCode) && entered == PassCode;
+            return unlocked;
+        }
+
+        /// <summary>
+        /// Stores PINCODE, encrypted, as the item's code.
+        /// </summary>
+        internal override bool PerformInitialSetup(ArgumentStore arguments)
+        {
+            var code = arguments != null ? arguments["PinCode"] as string : null;
+            if (string.IsNullOrEmpty(code) || applicationSettingsService == null)
+            {
+                return false;
+            }
+            applicationSettingsService.SaveValue(PinCodeLockValueKey, code, LockedApplicationItem, pinCodeCrypto);
+            PassCode = code;
+            return true;
         }
     }
 
@@ -114,6 +214,26 @@ namespace Pelvedor.DataModel
             // The level is read once here, so later changes to the item do not reach this lock.
             RequiredLevel = item.LockAuthorizationLevel;
         }
+
+        internal override bool IsLocked()
+        {
+            return !unlocked;
+        }
+
+        /// <summary>
+        /// Unlocks when the signed-in user's level is at least the required level.
+        /// </summary>
+        internal override bool TryToUnlock(ArgumentStore arguments)
+        {
+            var user = CurrentUser;
+            unlocked = user != null && (int)user.Level >= RequiredLevel;
+            return unlocked;
+        }
+
+        internal override bool PerformInitialSetup(ArgumentStore arguments)
+        {
+            return true;
+        }
     }
 
     sealed partial class UserGroupLock : UserBoundContentLock
@@ -129,6 +249,27 @@ namespace Pelvedor.DataModel
         public UserGroupLock(ApplicationItem item)
         {
             LockedApplicationItem = item;
+        }
+
+        internal override bool IsLocked()
+        {
+            return !unlocked;
+        }
+
+        /// <summary>
+        /// Unlocks when the signed-in user belongs to one of the item's lock groups.
+        /// </summary>
+        internal override bool TryToUnlock(ArgumentStore arguments)
+        {
+            var user = CurrentUser;
+            var groups = LockedApplicationItem.LockUserGroups;
+            unlocked = user != null && user.UserGroups != null && groups != null && user.UserGroups.Any(groups.Contains);
+            return unlocked;
+        }
+
+        internal override bool PerformInitialSetup(ArgumentStore arguments)
+        {
+            return true;
         }
     }
 }

@@ -24,7 +24,7 @@ namespace Pelvedor.DataModel
 			{
 				var query = 
 					from ImageListItem img in this
-					where ((img.AppId == PelveDor.SharedInstance.CurrentApplicationId) && (img.ContentId == image)) && (img.ImageItemId != Guid.Empty)
+					where ((ApplicationInfo.Current != null && img.AppId == ApplicationInfo.Current.Id) && (img.ContentId == image)) && (img.ImageItemId != Guid.Empty)
 					orderby img.Order
 					select img.ImageItemId.ToString();
 				// The query is deferred, so the current application id is read each time the
@@ -50,6 +50,15 @@ namespace Pelvedor.DataModel
 	class ImageListItem : AMObject
 	{
         int order;
+
+        /// <summary>
+        /// The application, the content item and the image this entry links.
+        /// </summary>
+        internal Guid AppId { get; set; }
+
+        internal string ContentId { get; set; }
+
+        internal Guid ImageItemId { get; set; }
 
         internal Guid ImageIdKey
         {

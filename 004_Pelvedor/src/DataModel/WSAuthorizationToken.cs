@@ -81,6 +81,7 @@ namespace Pelvedor.DataModel
 		[DataMember(Name="access_token")]
 		public string AccessToken
 		{
+			get { return accessToken; }
 			set
 			{
 				accessToken = value;
@@ -108,6 +109,7 @@ namespace Pelvedor.DataModel
 		[DataMember(Name="refreshtoken")]
 		public string RefreshToken
 		{
+			get { return refreshToken; }
 			set
 			{
 				refreshToken = value;

@@ -47,6 +47,22 @@ namespace Pelvedor.DataModel
             }
         }
         
+		/// <summary>
+		/// The table of the web service result the field is a column of; null for a field outside
+		/// a table.
+		/// </summary>
+		internal AMDataTable DataTable { get; set; }
+
+		internal string FieldName { get; set; }
+
+		internal bool IsNextPagingParameter { get; set; }
+
+		internal bool IsNextPagingUrlParameter { get; set; }
+
+		internal bool IsTemplatedField { get; set; }
+
+		internal string XmlDataPath { get; set; }
+
 		public WSDataField()
 		{
 		}

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Foundation;
 using System.Diagnostics;
 using Newtonsoft.Json;
@@ -80,6 +81,7 @@ namespace Pelvedor.DataModel
         /// </summary>
         internal object DefaultValue
 		{
+			get { return defaultValue; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -107,7 +109,7 @@ namespace Pelvedor.DataModel
 				int itemsCount = 0;
 				if (webService != null)
 				{
-					itemsCount = webService.Parameters.CountParameter(name);
+					itemsCount = webService.InputParameters.Count(p => p.Name == name);
 				}
                 
 				Debug.Assert(itemsCount < 2);
@@ -141,6 +143,7 @@ namespace Pelvedor.DataModel
 		
         internal string Name
         {
+            get { return name; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
@@ -148,6 +151,14 @@ namespace Pelvedor.DataModel
             }
         }
         
+		/// <summary>
+		/// The web service property the parameter feeds (such as UpdateAfter or RetryOnFailure);
+		/// empty for a plain parameter.
+		/// </summary>
+		internal string PropertyName { get; set; }
+
+		internal bool IsUploadParameter { get; set; }
+
 		internal WSParamterType ParameterType
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -159,6 +170,7 @@ namespace Pelvedor.DataModel
         
 		internal object Value
 		{
+			get { return value; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{

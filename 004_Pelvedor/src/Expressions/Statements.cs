@@ -17,6 +17,24 @@ namespace Pelvedor.Expressions
         }
 
         public abstract void ExecuteForMeasureMode(object context);
+
+        /// <summary>
+        /// The control the value is written to, when there is one.
+        /// </summary>
+        public virtual object OrigTarget { get { return null; } }
+
+        /// <summary>
+        /// While set, Evaluate only measures.
+        /// </summary>
+        public bool MeasureCellSizeMode { get; set; }
+
+        public void Evaluate(object context)
+        {
+            if (MeasureCellSizeMode)
+                ExecuteForMeasureMode(context);
+            else
+                Execute(context);
+        }
     }
 
     class CommandStatement : Statement

@@ -302,6 +302,17 @@ namespace Pelvedor.IoC
         }
 
         /// <summary>
+        /// Whether a service is registered without a tag for the given type.
+        /// </summary>
+        internal bool IsRegistered(Type serviceType)
+        {
+            lock (this.synchronizationToken)
+            {
+                return this.registeredTypes.ContainsKey(new ServiceInfo { ServiceType = serviceType, Tag = null });
+            }
+        }
+
+        /// <summary>
         /// Gets a registered service: the registered instance, the single instance (made on first
         /// use) or a new instance for per-call registrations. Null when nothing is registered.
         /// </summary>

@@ -7,7 +7,6 @@ using System.Diagnostics;
 using Pelvedor.Securing;
 using Pelvedor.DataModel;
 using Pelvedor.Resources;
-using Pelvedor.Services.REST;
 using Pelvedor.Services.REST.Pelvedor;
 
 namespace Pelvedor.Services {
@@ -60,26 +59,27 @@ namespace Pelvedor.Services {
             // Captured before the work folder is wiped and recreated. It is read again after each
             // recreation because the path can depend on the application state.
             string workFolder = ResourceUtilities.GetWorkFolder(application);
+            application.Updating = true;
             try{
                 //Prepare the folders;
                 if (!Directory.Exists(application.WorkFolder))
                     Directory.CreateDirectory(application.WorkFolder);
                 //Delete the update information in case it exists.
-                LocalResourceItem.Remove(ConstantData.ITEM_ServerUpdate, workFolder);
+                File.Delete(Path.Combine(workFolder, ConstantData.ITEM_ServerUpdate));
                 // One encryption instance per run, bound to this application. It is stored in a
                 // field, so two concurrent runs on the same service would overwrite each other's
                 // instance.
-                crypto = new CoffeeEncryption(application);
+                crypto = new CoffeeEncryption(application.DrawingNumber);
                 AMEncryptedDataSet updateData = null;
                 // When nothing is pending, only the folder preparation and the removal of the old
                 // server update item have happened. The out value stays null.
                 var updatePending = AMEncryptedDataSet.UpdatePending(application, out updateData);
                 if (updatePending){
-                    // Every registered lifecycle listener hears about the start before any file is
+                    // The registered lifecycle listener hears about the start before any file is
                     // removed, so it can release files it holds in the work folder.
-                    foreach (object registeredObject in ObjectManager.GetInstances())
-                        if (registeredObject is IApplicationLifeCycle)
-                            ((IApplicationLifeCycle)registeredObject).OnApplicationDeploymentStarted(application);
+                    var lifeCycle = IoC.ServiceLocator.Get<IApplicationLifeCycle>();
+                    if (lifeCycle != null)
+                        lifeCycle.OnApplicationDeploymentStarted(application);
                     //Ensure update target folder is clean
                     Debug.Log(MessageType.Service, "Removing {0}", application.WorkFolder);
                     // First pass: clear the work folder but keep every entry whose upper-cased
@@ -157,7 +157,7 @@ namespace Pelvedor.Services {
                     string escapedDrawingNumber = (application.DrawingNumber ?? string.Empty).Replace("'", "''");
                     // Collects the files recorded for this application's rows in the apps table
                     // and deletes them. Nothing is deleted when the list is empty.
-                    List<string> filesToKill =  deleteFilesFromFolder(dsData.Tables[apps.apps].Select(apps.appsWorkFolder + "='" + escapedDrawingNumber + "'"),application);
+                    List<string> filesToKill =  deleteFilesFromFolder(dsData.Tables[apps.TableName].Select(apps.appsWorkFolder + "='" + escapedDrawingNumber + "'"),application);
                     if (filesToKill.Count >0)
                         deleteFilesInList(filesToKill.ToArray());
                     
@@ -189,9 +189,8 @@ namespace Pelvedor.Services {
                     
                     //Start with the update!
                     AM_state.Current.WriteFlag(MessageType.Service, "Updating application...", AMFlagType.AMUpdate);
-                    // LoadApplication rebuilds the runtime data from the filtered set. It is
-                    // declared in another part of this class, and dsCurrentStructure comes from
-                    // it.
+                    // LoadApplication rebuilds the runtime data from the filtered set, and
+                    // dsCurrentStructure comes from it.
                     LoadApplication(dsUpdate, application, out dsCurrentStructure);
                     missingInstallationFiles.Add(apps.Path);
                     // Removes the staged files. Paths that do not exist, including directories,
@@ -210,7 +209,7 @@ namespace Pelvedor.Services {
                     AMDeploymentInfo versioninfo = new AMDeploymentInfo(dsCurrentStructure);
                     // The application's version is taken from the freshly loaded structure, not
                     // from the package metadata.
-                    application.Version = versioninfo.Version;
+                    application.Version = Convert.ToInt32(versioninfo.Version);
                     
                     //Save the information in the form!!
                     AM_state.Current.ClearFlag(MessageType.Service);
@@ -249,9 +248,8 @@ namespace Pelvedor.Services {
                     // Assigned only after every settings step succeeds. A failure in any earlier
                     // step reaches the catch, which resets this to null.
                     deploymentInformation = versioninfo;
-                    foreach (object registeredObject in ObjectManager.GetInstances())
-                        if (registeredObject is IApplicationLifeCycle)
-                            ((IApplicationLifeCycle)registeredObject).OnApplicationDeploymentComplete(application, versioninfo);
+                    if (lifeCycle != null)
+                        lifeCycle.OnApplicationDeploymentComplete(application, versioninfo);
                     Debug.Log(MessageType.Service, "Completed update process for {0}", application.DrawingNumber);
                 }
                 // Runs for every successful update. It is skipped when nothing was pending,
@@ -262,7 +260,41 @@ namespace Pelvedor.Services {
                 Debug.LogError(MessageType.AMUpdate, ex.Message);
                 deploymentInformation = null;
             }finally{
+                application.Updating = false;
                 AM_state.Current.ClearFlag(MessageType.Service);
+            }
+        }
+
+        /// <summary>
+        /// Loads the application from the update set through the application service; structure is
+        /// the set the application was loaded from.
+        /// </summary>
+        void LoadApplication(DataSet update, ApplicationInfo application, out DataSet structure){
+            ApplicationInfo loaded;
+            applicationService.LoadApplication(update, application, out loaded, null);
+            structure = update;
+        }
+
+        /// <summary>
+        /// The files named by the given rows of the apps table that exist in the working folder of
+        /// the application.
+        /// </summary>
+        List<string> deleteFilesFromFolder(DataRow[] rows, ApplicationInfo application){
+            var files = new List<string>();
+            foreach (DataRow row in rows){
+                if (!row.Table.Columns.Contains(apps.appsFileName) || row.IsNull(apps.appsFileName))
+                    continue;
+                string path = Path.Combine(application.WorkFolder, row[apps.appsFileName].ToString());
+                if (File.Exists(path) && !files.Contains(path))
+                    files.Add(path);
+            }
+            return files;
+        }
+
+        void deleteFilesInList(string[] files){
+            foreach (string file in files){
+                Debug.Log(MessageType.AMUpdate, "Removing " + file);
+                File.Delete(file);
             }
         }
 
@@ -278,11 +310,11 @@ namespace Pelvedor.Services {
         void SaveEncryptedDataSet(DataSet dsUpdate, string filename, CoffeeEncryption coffeeEncryption, ApplicationInfo application)
         {
             Debug.Log(MessageType.AMUpdate, "Saving encrypted data to:" +
-                                            Environment.NewLine +
+                                            System.Environment.NewLine +
                                             "{0}" +
                                             "DataSet loaded.",
                       filename);
-            dsUpdate.Tables[amserializado.amserializado].WriteXml(filename, XmlWriteMode.WriteSchema);
+            dsUpdate.Tables[amserializado.TableName].WriteXml(filename, XmlWriteMode.WriteSchema);
             string customKeyPath = ContextService.Context.PersonalizationFolder + application.DrawingNumber + "_customKey.key";
             string masterKeyPath = ContextService.Context.PersonalizationFolder + application.DrawingNumber + "_masterKey.key";
             if (File.Exists(customKeyPath))
@@ -294,10 +326,10 @@ namespace Pelvedor.Services {
         
         void UpdateUsageUrl(AMDeploymentInfo versioninfo){
             try{
-                if (versioninfo.ApplicationUsageUrl != null
-                    && !string.IsNullOrWhiteSpace(versioninfo.ApplicationUsageUrl.ToString())){
-                    Uri urlToDirectory = ResourceUtilities.CleanURI(versioninfo.ApplicationUsageUrl);
-                    ContextService.Context.ApplicationUsageUrl = urlToDirectory;
+                if (versioninfo.UsageUrl != null
+                    && !string.IsNullOrWhiteSpace(versioninfo.UsageUrl.ToString())){
+                    Uri urlToDirectory = ResourceUtilities.CleanURI(versioninfo.UsageUrl);
+                    ContextService.Context.ApplicationUsageUrl = urlToDirectory.ToString();
                 }
             }catch (Exception ex){
                 // Rethrowing with "throw ex" resets the stack trace to this method. The same
@@ -311,7 +343,7 @@ namespace Pelvedor.Services {
                 if (versioninfo.ImageUrl != null
                     && !string.IsNullOrWhiteSpace(versioninfo.ImageUrl.ToString())){
                     Uri urlToDirectory = ResourceUtilities.CleanURI(versioninfo.ImageUrl);
-                    ContextService.Context.ImageUrl = urlToDirectory;
+                    ContextService.Context.ImageUrl = urlToDirectory.ToString();
                 }
             }catch (Exception ex){
                 throw ex;
@@ -320,10 +352,10 @@ namespace Pelvedor.Services {
         
         void UpdateUpdateUrl(AMDeploymentInfo versioninfo){
             try{
-                if (versioninfo.UpdatesUrl != null
-                    && !string.IsNullOrWhiteSpace(versioninfo.UpdatesUrl.ToString())){
-                    Uri urlToDirectory = ResourceUtilities.CleanURI(versioninfo.UpdatesUrl);
-                    ContextService.Context.UpdateUrl = urlToDirectory;
+                if (versioninfo.UpdateUrl != null
+                    && !string.IsNullOrWhiteSpace(versioninfo.UpdateUrl.ToString())){
+                    Uri urlToDirectory = ResourceUtilities.CleanURI(versioninfo.UpdateUrl);
+                    ContextService.Context.UpdateUrl = urlToDirectory.ToString();
                 }
             }catch (Exception ex){
                 throw ex;
@@ -335,8 +367,8 @@ namespace Pelvedor.Services {
                 // The application flag is skipped for a null application, but the context-wide
                 // push setting is always applied.
                 if (application != null)
-                    application.PushActive = versioninfo.SetUseAMPushNotifications;
-                ContextService.Context.UseAMPushNotifications = versioninfo.SetUseAMPushNotifications;
+                    application.PushActive = versioninfo.PushMessageEnabled;
+                ContextService.Context.UseAMPushNotifications = versioninfo.PushMessageEnabled;
             }catch (Exception ex){
                 throw ex;
             }
@@ -347,8 +379,8 @@ namespace Pelvedor.Services {
                 // The application must not be null here: dereferencing it throws, and the caller's
                 // catch then turns the whole update into a failure.
                 Debug.Log(MessageType.AMUpdate, "UpdateAnalyticsEnabled["+application.DrawingNumber+"]");
-                application.AnalyticsActive = versioninfo.AnaliticasActive;
-                ContextService.Context.AnalyticsEnabled = versioninfo.AnaliticasActive;
+                application.IsAnalyticsEnabled = versioninfo.IsAnalyticsEnabled;
+                ContextService.Context.AnalyticsEnabled = versioninfo.IsAnalyticsEnabled;
             }catch (Exception ex){
                 throw ex;
             }
@@ -356,8 +388,8 @@ namespace Pelvedor.Services {
         
         void UpdateLoggingEnabled(ApplicationInfo application, AMDeploymentInfo versioninfo){
             try{
-                application.SendLog = versioninfo.SetExceptionsLogActive;
-                ContextService.Context.SaveDeviceInformation = versioninfo.SetExceptionsLogActive;
+                application.IsLoggingEnabled = versioninfo.IsLogsEnabled;
+                ContextService.Context.SaveDeviceInformation = versioninfo.IsLogsEnabled;
             }catch (Exception ex){
                 throw ex;
             }
@@ -365,7 +397,7 @@ namespace Pelvedor.Services {
 
         void CheckRuntimeVersionInfo(AMDeploymentInfo versioninfo)
         {
-            ContextService.Context.SetLibraryCompatibilityVersion(versioninfo.LibraryCompatibilityVersion);
+            ContextService.Context.SetLibraryCompatibilityVersion(versioninfo.RuntimeVersion);
         }
         
         /// <summary>
@@ -393,7 +425,7 @@ namespace Pelvedor.Services {
         {
             foreach (DataRow dr in updates.Rows)
             {
-                app.Translation = dr[translationstore.translationstore].ToString();
+                app.Translation = dr[translationstore.translation].ToString();
                 app.TranslationFlags = (TranslationFlags)Enum.Parse(typeof(TranslationFlags), dr[translationstore.translationFlags].ToString());
             }
         }
@@ -406,36 +438,39 @@ namespace Pelvedor.Services {
         /// </summary>
         public void GetUpdate(ApplicationInfo application, Action afterUpdate){
             try{
-                var worker = new BootLoader(ClientFactory.Current, timeout: new TimeSpan(0, AM_variables.timeOutBootLoader, 0));
-                worker.RunWorkerCompleted += (s, e) =>{
+                byte[] received = null;
+                var worker = new BootLoader();
+                // Downloads the update from the context's update url; the download must end within
+                // the boot loader time-out.
+                worker.WorkAction = (progress, state) =>{
+                    var request = System.Net.WebRequest.Create(ContextService.Context.UpdateUrl);
+                    request.Timeout = (int)new TimeSpan(0, AM_variables.timeOutBootLoader, 0).TotalMilliseconds;
+                    using (var response = request.GetResponse())
+                    using (var stream = response.GetResponseStream())
+                    using (var data = new MemoryStream()){
+                        stream.CopyTo(data);
+                        received = data.ToArray();
+                    }
+                    progress(100, ConstantData.ITEM_ServerUpdate);
+                };
+                worker.Completed += (s, e) =>{
                     
                     Debug.Log(MessageType.Service, "Received boot files | DN:{0} SWF:{1}", application.DrawingNumber, application.Version);
                     // A failed download leaves no file behind and does not call afterUpdate.
-                    if (e.EndedExceptionally)
+                    if (e.Error != null || e.Cancelled)
                         return;
                     // Created again because the folder may have been removed while the download
                     // ran. CreateDirectory does nothing if the folder already exists.
                     System.IO.Directory.CreateDirectory(ResourceUtilities.GetWorkFolder(application));
                     var path = Path.Combine(ResourceUtilities.GetWorkFolder(application), ConstantData.ITEM_ServerUpdate);
-                    e.ExtendedData.WriteToFile(path);
+                    File.WriteAllBytes(path, received);
                     if (afterUpdate != null)
                         afterUpdate();
                 };
                 System.IO.Directory.CreateDirectory(ResourceUtilities.GetWorkFolder(application));
-                worker.DownloadFileAsync(application.UpdateUrl, application.WorkFolder,
-                                         ConstantData.ITEM_ServerUpdate, (progress, state) =>{
-                                             
-                                             // The progress state can be the worker itself or a
-                                             // LocalResourceItem. Any other type makes the cast
-                                             // throw.
-                                             if (state is BootLoader)
-                                                 Debug.Log(MessageType.Service, "Received boot files | Progress:{0} WorkingPercentage:{1}", progress.Percentage, progress.WorkingPercentage);
-                                             else{
-                                                 var ld = ((LocalResourceItem)state);
-                                                 Debug.Log(MessageType.Service, "Received boot files | Progress:{0} {1}", progress.Percentage, ld.Path);
-                                             }
-                                         },
-                                         new{application = application, worker = worker, afterUpdate = afterUpdate});
+                worker.Progress += (s, progress) =>
+                                             Debug.Log(MessageType.Service, "Received boot files | Progress:{0} {1}", progress.Percentage, progress.Message);
+                worker.Start(new{application = application, worker = worker, afterUpdate = afterUpdate});
             }catch (Exception ex){
                 Debug.LogError(MessageType.Service, ex.Message);
             }

@@ -13,6 +13,11 @@ namespace Pelvedor.Services
         /// </summary>
         internal ArgumentStore Arguments { get; private set; }
 
+        /// <summary>
+        /// The version the change is recorded under; 0 for the first showing of the new item.
+        /// </summary>
+        internal int Version { get; set; }
+
 		public ApplicationItemChangedEventArgs(ApplicationItem oldApplicationItem, ApplicationItem newApplicationItem)
 		{
 			OldApplicationItem = oldApplicationItem;

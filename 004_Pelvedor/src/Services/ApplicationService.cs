@@ -10,7 +10,6 @@ using System.Xml.Serialization;
 
 using Pelvedor.Services;
 using Pelvedor.Resources;
-using Pelvedor.Services.REST;
 using Pelvedor.Services.REST.Pelvedor;
 using Pelvedor.DataModel;
 
@@ -133,7 +132,7 @@ namespace Pelvedor.Services{
             // added back only when the UUID also matches, and every remaining entry is then
             // updated.
             set{
-                var app = CurrentApplicationItem.RelatedApplication;
+                var app = FindLatestPublishedApplicationInfo(CurrentApplicationItem.Id);
                 var allApps = new List<ApplicationInfo>(from a in InstalledApplications.Values
                                                         where !a.IsDeleted
                                                         select a);
@@ -160,7 +159,7 @@ namespace Pelvedor.Services{
         /// </value>
         public TimeSpan NextUpdateCheckInterval{
             set{
-                var app = CurrentApplicationItem.RelatedApplication;
+                var app = FindLatestPublishedApplicationInfo(CurrentApplicationItem.Id);
                 var allApps = new List<ApplicationInfo>(from a in InstalledApplications.Values
                                                         where !a.IsDeleted
                                                         select a);
@@ -198,7 +197,7 @@ namespace Pelvedor.Services{
         /// </param>
         public ApplicationService(ICMSDataService cmsDataService){
             this.cmsDataService = cmsDataService;
-            serializer = new XmlSerializer(typeof(Dictionary<string, ApplicationInfo>));
+            serializer = new XmlSerializer(typeof(List<ApplicationInfo>));
             // Every instance that asks for "sync_apps" shares this lock object, so deletes and
             // synchronized operations are serialized across instances.
             syncRoot = ContextService.Context.GetDataBaseObject("sync_apps");
@@ -210,14 +209,23 @@ namespace Pelvedor.Services{
                 // Version 0 records the initial-video usage for the item itself. Any other version
                 // records an access usage under that version, using the current item's client id.
                 if (e.Version == 0){
-                    if (e.NewApplicationItem == null || e.NewApplicationItem.RelatedApplication == null)
+                    var related = e.NewApplicationItem == null ? null : FindLatestPublishedApplicationInfo(e.NewApplicationItem.Id);
+                    if (related == null)
                         return;
-                    AddUsage(e.NewApplicationItem.ID, AmUsageType.USUARIO_VIDEO_INICIAL, null, e.NewApplicationItem.RelatedApplication.ClientIdentification);
+                    AddUsage(e.NewApplicationItem.Id, AmUsageType.USUARIO_VIDEO_INICIAL, null, related.ClientIdentification);
                 }else
-                    AddUsage(e.Version, AmUsageType.USUARIO_ACCESO, null, CurrentApplicationItem.ClientIdentification);
+                    AddUsage(e.Version, AmUsageType.USUARIO_ACCESO, null, FindLatestPublishedApplicationInfo(CurrentApplicationItem.Id).ClientIdentification);
             };
         }
         
+        /// <summary>
+        /// Logs a usage of the given kind: the item or version used, an optional detail and the
+        /// client id of the application it belongs to.
+        /// </summary>
+        void AddUsage(object usedId, AmUsageType usageType, string detail, int clientIdentification){
+            Debug.Log(MessageType.Service, "Usage {0} | {1} | {2} | client {3}", usageType, usedId, detail, clientIdentification);
+        }
+
         /// <summary>
         /// Assigns the custom properties.
         /// </summary>
@@ -239,7 +247,7 @@ namespace Pelvedor.Services{
                 // every match is applied. A value that does not parse throws from int.Parse or
                 // short.Parse and stops the remaining assignments.
                 props.Where(p => p.GetCustomAttribute(typeof(AMCustomPropertyAttribute)) != null)
-                    .Join(properties, p => ((AMCustomPropertyAttribute)p.GetCustomAttribute(typeof(AMCustomPropertyAttribute))).ColumnName, pr => pr.Identifier, 
+                    .Join(properties, p => ((AMCustomPropertyAttribute)p.GetCustomAttribute(typeof(AMCustomPropertyAttribute))).ColumnName, pr => pr.Key, 
                           (p, pr) => new{Prop = p, PropValue = pr.Value}).All(pre =>{
                               if (pre.Prop.PropertyType == typeof(System.String))
                                   pre.Prop.SetValue(applicationInstance, pre.PropValue, null);
@@ -268,33 +276,33 @@ namespace Pelvedor.Services{
             string[] optionalTables = new string[]{erpConditionTemplates.TableName};
             //Mandatory templates
             string[] mandatoryTables = new string[]{cmsDataTemplates.TableName,
-                propertydefinitions.propertydefinitions,
-                proxies.proxies,
-                proxyparametersvalues.proxyparametersvalues,
-                propertyvalues.propertyvalues,
-                filtertemplates.filtertemplates,
-                propertydefinitionfiltervalues.propertydefinitionfiltervalues,
-                filtertemplatedrawingnumber.filtertemplatedrawingnumber,
-                filtertemplateItemsContent.filtertemplateItemsContent,
-                filtertemplatelevels.filtertemplatelevels,
-                cmsdatatemplateitems.cmsdatatemplateitems,
-                cmsdatatemplatemapping.cmsdatatemplatemapping,
-                erptables.erptables,
-                erpOperations.erpOperations,
-                webservicestable.webservicestable,
-                servicearguments.servicearguments,
-                webservicescolumnmapping.webservicescolumnmapping,
+                propertydefinitions.TableName,
+                proxies.TableName,
+                proxyparametersvalues.TableName,
+                propertyvalues.TableName,
+                filtertemplates.TableName,
+                propertydefinitionfiltervalues.TableName,
+                filtertemplatedrawingnumber.TableName,
+                filtertemplateItemsContent.TableName,
+                filtertemplatelevels.TableName,
+                cmsdatatemplateitems.TableName,
+                cmsdatatemplatemapping.TableName,
+                erptables.TableName,
+                erpOperations.TableName,
+                webservicestable.TableName,
+                servicearguments.TableName,
+                webservicescolumnmapping.TableName,
                 servicesData.servicesDataTableName,
-                querycolumnbyservice.querycolumnbyservice};
+                querycolumnbyservice.TableName};
             // An optional table is copied only when it exists and the condition-templates table
             // has rows. Every mandatory table that exists in the update is appended to the runtime
             // table of the same name, which must already exist.
             foreach (var table in optionalTables)
                 if (applicationInstance.UpdateData.Tables.Contains(table) && applicationInstance.UpdateData.Tables[erpConditionTemplates.TableName].Rows.Count > 0)
-                    applicationInstance.RuntimeData.Tables[table].ImportRows(applicationInstance.UpdateData.Tables[table].Rows);
+                    applicationInstance.RuntimeData.Tables[table].Merge(applicationInstance.UpdateData.Tables[table]);
             foreach (var table in mandatoryTables)
                 if (applicationInstance.UpdateData.Tables.Contains(table))
-                    applicationInstance.RuntimeData.Tables[table].ImportRows(applicationInstance.UpdateData.Tables[table].Rows);
+                    applicationInstance.RuntimeData.Tables[table].Merge(applicationInstance.UpdateData.Tables[table]);
         }
         
         /// <summary>
@@ -331,7 +339,7 @@ namespace Pelvedor.Services{
             // Does nothing with the custom widget table beyond logging whether it exists. The real
             // work is restoring container order.
             Debug.Log(MessageType.Service,"MoveCustomWidgets | DN:{0} (application.contains({1})==\"{2}\")", app.DrawingNumber, 
-                         customwidget.customwidget, app.RuntimeData.Tables.Contains(customwidget.customwidget));
+                         customwidget.TableName, app.RuntimeData.Tables.Contains(customwidget.TableName));
 
             // check for proper order
             List<ApplicationItem> killList;
@@ -342,7 +350,7 @@ namespace Pelvedor.Services{
         }
         
         void PrepareItem(ApplicationItem item){
-            item.Uuid = item.RecordID;
+            item.Uuid = item.Id;
             item.Order = 0;
             item.IsLeaf = true;
         }
@@ -403,7 +411,7 @@ namespace Pelvedor.Services{
                 var parentProvider = app.ServiceProviders.FirstOrDefault(sp => sp.ClientIdentification == clientid);
                 if (item.Order == null){
                     Debug.LogError(MessageType.Service,"Killing {0}|{1}|{2} for being outside the tree!", 
-                                  item.RecordID, item.ServiceProvider.Identification, item.ServiceProvider.DisplayName);
+                                  item.Id, item.ServiceProvider.ApplicationItem?.Id, item.ServiceProvider.ApplicationItem?.Caption);
                     killList.Add(item);
                     continue;
                 }
@@ -417,7 +425,7 @@ namespace Pelvedor.Services{
                 // children at or after the new item's order down by one. For example, children
                 // with orders 2 and 3 become 3 and 4 when an item is inserted at order 2. The
                 // order is compared before Order is assigned below.
-                var obj = app.objectStore.Search(a => a.Order == order - 1).FirstOrDefault();
+                var obj = app.Items.FindAll(a => a.Order == order - 1).FirstOrDefault();
                 if (obj != null){
                     var childs = obj.Children.OrderBy(a => a.Order);
                     for (int i = 0; i < childs.Count(); i++){
@@ -429,17 +437,34 @@ namespace Pelvedor.Services{
                     Debug.Log(MessageType.Service,"Failed to retrieve EID {0}", order - 1);
                 applicationItem.Order = order;
                 applicationItem.AmFirstGenerationHash = applicationItem.GetBaseHashGuid();
-                // The item is removed first so that re-adding it to the table, Items and
-                // objectStore leaves no duplicate.
-                app.RemoveApplicationItem(applicationItem);
-                app.RuntimeData.Tables[AMUtility.APPLICATION_ITEMS_TABLE_NAME].Rows.Add(applicationItem.GetDataRow());
+                // The item is removed first so that re-adding it to the table and Items leaves
+                // no duplicate. Items is then put back in order.
+                app.RemoveById(applicationItem.Id);
+                app.RuntimeData.Tables[AMUtility.APPLICATION_ITEMS_TABLE_NAME].Rows.Add(applicationItem.GetDataRow(app.RuntimeData.Tables[AMUtility.APPLICATION_ITEMS_TABLE_NAME]));
                 app.Items.Add(applicationItem);
-                app.objectStore.Insert(applicationItem.Order ?? 0, applicationItem);
-                Debug.Log(MessageType.Service,"Order is possibly restored for {0}|{1}", applicationItem.ClientIdentification, applicationItem.DisplayName);
+                app.Items.Sort(TheOrderComparer ?? (TheOrderComparer = new OrderComparer()));
+                Debug.Log(MessageType.Service,"Order is possibly restored for {0}|{1}", parentProvider?.ClientIdentification, applicationItem.Caption);
             }
             Debug.Log(MessageType.Service,"{0} items to be killed",killList.Count);
             if (killList.Count > 0)
                 DeleteOrphanedItems(app, killList);
+        }
+        /// <summary>
+        /// Takes every item of the kill list out of the application: out of its items, out of the
+        /// children of its parent and out of the runtime item table.
+        /// </summary>
+        static void DeleteOrphanedItems(ApplicationInfo app, List<ApplicationItem> killList){
+            foreach (var item in killList){
+                Debug.Log(MessageType.Service, "Deleting orphan {0}|{1}", item.Id, item.Caption);
+                app.RemoveById(item.Id);
+                if (item.Parent != null && item.Parent.Children != null)
+                    item.Parent.Children.Remove(item);
+                var table = app.RuntimeData == null ? null : app.RuntimeData.Tables[AMUtility.APPLICATION_ITEMS_TABLE_NAME];
+                if (table == null || !table.Columns.Contains("Id"))
+                    continue;
+                foreach (var row in table.Select("Id = '" + item.Id + "'"))
+                    table.Rows.Remove(row);
+            }
         }
         #endregion get orphan
         #region cache
@@ -579,17 +604,17 @@ namespace Pelvedor.Services{
                 filter = (n) => restrictToApplication(n) && baseFilter(n);
             }
             System.IO.DirectoryInfo cacheFolder = new System.IO.DirectoryInfo(cachePath);
-            List<LocalResourceItem> drawFolders = cacheFolder.GetDirectories().Where(fol => filter(fol.FullName)).Select(DrawingNumberFilter).ToList<LocalResourceItem>();
-            foreach (LocalResourceItem folder in drawFolders){
+            List<DirectoryInfo> drawFolders = cacheFolder.GetDirectories().Where(fol => filter(fol.FullName)).ToList();
+            foreach (DirectoryInfo folder in drawFolders){
                 var cacheFiles = folder.GetFiles("*", SearchOption.AllDirectories);
                 //Criteria used to delete not used objects) and old objects
                 if (application != null){
                     string installationPath = ContextService.Context.InstallationPath;
                     List<string> appFilePaths = new List<string>();
                     foreach (ApplicationItem item in application.Items){
-                        LocalResourceItem resource = item.GetObjectResource();
-                        if (!appFilePaths.Contains(resource.Path))
-                            appFilePaths.Add(resource.Path);
+                        string resource = ResourceUtilities.GetObjectResourcePath(application, item);
+                        if (!appFilePaths.Contains(resource))
+                            appFilePaths.Add(resource);
                     }
                     foreach (FileInfo fileToErase in cacheFiles){
                         string filePath = fileToErase.FullName.Replace(installationPath, "");
@@ -856,7 +881,7 @@ namespace Pelvedor.Services{
                         // This loop runs before the null check below, so a null list from
                         // LoadAppsFromFile throws here and the else branch cannot run.
                         foreach (ApplicationInfo app in apps)
-                            app.SortApplicationItems();
+                            app.Items?.Sort(TheOrderComparer ?? (TheOrderComparer = new OrderComparer()));
                         if (apps != null){
                             foreach (var app in apps){
                                 // The first entry wins: a duplicate drawing number leaves the
@@ -910,6 +935,29 @@ namespace Pelvedor.Services{
             }
         }
 
+        /// <summary>
+        /// The applications saved in the applications file; an empty list when the file is missing.
+        /// </summary>
+        List<ApplicationInfo> LoadAppsFromFile(){
+            string path = ContextService.Context.ApplicationsFilePath;
+            if (!File.Exists(path))
+                return new List<ApplicationInfo>();
+            using (var stream = File.OpenRead(path))
+                return (List<ApplicationInfo>)serializer.Deserialize(stream);
+        }
+
+        /// <summary>
+        /// Writes the installed applications, deleted ones included, to the applications file.
+        /// </summary>
+        void SaveApplications(){
+            List<ApplicationInfo> apps;
+            lock (syncRoot)
+                apps = new List<ApplicationInfo>(installedApplications.Values);
+            Directory.CreateDirectory(ContextService.Context.InstallationPath);
+            using (var stream = File.Create(ContextService.Context.ApplicationsFilePath))
+                serializer.Serialize(stream, apps);
+        }
+
         #endregion
         
         
@@ -935,6 +983,19 @@ namespace Pelvedor.Services{
         #endregion
 
         partial class OrderComparer : IComparer<ApplicationItem>{
+            /// <summary>
+            /// By Order, items without an order last; then by caption.
+            /// </summary>
+            public int Compare(ApplicationItem x, ApplicationItem y){
+                if (x == y)
+                    return 0;
+                if (x == null)
+                    return 1;
+                if (y == null)
+                    return -1;
+                int result = (x.Order ?? int.MaxValue).CompareTo(y.Order ?? int.MaxValue);
+                return result != 0 ? result : string.Compare(x.Caption, y.Caption, StringComparison.Ordinal);
+            }
         }
     }
 }

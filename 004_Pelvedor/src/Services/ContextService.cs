@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace Pelvedor.Services
 {
@@ -33,7 +34,7 @@ namespace Pelvedor.Services
 		/// </summary>
 		internal static void RegisterService<TService>(TService service)
 		{
-			AppData.Instance.Register(service);
+			AppData.Instance.RegisterInstance(service, null);
 		}
 
 		/// <summary>
@@ -41,7 +42,7 @@ namespace Pelvedor.Services
 		/// </summary>
 		internal TService GetRegisteredObject<TService>()
 		{
-			return AppData.Instance.Resolve<TService>(true);
+			return IoC.ServiceLocator.Get<TService>();
 		}
 
 		/// <summary>
@@ -70,14 +71,15 @@ namespace Pelvedor.Services
 		}
 
 		/// <summary>
-		/// The folder that holds the installed applications; ends in a path separator.
+		/// The folder that holds the installed applications, the runtime folder in the current
+		/// directory that a runtime download fills; ends in a path separator.
 		/// </summary>
 		internal string InstallationPath
 		{
 			get
 			{
 				if (installationPath == null)
-					installationPath = Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "Applications") + Path.DirectorySeparatorChar;
+					installationPath = Path.Combine(System.Environment.CurrentDirectory, "runtime") + Path.DirectorySeparatorChar;
 				return installationPath;
 			}
 			set { installationPath = value; }
@@ -123,7 +125,17 @@ namespace Pelvedor.Services
 		/// </summary>
 		internal string ClientIdentification { get; set; } = "";
 
-		internal ClientPhoneRegisteredStatus ClientPhoneRegisteredStatus { get; set; }
+		ClientPhoneRegisteredStatus? clientPhoneRegisteredStatus;
+
+		/// <summary>
+		/// Until set, a device counts as registered when applications are installed on it, since
+		/// the CMS delivers them to registered devices only.
+		/// </summary>
+		internal ClientPhoneRegisteredStatus ClientPhoneRegisteredStatus
+		{
+			get { return clientPhoneRegisteredStatus ?? (File.Exists(ApplicationsFilePath) ? ClientPhoneRegisteredStatus.REGISTERED : ClientPhoneRegisteredStatus.NONE); }
+			set { clientPhoneRegisteredStatus = value; }
+		}
 
 		internal PelvedorLevels PelvedorLevel { get; set; }
 
@@ -178,5 +190,80 @@ namespace Pelvedor.Services
 		/// Called with the drawing number of an application whose update finished.
 		/// </summary>
 		internal Action<string> OnUpdateFinished { get; set; }
+
+		/// <summary>
+		/// Raised with each signal the app fires, such as going to the background.
+		/// </summary>
+		internal event Action<Signals> CustomSignal;
+
+		internal void FireCustomSignal(Signals signal)
+		{
+			var handler = CustomSignal;
+			if (handler != null)
+				handler(signal);
+		}
+
+		/// <summary>
+		/// The installed application in front: the one with the current drawing number, else the
+		/// first installed one that is not deleted; null when none is installed.
+		/// </summary>
+		internal ApplicationInfo GetApplicationOrNull()
+		{
+			var service = ApplicationService;
+			if (service == null || service.InstalledApplications.Count == 0)
+				return null;
+			ApplicationInfo app;
+			if (!string.IsNullOrEmpty(DrawingNumber) && service.InstalledApplications.TryGetValue(DrawingNumber, out app) && !app.IsDeleted)
+				return app;
+			return service.InstalledApplications.Values.FirstOrDefault(a => !a.IsDeleted);
+		}
+
+		/// <summary>
+		/// The user of the application in front; null when no application is.
+		/// </summary>
+		internal DataModel.ApplicationUser GetCurrentUser()
+		{
+			var app = GetApplicationOrNull();
+			return app == null ? null : app.ApplicationUserInstance;
+		}
+
+		/// <summary>
+		/// The folder for cached data of the installation.
+		/// </summary>
+		internal string CacheLocation
+		{
+			get { return InstallationPath + "Cache" + Path.DirectorySeparatorChar; }
+		}
+
+		internal double UserLatitude { get; private set; }
+
+		internal double UserLongitude { get; private set; }
+
+		/// <summary>
+		/// Keeps the user's last known location, sent along for push messages.
+		/// </summary>
+		internal void SetUserLocation(double latitude, double longitude)
+		{
+			UserLatitude = latitude;
+			UserLongitude = longitude;
+		}
+
+		/// <summary>
+		/// The push token of this device; null until the device registered for push messages.
+		/// </summary>
+		internal string CustomDeviceId { get; private set; }
+
+		internal void SetCustomDeviceId(string deviceId)
+		{
+			CustomDeviceId = deviceId;
+		}
+
+		/// <summary>
+		/// The name of the backend instance the app talks to.
+		/// </summary>
+		internal string GetCurrentInstanceName()
+		{
+			return PelvedorLevel.ToString();
+		}
 	}
 }

@@ -20,6 +20,11 @@ namespace Pelvedor.Services
 		ApplicationItem CurrentItem { set; }
 
 		/// <summary>
+		/// The application in front.
+		/// </summary>
+		ApplicationInfo CurrentApplication { get; }
+
+		/// <summary>
 		/// The newest installed (not deleted) application that holds the item with the given id.
 		/// </summary>
 		ApplicationInfo FindLatestPublishedApplicationInfo(Guid applicationItemId);
@@ -36,5 +41,10 @@ namespace Pelvedor.Services
 		Task<ApplicationInfo> ApplicationInformation(string drawingNumber);
 
 		void PerformSynchronizedOperation(Action<IApplicationService> operation);
+
+		/// <summary>
+		/// Rebuilds the application from the given data set; loaded is the application rebuilt.
+		/// </summary>
+		void LoadApplication(System.Data.DataSet structure, ApplicationInfo current, out ApplicationInfo loaded, ProgressCallback progress);
 	}
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Runtime.CompilerServices;
 using Foundation;
 using UIKit;
@@ -18,5 +19,16 @@ namespace Pelvedor.Services
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ProcessLocalNotification(UILocalNotification notification);
+
+        /// <summary>
+        /// Handles a notification the app received while running, or the action the user chose on
+        /// it; completionHandler is called when done.
+        /// </summary>
+        void HandleNotification(NSDictionary userInfo, string actionIdentifier = null, Action completionHandler = null);
+
+        /// <summary>
+        /// The notification settings the user allowed.
+        /// </summary>
+        void UserDidRegisterUserNotificationSettings(UIUserNotificationSettings notificationSettings);
     }
 }

@@ -1,4 +1,6 @@
+using System;
 using System.Runtime.CompilerServices;
+using CoreLocation;
 
 namespace Pelvedor.Services
 {
@@ -32,5 +34,25 @@ namespace Pelvedor.Services
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void StopMonitoringForRegion(string regionName);
+
+        /// <summary>
+        /// Raised when a requested location arrives.
+        /// </summary>
+        event EventHandler LocationChanged;
+
+        /// <summary>
+        /// The last location received; null while there is no fix.
+        /// </summary>
+        CLLocationCoordinate2D? GetCoordinate();
+
+        /// <summary>
+        /// Whether the device can determine its location.
+        /// </summary>
+        bool CanOperate();
+
+        /// <summary>
+        /// Asks for the current location; LocationChanged is raised when it arrives.
+        /// </summary>
+        void RequestLocationChange();
     }
 }

@@ -85,6 +85,20 @@ namespace Pelvedor.Services
             }
         }
 
+        internal UIUserNotificationSettings NotificationSettings { get; private set; }
+
+        public void HandleNotification(NSDictionary userInfo, string actionIdentifier = null, Action completionHandler = null)
+        {
+            ProcessNotification(userInfo, false);
+            if (completionHandler != null)
+                completionHandler();
+        }
+
+        public void UserDidRegisterUserNotificationSettings(UIUserNotificationSettings notificationSettings)
+        {
+            NotificationSettings = notificationSettings;
+        }
+
         private void ShowNotificationMessage(NSDictionary payload)
         {
             // Only an "alert" value that is a plain string is shown. Any other alert form is

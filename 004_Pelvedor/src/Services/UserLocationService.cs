@@ -33,12 +33,42 @@ namespace Pelvedor.Services
 
         public event EventHandler LocationServicesAvailabilityChanged;
 
+        public event EventHandler LocationChanged;
+
+        private CLLocationCoordinate2D? coordinate;
+
+        public CLLocationCoordinate2D? GetCoordinate()
+        {
+            return coordinate;
+        }
+
+        public bool CanOperate()
+        {
+            return CLLocationManager.LocationServicesEnabled;
+        }
+
+        public void RequestLocationChange()
+        {
+            locationManager.RequestLocation();
+        }
+
+        private void HandleLocationsUpdated(object sender, CLLocationsUpdatedEventArgs e)
+        {
+            if (e.Locations == null || e.Locations.Length == 0)
+                return;
+            coordinate = e.Locations[e.Locations.Length - 1].Coordinate;
+            var handler = LocationChanged;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+        }
+
         public UserLocationService() : base()
         {
             locationManager = new CLLocationManager();
             locationManager.AuthorizationChanged += HandleLocationServiceAuthorizationChanged;
             locationManager.RegionEntered += HandleRegionEntered;
             locationManager.RegionLeft += HandleRegionLeft;
+            locationManager.LocationsUpdated += HandleLocationsUpdated;
 
             this.regionsBeingMonitored = new Dictionary<String, CLRegion>();
             this.synchronizationToken = new object();

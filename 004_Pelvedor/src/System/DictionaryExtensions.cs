@@ -5,6 +5,15 @@ namespace System
 	internal static class DictionaryExtensions
 	{
 		/// <summary>
+		/// The value under key, or the type's default when the key is missing.
+		/// </summary>
+		internal static TValue GetValueOrDefault<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
+		{
+			TValue value;
+			return dictionary.TryGetValue(key, out value) ? value : default(TValue);
+		}
+
+		/// <summary>
 		/// Copies every entry of source into dest; source wins where both have a key.
 		/// </summary>
 		internal static void Merge<TKey, TValue>(this IDictionary<TKey, TValue> dest, IEnumerable<KeyValuePair<TKey, TValue>> source)

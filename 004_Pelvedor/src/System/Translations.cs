@@ -575,7 +575,7 @@ namespace System
 
                 var                                  appInfo = ApplicationInfo.Current;
                 bool                                 loaded  = false;
-                object                               backup  = "cms_" + appInfo.id + "_" + xliff + ".json";
+                object                               backup  = "cms_" + appInfo.Id + "_" + xliff + ".json";
 
                 var path = Dirs.Application.Combine(backup.ToString());
 

@@ -27,6 +27,7 @@ namespace UIKit
 		public static UIFont FromName (string name, nfloat size) => string.IsNullOrEmpty (name) ? null : new UIFont (name, size);
 		public static UIFont SystemFontOfSize (nfloat size) => new UIFont (".SFUI-Regular", size);
 		public static UIFont BoldSystemFontOfSize (nfloat size) => new UIFont (".SFUI-Bold", size);
+		public static UIFont PreferredHeadline => new UIFont (".SFUI-Semibold", 17);
 		public static UIFont ItalicSystemFontOfSize (nfloat size) => new UIFont (".SFUI-Italic", size);
 		public UIFont WithSize (nfloat size) => new UIFont (Name, size);
 

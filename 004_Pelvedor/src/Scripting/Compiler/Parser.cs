@@ -665,6 +665,7 @@ namespace Pelvedor.DataModel
 		/// </summary>
 		public string Key
 		{
+			get { return _key; }
 		    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set
 			{ SetProperty(ref _key, value); }
 		}
@@ -674,6 +675,7 @@ namespace Pelvedor.DataModel
 		/// </summary>
 		public string Value
 		{
+			get { return _value; }
 		    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set
 			{ SetProperty(ref _value, value); }
 		}
@@ -883,6 +885,19 @@ namespace Pelvedor.DataModel
 		public AMDataTable()
 		{
 		}
+
+		/// <summary>
+		/// Initializes a table of a web service result whose rows are found at the given path.
+		/// </summary>
+		internal AMDataTable(string dataColumnPath)
+		{
+			DataColumnPath = dataColumnPath;
+		}
+
+		/// <summary>
+		/// The path in a web service result under which the rows of this table are found.
+		/// </summary>
+		internal string DataColumnPath { get; set; }
 
 		/// <summary>
 		/// Gets the id of the parent application.

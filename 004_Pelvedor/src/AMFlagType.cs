@@ -1,0 +1,11 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// What the application is busy with while a state flag is set.
+	/// </summary>
+	internal enum AMFlagType
+	{
+		None,
+		AMUpdate
+	}
+}

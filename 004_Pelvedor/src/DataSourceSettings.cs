@@ -1,0 +1,9 @@
+namespace Pelvedor
+{
+    /// <summary>
+    /// The settings of the data source a login is made against.
+    /// </summary>
+    internal class DataSourceSettings
+    {
+    }
+}

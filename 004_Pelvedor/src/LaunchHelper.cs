@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+
+using Foundation;
+
+namespace Pelvedor
+{
+    /// <summary>
+    /// State of the launch in progress: the launch options, the screens built for the pages, the
+    /// app's internal id from its settings, and the runtime download address.
+    /// </summary>
+    internal static class LaunchHelper
+    {
+        /// <summary>
+        /// The address a runtime descriptor is downloaded from when no application is installed.
+        /// The setting PELVEDOR_RUNTIME_URL points it elsewhere, e.g. at this machine.
+        /// </summary>
+        internal const string DefaultRuntimeUrl = "https://runtime.pelvedor.com/ios/runtime.json";
+
+        internal static bool _message;
+
+        internal static bool Initializing { get; set; }
+
+        internal static bool MivoRioDesigner { get; set; }
+
+        internal static bool NeedsMirror { get; set; }
+
+        internal static string AppInternalId { get; set; }
+
+        internal static string ScriptMessage { get; set; }
+
+        internal static NSDictionary LaunchOptions { get; set; }
+
+        internal static Dictionary<string, object> Screen { get; set; } = new Dictionary<string, object>();
+
+        internal static string RuntimeUrl
+        {
+            get { return System.Environment.GetEnvironmentVariable("PELVEDOR_RUNTIME_URL") ?? DefaultRuntimeUrl; }
+        }
+
+        /// <summary>
+        /// Checks that the application carries its settings and takes its internal id from them.
+        /// </summary>
+        internal static void AssertSettings(IDictionary<string, string> settings)
+        {
+            if (settings == null)
+                throw new InvalidOperationException("The application has no settings.");
+            string internalId;
+            if (!settings.TryGetValue("AppInternalId", out internalId) || string.IsNullOrEmpty(internalId))
+                throw new InvalidOperationException("The application settings have no AppInternalId.");
+            AppInternalId = internalId;
+        }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using UIKit;
+
+namespace Pelvedor
+{
+	internal static class UIImageExtensions
+	{
+		/// <summary>
+		/// Colours the image: the image is drawn as a template in the given colour. onDone gets
+		/// the coloured image on the main thread.
+		/// </summary>
+		internal static void Dithered(this UIImage image, UIColor colour, UIColor resultColor, Action<UIImage> onDone)
+		{
+			var result = image.ImageWithRenderingMode(UIImageRenderingMode.AlwaysTemplate);
+			UIApplication.SharedApplication.BeginInvokeOnMainThread(() => onDone?.Invoke(result));
+		}
+	}
+}

@@ -1,0 +1,48 @@
+using System;
+using System.Linq;
+
+using UIKit;
+
+namespace Pelvedor
+{
+    /// <summary>
+    /// Puts content into the app's structure and presents pages over it.
+    /// </summary>
+    internal static class ViewControllerExtensions
+    {
+        /// <summary>
+        /// Makes content the structure's content: the root of a navigation structure, else its
+        /// only child.
+        /// </summary>
+        internal static void SetContentViewController(this UIViewController structure, UIViewController content)
+        {
+            if (content == null)
+                return;
+            var navigation = structure as UINavigationController;
+            if (navigation != null)
+            {
+                navigation.SetViewControllers(new[] { content }, false);
+                return;
+            }
+            foreach (var child in structure.ChildViewControllers)
+            {
+                child.View.RemoveFromSuperview();
+                child.RemoveFromParentViewController();
+            }
+            structure.AddChildViewController(content);
+            content.View.Frame = structure.View.Bounds;
+            structure.View.AddSubview(content.View);
+        }
+
+        /// <summary>
+        /// Presents the controller over the key window's topmost presented controller.
+        /// </summary>
+        internal static void PresentModalViewController(this UIViewController controller, bool animated)
+        {
+            var top = UIApplication.SharedApplication.KeyWindow.RootViewController;
+            while (top.PresentedViewController != null)
+                top = top.PresentedViewController;
+            top.PresentViewController(controller, animated, null);
+        }
+    }
+}

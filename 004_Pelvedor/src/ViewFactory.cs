@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using CoreGraphics;
+using UIKit;
+
+namespace Pelvedor
+{
+    /// <summary>
+    /// Builds the view of a page: its caption and one row per item on it. The views built per page
+    /// are kept until CloseAllViews.
+    /// </summary>
+    internal static class ViewFactory
+    {
+        const float RowHeight = 44;
+
+        static readonly Dictionary<ApplicationItem, List<UIView>> openViews = new Dictionary<ApplicationItem, List<UIView>>();
+
+        internal static UIView CreateView(ApplicationItem page, ApplicationInfo app)
+        {
+            var bounds = UIScreen.MainScreen.Bounds;
+            var view = new UIView(bounds) { BackgroundColor = UIColor.White };
+            view.AddSubview(new UILabel(new CGRect(0, 20, bounds.Width, RowHeight)) { Text = page.Caption, TextAlignment = UITextAlignment.Center });
+            var y = 20 + RowHeight;
+            foreach (var item in page.Children ?? new List<ApplicationItem>())
+            {
+                if (!item.Visible)
+                    continue;
+                view.AddSubview(new UILabel(new CGRect(16, y, bounds.Width - 32, RowHeight)) { Text = item.Caption });
+                y += RowHeight;
+            }
+            var pageItem = page as PageItem;
+            if (pageItem != null)
+                pageItem.View = view;
+            lock (openViews)
+            {
+                List<UIView> views;
+                if (!openViews.TryGetValue(page, out views))
+                    openViews[page] = views = new List<UIView>();
+                views.Add(view);
+            }
+            return view;
+        }
+
+        /// <summary>
+        /// Closes the views of the page built before its newest one, e.g. those of an earlier launch.
+        /// </summary>
+        internal static void CloseAllViews(ApplicationItem page)
+        {
+            lock (openViews)
+            {
+                List<UIView> views;
+                if (!openViews.TryGetValue(page, out views) || views.Count == 0)
+                    return;
+                foreach (var old in views.Take(views.Count - 1))
+                    old.RemoveFromSuperview();
+                views.RemoveRange(0, views.Count - 1);
+            }
+        }
+    }
+}
