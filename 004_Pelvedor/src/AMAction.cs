@@ -24,17 +24,18 @@ namespace Pelvedor
 
 		string GetImageURIAndName (string icon)
 		{
-			if (icon.IsNullOrWhiteSpace ())
+			if (string.IsNullOrWhiteSpace (icon))
 				return null;
 
-			var settings = AppData.Style.Images.Get (icon, null);
+			var style = WidgetBase.CurrentPage != null ? WidgetBase.CurrentPage.Theme : null;
+			var settings = style != null ? style.Images [icon] : null;
 			if (settings != null) {
 				icon = settings;
 			}
 
 			icon = icon.Replace ("resource:image", string.Empty);
 
-			var newPath = UAirship.ResourceBundle.PathForResource (icon, null);
+			var newPath = NSBundle.MainBundle.PathForResource (icon, null);
 			var fileUri = NSUrl.FromFilename (newPath);
 
 			return fileUri.RelativePath;
@@ -101,7 +102,7 @@ namespace Pelvedor
 			try {
 				action ();
 			} catch (Exception x) {
-				App.Shutdown (x);
+				AppDelegate.Shutdown (x);
 			}
 		}
 

@@ -76,7 +76,7 @@ namespace Pelvedor
             Update(value);
             if (this.ListDefinition != null) {
                 // DataField is null when listDef is null or no field has that name.
-                this.DataField = this.ListDefinition.Fields.Find(dataField => dataField.Name == field);
+                this.DataField = this.ListDefinition.DataFields.Find(dataField => dataField.Name == field);
             }
         }
 
@@ -105,21 +105,21 @@ namespace Pelvedor
                         // Equals is case-sensitive, while Contains and NotContains ignore case.
                         this.Function = item => item[this.field].Equals(val);
                     } else if (this.filterType == AMFilter.Operator.Contains) {
-                        this.Function = item => item[this.field].IndexOf(val, StringComparison.OrdinalIgnoreCase) > -1;
+                        this.Function = item => Convert.ToString(item[this.field]).IndexOf(val, StringComparison.OrdinalIgnoreCase) > -1;
                     } else if (this.filterType == AMFilter.Operator.NotContains) {
-                        this.Function = item => item[this.field].IndexOf(val, StringComparison.OrdinalIgnoreCase) <= -1;
+                        this.Function = item => Convert.ToString(item[this.field]).IndexOf(val, StringComparison.OrdinalIgnoreCase) <= -1;
                     } else if (this.filterType == AMFilter.Operator.NotEquals) {
                         this.Function = item => !item[this.field].Equals(val);
                     } else if (this.filterType == AMFilter.Operator.Greater) {
                         // The comparison is reversed: Greater keeps rows whose value sorts before
                         // val; for val "m", "c" passes and "x" fails.
-                        this.Function = item => item[this.field].CompareTo(val) < 0;
+                        this.Function = item => Convert.ToString(item[this.field]).CompareTo(val) < 0;
                     } else if (this.filterType == AMFilter.Operator.GreaterOrEqual) {
-                        this.Function = item => item[this.field].CompareTo(val) <= 0;
+                        this.Function = item => Convert.ToString(item[this.field]).CompareTo(val) <= 0;
                     } else if (this.filterType == AMFilter.Operator.Smaller) {
-                        this.Function = item => item[this.field].CompareTo(val) > 0;
+                        this.Function = item => Convert.ToString(item[this.field]).CompareTo(val) > 0;
                     } else if (this.filterType == AMFilter.Operator.SmallerOrEqual) {
-                        this.Function = item => item[this.field].CompareTo(val) >= 0;
+                        this.Function = item => Convert.ToString(item[this.field]).CompareTo(val) >= 0;
                     }
                 }
             }
@@ -130,7 +130,7 @@ namespace Pelvedor
             get
             {
 
-                return ((IAMFilter)this).ListDefinition.GetDataSource().Value.Where((item) => {
+                return ((IAMFilter)this).ListDefinition.Where((item) => {
                         return this.Function(item);
                     });
             }
@@ -145,6 +145,26 @@ namespace Pelvedor
         {
             // Empty depends only on the field name, not on the value.
             get{ return String.IsNullOrEmpty(this.field); }
+        }
+
+        #endregion
+
+        #region IEqualityComparer implementation
+
+        /// <summary>
+        /// Two rows are equal for this filter when they hold the same value in its field.
+        /// </summary>
+        public bool Equals(CMSListContent x, CMSListContent y)
+        {
+            if (x == null || y == null)
+                return x == y;
+            return object.Equals(x[this.field], y[this.field]);
+        }
+
+        public int GetHashCode(CMSListContent obj)
+        {
+            var value = obj != null ? obj[this.field] : null;
+            return value != null ? value.GetHashCode() : 0;
         }
 
         #endregion

@@ -15,13 +15,13 @@ namespace Pelvedor
 		public static void RefreshActions (UIViewController context)
 		{
 			var barActions = new List<AMAction> ();
-			IEnumerable<AMAction> menuActions = App.CurrentApplication.Actions.Where (a => a.Categorie == "tab_right_left_menu");
+			IEnumerable<AMAction> menuActions = ApplicationInfo.Current.Actions.Values.Where (a => a.Categorie == "tab_right_left_menu");
 
-			var actionList = App.CurrentApplication.AllActions;
+			var actionList = ApplicationInfo.Current.AllActions;
 
 			foreach (var a in actionList) {
 				if (a.Categorie == "tab_left")
-					AppData.RootController.SetMenuButton (context, a);
+					context.NavigationItem.LeftBarButtonItem = a.ButtonView;
 				else
 					barActions.Add (a);
 			}
@@ -68,7 +68,7 @@ namespace Pelvedor
 
 		internal static void ToggleMenu ()
 		{
-			var vc = AppData.RootController.CurrentController;
+			var vc = CurrentController;
 
 			var containerNavigationController = vc as ContainerViewController;
 
@@ -87,6 +87,16 @@ namespace Pelvedor
 				return;
 			
 			menu.ToggleMenu ();
+		}
+
+		/// <summary>
+		/// The controller in front: the top of the app's navigation stack, else the root.
+		/// </summary>
+		internal static UIViewController CurrentController {
+			get {
+				var navigation = AppDelegate.NavigationController;
+				return navigation != null && navigation.TopViewController != null ? navigation.TopViewController : AppDelegate.RootViewController;
+			}
 		}
 
 		static void SetActiveActions (UIViewController context, IEnumerable<AMAction> actions)

@@ -34,7 +34,7 @@ namespace Pelvedor
 						Categorie = "tab_navigation_right",
 						ActionIcon = ActionIcon.Reload,
 						Action = delegate {
-							var current = AppData.RootController.CurrentController;
+							var current = ActionController.CurrentController;
 							var controller = current as WidgetBase;
 							var vc = (controller != null) ? controller.Owner : current;
 							App.HandleDidReceiveUri (vc, NSUrl.FromString (uri.app.action.parent), false);
@@ -68,7 +68,7 @@ namespace Pelvedor
 						ActionIcon = ActionIcon.Cancel,
 						 Priority = ActionPriority.OnlyIcon,
 						Action = delegate {
-							var vc = AppData.RootController.CurrentController;
+							var vc = ActionController.CurrentController;
 							if (vc.NavigationController != null) {
 								vc.NavigationController.PopViewController(true);
 							} else {

@@ -38,31 +38,31 @@ namespace Pelvedor
 			}
 
 			[ScriptMethod("PlayTracklist")]
-			internal void PlayAlbum(Pelvedor.CMS.CMSList list, string urlField, string titleField, string trackNumberField)
+			internal void PlayAlbum(Pelvedor.CMSList list, string urlField, string titleField, string trackNumberField)
 			{
 				PlayAlbum(list, urlField, titleField, trackNumberField, "", "", null);
 			}
 
 			[ScriptMethod("PlayTracklist")]
-			internal void PlayAlbum(Pelvedor.CMS.CMSList list, string urlField, string titleField, string trackNumberField, Pelvedor.CMS.CMSListContent first)
+			internal void PlayAlbum(Pelvedor.CMSList list, string urlField, string titleField, string trackNumberField, Pelvedor.CMSListContent first)
 			{
 				PlayAlbum(list, urlField, titleField, trackNumberField, "", "", first);
 			}
 
 			[ScriptMethod("PlayTracklist")]
-			internal void PlayAlbum(Pelvedor.CMS.CMSList list, string urlField, string titleField, string trackNumberField, string imageField, string artistField, Pelvedor.CMS.CMSListContent first)
+			internal void PlayAlbum(Pelvedor.CMSList list, string urlField, string titleField, string trackNumberField, string imageField, string artistField, Pelvedor.CMSListContent first)
 			{
 				PlayAlbum(list, urlField, titleField, trackNumberField, imageField, artistField, null, first);
 			}
 
 			[ScriptMethod("PlayTracklist")]
-			internal void PlayAlbum(Pelvedor.CMS.CMSList list, string urlField, string titleField, string trackNumberField, string imageField, string artistField, string purchaseField, Pelvedor.CMS.CMSListContent first)
+			internal void PlayAlbum(Pelvedor.CMSList list, string urlField, string titleField, string trackNumberField, string imageField, string artistField, string purchaseField, Pelvedor.CMSListContent first)
 			{
 				PlayAlbum(list, urlField, titleField, trackNumberField, imageField, artistField, purchaseField, null, first);
 			}
 
 			[ScriptMethod("PlayTracklist")]
-			internal void PlayAlbum(Pelvedor.CMS.CMSList list, string urlField, string titleField, string trackNumberField, string imageField, string artistField, string purchaseField, string urlPostFix, Pelvedor.CMS.CMSListContent first)
+			internal void PlayAlbum(Pelvedor.CMSList list, string urlField, string titleField, string trackNumberField, string imageField, string artistField, string purchaseField, string urlPostFix, Pelvedor.CMSListContent first)
 			{
 				// Every field lookup below reads .Value.Value on the FirstOrDefault result, so a
 				// missing field name reaches .Value on the default entry and is not reported as
@@ -78,23 +78,23 @@ namespace Pelvedor
 			}
 
 			[ScriptMethod("PlayTracklist")]
-			internal void PlayAlbum(Pelvedor.CMS.CMSList list, Pelvedor.CMS.CMSListContent track)
+			internal void PlayAlbum(Pelvedor.CMSList list, Pelvedor.CMSListContent track)
 			{
 				PlayAlbum(list, track, null, null, null, null);
 
 			    }
 
 			[ScriptMethod("PlayTracklist")]
-			internal void PlayAlbum(Pelvedor.CMS.CMSList list, Pelvedor.CMS.CMSListContent track, string titleField, string urlField, string urlPostFix, string imageField)
+			internal void PlayAlbum(Pelvedor.CMSList list, Pelvedor.CMSListContent track, string titleField, string urlField, string urlPostFix, string imageField)
 			{
 				// Null field names fall back to "Title", "MP3" and "Artwork".
 				titleField = titleField ?? "Title";
 				urlField   = urlField ?? "MP3";
 				imageField = imageField ?? "Artwork";
 				
-				var url   = track.Fields.FirstOrDefault (f => f.Key.Equals (urlField, StringComparison.CurrentCultureIgnoreCase)).Value.Value;
-				var title = track.Fields.FirstOrDefault (f => f.Key.Equals (titleField, StringComparison.CurrentCultureIgnoreCase)).Value.Value;
-				var image = track.Fields.FirstOrDefault (f => f.Key.Equals (imageField, StringComparison.CurrentCultureIgnoreCase)).Value.Value;
+				var url   = track[urlField] as string;
+				var title = track[titleField] as string;
+				var image = track[imageField] as string;
 
 			    var nr = 1;
 				// Reads "Track" from the list's active fields, not from the track, and int.Parse
@@ -186,7 +186,7 @@ namespace Pelvedor
 			
 			#region Properties
 
-			private Pelvedor.Client.BackgroundManager BackgroundManager { get;}
+			private Pelvedor.BackgroundManager BackgroundManager { get;}
 
 
 			private UIKit.UIImageView BackgroundView { get;}
@@ -297,7 +297,7 @@ namespace Pelvedor
 			{
 				get
 				{
-					return ApplicationInfo.AppName;
+					return ApplicationInfo.Current != null ? ApplicationInfo.Current.Name : null;
 				}
 			}
 			
@@ -306,7 +306,7 @@ namespace Pelvedor
 			{
 				get
 				{
-					return ApplicationInfo.AppName;
+					return ApplicationInfo.Current != null ? ApplicationInfo.Current.Name : null;
 				}
 			}
 			
@@ -314,7 +314,7 @@ namespace Pelvedor
 			public string SubTitle
 			{
 				get {
-					return ApplicationInfo.Copyright;
+					return ApplicationInfo.Current != null ? ApplicationInfo.Current.Copyright : null;
 				}
 			}
 			
@@ -603,9 +603,9 @@ namespace Pelvedor
 					
 					// Only the item currently on screen is rebound, so edits to other items show
 					// on their next bind.
-					if(appItem.Id == WidgetBase.CurrentActiveWidget.CurrentlyDisplayedApplicationItemId){
+					if(appItem.Id == WidgetBase.CurrentPage.CurrentlyDisplayedApplicationItemId){
 						
-						WidgetBase.CurrentActiveWidget.BindApplicationItem(appItem,false);
+						WidgetBase.CurrentPage.BindApplicationItem(appItem,false);
 					}
 				}
 			}
@@ -763,7 +763,7 @@ namespace Pelvedor
 			{
 				get
 				{
-				    var udi = ScriptingExecutor.PelvedorSettings.UniqueDeviceIdentifier;
+				    var udi = UIDevice.CurrentDevice.IdentifierForVendor?.AsString();
 				    // When no identifier is stored, or it is "xCFUUID", a new GUID is made on each
 				    // read, so the value is not stable between calls.
 				    return (udi == "xCFUUID" || udi == null) ? Guid.NewGuid().ToString() : udi;
@@ -788,6 +788,26 @@ namespace Pelvedor
 			{
 			}
 			#endregion
+
+			/// <summary>
+			/// Runs the action on the main loop.
+			/// </summary>
+			internal static void BeginInvokeOnMainThread(Action action)
+			{
+				UIApplication.SharedApplication.BeginInvokeOnMainThread(action);
+			}
+
+			/// <summary>
+			/// Calls the callback on the main loop every interval for as long as it returns true.
+			/// </summary>
+			internal static void StartTimer(TimeSpan interval, Func<bool> callback)
+			{
+				NSTimer.CreateRepeatingScheduledTimer(interval, timer =>
+				{
+					if (!callback())
+						timer.Invalidate();
+				});
+			}
 		}
 
 		[Preserve(AllMembers=true)]

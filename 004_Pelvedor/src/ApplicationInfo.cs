@@ -3,6 +3,7 @@ using System.Linq;
 using Foundation;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Xml.Linq;
 using System.Xml.Serialization;
 using Pelvedor.DataModel;
 using Pelvedor.Scripting;
@@ -90,7 +91,19 @@ namespace Pelvedor
 		/// <summary>
 		/// The large icon of the application on the server; null when it has none.
 		/// </summary>
+		[XmlIgnore]
 		public Uri LargeIconUrl { get; set; }
+
+		/// <summary>
+		/// LargeIconUrl as text, the form it is saved in with the installed applications (a Uri
+		/// cannot be written by the XmlSerializer).
+		/// </summary>
+		[XmlElement("LargeIconUrl")]
+		public string LargeIconUrlText
+		{
+			get { return LargeIconUrl == null ? null : LargeIconUrl.ToString(); }
+			set { LargeIconUrl = string.IsNullOrEmpty(value) ? null : new Uri(value, UriKind.RelativeOrAbsolute); }
+		}
 
 		/// <summary>
 		/// How long locked content stays open after it was unlocked.
@@ -98,6 +111,11 @@ namespace Pelvedor
 		public TimeSpan ContentUnlockDuration { get; set; }
 
 		public string Description { get; set; }
+
+		/// <summary>
+		/// The copyright line of the application, shown as its subtitle.
+		/// </summary>
+		public string Copyright { get; set; }
 
 		public int Version { get; set; }
 
@@ -175,12 +193,31 @@ namespace Pelvedor
 
 		public bool DisableAppSharing{ get; set; }
 
+		/// <summary>
+		/// The id the application's push notifications are sent under; null when it has none.
+		/// </summary>
+		public string SenderId { get; set; }
+
+		/// <summary>
+		/// The address of the application's package on the server.
+		/// </summary>
+		public string Uri { get; set; }
+
 		#endregion
 
 		#region Instance
 
 		[XmlIgnore]
 		internal Dictionary<string, AMAction> Actions { get; set; } = new Dictionary<string, AMAction>();
+
+		/// <summary>
+		/// The app's standard actions followed by its own.
+		/// </summary>
+		[XmlIgnore]
+		internal IEnumerable<AMAction> AllActions
+		{
+			get { return ActionList.StaticActions.Concat(Actions != null ? Actions.Values : Enumerable.Empty<AMAction>()); }
+		}
 
 		[XmlIgnore]
 		internal CmsData CmsData => cmsData;
@@ -543,6 +580,27 @@ namespace Pelvedor
 		internal TranslationFlags TranslationFlags { get; set; }
 
 		/// <summary>
+		/// The translations archive of the application in the cache folder; null when the
+		/// application brings none and the built-in translations are used.
+		/// </summary>
+		[XmlIgnore]
+		internal string TranslationFilename { get; set; }
+
+		/// <summary>
+		/// Whether lists show every other row in a lighter colour, from the application's setting
+		/// "AlternatingBackgroundColors".
+		/// </summary>
+		[XmlIgnore]
+		internal bool AlternatingBackgroundColors
+		{
+			get
+			{
+				string value;
+				return Settings.TryGetValue("AlternatingBackgroundColors", out value) && string.Equals(value, "true", StringComparison.OrdinalIgnoreCase);
+			}
+		}
+
+		/// <summary>
 		/// Reads the custom properties from the custom properties table of the update data; without
 		/// that table the properties stay as they are.
 		/// </summary>
@@ -715,6 +773,72 @@ namespace Pelvedor
 			PelveDorImages = null;
 			Actions = null;
 			Items = null;
+		}
+
+		/// <summary>
+		/// The workspace the application was last loaded with.
+		/// </summary>
+		[XmlIgnore]
+		internal Workspace Workspace { get; set; }
+
+		/// <summary>
+		/// Whether the definition file of the application is in its work folder.
+		/// </summary>
+		internal bool HasLocalBuild()
+		{
+			return System.IO.File.Exists(System.IO.Path.Combine(WorkFolder, DefinitionFileName));
+		}
+
+		/// <summary>
+		/// Every item of the application, pages and the items on them; read from the definition
+		/// when not loaded yet.
+		/// </summary>
+		internal IEnumerable<ApplicationItem> FlattenedForEach()
+		{
+			if (Items == null)
+				LoadDefinition();
+			return Items;
+		}
+
+		/// <summary>
+		/// Reads the definition file again.
+		/// </summary>
+		internal void Load()
+		{
+			LoadDefinition();
+		}
+
+		/// <summary>
+		/// Reads the definition file again with the given workspace; without keepUserData the
+		/// user-dependent content is dropped first.
+		/// </summary>
+		internal void Load(Workspace workspace, bool keepUserData)
+		{
+			if (!keepUserData)
+				ClearUserData();
+			Workspace = workspace;
+			LoadDefinition();
+		}
+
+		/// <summary>
+		/// Takes over the settings of the workspace.
+		/// </summary>
+		internal void Update(Workspace workspace)
+		{
+			foreach (var setting in workspace.Settings)
+				Settings[setting.Key] = setting.Value;
+		}
+
+		/// <summary>
+		/// Deletes the installed files of the application and forgets what was loaded from them.
+		/// </summary>
+		internal void Erase()
+		{
+			if (System.IO.Directory.Exists(WorkFolder))
+				System.IO.Directory.Delete(WorkFolder, true);
+			Clear();
+			pages = null;
+			settings = null;
 		}
 
 		internal void Clear()

@@ -85,6 +85,9 @@ namespace Pelvedor
 		string description;
 		public string Description { get { return description; } set { description = value; } }
 
+		[XmlIgnore]
+		internal SplashScreenImage SplashScreenImage { get; set; }
+
 		bool isLikable;
 		internal bool IsLikable { get { return isLikable; } set { isLikable = value; } }
 

@@ -72,6 +72,34 @@ namespace Pelvedor
 
         internal static bool Initializing { get; private set; } = true;
 
+        /// <summary>
+        /// The controller shown by StartActivity when the type asked for is not a controller.
+        /// </summary>
+        Type placeholder;
+
+        internal static BootLoader CreateInstance(Type placeholder)
+        {
+            return new BootLoader { placeholder = placeholder };
+        }
+
+        /// <summary>
+        /// Makes a controller of the given type and shows it, on the main thread, as the content of
+        /// the key window's root controller.
+        /// </summary>
+        internal void StartActivity(Type activity)
+        {
+            var type = activity != null && typeof(UIKit.UIViewController).IsAssignableFrom(activity) ? activity : placeholder;
+            if (type == null)
+                return;
+            UtilityMethods.RunOnMainThread(() =>
+            {
+                var window = UIKit.UIApplication.SharedApplication.KeyWindow;
+                if (window == null || window.RootViewController == null)
+                    return;
+                window.RootViewController.SetContentViewController((UIKit.UIViewController)Activator.CreateInstance(type));
+            });
+        }
+
         int percentage;   
 
         string message;

@@ -109,7 +109,7 @@ namespace Pelvedor
         }
 
         /// <summary>
-        /// The indexer only has a setter, so it can be written by key but not read.
+        /// Values by field name; a name never written reads as null.
         /// </summary>
         public object this[string key]
         {

@@ -11,6 +11,12 @@ namespace Pelvedor {
 		public bool Cancelled { get; set; }
 		public List<string> Updates { get; set; }
 
+		/// <summary>
+		/// How the work ended, and the application it ended with.
+		/// </summary>
+		public CompletionStatus Completion { get; set; }
+		public ApplicationInfo Application { get; set; }
+
 		public CompletedEventArgs(Exception error, bool cancelled)
 		{
 			Error = error;

@@ -118,5 +118,39 @@ namespace Pelvedor
         {
         }
 
+        /// <summary>
+        /// A relative path is taken from the installation folder.
+        /// </summary>
+        internal static string GetAbsoluteFilePath(string path)
+        {
+            return Path.IsPathRooted(path) ? path : Path.Combine(Services.ContextService.Context.InstallationPath, path);
+        }
+
+        internal static bool FileExists(string path)
+        {
+            return File.Exists(GetAbsoluteFilePath(path));
+        }
+
+        internal static void DeleteFile(string path)
+        {
+            lock (fileLock)
+            {
+                if (File.Exists(path))
+                    File.Delete(path);
+            }
+        }
+
+        /// <summary>
+        /// Deletes the folder with everything in it.
+        /// </summary>
+        internal static void DeleteDirectory(string path)
+        {
+            lock (fileLock)
+            {
+                if (Directory.Exists(path))
+                    Directory.Delete(path, true);
+            }
+        }
+
     }
 }

@@ -26,9 +26,6 @@ namespace Pelvedor
 			}
 		}
 
-		/// <summary>
-		/// Casts to the base dictionary because the new indexer below has only a setter.
-		/// </summary>
 		public PropertyBag(PropertyBag src)
 		{
 			foreach (string key in src.Keys)
@@ -71,10 +68,15 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// Setter only: reads go through the base Dictionary indexer.
+		/// Reading a key that is not there gives null.
 		/// </summary>
 		public new string this[string key]
 		{
+			get
+			{
+				string value;
+				return TryGetValue(key, out value) ? value : null;
+			}
 			set
 			{
 				if (ContainsKey(key))
@@ -86,6 +88,30 @@ namespace Pelvedor
 					Add(key, value);
 				}
 			}
+		}
+
+		public string GetValue(string key)
+		{
+			return this[key];
+		}
+
+		public void SetValue(string key, string value)
+		{
+			this[key] = value;
+		}
+
+		/// <summary>
+		/// Reads the XML file at path: every element under the root is one entry, named by its
+		/// "name" attribute (else its element name), valued by its "value" attribute (else its text).
+		/// </summary>
+		public static PropertyBag FromXml(string path)
+		{
+			var bag = new PropertyBag();
+			foreach (var element in System.Xml.Linq.XDocument.Load(path).Root.Elements())
+			{
+				bag[(string)element.Attribute("name") ?? element.Name.LocalName] = (string)element.Attribute("value") ?? element.Value;
+			}
+			return bag;
 		}
 	}
 }

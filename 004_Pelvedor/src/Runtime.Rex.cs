@@ -7,13 +7,11 @@ using UIKit;
 
 
 using MitaDex;
-using MitaDex.Rex;
 using Pelvedor.Widgets;
 using Pelvedor.Services;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Pelvedor;
-using Pelvedor.Engine;
 
 
 namespace Pelvedor {

@@ -14,7 +14,6 @@ using System.Diagnostics;
 using Foundation;
 using UIKit;
 using Pelvedor.Services;
-using Pelvedor.Persistence;
 using Pelvedor.DataModel;
 using ZXing;
 using Newtonsoft.Json;
@@ -295,6 +294,20 @@ namespace Pelvedor
 		internal event Action<string> RuntimeDownload;
 
 
+		/// <summary>
+		/// For platform runtimes (Runtime) that run their own start sequence through the Initialize
+		/// override; registers this instance as the runtime.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected RuntimeBase ()
+		{
+			lock (syncRoot) {
+				if (instance == null)
+					instance = this;
+			}
+			Initialize (false, null);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal RuntimeBase (Type placeholderWidget)
 		{
@@ -372,7 +385,7 @@ namespace Pelvedor
 
 			// Get new SplashScreenImage if the user delete the app and installed it again
 			if (DownloadHandler.DrawingNameRegistry ().ContainsKey (drawingNo)) {
-				var directory = new System.IO.DirectoryInfo (AppFileManager.DataPath);
+				var directory = new System.IO.DirectoryInfo (DataFolderService.GetFolder ("data"));
 				if (directory != null && !(directory.EnumerateFileSystemInfos ().Any ())) {
 					// update the content from backup
 					foreach (ApplicationItem item in _active.FlattenedForEach()) {
@@ -386,7 +399,7 @@ namespace Pelvedor
 			}
 
 #if DEBUG
-			Debug.WriteLineIf (_active != null, "Showing splash for " + _active.DrawingNo + " in Build " + _active.AppBuild + "." + (_active.Publication > 0 ? " Showing update #" + _active.Publication : " ") + ". Current time is " + System.DateTime.Now);
+			Debug.WriteLineIf (_active != null, "Showing splash for " + _active.DrawingNo + " in Build " + _active.Version + "." + (_active.ContentModified > 0 ? " Showing update #" + _active.ContentModified : " ") + ". Current time is " + System.DateTime.Now);
 #endif
 			this.ShowSplash (_active);
 
@@ -422,7 +435,7 @@ namespace Pelvedor
 		{
 			this.UpdateStarted = DateTime.Now;
 			UpdateHandler handler = new UpdateHandler (_active);
-			handler.Update (forceFullUpdate).Continue ((nextTask) => UpdateCompleted (autoRestart, nextTask.Result));
+			handler.Update (forceFullUpdate).ContinueWith ((nextTask) => UpdateCompleted (autoRestart, nextTask.Result));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -444,7 +457,7 @@ namespace Pelvedor
 
 
 			case CompletionStatus.Failed:
-				this.HandleApplicationUpdateFailed (_active, e.Error);
+				this.HandleApplicationUpdateFailed (_active, e.Error?.Message);
 			break;
 
 
@@ -644,7 +657,7 @@ namespace Pelvedor
 					MyInstance.ResetProtectedConfiguration(MyInstance._active);
 
 				if (!string.IsNullOrEmpty(options.GetValue("ForceFullUpdate")) || !MyInstance._active.HasLocalBuild())
-					applicationService.ApplicationInformation(MyInstance._active.DrawingNo).ContinueWith(application2 => {
+					ApplicationService().ApplicationInformation(MyInstance._active.DrawingNo).ContinueWith(application2 => {
 
 						ApplicationInfo info = application2.Result;
 
@@ -768,9 +781,9 @@ namespace Pelvedor
 			// LoadProgress is computed from 2 progress sources, load and download
 			// Unfortunately the determination of progress from the runtime side is
 			// complex and this progresses faster than we can count
-			int percentage = (worker != null ? e.ThreadProgressPercentageBlockB : e.ThreadProgressPercentage);
+			int percentage = (worker != null ? Math.Min (100, e.Percentage * 4 / 3) : e.Percentage);
 
-			this.ShowStatusBarProgressMessage (percentage, e.ProgressMessage);
+			this.ShowStatusBarProgressMessage (percentage, e.Message);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -863,6 +876,66 @@ namespace Pelvedor
 		{
 			if (this.ApplicationDeleted != null)
 				this.ApplicationDeleted (drawingNumber);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void HandleUpdateProgressChanged (int percentage, string message)
+		{
+			HandleUpdateProgressChanged (this, new ProgressEventArgs { Percentage = percentage, Message = message });
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void HandleApplicationStarted (ApplicationInfo application)
+		{
+			if (this.ApplicationStarted != null)
+				this.ApplicationStarted (application);
+		}
+
+		/// <summary>
+		/// The application and deployment services, looked up on first use.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static Pelvedor.Services.IApplicationService ApplicationService ()
+		{
+			if (applicationService == null) {
+				applicationService = IoC.ServiceLocator.Get<Pelvedor.Services.IApplicationService> ();
+				applicationDeploymentService = IoC.ServiceLocator.Get<Pelvedor.Services.IApplicationDeploymentService> ();
+			}
+			return applicationService;
+		}
+
+		/// <summary>
+		/// Drops the configuration values of bundle scope (keys ending in '_app'), so an application
+		/// does not start with the values of the one before it; '_user' values stay.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ResetProtectedConfiguration (ApplicationInfo app)
+		{
+			foreach (string key in configuration.Keys.Where (k => k.EndsWith ("_app", StringComparison.Ordinal)).ToList ())
+				configuration.Remove (key);
+		}
+
+		/// <summary>
+		/// Shows the main menu of the updated application.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void UpdateCenterMenu (ApplicationInfo app)
+		{
+			if (app != null)
+				Launch (app.MainMenu);
+		}
+
+		/// <summary>
+		/// Scripts for the application's web page (e.g. its localStorage settings), in order; the
+		/// page runs them when it loads.
+		/// </summary>
+		protected readonly System.Collections.Generic.List<string> injectedScripts = new System.Collections.Generic.List<string> ();
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void injectJS (string script)
+		{
+			lock (injectedScripts)
+				injectedScripts.Add (script);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

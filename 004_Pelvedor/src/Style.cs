@@ -73,6 +73,15 @@ namespace Pelvedor
 			}
 		}
 
+		/// <summary>
+		/// Dark under the light text of a light theme, white otherwise.
+		/// </summary>
+		internal DWColor WindowBackgroundColor {
+			get { return (IsLightTheme ? UIColor.Black : UIColor.White).GetDWColor (); }
+		}
+
+		internal TableCellSelectionStyle TableCellSelection { get; } = new TableCellSelectionStyle ();
+
 		internal Style (int dummy, string prefix)
 		{
 		}

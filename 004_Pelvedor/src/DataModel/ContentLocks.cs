@@ -9,7 +9,6 @@ using CoreGraphics;
 using Pelvedor.Services;
 using AVFoundation;
 using System.Security.Cryptography;
-using Security;
 
 namespace Pelvedor.DataModel
 {

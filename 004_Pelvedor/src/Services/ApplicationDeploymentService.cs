@@ -431,6 +431,26 @@ namespace Pelvedor.Services {
         }
         
         /// <summary>
+        /// Compares the given application with the installed one of its drawing number: version,
+        /// then structure and content stamps. Not installed counts as newer.
+        /// </summary>
+        public System.Threading.Tasks.Task<ApplicationComparison> CompareApp(ApplicationInfo application){
+            ApplicationInfo installed = null;
+            if (application.DrawingNumber != null)
+                applicationService.PerformSynchronizedOperation(service => service.InstalledApplications.TryGetValue(application.DrawingNumber, out installed));
+            int order = 1;
+            if (installed != null){
+                order = application.Version.CompareTo(installed.Version);
+                if (order == 0)
+                    order = application.StructureModified.CompareTo(installed.StructureModified);
+                if (order == 0)
+                    order = application.ContentModified.CompareTo(installed.ContentModified);
+            }
+            var result = order > 0 ? CompareResult.Newer : order < 0 ? CompareResult.Older : CompareResult.Same;
+            return System.Threading.Tasks.Task.FromResult(new ApplicationComparison { Result = result });
+        }
+        
+        /// <summary>
         /// Starts an asynchronous download of the server update item into the work folder. The
         /// callback runs only when the download ends without an exception, and it writes the data
         /// before calling afterUpdate. Errors thrown while starting the download are logged, not

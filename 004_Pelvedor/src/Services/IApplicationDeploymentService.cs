@@ -11,5 +11,10 @@ namespace Pelvedor.Services
 		void ProcessUpdate(ApplicationInfo application, out AMDeploymentInfo deploymentInformation);
 
 		void GetUpdate(ApplicationInfo application, Action afterUpdate);
+
+		/// <summary>
+		/// Compares the given application information with the installed application.
+		/// </summary>
+		System.Threading.Tasks.Task<ApplicationComparison> CompareApp(ApplicationInfo application);
 	}
 }

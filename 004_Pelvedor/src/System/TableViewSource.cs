@@ -317,7 +317,7 @@ namespace System
             }
             // Runs even without a draw delegate, so every cell passed through here ends in the
             // same transition state.
-            cell.DidTransitionToState(UITableViewCellState.ShowingMask);
+            cell.DidTransitionToState(UITableViewCellState.DefaultMask);
         }
 
         Func<T, NSIndexPath, bool> deleteCanDeleteWithIndexDelegate;
@@ -424,7 +424,7 @@ namespace System
 
         public override void WillDisplay(UITableView tableView, UITableViewCell cell, NSIndexPath indexPath)
         {
-            cell.DidTransitionToState(UITableViewCellState.ShowingMask);
+            cell.DidTransitionToState(UITableViewCellState.DefaultMask);
         }
 
         public void ApplyCellStyle(UITableViewCell cell)
@@ -454,9 +454,9 @@ namespace System
 
         public void SetCellBackgroundColor(UITableViewCell cell, NSIndexPath indexPath)
         {
-            // Odd rows, zero-based, get the lighter colour only when both this source and the app
-            // data source info enable alternation; e.g. rows 1, 3 and 5 are lightened.
-            if (indexPath.Row % 2 != 0 && _allowAlternatingColors && AppContext.Current.DataSource.Info.AlternatingBackgroundColors)
+            // Odd rows, zero-based, get the lighter colour only when both this source and the
+            // application in front enable alternation; e.g. rows 1, 3 and 5 are lightened.
+            if (indexPath.Row % 2 != 0 && _allowAlternatingColors && Pelvedor.Services.ContextService.Context.GetApplicationOrNull()?.AlternatingBackgroundColors == true)
             {
                 cell.BackgroundColor = _alternatingBackgroundColor;
             }

@@ -309,6 +309,12 @@ namespace UIKit
 		None, Blue, Gray, Default,
 	}
 
+	[Flags]
+	public enum UITableViewCellState : ulong
+	{
+		DefaultMask = 0, ShowingEditControlMask = 1 << 0, ShowingDeleteConfirmationMask = 1 << 1,
+	}
+
 	public enum UITableViewCellSeparatorStyle : long
 	{
 		None, SingleLine, SingleLineEtched, DoubleLineEtched = SingleLineEtched,

@@ -12,6 +12,7 @@ namespace UIKit
 	public class UIScrollView : UIView
 	{
 		nfloat zoomScale = 1;
+		UIPanGestureRecognizer panGestureRecognizer;
 
 		public UIScrollView () { }
 		public UIScrollView (CGRect frame) : base (frame) { }
@@ -46,6 +47,9 @@ namespace UIKit
 		public virtual nfloat MaximumZoomScale { get; set; } = 1;
 		public virtual UIScrollViewDelegate Delegate { get; set; }
 		public virtual NSObject WeakDelegate { get => Delegate; set => Delegate = value as UIScrollViewDelegate; }
+
+		/// <summary>The scroll view's own pan recognizer; no finger ever touches it here.</summary>
+		public virtual UIPanGestureRecognizer PanGestureRecognizer => panGestureRecognizer ?? (panGestureRecognizer = new UIPanGestureRecognizer { View = this });
 
 		public UIScrollViewGetZoomView ViewForZoomingInScrollView { get; set; }
 		public UIScrollViewCondition ShouldScrollToTop { get; set; }

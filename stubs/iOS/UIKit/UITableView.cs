@@ -311,6 +311,8 @@ namespace UIKit
 		public virtual void SetHighlighted (bool highlighted, bool animated) => Highlighted = highlighted;
 		public virtual void SetEditing (bool editing, bool animated) => Editing = editing;
 		public virtual void PrepareForReuse () { }
+		public virtual void WillTransitionToState (UITableViewCellState mask) { }
+		public virtual void DidTransitionToState (UITableViewCellState mask) { }
 	}
 
 	public class UITableViewSource : NSObject
@@ -352,6 +354,7 @@ namespace UIKit
 		public virtual void Scrolled (UIScrollView scrollView) { }
 		public virtual void DraggingStarted (UIScrollView scrollView) { }
 		public virtual void DraggingEnded (UIScrollView scrollView, bool willDecelerate) { }
+		public virtual void DecelerationStarted (UIScrollView scrollView) { }
 		public virtual void DecelerationEnded (UIScrollView scrollView) { }
 	}
 }

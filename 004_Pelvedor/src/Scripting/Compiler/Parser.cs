@@ -768,6 +768,7 @@ namespace Pelvedor.DataModel
 		/// </summary>
 		public string Name
 		{
+			get { return _name; }
 		    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set
 			{ SetProperty(ref _name, value); }
 		}

@@ -1,4 +1,5 @@
 using System;
+using System.Linq.Expressions;
 using Pelvedor.Scripting.Internals;
 
 namespace Pelvedor.Scripting.Expressions

@@ -15,6 +15,10 @@ namespace Pelvedor.Scripting.Expressions
             _value = value;
         }
 
+        public object Result {
+            get { return _value; }
+        }
+
         public override event EventHandler<ResultEventArgs> EvaluationCompleted;
 
         /// <summary>

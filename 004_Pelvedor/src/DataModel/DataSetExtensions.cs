@@ -1,0 +1,34 @@
+using System.Data;
+
+namespace Pelvedor.DataModel
+{
+	/// <summary>
+	/// Reads the data sets that web services return.
+	/// </summary>
+	internal static class DataSetExtensions
+	{
+		/// <summary>
+		/// The rows of the first table of the data set as a CMS list, one content item a row with
+		/// the row's non-null columns as its fields; null when there is no data set or no table.
+		/// </summary>
+		internal static T TableDeserialize<T>(this DataSet dataSet) where T : CMSList, new()
+		{
+			if (dataSet == null || dataSet.Tables.Count == 0)
+				return null;
+
+			var table = dataSet.Tables[0];
+			var list = new T();
+			foreach (DataRow row in table.Rows)
+			{
+				var item = new CMSListContent();
+				foreach (DataColumn column in table.Columns)
+				{
+					if (!row.IsNull(column))
+						item[column.ColumnName] = row[column];
+				}
+				list.Add(item);
+			}
+			return list;
+		}
+	}
+}

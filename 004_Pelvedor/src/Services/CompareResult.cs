@@ -1,0 +1,12 @@
+namespace Pelvedor.Services
+{
+	/// <summary>
+	/// How an application compares with the installed one.
+	/// </summary>
+	internal enum CompareResult
+	{
+		Older,
+		Same,
+		Newer
+	}
+}
