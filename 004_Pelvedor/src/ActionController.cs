@@ -70,15 +70,6 @@ namespace Pelvedor
 		{
 			var vc = CurrentController;
 
-			var containerNavigationController = vc as ContainerViewController;
-
-			if (containerNavigationController != null) {
-				vc = containerNavigationController.Content as LayoutedUIViewController;
-			}
-			if (vc != null && vc.NavigationController != null && vc.NavigationController.TopViewController != null) {
-				vc = vc.NavigationController.TopViewController as LayoutedUIViewController;
-			}
-
 			if (vc == null)
 				return;
 			
@@ -87,6 +78,21 @@ namespace Pelvedor
 				return;
 			
 			menu.ToggleMenu ();
+		}
+
+		/// <summary>
+		/// The menu controller that holds the controller: the controller itself when it is one,
+		/// else (with searchParents) the nearest of its parents that is one, else the root.
+		/// Null when none of them holds a menu.
+		/// </summary>
+		internal static IMenuController GetMenuPageController (this UIViewController vc, bool searchParents)
+		{
+			for (var c = vc; c != null; c = searchParents ? c.ParentViewController : null) {
+				var menu = c as IMenuController;
+				if (menu != null)
+					return menu;
+			}
+			return AppDelegate.RootViewController as IMenuController;
 		}
 
 		/// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Web;
 using CoreGraphics;
 using CoreLocation;
@@ -22,7 +23,9 @@ namespace Pelvedor
 						Categorie = "tab_right_center",
 						ActionIcon = ActionIcon.Favorize,
 						Action = delegate {
-							UserData.AddFavorite ();
+							var page = WidgetBase.CurrentPage;
+							if (page != null && page.DisplayedApplicationItem != null)
+								FavoriteData.MarkAsFavorite (page.DisplayedApplicationItem);
 							UIView.BeginAnimations ("FavoriteButton");
 
 							UIView.SetAnimationDelegate (ApplicationEvents.Instance);
@@ -34,10 +37,10 @@ namespace Pelvedor
 						Categorie = "tab_navigation_right",
 						ActionIcon = ActionIcon.Reload,
 						Action = delegate {
-							var current = ActionController.CurrentController;
-							var controller = current as WidgetBase;
-							var vc = (controller != null) ? controller.Owner : current;
-							App.HandleDidReceiveUri (vc, NSUrl.FromString (uri.app.action.parent), false);
+							var page = WidgetBase.CurrentPage;
+							var item = page != null ? page.DisplayedApplicationItem : null;
+							if (item != null)
+								((AppDelegate)UIApplication.SharedApplication.Delegate).HandleUrl (NSUrl.FromString ("app://" + item.Name));
 						}
 					}},
 				{"@navigate_menu", new AMAction() {
@@ -57,7 +60,7 @@ namespace Pelvedor
 						Categorie = "tab_right_center",
 						ActionIcon = ActionIcon.MetaMenu,
 						Action = delegate {
-							AppHandler.RotateMenu ();
+							ActionController.ToggleMenu ();
 						},
 						Visible = false
 					}},
@@ -125,14 +128,14 @@ namespace Pelvedor
 
 			this.actions.TryGetValue ("@navigate_contextmenu", out action);
 
-			if (GetMenuPageController (contenxt) is TabbarViewController) {
+			if ((contenxt ?? ActionController.CurrentController).GetMenuPageController (true) is UITabBarController) {
 				if (action != null)
 					action.Priority = ActionPriority.NameAndIcon;
 				return;
 			}
 
-			var page = context as ApplicationPage;
-			if ((page == null) || page.HasContextMenu)
+			var page = context;
+			if ((page == null) || (page.Actions != null && page.Actions.Any (a => a.Categorie == "tab_right_left_menu")))
 				return;
 
 			if (action != null)

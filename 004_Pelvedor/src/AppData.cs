@@ -61,6 +61,24 @@ namespace Pelvedor
 
 		private static string[] NoImages;
 
+		private static string deep; // the deep link the app was opened with
+
+		/// <summary>
+		/// The options of the gallery shown, and of the gallery inside the content shown.
+		/// </summary>
+		internal static PropertyBag CurrentGalleryOptions { get; set; }
+		internal static PropertyBag ContentCurrentGalleryOptions { get; set; }
+
+		/// <summary>
+		/// Whether the user changed data that is not saved yet.
+		/// </summary>
+		internal static bool MarkAsChanged { get; set; }
+
+		/// <summary>
+		/// Whether the current template is being run again.
+		/// </summary>
+		internal static bool TemplateIsRerunning { get; set; }
+
 		static AppData ()
 		{
 #if BUILD_SERVER_DEBUG
@@ -161,6 +179,26 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// Hides the current template while the orientation changes.
+		/// </summary>
+		private static void HideLayout ()
+		{
+			if (currentTemplate != null)
+				currentTemplate.ShowLayout = false;
+		}
+
+		/// <summary>
+		/// Lays the current template out for the new orientation and shows it again.
+		/// </summary>
+		private static void OnOrientationChanged ()
+		{
+			if (currentTemplate != null) {
+				currentTemplate.SetNeedsLayout ();
+				currentTemplate.ShowLayout = true;
+			}
+		}
+
+		/// <summary>
 		/// Gets a value indicating whether this instance is core.
 		/// If it is a proper app, you should use IsHosted instead.
 		/// </summary>
@@ -243,7 +281,7 @@ namespace Pelvedor
 				deep = null;
 				mitaDex = null;
 				BsonTemplateSupport.ClearInstance();
-				SuperPin.InPincodeSession = false;
+				SuperPinSession.InPincodeSession = false;
 				ProviderManager.ClearInstance();
 				if (Services.IMessageService is MessageServiceMock) {
 					((MessageServiceMock)Services.IMessageService).ClearCache();

@@ -214,6 +214,16 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// Ends the app after an error nothing handled: logs it and rethrows it, its stack kept, so
+        /// it goes unhandled.
+        /// </summary>
+        internal static void Shutdown(Exception exception)
+        {
+            BootLoader.logger.Log("Shutting down after an unhandled error: {0}", exception);
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(exception).Throw();
+        }
+
+        /// <summary>
         /// Opens the page an app link names (its host, e.g. app://Login), presented as a page.
         /// </summary>
         internal void HandleUrl(NSUrl url)

@@ -64,14 +64,14 @@ namespace Pelvedor
 			[ScriptMethod("PlayTracklist")]
 			internal void PlayAlbum(Pelvedor.CMSList list, string urlField, string titleField, string trackNumberField, string imageField, string artistField, string purchaseField, string urlPostFix, Pelvedor.CMSListContent first)
 			{
-				// Every field lookup below reads .Value.Value on the FirstOrDefault result, so a
-				// missing field name reaches .Value on the default entry and is not reported as
-				// null.
-				var url = list.Fields.FirstOrDefault(f => f.Key.Equals(urlField, StringComparison.CurrentCultureIgnoreCase)).Value.Value;
-				var title = list.Fields.FirstOrDefault(f => f.Key.Equals(titleField, StringComparison.CurrentCultureIgnoreCase)).Value.Value;
-				var image = list.Fields.FirstOrDefault(f => f.Key.Equals(imageField, StringComparison.CurrentCultureIgnoreCase)).Value.Value;
-				var artists = list.Fields.FirstOrDefault(f => f.Key.Equals(artistField, StringComparison.CurrentCultureIgnoreCase)).Value.Value;
-				var purchaseUrl = list.Fields.FirstOrDefault(f => f.Key.Equals(purchaseField, StringComparison.CurrentCultureIgnoreCase)).Value.Value;
+				// The fields are read from first, else from the list's first record; an empty list
+				// with no first record fails here.
+				var record = first ?? Enumerable.First(list);
+				var url = record[urlField] as string;
+				var title = record[titleField] as string;
+				var image = record[imageField] as string;
+				var artists = record[artistField] as string;
+				var purchaseUrl = record[purchaseField] as string;
 				// Only title, url, artists and image are passed on; purchaseUrl, urlPostFix,
 				// trackNumberField and first have no effect here.
 				PlayMusic(title, url, artists, image);
@@ -97,12 +97,12 @@ namespace Pelvedor
 				var image = track[imageField] as string;
 
 			    var nr = 1;
-				// Reads "Track" from the list's active fields, not from the track, and int.Parse
-				// throws on a non-numeric value; nr is not used after this.
-				var trackField = list.ActiveFields.FirstOrDefault (f => f.Name == "Track");
+				// Reads "Track" only when the list has such a data field, and int.Parse throws on a
+				// non-numeric value; nr is not used after this.
+				var trackField = list.DataFields != null ? list.DataFields.FirstOrDefault (f => f.Name == "Track") : null;
 				if (trackField != null) 
 				{
-					nr = int.Parse (trackField.Get ());
+					nr = int.Parse (track[trackField.Name] as string);
 				}
 
 			    //images come from CMSList items!
@@ -154,12 +154,43 @@ namespace Pelvedor
 			[ScriptMethod("StopAudio")]
 			internal void StopMusic()
 			{
+				if (musicPlayer != null)
+					musicPlayer.Stop();
 			}
 			
 			[ScriptMethod("PauseMusic")]
 			[ScriptMethod("PauseAudio")]
 			internal void PauseMusic()
 			{
+				if (musicPlayer != null)
+					musicPlayer.Pause();
+			}
+
+			MPMoviePlayerController musicPlayer;
+
+			/// <summary>
+			/// Plays the audio at url with the system player; the audio session is set for playback
+			/// so the music goes on in the background. A track already playing is stopped first.
+			/// Title, artists and artwork are not shown anywhere yet.
+			/// </summary>
+			void PlayMusicInBackground(string url, string title, string artists, string artworkUrl = null)
+			{
+				var contentUrl = string.IsNullOrEmpty(url) ? null : NSUrl.FromString(url);
+				if (contentUrl == null)
+				{
+					Debug("Error: PlayMusic failed because the url is not valid: " + url);
+					return;
+				}
+
+				var session = AVAudioSession.SharedInstance();
+				session.SetCategory(AVAudioSession.CategoryPlayback);
+				session.SetActive(true);
+
+				if (musicPlayer != null)
+					musicPlayer.Stop();
+				musicPlayer = new MPMoviePlayerController(contentUrl);
+				musicPlayer.PrepareToPlay();
+				musicPlayer.Play();
 			}
 		}
 		
@@ -349,8 +380,8 @@ namespace Pelvedor
 
 				if (success) 
 				{
-					var root = AppDelegate.Root;
-					var vc = root.ContentViewController;
+					var root = AppDelegate.RootViewController;
+					var vc = root;
 					// Walks down the chain of presented controllers only while vc is still the
 					// root, unwrapping navigation controllers to their top view controller.
 					while (vc == root && vc.PresentedViewController != null)
@@ -464,8 +495,7 @@ namespace Pelvedor
 			[System.Reflection.Obfuscation(Exclude = true)]
 			public void Push(Guid applicationItemId)
 			{
-				var itemNode = ApplicationNode.FirstOrDefault(applicationItemId);
-				var applicationItem = itemNode != null ? itemNode.Value : null;
+				var applicationItem = FindAppItem(i => i.Id == applicationItemId);
 				if(applicationItem != null)
 				{
 					InternalPush(applicationItem);
@@ -537,9 +567,9 @@ namespace Pelvedor
 			[System.Reflection.Obfuscation(Exclude = true)]
 			public void SetAppItemProperty(string id, string key, string value)
 			{
-				// FindItem takes the id as a string; the Guid overload below uses FirstOrDefault
-				// and returns silently when nothing is found.
-				var node = ApplicationNode.FindItem(id);
+				// The id is matched as a string, ignoring case; the Guid overload below returns
+				// silently when nothing is found.
+				var node = FindAppItem(i => i.Id.ToString().Equals(id, StringComparison.OrdinalIgnoreCase));
 				if (node == null) {
 					System.Diagnostics.Debug.WriteLine("Error in SetAPPItemProperty - ApplicationNode was NULL");
 					return;
@@ -552,17 +582,26 @@ namespace Pelvedor
 			[System.Reflection.Obfuscation(Exclude = true)]
 			public void SetAppItemPropertie(Guid id, string key, string value)
 			{
-				var node = ApplicationNode.FirstOrDefault(id);
+				var node = FindAppItem(i => i.Id == id);
 				if (node == null)
 					return;
 
 				SetAppItemField(node, key, value);
 			}
 
-			void SetAppItemField(Node<ApplicationItem> node, string key, string value)
+			/// <summary>
+			/// The first item of the current application that matches, or null.
+			/// </summary>
+			static ApplicationItem FindAppItem(Func<ApplicationItem, bool> match)
 			{
-				var appItem = node.Value;
-				var field = appItem.Fields.FirstOrDefault(f => f.Name.Equals(key, StringComparison.OrdinalIgnoreCase));
+				var items = ApplicationInfo.Current != null ? ApplicationInfo.Current.Items : null;
+				return items != null ? items.FirstOrDefault(match) : null;
+			}
+
+			void SetAppItemField(ApplicationItem appItem, string key, string value)
+			{
+				// Custom property keys are matched ignoring case.
+				var field = appItem[key];
 				
 				var processedValue = value;
 				// Repeats until no placeholder pattern is left, so a value whose expansion still
@@ -573,14 +612,11 @@ namespace Pelvedor
 				if(field == null){
 
 					// A new field is added only when the key is a known application field name or
-					// matches the item or its parent; node.Parent must not be null here.
-					if (ApplicationInfo.Instance.ApplicationFields.Concat (new IApplicationField[2] { appItem, node.Parent.Value })
-						.FirstOrDefault (f => f.Name == key) != null) 
+					// matches the item or its parent; appItem.Parent must not be null here.
+					if (ApplicationInfo.Current.ApplicationFields.Concat (new string[2] { appItem.Name, appItem.Parent.Name })
+						.FirstOrDefault (f => f == key) != null) 
 					{
-						appItem.Fields.Add( new ApplicationItemField
-						              {
-							Name  = key, Value = processedValue
-						});
+						appItem[key] = processedValue;
 					}
 					
 					// A newly added field never triggers a rebind, whether or not the key is
@@ -595,11 +631,11 @@ namespace Pelvedor
 					
 					// A null value clears the field to an empty string and skips the rebind.
 					if(processedValue == null){
-						field.Value = "";
+						appItem[key] = "";
 						return;
 					}
 					
-					field.Value = processedValue;
+					appItem[key] = processedValue;
 					
 					// Only the item currently on screen is rebound, so edits to other items show
 					// on their next bind.

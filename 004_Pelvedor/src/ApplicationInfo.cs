@@ -272,8 +272,31 @@ namespace Pelvedor
 			}
 		}
 
+		/// <summary>
+		/// The services the application brings, from its definition file (its extension events).
+		/// </summary>
+		[XmlIgnore]
+		internal ApplicationServices AppServices
+		{
+			get
+			{
+				if (pages == null)
+					LoadDefinition();
+				return appServices;
+			}
+		}
+
+		[NonSerialized]
+		ApplicationServices appServices;
+
 		[XmlIgnore]
 		internal string AppId => DrawingNumber;
+
+		/// <summary>
+		/// The configuration of the application's authorization parameters: their values by name,
+		/// as the application's settings hold them.
+		/// </summary>
+		internal Dictionary<string, string> getAuthorizationConfiguration() => Settings;
 
 		[XmlIgnore]
 		internal string AppInternalId => Settings.ContainsKey("AppInternalId") ? Settings["AppInternalId"] : null;
@@ -305,6 +328,13 @@ namespace Pelvedor
 					}
 					loadedPages.Add(page);
 				}
+			}
+			appServices = new ApplicationServices();
+			if (System.IO.File.Exists(file))
+			{
+				var extensions = System.Xml.Linq.XDocument.Load(file).Root.Element("extensions");
+				if (extensions != null)
+					appServices.ExtensionsRaw = string.Concat(extensions.Elements());
 			}
 			settings = loadedSettings;
 			pages = loadedPages;
@@ -374,6 +404,11 @@ namespace Pelvedor
 			private get => ddFields;
 			set => ddFields = value;
 		}
+
+		/// <summary>
+		/// The names of the application's data fields.
+		/// </summary>
+		internal IEnumerable<string> ApplicationFields => ddFields != null ? ddFields.Select(f => f.Name) : Enumerable.Empty<string>();
 
 		[XmlIgnore]
 		internal ImageList ImageList { get; set; }

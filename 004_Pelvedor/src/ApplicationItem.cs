@@ -356,6 +356,42 @@ namespace Pelvedor
 			return row;
 		}
 
+		/// <summary>
+		/// The application the item belongs to; when not set, the one of its parent. AppId is the
+		/// drawing number of that application, as ApplicationInfo.AppId.
+		/// </summary>
+		ApplicationInfo applicationInfo;
+		[XmlIgnore]
+		internal ApplicationInfo ApplicationInfo { get { return applicationInfo ?? parent?.ApplicationInfo; } set { applicationInfo = value; } }
+
+		[XmlIgnore]
+		internal string AppId => DrawingNumber;
+
+		/// <summary>
+		/// The input parameters of the service provider the item stands for, and which of them
+		/// pass their value on to the session under another name.
+		/// </summary>
+		List<WSInputParameter> listAuthorizationParameter = new List<WSInputParameter>();
+		[XmlIgnore]
+		internal List<WSInputParameter> ListAuthorizationParameter { get { return listAuthorizationParameter; } set { listAuthorizationParameter = value ?? new List<WSInputParameter>(); } }
+
+		List<MappingOutputParameter> listMappingOutputParameter = new List<MappingOutputParameter>();
+		[XmlIgnore]
+		internal List<MappingOutputParameter> ListMappingOutputParameter { get { return listMappingOutputParameter; } set { listMappingOutputParameter = value ?? new List<MappingOutputParameter>(); } }
+
+		[XmlIgnore]
+		internal IEnumerable<WSInputParameter> ImportParameters => listAuthorizationParameter.Where(p => p.InputParameterKind == InputParameterKind.ImportParameter);
+
+		/// <summary>
+		/// The authorization parameter values the item's definition fixes, by name; these are not
+		/// updated at runtime (see IsDefaultValue).
+		/// </summary>
+		Dictionary<string, object> authorizationParameters = new Dictionary<string, object>();
+		[XmlIgnore]
+		internal Dictionary<string, object> AuthorizationParameters { get { return authorizationParameters; } set { authorizationParameters = value ?? new Dictionary<string, object>(); } }
+
+		internal bool IsDefaultValue(string parameterName) => parameterName != null && authorizationParameters.ContainsKey(parameterName);
+
 		Dictionary<string, object> arguments;
 		[XmlIgnore]
 		internal Dictionary<string, object> Arguments { get { return arguments; } set { arguments = value; } }

@@ -54,5 +54,13 @@ namespace Pelvedor
 				return fieldPath.Substring(prefix.Length);
 			return fieldPath;
 		}
+
+		/// <summary>
+		/// Called by AppData.ClearInstance with the other globals; DataProvider keeps no state
+		/// between runs, so there is nothing to drop.
+		/// </summary>
+		internal static void ResetSingleton()
+		{
+		}
 	}
 }

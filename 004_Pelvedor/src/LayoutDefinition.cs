@@ -8,7 +8,6 @@ using Valvonix.Signature.Touch;
 
 using AVFoundation;
 using MediaPlayer;
-using UserNotifications;
 
 
 namespace Pelvedor

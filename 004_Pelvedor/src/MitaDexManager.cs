@@ -214,9 +214,9 @@ namespace Pelvedor{
 		}
 
 		private void HandleCurrentApplicationItemChanged(object sender,ApplicationItemChangedEventArgs e){
-			this.DreamApp.WriteProperty(e.NewValue);
+			this.DreamApp.WriteProperty(e.NewApplicationItem);
 
-			var item = e.NewValue as ApplicationItem;
+			var item = e.NewApplicationItem;
 			if(e.PropertyName == "applicationDesign" && item!=null ){
 				if(item.ApplicationId == DreamApp.ApplicationId){ 
 					DreamApp.applicationDesign = item;

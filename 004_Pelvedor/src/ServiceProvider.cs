@@ -32,6 +32,14 @@ namespace Pelvedor
 
         internal string LocalIdentification { get; set; }
 
+        /// <summary>
+        /// The authorization parameter values of the provider, and those of the session, shared by
+        /// all providers; both kept in memory.
+        /// </summary>
+        internal ParameterValues AuthorizationParameters { get; } = new ParameterValues();
+
+        internal static ParameterValues SessionParameters { get; } = new ParameterValues();
+
         internal ReadOnlyCollection<WSInputParameter> DataProviderAuthorizationParameters =>
             this.dataProviderAuthorizationParameters ?? (this.dataProviderAuthorizationParameters =
                 this.ApplicationItem.ListAuthorizationParameter.
@@ -42,7 +50,7 @@ namespace Pelvedor
             get
             {
                 var serviceContext = PublicConfiguration.WebServiceRelays.ServiceContext;
-                var item = serviceContext.WSInputParameters.FirstOrDefault(x => x.Id == new Guid("59b46bf0-4e65-4923-acb9-f16f3ae699ad"));
+                var item = serviceContext?.InputParameters.FirstOrDefault(x => x.Id == new Guid("59b46bf0-4e65-4923-acb9-f16f3ae699ad"));
                 return item != null ? this.AuthorizationParameters[item.Name] as string : null;
             }
         }
@@ -104,7 +112,7 @@ namespace Pelvedor
             foreach (var parameter in this.DataProviderAuthorizationParameters)
             {
                 var name = parameter.Name;
-                var authorizationKey = parameter.DataProvider?.Identification;
+                var authorizationKey = parameter.DataProvider?.LocalIdentification;
                 switch (parameter.InputParameterKind)
                 {
                     case InputParameterKind.SessionAuthorizationParameter:
@@ -188,8 +196,8 @@ namespace Pelvedor
 
         private void ReadDataProviderAuthorizationParameters()
         {
-            ApplicationInfo currentApplication = this.ApplicationItem.ApplicationInfo ?? this.ApplicationItem?.Content?.getProject() ??
-                DbManager.Read<ProjectDbItem>(this.ApplicationItem.AppId).ApplicationInfo;
+            ApplicationInfo currentApplication = this.ApplicationItem.ApplicationInfo ??
+                IoC.ServiceLocator.Get<Services.IApplicationService>()?.FindLatestPublishedApplicationInfo(this.ApplicationItem.Id);
             CMSHelper.ReadAppData(this.ApplicationItem.Id, currentApplication, currentApplication?.getAuthorizationConfiguration());
         }
 
@@ -292,7 +300,7 @@ namespace Pelvedor
                     WSInputParameterType.OAuthAccessToken == authorizationParameter.InputParameterType ||
                     WSInputParameterType.OAuth2RefreshToken == authorizationParameter.InputParameterType)
                 {
-                    var parameterList = WSInputParameter.ReadList(authorizationParameter.InputParameterType, WSInputParameterKind.AuthorizationParameter);
+                    var parameterList = WSInputParameter.ReadList(authorizationParameter.InputParameterType, InputParameterKind.AuthorizationParameter);
                     parameterList.ForEach(e =>
                     {
                         SessionParameters[e.Name] = value as string;

@@ -243,7 +243,7 @@ namespace Pelvedor.DataModel {
             WSInputParameter pagingParameter = inputParameters.SingleOrDefault(x => DataProvider.WELL_KNOWN_VALUES.IsNextPagingParameter(x.Value));
             if(pagingParameter == null) throw new InvalidOperationException("No value for paging token.");
 
-            Run(false);
+            AppData.Services.IExternalCMSDataService.GetNextPageForWebService(this);
         }
 
         internal void FireOnSuccess(DataSet resultData) {

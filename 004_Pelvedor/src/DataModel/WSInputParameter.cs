@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Foundation;
 using System.Diagnostics;
@@ -49,10 +50,11 @@ namespace Pelvedor.DataModel
 		AMWebservice webService;
 
         /// <summary>
-        /// The setter ignores the value.
+        /// The setter ignores the value, so the id read is always Guid.Empty.
         /// </summary>
         internal Guid Id
         {
+            get { return Guid.Empty; }
             set
             {
                
@@ -159,6 +161,38 @@ namespace Pelvedor.DataModel
 
 		internal bool IsUploadParameter { get; set; }
 
+		/// <summary>
+		/// Where the value comes from, and what it carries for the service provider's authorization.
+		/// </summary>
+		internal InputParameterKind InputParameterKind { get; set; }
+
+		internal WSInputParameterType InputParameterType { get; set; }
+
+		/// <summary>
+		/// The value of an authorization parameter as it was read or last saved, and the standard
+		/// (OAuth) name it goes by, e.g. "client_id".
+		/// </summary>
+		internal string ParameterValue { get; set; }
+
+		internal string StandardParameterName { get; set; }
+
+		/// <summary>
+		/// The application setting that holds the parameter's authorization.
+		/// </summary>
+		internal string AuthorizationKey { get; set; }
+
+		/// <summary>
+		/// The bounds a numeric value is kept within; null for no bound.
+		/// </summary>
+		internal object MinimalValue { get; set; }
+
+		internal object MaximalValue { get; set; }
+
+		/// <summary>
+		/// The service provider the parameter authorizes.
+		/// </summary>
+		internal ServiceProvider DataProvider { get; set; }
+
 		internal WSParamterType ParameterType
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -204,6 +238,36 @@ namespace Pelvedor.DataModel
 		}
 
 
+
+		/// <summary>
+		/// The authorization parameters of the given type and kind: those of the items of the
+		/// installed applications and those stored in DbManager.
+		/// </summary>
+		internal static List<WSInputParameter> ReadList(WSInputParameterType type, InputParameterKind kind)
+		{
+			var service = IoC.ServiceLocator.Get<Services.IApplicationService>();
+			var parameters = service?.InstalledApplications?.Values
+				.Where(a => a.Items != null)
+				.SelectMany(a => a.Items)
+				.SelectMany(i => i.ListAuthorizationParameter) ?? Enumerable.Empty<WSInputParameter>();
+			return parameters.Concat(DbManager.InputParameters)
+				.Where(p => p.InputParameterType == type && p.InputParameterKind == kind)
+				.Distinct()
+				.ToList();
+		}
+
+		/// <summary>
+		/// The names the value template refers to as {name}, separated by commas; null without a
+		/// template.
+		/// </summary>
+		internal string UriNames()
+		{
+			if (string.IsNullOrEmpty(this.template))
+			{
+				return null;
+			}
+			return string.Join(",", Regex.Matches(this.template, @"\{([^{}]+)\}").Cast<Match>().Select(m => m.Groups[1].Value));
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
         internal void Reset()

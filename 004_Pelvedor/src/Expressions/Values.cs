@@ -18,6 +18,14 @@ namespace Pelvedor.Expressions
         static char[] stripValue;
 
         public delegate object ControlResolver(string name);
+
+        /// <summary>
+        /// The expression a text stands for: its value as given, or the empty expression for no text.
+        /// </summary>
+        public static IExpression ParseToExpression(string value)
+        {
+            return string.IsNullOrEmpty(value) ? EmptyExpression : new StaticValue(value);
+        }
     }
 
     class StaticValue : IExpression

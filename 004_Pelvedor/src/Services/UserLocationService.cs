@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Pelvedor.Platform.Location;
 using CoreLocation;
 
 namespace Pelvedor.Services
@@ -91,16 +90,14 @@ namespace Pelvedor.Services
         private void HandleRegionEntered(object sender, CLRegionEventArgs e)
         {
             // Only the region identifier is carried to subscribers.
-            var region = new Platform.Location.Region() { Id = e.Region.Identifier };
             if(this.DidEnterRegion != null)
-                this.DidEnterRegion(this, new RegionEventArgs(region));
+                this.DidEnterRegion(this, new RegionEventArgs(0, 0, 0, e.Region.Identifier));
         }
 
         private void HandleRegionLeft(object sender, CLRegionEventArgs e)
         {
-            var region = new Platform.Location.Region() { Id = e.Region.Identifier };
             if(this.DidLeaveRegion != null)
-                this.DidLeaveRegion(this, new RegionEventArgs(region));
+                this.DidLeaveRegion(this, new RegionEventArgs(0, 0, 0, e.Region.Identifier));
         }
 
         public void StartMonitoringForRegion(Double latitude, Double longitude, Double radius, String regionName)
@@ -123,6 +120,43 @@ namespace Pelvedor.Services
                     this.locationManager.StopMonitoring(this.regionsBeingMonitored[regionName]);
                     this.regionsBeingMonitored.Remove(regionName);
                 }
+        }
+
+        /// <summary>
+        /// Metres from the last known location to the given one; -1 while there is no fix.
+        /// </summary>
+        public double DistanceToLocation(double latitude, double longitude)
+        {
+            if (coordinate == null)
+                return -1;
+            return Distance(coordinate.Value.Latitude, coordinate.Value.Longitude, latitude, longitude);
+        }
+
+        public bool IsInRegion(double latitude, double longitude, double regionLatitude, double regionLongitude, double radius)
+        {
+            return Distance(latitude, longitude, regionLatitude, regionLongitude) <= radius;
+        }
+
+        /// <summary>
+        /// Opens the maps app with directions to the location; false when it can't be opened.
+        /// </summary>
+        public bool NavigateToLocation(double latitude, double longitude)
+        {
+            var url = string.Format(System.Globalization.CultureInfo.InvariantCulture, "http://maps.apple.com/?daddr={0},{1}", latitude, longitude);
+            return UIKit.UIApplication.SharedApplication.OpenUrl(new Foundation.NSUrl(url));
+        }
+
+        /// <summary>
+        /// Great-circle distance in metres between two coordinates.
+        /// </summary>
+        private static double Distance(double latitude1, double longitude1, double latitude2, double longitude2)
+        {
+            const double earthRadius = 6371000;
+            var dLat = (latitude2 - latitude1) * Math.PI / 180;
+            var dLon = (longitude2 - longitude1) * Math.PI / 180;
+            var a = Math.Sin(dLat / 2) * Math.Sin(dLat / 2)
+                + Math.Cos(latitude1 * Math.PI / 180) * Math.Cos(latitude2 * Math.PI / 180) * Math.Sin(dLon / 2) * Math.Sin(dLon / 2);
+            return earthRadius * 2 * Math.Atan2(Math.Sqrt(a), Math.Sqrt(1 - a));
         }
 
         private void OnLocationServicesAvailabilityChanged()

@@ -96,6 +96,7 @@ namespace CoreLocation
 	public class CLRegion : NSObject
 	{
 		protected CLRegion (string identifier) { Identifier = identifier; }
+		public CLRegion (CLLocationCoordinate2D center, double radius, string identifier) : this (identifier) { }
 
 		public virtual string Identifier { get; }
 		public virtual bool NotifyOnEntry { get; set; } = true;

@@ -1,0 +1,6 @@
+namespace Pelvedor
+{
+	partial class DWSlideViewController : IMenuController
+	{
+	}
+}

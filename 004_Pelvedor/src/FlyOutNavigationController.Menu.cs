@@ -1,0 +1,6 @@
+namespace Pelvedor
+{
+    internal partial class FlyOutNavigationController : IMenuController
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Pelvedor
+{
+	/// <summary>
+	/// Manages the users of the running app, kept in the service container.
+	/// </summary>
+	internal interface IUsersManager
+	{
+	}
+}

@@ -1,0 +1,10 @@
+namespace Pelvedor
+{
+    /// <summary>
+    /// What a runtime setting holds a value for.
+    /// </summary>
+    internal enum RuntimeSettingKind
+    {
+        ApplicationItemAuthorizationParameter
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Pelvedor.Services
+{
+	/// <summary>
+	/// Sends the data requests that mix cached and live data, kept in the service container.
+	/// </summary>
+	internal interface IMixedRequestService
+	{
+	}
+}

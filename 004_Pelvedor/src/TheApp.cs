@@ -1,0 +1,45 @@
+using System;
+using Pelvedor.Services;
+
+namespace Pelvedor
+{
+	/// <summary>
+	/// The application in front, as it was when first asked for; kept until ClearInstance, so a
+	/// restarted app reads it again.
+	/// </summary>
+	internal class TheApp
+	{
+		static readonly object syncRoot = new object ();
+		static TheApp current;
+
+		internal static TheApp Current {
+			get {
+				lock (syncRoot) {
+					if (current == null)
+						current = new TheApp (ContextService.Context.GetApplicationOrNull ());
+					return current;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Drops the current application, so the next use reads it again.
+		/// </summary>
+		internal static void ClearInstance ()
+		{
+			lock (syncRoot) {
+				current = null;
+			}
+		}
+
+		TheApp (ApplicationInfo info)
+		{
+			Info = info;
+		}
+
+		/// <summary>
+		/// The installed application; null when none is installed.
+		/// </summary>
+		internal ApplicationInfo Info { get; }
+	}
+}
