@@ -485,5 +485,62 @@ namespace Pelvedor
 			}
 		}
 		#endregion
+
+		#region Phonebook definitions
+
+		/// <summary>
+		/// The input definition of a phonebook: its definition's Parameter elements (Name, Type,
+		/// DefaultValue, PropertyName, IsUploadParameter) as the "Parameters" attribute, fragments
+		/// separated by U+2020. Without includeParameters, or without a definition, there is none.
+		/// </summary>
+		internal System.Xml.Linq.XElement TranslateToInputDefinition(string definition, string tablePath, bool includeParameters, bool includeDefaultValues)
+		{
+			var inputDefinition = new System.Xml.Linq.XElement(@"InputDefinition");
+			if (string.IsNullOrWhiteSpace(definition) || !includeParameters)
+				return inputDefinition;
+
+			var fragments = System.Xml.Linq.XElement.Parse(definition).Elements(@"Parameter").Select(parameter => string.Join(@" ",
+				new System.Xml.Linq.XAttribute(@"DefaultValue", includeDefaultValues ? ((string)parameter.Attribute(@"DefaultValue") ?? string.Empty) : string.Empty),
+				new System.Xml.Linq.XAttribute(@"IsUploadParameter", (bool?)parameter.Attribute(@"IsUploadParameter") ?? false),
+				new System.Xml.Linq.XAttribute(@"Name", (string)parameter.Attribute(@"Name") ?? string.Empty),
+				new System.Xml.Linq.XAttribute(@"PropertyName", (string)parameter.Attribute(@"PropertyName") ?? string.Empty),
+				new System.Xml.Linq.XAttribute(@"Type", (string)parameter.Attribute(@"Type") ?? nameof(String)))).ToList();
+			if (fragments.Count > 0)
+				inputDefinition.SetAttributeValue(@"Parameters", string.Join("\u2020", fragments));
+			return inputDefinition;
+		}
+
+		/// <summary>
+		/// The output definition of a phonebook: one data table at tablePath (else the definition's
+		/// Path attribute, else its root name) with a column for each Field element (Name, Path, Type),
+		/// and the definition's NameSpace elements (Prefix, NSURI).
+		/// </summary>
+		internal System.Xml.Linq.XDocument TranslateToOutputDefinition(string definition, string tablePath, bool includeFields, bool includeNameSpaces)
+		{
+			var outputDefinition = new System.Xml.Linq.XElement(@"OutputDefinition");
+			if (string.IsNullOrWhiteSpace(definition))
+				return new System.Xml.Linq.XDocument(outputDefinition);
+
+			var phonebook = System.Xml.Linq.XElement.Parse(definition);
+			var nameSpaces = new System.Xml.Linq.XElement(@"NameSpaces");
+			if (includeNameSpaces)
+				nameSpaces.Add(phonebook.Elements(@"NameSpace").Select(ns => new System.Xml.Linq.XElement(@"NameSpace", ns.Attribute(@"Prefix"), ns.Attribute(@"NSURI"))));
+			outputDefinition.Add(nameSpaces);
+
+			var path = @"/" + (tablePath ?? (string)phonebook.Attribute(@"Path") ?? phonebook.Name.LocalName).Trim('/');
+			var columns = new System.Xml.Linq.XElement(@"DataColumns");
+			if (includeFields)
+				columns.Add(phonebook.Elements(@"Field").Select(field => new System.Xml.Linq.XElement(@"DataColumn",
+					new System.Xml.Linq.XElement(@"DataFieldPath", path + @"/" + ((string)field.Attribute(@"Path") ?? (string)field.Attribute(@"Name")).TrimStart('/')),
+					new System.Xml.Linq.XElement(@"DisplayName", (string)field.Attribute(@"Name")),
+					new System.Xml.Linq.XElement(@"XmlDataTypePath", (string)field.Attribute(@"Type") ?? nameof(String)))));
+			outputDefinition.Add(new System.Xml.Linq.XElement(@"DataTable",
+				new System.Xml.Linq.XElement(@"DataTablePath", path),
+				new System.Xml.Linq.XElement(@"InnerTableName", path.Substring(path.LastIndexOf('/') + 1)),
+				columns));
+			return new System.Xml.Linq.XDocument(outputDefinition);
+		}
+
+		#endregion
 	}
 }

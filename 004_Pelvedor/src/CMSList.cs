@@ -11,6 +11,12 @@ namespace Pelvedor
 	[Foundation.Preserve(AllMembers = true)]
 	internal class CMSList : CMSList<CMSListContent>
 	{
+		/// <summary>
+		/// The application item name under which lists filled by a web service are cached (the
+		/// "Webservice" widget).
+		/// </summary>
+		internal const string WebserviceName = "Webservice";
+
 		public CMSList()
 		{
 		}

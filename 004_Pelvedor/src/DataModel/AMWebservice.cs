@@ -224,7 +224,7 @@ namespace Pelvedor.DataModel {
         internal void ClearCache(bool keepAuthentication = false) {
             // This marks the cached CMSList table of the web service connection as stale. The
             // keepAuthentication argument is not read here.
-            new CMSList(ServiceLocator.Get<DataProviderService>().get(ServiceLocator.Get<IApplicationService>().BuildTableName(typeof(CMSList).Name), "0", CMSList.WebserviceName)).MakeStale();
+            ServiceLocator.Get<DataProviderService>().get(ServiceLocator.Get<IApplicationService>().BuildTableName(typeof(CMSList).Name), "0", CMSList.WebserviceName).MakeStale();
         }
 
         internal void ResetPagingParameter() {
@@ -306,11 +306,11 @@ namespace Pelvedor.DataModel {
             if(inputParameters != null)
                 return;
 
-            // Phonebook items build their definition from Value2. Every other item type parses
-            // Value1 as XML. In both cases the parameter list is read from the "Parameters"
-            // attribute.
-            var inputDefinition = ((ApplicationItem.Type == (int)Environment.ApplicationItemType.Phonebook) ?
-                ApplicationItem.TranslateToInputDefinition(ApplicationItem.Value2, null, true, true) : XElement.Parse(ApplicationItem.Value1))
+            // Phonebook items build their definition from the output definition. Every other item
+            // type parses the input definition as XML. In both cases the parameter list is read
+            // from the "Parameters" attribute.
+            var inputDefinition = ((ApplicationItem.Type == "Phonebook") ?
+                ApplicationItem.TranslateToInputDefinition(ApplicationItem[Environment.DataProvider.Constants.OutputDefinition], null, true, true) : XElement.Parse(ApplicationItem[Environment.DataProvider.Constants.InputDefinition]))
                 .Attribute("Parameters");
 
             if(inputDefinition == null) {
@@ -344,9 +344,9 @@ namespace Pelvedor.DataModel {
             if(ddTables != null && ddFields != null && ddNameSpaces != null)
                 return;
 
-            var outputDefinition = ApplicationItem.Type == (int)Environment.ApplicationItemType.Phonebook ?
-                ApplicationItem.TranslateToOutputDefinition(ApplicationItem.Value2, null, true, true).Root :
-                XElement.Parse(ApplicationItem.Value2);
+            var outputDefinition = ApplicationItem.Type == "Phonebook" ?
+                ApplicationItem.TranslateToOutputDefinition(ApplicationItem[Environment.DataProvider.Constants.OutputDefinition], null, true, true).Root :
+                XElement.Parse(ApplicationItem[Environment.DataProvider.Constants.OutputDefinition]);
 
             var nsElement = outputDefinition.Element("NameSpaces");
             // When there is no NameSpaces element, no tables or fields are read, even if DataTable
