@@ -129,10 +129,10 @@ namespace Pelvedor
         {
             var services = ServiceLocator.Default;
             services.RegisterInstance(typeof(IApplicationService), new ApplicationService(ServiceLocator.Get<ICMSDataService>()), null, null);
-            services.RegisterType<IViewControllerProviderService, ViewControllerProviderService>(null, RegistrationType.Single, false);
-            services.RegisterType<Services.ISendMailService, Services.SendMailService>(null, RegistrationType.Single, false);
-            services.RegisterType<Runtime.IEffectService, EffectService>(null, RegistrationType.Single, false);
-            services.RegisterType<IUserLocationService, UserLocationService>(null, RegistrationType.Single, false);
+            services.RegisterType<IViewControllerProviderService, ViewControllerProviderService>(null, RegistrationType.Single, true);
+            services.RegisterType<Services.ISendMailService, Services.SendMailService>(null, RegistrationType.Single, true);
+            services.RegisterType<Runtime.IEffectService, EffectService>(null, RegistrationType.Single, true);
+            services.RegisterType<IUserLocationService, UserLocationService>(null, RegistrationType.Single, true);
 
             ServiceLocator
                 .Get<Services.ISendMailService>()

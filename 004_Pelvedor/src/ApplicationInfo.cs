@@ -348,6 +348,7 @@ namespace Pelvedor
 			item.Caption = (string)element.Attribute("caption") ?? item.Name;
 			item.Widget = (string)element.Attribute("widget");
 			item.Script = (string)element.Element("script");
+			item.Visible = (string)element.Attribute("visible") != "false";
 		}
 
 		/// <summary>
@@ -358,6 +359,42 @@ namespace Pelvedor
 
 		[XmlIgnore]
 		internal System.Data.DataSet RuntimeData { get; set; }
+
+		/// <summary>
+		/// The design and content tables of the installed application, as unpacked from its package.
+		/// </summary>
+		[XmlIgnore]
+		internal System.Data.DataSet designData { get; set; }
+
+		[XmlIgnore]
+		internal System.Data.DataSet contentData { get; set; }
+
+		/// <summary>
+		/// The item that holds the application's design.
+		/// </summary>
+		[XmlIgnore]
+		internal ApplicationItem applicationDesign { get; set; }
+
+		/// <summary>
+		/// The version of the application installed on the device.
+		/// </summary>
+		public int InstalledVersion { get; set; }
+
+		/// <summary>
+		/// Puts a changed item in place of the item with its id among the application's items; an
+		/// item the application does not hold yet is added.
+		/// </summary>
+		internal void WriteProperty(ApplicationItem item)
+		{
+			if (item == null)
+				return;
+			var items = Items ?? (Items = new List<ApplicationItem>());
+			var index = items.FindIndex(i => i.Id == item.Id);
+			if (index >= 0)
+				items[index] = item;
+			else
+				items.Add(item);
+		}
 
 		/// <summary>
 		/// How long loading the application took.

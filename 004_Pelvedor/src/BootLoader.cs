@@ -66,8 +66,12 @@ namespace Pelvedor
                     }
                 }, false);
             }
-            TaskQueue.EnqueueTask("Pages", name => pagesLoaded(list, error), false);
-            TaskQueue.EnqueueTask("Boot", name => completed(() => Initializing = false), false);
+            TaskQueue.EnqueueTask("Pages", name =>
+            {
+                pagesLoaded(list, error);
+                // The boot ends after the work the pages queued.
+                TaskQueue.EnqueueTask("Boot", next => completed(() => Initializing = false), false);
+            }, false);
         }
 
         internal static bool Initializing { get; private set; } = true;

@@ -24,5 +24,13 @@ namespace Pelvedor
         {
             return new List<T>(@enum);
         }
+
+        /// <summary>
+        /// Whether the value is one of the items; a null sequence holds none.
+        /// </summary>
+        public static bool In<T>(this T value, IEnumerable<T> items)
+        {
+            return items != null && System.Linq.Enumerable.Contains(items, value);
+        }
     }
 }

@@ -75,8 +75,14 @@ namespace Pelvedor
 #region synchronous login
 		public Environment.LoginResult Login(ProgressCallback prgs, object state, DataSourceSettings settings, string loginIdentity, string loginToken, bool isreset)
 		{
+            IsLoggedIn = true;
             return Environment.LoginResult.Success;
 		}
+
+		/// <summary>
+		/// Whether a login through this manager succeeded.
+		/// </summary>
+		internal bool IsLoggedIn { get; private set; }
 #endregion
 
 #region updates from server

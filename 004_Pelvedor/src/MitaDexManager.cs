@@ -64,6 +64,7 @@ namespace Pelvedor{
 			}catch(Exception ex){
 			}
 			try{
+				Backbone = this;
 				this.client = service;
 				// A null url keeps the address the service already has.
 				this.client.Url  = url == null ? service.Url : url;
@@ -102,6 +103,14 @@ namespace Pelvedor{
 		public ApplicationInfo DreamApp {
 			get;
 			set;
+		}
+
+		/// <summary>
+		/// The manager made last; the static members work on it.
+		/// </summary>
+		internal static MitaDexManager Backbone {
+			get;
+			private set;
 		}
 
 		DesignerManager DesignerManager {
@@ -218,7 +227,7 @@ namespace Pelvedor{
 
 			var item = e.NewApplicationItem;
 			if(e.PropertyName == "applicationDesign" && item!=null ){
-				if(item.ApplicationId == DreamApp.ApplicationId){ 
+				if(item.DrawingNumber == DreamApp.DrawingNumber){ 
 					DreamApp.applicationDesign = item;
 				}
 
@@ -296,7 +305,7 @@ namespace Pelvedor{
 		public void SaveTheme(string theme) {
 		}
 
-		internal static void SwitchEnvironment( AMEnvironment env)
+		internal static void SwitchEnvironment( AMEnvironmentItem env)
 		{
 			env.IsCurrent=true;
 			// ServiceUrl is applied second, so when both are set it wins over BaseUrl.
@@ -308,6 +317,20 @@ namespace Pelvedor{
 		}
 		private void buildUrls(string serviceurl)
 		{
+		}
+
+		/// <summary>
+		/// Drops what was loaded from the server in use: the cached application files and the
+		/// application's design and content.
+		/// </summary>
+		internal void ResetCache() {
+			foreach(var file in Directory.GetFiles(DataFolderService.GetFolder("application"))) {
+				File.Delete(file);
+			}
+			if(DreamApp != null) {
+				DreamApp.designData = null;
+				DreamApp.contentData = null;
+			}
 		}
 		void LoadRuntimeInfo() {
 			try {
@@ -348,13 +371,13 @@ namespace Pelvedor{
 				datastore = table + ".xml";
 			}
 
+			var crypto = new CoffeeEncryption(PRIMARYKEY);
+
 			System.Data.DataTable data =
 				Pelvedor.DataModel.DataModelStore.GetDataTable(
 					System.IO.Path.Combine(
 						DataFolderService.GetFolder("application"),
-						datastore));
-
-			var crypto = new CoffeeEncryption(PRIMARYKEY);
+						datastore), crypto);
 
 			if (data != null)
 			{
@@ -432,6 +455,24 @@ namespace Pelvedor{
 
 		}
 
+		/// <summary>
+		/// The state is the tuple PrepareApplication passes (application and caching service);
+		/// without one DreamApp is unpacked with a new caching service.
+		/// </summary>
+		void UnpackApplication(object state) {
+			var job = state as System.Tuple<ApplicationInfo, Services.ApplicationChachingService>;
+			var application = job != null ? job.Item1 : DreamApp;
+			var service = job != null && job.Item2 != null ? job.Item2 : new Services.ApplicationChachingService();
+			if(application == null) {
+				return;
+			}
+			try {
+				service.Unpack(application);
+			} catch(Exception ex) {
+				Log.LogError("UnpackApplication", ex);
+			}
+		}
+
 		IPelvedorService client;
 		IPelvedorUsageService usageService;
 
@@ -441,7 +482,7 @@ namespace Pelvedor{
 				init.Version = "ios/5";
 				init.DeviceToken = deviceToken;
 				init.AMDeviceId = "pelvedor";
-				init.Identifier = DeviceService.DeviceId;
+				init.Identifier = UIKit.UIDevice.CurrentDevice.IdentifierForVendor.AsString();
 				new PushNotificationService().AssignDevice(init);
 			}
 		}

@@ -13,7 +13,7 @@ namespace Pelvedor
     {
         static readonly Dictionary<string, string> sharedSettings = new Dictionary<string, string>();
 
-        internal static string Key(Guid id, Guid itemId, RuntimeSettingKind kind) =>
+        static string Key(Guid id, Guid itemId, RuntimeSettingKind kind) =>
             string.Format(CultureInfo.InvariantCulture, "{0}/{1}/{2}", kind, itemId, id);
 
         /// <summary>

@@ -34,5 +34,16 @@ namespace Pelvedor.DataModel
 			get { return Id.ToString(); }
 		}
 
+		/// <summary>
+		/// Sets a field of the object by name; an object whose fields scripts may set
+		/// (IScriptableProperties) takes it as that property, other objects have no named fields.
+		/// </summary>
+		internal void SetField(string name, object value)
+		{
+			var scriptable = this as Pelvedor.Scripting.IScriptableProperties;
+			if (scriptable != null)
+				scriptable.SetProperty(name, value);
+		}
+
 	}
 }

@@ -310,7 +310,7 @@ namespace Pelvedor.DataModel {
             // type parses the input definition as XML. In both cases the parameter list is read
             // from the "Parameters" attribute.
             var inputDefinition = ((ApplicationItem.Type == "Phonebook") ?
-                ApplicationItem.TranslateToInputDefinition(ApplicationItem[Environment.DataProvider.Constants.OutputDefinition], null, true, true) : XElement.Parse(ApplicationItem[Environment.DataProvider.Constants.InputDefinition]))
+                ApplicationItem.TranslateToInputDefinition(ApplicationItem[Environment.PropertyDefinitions.DataProvider.Constants.OutputDefinition], null, true, true) : XElement.Parse(ApplicationItem[Environment.PropertyDefinitions.DataProvider.Constants.InputDefinition]))
                 .Attribute("Parameters");
 
             if(inputDefinition == null) {
@@ -345,8 +345,8 @@ namespace Pelvedor.DataModel {
                 return;
 
             var outputDefinition = ApplicationItem.Type == "Phonebook" ?
-                ApplicationItem.TranslateToOutputDefinition(ApplicationItem[Environment.DataProvider.Constants.OutputDefinition], null, true, true).Root :
-                XElement.Parse(ApplicationItem[Environment.DataProvider.Constants.OutputDefinition]);
+                ApplicationItem.TranslateToOutputDefinition(ApplicationItem[Environment.PropertyDefinitions.DataProvider.Constants.OutputDefinition], null, true, true).Root :
+                XElement.Parse(ApplicationItem[Environment.PropertyDefinitions.DataProvider.Constants.OutputDefinition]);
 
             var nsElement = outputDefinition.Element("NameSpaces");
             // When there is no NameSpaces element, no tables or fields are read, even if DataTable

@@ -30,5 +30,14 @@ namespace Pelvedor.DataModel
 			}
 			return list;
 		}
+
+		/// <summary>
+		/// Sets the named column of the row; null is stored as DBNull. A column the table does not
+		/// have throws ArgumentException.
+		/// </summary>
+		internal static void SetField(this DataRow row, string columnName, object value)
+		{
+			row[columnName] = value ?? System.DBNull.Value;
+		}
 	}
 }

@@ -18,6 +18,11 @@ namespace Pelvedor.Services
         /// </summary>
         internal int Version { get; set; }
 
+        /// <summary>
+        /// The name of the property of the item that changed; null when the item as a whole changed.
+        /// </summary>
+        internal string PropertyName { get; set; }
+
 		public ApplicationItemChangedEventArgs(ApplicationItem oldApplicationItem, ApplicationItem newApplicationItem)
 		{
 			OldApplicationItem = oldApplicationItem;
