@@ -58,6 +58,7 @@ namespace Pelvedor
 
 		public Pelvedor.Environment.DataProviderMethod HttpMethod
 		{
+			get { return this.httpMethod; }
 			set
 			{
 				this.httpMethod = value;
@@ -67,6 +68,7 @@ namespace Pelvedor
 
 		public string Url
 		{
+			get { return this.url; }
 			set
 			{
 				this.url = value;
@@ -76,6 +78,7 @@ namespace Pelvedor
 
 		public string Body
 		{
+			get { return this.body; }
 			set
 			{
 				this.body = value;
@@ -85,6 +88,7 @@ namespace Pelvedor
 
 		public int RetriesOnFailure
 		{
+			get { return this.retriesOnFailure; }
 			set
 			{
 				this.retriesOnFailure = value;
@@ -93,6 +97,22 @@ namespace Pelvedor
 		}
 
 		internal event EventHandler<AMWebserviceProgressEventArgs> Progress;
+
+		internal bool HasProgress { get { return this.Progress != null; } }
+
+		internal bool HasPayload { get { return !string.IsNullOrEmpty(this.body); } }
+
+		/// <summary>
+		/// How the body is sent: as JSON or as a form field.
+		/// </summary>
+		internal Pelvedor.Services.IWebWorkerService.DataType DataType { get; set; }
+
+		/// <summary>
+		/// Fractions of the whole progress: the part done before this call and the part its upload takes.
+		/// </summary>
+		internal double PreProgress { get; set; }
+
+		internal double PayloadWeight { get; set; }
 
 		public ExternalWebCall() : base()
 		{

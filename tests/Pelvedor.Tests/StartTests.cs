@@ -17,31 +17,10 @@ namespace Pelvedor.Tests
 {
     public class StartTests
     {
-        static string SampleInstallation => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "runtime") + Path.DirectorySeparatorChar;
-
-        static string RunMain(string installation, int idleMilliseconds = 200)
-        {
-            ContextService.Context.InstallationPath = installation;
-            ContextService.Context.DrawingNumber = "";
-            UIApplication.IdleWait = TimeSpan.FromMilliseconds(idleMilliseconds);
-            var output = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(output);
-            try
-            {
-                typeof(AppDelegate).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            return output.ToString();
-        }
-
         [Fact]
         public void Main_shows_the_first_page_of_the_installed_app()
         {
-            var output = RunMain(SampleInstallation);
+            var output = ProgramHost.Start();
 
             var screen = UIApplication.DescribeScreen();
             Assert.Contains("text=\"Sample\"", screen);
@@ -60,8 +39,8 @@ namespace Pelvedor.Tests
             var zip = Path.Combine(folder, "package.zip");
             using (var archive = ZipFile.Open(zip, ZipArchiveMode.Create))
             {
-                archive.CreateEntryFromFile(Path.Combine(SampleInstallation, "applications.xml"), "applications.xml");
-                archive.CreateEntryFromFile(Path.Combine(SampleInstallation, "SAMPLE", "application.xml"), "SAMPLE/application.xml");
+                archive.CreateEntryFromFile(Path.Combine(ProgramHost.SampleInstallation, "applications.xml"), "applications.xml");
+                archive.CreateEntryFromFile(Path.Combine(ProgramHost.SampleInstallation, "SAMPLE", "application.xml"), "SAMPLE/application.xml");
             }
             var listener = new HttpListener();
             var port = 40000 + new Random().Next(10000);
@@ -87,7 +66,7 @@ namespace Pelvedor.Tests
             try
             {
                 System.Environment.CurrentDirectory = folder;
-                RunMain(Path.Combine(folder, "runtime") + Path.DirectorySeparatorChar, 3000);
+                ProgramHost.Start(Path.Combine(folder, "runtime") + Path.DirectorySeparatorChar, 3000);
             }
             finally
             {
@@ -103,7 +82,7 @@ namespace Pelvedor.Tests
         [Fact]
         public void Rebooting_reruns_the_launch_with_the_current_app()
         {
-            RunMain(SampleInstallation);
+            ProgramHost.Start();
             var app = (AppDelegate)UIApplication.SharedApplication.Delegate;
             var before = UIApplication.SharedApplication.KeyWindow.RootViewController;
 
@@ -125,7 +104,7 @@ namespace Pelvedor.Tests
         [Fact]
         public void Background_and_foreground_reach_the_signals_and_listeners()
         {
-            RunMain(SampleInstallation);
+            ProgramHost.Start();
             var app = (AppDelegate)UIApplication.SharedApplication.Delegate;
             var listener = new Listener();
             var signals = new System.Collections.Generic.List<Signals>();

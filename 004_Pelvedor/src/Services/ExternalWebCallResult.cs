@@ -14,9 +14,10 @@ namespace Pelvedor.Services
 		string result;
 		ExternalWebCall webCall;
 
-		internal Exception Error { [MethodImpl(MethodImplOptions.NoInlining)] set { error = value; } }
+		internal Exception Error { get { return error; } [MethodImpl(MethodImplOptions.NoInlining)] set { error = value; } }
 		internal bool Cancelled { [MethodImpl(MethodImplOptions.NoInlining)] set { cancelled = value; } }
-		internal string Result { [MethodImpl(MethodImplOptions.NoInlining)] set { result = value; } }
+		internal string Result { get { return result; } [MethodImpl(MethodImplOptions.NoInlining)] set { result = value; } }
+		internal int StatusCode { get; set; }
 		internal ExternalWebCall WebCall { [MethodImpl(MethodImplOptions.NoInlining)] get { return webCall; } [MethodImpl(MethodImplOptions.NoInlining)] private set { webCall = value; } }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
