@@ -128,15 +128,32 @@ namespace Pelvedor
         private void InitializeServices()
         {
             var services = ServiceLocator.Default;
+            Widget.RegisterAll(typeof(AppDelegate).Assembly);
             services.RegisterInstance(typeof(IApplicationService), new ApplicationService(ServiceLocator.Get<ICMSDataService>()), null, null);
+            services.RegisterInstance(typeof(IApplicationSettingsService), new ApplicationSettingsService(ServiceLocator.Get<IApplicationService>()), null, null);
             services.RegisterType<IViewControllerProviderService, ViewControllerProviderService>(null, RegistrationType.Single, true);
             services.RegisterType<Services.ISendMailService, Services.SendMailService>(null, RegistrationType.Single, true);
             services.RegisterType<Runtime.IEffectService, EffectService>(null, RegistrationType.Single, true);
             services.RegisterType<IUserLocationService, UserLocationService>(null, RegistrationType.Single, true);
+            services.RegisterInstance(typeof(CommandHandler), new CommandHandler("Logic", typeof(CommandMethodAttribute)), null, null);
+            services.RegisterType<IValidationService, ValidationService>(null, RegistrationType.Single, true);
+            services.RegisterType<IMessageService, MessageService>(null, RegistrationType.Single, true);
+            services.RegisterType<IDispatcherService, DispatcherService>(null, RegistrationType.Single, true);
+            services.RegisterType<IWebWorkerService, WebWorkerService>(null, RegistrationType.Single, true);
+            services.RegisterType<IJanitorService, JanitorService>(null, RegistrationType.Single, false);
+            services.RegisterType<ICalendarService, CalendarService>(null, RegistrationType.Single, true);
+            services.RegisterType<IShareService, ShareService>(null, RegistrationType.Single, true);
+            services.RegisterType<IContactsService, ContactsService>(null, RegistrationType.Single, true);
+            services.RegisterType<INotificationService, NotificationService>(null, RegistrationType.Single, true);
+            services.RegisterInstance(typeof(INotificationServiceIOS), new NotificationServiceIOS(ServiceLocator.Get<INotificationService>()), null, null);
+            services.RegisterType<IInternalNotificationService, InternalNotificationService>(null, RegistrationType.Single, true);
+            services.RegisterType<IAudioService, AudioService>(null, RegistrationType.Single, true);
 
             ServiceLocator
                 .Get<Services.ISendMailService>()
                 .Initialize(null);
+            // The janitor starts at once, so calls kept from an earlier run are sent again.
+            ServiceLocator.Get<IJanitorService>();
 
         }
 
@@ -247,6 +264,7 @@ namespace Pelvedor
             }
 
             Console.WriteLine("AppId: "+LaunchHelper.AppInternalId);
+            ServiceLocator.Default.RegisterInstance(typeof(ApplicationContext), new ApplicationContext { Application = app }, null, null);
 
 
             // Reuses the image cache from the previous session when one is found, otherwise starts
@@ -291,7 +309,7 @@ namespace Pelvedor
                         {
                             var pg = (from page in pages
                                       let view = ViewFactory.CreateView(page, app)
-                                      let vc = new ScreenContainer(view)
+                                      let vc = new ScreenContainer(view) { PageName = page.Name }
                                       select new KeyValuePair<string, object>(page.Name, vc)).ToArray ();
                             var dic = pg.ToDictionary(kv => kv.Key, kv => kv.Value);
                             // The empty-string key maps to the children container, next to the

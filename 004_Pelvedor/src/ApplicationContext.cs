@@ -1,3 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using Pelvedor.IoC;
+using Pelvedor.Logic;
+using Pelvedor.Scripting;
+using Pelvedor.Xamarin;
 using UIKit;
 
 namespace Pelvedor
@@ -8,9 +16,98 @@ namespace Pelvedor
     internal class ApplicationContext
     {
         /// <summary>
+        /// The event a page's logic gets when its screen appears.
+        /// </summary>
+        internal const string OpenedEvent = "Opened";
+
+        LogicEngine logic;
+        bool logicLoaded;
+        ScriptEngine script;
+
+        /// <summary>
         /// The application definition that is running.
         /// </summary>
         internal ApplicationInfo Application { get; set; }
+
+        /// <summary>
+        /// The item data the application's logic changes (ChangeData, Calculate) and keeps (Save), by name.
+        /// </summary>
+        internal Dictionary<string, object> Data { get; } = new Dictionary<string, object>();
+
+        /// <summary>
+        /// The engine of the application's logic, made from its definition on first use; null when
+        /// the application has no logic or its logic cannot be read.
+        /// </summary>
+        internal LogicEngine Logic
+        {
+            get
+            {
+                if (!logicLoaded)
+                {
+                    logicLoaded = true;
+                    var text = Application?.Logic;
+                    if (!string.IsNullOrEmpty(text))
+                    {
+                        try
+                        {
+                            logic = new LogicEngine(text);
+                        }
+                        catch (Exception ex)
+                        {
+                            LogHelper.LogWriteLine("The application's logic cannot be read: {0}", ex.Message);
+                        }
+                    }
+                }
+                return logic;
+            }
+        }
+
+        /// <summary>
+        /// The script engine the screens hand their events to; it runs them through the logic.
+        /// </summary>
+        internal ScriptEngine Script
+        {
+            get { return script ?? (script = new ScriptEngine(new Scope(ServiceLocator.Get<CommandHandler>()))); }
+        }
+
+        /// <summary>
+        /// Runs the Opened event of the page whose screen appeared.
+        /// </summary>
+        internal void ScreenOpened(string pageName)
+        {
+            if (Logic == null)
+                return;
+            Script.ExecuteEvent(pageName, OpenedEvent, null);
+        }
+
+        /// <summary>
+        /// The navigation the screens are shown in: the key window's root.
+        /// </summary>
+        internal static UINavigationController Navigation
+        {
+            get { return UIApplication.SharedApplication?.KeyWindow?.RootViewController as UINavigationController; }
+        }
+
+        /// <summary>
+        /// The screen of the named page: the one shown in the navigation, else the one built at
+        /// launch, else a new one; null when the application has no such page.
+        /// </summary>
+        internal UIViewController ScreenFor(string pageName)
+        {
+            var shown = Navigation?.ViewControllers?.OfType<ScreenContainer>().FirstOrDefault(s => s.PageName == pageName);
+            if (shown != null)
+                return shown;
+            object built;
+            if (LaunchHelper.Screen != null && LaunchHelper.Screen.TryGetValue(pageName, out built) && built is UIViewController)
+                return (UIViewController)built;
+            var page = Application?.Pages.OfType<PageItem>().FirstOrDefault(p => p.Name == pageName);
+            if (page == null)
+                return null;
+            var screen = new ScreenContainer(ViewFactory.CreateView(page, Application)) { Title = page.Caption, PageName = page.Name };
+            if (LaunchHelper.Screen != null)
+                LaunchHelper.Screen[pageName] = screen;
+            return screen;
+        }
 
         /// <summary>
         /// Opens the item from the screen on top: that screen shows it as its child.
@@ -29,7 +126,17 @@ namespace Pelvedor
                 else
                     break;
             }
-            (top as WidgetBase)?.ShowChild(item);
+            var widget = top as WidgetBase;
+            if (widget != null)
+            {
+                widget.ShowChild(item);
+                return;
+            }
+            // A screen that is no widget opens the page the item names over itself.
+            var screen = ServiceLocator.Get<ApplicationContext>()?.ScreenFor(item.Name);
+            var shown = Navigation;
+            if (screen != null && shown != null && !shown.ViewControllers.Contains(screen))
+                shown.PushViewController(screen, true);
         }
     }
 }

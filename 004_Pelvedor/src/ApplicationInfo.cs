@@ -289,6 +289,25 @@ namespace Pelvedor
 		[NonSerialized]
 		ApplicationServices appServices;
 
+		/// <summary>
+		/// The application's logic from its definition file, as the logic engine reads it; null when
+		/// the application has none.
+		/// </summary>
+		[XmlIgnore]
+		internal string Logic
+		{
+			get
+			{
+				if (pages == null)
+					LoadDefinition();
+				return logic;
+			}
+			private set { logic = value; }
+		}
+
+		[NonSerialized]
+		string logic;
+
 		[XmlIgnore]
 		internal string AppId => DrawingNumber;
 
@@ -335,6 +354,9 @@ namespace Pelvedor
 				var extensions = System.Xml.Linq.XDocument.Load(file).Root.Element("extensions");
 				if (extensions != null)
 					appServices.ExtensionsRaw = string.Concat(extensions.Elements());
+				// The app's logic: its packed form as text, or its document written out in the element.
+				var logic = System.Xml.Linq.XDocument.Load(file).Root.Element("logic");
+				Logic = logic == null ? null : logic.HasElements ? string.Concat(logic.Elements()) : logic.Value.Trim();
 			}
 			settings = loadedSettings;
 			pages = loadedPages;

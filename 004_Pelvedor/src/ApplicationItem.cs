@@ -253,7 +253,55 @@ namespace Pelvedor
 		/// </summary>
 		public string DescriptionShort { get; set; }
 
-		public Type ControllerType { get; set; }
+		Type controllerType;
+		/// <summary>
+		/// The controller class set for the item, else the one registered for its widget and
+		/// display (WidgetId); null when the widget is unknown.
+		/// </summary>
+		public Type ControllerType
+		{
+			get
+			{
+				if (controllerType != null)
+					return controllerType;
+				int weergave;
+				int.TryParse(widgetId, out weergave);
+				return Pelvedor.Widget.GetViewType(widget, weergave);
+			}
+			set { controllerType = value; }
+		}
+
+		/// <summary>
+		/// Makes the item's controller, bound to the item, to be shown in the given navigation
+		/// controller. An item whose widget has no controller is reported and gives null.
+		/// </summary>
+		internal UIKit.UIViewController LoadViewController(UIKit.UINavigationController navigationController = null)
+		{
+			var type = ControllerType;
+			if (type == null || !typeof(UIKit.UIViewController).IsAssignableFrom(type))
+			{
+				Debug.Warning("No controller for widget '{0}' of item '{1}'", widget, caption);
+				UserMessage.ShowWarning(@"Pelvedor", @"The page '" + caption + @"' cannot be shown: widget '" + widget + @"' is unknown.");
+				return null;
+			}
+			UIKit.UIViewController controller;
+			try
+			{
+				controller = (UIKit.UIViewController)Activator.CreateInstance(type);
+			}
+			catch (TargetInvocationException ex)
+			{
+				Debug.Error("Controller {0} of item '{1}' failed: {2}", type.Name, caption, ex.InnerException);
+				UserMessage.Error(@"Pelvedor", @"The page '" + caption + @"' cannot be shown.");
+				return null;
+			}
+			var widgetBase = controller as WidgetBase;
+			if (widgetBase != null)
+				widgetBase.BindApplicationItem(this, false);
+			if (controller.Title == null)
+				controller.Title = caption;
+			return controller;
+		}
 
 		bool isActive;
 		/// <summary>

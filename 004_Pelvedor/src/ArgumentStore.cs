@@ -15,6 +15,20 @@ namespace Pelvedor
         internal static long SuppressedOutVariable;
         #endregion ======================================================================================================
 
+        internal ArgumentStore()
+        {
+        }
+
+        internal ArgumentStore(ArgumentLocation location)
+        {
+            this.Location = location;
+        }
+
+        /// <summary>
+        /// Where the arguments came from.
+        /// </summary>
+        internal ArgumentLocation Location { get; private set; }
+
         #region Properties ============================================================================================
         internal object this[string key]
         {

@@ -1,3 +1,5 @@
+using System;
+
 namespace Pelvedor
 {
 	/// <summary>
@@ -16,5 +18,27 @@ namespace Pelvedor
 		internal abstract void Next();
 
 		internal abstract void Previous();
+
+		/// <summary>
+		/// The position in the current track, in seconds.
+		/// </summary>
+		internal abstract double CurrentPlaybackTime { get; }
+
+		/// <summary>
+		/// The length of the current track in seconds; 0 while it is not known.
+		/// </summary>
+		internal abstract double Duration { get; }
+
+		internal abstract bool IsDurationAvailable { get; }
+
+		/// <summary>
+		/// The album being played; null when none is.
+		/// </summary>
+		internal abstract DWAlbum Album { get; }
+
+		/// <summary>
+		/// The application item (page item) that shows this source.
+		/// </summary>
+		internal Guid EnclosingApplicationItemId { get; set; }
 	}
 }

@@ -52,7 +52,8 @@ namespace Pelvedor
             set { }
         }
         public string Description {
-            set { }
+            get { return description; }
+            set { description = value; }
         }
         public bool IsActive {
             set { }
@@ -97,6 +98,29 @@ namespace Pelvedor
         public CMSListContent(CMSListContent source)
         {
         }
+
+        /// <summary>
+        /// An item holding the given fields.
+        /// </summary>
+        public CMSListContent(Dictionary<string, string> fields)
+        {
+            foreach (var field in fields)
+                this[field.Key] = field.Value;
+        }
+
+        // The fields of a contact.
+        public string Firstname { get { return this["Firstname"] as string; } }
+        public string Surname { get { return this["Surname"] as string; } }
+        public string Email { get { return this["Email"] as string; } }
+        public string PhoneNumber { get { return this["PhoneNumber"] as string; } }
+        public string Mobile { get { return this["Mobile"] as string; } }
+        public string Fax { get { return this["Fax"] as string; } }
+        public string OfficePhone { get { return this["OfficePhone"] as string; } }
+        public string Address1 { get { return this["Address1"] as string; } }
+        public string City { get { return this["City"] as string; } }
+        public string Region { get { return this["Region"] as string; } }
+        public string PostalCode { get { return this["PostalCode"] as string; } }
+        public string Country { get { return this["Country"] as string; } }
 
 
         /// <summary>

@@ -131,9 +131,9 @@ namespace Pelvedor
 									try {
 										item = FileConvertor(request, buffer);
 									} catch (Exception e) {
-										App.Current.MessageHandler.WriteLog(" > Failed to convert "+request.ID + " with filebuffer: "+ buffer.Length);
+										Debug.WriteLine(" > Failed to convert "+request.ID + " with filebuffer: "+ buffer.Length);
 										
-										App.Current.MessageHandler.WriteLog(e);
+										Debug.WriteLine(e);
 										
 										exception = e;
 										
@@ -187,9 +187,9 @@ namespace Pelvedor
 									item = FileConvertor (request, buffer);
 								}
 								catch (Exception e) {
-									App.Current.MessageHandler.WriteLog (" > Failed to convert " + request.ID + " with filebuffer: " + buffer.Length);
+									Debug.WriteLine (" > Failed to convert " + request.ID + " with filebuffer: " + buffer.Length);
 
-									App.Current.MessageHandler.WriteLog (e);
+									Debug.WriteLine (e);
 
 									exception = e;
 
@@ -258,6 +258,118 @@ namespace Pelvedor
             BaseDirectory = baseDirectory;
 
             Timeout = TimeSpan.FromSeconds(30);
+
+            engine = new CacheFileEngine<TData>(buffer => FileConvertor != null ? FileConvertor(null, buffer) : DefaultValue);
+            timer = new CacheTimer(identifier);
+            ws = new WS();
+            WS.Register(typeof(TData), this);
+        }
+
+        /// <summary>
+        /// An empty cache for a subclass that fills itself: no convertors, kept in the app's cache
+        /// folder.
+        /// </summary>
+        protected Cache() : this(default(TData), null, null, "default", CacheRequestQueue.CacheFolder)
+        {
+            useMemoryCache = true;
+        }
+
+        readonly CacheFileEngine<TData> engine;
+        readonly CacheTimer timer;
+        readonly WS ws;
+
+        /// <summary>
+        /// Raised when a download or a conversion fails.
+        /// </summary>
+        internal event EventHandler<CacheFailedEventArgs> Failed;
+
+        public bool UsePreProcessor { get { return PreProcessor != null; } }
+
+        /// <summary>
+        /// The shared decryption of encrypted cache files.
+        /// </summary>
+        internal static readonly CacheEncryption EncryptDecrypt = new CacheEncryption();
+
+        /// <summary>
+        /// A short description of the cache's state, for the log.
+        /// </summary>
+        protected string Message
+        {
+            get { return String.Format("{0}: {1} items, {2} urls pending", Identifier, Count, pending.Count); }
+        }
+
+        /// <summary>
+        /// Starts the download of a request, unless one for its URL is already running; the
+        /// request waits with the others for that URL.
+        /// </summary>
+        internal void BeginRequest(ICacheRequest<TKey> request)
+        {
+            AddPending(request);
+            StartNewRequest(request);
+        }
+
+        /// <summary>
+        /// Marks the request's URL as running; false when it already is.
+        /// </summary>
+        bool buildNewRequest(ICacheRequest<TKey> request)
+        {
+            lock (requestLock)
+            {
+                return running.Add(request.URL);
+            }
+        }
+
+        /// <summary>
+        /// Drops the requests waiting for an id, so nobody is told when it arrives.
+        /// </summary>
+        protected void EvictHandlers(TKey id)
+        {
+            lock (requestLock)
+            {
+                foreach (var url in pending.Keys.ToList())
+                {
+                    pending[url].RemoveAll(r => Equals(r.ID, id));
+                    if (pending[url].Count == 0)
+                        pending.Remove(url);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Completes the requests that waited for the URL.
+        /// </summary>
+        void FirePending(string url)
+        {
+            List<ICacheRequest<TKey>> waiting;
+            lock (requestLock)
+            {
+                if (!pending.TryGetValue(url, out waiting))
+                    return;
+                pending.Remove(url);
+            }
+            foreach (var waiter in waiting)
+                waiter.FireCompleted();
+        }
+
+        void fireFailed(Exception exception)
+        {
+            Debug.LogError(Services.MessageType.Service, "Cache {0}: {1}", Identifier, exception.Message);
+            var handler = Failed;
+            if (handler != null)
+                handler(this, new CacheFailedEventArgs(exception));
+        }
+
+        void status(string message)
+        {
+            timer.Tick(message);
+        }
+
+        /// <summary>
+        /// A redirect of a request that cannot follow it itself is only traced.
+        /// </summary>
+        void responseUrl(IResponse response, string url)
+        {
+            status("redirect of " + response.URL + " to " + url + " not followed");
         }
 
         /// <summary>
@@ -399,7 +511,7 @@ namespace Pelvedor
 
 								try
 								{
-									string path = App.GetCachedTempPath;
+									string path = Path.Combine(Path.GetTempPath(), Identifier);
 
 									if(!string.IsNullOrEmpty(request.Directory))
 									{
@@ -505,7 +617,7 @@ namespace Pelvedor
 							// The chained request receives this URL as its result and is queued,
 							// or completed at once if its ID is already in memory.
 							if (request.ContinueWith != null) {
-								request.ContinueWith.Result = request.URL;
+								request.ContinueWith.Complete(request.URL);
 								AddPending (request.ContinueWith);
 							}
 
@@ -518,7 +630,7 @@ namespace Pelvedor
 
 								if (typeof(CacheBaseModeAware).IsAssignableFrom (typeof(TData))) {
 									lock (cache) {
-										foreach (IViewContainer container in App.Current.Activities.Values) {
+										foreach (IViewContainer container in Activities.Values) {
 											if (container.Mode > CacheComponentMode.NoFlags) {
 												CacheBaseModeAware item2 = item as CacheBaseModeAware;
 												if (item2 != null) {
@@ -529,10 +641,10 @@ namespace Pelvedor
 									}
 								}
 
-								if (HttpMessageHandler.IsBufferAFile (buffer)) {
+								if (DownloadedFile.IsBufferAFile (buffer)) {
 									if (useMemoryCache) {
 										lock (cache) {
-											cache[request.ID] = (TData)(Object)BackingField<string,object>.DownloadedFileCache;
+											cache[request.ID] = (TData)(Object)DownloadedFile.Cached;
 										}
 									}
 								}
@@ -606,7 +718,7 @@ namespace Pelvedor
 					item = DefaultValue;
 				}
 
-				request.Result = buffer;
+				request.Complete(request.URL);
 				request.History += "," + "buffer set";
 
 				// ProcessFromFallback runs only when there is no memory cache and the request is
@@ -619,7 +731,7 @@ namespace Pelvedor
 				
 				// When the buffer stands for a downloaded file, that temp file is deleted once it
 				// has been handled.
-				if (HttpMessageHandler.IsBufferAFile (buffer)) {
+				if (DownloadedFile.IsBufferAFile (buffer)) {
 					engine.DeleteFileAsync (buffer);
 				}
 			}
@@ -691,28 +803,27 @@ namespace Pelvedor
 							}
 							else
 							{
-								// Looks at BaseDirectory/OutputPath without Identifier, unlike the
-								// paths used for writing; it also fills memory with the file so a
-								// 304 reply has something to serve.
-								bool isFile = File.Exists (Path.Combine(BaseDirectory, response.OutputPath));
+								// Looks at the file the download is written to and fills memory
+								// with it, so a 304 reply has something to serve.
+								bool isFile = File.Exists (Path.Combine (BaseDirectory, Identifier, response.OutputPath));
 							
 								//ofwel fallback file, ofwel cache file beschikbaar
 								if ( isFile )
 								{
 									status ("pre-caching file " + this.BaseDirectory + "/"+ this.Identifier +"/"+ response.OutputPath);
 
-									lastCachedWriteTime = File.GetLastWriteTimeUtc (Path.Combine(BaseDirectory, response.OutputPath));
+									lastCachedWriteTime = File.GetLastWriteTimeUtc (Path.Combine (BaseDirectory, Identifier, response.OutputPath));
 
 									try {
-										if (File.Exists (Path.Combine (BaseDirectory, response.OutputPath)))
+										if (File.Exists (Path.Combine (BaseDirectory, Identifier, response.OutputPath)))
 										{
 
-										byte[] fileBuffer = File.ReadAllBytes (Path.Combine(BaseDirectory, response.OutputPath));
+										byte[] fileBuffer = File.ReadAllBytes (Path.Combine (BaseDirectory, Identifier, response.OutputPath));
 
 
-										if (HttpMessageHandler.IsBufferAFile (fileBuffer)) {
+										if (DownloadedFile.IsBufferAFile (fileBuffer)) {
 											lock (cache) {
-												cache[request.ID] = (TData)(Object)BackingField<string,object>.DownloadedFileCache;
+												cache[request.ID] = (TData)(Object)DownloadedFile.Cached;
 											}
 										}
 										else {
@@ -735,7 +846,7 @@ namespace Pelvedor
 										}
 
 										if (typeof(CacheBaseModeAware).IsAssignableFrom (typeof(TData))) {
-											foreach (IViewContainer container in App.Current.Activities.Values) {
+											foreach (IViewContainer container in Activities.Values) {
 												if (container.Mode > CacheComponentMode.NoFlags) {
 													CacheBaseModeAware item = (CacheBaseModeAware)(Object)cache [request.ID];
 
@@ -774,7 +885,20 @@ namespace Pelvedor
 
 						var buffer = await HttpResponseMessage.Content.ReadAsByteArrayAsync ();
 
-						ProcessResponse(request, buffer);
+						bool notModified;
+						lock (cache) {
+							notModified = HttpResponseMessage.StatusCode == HttpStatusCode.NotModified && cache.ContainsKey (request.ID);
+						}
+
+						// Not modified: the copy read from the cache stays, and the requests
+						// waiting for it are completed with it.
+						if (notModified) {
+							request.History += ", not modified";
+							FirePending (request.URL);
+						}
+						else {
+							ProcessResponse(request, buffer);
+						}
 
 						if (response != null) {
 							IEnumerable<string> val;
@@ -891,8 +1015,8 @@ namespace Pelvedor
 						HttpResponseMessage.Dispose ();
 					}
 					catch (HttpRequestException e) {
-						App.Current.MessageHandler.WriteLog ("Http exception ");
-						App.Current.MessageHandler.WriteLog (e);
+						Debug.WriteLine ("Http exception ");
+						Debug.WriteLine (e);
 
 						fireFailed (e);
 					}
@@ -948,9 +1072,9 @@ namespace Pelvedor
 							       )
 							) {
 
-								App.Current.MessageHandler.WriteLog ("Http exception: ");
+								Debug.WriteLine ("Http exception: ");
 
-								App.Current.MessageHandler.WriteLog (webExcep);
+								Debug.WriteLine (webExcep);
 								try {
 									var response_stream = webExcep.Response.GetResponseStream ();
 
@@ -959,7 +1083,7 @@ namespace Pelvedor
 									MemoryStream ms = new MemoryStream (read_buffer);
 									response_stream.CopyTo (ms);
 									var response_string = System.Text.Encoding.UTF8.GetString (ms.ToArray ());
-									App.Current.MessageHandler.WriteLog ("Http exception body: " + response_string);
+									Debug.WriteLine ("Http exception body: " + response_string);
 								} catch { }
 
 
@@ -989,7 +1113,7 @@ namespace Pelvedor
 									    .MakeGenericMethod (typeof (string))
 									    .Invoke (
 											null,
-											new object[] { InternalDataRequest.Create (request.ID, url) }
+											new object[] { InternalDataRequest.Create (Convert.ToString (request.ID), url) }
 										);
 
 									try {
@@ -1024,6 +1148,7 @@ namespace Pelvedor
             String firstStack = request.History;
 
             WriteToDisk (request, blob);
+            FirePending (request.URL);
             
             timer.Tick ("http request completed " + request.URL + " in stack: " +firstStack +",continue with:"+ request.History + " ", request);
         }

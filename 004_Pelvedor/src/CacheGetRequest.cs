@@ -62,6 +62,35 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// A get request is read from the queue's own folder: its id is the url, and it has no
+		/// file, continuation or arguments of its own in a Cache.
+		/// </summary>
+		public string URL { get { return ID == null ? null : ID.ToString(); } }
+		public string Directory { get { return null; } }
+		public string FileName { get { return null; } }
+		public string OutputPath { get { return null; } }
+		public string FallBackOutputPath { get { return null; } }
+		public ICacheRequest<TKey> ContinueWith { get { return null; } }
+		public Dictionary<string, object> Arguments { get { return null; } }
+		public bool SaveEncrypted { get; set; }
+		public string EncryptionToken { get { return null; } }
+		public string History { get; set; }
+
+		public void FireCompleted()
+		{
+			Complete(Result);
+		}
+
+		/// <summary>
+		/// A failed request completes without a result, so its handlers keep the default.
+		/// </summary>
+		public void FireFailed(Exception ex)
+		{
+			Debug.LogError(Services.MessageType.Service, "Cache request {0} failed: {1}", ID, ex == null ? null : ex.Message);
+			Complete(null);
+		}
+
+		/// <summary>
 		/// Requests of one cache for one id and size are the same request.
 		/// </summary>
 		public override bool Equals(object obj)

@@ -20,8 +20,24 @@ class CoffeeEncryption
 	/// Key schedule set once from the passphrase; readonly, so an instance keeps one key.
 	/// </summary>
 	readonly uint[] _key;
+	/// <summary>
+	/// How a value is stored: None keeps it as it is, Coffee encrypts it with the passphrase.
+	/// </summary>
+	internal enum Algorithm
+	{
+		None,
+		Coffee
+	}
+
+	internal Algorithm CurrentAlgorithm { get; private set; } = Algorithm.Coffee;
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	internal CoffeeEncryption(string passphrase) { }
+
+	internal CoffeeEncryption(Algorithm algorithm, string passphrase) : this(passphrase)
+	{
+		CurrentAlgorithm = algorithm;
+	}
 	
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void Crypt(uint[] data) { }

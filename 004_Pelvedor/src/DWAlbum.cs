@@ -42,6 +42,10 @@ namespace Pelvedor
 		
 		public string StreamUrl
 		{
+			get
+			{
+				return streamUrl;
+			}
 			set
 			{
 				streamUrl = value;

@@ -1,3 +1,5 @@
+using System;
+
 namespace Pelvedor
 {
 	/// <summary>
@@ -18,5 +20,22 @@ namespace Pelvedor
 		void Previous();
 
 		void PlayOrPause();
+
+		/// <summary>
+		/// The album and track this instance shows.
+		/// </summary>
+		DWAlbum Album { get; }
+
+		DWTrack Track { get; }
+
+		void HandleCurrentPlaybackTimeChanged(object sender, DurationChangedEventArgs e);
+
+		void HandleAlbumChanged(DWAlbum album);
+
+		void HandleTrackChanged(DWTrack track);
+
+		void HandleDurationChanged(object sender, DurationChangedEventArgs e);
+
+		void HandleDurationBecameAvailable(object sender, DurationAvailableEventArgs e);
 	}
 }

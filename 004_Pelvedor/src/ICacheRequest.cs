@@ -19,5 +19,42 @@ namespace Pelvedor
 		string Result { get; }
 
 		void Complete(string result);
+
+		/// <summary>
+		/// Where the item is downloaded from.
+		/// </summary>
+		string URL { get; }
+
+		/// <summary>
+		/// The file the item is kept in, relative to its cache's folder: Directory/FileName, also
+		/// given as one OutputPath; FallBackOutputPath is used when the data could not be converted.
+		/// </summary>
+		string Directory { get; }
+
+		string FileName { get; }
+
+		string OutputPath { get; }
+
+		string FallBackOutputPath { get; }
+
+		/// <summary>
+		/// A request to run once this one has its data; null when nothing follows.
+		/// </summary>
+		ICacheRequest<TKey> ContinueWith { get; }
+
+		System.Collections.Generic.Dictionary<string, object> Arguments { get; }
+
+		bool SaveEncrypted { get; set; }
+
+		string EncryptionToken { get; }
+
+		/// <summary>
+		/// A trace of the stages the request went through, for the log.
+		/// </summary>
+		string History { get; set; }
+
+		void FireCompleted();
+
+		void FireFailed(System.Exception ex);
 	}
 }

@@ -4,8 +4,6 @@ using WebKit;
 using ObjCRuntime;
 using UIKit;
 using Pelvedor.Controls;
-using Pelvedor.API;
-using Pelvedor.Models;
 using CoreGraphics;
 
 namespace Pelvedor
@@ -17,6 +15,15 @@ namespace Pelvedor
 	{
 
 		internal const int IMAGE_HEIGHT = 110;
+
+		/// <summary>
+		/// The item's custom properties that make up the page's content.
+		/// </summary>
+		static readonly string[] contentKeys = { "Html", "Text", "Image" };
+
+		WKWebView webview;
+
+		Style theme;
 		
 		public InformationViewController ()
 		{
@@ -44,7 +51,7 @@ namespace Pelvedor
 			// the page in place.
 			foreach (string key in contentKeys) 
 			{
-				if (changes.Contains(key))
+				if (changes.ContainsKey(key))
 				{
 					reset = true;
 					break;
@@ -55,6 +62,42 @@ namespace Pelvedor
 		
 		private void Setup()
 		{
+			theme = ApplicationItem != null ? ApplicationItem.Style : null;
+			webview = new WKWebView(View.Bounds, new WKWebViewConfiguration());
+			webview.AutoresizingMask = UIViewAutoresizing.FlexibleDimensions;
+			View.AddSubview(webview);
+			ApplyTheme();
+		}
+
+		/// <summary>
+		/// Loads the item's content into the web view: its Html, else its Text, else its
+		/// description, with its Image above it. With reset the page is built again.
+		/// </summary>
+		private void UpdateData(bool reset)
+		{
+			if (webview == null || ApplicationItem == null)
+				return;
+			if (reset)
+				webview.StopLoading();
+			var item = ApplicationItem;
+			var body = item["Html"] ?? System.Net.WebUtility.HtmlEncode(item["Text"] ?? item.Description ?? string.Empty);
+			var image = item["Image"];
+			var html = "<html><body>" + (string.IsNullOrEmpty(image) ? string.Empty : "<img src=\"" + System.Net.WebUtility.HtmlEncode(image) + "\" height=\"" + IMAGE_HEIGHT + "\"/>") + body + "</body></html>";
+			webview.LoadHtmlString(html, null);
+			ResizeWebview((float)View.Bounds.Height);
+		}
+
+		/// <summary>
+		/// The web view lets the themed page background show through and keeps PADDING from the
+		/// edges.
+		/// </summary>
+		void ApplyTheme(Style style, WKWebView view)
+		{
+			if (view == null)
+				return;
+			view.Opaque = false;
+			view.BackgroundColor = UIColor.Clear;
+			view.ScrollView.ContentInset = new UIEdgeInsets(PADDING, PADDING, PADDING, PADDING);
 		}
 
 		private void ResizeWebview(float height)

@@ -1,6 +1,4 @@
 using Foundation;
-using Security;
-using Consument.iOS;
 using System;
 using System.Net;
 using System.Threading;
@@ -10,7 +8,7 @@ using System.Net.Http;
 
 namespace Pelvedor
 {
-	partial class InternalDataRequest : ICacheRequest<string>
+	partial class InternalDataRequest : ICacheRequest<string>, IResponse
 	{
 		string _url;
 		private string _id;
@@ -26,32 +24,83 @@ namespace Pelvedor
 
 		public void Mark(string action)
 		{
+			_history = string.IsNullOrEmpty(_history) ? action : _history + "," + action;
 		}
 
 		public string History { get { return _history; } set { _history = value; } }
-		public string ID { set { _id = value; } }
+		public string ID { get { return _id; } set { _id = value; } }
 
-		public string URL { set { _url = value; } }
+		public string URL { get { return _url; } set { _url = value; } }
 		
-		public string OutputPath { set { _fileName = value; } }
+		public string OutputPath { get { return string.IsNullOrEmpty(_directoryName) ? _fileName : _directoryName + "/" + _fileName; } set { _fileName = value; } }
 		
-		public string FallBackOutputPath { set { _fallBackFileName = value; } }
+		public string FallBackOutputPath { get { return _fallBackFileName; } set { _fallBackFileName = value; } }
 		
-		public ICacheRequest<String> ContinueWith { set { _continueWith = value; } }
+		public ICacheRequest<String> ContinueWith { get { return _continueWith; } set { _continueWith = value; } }
 		
-		public Dictionary<String, object> Arguments { set { _arguments = value; } }
+		public Dictionary<String, object> Arguments { get { return _arguments; } set { _arguments = value; } }
 		
-		public WebHeaderCollection WebHeaderCollection { set { _webHeaderCollection = value; } }
+		public WebHeaderCollection WebHeaderCollection { get { return _webHeaderCollection; } set { _webHeaderCollection = value; } }
 
-		public bool SaveEncrypted { set { _saveEncrypted = value; } }
-		public string EncryptionToken { set { _encryptionToken = value; } }
+		public bool SaveEncrypted { get { return _saveEncrypted; } set { _saveEncrypted = value; } }
+		public string EncryptionToken { get { return _encryptionToken; } set { _encryptionToken = value; } }
 
 		public int RequestID { get; private set;}
 
 		/// <summary>
-		/// Assigning a result is ignored.
+		/// Where the data came from once the request completed; null before then.
 		/// </summary>
-		public object Result { set {  } }
+		public string Result { get; private set; }
+
+		public string CacheName { get { return "InternalData"; } }
+
+		public string Directory { get { return _directoryName; } }
+
+		public string FileName { get { return _fileName; } }
+
+		/// <summary>
+		/// The response headers of the last download (Last-Modified, Status, ...).
+		/// </summary>
+		public Dictionary<string, object> Headers { get; } = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+
+		public bool Cached { get; set; }
+
+		public bool AlwaysDownProccess { get; set; }
+
+		/// <summary>
+		/// The type of the data the request brings, for the cache that handles a redirect.
+		/// </summary>
+		public Type ContentSource { get; set; } = typeof(string);
+
+		public TimeSpan Timeout { get; set; } = TimeSpan.FromSeconds(30);
+
+		public object this[string key]
+		{
+			set
+			{
+				if (_arguments == null)
+					_arguments = new Dictionary<string, object>();
+				_arguments[key] = value;
+			}
+		}
+
+		internal static InternalDataRequest Create(string id, string url)
+		{
+			return new InternalDataRequest(id, url, null);
+		}
+
+		public void Complete(string result)
+		{
+			Result = result;
+		}
+
+		/// <summary>
+		/// A failure nobody listens for is only logged.
+		/// </summary>
+		void LocalRescue(CacheRequestCompletedEventArgs<string> e)
+		{
+			Debug.LogError(Services.MessageType.Service, "Request {0} ({1}) failed: {2}", _id, _url, e.Exception == null ? null : e.Exception.Message);
+		}
 
 		public event EventHandler<CacheRequestCompletedEventArgs<string>> RequestCompleted;
 
@@ -95,7 +144,7 @@ namespace Pelvedor
 			EventHandler<CacheRequestCompletedEventArgs<string>> handler = RequestCompleted;
 
 			if (handler != null) {
-				handler (this, new CacheRequestCompletedEventArgs<string> (this));
+				handler (this, new CacheRequestCompletedEventArgs<string> (this, null));
 				if (RequestCompleted != null) {
 					foreach (var listener in RequestCompleted.GetInvocationList()) {
 						RequestCompleted -= (EventHandler<CacheRequestCompletedEventArgs<String>>)listener;

@@ -39,6 +39,8 @@ namespace Pelvedor
 			while (this.queue.Count > 0)
 			{
 				var notification = this.queue.Dequeue();
+				if (notification.Message != null)
+					UserMessage.ShowWarning(DefaultBanner, notification.Message);
 
 				EventHandler handler = null;
 
@@ -64,6 +66,7 @@ namespace Pelvedor
 			private Action action;
 			public string Message
 			{
+				get { return this.message; }
 				set { this.message = value; }
 			}
 

@@ -95,6 +95,22 @@ namespace Pelvedor
 			return this[key];
 		}
 
+		/// <summary>
+		/// The value under the key; null when there is none.
+		/// </summary>
+		public string Get(string key)
+		{
+			return this[key];
+		}
+
+		/// <summary>
+		/// Whether the key is present, even with an empty value.
+		/// </summary>
+		public bool Has(string key)
+		{
+			return ContainsKey(key);
+		}
+
 		public void SetValue(string key, string value)
 		{
 			this[key] = value;

@@ -11,6 +11,11 @@ namespace Pelvedor
     {
         readonly UIView content;
 
+        /// <summary>
+        /// The name of the page the screen shows; its Opened event runs when the screen appears.
+        /// </summary>
+        internal string PageName { get; set; }
+
         internal ScreenContainer(UIView content)
         {
             this.content = content;
@@ -33,6 +38,13 @@ namespace Pelvedor
                 content.Frame = View.Bounds;
                 View.AddSubview(content);
             }
+        }
+
+        public override void ViewDidAppear(bool animated)
+        {
+            base.ViewDidAppear(animated);
+            if (PageName != null)
+                IoC.ServiceLocator.Get<ApplicationContext>()?.ScreenOpened(PageName);
         }
     }
 }

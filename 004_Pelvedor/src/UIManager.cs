@@ -1,9 +1,10 @@
 using System;
 using UIKit;
+using Pelvedor.Services;
 
 namespace Pelvedor
 {
-	internal static class UIManager
+	internal static partial class UIManager
 	{
 		/// <summary>
 		/// Shared by every method of this static class, so all screen operations act on a single
@@ -19,11 +20,69 @@ namespace Pelvedor
 		/// An AutoResetEvent lets only one waiting thread through per Set and then resets itself.
 		/// </summary>
 		static System.Threading.AutoResetEvent navigateToGuard;
+		/// <summary>
+		/// The screens opened per application item id, held weakly.
+		/// </summary>
+		static readonly System.Collections.Generic.Dictionary<Guid, System.Collections.Generic.List<WeakReference>> openControllers = new System.Collections.Generic.Dictionary<Guid, System.Collections.Generic.List<WeakReference>>();
+		static Guid lastDestinationOfNavigation;
+		static UIView lastButtonClicked;
+
+		/// <summary>
+		/// The navigation controller c is in (or is); without one, that of the topmost presented
+		/// page, else the app's root navigation.
+		/// </summary>
+		static UINavigationController FindNavigationController(UIViewController c)
+		{
+			var navigation = c as UINavigationController ?? (c != null ? c.NavigationController : null);
+			if (navigation != null)
+				return navigation;
+			var root = AppDelegate.RootViewController;
+			if (root == null)
+				return null;
+			var top = root;
+			while (top.PresentedViewController != null)
+				top = top.PresentedViewController;
+			return top as UINavigationController ?? top.NavigationController ?? root as UINavigationController;
+		}
+
+		/// <summary>
+		/// The newest live screen opened for the item id; null when none is.
+		/// </summary>
+		static UIViewController FindViewController(Guid id)
+		{
+			lock (openControllers)
+			{
+				System.Collections.Generic.List<WeakReference> list;
+				if (!openControllers.TryGetValue(id, out list))
+					return null;
+				list.RemoveAll(r => !r.IsAlive);
+				return list.Count == 0 ? null : (UIViewController)list[list.Count - 1].Target;
+			}
+		}
+
+		static ApplicationItem FindItem(Predicate<ApplicationItem> match)
+		{
+			var app = ContextService.Context.GetApplicationOrNull();
+			// Reading the pages loads the definition, which fills Items.
+			if (app == null || app.Pages == null || app.Items == null)
+				return null;
+			return app.Items.Find(match);
+		}
 		
 		#region some utils and debugging methodes
 
 		static void RegisterViewController(ApplicationItem applicationItem, UIViewController viewcontroller)
 		{
+			if (applicationItem == null || viewcontroller == null)
+				return;
+			lock (openControllers)
+			{
+				System.Collections.Generic.List<WeakReference> list;
+				if (!openControllers.TryGetValue(applicationItem.Id, out list))
+					openControllers[applicationItem.Id] = list = new System.Collections.Generic.List<WeakReference>();
+				list.RemoveAll(r => !r.IsAlive || r.Target == viewcontroller);
+				list.Add(new WeakReference(viewcontroller));
+			}
 		}
 
 		internal static void RequestKill (ApplicationItem applicationItem, bool includeChildren, System.Collections.Generic.List<UIViewController> killList)
@@ -33,14 +92,21 @@ namespace Pelvedor
 
 		internal static void CleanupViewController(UIViewController reference)
 		{
-			
+			if (reference == null)
+				return;
+			lock (openControllers)
+			{
+				foreach (var list in openControllers.Values)
+					list.RemoveAll(r => !r.IsAlive || r.Target == reference);
+			}
 		}
 		
 		internal static void KillViewController(UIViewController reference)
 		{
-
-
-			
+			CleanupViewController(reference);
+			var widget = reference as WidgetBase;
+			if (widget != null && !widget.IsCleanedUp)
+				widget.CleanUp();
 		}
 
 		/// <summary>
@@ -66,18 +132,30 @@ namespace Pelvedor
 		
 		public static void Kill(ApplicationItem[] items, bool recursive = true)
 		{
-
-			
+			if (items == null)
+				return;
+			foreach (var item in items)
+			{
+				if (item == null)
+					continue;
+				var controller = FindViewController(item.Id);
+				if (controller != null)
+					KillViewController(controller);
+				if (recursive)
+					KillChildren(item);
+			}
 		}
 
 		public static void InvokeWithoutThreadValidation(System.Action action)
 		{
-
+			if (action != null)
+				action();
 		}
 		
 		public static void KillChildren(ApplicationItem item)
 		{
-
+			if (item != null && item.Children != null)
+				Kill(item.Children.ToArray(), true);
 		}
 		
 		public static void KillVisualRoot()
@@ -91,36 +169,85 @@ namespace Pelvedor
 		
 		internal static void PushViewControllerDW(UIViewController c, ApplicationItem child, bool animated, ITransition transition = null)
 		{
-			
+			if (child == null)
+				return;
+			var navigation = FindNavigationController(c);
+			var controller = child.LoadViewController(navigation);
+			// An item without a controller is reported by LoadViewController; nothing is pushed.
+			if (controller == null)
+				return;
+			PushViewControllerDW(c, controller, animated, transition, child);
 		}
 		
 		internal static void PushViewControllerDW(UIViewController c, UIViewController controller, bool animated, ITransition transition = null, ApplicationItem appItem = null)
 		{
-			
+			if (controller == null)
+				return;
+			var supportsTransition = controller as ISupportTransition;
+			if (supportsTransition != null && transition != null)
+				supportsTransition.TransitionObject = transition;
+			var widget = controller as WidgetBase;
+			if (widget != null && appItem != null && widget.DisplayedApplicationItem == null)
+				widget.BindApplicationItem(appItem, animated);
+			RegisterViewController(appItem ?? (widget != null ? widget.DisplayedApplicationItem : null), controller);
+			var navigation = FindNavigationController(c);
+			if (navigation != null)
+				navigation.PushViewController(controller, animated);
+			else if (c != null)
+				c.PresentViewControllerDW(controller, animated);
 		}
 
 		internal static void PresentViewControllerDW(this UIViewController c, UIViewController item, bool animated, bool buttonLeft, EventHandler onClose = null)
 		{
-			
+			if (item == null)
+				return;
+			var presenter = c ?? AppDelegate.RootViewController;
+			while (presenter.PresentedViewController != null)
+				presenter = presenter.PresentedViewController;
+			// A page presented on its own gets a navigation bar with a close button.
+			var navigation = item as UINavigationController ?? new DWNavigationController(item);
+			var close = new UIBarButtonItem(UIBarButtonSystemItem.Done, (sender, e) =>
+			{
+				navigation.DismissViewController(animated, null);
+				if (onClose != null)
+					onClose(item, EventArgs.Empty);
+			});
+			var top = navigation.ViewControllers.Length > 0 ? navigation.ViewControllers[0] : item;
+			if (buttonLeft)
+				top.NavigationItem.LeftBarButtonItem = close;
+			else
+				top.NavigationItem.RightBarButtonItem = close;
+			presenter.PresentViewController(navigation, animated, null);
 		}
 
 		internal static void PresentViewControllerDW(this UIViewController c, UIViewController item, bool animated, EventHandler onClose = null)
 		{
-			
+			c.PresentViewControllerDW(item, animated, false, onClose);
 		}
 
 
 		
 		static void PopAndPush(ApplicationItem item)
 		{
-			
-			
-			
+			// The screen on top makes way for the item's screen.
+			var navigation = FindNavigationController(null);
+			if (navigation == null || item == null)
+				return;
+			var top = navigation.TopViewController;
+			if (navigation.ViewControllers.Length > 1)
+				PopController(top, false);
+			PushViewControllerDW(navigation, item, true);
 		}
 		
 		static void FindAll(ApplicationItem start, Func<ApplicationItem, bool> finder, System.Collections.Generic.List<ApplicationItem> results, int depth)
 		{
-			
+			if (start == null || depth < 0)
+				return;
+			if (finder(start))
+				results.Add(start);
+			if (start.Children != null)
+				foreach (var child in start.Children)
+					FindAll(child, finder, results, depth - 1);
 		}
 		
 		static void GetReferenceByServerId (Guid id, Guid sid, System.Collections.Generic.List<UIViewController> found)
@@ -136,19 +263,59 @@ namespace Pelvedor
 
 		internal static void Pop(ISupportsApplicationItem child = null, bool animated=true)
 		{
-			
-			
-			
+			PopController(child as UIViewController, animated);
+		}
+
+		/// <summary>
+		/// Takes the controller (else the top one) off its navigation stack, or closes its
+		/// presentation when it is the first page of a presented navigation.
+		/// </summary>
+		static void PopController(UIViewController controller, bool animated)
+		{
+			var navigation = controller != null ? controller.NavigationController : FindNavigationController(null);
+			if (controller == null && navigation != null)
+				controller = navigation.TopViewController;
+			if (controller == null)
+				return;
+			var stack = navigation != null ? navigation.ViewControllers : new UIViewController[0];
+			var index = Array.IndexOf(stack, controller);
+			if (index > 0)
+			{
+				// The controller and everything above it leave the stack.
+				foreach (var vc in navigation.PopToViewController(stack[index - 1], animated))
+					DisposeOldController(vc);
+				return;
+			}
+			// The first page of a presented navigation closes the presentation.
+			var presented = navigation ?? controller;
+			if (presented.PresentingViewController != null)
+			{
+				presented.DismissViewController(animated, null);
+				DisposeOldController(controller);
+			}
 		}
 
 		internal static void Pop(ApplicationItem child = null)
 		{
-			
+			if (child == null)
+			{
+				Pop((ISupportsApplicationItem)null, true);
+				return;
+			}
+			var controller = FindViewController(child.Id);
+			if (controller == null)
+			{
+				Debug.Warning("Pop: no screen open for item '{0}'", child.Caption);
+				return;
+			}
+			PopController(controller, true);
 		}
 
 		static void ClosePresenters()
 		{
-			
+			var root = AppDelegate.RootViewController;
+			if (root != null && root.PresentedViewController != null)
+				root.DismissViewController(false, null);
 		}
 
 		static void CloseYoutubePlayer()
@@ -159,8 +326,9 @@ namespace Pelvedor
 
 		static void DisposeOldController(UIViewController vc)
 		{
-			
-			
+			if (vc == null)
+				return;
+			KillViewController(vc);
 		}
 
 		/// <summary>
@@ -190,12 +358,20 @@ namespace Pelvedor
 			
 			public void NavigateStack(UIViewController vc)
 			{
-				
+				if (vc == null)
+					return;
+				naviStack.Add(vc);
+				LastItem = vc;
 			}
 
 			public void NavigateStack(System.Collections.Generic.List<ApplicationItem> applicationItems)
 			{
-				
+				foreach (var item in applicationItems)
+				{
+					var controller = item.LoadViewController(null);
+					RegisterViewController(item, controller);
+					NavigateStack(controller);
+				}
 			}
 		}
 		
@@ -203,14 +379,20 @@ namespace Pelvedor
 		
 		internal static void ReplaceViewControllers(ApplicationItem[] items)
 		{
-			
+			var navigation = FindNavigationController(null);
+			if (navigation == null || items == null)
+				return;
+			var placer = new Placer();
+			placer.NavigateStack(new System.Collections.Generic.List<ApplicationItem>(items));
+			if (placer.Stack.Count > 0)
+				navigation.SetViewControllers(placer.Stack.ToArray(), false);
 		}
 
 		internal static UIView LastButtonClicked
 		{
 			set
 			{
-				
+				lastButtonClicked = value;
 			}
 		}
 		
@@ -239,8 +421,9 @@ namespace Pelvedor
 			
 			public void Execute()
 			{
-				
-			}
+				if (action != null)
+					ExecuteInternal(action, null);
+		}
 		}
 		
 		
@@ -307,7 +490,14 @@ namespace Pelvedor
 		
 		internal static void NavigateTo(string destination)
 		{
-			
+			var item = FindItem(i => i.Name == destination);
+			if (item == null)
+			{
+				Debug.Warning("NavigateTo: no item named '{0}'", destination);
+				UserMessage.ShowWarning(@"Pelvedor", @"The page '" + destination + @"' does not exist.");
+				return;
+			}
+			NavigateTo(item.Id);
 		}
 
 
@@ -327,28 +517,58 @@ namespace Pelvedor
 		
 		internal static void NavigateTo(Guid destination, bool force=true, bool forceAndRebuild=false)
 		{
-			
+			NavigateTo(Guid.Empty, destination, force, forceAndRebuild);
 		}
 
 		internal static Guid LastDestinationOfNavigation
 		{
 			set
 			{
-				
+				lastDestinationOfNavigation = value;
 			}
 		}
 		
 		internal static void NavigateTo(Guid start, Guid destination, bool force = false, bool forceAndRebuild = false)
 		{
-			
+			var item = FindItem(i => i.Id == destination);
+			if (item == null)
+			{
+				Debug.Warning("NavigateTo: no item with id {0}", destination);
+				UserMessage.ShowWarning(@"Pelvedor", @"The page to open does not exist.");
+				return;
+			}
+			LastDestinationOfNavigation = destination;
+			var navigation = FindNavigationController(null);
+			if (navigation == null)
+				return;
+			// Going back to the screen of start first, when it is on the stack.
+			var startController = start == Guid.Empty ? null : FindViewController(start);
+			if (startController != null && startController.NavigationController == navigation && navigation.TopViewController != startController)
+				navigation.PopToViewController(startController, false);
+			// A screen of the destination on the stack is gone back to, unless it must be rebuilt.
+			var open = FindViewController(destination);
+			if (open != null && open.NavigationController == navigation && !forceAndRebuild)
+			{
+				if (navigation.TopViewController != open)
+					navigation.PopToViewController(open, true);
+				return;
+			}
+			PushViewControllerDW(navigation, item, true);
 		}
 		
 		static void PerformNavigationInternal(System.Collections.Generic.List<ApplicationItem> padToPop, 
 		                                      System.Collections.Generic.List<ApplicationItem> padToPush, 
 		                                      ApplicationItem start, ApplicationItem destination)
 		{
-			
-
+			// First back along the path to pop (newest first), then forward along the path to push.
+			if (padToPop != null)
+				for (var i = padToPop.Count - 1; i >= 0; i--)
+					PopChild(padToPop[i], false);
+			if (padToPush != null)
+				foreach (var item in padToPush)
+					PushViewControllerDW(FindNavigationController(null), item, item == destination);
+			if (destination != null)
+				LastDestinationOfNavigation = destination.Id;
 		}
 		
 		public static void Refresh(PropertyBag updates = null)
@@ -374,8 +594,11 @@ namespace Pelvedor
 		
 		internal static void ForceClose()
 		{
-
-			
+			ClosePresenters();
+			var navigation = AppDelegate.NavigationController;
+			if (navigation != null && navigation.ViewControllers.Length > 1)
+				foreach (var vc in navigation.PopToRootViewController(false))
+					DisposeOldController(vc);
 		}
 		
 		static void PerformOSLogic()
@@ -385,9 +608,9 @@ namespace Pelvedor
 		
 		static void PopChild(ApplicationItem child, bool animated)
 		{
-			
-			
-			
+			var controller = child == null ? null : FindViewController(child.Id);
+			if (controller != null)
+				PopController(controller, animated);
 		}
 
 
@@ -403,15 +626,21 @@ namespace Pelvedor
 		
 		static void ExecuteInternal(Action action, object context)
 		{
-
-
+			try
+			{
+				action();
+			}
+			catch (Exception ex)
+			{
+				Debug.Error("UIManager: {0} failed: {1}", context ?? action.Method.Name, ex);
+			}
 		}
 		
 		static void PerformNavigation(System.Collections.Generic.List<ApplicationItem> padToPop, 
 		                              System.Collections.Generic.List<ApplicationItem> padToPush, 
 		                              ApplicationItem start, ApplicationItem end)
 		{
-			
+			Execute(() => PerformNavigationInternal(padToPop, padToPush, start, end), "PerformNavigation");
 		}
 
 		#region webview handling
@@ -442,17 +671,23 @@ namespace Pelvedor
 
 		internal static void Execute(Action action)
 		{
-
+			Execute(action, null);
 		}
 
 		internal static void Execute(Action action, object context)
 		{
+			if (action == null)
+				return;
+			if (Foundation.NSThread.IsMain)
+				ExecuteInternal(action, context);
+			else
+				UtilityMethods.RunOnMainThread(() => ExecuteInternal(action, context));
 		}
 
 		internal static void ExecuteAsync(Action action)
 		{
-			
-
+			if (action != null)
+				UtilityMethods.RunOnMainThread(() => ExecuteInternal(action, null));
 		}
 		
 		#endregion threading helpers

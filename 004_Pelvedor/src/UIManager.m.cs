@@ -1,10 +1,9 @@
 using System;
 using UIKit;
-using Pelvedor.Extensions;
 
 namespace Pelvedor
 {
-	internal static class UIManager
+	internal static partial class UIManager
 	{
 		#region Private Classes
 

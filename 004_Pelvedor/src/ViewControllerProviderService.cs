@@ -25,7 +25,7 @@ namespace Pelvedor
                         var app = ContextService.Context.GetApplicationOrNull();
                         var page = app?.Pages.OfType<PageItem>().FirstOrDefault(p => p.PageType != PageType.Modal);
                         if (page != null)
-                            root = new ScreenContainer(ViewFactory.CreateView(page, app)) { Title = page.Caption };
+                            root = new ScreenContainer(ViewFactory.CreateView(page, app)) { Title = page.Caption, PageName = page.Name };
                     }
                     return root ?? orDefault();
                 case ViewControllerType.Children:

@@ -8,8 +8,8 @@ using UIKit;
 namespace Pelvedor
 {
     /// <summary>
-    /// Builds the view of a page: its caption and one row per item on it. The views built per page
-    /// are kept until CloseAllViews.
+    /// Builds the view of a page: its caption and one row per item on it, which opens the item when
+    /// tapped. The views built per page are kept until CloseAllViews.
     /// </summary>
     internal static class ViewFactory
     {
@@ -27,7 +27,11 @@ namespace Pelvedor
             {
                 if (!item.Visible)
                     continue;
-                view.AddSubview(new UILabel(new CGRect(16, y, bounds.Width - 32, RowHeight)) { Text = item.Caption });
+                var row = new UILabel(new CGRect(16, y, bounds.Width - 32, RowHeight)) { Text = item.Caption, UserInteractionEnabled = true };
+                // A tap opens the item's screen, the controller its widget is registered with.
+                var opened = item;
+                row.AddGestureRecognizer(new UITapGestureRecognizer(() => UIManager.PushViewControllerDW(null, opened, true)));
+                view.AddSubview(row);
                 y += RowHeight;
             }
             var pageItem = page as PageItem;

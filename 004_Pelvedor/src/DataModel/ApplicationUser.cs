@@ -33,6 +33,7 @@ namespace Pelvedor.DataModel {
         Dictionary<string, string> tokens;
 
         public bool RequiresLogin {
+            get { return requiresLogin; }
             set {
                 requiresLogin = value;
             }

@@ -98,6 +98,7 @@ namespace Pelvedor.DataModel
         
         internal bool IsRequired
 		{
+			get { return isRequired; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{

@@ -20,7 +20,8 @@ namespace Pelvedor.Logic
 
         public override void Execute(Scope scope, Action<object> callback)
         {
-            throw new NotImplementedException("Running a workflow script is not written yet.");
+            // The script is an expression over the application's data; its value is the result.
+            callback?.Invoke(LogicValues.Evaluate(Script));
         }
     }
 }

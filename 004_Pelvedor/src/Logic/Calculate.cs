@@ -23,7 +23,12 @@ namespace Pelvedor.Logic
 
         public override void Execute(Scope scope, Action<object> callback)
         {
-            throw new NotImplementedException("The Calculate statement is not written yet.");
+            // The result is kept in the data under the script element's name attribute, when it has one.
+            var result = LogicValues.Evaluate(script);
+            var name = (string)xml.Attribute("name");
+            if (!string.IsNullOrEmpty(name))
+                LogicValues.Data[name] = result;
+            callback?.Invoke(result);
         }
     }
 }

@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 
 using Pelvedor.Scripting;
+using System.Linq;
+using Foundation;
+using UIKit;
 
 namespace Pelvedor.Logic
 {
@@ -22,7 +25,13 @@ namespace Pelvedor.Logic
 
         public override void Execute(Scope scope, Action<object> callback)
         {
-            throw new NotImplementedException("The Call statement is not written yet.");
+            // The target is a phone number; the phone app is asked to call it.
+            var number = new string((target ?? "").Where(c => char.IsDigit(c) || c == '+').ToArray());
+            if (number.Length == 0)
+                LogicEngine.ScriptError("Call: {0} is no phone number", target);
+            else
+                UIApplication.SharedApplication.OpenUrl(new NSUrl("tel:" + number));
+            ExecuteAll(statements, scope, callback);
         }
     }
 }

@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 
 using Pelvedor.Scripting;
+using System.Linq;
+using Foundation;
+using UIKit;
 
 namespace Pelvedor.Logic
 {
@@ -21,7 +24,17 @@ namespace Pelvedor.Logic
 
         public override void Execute(Scope scope, Action<object> callback)
         {
-            throw new NotImplementedException("The CallPhoneNumber statement is not written yet.");
+            // The number is the element's first child, or its number attribute; names in the data stand
+            // for their values.
+            var text = xml.Elements().FirstOrDefault()?.Value ?? (string)xml.Attribute("number");
+            var number = new string((LogicValues.Text(LogicValues.Data.TryGetValue(text ?? "", out var v) ? v : text) ?? "").Where(c => char.IsDigit(c) || c == '+').ToArray());
+            if (number.Length == 0)
+            {
+                LogicEngine.ScriptError("CallPhoneNumber: no phone number");
+                callback?.Invoke(false);
+                return;
+            }
+            callback?.Invoke(UIApplication.SharedApplication.OpenUrl(new NSUrl("tel:" + number)));
         }
     }
 }

@@ -30,7 +30,24 @@ namespace Pelvedor.Logic
 
         public override void Execute(Scope scope, Action<object> callback)
         {
-            throw new NotImplementedException("The ChangeData statement is not written yet.");
+            // The nested statements give the new value: the last one's result.
+            ExecuteAll(statements, scope, value =>
+            {
+                if (target != null)
+                {
+                    // An object the command handler knows takes the value as its text or value.
+                    var property = target.GetType().GetProperty("Text") ?? target.GetType().GetProperty("Value");
+                    if (property != null && property.CanWrite)
+                        property.SetValue(target, property.PropertyType == typeof(string) ? LogicValues.Text(value) : value);
+                    else
+                        LogicEngine.ScriptError("ChangeData: {0} takes no value", target.GetType().Name);
+                }
+                else if (!string.IsNullOrEmpty(targetName))
+                {
+                    LogicValues.Data[targetName] = value;
+                }
+                callback?.Invoke(value);
+            });
         }
     }
 }

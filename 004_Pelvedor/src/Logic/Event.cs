@@ -73,17 +73,17 @@ namespace Pelvedor.Logic
         /// <summary>
         /// Runs the event's statements in the engine's scope.
         /// </summary>
-        internal void ExecuteHandlers(LogicEngine engine)
+        internal void ExecuteHandlers(LogicEngine engine, Action<object> callback = null)
         {
-            Execute(engine.scope, null);
+            Execute(engine.scope, callback);
         }
 
         /// <summary>
         /// Runs the event's statements in a fresh root scope.
         /// </summary>
-        internal void ExecuteHandlers()
+        internal void ExecuteHandlers(Action<object> callback = null)
         {
-            Execute(new Scope(ServiceLocator.Get<CommandHandler>()), null);
+            Execute(new Scope(ServiceLocator.Get<CommandHandler>()), callback);
         }
     }
 }

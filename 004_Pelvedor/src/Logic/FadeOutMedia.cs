@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 
 using Pelvedor.Scripting;
+using Pelvedor.IoC;
+using Pelvedor.Services;
 
 namespace Pelvedor.Logic
 {
@@ -21,7 +23,16 @@ namespace Pelvedor.Logic
 
         public override void Execute(Scope scope, Action<object> callback)
         {
-            throw new NotImplementedException("The FadeOutMedia statement is not written yet.");
+            var audio = ServiceLocator.Get<IAudioService>();
+            if (audio == null)
+            {
+                LogicEngine.ScriptError("FadeOut: there is no audio service");
+                callback?.Invoke(false);
+                return;
+            }
+            if (audio.IsPlaying)
+                audio.Pause();
+            callback?.Invoke(audio.IsPlaying);
         }
     }
 }

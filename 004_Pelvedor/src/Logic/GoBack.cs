@@ -21,7 +21,21 @@ namespace Pelvedor.Logic
 
         public override void Execute(Scope scope, Action<object> callback)
         {
-            throw new NotImplementedException("The GoBack statement is not written yet.");
+            // A presented screen is dismissed; otherwise the navigation goes back one screen.
+            var navigation = ApplicationContext.Navigation;
+            var went = false;
+            if (navigation?.PresentedViewController != null)
+            {
+                navigation.DismissViewController(true, null);
+                went = true;
+            }
+            else if (navigation != null)
+            {
+                went = navigation.PopViewController(true) != null;
+            }
+            if (!went)
+                LogicEngine.ScriptError("GoBack: there is no screen to go back to");
+            callback?.Invoke(went);
         }
     }
 }

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 
 using Pelvedor.Scripting;
+using System.Linq;
+using Pelvedor.IoC;
 
 namespace Pelvedor.Logic
 {
@@ -24,7 +26,24 @@ namespace Pelvedor.Logic
 
         public override void Execute(Scope scope, Action<object> callback)
         {
-            throw new NotImplementedException("The GoTo statement is not written yet.");
+            // The page becomes the navigation's only screen: there is no way back from it. A name
+            // that is no page opens the item of that name from the screen on top.
+            var context = ServiceLocator.Get<ApplicationContext>();
+            var navigation = ApplicationContext.Navigation;
+            var screen = string.IsNullOrEmpty(target) ? null : context?.ScreenFor(target);
+            if (screen != null && navigation != null)
+            {
+                navigation.SetViewControllers(new[] { screen }, (string)xml?.Attribute("animated") != "false");
+            }
+            else
+            {
+                var item = context?.Application?.FlattenedForEach()?.FirstOrDefault(i => i.Name == target);
+                if (item != null)
+                    ApplicationContext.NavigateOrPushItem(item);
+                else
+                    LogicEngine.ScriptError("GoTo: there is no page or item {0}", target);
+            }
+            ExecuteAll(statements, scope, callback);
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 
 using Pelvedor.Scripting;
+using Foundation;
 
 namespace Pelvedor.Logic
 {
@@ -22,7 +23,13 @@ namespace Pelvedor.Logic
 
         public override void Execute(Scope scope, Action<object> callback)
         {
-            throw new NotImplementedException("The Load statement is not written yet.");
+            // The value kept by Save under this name comes back into the data.
+            var kept = NSUserDefaults.StandardUserDefaults.StringForKey(Save.KeyPrefix + target);
+            if (kept != null)
+                LogicValues.Data[target] = kept;
+            else
+                LogicEngine.ScriptError("Load: no value {0} is kept", target);
+            ExecuteAll(statements, scope, r => callback?.Invoke(kept));
         }
     }
 }

@@ -32,6 +32,9 @@ namespace Pelvedor.Logic
         {
             if (Parsers != null && Parsers.TryGetValue(element.Name.LocalName, out var parser))
                 return parser(element);
+            // A nested Event is a sub-event of its event, which Event.Parse reads.
+            if (element.Name.LocalName == "Event")
+                return null;
             ParseError("Unknown statement {0}", element.Name.LocalName);
             return null;
         }
@@ -505,7 +508,15 @@ namespace Pelvedor.Logic
         {
             LogHelper.LogWriteLine("LogicEngine called");
             MakeConverters();
-            System.Globalization.CultureInfo culture = new System.Globalization.CultureInfo(LanguageResources.Localizable.Language ?? "en");
+            System.Globalization.CultureInfo culture;
+            try
+            {
+                culture = new System.Globalization.CultureInfo(LanguageResources.Localizable.Language ?? "en");
+            }
+            catch (System.Globalization.CultureNotFoundException)
+            {
+                culture = System.Globalization.CultureInfo.InvariantCulture;
+            }
             // Keeps only the <lang> blocks whose two-letter code belongs to the translation
             // context and replaces them with their inner text; every other block becomes empty.
             // The code is taken from characters 1–2 after "<lang", so for "<lang en>Hi</lang>" the
@@ -539,11 +550,11 @@ namespace Pelvedor.Logic
                     version = 1;
                 }
                 // When parsing failed, ver is 0, so this guard passes. It only rejects versions at
-                // or below -0.1. Returning here leaves events null, so later calls that read
-                // events will fail.
+                // or below -0.1. Returning here leaves the engine without events.
                 if (!((ver == double.MaxValue) || (ver > -0.1)))
                 {
                     LogHelper.LogWriteLine("Version error");
+                    events = new List<Event>();
                     return;
                 }
             }
@@ -629,18 +640,19 @@ namespace Pelvedor.Logic
                 // recreating currentScope.
                 if (param.subEvents != null && param.subEvents.ContainsKey(@event))
                 {
-                    param.subEvents[@event].ExecuteHandlers();
+                    param.subEvents[@event].ExecuteHandlers(callback);
                     return;
                 }
 
                 // The scope is restored here because the scope setter accepts null.
                 if (currentScope == null)
                     currentScope = new Scope(ServiceLocator.Get<CommandHandler>());
-                param.ExecuteHandlers(this);
+                param.ExecuteHandlers(this, callback);
             }
             else
             {
                 LogHelper.LogWriteLine($"Error handler {name} {@event} event not found");
+                callback?.Invoke(null);
             }
         }
 

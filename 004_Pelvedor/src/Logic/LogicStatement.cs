@@ -31,10 +31,13 @@ namespace Pelvedor.Logic
                 })
                                      .ToList();
 
-            childStatments = xml.Elements().Select(e =>
+            // A statement that could not be parsed (logged by the parser) is left out, and so are
+            // the elements that hold the step's branches: the step parses those itself.
+            childStatments = xml.Elements().Where(e => !AssignmentTags.IsTag(e.Name.LocalName)).Select(e =>
             {
                 return LogicEngine.ParseStatement(e);
             })
+              .Where(s => s != null)
               .ToList();
         }
 
@@ -99,6 +102,29 @@ namespace Pelvedor.Logic
 
         public virtual void DoUnwireEvents()
         {
+        }
+
+        /// <summary>
+        /// The statement of the first child element named by one of the tags: its single statement,
+        /// or its statements in a row; null when there is no such element.
+        /// </summary>
+        protected static Statement ParseChildNodes(XElement xml, params string[] tags)
+        {
+            var branch = xml.Elements().FirstOrDefault(e => tags.Contains(e.Name.LocalName));
+            if (branch == null)
+                return null;
+            var statements = branch.Elements().ToList();
+            return statements.Count == 1 ? LogicEngine.ParseStatement(statements[0]) : new StatementList(branch);
+        }
+
+        /// <summary>
+        /// The statements of the first child element named by one of the tags, run in a row; null
+        /// when there is no such element.
+        /// </summary>
+        protected static Statement ParseChildNodelList(XElement xml, params string[] tags)
+        {
+            var branch = xml.Elements().FirstOrDefault(e => tags.Contains(e.Name.LocalName));
+            return branch == null ? null : new StatementList(branch);
         }
 
         class ExecutionContext

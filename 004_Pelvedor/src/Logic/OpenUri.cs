@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 
 using Pelvedor.Scripting;
+using Foundation;
+using UIKit;
 
 namespace Pelvedor.Logic
 {
@@ -24,7 +26,16 @@ namespace Pelvedor.Logic
 
         public override void Execute(Scope scope, Action<object> callback)
         {
-            throw new NotImplementedException("The OpenUri statement is not written yet.");
+            var url = NSUrl.FromString(uri);
+            if (url == null)
+            {
+                LogicEngine.ScriptError("OpenUri: {0} is no URI", uri);
+            }
+            else if (!UIApplication.SharedApplication.OpenUrl(url))
+            {
+                LogicEngine.ScriptError("OpenUri: no app opens {0}", uri);
+            }
+            ExecuteAll(statements, scope, callback);
         }
     }
 }

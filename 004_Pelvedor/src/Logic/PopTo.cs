@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 
 using Pelvedor.Scripting;
+using System.Linq;
 
 namespace Pelvedor.Logic
 {
@@ -21,7 +22,18 @@ namespace Pelvedor.Logic
 
         public override void Execute(Scope scope, Action<object> callback)
         {
-            throw new NotImplementedException("The PopTo statement is not written yet.");
+            // The page is named by the element's first child, or its name attribute.
+            var name = xml.Elements().FirstOrDefault()?.Value ?? (string)xml.Attribute("name");
+            var navigation = ApplicationContext.Navigation;
+            var screen = navigation?.ViewControllers.OfType<ScreenContainer>().FirstOrDefault(s => s.PageName == name);
+            if (screen == null)
+            {
+                LogicEngine.ScriptError("PopTo: the page {0} is not shown", name);
+                callback?.Invoke(false);
+                return;
+            }
+            navigation.PopToViewController(screen, true);
+            callback?.Invoke(true);
         }
     }
 }

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 
 using Pelvedor.Scripting;
+using UIKit;
+using CoreGraphics;
 
 namespace Pelvedor.Logic
 {
@@ -19,9 +21,28 @@ namespace Pelvedor.Logic
             this.xml = xml;
         }
 
+        static int Reset(UIView view)
+        {
+            var count = 0;
+            var scrollView = view as UIScrollView;
+            if (scrollView != null)
+            {
+                scrollView.SetContentOffset(new CGPoint(0, 0), false);
+                count++;
+            }
+            foreach (var subview in view.Subviews)
+                count += Reset(subview);
+            return count;
+        }
+
         public override void Execute(Scope scope, Action<object> callback)
         {
-            throw new NotImplementedException("The ResetPosition statement is not written yet.");
+            // The scrolled content of the screen on top goes back to its start.
+            var top = ApplicationContext.Navigation?.TopViewController;
+            var count = 0;
+            if (top != null && top.IsViewLoaded)
+                count = Reset(top.View);
+            callback?.Invoke(count);
         }
     }
 }

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 
 using Pelvedor.Scripting;
+using System.Linq;
+using Foundation;
 
 namespace Pelvedor.Logic
 {
@@ -13,6 +15,11 @@ namespace Pelvedor.Logic
     {
         readonly XElement xml;
 
+        /// <summary>
+        /// Kept values are stored in the user defaults under their name with this prefix.
+        /// </summary>
+        internal const string KeyPrefix = "Logic.";
+
         public Save(XElement xml)
             : base(xml)
         {
@@ -21,7 +28,21 @@ namespace Pelvedor.Logic
 
         public override void Execute(Scope scope, Action<object> callback)
         {
-            throw new NotImplementedException("The Save statement is not written yet.");
+            // The element's children name the values to keep; without children all data is kept.
+            var names = xml.Elements().Select(e => e.Value).Where(n => !string.IsNullOrEmpty(n)).ToList();
+            var data = LogicValues.Data;
+            if (names.Count == 0)
+                names = data.Keys.ToList();
+            var defaults = NSUserDefaults.StandardUserDefaults;
+            foreach (var name in names)
+            {
+                if (data.TryGetValue(name, out var value) && value != null)
+                    defaults.SetString(LogicValues.Text(value), KeyPrefix + name);
+                else
+                    defaults.RemoveObject(KeyPrefix + name);
+            }
+            defaults.Synchronize();
+            callback?.Invoke(names.Count);
         }
     }
 }

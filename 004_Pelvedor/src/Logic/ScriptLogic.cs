@@ -10,7 +10,7 @@ namespace Pelvedor.Logic
     internal class ScriptLogic : LogicStatement
     {
         string scriptValue;
-        ScriptEngine Script;
+        Statement Script;
 
         public ScriptLogic(XElement xml)
             : base(xml)

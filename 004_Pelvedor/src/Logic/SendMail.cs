@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 
 using Pelvedor.Scripting;
+using System.Linq;
+using Foundation;
+using MessageUI;
+using UIKit;
 
 namespace Pelvedor.Logic
 {
@@ -21,7 +25,28 @@ namespace Pelvedor.Logic
 
         public override void Execute(Scope scope, Action<object> callback)
         {
-            throw new NotImplementedException("The SendMail statement is not written yet.");
+            // Children: the recipient first, then optional Subject and Body elements. Without a mail
+            // account on the device the mail app is asked through a mailto: link.
+            var to = xml.Elements().FirstOrDefault()?.Value?.Trim();
+            var subject = xml.Elements().FirstOrDefault(e => e.Name.LocalName == "Subject")?.Value ?? "";
+            var body = xml.Elements().FirstOrDefault(e => e.Name.LocalName == "Body")?.Value ?? "";
+            if (MFMailComposeViewController.CanSendMail)
+            {
+                var composer = new MFMailComposeViewController();
+                composer.SetToRecipients(new[] { to });
+                composer.SetSubject(subject);
+                composer.SetMessageBody(body, false);
+                composer.Finished += (sender, e) =>
+                {
+                    composer.DismissViewController(true, null);
+                    callback?.Invoke(e.Result == MFMailComposeResult.Sent);
+                };
+                var top = (UIViewController)ApplicationContext.Navigation ?? UIApplication.SharedApplication.KeyWindow?.RootViewController;
+                top?.PresentViewController(composer, true, null);
+                return;
+            }
+            var link = "mailto:" + (to ?? "").Replace(" ", "") + "?subject=" + Uri.EscapeDataString(subject) + "&body=" + Uri.EscapeDataString(body);
+            callback?.Invoke(UIApplication.SharedApplication.OpenUrl(new NSUrl(link)));
         }
     }
 }

@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 
 using Pelvedor.Scripting;
+using System.Linq;
+using Foundation;
+using UIKit;
 
 namespace Pelvedor.Logic
 {
@@ -21,7 +24,12 @@ namespace Pelvedor.Logic
 
         public override void Execute(Scope scope, Action<object> callback)
         {
-            throw new NotImplementedException("The SendSMS statement is not written yet.");
+            // Children: the recipient first, then an optional Body element; the messages app is asked
+            // through an sms: link.
+            var to = xml.Elements().FirstOrDefault()?.Value?.Trim();
+            var body = xml.Elements().FirstOrDefault(e => e.Name.LocalName == "Body")?.Value;
+            var link = "sms:" + (to ?? "").Replace(" ", "") + (string.IsNullOrEmpty(body) ? "" : "&body=" + Uri.EscapeDataString(body));
+            callback?.Invoke(UIApplication.SharedApplication.OpenUrl(new NSUrl(link)));
         }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Xml.Linq;
 
 using Pelvedor.Scripting;
@@ -23,6 +25,27 @@ namespace Pelvedor.Logic
         /// never runs.
         /// </summary>
         public abstract void Execute(Scope scope, Action<object> callback);
+
+        /// <summary>
+        /// Runs the statements one after another, each starting from the previous one's callback,
+        /// and reports the last one's result; statements that could not be parsed (null) are left
+        /// out.
+        /// </summary>
+        internal static void ExecuteAll(IEnumerable<Statement> statements, Scope scope, Action<object> callback)
+        {
+            var list = statements == null ? new List<Statement>() : statements.Where(s => s != null).ToList();
+            ExecuteFrom(list, 0, null, scope, callback);
+        }
+
+        static void ExecuteFrom(List<Statement> list, int index, object result, Scope scope, Action<object> callback)
+        {
+            if (index >= list.Count)
+            {
+                callback?.Invoke(result);
+                return;
+            }
+            list[index].Execute(scope, r => ExecuteFrom(list, index + 1, r, scope, callback));
+        }
 
         public string Name
         {

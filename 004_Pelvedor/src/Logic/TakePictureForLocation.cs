@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 
 using Pelvedor.Scripting;
+using UIKit;
 
 namespace Pelvedor.Logic
 {
@@ -21,7 +22,27 @@ namespace Pelvedor.Logic
 
         public override void Execute(Scope scope, Action<object> callback)
         {
-            throw new NotImplementedException("The TakePictureForLocation statement is not written yet.");
+            // A device without a camera reports null.
+            if (!UIImagePickerController.IsSourceTypeAvailable(UIImagePickerControllerSourceType.Camera))
+            {
+                LogicEngine.ScriptError("TakePicture: there is no camera");
+                callback?.Invoke(null);
+                return;
+            }
+            var picker = new UIImagePickerController { SourceType = UIImagePickerControllerSourceType.Camera };
+            picker.FinishedPickingMedia += (sender, e) =>
+            {
+                picker.DismissViewController(true, null);
+                var name = (string)xml.Attribute("name") ?? "Picture";
+                LogicValues.Data[name] = e.OriginalImage;
+                callback?.Invoke(e.OriginalImage);
+            };
+            picker.Canceled += (sender, e) =>
+            {
+                picker.DismissViewController(true, null);
+                callback?.Invoke(null);
+            };
+            ApplicationContext.Navigation?.PresentViewController(picker, true, null);
         }
     }
 }

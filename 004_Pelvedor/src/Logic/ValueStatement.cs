@@ -20,7 +20,7 @@ namespace Pelvedor.Logic
 
         public override void Execute(Scope scope, Action<object> callback)
         {
-            throw new NotImplementedException("The ValueStatement statement is not written yet.");
+            callback?.Invoke((expression as Expressions.StaticValue)?.Value);
         }
     }
 }

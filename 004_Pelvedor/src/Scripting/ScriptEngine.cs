@@ -51,6 +51,8 @@ namespace Pelvedor.Scripting
         {
             _scope = scope;
             _eventListeners = new List<EventListener>();
+            // The application's logic, handed over by the running application's context.
+            logic = IoC.ServiceLocator.Get<ApplicationContext>()?.Logic;
         }
 
         public void ParseScript(string script)
@@ -62,6 +64,12 @@ namespace Pelvedor.Scripting
         /// </summary>
         public void ExecuteEvent(string name, string @event, Action callback, int i = 0)
         {
+            if (logic == null)
+            {
+                callback?.Invoke();
+                return;
+            }
+            logic.ExecuteEvent(name, @event, result => callback?.Invoke());
         }
 
         public void AddVariable(string name, object value)

@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.Data;
+using System.IO;
+using System.Linq;
 
-using Pelvedor.Environment;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
+
 using Pelvedor.DataModel;
 
 using Foundation;
@@ -20,19 +23,18 @@ class ApplicationSettingsService: IApplicationSettingsService
 	/// LazyThreadSafetyMode.None means the dictionary is not guarded by the lazy, so access from
 	/// more than one thread needs outside locking.
 	/// </summary>
-	Lazy<Dictionary<string, AMUserSetting>> userSettings = new(System.Threading.LazyThreadSafetyMode.None);
+	Lazy<Dictionary<string, AMUserSetting>> userSettings;
 
 	CoffeeEncryption? currentCrypto;
 	CoffeeEncryption userRegistrationCrypto = new (
 		CoffeeEncryption.Algorithm.None, 
-		Pelvedor.Environment.Environment.PelvedorSecurityKey
+		ContextService.Context.SecurityKey
 	);
 
 	ApplicationInfo? currentApplication;
 
 	/// <summary>
-	/// Set only on an application change and cleared by Reset; SaveApplicationUser copies user
-	/// columns into settings only while it is true.
+	/// Set only on an application change and cleared by Reset.
 	/// </summary>
 	bool didInvalidate = false;
 	object synchronizationToken = new ();
@@ -44,7 +46,9 @@ class ApplicationSettingsService: IApplicationSettingsService
 	public ApplicationSettingsService (IApplicationService applicationService) 
 	{
 		this.applicationService = applicationService;
-		this.applicationService.ApplicationChanged += HandleApplicationChanged;
+		this.currentApplication = applicationService.CurrentApplication;
+		this.userSettings = new(this.ReadSettings, System.Threading.LazyThreadSafetyMode.None);
+		this.applicationService.CurrentApplicationChanged += HandleApplicationChanged;
 	}
 
 	/// <summary>
@@ -54,15 +58,16 @@ class ApplicationSettingsService: IApplicationSettingsService
 	public ApplicationSettingsService (ApplicationInfo applicationInstance)
 	{
 		this.currentApplication = applicationInstance;
+		this.userSettings = new(this.ReadSettings, System.Threading.LazyThreadSafetyMode.None);
 	}
 
 	void HandleApplicationChanged (object sender, ApplicationChangedEventArgs e)
 	{
 		lock (this.synchronizationToken) {
-			this.currentApplication = e.NewApplicationInfo;
-			// Settings cached for the previous application are dropped, so a new empty dictionary
-			// is built on next use.
-			this.userSettings = new(System.Threading.LazyThreadSafetyMode.None);
+			this.currentApplication = e.NewApplication;
+			// Settings cached for the previous application are dropped, so the new application's
+			// settings are read on next use.
+			this.userSettings = new(this.ReadSettings, System.Threading.LazyThreadSafetyMode.None);
 			this.didInvalidate = true;
 		}
 	}
@@ -76,7 +81,11 @@ class ApplicationSettingsService: IApplicationSettingsService
 	/// </summary>
 	public void ResetPendingAuthentication ()
 	{
-		(ApplicationContext.Current as MobileApplication)?.EndAuthentication ();
+		var user = this.LoadApplicationUser ();
+		if (user != null && user.RequiresLogin) {
+			user.RequiresLogin = false;
+			this.SaveValue (ApplicationUser.StorageKey, user, null);
+		}
 	}
 
 	/// <summary>
@@ -85,7 +94,7 @@ class ApplicationSettingsService: IApplicationSettingsService
 	public void Reset ()
 	{
 		lock (this.synchronizationToken) {
-			ApplicationContext.Current.CurrentEnvironment.LoadSettingsFromApplication ();
+			this.userSettings = new(this.ReadSettings, System.Threading.LazyThreadSafetyMode.None);
 			this.didInvalidate = false;
 		}
 	}
@@ -95,8 +104,9 @@ class ApplicationSettingsService: IApplicationSettingsService
 	/// </summary>
 	public void SaveSettingsForCurrentApplication ()
 	{
-		ApplicationContext.Current.CurrentEnvironment.SaveAllValuesToEnvironmentSettings ();
-		ApplicationContext.Current.CurrentEnvironment.SaveAllValuesToSettings<ApplicationUser> ();
+		lock (this.synchronizationToken) {
+			this.WriteSettings ();
+		}
 	}
 
 	/// <summary>
@@ -106,7 +116,7 @@ class ApplicationSettingsService: IApplicationSettingsService
 	/// <param name="value">Value.</param>
 	public void SaveValue (string key, object value)
 	{
-		this.SaveValue (key, value, ApplicationContext.Current.CurrentEnvironment.CurrentUser);
+		this.SaveValue (key, value, null);
 	}
 
 	/// <summary>
@@ -133,31 +143,30 @@ class ApplicationSettingsService: IApplicationSettingsService
 		var applicationItem = relatedApplicationItem;
 		// The application comes from the related item when there is one, and from the current
 		// context otherwise.
-		var application = applicationItem != null ? applicationItem.ApplicationInfo : ApplicationContext.Current.CurrentApplication;
-
-		applicationItem ??= ApplicationContext.Current.CurrentEnvironment.CurrentUser;
+		var application = applicationItem != null ? applicationItem.ApplicationInfo : this.currentApplication;
 
 		// Throws ArgumentNullException when no encryption is given; the message text is passed as
 		// the parameter name.
 		if (crypto == null)
 			throw new ArgumentNullException ("Crypto object cannot be null");
 
-		var amUserSetting = this.userSettings.Value.ContainsKey (key) ? this.userSettings.Value [key] : null;
+		var storageKey = AMUserSetting.BuildStorageKey (key, applicationItem);
+		var amUserSetting = this.userSettings.Value.ContainsKey (storageKey) ? this.userSettings.Value [storageKey] : null;
 		if (amUserSetting == null) {
-			amUserSetting = new AMUserSetting (key, application);
-			if (!this.userSettings.Value.ContainsKey (key)) {
-				this.userSettings.Value.Add (key, amUserSetting);
+			amUserSetting = new AMUserSetting (key, application) { StorageKey = storageKey };
+			if (!this.userSettings.Value.ContainsKey (storageKey)) {
+				this.userSettings.Value.Add (storageKey, amUserSetting);
 			}
 		}
 
 		amUserSetting.Value = value;
+		amUserSetting.EncryptedValue = null;
 		amUserSetting.EncryptionProfile = crypto.CurrentAlgorithm;
+		amUserSetting.Crypto = crypto;
 
 		// Explicit foreign key (could not be set correctly in the UpdateTableInformation method)
 		if (applicationItem != null) {
-			// Needs the item to have an ApplicationUser id column; its value is cast to a nullable
-			// Guid.
-			amUserSetting.ApplicationUserRowId = (Guid?)applicationItem[ApplicationUser.IdColumn];
+			amUserSetting.ApplicationItemId = applicationItem.Id;
 		}
 
 		amUserSetting.UpdateTable = true;
@@ -173,39 +182,173 @@ class ApplicationSettingsService: IApplicationSettingsService
 	/// <param name="instance">Instance.</param>
 	public void SaveApplicationUser (ApplicationUser instance)
 	{
-		// With no application change since the last reset, the changes are only marked clean and
-		// not copied into settings.
-		if (!didInvalidate) {
-			if (instance.IsDirty) {
-				foreach (var key in instance.DirtyColumns) {
-					instance.TrySetAttributeValue (AMAttributes.IsDirty, key, false);
-				}
+		// The user record is stored whole under its own key, with no encryption, whatever
+		// encryption SaveValue used before.
+		this.SaveValue (ApplicationUser.StorageKey, instance, null, this.userRegistrationCrypto);
+		var amUserSetting = this.userSettings.Value [ApplicationUser.StorageKey];
+		amUserSetting.ApplicationUserRowId = instance?.Id;
+		amUserSetting.EncryptionProfile = CoffeeEncryption.Algorithm.None;
+	}
+
+	/// <summary>
+	/// The user stored on this device; null when none is.
+	/// </summary>
+	public ApplicationUser LoadApplicationUser ()
+	{
+		return this.LoadValue (ApplicationUser.StorageKey, null, null, this.userRegistrationCrypto) as ApplicationUser;
+	}
+
+	/// <summary>
+	/// Whether the stored user still has to sign in.
+	/// </summary>
+	public bool HasPendingAuthentication ()
+	{
+		var user = this.LoadApplicationUser ();
+		return user != null && user.RequiresLogin;
+	}
+
+	/// <summary>
+	/// Whether a user above the Unauthorized level is stored.
+	/// </summary>
+	public bool IsUserAuthorized ()
+	{
+		var user = this.LoadApplicationUser ();
+		return user != null && user.Level > Pelvedor.Environment.AuthorizationLevel.Unauthorized;
+	}
+
+	public object LoadValue (string key, object defaultValue)
+	{
+		return this.LoadValue (key, defaultValue, null);
+	}
+
+	public object LoadValue (string key, object defaultValue, ApplicationItem? relatedApplicationItem)
+	{
+		return this.LoadValue (key, defaultValue, relatedApplicationItem, this.currentCrypto ?? this.userRegistrationCrypto);
+	}
+
+	/// <summary>
+	/// The value saved under the key (for the item, when one is given); defaultValue when none is.
+	/// A value read back encrypted is decrypted with the given encryption.
+	/// </summary>
+	public object LoadValue (string key, object defaultValue, ApplicationItem? relatedApplicationItem, CoffeeEncryption? crypto)
+	{
+		lock (this.synchronizationToken) {
+			AMUserSetting amUserSetting;
+			if (!this.userSettings.Value.TryGetValue (AMUserSetting.BuildStorageKey (key, relatedApplicationItem), out amUserSetting))
+				return defaultValue;
+
+			if (amUserSetting.Value == null && amUserSetting.EncryptedValue != null) {
+				if (crypto == null)
+					throw new ArgumentNullException (nameof (crypto));
+				amUserSetting.Value = crypto.Decrypt (amUserSetting.EncryptedValue);
+				amUserSetting.EncryptedValue = null;
 			}
 
-			return;
-		}
-		// Throws when there is no current application or the user setting table is missing; null
-		// column values are skipped.
-		foreach (DataColumn field in this.currentApplication!.Schema.FindTableByTableName (ApplicationUserSetting.TableName)!.Table.Columns) {
-			var value = instance.GetAttributeValue (ApplicationUser.ClearTextAttribute, field.ColumnName);
-			if (value == null) {
-				continue;
-			}
-
-			var amUserSetting = this.userSettings.Value.ContainsKey (field.ColumnName) ? this.userSettings.Value[ field.ColumnName ] : null;
-			if (amUserSetting == null) {
-				amUserSetting = new AMUserSetting (field.ColumnName, this.currentApplication);
-				if (!this.userSettings.Value.ContainsKey (field.ColumnName)) {
-					this.userSettings.Value.Add (field.ColumnName, amUserSetting);
-				}
-			}
-
-			amUserSetting.Value = value;
-			amUserSetting.ApplicationUserRowId = instance.RowId;
-			// Values taken from the clear-text attribute are stored with no encryption, whatever
-			// encryption SaveValue used before.
-			amUserSetting.EncryptionProfile = CoffeeEncryption.Algorithm.None;
+			return amUserSetting.Value ?? defaultValue;
 		}
 	}
+
+	/// <summary>
+	/// The settings of the current application, keyed by storage key.
+	/// </summary>
+	public Dictionary<string, AMUserSetting> LoadSettingsForCurrentApplication ()
+	{
+		return this.userSettings.Value;
+	}
+
+	/// <summary>
+	/// The values saved for the given application item, keyed by their key.
+	/// </summary>
+	public Dictionary<string, object> GetSettingsForApplicationItem (ApplicationItem applicationItem)
+	{
+		lock (this.synchronizationToken) {
+			return this.userSettings.Value.Values
+				.Where (s => applicationItem != null && s.ApplicationItemId == applicationItem.Id)
+				.ToDictionary (s => s.Key, s => s.Value);
+		}
+	}
+
 	#endregion // Service methods
+
+	#region Storage
+
+	/// <summary>
+	/// Json.NET reads and writes the fields of [Serializable] types (as the user record), and
+	/// names the type of stored objects.
+	/// </summary>
+	static readonly JsonSerializerSettings storageSettings = new JsonSerializerSettings {
+		TypeNameHandling = TypeNameHandling.Auto,
+		ContractResolver = new DefaultContractResolver { IgnoreSerializableAttribute = false }
+	};
+
+	class StoredSetting
+	{
+		public string StorageKey;
+		public string Key;
+		public Guid? ApplicationItemId;
+		public Guid? ApplicationUserRowId;
+		public CoffeeEncryption.Algorithm EncryptionProfile;
+		public object Value;
+		public byte[] EncryptedValue;
+	}
+
+	/// <summary>
+	/// The file of the current application's settings (else of the installed one in front), in
+	/// the personalization folder.
+	/// </summary>
+	string SettingsFilePath {
+		get {
+			var application = this.currentApplication ?? ContextService.Context.GetApplicationOrNull ();
+			var name = application != null && !string.IsNullOrEmpty (application.DrawingNumber) ? application.DrawingNumber : "Application";
+			return ContextService.Context.PersonalizationFolder + name + "_settings.json";
+		}
+	}
+
+	Dictionary<string, AMUserSetting> ReadSettings ()
+	{
+		var settings = new Dictionary<string, AMUserSetting> ();
+		var path = this.SettingsFilePath;
+		if (!File.Exists (path))
+			return settings;
+
+		var stored = JsonConvert.DeserializeObject<List<StoredSetting>> (File.ReadAllText (path), storageSettings) ?? new List<StoredSetting> ();
+		foreach (var entry in stored) {
+			settings [entry.StorageKey] = new AMUserSetting (entry.Key, this.currentApplication) {
+				StorageKey = entry.StorageKey,
+				ApplicationItemId = entry.ApplicationItemId,
+				ApplicationUserRowId = entry.ApplicationUserRowId,
+				EncryptionProfile = entry.EncryptionProfile,
+				Value = entry.Value,
+				EncryptedValue = entry.EncryptedValue
+			};
+		}
+		return settings;
+	}
+
+	/// <summary>
+	/// Writes all settings of the current application; a value saved with encryption is written
+	/// encrypted with the passphrase it was saved with.
+	/// </summary>
+	void WriteSettings ()
+	{
+		var stored = this.userSettings.Value.Values.Select (s => new StoredSetting {
+			StorageKey = s.StorageKey,
+			Key = s.Key,
+			ApplicationItemId = s.ApplicationItemId,
+			ApplicationUserRowId = s.ApplicationUserRowId,
+			EncryptionProfile = s.EncryptionProfile,
+			Value = s.EncryptionProfile == CoffeeEncryption.Algorithm.None ? s.Value : null,
+			EncryptedValue = s.EncryptionProfile == CoffeeEncryption.Algorithm.None ? null : (s.EncryptedValue ?? s.Crypto?.Encrypt (Convert.ToString (s.Value)))
+		}).ToList ();
+
+		var path = this.SettingsFilePath;
+		Directory.CreateDirectory (Path.GetDirectoryName (path));
+		File.WriteAllText (path, JsonConvert.SerializeObject (stored, storageSettings));
+
+		foreach (var setting in this.userSettings.Value.Values)
+			setting.UpdateTable = false;
+	}
+
+	#endregion // Storage
+
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Pelvedor.DataModel;
-using Pelvedor.Widgets.Checkout;
 using Foundation;
 
 namespace Pelvedor.Services
@@ -57,7 +56,7 @@ namespace Pelvedor.Services
 
         public AudioService()
         {
-            player = PolymorphicProvider.Application.GetAudioSource();
+            player = new NativeAudioSource();
 
             // Only a NativeAudioSource gets its prepared-to-play change forwarded.
             if(player is NativeAudioSource)
@@ -111,7 +110,7 @@ namespace Pelvedor.Services
             DurationChanged += source.HandleDurationChanged;
             DurationBecameAvailable += source.HandleDurationBecameAvailable;
 
-            source.HandleCurrentPlaybackTimeChanged(player.CurrentPlaybackTime);
+            source.HandleCurrentPlaybackTimeChanged(this, new DurationChangedEventArgs(player.CurrentPlaybackTime, player.CurrentPlaybackTime));
 
             if (source.Album != null)
                 source.HandleAlbumChanged(source.Album);
@@ -119,12 +118,12 @@ namespace Pelvedor.Services
             if (source.Track != null)
                 source.HandleTrackChanged(source.Track);
 
-            source.HandleDurationChanged(player.Duration);
+            source.HandleDurationChanged(this, new DurationChangedEventArgs(player.Duration, player.Duration));
 
             // Duration-available is sent only when the player says so; the duration itself is sent
             // every time.
             if (player.IsDurationAvailable)
-                source.HandleDurationBecameAvailable(player.Duration);
+                source.HandleDurationBecameAvailable(this, new DurationAvailableEventArgs(player.Duration, player.Duration));
         }
 
         void FireLoadStateChanged(object sender, LoadStateDidChangeEventArgs e)
@@ -193,11 +192,15 @@ namespace Pelvedor.Services
             if (currentSource == audioSourceInstance && CurrentAudioSource == audioSource)
                 return;
 
+            var previousAudioSource = CurrentAudioSource;
             currentSource = audioSourceInstance;
             CurrentAudioSource = audioSource;
+            if (audioSource != null)
+                lock (knownSources)
+                    knownSources[audioSource.EnclosingApplicationItemId.ToString()] = audioSource;
 
             if (AudioSourceChanged != null)
-                AudioSourceChanged(this, new CurrentAudioSourceChangedEventArgs(currentSource, CurrentAudioSource));
+                AudioSourceChanged(this, new CurrentAudioSourceChangedEventArgs(previousAudioSource, CurrentAudioSource));
         }
 
         public void Stop()
@@ -227,7 +230,7 @@ namespace Pelvedor.Services
 
         public DWAlbum ActiveAlbum { get; private set; }
         public DWTrack ActiveTrack { get; private set; }
-        public bool IsPlaying { get; private set; }
+        public bool IsPlaying { get { return player.IsPlaying; } }
 
         #endregion
 
@@ -237,6 +240,21 @@ namespace Pelvedor.Services
         List<IAudioSource> sources = new List<IAudioSource>();
         object syncRoot = new object();
 
+        /// <summary>
+        /// Every source made current, by the id of its application item.
+        /// </summary>
+        static readonly Dictionary<string, AudioSource> knownSources = new Dictionary<string, AudioSource>();
+
         #endregion
+
+        /// <summary>
+        /// The source made current for the application item with the id; null when there is none.
+        /// </summary>
+        internal static AudioSource FindById(string id)
+        {
+            AudioSource source;
+            lock (knownSources)
+                return id != null && knownSources.TryGetValue(id, out source) ? source : null;
+        }
     }
 }

@@ -22,7 +22,7 @@ class CMSDataService: ICMSDataService
 	readonly object syncRoot = new();
 	CMSListContent? currentCMSListContentItem;
 
-	Lazy<IApplicationService?> applicationService = new(() => EnvironmentHelper.GetService<IApplicationService>());
+	Lazy<IApplicationService?> applicationService = new(() => IoC.ServiceLocator.Get<IApplicationService>());
 
 	/// <summary>
 	/// Gets the current CMS list content.

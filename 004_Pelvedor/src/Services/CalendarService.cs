@@ -7,7 +7,7 @@ using UIKit;
 namespace Pelvedor.Services
 {
 	[Preserve(AllMembers = true)]
-	class CalendarService : ICalendarService
+	class CalendarService : DeferredUIService, ICalendarService
 	{	
 		private EKEventStore eventStore;
 
@@ -39,7 +39,7 @@ namespace Pelvedor.Services
                             UIAlertController alert = UIAlertController.Create("Warning", "Permission not granted", UIAlertControllerStyle.Alert);
                             // Pressing Ok still runs the add, even with access refused.
                             alert.AddAction(UIAlertAction.Create("Ok", UIAlertActionStyle.Default, (e1) => { addAction(); }));
-                            ((UINavigationController)PelveDorProvider.Instance.ApplicationController).PresentViewController(alert, true, null);
+                            ((UINavigationController)ApplicationController).PresentViewController(alert, true, null);
 						});
 					});
 				}
@@ -65,7 +65,7 @@ namespace Pelvedor.Services
 			
 			MarkViewAndService();
 			
-			((UINavigationController)PelveDorProvider.Instance.ApplicationController).PresentViewController(eventController, true, null);
+			((UINavigationController)ApplicationController).PresentViewController(eventController, true, null);
 		}
 		
 		protected class CreateEventEditViewDelegate : EKEventEditViewDelegate {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Pelvedor.CMSConnect.SoapAPI;
 using Pelvedor.Platform.Web.Vcard;
 
 using AddressBook;
@@ -18,7 +17,7 @@ namespace Pelvedor.Services
     /// that first Add waits for the user to grant access.
     /// </summary>
     [Preserve(AllMembers = true)]
-    internal class ContactsService : IContactsService
+    internal class ContactsService : DeferredUIService, IContactsService
     {
         private ABAddressBook addressBook;
 
@@ -320,21 +319,21 @@ namespace Pelvedor.Services
                 catch (Exception ex)
                 {
                     saved = false;
-                    Log.Error("addressbook.Save(Error): {0}".FormatString(ex.Message));
+                    Debug.Error("addressbook.Save(Error): {0}", ex.Message);
                 }
 
                 if (saved && showMessage)
-                    Context.Current.UI.ShowAlertMessage(StringResources.Get(StringResources.NoticeTitle), Context.Current.Settings.Get("ContactAddSuccessMessage", StringResources.Get(StringResources.ContactAddSuccessMessage)), null);
+                    UserMessage.ShowWarning("Notice", "The contact was added.");
             };
 
             picker.NavigationItem.LeftBarButtonItem = new UIBarButtonItem(UIBarButtonSystemItem.Done, (object s, EventArgs e) => {
                 // dismiss the "add person" view
-                Context.Current.UI.DismissModalView(picker);
+                picker.DismissViewController(true, null);
             });
 
             if (showAddToContactsView)
                 // show the new person view
-                Context.Current.UI.ShowModalView(picker);
+                ApplicationController.PresentViewController(picker, true, null);
             else
                 addressBook.Add(record);
         }

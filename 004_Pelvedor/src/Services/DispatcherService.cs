@@ -14,7 +14,7 @@ namespace Pelvedor.Services
         /// </summary>
         public void EnsureDispatchOnMainThread(Action action)
         {
-            Foundation.NSRunLoop.Main.InvokeOnMainThread(() => action());
+            Foundation.NSRunLoop.Main.BeginInvokeOnMainThread(() => action());
         }
 
         /// <summary>
@@ -26,6 +26,11 @@ namespace Pelvedor.Services
                 action();
             else
                 Foundation.NSRunLoop.Main.InvokeOnMainThread(() => action());
+        }
+
+        public bool IsRunningOnMainThread()
+        {
+            return Foundation.NSThread.IsMain;
         }
     }
 }

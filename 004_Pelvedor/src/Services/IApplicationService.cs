@@ -25,6 +25,11 @@ namespace Pelvedor.Services
 		ApplicationInfo CurrentApplication { get; }
 
 		/// <summary>
+		/// Fires when the application in front changes.
+		/// </summary>
+		event EventHandler<ApplicationChangedEventArgs> CurrentApplicationChanged;
+
+		/// <summary>
 		/// The newest installed (not deleted) application that holds the item with the given id.
 		/// </summary>
 		ApplicationInfo FindLatestPublishedApplicationInfo(Guid applicationItemId);

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 
@@ -41,5 +43,31 @@ namespace Pelvedor.Services
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         Task<bool> DisablePushNotificationsAsync();
+
+        /// <summary>
+        /// Whether the alert of a push message is shown while the app is running.
+        /// </summary>
+        bool ShowMessageOnRunningApplication { get; }
+
+        /// <summary>
+        /// The key of a push message's data that names the content it is about.
+        /// </summary>
+        string ContentIdKey { get; }
+
+        /// <summary>
+        /// Schedules a local notification under the id; its action and arguments are kept until it
+        /// is processed.
+        /// </summary>
+        void CreateLocalNotification(Guid id, string message, DateTime fireDate, string action, ArgumentStore arguments, LocalNotificationRepeatInterval repeatInterval = LocalNotificationRepeatInterval.None);
+
+        /// <summary>
+        /// Handles the local notification with the id: runs the action it was created with.
+        /// </summary>
+        void ProcessLocalNotification(string id, ArgumentStore arguments);
+
+        /// <summary>
+        /// Handles the data of a push message.
+        /// </summary>
+        void ProcessNotification(Dictionary<string, object> options);
     }
 }

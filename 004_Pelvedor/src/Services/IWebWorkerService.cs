@@ -9,6 +9,15 @@ namespace Pelvedor.Services
     /// </summary>
     internal interface IWebWorkerService
     {
+        /// <summary>
+        /// How a call's payload is sent: as a JSON body or as form fields.
+        /// </summary>
+        internal enum DataType
+        {
+            Url,
+            Json
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         ExternalWebCallResult Execute(ExternalWebCall webCall);
 

@@ -1,7 +1,6 @@
 using System;
 using UIKit;
 using Foundation;
-using AudioToolbox;
 
 namespace Pelvedor.Services
 {
@@ -9,12 +8,12 @@ namespace Pelvedor.Services
     /// Keeps members for the linker, which cannot see use through the interface.
     /// </summary>
     [Preserve(AllMembers = true)]
-    class MessageService : IMessageService
+    class MessageService : DeferredUIService, IMessageService
     {
         public void ShowMessage(string title, string message)
         {
             // Defaults to an info banner shown for 5000 ms.
-            ShowMessage(title, message, MessageType.Info, 5000);
+            ShowMessage(title, message, MessageType.Dropdown, 5000);
         }
 
         public void ShowMessage(string title, string message, MessageType messageType)
@@ -24,14 +23,14 @@ namespace Pelvedor.Services
 
         public void ShowMessage(string title, string message, int timeout)
         {
-            ShowMessage(title, message, MessageType.Info, timeout);
+            ShowMessage(title, message, MessageType.Dropdown, timeout);
         }
 
         public void ShowMessage(string title, string message, MessageType messageType, int timeout)
         {
             ExecuteDeferredUIAction(delegate
             {
-                var app = PelveDorProvider.Instance.ApplicationItem;
+                var app = AppDelegate.RootViewController;
                 var lbl = app.View.GetLabel("messageUpper");
                 var bkg = app.View.GetContainer("messageBackground");
                 bkg.Hidden = lbl.Hidden = false;
@@ -78,7 +77,7 @@ namespace Pelvedor.Services
                             // Callback errors are logged and shown instead of crashing the dismiss
                             // handler.
                             MetricsService.TrackError(ex);
-                            PelveDorProvider.Instance.ShowMessage("Error", ex.ToString());
+                            ShowMessage("Error", ex.ToString());
                         }
                     };
                 }

@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Reflection;
+using System.Threading.Tasks;
 using Foundation;
+using UIKit;
 
+using Pelvedor.CMSConnect.SoapAPI;
 using Pelvedor.DataModel;
-using Pelvedor.StaticResources;
 
 namespace Pelvedor.Services
 {
@@ -55,6 +58,128 @@ namespace Pelvedor.Services
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RegisterCommandLibrary<TLibrary>() where TLibrary : ICommandMethodLibrary
 		{
+		}
+
+		public bool ShowMessageOnRunningApplication { get; set; } = true;
+
+		public string ContentIdKey
+		{
+			get { return "contentId"; }
+		}
+
+		/// <summary>
+		/// Raised with the content id and the data of each push message handled.
+		/// </summary>
+		internal event Action<string, Dictionary<string, object>> NotificationReceived;
+
+		/// <summary>
+		/// Raised with the action and arguments of each local notification handled.
+		/// </summary>
+		internal event Action<string, ArgumentStore> LocalNotificationProcessed;
+
+		private class LocalNotificationEntry
+		{
+			internal string Action;
+			internal ArgumentStore Arguments;
+			internal LocalNotificationRepeatInterval RepeatInterval;
+		}
+
+		private readonly Dictionary<string, LocalNotificationEntry> localNotifications = new Dictionary<string, LocalNotificationEntry>();
+
+		/// <summary>
+		/// Asks the user for alerts, badges and sounds and registers for push messages; true once
+		/// the device is registered.
+		/// </summary>
+		public bool EnablePushNotifications()
+		{
+			var application = UIApplication.SharedApplication;
+			application.RegisterUserNotificationSettings(UIUserNotificationSettings.GetSettingsForTypes(UIUserNotificationType.Alert | UIUserNotificationType.Badge | UIUserNotificationType.Sound, null));
+			application.RegisterForRemoteNotifications();
+			NotificationsEnabled = application.IsRegisteredForRemoteNotifications;
+			return NotificationsEnabled;
+		}
+
+		public Task<bool> EnablePushNotificationsAsync()
+		{
+			var result = new TaskCompletionSource<bool>();
+			UIApplication.SharedApplication.BeginInvokeOnMainThread(() => result.SetResult(EnablePushNotifications()));
+			return result.Task;
+		}
+
+		/// <summary>
+		/// Unregisters from push messages and forgets the token.
+		/// </summary>
+		public bool DisablePushNotifications()
+		{
+			UIApplication.SharedApplication.UnregisterForRemoteNotifications();
+			NotificationsEnabled = false;
+			NotificationToken = null;
+			return true;
+		}
+
+		public Task<bool> DisablePushNotificationsAsync()
+		{
+			var result = new TaskCompletionSource<bool>();
+			UIApplication.SharedApplication.BeginInvokeOnMainThread(() => result.SetResult(DisablePushNotifications()));
+			return result.Task;
+		}
+
+		public void CreateLocalNotification(Guid id, string message, DateTime fireDate, string action, ArgumentStore arguments, LocalNotificationRepeatInterval repeatInterval = LocalNotificationRepeatInterval.None)
+		{
+			lock (localNotifications)
+				localNotifications[id.ToString()] = new LocalNotificationEntry { Action = action, Arguments = arguments, RepeatInterval = repeatInterval };
+
+			var notification = new UILocalNotification
+			{
+				AlertBody = message,
+				AlertAction = action,
+				FireDate = (NSDate)fireDate,
+				SoundName = UILocalNotification.DefaultSoundName,
+				UserInfo = NSDictionary.FromObjectAndKey(new NSString(id.ToString()), new NSString(CoreReference.UserInfoKey))
+			};
+			UIApplication.SharedApplication.ScheduleLocalNotification(notification);
+		}
+
+		/// <summary>
+		/// Runs the action of the local notification with the id; a notification that does not
+		/// repeat is forgotten. An unknown id is logged and ignored.
+		/// </summary>
+		public void ProcessLocalNotification(string id, ArgumentStore arguments)
+		{
+			LocalNotificationEntry entry;
+			lock (localNotifications)
+			{
+				if (id == null || !localNotifications.TryGetValue(id, out entry))
+				{
+					Debug.TraceFormat("no local notification {0}", id);
+					return;
+				}
+				if (entry.RepeatInterval == LocalNotificationRepeatInterval.None)
+					localNotifications.Remove(id);
+			}
+
+			if (entry.Arguments != null && arguments != null)
+				foreach (var argument in entry.Arguments)
+					arguments[argument.Key] = argument.Value;
+
+			HandleNotificationAction(entry.Action);
+			var handler = LocalNotificationProcessed;
+			if (handler != null)
+				handler(entry.Action, arguments ?? entry.Arguments);
+		}
+
+		/// <summary>
+		/// Hands the content id of a push message on; a message without one is ignored.
+		/// </summary>
+		public void ProcessNotification(Dictionary<string, object> options)
+		{
+			object contentId;
+			if (options == null || !options.TryGetValue(ContentIdKey, out contentId) || contentId == null)
+				return;
+
+			var handler = NotificationReceived;
+			if (handler != null)
+				handler(contentId.ToString(), options);
 		}
 
 		#endregion

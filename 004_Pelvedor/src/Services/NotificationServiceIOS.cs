@@ -78,7 +78,7 @@ namespace Pelvedor.Services
                     ShowNotificationMessage(dict);
 
                 // DataPayload should not be null because this is contained in the push message send from the CMS server
-                if(dict.ContainsKey(notificationService.ContentIdKey))
+                if(dict.ContainsKey(notificationService.ContentIdKey.AsNSString()))
                 {
                     notificationService.ProcessNotification(options: dict.ToStandardDictionary());
                 }
@@ -89,7 +89,12 @@ namespace Pelvedor.Services
 
         public void HandleNotification(NSDictionary userInfo, string actionIdentifier = null, Action completionHandler = null)
         {
-            ProcessNotification(userInfo, false);
+            // A local notification carries its id; a push message its data payload.
+            if (userInfo != null && userInfo.ContainsKey(CoreReference.UserInfoKey.AsNSString()))
+                this.notificationService.ProcessLocalNotification(id: userInfo[CoreReference.UserInfoKey.AsNSString()].ToString(),
+                                                                   arguments: new ArgumentStore(location: ArgumentLocation.BackgroundMessage));
+            else if (userInfo != null)
+                ProcessNotification(userInfo, false);
             if (completionHandler != null)
                 completionHandler();
         }
@@ -107,7 +112,7 @@ namespace Pelvedor.Services
             if(alert != null)
             {
                 UIApplication.SharedApplication.InvokeOnMainThread(() => {
-                    Context.Current.UI.ShowAlertMessage(StringResources.Get(StringResources.NoticeTitle), alert.ToString(), null);
+                    UserMessage.ShowWarning("Notice", alert.ToString());
                 });
             }
         }

@@ -9,7 +9,7 @@ using UIKit;
 namespace Pelvedor.Services
 {	
 	[Preserve(AllMembers = true)]
-	public class ShareService : IShareService
+	internal class ShareService : DeferredUIService, IShareService
 	{
 		public void ShareWithFacebook(string shareText, string imageUrl, string link)
 		{
@@ -47,7 +47,7 @@ namespace Pelvedor.Services
             			switch (e.Result)
             			{
             				case MFMailComposeResult.Failed:
-            					PelveDorProvider.Instance.ShowMessage("Share", "Cannot send mail.");
+            					UserMessage.ShowWarning("Share", "Cannot send mail.");
             					break;
             				case MFMailComposeResult.Sent:
             					break;
@@ -60,11 +60,11 @@ namespace Pelvedor.Services
 					OpenMessageBlocks.Add(mc);
             		
 					
-					PelveDorProvider.Instance.ApplicationController.PresentViewController(mc, true, null);
+					ApplicationController.PresentViewController(mc, true, null);
 			    }
 			    else
 			    {
-				    PelveDorProvider.Instance.ShowMessage("Share", "Cannot send mail. Check if email is configured correctly.");
+				    UserMessage.ShowWarning("Share", "Cannot send mail. Check if email is configured correctly.");
 			    }
 			});
 		}
@@ -77,7 +77,7 @@ namespace Pelvedor.Services
 				// A user dismissal is not reported as an error.
 				if (ec != ErrorCode.UserDismissed)
                 {
-					ExecuteDeferredUIAction(() => PelveDorProvider.Instance.ShowMessage("Share", String.Format("Cannot send message: {0}", ec.ToString())));
+					ExecuteDeferredUIAction(() => UserMessage.ShowWarning("Share", String.Format("Cannot send message: {0}", ec.ToString())));
                 }
 			}
 		}
@@ -98,8 +98,9 @@ namespace Pelvedor.Services
 
                 // Removed from the open list and dismissed whether the share finished or was
                 // cancelled.
-                activityViewController.CompletionWithItemsHandler += delegate(object sender, EventArgs args) 
+                activityViewController.CompletionWithItemsHandler = (activityType, completed, returnedItems, error) =>
                 {
+                    ShareCompleted(activityType, completed, returnedItems, error);
                     OpenMessageBlocks.Remove(activityViewController);
                     activityViewController.DismissViewController(true, null);
                 };
@@ -107,7 +108,7 @@ namespace Pelvedor.Services
 
                 OpenMessageBlocks.Add(activityViewController);
 
-                (PelveDorProvider.Instance.ApplicationController as UINavigationController).PresentViewController(activityViewController, true, null);
+                (ApplicationController as UINavigationController).PresentViewController(activityViewController, true, null);
             });
         }
 

@@ -15,6 +15,38 @@ namespace Pelvedor.Services
     [Foundation.Preserve(AllMembers = true)]
     class WebWorkerService : IWebWorkerService
     {
+        public ExternalWebCallResult Execute(ExternalWebCall webCall)
+        {
+            // Run off the calling thread, so a caller on the main loop cannot block the answer.
+            return Task.Run(() => ExecuteAsync(webCall)).Result;
+        }
+
+        /// <summary>
+        /// Sends the call and returns the server's answer. A call that cannot reach the server
+        /// comes back with the error set; when it allows retries it is handed to the janitor,
+        /// which sends it again later.
+        /// </summary>
+        public async Task<ExternalWebCallResult> ExecuteAsync(ExternalWebCall webCall)
+        {
+            webCall.Validate();
+            try
+            {
+                return await ReportWebCall(webCall);
+            }
+            catch (Exception e) when (e is HttpRequestException || e is System.Net.WebException || e is IOException)
+            {
+                Debug.Log(MessageType.Service, "Web call to {0} failed: {1}", webCall.Url, e.Message);
+                if (webCall.RetriesOnFailure > 0)
+                    new ExternalWebCallJanitorTask(webCall);
+                return new ExternalWebCallResult(webCall) { Error = e };
+            }
+        }
+
+        private static HttpMethod HttpMethodOf(ExternalWebCall webCall)
+        {
+            return new HttpMethod(webCall.HttpMethod.ToString());
+        }
+
         private void HandleStreamProgress(ExternalWebCall webCall, int startPercentage, int maxPercentage, int current, int total)
         {
             // Scales the chunk fraction into the slice this call owns, e.g. weight 60, 300 of 1200
@@ -23,7 +55,7 @@ namespace Pelvedor.Services
 
             // Adds the offset of the work done before this call, so with PreProgress 0.2 the
             // example above reports 35.
-            webCall.Progress(relativePercentage + startPercentage);
+            webCall.ReportProgress(relativePercentage + startPercentage);
         }
 
         #region External Web Call
@@ -52,6 +84,27 @@ namespace Pelvedor.Services
                 MoveFromLocalStorage = true;
             }
 
+            internal override string StoredData { get { return _data; } }
+
+            /// <summary>
+            /// Sends the stored call again; it is done once the server answers without a server
+            /// error.
+            /// </summary>
+            internal override bool Perform()
+            {
+                var webCall = LocalStorageDeserialisePOJO<ExternalWebCall>(_data);
+                try
+                {
+                    var result = new WebWorkerService().JanitorWebCall(webCall).Result;
+                    return result.StatusCode < 500;
+                }
+                catch (Exception e)
+                {
+                    Debug.Log(MessageType.Service, "Retry of the web call to {0} failed: {1}", webCall.Url, e.GetBaseException().Message);
+                    return false;
+                }
+            }
+
             private void Serialize(ExternalWebCall webCall)
             {
                 // The call is serialised before AddItem, so the queued item already holds its
@@ -69,13 +122,13 @@ namespace Pelvedor.Services
             var handler = new HttpClientHandler { AllowAutoRedirect = false };
             var httpClient = new HttpClient(handler) { BaseAddress = new Uri(call.Url) };
 
-            var request = new HttpRequestMessage(call.Method, call.Url);
+            var request = new HttpRequestMessage(HttpMethodOf(call), call.Url);
 
             // Every request carries the device id as the session header, including GET calls.
             request.Headers.Add("X-AM-Session", PelveDorProvider.Instance.DeviceId);
 
             // A GET never carries a body, even when a payload is set.
-            if (call.HasPayload && call.Method != HttpMethod.Get)
+            if (call.HasPayload && call.HttpMethod != Pelvedor.Environment.DataProviderMethod.GET)
             {
                 StringContent content;
                 switch (call.DataType)
@@ -83,17 +136,17 @@ namespace Pelvedor.Services
                     case DataType.Json:
                         // The JSON body is URI-escaped as a whole before sending, unlike the
                         // report path, which sends the payload as is.
-                        content = new StringContent(Uri.EscapeUriString(call.Payload));
+                        content = new StringContent(Uri.EscapeUriString(call.Body));
                         content.Headers.ContentType.MediaType = "application/json";  
                         break;
                     default: // DataType.Url
                         // Form mode wraps the whole payload in a single escaped "data" field.
-                        content = new StringContent("data=" + Uri.EscapeDataString(call.Payload));
+                        content = new StringContent("data=" + Uri.EscapeDataString(call.Body));
                         content.Headers.ContentType.MediaType = "application/x-www-form-urlencoded";
                         break;
                 }
 
-                if (call.Progress != null)
+                if (call.HasProgress)
                 {
                     // Reading the stream with .Result blocks the calling thread until the content
                     // stream is ready; chunks of 65536 bytes drive the progress callback.
@@ -112,10 +165,10 @@ namespace Pelvedor.Services
 
             var httpResponseMessage = await httpClient.SendAsync(request);
             var resultString = await httpResponseMessage.Content.ReadAsStringAsync();
-            var response = new ExternalWebCallResult()
+            var response = new ExternalWebCallResult(call)
             {
                 StatusCode = (int)httpResponseMessage.StatusCode,
-                Payload = resultString
+                Result = resultString
             };
 
             return response;                
@@ -132,13 +185,13 @@ namespace Pelvedor.Services
             var httpClient = new HttpClient(handler) { BaseAddress = new Uri(webCall.Url) };
 
             Debug.WriteLine("SendAsync: {0}, {1}", webCall.HttpMethod, webCall.Url);
-            var request = new HttpRequestMessage(webCall.HttpMethod, webCall.Url);
+            var request = new HttpRequestMessage(HttpMethodOf(webCall), webCall.Url);
             request.Headers.Add("X-AM-Session", PelveDorProvider.Instance.DeviceId);
-            if (webCall.HasPayload && webCall.HttpMethod != HttpMethod.Get)
+            if (webCall.HasPayload && webCall.HttpMethod != Pelvedor.Environment.DataProviderMethod.GET)
             {
                 // The payload goes out unescaped in both modes, so it must already be valid JSON
                 // or form-encoded text.
-                var content = new StringContent(webCall.Payload);
+                var content = new StringContent(webCall.Body);
 
                 switch (webCall.DataType)
                 {
@@ -149,7 +202,7 @@ namespace Pelvedor.Services
                         content.Headers.ContentType.MediaType = "application/x-www-form-urlencoded";
                         break;
                 }
-                if (webCall.Progress != null)
+                if (webCall.HasProgress)
                 {
                     request.Content = new ProgressMessageStreamContent(content.ReadAsStreamAsync().Result,                
                         (current, total) => 
@@ -166,13 +219,13 @@ namespace Pelvedor.Services
             var result = await httpResponseMessage.Content.ReadAsStreamAsync();
             var resultString = new StreamReader(result).ReadToEnd();
             // Resets the reported progress to zero once the response body has been read.
-            if (webCall.Progress != null)
-                webCall.Progress(000);
+            if (webCall.HasProgress)
+                webCall.ReportProgress(000);
 
-            var response = new ExternalWebCallResult()
+            var response = new ExternalWebCallResult(webCall)
             {
                 StatusCode = (int)httpResponseMessage.StatusCode,
-                Payload = resultString
+                Result = resultString
             };
 
             Watchdog.Instance.Detach("ReportWebCall");

@@ -9,7 +9,7 @@ using Pelvedor.Shop.Services;
 using Pelvedor.UI;
 using Foundation;
 using Newtonsoft.Json.Linq;
-using Thinktecture.IoC;
+using Pelvedor.IoC;
 using UIKit;
 
 namespace Pelvedor.Widgets
@@ -210,7 +210,7 @@ namespace Pelvedor.Widgets
 				// begin export
 				ThreadPool.QueueUserWorkItem((state) => 
 				{			
-					var shopApi = Factory.Resolve<IShopApi>();
+					var shopApi = ServiceLocator.Get<IShopApi>();
 					var result = shopApi.ExportRegisteredUsers(UserToken);
 					if (result.Success)
 					{

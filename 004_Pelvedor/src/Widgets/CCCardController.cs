@@ -8,7 +8,7 @@ using Pelvedor.Shop.Services;
 using Pelvedor.UI;
 using CoreGraphics;
 using Foundation;
-using Thinktecture.IoC;
+using Pelvedor.IoC;
 using UIKit;
 using Valvonix.Lib.Ui;
 

@@ -7,7 +7,7 @@ using Pelvedor.Services;
 using Pelvedor.UI;
 using CoreGraphics;
 using Foundation;
-using Thinktecture.IoC;
+using Pelvedor.IoC;
 using UIKit;
 
 namespace Pelvedor.Widgets

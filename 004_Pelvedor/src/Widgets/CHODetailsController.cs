@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Thinktecture.IoC;
+using Pelvedor.IoC;
 using UIKit;
 
 namespace Pelvedor.Widgets

@@ -1183,7 +1183,7 @@ namespace Pelvedor.Widgets
             else 
             {
                 IManageableItem manageable = CMSListContent.AsManageable((CMSListContent) item, this.Settings);
-                IApplicationItemResolverService appItemResolver = Container.Resolve<IApplicationItemResolverService>();
+                IApplicationItemResolverService appItemResolver = IoC.ServiceLocator.Get<IApplicationItemResolverService>();
                 ApplicationItem applicationItem = appItemResolver.ResolveApplicationItem(manageable);
                 ArgumentStore args = new ArgumentStore();
                 ListContentHelper.ApplyArguments(ref args, manageable, applicationItem);

@@ -125,9 +125,9 @@ namespace Pelvedor.Widgets
 
         private void InitializeServices()
         {
-            this.applicationService = Container.Resolve<IApplicationService>();
-            this.notificationService = Container.Resolve<INotificationService>();
-            this.userLocationService = Container.Resolve<IUserLocationService>();
+            this.applicationService = IoC.ServiceLocator.Get<IApplicationService>();
+            this.notificationService = IoC.ServiceLocator.Get<INotificationService>();
+            this.userLocationService = IoC.ServiceLocator.Get<IUserLocationService>();
 
             WireServiceEvents();
         }

@@ -3,7 +3,7 @@ using System.Globalization;
 namespace Pelvedor.Xamarin
 {
     /// <summary>
-    /// Writes a line to the app's debug output; with arguments the text is a format string.
+    /// Writes a line to the app's output (the device log); with arguments the text is a format string.
     /// </summary>
     internal static class LogHelper
     {
@@ -11,7 +11,7 @@ namespace Pelvedor.Xamarin
         {
             if (args == null || args.Length == 0)
             {
-                Debug.WriteLine(text);
+                System.Console.WriteLine(text);
                 return;
             }
             string line;
@@ -23,7 +23,7 @@ namespace Pelvedor.Xamarin
             {
                 line = text + " " + string.Join(", ", args);
             }
-            Debug.WriteLine(line);
+            System.Console.WriteLine(line);
         }
     }
 }

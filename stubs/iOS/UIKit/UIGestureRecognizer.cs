@@ -96,7 +96,11 @@ namespace UIKit
 		}
 	}
 
-	public class UIGestureRecognizerDelegate : NSObject
+	public interface IUIGestureRecognizerDelegate
+	{
+	}
+
+	public class UIGestureRecognizerDelegate : NSObject, IUIGestureRecognizerDelegate
 	{
 		public UIGestureRecognizerDelegate () { }
 

@@ -1,0 +1,64 @@
+using System;
+using CoreGraphics;
+using UIKit;
+
+namespace Pelvedor
+{
+    /// <summary>
+    /// Finds the views of a screen by name (their AccessibilityIdentifier).
+    /// </summary>
+    internal static class ViewLookupExtensions
+    {
+        /// <summary>
+        /// The label with the given name in the view's tree. When the layout has none, a hidden
+        /// label across the top of the view is added under that name.
+        /// </summary>
+        internal static UILabel GetLabel(this UIView view, string name)
+        {
+            var label = Find(view, name) as UILabel;
+            if (label == null)
+            {
+                label = new UILabel(new CGRect(10, 20, view.Bounds.Width - 20, 60))
+                {
+                    AccessibilityIdentifier = name,
+                    Lines = 0,
+                    Hidden = true
+                };
+                view.AddSubview(label);
+            }
+            return label;
+        }
+
+        /// <summary>
+        /// The view with the given name in the view's tree. When the layout has none, a hidden
+        /// view across the top of the view is added under that name, behind the other views.
+        /// </summary>
+        internal static UIView GetContainer(this UIView view, string name)
+        {
+            var container = Find(view, name);
+            if (container == null)
+            {
+                container = new UIView(new CGRect(0, 0, view.Bounds.Width, 100))
+                {
+                    AccessibilityIdentifier = name,
+                    Hidden = true
+                };
+                view.InsertSubview(container, 0);
+            }
+            return container;
+        }
+
+        static UIView Find(UIView view, string name)
+        {
+            if (view.AccessibilityIdentifier == name)
+                return view;
+            foreach (var subview in view.Subviews)
+            {
+                var found = Find(subview, name);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+    }
+}

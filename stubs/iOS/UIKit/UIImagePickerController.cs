@@ -1,0 +1,41 @@
+// Stand-in of the iOS SDK: the image picker of a device without a camera: the camera source is not available,
+// the photo library is. A picker made anyway keeps its source and shows an empty screen; it ends when it is
+// told the user's choice (FinishedPickingMedia or Canceled).
+using System;
+using Foundation;
+
+namespace UIKit
+{
+	public enum UIImagePickerControllerSourceType : long
+	{
+		PhotoLibrary,
+		Camera,
+		SavedPhotosAlbum
+	}
+
+	public class UIImagePickerMediaPickedEventArgs : EventArgs
+	{
+		public UIImagePickerMediaPickedEventArgs (UIImage originalImage) { OriginalImage = originalImage; }
+		public UIImage OriginalImage { get; }
+	}
+
+	public class UIImagePickerController : UINavigationController
+	{
+		public static bool IsSourceTypeAvailable (UIImagePickerControllerSourceType sourceType) =>
+			sourceType != UIImagePickerControllerSourceType.Camera;
+
+		public virtual UIImagePickerControllerSourceType SourceType { get; set; }
+
+		public event EventHandler<UIImagePickerMediaPickedEventArgs> FinishedPickingMedia;
+		public event EventHandler Canceled;
+
+		/// <summary>Ends the picker with the picked image, or cancels it for null (stand-in only: the user's choice).</summary>
+		public void Finish (UIImage image)
+		{
+			if (image != null)
+				FinishedPickingMedia?.Invoke (this, new UIImagePickerMediaPickedEventArgs (image));
+			else
+				Canceled?.Invoke (this, EventArgs.Empty);
+		}
+	}
+}

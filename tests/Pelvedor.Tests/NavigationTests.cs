@@ -1,0 +1,160 @@
+using System;
+using System.Linq;
+using Pelvedor.Services;
+using UIKit;
+using Xunit;
+
+namespace Pelvedor.Tests
+{
+    public class NavigationTests
+    {
+        static UINavigationController Root => (UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController;
+
+        static UIView Find(UIView view, string text)
+        {
+            if ((view as UILabel)?.Text == text)
+                return view;
+            return view.Subviews.Select(v => Find(v, text)).FirstOrDefault(v => v != null);
+        }
+
+        /// <summary>
+        /// Taps the row of the shown page that carries the text, as a user would.
+        /// </summary>
+        static void Tap(string text)
+        {
+            var row = Find(UIApplication.SharedApplication.KeyWindow, text);
+            Assert.NotNull(row);
+            var tap = row.GestureRecognizers.OfType<UITapGestureRecognizer>().Single();
+            tap.Reset();
+            tap.State = UIGestureRecognizerState.Ended;
+            UIApplication.RunUntilDone();
+        }
+
+        static ApplicationItem Item(string name)
+        {
+            var app = ContextService.Context.GetApplicationOrNull();
+            return app.Pages.SelectMany(p => new[] { p }.Concat(p.Children)).First(i => i.Name == name);
+        }
+
+        [Fact]
+        public void An_item_opens_the_controller_its_widget_is_registered_with_and_an_unknown_widget_is_reported()
+        {
+            ProgramHost.Start();
+
+            Tap("About us");
+
+            var shown = Assert.IsType<InformationViewController>(Root.TopViewController);
+            Assert.Same(Item("About"), shown.ApplicationItem);
+            Assert.Equal(typeof(InformationViewController), Item("About").ControllerType);
+            Assert.Contains("title=\"About us\"", UIApplication.DescribeScreen());
+            Assert.Contains("WKWebView", UIApplication.DescribeScreen());
+
+            // "Label" has no controller: reported to the user, nothing opened.
+            var depth = Root.ViewControllers.Length;
+            Assert.Null(Item("Headline").LoadViewController(Root));
+            Assert.Contains("'Label' is unknown", UserMessage.LastMessage);
+            UIManager.NavigateTo("Headline");
+            Assert.Equal(depth, Root.ViewControllers.Length);
+            UIManager.NavigateTo("NoSuchPage");
+            Assert.Contains("NoSuchPage", UserMessage.LastMessage);
+            Assert.Equal(depth, Root.ViewControllers.Length);
+        }
+
+        [Fact]
+        public void Push_pop_back_and_modal_present_and_dismiss()
+        {
+            ProgramHost.Start();
+            var home = Root.TopViewController;
+
+            Tap("About us");
+            var about = (WidgetBase)Root.TopViewController;
+            Assert.Same(about, WidgetBase.CurrentPage);
+
+            // Back: the screen leaves the stack and is cleaned up.
+            UIManager.Pop(about);
+            Assert.Same(home, Root.TopViewController);
+            Assert.True(about.IsCleanedUp);
+
+            // Navigating to an item pushes it once; navigating to it again goes back to that screen.
+            UIManager.NavigateTo("About");
+            var again = Assert.IsType<InformationViewController>(Root.TopViewController);
+            again.PushViewControllerDW(Item("Account"), false);
+            again.PushViewControllerDW(new InformationViewController(), false, null, Item("Headline"));
+            Assert.Equal(3, Root.ViewControllers.Length);
+            UIManager.NavigateTo("About");
+            Assert.Same(again, Root.TopViewController);
+            UIManager.Pop(Item("About"));
+            Assert.Same(home, Root.TopViewController);
+
+            // Modal: presented in its own navigation with a close button; closing calls onClose.
+            var closed = 0;
+            var modal = Item("About").LoadViewController(Root);
+            home.PresentViewControllerDW(modal, false, (s, e) => closed++);
+            var presented = Assert.IsType<DWNavigationController>(Root.PresentedViewController);
+            Assert.Same(modal, presented.TopViewController);
+            ((UIBarButtonItem)modal.NavigationItem.RightBarButtonItem).SendClicked();
+            Assert.Null(Root.PresentedViewController);
+            Assert.Equal(1, closed);
+
+            // Popping the first page of a presented navigation dismisses it.
+            home.PresentViewControllerDW(Item("About").LoadViewController(Root), false, true);
+            var top = ((UINavigationController)Root.PresentedViewController).TopViewController;
+            Assert.NotNull(top.NavigationItem.LeftBarButtonItem);
+            UIManager.Pop((ISupportsApplicationItem)top);
+            Assert.Null(Root.PresentedViewController);
+        }
+
+        [Fact]
+        public void A_navigation_path_is_rebuilt_from_items_and_items_without_a_screen_are_left_out()
+        {
+            ProgramHost.Start();
+
+            UIManager.ReplaceViewControllers(new[] { Item("About"), Item("Headline"), Item("About") });
+
+            Assert.Equal(2, Root.ViewControllers.Length);
+            Assert.All(Root.ViewControllers, vc => Assert.Same(Item("About"), ((WidgetBase)vc).ApplicationItem));
+            Assert.Contains("'Label' is unknown", UserMessage.LastMessage);
+            UIManager.ForceClose();
+            Assert.Single(Root.ViewControllers);
+        }
+
+        [Fact]
+        public void The_registry_holds_the_widgets_by_name_and_display()
+        {
+            ProgramHost.Start();
+
+            Assert.Equal(typeof(InformationViewController), Widget.GetViewType("Html"));
+            Assert.Equal(typeof(InformationViewController), Widget.GetViewType("Informatie"));
+            Assert.Equal(typeof(ReferenceController), Widget.GetViewType("GoTo"));
+            // An unknown display id falls back to the widget's first display.
+            Assert.Equal(typeof(ShakeViewController), Widget.GetViewType("Shake", 5));
+            Assert.Equal(99, Widget.Views["Shake"].Single().displayId);
+            Assert.Null(Widget.GetViewType("NoSuchWidget"));
+            Assert.Null(Widget.GetViewType(null));
+
+            // A second scan adds nothing.
+            var count = Widget.Views.Sum(v => v.Value.Count);
+            Widget.RegisterAll(typeof(AppDelegate).Assembly);
+            Assert.Equal(count, Widget.Views.Sum(v => v.Value.Count));
+        }
+
+        [Fact]
+        public void An_item_set_to_another_widget_opens_that_widget()
+        {
+            ProgramHost.Start();
+            var item = new ApplicationItem(Guid.NewGuid(), "Somewhere", null) { Widget = "GoTo" };
+
+            Assert.IsType<ReferenceController>(item.LoadViewController(Root));
+            item.Widget = "Html";
+            var controller = (WidgetBase)item.LoadViewController(Root);
+            Assert.IsType<InformationViewController>(controller);
+            Assert.Equal("Somewhere", controller.Title);
+
+            // A type set on the item goes before its widget's.
+            item.ControllerType = typeof(ReferenceController);
+            Assert.IsType<ReferenceController>(item.LoadViewController(Root));
+            item.ControllerType = typeof(string);
+            Assert.Null(item.LoadViewController(Root));
+        }
+    }
+}
