@@ -16,6 +16,11 @@ namespace Pelvedor
 	[System.Diagnostics.DebuggerDisplay(@"{Caption} [{IdDbg}]({ControllerType.Name},{VariableName})")]
 	internal class ApplicationItem : AMObject, IScriptableProperties
 	{
+		/// <summary>
+		/// The image ids this item uses from the image cache, released together when it goes.
+		/// </summary>
+		internal readonly List<string> RegisteredListeners = new List<string>();
+
 		#region Construction
 
 		public ApplicationItem() {}

@@ -1,5 +1,3 @@
-using Pelvedor.Extensions;
-
 using System.Runtime.CompilerServices;
 
 namespace Pelvedor

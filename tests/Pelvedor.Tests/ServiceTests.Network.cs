@@ -150,6 +150,21 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void An_item_that_goes_releases_all_the_images_it_subscribed_to()
+        {
+            ProgramHost.Start();
+            var images = new ImageCache<string>();
+            var item = new ApplicationItem(Guid.NewGuid(), "News", null);
+            images.Subscribe(item, "logo");
+            images.Subscribe(item, "banner");
+            Assert.Equal(new[] { "logo", "banner" }, item.RegisteredListeners);
+
+            images.Unsubscribe(item);
+
+            Assert.Empty(item.RegisteredListeners);
+        }
+
+        [Fact]
         public void A_304_answer_serves_the_cached_body()
         {
             ProgramHost.Start();
