@@ -129,6 +129,7 @@ namespace Pelvedor
         {
             var services = ServiceLocator.Default;
             Widget.RegisterAll(typeof(AppDelegate).Assembly);
+            services.RegisterType<ICMSDataService, CMSDataService>(null, RegistrationType.Single, true);
             services.RegisterInstance(typeof(IApplicationService), new ApplicationService(ServiceLocator.Get<ICMSDataService>()), null, null);
             services.RegisterInstance(typeof(IApplicationSettingsService), new ApplicationSettingsService(ServiceLocator.Get<IApplicationService>()), null, null);
             services.RegisterType<IViewControllerProviderService, ViewControllerProviderService>(null, RegistrationType.Single, true);
@@ -140,6 +141,7 @@ namespace Pelvedor
             services.RegisterType<IMessageService, MessageService>(null, RegistrationType.Single, true);
             services.RegisterType<IDispatcherService, DispatcherService>(null, RegistrationType.Single, true);
             services.RegisterType<IWebWorkerService, WebWorkerService>(null, RegistrationType.Single, true);
+            services.RegisterInstance(typeof(IExternalCMSDataService), new ExternalCMSDataService(ServiceLocator.Get<IApplicationService>(), ServiceLocator.Get<IWebWorkerService>()), null, null);
             services.RegisterType<IJanitorService, JanitorService>(null, RegistrationType.Single, false);
             services.RegisterType<ICalendarService, CalendarService>(null, RegistrationType.Single, true);
             services.RegisterType<IShareService, ShareService>(null, RegistrationType.Single, true);
@@ -148,6 +150,8 @@ namespace Pelvedor
             services.RegisterInstance(typeof(INotificationServiceIOS), new NotificationServiceIOS(ServiceLocator.Get<INotificationService>()), null, null);
             services.RegisterType<IInternalNotificationService, InternalNotificationService>(null, RegistrationType.Single, true);
             services.RegisterType<IAudioService, AudioService>(null, RegistrationType.Single, true);
+            services.RegisterType<IUIService, UIService>(null, RegistrationType.Single, true);
+            services.RegisterType<INewsletterService, NewsletterService>(null, RegistrationType.Single, true);
 
             ServiceLocator
                 .Get<Services.ISendMailService>()

@@ -993,5 +993,34 @@ namespace Pelvedor
 
         [ObsoleteAttribute("The animating splash screen images have been replaced with one single movie file.")]
         public string DynamicSplashScreenFive { get; set; }
+
+		/// <summary>
+		/// The tables of the application's loaded schemas.
+		/// </summary>
+		[XmlIgnore]
+		internal System.Data.DataSet Schema { get; } = new System.Data.DataSet("schema");
+
+		/// <summary>
+		/// Adds the schema's table to Schema when it is not there yet.
+		/// </summary>
+		internal void LoadSchema(DataModel.Schema schema)
+		{
+			var name = schema.ToString().ToLowerInvariant();
+			lock (Schema)
+			{
+				if (Schema.Tables.Contains(name))
+					return;
+				var table = Schema.Tables.Add(name);
+				switch (schema)
+				{
+					case DataModel.Schema.Help:
+						table.Columns.Add("Name", typeof(string));
+						table.Columns.Add("Url", typeof(string));
+						table.Columns.Add("Timestamp", typeof(DateTime));
+						table.Columns.Add("Data", typeof(byte[]));
+						break;
+				}
+			}
+		}
 	}
 }

@@ -96,7 +96,7 @@ namespace Pelvedor
 						{
 							StartGyro();
 
-                            view.DispatchOnUIThread (ready);
+                            view.BeginInvokeOnMainThread (ready);
 
 							any=true;
 						}
@@ -114,7 +114,7 @@ namespace Pelvedor
 
 		public override void Appear (bool animated)
 		{
-			view.DispatchOnUIThread (()=> StartGyro ());
+			view.BeginInvokeOnMainThread (()=> StartGyro ());
 		}
 
 		public override void Disappear(bool animated, Action onGone)
@@ -150,7 +150,8 @@ namespace Pelvedor
 
 		public void DoUnwireEvents ()
 		{
-			base.view.DoUnwireEvents ();
+			StopGyro ();
+			motion = null;
 		}
 
 		#endregion
@@ -158,12 +159,12 @@ namespace Pelvedor
 		/// <summary>
 		/// The gyro is paused while the app is in the background and resumed on return.
 		/// </summary>
-		void INotifyEnterBackground.DidEnterBackground ()
+		void INotifyEnterBackground.OnAppEnterBackground ()
 		{
 			StopGyro ();
 		}
 
-		void INotifyEnterBackground.WillEnterForeground ()
+		void INotifyEnterBackground.OnAppLeaveBackground ()
 		{
 			StartGyro ();
 		}

@@ -59,9 +59,26 @@ namespace Pelvedor
             {
                 if (backgroundObject == null)
                 {
-                    // create background view
-                    BackgroundImageView view = new BackgroundImageView(imageUrl, BackgroundColor, this);
-                    backgroundObject = view;
+                    // Without an image the background is the colour alone; a multi-view holder
+                    // shows each of its comma-separated images; otherwise one image.
+                    if (string.IsNullOrEmpty(imageUrl))
+                    {
+                        backgroundObject = new BackgroundColorView(color ?? StaticColors.TrueBackgroundColor);
+                    }
+                    else if (behavior == BackgroundBehavior.MultiView)
+                    {
+                        backgroundObject = new BackgroundMultiView(imageUrl.Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries), behavior);
+                    }
+                    else if (behavior == BackgroundBehavior.GyroScope)
+                    {
+                        backgroundObject = new BackgroundGyroScope(imageUrl.Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries));
+                    }
+                    else
+                    {
+                        // create background view
+                        BackgroundImageView view = new BackgroundImageView(imageUrl, BackgroundColor, this);
+                        backgroundObject = view;
+                    }
                 }
 
                 return backgroundObject;

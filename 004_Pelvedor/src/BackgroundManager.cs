@@ -98,6 +98,11 @@ namespace Pelvedor
             view.Opaque = true;
         }
 
+        /// <summary>
+        /// The theme value (image name) of the background last set through the theme.
+        /// </summary>
+        internal string ImageValue { get; set; }
+
         public void InitByView(UIView view)
         {
             this._view = view;

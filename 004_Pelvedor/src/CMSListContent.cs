@@ -49,7 +49,8 @@ namespace Pelvedor
             set { }
         }
         public string Name {
-            set { }
+            get { return name; }
+            set { name = value; }
         }
         public string Description {
             get { return description; }
@@ -87,6 +88,21 @@ namespace Pelvedor
 
 
         public Dictionary<string, object> ExtraFields { set { } }
+
+        /// <summary>
+        /// Who made the content; items without one are not saved as help files.
+        /// </summary>
+        public string Producer { get; set; }
+
+        public Pelvedor.DataModel.CMSContentType? ContentType { get; set; }
+
+        /// <summary>
+        /// Writes the item's content (its description) to the file.
+        /// </summary>
+        public void StoreAsFile(string path, ApplicationInfo application)
+        {
+            System.IO.File.WriteAllText(path, description ?? string.Empty);
+        }
 
         public CMSListContent()
         {

@@ -14,6 +14,16 @@ namespace Pelvedor
 
 		List<nfloat> rowHeights = new List<nfloat>();
 
+		/// <summary>
+		/// A child width of -1 fills its column.
+		/// </summary>
+		const int Fill = -1;
+
+		/// <summary>
+		/// Space between two columns.
+		/// </summary>
+		internal nfloat HorizontalSeperator;
+
 		#endregion
 
 		#region Internal Properties 
@@ -50,7 +60,7 @@ namespace Pelvedor
 
 		public override void LayoutControls ()
 		{
-			var layoutChildren = new List<DWLayoutParam>(LayoutChildren);
+			var layoutChildren = new List<DWLayoutParam>(controls);
 			var rows = layoutChildren.Count / _columns;
 			if (layoutChildren.Count % _columns > 0)
 				rows++;

@@ -297,6 +297,17 @@ namespace Pelvedor
 		public DWImageView (CGRect frame) : base (frame) { this.Initialize (); }
 		public DWImageView (CGRect frame, string imageUrl) : base (frame) { this.Initialize (); ImageUrl = imageUrl; }
 		internal DWImageView (CMSListContent item) : base () { this.Initialize (); ImageUrl = item.ImageId; }
+		/// <summary>
+		/// A view that loads the image at once; onImageChanged hears of it before the load starts.
+		/// </summary>
+		internal DWImageView (string imageUrl, bool hideImageUntilLoaded, ImageChangedEventHandler onImageChanged) : base ()
+		{
+			this.Initialize ();
+			HideImageUntilLoaded (hideImageUntilLoaded);
+			if (onImageChanged != null)
+				OnImageChanged += onImageChanged;
+			ImageUrl = imageUrl;
+		}
 
 		/// <summary>
 		/// The image already loaded for the path, or the file at that path; false when neither is

@@ -23,6 +23,21 @@ namespace Pelvedor
 
         public IDWLayout LayoutControl { get; private set; }
 
+        /// <summary>
+        /// The control's frame; without a control, a frame at the origin of the client size.
+        /// Setting it moves the control and takes its size as the client size.
+        /// </summary>
+        public CGRect Frame
+        {
+            get { return control != null ? control.Frame : new CGRect(CGPoint.Empty, ClientSize); }
+            set
+            {
+                if (control != null)
+                    control.Frame = value;
+                ClientSize = new AMSize(value.Size);
+            }
+        }
+
         DWPadding margin = DWPadding.Zero;
         public DWPadding Margin { set { margin = value; } }
         public AMSize MinSize { get; set; }

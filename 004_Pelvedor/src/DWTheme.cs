@@ -13,6 +13,12 @@ namespace Pelvedor
         public static DWTheme Instance { get { return instance; } }
 
         /// <summary>
+        /// The status bar colour over a background of several images: black, readable on most
+        /// pictures.
+        /// </summary>
+        public static UIColor ContrastColor { get { return UIColor.Black; } }
+
+        /// <summary>
         /// The screen size last used to lay out the background.
         /// </summary>
         public CGSize ScreenSize { get; set; }

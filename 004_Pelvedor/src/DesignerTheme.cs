@@ -58,6 +58,9 @@ namespace Pelvedor
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		internal static void SetBackground (UIView view)
 		{
+			// The theme's background (an image, or a colour) goes behind the view's content;
+			// without one the view keeps its own colour.
+			Theme.SetBackgroundImage (view, "Background");
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]

@@ -2803,7 +2803,8 @@ namespace Pelvedor
 		public enum NewsletterProvider
 		{
 			PelveDor = 0x00,
-			MailChimp = 0x01
+			MailChimp = 0x01,
+			Rpc = 0x02
 		}
 
 		/// <summary>

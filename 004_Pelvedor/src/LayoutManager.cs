@@ -7,7 +7,6 @@ using Valvonix.Signature.Touch;
 using Pelvedor.Scripting;
 using System.Threading.Tasks;
 using Pelvedor.Expressions;
-using ZXing.Mobile;
 using CoreGraphics;
 using CoreLocation;
 using Foundation;
@@ -15,6 +14,7 @@ using FacebookModel;
 using System.Net.Http;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Action = System.Action;
 
 namespace Pelvedor
 {
@@ -39,13 +39,35 @@ namespace Pelvedor
             }
         }
 
+        /// <summary>
+        /// Reads every layout file known by name once: a value naming an existing .xml file is
+        /// read from that file, any other value is the template itself. A file that is not a
+        /// valid template is logged and left out.
+        /// </summary>
         private void InitializeTemplates()
         {
             templates = new StringLookup<LayoutDefinition>();
+            if (Files == null)
+                return;
+            foreach (var file in Files)
+            {
+                var xml = file.Value;
+                if (xml != null && xml.EndsWith(".xml", StringComparison.OrdinalIgnoreCase) && System.IO.File.Exists(xml))
+                    xml = System.IO.File.ReadAllText(xml);
+                try
+                {
+                    templates.Add(file.Key, LayoutDefinition.Parse(xml));
+                }
+                catch (System.Xml.XmlException e)
+                {
+                    LogLayout("Layout {0} is not a valid template: {1}", file.Key, e.Message);
+                }
+            }
         }
 
         private void LogLayout(string msg, params object[] args)
         {
+            Debug.TraceFormat(msg, args);
         }
 
         public void Build(LayoutTemplate layout, LayoutDefinition definitionCell, object container)

@@ -23,7 +23,7 @@ namespace Pelvedor {
 			float width = (float)size.Width;
 			float height = (float)size.Height;
 
-			Log.Debug("LayoutWrapperView SetSizeInternal called with: " + width + ":" + height + " X:" + 0 + " Y:" + 0);
+			Debug.TraceFormat("LayoutWrapperView SetSizeInternal called with: " + width + ":" + height + " X:" + 0 + " Y:" + 0);
 			this.Frame = new CoreGraphics.CGRect(0, 0, width, height);
 			wrapped.Frame = new CoreGraphics.CGRect(0, 0, width, height);
 		}

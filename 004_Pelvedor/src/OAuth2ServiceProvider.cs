@@ -1,10 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.Linq;
-#if __MOBILE__
 using Pelvedor.DataModel;
 using Foundation;
-#endif
 
 
 namespace Pelvedor
@@ -38,12 +36,12 @@ namespace Pelvedor
         {
             try
             {
-                string accessToken = e.Value;
+                string accessToken = e.Request?.Result;
 
                 if (accessToken == null || accessToken == string.Empty)
                 {
-                    string message = string.Format("{0}\n\nLadetokenaktualisierung nicht m√∂glich. Kein Token gefunden.", this.ApplicationItem.Caption, ToStringZeroEmpty(this.ApplicationItem.Id));
-                    HelperFunctions.ShowAlert(message.AppTrackReplace(), "Fehler", "");
+                    string message = string.Format("{0}\n\nLadetokenaktualisierung nicht m√∂glich. Kein Token gefunden.", this.ApplicationItem.Caption);
+                    UserMessage.Error("Fehler", message);
                     this.AccessTokenUpdateFailed?.Invoke(this, new EventArgs());
                 }
                 else
@@ -55,7 +53,7 @@ namespace Pelvedor
             {
                 Trace.WriteLine(ex);
                 var message = string.Format("{0}\n\nLadetokenaktualisierung nicht m√∂glich. {1}", this.ApplicationItem.Caption, ex.Message);
-                HelperFunctions.ShowAlert(message.AppTrackReplace(), "Fehler", "");
+                UserMessage.Error("Fehler", message);
                 this.AccessTokenUpdateFailed?.Invoke(this, new EventArgs());
             }
         }
@@ -73,7 +71,7 @@ namespace Pelvedor
 
         internal virtual void RefreshAccessToken(ServiceProvider serviceProvider)
         {
-            if (null != serviceProvider && this.ApplicationItem.Id != serviceProvider.AMMDataObject.Id)
+            if (null != serviceProvider && this.ApplicationItem.Id != serviceProvider.ApplicationItem.Id)
                 throw new ApplicationException("ApplicationId mismatch");
         }
         #endregion

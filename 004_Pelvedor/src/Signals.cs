@@ -7,5 +7,7 @@ namespace Pelvedor
     {
         ApplicationDidEnterBackground,
         ApplicationDidEnterForeground,
+        DidSubscribeToNewsletter,
+        DidUnsubscribeFromNewsletter,
     }
 }

@@ -30,6 +30,24 @@ namespace Pelvedor
 			values.Clear ();
 		}
 
+		public bool ContainsKey (string key)
+		{
+			return values.ContainsKey (key);
+		}
+
+		public bool Remove (string key)
+		{
+			return values.Remove (key);
+		}
+
+		/// <summary>
+		/// The value for the key as the indexer gives it; default(T) when there is none.
+		/// </summary>
+		public T Get (string key)
+		{
+			return this [key];
+		}
+
 		public T this [string key] {
 			get {
 				T stored;
@@ -44,6 +62,9 @@ namespace Pelvedor
 				}
 				
 				return default (T);
+			}
+			set {
+				values [key] = value;
 			}
 		}
 

@@ -187,6 +187,8 @@ namespace Pelvedor
 					if (filter != null && !filter.IsEmpty && filter.Function != null && !filter.Function (current))
 						return;
 			}
+			// AMForeignKey keeps its columns write-only, so the relations cannot be followed
+			// further and the chain ends at this record.
 			var value = current [lastField];
 			if (value != null)
 				items.Add (Convert.ToString (value));

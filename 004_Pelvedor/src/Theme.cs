@@ -3,6 +3,7 @@ using Foundation;
 using System.Collections.Generic;
 using System;
 using CoreGraphics;
+using System.Linq;
 namespace Pelvedor
 {
 	static partial class Theme
@@ -129,7 +130,7 @@ namespace Pelvedor
 			}
 			theme = theme ?? new ThemeBase ();
 
-			theme.Load (xml, append, "Theme", prefix);
+			theme.Load (xml, append, prefix);
 
 		}
 
@@ -140,7 +141,7 @@ namespace Pelvedor
 		internal static void SetImage (string key, string image, ApplicationItem item = null)
 		{
 			Images.Remove (key + "_noncached");
-			(item != null ? item.Theme : theme).SetImage (key, image);
+			theme.SetImage (key, image, item);
 		}
 
 		/// <summary>
@@ -150,7 +151,7 @@ namespace Pelvedor
 		internal static void RemoveValue (string key, ApplicationItem item = null)
 		{
 			Images.Remove (key + "_noncached");
-			(item != null ? item.Theme : theme).RemoveValue (key);
+			theme.RemoveValue (key);
 		}
 
 		internal static void SaveTheme ()
@@ -165,7 +166,7 @@ namespace Pelvedor
 
 		internal static void SetValue (string key, string value, ApplicationItem model = null)
 		{
-			(model != null ? model.Theme : theme).SetValue (key, value);
+			theme.SetValue (key, value, model);
 		}
 
 		internal static StringLookup<UIColor> Colors {
@@ -340,7 +341,7 @@ namespace Pelvedor
 		#endregion
 
 
-		static Dictionary<string, UIImage> disclosureIndicatorImages;
+		static Dictionary<string, UIImage> disclosureIndicatorImages = new Dictionary<string, UIImage> ();
 		#endregion
 
 		public static void ClearCache ()
@@ -348,24 +349,60 @@ namespace Pelvedor
 			ClearCachePartial ();
 		}
 
-		internal static bool IsLightTheme { get { return iOSApp.AppDelegate.DarkText; } }
+		internal static bool IsLightTheme { get { return theme == ThemeBase.Light; } }
 
 		internal static void SetBackgroundImage (UIView view, string key, bool forceRefresh = false)
 		{
 			SetBackgroundImageFromValue (view, Resolve (key), forceRefresh);
 		}
 
-		internal static void SetBackgroundImageFromValue (UIView view, string imageValue, bool forceRefresh = false)
+		/// <summary>
+		/// The image (or colour) the theme holds for the key; "" when it holds neither.
+		/// </summary>
+		static string Resolve (string key)
 		{
-    }
+			if (theme == null || string.IsNullOrEmpty (key))
+				return "";
+			var image = theme.PickExactKey (key + "_image");
+			return image != "" ? image : theme.PickExactKey (key);
+		}
 
 		/// <summary>
-		/// With an item, the colour goes to that item's theme; otherwise it goes to the global
-		/// theme.
+		/// A value starting with '#' is a colour and becomes the view's background colour; any
+		/// other value names an image, shown behind the view's content by a background manager.
+		/// An empty value leaves the view as it is. The same image is not set twice unless
+		/// forceRefresh is given.
+		/// </summary>
+		internal static void SetBackgroundImageFromValue (UIView view, string imageValue, bool forceRefresh = false)
+		{
+			if (view == null || string.IsNullOrEmpty (imageValue))
+				return;
+			if (imageValue.StartsWith ("#")) {
+				var color = ColorUtility.ColorFromHex (imageValue);
+				if (color != null)
+					view.BackgroundColor = color;
+				return;
+			}
+			var manager = view.Subviews.OfType<BackgroundManager> ().FirstOrDefault ();
+			if (manager != null && manager.ImageValue == imageValue && !forceRefresh)
+				return;
+			if (manager == null) {
+				// The manager lies behind the view's content and holds the background views.
+				manager = new BackgroundManager (view) { Frame = view.Bounds };
+				manager.InitByView (manager);
+				view.InsertSubview (manager, 0);
+			}
+			manager.ImageValue = imageValue;
+			manager.SetBackground (new BackgroundHolder (imageValue, view.BackgroundColor ?? UIColor.Clear), !forceRefresh);
+		}
+
+		/// <summary>
+		/// With an item (and saveToAppItem), the colour is kept under that item's key; otherwise
+		/// it goes to the global theme.
 		/// </summary>
 		internal static void SetColor (string key, UIColor color, ApplicationItem item = null, bool saveToAppItem = false)
 		{
-			(item != null ? item.Theme : theme).SetColor (key, color, saveToAppItem);
+			theme.SetColor (key, color, saveToAppItem, item);
 		}
 	}
 

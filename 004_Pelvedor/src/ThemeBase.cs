@@ -40,6 +40,112 @@ namespace Pelvedor
 		{
 		}
 
+		StringLookup<string> imageLookup;
+		StringLookup<string> fontLookup;
+		StringLookup<UIKit.UIColor> colorLookup;
+
+		/// <summary>
+		/// Image names as looked up by the screens; filled as they are resolved.
+		/// </summary>
+		public StringLookup<string> Images {
+			get { return imageLookup; }
+			set { imageLookup = value; }
+		}
+
+		/// <summary>
+		/// Font names by key ("Default" for the app's font); SetFont of the theme adds to it.
+		/// </summary>
+		public StringLookup<string> Fonts {
+			get { return fontLookup; }
+			set { fontLookup = value; }
+		}
+
+		/// <summary>
+		/// The theme's colours by name: a value stored as "TitleColor_color" (or "TitleColor") is
+		/// found as "TitleColor". Built from the loaded values on first use, and again after any
+		/// colour changes.
+		/// </summary>
+		public StringLookup<UIKit.UIColor> Colors {
+			get {
+				if (colorLookup == null) {
+					var lookup = new StringLookup<UIKit.UIColor> ();
+					lock (allItems) {
+						foreach (var entry in colors) {
+							var color = ColorUtility.ColorFromHex (entry.Value);
+							if (color == null)
+								continue;
+							var name = entry.Key.EndsWith ("_color") ? entry.Key.Substring (0, entry.Key.Length - "_color".Length) : entry.Key;
+							lookup.Add (name, color);
+						}
+					}
+					colorLookup = lookup;
+				}
+				return colorLookup;
+			}
+			set { colorLookup = value; }
+		}
+
+		/// <summary>
+		/// A flag of the theme: true only when the value is "true" (any case) or "1".
+		/// </summary>
+		bool Flag (string key)
+		{
+			var value = PickExactKey (key);
+			return value == "1" || value.Equals ("true", StringComparison.OrdinalIgnoreCase);
+		}
+
+		public float BackgroundYoffset {
+			get {
+				float offset;
+				return float.TryParse (PickExactKey ("BackgroundYoffset"), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out offset) ? offset : 0;
+			}
+		}
+
+		public bool HasDesignerOptions { get { return Flag ("HasDesignerOptions"); } }
+
+		public bool HasGlobalParallax { get { return Flag ("HasGlobalParallax"); } }
+
+		public bool HasUniversalBackground { get { return Flag ("HasUniversalBackground"); } }
+
+		public bool HasTransparantNavigationBar { get { return Flag ("HasTransparantNavigationBar"); } }
+
+		/// <summary>
+		/// Stores the colour as its hex value; with saveToAppItem and an item, under that item's
+		/// key, so only that item's screens see it.
+		/// </summary>
+		public void SetColor(string key, UIKit.UIColor color, bool saveToAppItem, ApplicationItem item = null)
+		{
+			if (item != null)
+				UpdateCurrentAppItem (item);
+			var storedKey = saveToAppItem && item != null ? CurrentItemKey + "_" + key : key;
+			if (color == null) {
+				RemoveValue (storedKey);
+				return;
+			}
+			// Kept as "#RRGGBB", the form the theme files use.
+			SetColor (storedKey, color.ToHexString (false));
+		}
+
+		/// <summary>
+		/// Writes the theme's values (colours, images, padding, alignment and fonts) to
+		/// theme.xml in the installation folder, as Load reads them back.
+		/// </summary>
+		public void Save()
+		{
+			var folder = Services.ContextService.Context.InstallationPath;
+			if (string.IsNullOrEmpty (folder) || !System.IO.Directory.Exists (folder))
+				return;
+			var root = new XElement ("Theme");
+			lock (allItems) {
+				SavePropertiesInXml (root, colors, "Colors", null);
+				SavePropertiesInXml (root, images, "Images", null);
+				SavePropertiesInXml (root, padding, "Padding", null);
+				SavePropertiesInXml (root, alignment, "Alignment", null);
+				SavePropertiesInXml (root, fonts, "Fonts", null);
+			}
+			root.Save (System.IO.Path.Combine (folder, "theme.xml"));
+		}
+
 		public ThemeBase(string prefix)
 		{
 			Load(prefix);
@@ -61,6 +167,7 @@ namespace Pelvedor
 
 		public void RemoveValue(string key)
 		{
+			colorLookup = null;
 			// The lock is re-entrant for the same thread, so the nested lock on allItems below
 			// does not deadlock.
 			lock (allItems) {
@@ -94,6 +201,7 @@ namespace Pelvedor
 				allItems[key] = value;
 				colors[key] = value;
 			}
+			colorLookup = null;
 		}
 
 		public void SetImage(string key, string image, ApplicationItem item = null)
@@ -108,6 +216,8 @@ namespace Pelvedor
 				allItems[key] = value;
 				fonts[key] = value;
 			}
+			if (fontLookup != null)
+				fontLookup[key] = value;
 		}
 
 		/// <summary>
@@ -132,6 +242,7 @@ namespace Pelvedor
 				allItems[key] = value;
 				if (key.EndsWith("_color")) {
 					colors[key] = value;
+					colorLookup = null;
 					return;
 				}
 
@@ -340,6 +451,7 @@ namespace Pelvedor
 		{
 			// Colours get a new dictionary while the others are cleared in place.
 			colors = new Dictionary<string, string>();
+			colorLookup = null;
 			images.Clear();
 			fonts.Clear();
 			allItems.Clear();

@@ -6,6 +6,15 @@ namespace Pelvedor
 	internal static class UIImageExtensions
 	{
 		/// <summary>
+		/// The image to be drawn in the given colour: a template image, which iOS tints with the
+		/// view's tint colour; null stays null.
+		/// </summary>
+		internal static UIImage ChangeColor(this UIImage image, UIColor color)
+		{
+			return image == null ? null : image.ImageWithRenderingMode(UIImageRenderingMode.AlwaysTemplate);
+		}
+
+		/// <summary>
 		/// Colours the image: the image is drawn as a template in the given colour. onDone gets
 		/// the coloured image on the main thread.
 		/// </summary>

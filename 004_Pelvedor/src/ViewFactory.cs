@@ -23,10 +23,20 @@ namespace Pelvedor
             var view = new UIView(bounds) { BackgroundColor = UIColor.White };
             view.AddSubview(new UILabel(new CGRect(0, 20, bounds.Width, RowHeight)) { Text = page.Caption, TextAlignment = UITextAlignment.Center });
             var y = 20 + RowHeight;
+            var controls = new Dictionary<string, object>();
             foreach (var item in page.Children ?? new List<ApplicationItem>())
             {
                 if (!item.Visible)
                     continue;
+                // On a page with a script, Button and Label items are controls the script names.
+                var control = string.IsNullOrWhiteSpace(page.Script) ? null : Scripting.ScriptEngine.CreateControl(item, new CGRect(16, y, bounds.Width - 32, RowHeight));
+                if (control != null)
+                {
+                    controls[item.Name] = control;
+                    view.AddSubview(control);
+                    y += RowHeight;
+                    continue;
+                }
                 var row = new UILabel(new CGRect(16, y, bounds.Width - 32, RowHeight)) { Text = item.Caption, UserInteractionEnabled = true };
                 // A tap opens the item's screen, the controller its widget is registered with.
                 var opened = item;
@@ -34,6 +44,8 @@ namespace Pelvedor
                 view.AddSubview(row);
                 y += RowHeight;
             }
+            if (!string.IsNullOrWhiteSpace(page.Script))
+                Scripting.ScriptEngine.ForScreen(page.Script, controls);
             var pageItem = page as PageItem;
             if (pageItem != null)
                 pageItem.View = view;

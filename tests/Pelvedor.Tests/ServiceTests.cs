@@ -219,5 +219,15 @@ namespace Pelvedor.Tests
             dispatcher.EnsureDirectInvokeOnMainThread(() => direct = true);
             Assert.True(direct);
         }
+
+        [Fact]
+        public void Screen_level_services_are_registered_at_start()
+        {
+            ProgramHost.Start();
+            Assert.IsType<UIService>(ServiceLocator.Get<IUIService>());
+            Assert.IsType<CMSDataService>(ServiceLocator.Get<ICMSDataService>());
+            Assert.IsType<ExternalCMSDataService>(ServiceLocator.Get<IExternalCMSDataService>());
+            Assert.IsType<NewsletterService>(ServiceLocator.Get<INewsletterService>());
+        }
     }
 }

@@ -8,6 +8,11 @@ namespace Pelvedor.Scripting
     [Preserve(AllMembers = true)]
     internal partial class ButtonProxy : ControlProxy
     {
+        public ButtonProxy(object view)
+            : base(view)
+        {
+        }
+
         public UIButton Button
         {
             get { return View as UIButton; }

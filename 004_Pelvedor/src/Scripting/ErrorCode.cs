@@ -6,6 +6,9 @@ namespace Pelvedor.Scripting
 	public enum ErrorCode
 	{
 		None,
-		ErrorSend
+		ErrorSend,
+		InternalFunctionNotFound,
+		EventNotFound,
+		SyntaxError
 	}
 }

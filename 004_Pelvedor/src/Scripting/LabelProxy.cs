@@ -6,6 +6,11 @@ namespace Pelvedor.Scripting
     [Preserve(AllMembers = true)]
     internal partial class LabelProxy : ControlProxy
     {
+        public LabelProxy(object view)
+            : base(view)
+        {
+        }
+
         /// <summary>
         /// This hides the inherited Label, which holds the caption, so inside this class Label
         /// means the view as a DWLabel.

@@ -33,9 +33,14 @@ namespace Pelvedor.Scripting
             }
         }
 
+        public Scope()
+            : this((Scope)null)
+        {
+        }
+
         public Scope(Scope parent)
         {
-            _symbols = new Dictionary<string, Symbol>();
+            _symbols = new Dictionary<string, Symbol>(System.StringComparer.OrdinalIgnoreCase);
             _parent = parent;
         }
 
@@ -46,6 +51,63 @@ namespace Pelvedor.Scripting
             : this((Scope)null)
         {
             _commandHandler = commandHandler;
+        }
+
+        /// <summary>
+        /// Adds the symbol to this scope, replacing one of the same name.
+        /// </summary>
+        public void AddSymbol(Symbol symbol)
+        {
+            _symbols[symbol.Name] = symbol;
+        }
+
+        /// <summary>
+        /// The symbol of the name in this scope or the nearest parent that has it; null when none has.
+        /// </summary>
+        public Symbol Lookup(string name)
+        {
+            for (var scope = this; scope != null; scope = scope._parent)
+            {
+                Symbol symbol;
+                if (name != null && scope._symbols.TryGetValue(name, out symbol))
+                    return symbol;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Declares a variable in this scope, hiding one of the same name further out; returns the value.
+        /// </summary>
+        public object Declare(string name, object value)
+        {
+            _symbols[name] = new VariableSymbol(name, value);
+            return value;
+        }
+
+        /// <summary>
+        /// Sets the variable where it is declared, in this scope or a parent; a name not declared yet
+        /// is declared here. Returns the value.
+        /// </summary>
+        public object Assign(string name, object value)
+        {
+            var variable = Lookup(name) as VariableSymbol;
+            if (variable == null)
+                return Declare(name, value);
+            variable.Value = value;
+            return value;
+        }
+
+        /// <summary>
+        /// The command handler of the nearest scope that has one; null when none has.
+        /// </summary>
+        internal object FindCommand(string name)
+        {
+            for (var scope = this; scope != null; scope = scope._parent)
+            {
+                if (scope._commandHandler != null)
+                    return scope._commandHandler;
+            }
+            return null;
         }
 
         /// <summary>

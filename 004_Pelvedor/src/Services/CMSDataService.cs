@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Data;
 using System.Diagnostics;
 using System.Linq;
@@ -50,7 +51,7 @@ class CMSDataService: ICMSDataService
 	{
 		// Get the help content folder
 		var folderPath =
-			System.IO.Path.Combine (ApplicationContext.Current.CurrentApplicationUserFolder,
+			System.IO.Path.Combine (ContextService.Context.CurrentApplicationUserFolder,
 			"help");
 		System.Diagnostics.Debug.WriteLine ("Folder: " + folderPath);
 
@@ -77,11 +78,11 @@ class CMSDataService: ICMSDataService
 			var data = System.IO.File.ReadAllBytes (path);
 			if (!source.HasErrors && source.Columns.Count > 0 && source.Rows.Count > 0) {
 				var timestamp = System.IO.File.GetLastWriteTime (System.IO.Path.Combine (folderPath, "index.xml"));
-				source.Rows.Add (source.Columns[ 0 ].ColumnName, "assemblycwd://" + path[ folderPath.Length.. ], timestamp, data);
+				source.Rows.Add (source.Columns[ 0 ].ColumnName, "assemblycwd://" + path.Substring (folderPath.Length), timestamp, data);
 			}
 		};
 
-		ApplicationContext.Current.CurrentApplication.LoadSchema (Schema.Help);
+		ContextService.Context.GetApplicationOrNull ().LoadSchema (Schema.Help);
 
 		if (!System.IO.Directory.Exists (folderPath)) {
 			System.IO.Directory.CreateDirectory (folderPath);
@@ -93,7 +94,7 @@ class CMSDataService: ICMSDataService
 				} else {
 					// Only a path equal to the index file path swaps in the help table, and that
 					// index file was deleted above.
-					source = ApplicationContext.Current.CurrentApplication.Schema.Tables["help"];
+					source = ContextService.Context.GetApplicationOrNull ().Schema.Tables["help"];
 				}
 			};
 		}
@@ -121,7 +122,7 @@ class CMSDataService: ICMSDataService
 			// Names are cut to 48 characters before filtering, so the result can be shorter than
 			// 48.
 			if (filename.Length > 48) {
-				filename = filename[ ..48 ];
+				filename = filename.Substring (0, 48);
 			}
 
 			// Remove characters that aren't in the whitelist
@@ -160,7 +161,7 @@ class CMSDataService: ICMSDataService
 
 		// The whole schema is written with its schema definition, so the index is rewritten on
 		// every save.
-		ApplicationContext.Current.CurrentApplication.Schema.WriteXml (
+		ContextService.Context.GetApplicationOrNull ().Schema.WriteXml (
 			System.IO.Path.Combine (folderPath, "index.xml"),
 			System.Data.XmlWriteMode.WriteSchema
 		);
@@ -175,8 +176,76 @@ class CMSDataService: ICMSDataService
 	/// </param>
 	public void SetCurrentCMSListContentItem (CMSListContent? newCMSListContentItem)
 	{
+		var oldCMSListContentItem = this.currentCMSListContentItem;
 		this.currentCMSListContentItem = newCMSListContentItem;
-		CurrentCMSListContentItemChanged?.Invoke (this, new CMSListContentItemChangedEventArgs (newCMSListContentItem));
+		CurrentCMSListContentItemChanged?.Invoke (this, new CMSListContentItemChangedEventArgs (oldCMSListContentItem, newCMSListContentItem));
+	}
+
+	/// <summary>
+	/// The items of the foreign list the key points to; empty when the key has no readable ends.
+	/// </summary>
+	public List<CMSListContent> EvaluateForeignKey (AMForeignKey foreignKey, CMSListContent currentItem)
+	{
+		return new List<CMSListContent> ();
+	}
+
+	public List<AMDataField> GetDataFieldsForCMSList<T> (CMSList<T> instance) where T : AMObject
+	{
+		return instance?.DataFields ?? new List<AMDataField> ();
+	}
+
+	public AMDataTable GetDataTableForCMSList<T> (CMSList<T> instance) where T : AMObject
+	{
+		return instance?.DataTable;
+	}
+
+	/// <summary>
+	/// The value the content item holds under the virtual field's name; null when it has none.
+	/// </summary>
+	public object GetValueForVitualField (string virtualFieldName, CMSListContent contentItem)
+	{
+		if (contentItem == null || string.IsNullOrEmpty (virtualFieldName)) {
+			return null;
+		}
+		return contentItem[ virtualFieldName ];
+	}
+
+	/// <summary>
+	/// Runs the list's loader on it; true (and the list marked loaded) when it loaded.
+	/// </summary>
+	public bool LoadCMSListFromFile (object cmsList)
+	{
+		var list = cmsList as CMSList;
+		if (list == null || list.LoadData == null) {
+			return false;
+		}
+		lock (syncRoot) {
+			var loaded = list.LoadData (list);
+			if (loaded) {
+				list.IsLoaded = true;
+			}
+			return loaded;
+		}
+	}
+
+	public ReadOnlyCollection<AMForeignKey> ResolveExternalRelatedCmsLists (CMSList instance)
+	{
+		return ResolveExternalRelatedCmsLists<CMSListContent> (instance);
+	}
+
+	public ReadOnlyCollection<AMForeignKey> ResolveExternalRelatedCmsLists<TContentItem> (CMSList<TContentItem> instance) where TContentItem : AMObject
+	{
+		return instance?.ExternalRelatedCmsLists ?? new ReadOnlyCollection<AMForeignKey> (new List<AMForeignKey> ());
+	}
+
+	public ReadOnlyCollection<AMForeignKey> ResolveRelatedCmsLists (CMSList instance)
+	{
+		return ResolveRelatedCmsLists<CMSListContent> (instance);
+	}
+
+	public ReadOnlyCollection<AMForeignKey> ResolveRelatedCmsLists<TContentItem> (CMSList<TContentItem> instance) where TContentItem : AMObject
+	{
+		return instance?.RelatedCmsLists ?? new ReadOnlyCollection<AMForeignKey> (new List<AMForeignKey> ());
 	}
 
 	#endregion // Methods and Events

@@ -65,6 +65,11 @@ namespace Pelvedor.Services
 			get { return GetRegisteredObject<IApplicationService>(); }
 		}
 
+		internal IApplicationSettingsService Settings
+		{
+			get { return GetRegisteredObject<IApplicationSettingsService>(); }
+		}
+
 		internal IApplicationUpdateService ApplicationUpdateService
 		{
 			get { return GetRegisteredObject<IApplicationUpdateService>(); }
@@ -103,6 +108,14 @@ namespace Pelvedor.Services
 		internal string PersonalizationFolder
 		{
 			get { return InstallationPath + "Personalization" + Path.DirectorySeparatorChar; }
+		}
+
+		/// <summary>
+		/// The folder of the user's own files of the application in front.
+		/// </summary>
+		internal string CurrentApplicationUserFolder
+		{
+			get { return Path.Combine(PersonalizationFolder, DrawingNumber ?? ""); }
 		}
 
 		/// <summary>
@@ -264,6 +277,33 @@ namespace Pelvedor.Services
 		internal string GetCurrentInstanceName()
 		{
 			return PelvedorLevel.ToString();
+		}
+
+		/// <summary>
+		/// The controller the user sees: from the key window's root through what is presented and
+		/// the top of a navigation; null before a window is shown.
+		/// </summary>
+		internal UIKit.UIViewController GetTopController()
+		{
+			var top = UIKit.UIApplication.SharedApplication?.KeyWindow?.RootViewController;
+			while (top != null)
+			{
+				if (top.PresentedViewController != null)
+					top = top.PresentedViewController;
+				else if (top is UIKit.UINavigationController navigation && navigation.TopViewController != null)
+					top = navigation.TopViewController;
+				else
+					break;
+			}
+			return top;
+		}
+
+		/// <summary>
+		/// The screen of the item's widget; null when the item has none.
+		/// </summary>
+		internal UIKit.UIViewController GetViewController(ApplicationItem applicationItem)
+		{
+			return applicationItem == null ? null : applicationItem.LoadViewController(ApplicationContext.Navigation);
 		}
 	}
 }

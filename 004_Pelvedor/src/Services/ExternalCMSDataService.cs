@@ -44,13 +44,18 @@ namespace Pelvedor.Services
 		/// Holds parsed data sets keyed by string.
 		/// </summary>
 		Cache<string, DataSet> cache;
+		/// <summary>
+		/// The last result of each web service, by its local file path.
+		/// </summary>
+		readonly Dictionary<string, DataSet> results = new Dictionary<string, DataSet>();
+		readonly HashSet<string> pendingRequests = new HashSet<string>();
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ExternalCMSDataService(IApplicationService applicationService, IWebWorkerService webWorkerService)
 		{
 			this.applicationService = applicationService;
 			// Subscribed for the lifetime of the service; nothing shown unsubscribes.
-			this.applicationService.ApplicationChanged += HandleApplicationChanged;
+			this.applicationService.CurrentApplicationChanged += HandleApplicationChanged;
 			this.webWorkerService = webWorkerService;
 		}
 
@@ -79,6 +84,163 @@ namespace Pelvedor.Services
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void GetNextPageForWebService(AMWebservice webService)
 		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public DataSet Execute(AMWebservice webservice)
+		{
+			return Execute(webservice, false);
+		}
+
+		/// <summary>
+		/// Calls the web service and returns its answer as a DataSet; without forceUpdate an
+		/// earlier answer (kept in memory or in the local file) is returned instead. Null when the
+		/// call fails or one for the same web service is still running.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public DataSet Execute(AMWebservice webservice, bool forceUpdate)
+		{
+			if (webservice == null)
+				return null;
+			var key = GetLocalFilePath(webservice);
+			DataSet data;
+			lock (pendingRequests)
+			{
+				if (!forceUpdate && !webservice.DisableCaching)
+				{
+					if (results.TryGetValue(key, out data))
+						return data;
+					if (System.IO.File.Exists(key))
+					{
+						data = ConvertWebServiceResultToDataSet(webservice, System.IO.File.ReadAllText(key));
+						results[key] = data;
+						return data;
+					}
+				}
+				if (!pendingRequests.Add(key))
+					return null;
+			}
+			try
+			{
+				webservice.FireOnPreExecute();
+				var call = new ExternalWebCall { Url = webservice.Url, HttpMethod = webservice.HttpMethod };
+				var result = webWorkerService.Execute(call);
+				if (result.Error != null)
+				{
+					webservice.FireOnFailed(result.Error);
+					return null;
+				}
+				data = ConvertWebServiceResultToDataSet(webservice, result.Result);
+				lock (pendingRequests)
+					results[key] = data;
+				if (!webservice.DisableCaching)
+				{
+					System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(key));
+					System.IO.File.WriteAllText(key, result.Result ?? string.Empty);
+				}
+				webservice.FireOnSuccess(data);
+				return data;
+			}
+			catch (Exception ex)
+			{
+				webservice.FireOnFailed(ex);
+				return null;
+			}
+			finally
+			{
+				lock (pendingRequests)
+					pendingRequests.Remove(key);
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool IsWebServiceRequestPending(AMWebservice webservice)
+		{
+			if (webservice == null)
+				return false;
+			lock (pendingRequests)
+				return pendingRequests.Contains(GetLocalFilePath(webservice));
+		}
+
+		/// <summary>
+		/// The file the web service's last answer is kept in, named after the web service.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public string GetLocalFilePath(AMWebservice webservice)
+		{
+			var name = webservice.Name;
+			if (string.IsNullOrEmpty(name))
+				name = ((uint)(webservice.Url ?? string.Empty).GetHashCode()).ToString("x8");
+			foreach (var c in System.IO.Path.GetInvalidFileNameChars())
+				name = name.Replace(c, '_');
+			return System.IO.Path.Combine(ContextService.Context.CacheLocation, "Webservices", name + ".data");
+		}
+
+		/// <summary>
+		/// An answer that starts with "&lt;" is read as XML, any other as JSON; an empty one gives an
+		/// empty DataSet.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public DataSet ConvertWebServiceResultToDataSet(AMWebservice webservice, string result)
+		{
+			var text = result == null ? string.Empty : result.Trim();
+			if (text.Length == 0)
+				return new DataSet();
+			if (text.StartsWith("<", StringComparison.Ordinal))
+				return ConvertXmlToDataSet(webservice, System.Xml.Linq.XDocument.Parse(text));
+			return ConvertJsonToDataSet(webservice, JToken.Parse(text));
+		}
+
+		/// <summary>
+		/// One table named after the web service: a row for each object of an array (or for the
+		/// one object), a column for each property; other values go into a "value" column.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public DataSet ConvertJsonToDataSet(AMWebservice webservice, JToken jsonObject)
+		{
+			var dataSet = new DataSet();
+			var table = dataSet.Tables.Add(string.IsNullOrEmpty(webservice?.Name) ? "result" : webservice.Name);
+			if (jsonObject == null)
+				return dataSet;
+			var items = jsonObject is JArray ? (IEnumerable<JToken>)jsonObject : new[] { jsonObject };
+			foreach (var item in items)
+			{
+				var row = table.NewRow();
+				var obj = item as JObject;
+				if (obj != null)
+				{
+					foreach (var property in obj.Properties())
+					{
+						if (!table.Columns.Contains(property.Name))
+							table.Columns.Add(property.Name, typeof(string));
+						row[property.Name] = property.Value.Type == JTokenType.Null ? (object)DBNull.Value
+							: property.Value is JValue ? ((JValue)property.Value).ToString(System.Globalization.CultureInfo.InvariantCulture)
+							: property.Value.ToString(Formatting.None);
+					}
+				}
+				else
+				{
+					if (!table.Columns.Contains("value"))
+						table.Columns.Add("value", typeof(string));
+					row["value"] = item is JValue ? ((JValue)item).ToString(System.Globalization.CultureInfo.InvariantCulture) : item.ToString(Formatting.None);
+				}
+				table.Rows.Add(row);
+			}
+			return dataSet;
+		}
+
+		/// <summary>
+		/// The XML read as DataSet.ReadXml reads it, inferring the tables.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public DataSet ConvertXmlToDataSet(AMWebservice webservice, System.Xml.Linq.XDocument xml)
+		{
+			var dataSet = new DataSet();
+			if (xml == null || xml.Root == null)
+				return dataSet;
+			using (var reader = xml.CreateReader())
+				dataSet.ReadXml(reader, XmlReadMode.InferSchema);
+			return dataSet;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

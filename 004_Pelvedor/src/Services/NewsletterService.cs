@@ -1,8 +1,10 @@
 using System;
+using System.Threading.Tasks;
 
 using Pelvedor.CMSConnect.SoapAPI;
 using Pelvedor.Platform.Web;
 using Foundation;
+using Pelvedor.IoC;
 
 namespace Pelvedor.Services
 {
@@ -15,11 +17,10 @@ namespace Pelvedor.Services
         internal const string DidSubscribeToNewsletterWithEmailAddressSettingsKey = "DidSubscribeToNewsletterWithEmailAddress";
 
         /// <summary>
-        /// Fire-and-forget: callers cannot await the outcome, and an exception thrown here is not
-        /// returned to the caller. Success is recorded only through the settings and the trigger
-        /// action below.
+        /// Returns whether the user is subscribed. Success is recorded through the settings and the
+        /// signal below.
         /// </summary>
-        public async void Subscribe(string emailAddress, Environment.NewsletterProvider provider, PropertyBag arguments)
+        public async Task<bool> SubscribeAsync(Environment.NewsletterProvider provider, string emailAddress, PropertyBag arguments)
         {
             var didSubscribe = false;
             switch (provider)
@@ -61,7 +62,7 @@ namespace Pelvedor.Services
 
                 // Any provider value not handled above also falls back to push notifications and
                 // is always treated as success.
-                case Environment.NewsletterProvider.None:
+                case Environment.NewsletterProvider.PelveDor:
                 default:
 
                     // No newsletter provider defined, so simply use the push notifications functionality
@@ -76,23 +77,24 @@ namespace Pelvedor.Services
             {
                 // Keep track of the fact that the user has subscribed to the
                 // newsletter so that we stop asking him again and again...
-                Context.Current.Settings.Put(NewsletterService.DidSubscribeToNewsletterSettingsKey, true);
-                Context.Current.Settings.Put(NewsletterService.DidSubscribeToNewsletterWithEmailAddressSettingsKey, emailAddress);
+                ContextService.Context.Settings.SaveValue(NewsletterService.DidSubscribeToNewsletterSettingsKey, true);
+                ContextService.Context.Settings.SaveValue(NewsletterService.DidSubscribeToNewsletterWithEmailAddressSettingsKey, emailAddress);
 
                 // The user might have not enabled push notifications as such, but since he/she has subscribed
                 // to the newsletter we also still need to see his/her device as a push notification receiver
-                Context.Current.DeviceInfo.RegisterPushEndpoint();
+                ServiceLocator.Get<INotificationService>().EnablePushNotifications();
 
                 // Tell the user that he/she has subscribed to the newsletter.
-                Context.Current.Eventing.FireTriggerAction(TriggerActions.DidSubscribeToNewsletter);
+                ContextService.Context.FireCustomSignal(Signals.DidSubscribeToNewsletter);
             }
+            return didSubscribe;
         }
 
         /// <summary>
-        /// Mirrors Subscribe: fire-and-forget, with the same 200-only success rule and the same
-        /// provider handling.
+        /// Mirrors SubscribeAsync, with the same 200-only success rule and the same provider
+        /// handling.
         /// </summary>
-        public async void Unsubscribe(string emailAddress, Environment.NewsletterProvider provider, PropertyBag arguments)
+        public async Task<bool> UnsubscribeAsync(Environment.NewsletterProvider provider, string emailAddress, PropertyBag arguments)
         {
             var didUnsubscribe = false;
 
@@ -125,7 +127,7 @@ namespace Pelvedor.Services
 
                     break;
 
-                case Environment.NewsletterProvider.None:
+                case Environment.NewsletterProvider.PelveDor:
                 default:
 
                     // No newsletter provider defined, so simply use the push notifications functionality
@@ -139,12 +141,44 @@ namespace Pelvedor.Services
             // as subscribed.
             if (didUnsubscribe)
             {
-                Context.Current.Settings.Remove(NewsletterService.DidSubscribeToNewsletterSettingsKey);
-                Context.Current.Settings.Remove(NewsletterService.DidSubscribeToNewsletterWithEmailAddressSettingsKey);
+                ContextService.Context.Settings.SaveValue(NewsletterService.DidSubscribeToNewsletterSettingsKey, null);
+                ContextService.Context.Settings.SaveValue(NewsletterService.DidSubscribeToNewsletterWithEmailAddressSettingsKey, null);
 
                 // Tell the user that he/she has unsubscribed from the newsletter.
-                Context.Current.Eventing.FireTriggerAction(TriggerActions.DidUnsubscribeFromNewsletter);
+                ContextService.Context.FireCustomSignal(Signals.DidUnsubscribeFromNewsletter);
             }
+            return didUnsubscribe;
+        }
+
+        public bool DidSubscribe()
+        {
+            string emailAddress;
+            return DidSubscribe(out emailAddress);
+        }
+
+        /// <summary>
+        /// Whether the user subscribed to the newsletter, and with which address (null when not).
+        /// </summary>
+        public bool DidSubscribe(out string emailAddress)
+        {
+            var settings = ContextService.Context.Settings;
+            var didSubscribe = settings != null && Convert.ToBoolean(settings.LoadValue(NewsletterService.DidSubscribeToNewsletterSettingsKey, false));
+            emailAddress = didSubscribe ? settings.LoadValue(NewsletterService.DidSubscribeToNewsletterWithEmailAddressSettingsKey, null) as string : null;
+            return didSubscribe;
+        }
+
+        /// <summary>
+        /// Without a newsletter provider the newsletter comes as push messages: the device is
+        /// registered for them.
+        /// </summary>
+        private void SubscribeForPushNotifications(string emailAddress)
+        {
+            ServiceLocator.Get<INotificationService>().EnablePushNotifications();
+        }
+
+        private void UnsubscribeFromPushNotifications(string emailAddress)
+        {
+            ServiceLocator.Get<INotificationService>().DisablePushNotifications();
         }
     }
 }

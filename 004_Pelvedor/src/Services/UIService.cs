@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Pelvedor.Platform.Web;
-using Pelvedor.StaticResources.Controls.CustomRefreshControl;
-using PelvedorApp.iOS;
 using Foundation;
 using UIKit;
 using CoreGraphics;
@@ -39,7 +36,7 @@ namespace Pelvedor.Services
             if(viewController != null)
             {
                 UIViewController topController = null;
-                UINavigationController nav = Application.IOSSpecificTopController as UINavigationController;
+                UINavigationController nav = ApplicationContext.Navigation;
                 if(nav != null && nav.ViewControllers.Length != 0)
                     topController = nav.ViewControllers[0];
                 
@@ -68,7 +65,7 @@ namespace Pelvedor.Services
             if(viewController != null)
             {
                 UIViewController topController = null;
-                UINavigationController nav = Application.IOSSpecificTopController as UINavigationController;
+                UINavigationController nav = ApplicationContext.Navigation;
                 if(nav != null && nav.ViewControllers.Length != 0)
                     topController = nav.ViewControllers[0];
 
@@ -132,8 +129,8 @@ namespace Pelvedor.Services
 
         public void ShowModalView(ApplicationItem applicationItem)
         {
-            UIViewController viewController = Context.Current.Platform.GetViewController(applicationItem);
-            UIViewController topController = Context.Current.Platform.GetTopController() as UIViewController;
+            UIViewController viewController = ContextService.Context.GetViewController(applicationItem);
+            UIViewController topController = ContextService.Context.GetTopController() as UIViewController;
 
             if(viewController == null)
             {
@@ -166,8 +163,8 @@ namespace Pelvedor.Services
         }
         public void ShowModalView(ApplicationItem applicationItem, ModalViewOptions options)
         {
-            UIViewController viewController = Context.Current.Platform.GetViewController(applicationItem);
-            UIViewController topController = Context.Current.Platform.GetTopController() as UIViewController;
+            UIViewController viewController = ContextService.Context.GetViewController(applicationItem);
+            UIViewController topController = ContextService.Context.GetTopController() as UIViewController;
 
             if(viewController == null)
             {
@@ -195,7 +192,7 @@ namespace Pelvedor.Services
         public void ShowModalView(object controllerInstance)
         {
             UIViewController viewController = controllerInstance as UIViewController;
-            UIViewController topController = Context.Current.Platform.GetTopController() as UIViewController;
+            UIViewController topController = ContextService.Context.GetTopController() as UIViewController;
 
             if(viewController == null)
             {
@@ -225,15 +222,15 @@ namespace Pelvedor.Services
         /// </summary>
         public void ShowModalView(object controllerInstance, ModalViewOptions options)
         {
-            switch(options)
+            switch(options.ModalViewStyle)
             {
-                case ModalViewOptions.FlipHorizontal:
+                case ModalViewStyle.FlipHorizontal:
                     ShowModalViewWithFlipHorizontalTransition(controllerInstance: controllerInstance as UIViewController, options: options);
                     break;
-                case ModalViewOptions.CoverVirtical:
+                case ModalViewStyle.CoverVertical:
                     ShowModalViewWithCoverVirticalTransition(controllerInstance: controllerInstance as UIViewController, options: options);
                     break;
-                case ModalViewOptions.AsPagesheet:
+                case ModalViewStyle.PopUp:
                     ShowModalViewAsPopUp(controllerInstance: controllerInstance as UIViewController, options: options);
                     break;
                 default:
@@ -247,7 +244,7 @@ namespace Pelvedor.Services
         private void ShowModalViewWithFlipHorizontalTransition(UIViewController controllerInstance, ModalViewOptions options)
         {
             UIViewController viewController = controllerInstance;
-            UIViewController topController = Context.Current.Platform.GetTopController() as UIViewController;
+            UIViewController topController = ContextService.Context.GetTopController() as UIViewController;
 
             if(viewController == null)
             {
@@ -283,7 +280,7 @@ namespace Pelvedor.Services
         private void ShowModalViewWithCoverVirticalTransition(UIViewController controllerInstance, ModalViewOptions options)
         {
             UIViewController viewController = controllerInstance;
-            UIViewController topController = Context.Current.Platform.GetTopController() as UIViewController;
+            UIViewController topController = ContextService.Context.GetTopController() as UIViewController;
 
             if(viewController == null)
             {
@@ -319,7 +316,7 @@ namespace Pelvedor.Services
         private void ShowModalViewAsPopUp(UIViewController controllerInstance, ModalViewOptions options)
         {
             UIViewController viewController = controllerInstance;
-            UIViewController topController = Context.Current.Platform.GetTopController() as UIViewController;
+            UIViewController topController = ContextService.Context.GetTopController() as UIViewController;
 
             if(viewController == null)
             {
@@ -357,6 +354,47 @@ namespace Pelvedor.Services
             lock(syncRoot)
                 // get hash code for item and add offset according to row number
                 cachedCellHeights[item.GetHashCode() + (int)path.Row] = height;
+        }
+
+        /// <summary>
+        /// The height stored by AddHeightForRow; 0 when none was stored.
+        /// </summary>
+        public nfloat GetHeightForRow(Object item, NSIndexPath path)
+        {
+            nfloat height;
+            lock(syncRoot)
+                if(cachedCellHeights.TryGetValue(item.GetHashCode() + (int)path.Row, out height))
+                    return height;
+            return 0;
+        }
+
+        /// <summary>
+        /// Dismisses what the top controller shows modally and presents controllerToPresent in its
+        /// place; its close button runs the callback.
+        /// </summary>
+        private void DismissModalViewController(UIViewController controllerToPresent, Action callback, bool animated,
+            UIViewController topController = null,
+            UIModalTransitionStyle transition = UIModalTransitionStyle.CoverVertical,
+            UIModalPresentationStyle presentationStyle = UIModalPresentationStyle.FullScreen)
+        {
+            UIViewController presenter = topController ?? ContextService.Context.GetTopController() as UIViewController;
+            if(presenter == null)
+            {
+                Log.Error("no controller to present \n{0}", controllerToPresent);
+                return;
+            }
+            if(presenter.PresentedViewController != null)
+                presenter.DismissViewController(false, null);
+
+            UINavigationController navController = controllerToPresent as UINavigationController;
+            UIViewController content = navController != null && navController.ViewControllers.Length != 0 ? navController.ViewControllers[0] : controllerToPresent;
+            content.NavigationItem.LeftBarButtonItem = new UIBarButtonItem(UIBarButtonSystemItem.Done, (sender, e) => {
+                if(callback != null)
+                    callback();
+            });
+            controllerToPresent.ModalTransitionStyle = transition;
+            controllerToPresent.ModalPresentationStyle = presentationStyle;
+            presenter.PresentViewController(controllerToPresent, animated, null);
         }
         #endregion
     }

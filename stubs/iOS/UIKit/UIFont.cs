@@ -23,6 +23,10 @@ namespace UIKit
 		public static nfloat LabelFontSize => 17;
 		public static nfloat ButtonFontSize => 18;
 		public static nfloat SmallSystemFontSize => 12;
+		/// <summary>The installed font families: only the system's own, no fonts added by an app.</summary>
+		public static string [] FamilyNames => new [] { "Helvetica Neue" };
+		public static string [] FontNamesForFamilyName (string familyName) =>
+			familyName == "Helvetica Neue" ? new [] { "HelveticaNeue", "HelveticaNeue-Bold", "HelveticaNeue-Italic" } : new string [0];
 
 		public static UIFont FromName (string name, nfloat size) => string.IsNullOrEmpty (name) ? null : new UIFont (name, size);
 		public static UIFont SystemFontOfSize (nfloat size) => new UIFont (".SFUI-Regular", size);

@@ -61,11 +61,26 @@ public class GParser : Parser
         "TOKEN_OPEN_PAREN", 
         "UNICODE_ESC", 
         "WS", 
-        "'!'", 
+        "'||'", 
         "'.'", 
-        "'\\''", 
+        "'bool'", 
+        "'char'", 
+        "'false'", 
+        "'float'", 
+        "'int'", 
+        "'object'", 
+        "'string'", 
+        "'true'", 
+        "'writeln'", 
         "'null'", 
-        "'writeln'"
+        "'if'", 
+        "'else'", 
+        "'function'", 
+        "'return'", 
+        "'{'", 
+        "'}'", 
+        "BLOCK", 
+        "PARAMS"
     };
 
     public const int EOF = -1;
@@ -120,14 +135,35 @@ public class GParser : Parser
     public const int T__52 = 52;
     public const int T__53 = 53;
     public const int T__54 = 54;
+    public const int T__55 = 55;
+    public const int T__56 = 56;
+    public const int T__57 = 57;
+    public const int T__58 = 58;
+    public const int T__59 = 59;
+    public const int T__60 = 60;
+    public const int T__61 = 61;
+    public const int BLOCK = 62;
+    public const int PARAMS = 63;
 
     private Antlr.Runtime.Tree.ITreeAdaptor adaptor;
+
+    public GParser(ITokenStream input)
+        : this(input, new RecognizerSharedState())
+    {
+    }
+
+    public GParser(ITokenStream input, RecognizerSharedState state)
+        : base(input, state)
+    {
+        adaptor = new Antlr.Runtime.Tree.CommonTreeAdaptor();
+    }
 
     public Antlr.Runtime.Tree.ITreeAdaptor TreeAdaptor
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         set
         {
+            adaptor = value;
         }
     }
 
@@ -137,7 +173,7 @@ public class GParser : Parser
         [MethodImpl(MethodImplOptions.NoInlining)]
         get
         {
-            return null;
+            return GParser.tokenNames;
         }
     }
 
@@ -147,7 +183,7 @@ public class GParser : Parser
         [MethodImpl(MethodImplOptions.NoInlining)]
         get
         {
-            return null;
+            return "G.g";
         }
     }
 
@@ -169,6 +205,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _tree = value;
             }
         }
 
@@ -178,7 +215,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return _tree;
             }
         }
 
@@ -201,6 +238,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _tree = value;
             }
         }
 
@@ -210,7 +248,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return _tree;
             }
         }
 
@@ -233,6 +271,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _tree = value;
             }
         }
 
@@ -242,7 +281,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return _tree;
             }
         }
 
@@ -265,6 +304,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _tree = value;
             }
         }
 
@@ -274,7 +314,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return _tree;
             }
         }
 
@@ -297,6 +337,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _tree = value;
             }
         }
 
@@ -306,7 +347,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return _tree;
             }
         }
 
@@ -329,6 +370,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _tree = value;
             }
         }
 
@@ -338,7 +380,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return _tree;
             }
         }
 
@@ -361,6 +403,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _tree = value;
             }
         }
 
@@ -370,7 +413,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return _tree;
             }
         }
 
@@ -393,6 +436,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _tree = value;
             }
         }
 
@@ -402,7 +446,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return _tree;
             }
         }
 
@@ -425,6 +469,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _tree = value;
             }
         }
 
@@ -434,7 +479,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return _tree;
             }
         }
 
@@ -457,6 +502,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _tree = value;
             }
         }
 
@@ -466,7 +512,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return _tree;
             }
         }
 
@@ -489,6 +535,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _tree = value;
             }
         }
 
@@ -498,7 +545,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return _tree;
             }
         }
 
@@ -521,6 +568,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _tree = value;
             }
         }
 
@@ -530,7 +578,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return _tree;
             }
         }
 
@@ -553,6 +601,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _tree = value;
             }
         }
 
@@ -562,7 +611,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return _tree;
             }
         }
 
@@ -585,6 +634,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _tree = value;
             }
         }
 
@@ -594,7 +644,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return _tree;
             }
         }
 
@@ -617,6 +667,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _tree = value;
             }
         }
 
@@ -626,7 +677,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return _tree;
             }
         }
 
@@ -649,6 +700,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _tree = value;
             }
         }
 
@@ -658,7 +710,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return _tree;
             }
         }
 
@@ -681,6 +733,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _tree = value;
             }
         }
 
@@ -690,7 +743,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return _tree;
             }
         }
 
@@ -713,6 +766,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                _tree = value;
             }
         }
 
@@ -722,7 +776,7 @@ public class GParser : Parser
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return null;
+                return _tree;
             }
         }
 
@@ -730,6 +784,600 @@ public class GParser : Parser
         public expression_return(GParser grammar)
         {
         }
+    }
+
+    #region Custom members
+    static readonly int[] TypeTokens = { T__46, T__47, T__49, T__50, T__51, T__52 };
+
+    /// <summary>
+    /// The syntax errors found, one message each, with line and column.
+    /// </summary>
+    public readonly System.Collections.Generic.List<string> Errors = new System.Collections.Generic.List<string>();
+
+    public override void EmitErrorMessage(string msg)
+    {
+        Errors.Add(msg);
+    }
+
+    /// <summary>
+    /// No single-token repair: a token that does not fit stops the parse of the script.
+    /// </summary>
+    protected override object RecoverFromMismatchedToken(IIntStream input, int ttype, BitSet follow)
+    {
+        throw new MismatchedTokenException(ttype, input, TokenNames);
+    }
+
+    Antlr.Runtime.Tree.CommonTree Node(IToken token)
+    {
+        return (Antlr.Runtime.Tree.CommonTree)adaptor.Create(token);
+    }
+
+    Antlr.Runtime.Tree.CommonTree Node(int type, string text)
+    {
+        return (Antlr.Runtime.Tree.CommonTree)adaptor.Create(type, text);
+    }
+
+    void SkipNewLines()
+    {
+        while (input.LA(1) == NL)
+            input.Consume();
+    }
+
+    static bool IsType(int type)
+    {
+        return System.Array.IndexOf(TypeTokens, type) >= 0;
+    }
+
+    /// <summary>
+    /// Closes a rule: the stop token, the tree and its token boundaries.
+    /// </summary>
+    Antlr.Runtime.Tree.CommonTree Finish(ParserRuleReturnScope<CommonToken> retval, Antlr.Runtime.Tree.CommonTree root_0)
+    {
+        retval.Stop = (CommonToken)input.LT(-1);
+        var tree = (Antlr.Runtime.Tree.CommonTree)adaptor.RulePostProcessing(root_0);
+        adaptor.SetTokenBoundaries(tree, retval.Start, retval.Stop);
+        return tree;
+    }
+    #endregion
+
+    // compileUnit : ( NL | event | function | statement )* EOF ;
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public GParser.compileUnit_return compileUnit()
+    {
+        var retval = new GParser.compileUnit_return(this);
+        retval.Start = (CommonToken)input.LT(1);
+        Antlr.Runtime.Tree.CommonTree root_0 = (Antlr.Runtime.Tree.CommonTree)adaptor.Nil();
+        try
+        {
+            while (true)
+            {
+                int LA1_0 = input.LA(1);
+                if (LA1_0 == EOF)
+                    break;
+                if (LA1_0 == NL)
+                {
+                    Match(input, NL, null);
+                    continue;
+                }
+                if (LA1_0 == ID && input.LA(2) == T__45 && input.LA(3) == ID && input.LA(4) == LAMBDA)
+                {
+                    adaptor.AddChild(root_0, @event().Tree);
+                }
+                else if (LA1_0 == T__58)
+                {
+                    adaptor.AddChild(root_0, function().Tree);
+                }
+                else
+                {
+                    adaptor.AddChild(root_0, statement().Tree);
+                }
+                if (input.LA(1) != EOF)
+                    Match(input, NL, Follow._event_in_compileUnit157);
+            }
+            Match(input, EOF, null);
+        }
+        catch (RecognitionException re)
+        {
+            ReportError(re);
+            // The script is rejected as a whole; the rest of its text is skipped.
+            while (input.LA(1) != EOF)
+                input.Consume();
+        }
+        retval.Tree = Finish(retval, root_0);
+        return retval;
+    }
+
+    // type : 'bool' | 'char' | 'float' | 'int' | 'object' | 'string' ;
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private GParser.type_return type()
+    {
+        var retval = new GParser.type_return(this);
+        retval.Start = (CommonToken)input.LT(1);
+        Antlr.Runtime.Tree.CommonTree root_0 = (Antlr.Runtime.Tree.CommonTree)adaptor.Nil();
+        if (!IsType(input.LA(1)))
+            throw new MismatchedSetException(null, input);
+        adaptor.AddChild(root_0, Node(input.LT(1)));
+        input.Consume();
+        retval.Tree = Finish(retval, root_0);
+        return retval;
+    }
+
+    // event : ID '.' ID eventdecl_rule ( statement | block ) -> ^( EVENT_DECL ID ID statement* ) ;
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private GParser.event_return @event()
+    {
+        var retval = new GParser.event_return(this);
+        retval.Start = (CommonToken)input.LT(1);
+        var name = (IToken)Match(input, ID, Follow._ID_in_event244);
+        Match(input, T__45, Follow._45_in_event246);
+        var evt = (IToken)Match(input, ID, Follow._ID_in_event248);
+        eventdecl_rule();
+        SkipNewLines();
+        Antlr.Runtime.Tree.CommonTree root_0 = (Antlr.Runtime.Tree.CommonTree)adaptor.Nil();
+        Antlr.Runtime.Tree.CommonTree root_1 = Node(EVENT_DECL, "EVENT_DECL");
+        adaptor.AddChild(root_1, Node(name));
+        adaptor.AddChild(root_1, Node(evt));
+        if (input.LA(1) == T__60)
+        {
+            var body = block().Tree;
+            for (int i = 0; i < body.ChildCount; i++)
+                adaptor.AddChild(root_1, body.GetChild(i));
+        }
+        else
+        {
+            adaptor.AddChild(root_1, statement().Tree);
+        }
+        adaptor.AddChild(root_0, root_1);
+        retval.Tree = Finish(retval, root_0);
+        return retval;
+    }
+
+    // eventdecl_rule : LAMBDA ;
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private GParser.eventdecl_rule_return eventdecl_rule()
+    {
+        var retval = new GParser.eventdecl_rule_return(this);
+        retval.Start = (CommonToken)input.LT(1);
+        Antlr.Runtime.Tree.CommonTree root_0 = (Antlr.Runtime.Tree.CommonTree)adaptor.Nil();
+        Match(input, LAMBDA, Follow._LAMBDA_in_eventdecl_rule283);
+        retval.Tree = Finish(retval, root_0);
+        return retval;
+    }
+
+    // statement : assignment | writeln | call | ifStatement | returnStatement ;
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private GParser.statement_return statement()
+    {
+        var retval = new GParser.statement_return(this);
+        retval.Start = (CommonToken)input.LT(1);
+        Antlr.Runtime.Tree.CommonTree root_0 = (Antlr.Runtime.Tree.CommonTree)adaptor.Nil();
+        int LA3_0 = input.LA(1);
+        if (LA3_0 == T__54)
+        {
+            adaptor.AddChild(root_0, writeln().Tree);
+        }
+        else if (LA3_0 == T__56)
+        {
+            adaptor.AddChild(root_0, ifStatement().Tree);
+        }
+        else if (LA3_0 == T__59)
+        {
+            adaptor.AddChild(root_0, returnStatement().Tree);
+        }
+        else if (IsType(LA3_0))
+        {
+            adaptor.AddChild(root_0, assignment().Tree);
+        }
+        else if (LA3_0 == ID)
+        {
+            // The name, dotted or not, decides: '=' after it is an assignment, '(' a call.
+            int k = 2;
+            while (input.LA(k) == T__45 && input.LA(k + 1) == ID)
+                k += 2;
+            if (input.LA(k) == ASSIGN)
+                adaptor.AddChild(root_0, assignment().Tree);
+            else if (input.LA(k) == TOKEN_OPEN_PAREN)
+                adaptor.AddChild(root_0, call().Tree);
+            else
+                throw new NoViableAltException("", 3, 0, input);
+        }
+        else
+        {
+            throw new NoViableAltException("", 3, 0, input);
+        }
+        retval.Tree = Finish(retval, root_0);
+        return retval;
+    }
+
+    // block : '{' ( NL | statement )* '}' -> ^( BLOCK statement* ) ;
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private GParser.statement_return block()
+    {
+        var retval = new GParser.statement_return(this);
+        retval.Start = (CommonToken)input.LT(1);
+        Antlr.Runtime.Tree.CommonTree root_0 = (Antlr.Runtime.Tree.CommonTree)adaptor.Nil();
+        Antlr.Runtime.Tree.CommonTree root_1 = Node(BLOCK, "BLOCK");
+        Match(input, T__60, null);
+        while (true)
+        {
+            SkipNewLines();
+            if (input.LA(1) == T__61)
+                break;
+            adaptor.AddChild(root_1, statement().Tree);
+            if (input.LA(1) != T__61)
+                Match(input, NL, null);
+        }
+        Match(input, T__61, null);
+        adaptor.AddChild(root_0, root_1);
+        retval.Tree = Finish(retval, root_0);
+        return retval;
+    }
+
+    // ifStatement : 'if'^ expression block ( 'else' ( block | ifStatement ) )? ;
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private GParser.statement_return ifStatement()
+    {
+        var retval = new GParser.statement_return(this);
+        retval.Start = (CommonToken)input.LT(1);
+        Antlr.Runtime.Tree.CommonTree root_0 = (Antlr.Runtime.Tree.CommonTree)adaptor.Nil();
+        var root_1 = Node((IToken)Match(input, T__56, null));
+        adaptor.AddChild(root_1, expression().Tree);
+        SkipNewLines();
+        adaptor.AddChild(root_1, block().Tree);
+        // An 'else' may stand on the next line; the line ends before it are passed over.
+        int k = 1;
+        while (input.LA(k) == NL)
+            k++;
+        if (input.LA(k) == T__57)
+        {
+            SkipNewLines();
+            Match(input, T__57, null);
+            SkipNewLines();
+            if (input.LA(1) == T__56)
+            {
+                var elseBlock = Node(BLOCK, "BLOCK");
+                adaptor.AddChild(elseBlock, ifStatement().Tree);
+                adaptor.AddChild(root_1, elseBlock);
+            }
+            else
+            {
+                adaptor.AddChild(root_1, block().Tree);
+            }
+        }
+        adaptor.AddChild(root_0, root_1);
+        retval.Tree = Finish(retval, root_0);
+        return retval;
+    }
+
+    // function : 'function'^ ID '(' ( ID ( ',' ID )* )? ')' block -> ^( 'function' ID ^( PARAMS ID* ) block ) ;
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private GParser.statement_return function()
+    {
+        var retval = new GParser.statement_return(this);
+        retval.Start = (CommonToken)input.LT(1);
+        Antlr.Runtime.Tree.CommonTree root_0 = (Antlr.Runtime.Tree.CommonTree)adaptor.Nil();
+        var root_1 = Node((IToken)Match(input, T__58, null));
+        adaptor.AddChild(root_1, Node((IToken)Match(input, ID, null)));
+        var parameters = Node(PARAMS, "PARAMS");
+        Match(input, TOKEN_OPEN_PAREN, null);
+        if (input.LA(1) == ID)
+        {
+            adaptor.AddChild(parameters, Node((IToken)Match(input, ID, null)));
+            while (input.LA(1) == TOKEN_COMMA)
+            {
+                Match(input, TOKEN_COMMA, null);
+                adaptor.AddChild(parameters, Node((IToken)Match(input, ID, null)));
+            }
+        }
+        Match(input, TOKEN_CLOSE_PAREN, null);
+        adaptor.AddChild(root_1, parameters);
+        SkipNewLines();
+        adaptor.AddChild(root_1, block().Tree);
+        adaptor.AddChild(root_0, root_1);
+        retval.Tree = Finish(retval, root_0);
+        return retval;
+    }
+
+    // returnStatement : 'return'^ expression? ;
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private GParser.statement_return returnStatement()
+    {
+        var retval = new GParser.statement_return(this);
+        retval.Start = (CommonToken)input.LT(1);
+        Antlr.Runtime.Tree.CommonTree root_0 = (Antlr.Runtime.Tree.CommonTree)adaptor.Nil();
+        var root_1 = Node((IToken)Match(input, T__59, null));
+        int LA_0 = input.LA(1);
+        if (LA_0 != NL && LA_0 != T__61 && LA_0 != EOF)
+            adaptor.AddChild(root_1, expression().Tree);
+        adaptor.AddChild(root_0, root_1);
+        retval.Tree = Finish(retval, root_0);
+        return retval;
+    }
+
+    // field : ID '.' ID ( '.' ID )? -> ^( FIELD ID ID ID? ) ;
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private GParser.field_return field()
+    {
+        var retval = new GParser.field_return(this);
+        retval.Start = (CommonToken)input.LT(1);
+        Antlr.Runtime.Tree.CommonTree root_0 = (Antlr.Runtime.Tree.CommonTree)adaptor.Nil();
+        var root_1 = Node(FIELD, "FIELD");
+        adaptor.AddChild(root_1, Node((IToken)Match(input, ID, Follow._ID_in_field342)));
+        Match(input, T__45, Follow._45_in_field344);
+        adaptor.AddChild(root_1, Node((IToken)Match(input, ID, Follow._ID_in_field346)));
+        if (input.LA(1) == T__45 && input.LA(2) == ID)
+        {
+            Match(input, T__45, Follow._45_in_field349);
+            adaptor.AddChild(root_1, Node((IToken)Match(input, ID, Follow._ID_in_field351)));
+        }
+        adaptor.AddChild(root_0, root_1);
+        retval.Tree = Finish(retval, root_0);
+        return retval;
+    }
+
+    // call : ID ( '.' ID )? '(' arguments? ')' -> ^( FUNC_CALL ID ID? arguments? ) ;
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private GParser.call_return call()
+    {
+        var retval = new GParser.call_return(this);
+        retval.Start = (CommonToken)input.LT(1);
+        Antlr.Runtime.Tree.CommonTree root_0 = (Antlr.Runtime.Tree.CommonTree)adaptor.Nil();
+        var root_1 = Node(FUNC_CALL, "FUNC_CALL");
+        adaptor.AddChild(root_1, Node((IToken)Match(input, ID, Follow._ID_in_call417)));
+        if (input.LA(1) == T__45)
+        {
+            Match(input, T__45, Follow._45_in_call420);
+            adaptor.AddChild(root_1, Node((IToken)Match(input, ID, Follow._ID_in_call422)));
+        }
+        Match(input, TOKEN_OPEN_PAREN, Follow._TOKEN_OPEN_PAREN_in_call426);
+        if (input.LA(1) != TOKEN_CLOSE_PAREN)
+        {
+            var args = arguments().Tree;
+            if (args.IsNil)
+            {
+                for (int i = 0; i < args.ChildCount; i++)
+                    adaptor.AddChild(root_1, args.GetChild(i));
+            }
+            else
+            {
+                adaptor.AddChild(root_1, args);
+            }
+        }
+        Match(input, TOKEN_CLOSE_PAREN, Follow._TOKEN_CLOSE_PAREN_in_call430);
+        adaptor.AddChild(root_0, root_1);
+        retval.Tree = Finish(retval, root_0);
+        return retval;
+    }
+
+    // arguments : argument ( ',' argument )* ;
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private GParser.arguments_return arguments()
+    {
+        var retval = new GParser.arguments_return(this);
+        retval.Start = (CommonToken)input.LT(1);
+        Antlr.Runtime.Tree.CommonTree root_0 = (Antlr.Runtime.Tree.CommonTree)adaptor.Nil();
+        adaptor.AddChild(root_0, argument().Tree);
+        while (input.LA(1) == TOKEN_COMMA)
+        {
+            Match(input, TOKEN_COMMA, Follow._TOKEN_COMMA_in_arguments471);
+            adaptor.AddChild(root_0, argument().Tree);
+        }
+        retval.Tree = Finish(retval, root_0);
+        return retval;
+    }
+
+    // argument : expression -> ^( ARG expression ) ;
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private GParser.argument_return argument()
+    {
+        var retval = new GParser.argument_return(this);
+        retval.Start = (CommonToken)input.LT(1);
+        Antlr.Runtime.Tree.CommonTree root_0 = (Antlr.Runtime.Tree.CommonTree)adaptor.Nil();
+        var root_1 = Node(ARG, "ARG");
+        adaptor.AddChild(root_1, expression().Tree);
+        adaptor.AddChild(root_0, root_1);
+        retval.Tree = Finish(retval, root_0);
+        return retval;
+    }
+
+    // assignment : type ID ASSIGN^ expression | ( ID | field ) ASSIGN^ expression ;
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private GParser.assignment_return assignment()
+    {
+        var retval = new GParser.assignment_return(this);
+        retval.Start = (CommonToken)input.LT(1);
+        Antlr.Runtime.Tree.CommonTree root_0 = (Antlr.Runtime.Tree.CommonTree)adaptor.Nil();
+        var children = new System.Collections.Generic.List<Antlr.Runtime.Tree.CommonTree>();
+        if (IsType(input.LA(1)))
+        {
+            children.Add(type().Tree);
+            children.Add(Node((IToken)Match(input, ID, Follow._ID_in_assignment526)));
+        }
+        else if (input.LA(2) == T__45)
+        {
+            children.Add(field().Tree);
+        }
+        else
+        {
+            children.Add(Node((IToken)Match(input, ID, Follow._ID_in_assignment526)));
+        }
+        var root_1 = Node((IToken)Match(input, ASSIGN, Follow._ASSIGN_in_assignment534));
+        foreach (var child in children)
+            adaptor.AddChild(root_1, child);
+        adaptor.AddChild(root_1, expression().Tree);
+        adaptor.AddChild(root_0, root_1);
+        retval.Tree = Finish(retval, root_0);
+        return retval;
+    }
+
+    // writeln : 'writeln'^ '(' ! expression ')' ! ;
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private GParser.writeln_return writeln()
+    {
+        var retval = new GParser.writeln_return(this);
+        retval.Start = (CommonToken)input.LT(1);
+        Antlr.Runtime.Tree.CommonTree root_0 = (Antlr.Runtime.Tree.CommonTree)adaptor.Nil();
+        var root_1 = Node((IToken)Match(input, T__54, Follow._54_in_writeln556));
+        Match(input, TOKEN_OPEN_PAREN, Follow._TOKEN_OPEN_PAREN_in_writeln559);
+        adaptor.AddChild(root_1, expression().Tree);
+        Match(input, TOKEN_CLOSE_PAREN, Follow._TOKEN_CLOSE_PAREN_in_writeln564);
+        adaptor.AddChild(root_0, root_1);
+        retval.Tree = Finish(retval, root_0);
+        return retval;
+    }
+
+    // term : call | field | ID | '(' ! expression ')' ! | INT | FLOAT | STRING | CHAR | 'true' | 'false' | 'null' ;
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private GParser.term_return term()
+    {
+        var retval = new GParser.term_return(this);
+        retval.Start = (CommonToken)input.LT(1);
+        Antlr.Runtime.Tree.CommonTree root_0 = (Antlr.Runtime.Tree.CommonTree)adaptor.Nil();
+        int LA7_0 = input.LA(1);
+        switch (LA7_0)
+        {
+            case ID:
+                {
+                    int k = 2;
+                    while (input.LA(k) == T__45 && input.LA(k + 1) == ID)
+                        k += 2;
+                    if (input.LA(k) == TOKEN_OPEN_PAREN && k <= 4)
+                        adaptor.AddChild(root_0, call().Tree);
+                    else if (k > 2)
+                        adaptor.AddChild(root_0, field().Tree);
+                    else
+                        adaptor.AddChild(root_0, Node((IToken)Match(input, ID, Follow._ID_in_term607)));
+                }
+                break;
+            case TOKEN_OPEN_PAREN:
+                Match(input, TOKEN_OPEN_PAREN, Follow._TOKEN_OPEN_PAREN_in_term617);
+                adaptor.AddChild(root_0, expression().Tree);
+                Match(input, TOKEN_CLOSE_PAREN, Follow._TOKEN_CLOSE_PAREN_in_term622);
+                break;
+            case INT:
+            case FLOAT:
+            case STRING:
+            case CHAR:
+            case T__48:
+            case T__53:
+            case T__55:
+                adaptor.AddChild(root_0, Node(input.LT(1)));
+                input.Consume();
+                break;
+            default:
+                throw new NoViableAltException("", 7, 0, input);
+        }
+        retval.Tree = Finish(retval, root_0);
+        return retval;
+    }
+
+    // negation : NOT^ * term ;
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private GParser.negation_return negation()
+    {
+        var retval = new GParser.negation_return(this);
+        retval.Start = (CommonToken)input.LT(1);
+        Antlr.Runtime.Tree.CommonTree root_0 = (Antlr.Runtime.Tree.CommonTree)adaptor.Nil();
+        if (input.LA(1) == NOT)
+        {
+            var root_1 = Node((IToken)Match(input, NOT, Follow._NOT_in_negation703));
+            adaptor.AddChild(root_1, negation().Tree);
+            adaptor.AddChild(root_0, root_1);
+        }
+        else
+        {
+            adaptor.AddChild(root_0, term().Tree);
+        }
+        retval.Tree = Finish(retval, root_0);
+        return retval;
+    }
+
+    // unary : ( AND ! | SUBTRACT^ )? negation ;
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private GParser.unary_return unary()
+    {
+        var retval = new GParser.unary_return(this);
+        retval.Start = (CommonToken)input.LT(1);
+        Antlr.Runtime.Tree.CommonTree root_0 = (Antlr.Runtime.Tree.CommonTree)adaptor.Nil();
+        int LA10_0 = input.LA(1);
+        if (LA10_0 == AND)
+        {
+            Match(input, AND, Follow._AND_in_unary729);
+            adaptor.AddChild(root_0, unary().Tree);
+        }
+        else if (LA10_0 == SUBTRACT)
+        {
+            var root_1 = Node((IToken)Match(input, SUBTRACT, Follow._SUBTRACT_in_unary734));
+            adaptor.AddChild(root_1, unary().Tree);
+            adaptor.AddChild(root_0, root_1);
+        }
+        else
+        {
+            adaptor.AddChild(root_0, negation().Tree);
+        }
+        retval.Tree = Finish(retval, root_0);
+        return retval;
+    }
+
+    /// <summary>
+    /// One level of left-associative binary operators: operand ( ( op1 | op2 ... )^ operand )*.
+    /// </summary>
+    Antlr.Runtime.Tree.CommonTree BinaryLevel(System.Func<Antlr.Runtime.Tree.CommonTree> operand, params int[] operators)
+    {
+        var left = operand();
+        while (System.Array.IndexOf(operators, input.LA(1)) >= 0)
+        {
+            var root_1 = Node(input.LT(1));
+            input.Consume();
+            adaptor.AddChild(root_1, left);
+            adaptor.AddChild(root_1, operand());
+            left = root_1;
+        }
+        return left;
+    }
+
+    // multiply : unary ( ( MULTIPLY | DIVIDE | MODULO )^ unary )* ;
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private GParser.multiply_return multiply()
+    {
+        var retval = new GParser.multiply_return(this);
+        retval.Start = (CommonToken)input.LT(1);
+        var root_0 = BinaryLevel(() => unary().Tree, MULTIPLY, DIVIDE, MODULO);
+        retval.Tree = Finish(retval, root_0);
+        return retval;
+    }
+
+    // binary : multiply ( ( AND | SUBTRACT )^ multiply )* ;
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private GParser.binary_return binary()
+    {
+        var retval = new GParser.binary_return(this);
+        retval.Start = (CommonToken)input.LT(1);
+        var root_0 = BinaryLevel(() => multiply().Tree, AND, SUBTRACT);
+        retval.Tree = Finish(retval, root_0);
+        return retval;
+    }
+
+    // relation : binary ( ( EQUAL | NOT_EQUAL | LESS_THAN | LESS_THAN_OR_EQUALS | GREATER_THAN_OR_EQUALS | GREATER_THAN )^ binary )* ;
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private GParser.relation_return relation()
+    {
+        var retval = new GParser.relation_return(this);
+        retval.Start = (CommonToken)input.LT(1);
+        var root_0 = BinaryLevel(() => binary().Tree, EQUAL, NOT_EQUAL, LESS_THAN, LESS_THAN_OR_EQUALS, GREATER_THAN_OR_EQUALS, GREATER_THAN);
+        retval.Tree = Finish(retval, root_0);
+        return retval;
+    }
+
+    // expression : relation ( ( AND_ALSO | '||' )^ relation )* ;
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private GParser.expression_return expression()
+    {
+        var retval = new GParser.expression_return(this);
+        retval.Start = (CommonToken)input.LT(1);
+        var root_0 = BinaryLevel(() => relation().Tree, AND_ALSO, T__44);
+        retval.Tree = Finish(retval, root_0);
+        return retval;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -879,10 +1527,10 @@ public class GParser : Parser
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DFA7(BaseRecognizer recognizer, SpecialStateTransitionHandler specialStateTransition)
+            : base(specialStateTransition)
         {
             this.recognizer = recognizer;
             this.decisionNumber = 7;
-            this.specialStateTransition = specialStateTransition;
             this.eot = GParser.DFA7.DFA7_eot;
             this.eof = GParser.DFA7.DFA7_eof;
             this.min = GParser.DFA7.DFA7_min;
@@ -955,10 +1603,10 @@ public class GParser : Parser
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DFA10(BaseRecognizer recognizer, SpecialStateTransitionHandler specialStateTransition)
+            : base(specialStateTransition)
         {
             this.recognizer = recognizer;
             this.decisionNumber = 10;
-            this.specialStateTransition = specialStateTransition;
             this.eot = GParser.DFA10.DFA10_eot;
             this.eof = GParser.DFA10.DFA10_eof;
             this.min = GParser.DFA10.DFA10_min;

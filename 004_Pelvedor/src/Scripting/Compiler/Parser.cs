@@ -151,9 +151,420 @@ namespace Pelvedor.Scripting.Compiler
 
 	#endregion
 	
+	#region Rules
+
+	public const int T__55=55;
+	public const int T__56=56;
+	public const int T__57=57;
+	public const int T__58=58;
+	public const int T__59=59;
+	public const int T__60=60;
+	public const int T__61=61;
+	public const int BLOCK=62;
+	public const int PARAMS=63;
+
+	public TreeParser( ITreeNodeStream input, Scope scope, Action<string> writeLine )
+		: this( input )
+	{
+		currentScope = scope;
+		writeLineAction = writeLine;
+	}
+
+	/// <summary>
+	/// Builds the statements of the given nodes anew, so each run of an event or function gets its
+	/// own statement objects.
+	/// </summary>
+	List<Statement> Build( IEnumerable<CommonTree> nodes )
+	{
+		var statements = new List<Statement>();
+		foreach ( var node in nodes )
+		{
+			var walker = new TreeParser( new CommonTreeNodeStream( node ), currentScope, writeLineAction );
+			statements.Add( walker.statement().statement );
+		}
+		return statements;
+	}
+
+	static IEnumerable<CommonTree> Children( CommonTree node, int from )
+	{
+		for ( int i = from; i < node.ChildCount; i++ )
+			yield return (CommonTree)node.GetChild( i );
+	}
+
+	// compileUnit returns [List<EventListener> eventListeners, Scope scope] : ( event | function | statement )* ;
+	public TreeParser.compileUnit_return compileUnit()
+	{
+		var retval = new TreeParser.compileUnit_return( this );
+		retval.Start = (CommonTree)input.LT( 1 );
+		retval.eventListeners = new List<EventListener>();
+		retval.statements = new List<Statement>();
+		retval.scope = currentScope;
+		while ( true )
+		{
+			int LA1_0 = input.LA( 1 );
+			if ( LA1_0 == TokenTypes.EndOfFile )
+				break;
+			if ( LA1_0 == EVENT_DECL )
+				retval.eventListeners.Add( @event().eventListener );
+			else if ( LA1_0 == T__58 )
+				function();
+			else
+				retval.statements.Add( statement().statement );
+		}
+		return retval;
+	}
+
+	// event returns [EventListener eventListener] : ^( EVENT_DECL ID ID statement* ) ;
+	private TreeParser.event_return @event()
+	{
+		var retval = new TreeParser.event_return( this );
+		retval.Start = (CommonTree)input.LT( 1 );
+		var node = (CommonTree)Match( input, EVENT_DECL, Follow._EVENT_DECL_in_event130 );
+		Match( input, TokenTypes.Down, null );
+		var name = (CommonTree)Match( input, ID, Follow._ID_in_event142 );
+		var evt = (CommonTree)Match( input, ID, Follow._ID_in_event154 );
+		while ( input.LA( 1 ) != TokenTypes.Up )
+			statement();
+		Match( input, TokenTypes.Up, null );
+		var body = new BlockStatement( () => Build( Children( node, 2 ) ) );
+		retval.eventListener = new EventListener( currentScope, name.Text, evt.Text, body );
+		return retval;
+	}
+
+	// function : ^( 'function' ID ^( PARAMS ID* ) ^( BLOCK statement* ) ) ;
+	private void function()
+	{
+		var node = (CommonTree)Match( input, T__58, null );
+		Match( input, TokenTypes.Down, null );
+		var name = (CommonTree)Match( input, ID, null );
+		var parameters = new List<string>();
+		Match( input, PARAMS, null );
+		if ( input.LA( 1 ) == TokenTypes.Down )
+		{
+			Match( input, TokenTypes.Down, null );
+			while ( input.LA( 1 ) == ID )
+				parameters.Add( ( (CommonTree)Match( input, ID, null ) ).Text );
+			Match( input, TokenTypes.Up, null );
+		}
+		var bodyNode = (CommonTree)input.LT( 1 );
+		block();
+		Match( input, TokenTypes.Up, null );
+
+		var scope = currentScope;
+		var symbol = new Pelvedor.Scripting.Internals.FunctionSymbol( name.Text );
+		symbol.Build = () =>
+		{
+			var statements = new List<Statement>();
+			var symbols = new List<Pelvedor.Scripting.Internals.VariableSymbol>();
+			foreach ( var parameter in parameters )
+			{
+				statements.Add( new ParameterStatement( parameter ) );
+				symbols.Add( new Pelvedor.Scripting.Internals.VariableSymbol( parameter ) );
+			}
+			statements.AddRange( Build( Children( bodyNode, 0 ) ) );
+			return new FunctionStatement( scope, name.Text, typeof( object ), symbols, statements );
+		};
+		scope.AddSymbol( symbol );
+	}
+
+	// statement returns [Statement statement] : assignment | writeln | call | ifStatement | returnStatement ;
+	private TreeParser.statement_return statement()
+	{
+		var retval = new TreeParser.statement_return( this );
+		retval.Start = (CommonTree)input.LT( 1 );
+		switch ( input.LA( 1 ) )
+		{
+			case ASSIGN:
+				retval.statement = assignment().statement;
+				break;
+			case T__54:
+				retval.statement = writeln().statement;
+				break;
+			case FUNC_CALL:
+				retval.statement = call().statement;
+				break;
+			case T__56:
+				retval.statement = ifStatement();
+				break;
+			case T__59:
+				retval.statement = returnStatement();
+				break;
+			default:
+				throw new NoViableAltException( "", 2, 0, input );
+		}
+		return retval;
+	}
+
+	// block returns [List<Statement> statements] : ^( BLOCK statement* ) ;
+	private List<Statement> block()
+	{
+		var statements = new List<Statement>();
+		Match( input, BLOCK, null );
+		if ( input.LA( 1 ) == TokenTypes.Down )
+		{
+			Match( input, TokenTypes.Down, null );
+			while ( input.LA( 1 ) != TokenTypes.Up )
+				statements.Add( statement().statement );
+			Match( input, TokenTypes.Up, null );
+		}
+		return statements;
+	}
+
+	// ifStatement : ^( 'if' expression block block? ) ;
+	private Statement ifStatement()
+	{
+		Match( input, T__56, null );
+		Match( input, TokenTypes.Down, null );
+		var condition = expression().expression;
+		var trueStatements = block();
+		List<Statement> falseStatements = null;
+		if ( input.LA( 1 ) == BLOCK )
+			falseStatements = block();
+		Match( input, TokenTypes.Up, null );
+		return new IfStatement( condition, trueStatements, falseStatements );
+	}
+
+	// returnStatement : ^( 'return' expression? ) ;
+	private Statement returnStatement()
+	{
+		Match( input, T__59, null );
+		Expression value = new ConstantExpression( null );
+		if ( input.LA( 1 ) == TokenTypes.Down )
+		{
+			Match( input, TokenTypes.Down, null );
+			value = expression().expression;
+			Match( input, TokenTypes.Up, null );
+		}
+		return new ReturnStatement( value );
+	}
+
+	/// <summary>
+	/// ^( FUNC_CALL ID ID? arguments? ): a plain call names the function; a dotted one names the
+	/// object first and its method second.
+	/// </summary>
+	void callParts( out string name, out List<string> fields, out List<Expression> arguments )
+	{
+		var first = (CommonTree)Match( input, ID, Follow._ID_in_call314 );
+		fields = new List<string>();
+		name = first.Text;
+		if ( input.LA( 1 ) == ID )
+		{
+			fields.Add( first.Text );
+			name = ( (CommonTree)Match( input, ID, Follow._ID_in_call327 ) ).Text;
+		}
+		arguments = new List<Expression>();
+		if ( input.LA( 1 ) == ARG )
+			arguments = this.arguments().expressions;
+	}
+
+	// call returns [Statement statement] : ^( FUNC_CALL ID ID? arguments? ) ;
+	private TreeParser.call_return call()
+	{
+		var retval = new TreeParser.call_return( this );
+		retval.Start = (CommonTree)input.LT( 1 );
+		Match( input, FUNC_CALL, Follow._FUNC_CALL_in_call310 );
+		Match( input, TokenTypes.Down, null );
+		string name;
+		List<string> fields;
+		List<Expression> arguments;
+		callParts( out name, out fields, out arguments );
+		Match( input, TokenTypes.Up, null );
+		retval.statement = new ExpressionStatement( new FunctionCallExpression( name, fields, arguments ) );
+		return retval;
+	}
+
+	// arguments returns [List<Expression> expressions] : ( ^( ARG expression ) )+ ;
+	private TreeParser.arguments_return arguments()
+	{
+		var retval = new TreeParser.arguments_return( this );
+		retval.Start = (CommonTree)input.LT( 1 );
+		retval.expressions = new List<Expression>();
+		while ( input.LA( 1 ) == ARG )
+		{
+			Match( input, ARG, Follow._ARG_in_arguments370 );
+			Match( input, TokenTypes.Down, null );
+			retval.expressions.Add( expression().expression );
+			Match( input, TokenTypes.Up, null );
+		}
+		return retval;
+	}
+
+	// assignment returns [Statement statement] : ^( ASSIGN type ID expression ) | ^( ASSIGN ID expression ) | ^( ASSIGN field expression ) ;
+	private TreeParser.assignment_return assignment()
+	{
+		var retval = new TreeParser.assignment_return( this );
+		retval.Start = (CommonTree)input.LT( 1 );
+		Match( input, ASSIGN, Follow._ASSIGN_in_assignment403 );
+		Match( input, TokenTypes.Down, null );
+		int LA5_0 = input.LA( 1 );
+		if ( LA5_0 == ID )
+		{
+			var name = (CommonTree)Match( input, ID, Follow._ID_in_assignment437 );
+			retval.statement = new AssignmentStatement( name.Text, expression().expression );
+		}
+		else if ( LA5_0 == FIELD )
+		{
+			var target = field().expression;
+			retval.statement = new AssignmentStatement( target, expression().expression );
+		}
+		else
+		{
+			var declared = type();
+			var name = (CommonTree)Match( input, ID, Follow._ID_in_assignment409 );
+			retval.statement = new DeclarationStatement( name.Text, declared, expression().expression );
+		}
+		Match( input, TokenTypes.Up, null );
+		return retval;
+	}
+
+	// writeln returns [Statement statement] : ^( 'writeln' expression ) ;
+	private TreeParser.writeln_return writeln()
+	{
+		var retval = new TreeParser.writeln_return( this );
+		retval.Start = (CommonTree)input.LT( 1 );
+		Match( input, T__54, Follow._54_in_writeln506 );
+		Match( input, TokenTypes.Down, null );
+		retval.statement = new WriteLineStatement( writeLineAction, expression().expression );
+		Match( input, TokenTypes.Up, null );
+		return retval;
+	}
+
+	// field returns [Expression expression] : ^( FIELD ID ID+ ) ;
+	private TreeParser.field_return field()
+	{
+		var retval = new TreeParser.field_return( this );
+		retval.Start = (CommonTree)input.LT( 1 );
+		Match( input, FIELD, Follow._FIELD_in_field549 );
+		Match( input, TokenTypes.Down, null );
+		var name = (CommonTree)Match( input, ID, Follow._ID_in_field553 );
+		var fields = new List<string>();
+		while ( input.LA( 1 ) == ID )
+			fields.Add( ( (CommonTree)Match( input, ID, Follow._ID_in_field568 ) ).Text );
+		Match( input, TokenTypes.Up, null );
+		retval.expression = new FieldExpression( name.Text, fields );
+		return retval;
+	}
+
+	static System.Linq.Expressions.ExpressionType? BinaryType( int type )
+	{
+		switch ( type )
+		{
+			case AND: return System.Linq.Expressions.ExpressionType.Add;
+			case SUBTRACT: return System.Linq.Expressions.ExpressionType.Subtract;
+			case MULTIPLY: return System.Linq.Expressions.ExpressionType.Multiply;
+			case DIVIDE: return System.Linq.Expressions.ExpressionType.Divide;
+			case MODULO: return System.Linq.Expressions.ExpressionType.Modulo;
+			case EQUAL: return System.Linq.Expressions.ExpressionType.Equal;
+			case NOT_EQUAL: return System.Linq.Expressions.ExpressionType.NotEqual;
+			case LESS_THAN: return System.Linq.Expressions.ExpressionType.LessThan;
+			case LESS_THAN_OR_EQUALS: return System.Linq.Expressions.ExpressionType.LessThanOrEqual;
+			case GREATER_THAN: return System.Linq.Expressions.ExpressionType.GreaterThan;
+			case GREATER_THAN_OR_EQUALS: return System.Linq.Expressions.ExpressionType.GreaterThanOrEqual;
+			case AND_ALSO: return System.Linq.Expressions.ExpressionType.And;
+			case T__44: return System.Linq.Expressions.ExpressionType.Or;
+			default: return null;
+		}
+	}
+
+	// expression returns [Expression expression] : ^( op expression expression ) | ^( SUBTRACT expression ) | ^( NOT expression ) | field | ^( FUNC_CALL ID ID? arguments? ) | INT | STRING | FLOAT | CHAR | ID | 'true' | 'false' | 'null' ;
+	private TreeParser.expression_return expression()
+	{
+		var retval = new TreeParser.expression_return( this );
+		retval.Start = (CommonTree)input.LT( 1 );
+		int LA9_0 = input.LA( 1 );
+		var binary = BinaryType( LA9_0 );
+		if ( binary != null )
+		{
+			Match( input, LA9_0, null );
+			Match( input, TokenTypes.Down, null );
+			var left = expression().expression;
+			if ( input.LA( 1 ) == TokenTypes.Up && LA9_0 == SUBTRACT )
+				// ^( SUBTRACT expression ) is the negative: 0 - expression.
+				retval.expression = new BinaryExpression( binary.Value, new ConstantExpression( 0 ), left );
+			else
+				retval.expression = new BinaryExpression( binary.Value, left, expression().expression );
+			Match( input, TokenTypes.Up, null );
+			return retval;
+		}
+		switch ( LA9_0 )
+		{
+			case NOT:
+				Match( input, NOT, null );
+				Match( input, TokenTypes.Down, null );
+				// !x is x == false.
+				retval.expression = new BinaryExpression( System.Linq.Expressions.ExpressionType.Equal, expression().expression, new ConstantExpression( false ) );
+				Match( input, TokenTypes.Up, null );
+				break;
+			case FIELD:
+				retval.expression = field().expression;
+				break;
+			case FUNC_CALL:
+				{
+					Match( input, FUNC_CALL, Follow._FUNC_CALL_in_expression747 );
+					Match( input, TokenTypes.Down, null );
+					string name;
+					List<string> fields;
+					List<Expression> arguments;
+					callParts( out name, out fields, out arguments );
+					Match( input, TokenTypes.Up, null );
+					retval.expression = new FunctionCallExpression( name, fields, arguments );
+				}
+				break;
+			case INT:
+				retval.expression = new ConstantExpression( int.Parse( ( (CommonTree)Match( input, INT, Follow._INT_in_expression876 ) ).Text, System.Globalization.CultureInfo.InvariantCulture ) );
+				break;
+			case FLOAT:
+				retval.expression = new ConstantExpression( double.Parse( ( (CommonTree)Match( input, FLOAT, Follow._FLOAT_in_expression916 ) ).Text, System.Globalization.CultureInfo.InvariantCulture ) );
+				break;
+			case STRING:
+				retval.expression = new ConstantExpression( GLexer.Unquote( ( (CommonTree)Match( input, STRING, Follow._STRING_in_expression896 ) ).Text ) );
+				break;
+			case CHAR:
+				retval.expression = new ConstantExpression( GLexer.Unquote( ( (CommonTree)Match( input, CHAR, Follow._CHAR_in_expression936 ) ).Text )[0] );
+				break;
+			case ID:
+				retval.expression = new ParameterExpression( ( (CommonTree)Match( input, ID, Follow._ID_in_expression956 ) ).Text );
+				break;
+			case T__53:
+				Match( input, T__53, Follow._53_in_expression976 );
+				retval.expression = new ConstantExpression( true );
+				break;
+			case T__48:
+				Match( input, T__48, Follow._48_in_expression996 );
+				retval.expression = new ConstantExpression( false );
+				break;
+			case T__55:
+				Match( input, T__55, null );
+				retval.expression = new ConstantExpression( null );
+				break;
+			default:
+				throw new NoViableAltException( "", 9, 0, input );
+		}
+		return retval;
+	}
+
+	// type : 'bool' | 'char' | 'float' | 'int' | 'object' | 'string' ;
+	private Type type()
+	{
+		var node = (CommonTree)input.LT( 1 );
+		switch ( input.LA( 1 ) )
+		{
+			case T__46: Match( input, T__46, Follow._46_in_type1109 ); return typeof( bool );
+			case T__47: Match( input, T__47, Follow._47_in_type1069 ); return typeof( char );
+			case T__49: Match( input, T__49, Follow._49_in_type1049 ); return typeof( double );
+			case T__50: Match( input, T__50, Follow._50_in_type1029 ); return typeof( int );
+			case T__51: Match( input, T__51, Follow._51_in_type1129 ); return typeof( object );
+			case T__52: Match( input, T__52, Follow._52_in_type1089 ); return typeof( string );
+			default: throw new MismatchedTreeNodeException( T__52, input );
+		}
+	}
+
+	#endregion
+
 	public sealed class compileUnit_return : TreeRuleReturnScope<CommonTree>, IAstRuleReturnScope<CommonTree>
 	{
 		public List<EventListener> eventListeners;
+		public List<Statement> statements;
 		public Scope scope;
 		private CommonTree _tree;
 

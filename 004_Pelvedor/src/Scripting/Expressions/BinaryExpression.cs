@@ -91,6 +91,15 @@ namespace Pelvedor.Scripting.Expressions
                         case ExpressionType.Subtract:
                             ce = new ConstantExpression(Convert.ToDouble(v1) - Convert.ToDouble(v2));
                             break;
+                        case ExpressionType.Multiply:
+                            ce = new ConstantExpression(Convert.ToDouble(v1) * Convert.ToDouble(v2));
+                            break;
+                        case ExpressionType.Divide:
+                            ce = new ConstantExpression(Convert.ToDouble(v1) / Convert.ToDouble(v2));
+                            break;
+                        case ExpressionType.Modulo:
+                            ce = new ConstantExpression(Convert.ToDouble(v1) % Convert.ToDouble(v2));
+                            break;
                     }
                     if (EvaluationCompleted != null) EvaluationCompleted(this, new ResultEventArgs(ce.Result));
                 };

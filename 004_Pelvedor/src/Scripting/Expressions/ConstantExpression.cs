@@ -15,7 +15,7 @@ namespace Pelvedor.Scripting.Expressions
             _value = value;
         }
 
-        public object Result {
+        public override object Result {
             get { return _value; }
         }
 

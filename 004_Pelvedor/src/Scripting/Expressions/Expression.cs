@@ -15,5 +15,12 @@ namespace Pelvedor.Scripting.Expressions
         public abstract event EventHandler<ResultEventArgs> EvaluationCompleted;
 
         public abstract void Evaluate(Scope scope);
+
+        /// <summary>
+        /// The value of an expression that holds one without evaluation (a constant); null otherwise.
+        /// </summary>
+        public virtual object Result {
+            get { return null; }
+        }
     }
 }

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
 using Pelvedor.Scripting.Internals;
 using Pelvedor.Scripting.Statements;
 
@@ -23,16 +26,113 @@ namespace Pelvedor.Scripting.Expressions
             _arguments=arguments;
         }
 
+        /// <summary>
+        /// Evaluates the arguments from index i on, one after the other, then makes the call.
+        /// </summary>
         private void LoadArgument(Scope scope, int i)
         {
+            if (i >= _arguments.Count) {
+                Call(scope);
+                return;
+            }
+            _arguments[i].EvaluationCompleted+=delegate(object sender, ResultEventArgs e) {
+                if (e.Exception!=null) {
+                    Complete(e);
+                    return;
+                }
+                args.Add(e.Result);
+                LoadArgument(scope, i+1);
+            };
+            _arguments[i].Evaluate(scope);
         }
 
         /// <summary>
-        /// EvaluationCompleted is never raised here, so a caller that waits on the event never
-        /// continues.
+        /// Raises EvaluationCompleted with the called function's result, or with an error
+        /// (ErrorCode InternalFunctionNotFound) when nothing of the name can be called.
         /// </summary>
         public override void Evaluate(Scope scope)
         {
+            args=new List<object>();
+            LoadArgument(scope, 0);
+        }
+
+        private void Call(Scope scope)
+        {
+            object target=null;
+            if (_fields!=null && _fields.Count > 0) {
+                // object.Method(...): a method of the named value.
+                var variable=scope.Lookup(_fields[0]) as VariableSymbol;
+                if (variable==null) {
+                    NotFound(string.Format("'{0}' is unknown.", _fields[0]));
+                    return;
+                }
+                target=variable.Value;
+            }
+            else {
+                var function=scope.Lookup(_name) as FunctionSymbol;
+                if (function!=null) {
+                    var statement=function.Create();
+                    statement.ExecutionCompleted+=delegate(object sender, ResultEventArgs e) {
+                        Complete(e);
+                    };
+                    statement.Execute(statement._scope ?? scope, args);
+                    return;
+                }
+                target=scope.FindCommand(_name);
+            }
+
+            var method=target==null ? null : FindMethod(target.GetType(), _name, args.Count);
+            if (method==null) {
+                NotFound(string.Format("The function '{0}' is unknown.", _fields!=null && _fields.Count > 0 ? _fields[0]+"."+_name : _name));
+                return;
+            }
+
+            ResultEventArgs result;
+            try {
+                var parameters=method.GetParameters();
+                var values=new object[parameters.Length];
+                for (int i=0; i < parameters.Length; i++)
+                    values[i]=i < args.Count ? ConvertArgument(args[i], parameters[i].ParameterType) : parameters[i].DefaultValue;
+                result=new ResultEventArgs(method.Invoke(target, values));
+            }
+            catch (TargetInvocationException e) {
+                result=new ResultEventArgs(e.InnerException ?? e);
+            }
+            catch (Exception e) {
+                result=new ResultEventArgs(e);
+            }
+            Complete(result);
+        }
+
+        /// <summary>
+        /// A method of the name that takes the number of arguments given.
+        /// </summary>
+        static MethodInfo FindMethod(Type type, string name, int count)
+        {
+            const BindingFlags flags=BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+            return type.GetMethods(flags).FirstOrDefault(m =>
+                string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase)
+                && m.GetParameters().Length >= count
+                && m.GetParameters().Skip(count).All(p => p.IsOptional));
+        }
+
+        static object ConvertArgument(object value, Type type)
+        {
+            if (value==null || type.IsInstanceOfType(value))
+                return value;
+            if (type==typeof(string))
+                return Convert.ToString(value, CultureInfo.InvariantCulture);
+            return Convert.ChangeType(value, Nullable.GetUnderlyingType(type) ?? type, CultureInfo.InvariantCulture);
+        }
+
+        private void NotFound(string message)
+        {
+            Complete(new ResultEventArgs(new ScriptExecuteException(message)) { ErrorCode=ErrorCode.InternalFunctionNotFound });
+        }
+
+        private void Complete(ResultEventArgs e)
+        {
+            if (EvaluationCompleted!=null) EvaluationCompleted(this, e);
         }
 
         public override event EventHandler<ResultEventArgs> EvaluationCompleted;

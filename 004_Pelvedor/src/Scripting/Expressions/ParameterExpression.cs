@@ -20,10 +20,16 @@ namespace Pelvedor.Scripting.Expressions
         public override event EventHandler<ResultEventArgs> EvaluationCompleted;
 
         /// <summary>
-        /// EvaluationCompleted is never raised here.
+        /// Raises EvaluationCompleted with the variable's value, or with an error for a name no scope
+        /// declares.
         /// </summary>
         public override void Evaluate(Scope scope)
         {
+            var variable=scope.Lookup(_name) as VariableSymbol;
+            var result=variable!=null
+                ? new ResultEventArgs(variable.Value)
+                : new ResultEventArgs(new ScriptExecuteException(string.Format("'{0}' is unknown.", _name)));
+            if (EvaluationCompleted!=null) EvaluationCompleted(this, result);
         }
     }
 }

@@ -2,6 +2,17 @@ namespace Pelvedor.Scripting.Internals
 {
 	public class VariableSymbol : Symbol
 	{
+		public VariableSymbol(string name)
+			: base(name)
+		{
+		}
+
+		public VariableSymbol(string name, object value)
+			: base(name)
+		{
+			Value = value;
+		}
+
 		/// <summary>
 		/// Holds any value; null is allowed.
 		/// </summary>

@@ -31,23 +31,41 @@ namespace Pelvedor.Scripting.Statements
 			#region Methods.
 			public override void Execute (Scope scope)
 			{
-				var res = _expression.Evaluate(scope);
-				// Evaluates at once, or waits for EvaluationCompleted; a handler is added on every
-				// wait, so one expression that is run again commits once per wait.
-				if(!res.Waiting)
-					Commit(scope, res.Result);
-				else
-					_expression.EvaluationCompleted += (sender, e) => Commit(scope, e.Result);
+				// Commits when EvaluationCompleted reports the value; an error is passed on.
+				_expression.EvaluationCompleted += (sender, e) =>
+				{
+					if (e.Exception != null)
+					{
+						ExecutionCompleted?.Invoke(this, e);
+						return;
+					}
+					Commit(scope, e.Result);
+				};
+				_expression.Evaluate(scope);
 			}
 
 			public override event EventHandler<ResultEventArgs> ExecutionCompleted;
 			
-			void Commit(Scope scope, DataItem[] op)
+			void Commit(Scope scope, object exec)
 			{
-				// Only the first result item is stored; the _field constructor leaves _name null,
-				// and Assign still gets that null.
-				var exec = op[0].Object;
-				var res  = scope.Assign(_name, exec);
+				// A field target (Label.Text = ...) is set through its FieldExpression; a name is
+				// assigned in the scope that declares it.
+				object res;
+				try
+				{
+					if (_field is FieldExpression)
+					{
+						((FieldExpression)_field).SetValue(scope, exec);
+						res = exec;
+					}
+					else
+						res = scope.Assign(_name, exec);
+				}
+				catch (Exception e)
+				{
+					ExecutionCompleted?.Invoke(this, new ResultEventArgs(e));
+					return;
+				}
 				
 				var handler = ExecutionCompleted;
 				var doneArgs = new ResultEventArgs(res);

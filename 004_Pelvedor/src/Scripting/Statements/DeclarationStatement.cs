@@ -23,20 +23,24 @@ namespace Pelvedor.Scripting.Statements
 			#region Methods.
 			public override void Execute(Scope scope)
 			{
-				var res = _expression.Evaluate(scope);
-				if(!res.Waiting)
-					Commit(scope, res.Result);
-				else
-					_expression.EvaluationCompleted += (sender, e) => Commit(scope, e.Result);
+				_expression.EvaluationCompleted += (sender, e) =>
+				{
+					if (e.Exception != null)
+					{
+						ExecutionCompleted?.Invoke(this, e);
+						return;
+					}
+					Commit(scope, e.Result);
+				};
+				_expression.Evaluate(scope);
 			}
 			
 			public override event EventHandler<ResultEventArgs> ExecutionCompleted;
 			
-			void Commit(Scope scope, DataItem[] op)
+			void Commit(Scope scope, object op)
 			{
-				// Declares with the first result value only; the type passed to the constructor is
-				// not stored.
-				var res = scope.Declare(_name, op[0].Object);
+				// The type passed to the constructor is not stored.
+				var res = scope.Declare(_name, op);
 				
 				var handler   = ExecutionCompleted;
 				var doneTuple = new ResultEventArgs(res);

@@ -136,8 +136,10 @@ namespace Pelvedor.Scripting.Statements
         /// </summary>
         private void ExecuteStatements(Scope scope, int i)
         {
-            if (i > _statements.Count-1)
+            if (i > _statements.Count-1) {
+                if (ExecutionCompleted!=null) ExecutionCompleted(this, new ResultEventArgs((object)null));
                 return;
+            }
 
             Statement statement=_statements[i];
 
@@ -155,10 +157,10 @@ namespace Pelvedor.Scripting.Statements
 
                 if (e.Exception!=null) {
                     ReturnException re=e.Exception as ReturnException;
-                    // A return raised as an error is turned into a normal result carrying the
-                    // returned value.
+                    // A return ends the function: it completes with the returned value.
                     if (re!=null) {
-                        e=new ResultEventArgs(re.Expression.Result);
+                        if (ExecutionCompleted!=null) ExecutionCompleted(this, new ResultEventArgs(re.Expression==null ? null : re.Expression.Result));
+                        return;
                     }
                     else {
                         if (ExecutionCompleted!=null) ExecutionCompleted(this, e);
@@ -186,15 +188,7 @@ namespace Pelvedor.Scripting.Statements
                 // event.
                 ReturnException re=e as ReturnException;
                 if (re!=null) {
-                    i++;
-
-                    if (i >= _statements.Count) {
-                        if (ExecutionCompleted!=null) ExecutionCompleted(this, new ResultEventArgs(re.Expression.Result));
-                        return;
-                    }
-                    else {
-                        ExecuteStatements(scope, i);
-                    }
+                    if (ExecutionCompleted!=null) ExecutionCompleted(this, new ResultEventArgs(re.Expression==null ? null : re.Expression.Result));
                 }
                 else {
                     if (ExecutionCompleted!=null) ExecutionCompleted(this, new ResultEventArgs(e));

@@ -27,8 +27,6 @@ namespace Pelvedor.Scripting.Statements
                 Statement statement=trueStatements[i];
 
                 if (!(statement is ParameterStatement)) {
-                    // Each wrapped statement gets its own new, empty scope rather than the scope
-                    // used at run time.
                     _trueStatements.Add(new VariableDeclarationStatement(new Scope(), "v"+i, statement));
                     _trueStatements.Add(new ExpressionStatement(new ParameterExpression("v"+i)));
                 }
@@ -60,6 +58,10 @@ namespace Pelvedor.Scripting.Statements
 
             // Convert.ToBoolean throws on values it cannot convert, such as a non-boolean string.
             _expression.EvaluationCompleted+=delegate(object sender, ResultEventArgs e) {
+                if (e.Exception!=null) {
+                    if (ExecutionCompleted!=null) ExecutionCompleted(this, e);
+                    return;
+                }
                 bool result=Convert.ToBoolean(e.Result);
 
                 if (result) {
@@ -69,9 +71,8 @@ namespace Pelvedor.Scripting.Statements
                     if (_falseStatements!=null) {
                         ExecuteStatements(newScope, _falseStatements, 0);
                     }
-                    // When the condition is false, completion is raised with the current
-                    // evaluation value, separately from anything the false branch reports.
-                    if (ExecutionCompleted!=null) ExecutionCompleted(this, new ResultEventArgs(evaluation));
+                    // Without a false branch, completion is raised with the current evaluation value.
+                    else if (ExecutionCompleted!=null) ExecutionCompleted(this, new ResultEventArgs(evaluation));
                 }
             };
 
@@ -85,8 +86,10 @@ namespace Pelvedor.Scripting.Statements
 
         private void ExecuteStatements(Scope scope, List<Statement> statements, int i)
         {
-            if (i > statements.Count-1)
+            if (i > statements.Count-1) {
+                if (ExecutionCompleted!=null) ExecutionCompleted(this, new ResultEventArgs(evaluation));
                 return;
+            }
 
             Statement statement=statements[i];
 
@@ -101,15 +104,11 @@ namespace Pelvedor.Scripting.Statements
             statement.ExecutionCompleted+=delegate(object sender, ResultEventArgs e) {
                 i++;
 
+                // An error, or a return, ends the branch and is passed on to the enclosing runner, so
+                // a return ends the function the if stands in.
                 if (e.Exception!=null) {
-                    ReturnException re=e.Exception as ReturnException;
-                    if (re!=null) {
-                        e=new ResultEventArgs(re.Expression.Result);
-                    }
-                    else {
-                        if (ExecutionCompleted!=null) ExecutionCompleted(this, e);
-                        return;
-                    }
+                    if (ExecutionCompleted!=null) ExecutionCompleted(this, e);
+                    return;
                 }
 
                 e.Exception=null;
@@ -127,19 +126,6 @@ namespace Pelvedor.Scripting.Statements
                 statement.Execute(scope);
             }
             catch (Exception e) {
-                ReturnException re=e as ReturnException;
-                if (re!=null) {
-                    i++;
-
-                    if (i >= statements.Count) {
-                        if (ExecutionCompleted!=null) ExecutionCompleted(this, new ResultEventArgs(re.Expression.Result));
-                        return;
-                    }
-                    else {
-                        ExecuteStatements(scope, statements, i);
-                    }
-                }
-                else
                     if (ExecutionCompleted!=null) ExecutionCompleted(this, new ResultEventArgs(e));
             }
         }

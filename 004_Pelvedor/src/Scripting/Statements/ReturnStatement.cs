@@ -26,13 +26,14 @@ namespace Pelvedor.Scripting.Statements
 
         public override void Execute(Scope scope)
         {
-            // An error reported by the expression is thrown from inside the handler, so it reaches
-            // whoever raised the event.
+            // An error reported by the expression is passed on as the statement's error.
             _expression.EvaluationCompleted+=delegate(object sender, ResultEventArgs e) {
                 if (e.Exception!=null) {
-                    throw new ApplicationException("Error evaluating 'Return' Statement: "+Environment.NewLine+e.Exception.Message);
+                    if (ExecutionCompleted!=null) ExecutionCompleted(this, e);
+                    return;
                 }
-                if (ExecutionCompleted!=null) ExecutionCompleted(this, new ResultEventArgs(e.Result));
+                // The value is reported as a ReturnException, which ends the function it stands in.
+                if (ExecutionCompleted!=null) ExecutionCompleted(this, new ResultEventArgs(new ReturnException(new ConstantExpression(e.Result))));
             };
 
             try {
