@@ -17,6 +17,7 @@ namespace Pelvedor
 	namespace Scripting
 	{
 		[Preserve(AllMembers=true)]
+		[CommandMethod]
 		partial class Application : AppCommands
 		{
 			private Background background;
@@ -34,7 +35,7 @@ namespace Pelvedor
 			[ScriptMethod("Navigate")]
 			internal void Navigate(ApplicationItem item)
 			{
-
+				UIManager.NavigateTo(item.Id);
 			}
 
 			[ScriptMethod("PlayTracklist")]
@@ -251,6 +252,24 @@ namespace Pelvedor
 			[CompletedEvent("TakePictureCompleted")]
 			public void TakePicture(bool allowCropping = true)
 			{
+				// The camera where there is one, else the photo library.
+				var picker = new UIImagePickerController
+				{
+					SourceType = UIImagePickerController.IsSourceTypeAvailable(UIImagePickerControllerSourceType.Camera)
+						? UIImagePickerControllerSourceType.Camera
+						: UIImagePickerControllerSourceType.PhotoLibrary
+				};
+				picker.FinishedPickingMedia += (sender, e) =>
+				{
+					picker.DismissViewController(true, null);
+					PickerFinished(e.OriginalImage, "jpg");
+				};
+				picker.Canceled += (sender, e) => picker.DismissViewController(true, null);
+				var vc = AppDelegate.RootViewController;
+				while (vc != null && vc.PresentedViewController != null)
+					vc = vc.PresentedViewController;
+				if (vc != null)
+					vc.PresentViewController(picker, true, null);
 			}
 
 		    public event EventHandler<Pelvedor.Scripting.Internals.ResultEventArgs> TakePictureCompleted;
@@ -312,7 +331,7 @@ namespace Pelvedor
 
 			void InternalOpenWebSite(string title, string url, bool openExternal)
 			{
-
+				InternalOpenWebSite(title, url, openExternal, false);
 			}
 
 			public ExposureLevel LevelOfExposure
@@ -378,6 +397,15 @@ namespace Pelvedor
 					controller.SetMessageBody(message, true);
 				}
 
+				if (!success)
+				{
+					// No mail account: the user is told, and a listener gets the failure.
+					Debug("Error: Email failed because no mail account is set up");
+					ShowMessage("No mail account is set up on this device.");
+					if (this.MailSendCompleted != null)
+						this.MailSendCompleted(this, new Pelvedor.Scripting.Internals.ResultEventArgs(new InvalidOperationException("No mail account")) { ErrorCode = ErrorCode.ErrorSend });
+				}
+
 				if (success) 
 				{
 					var root = AppDelegate.RootViewController;
@@ -423,6 +451,7 @@ namespace Pelvedor
 			
 			void InternalPush(ApplicationItem applicationItemId)
 			{
+				UIManager.NavigateTo(applicationItemId.Id);
 			}
 			
 			void InternalOpenWebSite(string title, string url, bool openExternal, bool forceDesktop)
@@ -680,18 +709,34 @@ namespace Pelvedor
 			[System.Reflection.Obfuscation(Exclude = true)]
 			public void AddContact(string firstname, string lastname, string email, string phone)
 			{
+				var contact = new PropertyBag();
+				contact["FIRSTNAME"] = firstname;
+				contact["LASTNAME"] = lastname;
+				contact["EMAIL"] = email;
+				contact["PHONE"] = phone;
+				IoC.ServiceLocator.Get<Services.IContactsService>().Add(contact);
 			}
 			
 			[PelvedorMethod]
 			[System.Reflection.Obfuscation(Exclude = true)]
 			public void AddEvent(string eventName, string startDate, string endDate, string location, string url)
 			{
+				var record = new PropertyBag();
+				record["TITLE"] = eventName;
+				record["STARTDATE"] = startDate;
+				record["ENDDATE"] = endDate;
+				record["LOCATION"] = location;
+				record["URL"] = url;
+				IoC.ServiceLocator.Get<Services.ICalendarService>().Add(record);
 			}
 			#endregion.
 
 			[PelvedorMethod("GoHome")]
 			internal void GoHome()
 			{
+				var navigation = AppDelegate.NavigationController;
+				if (navigation != null)
+					navigation.PopToRootViewController(true);
 			}
 
 			[PelvedorMethod("GoBack")]
@@ -703,31 +748,44 @@ namespace Pelvedor
 			[PelvedorMethod("GoBack")]
 			internal void GoBack(int steps = 1)
 			{
+				// Never past the first screen.
+				var navigation = AppDelegate.NavigationController;
+				if (navigation == null)
+					return;
+				var controllers = navigation.ViewControllers;
+				var target = Math.Max(0, controllers.Length - 1 - steps);
+				if (target < controllers.Length - 1)
+					navigation.PopToViewController(controllers[target], true);
 			}
 
 			[PelvedorMethod("Goto")]
 			internal void Goto(ApplicationItem item)
 			{
+				UIManager.NavigateTo(item.Id);
 			}
 
 			[PelvedorMethod("ShowMessage")]
 			internal void ShowMessage(string message)
 			{
+				ShowMessage(Name, message);
 			}
 
 			[PelvedorMethod("ShowMessage")]
 			internal void ShowMessage(string title, string message)
 			{
+				IoC.ServiceLocator.Get<Services.IMessageService>().ShowMessage(title, message);
 			}
 
 			[PelvedorMethod("ShowAlert")]
 			internal void ShowAlert(string message)
 			{
+				ShowMessage(Name, message);
 			}
 
 			[PelvedorMethod("ShowAlert")]
 			internal void ShowAlert(string title, string message, int timeout)
 			{
+				IoC.ServiceLocator.Get<Services.IMessageService>().ShowMessage(title, message, timeout);
 			}
 			
 			#region Constructors
@@ -779,7 +837,9 @@ namespace Pelvedor
 			{
 				get
 				{
-					return 0;
+					// 0 while the device has no fix.
+					var coordinate = IoC.ServiceLocator.Get<Services.IUserLocationService>()?.GetCoordinate();
+					return coordinate.HasValue ? coordinate.Value.Latitude : 0;
 				}
 			}
 			
@@ -789,7 +849,8 @@ namespace Pelvedor
 			{
 				get
 				{
-					return 0;
+					var coordinate = IoC.ServiceLocator.Get<Services.IUserLocationService>()?.GetCoordinate();
+					return coordinate.HasValue ? coordinate.Value.Longitude : 0;
 				}
 			}
 			

@@ -99,6 +99,11 @@ namespace Pelvedor
 			return ToString ();
 		}
 
+		public object Evaluate (object context)
+		{
+			return Apply (context);
+		}
+
 		public override string ToString ()
 		{
 			Setup ();

@@ -8,6 +8,7 @@ namespace Pelvedor
     /// PelvedorMethod attribute.
     /// </summary>
     [Foundation.PreserveAttribute(AllMembers = true)]
+    [CommandMethod]
     class UICommandMethodLibrary : ICommandMethodLibrary        
     {
         public ExposureLevel LevelOfExposure
@@ -27,9 +28,8 @@ namespace Pelvedor
         [PelvedorMethod]
         internal void NavigateTo(string destination)
         {
-            // Throws if no content has a matching Value, because FirstOrDefault then yields null;
-            // the Id must also parse as a Guid.
-            Guid guid = new Guid(ContentManager.StaticContainer.ListContent.Where(c => c.Value == destination).FirstOrDefault().Id);
+            // Throws if no item has a matching Name, because FirstOrDefault then yields null.
+            Guid guid = ApplicationInfo.Current.Items.Where(c => c.Name == destination).FirstOrDefault().Id;
             this.NavigateTo(guid);
         }
 
@@ -44,10 +44,10 @@ namespace Pelvedor
         internal void NavigateTo(Guid destination, bool force)
         {
             // An unknown id is ignored silently rather than raising.
-            var item = destination.GetApplicationItem();
+            var item = ApplicationInfo.Current.Items.FirstOrDefault(i => i.Id == destination);
             if (item != null)
             {
-                item.Invoke(UIAnimationType.Default, force);
+                UIManager.NavigateTo(item.Id, force);
             }
         }
     }

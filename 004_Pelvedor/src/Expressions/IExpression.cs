@@ -6,5 +6,9 @@ namespace Pelvedor.Expressions
     /// </summary>
     interface IExpression
     {
+        /// <summary>
+        /// The value in the context (the data object a template is bound to, or null).
+        /// </summary>
+        object Evaluate(object context);
     }
 }

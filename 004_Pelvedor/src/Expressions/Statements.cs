@@ -40,13 +40,37 @@ namespace Pelvedor.Expressions
     class CommandStatement : Statement
     {
         private CommandHandler.Command command;
+        private string text;
+        private CommandHandler commandHandler;
 
+        /// <summary>
+        /// A command string ("AM:" prefix optional) run against the handler; argument values that
+        /// name a control are passed as the control the resolver gives.
+        /// </summary>
         public CommandStatement(string command, CommandHandler commandHandler, Parser.ControlResolver controlResolver)
         {
+            this.text = command;
+            this.commandHandler = commandHandler;
+            this.command = CommandHandler.Command.Parse(commandHandler, command, controlResolver);
         }
 
+        /// <summary>
+        /// Runs the command; a failing command goes to the handler's error path, not to the caller.
+        /// </summary>
         public override void Execute(object context)
         {
+            try
+            {
+                command.Invoke(context);
+            }
+            catch (System.Reflection.TargetInvocationException e)
+            {
+                commandHandler.HandleError(text, e.InnerException ?? e);
+            }
+            catch (System.Exception e)
+            {
+                commandHandler.HandleError(text, e);
+            }
         }
     }
 }

@@ -72,7 +72,11 @@ namespace Pelvedor.Scripting
                 if (name != null && scope._symbols.TryGetValue(name, out symbol))
                     return symbol;
             }
-            return null;
+            // A name no scope declares may be an object the command handler knows (Application,
+            // Device, Camera ...).
+            var handler = FindCommandHandler();
+            var known = handler == null || name == null ? null : handler.GetObject(name);
+            return known == null ? null : new VariableSymbol(name, known);
         }
 
         /// <summary>
@@ -98,9 +102,19 @@ namespace Pelvedor.Scripting
         }
 
         /// <summary>
+        /// The command library of the nearest scope's command handler that offers the command of
+        /// the name taking count arguments; null when there is none.
+        /// </summary>
+        internal object FindCommand(string name, int count = 0)
+        {
+            var handler = FindCommandHandler();
+            return handler == null ? null : handler.FindLibrary(name, count);
+        }
+
+        /// <summary>
         /// The command handler of the nearest scope that has one; null when none has.
         /// </summary>
-        internal object FindCommand(string name)
+        internal CommandHandler FindCommandHandler()
         {
             for (var scope = this; scope != null; scope = scope._parent)
             {

@@ -136,6 +136,7 @@ namespace System
 
         public string MethodName
         {
+            get { return this._methodName; }
             set { this._methodName = value; }
         }
 

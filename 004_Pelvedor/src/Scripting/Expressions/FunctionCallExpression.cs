@@ -78,10 +78,10 @@ namespace Pelvedor.Scripting.Expressions
                     statement.Execute(statement._scope ?? scope, args);
                     return;
                 }
-                target=scope.FindCommand(_name);
+                target=scope.FindCommand(_name, args.Count);
             }
 
-            var method=target==null ? null : FindMethod(target.GetType(), _name, args.Count);
+            var method=target==null ? null : CommandHandler.FindCommandMethod(target.GetType(), _name, args);
             if (method==null) {
                 NotFound(string.Format("The function '{0}' is unknown.", _fields!=null && _fields.Count > 0 ? _fields[0]+"."+_name : _name));
                 return;
@@ -92,7 +92,7 @@ namespace Pelvedor.Scripting.Expressions
                 var parameters=method.GetParameters();
                 var values=new object[parameters.Length];
                 for (int i=0; i < parameters.Length; i++)
-                    values[i]=i < args.Count ? ConvertArgument(args[i], parameters[i].ParameterType) : parameters[i].DefaultValue;
+                    values[i]=i < args.Count ? CommandHandler.ConvertArgument(args[i], parameters[i].ParameterType) : parameters[i].DefaultValue;
                 result=new ResultEventArgs(method.Invoke(target, values));
             }
             catch (TargetInvocationException e) {
@@ -102,27 +102,6 @@ namespace Pelvedor.Scripting.Expressions
                 result=new ResultEventArgs(e);
             }
             Complete(result);
-        }
-
-        /// <summary>
-        /// A method of the name that takes the number of arguments given.
-        /// </summary>
-        static MethodInfo FindMethod(Type type, string name, int count)
-        {
-            const BindingFlags flags=BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-            return type.GetMethods(flags).FirstOrDefault(m =>
-                string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase)
-                && m.GetParameters().Length >= count
-                && m.GetParameters().Skip(count).All(p => p.IsOptional));
-        }
-
-        static object ConvertArgument(object value, Type type)
-        {
-            if (value==null || type.IsInstanceOfType(value))
-                return value;
-            if (type==typeof(string))
-                return Convert.ToString(value, CultureInfo.InvariantCulture);
-            return Convert.ChangeType(value, Nullable.GetUnderlyingType(type) ?? type, CultureInfo.InvariantCulture);
         }
 
         private void NotFound(string message)

@@ -84,7 +84,7 @@ namespace Pelvedor.Scripting.Statements
 				
 				try 
 				{
-					var command = scope.FindCommand(_name);
+					var command = scope.FindCommand(_name, args.Count);
 					var possibleOverloads = command.GetType()
 												   .GetFilteredMethods<System.Reflection.MethodAttributes>(m => m.Name == _name)
 												   .Where(m => m.GetParameters().Select(p => p.ParameterType).ToArray().Overlaps(args.Select(a => a.GetType()).ToArray()));

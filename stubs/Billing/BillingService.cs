@@ -1,3 +1,4 @@
+// Stand-in of the app store's billing backend: every purchase answers unpaid.
 using System;
 
 namespace Pelvedor
@@ -6,12 +7,12 @@ namespace Pelvedor
 	/// Stand-in of the billing backend, which is not part of this build: every purchase answers
 	/// unpaid, so the features a purchase unlocks stay locked.
 	/// </summary>
-	internal static class BillingService
+	public static class BillingService
 	{
 		/// <summary>
 		/// Whether the purchase made for the given item has been paid.
 		/// </summary>
-		internal static bool IsPaid(Guid purchaseItemId)
+		public static bool IsPaid(Guid purchaseItemId)
 		{
 			return false;
 		}
