@@ -15,7 +15,7 @@ namespace Pelvedor
         /// The address a runtime descriptor is downloaded from when no application is installed.
         /// The setting PELVEDOR_RUNTIME_URL points it elsewhere, e.g. at this machine.
         /// </summary>
-        internal const string DefaultRuntimeUrl = "https://runtime.pelvedor.com/ios/runtime.json";
+        internal const string DefaultRuntimeUrl = "https://www.portal.example/runtime/runtime.json";
 
         internal static bool _message;
 
