@@ -382,8 +382,7 @@ namespace Pelvedor
 			void InternalEmail(string address, string subject, string message, string bcc)
 			{
 				MessageUI.MFMailComposeViewController controller = null;
-				// When mail cannot be sent, controller stays null and nothing is presented; no
-				// completion event is raised either.
+				// When mail cannot be sent, controller stays null and nothing is presented.
 				var success = MessageUI.MFMailComposeViewController.CanSendMail;
 				if (success)
 				{
@@ -623,8 +622,7 @@ namespace Pelvedor
 			/// </summary>
 			static ApplicationItem FindAppItem(Func<ApplicationItem, bool> match)
 			{
-				var items = ApplicationInfo.Current != null ? ApplicationInfo.Current.Items : null;
-				return items != null ? items.FirstOrDefault(match) : null;
+				return CommandHandler.FindApplicationItem(i => match(i));
 			}
 
 			void SetAppItemField(ApplicationItem appItem, string key, string value)

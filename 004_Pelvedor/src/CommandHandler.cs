@@ -78,8 +78,8 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// The object the control resolver knows by this name; null when there is no resolver or
-		/// it knows none.
+		/// The object the control resolver knows by this name, else the registered library or
+		/// script object of that name; null when there is none.
 		/// </summary>
 		public object GetObject(string name)
 		{
@@ -613,6 +613,18 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The first item of the installed application that matches, or null.
+		/// </summary>
+		internal static ApplicationItem FindApplicationItem(Predicate<ApplicationItem> match)
+		{
+			var app = Services.ContextService.Context.GetApplicationOrNull();
+			// Reading the pages loads the definition, which fills Items.
+			if (app == null || app.Pages == null || app.Items == null)
+				return null;
+			return app.Items.Find(match);
+		}
+
+		/// <summary>
 		/// The value as the parameter type: a text or Guid names an application item by its id or
 		/// name; texts become Guids, enums and numbers.
 		/// </summary>
@@ -626,10 +638,9 @@ namespace Pelvedor
 			if (type == typeof(ApplicationItem))
 			{
 				var text = Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
-				var items = ApplicationInfo.Current != null ? ApplicationInfo.Current.Items : null;
 				Guid id;
 				var isId = Guid.TryParse(text, out id);
-				var item = items == null ? null : items.Find(i => isId ? i.Id == id : string.Equals(i.Name, text, StringComparison.OrdinalIgnoreCase));
+				var item = FindApplicationItem(i => isId ? i.Id == id : string.Equals(i.Name, text, StringComparison.OrdinalIgnoreCase));
 				if (item == null)
 					throw new ArgumentException("No application item '" + text + "'");
 				return item;

@@ -28,8 +28,8 @@ namespace Pelvedor
         [PelvedorMethod]
         internal void NavigateTo(string destination)
         {
-            // Throws if no item has a matching Name, because FirstOrDefault then yields null.
-            Guid guid = ApplicationInfo.Current.Items.Where(c => c.Name == destination).FirstOrDefault().Id;
+            // Throws if no item has a matching Name, because the lookup then yields null.
+            Guid guid = CommandHandler.FindApplicationItem(c => c.Name == destination).Id;
             this.NavigateTo(guid);
         }
 
@@ -44,7 +44,7 @@ namespace Pelvedor
         internal void NavigateTo(Guid destination, bool force)
         {
             // An unknown id is ignored silently rather than raising.
-            var item = ApplicationInfo.Current.Items.FirstOrDefault(i => i.Id == destination);
+            var item = CommandHandler.FindApplicationItem(i => i.Id == destination);
             if (item != null)
             {
                 UIManager.NavigateTo(item.Id, force);

@@ -184,6 +184,70 @@ writeln(sign(-4) + "" "" + sign(0) + "" "" + sign(2))
             Assert.Empty(engine.Output);
         }
 
+        [Fact]
+        public void A_screens_script_reaches_the_command_libraries()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "pelvedor-commands-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+            foreach (var file in Directory.GetFiles(ProgramHost.SampleInstallation, "*", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(folder, file.Substring(ProgramHost.SampleInstallation.Length));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            var definition = Path.Combine(folder, "SAMPLE", "application.xml");
+            var doc = XDocument.Load(definition);
+            var home = doc.Root.Elements("page").First(e => (string)e.Attribute("name") == "Home");
+            home.Element("script").Value = "Calc.Click => {\n  Call(\"0123456789\")\n  Application.OpenWebSite(\"http://example.org/\")\n"
+                + "  FindRoute(\"52,37\", \"4,89\")\n  Navigate(\"About\")\n}";
+            doc.Save(definition);
+
+            ProgramHost.Start(folder);
+            var window = UIApplication.SharedApplication.KeyWindow;
+            var opened = UIApplication.SharedApplication.OpenedUrls.Count;
+            Tap(Find<UIButton>(window, b => b.CurrentTitle == "Calculate"));
+
+            Assert.Equal(new[] { "tel://0123456789", "http://example.org/", "http://maps.apple.com/?daddr=52.37,4.89" },
+                UIApplication.SharedApplication.OpenedUrls.Skip(opened).Select(u => u.AbsoluteString));
+            Assert.IsType<InformationViewController>(((UINavigationController)window.RootViewController).TopViewController);
+
+            // Without a mail account an email is reported as not sent.
+            var app = (AppCommands)Pelvedor.IoC.ServiceLocator.Get<CommandHandler>().GetObject("Application");
+            ErrorCode? mail = null;
+            app.MailSendCompleted += (s, e) => mail = e.ErrorCode;
+            app.Email("info@example.org", "Hi", "Hello");
+            Assert.Equal(ErrorCode.ErrorSend, mail);
+        }
+
+        [Fact]
+        public void Formatting_and_AM_commands()
+        {
+            Func<string, object, object> eval = (text, context) => Pelvedor.Expressions.Parser.ParseToExpression(text).Evaluate(context);
+            // Speeds are given in meters per second.
+            Assert.Equal("36.0", eval("AM:FormatSpeed([10],[KmPerHour])", null));
+            Assert.Equal("19.4", eval("AM:FormatSpeed([{Speed}],[Knots])", new System.Collections.Generic.Dictionary<string, object> { ["Speed"] = 10 }));
+            Assert.Equal("22.4", eval("AM:FormatSpeed([10],[MilesPerHour])", null));
+            Assert.Throws<FormatException>(() => eval("AM:FormatSpeed([10],[Furlongs])", null));
+            // Degrees, minutes and seconds both ways; other text passes through.
+            Assert.Equal("12.504167", eval("AM:DegreesToDecimal([12° 30.15'])", null));
+            Assert.Equal("12°30.15'", eval("AM:FormatDegrees([12.504167])", null));
+            Assert.Equal("-4°53.24'", eval("AM:FormatDegrees([-4.89])", null));
+            Assert.Equal("north", eval("AM:DegreesToDecimal([north])", null));
+            // Text without the prefix is its own value.
+            Assert.Equal("plain", eval("plain", null));
+            Assert.Null(eval("", null));
+
+            // A command string runs against the app's command handler.
+            ProgramHost.Start();
+            var opened = UIApplication.SharedApplication.OpenedUrls.Count;
+            eval("AM:Call([112])", null);
+            var handler = Pelvedor.IoC.ServiceLocator.Get<CommandHandler>();
+            new Pelvedor.Expressions.CommandStatement("AM:Application.OpenWebSite([http://example.org/a])", handler, null).Execute(null);
+            // An unknown command goes to the handler's error path.
+            new Pelvedor.Expressions.CommandStatement("AM:NoSuchCommand([1])", handler, null).Execute(null);
+            Assert.Equal(new[] { "tel://112", "http://example.org/a" },
+                UIApplication.SharedApplication.OpenedUrls.Skip(opened).Select(u => u.AbsoluteString));
+        }
+
         class ResultEventArgsCapture
         {
             internal Pelvedor.Scripting.Internals.ResultEventArgs Last;
