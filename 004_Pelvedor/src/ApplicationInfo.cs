@@ -225,6 +225,18 @@ namespace Pelvedor
 		[XmlIgnore]
 		internal List<ApplicationItem> Items { get; set; }
 
+		List<Services.ApplicationUserAccountLoginProvider> loginProviders = new List<Services.ApplicationUserAccountLoginProvider>();
+
+		/// <summary>
+		/// The external login providers of the application; each read gets its own copy.
+		/// </summary>
+		[XmlIgnore]
+		internal List<Services.ApplicationUserAccountLoginProvider> CurrentApplicationUserAccountLoginProvider
+		{
+			get { return new List<Services.ApplicationUserAccountLoginProvider>(loginProviders); }
+			set { loginProviders = value ?? new List<Services.ApplicationUserAccountLoginProvider>(); }
+		}
+
 		/// <summary>
 		/// The folder that holds the installed files of the application, below the installation
 		/// path; ends in a path separator.

@@ -14,5 +14,12 @@ namespace Pelvedor
         /// Length of a control's pulse, from invisible back to fully visible.
         /// </summary>
         internal const double pulseAnimationDurationInSeconds = 0.5;
+
+        /// <summary>
+        /// Ids of the login providers the account service always offers.
+        /// </summary>
+        internal const string LoginProviderIdEmail = "email";
+        internal const string LoginProviderIdFacebook = "facebook";
+        internal const string LoginProviderIdTwitter = "twitter";
     }
 }

@@ -228,6 +228,7 @@ namespace Pelvedor.Tests
             Assert.IsType<CMSDataService>(ServiceLocator.Get<ICMSDataService>());
             Assert.IsType<ExternalCMSDataService>(ServiceLocator.Get<IExternalCMSDataService>());
             Assert.IsType<NewsletterService>(ServiceLocator.Get<INewsletterService>());
+            Assert.IsType<ApplicationUserAccountService>(ServiceLocator.Get<IApplicationUserAccountService>());
         }
     }
 }

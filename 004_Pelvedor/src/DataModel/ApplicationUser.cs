@@ -40,6 +40,7 @@ namespace Pelvedor.DataModel {
         }
 
         public string Token {
+            get { return token; }
             set {
                 token = value;
             }

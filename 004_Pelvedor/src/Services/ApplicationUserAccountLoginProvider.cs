@@ -25,5 +25,9 @@ namespace Pelvedor.Services
 		public string Name { [MethodImpl(MethodImplOptions.NoInlining)] set { name = value; } }
 		public string DisplayName { [MethodImpl(MethodImplOptions.NoInlining)] set { displayName = value; } }
 		public string IconUrl { [MethodImpl(MethodImplOptions.NoInlining)] set { iconUrl = value; } }
+
+		public string Id { get; set; }
+		public Environment.LoginProvider LoginProvider { get; set; }
+		public int Sequence { get; set; }
 	}
 }

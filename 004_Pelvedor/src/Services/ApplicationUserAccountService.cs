@@ -2,8 +2,9 @@ using System;
 using System.Diagnostics;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
+using System.Threading.Tasks;
 
-using Pelvedor.Environment;
 using Pelvedor.DataModel;
 
 using Foundation;
@@ -22,7 +23,7 @@ class ApplicationUserAccountService: IApplicationUserAccountService
 	readonly IPelvedorUsageService? pelvedorUsageService;
 	ReadOnlyCollection<ApplicationUserAccountLoginProvider>? supportedLoginProviders = null;
 
-	protected CoffeeEncryption CurrentUserCrypto => ApplicationContext.Current.CurrentEnvironment.CurrentUser.Crypto;
+	protected CoffeeEncryption CurrentUserCrypto => new CoffeeEncryption (ContextService.Context.GetCurrentUser ()?.Token ?? string.Empty);
 
 	public ReadOnlyCollection<ApplicationUserAccountLoginProvider>? SupportedLoginProviders
 	{
@@ -63,20 +64,20 @@ class ApplicationUserAccountService: IApplicationUserAccountService
 		var providers = new List<ApplicationUserAccountLoginProvider> {
 			new ApplicationUserAccountLoginProvider {
 				Id = Constants.LoginProviderIdEmail,
-				LoginProvider = LoginProviderType.Email,
-				Name = Strings.GetLocalizedString (Environment.Environment.GlobalDevelopmentLanguage, StringIdLoginProviders.Email),
+				LoginProvider = Environment.LoginProvider.PelveDor,
+				Name = Strings.GetLocalizedString (Strings.DevelopmentLanguage, StringIdLoginProviders.Email),
 				Sequence = 0
 			},
 			new ApplicationUserAccountLoginProvider {
 				Id = Constants.LoginProviderIdFacebook, 
-				LoginProvider = LoginProviderType.Facebook,
-				Name = Strings.GetLocalizedString (Environment.Environment.GlobalDevelopmentLanguage, StringIdLoginProviders.Facebook),
+				LoginProvider = Environment.LoginProvider.Facebook,
+				Name = Strings.GetLocalizedString (Strings.DevelopmentLanguage, StringIdLoginProviders.Facebook),
 				Sequence = 1
 			},
 			new ApplicationUserAccountLoginProvider {
 				Id = Constants.LoginProviderIdTwitter, 
-				LoginProvider = LoginProviderType.Twitter,
-				Name = Strings.GetLocalizedString (Environment.Environment.GlobalDevelopmentLanguage, StringIdLoginProviders.Twitter),
+				LoginProvider = Environment.LoginProvider.Twitter,
+				Name = Strings.GetLocalizedString (Strings.DevelopmentLanguage, StringIdLoginProviders.Twitter),
 				Sequence = 2
 			}
 		};
@@ -84,7 +85,7 @@ class ApplicationUserAccountService: IApplicationUserAccountService
 		var managedProviders  = new List<ApplicationUserAccountLoginProvider> ();
 
 		foreach (var provider in providers) {
-			if (provider.LoginProvider == LoginProviderType.Email) {
+			if (provider.LoginProvider == Environment.LoginProvider.PelveDor) {
 				managedProviders.Add (provider);
 				continue;
 			}
@@ -110,7 +111,7 @@ class ApplicationUserAccountService: IApplicationUserAccountService
 	void ShowUserLoginControllerPopup (ApplicationInfo? application, bool allowUserToCancelLogin, string? loginContext = null)
 	{
 		// Only show if the current environment has already created a directory that the user may use to persist data that we store
-		if (!ApplicationContext.Current.CurrentEnvironment.CurrentUserFolderIsCreated) {
+		if (!Directory.Exists (ContextService.Context.CurrentApplicationUserFolder)) {
 			Debug.Print ("Current environment not yet initialized.");
 			return;
 		}
@@ -139,7 +140,7 @@ class ApplicationUserAccountService: IApplicationUserAccountService
 
 	private void HandleApplicationChanged (object? s, ApplicationChangedEventArgs e)
 	{
-		ReadSupportedLoginProviders (e.NewApplicationInfo);
+		ReadSupportedLoginProviders (e.NewApplication);
 	}
 
 	void PostLoginActivity (string? jsonString)
@@ -150,6 +151,122 @@ class ApplicationUserAccountService: IApplicationUserAccountService
 				Debug.Print ("Failed to post login activity because: " + (response ?? "No response returned"));
 			}
 		});
+	}
+
+	/// <summary>
+	/// No sign-in service is reachable here: every call that needs it fails with this reason.
+	/// </summary>
+	const string NoSignInService = "no sign-in service";
+
+	public ApplicationUserAccountChangePasswordResult ChangePassword (string currentPassword, string newPassword)
+	{
+		Debug.Print ("Failed to change password because: " + NoSignInService);
+		return new ApplicationUserAccountChangePasswordResult { Success = false, FailureReason = NoSignInService };
+	}
+
+	public Task<bool> ChangePasswordAsync (string reason)
+	{
+		Debug.Print ("Failed to change password (" + reason + ") because: " + NoSignInService);
+		return Task.FromResult (false);
+	}
+
+	public Task<ApplicationUserAccountChangePasswordResult> ChangePasswordAsync (string currentPassword, string newPassword)
+	{
+		return Task.Run (() => ChangePassword (currentPassword, newPassword));
+	}
+
+	public bool HasRequiredAuthorizationLevel (Environment.AuthorizationLevel requiredAuthorizationLevel)
+	{
+		var currentLevel = ContextService.Context.GetCurrentUser ()?.Level ?? Environment.AuthorizationLevel.Unauthorized;
+		return currentLevel >= requiredAuthorizationLevel;
+	}
+
+	public bool IsInRole (Environment.AuthorizationLevel requiredAuthorizationLevel, bool allowUserToCancelLogin = true, string loginContext = "application")
+	{
+		if (HasRequiredAuthorizationLevel (requiredAuthorizationLevel))
+			return true;
+
+		var application = ContextService.Context.GetApplicationOrNull ();
+		if (application != null)
+			ShowLoginPopup (application, allowUserToCancelLogin, loginContext);
+		return false;
+	}
+
+	public Task<bool> IsInRoleAsync (Environment.AuthorizationLevel requiredAuthorizationLevel, bool allowUserToCancelLogin = true, string loginContext = "application")
+	{
+		return Task.Run (() => IsInRole (requiredAuthorizationLevel, allowUserToCancelLogin, loginContext));
+	}
+
+	public Environment.LoginResult Login (string emailAddress, string password)
+	{
+		Debug.Print ("Failed to log in because: " + NoSignInService);
+		return Environment.LoginResult.Failed;
+	}
+
+	public Task<Environment.LoginResult> LoginAsync (string emailAddress, string password)
+	{
+		return Task.Run (() => Login (emailAddress, password));
+	}
+
+	public Environment.LoginResult LoginWithExternalProvider (ApplicationUserAccountLoginProvider provider, ApplicationItem requestingApplicationItem)
+	{
+		Debug.Print ("Failed to log in with an external provider because: " + NoSignInService);
+		return Environment.LoginResult.Failed;
+	}
+
+	public Task<Environment.LoginResult> LoginWithExternalProviderAsync (ApplicationUserAccountLoginProvider provider, ApplicationItem requestingApplicationItem)
+	{
+		return Task.Run (() => LoginWithExternalProvider (provider, requestingApplicationItem));
+	}
+
+	public Environment.LoginResult LogOff ()
+	{
+		Debug.Print ("Failed to log off because: " + NoSignInService);
+		return Environment.LoginResult.Failed;
+	}
+
+	public Task<Environment.LoginResult> LogOffAsync ()
+	{
+		return Task.Run (() => LogOff ());
+	}
+
+	public bool ResetPassword (string emailAddress)
+	{
+		Debug.Print ("Failed to reset password because: " + NoSignInService);
+		return false;
+	}
+
+	public Task<bool> ResetPasswordAsync (string emailAddress)
+	{
+		return Task.Run (() => ResetPassword (emailAddress));
+	}
+
+	public bool SignUp (string emailAddress, string password, string fullName, string phoneNumber, Action<int, string, string> onError)
+	{
+		CallErrorHandler (onError, 0, "Sign up failed", NoSignInService);
+		return false;
+	}
+
+	public Task<bool> SignUpAsync (string emailAddress, string password, string fullName, string phoneNumber, Action<int, string, string> onError)
+	{
+		return Task.Run (() => SignUp (emailAddress, password, fullName, phoneNumber, onError));
+	}
+
+	public bool Verify (string verifiationCode, Action<int, string, string> onError)
+	{
+		CallErrorHandler (onError, 0, "Verification failed", NoSignInService);
+		return false;
+	}
+
+	public Task<bool> VerifyAsync (string verificationCode, Action<int, string, string> onError)
+	{
+		return Task.Run (() => Verify (verificationCode, onError));
+	}
+
+	public bool UpdateUserProfile (string name, string email, string phonenumber)
+	{
+		Debug.Print ("Failed to update the user profile because: " + NoSignInService);
+		return false;
 	}
 	#endregion // Instance methods
 }
