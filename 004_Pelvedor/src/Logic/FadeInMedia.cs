@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 
 using Pelvedor.Scripting;
-using Pelvedor.IoC;
-using Pelvedor.Services;
 
 namespace Pelvedor.Logic
 {
@@ -23,16 +21,11 @@ namespace Pelvedor.Logic
 
         public override void Execute(Scope scope, Action<object> callback)
         {
-            var audio = ServiceLocator.Get<IAudioService>();
-            if (audio == null)
+            WithAudio("FadeIn", callback, audio =>
             {
-                LogicEngine.ScriptError("FadeIn: there is no audio service");
-                callback?.Invoke(false);
-                return;
-            }
-            if (!audio.IsPlaying)
-                audio.Play();
-            callback?.Invoke(audio.IsPlaying);
+                if (!audio.IsPlaying)
+                    audio.Play();
+            });
         }
     }
 }

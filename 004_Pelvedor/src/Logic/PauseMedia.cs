@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 
 using Pelvedor.Scripting;
-using Pelvedor.IoC;
-using Pelvedor.Services;
 
 namespace Pelvedor.Logic
 {
@@ -23,15 +21,7 @@ namespace Pelvedor.Logic
 
         public override void Execute(Scope scope, Action<object> callback)
         {
-            var audio = ServiceLocator.Get<IAudioService>();
-            if (audio == null)
-            {
-                LogicEngine.ScriptError("Pause: there is no audio service");
-                callback?.Invoke(false);
-                return;
-            }
-            audio.Pause();
-            callback?.Invoke(audio.IsPlaying);
+            WithAudio("Pause", callback, audio => audio.Pause());
         }
     }
 }

@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 
 using Pelvedor.Scripting;
-using Pelvedor.IoC;
-using Pelvedor.Services;
 
 namespace Pelvedor.Logic
 {
     /// <summary>
-    /// Restarts the application.
+    /// Restarts the media from its beginning.
     /// </summary>
     internal class Restart : Statement
     {
@@ -23,16 +21,11 @@ namespace Pelvedor.Logic
 
         public override void Execute(Scope scope, Action<object> callback)
         {
-            var audio = ServiceLocator.Get<IAudioService>();
-            if (audio == null)
+            WithAudio("Restart", callback, audio =>
             {
-                LogicEngine.ScriptError("Restart: there is no audio service");
-                callback?.Invoke(false);
-                return;
-            }
-            audio.Stop();
-            audio.Play();
-            callback?.Invoke(audio.IsPlaying);
+                audio.Stop();
+                audio.Play();
+            });
         }
     }
 }

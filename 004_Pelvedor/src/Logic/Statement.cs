@@ -27,6 +27,23 @@ namespace Pelvedor.Logic
         public abstract void Execute(Scope scope, Action<object> callback);
 
         /// <summary>
+        /// Runs action on the app's audio service and reports whether it is playing afterwards;
+        /// without an audio service the statement named name reports that and answers false.
+        /// </summary>
+        internal static void WithAudio(string name, Action<object> callback, Action<Services.IAudioService> action)
+        {
+            var audio = IoC.ServiceLocator.Get<Services.IAudioService>();
+            if (audio == null)
+            {
+                LogicEngine.ScriptError(name + ": there is no audio service");
+                callback?.Invoke(false);
+                return;
+            }
+            action(audio);
+            callback?.Invoke(audio.IsPlaying);
+        }
+
+        /// <summary>
         /// Runs the statements one after another, each starting from the previous one's callback,
         /// and reports the last one's result; statements that could not be parsed (null) are left
         /// out.
