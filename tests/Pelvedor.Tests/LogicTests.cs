@@ -18,13 +18,7 @@ namespace Pelvedor.Tests
         /// </summary>
         static string InstallWithLogic(string logic)
         {
-            var folder = Path.Combine(Path.GetTempPath(), "pelvedor-logic-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
-            foreach (var file in Directory.GetFiles(ProgramHost.SampleInstallation, "*", SearchOption.AllDirectories))
-            {
-                var target = Path.Combine(folder, file.Substring(ProgramHost.SampleInstallation.Length));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
+            var folder = ProgramHost.CopySample("pelvedor-logic-");
             var definition = Path.Combine(folder, "SAMPLE", "application.xml");
             var doc = XDocument.Load(definition);
             doc.Root.Element("logic")?.Remove();

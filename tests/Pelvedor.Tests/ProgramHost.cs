@@ -13,6 +13,21 @@ namespace Pelvedor.Tests
     {
         internal static string SampleInstallation => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "runtime") + Path.DirectorySeparatorChar;
 
+        /// <summary>
+        /// A copy of the sample installation in a new temporary folder, for a test to change.
+        /// </summary>
+        internal static string CopySample(string prefix)
+        {
+            var folder = Path.Combine(Path.GetTempPath(), prefix + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+            foreach (var file in Directory.GetFiles(SampleInstallation, "*", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(folder, file.Substring(SampleInstallation.Length));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            return folder;
+        }
+
         internal static string Start(string installation = null, int idleMilliseconds = 200)
         {
             ContextService.Context.InstallationPath = installation ?? SampleInstallation;

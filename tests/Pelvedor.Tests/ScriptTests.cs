@@ -82,13 +82,7 @@ namespace Pelvedor.Tests
         [Fact]
         public void A_widget_screen_reads_its_items_script_when_it_opens()
         {
-            var folder = Path.Combine(Path.GetTempPath(), "pelvedor-script-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
-            foreach (var file in Directory.GetFiles(ProgramHost.SampleInstallation, "*", SearchOption.AllDirectories))
-            {
-                var target = Path.Combine(folder, file.Substring(ProgramHost.SampleInstallation.Length));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
+            var folder = ProgramHost.CopySample("pelvedor-script-");
             var definition = Path.Combine(folder, "SAMPLE", "application.xml");
             var doc = System.Xml.Linq.XDocument.Load(definition);
             var about = doc.Root.Elements("page").Elements("item").First(e => (string)e.Attribute("name") == "About");
@@ -187,13 +181,7 @@ writeln(sign(-4) + "" "" + sign(0) + "" "" + sign(2))
         [Fact]
         public void A_screens_script_reaches_the_command_libraries()
         {
-            var folder = Path.Combine(Path.GetTempPath(), "pelvedor-commands-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
-            foreach (var file in Directory.GetFiles(ProgramHost.SampleInstallation, "*", SearchOption.AllDirectories))
-            {
-                var target = Path.Combine(folder, file.Substring(ProgramHost.SampleInstallation.Length));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
+            var folder = ProgramHost.CopySample("pelvedor-commands-");
             var definition = Path.Combine(folder, "SAMPLE", "application.xml");
             var doc = XDocument.Load(definition);
             var home = doc.Root.Elements("page").First(e => (string)e.Attribute("name") == "Home");

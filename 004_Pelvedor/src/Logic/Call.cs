@@ -23,10 +23,18 @@ namespace Pelvedor.Logic
             this.statements = statements;
         }
 
+        /// <summary>
+        /// The digits and plus signs of text, the part a tel: link dials.
+        /// </summary>
+        internal static string PhoneNumber(string text)
+        {
+            return new string((text ?? "").Where(c => char.IsDigit(c) || c == '+').ToArray());
+        }
+
         public override void Execute(Scope scope, Action<object> callback)
         {
             // The target is a phone number; the phone app is asked to call it.
-            var number = new string((target ?? "").Where(c => char.IsDigit(c) || c == '+').ToArray());
+            var number = PhoneNumber(target);
             if (number.Length == 0)
                 LogicEngine.ScriptError("Call: {0} is no phone number", target);
             else

@@ -27,7 +27,7 @@ namespace Pelvedor.Logic
             // The number is the element's first child, or its number attribute; names in the data stand
             // for their values.
             var text = xml.Elements().FirstOrDefault()?.Value ?? (string)xml.Attribute("number");
-            var number = new string((LogicValues.Text(LogicValues.Data.TryGetValue(text ?? "", out var v) ? v : text) ?? "").Where(c => char.IsDigit(c) || c == '+').ToArray());
+            var number = Call.PhoneNumber(LogicValues.Text(LogicValues.Data.TryGetValue(text ?? "", out var v) ? v : text));
             if (number.Length == 0)
             {
                 LogicEngine.ScriptError("CallPhoneNumber: no phone number");
