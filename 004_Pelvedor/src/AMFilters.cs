@@ -53,7 +53,7 @@ namespace Pelvedor
         /// </summary>
         HashSet<string> filterValues;
 
-        public Pelvedor.DataModel.AMDataTable DataTable
+        public CMSList DataTable
         {
             get
             {
@@ -108,7 +108,7 @@ namespace Pelvedor
             var filtered = DataTable.Where(this.foreignFilter.Function);
             var ids = from listItem in filtered
                 orderby listItem.Id descending
-                select listItem.Id;
+                select listItem.Id.ToString();
             filterValues = new HashSet<string>(ids.ToList());
         }
 

@@ -10,7 +10,6 @@ using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.IO;
-using Pelvedor.Utils;
 
 namespace Pelvedor
 {
@@ -31,7 +30,7 @@ namespace Pelvedor
 		string UsagePath
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get { return Path.Combine(Pathfinder.Current.StoragePath, "usage.csv"); }
+			get { return Path.Combine(StoragePath, "usage.csv"); }
 		}
 
 
@@ -155,9 +154,289 @@ namespace Pelvedor
 		string currentlog;
 		ExternalAnalytics externals;
 
-		static IApplicationService applicationService = new ApplicationService();
+		static IApplicationService applicationService { get { return IoC.ServiceLocator.Get<IApplicationService>(); } }
 
 		long timeOffset;
+
+		// Items whose first view forced a flush.
+		static HashSet<Guid> ViewUsed = new HashSet<Guid>();
+
+		// Seconds of one stretch of use that are counted at most.
+		const int MaxIdleTime = 300;
+
+		static readonly TimeSpan maxUploadInterval = TimeSpan.FromMinutes(5);
+
+		// A device signs on once per run unless oneshot asks for every session.
+		bool oneshot;
+		static bool done;
+
+		// The saved table whose upload is still queued (its .json twin).
+		string savedFile;
+
+		ApplicationInfo applicationInfo;
+		string name;
+		string bundleIdentifier;
+		int version;
+		string tag;
+		AnalyticsMode mode;
+		string server;
+		string environment;
+		Guid serverId;
+		string oSVersion;
+
+		public int FlushInterval { get; set; }
+
+		public string UsageInformation { get; set; }
+
+		public bool UserActive { get; set; }
+
+		public string Name { get { return name; } }
+
+		public ApplicationInfo ApplicationInfo { get { return applicationInfo; } }
+
+		public string BundleIdentifier { get { return bundleIdentifier; } }
+
+		public int Version { get { return version; } }
+
+		public string Tag { get { return tag; } }
+
+		public AnalyticsMode Mode { get { return mode; } }
+
+		public string OSVersion { get { return oSVersion; } }
+
+		public string Platform { get; set; }
+
+		public string Server { get { return server; } }
+
+		public string Environment { get { return environment; } }
+
+		public string Client { get; set; }
+
+		public DateTime StartDateTime { get; set; } = DateTime.Now;
+
+		// Seconds since the session started.
+		public int SessionTime
+		{
+			get { return (int)(DateTime.Now - StartDateTime).TotalSeconds; }
+		}
+
+		// Analytics follow the switch the last deployment gave the application.
+		static AnalyticsMode DefaultMode
+		{
+			get { return ContextService.Context.AnalyticsEnabled ? AnalyticsMode.Local : AnalyticsMode.None; }
+		}
+
+		// The folder the usage tables, upload files and logs are kept in.
+		static string StoragePath
+		{
+			get
+			{
+				var path = Path.Combine(ContextService.Context.CacheLocation, "Usage");
+				Directory.CreateDirectory(path);
+				return path;
+			}
+		}
+
+		static ApplicationInfo CurrentApplication
+		{
+			get { return ContextService.Context.GetApplicationOrNull(); }
+		}
+
+		static Guid CurrentItemId
+		{
+			get
+			{
+				var service = applicationService as ApplicationService;
+				return service != null && service.CurrentApplicationItem != null ? service.CurrentApplicationItem.Id : Guid.Empty;
+			}
+		}
+
+		// The root item of the application in front.
+		static Guid LocalApplicationItemId
+		{
+			get
+			{
+				var app = CurrentApplication;
+				return app != null && app.VisualRoot != null ? app.VisualRoot.Id : Guid.Empty;
+			}
+		}
+
+		static string DeviceId
+		{
+			get
+			{
+				var id = UIKit.UIDevice.CurrentDevice.IdentifierForVendor;
+				return id != null ? id.AsString() : string.Empty;
+			}
+		}
+
+		// A timing is in range when the clock did not go back and the seconds fit TimeSpent.
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static bool ValidTiming(DateTime lastSeen)
+		{
+			var seconds = (DateTime.Now - lastSeen).TotalSeconds;
+			return seconds >= 0 && seconds < int.MaxValue;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static DataTable AnalyticsSchema()
+		{
+			var table = new DataTable("usage");
+			table.Columns.Add("date", typeof(DateTime));
+			table.Columns.Add("sessiontime", typeof(int));
+			table.Columns.Add("actiongroup", typeof(byte));
+			table.Columns.Add("action", typeof(byte));
+			table.Columns.Add("guid", typeof(Guid));
+			table.Columns.Add("widget", typeof(Guid));
+			table.Columns.Add("kv", typeof(string));
+			table.Columns.Add("extra", typeof(string));
+			table.Columns.Add("time_spent", typeof(int));
+			table.Columns.Add("isclick", typeof(bool));
+			table.Columns.Add("zoom", typeof(double));
+			// The row number: rows with a time above the count at the last flush are new.
+			var time = table.Columns.Add("time", typeof(int));
+			time.AutoIncrement = true;
+			time.AutoIncrementSeed = 1;
+			time.AutoIncrementStep = 1;
+			table.Columns.Add("content", typeof(string));
+			return table;
+		}
+
+		// Adds a row of the given kind with the named values; returns its row number.
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		int SaveContent(string content, params KeyValuePair<string, object>[] values)
+		{
+			lock (TableLock)
+			{
+				if (dt == null)
+					dt = AnalyticsSchema();
+				var row = dt.NewRow();
+				row["date"] = DateTime.Now;
+				row["sessiontime"] = SessionTime;
+				row["content"] = content;
+				foreach (var value in values)
+					row[value.Key] = value.Value ?? DBNull.Value;
+				dt.Rows.Add(row);
+				return (int)row["time"];
+			}
+		}
+
+		// Keeps the table for a replay and queues the usage for upload under the same name.
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void SaveContent(DataTable table, Action<string> saved, string json)
+		{
+			var name = "usage" + Guid.NewGuid();
+			table.WriteXml(Path.Combine(StoragePath, name + ".xml"), XmlWriteMode.WriteSchema);
+			File.WriteAllText(Path.Combine(StoragePath, name + ".json"), json);
+			lock (Analytics.UploadLock)
+				Analytics.pendingUploads.Add(name + ".json");
+			saved(name + ".xml");
+		}
+
+		// Only the newest saved table is kept; each upload carries all rows.
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void WriteSaveInfo(string file)
+		{
+			var old = savedFile;
+			savedFile = file;
+			if (old != null && old != file)
+				File.Delete(Path.Combine(StoragePath, old));
+		}
+
+		// When the app goes to the background, record hands over the saved table whose upload
+		// is still queued.
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void GetMissing(string json, Action<string> record)
+		{
+			if (json == null)
+				return;
+			ContextService.Context.CustomSignal += delegate(Signals signal)
+			{
+				var file = savedFile;
+				if (signal != Signals.ApplicationDidEnterBackground || file == null)
+					return;
+				if (File.Exists(Path.Combine(StoragePath, Path.ChangeExtension(file, ".json"))))
+					record(file);
+			};
+		}
+
+		// Posts usage to the usage server of the last deployment on the thread pool; done gets the
+		// server's answer. Without a server or on failure nothing is called and the file stays queued.
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static void PostActions(string application, bool developer, string content, Action<string> done)
+		{
+			var url = ContextService.Context.ApplicationUsageUrl;
+			if (string.IsNullOrEmpty(url))
+				return;
+			ThreadPool.QueueUserWorkItem(delegate
+			{
+				try
+				{
+					using (var client = new System.Net.WebClient())
+					{
+						client.Headers[System.Net.HttpRequestHeader.ContentType] = "application/json";
+						var status = client.UploadString(url.TrimEnd('/') + "/actions?application=" + Uri.EscapeDataString(application ?? "") + "&developer=" + developer, content);
+						done(status);
+					}
+				}
+				catch (Exception exc)
+				{
+					Debug.WriteLine(exc);
+				}
+			});
+		}
+
+		// Signs the device on with the usage server; true once the server took it.
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static bool ActivateUplink(string application, string device)
+		{
+			var url = ContextService.Context.ApplicationUsageUrl;
+			if (string.IsNullOrEmpty(url))
+				return false;
+			try
+			{
+				using (var client = new System.Net.WebClient())
+					client.UploadString(url.TrimEnd('/') + "/activate?application=" + Uri.EscapeDataString(application ?? "") + "&device=" + Uri.EscapeDataString(device ?? ""), string.Empty);
+				return true;
+			}
+			catch (Exception exc)
+			{
+				Debug.WriteLine(exc);
+				return false;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static int OnDeviceLanguageCount()
+		{
+			var service = applicationService;
+			if (service == null)
+				return 0;
+			return service.InstalledApplications.Values.Where(a => !a.IsDeleted).Select(a => a.DefaultLanguage).Distinct().Count();
+		}
+
+		// Files of the installation with one of the extensions.
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		static int OnDeviceFileCount(params string[] extensions)
+		{
+			var path = ContextService.Context.InstallationPath;
+			if (!Directory.Exists(path))
+				return 0;
+			return Directory.EnumerateFiles(path, "*", SearchOption.AllDirectories)
+				.Count(f => extensions.Contains(Path.GetExtension(f).ToLowerInvariant()));
+		}
+
+		// An event a screen reports: what happened, the reporting class, the event and its details.
+		// Dropped while analytics are off or not set up.
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		internal static void TraceEvent(string description, string source, string name, Foundation.NSDictionary details = null)
+		{
+			var a = Current;
+			if (DefaultMode == AnalyticsMode.None || a == null)
+				return;
+			a.AddAtomic((byte)Actions.Unknown, (byte)ActionGroups.Functionality, CurrentItemId, null, name,
+			            source + ": " + description + (details != null ? " " + details : ""));
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void StartItem(string category, string key, Guid? ApplicationItemId = null, Func<DurationInfo> create = null)
@@ -254,7 +533,7 @@ namespace Pelvedor
 				// instead of adding the elapsed time.
 				if (!ValidTiming(d.LastSeen))
 				{
-					TraceService.Default.WriteLine("closing {0} {1} {2}", category, key, DateTime.Now - d.LastSeen);
+					Debug.WriteLine("closing {0} {1} {2}", category, key, DateTime.Now - d.LastSeen);
 					d.TimeSpent = int.MaxValue;
 				}
 				else
@@ -283,28 +562,29 @@ namespace Pelvedor
 			sessionId = SaveContent("session");
 			this.externals = new ExternalAnalytics(this);
 
-			lock (Pathfinder.Current.ApplicationItemTable.ItemChangedLock)
-				Pathfinder.Current.ApplicationItemTable.ItemChanged += HandleApplicationItemChanged;
+			lock (ContextService.Context.GetDataBaseObject("ApplicationItemChanged"))
+				if (applicationService is ApplicationService service)
+					service.CurrentApplicationItemChanged += HandleApplicationItemChanged;
 
 			// Usage saved by an earlier run is replayed into the table. The usage file is deleted
 			// only after the replay succeeds, so a failure leaves it in place for the next start.
 			if (File.Exists(UsagePath))
 			{
-				Trace("Usage detected {0}", UsagePath);
+				Debug.TraceFormat("Usage detected {0}", UsagePath);
 				try
 				{
-					if (AnalyticsMode.Default != AnalyticsMode.None)
+					if (DefaultMode != AnalyticsMode.None)
 					{
 						var content = JObject.Parse(File.ReadAllText(UsagePath));
 						var appid = (string)content["id"];
 						var file = (string)content["data"];
 						{
 							ApplicationInfo info;
-							if (applicationService.GetApplicationInfo(appid, out info))
+							if (applicationService.InstalledApplications.TryGetValue(appid, out info))
 							{
 								Setup(info);
-								Trace("Usage replayed on {0} with {1} bytes", appid, file.Length);
-								dt.ReadXml(Path.Combine(Pathfinder.Current.StoragePath, file));
+								Debug.TraceFormat("Usage replayed on {0} with {1} bytes", appid, file.Length);
+								dt.ReadXml(Path.Combine(StoragePath, file));
 								File.Delete(UsagePath);
 							}
 						}
@@ -312,24 +592,27 @@ namespace Pelvedor
 				}
 				catch (Exception exc)
 				{
-					TraceService.Default.WriteLine(exc);
+					Debug.WriteLine(exc);
 				}
 			}
+			// Without a replay, usage is kept for the application in front.
+			if (Current == null && CurrentApplication != null)
+				Setup(CurrentApplication);
 			// The callback records which data file still has to be sent. If it returns the current
 			// Json unchanged, nothing is written.
-			applicationService.GetMissing(this.Json, delegate(string content)
+			GetMissing(this.Json, delegate(string content)
 			{
 				if (this.Json == content)
 					return;
-				if (AnalyticsMode.Default != AnalyticsMode.None)
+				if (DefaultMode != AnalyticsMode.None)
 				{
-					Trace("Usage recorded to UsagePath", this.Json.Length, UsagePath);
+					Debug.TraceFormat("Usage recorded to UsagePath", this.Json.Length, UsagePath);
 
-					File.WriteAllText(UsagePath, new JObject { { "id", Pathfinder.Current.ApplicationItemTable.Application.Id }, { "data", content } }.ToString());
+					File.WriteAllText(UsagePath, new JObject { { "id", ContextService.Context.DrawingNumber }, { "data", content } }.ToString());
 				}
 				else
 				{
-					Trace("Removed UsagePath", this.Json.Length, UsagePath);
+					Debug.TraceFormat("Removed UsagePath", this.Json.Length, UsagePath);
 					File.Delete(UsagePath);
 				}
 			});
@@ -340,23 +623,21 @@ namespace Pelvedor
 		{
 			// Only moves to a different item that has a non-empty parent are handled. Each Media,
 			// Single or Section item forces a flush the first time it is viewed.
-			if (e.OldApplicationItem != null && e.NewApplicationItemId != e.OldApplicationItem.Id)
+			if (e.OldApplicationItem != null && e.NewApplicationItem != null && e.NewApplicationItem.Id != e.OldApplicationItem.Id)
 			{
-				ApplicationItem newApplicationItem;
-				if (!Pathfinder.Current.ApplicationItemTable.TryGetApplicationItem(e.NewApplicationItemId, out newApplicationItem))
-					return;
+				var newApplicationItem = e.NewApplicationItem;
 				var item = e.OldApplicationItem;
-				lock (Pelvedor.UsageAnalyzer.ViewUsed)
+				lock (ViewUsed)
 				{
-					if (e.OldApplicationItem is Media || e.OldApplicationItem is Single || e.OldApplicationItem is Section)
-						switch (newApplicationItem.FkParentId)
+					if (item.Type == "Media" || item.Type == "Single" || item.Type == "Section")
+						switch (newApplicationItem.ParentID?.ToString())
 						{
 							case null:
 							case "":
 							case "NULL":
 								break;
 							default:
-								if (UsageAnalyzer.ViewUsed.Add(item.Id))
+								if (ViewUsed.Add(item.Id))
 									Flush(true);
 								break;
 						}
@@ -367,7 +648,7 @@ namespace Pelvedor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void UploadPending()
 		{
-			if (Pathfinder.Current.ApplicationInfo != null && this.Json != null)
+			if (CurrentApplication != null && this.Json != null)
 			{
 				var json = this.Json;
 
@@ -377,15 +658,15 @@ namespace Pelvedor
 				{
 					var file = pendingUploads [0];
 					pendingUploads.RemoveAt(0);
-					File.Delete(Path.Combine(Pathfinder.Current.StoragePath, file));
+					File.Delete(Path.Combine(StoragePath, file));
 				}
 
 				foreach (var file in pendingUploads)
 				{
-					TraceService.Default.WriteLine("uploading {0}", Path.Combine(Pathfinder.Current.StoragePath, file));
-					applicationService.PostActions(Pathfinder.Current.ApplicationItemTable.Application.Id, (Pathfinder.Current.DeveloperDrawingNo == Pathfinder.Current.DrawingNo), File.ReadAllText(Path.Combine(Pathfinder.Current.StoragePath, file)), delegate(string status)
+					Debug.WriteLine("uploading {0}", Path.Combine(StoragePath, file));
+					PostActions(ContextService.Context.DrawingNumber, (ContextService.Context.ApplicationIdentification == ContextService.Context.DrawingNumber), File.ReadAllText(Path.Combine(StoragePath, file)), delegate(string status)
 					{
-						TraceService.Default.WriteLine("uploaded {0} {1}", file, status);
+						Debug.WriteLine("uploaded {0} {1}", file, status);
 						try
 						{
 							if (stats == null)
@@ -394,16 +675,16 @@ namespace Pelvedor
 							// This adds the length of the Json captured at pulse time, not the
 							// size of the file that was sent.
 							stats [1] += json.Length;
-							TraceService.Default.WriteLine("Usage send {0}# {1:n0}o", stats [0], stats [1]);
+							Debug.WriteLine("Usage send {0}# {1:n0}o", stats [0], stats [1]);
 
-							File.Delete(Path.Combine(Pathfinder.Current.StoragePath, file));
+							File.Delete(Path.Combine(StoragePath, file));
 							// The file leaves the queue only in the success callback. A failed
 							// post leaves it to be tried again on a later pulse.
 							pendingUploads.Remove(file);
 						}
 						catch(Exception exc)
 						{
-							TraceService.Default.WriteLine(exc);
+							Debug.WriteLine(exc);
 						}
 					});
 				}
@@ -414,16 +695,16 @@ namespace Pelvedor
 		public void QueueUpload(string drawingno)
 		{
 			// Nothing is queued while no application item is current.
-			if (Pathfinder.Current.ApplicationItemTable.ApplicationItemId == Guid.Empty)
+			if (CurrentItemId == Guid.Empty)
 				return;
-			if (Pathfinder.Current.ApplicationInfo != null && this.Json != null)
+			if (CurrentApplication != null && this.Json != null)
 			{
 				var file = Guid.NewGuid() + ".json";
-				File.WriteAllText(Path.Combine(Pathfinder.Current.StoragePath, file), this.Json);
+				File.WriteAllText(Path.Combine(StoragePath, file), this.Json);
 				lock (Analytics.UploadLock)
 					Analytics.pendingUploads.Add(file);
 
-				TraceService.Default.WriteLine("queued {0}", file);
+				Debug.WriteLine("queued {0}", file);
 			}
 		}
 
@@ -433,12 +714,7 @@ namespace Pelvedor
 			lock (Analytics.UploadLock)
 				UploadPending();
 
-			if (nestedCounter == 0)
-				if (pelveDors.Count > 0)
-				{
-					foreach(var pelvedor in pelveDors)
-						pelvedor.BeginSend(null,delegate{});
-				}
+			this.externals.ProcessEvents();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -457,12 +733,12 @@ namespace Pelvedor
 			// Usage and the content item are paused before the flush, so their time is written
 			// into the old session.
 			PauseUsage();
-			PauseItem("InAppContent", Pathfinder.Current.ApplicationItemTable.ApplicationItemId.ToString());
+			PauseItem("InAppContent", CurrentItemId.ToString());
 
 			Flush(true);
-			if (TraceService.DoTrace)
-				TraceService.Default.WriteLine("************ Beginning new Session");
+			Debug.WriteLine("************ Beginning new Session");
 			this.lastFlushed = dt.Rows.Count;
+			StartDateTime = DateTime.Now;
 			sessionId = SaveContent("session");
 			if (uploadTask == null)
 				uploadTask = new PulseTimer(Analytics.maxUploadInterval, delegate
@@ -477,38 +753,38 @@ namespace Pelvedor
 
 			//new devices sign on with this call
 			if (this.oneshot || !done)
-				done = !ActivateUplink(Pathfinder.Current.ApplicationItemTable.Application.Id, DeviceInfo.Default.DeviceId.ToString());
+				done = ActivateUplink(ContextService.Context.DrawingNumber, DeviceId);
 
 			// The server time offset is reset for every new session.
 			TimeOffsetServer = 0;
 			// send old log off for good
 			ThreadPool.QueueUserWorkItem(delegate
 			{
-				TraceService.Default.WriteLine(oldlog);
+				Debug.WriteLine(oldlog);
 				if (oldlog == null)
 					return;
-				SpookyState.Current().EndLogging(System.IO.File.ReadAllText(oldlog));
 				this.externals.SendLog(oldlog);
 			});
 
 			// Timers restart only after the session switch, so the time spent switching is not
 			// counted.
 			ResumeUsage();
-			ResumeItem("InAppContent", Pathfinder.Current.ApplicationItemTable.ApplicationItemId.ToString());
+			ResumeItem("InAppContent", CurrentItemId.ToString());
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void NewLogFile()
 		{
 			// The hh format is a 12-hour clock, so morning and evening runs can share a timestamp
-			// part. SpookyTime is appended to the name.
-			TraceService.Default.WriteLine("Opening new logfile {0}", DeviceInfo.Default.CurrentLogFile = string.Format("NorneFen_{0:yyyyMMdd-hhmmss}_{1}.log", DateTime.Now, SpookyState.Current().SpookyTime));
+			// part. The session time is appended to the name.
+			currentlog = Path.Combine(StoragePath, string.Format("NorneFen_{0:yyyyMMdd-hhmmss}_{1}.log", DateTime.Now, SessionTime));
+			Debug.WriteLine("Opening new logfile {0}", currentlog);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Flush(bool force = false)
 		{
-			TraceService.Default.WriteLine("\t-- flush {0} --", dt.Rows.Count);
+			Debug.WriteLine("\t-- flush {0} --", dt.Rows.Count);
 			lock (TableLock)
 			{
 				if (Json != null)
@@ -522,11 +798,11 @@ namespace Pelvedor
 
 						var saved = view.ToTable();
 
-						var watch = new TimeStopWatch();
+						var watch = Stopwatch.StartNew();
 						var name = "temp" + Guid.NewGuid() + ".csv";
 
-						saved.WriteXml(Path.Combine(Pathfinder.Current.StoragePath, name), XmlWriteMode.WriteSchema);
-						TraceService.Default.WriteLine("Writing {0} {1} rows in {2} msec", name, saved.Rows.Count, watch.Snap());
+						saved.WriteXml(Path.Combine(StoragePath, name), XmlWriteMode.WriteSchema);
+						Debug.WriteLine("Writing {0} {1} rows in {2} msec", name, saved.Rows.Count, watch.ElapsedMilliseconds);
 
 						// lastFlushed is updated before SaveContent. If SaveContent throws, those
 						// rows are not written again on the next flush.
@@ -537,7 +813,7 @@ namespace Pelvedor
 					}
 					catch (Exception exc)
 					{
-						TraceService.Default.WriteLine(exc);
+						Debug.WriteLine(exc);
 					}
 				}
 				// Fallback path: this builds a copy of the schema with no rows and accepts it, so
@@ -561,15 +837,15 @@ namespace Pelvedor
 
 				dt.AcceptChanges();
 
-				var sw = new TimeStopWatch();
+				var sw = Stopwatch.StartNew();
 
 				{
 					try
 					{
 						var name = "temp" + Guid.NewGuid() + ".csv";
 
-						dt.WriteXml(Path.Combine(Pathfinder.Current.StoragePath,name), XmlWriteMode.WriteSchema);
-						TraceService.Default.WriteLine("Writing {0} {1} rows in {2} msec", name, dt.Rows.Count, sw.Snap());
+						dt.WriteXml(Path.Combine(StoragePath,name), XmlWriteMode.WriteSchema);
+						Debug.WriteLine("Writing {0} {1} rows in {2} msec", name, dt.Rows.Count, sw.ElapsedMilliseconds);
 						SaveContent(dt, this.WriteSaveInfo, this.Json);
 
 						lastFlushed = dt.Rows.Count;
@@ -580,7 +856,7 @@ namespace Pelvedor
 					}
 					catch (Exception exc)
 					{
-						TraceService.Default.WriteLine(exc);
+						Debug.WriteLine(exc);
 					}
 				}
 			}
@@ -597,8 +873,8 @@ namespace Pelvedor
 			var timeSpendInLastUsed = (int)(DateTime.UtcNow - usage.Peek().LastSeen).TotalSeconds;
 			{
 				SaveContent("usage", 
-					DataList.Create("time_spent", (timeSpendInLastUsed < MaxIdleTime ? timeSpendInLastUsed : MaxIdleTime)),
-					DataList.Create("guid", usage.Peek().ApplicationItemId));
+					new KeyValuePair<string, object>("time_spent", (timeSpendInLastUsed < MaxIdleTime ? timeSpendInLastUsed : MaxIdleTime)),
+					new KeyValuePair<string, object>("guid", usage.Peek().ApplicationItemId));
 			}
 		}
 
@@ -614,7 +890,7 @@ namespace Pelvedor
 		{
 			// Entering the local application item is treated as leaving it. LeaveItem then maps
 			// the id to Guid.Empty.
-			if (ApplicationItemTableBase.LocalApplicationItem.Id == item)
+			if (LocalApplicationItemId == item)
 			{
 				LeaveItem(item, null, null, null);
 				return;
@@ -633,7 +909,7 @@ namespace Pelvedor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void LeaveItem(Guid item, string KeyValue = null, string Extra = null, Guid? popToId = null )
 		{
-			if (ApplicationItemTableBase.LocalApplicationItem.Id == item)
+			if (LocalApplicationItemId == item)
 				item = Guid.Empty;
 
 			this.UsageInformation = KeyValue;
@@ -654,7 +930,7 @@ namespace Pelvedor
 						break;
 						}
 
-				Trace("AMTransparentLayoutView::usage {0} > {1}", item, usage.Peek().ApplicationItemId);
+				Debug.TraceFormat("AMTransparentLayoutView::usage {0} > {1}", item, usage.Peek().ApplicationItemId);
 				usage.Pop();
 				// The newly exposed entry restarts its clock now, so the time spent under the
 				// popped screen is not counted for it.
@@ -678,11 +954,11 @@ namespace Pelvedor
 
 					var time = (timeSpendInFirst < MaxIdleTime ? timeSpendInFirst : MaxIdleTime);
 					SaveContent("usage", 
-					            DataList.Create("time_spent", time),
-					            DataList.Create("guid", requestId),
-					            DataList.Create("isclick", first.IsClick),
-					            DataList.Create("kv", KeyValue),
-					            DataList.Create("extra", Extra)
+					            new KeyValuePair<string, object>("time_spent", time),
+					            new KeyValuePair<string, object>("guid", requestId),
+					            new KeyValuePair<string, object>("isclick", first.IsClick),
+					            new KeyValuePair<string, object>("kv", KeyValue),
+					            new KeyValuePair<string, object>("extra", Extra)
 					);
 
 					if (usage.Count > 0)
@@ -700,8 +976,8 @@ namespace Pelvedor
 				dt = Pelvedor.Analytics.AnalyticsSchema();
 			// The column order here must match AnalyticsSchema. The table is created on first use
 			// if Setup has not run.
-			dt.Rows.Add(DateTime.Now, SpookyState.Current().SpookyTime, actiongroup, action, ApplicationItemId, 
-			            WidgetId, KeyValue, Extra, duration, isClick,BitmapHandler.CurrentGlobalZoom);
+			dt.Rows.Add(DateTime.Now, SessionTime, actiongroup, action, ApplicationItemId, 
+			            WidgetId, KeyValue, Extra, duration, isClick,(double)UIKit.UIScreen.MainScreen.Scale);
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void Add(Guid? ApplicationItemId, ActionGroups group, Actions action, string Extra, string KeyValue, Guid? src = null, Guid? popToId = null)
@@ -729,7 +1005,7 @@ namespace Pelvedor
 			{
 				// Json is null until application info is present and Setup has set Current. Flush,
 				// upload and queue all check for null.
-				if (Pathfinder.Current.ApplicationInfo != null)
+				if (CurrentApplication != null)
 					if (Analytics.Current != null)
 					{
 						var a = new
@@ -742,34 +1018,32 @@ namespace Pelvedor
 								Version = Analytics.Current.Version,
 								Tag = Analytics.Current.Tag,
 								Mode = Analytics.Current.Mode,
-								Language = Analytics.Current.ApplicationInfo.Language,
+								Language = Analytics.Current.ApplicationInfo.DefaultLanguage,
 								OsVersion = Analytics.Current.OSVersion,
 								Platform = Analytics.Current.Platform,
 								Server = Analytics.Current.Server,
 								Environment = Analytics.Current.Environment,
 								DeviceId = Analytics.Current.Client,
-								DrawingNo = Pathfinder.Current.DrawingNo,
-								Mac = DeviceInfo.Default.Mac,
-								OnDeviceLanguageCount = AnalyticsLanguage.OnDeviceLanguageCount(),
-								OnDeviceVideoCount = AnalyticsMedia.OnDeviceVideoCount(),
-								OnDeviceImageCount = AnalyticsMedia.OnDeviceImageCount(),
-								OnDevice3DObjectCount = AnalyticsMedia.OnDevice3DObjectCount(),
+								DrawingNo = ContextService.Context.DrawingNumber,
+								OnDeviceLanguageCount = OnDeviceLanguageCount(),
+								OnDeviceVideoCount = OnDeviceFileCount(".mp4", ".m4v", ".mov"),
+								OnDeviceImageCount = OnDeviceFileCount(".png", ".jpg", ".jpeg", ".gif"),
+								OnDevice3DObjectCount = OnDeviceFileCount(".obj", ".dae", ".scn"),
 							},
 							SessionId = 0,
 							RecordId = 0,
 							Start = Analytics.Current.StartDateTime.ToString("s"),
-							Length = Analytics.Current.xrows.OrderBy(info=>info.Key.Net.SpookyTime).FirstOrDefault().Key.Net.SpookyTime,
+							Length = Analytics.Current.SessionTime,
 							Session = 0,
-							Drawing = Pathfinder.Current.DeveloperDrawingNo,
-							Size = Pathfinder.Current.GetDisplaySize(),
-							Format = LayoutManager.Default.LastView,
-							Lang = Pathfinder.Current.ApplicationItemTable.CurrentLanguage,
-							UploadMethod = "group" + AnalyticsMode.Default,
-							UsedStructure = Analytics.Current.ApplicationInfo.ApplicationStructureId,
-							UsedLanguage = Analytics.Current.ApplicationInfo.ApplicationLanguageId,
-							UsedTheme = Analytics.Current.ApplicationInfo.ApplicationThemeId,
-							ApplicationItemId = Pathfinder.Current.ApplicationItemTable.ApplicationItemId,
-							Items = DataSetHelper.ToRecordList(Analytics.Current.dt),
+							Drawing = ContextService.Context.ApplicationIdentification,
+							Size = UIKit.UIScreen.MainScreen.Bounds.Size.ToString(),
+							Format = UIKit.UIDevice.CurrentDevice.UserInterfaceIdiom.ToString(),
+							Lang = LanguageResource.LanguageResources.Localizable.Language,
+							UploadMethod = "group" + DefaultMode,
+							UsedStructure = Analytics.Current.ApplicationInfo.DeploymentId,
+							UsedLanguage = Analytics.Current.ApplicationInfo.DefaultLanguage,
+							ApplicationItemId = CurrentItemId,
+							Items = Analytics.Current.dt,
 						};
 
 
@@ -784,18 +1058,19 @@ namespace Pelvedor
 		void Setup(ApplicationInfo app)
 		{
 			this.dt = Analytics.AnalyticsSchema();
+			this.applicationInfo = app;
 			this.name = app.Name;
-			this.bundleIdentifier = app.BundleIdentifier;
+			this.bundleIdentifier = Foundation.NSBundle.MainBundle.BundleIdentifier;
 			this.version = app.Version;
-			this.tag = app.Tag;
-			// Mode is always set to None here, whatever the value of AnalyticsMode.Default.
+			this.tag = app.AppTypeDescription;
+			// Mode is always set to None here, whatever the value of DefaultMode.
 			this.mode = AnalyticsMode.None;
-			this.server = ApplicationStatus.Current.CurrentServerAddress;
-			this.environment = ApplicationStatus.Current.CurrentEnvironment.ToString();
+			this.server = app.Server;
+			this.environment = ContextService.Context.PelvedorLevel.ToString();
 			this.serverId = app.Id;
-			this.oSVersion = DeviceInfo.Default.Version;
-			this.Platform = DeviceInfo.Default.DeviceModel;
-			this.Client = Pathfinder.Current.DeviceId;
+			this.oSVersion = UIKit.UIDevice.CurrentDevice.SystemVersion;
+			this.Platform = UIKit.UIDevice.CurrentDevice.Model;
+			this.Client = DeviceId;
 
 			// Current is set last, so Json stays null until the fields above are filled.
 			Current = this;
@@ -805,7 +1080,7 @@ namespace Pelvedor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void Mark(ActionGroups group, Actions action, Guid? applicationItemId = null, string extra = null, string key = null, Guid? src = null, Guid? popToId = null )
 		{
-			switch (AnalyticsMode.Default)
+			switch (DefaultMode)
 			{
 			// With analytics off, only item entries reach the external tracker. All other actions
 			// are dropped.
@@ -815,7 +1090,7 @@ namespace Pelvedor
 				return;
 			}
 
-			if (Pathfinder.Current.ApplicationItemTable.ApplicationItemId == Guid.Empty)
+			if (CurrentItemId == Guid.Empty)
 			{
 				return;
 			}
@@ -824,17 +1099,17 @@ namespace Pelvedor
 
 			// In ExternalDebug mode, actions go both to the external tracker and to the local
 			// table.
-			if (AnalyticsMode.Default == AnalyticsMode.ExternalDebug)
+			if (DefaultMode == AnalyticsMode.ExternalDebug)
 				a.externals.Mark(group, action, applicationItemId, extra, key, src);
 
-			if (AnalyticsMode.Default != AnalyticsMode.None)
+			if (DefaultMode != AnalyticsMode.None)
 				a.Add(applicationItemId, group, action, extra, key, src, popToId);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void Pause()
 		{
-			switch (AnalyticsMode.Default)
+			switch (DefaultMode)
 			{
 			case AnalyticsMode.None:
 			case AnalyticsMode.ExternalDebug:
@@ -853,7 +1128,7 @@ namespace Pelvedor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void ResumeAll()
 		{
-			switch (AnalyticsMode.Default)
+			switch (DefaultMode)
 			{
 			case AnalyticsMode.None:
 			case AnalyticsMode.ExternalDebug:
@@ -877,7 +1152,7 @@ namespace Pelvedor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void ClearUsage()
 		{
-			switch (AnalyticsMode.Default)
+			switch (DefaultMode)
 			{
 			case AnalyticsMode.None:
 			case AnalyticsMode.ExternalDebug:
@@ -890,21 +1165,28 @@ namespace Pelvedor
 				ThreadPool.QueueUserWorkItem(delegate
 				{
 					foreach (var file in pendingUploads)
-						File.Delete(Path.Combine(Pathfinder.Current.StoragePath, file));
+						File.Delete(Path.Combine(StoragePath, file));
 				});
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal static void ProcessPendingUploads()
 		{
-			foreach(var file in new DirectoryInfo(Pathfinder.Current.StoragePath).GetFiles("*.json"))
+			foreach(var file in new DirectoryInfo(StoragePath).GetFiles("*.json"))
 			{				
-				applicationService.PostActions(Path.GetFileName(file.Name), true, File.ReadAllText(file.FullName), delegate(string status)
+				PostActions(Path.GetFileName(file.Name), true, File.ReadAllText(file.FullName), delegate(string status)
 				{
 					// The file is deleted only when the returned status equals its file name.
 					if(status == file.Name)
 						file.Delete();
 				});
 			}
+		}
+
+		internal enum AnalyticsMode
+		{
+			None,
+			Local,
+			ExternalDebug,
 		}
 
 		internal enum ActionGroups

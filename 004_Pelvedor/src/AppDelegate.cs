@@ -133,6 +133,8 @@ namespace Pelvedor
             services.RegisterInstance(typeof(IApplicationService), new ApplicationService(ServiceLocator.Get<ICMSDataService>()), null, null);
             services.RegisterInstance(typeof(IApplicationSettingsService), new ApplicationSettingsService(ServiceLocator.Get<IApplicationService>()), null, null);
             services.RegisterType<IViewControllerProviderService, ViewControllerProviderService>(null, RegistrationType.Single, true);
+            services.RegisterType<IApplicationUpdateService, ApplicationUpdateService>(null, RegistrationType.Single, true);
+            services.RegisterType<IShakerService, ShakerService>(null, RegistrationType.Single, true);
             services.RegisterType<Services.ISendMailService, Services.SendMailService>(null, RegistrationType.Single, true);
             services.RegisterType<Runtime.IEffectService, EffectService>(null, RegistrationType.Single, true);
             services.RegisterType<IUserLocationService, UserLocationService>(null, RegistrationType.Single, true);

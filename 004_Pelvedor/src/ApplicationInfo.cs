@@ -646,6 +646,13 @@ namespace Pelvedor
 		internal bool Updating { get; set; }
 
 		/// <summary>
+		/// Set when only the version of the installed application is to be refreshed from its next
+		/// update package, without installing the package again.
+		/// </summary>
+		[XmlIgnore]
+		internal bool NeedsUpdateWorkfolder { get; set; }
+
+		/// <summary>
 		/// The hash of the application as it was installed (see GetBaseHashGuid).
 		/// </summary>
 		public Guid AmFirstGenerationHash { get; set; }

@@ -14,7 +14,7 @@ namespace Pelvedor
 	/// is still null.
 	/// </summary>
 	[System.Diagnostics.DebuggerDisplay(@"{Caption} [{IdDbg}]({ControllerType.Name},{VariableName})")]
-	internal class ApplicationItem : AMObject, IScriptableProperties
+	internal class ApplicationItem : TreeNode, IScriptableProperties
 	{
 		/// <summary>
 		/// The image ids this item uses from the image cache, released together when it goes.
@@ -22,6 +22,50 @@ namespace Pelvedor
 		internal readonly List<string> RegisteredListeners = new List<string>();
 
 		#region Construction
+
+		/// <summary>
+		/// Application-wide parameters by number, set from the app definition; 19 is the
+		/// placeholder template of text fields ("${$Column}" stands for the control type). Unset
+		/// entries are null.
+		/// </summary>
+		internal static readonly string[] Parameters = new string[32];
+
+		List<CMSList> lists = new List<CMSList>();
+		ListFilters filters = new ListFilters();
+
+		/// <summary>
+		/// The lists the item shows.
+		/// </summary>
+		internal List<CMSList> Lists { get { return lists; } }
+
+		/// <summary>
+		/// How a text search over the item's lists is made.
+		/// </summary>
+		internal ListFilters Filters { get { return filters; } }
+
+		/// <summary>
+		/// True when the item's lists are filled by connectors, which search on their source.
+		/// </summary>
+		internal bool UsesConnectors { get; set; }
+
+		/// <summary>
+		/// Fills the list from its connector with this item's data; a list without a connector
+		/// keeps its rows.
+		/// </summary>
+		internal void LoadListData(CMSList list)
+		{
+			var connector = list != null ? list.OwnDataConnector : null;
+			if (connector == null)
+				return;
+			connector.ApplicationItem = this;
+			connector.InitializeDataSource();
+			var rows = connector.DataSource;
+			if (rows != null && rows != list)
+			{
+				list.Clear();
+				list.AddRange(rows);
+			}
+		}
 
 		public ApplicationItem() {}
 		/// <summary>
@@ -277,6 +321,18 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The view of the newest open screen of the item; null while none is open.
+		/// </summary>
+		internal UIKit.UIView View
+		{
+			get
+			{
+				var controller = UIManager.FindViewController(Id);
+				return controller == null ? null : controller.View;
+			}
+		}
+
+		/// <summary>
 		/// Makes the item's controller, bound to the item, to be shown in the given navigation
 		/// controller. An item whose widget has no controller is reported and gives null.
 		/// </summary>
@@ -303,6 +359,8 @@ namespace Pelvedor
 			var widgetBase = controller as WidgetBase;
 			if (widgetBase != null)
 				widgetBase.BindApplicationItem(this, false);
+			else if (controller is ISupportsApplicationItem)
+				((ISupportsApplicationItem)controller).ApplicationItem = this;
 			if (controller.Title == null)
 				controller.Title = caption;
 			return controller;

@@ -83,10 +83,51 @@ namespace Pelvedor
 
 		private string emptyViewText;
 
-		int columns = 1;
+		protected int columns = 1;
 		float padding = 0.0f;
 
 		protected int TopContainerHeight;
+
+		UITableView tableView;
+		IList<TObject> dataSource;
+
+		// Size left for the content, set on every layout
+		protected CGRect AdvSize;
+
+		// View placed at the top of the list, if any
+		protected UIView topImage;
+
+		// Object pushed instead of the tapped row, if set
+		protected object segueContainer;
+
+		// Value of the data that hides the tabs, and the current one
+		int enumToHide;
+		int enumValue;
+
+		// Key the list's data source is registered under in DataSources
+		protected Guid ListUUID = Guid.NewGuid ();
+
+		internal static readonly Dictionary<string, DataSource<TObject>> DataSources = new Dictionary<string, DataSource<TObject>> ();
+
+		public UITableView TableView {
+			get {
+				if (tableView == null && IsViewLoaded)
+					tableView = View.Subviews.OfType<UITableView> ().FirstOrDefault ();
+				return tableView;
+			}
+		}
+
+		protected bool DataSourceWasSet { get; private set; }
+
+		public IList<TObject> DataSource {
+			get {
+				return dataSource;
+			}
+			set {
+				dataSource = value;
+				DataSourceWasSet = true;
+			}
+		}
 
 		public int Columns {
 			set {
@@ -239,6 +280,62 @@ namespace Pelvedor
 			IsMaster = !masterMode; //handling is set depending on own master-state
 		}
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void LoadView ()
+		{
+			View = new UIView (UIScreen.MainScreen.Bounds);
+			tableView = new UITableView (View.Bounds, style) {
+				AutoresizingMask = UIViewAutoresizing.FlexibleWidth | UIViewAutoresizing.FlexibleHeight
+			};
+			View.AddSubview (tableView);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected UIView CreateTextView (string text)
+		{
+			return new UILabel (new CGRect (0, 0, 320, 44)) {
+				Text = text,
+				TextAlignment = UITextAlignment.Center,
+				TextColor = UIColor.Gray,
+				Lines = 0,
+				Alpha = 0
+			};
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void OnItemClicked (TObject item)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void OnDisclosureClicked (TObject item)
+		{
+		}
+
+		/// <summary>
+		/// Opens the item: an application item opens its own page.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void PerformSegue (string identifier, TObject item)
+		{
+			var child = item as ApplicationItem;
+
+			if (child != null) {
+				ShowChild (child);
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ObservePullDown ()
+		{
+			if (TableView == null)
+				return;
+
+			var refreshControl = new UIRefreshControl ();
+			refreshControl.ValueChanged += HandlePullDown;
+			TableView.AddSubview (refreshControl);
+		}
+
 		public virtual bool IsMaster {
 			set {
 				masterMode = value;
@@ -297,8 +394,8 @@ namespace Pelvedor
 			if (showTopContent && topImage != null) {
 				//set color of topcontainer to this...
 				UIView.Animate (0, 0, UIViewAnimationOptions.CurveEaseInOut, () => {
-					UIView background = new UIView (topContainer.Bounds);
-					background.BackgroundColor = topContainer.BackgroundColor;
+					UIView background = new UIView (topContainer.View.Bounds);
+					background.BackgroundColor = topContainer.View.BackgroundColor;
 
 					TableView.BackgroundView = background;
 				}, () => {});
@@ -317,7 +414,7 @@ namespace Pelvedor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void AddSegmentTitleAndFilter (string title, Func<TObject,bool> segmentFilter)
 		{
-			var existingKeys = segmentHeader.KeysFromType<string> ().ToList ();
+			var existingKeys = Enumerable.Range (0, (int)segmentHeader.NumberOfSegments).Select (i => segmentHeader.TitleAt (i)).ToList ();
 			// Position is one past the existing count; the title shows the item count, e.g. "Alle
 			// (12)".
 			int position = existingKeys.Count () + 1;
@@ -364,7 +461,7 @@ namespace Pelvedor
 
 			AllowAlternatingColors = true;
 
-			getTitleForHeaderDelegate += d => d.Key; // standard title selection
+			getTitleForHeaderDelegate += (section, tableView, header) => header; // standard title selection
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -375,12 +472,12 @@ namespace Pelvedor
 
 			CMSListContent listItem =  item as CMSListContent;
 
-			cell.SelectionStyle = (UITableViewCellSelectionStyle)UIFontAppearance.AppearanceFor<BaseListCell<TObject>> ().TouchHighlight;
+			cell.SelectionStyle = (UITableViewCellSelectionStyle)UIFontAppearance.AppearanceFor<TCell> ().TouchHighlight;
 
 
 			// User enriched datatypes
 			if(drawCellDelegate != null)
-				drawCellDelegate(item, cell);
+				drawCellDelegate(item, cell, null);
 	
 			// CMSListContents
 			if (listItem != null) {
@@ -392,9 +489,9 @@ namespace Pelvedor
 				cell.TextLabel.Text = resolveTitle(item).Trim();
 
 			if(resolveDetail != null) {
-				var bAnz = new StyledText (resolveDetail(item));
+				var bAnz = new NSAttributedString (resolveDetail(item));
 
-				cell.DetailTextLabel.AttributedText = bAnz.ToAttributedString();
+				cell.DetailTextLabel.AttributedText = bAnz;
 				cell.DetailTextLabel.Font = UIFont.SystemFontOfSize (12);
 				cell.DetailTextLabel.TextColor = UIColor.Gray;
 				cell.DetailTextLabel.Lines = 4;
@@ -442,8 +539,8 @@ namespace Pelvedor
 		private void SelectDetail()
 		{
 			// Push detail
-			if (MasterView != null && masterMode) {
-				this.NavigationController.SelectDetailView(this, TableView, 200f);
+			if (ApplicationItem != null && masterMode) {
+				UIManager.ShowDetailView (ApplicationItem.Id);
 			}
 		}
 
@@ -491,7 +588,7 @@ namespace Pelvedor
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private void InternalDidSelectRow (TObject item, NSIndexPath indexPath)
+		internal void InternalDidSelectRow (TObject item, NSIndexPath indexPath)
 		{
 			// When either flag is set the row opens the detail view instead of running the normal
 			// selection.
@@ -519,7 +616,7 @@ namespace Pelvedor
 			if (item as CMSListContent != null) {
 				var p = new NSDictionary ("ContentType", (item as CMSListContent).ContentType.ToString (), "id", (item as CMSListContent).Id);
 
-				Analytics.TraceEvent ("geklikt op rij in lijst", this.GetType ().Name, "ListItemClicked", p);
+				Analytics.Mark (Analytics.ActionGroups.InApp, Analytics.Actions.Unknown, ApplicationItem?.Id, "ListItemClicked", p.ToString ());
 			}
 
 			// Poor mans version since Segue can't resolve ints
@@ -570,6 +667,8 @@ namespace Pelvedor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void PlaceTopImageView (UIView view)
 		{
+			topImage = view;
+
 			// Scroll TableView to the top
 			this.TableView.ContentInset = new UIEdgeInsets { Top = -view.Frame.Height, Bottom = 0, Right = 0, Left = 00};
 		}
@@ -592,7 +691,7 @@ namespace Pelvedor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void HandlePullDown (object sender, EventArgs e)
 		{
-			SimpleCall.OnMainThread (() => RebindData());
+			InvokeOnMainThread (() => RebindData());
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -603,6 +702,19 @@ namespace Pelvedor
 			}
 
 			busyView.Hidden = true;
+		}
+
+		/// <summary>
+		/// While there is nothing to show yet the busy view is shown, else it is hidden.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected virtual void HandleLoading ()
+		{
+			if (ds == null || ds.Count == 0) {
+				ShowBusyView ();
+			} else {
+				HideBusyView ();
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -636,7 +748,7 @@ namespace Pelvedor
 			if (segment != null) {
 				switch (segment.Title) {
 				default:
-					Analytics.TraceEvent ("geklikt op segment in lijst", this.GetType().Name, "ListSegmentClicked", s);
+					Analytics.Mark (Analytics.ActionGroups.InApp, Analytics.Actions.Unknown, ApplicationItem?.Id, "ListSegmentClicked", s[0].Name + "=" + s[0].Value);
 
 					if (resolveSegment != null) {
 						// Filtering uses resolveSegment, not the tab's own filter.
@@ -648,7 +760,7 @@ namespace Pelvedor
 				}
 
 			} else {
-				Analytics.TraceEvent ("geklikt op alle segmenten van lijst", this.GetType ().Name, "ListSegmentClicked");
+				Analytics.Mark (Analytics.ActionGroups.InApp, Analytics.Actions.Unknown, ApplicationItem?.Id, "ListSegmentClicked");
 
 				ds = DataSource as IList<TObject>;
 			}
@@ -785,7 +897,7 @@ namespace Pelvedor
 			
 			var dataSource = DataSources [ListUUID.ToString ()];
 			
-			(dataSource as ICanWireEvents).DoUnwireEvents ();
+			(dataSource as ICanUnwireEvents).DoUnwireEvents ();
 			dataSource.DataTaskCompleted -= InternalHandleDataTaskCompleted;
 			(dataSource as ICanUnwireEvents).DoUnwireEvents();
 			
@@ -803,7 +915,7 @@ namespace Pelvedor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void HandleDataSourceUpdateFailed (object sender, EventArgs e)
 		{
-			SimpleCall.OnMainThread (() => {
+			InvokeOnMainThread (() => {
 				// Failure alerts must be shown on the main thread.
 				new UIAlertView ("Oeps!", e.ToString (), null, "Ok", null).Show ();
 			});
@@ -814,7 +926,7 @@ namespace Pelvedor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void HandleDataSourceDidStartUpdating (object sender, EventArgs e)
 		{
-			SimpleCall.OnMainThread (() => {
+			InvokeOnMainThread (() => {
 				BindData();
 				HandleLoading();
 			});
@@ -823,7 +935,7 @@ namespace Pelvedor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void HandleDataSourceDidStartParsing (object sender, EventArgs e)
 		{
-			SimpleCall.OnMainThread (() => {
+			InvokeOnMainThread (() => {
 				BindData();
 				HandleLoading();
 			});
@@ -843,9 +955,7 @@ namespace Pelvedor
 
 			TableView.SelectRow (indexPath, false, UITableViewScrollPosition.Middle);
 
-			if (splitMasterController != null) {
-				splitMasterController.SelectedIndexPath = indexPath;
-			}
+			lastSelectedRow = indexPath;
 		}
 	}
 }

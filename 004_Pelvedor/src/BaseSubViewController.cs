@@ -71,11 +71,11 @@ namespace Pelvedor
         {
             get
             {
-                // Takes the stack of the first CMSList item found. Dictionary order is not
-                // defined, so with several list items any one of them may be returned; with none
-                // the result is null.
+                // Takes the stack of the first list item (one with children) found. Dictionary
+                // order is not defined, so with several list items any one of them may be
+                // returned; with none the result is null.
                 return (from c in SubViewControllers
-                        where c.Key.Type == ApplicationItemType.CMSList
+                        where c.Key.Children != null && c.Key.Children.Count > 0
                         select c.Value).FirstOrDefault();
             }
         }
@@ -102,12 +102,28 @@ namespace Pelvedor
         {
             get
             {
-                return (activeItem != null) ? activeItem.Content : null;
+                return (activeItem != null) ? activeItem.DataObject : null;
             }
         }
 
         public virtual void UpdateFromApplicationItem(ApplicationItem newItem)
         {
+        }
+
+        /// <summary>
+        /// True on a phone, false on a tablet.
+        /// </summary>
+        protected bool isPhone
+        {
+            get { return UIDevice.CurrentDevice.UserInterfaceIdiom == UIUserInterfaceIdiom.Phone; }
+        }
+
+        /// <summary>
+        /// Whether a child can be gone back from: the screen is shown in a navigation controller.
+        /// </summary>
+        internal virtual bool AllowBackNavigation
+        {
+            get { return this.NavigationController != null; }
         }
 
         public BaseSubViewController () : base()
@@ -132,7 +148,7 @@ namespace Pelvedor
             // ViewDidAppear only run if something else sets it.
             if (isFirstTimeLoad)
             {
-                collection = (this.MyApp.CurrentApplicationItem.Type == ApplicationItemType.CMSList) ? ((CMSListContent)this.MyApp.CurrentApplicationItem.Content).CMSContent : null;
+                collection = (this.ApplicationItem != null) ? this.ApplicationItem.DataObject as ReadOnlyCollection<CMSListContent> : null;
             }
             // A fresh load always starts as a non-split-master, and InitBackground reads this flag
             // later.
@@ -169,7 +185,7 @@ namespace Pelvedor
                         {
                             foreach (var ctrl in item.Value)
                             {
-                                CleanChildController(ctrl);
+                                UIManager.CleanupViewController(ctrl);
                             }
                         }
                     }
@@ -182,15 +198,6 @@ namespace Pelvedor
                 {
                     this.SubViewControllers.Remove(item);
                 }
-            }
-            var vc = this.MyApp.CurrentViewController;
-            // The map screen keeps route data and a pin location in static state. They are reset
-            // only when a map is on screen at warning time.
-            if (vc is iPad_MapViewController)
-            {
-                VisitedRouteMatrixSingleton.Instance.CleanUp();
-                iPad_MapViewController.MapPinLocationForDetail = new System.Drawing.PointF();
-                
             }
         }
         
@@ -220,16 +227,48 @@ namespace Pelvedor
 
         protected void InternalPlaceChildViewController(UIViewController ctrl)
         {
-            // -1 stands for "no item" on either side. Two missing items compare equal, so that
-            // case is treated like being on the top-level item.
-            var activeItemId = (this.MyApp.CurrentTopLevelApplicationItem != null) ? this.MyApp.CurrentTopLevelApplicationItem.ID : -1;
-            var viewItemId = (this.MyApp.CurrentApplicationItem != null) ? this.MyApp.CurrentApplicationItem.ID : -1;
+            // Guid.Empty stands for "no item" on either side. Two missing items compare equal, so
+            // that case is treated like being on the top-level item.
+            var topLevelItem = this.ApplicationItem;
+            while (topLevelItem != null && topLevelItem.Parent != null)
+                topLevelItem = topLevelItem.Parent;
+            var activeItemId = (topLevelItem != null) ? topLevelItem.Id : Guid.Empty;
+            var viewItemId = (this.ApplicationItem != null) ? this.ApplicationItem.Id : Guid.Empty;
             // On a top-level item without back navigation, the child goes beneath the existing
             // subviews at index 0; otherwise it is stacked on top.
             if ((activeItemId == viewItemId) && (AllowBackNavigation == false))
                 this.View.InsertSubview(ctrl.View, 0);
             else 
                 this.View.AddSubview(ctrl.View);
+        }
+
+        /// <summary>
+        /// How this menu treats a split master beside it when it switches pages.
+        /// </summary>
+        internal SplitMasterBehaviour SplitMasterBehaviour { get; set; }
+
+        /// <summary>
+        /// The page at the given offset from this one in the navigation stack (-1: the page
+        /// below it, 0: this page); null when there is none.
+        /// </summary>
+        protected UIViewController PopSibling(int offset)
+        {
+            var navigation = this.NavigationController;
+            if (navigation == null)
+                return null;
+            var stack = navigation.ViewControllers;
+            var position = Array.IndexOf(stack, this) + offset;
+            return (position >= 0 && position < stack.Length) ? stack[position] : null;
+        }
+
+        /// <summary>
+        /// Brings a sibling taken with PopSibling back on show: its view goes to the front of the
+        /// view it is shown in.
+        /// </summary>
+        protected void PushSibling(UIViewController sibling)
+        {
+            if (sibling != null && sibling.IsViewLoaded && sibling.View.Superview != null)
+                sibling.View.Superview.BringSubviewToFront(sibling.View);
         }
 
         #region navigation helpers
@@ -240,25 +279,11 @@ namespace Pelvedor
         /// <param name="appItem">Application item.</param>
         internal void ActivateSubViewController(ApplicationItem appItem, bool multiTask)
         {
-            // A detail that belongs to a collection is shown through its collection master item
-            // rather than through itself.
-            if (appItem.Type == ApplicationItemType.CMSDetail)
-            {
-                CMSDetailContent detail = appItem.Content as CMSDetailContent;
-                if (detail != null)
-                {
-                    if (detail.IsCollectionDetail())
-                    {
-                        appItem = new ApplicationItem(detail.CollectionMasterId);
-                    }
-                }
-            }
-
             // Items not visible to the current user are silently ignored.
-            if ((appItem.ContainsUserId(this.MyApp.CurrentUserId) == false))
+            if (appItem.Visible == false)
                 return;
             
-            AMLogger.LogWidget(appItem);
+            Debug.TraceFormat("Widget {0}: {1}", appItem.Widget, appItem.Caption);
 
             UIViewController ctrl = null;
             // A single cached controller is reused and placed again. Stacks of two or more fall
@@ -268,119 +293,22 @@ namespace Pelvedor
                 if (this.SubViewControllers[appItem].Count == 1)
                 {
                     ctrl = this.SubViewControllers[appItem][0];
+                    this.activeItem = appItem;
                     this.PlaceChildViewController(ctrl);
                     return;
                 }
             }
 
-            switch (appItem.Type)
-            {
-                case ApplicationItemType.CMSDetail:
-                    CMSDetailContent detailContent = appItem.Content as CMSDetailContent;
-                    if (detailContent != null)
-                    {
-                        // First() throws on a detail with no content items, and only the first
-                        // item's type picks the controller.
-                        var item = detailContent.ContentItems.First();
-                        switch (item.ContentType)
-                        {
-                            case CMSContentType.Image:
-                                ctrl = new iPad_PhotoController();
-                                break;
-                            case CMSContentType.Link:
-                                ctrl = GoToLink(appItem);
-                                break;
-                            case CMSContentType.File:
-                                ctrl = new WebViewController();
-                                break;
-                            case CMSContentType.YouTube:
-                                ctrl = new VideoController();
-                                break;
-                            default:
-                                ctrl = new Detail_Controller();
-                            break;
-                        }
-                    }
-                    break;
-
-                case ApplicationItemType.CMSList:
-                    if (this.isPhone)
-                    {
-                        ctrl = new CMSList_Controller();
-                    }
-                    else
-                    {
-                        ctrl = new iPad_CMSListController();
-                    }
-                    break;
-
-                case ApplicationItemType.DismissControllerAction:
-                    this.DismissViewController(true, null);
-                    return;
-					
-                case ApplicationItemType.Link:
-                    // The controller returned by GoToLink is dropped here, so ctrl stays null and
-                    // nothing is placed or rotated.
-                    GoToLink(appItem);
-                    break;
-
-                case ApplicationItemType.YouTube:
-                    ctrl = new VideoController();
-                    break;
-
-                case ApplicationItemType.Map:
-					// A map inside a map container is not opened again.
-					if (MyApp.CurrentViewController.ParentViewController is iPad_MapViewController) 
-					{
-						return; 
-					}
-                    ctrl = new iPad_MapViewController();
-                    break;
-
-                case ApplicationItemType.Photogallery:
-                    if (this.isPhone)
-                    {
-                        CMSList_InlineOverview overview = new CMSList_InlineOverview();
-                        // Without a current application item no controller is made, so nothing is
-                        // shown.
-                        if (this.MyApp.CurrentApplicationItem != null)
-                        {
-                            var cmsListContent = this.MyApp.CurrentApplicationItem.Content as CMSListContent;
-                            if (cmsListContent != null)
-                            {
-                                overview.collection = cmsListContent.CMSContent;
-                            }
-
-                            ctrl = overview;
-                        }
-                    }
-                    else
-                    {
-                        ctrl = new iPad_PhotoController();
-                    }
-                    break;
-                case ApplicationItemType.NewsInfo: 
-                    {
-                        var content = appItem.Content as NewsInfoContent;
-                        // Throws a NullReferenceException if the content is not NewsInfoContent.
-                        ctrl = new GFKController(content.Content);
-                        break;
-                    }
-                case ApplicationItemType.Html:
-                    {
-                        ctrl = new WebViewController();
-                        break;
-                    }
-                default:
-                    Console.WriteLine("BaseSubViewController.ActivateSubviewController: ApplicationItemType.{0} area not handled", appItem.Type.ToString());
-                    break;
-            }
+            // The controller is the one the item's widget is registered with.
+            ctrl = appItem.LoadViewController();
 
             if (ctrl != null)
             {
                 // Insets are managed by BaseView's own docking, so UIKit must not adjust them as
                 // well.
                 ctrl.AutomaticallyAdjustsScrollViewInsets = false;
+                this.activeItem = appItem;
+                this.CurrentActiveViewController = ctrl;
 
                 // Without multitasking and back navigation the child is presented modally;
                 // otherwise it is embedded as a subview.
@@ -388,34 +316,16 @@ namespace Pelvedor
                     this.PresentViewController(ctrl, true, delegate { });
                 else
                 {
-                    if (ctrl is Detail_Controller)
+                    if (ctrl is IAMNextPrevious)
                     {
-                        Console.WriteLine("ctrl is Detail_Controller:");
+                        Console.WriteLine("ctrl is a detail controller:");
                         // A detail controller is only embedded when the requested item is still
-                        // the current one, so a late activation for another item is not shown.
-                        if (this.MyApp.CurrentApplicationItem == appItem)
+                        // the active one, so a late activation for another item is not shown.
+                        if (this.activeItem == appItem)
                             this.PlaceChildViewController(ctrl);
                     }
                     else
                         this.PlaceChildViewController(ctrl as UIViewController);
-                }
-
-
-                // Tells a multiview parent which layout to use after the child was placed. Any
-                // non-landscape orientation, including face up or unknown, counts as portrait.
-                if (this.MyApp.Orientation == UIDeviceOrientation.LandscapeLeft || this.MyApp.Orientation == UIDeviceOrientation.LandscapeRight)
-                {
-                    if (this.MyApp.CurrentViewController is MultiviewViewController)
-                    {
-                        (this.MyApp.CurrentViewController as MultiviewViewController).RotateSubView(true);
-                    }
-                }
-                else
-                {
-                    if (this.MyApp.CurrentViewController is MultiviewViewController)
-                    {
-                        (this.MyApp.CurrentViewController as MultiviewViewController).RotateSubView(false);
-                    }
                 }
             }
         }
@@ -434,14 +344,14 @@ namespace Pelvedor
 			else
 			{
 				Console.WriteLine("navigate to");
-				MainActivate.CurrentInstance.NavigateToApplicationItemWithoutView(item);
+				ApplicationContext.NavigateOrPushItem(item);
 			}
         }
 
         virtual internal void NavigateTo(ApplicationItem item, bool animated)
         {
             List<UIViewController> controllers;
-            var ctrl = this.SubViewControllers.TryGetValue(this.MyApp.CurrentApplicationItem, out controllers) ? controllers.LastOrDefault() : null;
+            var ctrl = (activeItem != null && this.SubViewControllers.TryGetValue(activeItem, out controllers)) ? controllers.LastOrDefault() : null;
             // Pauses a playing movie before leaving the item so audio does not continue under the
             // next screen.
             if (ctrl is MPMoviePlayerViewController)
@@ -450,37 +360,25 @@ namespace Pelvedor
                 mPlayerCtrl.MoviePlayer.Pause();
             }
 
-            // When the user can no longer see the target, the method walks back to the last
-            // controller in its chain that still has no next controller, makes that item current
-            // and closes this screen.
-            if (item.UserIDsChanged && !item.ContainsUserId(this.MyApp.CurrentUserId))
+            // When the user can no longer see the target, the nearest parent the user may see is
+            // taken instead; without one this screen is closed.
+            if (item != null && !item.Visible)
             {
-                var currentController = this.MyApp.CurrentApplicationItem.GetCurrentController();
-                ApplicationItemManager.SetBackNavigationItem(this.MyApp.CurrentApplicationItem);
+                while (item != null && !item.Visible)
+                    item = item.Parent;
 
-                MainActivate.CurrentInstance.UseAnimations = animated;
-
-                while (currentController.GetNextController() == null && currentController.GetPreviousController() != null)
+                if (item == null)
                 {
-                    currentController = currentController.GetPreviousController();
+                    UIManager.Pop(this, animated);
+                    return;
                 }
-
-                this.MyApp.CurrentApplicationItem = currentController.Item;
-                this.Close();
-            }
-
-            // The same check as above, now picking the first back-stack item the user may see.
-            // Navigation is skipped when that lookup yields null.
-            if (item.UserIDsChanged && !item.ContainsUserId(this.MyApp.CurrentUserId))
-            {
-                item = ApplicationItemManager.GetFirstMatchingApplicationItemInBackTraverse(item);
             }
 
             if (item != null)
             {
-                this.MyApp.NavigateToApplicationItem(
+                UIManager.PushViewControllerDW(
+                    this,
                     item,
-                    true,
                     animated
                 );
             }
@@ -491,11 +389,11 @@ namespace Pelvedor
             var self = controller as BaseSubViewController;
             if (self != null)
         	{
-            	self.PopChild(item, animated);
+            	UIManager.Pop(item);
 			}
 			else
 			{
-				MainActivate.CurrentInstance.NavigateToApplicationItemWithoutView(item);
+				ApplicationContext.NavigateOrPushItem(item);
 			}
         }
 
@@ -505,31 +403,27 @@ namespace Pelvedor
             if (self != null)
         	{
                 List<UIViewController> controllerList;
-                // Removes and disposes only the top controller of the item's stack. The disposed
-                // controller is still in the list afterward.
+                // Removes and disposes only the top controller of the item's stack, and takes it out
+                // of the list.
                 self.SubViewControllers.TryGetValue(item, out controllerList);
                 if (controllerList != null)
                 {
                     UIViewController childController = controllerList.LastOrDefault();
                     if (childController != null)
                     {
+                        controllerList.Remove(childController);
                         childController.View.RemoveFromSuperview();
                         childController.Dispose();
                         childController = null;
                     }
                 }
                 
-                // Back behaviour navigates again to the current item; any other behaviour
-                // re-navigates to the current item through the default path.
-                var behavior = self.MyApp.RetrieveClientInformations(item).Behavior;
-                if(behavior == NavigationBehavior.Back)
-                    self.NavigateTo(self.MyApp.CurrentApplicationItem, false);
-                else
-                    self.NavigateToCurrentApplicationitem();
+                // The item is shown again with a new controller.
+                self.ActivateSubViewController(item, self.isPhone);
 			}
 			else
 			{
-				MainActivate.CurrentInstance.NavigateToApplicationItemWithoutView(item);
+				ApplicationContext.NavigateOrPushItem(item);
 			}
         }
 

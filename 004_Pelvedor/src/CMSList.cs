@@ -32,6 +32,44 @@ namespace Pelvedor
 		[Obfuscation(Exclude = true)]
 		public new CMSListContent First { get; }
 
+		ListFilters filters = new ListFilters();
+		List<AMDataField> fields = new List<AMDataField>();
+
+		/// <summary>
+		/// Where the list takes its rows from.
+		/// </summary>
+		internal ListDataBinding DataBinding { get; set; }
+
+		internal List<AMDataField> Fields { get { return fields; } }
+
+		/// <summary>
+		/// How a text search over the list is made.
+		/// </summary>
+		internal ListFilters Filters { get { return filters; } }
+
+		/// <summary>
+		/// The connector that fills the list; null for a list filled in place.
+		/// </summary>
+		internal ConnectorBase OwnDataConnector { get; set; }
+
+		/// <summary>
+		/// The page that shows the list.
+		/// </summary>
+		internal WidgetBase ParentPage { get; set; }
+
+		/// <summary>
+		/// The condition the rows were loaded with; empty when they are unfiltered.
+		/// </summary>
+		internal string Condition { get; set; }
+
+		/// <summary>
+		/// The rows of the list as loaded, with the condition they were loaded with.
+		/// </summary>
+		internal CMSList GetDataSource()
+		{
+			return this;
+		}
+
 		[Obfuscation(Exclude = true)]
 		public new CMSListContent Last { get; }
 	}

@@ -75,6 +75,13 @@ namespace Pelvedor
         public string Url {
             set { }
         }
+        /// <summary>
+        /// The contact address of the person the content is about, and the days (yyyy-MM-dd) the
+        /// person was last met and is listed until.
+        /// </summary>
+        public string Contact { get; set; }
+        public string ValidFrom { get; set; }
+        public string ValidTo { get; set; }
         public string Category {
             // Category is a get-only auto-property, so it can only be assigned inside a
             // constructor of this class.
@@ -146,6 +153,16 @@ namespace Pelvedor
         /// <param name="value">Value.</param>
         public void SaveValue(string key, string value)
         {
+        }
+
+        /// <summary>
+        /// The id of the related row this row holds in the relation field, as text; null when
+        /// the field is empty.
+        /// </summary>
+        internal string GetIdFromRelation(Pelvedor.DataModel.AMDataField field)
+        {
+            var value = field != null ? this[field.Name] : null;
+            return value != null ? System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture) : null;
         }
 
         /// <summary>

@@ -9,5 +9,10 @@ namespace Pelvedor
 		/// The update package as downloaded from the server.
 		/// </summary>
 		internal const string ITEM_ServerUpdate = "serverupdate.xml";
+
+		/// <summary>
+		/// The extension of the hash files of an installed update.
+		/// </summary>
+		internal const string EXTENSION_HASH = ".hash";
 	}
 }

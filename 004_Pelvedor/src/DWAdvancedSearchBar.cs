@@ -4,6 +4,7 @@ using ObjCRuntime;
 using CoreGraphics;
 using System.Linq;
 using Pelvedor.DataModel;
+using System.Drawing;
 
 namespace Pelvedor
 {
@@ -21,6 +22,56 @@ namespace Pelvedor
 
         IControlDataBinding binding;
         object currentValue;
+
+        /// <summary>
+        /// How the Name filter of an advanced search compares: the name contains the phrase.
+        /// </summary>
+        AMFilter.Operator filterType = AMFilter.Operator.Contains;
+
+        /// <summary>
+        /// The field where the search phrase is typed.
+        /// </summary>
+        DWTextField searchBar;
+
+        /// <summary>
+        /// Shown when the connected list has related lists that the search also looks in.
+        /// </summary>
+        internal UIImageView IndicatorView { get; private set; }
+
+        /// <summary>
+        /// The rows the search filters; null until the bar is connected to a list.
+        /// </summary>
+        internal ListDataContext ConnectedFilter { get; set; }
+
+        public AMSize? DeclaredSize { get; set; }
+
+        /// <summary>
+        /// The search field fills the bar and the indicator sits at its right end; typing a phrase
+        /// of two characters or more searches.
+        /// </summary>
+        public DWAdvancedSearchBar()
+        {
+            searchBar = new DWTextField(new CGRect(0, 0, Frame.Width, 31));
+            searchBar.BorderStyle = UITextBorderStyle.RoundedRect;
+            searchBar.AutoresizingMask = UIViewAutoresizing.FlexibleWidth;
+            searchBar.EditingChanged += (sender, e) => {
+                if (ConnectedFilter != null)
+                    DoUpdate(searchBar.Text ?? string.Empty);
+            };
+            AddSubview(searchBar);
+            IndicatorView = new UIImageView(new CGRect(0, 0, 20, 20)) { Hidden = true };
+            AddSubview(IndicatorView);
+            UserInteractionEnabled = true;
+        }
+
+        /// <summary>
+        /// The hint shown in the empty search field.
+        /// </summary>
+        internal string Placeholder
+        {
+            get { return searchBar.Placeholder; }
+            set { searchBar.Placeholder = value; }
+        }
 
         void SetupAdvancedSearch()
         {
@@ -82,6 +133,8 @@ namespace Pelvedor
         public override void LayoutSubviews()
         {
             base.LayoutSubviews();
+            searchBar.Frame = new CGRect(0, 0, Bounds.Width, Bounds.Height > 0 ? Bounds.Height : 31);
+            IndicatorView.Frame = new CGRect(Bounds.Width - 24, (searchBar.Frame.Height - 20) / 2, 20, 20);
         }
 
         public AMFilter AdvancedFilter {

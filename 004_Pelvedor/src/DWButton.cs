@@ -4,6 +4,7 @@ using CoreAnimation;
 using CoreGraphics;
 using Foundation;
 using UIKit;
+using System.Drawing;
 
 namespace Pelvedor
 {
@@ -34,6 +35,63 @@ namespace Pelvedor
             }
 
         public UIViewAutoresizing   AutoResizeToImage;
+
+        public AMSize? DeclaredSize { get; set; }
+
+        /// <summary>
+        /// Where the button sits in its superview, e.g. DWAlignment.Right for the right edge.
+        /// </summary>
+        internal DWAlignment Dock { get; set; }
+
+        bool                   refit;
+
+        /// <summary>
+        /// Sizes the button to its title plus the title insets.
+        /// </summary>
+        internal void AutosizeToTitle()
+            {
+                var title = CurrentTitle ?? string.Empty;
+                var size = StringSize(title, TitleLabel.Font);
+                var insets = TitleEdgeInsets;
+                Frame = new CGRect(Frame.Location, new CGSize(size.Width + insets.Left + insets.Right, size.Height + insets.Top + insets.Bottom));
+            }
+
+        /// <summary>
+        /// From now on every new title sizes the button to fit it.
+        /// </summary>
+        internal void SetRefit()
+            {
+                refit = true;
+            }
+
+        public override void SetTitle(string title, UIControlState forState)
+            {
+                base.SetTitle(title, forState);
+                if(refit)
+                    AutosizeToTitle();
+            }
+
+        bool                   disposed;
+        UIEdgeInsets           capInsets;
+
+        /// <summary>
+        /// The caps of the background image; setting them makes the normal background stretch
+        /// between them.
+        /// </summary>
+        public UIEdgeInsets CapInsets
+            {
+                get
+                {
+                    return capInsets;
+                }
+                set
+                {
+                    capInsets=value;
+                    var background = BackgroundImageForState(UIControlState.Normal);
+                    if(background!=null)
+                        SetBackgroundImage(background.CreateResizableImage(value), UIControlState.Normal);
+                }
+            }
 
         public UIColor              ImageColor;
 
@@ -88,7 +146,7 @@ namespace Pelvedor
 
         public void SetImage(string imageId, UIControlState state)
             {
-                var img = Application.TransparentImage(imageId);
+                var img = UIImage.FromBundle(imageId);
 
                 if(img!=null)
                     SetImage(img, state);
@@ -133,6 +191,39 @@ namespace Pelvedor
                 TouchUpInside-=HandleTouchUpInside;
                 TouchUpInside+=HandleTouchUpInside;
                 HandleEvent(null, resetEvent: true);
+            }
+
+        /// <summary>
+        /// Redraws the layer on the next main-loop pass.
+        /// </summary>
+        void ScheduleLayerDisplay(CALayer layer)
+            {
+                BeginInvokeOnMainThread(layer.SetNeedsDisplay);
+            }
+
+        /// <summary>
+        /// A reset clears the pressed look; otherwise the click handler runs.
+        /// </summary>
+        void HandleEvent(EventArgs e, bool resetEvent = false)
+            {
+                if(resetEvent)
+                {
+                    Highlighted=false;
+                    Selected=false;
+                    return;
+                }
+                onClick?.Invoke(this, e ?? EventArgs.Empty);
+            }
+
+        bool Disposed()
+            {
+                return disposed;
+            }
+
+        protected override void Dispose(bool disposing)
+            {
+                disposed=true;
+                base.Dispose(disposing);
             }
 
         void StyleAsGlowButton()
@@ -214,7 +305,7 @@ namespace Pelvedor
             {
                 // Runs on the main thread and does nothing if the button has been disposed by
                 // then.
-                UIQueue.RunOnMainThread(() =>
+                UtilityMethods.RunOnMainThread(() =>
                     {
                         if(this.Disposed())
                             return;
@@ -250,11 +341,10 @@ namespace Pelvedor
 
                         if(image != null)
                         {
-                            // Image points are divided by the app pixel ratio; for example, 88
-                            // points at a ratio of 2 gives 44.
+                            // The frame takes the image size in points.
                             Frame = new CGRect(Frame.Location,
-                                               new CGSize(image.PointWidth() / ApplicationInfo.Current.pixelRatioI,
-                                                          image.PointHeight() / ApplicationInfo.Current.pixelRatioI));
+                                               new CGSize(image.Size.Width,
+                                                          image.Size.Height));
                         }
 
                         if(AutoResizeToImage > 0)
@@ -265,10 +355,10 @@ namespace Pelvedor
                             // SizeToFit changes the frame, so the image size is applied again on a
                             // later main-thread pass.
                             if(image != null)
-                                UIQueue.RunOnMainThread(() =>
+                                UtilityMethods.RunOnMainThread(() =>
                                     Frame = new CGRect(Frame.Location,
-                                                       new CGSize(image.PointWidth() / ApplicationInfo.Current.pixelRatioI,
-                                                                  image.PointHeight() / ApplicationInfo.Current.pixelRatioI)));
+                                                       new CGSize(image.Size.Width,
+                                                                  image.Size.Height)));
                         }
                     });
             }
@@ -370,7 +460,7 @@ namespace Pelvedor
                     binding = value;
 
                     if (value != null)
-                        value.OnValueChanged += b => InvokeOnUIThread(() => Value = b);
+                        value.OnValueChanged += b => InvokeOnMainThread(() => Value = b);
                 }
             }
 

@@ -19,36 +19,90 @@ namespace Pelvedor
 
 		string stringFormat;
 
+		IControlDataBinding dataBinding;
+
+		IControlDataBinding DataBinding
+		{
+			get { return dataBinding; }
+			set
+			{
+				dataBinding = value;
+				Binding = value;
+			}
+		}
+
+		/// <summary>
+		/// Raised when editing of the field begins and ends.
+		/// </summary>
+		event EventHandler OnBeginEdit;
+		event EventHandler OnEndEdit;
+
+		bool treatedAsLoneView;
+		bool toolbarHidden;
+
+		/// <summary>
+		/// Hiding the toolbar removes the accessory view above the picker.
+		/// </summary>
+		internal bool ToolbarHidden
+		{
+			set
+			{
+				toolbarHidden = value;
+				if (value)
+					InputAccessoryView = null;
+			}
+		}
+
+		/// <summary>
+		/// The theme is applied to a picker on a sub page only when this is set.
+		/// </summary>
+		internal bool ForceUseStyleEvenOnSubPage { get; set; }
+
+		/// <summary>
+		/// The format of the date written to the binding; null writes the DateTime itself.
+		/// </summary>
+		internal string OutputFormat { get; set; }
+
+		/// <summary>
+		/// The format of the date shown in the field, as StringFormat.
+		/// </summary>
+		internal string DisplayFormatPattern
+		{
+			set
+			{
+				stringFormat = value;
+			}
+		}
+
+		/// <summary>
+		/// True when the field sits on the screen at the root of its navigation stack.
+		/// </summary>
+		bool IsOnMainPage
+		{
+			get
+			{
+				for (UIResponder responder = this; responder != null; responder = responder.NextResponder)
+				{
+					var controller = responder as UIViewController;
+					if (controller != null)
+						return controller.NavigationController == null || controller.NavigationController.ViewControllers.Length == 0 || controller.NavigationController.ViewControllers[0] == controller;
+				}
+				return false;
+			}
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void InitAppStyling() {
 			// Theme values apply only on the main page unless ForceUseStyleEvenOnSubPage is set;
 			// otherwise the field keeps its default look.
-			if (!ParentPage.IsMainPage && !ForceUseStyleEvenOnSubPage)
+			if (!IsOnMainPage && !ForceUseStyleEvenOnSubPage)
 				return;
 			
-			BorderStyle = Theme.FormElement.DatePickerViewBorderStyle;
+			BorderStyle = UITextBorderStyle.RoundedRect;
 
+			TextColor = Theme.TextEntryColor;
 
-
-			Theme.FormElement.DatePickerViewTextColor.Switch(
-				 x => TextColor = x
-			 );
-
-
-			Theme.FormElement.DatePickerViewTintColor.Switch(
-				 x => { datePicker.TintColor = x; }
-			 );
-
-
-			Theme.FormElement.DatePickerViewFont.Label.Switch(
-				 x => Font = x.ToFont()
-			 );
-
-
-			Theme.FormElement.DatePickerViewBackgroundImage.Switch(
-				 x => Background = x.AsIUIImage()
-			 );
-
+			datePicker.TintColor = Theme.LinkColor;
 		}
 		#region Constructors
 
@@ -93,7 +147,12 @@ namespace Pelvedor
 		public void UpdateValue() {
 			// With no value set the binding receives null rather than the picker's current date,
 			// so an untouched field reads as empty.
-			DataBinding.Value = hasValue ? datePicker.Date.ToDateTime() : (DateTime?) null;
+			if (DataBinding == null)
+				return;
+			if (hasValue && OutputFormat != null)
+				DataBinding.Value = ((DateTime)datePicker.Date).ToString(OutputFormat);
+			else
+				DataBinding.Value = hasValue ? (DateTime)datePicker.Date : (DateTime?) null;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -112,7 +171,7 @@ namespace Pelvedor
 			{
 				UpdateValue();
 				EditingDidEnd -= OnEndEdit;
-				TextColor = Theme.FormElement.DatePickerViewTextColor.Selected.ToColor();
+				TextColor = Theme.TextEntryColor;
 			};
 
 			EditingDidBegin += (sender, args) =>
@@ -130,7 +189,7 @@ namespace Pelvedor
 			{
 				hasValue = true;
 			}
-			TextColor = Theme.FormElement.DatePickerViewTextColor.Selected.ToColor();
+			TextColor = Theme.TextEntryColor;
 			// UpdateText runs on end edit only until the first begin edit, which unhooks it again.
 			OnEndEdit += UpdateText;
 			OnBeginEdit += (sender, e) =>
@@ -172,13 +231,46 @@ namespace Pelvedor
 			}
 		}
 
-		public UIDatePickerMode Mode
+		/// <summary>
+		/// The mode by name ("Date", "Time", "DateAndTime" or "DateTime", "CountDownTimer") or by
+		/// number; anything else leaves the mode as it is.
+		/// </summary>
+		public string Mode
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				datePicker.Mode = value;
+				UIDatePickerMode mode;
+				if (string.Equals(value, "DateTime", StringComparison.OrdinalIgnoreCase))
+					datePicker.Mode = UIDatePickerMode.DateAndTime;
+				else if (Enum.TryParse(value, true, out mode))
+					datePicker.Mode = mode;
 			}
+		}
+
+		/// <summary>
+		/// A change of the picker marks the field as having a value and shows the new date.
+		/// </summary>
+		void OnTextChanged(object sender, EventArgs e)
+		{
+			if (sender == datePicker)
+				hasValue = true;
+			UpdateText(sender, e);
+		}
+
+		/// <summary>
+		/// An elapsed time as hours and minutes, e.g. "1 h 30 min" or "45 min".
+		/// </summary>
+		static string PrettyPrintStopwatch(TimeSpan span)
+		{
+			var hours = (int)span.TotalHours;
+			return hours > 0 ? string.Format("{0} h {1} min", hours, span.Minutes) : string.Format("{0} min", span.Minutes);
+		}
+
+		protected override void HandleEditingDidEnd(object sender, EventArgs e)
+		{
+			base.HandleEditingDidEnd(sender, e);
+			OnEndEdit?.Invoke(sender, e);
 		}
 
 
@@ -188,6 +280,7 @@ namespace Pelvedor
 		protected override void HandleEditingDidBegin(object sender, EventArgs e)
 		{
 			base.HandleEditingDidBegin(sender, e);
+			OnBeginEdit?.Invoke(sender, e);
 			// Each begin edit adds this handler again, so after several edits OnTextChanged runs
 			// once per subscription.
 			datePicker.ValueChanged += OnTextChanged;
@@ -217,7 +310,7 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
-				datePicker.ValueChanged += (sender, args) => value(datePicker.Date.ToDateTime());
+				datePicker.ValueChanged += (sender, args) => value((DateTime)datePicker.Date);
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
@@ -227,12 +320,16 @@ namespace Pelvedor
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void UpdateText(object s, EventArgs e) {
+			if (datePicker.Date == null) {
+				Text = string.Empty;
+				return;
+			}
 			if (datePicker.Mode == UIDatePickerMode.Time) {
 				// In Time mode the date is shown as an elapsed span from 1970-01-01, e.g. a picker
 				// date of 1970-01-01 01:30 shows as a 1 h 30 min span.
-				Text = (datePicker.Date.ToDateTime() - new DateTime(1970, 1, 1)).PrettyPrintStopwatch();
+				Text = PrettyPrintStopwatch((DateTime)datePicker.Date - new DateTime(1970, 1, 1));
 			} else {
-				var date = datePicker.Date.ToDateTime();
+				var date = (DateTime)datePicker.Date;
 				// A null StringFormat falls back to short date plus short time, separated by a
 				// space.
 				if (stringFormat == null) {
@@ -241,7 +338,7 @@ namespace Pelvedor
 					Text = date.ToString(stringFormat);
 				}
 			}
-			TextColor = Theme.FormElement.DatePickerViewTextColor.Selected.ToColor();
+			TextColor = Theme.TextEntryColor;
 		}
 	}
 }

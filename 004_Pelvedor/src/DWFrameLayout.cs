@@ -192,6 +192,145 @@ namespace Pelvedor
         	base.Dispose (disposing);
         }
 
+        DWPadding padding = DWPadding.Zero;
+
+        /// <summary>
+        /// Room kept free inside this layout around its children.
+        /// </summary>
+        public DWPadding Padding { get { return padding; } set { padding = value ?? DWPadding.Zero; } }
+
+        /// <summary>
+        /// The children placed by this layout, each with its layout parameters, in the order added.
+        /// </summary>
+        public IEnumerable<DWLayoutParam> Controls { get { return controls; } }
+
+        /// <summary>
+        /// Adds the view as a child placed by the given parameters.
+        /// </summary>
+        public void AddControl(UIView view, DWLayoutParam param)
+        {
+            param.Control = view;
+            controls.Add(param);
+            AddSubview(view);
+        }
+
+        /// <summary>
+        /// Removes every child placed by this layout.
+        /// </summary>
+        public void ClearControls()
+        {
+            foreach (var child in controls)
+                if (child.Control != null && child.Control.Superview == this)
+                    child.Control.RemoveFromSuperview();
+            controls.Clear();
+        }
+
+        /// <summary>
+        /// The children taking part in the layout: a hidden child takes no room.
+        /// </summary>
+        protected IEnumerable<DWLayoutParam> VisibleControls
+        {
+            get { return controls.Where(c => c.Control != null && !c.Control.Hidden && c.Control.Superview == this); }
+        }
+
+        /// <summary>
+        /// The size of this layout for the given width, paddings included: the full width, or
+        /// only as wide as its content when it wraps it.
+        /// </summary>
+        public virtual CGSize Measure(nfloat width, bool wrapWidth)
+        {
+            var inner = (nfloat)Math.Max(0, (float)(width - padding.Left - padding.Right));
+            var content = MeasureContent(inner);
+            return new CGSize((wrapWidth ? content.Width : inner) + padding.Left + padding.Right, content.Height + padding.Top + padding.Bottom);
+        }
+
+        /// <summary>
+        /// The room the children need inside the given width: a frame layout stacks them on top of
+        /// each other, so the widest and the highest child (with margins) decide.
+        /// </summary>
+        protected virtual CGSize MeasureContent(nfloat width)
+        {
+            nfloat w = 0, h = 0;
+            foreach (var child in VisibleControls)
+            {
+                var size = MeasureChild(child, width);
+                var margin = child.Margin;
+                w = (nfloat)Math.Max((float)w, (float)(size.Width + margin.Left + margin.Right));
+                h = (nfloat)Math.Max((float)h, (float)(size.Height + margin.Top + margin.Bottom));
+            }
+            return new CGSize(w, h);
+        }
+
+        /// <summary>
+        /// The size of one child in a slot of the given width (its margins inside the slot): a
+        /// constant size as given, match_parent the slot less the margins, wrap_content what the
+        /// control needs. The result is kept as the child's ClientSize.
+        /// </summary>
+        internal static CGSize MeasureChild(DWLayoutParam param, nfloat slotWidth)
+        {
+            var margin = param.Margin;
+            var view = param.Control;
+            var width = (nfloat)Math.Max(0, (float)(slotWidth - margin.Left - margin.Right));
+            if (param.WidthSizing.IsConstant)
+                width = param.WidthSizing.Value;
+            var layout = view as DWFrameLayout;
+            var natural = layout != null ? layout.Measure(width, param.WidthSizing.IsWrapSize) : view.SizeThatFits(new CGSize(width, 0));
+            if (param.WidthSizing.IsWrapSize)
+                width = (nfloat)Math.Min((float)natural.Width, (float)width);
+            var height = param.HeightSizing.IsConstant ? (nfloat)param.HeightSizing.Value : natural.Height;
+            param.ClientSize = new AMSize(width, height);
+            return new CGSize(width, height);
+        }
+
+        /// <summary>
+        /// Places this layout at the frame and its children inside it.
+        /// </summary>
+        public void Arrange(CGRect frame)
+        {
+            Frame = frame;
+            ArrangeContent(new CGRect(padding.Left, padding.Top, (nfloat)Math.Max(0, (float)(frame.Width - padding.Left - padding.Right)), (nfloat)Math.Max(0, (float)(frame.Height - padding.Top - padding.Bottom))));
+        }
+
+        /// <summary>
+        /// Places every child in the whole content area by its gravity; a match_parent side fills
+        /// the area less the child's margins.
+        /// </summary>
+        protected virtual void ArrangeContent(CGRect content)
+        {
+            foreach (var child in VisibleControls)
+                ArrangeChild(child, content);
+        }
+
+        /// <summary>
+        /// Places one child in its slot, by the size measured before and its gravity.
+        /// </summary>
+        internal static void ArrangeChild(DWLayoutParam param, CGRect slot)
+        {
+            var margin = param.Margin;
+            var room = new CGSize((nfloat)Math.Max(0, (float)(slot.Width - margin.Left - margin.Right)), (nfloat)Math.Max(0, (float)(slot.Height - margin.Top - margin.Bottom)));
+            var size = (CGSize)param.ClientSize;
+            if (param.WidthSizing == SizingType.MatchParent || (param.Gravity & DWAlignment.HorizontalStretch) != 0 && !param.WidthSizing.IsConstant)
+                size.Width = room.Width;
+            if (param.HeightSizing == SizingType.MatchParent)
+                size.Height = room.Height;
+            var x = slot.X + margin.Left;
+            var y = slot.Y + margin.Top;
+            if ((param.Gravity & DWAlignment.HorizontalCenter) != 0)
+                x += (room.Width - size.Width) / 2;
+            else if ((param.Gravity & DWAlignment.Right) != 0)
+                x += room.Width - size.Width;
+            if ((param.Gravity & DWAlignment.VerticalCenter) != 0)
+                y += (room.Height - size.Height) / 2;
+            else if ((param.Gravity & DWAlignment.Bottom) != 0)
+                y += room.Height - size.Height;
+            var frame = new CGRect(x, y, size.Width, size.Height);
+            var layout = param.Control as DWFrameLayout;
+            if (layout != null)
+                layout.Arrange(frame);
+            else
+                param.Control.Frame = frame;
+        }
+
         #region ILayoutTemplateControl implementation
 
         IControlDataBinding dataBinding;

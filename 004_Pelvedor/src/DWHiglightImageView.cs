@@ -15,8 +15,8 @@ namespace Pelvedor
         }
         public DWHiglightImageView(string imageId, string imageHighlighted)
         {
-            Id = imageId;
-            highlightImage = new DWImageView() { Id = imageHighlighted, Hidden = true };
+            ImageUrl = imageId;
+            highlightImage = new DWImageView() { ImageUrl = imageHighlighted, Hidden = true };
             AddSubview(highlightImage);
         }
         /// <summary>
@@ -43,6 +43,16 @@ namespace Pelvedor
                     _highlighted = value;
                 }
             }
+        }
+
+        /// <summary>
+        /// The image that comes into view fades in over a fifth of a second.
+        /// </summary>
+        void IntroduceAnimation()
+        {
+            UIView incoming = _highlighted ? (UIView)this : highlightImage;
+            incoming.Alpha = 0f;
+            UIView.Animate(0.2, () => incoming.Alpha = 1f);
         }
 
         internal override void SetAlignment(DWAlignment value)

@@ -131,6 +131,81 @@ namespace Pelvedor
 			pageControl.CurrentPage = (int)Math.Floor ( (float)((this.ContentOffset.X - pageWidth / 2) / pageWidth) + 1) % this.pages;
 		}
 
+		System.Collections.Generic.Dictionary<int, UIViewController> pageControllers = new System.Collections.Generic.Dictionary<int, UIViewController> ();
+
+		/// <summary>
+		/// Seconds between a page move and the call that fills the reached page.
+		/// </summary>
+		public double IndexDelay { get; set; }
+
+		/// <summary>
+		/// The page on show; setting it goes there without animation.
+		/// </summary>
+		public int Page
+		{
+			get { return this.lastPage; }
+			set { MoveToPage (value, false); }
+		}
+
+		public CGRect FrameOfPage (int page)
+		{
+			return new CGRect (page * this.Frame.Width, 0, this.Frame.Width, this.Frame.Height);
+		}
+
+		/// <summary>
+		/// The controller whose view is on the page; null when none is.
+		/// </summary>
+		public UIViewController ControllerInPage (int page)
+		{
+			UIViewController controller;
+			return pageControllers.TryGetValue (page, out controller) ? controller : null;
+		}
+
+		public void SetControllerInPage (UIViewController controller, int page)
+		{
+			pageControllers [page] = controller;
+		}
+
+		/// <summary>
+		/// Scrolls one page to the right and, after IndexDelay, calls pageReached; nothing happens
+		/// on the last page.
+		/// </summary>
+		public void SetPageRight (Action pageReached)
+		{
+			if (this.lastPage + 1 < this.pages && MoveToPage (this.lastPage + 1, true))
+				AfterIndexDelay (pageReached);
+		}
+
+		/// <summary>
+		/// Scrolls one page to the left and, after IndexDelay, calls pageReached; nothing happens
+		/// on the first page.
+		/// </summary>
+		public void SetPageLeft (Action pageReached)
+		{
+			if (this.lastPage > 0 && MoveToPage (this.lastPage - 1, true))
+				AfterIndexDelay (pageReached);
+		}
+
+		bool MoveToPage (int page, bool animated)
+		{
+			if (page < 0 || (this.pages > 0 && page >= this.pages))
+				return false;
+			this.SetContentOffset (new CGPoint (page * this.Frame.Width, this.ContentOffset.Y), animated);
+			this.lastPage = page;
+			pageControl.CurrentPage = page;
+			return true;
+		}
+
+		void AfterIndexDelay (Action action)
+		{
+			if (action == null)
+				return;
+			if (IndexDelay > 0)
+				NSTimer.CreateScheduledTimer (IndexDelay, timer => action ());
+			else
+				action ();
+		}
+
 		public void UpdateContentSize()
 		{
 			contentSize = new CGSize (Frame.Size.Width * pages + pageSpace, Frame.Size.Height);

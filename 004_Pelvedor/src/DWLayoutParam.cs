@@ -39,11 +39,11 @@ namespace Pelvedor
         }
 
         DWPadding margin = DWPadding.Zero;
-        public DWPadding Margin { set { margin = value; } }
+        public DWPadding Margin { get { return margin; } set { margin = value; } }
         public AMSize MinSize { get; set; }
         public AMSize MaxSize { get; set; }
         DWAlignment gravity;
-        public DWAlignment Gravity { set { gravity = value; } }
+        public DWAlignment Gravity { get { return gravity; } set { gravity = value; } }
 
         /// <summary>
         /// The vertical part of Gravity as a control alignment; stretch or none gives Fill.
@@ -81,8 +81,8 @@ namespace Pelvedor
 
         SizingType widthSizing;
         SizingType heightSizing;
-        public SizingType WidthSizing { set { widthSizing = value; } }
-        public SizingType HeightSizing { set { heightSizing = value; } }
+        public SizingType WidthSizing { get { return widthSizing; } set { widthSizing = value; } }
+        public SizingType HeightSizing { get { return heightSizing; } set { heightSizing = value; } }
 
 		public DWLayoutParam(AMSize size)
 		{

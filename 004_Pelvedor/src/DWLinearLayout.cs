@@ -56,6 +56,78 @@ namespace Pelvedor
 			}
         }
 
+		/// <summary>
+		/// A vertical layout stacks its children from the top, as high as all of them together;
+		/// a horizontal one puts them side by side, children with a weight sharing the width the
+		/// others leave.
+		/// </summary>
+		protected override CGSize MeasureContent(nfloat width)
+		{
+			nfloat w = 0, h = 0;
+			if (orientation == Orientation.vertical)
+			{
+				foreach (var child in VisibleControls)
+				{
+					var size = MeasureChild(child, width);
+					var margin = child.Margin;
+					w = (nfloat)Math.Max((float)w, (float)(size.Width + margin.Left + margin.Right));
+					h += size.Height + margin.Top + margin.Bottom;
+				}
+				return new CGSize(w, h);
+			}
+			float totalWeight = 0;
+			nfloat used = 0;
+			foreach (var child in VisibleControls)
+			{
+				if (child.Weight > 0)
+				{
+					totalWeight += child.Weight;
+					continue;
+				}
+				var size = MeasureChild(child, child.WidthSizing == SizingType.MatchParent ? width - used : (nfloat)Math.Max(0, (float)(width - used)));
+				used += size.Width + child.Margin.Left + child.Margin.Right;
+			}
+			var rest = (nfloat)Math.Max(0, (float)(width - used));
+			foreach (var child in VisibleControls)
+			{
+				if (child.Weight > 0)
+				{
+					var size = MeasureChild(child, rest * child.Weight / totalWeight);
+					if (!child.WidthSizing.IsConstant)
+						child.ClientSize = new AMSize((nfloat)Math.Max(0, (float)(rest * child.Weight / totalWeight - child.Margin.Left - child.Margin.Right)), size.Height);
+					used += child.ClientSize.WidthNF + child.Margin.Left + child.Margin.Right;
+				}
+			}
+			foreach (var child in VisibleControls)
+				h = (nfloat)Math.Max((float)h, (float)(child.ClientSize.HeightNF + child.Margin.Top + child.Margin.Bottom));
+			return new CGSize(used, h);
+		}
+
+		/// <summary>
+		/// Gives each child a slot of its measured size along the orientation, one after the
+		/// other; across it the slot is the whole content area.
+		/// </summary>
+		protected override void ArrangeContent(CGRect content)
+		{
+			var offset = orientation == Orientation.vertical ? content.Y : content.X;
+			foreach (var child in VisibleControls)
+			{
+				var margin = child.Margin;
+				if (orientation == Orientation.vertical)
+				{
+					var height = child.ClientSize.HeightNF + margin.Top + margin.Bottom;
+					ArrangeChild(child, new CGRect(content.X, offset, content.Width, height));
+					offset += height;
+				}
+				else
+				{
+					var width = child.ClientSize.WidthNF + margin.Left + margin.Right;
+					ArrangeChild(child, new CGRect(offset, content.Y, width, content.Height));
+					offset += width;
+				}
+			}
+		}
+
 		internal enum Orientation
 		{
 			vertical = 0,

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Linq;
 
 using Pelvedor.DataModel;
-using Pelvedor.SharedBehavior;
 
 using CoreFoundation;
 using CoreGraphics;
@@ -34,6 +33,45 @@ namespace Pelvedor
         private DWTextField textField;
         private UILongPressGestureRecognizer dropPinGesture;
         private UIButton btnUserLocation;
+        private string location;
+
+        /// <summary>
+        /// A control shows a search field above a map; the separator of a coordinate pair is ','.
+        /// </summary>
+        public DWLocationControl() : base(Orientation.vertical)
+        {
+            _showMapview = true;
+            _showSearchField = true;
+            _separator = ',';
+            Initialize();
+        }
+
+        /// <summary>
+        /// Only an editable control writes what the user picks to the bound parameter.
+        /// </summary>
+        internal bool IsEditable { get; set; }
+
+        /// <summary>
+        /// The location shown: a coordinate pair in coordinate mode, else an address; it is put in
+        /// the search field and looked up as if typed there.
+        /// </summary>
+        internal string Location
+        {
+            get
+            {
+                return location;
+            }
+            set
+            {
+                location = value;
+                if (textField == null)
+                {
+                    return;
+                }
+                textField.Text = value ?? string.Empty;
+                HandleEditingDidEnd(this, EventArgs.Empty);
+            }
+        }
 
         internal bool ShowSearchField
         {
@@ -77,12 +115,12 @@ namespace Pelvedor
             {
                 if (Mode == LocationMode.Coordinate)
                 {
-                    return Application.CurrentCulture.Language == "de"
+                    return System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "de"
                                    ? "Longitude,Latitude oder Navi+Code"
                                    : "Longitude,Latitude or Navi+Code";
                 }
 
-                return Application.LocalizedString("Search");
+                return NSBundle.MainBundle.LocalizedString("Search", "Search");
             }
         }
 
@@ -163,20 +201,20 @@ namespace Pelvedor
             // The bound value is cleared only when the control is not editable.
             if (!IsEditable && parameterBinding != null)
             {
-                parameterBinding.ValueObject = null;
+                parameterBinding.Value = null;
             }
         }
 
         private void UpdateControlFromBinding()
         {
             // A missing binding or value counts as empty, so the control is cleared.
-            if (parameterBinding == null || parameterBinding.ValueObject == null)
+            if (parameterBinding == null || parameterBinding.Value == null)
             {
                 ResetInternal();
                 return;
             }
 
-            var value = parameterBinding.ValueObject.ToString();
+            var value = parameterBinding.Value.ToString();
 
             if (String.IsNullOrWhiteSpace(value))
             {
@@ -256,6 +294,152 @@ namespace Pelvedor
                 parameterBinding = value;
                 UpdateControlFromBinding();
             }
+        }
+
+        /// <summary>
+        /// Hooks the handlers of the parts that exist; a part made later is hooked when it is
+        /// made.
+        /// </summary>
+        private void InitCallbacks()
+        {
+            if (textField != null)
+            {
+                textField.EditingDidEnd -= HandleEditingDidEnd;
+                textField.EditingDidEnd += HandleEditingDidEnd;
+            }
+            if (btnUserLocation != null)
+            {
+                btnUserLocation.TouchUpInside -= GetUserLocation;
+                btnUserLocation.TouchUpInside += GetUserLocation;
+            }
+            var mapDelegate = mapView != null ? mapView.Delegate as DWMapViewDelegate : null;
+            if (mapDelegate != null)
+            {
+                mapDelegate.DragState = UpdateTargetLocation;
+            }
+        }
+
+        /// <summary>
+        /// Adds the map, where a long press drops a pin and a dragged pin moves the location, or
+        /// removes it when show is off.
+        /// </summary>
+        private void AddMapview(bool show)
+        {
+            if (!show)
+            {
+                if (mapView != null)
+                {
+                    mapView.RemoveFromSuperview();
+                    mapView = null;
+                }
+                return;
+            }
+            if (mapView != null)
+            {
+                return;
+            }
+            mapView = new DWMapView(new CGRect(0, 0, Frame.Width, 200));
+            AddLongPress(mapView);
+            var mapDelegate = mapView.Delegate as DWMapViewDelegate;
+            if (mapDelegate != null)
+            {
+                mapDelegate.DragState = UpdateTargetLocation;
+            }
+            AddSubview(mapView);
+        }
+
+        /// <summary>
+        /// Adds the button that moves the pin to the user's location, or removes it.
+        /// </summary>
+        private void AddUserLocationButton()
+        {
+            if (!_showUserLocationButton)
+            {
+                if (btnUserLocation != null)
+                {
+                    btnUserLocation.RemoveFromSuperview();
+                    btnUserLocation = null;
+                }
+                return;
+            }
+            if (btnUserLocation != null)
+            {
+                return;
+            }
+            btnUserLocation = new UIButton(UIButtonType.System);
+            btnUserLocation.SetTitle(NSBundle.MainBundle.LocalizedString("My location", "My location"), UIControlState.Normal);
+            btnUserLocation.TouchUpInside += GetUserLocation;
+            AddSubview(btnUserLocation);
+        }
+
+        /// <summary>
+        /// Adds the field where a location is typed, or removes it.
+        /// </summary>
+        private void AddSearchField()
+        {
+            if (!_showSearchField)
+            {
+                if (textField != null)
+                {
+                    textField.RemoveFromSuperview();
+                    textField = null;
+                }
+                return;
+            }
+            if (textField != null)
+            {
+                return;
+            }
+            textField = new DWTextField(new CGRect(0, 0, Frame.Width, 31));
+            textField.BorderStyle = UITextBorderStyle.RoundedRect;
+            textField.EditingDidEnd += HandleEditingDidEnd;
+            AddSubview(textField);
+        }
+
+        /// <summary>
+        /// Stacks the parts: the search field with the location button at its right, the map
+        /// below them.
+        /// </summary>
+        private void SetupLayout()
+        {
+            nfloat width = Frame.Width;
+            nfloat top = 0;
+            nfloat buttonWidth = btnUserLocation != null ? (nfloat)100 : 0;
+            if (textField != null)
+            {
+                textField.Frame = new CGRect(0, top, width - buttonWidth, 31);
+            }
+            if (btnUserLocation != null)
+            {
+                btnUserLocation.Frame = new CGRect(width - buttonWidth, top, buttonWidth, 31);
+            }
+            if (textField != null || btnUserLocation != null)
+            {
+                top += 31;
+            }
+            if (mapView != null)
+            {
+                mapView.Frame = new CGRect(0, top, width, mapView.Frame.Height > 0 ? mapView.Frame.Height : 200);
+            }
+        }
+
+        private void UpdateSearchFieldPlaceholder()
+        {
+            if (textField != null)
+            {
+                textField.Placeholder = _searchFieldHint ?? DefaultSearchFieldPlaceholder;
+            }
+        }
+
+        /// <summary>
+        /// Puts the pin at the given place, which also updates the field and the binding.
+        /// </summary>
+        private void SetResultValueInternal(double latitude,
+                                            double longitude)
+        {
+            AddAnnotationToMapview(latitude,
+                                   longitude,
+                                   true);
         }
 
         internal void Initialize()
@@ -394,7 +578,7 @@ namespace Pelvedor
 
             if (parameterBinding != null)
             {
-                parameterBinding.ValueObject = String.Format("{0}{1}{2}",
+                parameterBinding.Value = String.Format("{0}{1}{2}",
                                                              annotation.Coordinate.Longitude,
                                                              _separator,
                                                              annotation.Coordinate.Latitude);
@@ -486,7 +670,7 @@ namespace Pelvedor
 
                                                                        if (parameterBinding != null)
                                                                        {
-                                                                           parameterBinding.ValueObject = streetname;
+                                                                           parameterBinding.Value = streetname;
                                                                        }
                                                                    });
                                             });
@@ -532,7 +716,7 @@ namespace Pelvedor
 
             if (parameterBinding != null)
             {
-                parameterBinding.ValueObject = String.Format("{0}{1}{2}",
+                parameterBinding.Value = String.Format("{0}{1}{2}",
                                                              longitude,
                                                              _separator.ToString(),
                                                              latitude);

@@ -6,6 +6,7 @@ using CoreLocation;
 using MapKit;
 using Foundation;
 using UIKit;
+using System.Drawing;
 
 namespace Pelvedor
 {
@@ -16,7 +17,8 @@ namespace Pelvedor
     [Preserve(AllMembers = true)]
     class DWMapView : MKMapView, ILayoutTemplateControl
     {
-        ApplicationItem childDetailMap;
+        MapController childDetailMap;
+        bool showDetailMap;
         int zoomLevel;
         /// <summary>
         /// 50000000 is a fixed integer divider shared by the whole type.
@@ -71,7 +73,7 @@ namespace Pelvedor
             // A failed lookup leaves the field null, so the search runs again on the next call.
             if (childDetailMap == null)
             {
-                childDetailMap = ApplicationItem.Find(this);
+                childDetailMap = MapController.Find(this);
             }
             if (childDetailMap is MapController)
             {
@@ -80,6 +82,63 @@ namespace Pelvedor
         }
 
         internal int ZoomLevel { set { zoomLevel = value; UpdateZoomLevel(); } }
+
+        /// <summary>
+        /// A fixed map cannot be scrolled away from the location it shows.
+        /// </summary>
+        internal bool FixedLocation { set { ScrollEnabled = !value; } }
+
+        internal bool ShowUserLocation { set { ShowsUserLocation = value; } }
+
+        /// <summary>
+        /// Turning it on sets up the detail map controller that region and selection changes open.
+        /// </summary>
+        internal bool ShowDetailMap
+        {
+            set
+            {
+                showDetailMap = value;
+                if (value)
+                {
+                    UpdateShowDetailMap();
+                }
+            }
+        }
+
+        public AMSize? DeclaredSize { get; set; }
+
+        /// <summary>
+        /// Adds a pin for the point and keeps the pins already on the map.
+        /// </summary>
+        internal void AddMapPoint(DWMapPoint point)
+        {
+            AddAnnotation(point.Latitude, point.Longitude, point.Title, null, false);
+        }
+
+        /// <summary>
+        /// Centers the map on the point; (0, 0) counts as "no location" and leaves the map as it
+        /// is.
+        /// </summary>
+        internal void SetCenterLocation(DWMapPoint point)
+        {
+            if (point.Latitude != 0 || point.Longitude != 0)
+            {
+                SetCenterCoordinate(new CLLocationCoordinate2D(point.Latitude, point.Longitude), false);
+            }
+        }
+
+        /// <summary>
+        /// Called once the location is applied: the zoom is applied again and the detail map set
+        /// up when it is shown.
+        /// </summary>
+        internal void OnFailLoaded()
+        {
+            UpdateZoomLevel();
+            if (showDetailMap)
+            {
+                UpdateShowDetailMap();
+            }
+        }
 
         /// <summary>
         /// MapKit must be touched on the main thread, so calls from other threads are marshalled
@@ -180,7 +239,7 @@ namespace Pelvedor
             if (lat != 0 || lng != 0)
             {
                 this.SetCenterCoordinate(new CLLocationCoordinate2D(lat, lng), false);
-                this.AddAnnotation(new DWMapAnnotation(lat, lng, title, subtitle));
+                base.AddAnnotation(new DWMapAnnotation(lat, lng, title, subtitle));
                 ApplyZoomLevelOnCoordinate(lat, lng);
                 OpenDetailMap(this);
             }
@@ -198,7 +257,7 @@ namespace Pelvedor
         {
             if (childDetailMap == null)
             {
-                childDetailMap = ApplicationItem.Find(this);
+                childDetailMap = MapController.Find(this);
             }
             if (childDetailMap is MapController)
             {
@@ -207,16 +266,16 @@ namespace Pelvedor
                 {
                     if (ShowsUserLocation && MapType == MKMapType.Standard)
                     {
-                        controller.Setup(ControllerType.Combined);
+                        controller.Setup(MapController.ControllerType.Combined);
                     }
                     else
                     {
-                        controller.Setup(ControllerType.Overview);
+                        controller.Setup(MapController.ControllerType.Overview);
                     }
                 }
                 else
                 {
-                    controller.Setup(ControllerType.Overview);
+                    controller.Setup(MapController.ControllerType.Overview);
                 }
             }
         }

@@ -20,6 +20,15 @@ namespace Pelvedor
 
         private Action<MKMapView, MKAnnotationView, MKAnnotationViewDragState, MKAnnotationViewDragState> dragState;
 
+        /// <summary>
+        /// Handlers the map view attaches: the view for an annotation (null lets MapKit draw its
+        /// default), and the region, select and deselect notices.
+        /// </summary>
+        internal Func<MKMapView, IMKAnnotation, MKAnnotationView> ViewForAnnotation;
+        internal Action<MKMapView, bool> RegionChanged;
+        internal Action<MKMapView, MKAnnotationView> DidSelectAnnotationView;
+        internal Action<MKMapView, MKAnnotationView> DidDeselectAnnotationView;
+
         public DWMapViewDelegate()
         {
         }
@@ -30,6 +39,12 @@ namespace Pelvedor
         public DWMapViewDelegate(IntPtr ptr)
             : base(ptr)
         {
+        }
+
+        public override MKAnnotationView GetViewForAnnotation(MKMapView mapView, IMKAnnotation annotation)
+        {
+            var handler = ViewForAnnotation;
+            return handler != null ? handler(mapView, annotation) : null;
         }
 
         /// <summary>

@@ -6,7 +6,7 @@ using CoreGraphics;
 namespace Pelvedor
 {
 	#pragma warning disable 0169
-	using DW;using DataField = DataModel.DataField;using DataModel;using Controls;
+	using DataModel;using Controls;
 	/// <summary>
 	/// Star rating input; rating is clamped between minAllowedRating and maxAllowedRating, and
 	/// stars are rebuilt on every layout pass.
@@ -27,6 +27,31 @@ namespace Pelvedor
 		bool isEditable;
 		private bool halfStarsEnabled, showHalfStar;
 		string dataType;
+
+		public DWRatingControl() : base(Orientation.horizontal)
+		{
+			Initialize();
+		}
+
+		public DWRatingControl(CGRect frame) : base(frame, Orientation.horizontal)
+		{
+			Initialize();
+		}
+
+		/// <summary>
+		/// A number in the current culture, else in the invariant one; empty text gives 0 when
+		/// allowEmpty is set, and any other text that is no number gives 0 as well.
+		/// </summary>
+		static float LocalizedStringToFloatValue(string value, bool allowEmpty)
+		{
+			float result;
+			if (string.IsNullOrWhiteSpace(value))
+				return 0;
+			if (float.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.CurrentCulture, out result)
+				|| float.TryParse(value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out result))
+				return result;
+			return 0;
+		}
 		
 		void Initialize()
 		{
@@ -47,19 +72,19 @@ namespace Pelvedor
 		internal void CreateHalfSelectedStar(UIColor color)
 		{
 			this.halfSelectedStar = UIImage.FromFile("star-half.png")
-				.ApplyTintColor(color);
+				.ChangeColor(color);
 		}
 		
 		internal void CreateSelectedStar(UIColor color)
 		{
 			this.selectedStar = UIImage.FromFile("star.png")
-				.ApplyTintColor(color);
+				.ChangeColor(color);
 		}
 		
 		internal void CreateNotSelectedStar(UIColor color)
 		{
 			this.notSelectedStar = UIImage.FromFile("star.png")
-				 .ApplyTintColor(color);
+				 .ChangeColor(color);
 		}
 		
 		private void SetupView()
@@ -116,13 +141,13 @@ namespace Pelvedor
 
 	            var starView = new DWImageView(buttonRect)
 				{ ContentMode = UIViewContentMode.ScaleAspectFit };
-	            starView.TintColor = Settings.Current.ApplicationColors.PrimaryColor;
-				starView.Bind(AMMapping.Main, this.notSelectedStar);
-				// A star is enabled only up to the rating rounded up; 2.5 enables three.
-				starView.Enabled = ii < ((int)Math.Ceiling (this._rating));
+	            starView.TintColor = Theme.IconColor;
+				starView.SetImage(this.notSelectedStar);
+				// A star is highlighted only up to the rating rounded up; 2.5 highlights three.
+				starView.Highlighted = ii < ((int)Math.Ceiling (this._rating));
 				// Tags are 1-based, so a tapped star's tag is the new rating.
 				starView.Tag = ii + 1;
-				this.AddSubview(starView.ApplyDefaultMask());
+				this.AddSubview(starView);
 				
 	            this.starViews.Add(starView);
 	        }
@@ -244,7 +269,7 @@ namespace Pelvedor
 					this.CleanUp();
 
 					this.parameterBinding = value;
-					this.IsRequired = this.parameterBinding.MinLength > 0;
+					this.IsRequired = this.parameterBinding.IsRequired;
 					this.UpdateControlFromBinding();
 				}
 			} 
@@ -255,11 +280,11 @@ namespace Pelvedor
 		public void Reset() {
 			this.CleanUp();
 
-			string value = this.parameterBinding != null ? this.parameterBinding.Value : "";
+			string value = this.parameterBinding != null ? Convert.ToString(this.parameterBinding.Value) : "";
 
 			// The stored value is truncated to an int, so a half star saved as 2.5 comes back as
 			// 2.
-			this.Rating = !string.IsNullOrEmpty(value) ? (int)DWTextBox.LocalizedStringToFloatValue(value, true) : 0;
+			this.Rating = !string.IsNullOrEmpty(value) ? (int)LocalizedStringToFloatValue(value, true) : 0;
 			this.HalfStarsEnabled = this.halfStarsEnabled;
 		}
 
@@ -270,14 +295,14 @@ namespace Pelvedor
 
 				if(starView != null) {
 					if (starsFullCount > ii) {
-						starView.SetImage(this.selectedStar, UIControlState.Normal);
+						starView.SetImage(this.selectedStar);
 					} else {
 						// A half star appears only on the first unfilled star and only when the
 						// rating has a fraction.
 						if(this.showHalfStar && (ii == starsFullCount) && ((this._rating - (int)this._rating)!=0)) {
-							starView.SetImage(this.halfSelectedStar, UIControlState.Normal);
+							starView.SetImage(this.halfSelectedStar);
 						}else {
-							starView.SetImage(this.notSelectedStar, UIControlState.Normal);
+							starView.SetImage(this.notSelectedStar);
 						}
 					}
 				}
@@ -295,8 +320,8 @@ namespace Pelvedor
 		private void UpdateControlFromBinding() {
 			// The maximum is set before the rating so the rating is applied against the new
 			// maximum.
-			this.MaxRating = (int)DWTextBox.LocalizedStringToFloatValue(this.parameterBinding.MaxValue,true);
-		    this.Rating = DWTextBox.LocalizedStringToFloatValue(this.parameterBinding.Value,true);
+			this.MaxRating = (int)LocalizedStringToFloatValue(Convert.ToString(this.parameterBinding.MaximalValue),true);
+		    this.Rating = LocalizedStringToFloatValue(Convert.ToString(this.parameterBinding.Value),true);
 		}
 		#pragma warning restore 0169
 	}

@@ -14,6 +14,7 @@ namespace Pelvedor
         [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]
         public DragginCaptureDelegate(Action draggingStarted)
         {
+            this.onDraggingStarted = draggingStarted;
         }
 
         /// <summary>
@@ -42,26 +43,55 @@ namespace Pelvedor
         }
 
         private Action layoutParallaxViews;
+
+        protected DWScrollViewIndicator scrollIndicator;
+        protected bool showIndicatorIfOverlyScroll = true;
+        protected bool canScrollTop;
+        protected bool aniRelaeseDragEnd;
+        protected bool aniSetPage;
+        protected DWScrollViewDirections? DragEdge;
+        protected CGSize contentSize;
+        nfloat lastOffsetX;
+
+        /// <summary>
+        /// The way the view was last scrolled: left when the offset went down, right when it went up.
+        /// </summary>
+        public DWScrollViewDirections Direction { get; private set; }
+
+        void TrackDirection(object sender, EventArgs e)
+        {
+            if (this.ContentOffset.X < lastOffsetX)
+                Direction = DWScrollViewDirections.DWScrollViewDirectionLeft;
+            else if (this.ContentOffset.X > lastOffsetX)
+                Direction = DWScrollViewDirections.DWScrollViewDirectionRight;
+            lastOffsetX = this.ContentOffset.X;
+        }
         [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]
         public DWScrollView(IntPtr ptr)
             : base( ptr )
         {
+            Scrolled += TrackDirection;
         }
 
         [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]
         public DWScrollView()
         {
+            Scrolled += TrackDirection;
         }
 
         [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]
         public DWScrollView(CGRect rect)
             : base( rect )
         {
+            Scrolled += TrackDirection;
         }
 
         [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]
         public override void LayoutSubviews()
         {
+            base.LayoutSubviews();
+            if (layoutParallaxViews != null)
+                layoutParallaxViews();
         }
     }
 }

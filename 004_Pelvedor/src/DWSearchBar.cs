@@ -2,9 +2,6 @@ using System;
 using UIKit;
 using Foundation;
 using CoreGraphics;
-using Pelvedor.Backend.UIKit;
-using Pelvedor.Backend.Extensions;
-using NMultiResolutionImageView;
 
 namespace Pelvedor
 {
@@ -56,6 +53,10 @@ namespace Pelvedor
 
 		#region Public Methods
 
+		public DWSearchBar ()
+		{
+		}
+
 		public DWSearchBar (nint ptr) : base (ptr)
 		{
 		}
@@ -63,7 +64,7 @@ namespace Pelvedor
 		{
 		}
 
-		public DWSearchBar (CGRect rect, Style style) : base (style)
+		public DWSearchBar (CGRect rect, Style style) : base (rect)
 		{
 		}
 		/// <summary>

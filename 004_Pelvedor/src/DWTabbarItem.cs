@@ -2,7 +2,6 @@ using System;
 using CoreGraphics;
 using Foundation;
 using UIKit;
-using Pelvedor.Messaging;
 using System.Runtime.CompilerServices;
 
 namespace Pelvedor
@@ -37,6 +36,8 @@ namespace Pelvedor
 
 		internal ApplicationItem AppItem
 		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get { return this.item; }
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
@@ -44,7 +45,7 @@ namespace Pelvedor
 				this.item = value;
 				
 				// A null item clears both image URLs instead of throwing.
-				var imageUrl = value != null ? value.Icon : null;
+				var imageUrl = value != null ? value.Image : null;
 
 				var selectedUrl = value != null ? value.Image : null;
 
@@ -100,7 +101,7 @@ namespace Pelvedor
 			set
 			{
 				if(label != null)  
-					label.TextColor = value.ToColor();
+					label.TextColor = ColorUtility.ColorFromHex(value);
 			}
 		}
 
@@ -115,12 +116,19 @@ namespace Pelvedor
 
 		string titleText;
 
+		Style theme;
+
+		UIColor SelectedColor { get { return theme != null && theme.LinkColor != null ? theme.LinkColor : UIColor.Blue; } }
+
+		UIColor NormalColor { get { return theme != null && theme.BodyColor != null ? theme.BodyColor : UIColor.Gray; } }
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal DWTabbarItem(Style Theme, CGRect rect, string imageUrl, string title, bool ShineOnBackground, bool showTitle = true, UIFont font=null, bool showImage=true)
 		{
+			theme = Theme;
 			if (font == null) 
 			{
-				font = Theme.TabBar.TabItemLabel.Font.ToFont();
+				font = UIFont.SystemFontOfSize(13f);
 			}
 
 			titleText = title;
@@ -137,20 +145,22 @@ namespace Pelvedor
 
 				// The highlight image is centred and half the button height on each side, e.g. a
 				// 50-point-tall tab gives a 25-point image.
-				image = new DWHiglightImageView(new CGRect(halfWidth - (height / 4), halfHeight - (height / 4), height / 2, height / 2));
+				image = new DWHiglightImageView(imageUrl, imageUrl) { Frame = new CGRect(halfWidth - (height / 4), halfHeight - (height / 4), height / 2, height / 2) };
 
 				if (imageUrl != null)
 				{
-					AppStaticResources.DownloadBetter((DWImageView)icon, DefaultIcon);
-					AppStaticResources.DownloadBetter((DWImageView)image, DefaultIcon, hImageCache =>
+					icon.DefaultImage = DefaultIcon;
+					icon.ImageUrl = imageUrl;
+					image.DefaultImage = DefaultIcon;
+					image.OnImageChanged += (sender, hasImage) =>
 					{
 						// This recolour runs only if the selected field is set by the time the
 						// image finishes downloading.
-						if (selected)
+						if (selected && hasImage)
 						{
-							image.Image = image.Image.MakeImage(UIColor.White.CGColor);
+							image.Image = image.Image.ChangeColor(UIColor.White);
 						}
-					});
+					};
 				}
 				else
 				{
@@ -181,13 +191,13 @@ namespace Pelvedor
 
 					var defaultcolor = new UIColor(0.5f, 0.5f, 0.5f, 1f);
 
-					highlightLayer.BackgroundColor = defaultcolor.FromUIColorToCGColor();
+					highlightLayer.BackgroundColor = defaultcolor.CGColor;
 					highlightLayer.Opacity = OPACITY_SELECTED_BACKGROUNDCOLOR;
 
 					topHighlightLayer = new CoreAnimation.CALayer();
 					topHighlightLayer.Frame = new CGRect(0, middleOfView, rect.Width, height);
 					Layer.AddSublayer(topHighlightLayer);
-					topHighlightLayer.BackgroundColor = defaultcolor.FromUIColorToCGColor();
+					topHighlightLayer.BackgroundColor = defaultcolor.CGColor;
 					topHighlightLayer.Opacity = OPACITY_SELECTED_BACKGROUNDCOLOR;
 
 					//Add the negative gradient at top part of topHighlight
@@ -221,15 +231,15 @@ namespace Pelvedor
 					Font = font,
 					BackgroundColor = UIColor.Clear,
 					TextAlignment = UITextAlignment.Center,
-					TextColor = Theme.TabBar.TabItemLabel.Selected.ToColor(),
-					Text = NSString.LocalizedString(title?.Nl(), null),
+					TextColor = SelectedColor,
+					Text = NSString.LocalizedString(title, null),
 				};
 				AddSubview(label);
 			}
 
 			// Both layers are null when ShineOnBackground is false, so the highlighter gets no
 			// layers.
-			highlighter = new ControlHighlighter(this)
+			highlighter = new ControlHighlighter((UIView)this)
 			{
 				HighlightLayer = highlightLayer,
 				TopHighlightLayer = topHighlightLayer
@@ -244,23 +254,24 @@ namespace Pelvedor
 				{
 					// A cancelled touch on an unselected tab restores the normal look; this needs
 					// an item assigned and a title label.
-					this.SetBackgroundImages(this.item.Icon, this.item.Image);
-					this.label.TextColor = Theme.TabBar.TabItemLabel.Normal.ToColor();
+					this.SetBackgroundImages(this.item.Image, this.item.Image);
+					this.label.TextColor = NormalColor;
 				}
 			};
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void SetSelectedState()
 		{
-			// The selected and unselected states need a label, so a tab built with showTitle false
-			// throws here.
-			label.TextColor = Style.Current.TabBar.TabItemLabel.Selected.ToColor();
+			// A tab built with showTitle false has no label to colour.
+			if (label != null)
+				label.TextColor = SelectedColor;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void SetUnSelectedState()
 		{
-			label.TextColor = Style.Current.TabBar.TabItemLabel.Normal.ToColor();
+			if (label != null)
+				label.TextColor = NormalColor;
 		}
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void ButtonClick(object sender, EventArgs e)

@@ -23,7 +23,7 @@ namespace Pelvedor
 				// it takes no visible space.
 				value.Hidden = !reserveRoomForImage;
 				if (!reserveRoomForImage)
-					value.Frame = value.Frame.SetWidth(1);
+					value.SetWidth(1);
 				ContentView.AddSubview(imageView = value);
 			}
 		}
@@ -110,7 +110,7 @@ namespace Pelvedor
 		{
 			//-- Note: There is no reason why the cell should cache as cells have no history
 			// because they are recycled.
-			AppStaticResources.Download(imageView, item.Image);
+			imageView.ImageUrl = item.ImageId;
 		}
 
 		//handle changes to the theme
@@ -118,11 +118,21 @@ namespace Pelvedor
 		public void ApplyTheme()
 		{
 			#region select theming
-			AccessoryType = UITableViewCellAccessory.None;
+			Accessory = UITableViewCellAccessory.None;
 
 			// Applying the theme also clears any accessory mark the cell showed.
 			this.ApplyNormalTheme();
 			#endregion
+		}
+
+		/// <summary>
+		/// Gives the cell and its content the theme's window background.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void ApplyNormalTheme()
+		{
+			BackgroundColor = AppColors.Current.WindowBackgroundColor.ToNative();
+			ContentView.BackgroundColor = BackgroundColor;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

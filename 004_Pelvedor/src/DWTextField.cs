@@ -1,10 +1,10 @@
 using System;
 using Pelvedor.DataModel;
 using UIKit;
-using Globant.DFP.MonoTouch.ValidatorEngine;
 using Foundation;
 using System.Diagnostics;
 using CoreGraphics;
+using System.Drawing;
 
 namespace Pelvedor
 {
@@ -17,6 +17,26 @@ namespace Pelvedor
 
 		public DWPadding TextRectPadding;
 		public bool StartedEditing;
+		public AMSize? DeclaredSize { get; set; }
+
+		static UIFont TextDefaultFont
+		{
+			get { return UIFont.SystemFontOfSize (17); }
+		}
+
+		/// <summary>
+		/// The nearest enclosing template field or table cell, else the superview.
+		/// </summary>
+		UIView Parent
+		{
+			get
+			{
+				for (var view = Superview; view != null; view = view.Superview)
+					if (view is DWTemplateField || view is UITableViewCell)
+						return view;
+				return Superview;
+			}
+		}
 
 		UIImage oldBackground;
 
@@ -75,8 +95,8 @@ namespace Pelvedor
 			TextRectPadding = new DWPadding (0, 0, 0, 0);
 			if (style != null)
 			{
-				TextColor = Converters.ColorConverter.StringToColor (this.style.Color);
-				Font = Converters.FontConverter.StyleToFont (this.style);
+				TextColor = this.style.TextEntryColor ?? TextColor;
+				Font = TextDefaultFont;
 			}
 
 			// Keeps the starting text color so the internal reset paths can restore it.
@@ -120,12 +140,16 @@ namespace Pelvedor
 		DataModel.WSInputParameter parameterBinding;
 		public DataModel.WSInputParameter ParameterBinding
 		{
+			get
+			{
+				return parameterBinding;
+			}
 			set
 			{
 				parameterBinding = value;
 			}
 		}
-		IControlDataBinding binding;
+		protected IControlDataBinding binding;
 
 		public IControlDataBinding Binding
 		{
@@ -149,7 +173,7 @@ namespace Pelvedor
 					parameterBinding = tem.ParameterBinding;
 					IsRequired = tem.IsRequired;
 				}
-				else if (Parent != null && Parent is UITableViewCell && Superview is DWTableView)
+				else if (Parent != null && Parent is UITableViewCell && Superview is UITableView)
 				{
 					var tem = (Parent as IInputContainer).InputControls;
 					if (tem != null && tem.Count > 0)
@@ -220,6 +244,25 @@ namespace Pelvedor
 			// that this input was cleared.
 			string invBtnGuid = binding.ControllerActionBinding.RefreshAfterCompletion.InvalidateBtnGUID;
 			NSNotificationCenter.DefaultCenter.PostNotificationName ("ucrefresh_" + invBtnGuid, notificationDataNew);
+		}
+
+		/// <summary>
+		/// The bound value as text when the binding holds one, else the typed text; null when empty.
+		/// </summary>
+		string GetValue ()
+		{
+			if (binding != null && binding.Value != null)
+				return binding.Value.ToString ();
+			return string.IsNullOrEmpty (Text) ? null : Text;
+		}
+
+		/// <summary>
+		/// Marks an invalid field with a red border and restores the plain border once valid.
+		/// </summary>
+		void DataSourceUpdated (bool invalid)
+		{
+			Layer.BorderColor = invalid ? UIColor.Red.CGColor : null;
+			Layer.BorderWidth = invalid ? 1 : 0;
 		}
 
 		public void SetPlaceholder (string placeholder)
@@ -319,8 +362,8 @@ namespace Pelvedor
 			var style = this.style;
 			if (style != null)
 			{
-				TextColor = Converters.ColorConverter.StringToColor (style.Color);
-				Font = Converters.FontConverter.StyleToFont (style);
+				TextColor = style.TextEntryColor ?? TextColor;
+				Font = TextDefaultFont;
 			}
 		}
 	}

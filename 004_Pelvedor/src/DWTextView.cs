@@ -4,6 +4,7 @@ using UIKit;
 using CoreGraphics;
 using Foundation;
 using ObjCRuntime;
+using System.Drawing;
 
 
 namespace Pelvedor
@@ -99,15 +100,30 @@ namespace Pelvedor
 
         public DWLayoutParam Layout
         {
-            // The value passed in is not stored; setting Layout only applies the theme text-box
-            // font and relayouts.
+            get
+            {
+                return layout;
+            }
+            // The value passed in is not stored; setting Layout only applies the text-box font
+            // and relayouts.
             set
             {
-                base.Font = DWTheme.Fonts.TextBox;
+                base.Font = UIFont.SystemFontOfSize(UIFont.SystemFontSize);
                 this.RelayoutContents();
             }
         }
         DWLayoutParam layout;
+
+        public AMSize? DeclaredSize { get; set; }
+
+        /// <summary>
+        /// Lays the text out again on the next layout pass.
+        /// </summary>
+        void RelayoutContents()
+        {
+            SetNeedsLayout();
+            SetNeedsDisplay();
+        }
 
         [Obsolete("Please use the changed event instead.")]
         public event Action<string> ValueChanged;
@@ -141,7 +157,7 @@ namespace Pelvedor
         {
             // Superview is null while the constructor runs, so the colour comes from ColorForImage
             // with null.
-            SetIndicatorColor(DWTheme.ColorForImage(Superview, false));
+            SetIndicatorColor(DWTheme.ColorForImage(Superview as DWImageView, false));
             this.TintColor = DWTheme.ContrastColor;
         }
 
@@ -192,9 +208,9 @@ namespace Pelvedor
                     else
                     {
                         base.Editable = false;
-                        // Read-only fields take the label background; editable fields clear it
-                        // back to null.
-                        BackgroundColor = DWTheme.Instance.Application.LabelBackgroundColor;
+                        // Read-only fields take the clear label background; editable fields clear
+                        // it back to null.
+                        BackgroundColor = UIColor.Clear;
                     }
                 }
             }
@@ -306,7 +322,7 @@ namespace Pelvedor
                 // A null data type is ignored, so the binding keeps its previous type.
                 if (this.binding != null && value != null)
                 {
-                    this.binding.DataType = new Pelvedor.DataModel.WSDataType(value);
+                    this.binding.DataType = value;
                 }
             }
         }

@@ -9,6 +9,52 @@ namespace Pelvedor
     {
         Dictionary<string, T> dataSources;
 
+        /// <summary>
+        /// Name the connector is registered under.
+        /// </summary>
+        internal string ConnectorName { get; set; }
+
+        /// <summary>
+        /// The item whose settings the data source is made from.
+        /// </summary>
+        internal ApplicationItem ApplicationItem { get; set; }
+
+        /// <summary>
+        /// The data source made for the current item; null until InitializeDataSource.
+        /// </summary>
+        internal T DataSource
+        {
+            get
+            {
+                T source;
+                return ApplicationItem != null && dataSources != null && dataSources.TryGetValue(ApplicationItem.Id.ToString(), out source) ? source : default(T);
+            }
+        }
+
+        /// <summary>
+        /// Makes the item's data source once; later calls keep it.
+        /// </summary>
+        internal void InitializeDataSource()
+        {
+            if (ApplicationItem == null)
+                return;
+            if (dataSources == null)
+                dataSources = new Dictionary<string, T>();
+            if (!dataSources.ContainsKey(ApplicationItem.Id.ToString()))
+                dataSources[ApplicationItem.Id.ToString()] = MakeDataSource(ApplicationItem);
+        }
+
+        /// <summary>
+        /// Loads the item's data again, bypassing what is cached.
+        /// </summary>
+        internal void RefreshDataSource()
+        {
+            InitializeDataSource();
+            var source = DataSource as IDataSource;
+            if (source != null)
+                source.Update(true);
+        }
+
         protected abstract T MakeDataSource(ApplicationItem properties);
     }
 }

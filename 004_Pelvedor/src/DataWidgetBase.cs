@@ -10,6 +10,7 @@ using UIKit;
 using CoreGraphics;
 
 using Pelvedor;
+using TaskStatus = Pelvedor.WidgetTaskStatus;
 
 namespace Pelvedor
 {
@@ -33,6 +34,31 @@ namespace Pelvedor
         }
 
         DataSourceUpdateCompletedEventHandler dataSourceUpdateCompletedHandler;
+
+        // Connector of this widget itself, if it has one
+        protected DataConnector<IDataSource> dataSource;
+
+        // Component and lookup the widget's own connector was made from
+        protected string dataSourceComponent;
+        protected string dataSourceLookup;
+
+        // Frame the data is laid out in
+        protected CGRect frame;
+
+        // Resolver the events of the connector were wired with
+        object dataSourceResolver;
+
+        TaskStatus dataTaskStatus;
+        object dataTaskResult;
+
+        public TaskStatus DataTaskStatus
+        {
+            get
+            {
+                return dataTaskStatus;
+            }
+        }
+
         protected DataConnector<IDataSource> ActiveDataConnector
         {
             get
@@ -45,9 +71,9 @@ namespace Pelvedor
                 // Walks up the widget tree so a child with no connector of its own shares the
                 // nearest ancestor's connector; stops at the first parent that is not a
                 // DataWidgetBase of the same TObject.
-                if (parent != null && parent is DataWidgetBase<TObject>)
+                if (ParentViewController != null && ParentViewController is DataWidgetBase<TObject>)
                 {
-                    return ((DataWidgetBase<TObject>)parent).ActiveDataConnector;
+                    return ((DataWidgetBase<TObject>)ParentViewController).ActiveDataConnector;
                 }
 
                 return null;
@@ -125,7 +151,7 @@ namespace Pelvedor
         // Occurs when an error is detected retrieving, parsing, extracting or binding the source data
         protected event EventHandler<UnhandledExceptionEventArgs> OnDataSourceUpdateFailed;
 
-        private EventHandler<UnhandledExceptionEventArgs> dataSourceUpdateFailedHandler;
+        private DataSourceUpdateFailedEventHandler dataSourceUpdateFailedHandler;
         #endregion
 
         #region Internal Methods
@@ -185,7 +211,7 @@ namespace Pelvedor
                 // headless widget will call their datasource task completed
                 DataSourceUpdateCompleted(resolveDataSource);
 
-                foreach (var widget in Children)
+                foreach (var widget in ChildViewControllers)
                 {
                     // Children that are already Completed are skipped, so the same cascade can be
                     // repeated without reloading finished subtrees.
@@ -228,7 +254,7 @@ namespace Pelvedor
                         // expression with a property decides the final order. Values that are not
                         // IComparable compare as equal, which leaves their relative order to the
                         // sort algorithm.
-                        ds.Sort(delegate (TObject a, TObject b)
+                        ds = ds.OrderBy(x => x, Comparer<TObject>.Create(delegate (TObject a, TObject b)
                         {
                             object v1 = sortExpression.SortProperty.Property.GetValue(a, null);
                             object v2 = sortExpression.SortProperty.Property.GetValue(b, null);
@@ -239,7 +265,7 @@ namespace Pelvedor
                             }
 
                             return ((IComparable)v1).CompareTo((IComparable)v2);
-                        });
+                        })).ToList();
                     }
                 }
 
@@ -415,6 +441,52 @@ namespace Pelvedor
 
 
 
+        /// <summary>
+        /// Hooks this widget to the events of the active connector's data source; the resolver is
+        /// kept for the widgets below that have none of their own.
+        /// </summary>
+        protected void WireDataSourceEvents<TResult>(ResolveDataSource<TResult, TObject> resolveDataSource = null)
+        {
+            DataConnector<IDataSource> dataConnector = ActiveDataConnector;
+
+            if (dataConnector == null || dataConnector.DataSource == null)
+            {
+                return;
+            }
+
+            dataSourceResolver = resolveDataSource;
+            dataSourceUpdateCompletedHandler = (sender, e) => DataSourceUpdateCompleted(resolveDataSource);
+            dataSourceUpdateFailedHandler = (sender, e) => DataSourceUpdateFailed(e);
+
+            dataConnector.DataSource.DidStartParsing += DataSourceDidStartParsing;
+            dataConnector.DataSource.DidStartUpdating += DataSourceDidStartUpdating;
+            dataConnector.DataSource.UpdateCompleted += dataSourceUpdateCompletedHandler;
+            dataConnector.DataSource.UpdateFailed += dataSourceUpdateFailedHandler;
+        }
+
+        /// <summary>
+        /// The given resolver, else the one the nearest widget above was wired with; null when
+        /// none has one.
+        /// </summary>
+        protected static ResolveDataSource<TResult, TItem> ResolveGlobalDataSource<TResult, TItem>(ResolveDataSource<TResult, TItem> resolveDataSource, DataWidgetBase<TItem> widget)
+        {
+            if (resolveDataSource != null)
+            {
+                return resolveDataSource;
+            }
+
+            for (var current = widget; current != null; current = current.ParentViewController as DataWidgetBase<TItem>)
+            {
+                var resolver = current.dataSourceResolver as ResolveDataSource<TResult, TItem>;
+                if (resolver != null)
+                {
+                    return resolver;
+                }
+            }
+
+            return null;
+        }
+
         protected void UnwireDataSourceEvents<TResult>(ResolveDataSource<TResult, TObject> resolveDataSource = null)
         {
             if (syncRoot == null)
@@ -484,7 +556,7 @@ namespace Pelvedor
             {
                 // Even after teardown, completion is still reported on the main thread so
                 // listeners waiting on the task are released.
-                MainThread.InvokeOnMainThread(() =>
+                InvokeOnMainThread(() =>
                 {
                     HandleDataTaskCompleted();
 
@@ -505,7 +577,7 @@ namespace Pelvedor
                     IList<TObject> result = dataConnector.DataSource.Result as IList<TObject>;
 
 
-                    if (!DataAggregator.IsEmpty(ds) || DataAggregator.IsEmpty(result))
+                    if (!(ds == null || ds.Count == 0) || (result == null || result.Count == 0))
                     {
                         return;
                     }
@@ -548,7 +620,7 @@ namespace Pelvedor
                         IList<TObject> result = dataConnector.DataSource.Result as IList<TObject>;
 
 
-                        if (!DataAggregator.IsEmpty(ds) || DataAggregator.IsEmpty(result))
+                        if (!(ds == null || ds.Count == 0) || (result == null || result.Count == 0))
                         {
                             return;
                         }
@@ -562,7 +634,7 @@ namespace Pelvedor
                         WireDataSourceEvents(resolveDataSource);
 
 
-                        foreach (var widget in Children)
+                        foreach (var widget in ChildViewControllers)
                         {
                             if (!(widget is ISupportsDataTask)) continue;
 
@@ -590,7 +662,7 @@ namespace Pelvedor
                 // get to children if be any
                 else
                 {
-                    foreach (var widget in Children)
+                    foreach (var widget in ChildViewControllers)
                     {
                         if (!(widget is ISupportsDataTask)) continue;
 
@@ -630,7 +702,7 @@ namespace Pelvedor
                                 OnDataTaskCompleted(this, new TaskEventArgs(dataTaskResult));
                             }
                             throw new Exception(
-                                "{0}: Data Source connector {1} returned a bad result: ".F(GetType().Name,
+                                string.Format("{0}: Data Source connector {1} returned a bad result: ", GetType().Name,
                                     dataConnector.ConnectorName) + e.Message, e);
                         }
 
@@ -661,9 +733,9 @@ namespace Pelvedor
                             if (source != null)
                                 continue;
 
-                            NotSupportedException e1 = new NotSupportedException(
-                                "Widget of type {0} connected to a data source {1} was supposed to get a {2} object but received a {3}"
-                                    .F(GetType().Name, dataConnector.DataSource.GetType().Name, typeof(TResult).Name, item.GetType().Name));
+                            NotSupportedException e1 = new NotSupportedException(string.Format(
+                                "Widget of type {0} connected to a data source {1} was supposed to get a {2} object but received a {3}",
+                                    GetType().Name, dataConnector.DataSource.GetType().Name, typeof(TResult).Name, item.GetType().Name));
 
                             var result1 = new object();
                             dataTaskResult = result1;
@@ -727,7 +799,7 @@ namespace Pelvedor
         public void DataTaskInitialized()
         {
 
-            MainThread.InvokeOnMainThread(delegate
+            InvokeOnMainThread(delegate
             {
                 try
                 {
@@ -760,7 +832,7 @@ namespace Pelvedor
         public void DataTaskStarted()
         {
 
-            MainThread.InvokeOnMainThread(delegate
+            InvokeOnMainThread(delegate
             {
                 try
                 {
@@ -791,7 +863,7 @@ namespace Pelvedor
         public void DataTaskCompleted()
         {
 
-            MainThread.InvokeOnMainThread(delegate
+            InvokeOnMainThread(delegate
             {
                 try
                 {
@@ -815,9 +887,9 @@ namespace Pelvedor
         {
             dataTaskStatus = TaskStatus.Completed;
 
-            Rebind();
+            RebindData();
 
-            foreach (var widget in Children)
+            foreach (var widget in ChildViewControllers)
             {
                 if (!(widget is ISupportsDataTask)) continue;
 
@@ -836,9 +908,9 @@ namespace Pelvedor
         internal virtual void HandleDataTaskFailed()
         {
             dataTaskStatus = TaskStatus.Failed;
-            Rebind();
+            RebindData();
 
-            foreach (var widget in Children)
+            foreach (var widget in ChildViewControllers)
             {
                 if (!(widget is ISupportsDataTask)) continue;
 
@@ -859,7 +931,7 @@ namespace Pelvedor
         public void DataTaskFailed()
         {
 
-            MainThread.InvokeOnMainThread(delegate
+            InvokeOnMainThread(delegate
             {
                 HandleDataTaskFailed();
             });
@@ -881,7 +953,7 @@ namespace Pelvedor
                 return; // we don't have a dataconnector, just design update view bindings
             }
 
-            MainThread.InvokeOnMainThread(delegate
+            InvokeOnMainThread(delegate
             {
 
                 try

@@ -2,7 +2,6 @@ using System;
 using System.Security.Cryptography;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;
-using Pelvedor.WebService;
 
 namespace Pelvedor {
 	/// <summary>
@@ -13,10 +12,11 @@ namespace Pelvedor {
 		PulseTimer pulser;
 		Queue<AnalyticsEvent> EventQueue;
 		List<IAnalytics> Providers;
+		Analytics owner;
 		
-		public ExternalAnalytics()
+		public ExternalAnalytics(Analytics owner)
 		{	
-			
+			this.owner = owner;
 		}
 	
 		/// <summary>
@@ -32,7 +32,7 @@ namespace Pelvedor {
 			
 		}
 	
-		void ProcessEvents()
+		internal void ProcessEvents()
 		{			
 		}
 
@@ -52,6 +52,34 @@ namespace Pelvedor {
 		public void LeaveWidget()
 		{
 		
+		}
+
+		/// <summary>
+		/// Entering and leaving an item go to the widget path; other actions are added as events
+		/// with the action as type.
+		/// </summary>
+		internal void Mark(Analytics.ActionGroups group, Analytics.Actions action, Guid? applicationItemId, string extra, string key, Guid? src)
+		{
+			switch (action)
+			{
+			case Analytics.Actions.AppItemEnter:
+				EnterWidget(group + "/" + applicationItemId.GetValueOrDefault());
+				break;
+			case Analytics.Actions.AppItemLeave:
+				LeaveWidget();
+				break;
+			default:
+				AddInternal((int)action, extra ?? key);
+				break;
+			}
+		}
+
+		/// <summary>
+		/// A finished log file is added as an event of type 0 carrying its path.
+		/// </summary>
+		internal void SendLog(string file)
+		{
+			AddInternal(0, file);
 		}
 
 

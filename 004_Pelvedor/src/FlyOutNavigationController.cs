@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
-using ApplicationCore;
-using Pelvedor.PlatformDependent;
-using Pelvedor.PlatformDependent.Helper;
-using Pelvedor.Tree;
 using CoreAnimation;
+using Pelvedor.Data;
 using CoreGraphics;
 using Foundation;
 using UIKit;
@@ -26,7 +23,7 @@ namespace Pelvedor
             Publics.FlyOutPaddingLeft = 10f;
         }
 
-        protected Dictionary<ApplicationItem, List<UIViewController>> SubViewControllers;
+        protected Dictionary<ApplicationItem, List<UIViewController>> SubViewControllers = new Dictionary<ApplicationItem, List<UIViewController>>();
         ApplicationItem restoreItem = null;
         nfloat menuWidth;
         UIFont font;
@@ -67,9 +64,78 @@ namespace Pelvedor
         UIColor highlightColor;
         UIColor highlightIconColor;
         DWImageView seperatorLine;
-        nfloat menuLockDistance;
+        nfloat menuLockDistance = float.MaxValue;
         UIView recognizeView;
         nfloat beganX;
+        UINavigationController navigationController;
+        UIButton btnHome;
+        UITableView table;
+        TreeNode rootNode;
+        List<Action<TreeHandler>> scheduledActions;
+        System.Runtime.CompilerServices.StrongBox<UIViewController> kvp;
+        float stretching;
+        UIViewController childviewcontroller;
+        readonly Router router4 = Router.Default;
+        readonly Router router7 = Router.Default;
+        readonly Dictionary<UIViewController, bool> WidgetsToRefresh = new Dictionary<UIViewController, bool>();
+
+        /// <summary>
+        /// The item shown in the content, app-wide, as set by NavigateTo, PopChild and RefreshChild.
+        /// </summary>
+        static ApplicationItem currentItem;
+
+        /// <summary>
+        /// The width of the opened menu; 0 or less uses the screen width minus 60.
+        /// </summary>
+        internal nfloat Distance { get; set; }
+
+        /// <summary>
+        /// The extra area beside the menu; float.MaxValue makes pages open as a full-screen popup.
+        /// </summary>
+        internal nfloat AreaWidth { get; set; }
+
+        internal nfloat AreaWidthActual { get; set; }
+
+        internal nint SlideInPosition { get; set; }
+
+        /// <summary>
+        /// The side a full-width menu background covers; null for none.
+        /// </summary>
+        internal FlyOutMenuSide? BackgroundArea { get; set; }
+
+        internal bool? showMenuOnLoad;
+
+        internal nfloat MenuDepth { get; set; }
+
+        internal nfloat MenuIconOffset { get; set; }
+
+        internal bool VisibleMenuSelectionIndication { get; set; }
+
+        internal bool ForceFullMenuWidth { get; set; }
+
+        /// <summary>
+        /// Whether opening an expandable node also opens its start page.
+        /// </summary>
+        internal bool ExpandingStartPage { get; set; }
+
+        internal bool SelectFirstItemOnLoad { get; set; } = true;
+
+        internal ApplicationItem ItemToSelectOnStartup { get; set; }
+
+        /// <summary>
+        /// Raised with the item of every row opened.
+        /// </summary>
+        internal event EventHandler Select;
+
+        /// <summary>
+        /// Run once the content has been swapped.
+        /// </summary>
+        internal Action AfterTransition { get; set; }
+
+        /// <summary>
+        /// Tells whether the page of the given item is already shown in the navigation.
+        /// </summary>
+        internal Func<ApplicationItem, bool> SearchInNavigationController { get; set; }
 
         internal static bool DisableTouches
         {
@@ -113,12 +179,22 @@ namespace Pelvedor
         {
             set
             {
+                // A page that could not be made leaves the content as it is.
+                if (value == null)
+                    return;
+                // The page shown before is taken out, so only one page is beside the menu.
+                if (internalContentController != null && internalContentController != value)
+                {
+                    internalContentController.View.RemoveFromSuperview();
+                    internalContentController.RemoveFromParentViewController();
+                }
                 internalContentController = value;
                 SetContentViewSize(UIScreen.MainScreen.Bounds.Size);
                 SetContentView(value.View);
 
                 value.WillMoveToParentViewController(this);
                 AddChildViewController(value);
+                View.AddSubview(value.View);
                 value.DidMoveToParentViewController(this);
             }
         }
@@ -229,14 +305,14 @@ namespace Pelvedor
         internal static void PopChild(UIViewController controller, ApplicationItem item, bool animated)
         {
             // Controllers that don't host child widgets are left untouched.
-            var host = controller as IAMHostChildWidget;
+            var host = controller as FlyOutNavigationController;
             if (host == null)
                 return;
 
             // The host's current child takes over the widget and identity of item, set as an
             // instance identity, before its controller is popped.
             var newItem = host.CurrentChild;
-            newItem.WidgetItem = item.WidgetItem;
+            newItem.Widget = item.Widget;
             newItem.Identity = item.Identity;
             newItem.IdentityType = IdentityType.Instance;
             UpdateCurrentItem(newItem);
@@ -245,7 +321,7 @@ namespace Pelvedor
 
         internal static void RefreshChild(UIViewController controller, ApplicationItem item)
         {
-            var host = controller as IAMHostChildWidget;
+            var host = controller as FlyOutNavigationController;
             if (host == null)
                 return;
 
@@ -316,7 +392,7 @@ namespace Pelvedor
                             // selection marker, which differs between iPad and other devices.
                             if (menuData.PositionIcon == MenuLayoutData.ICONPOS_RIGHT)
                             {
-                                var temp = new ApplicationItemPair();
+                                var temp = new TwoLineItemPair(null, null);
                                 temp.FirstItem = node[i].Items.FirstOrDefault();
                                 temp.SecondItem = UI.Instance.IsIpad ? ApplicationItem.SelectedListItem : ApplicationItem.SelectedListItemNoIconTablet;
                                 addItem = temp;
@@ -325,13 +401,13 @@ namespace Pelvedor
                             {
                                 addItem = node[i].Items.FirstOrDefault();
                             }
-                            if (addItem is ISupportsApplicationItem)
+                            if (addItem != null)
                             {
-                                var appItemnterface = (ISupportsApplicationItem)addItem;
+                                var appItemnterface = (TreeNode)addItem;
 
                                 // if someone is using menucolorpanel as it says in 'the manual'
                                 // onlly change this if not set to transparant
-                                if (!Colors.Transparant.States.Normal.ColorEquals(menuData.HighlightColor))
+                                if (!UIColor.Clear.Equals(menuData.HighlightColor))
                                 {
                                     appItemnterface.HighlightColor = menuData.HighlightColor;
                                 }
@@ -351,7 +427,7 @@ namespace Pelvedor
                             // child of this node, so several items under one node get one header.
                             if (list.Count < 1 || node[i] != node.Child(list.Last()))
                             {
-                                var twoNode = new TwoLineItemPair(new DWStringRow(node[i].Title), null);
+                                var twoNode = new TwoLineItemPair(new ApplicationItem { Caption = node[i].Title }, null);
                                 twoNode.HighLightColor = menuData.HighlightColor;
                                 twoNode.HighlightIconColor = menuData.HighlightIconColor;
                                 // depth2 is always 1 when this runs, so the header goes one place
@@ -396,7 +472,7 @@ namespace Pelvedor
             string title;
             if (currentItem.Title != null)
             {
-                title = currentItem.Title.Translate();
+                title = L.S[currentItem.Title] ?? currentItem.Title;
             }
             else
             {
@@ -444,14 +520,14 @@ namespace Pelvedor
                         }
 
                         string ctrlDescriptorPropertyname = ApplicationItem.GetCtrlDescriptorPropertyname(currentItem);
-                        var appItems = CurrentNode[currentItem.WidgetItem].Items;
+                        var appItems = CurrentNode[currentItem.Widget].Items;
                         // When the item's widget holds items of different control types, each gets
                         // a controller, stored under the first row, and the first one is shown.
                         if (appItems.Any(x => ApplicationItem.GetCtrlDescriptorPropertyname(x) != ctrlDescriptorPropertyname))
                         {
                             if (tree.SubMenuMoveToConfigured)
                             {
-                                var vc = tree.LoadSubMenuMoveToWidget(currentItem.WidgetItem);
+                                var vc = tree.LoadSubMenuMoveToWidget(currentItem.Widget);
                                 contentController = vc;
                             }
                             else
@@ -510,7 +586,7 @@ namespace Pelvedor
             }
 
             // onlly change this if not set to transparant
-            if (!Colors.Transparant.States.Normal.ColorEquals(menuData.StaticHighlightColor))
+            if (!UIColor.Clear.Equals(menuData.StaticHighlightColor))
             {
                 currentItem.StaticHighlightColor = menuData.StaticHighlightColor;
             }
@@ -553,16 +629,25 @@ namespace Pelvedor
             UpdateMenuWidth();
 
             // menuData is only created here, so MIN_MENU_WIDTH must not be read before this line.
-            menuData = new MenuLayoutData(this.Container.ParentWidget);
+            menuData = new MenuLayoutData(this);
+            this.font = menuData.Font;
             var ICON_OFFSET = menuData.IconWidth;
             var padding = menuData.MenuIconPadding;
 
             menuWidth = (nfloat)Math.Max(menuWidth, MIN_MENU_WIDTH);
             var d = UIScreen.MainScreen.Bounds;
+            Setup();
             table.BackgroundColor = UIColor.Clear;
-            View.BackgroundColor = Themes.Primary;
+            View.BackgroundColor = AppColors.Current.WindowBackgroundColor.ToNative();
             this.navigationBar = new UIView(new CGRect(0, 0, UIScreen.MainScreen.Bounds.Width, 66));
-            this.navigationBar.BackgroundColor = Themes.Primary;
+            this.navigationBar.BackgroundColor = AppColors.Current.WindowBackgroundColor.ToNative();
+            // The bar holds the separator, the title button and the home button, in that order.
+            this.seperatorLine = new DWImageView { Frame = new CGRect(0, 65, d.Width, 1) };
+            this.navigationBar.AddSubview(this.seperatorLine);
+            this.titleButton = new UIButton(new CGRect(0, 0, d.Width, 64));
+            this.btnHome = new UIButton(new CGRect(0, 0, 64, 64));
+            this.btnHome.TouchUpInside += (s, e) => ToggleMenu();
+            UpdateHomeButton();
 
             if (showMenuOnLoad != null)
                 menuData.ShowMenuOnLoad = (bool)showMenuOnLoad;
@@ -582,16 +667,16 @@ namespace Pelvedor
             this.transparantAntiClickView = new UIView(new CGRect(0, 0, d.Width - menuWidth, d.Height));
             this.transparantAntiClickView.UserInteractionEnabled = true;
             this.transparantAntiClickView.BackgroundColor = UIColor.Clear;
-            this.transparantAntiClickView.AddTapClosure(TapAction);
-            this.transparantAntiClickView.AddPanClosure(PanAction);
+            this.transparantAntiClickView.AddGestureRecognizer(new UITapGestureRecognizer(TapAction));
+            this.transparantAntiClickView.AddGestureRecognizer(new UIPanGestureRecognizer(PanAction));
             this.transparantAntiClickView.Hidden = true;
 
-            menuDepth = (nint)(menuData.IconPosition == MenuLayoutData.ICONPOS_TOP ? ICON_OFFSET : 0);
+            menuDepth = (nint)(menuData.PositionIcon == MenuLayoutData.ICONPOS_TOP ? ICON_OFFSET : 0);
 
             topImage = new DWImageView()
             {
                 Id = menuData.BackgroundImageId,
-                AutosizeMask = UIViewAutoresizing.FlexibleBottomMargin | UIViewAutoresizing.FlexibleWidth,
+                AutoresizingMask = UIViewAutoresizing.FlexibleBottomMargin | UIViewAutoresizing.FlexibleWidth,
             };
             View.InsertSubview(topImage, 0);
             topImage.Hidden = false;
@@ -646,7 +731,7 @@ namespace Pelvedor
                 }
                 if (item.NodeType != NodeType.Normal && item.NodeType != NodeType.NormalNoWidget)
                 {
-                    var twoLineNode = item as TwoLineNode;
+                    var twoLineNode = item as TwoLineItemPair;
                     SetNodeTitleAndIcon(item, selected);
                     if (twoLineNode != null || (item.Items == null || item.Items.Count == 0))
                     {
@@ -827,7 +912,7 @@ namespace Pelvedor
         void TapAction()
         {
             // if drag is still busy, stop it!
-            UIView.AnimationsEnabled = true;
+            UIView.SetAnimationsEnabled(true);
             View.Layer.RemoveAllAnimations();
             internalContentController.View.Layer.RemoveAllAnimations();
             // we need to remove all animations, because slide to position will not always stop it...
@@ -1134,9 +1219,9 @@ namespace Pelvedor
             // is cleared.
             if (index != null && index.Row < items.Count)
             {
-                var itemAtIndex = items[index.Row];
-                if (item != null && itemAtIndex is ISupportsApplicationItem)
-                    ((ISupportsApplicationItem)itemAtIndex).Selected = item;
+                var itemAtIndex = items[(int)index.Row];
+                if (item != null)
+                    itemAtIndex.Selected = item;
 
                 MenuLocked(lastSelectedApplicationItem, index);
                 MarkSelected(itemAtIndex);
@@ -1162,13 +1247,14 @@ namespace Pelvedor
 
             if (pushNavigateTo)
             {
+                Select?.Invoke(item, EventArgs.Empty);
                 const string ControllParam_WidgetPostFix = "_Widget";
                 if (Publics.AppMain.TypeProvider.IsComingFromState)
                 {
                     string title;
                     if (item.Title != null)
                     {
-                        title = item.Title.Translate();
+                        title = L.S[item.Title] ?? item.Title;
                     }
                     else
                     {
@@ -1193,7 +1279,7 @@ namespace Pelvedor
                 {
                     // make sure this is a page in the same transaction!
                     var array = this.SubViewControllers[viewController].ToArray();
-                    var vc = array.FirstOrDefault(x => ((ApplicationItem)x).Recognizer == item.Recognizer);
+                    var vc = array.FirstOrDefault(x => ItemOf(x)?.Recognizer == item.Recognizer);
 
                     tree.Invalidate();
                     if (UI.Instance.IsIpad && tree.NodeWidth == 0 && UI.Instance.ActiveVC != UI.Instance.LeftMenuVC)
@@ -1204,7 +1290,7 @@ namespace Pelvedor
                         foreach (var item2 in SubViewControllers.Keys)
                         {
                             if (ApplicationItem.GetCtrlDescriptorPropertyname(item2) == ctrlDescriptorPropertyname &&
-                                item.Recognizer.EqualsT(item2.Recognizer) &&
+                                item.Recognizer.Equals(item2.Recognizer) &&
                                 item.Title.Equals(item2.Title))
                             {
                                 foreach (var ar in SubViewControllers[item2])
@@ -1216,20 +1302,20 @@ namespace Pelvedor
                         }
                     }
 
-                    ((ApplicationItem)vc).Identity = item.Identity;
-                    ((ApplicationItem)vc).IdentityType = IdentityType.Instance; // HACK! see Bug 2399
-                    ((ApplicationItem)vc).Param = item.Param;
+                    ItemOf(vc).Identity = item.Identity;
+                    ItemOf(vc).IdentityType = IdentityType.Instance; // HACK! see Bug 2399
+                    ItemOf(vc).Arguments = item.Arguments;
 
-                    if (vc is TwoLineItemPair<DisplayItem, DisplayItem>)
+                    if (ItemOf(vc) is TwoLineItemPair)
                     {
-                        TwoLineItemPair<DisplayItem, DisplayItem> si = ((TwoLineItemPair<DisplayItem, DisplayItem>)vc);
-                        si.SecondItem.Param = ((TwoLineItemPair<DisplayItem, DisplayItem>)item).SecondItem.Param;
-                        si.SecondItem.RecognizerType = ((TwoLineItemPair<DisplayItem, DisplayItem>)item).SecondItem.RecognizerType;
+                        TwoLineItemPair si = ((TwoLineItemPair)ItemOf(vc));
+                        si.SecondItem.Arguments = ((TwoLineItemPair)item).SecondItem.Arguments;
+                        si.SecondItem.RecognizerType = ((TwoLineItemPair)item).SecondItem.RecognizerType;
                         contentController = si.LoadViewController(navigationController);
                     }
                     else
                     {
-                        contentController = ((ApplicationItem)vc).LoadViewController(navigationController);
+                        contentController = ItemOf(vc).LoadViewController(navigationController);
                     }
                     RemoveWidgetsWithLoadFlag();
                 }
@@ -1238,7 +1324,7 @@ namespace Pelvedor
                 {
                     foreach (var itemController in this.SubViewControllers[viewController])
                     {
-                        if (itemController.Recognizer == item.Recognizer)
+                        if (ItemOf(itemController)?.Recognizer == item.Recognizer)
                         {
                             contentController = itemController;
                             break;
@@ -1249,7 +1335,7 @@ namespace Pelvedor
                 {
                     if (tree.SubMenuMoveToConfigured && internalContentController != null)
                     {
-                        var vc = tree.LoadSubMenuMoveToWidget(item.WidgetItem);
+                        var vc = tree.LoadSubMenuMoveToWidget(item.Widget);
                         if (vc != null)
                         {
                             contentController = vc;
@@ -1264,9 +1350,9 @@ namespace Pelvedor
                         contentController = item.LoadViewController(navigationController);
                     }
                 }
-                Container.ParentWidget.TitleImage = null;
+                this.TitleImage = null;
 
-                ApplicationItem[] appItems = CurrentNode[item.WidgetItem].Items.ToArray();
+                ApplicationItem[] appItems = CurrentNode[item.Widget].Items.ToArray();
                 // The first time a widget with mixed control types is opened, controllers for all
                 // its items are stored under the matching row for later reuse.
                 if (appItems.Any(x => ApplicationItem.GetCtrlDescriptorPropertyname(x) != ctrlDescriptorPropertyname)
@@ -1291,7 +1377,7 @@ namespace Pelvedor
                                 {
                                     foreach (var wv in Publics.AppMain.TypeProvider.XStateManager.GetWidgetsInState)
                                         if (wv is DrawerStatefullItem || wv is OverlayDrawer)
-                                            if (ItemChecker.CheckPath(Publics.AppMain.StateManager.TheStateItems[Publics.AppMain.MountVC], v.Identity, v.Param))
+                                            if (ItemChecker.CheckPath(Publics.AppMain.StateManager.TheStateItems[Publics.AppMain.MountVC], v.Identity, v.Arguments))
                                             {
                                                 vcs.Add((UIViewController)ItemChecker.PreResolvedThings);
                                             }
@@ -1313,7 +1399,7 @@ namespace Pelvedor
                     }
                 }
 
-                Container.ParentWidget.NavigationItem.LeftBarButtonItem.AccessibilityTraits = UIAccessibilityTrait.Button;
+                this.NavigationItem.LeftBarButtonItem.AccessibilityTraits = UIAccessibilityTrait.Button;
             }
             else
             {
@@ -1325,19 +1411,19 @@ namespace Pelvedor
             }
             // While the menu is locked the content stays hidden.
             internalContentController.View.Hidden = MenuIsLocked;
-            if (item != null && !(item is ControlPair<DisplayItem, Control>)) // this code breaks the control
+            if (item != null && !(item is ControlPair<ApplicationItem, UIControl>)) // this code breaks the control
             {
                 SetChildViewController(internalContentController);
             }
 
-            if (item != null && !string.IsNullOrEmpty(item.StringValue()))
+            if (item != null && !string.IsNullOrEmpty(item.Title))
             {
                 if (item is TwoLineItemPair)
                 {
-                    Container.ParentWidget.NavigationItem.Title = ((TwoLineItemPair)item).FirstItem.StringValue();
+                    this.NavigationItem.Title = ((TwoLineItemPair)item).FirstItem.Title;
                 }
                 else
-                    Container.ParentWidget.NavigationItem.Title = item.StringValue();
+                    this.NavigationItem.Title = item.Title;
             }
 
             UpdateHomeButton();
@@ -1407,7 +1493,7 @@ namespace Pelvedor
                 navigationController = new UINavigationController();
             else
                 navigationController = internalContentController as UINavigationController;
-            Container.ParentWidget.AddChildViewController(navigationController);
+            this.AddChildViewController(navigationController);
         }
 
         void UpdateHomeButton()
@@ -1424,7 +1510,7 @@ namespace Pelvedor
         {
             foreach (var view in Publics.AppMain.XRootView.Subviews)
             {
-                if (view is DWWidget)
+                if (view is BaseView)
                     view.Hidden = true;
             }
             var controller = item.LoadViewController(navigationController);
@@ -1433,12 +1519,12 @@ namespace Pelvedor
             controller.View.BackgroundColor = UIColor.Clear;
             UI.Instance.XRootView.AddSubview(controller.View);
             UI.Instance.XRootView.BringSubviewToFront(controller.View);
-            Container.ParentWidget.NavigationItem.SetLeftBarButtonItem(
+            this.NavigationItem.SetLeftBarButtonItem(
                 new UIBarButtonItem(UIBarButtonSystemItem.Done, (s, e) =>
                 {
                     foreach (var view in Publics.AppMain.XRootView.Subviews)
                     {
-                        if (view is DWWidget)
+                        if (view is BaseView)
                             view.Hidden = false;
                     }
                     controller.View.RemoveFromSuperview();
@@ -1450,8 +1536,8 @@ namespace Pelvedor
             if (item != null && item.Title != null)
             {
                 btnHome.TitleLabel.Font = this.font;
-                btnHome.SetTitle(item.Title.Translate(), UIControlState.Normal);
-                CGSize size = Extentions.StringSize(item.Title, btnHome.TitleLabel.Font);
+                btnHome.SetTitle(L.S[item.Title] ?? item.Title, UIControlState.Normal);
+                CGSize size = btnHome.StringSize(item.Title, btnHome.TitleLabel.Font);
                 CGRect buttonFrame = btnHome.Frame;
                 // Width is the title width plus 76 points, capped at the screen width minus 100.
                 buttonFrame.Width = (nfloat)Math.Min(size.Width + 12 + 64 /* left space */, UIScreen.MainScreen.Bounds.Width - 100);
@@ -1502,8 +1588,8 @@ namespace Pelvedor
         {
             if (AREToolBar.getResponder() != null)
             {
-                ScrollView content = AREToolBar.getCWVRef().Content;
-                if (!content.PagingEnabled || !GetOwner(_iosNavigationController).LoadingIndicatorActive)
+                UIScrollView content = AREToolBar.getCWVRef().Content;
+                if (!content.PagingEnabled || !LoadingIndicatorActive)
                 {
                     content.SetContentOffset(new CGPoint(0, 0), false);
                     content.Bounces = true;
@@ -1551,7 +1637,7 @@ namespace Pelvedor
                 int index = 1;
                 foreach (var menuItem in CurrentNode[0].Items)
                 {
-                    if (menuItem.WidgetItem == "AREDisplayWidget" && SearchInNavigationController((DisplayItem)menuItem))
+                    if (menuItem.Widget == "AREDisplayWidget" && SearchInNavigationController(menuItem))
                     {
                         indexPath = NSIndexPath.FromRowSection(index, 0);
                         break;
@@ -1559,7 +1645,7 @@ namespace Pelvedor
                     index++;
                 }
             }
-            DidSelectRow(items[indexPath.Row], indexPath);
+            DidSelectRow(items[(int)indexPath.Row], indexPath);
         }
 
         /// <summary>
@@ -1584,9 +1670,9 @@ namespace Pelvedor
                 {
                     if (x.Count == 0)
                         return;
-                    foreach (AdvancedTreeNode xtreeNode in x.Where(m => m.Items != null).Cast<AdvancedTreeNode>())
+                    foreach (AdvancedTreeNode xtreeNode in x.Nodes.Where(m => m.Items != null).Cast<AdvancedTreeNode>())
                         xtreeNode.ExpandAutomatically = false;
-                    foreach (TreeNode child in x)
+                    foreach (TreeNode child in x.Nodes)
                         localTree(child);
                 };
                 localTree(CurrentNode);
@@ -1631,6 +1717,223 @@ namespace Pelvedor
                 View.BringSubviewToFront(transparantAntiClickView);
                 View.BringSubviewToFront(this.navigationBar);
             }
+        }
+
+        /// <summary>
+        /// The menu tree: one node per child of this menu's item, in their order.
+        /// </summary>
+        TreeNode CurrentNode
+        {
+            get
+            {
+                if (rootNode == null)
+                    LoadNodes();
+                return rootNode;
+            }
+        }
+
+        IEnumerable<TreeNode> Nodes
+        {
+            get { return new[] { CurrentNode }; }
+        }
+
+        internal UIImage TitleImage
+        {
+            set { NavigationItem.TitleView = value == null ? null : new UIImageView(value); }
+        }
+
+        bool LoadingIndicatorActive
+        {
+            get { return activityIndicatorView != null && !activityIndicatorView.Hidden; }
+        }
+
+        internal ApplicationItem CurrentChild
+        {
+            get { return currentItem; }
+        }
+
+        internal UINavigationController ChildNavigationController
+        {
+            get { return navigationController; }
+        }
+
+        internal void PopToParent()
+        {
+            if (navigationController != null)
+                navigationController.PopToRootViewController(false);
+        }
+
+        static ApplicationItem ItemOf(UIViewController controller)
+        {
+            var widget = controller as WidgetBase;
+            return widget == null ? null : widget.ApplicationItem;
+        }
+
+        static void UpdateCurrentItem(ApplicationItem item)
+        {
+            currentItem = item;
+        }
+
+        /// <summary>
+        /// Builds the menu tree from the children of this menu's item, ordered by Order; hidden
+        /// children (Visible unset in the definition counts as shown) are left out. With reload the
+        /// table shows the new rows.
+        /// </summary>
+        void LoadNodes(bool reload = true)
+        {
+            var root = new AdvancedTreeNode { Title = ApplicationItem == null ? null : ApplicationItem.Caption, NodeType = NodeType.Normal, IsExpanded = true };
+            if (ApplicationItem != null && ApplicationItem.Children != null)
+            {
+                foreach (var child in ApplicationItem.Children.OrderBy(c => c.Order ?? 0))
+                {
+                    child.ParentWidget = this;
+                    root.Add(new AdvancedTreeNode { Title = child.Caption, Recognizer = child.Name, NodeType = NodeType.Normal, Items = new List<ApplicationItem> { child } });
+                }
+            }
+            rootNode = root;
+            if (currentItem == null)
+                currentItem = ApplicationItem;
+            if (reload)
+                LoadData();
+        }
+
+        /// <summary>
+        /// Shows the current menu rows in the table.
+        /// </summary>
+        void LoadData()
+        {
+            if (table == null)
+                return;
+            var source = new WidgetTableViewSource<UITableViewCell, TreeNode>(table, items.Cast<TreeNode>().ToList(), DrawCell);
+            source.OnSelect = (node, index) => DidSelectRow(node, index);
+            table.Source = source;
+            table.ReloadData();
+        }
+
+        /// <summary>
+        /// The rows of the menu under the node, as AddMenuItems lays them out.
+        /// </summary>
+        IEnumerable<ApplicationItem> MapNodesToItems(TreeNode node)
+        {
+            var list = new List<ApplicationItem>();
+            if (node != null)
+                AddMenuItems(node, list, 0);
+            return list;
+        }
+
+        /// <summary>
+        /// The row of the item in the menu, or of the row pairing it; row -1 when it is not shown.
+        /// </summary>
+        NSIndexPath NodeToIndexPath(ApplicationItem item)
+        {
+            var rows = items;
+            var row = rows.IndexOf(item);
+            if (row < 0)
+                row = rows.FindIndex(r => r is TwoLineItemPair && (((TwoLineItemPair)r).FirstItem == item || ((TwoLineItemPair)r).SecondItem == item));
+            return NSIndexPath.FromRowSection(row, 0);
+        }
+
+        /// <summary>
+        /// The row of the menu that opens the same page as the item (same name), or null.
+        /// </summary>
+        ApplicationItem SearchItem(ApplicationItem item)
+        {
+            return items.FirstOrDefault(m => m == item || (m.Recognizer != null && m.Recognizer == item.Recognizer));
+        }
+
+        /// <summary>
+        /// The controller saved for this menu type, made from the item saved with it.
+        /// </summary>
+        UIViewController GetStatefullViewController()
+        {
+            var saved = restoreItem ?? ItemToSelectOnStartup ?? items.FirstOrDefault();
+            return saved == null ? null : saved.LoadViewController(navigationController);
+        }
+
+        Task ViewDidStartAsync()
+        {
+            AMLog.FireAnalyticsScreen(GetType().Name);
+            return Task.FromResult(true);
+        }
+
+        void NOPFunc()
+        {
+        }
+
+        /// <summary>
+        /// Reports the menu as opened or closed with the width of its extra area.
+        /// </summary>
+        void UpdateMenuIsOpened(bool isOpened, nfloat areaWidth)
+        {
+            AreaWidthActual = isOpened ? areaWidth : 0;
+        }
+
+        /// <summary>
+        /// Locks the content beside the menu when the item asks for it (its MenuLocked property),
+        /// else releases a lock.
+        /// </summary>
+        void MenuLocked(ApplicationItem item, NSIndexPath index)
+        {
+            bool locked;
+            if (item != null && bool.TryParse(item["MenuLocked"], out locked) && locked)
+                SetMenuIsLocked(menuWidth);
+            else if (MenuIsLocked)
+                SetMenuIsLocked(float.MaxValue);
+        }
+
+        /// <summary>
+        /// Marks the row of the item as the selected one.
+        /// </summary>
+        void MarkSelected(ApplicationItem item)
+        {
+            var index = NodeToIndexPath(item);
+            if (index.Row < 0)
+                return;
+            if (oldSelected != null && oldSelected.Row != index.Row)
+                DeselectItem(oldSelected);
+            table.SelectRow(index, false, UITableViewScrollPosition.None);
+            oldSelected = index;
+        }
+
+        void DeselectItem(NSIndexPath index)
+        {
+            if (table != null)
+                table.DeselectRow(index, false);
+        }
+
+        /// <summary>
+        /// Drops the controllers kept for a refresh once they were shown again.
+        /// </summary>
+        void RemoveWidgetsWithLoadFlag()
+        {
+            foreach (var controller in WidgetsToRefresh.Where(w => !w.Value).Select(w => w.Key).ToList())
+                WidgetsToRefresh.Remove(controller);
+        }
+
+        /// <summary>
+        /// The menu's bar takes the title of the chosen node.
+        /// </summary>
+        void SetNodeTitleAndIcon(TreeNode node, ApplicationItem item)
+        {
+            var title = node.Title ?? (item == null ? null : item.Title);
+            if (title != null)
+                NavigationItem.Title = title;
+        }
+
+        void OnAccDwTextChanged(object sender, EventArgs e)
+        {
+            UpdateHomeButton();
+        }
+
+        /// <summary>
+        /// Puts the table on the menu's view, beside the content, and shows the rows.
+        /// </summary>
+        void Setup(UITableView table)
+        {
+            this.table = table;
+            table.Frame = new CGRect(0, 66, menuWidth, UIScreen.MainScreen.Bounds.Height - 66);
+            View.AddSubview(table);
+            LoadData();
         }
     }
 }

@@ -10,10 +10,10 @@ namespace Pelvedor
 	/// and have to be released through DoUnwireEvents.
 	/// </summary>
 	internal class FoldNavigationViewController:AnimationNavigationController,
-		ICanUnwireEvents
+		ICanUnwireEvents, global::PaperFoldGallery.IHCPaperFoldGalleryViewDataSource
 	{
 		private static int defaultCellViewTag=1;
-		private Pelvedor.PaperFoldGallery.HCPaperFoldGalleryView galleryView;
+		private global::PaperFoldGallery.HCPaperFoldGalleryView galleryView;
 		private nint lastPage;
 		private bool cleanedUp=false;
 		private Foundation.NSObject orientationObserver;
@@ -24,20 +24,41 @@ namespace Pelvedor
 		static FoldNavigationViewController()
 		{
 		}
-		private void WillFoldToPageNumber (object o, Pelvedor.PaperFoldGallery.WillFoldToPageNumberEventArgs e)
+
+		public FoldNavigationViewController(UIView view, IAMSiblingNavigation<UIViewController> browser, Action onSwitch)
+			: base(view, browser, onSwitch)
 		{
-			// Forward navigation is announced only while the current index is a valid tag.
-			if ( CoreUtilities.IsValidTag(RootController.GetCurrentItemIndex()))
+			this.onSwitch = onSwitch;
+		}
+
+		/// <summary>
+		/// The gallery's pages are the siblings.
+		/// </summary>
+		public nint NumberOfPagesInGallery(global::PaperFoldGallery.HCPaperFoldGalleryView galleryView)
+		{
+			return this.browser.Count;
+		}
+
+		public UIView ViewForPageNumber(global::PaperFoldGallery.HCPaperFoldGalleryView galleryView, nint pageNumber)
+		{
+			var controller = this.browser.GetTabForIndex((int)pageNumber);
+			return controller != null ? controller.View : null;
+		}
+
+		private void WillFoldToPageNumber (object o, global::PaperFoldGallery.WillFoldToPageNumberEventArgs e)
+		{
+			// Forward navigation is announced only while the current index is valid.
+			if (this.browser.Index >= 0 && e.PageNumber != this.browser.Index && this.currentViewController != null)
 			{
-				this.RootController.WillNavigateToNext();
+				this.currentViewController.ViewWillDisappear(true);
 			}
 		}
-		private void WillUnfoldToPageNumber (object o, Pelvedor.PaperFoldGallery.WillUnfoldToPageNumberEventArgs e)
+		private void WillUnfoldToPageNumber (object o, global::PaperFoldGallery.WillUnfoldToPageNumberEventArgs e)
 		{
 			// No back navigation is announced from index 0.
-			if ((RootController.GetCurrentItemIndex() != 0))
+			if ((this.browser.Index > 0) && e.PageNumber != this.browser.Index)
 			{
-				this.RootController.WillNavigateBack();
+				this.currentViewController.ViewWillDisappear(true);
 			}
 		}
 		
@@ -57,26 +78,26 @@ namespace Pelvedor
 			NSNotificationCenter.DefaultCenter.RemoveObserver(this.orientationObserver);
 		}
 		
-		private void DidScrollToPageNumber (object sender, Pelvedor.PaperFoldGallery.DidScrollToPageNumberEventArgs e)
+		private void DidScrollToPageNumber (object sender, global::PaperFoldGallery.DidScrollToPageNumberEventArgs e)
 		{
-			// Updates are skipped when the old page is 0 or DefaultTag.
-			if(e.OldPageNumber !=0 && e.OldPageNumber != CoreUtilities.DefaultTag)UpdateBrowser(e.OldPageNumber,e.NewPageNumber);
+			// Updates are skipped when the page did not change.
+			if(e.NewPageNumber != this.browser.Index)UpdateBrowser(e.OldPageNumber,e.NewPageNumber);
 		}
 		
 		/// <summary>
-		/// Only the new page's controller is resolved. The cache is then refreshed around
-		/// RootController's current index.
+		/// The new page's sibling becomes the shown one, which also loads its next and previous;
+		/// the old page's controller is told it disappeared.
 		/// </summary>
 		private void UpdateBrowser(nint oldPage,nint newPage)
 		{
-			var old=this.RootController.GetTabForIndex((int)oldPage);
-			var newPg=this.RootController.GetTabForIndex((int)newPage);
+			var old=this.browser.GetTabForIndex((int)oldPage);
+			var newPg=this.MoveTo((int)newPage);
 			
-			this.RootController.ResolveViewController(((IAMSwipeControllerWidget)newPg).ViewController);
-			
-			//Update cache of the next and previous 
-			this.RootController.ViewCache((int)this.RootController.GetCurrentItemIndex());
-
+			if (old != null)
+				old.ViewDidDisappear(true);
+			if (newPg != null)
+				newPg.ViewDidAppear(true);
+			this.lastPage = newPage;
 		}
 		
 		internal override void DidStart()
@@ -86,7 +107,6 @@ namespace Pelvedor
 
 			//Orientation Issue
 			orientationObserver=NSNotificationCenter.DefaultCenter.AddObserver(UIApplication.DidChangeStatusBarOrientationNotification, (notification) => {
-				SharedApplication.Instance.OrientationDidRotate(notification);
 				// Width and height are swapped from the superview's bounds. A 320×480 superview
 				// gives a 480×320 frame.
 				this.View.Frame=new CGRect(
@@ -101,11 +121,11 @@ namespace Pelvedor
 			});
 
 			//HACK: Sigtop issue
-			if (SharedApplication.Instance.IsOnSimulator)
+			if (ObjCRuntime.Runtime.Arch == ObjCRuntime.Arch.SIMULATOR)
 			{
 				// On the simulator the gallery is created but gets no background, no event
 				// handlers and is not added to the view.
-				this.galleryView = new PaperFoldGallery.HCPaperFoldGalleryView(
+				this.galleryView = new global::PaperFoldGallery.HCPaperFoldGalleryView(
 					new CGRect( 
 						this.View.Frame.X,
 						this.View.Frame.Y,
@@ -117,7 +137,7 @@ namespace Pelvedor
 			}
 			else
 			{
-				this.galleryView = new PaperFoldGallery.HCPaperFoldGalleryView(
+				this.galleryView = new global::PaperFoldGallery.HCPaperFoldGalleryView(
 					new CGRect( 
 						this.View.Frame.X,
 						this.View.Frame.Y,
@@ -134,13 +154,17 @@ namespace Pelvedor
 
 				this.View.AddSubview(this.galleryView);
 			}
+
+			// The gallery opens on the shown sibling.
+			this.lastPage = this.browser.Index;
+			this.galleryView.SetCurrentPageNumber(this.lastPage, false);
+			this.galleryView.ReloadData();
 		}
 		internal override void Next()
 		{
 
-			// Advances only while the page number is below the gallery's page count. With 5 pages,
-			// page 4 can still move to 5.
-			if(this.galleryView.CurrentPageNumber < (uint)this.galleryView.PageNumberOfPagesInGallery(this.galleryView))
+			// Advances only while a page follows: with 5 pages, page 4 is the last.
+			if(this.galleryView.CurrentPageNumber + 1 < this.galleryView.PageNumberOfPagesInGallery(this.galleryView))
 			{
 				var dPage=this.galleryView.CurrentPageNumber;
 				dPage++;

@@ -1,15 +1,11 @@
 using System;
 using Foundation;
-using Pelvedor.API;
-using Pelvedor.Models;
 using UIKit;
+using CoreGraphics;
 using System.Collections.Generic;
-using Pelvedor.Controls;
 
 using System.Linq;
 using System.Threading.Tasks;
-using Pelvedor.Animations;
-using Pelvedor.API.Models;
 
 namespace Pelvedor
 {
@@ -22,6 +18,7 @@ namespace Pelvedor
 		DWHorizontalScrollViewWithPages pager;
 		List<UIView> pages;
 		List<CMSListContent> data;
+		List<ApplicationItem> pageItems;
 
 		public INController (IntPtr ptr)
 			:base (ptr) {
@@ -35,7 +32,11 @@ namespace Pelvedor
 			IgnorePager = true;
 			data = new List<CMSListContent> () {
 			};
-			UpdateData (false);
+			pager = new DWHorizontalScrollViewWithPages (View.Bounds) {
+				AutoresizingMask = UIViewAutoresizing.FlexibleDimensions
+			};
+			View.AddSubview (pager);
+			SetupSortExpressions ();
 		}
 		public override void ViewDidLayoutSubviews ()
 		{
@@ -45,6 +46,8 @@ namespace Pelvedor
 		void CreatePages ()
 		{
 
+			pages?.ForEach (page => page.RemoveFromSuperview ());
+			pages = new List<UIView> ();
 			// At most three intro pages are built, however many items are present.
 			for (var i = 0; i < 3 && i < data.Count; i++) {
 
@@ -56,10 +59,36 @@ namespace Pelvedor
 				pageView.SizeChanged += (size) => {
 					UpdateImageSize (pageView);
 				};
+				pageView.Frame = pager.FrameOfPage (i);
 
+				// A tap on a page opens the item it shows.
+				var opened = pageItems != null && i < pageItems.Count ? pageItems [i] : null;
+				pageView.AddGestureRecognizer (new UITapGestureRecognizer (() => OpenPage (opened)));
+				pager.AddSubview (pageView);
+				pages.Add (pageView);
 			}
-			
+			pager.Pages = pages.Count;
+			pager.UpdateContentSize ();
+		}
 
+		/// <summary>
+		/// The page's image fills its width, keeping its proportions, above the texts.
+		/// </summary>
+		void UpdateImageSize (AMPhotoView pageView)
+		{
+			var image = pageView.ImageView.Image;
+			var width = pageView.Frame.Width;
+			var height = image == null || image.Size.Width == 0 ? 0 : image.Size.Height * width / image.Size.Width;
+			pageView.ImageView.Frame = new CGRect (0, 0, width, (nfloat)Math.Min ((double)height, (double)pageView.Frame.Height));
+		}
+
+		/// <summary>
+		/// Opens the chosen item's screen over the intro.
+		/// </summary>
+		void OpenPage (ApplicationItem item)
+		{
+			if (item != null)
+				ShowChild (item);
 		}
 		protected override void ViewDidStart ()
 		{
@@ -82,22 +111,23 @@ namespace Pelvedor
 		}
 		private void SetupSortExpressions()
 		{
-			var faq = new FilterExpression("categoryname=='Intro'");
+			// The intro pages are the intro item's visible children, each shown by its caption,
+			// description and image.
+			var intro = ApplicationItem;
 			
 			Task.Run(() => {
-				var results = CMSListContent.Repository.Get(faq);
-				// Repository results are read on a worker thread and passed to the UI on the main
-				// thread.
-				Container.BeginInvokeOnMainThread(() => {
-					SetDataSource(results);
+				var results = intro == null || intro.Children == null ? new List<ApplicationItem>() : intro.Children.Where(child => child.Visible).ToList();
+				// Results are read on a worker thread and passed to the UI on the main thread.
+				BeginInvokeOnMainThread(() => {
+					pageItems = results;
+					SetDataSource(results.Select(child => new CMSListContent { Name = child.Caption, Description = child.Description, ImageId = child.Image }).ToList());
 				});
 			});
-			UpdateAutoResetAction();
 		}
 
 		void HandleOnDataTaskCompleted(object sender, EventArgs e) {
 			InvokeOnMainThread(delegate {
-				var data = Manager.Data as ICollection<CMSListContent>;
+				var data = Data as ICollection<CMSListContent>;
 				SetDataSource(data);
 			});
 		}
@@ -111,19 +141,19 @@ namespace Pelvedor
 
 		protected virtual void WireLocalEvents()
 		{
-			Manager.OnTaskCompleted += HandleOnDataTaskCompleted;
+			OnDataTaskCompleted += HandleOnDataTaskCompleted;
 		}
 
 
 		protected virtual void UnwireLocalEvents()
 		{
-			Manager.OnTaskCompleted -= HandleOnDataTaskCompleted;
+			OnDataTaskCompleted -= HandleOnDataTaskCompleted;
 		}
 		private void BindData ()
 		{
 
 			CreatePages ();
-			SetState (ViewState.Data);
+			HideActivityIndicator ();
 		}
 	}
 }

@@ -31,6 +31,7 @@ namespace Pelvedor
 			Rows = new List<ImageRow>();
 			int index = 0;
 			int addedRows = 0;
+			nfloat y = rect.Y;
 
 			// Zero or negative maxRows means effectively no limit (1000 rows).
 			if (maxRows <= 0)
@@ -62,6 +63,21 @@ namespace Pelvedor
 				ImageRow row = new ImageRow(addedRows, RowComplete);
 
 				row.MakeImageViews(this.scrollView, rect, images.Select(resolveImage), columns);
+
+				// Rows are stacked under each other, and each item is handed its image view.
+				if (row.ImageViews != null)
+				{
+					row.Y = y;
+					y += row.RowHeight;
+
+					if (callBack != null)
+					{
+						for (int k = 0; k < images.Count; k++)
+						{
+							callBack(images[k], row.ImageViews[k]);
+						}
+					}
+				}
 
 				Rows.Add(row);
 				addedRows++;
@@ -133,8 +149,8 @@ namespace Pelvedor
 				
 				for (int i = 0; i < Images.Count(); i++)
 				{
-					DWImageView imageView = new DWImageView(new CGRect(0, 0, App.Instance.DPToPixels(160), App.Instance.DPToPixels(160)),
-						new AMSetImageOptions() { ImageUrl = Images.ElementAt(i) });
+					DWImageView imageView = new DWImageView(new CGRect(0, 0, 160, 160),
+						Images.ElementAt(i));
 
 					imageView.Tag = i;
 					// Keeps the 160x160 aspect ratio: with a 320 wide rect and 2 columns, each
@@ -142,7 +158,7 @@ namespace Pelvedor
 					height = (rect.Width / columns) / imageView.Frame.Width * imageView.Frame.Height;
 					imageView.Frame = new CGRect(i * (rect.Width / columns), 0, rect.Width / columns, height);
 
-					imageView.ImageUpdated += ImageUpdated;
+					imageView.OnImageChanged += ImageUpdated;
 					imageView.TranslatesAutoresizingMaskIntoConstraints = true;
 
 					ImageViews.Add(imageView);

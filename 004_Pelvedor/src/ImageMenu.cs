@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using CoreGraphics;
 using UIKit;
 
@@ -76,6 +77,9 @@ namespace Pelvedor
 
 		void RebuildLayout ()
 		{
+			needsRebuildLayout = true;
+			if (IsViewLoaded)
+				DoRebuildLayout ();
 		}
 
 		void UpdateHeaderHeight ()
@@ -92,10 +96,26 @@ namespace Pelvedor
 
 		public override void ViewDidLoad ()
 		{
+			base.ViewDidLoad ();
+
+			View.BackgroundColor = UIColor.White;
+			BouwScrollView ();
 		}
 
+		/// <summary>
+		/// Builds the grid again from the page's current items.
+		/// </summary>
 		void DoRebuildLayout ()
 		{
+			needsRebuildLayout = false;
+			if (scrollView == null) {
+				BouwScrollView ();
+				return;
+			}
+
+			foreach (var view in scrollView.Subviews.OfType<DWImageView> ().ToList ())
+				view.RemoveFromSuperview ();
+			Initialise (scrollView.Bounds);
 		}
 
 		public override void ViewDidLayoutSubviews ()
@@ -104,30 +124,58 @@ namespace Pelvedor
 
 		public override void ViewDidAppear (bool animated)
 		{
+			base.ViewDidAppear (animated);
 		}
 
 		public override void RebindData ()
 		{
+			RebuildLayout ();
 		}
 
+		/// <summary>
+		/// Puts the scroll view holding the grid on the screen and fills it.
+		/// </summary>
 		void BouwScrollView ()
 		{
+			scrollView = new DWHorizontalScrollViewWithPages (View.Bounds) {
+				AutoresizingMask = UIViewAutoresizing.FlexibleWidth | UIViewAutoresizing.FlexibleHeight
+			};
+			View.AddSubview (scrollView);
+			Initialise (scrollView.Bounds);
 		}
 
+		/// <summary>
+		/// Lays the page's items out as a grid of icons, ordered by Order; the layout's column count
+		/// is used, else three.
+		/// </summary>
 		void InternalInitialise (CGRect rect)
 		{
+			itemsList = ApplicationItem == null || ApplicationItem.Children == null ? new List<ApplicationItem> () : ApplicationItem.Children.OrderBy (i => i.Order).ToList ();
+			var columns = menuLayout != null && menuLayout._columns >= 1 ? (int)menuLayout._columns : 3;
+
+			grid = new ImageGrid<ApplicationItem> (scrollView, rect, itemsList, columns, 0, i => i.Image ?? string.Empty, AddItemFromImageView, true);
 		}
 
 		void Initialise (CGRect rect)
 		{
+			InternalInitialise (rect);
 		}
 
 		void InitializeWithDynamicHeight (CGRect rect)
 		{
 		}
 
+		/// <summary>
+		/// Makes the icon of the item open the item's page when tapped.
+		/// </summary>
 		void AddItemFromImageView (ApplicationItem menuItem, DWImageView imageView)
 		{
+			imageView.AppItemContext = menuItem;
+			imageView.AccessibilityLabel = menuItem.Caption;
+			imageView.OnClick = delegate {
+				openingItem = menuItem;
+				ShowChild (menuItem);
+			};
 		}
 
 		internal void AddItem (ApplicationItem menuItem, CGRect rect)

@@ -9,6 +9,7 @@ using System.Threading;
 using System.Threading.Tasks;
 
 using System.Runtime;
+using System.Drawing;
 
 namespace Pelvedor
 {
@@ -18,7 +19,7 @@ namespace Pelvedor
     /// </summary>
     class LabelTabScrollView : UIView, ICanUnwireEvents, ILayoutTemplateControl
     {
-        private Style Theme;
+        private LabelTabStyle Theme;
         private int Weergave;
 
         private UIColor ButtonActiveBeginColor;
@@ -69,6 +70,7 @@ namespace Pelvedor
 
         public int SelectedIndex
         {
+            get { return selectedIndex; }
             set
             {
                 // Changing the index raises ValueChanged but does not restyle any button.
@@ -76,6 +78,21 @@ namespace Pelvedor
                 CallChanged();
             }
         }
+
+        public int SegmentCount
+        {
+            get { return buttons.Count; }
+        }
+
+        /// <summary>
+        /// A disabled tab cannot be tapped.
+        /// </summary>
+        public void SetEnabled(bool enabled, uint segment)
+        {
+            buttons[(int)segment].Enabled = enabled;
+        }
+
+        public AMSize? DeclaredSize { get; set; }
 
         public event EventHandler ValueChanged;
         public IControlDataBinding Binding { set { binding = value; } }
@@ -113,7 +130,7 @@ namespace Pelvedor
                 gradient.Colors = new CGColor[] { tintColor.ColorWithAlpha(0.6f).CGColor, tintColor.ColorWithAlpha(0.8f).CGColor, tintColor.ColorWithAlpha(1f).CGColor };
             }
             backgroundLayer.Sublayers[0].RemoveFromSuperLayer();
-            if (Theme == Style.Rond)
+            if (Theme == LabelTabStyle.Rond)
             {
                 gradient.CornerRadius = ButtonCornerRadius;
 
@@ -122,7 +139,7 @@ namespace Pelvedor
                 backgroundLayer.AddAnimation(transition, CATransition.TransitionFade);
                 backgroundLayer.InsertSublayer(gradient, 0);
             }
-            else if (Theme == Style.Button)
+            else if (Theme == LabelTabStyle.Button)
             {
                 backgroundLayer.InsertSublayer(gradient, 0);
             }
@@ -148,7 +165,7 @@ namespace Pelvedor
         private void StyleButtonSelected(UIButton button)
         {
             button.Alpha = 1;
-            if (Theme==Style.Button)
+            if (Theme==LabelTabStyle.Button)
             {
                 button.SizeToFit();
                 // Buttons exactly 49 points high get a background inset one point from the top and
@@ -156,13 +173,13 @@ namespace Pelvedor
                 if ((int)button.Frame.Height == 49)
                 {
                     var imageview = new UIImageView(new CGRect(0, 1, button.Frame.Width, button.Frame.Height - 5));
-                    imageview.Image = UIImage.GetSystemImage("TabActive-883");
+                    imageview.Image = UIImage.FromBundle("TabActive-883");
                     button.InsertSubview(imageview, 0);
                 }
                 else
                 {
                     var imageview = new UIImageView(new CGRect(0, 0, button.Frame.Width, button.Frame.Height));
-                    imageview.Image = UIImage.GetSystemImage("TabActive-883");
+                    imageview.Image = UIImage.FromBundle("TabActive-883");
                     button.InsertSubview(imageview, 0);
                 }
 
@@ -187,7 +204,7 @@ namespace Pelvedor
                     }
                 }
             }
-            else if(Theme == Style.Lines || Theme == Style.Rond)
+            else if(Theme == LabelTabStyle.Lines || Theme == LabelTabStyle.Rond)
             {
                 button.SetTitleColor(tintColor, UIControlState.Normal);
                 button.SizeToFit();
@@ -229,14 +246,14 @@ namespace Pelvedor
 
         private void StyleButtonNotSelected(UIButton button)
         {
-            if (Theme == Style.Button)
+            if (Theme == LabelTabStyle.Button)
             {
                 button.Layer.ShadowOpacity = 0;
                 button.Layer.CornerRadius = 0;
                 button.Alpha = 0.6f;
 
             }
-            else if (Theme == Style.Lines || Theme == Style.Rond)
+            else if (Theme == LabelTabStyle.Lines || Theme == LabelTabStyle.Rond)
             {
                 button.SetTitleColor(textColor, UIControlState.Normal);
                 button.Alpha = 0.6f;
@@ -279,7 +296,7 @@ namespace Pelvedor
                     //create styles
                     nfloat currentWidth = buttons[i].Frame.Width;
                     nfloat currentHeight;
-                    if (Theme == Style.Lines || Theme == Style.Rond)
+                    if (Theme == LabelTabStyle.Lines || Theme == LabelTabStyle.Rond)
                     {
                         currentHeight = Frame.Height - (BarHeight * 2) + 7;
                     }
@@ -306,7 +323,7 @@ namespace Pelvedor
                     // Running x advances by width plus margin, truncated to whole points.
                     x += (int)buttons[i].Frame.Size.Width + (int)ButtonMargin;
                 }
-            if (buttons != null && buttons.Count > 0 && Theme != Style.Button && Theme != Style.Rond)
+            if (buttons != null && buttons.Count > 0 && Theme != LabelTabStyle.Button && Theme != LabelTabStyle.Rond)
             {
                 barView.Frame = new CGRect(barPosition.Location.X, this.Frame.Height - BarHeight, barPosition.Size.Width + 1.0f, BarHeight);
                 barView.BringSubviewToFront(buttons[selectedIndex]);
@@ -378,7 +395,7 @@ namespace Pelvedor
                                 CATransition transition = CATransition.CreateAnimation();
                                 switch (Theme)
                                 {
-                                    case Style.Lines:
+                                    case LabelTabStyle.Lines:
                                     default:
                                         transition.StartProgress = 0.0f;
                                         transition.EndProgress = 1.0f;
@@ -412,7 +429,7 @@ namespace Pelvedor
                                 CATransition transition = CATransition.CreateAnimation();
                                 switch (Theme)
                                 {
-                                    case Style.Lines:
+                                    case LabelTabStyle.Lines:
                                     default:
                                         transition.StartProgress = 0.2f;
                                         transition.EndProgress = 1.0f;
@@ -447,14 +464,15 @@ namespace Pelvedor
                 {
                     if (enableAnimations == true)
                     {
-                        // With animations on, listeners are notified after 200 milliseconds, off
-                        // the main thread.
+                        // With animations on, listeners are notified after 200 milliseconds; they
+                        // are always notified on the main thread.
                         System.Threading.Thread.Sleep(Convert.ToInt32(0.2f * corrector * 1 * 1000));
                     }
 
-                    if (ValueChanged != null)
+                    var handler = ValueChanged;
+                    if (handler != null)
                     {
-                        ValueChanged.Invoke(this, new EventArgs());
+                        this.InvokeOnMainThread(() => handler.Invoke(this, new EventArgs()));
                     }
 
                 });
@@ -505,7 +523,7 @@ namespace Pelvedor
         {
         }
 
-        public LabelTabScrollView(CGRect rect, UIColor tintColor, int weergave, Style style) : base(rect)
+        public LabelTabScrollView(CGRect rect, UIColor tintColor, int weergave, LabelTabStyle style) : base(rect)
         {
             labels = new List<string>();
             buttons = new List<UIButton>();
@@ -526,6 +544,23 @@ namespace Pelvedor
             font = UIFont.BoldSystemFontOfSize(UIFont.SystemFontSize);
 
             BackgroundColor = UIColor.Clear;
+
+            // The tabs scroll sideways between the two arrows; the bar marks the selected tab.
+            scroll = new UIScrollView(new CGRect(0, 0, rect.Width, rect.Height))
+            {
+                ShowsHorizontalScrollIndicator = false,
+                AutoresizingMask = UIViewAutoresizing.FlexibleWidth
+            };
+            scroll.Scrolled += OnScrolled;
+            AddSubview(scroll);
+
+            barView = new DWImageView(new CGRect(0, rect.Height - BarHeight, 0, BarHeight)) { BackgroundColor = this.tintColor };
+            scroll.AddSubview(barView);
+
+            LeftArrow = new UIImageView(UIImage.FromBundle("ArrowLeft")) { Hidden = true };
+            RightArrow = new UIImageView(UIImage.FromBundle("ArrowRight")) { Hidden = true };
+            AddSubview(LeftArrow);
+            AddSubview(RightArrow);
         }
 
         /// <summary>
@@ -545,7 +580,6 @@ namespace Pelvedor
             {
                 button.TouchUpInside += ButtonClick;
                 buttons.Add(button);
-                // Requires the scroll field to be assigned before any tab is added.
                 scroll.AddSubview(button);
             }
             else

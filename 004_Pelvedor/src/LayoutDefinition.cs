@@ -34,7 +34,7 @@ namespace Pelvedor
             this[name] = value;
         }
 
-        public string this[string name] { [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]set { } }
+        public string this[string name] { get { return GetValue(name); } [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]set { } }
 
 		/// <summary>
 		/// Returns the value for one key, or null when it is missing; the indexer relies on null
@@ -208,6 +208,11 @@ namespace Pelvedor
         private string id;
         public float ParallaxScrollSpeed { [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]private set; [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]get; }
         public string Id { [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]get { return id; } [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]set { id = value; } }
+        /// <summary>
+        /// The binding context of the template being built from this node (a
+        /// LayoutBindingContext), set by LayoutManager.Build.
+        /// </summary>
+        internal object CurrentContext { get; set; }
         public LayoutDefinition(LayoutDefinitionSettings settings)
             : base(settings)
         {

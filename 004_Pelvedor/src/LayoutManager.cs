@@ -70,10 +70,17 @@ namespace Pelvedor
             Debug.TraceFormat(msg, args);
         }
 
+        /// <summary>
+        /// Builds the views of the definition (a parsed template, see LayoutDefinition.Parse) into
+        /// the container: a plain view gets the template's root layout across its width, a layout
+        /// of an outer template gets it as one more child. The controls are registered with the
+        /// template under their id or name and their bindings are filled by DataBind.
+        /// </summary>
         public void Build(LayoutTemplate layout, LayoutDefinition definitionCell, object container)
         {
             // Every build enables the signature accept button before the layout is created.
             DWSignature.AcceptButton = true;
+            definitionCell.CurrentContext = new LayoutBindingContext(layout);
             InternalBuild(layout, definitionCell, container);
         }
 
@@ -88,151 +95,234 @@ namespace Pelvedor
             },
             {"Button", (layout, cell)=> new DWButton()},
             {"TextField", (layout, cell)=> new DWTextField()},
+            {"Image", (layout, cell)=> new DWImageView()},
+            {"ImageView", (layout, cell)=> new DWImageView()},
             {"Signature", (layout, cell)=> new DWSignature()},
             {"Rating", (layout, cell)=> new DWRatingControl()},
-            {"LookupField", (layout, cell)=> new DWLookupField()},
+            {"LookupField", (layout, cell)=> new DWLookupField(CGRect.Empty)},
             {"DatePicker", (layout, cell)=> new DWDatePickerView()},
             {"ZxingScannerControl",  (layout, cell)=> new LayoutRepeaterDataSource(layout, cell)},
             {"ListView",  (layout, cell)=> new LayoutRepeaterDataSource(layout, cell)},
-            {"Progress", (layout, cell)=> new DWUIProgressView()},
+            {"Repeater",  (layout, cell)=> new LayoutRepeaterDataSource(layout, cell)},
+            {"Progress", (layout, cell)=> new DWProgressView()},
             {"Location", (layout, cell)=> new DWLocationControl()},
             {"AddressSearchBar", (layout, cell)=> new DWAdvancedSearchBar()},
             {"TabView", (layout, cell)=> new DWTabView()},
             {"MapView", (layout, cell)=> new DWMapView()},
         };
 
-        private IControlDataBinding binding;
-        private static int inputTag = 100;
-
-        private void AddControl(LayoutTemplate layout, ILayoutTemplateControl control, LayoutDefinition cell, object container, bool lastControl)
+        /// <summary>
+        /// Builds one node below a layout: a frame or linear layout with its own children, or a
+        /// control made by ControlMapping; a node of any other type is logged and left out.
+        /// </summary>
+        private void AddControl(LayoutTemplate layout, LayoutDefinition control, LayoutDefinition cell, object container, bool lastControl)
         {
-            control.EnsureChildren();
-            var type = control.GetType().Name;
+            control.CurrentContext = cell.CurrentContext;
+            if (control.AddChildViewsRecursive)
+            {
+                InternalBuild(layout, control, container);
+                return;
+            }
+            var type = control.ui;
             Func<LayoutTemplate, LayoutDefinition, object> managerSimpleBuilder;
             object ui;
 
-            // The flag is consumed on first use so only the first control built for this layout
-            // sets the ModifyUITextView offset from the layout height. Height must have a value
-            // here, or .Value throws.
-            if (layout.UsesHackForUiKitHack)
-            {
-                layout.UsesHackForUiKitHack = false;
-                ModifyUITextView.offset = layout.Height.Value;
-            }
-            // Control types found in ControlMapping are created directly by name; any other type
-            // goes through the layout engine with its own event scope and binding.
             if (ControlMapping.TryGetValue(type, out managerSimpleBuilder))
             {
-                ui = managerSimpleBuilder(layout, cell);
+                ui = managerSimpleBuilder(layout, control);
             }
             else
             {
-                var objectHandleScope = new EventScope(cell.CurrentScope);
-                control.ScopeRef = objectHandleScope;
-
-                // The scope's "this" slot is pointed at the control's own scope, so "this" inside
-                // the control's expressions resolves to the control. IndexOf returns -1 when the
-                // scope has no "this" variable, and that index throws.
-                objectHandleScope.Scopes[objectHandleScope.Variables.IndexOf("this")] = control.ScopeRef;
-                binding = new ControlDataBinding(control, cell);
-                ui = layout.LayoutEngine.Layout(control, cell.CurrentContext, objectHandleScope, binding);
-            }
-
-            var unachedLayoutCell = layout as UnattachedLayoutTemplate;
-            if (unachedLayoutCell != null)
-            {
-                unachedLayoutCell.Control = (UIView)ui;
-            }
-
-            // Repeaters are not added to the container here; only the local container variable is
-            // swapped for the repeater's view.
-            if (ui is LayoutRepeaterDataSource)
-            {
-                LayoutRepeaterDataSource screenCell = ui as LayoutRepeaterDataSource;
-
-                container = screenCell.ui;
-            }
-            else
-            {
-                AddControlToContainer(layout, control, control as LayoutDefinition, container, lastControl);
-            }
-        }
-
-        private void EnsureBorder(LayoutTemplate layout, LayoutDefinition definition)
-        {
-            var viewWithBorder = layout.Control as IDWViewWithMarginBorder;
-            if (viewWithBorder == null)
+                LogLayout("Layout control {0} is not known", type);
                 return;
-            viewWithBorder.MarginBorderBottomSize = GetBorderSize(layout, definition);
-            viewWithBorder.MarginBorderTopSize = GetBorderSize(layout, definition);
-            viewWithBorder.MarginBorderLeftSize = GetBorderSize(layout, definition);
-            viewWithBorder.MarginBorderRightSize = GetBorderSize(layout, definition);
+            }
+
+            // A repeater is added to the container by its view, the layout its items are built in.
+            var repeater = ui as LayoutRepeaterDataSource;
+            var view = repeater != null ? repeater.View : (UIView)ui;
+
+            AddControlToContainer(layout, view, control, container, lastControl);
+
+            var proxy = CreateProxy(control, view);
+            layout.RegisterControl(control.Id, proxy);
+            if (repeater != null)
+            {
+                var repeaterAssignment = new RepeaterAssignment(repeater);
+                repeaterAssignment.Update(proxy, repeater.Binder);
+                layout.RegisterBinding(repeaterAssignment);
+            }
+            var button = view as DWButton;
+            if (button != null)
+            {
+                ButtonOnClick(button, layout, control);
+            }
+            AfterBindingControl(layout, proxy, control);
         }
 
+        /// <summary>
+        /// The expression of a value of the node, e.g. format='{0:N2}' or color='{Color}'; null
+        /// when the node has none of the keys.
+        /// </summary>
+        private static IExpression Expression(LayoutDefinition cell, params string[] keys)
+        {
+            var value = cell[keys];
+            return value == null ? null : new TextTemplate(value);
+        }
+
+        /// <summary>
+        /// A format of the node taken as written, e.g. format='{0:N2}': its braces are places of
+        /// the value, not fields of the data item.
+        /// </summary>
+        private static IExpression Literal(LayoutDefinition cell, params string[] keys)
+        {
+            var value = cell[keys];
+            return value == null ? null : new StaticValue(value);
+        }
+
+        /// <summary>
+        /// The proxy scripts and bindings reach the control by, with the expressions of its node.
+        /// </summary>
+        private ControlProxy CreateProxy(LayoutDefinition cell, UIView view)
+        {
+            ControlProxy proxy;
+            if (view is DWLabel)
+                proxy = new LabelProxy(view)
+                {
+                    Format = Literal(cell, "format"),
+                    StoreType = cell["storetype", "type"],
+                };
+            else if (view is DWButton)
+                proxy = new ButtonProxy(view)
+                {
+                    Caption = Expression(cell, "text", "caption"),
+                    OpenExternal = "true".Equals(cell["openexternal"], StringComparison.OrdinalIgnoreCase),
+                };
+            else if (view is DWLookupField)
+                proxy = new LookupProxy(view);
+            else if (view is DWTextField)
+                proxy = new TextFieldProxy(view)
+                {
+                    Format = Literal(cell, "format"),
+                    Type = cell["type", "inputtype"],
+                };
+            else if (view is DWImageView)
+                proxy = new ImageViewProxy(view);
+            else if (view is DWLocationControl)
+                proxy = new LocationProxy(view)
+                {
+                    ControlMode = Expression(cell, "mode", "controlmode"),
+                    Separator = Expression(cell, "separator"),
+                };
+            else if (view is DWMapView)
+                proxy = new MapViewProxy(view)
+                {
+                    ZoomLevel = Expression(cell, "zoomlevel", "zoom"),
+                    ZoomEnabled = Expression(cell, "zoomenabled"),
+                    FixedLocation = Expression(cell, "fixedlocation"),
+                    ShowUserLocation = Expression(cell, "showuserlocation"),
+                    ShowDetail = Expression(cell, "showdetail"),
+                };
+            else if (view is DWTabView)
+                proxy = new TabViewProxy(view, cell.Options.Select(o => new TabViewProxy.Tab(ControlHelper.OptionText(o))))
+                {
+                    Index = Expression(cell, "index"),
+                    SelectionColor = Expression(cell, "selectioncolor"),
+                };
+            else
+                proxy = new ControlProxy(view);
+            proxy.ValueExpression = view is DWButton ? Expression(cell, "value", "url") : cell.ValueExpression;
+            proxy.VisibleExpression = cell.VisibleExpression;
+            proxy.BackgroundColorExpression = Expression(cell, "background", "backgroundcolor");
+            proxy.Color = Expression(cell, "color", "textcolor");
+            proxy.StrokeThickness = Expression(cell, "strokethickness");
+            proxy.Placeholder = Expression(cell, "placeholder", "hint");
+            proxy.OutputFormat = Literal(cell, "outputformat");
+            proxy.DisplayFormat = Literal(cell, "displayformat");
+            proxy.DatePickerMode = Expression(cell, "datepickermode", "datemode");
+            proxy.LngExpression = Expression(cell, "lng", "longitude");
+            proxy.Animated = "true".Equals(cell["animated"], StringComparison.OrdinalIgnoreCase);
+            proxy.Options = cell.Options;
+            return proxy;
+        }
+
+        /// <summary>
+        /// A tap on a template button runs the script's Click event of the button's name.
+        /// </summary>
         private void ButtonOnClick(DWButton ui, LayoutTemplate layout, LayoutDefinition cell)
         {
             ui.TouchUpInside += (s, e) =>
             {
-                layout.Events.Clicked.Execute(cell.CurrentContext);
+                layout.RaiseControlEvent(cell.Id, "Click");
             };
+        }
+
+        /// <summary>
+        /// A colour by name (see LayoutDefinition.ColorMap) or as hex; null when it is neither.
+        /// </summary>
+        private static UIColor ParseColor(string color)
+        {
+            string hex;
+            if (color != null && LayoutDefinition.ColorMap.TryGetValue(color.Trim(), out hex))
+                color = hex;
+            return ColorUtility.ColorFromHex(color == null ? null : color.Trim());
         }
 
         private void RegisterControl(LayoutTemplate layout, ControlProxy control, LayoutDefinition cell)
         {
+            var context = cell.CurrentContext;
             // Format is read once here, not on each refresh, so a later change to the format
             // expression is not picked up. An empty format falls back to the plain string
             // conversion of the value.
             var label = control as LabelProxy;
             if (label != null)
             {
-                string format = label.Format.Execute<string>(cell.CurrentContext);
+                string format = label.Format.Execute<string>(context);
 
                 label.OnRefresh(obj =>
                 {
                     string result;
                     if (string.IsNullOrEmpty(format))
                     {
-                        object value2 = label.Value.Execute(cell.CurrentContext);
+                        object value2 = label.ValueExpression.Execute(context);
                         result = BindingConverter.ConvertToString(value2);
                     }
                     else
                     {
-                        result = string.Format(format, label.Value.Execute(cell.CurrentContext));
+                        result = string.Format(format, label.ValueExpression.Execute(context));
                     }
                     object value = result;
                     // The output-format expression receives the already formatted string as an
                     // extra argument; its result replaces the label text.
                     if (label.OutputFormat != null)
                     {
-                        string str = label.OutputFormat.Execute<string>(cell.CurrentContext, value);
+                        string str = label.OutputFormat.Execute<string>(context, value);
                         label.Text = str;
                     }
                     else
                     {
                         label.Text = value as string;
                     }
-                    label.RecalcLayoutSize();
+                    LayoutManager.RecalcLayoutSize((UIView)label.View);
                 });
                 switch (label.StoreType)
                 {
                     case "Hidden":
-                        label.Hidden = true;
+                        label.SetVisibility(false);
                         break;
                     case "Email":
                         // Email and phone labels pass a tap handler to Linkify, but "Store" labels
-                        // pass none. Linkify assumes the control is a DWTextView; any other
-                        // control type makes the cast null.
-                        Linkify(layout.Control as DWTextView, label.AutoLinkMail);
+                        // pass none. Only a DWTextView is linkified; a label stays plain text.
+                        Linkify(control.View as DWTextView, label.AutoLinkMail);
                         break;
                     case "Phone":
-                        Linkify(layout.Control as DWTextView, label.AutoLinkPhone);
+                        Linkify(control.View as DWTextView, label.AutoLinkPhone);
                         break;
                     case "Store":
                         label.OnRefresh(obj =>
                         {
-                            LayoutManager.RecalcLayoutSize((UIView)layout.Control);
+                            LayoutManager.RecalcLayoutSize((UIView)control.View);
                         });
-                        Linkify(layout.Control as DWTextView);
+                        Linkify(control.View as DWTextView);
                         break;
                     default:
                         break;
@@ -243,41 +333,42 @@ namespace Pelvedor
             if (button != null)
             {
                 var proxy = button;
-                proxy.OnRefresh(obj => proxy.Text = proxy.Caption.Execute<string>(cell.CurrentContext));
+                proxy.OnRefresh(obj => proxy.Title = proxy.Caption.Execute<string>(context));
 
                 bool openExternal = proxy.OpenExternal;
-                proxy.OnRefresh(obj => BindValueToButton(layout.Control as DWButton, proxy.Value.Execute<string>(cell.CurrentContext), openExternal));
+                if (proxy.ValueExpression != null)
+                    proxy.OnRefresh(obj => BindValueToButton(control.View as DWButton, proxy.ValueExpression.Execute<string>(context), openExternal));
                 // Buttons return early, so none of the control-type checks below run for a button
                 // proxy.
                 return;
             }
 
-            var locationControl = layout.Control as DWLocationControl;
+            var locationControl = control.View as DWLocationControl;
             if (locationControl != null)
             {
                 var proxy = control as LocationProxy;
 
                 if (proxy.ControlMode != null)
                 {
-                    proxy.ControlMode.Bind(cell.CurrentContext, mode =>
+                    proxy.ControlMode.Bind(context, mode =>
                     {
-                        if (((string)mode).Equals("ReadOnly", StringComparison.CurrentCultureIgnoreCase)) locationControl.Mode = DWLocationControl.LocationMode.ReadOnly;
-                        else if (((string)mode).Equals("Edit", StringComparison.CurrentCultureIgnoreCase)) locationControl.Mode = DWLocationControl.LocationMode.Edit;
+                        if (((string)mode).Equals("ReadOnly", StringComparison.CurrentCultureIgnoreCase)) locationControl.IsEditable = false;
+                        else if (((string)mode).Equals("Edit", StringComparison.CurrentCultureIgnoreCase)) locationControl.IsEditable = true;
                     });
                 }
                 if (proxy.Separator != null)
                 {
-                    proxy.Separator.Bind(cell.CurrentContext, separator => { locationControl.Separator = (string)separator; });
+                    proxy.Separator.Bind(context, separator => { if (!string.IsNullOrEmpty((string)separator)) locationControl.Separator = ((string)separator)[0]; });
                 }
             }
 
-            var mapView = layout.Control as DWMapView;
+            var mapView = control.View as DWMapView;
             if (mapView != null)
             {
                 var mapProxy = control as MapViewProxy;
                 if (mapProxy.ZoomLevel != null)
                 {
-                    mapProxy.ZoomLevel.Bind(cell.CurrentContext, zoomLevelString =>
+                    mapProxy.ZoomLevel.Bind(context, zoomLevelString =>
                     {
                         int zoomLevel;
                         // Zoom falls back to 2 when the bound value is not an integer. The cast
@@ -288,7 +379,7 @@ namespace Pelvedor
                 }
                 if (mapProxy.ZoomEnabled != null)
                 {
-                    mapProxy.ZoomEnabled.Bind(cell.CurrentContext, zoomEnabled =>
+                    mapProxy.ZoomEnabled.Bind(context, zoomEnabled =>
                     {
                         bool flag;
                         // Each map flag has its own fallback when it does not parse as a boolean:
@@ -300,7 +391,7 @@ namespace Pelvedor
                 }
                 if (mapProxy.FixedLocation != null)
                 {
-                    mapProxy.FixedLocation.Bind(cell.CurrentContext, fixedLocation =>
+                    mapProxy.FixedLocation.Bind(context, fixedLocation =>
                     {
                         bool flag;
                         if (!Boolean.TryParse((string)fixedLocation, out flag)) flag = false;
@@ -309,7 +400,7 @@ namespace Pelvedor
                 }
                 if (mapProxy.ShowUserLocation != null)
                 {
-                    mapProxy.ShowUserLocation.Bind(cell.CurrentContext, showUserLocation =>
+                    mapProxy.ShowUserLocation.Bind(context, showUserLocation =>
                     {
                         bool flag;
                         if (!Boolean.TryParse((string)showUserLocation, out flag)) flag = true;
@@ -319,7 +410,7 @@ namespace Pelvedor
                 // Returns when ShowDetail is unbound, and this also skips every control check
                 // further down in this method.
                 if (mapProxy.ShowDetail == null) return;
-                mapProxy.ShowDetail.Bind(cell.CurrentContext, showDetailMap =>
+                mapProxy.ShowDetail.Bind(context, showDetailMap =>
                 {
                     bool flag;
                     if (!Boolean.TryParse((string)showDetailMap, out flag)) flag = false;
@@ -327,47 +418,52 @@ namespace Pelvedor
                 });
             }
 
-            var ratingControl = layout.Control as DWRatingControl;
+            var ratingControl = control.View as DWRatingControl;
             if (ratingControl != null)
             {
-                if (control.BackgroundColor != null)
+                if (control.BackgroundColorExpression != null)
                 {
-                    control.BackgroundColor.Bind(cell.CurrentContext, color => { ratingControl.SelectedBackgroundColor = UIColorHelper.Parse((string)color); });
+                    control.BackgroundColorExpression.Bind(context, color => { ratingControl.CreateNotSelectedStar(ParseColor((string)color) ?? UIColor.LightGray); });
                 }
                 // Returning here also skips the later control checks when Color is unbound; the
                 // same happens below for a missing StrokeThickness.
                 if (control.Color == null) return;
-                control.Color.Bind(cell.CurrentContext, color => ratingControl.FillColor = UIColorHelper.Parse((string)color));
+                control.Color.Bind(context, color =>
+                {
+                    var fill = ParseColor((string)color) ?? UIColor.White;
+                    ratingControl.CreateSelectedStar(fill);
+                    ratingControl.CreateHalfSelectedStar(fill);
+                });
             }
 
-            var signature = layout.Control as DWSignature;
+            var signature = control.View as DWSignature;
             if (signature != null)
             {
                 if (control.Color != null)
                 {
-                    control.Color.Bind(cell.CurrentContext, colorString =>
+                    control.Color.Bind(context, colorString =>
                     {
                         if (String.IsNullOrWhiteSpace((string)colorString)) return;
-                        signature.Settings.StrokeColor = UIColorHelper.Parse((string)colorString);
+                        signature.StrokeColor = ParseColor((string)colorString);
                     });
                 }
                 if (control.StrokeThickness == null) return;
-                control.StrokeThickness.Bind(cell.CurrentContext, strokeThickness =>
+                control.StrokeThickness.Bind(context, strokeThickness =>
                 {
                     if (String.IsNullOrWhiteSpace((string)strokeThickness)) return;
                     float strokeWidth;
                     // Blank input leaves the current width untouched, while text that does not
                     // parse falls back to a width of 5.
                     if (!Single.TryParse((string)strokeThickness, out strokeWidth)) strokeWidth = 5f;
-                    signature.Settings.StrokeWidth = strokeWidth;
+                    signature.StrokeWidth = strokeWidth;
                 });
             }
 
-            var lookupField = layout.Control as DWLookupField;
-            if (lookupField != null)
+            var lookupField = control.View as DWLookupField;
+            if (lookupField != null && control.ValueExpression != null)
             {
                 var lookupProxy = (LookupProxy)control;
-                lookupProxy.Value.Bind(cell.CurrentContext, valueObj =>
+                lookupProxy.ValueExpression.Bind(context, valueObj =>
                 {
                     var valueStr = valueObj as string;
                     // The lookup indicator shows "?" whenever the value is empty, not a string, or
@@ -377,15 +473,15 @@ namespace Pelvedor
                         var displayText = ControlHelper.LookupDisplayText(cell, valueStr, lookupProxy);
                         if (displayText != null)
                         {
-                            displayText.Bind(null, indicator => { lookupField.Indicator = (string)indicator; });
+                            displayText.Bind(null, indicator => { lookupField.Text = (string)indicator; });
                             return;
                         }
                     }
-                    lookupField.Indicator = "?";
+                    lookupField.Text = "?";
                 });
             }
 
-            var tabs = layout.Control as DWTabView;
+            var tabs = control.View as DWTabView;
             if (tabs != null)
             {
                 var proxy = (TabViewProxy)control;
@@ -394,32 +490,27 @@ namespace Pelvedor
                 {
                     if (proxy.AssignUpdateControlsAction != null)
                     {
-                        proxy.AssignUpdateControlsAction.Execute(cell.CurrentContext);
+                        proxy.AssignUpdateControlsAction(proxy);
                     }
                 };
 
                 if (proxy.Color != null)
                 {
-                    proxy.Color.Bind(cell.CurrentContext, colorString => tabs.TabBackgroundColor = UIColorHelper.Parse((string)colorString));
+                    proxy.Color.Bind(context, colorString => tabs.TabBackgroundColor = ParseColor((string)colorString));
                 }
                 if (proxy.SelectionColor != null)
                 {
-                    proxy.SelectionColor.Bind(cell.CurrentContext, colorString => tabs.TabSelectionBackgroundColor = UIColorHelper.Parse((string)colorString));
+                    proxy.SelectionColor.Bind(context, colorString => tabs.TabSelectionBackgroundColor = ParseColor((string)colorString));
                 }
-                foreach (var tab in proxy.Tabs)
-                {
-                    tabs.PageNames.Add(tab.PageName);
-                }
-                // Selecting a tab writes the new index back through the Index expression before
-                // the update action runs, so scripts see the updated index.
+                // Selecting a tab stores the new index on the proxy before the update action runs,
+                // so scripts see the updated index.
                 tabs.TabSelected += (sender, args) =>
                 {
-                    proxy.Index.Execute(cell.CurrentContext, tabs.Index);
+                    proxy.SelectedIndex = tabs.Index;
                     updateControlsAction();
                 };
-                // reloadIndex clears the tabs and adds the page names again. The loop above has
-                // already added them once before this call, so whether names repeat depends on
-                // what Reset clears.
+                // reloadIndex clears the tabs and adds the page names again, then selects the
+                // bound index (or the one last chosen).
                 System.Action reloadIndex = () =>
                 {
                     tabs.Reset();
@@ -427,43 +518,44 @@ namespace Pelvedor
                     {
                         tabs.PageNames.Add(tab.PageName);
                     }
-                    tabs.Index = proxy.Index.Execute<int>(cell.CurrentContext);
+                    tabs.Index = proxy.Index != null ? proxy.Index.Execute<int>(context) : proxy.SelectedIndex;
                 };
                 reloadIndex();
+                proxy.OnRefresh(obj => reloadIndex());
             }
 
-            var result = layout.Control as DWAdvancedSearchBar;
+            var result = control.View as DWAdvancedSearchBar;
             if (result != null)
             {
                 if (control.Placeholder != null)
                 {
-                    control.Placeholder.Bind(cell.CurrentContext, ph => { result.Placeholder = (string)ph; });
+                    control.Placeholder.Bind(context, ph => { result.Placeholder = (string)ph; });
                 }
             }
 
-            var datePicker = layout.Control as DWDatePickerView;
+            var datePicker = control.View as DWDatePickerView;
             if (datePicker != null)
             {
                 if (control.DatePickerMode != null)
                 {
-                    control.DatePickerMode.Bind(cell.CurrentContext, modeCode => datePicker.Mode = (string)modeCode);
+                    control.DatePickerMode.Bind(context, modeCode => datePicker.Mode = (string)modeCode);
                 }
                 if (control.OutputFormat != null)
                 {
-                    control.OutputFormat.Bind(cell.CurrentContext, outputFormat =>
+                    control.OutputFormat.Bind(context, outputFormat =>
                     {
                         datePicker.OutputFormat = outputFormat as string;
                     });
                 }
                 if (control.DisplayFormat != null)
                 {
-                    control.DisplayFormat.Bind(cell.CurrentContext,
+                    control.DisplayFormat.Bind(context,
                                                displayFormat => { datePicker.DisplayFormatPattern = (string)displayFormat; });
                 }
             }
 
-            var textField = layout.Control as DWTextField;
-            if (textField != null)
+            var textField = control.View as DWTextField;
+            if (textField != null && !(textField is DWLookupField))
             {
                 var proxy = (TextFieldProxy)control;
 
@@ -473,31 +565,42 @@ namespace Pelvedor
                     {
                         return input;
                     }
-                    var format = proxy.Format.Execute<string>(cell.CurrentContext);
+                    var format = proxy.Format.Execute<string>(context);
                     return string.IsNullOrEmpty(format) ? input : string.Format(format, input);
                 };
 
-                proxy.Value.Bind(cell.CurrentContext, value =>
+                if (control.Placeholder != null)
                 {
-                    string apply;
-                    // Date fields accept a DateTime or a decimal; a decimal is read as an OLE
-                    // Automation date, then shown in local time. Any other value uses ToString,
-                    // which throws on null.
-                    if (proxy.Type == "Date" && (value is DateTime || value is decimal))
+                    control.Placeholder.Bind(context, ph => { textField.Placeholder = (string)ph; });
+                }
+                if (proxy.ValueExpression != null)
+                {
+                    proxy.ValueExpression.Bind(context, value =>
                     {
-                        var date = value is DateTime ? (DateTime)value : DateTime.FromOADate(System.Convert.ToDouble(value));
-                        apply = reformatOrReturnInput(date.ToLocalTime().ToString());
-                    }
-                    else
-                    {
-                        apply = reformatOrReturnInput(value.ToString());
-                    }
-                    textField.Text = apply;
-                });
+                        string apply;
+                        // Date fields accept a DateTime or a decimal; a decimal is read as an OLE
+                        // Automation date, then shown in local time. Any other value is shown as
+                        // its text, null as an empty field.
+                        if (proxy.Type == "Date" && (value is DateTime || value is decimal))
+                        {
+                            var date = value is DateTime ? (DateTime)value : DateTime.FromOADate(System.Convert.ToDouble(value));
+                            apply = reformatOrReturnInput(date.ToLocalTime().ToString());
+                        }
+                        else
+                        {
+                            apply = reformatOrReturnInput(BindingConverter.ConvertToString(value));
+                        }
+                        textField.Text = apply;
+                    });
+                    // Submit writes what was typed back into the bound field of the data item.
+                    var input = new InputValueAssignment { Template = cell["text", "value"] };
+                    input.Update(control, proxy.ValueExpression);
+                    layout.RegisterBinding(input);
+                }
 
                 // Pressing return dismisses the keyboard and lets the default return handling
                 // proceed.
-                textField.ShouldReturn += _ =>
+                textField.ShouldReturn = _ =>
                 {
                     textField.ResignFirstResponder();
                     return true;
@@ -507,71 +610,58 @@ namespace Pelvedor
 
         private void RegisterVisibleToggle(LayoutTemplate layout, ControlProxy control, LayoutDefinition cell)
         {
-            if (control.Visible != null)
+            if (control.VisibleExpression != null)
             {
-                control.OnRefresh(obj =>
-                {
-                    LayoutManager.RecalcLayoutSize((UIView)layout.Control);
-                });
+                // The binding shows or hides the control on every DataBind; a hidden control
+                // takes no room in its layout.
                 var visibilityAssignment = new VisibilityAssignment();
-                visibilityAssignment.Update(control, control.Visible);
-                visibilityAssignment.Bind(cell.CurrentContext);
-
-                // A value that does not parse as true counts as false and hides the control.
-                // Showing a control removes its view and adds it back to the parent only when not
-                // animated, so an animated control is left detached.
-                control.Visible.Bind(cell.CurrentContext, obj =>
-                {
-                    bool result;
-                    bool.TryParse(System.Convert.ToString(obj), out result);
-
-                    if (result)
-                    {
-                        (control.LayoutTemplate.Control as UIView).RemoveFromSuperview();
-
-                        if (!control.Animated)
-                        {
-                            (control.LayoutTemplate.Parent as UIView).AddSubview(control.LayoutTemplate.Control as UIView);
-                        }
-
-                        control.LayoutTemplate.Control.Hidden = false;
-                    }
-                    else
-                    {
-                        (control.LayoutTemplate.Control as UIView).RemoveFromSuperview();
-                        control.LayoutTemplate.Control.Hidden = true;
-                    }
-                    LayoutManager.RecalcLayoutSize((UIView)layout.Control);
-                });
-                // Integer display variables also trigger a relayout whenever their value changes.
-                if (control.Visible is DisplayIntVariableExpression)
-                {
-                    ((DisplayIntVariableExpression)control.Visible).OnChange(_ =>
-                    {
-                        LayoutManager.RecalcLayoutSize((UIView)layout.Control);
-                    });
-                }
+                visibilityAssignment.Update(control, control.VisibleExpression);
+                layout.RegisterBinding(visibilityAssignment);
             }
         }
 
+        /// <summary>
+        /// The value binding refreshes the control on DataBind: text of a label, caption of a
+        /// button, image of an image view. Text fields, lookups and repeaters bind their value
+        /// themselves.
+        /// </summary>
         private void RegisterBindings(LayoutTemplate layout, ControlProxy control, LayoutDefinition cell)
         {
             RegisterControl(layout, control, cell);
             RegisterVisibleToggle(layout, control, cell);
+            var button = control as ButtonProxy;
+            var value = button != null ? button.Caption ?? button.ValueExpression : control.ValueExpression;
+            if (value != null && !(control is TextFieldProxy) && !(control is LookupProxy) && !(control.View is DWFrameLayout))
+            {
+                var valueAssignment = new ControlValueAssignment();
+                valueAssignment.Update(control, value);
+                layout.RegisterBinding(valueAssignment);
+            }
+            if (control.BackgroundColorExpression != null && !(control.View is DWRatingControl))
+            {
+                control.BackgroundColorExpression.Bind(cell.CurrentContext, color =>
+                {
+                    var parsed = ParseColor((string)color);
+                    if (parsed != null)
+                        ((UIView)control.View).BackgroundColor = parsed;
+                });
+            }
         }
 
+        /// <summary>
+        /// Lays out again the whole template the view belongs to, e.g. after a text or a
+        /// visibility changed.
+        /// </summary>
         public static void RecalcLayoutSize(UIView view)
         {
             ModifyUIView.Layout(view);
         }
 
-        private void AfterBindingControl(LayoutTemplate layout, ILayoutTemplateControl control, LayoutDefinition definition)
+        private void AfterBindingControl(LayoutTemplate layout, ControlProxy control, LayoutDefinition definition)
         {
-            // Assumes the control is a LayoutDefinition; any other type makes the cast null and
-            // this line throws.
-            var container = (control as LayoutDefinition).LayoutTemplate.Control;
+            var container = control.View as UIView;
 
-            EnsureBorder(layout, definition);
+            SetBorder(layout, container, definition);
 
             if (container as DWTextView != null)
             {
@@ -579,227 +669,172 @@ namespace Pelvedor
                 ModifyUITextView.Layout(container as DWTextView);
             }
 
-            // Bindings are registered only when the definition's scope is an event scope whose
-            // sender is a control proxy.
-            if (definition.CurrentScope is EventScope)
-            {
-                if ((definition.CurrentScope as EventScope).Sender is ControlProxy)
-                {
-                    RegisterBindings(layout, (definition.CurrentScope as EventScope).Sender as ControlProxy, definition);
-                }
-            }
+            RegisterBindings(layout, control, definition);
         }
 
+        /// <summary>
+        /// The template root and every frame or linear layout become a layout view with the
+        /// sizes, margins and padding of their node; their children are built into them in
+        /// order. The root is laid out once its last child is in.
+        /// </summary>
         private void InternalBuild(LayoutTemplate layout, LayoutDefinition definitionCell, object container)
         {
-            // Repeaters skip container redirection. For other layouts, a horizontal collection
-            // view gets a fresh cell whose ContentView becomes the real container, and a
-            // ScreenCell hands over its page view instead.
-            if (!(layout is LayoutRepeaterDataSource))
+            DWFrameLayout control;
+            if (definitionCell.ui == "LinearLayout")
+                control = new DWLinearLayout(definitionCell.Orientation);
+            else
+                control = new DWFrameLayout();
+            control.Layout = new DWLayoutParam(definitionCell);
+            var padding = definitionCell["padding"];
+            if (!string.IsNullOrEmpty(padding))
+                control.Padding = new DWPadding(padding);
+
+            var superContainer = container as UIView;
+            if (definitionCell.Parent == null)
             {
-                if (container is HorizontalCollectionView)
-                {
-                    var cell = new DWCollectionViewCell(layout, definitionCell);
+                layout.VisualRoot = control;
+            }
+            if (superContainer != null)
+            {
+                AddControlToContainer(layout, control, definitionCell, container, false);
+            }
+            SetBorder(layout, control, definitionCell);
 
-                    // The parent definition's template keeps a reference to the new collection
-                    // cell; this assumes definitionCell.Parent is set and is a LayoutDefinition.
-                    var banner = ((LayoutDefinition)definitionCell.Parent).LayoutTemplate;
-                    banner.CollectionViewCell = cell;
-                    container = cell.ContentView;
-                }
-                else if (container is ScreenCell)
-                {
-                    var seiteView = (ScreenCell)container;
-
-                    container = (UIView)seiteView.SeiteView.LayoutTemplate;
-                    seiteView.LayoutTemplate = layout as IDWScreenCellControl;
-                }
+            if (!string.IsNullOrEmpty(definitionCell["id", "name"]))
+            {
+                var proxy = new ControlProxy(control) { VisibleExpression = definitionCell.VisibleExpression, BackgroundColorExpression = Expression(definitionCell, "background", "backgroundcolor") };
+                layout.RegisterControl(definitionCell.Id, proxy);
+                RegisterBindings(layout, proxy, definitionCell);
+            }
+            else if (definitionCell.VisibleExpression != null)
+            {
+                RegisterVisibleToggle(layout, new ControlProxy(control) { VisibleExpression = definitionCell.VisibleExpression }, definitionCell);
             }
 
-            // An explicit width wins; otherwise the parent's already-computed ActualWidth is
-            // inherited. With no width and no parent, ActualWidth keeps whatever value it already
-            // had.
-            if (definitionCell.Width != null)
+            if (definitionCell.Children != null && definitionCell.Children.Count > 0)
             {
-                definitionCell.ActualWidth = definitionCell.Width.Value;
+                foreach (var child in definitionCell.Children)
+                {
+                    AddControl(layout, child, definitionCell, control, child == definitionCell.Children.Last());
+                }
+            }
+            LayoutManager.RecalcLayoutSize(control);
+        }
+
+        /// <summary>
+        /// A layout of the template takes the view as a child placed by the node's layout
+        /// parameters; any other view gets it across its width at the top.
+        /// </summary>
+        private void AddControlToContainer(LayoutTemplate layout, UIView view, LayoutDefinition cell, object container, bool lastControl)
+        {
+            var superContainer = container as UIView;
+            if (superContainer == null)
+                return;
+            var frameLayout = container as DWFrameLayout;
+            if (frameLayout != null && frameLayout.Layout != null)
+            {
+                frameLayout.AddControl(view, new DWLayoutParam(cell));
             }
             else
             {
-                if (definitionCell.Parent != null)
-                {
-                    definitionCell.ActualWidth = ((LayoutDefinition)definitionCell.Parent).ActualWidth;
-                }
-            }
-
-            var control = layout.Control;
-            // Only a control that is not yet parented is attached and populated, so building the
-            // same layout twice does not add it or its children a second time.
-            if (control != null && control.Parent == null)
-            {
-                LayoutManager.RecalcLayoutSize((UIView)control);
-                if (container is UIView)
-                {
-                    if (((UIView)container).Subviews.Length > 1)
-                        Console.Write("More than one subviews!");
-                    if (((UIView)container).Subviews.Length == 0)
-                        Console.Write("No child subviews!");
-                }
-
-                var superContainer = container as UIView;
-                if (superContainer != null)
-                {
-                    ModifyUIView.ManualAddSubview(superContainer, (UIView)layout.Control);
-                }
-
-                if (layout.Children != null && layout.Children.Count > 0)
-                {
-                    // Screen-cell layouts register their children as sub-items of the definition;
-                    // others build each child now, flagging the last one so the container knows
-                    // the list is complete.
-                    if (layout is IDWScreenCell)
-                        foreach (var child in layout.Children)
-                        {
-                            definitionCell.AddSubItem(child);
-                        }
-                    else
-                        foreach (var child in (control as ILayoutTemplateControl).Children)
-                        {
-                            AddControl(layout, child, definitionCell, control, child == layout.Children.Last());
-                        }
-                }
-
-                if (layout.Constraints != null)
-                {
-                    // When the layout is attached without a UIView container, superContainer is
-                    // null at this point.
-                    ModifyUIView.SetConstraintsForChild(superContainer, (UIView)layout.Control, layout.Constraints);
-                }
-            }
-        }
-
-        private void AddControlToContainer(LayoutTemplate layout, ILayoutTemplateControl control, DWLayoutParam param, object container, bool lastControl, float parallaxSpeed = 1f)
-        {
-            var view = (control as LayoutDefinition).LayoutTemplate.Control as UIView;
-            var superContainer = container as UIView;
-            if (superContainer != null)
-            {
                 ModifyUIView.ManualAddSubview(superContainer, view);
-                RecalcLayoutSize(view);
-                ModifyUIView.SetConstraintsForChild(superContainer, view, param.Constraints);
+                ModifyUIView.SetConstraintsForChild(superContainer, view, new DWConstraints(cell.LayoutParam.Margin));
             }
-        }
-
-        private void AddControlToContainer(LayoutTemplate layout, ILayoutTemplateControl control, LayoutDefinition cell, object container, bool lastControl)
-        {
-            var view = (control as LayoutDefinition).LayoutTemplate.Control as UIView;
-            var superContainer = container as UIView;
-
-            if (superContainer != null)
-            {
-                (view as DWLayoutControl).DefinedOuterWidth = cell.Width;
-
-                if (cell.Height != null)
-                {
-                    (view as DWLayoutControl).DefinedHeight = cell.Height;
-                }
-                RecalcLayoutSize(view);
-
-                // Layouts whose parallax speed is below 1.1 are linked to their view and the
-                // parent's scroll layout is redone. The parent cast assumes cell.Parent is a
-                // LayoutDefinition.
-                if (layout is ILayoutDefinition && ((ILayoutDefinition)layout).ParallaxSpeed < 1.1f)
-                {
-                    var definition = (ILayoutDefinition)layout;
-                    ModifyUIView.ManualAddSubview(superContainer, view);
-                    ModifyUIView.SetConstraintsForChild(superContainer, view, new DWConstraints());
-                    definition.UiLinkUp(view);
-                    ModifyUIScrollView.Layout(((LayoutDefinition)cell.Parent).LayoutTemplate);
-                }
-                else
-                {
-                    ModifyUIView.ManualAddSubview(superContainer, view);
-                    ModifyUIView.SetConstraintsForChild(superContainer, view, new DWConstraints());
-                }
-            }
+            if (lastControl)
+                RecalcLayoutSize(superContainer);
         }
 
         private void SetBorder(LayoutTemplate layout, UIView view, LayoutDefinition definition)
         {
-            if (definition.BorderSize != null)
+            if (view == null)
+                return;
+            if (definition.BorderWidth > 0)
             {
-                definition.BinderBorderSize(layout, view.Layer, "0");
-            }
-            else
-            {
-                definition.BinderBorderSizeWrite(layout, view.Layer);
+                view.Layer.BorderWidth = definition.BorderWidth;
             }
             if (definition.BorderColor != null)
             {
-                definition.BorderColor.Bind(definition.CurrentContext, borderSize => { view.Layer.BorderColor = UIColorHelper.Parse((string)borderSize).CGColor; });
+                new TextTemplate(definition.BorderColor).Bind(definition.CurrentContext, borderColor =>
+                {
+                    var color = ParseColor((string)borderColor);
+                    if (color != null)
+                        view.Layer.BorderColor = color.CGColor;
+                });
             }
         }
 
         private void Linkify(DWTextView ui, Action click = null)
         {
+            if (ui == null)
+                return;
             ui.Editable = false;
             ui.DataDetectorTypes = UIDataDetectorType.All;
+            if (click == null)
+                return;
             var gestureRecognizer = new UITapGestureRecognizer(click);
             ui.AddGestureRecognizer(gestureRecognizer);
         }
 
         private void BindValueToButton(UIButton button, string value, bool openExternal)
         {
-            button.SetTitle(value, UIControlState.Normal);
-            // Setting the tag to 1 marks the button as value-bound.
+            if (button == null || string.IsNullOrEmpty(value))
+                return;
+            // Setting the tag to 1 marks the button as value-bound; the link handler is added
+            // once, and a later refresh only replaces the value it opens.
+            var bound = button.Tag == 1;
             button.Tag = 1;
+            buttonValues[button] = value;
+            if (bound)
+                return;
 
-            // A new handler is added on every call, so repeated refreshes stack handlers on the
-            // same button. The handler also rewrites the captured value, so a "Youtube#" prefix is
-            // turned into a full link only on the first tap.
+            // The handler rewrites the value, so a "Youtube#" prefix is turned into a full link.
             button.TouchUpInside += (s, e) =>
             {
-                if (value.StartsWith("Youtube#"))
+                string link;
+                if (!buttonValues.TryGetValue(button, out link))
+                    return;
+                if (link.StartsWith("Youtube#"))
                 {
-                    value = value.Replace("Youtube#", "");
-                    value = "https://www.youtube.com/watch?v=" + value + "&modestbranding=1";
+                    link = link.Replace("Youtube#", "");
+                    link = "https://www.youtube.com/watch?v=" + link + "&modestbranding=1";
                 }
 
-                // Only http(s), mailto and "fb"-prefixed values open as links; anything else runs
-                // the shared "clicked" action, which must be present in actionLookup.
-                if (value.StartsWith("http://") || value.StartsWith("https://") || value.StartsWith("mailto:") || value.StartsWith("fb"))
+                // Only http(s), mailto and "fb"-prefixed values open as links; any other value
+                // is left to the script's Click event of the button.
+                if (link.StartsWith("http://") || link.StartsWith("https://") || link.StartsWith("mailto:") || link.StartsWith("fb"))
                 {
                     if (openExternal)
                     {
-                        IOSOpenUrl.Open(value);
+                        IOSOpenUrl.Open(link);
                     }
                     else
                     {
                         var webViewController = new WebViewController();
-                        webViewController.BaseUrl = value;
+                        webViewController.BaseUrl = link;
                         // The ".pdf" check also matches PDFs with query strings. PDFs are scaled
                         // to fit the page; other pages are routed the same way but without
                         // scaling.
-                        if (value.EndsWith(".pdf") || value.Contains(".pdf"))
+                        if (link.EndsWith(".pdf") || link.Contains(".pdf"))
                         {
-                            var webView = UIHelper.InitFullscreenWebView(value);
+                            var webView = UIHelper.InitFullscreenWebView(link);
                             webView.ScalesPageToFit = true;
                             webViewController.Route("/", webView);
                         }
                         else
                         {
-                            var webView = UIHelper.InitFullscreenWebView(value);
+                            var webView = UIHelper.InitFullscreenWebView(link);
                             webViewController.Route("/", webView);
                         }
-                        Root.current.Present(webViewController, null);
+                        UIHelper.Present(webViewController);
                     }
-                }
-                else
-                {
-                    var clicked = Definitions.actionLookup["clicked"];
-                    ((Action)clicked)();
                 }
             };
         }
+
+        /// <summary>
+        /// The value each value-bound button opens, as last bound.
+        /// </summary>
+        private readonly Dictionary<UIButton, string> buttonValues = new Dictionary<UIButton, string>();
     }
 
 
@@ -910,19 +945,20 @@ namespace Pelvedor
 
         void ResolveFacebook(Action completed)
         {
-            var client = new FacebookClient(Definitions.FacebookAuthToken);
-            var parameters = new Dictionary<string, object>();
-            parameters["url"] = DisplayName;
-            client.GetTaskAsync(string.Format("{0}", new object[] { "" }), parameters).ContinueWith(
-                delegate (Task<object> task)
+            // The Graph API names the page of the address; the request reads the answer without
+            // checking for a fault, so a failed request rethrows here and completed is never
+            // called.
+            Task.Run(async () =>
+            {
+                var url = string.Format("https://graph.facebook.com/?id={0}", Uri.EscapeDataString(DisplayName));
+                using (var client = new HttpClient())
                 {
-                    // Reads task.Result without checking for a fault, so a failed request rethrows
-                    // here and completed is never called.
-                    var user = ((FacebookObject<User>)(task.Result)).Data;
-                    SetResult(user != null, user != null ? user.id : null);
-                    completed();
-                },
-                TaskContinuationOptions.None);
+                    var answer = JObject.Parse(await client.GetStringAsync(url));
+                    var id = (string)answer["id"];
+                    SetResult(id != null, id);
+                }
+                completed();
+            });
         }
 
         void ResolveLinkedIn(Action completed)
@@ -998,7 +1034,7 @@ namespace Pelvedor
             }
             catch (Exception e)
             {
-                Definitions.Log.Error(e.ToString());
+                Debug.LogError(Services.MessageType.Service, "{0}", e);
             }
         }
 
@@ -1024,6 +1060,11 @@ namespace Pelvedor
             }
         }
 
+        protected ControlAssignment()
+            : base(null)
+        {
+        }
+
         public void Update(Pelvedor.Scripting.ControlProxy control, IExpression value)
         {
             this.control = control;
@@ -1042,7 +1083,7 @@ namespace Pelvedor
         /// </summary>
         public override void ExecuteForMeasureMode(object context)
         {
-            DWMapView mapView = (Control.LayoutTemplate.Control as DWMapView);
+            DWMapView mapView = (Control.View as DWMapView);
 
             // The mapView line above already dereferences Control, so this null check cannot stop
             // an exception there; the same holds in the other assignments below.
@@ -1059,7 +1100,7 @@ namespace Pelvedor
 
                 double latMapCenterPointValue;
                 double lngMapCenterPointValue;
-                double.TryParse((string)Control.Value.Execute(context), out latMapCenterPointValue);
+                double.TryParse((string)Control.ValueExpression.Execute(context), out latMapCenterPointValue);
                 double.TryParse((string)Control.LngExpression.Execute(context), out lngMapCenterPointValue);
                 DWMapPoint mapCenterPoint = new DWMapPoint(latMapCenterPointValue, lngMapCenterPointValue, title);
                 mapView.SetCenterLocation(mapCenterPoint);
@@ -1070,7 +1111,7 @@ namespace Pelvedor
 
         public override void Execute(object context)
         {
-            DWMapView mapView = (Control.LayoutTemplate.Control as DWMapView);
+            DWMapView mapView = (Control.View as DWMapView);
 
             if (value != null && Control != null)
             {
@@ -1094,7 +1135,7 @@ namespace Pelvedor
 
         public override void ExecuteForMeasureMode(object context)
         {
-            var ui = Control.LayoutTemplate.Control as DWLocationControl;
+            var ui = Control.View as DWLocationControl;
             if (Control != null)
             {
                 ui.Location = (string)value.Execute(context);
@@ -1104,7 +1145,7 @@ namespace Pelvedor
 
         public override void Execute(object context)
         {
-            var ui = Control.LayoutTemplate.Control as DWLocationControl;
+            var ui = Control.View as DWLocationControl;
             if (value != null && Control != null)
             {
                 ui.Location = (string)value.Execute(context);
@@ -1118,7 +1159,7 @@ namespace Pelvedor
         public override void Execute(object context)
         {
             Bind(context, false);
-            LayoutManager.RecalcLayoutSize((UIView)Control.LayoutTemplate.Control);
+            LayoutManager.RecalcLayoutSize((UIView)Control.View);
         }
 
         public override void ExecuteForMeasureMode(object context)
@@ -1163,117 +1204,112 @@ namespace Pelvedor
             Bind(context);
         }
 
+        /// <summary>
+        /// An empty value, "false", "0", "no", "hidden" or "gone" hides the control (its label and
+        /// wrapper too), any other value shows it, e.g. visible='{Email}' shows it for an item
+        /// with an e-mail address; the template is laid out again, where a hidden control takes
+        /// no room.
+        /// </summary>
         public void Bind(object context)
         {
-            Control.Value.Bind(context, valueObj =>
-            {
-            });
+            var text = (System.Convert.ToString(value.Execute(context)) ?? "").Trim().ToLowerInvariant();
+            var result = !(text.Length == 0 || text == "false" || text == "0" || text == "no" || text == "hidden" || text == "gone");
+            Control.SetVisibility(result);
+            LayoutManager.RecalcLayoutSize((UIView)Control.View);
         }
     }
 
-    internal class RepeaterAssignment : Assignment
+    internal class RepeaterAssignment : ControlAssignment
     {
-        ApplicationItem appItem;
         LayoutRepeaterDataSource repeater;
 
-        void Assign(CMSListContent currentItem, bool measureOnly)
+        public RepeaterAssignment(LayoutRepeaterDataSource repeater)
         {
-            var proxy = (ControlProxy)repeater.Sender;
-            var ui = (DWRepeaterControl)repeater.ui;
-            var template = (UICollectionViewCell)repeater.CollectionViewCell;
-            var screenCell = repeater.ScreenCell;
-
-            // One cell wrapper is created per data item, carrying the item, its wrapped source and
-            // the repeater's binder context.
-            var appItemCell = new ApplicationItemCell(value, appItem, currentItem, repeater.LayoutTemplate, currentItem.WrappedSource, repeater.BinderContext);
-
-            // Each item gets its own scope whose sender is the item cell under the name "this", so
-            // expressions inside the item template resolve against that item.
-            var scope = new EventScope(proxy.MethodCallScope);
-            scope.Sender = appItemCell;
-            scope.ScopeVariableName = "this";
-
-            appItemCell.ScopeRef = scope;
-
-            repeater.BindScope(appItemCell, ui.Mode, template, screenCell);
-
-            // The first child of the repeater is used as the prototype that every data item is
-            // built from; a repeater with no children throws here.
-            LayoutDefinition prototypeCell = (LayoutDefinition)repeater.Children[0];
-            // ListViewOffset is 0 only for the first item after Execute resets it; that first item
-            // hands the collection cell template to the screen cell. Assign sets the offset to 1
-            // at its end, so later items skip this.
-            if (repeater.ListViewOffset == 0)
-            {
-                screenCell.LayoutTemplate = template;
-            }
-            LayoutManager.Current.Build(prototypeCell.LayoutTemplate, appItemCell, appItemCell.ToUI);
-
-            repeater.DataItems.Add(appItemCell);
-            repeater.DataItemUiCell.Push(new ScreenCell(template, currentItem, value, repeater.ScreenCell));
-
-            // From the second item on, the prototype's template is pointed back at the repeater's
-            // own template, and each of those items pushes the same appItem onto ApplicationItems.
-            // With three items, two pushes occur.
-            if (repeater.ListViewOffset == 1)
-            {
-                prototypeCell.LayoutTemplate = (LayoutTemplate)repeater.LayoutTemplate;
-
-                repeater.ApplicationItems.Push(appItem);
-            }
-            LayoutManager.RecalcLayoutSize((UIView)repeater.LayoutTemplate.Control);
-
-            (repeater.ScreenCell as ScreenCell).LayoutTemplate = repeater.ContentView as IDWScreenCellControl;
-
-            // The cast assumes the repeater's measure expression is always an
-            // AvailableWidthExpression; any other type throws InvalidCastException. It is fed the
-            // repeater's current frame width after the layout recalculation above.
-            AvailableWidthExpression measureExp = (AvailableWidthExpression)repeater.MeasureExpression;
-            measureExp.SetValue(this.repeater.LayoutTemplate.Control.Frame.Width);
-
-            ui.AddChild((UIView)repeater.ContentView);
-            repeater.ItemsChanged(repeater, null);
-            // Set last, so the checks above still see 0 on the first item and 1 on every later
-            // one.
-            repeater.ListViewOffset = 1;
+            this.repeater = repeater;
         }
 
         /// <summary>
-        /// Clears every per-item collection and resets ListViewOffset to 0 before rebinding, so a
-        /// re-run rebuilds the list from scratch instead of appending to the previous items. The
-        /// lock only serialises calls on this same assignment instance.
+        /// The items of the repeater are the list the binding reads from the data item (e.g.
+        /// items='{Orders}'); every item is built from the repeater's item template and bound to
+        /// that item.
+        /// </summary>
+        void Assign(object context, bool measureOnly)
+        {
+            lock (this)
+            {
+                repeater.SetData(repeater.ReadItems(context), measureOnly, null);
+            }
+        }
+
+        /// <summary>
+        /// Rebuilds the list from scratch instead of appending to the previous items. The lock
+        /// only serialises calls on this same assignment instance.
         /// </summary>
         public override void Execute(object context)
         {
-            lock (this)
-            {
-                repeater.ApplicationItems.Clear();
-                repeater.DataItems.Clear();
-                repeater.DataItemUiCell.Clear();
-                repeater.ListViewOffset = 0;
+            Assign(context, false);
+            LayoutManager.RecalcLayoutSize(repeater.View);
+        }
 
-                appItem = repeater.Binder.Execute<ApplicationItem>(context);
-                for (int i = 0; i < appItem.Count; i++)
-                {
-                    Assign(appItem.GetItem(i, null), false);
-                }
-            }
+        public override void ExecuteForMeasureMode(object context)
+        {
+            Assign(context, true);
+        }
+    }
+
+    /// <summary>
+    /// Remembers the data item a text field was filled from, so Submit can write what was typed
+    /// back into the field the value binding names (e.g. text='{Name}').
+    /// </summary>
+    internal class InputValueAssignment : ControlAssignment, IInputControl
+    {
+        object boundData;
+
+        /// <summary>
+        /// The binding as written in the template, e.g. "{Name}".
+        /// </summary>
+        public string Template { get; set; }
+
+        public override object OrigTarget { get { return this; } }
+
+        public bool IsRequired { set { } }
+        public string DataType { set { } }
+        public DataModel.WSInputParameter ParameterBinding { set { } }
+
+        public override void Execute(object context)
+        {
+            boundData = context;
+        }
+
+        public override void ExecuteForMeasureMode(object context)
+        {
+            boundData = context;
         }
 
         /// <summary>
-        /// Unlike Execute, this does not clear the item collections or reset ListViewOffset, so
-        /// each measure pass appends to whatever the repeater already holds.
+        /// Only a binding that is one field, e.g. '{Name}', names where the text goes; a
+        /// template with other text around the field is not written back.
         /// </summary>
-        public override void ExecuteForMeasureMode(object context)
+        public void Bind()
         {
-            lock (this)
-            {
-                appItem = repeater.Binder.Execute<ApplicationItem>(context);
-                for (int i = 0; i < appItem.Count; i++)
-                {
-                    Assign(appItem.GetItem(i, null), true);
-                }
-            }
+            var textField = Control.View as UITextField;
+            var match = System.Text.RegularExpressions.Regex.Match(Template ?? "", @"^\{\s*([^{}:,\s]+)\s*\}$");
+            if (textField == null || boundData == null || !match.Success)
+                return;
+            var field = match.Groups[1].Value;
+            if (boundData is CMSListContent)
+                ((CMSListContent)boundData)[field] = textField.Text;
+            else if (boundData is IDictionary<string, object>)
+                ((IDictionary<string, object>)boundData)[field] = textField.Text;
+            else if (boundData is IDictionary<string, string>)
+                ((IDictionary<string, string>)boundData)[field] = textField.Text;
+        }
+
+        public void Reset()
+        {
+            var textField = Control.View as UITextField;
+            if (textField != null)
+                textField.Text = string.Empty;
         }
     }
 

@@ -9,6 +9,7 @@ namespace Pelvedor {
 		List<CMSListContent> data = new List<CMSListContent> ();
 		List<LayoutTemplate> templates = new List<LayoutTemplate> ();
 		bool canSelect = false;
+		string binderPath;
 		#endregion
 
 		#region Events
@@ -21,6 +22,21 @@ namespace Pelvedor {
 
 		public List<CMSListContent> Data { get { return data; } }
 
+		/// <summary>
+		/// The layout the items are built in, one below the other.
+		/// </summary>
+		public UIKit.UIView View { get { return layoutView; } }
+
+		/// <summary>
+		/// The binding of the list, e.g. "{Orders}"; null when the repeater names none.
+		/// </summary>
+		public Pelvedor.Expressions.IExpression Binder { get { return binderPath == null ? null : new TextTemplate (binderPath); } }
+
+		/// <summary>
+		/// The templates of the items, in order.
+		/// </summary>
+		public List<LayoutTemplate> Templates { get { return templates; } }
+
 		#endregion
 
 		#region Public Methods
@@ -31,30 +47,77 @@ namespace Pelvedor {
 			if (data.Count > 0) {
 				layoutView.InvokeOnMainThread (() => UpdateData (measureOnly, style));
 			} else {
-				layoutView.InvokeOnMainThread (() => layoutView.Bounds = new CoreGraphics.CGRect (new CoreGraphics.CGPoint (0, 0), new CoreGraphics.CGSize (0, 0)));
+				layoutView.InvokeOnMainThread (() => ClearItems ());
 			}
 		}
 
+		/// <summary>
+		/// The items the binding names in the data item (e.g. items='{Orders}' reads its field
+		/// Orders): content items as they are, dictionaries as content items of their fields; a
+		/// missing field or one that is no list gives no items.
+		/// </summary>
+		public List<CMSListContent> ReadItems (object context)
+		{
+			var items = new List<CMSListContent> ();
+			var path = (binderPath ?? "").Trim ().TrimStart ('{').TrimEnd ('}').Trim ();
+			object value = context;
+			foreach (var name in path.Split ('.')) {
+				if (value == null || name.Length == 0)
+					break;
+				if (value is CMSListContent)
+					value = ((CMSListContent)value) [name];
+				else if (value is IDictionary<string, object>) {
+					object field;
+					value = ((IDictionary<string, object>)value).TryGetValue (name, out field) ? field : null;
+				} else {
+					var property = value.GetType ().GetProperty (name);
+					value = property != null ? property.GetValue (value, null) : null;
+				}
+			}
+			var list = value as System.Collections.IEnumerable;
+			if (list == null || value is string || value == context)
+				return items;
+			foreach (var item in list) {
+				if (item is CMSListContent)
+					items.Add ((CMSListContent)item);
+				else if (item is Dictionary<string, string>)
+					items.Add (new CMSListContent ((Dictionary<string, string>)item));
+				else if (item is IDictionary<string, object>) {
+					var content = new CMSListContent ();
+					foreach (var field in (IDictionary<string, object>)item)
+						content [field.Key] = field.Value;
+					items.Add (content);
+				}
+			}
+			return items;
+		}
+
+		/// <summary>
+		/// Builds every item from the item template into the layout and binds it to its item; the
+		/// items of the previous data go first.
+		/// </summary>
 		private void UpdateData(bool measureOnly, Style style)
 		{
-			var yindex = 0;
+			ClearItems ();
+			if (layoutDefinition == null)
+				return;
 			foreach (var item in data) {
 				var template = new LayoutTemplate(item);
-				if(canSelect)
-				template.OnSelected += CellSelect ;
-				template.ItemData(item,measureOnly);
-				template.ItemOrigin = new CoreGraphics.CGPoint(0, yindex);
+				template.Style = style;
+				LayoutManager.Current.Build (template, layoutDefinition, layoutView);
+				template.DataBind (item, measureOnly);
 				templates.Add (template);
-				layoutView.Add (template);
-				template.ApplyStyle (style, !measureOnly);
-				if (layoutDefinition != null)
-					template.Layout (layoutDefinition.ItemWidth,measureOnly);
-				else
-					template.Layout (layoutView.Bounds.Width,measureOnly);
-				yindex += (int)template.Bounds.Height;
+				if (canSelect && template.Root != null)
+					template.Root.AddGestureRecognizer (new UIKit.UITapGestureRecognizer (() => CellSelect (template)));
 			}
+			LayoutManager.RecalcLayoutSize (layoutView);
+		}
 
-			layoutView.ContentHeight = yindex;
+		void ClearItems ()
+		{
+			templates.Clear ();
+			layoutView.ClearControls ();
+			LayoutManager.RecalcLayoutSize (layoutView);
 		}
 
 		#endregion
@@ -65,7 +128,20 @@ namespace Pelvedor {
 		{
 			this.layoutView = layoutView;
 			this.canSelect = canSelect;
-			layoutDefinition = LayoutStore.LayoutForId(itemTemplate);
+			layoutDefinition = LayoutManager.Current.Templates[itemTemplate];
+		}
+
+		/// <summary>
+		/// The repeater of a template node, e.g. &lt;ListView items='{Orders}'
+		/// selectable='true'&gt;&lt;LinearLayout&gt;...&lt;/LinearLayout&gt;&lt;/ListView&gt;: its
+		/// first child (or the template named by itemtemplate) is built for every item.
+		/// </summary>
+		public LayoutRepeaterDataSource (LayoutTemplate layout, LayoutDefinition cell)
+			: this (new DWLinearLayout (DWLinearLayout.Orientation.vertical) { Layout = new DWLayoutParam (cell) }, null, "true".Equals (cell ["selectable", "canselect"], System.StringComparison.OrdinalIgnoreCase))
+		{
+			binderPath = cell ["items", "itemssource", "source", "binding"];
+			var itemTemplate = cell ["itemtemplate"];
+			layoutDefinition = cell.Children.Count > 0 ? cell.Children [0] : itemTemplate == null ? null : LayoutManager.Current.Templates [itemTemplate];
 		}
 
 		#endregion
@@ -94,10 +170,10 @@ namespace Pelvedor {
 			templates.ForEach (c =>
 				{
 					if(c != template)
-					RemoveHighlight(c);
+					RemoveHighlight(c.Root);
 				});
-			templates.Find (c => c.Tag == template.Tag).Highlight(AddHighlight);
-			OnSelectItem.Invoke (template.Data);
+			AddHighlight (template.Root);
+			OnSelectItem?.Invoke (template.BoundObject);
 		}
 		#endregion
 	}

@@ -36,6 +36,11 @@ namespace Pelvedor
 			set { visualRoot = value; }
 		}
 
+		/// <summary>
+		/// The layout the template's views were built in; null before a build.
+		/// </summary>
+		public DWFrameLayout Root { get { return visualRoot; } }
+
 		public CMSListContent BoundObject { 
 			get { return boundObject; }
 			private set { boundObject = value; }
@@ -73,8 +78,31 @@ namespace Pelvedor
 		}
 
         Pelvedor.Scripting.ScriptEngine script;
+		/// <summary>
+		/// The screen's script: every control registered so far, and every one registered later,
+		/// is known to it by its name.
+		/// </summary>
 		public ScriptEngine Script {
-			set { script = value; }
+			set {
+				script = value;
+				if (script != null)
+					foreach (var control in controls)
+						script.AddVariable (control.Key, control.Value);
+			}
+		}
+
+		/// <summary>
+		/// The data item of the last DataBind; null before the first one.
+		/// </summary>
+		public object CurrentData { get; private set; }
+
+		/// <summary>
+		/// Runs the script's handlers of the event of the named control, e.g. "Click" of a button.
+		/// </summary>
+		internal void RaiseControlEvent(string name, string eventName)
+		{
+			if (script != null)
+				script.ExecuteEvent (name, eventName, null);
 		}
 
         /// <summary>
@@ -113,8 +141,11 @@ namespace Pelvedor
 		{
             // The first control registered under a name wins; later registrations with the same
             // name are ignored.
-            if(!controls.ContainsKey(name))
+            if(!controls.ContainsKey(name)) {
 			    controls.Add (name, control);
+				if (script != null)
+					script.AddVariable (name, control);
+			}
 		}
 
 		public void RegisterBinding(Expressions.Assignment binding)
@@ -127,7 +158,8 @@ namespace Pelvedor
 
 		public void DataBind(object data, bool measureCellSizeMode = false)
 		{
-			foreach (var binding in bindings)
+			CurrentData = data;
+			foreach (var binding in bindings.ToArray())
 			{
 				// The binding's own measure mode is restored even if evaluation throws, so a
 				// measuring pass never leaks into a normal bind.

@@ -1,3 +1,4 @@
+using System;
 using Pelvedor;
 using UIKit;
 using CoreGraphics;
@@ -19,11 +20,11 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// Opens only the first URL; an item with no URLs throws.
+		/// Opens the URL the item names in its Url property.
 		/// </summary>
 		internal override void DidSelectRow (ApplicationItem item, NSIndexPath indexPath)
 		{
-			ApplicationScenario.DefaultApplicationScenario.Startup (item.Urls[0], item.PassParameters);
+			UIApplication.SharedApplication.OpenUrl (new NSUrl (item["Url"]));
 		}
 	}
 }

@@ -15,8 +15,8 @@ namespace Pelvedor
         private UIViewController[] viewControllers;
 
         public SubMenuSiblingBrowser(ApplicationItem menu, UIViewController active)
-            : this((from item in (menu.Content as CMSMenuContent).Children
-            where item.Hidden == false
+            : this((from item in menu.Children
+            where item.Visible && item.ControllerType != null
             select item).ToList(), active)
         {
         }
@@ -25,9 +25,8 @@ namespace Pelvedor
         {
             this.items = items;
             this.viewControllers = new UIViewController[items.Count];
-            // Matches the active controller by OrderId, so duplicate OrderIds resolve to the first
-            // match.
-            index = items.Select(x => (int?)x.OrderId).ToList().IndexOf(MyApp.Instance.CurrentApplicationItem.OrderId);
+            // Matches the active controller by the application item it shows.
+            index = items.IndexOf((active as WidgetBase)?.ApplicationItem);
             // When the current item is not among the siblings, index stays -1 and CurrentView will
             // throw on access.
             if (index == -1)
@@ -44,10 +43,35 @@ namespace Pelvedor
         public void InitialLoad()
         {
             if ((index - 1) >= 0)
-                viewControllers[index - 1] = UIViewController.FromPelvedorItem(items[index - 1]);
+                GetTabForIndex(index - 1);
 
             if ((index + 1) < items.Count)
-                viewControllers[index + 1] = UIViewController.FromPelvedorItem(items[index + 1]);
+                GetTabForIndex(index + 1);
+        }
+
+        /// <summary>
+        /// The controller of the sibling at the given position, made from its item on first use.
+        /// </summary>
+        public UIViewController GetTabForIndex(int tab)
+        {
+            if (tab < 0 || tab >= items.Count)
+                return null;
+            if (viewControllers[tab] == null)
+                viewControllers[tab] = items[tab].LoadViewController();
+            return viewControllers[tab];
+        }
+
+        /// <summary>
+        /// Makes the sibling at the given position the active one; an item that gives no controller
+        /// is not moved to.
+        /// </summary>
+        public bool MoveTo(int tab)
+        {
+            if (tab < 0 || tab >= items.Count || GetTabForIndex(tab) == null)
+                return false;
+            index = tab;
+            InitialLoad();
+            return true;
         }
 
         public UIViewController CurrentView
@@ -90,6 +114,34 @@ namespace Pelvedor
         int selectednavigation = 0;
         PulseTimer timer;
         IAMNextPrevious _nextprevious;
+        UIScrollView mainView;
+        UIView containerView, dockBottom, backgroundView;
+
+        /// <summary>
+        /// The effect the siblings are switched with.
+        /// </summary>
+        internal NavigationTransition NavigationTransition { get; set; } = NavigationTransition.Budge;
+
+        protected UIScrollView MainView
+        {
+            get { return mainView; }
+        }
+
+        /// <summary>
+        /// The bar at the bottom holding the next/previous buttons; setting it places it on the view.
+        /// </summary>
+        protected UIView DockBottom
+        {
+            get { return dockBottom; }
+            set
+            {
+                if (dockBottom != null)
+                    dockBottom.RemoveFromSuperview();
+                dockBottom = value;
+                if (value != null)
+                    this.View.AddSubview(value);
+            }
+        }
 
         public UIViewController OriginalViewController
         {
@@ -105,10 +157,8 @@ namespace Pelvedor
         {
             get
             {
-                if (currentViewController is MultiviewViewController)
-                    return ((currentViewController as MultiviewViewController).CurrentObject as System.Object);
-                else if (currentViewController is AMBaseTableViewController)
-                    return ((currentViewController as AMBaseTableViewController).CurrentObject as System.Object);
+                if (currentViewController is IAMNextPrevious)
+                    return ((currentViewController as IAMNextPrevious).CurrentItem as System.Object);
                 else
                     return null;
             }
@@ -146,8 +196,7 @@ namespace Pelvedor
                     if(DockBottom == null)
                         DockBottom = new UIView(this.containerView.Frame);
 
-                    if(animationController == null)
-                        DockBottom.AddSubview(value);
+                    DockBottom.AddSubview(value);
 
                     navControl = value;
                 }
@@ -167,39 +216,31 @@ namespace Pelvedor
         protected override void InitBackground()
         {
             const string imageFilename = "loadingscreen.jpg";
-            double dblResolution = UIScreen.MainScreen.Bounds.Width * UIScreen.MainScreen.Bounds.Height;
             if (isPhone)
             {
-                if (this.MyApp.ImageFileExists("loadingscreen_320x480"))
+                if (UIImage.FromBundle("loadingscreen_320x480") != null)
                 {
-                    this.MyApp.BackgroundView = new WidgetImageContent("loadingscreen_320x480");
-
-                    if (MyApp.EssentialImageSize == EssentialImageSize.Extrahigh)
-                    {
-                        // Sets the same image again, so it has no visible effect.
-                        if (dblResolution == 414 * 736)
-                            this.MyApp.BackgroundView = new WidgetImageContent("loadingscreen_320x480");
-                    }
+                    SetBackgroundImage("loadingscreen_320x480");
                 }
                 else
-                    this.MyApp.BackgroundView = new WidgetImageContent(imageFilename);
+                    SetBackgroundImage(imageFilename);
             }
             else
             {
-                this.MyApp.BackgroundView = new WidgetImageContent(imageFilename);
+                SetBackgroundImage(imageFilename);
             }
 
             if (isSplitMaster)
             {
                 //RESETING background
                 const string splitBackground = "loadingscreen_320x448.jpg";
-                this.MyApp.BackgroundView = new WidgetImageContent(splitBackground);
+                SetBackgroundImage(splitBackground);
             }
             base.InitBackground();
 
             if (isPhone == false)
             {
-                int y = this.MyApp.LogoImage != null ? this.MyApp.LogoImage.Data.Bottom : 140;
+                int y = 140;
 
                 var lblMsg = new UILabel(new CGRect(0,
                                                     y,
@@ -207,11 +248,25 @@ namespace Pelvedor
                                                     30));
                 lblMsg.AutoresizingMask = UIViewAutoresizing.FlexibleWidth;
                 lblMsg.TextAlignment = UITextAlignment.Center;
-                lblMsg.Font = this.MyApp.FontLoadingTitle.Font.IOSFont;
-                lblMsg.TextColor = this.MyApp.FontLoadingTitle.Color.IOSColor;
-                lblMsg.Text = this.MyApp.LoadingTitle != null ? this.MyApp.LoadingTitle : MyApp.DefaultLoadingTitle;
+                lblMsg.Font = UIFont.BoldSystemFontOfSize(17);
+                lblMsg.TextColor = this.ApplicationItem?.Style?.TitleColor ?? UIColor.Black;
+                lblMsg.Text = this.ApplicationItem != null ? this.ApplicationItem.Caption : ApplicationInfo.Current?.Name;
                 this.View.AddSubview(lblMsg);
             }
+        }
+
+        /// <summary>
+        /// Shows the named image behind everything on this screen; null takes the background away.
+        /// </summary>
+        private void SetBackgroundImage(string imageFilename)
+        {
+            if (backgroundView != null)
+                backgroundView.RemoveFromSuperview();
+            backgroundView = null;
+            if (imageFilename == null)
+                return;
+            backgroundView = new UIImageView(UIImage.FromBundle(imageFilename)) { Frame = this.View.Bounds, AutoresizingMask = UIViewAutoresizing.FlexibleDimensions };
+            this.View.InsertSubview(backgroundView, 0);
         }
 
         internal IAMSiblingNavigation<UIViewController> Browser
@@ -259,8 +314,8 @@ namespace Pelvedor
 
         public override void DidRotate(UIInterfaceOrientation fromInterfaceOrientation)
         {
-            if (browser.Index != 0 && IsLandscape && !fromInterfaceOrientation.IsLandscape())
-                (currentViewController as AMBaseController).ShowDetailActive();
+            if (browser.Index != 0 && ScreenGeometry.IsLandscape && !fromInterfaceOrientation.IsLandscape())
+                this.CurrentActiveViewController = this.currentViewController;
 
             base.DidRotate(fromInterfaceOrientation);
         }
@@ -268,54 +323,66 @@ namespace Pelvedor
         public override void ViewDidLoad()
         {
             base.ViewDidLoad();
+            // The siblings are shown in the container, which fills the main view.
+            this.mainView = new UIScrollView(this.View.Bounds) { AutoresizingMask = UIViewAutoresizing.FlexibleDimensions };
+            this.containerView = new UIView(this.mainView.Bounds) { AutoresizingMask = UIViewAutoresizing.FlexibleDimensions };
+            this.mainView.AddSubview(this.containerView);
+            this.View.AddSubview(this.mainView);
             this.MainView.ContentSize = new CGSize(this.MainView.Frame.Width, this.MainView.Frame.Height);
         }
 
         /// <summary>
-        /// The previous view becomes current, then the newly shown one is remembered for the next
-        /// switch.
+        /// The newly shown sibling becomes the current page and is remembered for the next switch.
         /// </summary>
         private void DidNavigate()
         {
-            MyApp.CurrentViewController = viewControllerToDispose;
+            if (browser.CurrentView is WidgetBase)
+                WidgetBase.CurrentPage = (WidgetBase)browser.CurrentView;
             viewControllerToDispose = browser.CurrentView;
+            this.Title = browser.CurrentView.Title;
+            if (navControl != null)
+                UpdateNextPreviousControls();
         }
 
         protected override void ViewDidStart()
         {
             base.ViewDidStart();
 
-            // The animation controller is created on first start only. A NavigationTransition
-            // other than Fold or Budge leaves it null and DidStart throws.
+            // The animation controller is created on first start only; Budge, the default, slides.
             if (animationController == null)
             {
+                // first time!
+                if (this.NavigationTransition == NavigationTransition.Fold)                                  
+                    animationController = new FoldNavigationViewController(containerView, browser, DidNavigate);
+                else if (this.NavigationTransition == NavigationTransition.PageTurn)
+                    animationController = new PageTurnAnimationController(containerView, browser, DidNavigate);
+                else if (this.NavigationTransition == NavigationTransition.Swipe)
+                    animationController = new SwipeNavigationAnimationController(containerView, browser, DidNavigate);
+                else if (this.NavigationTransition == NavigationTransition.Flip)
+                    animationController = new FlipNavigationViewController(containerView, browser, DidNavigate);
+                else
+                    animationController = new SlideNavigationViewController(containerView, browser, DidNavigate);
+
+                animationController.DidStart();
+                HasNextPreviousButtons = browser.Count > 1;
+
                 if (skipScreenOnBackNavigation)
                 {
                     skipScreenOnBackNavigation = false;
                     // With Budge the back navigation skips this screen by sliding to the previous
-                    // sibling and returning early.
-                    if (this.MyApp.NavigationTransition == NavigationTransition.Budge)
+                    // sibling and returning early; otherwise the screen is left.
+                    if (this.NavigationTransition == NavigationTransition.Budge)
                     {
                         Previous();
                         return;
                     }
                     else
-                        MyApp.Switch();
+                        UIManager.Pop(this, true);
                 }
-
-                // first time!
-                if (this.MyApp.NavigationTransition == NavigationTransition.Fold)                                  
-                    animationController = new PaperFoldAnimationController(containerView, browser, DidNavigate);
-                else if (this.MyApp.NavigationTransition == NavigationTransition.Budge)
-                    animationController = new SlideAnimationController(containerView, browser, DidNavigate);
-
-                animationController.DidStart();
-                HasNextPreviousButtons = browser.Count > 1;
             }
 
-            browser.CurrentView = this.MainView;
             Console.WriteLine("viewControllerToDispose:\t\t" + viewControllerToDispose);
-            viewControllerToDispose = this.MainView;
+            viewControllerToDispose = this.currentViewController;
         }
 
         protected override void Dispose(bool disposing)
@@ -363,12 +430,12 @@ namespace Pelvedor
         private void HandleNextPreviousEvent(object sender, EventArgs e)
         {
             int selectedSegment = (int)this.navControl.SelectedSegment;
-            // With two segments the second one means next; with a single segment the only one
-            // means next.
-            bool isNext = (this.navControl.NumberOfSegments == 2 && selectedSegment == 1) || (this.navControl.NumberOfSegments == 1 && selectedSegment == 0);
+            // With two or more segments the second one means next and the first previous; with a
+            // single segment the only one means next.
+            bool isNext = (this.navControl.NumberOfSegments >= 2 && selectedSegment == 1) || (this.navControl.NumberOfSegments == 1 && selectedSegment == 0);
             if (isNext)
                 Next();
-            else
+            else if (selectedSegment == 0)
                 Previous();
         }
 
@@ -392,7 +459,7 @@ namespace Pelvedor
                 navControl.InsertSegment("System/button_down", 1, false);
                 navControl.InsertSegment("System/button_handle", 2, false);
                 navControl.Frame = new CGRect(0, 0, 57 * 3, 24);
-                DockBottom.Frame = new CGRect(0, UIScreen.MainScreen.Bounds.Size.Height - 24, DockBottom.Frame.Width, DockBottom.Frame.Height); 
+                DockBottom.Frame = new CGRect(0, UIScreen.MainScreen.Bounds.Size.Height - 24, DockBottom.Frame.Width, navControl.Frame.Height); 
                 this.View.ClipsToBounds = false;
             }
             else
@@ -400,7 +467,7 @@ namespace Pelvedor
                 navControl.InsertSegment(UIImage.FromBundle("System/button_up"), 0, false);
                 navControl.InsertSegment(UIImage.FromBundle("System/button_down"), 1, false);
                 navControl.SegmentedControlStyle = UISegmentedControlStyle.Plain;
-                navControl.TintColor = this.MyApp.LoadingViewWheel.Color.IOSColor;
+                navControl.TintColor = this.ApplicationItem?.Style?.IconColor ?? UIColor.Gray;
                 navControl.Frame = new CGRect((DockBottom.Frame.Width / 2) - (navControl.Frame.Width / 2), (DockBottom.Frame.Height / 2) - (navControl.Frame.Height / 2), navControl.Frame.Width, navControl.Frame.Height);
             }
         }
@@ -434,16 +501,13 @@ namespace Pelvedor
         private void UpdateAfterNavigate()
         {
             //some general checks for all items
-            if (this.Current != null)
-                MyApp.BackgroundView = null;
-            else
-                MyApp.BackgroundView = null;
+            SetBackgroundImage(null);
         }
 
         internal void UpdateToNext()
         {
             if (current != null)
-                current.UpdateToNext();
+                StepCurrent(1);
             // Only the forward segment is refreshed here; the back segment keeps its previous
             // state.
             navControl.SetEnabled((browser.Index + 1) < browser.Count, 1);
@@ -452,12 +516,30 @@ namespace Pelvedor
         internal void UpdateToPrevious()
         {
              if (current != null)
-                current.UpdateToPrevious();
+                StepCurrent(-1);
             navControl.SetEnabled((browser.Index - 1) >= 0, 0);
+        }
+
+        /// <summary>
+        /// Shows the item the given number of places after (or before) the current one of the shown
+        /// sibling's collection, when the sibling can show another item in place.
+        /// </summary>
+        private void StepCurrent(int step)
+        {
+            var collection = current.CurrentCollection;
+            var updateable = browser.CurrentView as IAMUpdateable;
+            if (collection == null || updateable == null)
+                return;
+            int at = collection.IndexOf(current.CurrentItem) + step;
+            if (at < 0 || at >= collection.Count)
+                return;
+            var item = collection[at] as ApplicationItem;
+            if (item != null)
+                updateable.UpdateFromApplicationItem(item);
         }
     }
 
-    abstract class AnimationNavigationController
+    abstract class AnimationNavigationController : IDisposable
     {
         protected UIView View;
         protected Action onSwitch;
@@ -481,6 +563,45 @@ namespace Pelvedor
             this.View = view;
             this.browser = browser;
             this.onSwitch = onSwitch;
+        }
+
+        /// <summary>
+        /// Makes the sibling at the given position the shown one and reports the switch; null when
+        /// there is no sibling there.
+        /// </summary>
+        protected UIViewController MoveTo(int index)
+        {
+            if (!browser.MoveTo(index))
+                return null;
+            if (onSwitch != null)
+                onSwitch();
+            return browser.CurrentView;
+        }
+
+        /// <summary>
+        /// Places the controller's view in the animation's view, filling it.
+        /// </summary>
+        protected void Show(UIViewController controller)
+        {
+            controller.View.Frame = this.View.Bounds;
+            if (controller.View.Superview != this.View)
+                this.View.AddSubview(controller.View);
+        }
+
+        /// <summary>
+        /// Takes the controller's view out of the animation's view.
+        /// </summary>
+        protected void Hide(UIViewController controller)
+        {
+            if (controller != null && controller.View.Superview != null)
+                controller.View.RemoveFromSuperview();
+        }
+
+        public virtual void Dispose()
+        {
+            var unwire = this as ICanUnwireEvents;
+            if (unwire != null)
+                unwire.DoUnwireEvents();
         }
     }
 }

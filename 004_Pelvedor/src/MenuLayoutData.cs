@@ -31,6 +31,7 @@ namespace Pelvedor
 		public int WeergaveNummer{ set{_rows=value;}}
 		int numberOfMenuItems;
 		public bool highlightBackgroundOnSelect = false;
+		public bool AutoAdjust = false;
 		public string HeaderTekst;
 		public string TopImage;
 		public string TopImageUrl;
@@ -56,8 +57,8 @@ namespace Pelvedor
 
 		public bool IsImageMenu { get { return itemImageId != null || itemImagePressedId != null; } }
 
-		public bool IconOnderop { get { return this.IconAlignment == DWAlignment.DWALIGNMENT_BOTTOMLEFT || this.IconAlignment == DWAlignment.DWALIGNMENT_BOTTOMRIGHT; } }
-		public bool TextBesideIcon { get { return this.IconAlignment == DWAlignment.DWALIGNMENT_LEFT || this.IconAlignment == DWAlignment.DWALIGNMENT_RIGHT || this.IconAlignment == DWAlignment.DWALIGNMENT_CENTERCENTER; } }
+		public bool IconOnderop { get { return this.IconAlignment == (DWAlignment.Bottom | DWAlignment.Left) || this.IconAlignment == (DWAlignment.Bottom | DWAlignment.Right); } }
+		public bool TextBesideIcon { get { return this.IconAlignment == (DWAlignment.VerticalCenter | DWAlignment.Left) || this.IconAlignment == (DWAlignment.VerticalCenter | DWAlignment.Right) || this.IconAlignment == (DWAlignment.VerticalCenter | DWAlignment.HorizontalCenter); } }
 		public bool IsIconenMenu { get { return this.IconOnderop || this.TextBesideIcon; } }
 		ApplicationItem model;
 		int menuItemCount;
@@ -86,20 +87,20 @@ namespace Pelvedor
             }
 
 
-            if (this.GlobalAlignment == DWAlignment.DWALIGNMENT_LEFT || this.GlobalAlignment == DWAlignment.DWALIGNMENT_RIGHT || this.GlobalAlignment == DWAlignment.DWALIGNMENT_CENTERCENTER) {
+            if (this.GlobalAlignment == (DWAlignment.VerticalCenter | DWAlignment.Left) || this.GlobalAlignment == (DWAlignment.VerticalCenter | DWAlignment.Right) || this.GlobalAlignment == (DWAlignment.VerticalCenter | DWAlignment.HorizontalCenter)) {
 				// remove vertical padding
 				switch (this.GlobalAlignment) {
-				case DWAlignment.DWALIGNMENT_LEFT:
-				case DWAlignment.DWALIGNMENT_RIGHT:
+				case (DWAlignment.VerticalCenter | DWAlignment.Left):
+				case (DWAlignment.VerticalCenter | DWAlignment.Right):
 					this.GlobalPadding.Top -= amount;
 					this.GlobalPadding.Bottom -= amount + modifieramountforios;
 					break;
-				case DWAlignment.DWALIGNMENT_CENTERCENTER:
+				case (DWAlignment.VerticalCenter | DWAlignment.HorizontalCenter):
                     this.GlobalPadding.Top -= amount;
                     this.GlobalPadding.Bottom -= amount + modifieramountforios;
 					break;
 				}
-			} else if (this.GlobalAlignment == DWAlignment.DWALIGNMENT_TOPLEFT || this.GlobalAlignment == DWAlignment.DWALIGNMENT_TOPCENTERED || this.GlobalAlignment == DWAlignment.DWALIGNMENT_TOPRIGHT) {
+			} else if (this.GlobalAlignment == (DWAlignment.Top | DWAlignment.Left) || this.GlobalAlignment == (DWAlignment.Top | DWAlignment.HorizontalCenter) || this.GlobalAlignment == (DWAlignment.Top | DWAlignment.Right)) {
 				this.GlobalPadding.Top -= amount;
 			} else {
 				this.GlobalPadding.Bottom -= amount + modifieramountforios;
@@ -111,7 +112,7 @@ namespace Pelvedor
 			if (this._rows > 0) {
 				this.RemoveVerticalPadding (4);
 				var sheight = UIScreen.MainScreen.Bounds.Height;
-				var menuItemAmount = DWRowHeightFactory.GetMenuRows(menuItemCount);
+				var menuItemAmount = (int)Math.Ceiling (menuItemCount / Math.Max (1f, _columns));
 				var aantal = Math.Min (6, menuItemAmount);
 				var framemargin = this.CellHeight * aantal;
 				if (!(double.IsNaN ((double)topImageHeight)) && topImageHeight>0) {
@@ -130,14 +131,14 @@ namespace Pelvedor
                         var IpadModifier = !UIDevice.CurrentDevice.UserInterfaceIdiom.HasFlag(UIUserInterfaceIdiom.Pad) ? 0 : 1;
                         if (this.AutoAdjust && (this.numberOfMenuItems < 0 || numberOfMenuItems > 8))
 						{
-							this.GlobalAlignment = DWAlignment.DWALIGNMENT_TOPLEFT;
+							this.GlobalAlignment = (DWAlignment.Top | DWAlignment.Left);
 							this.GlobalPadding.Top = 0;
                             this.GlobalPaddingExtra.Top = (offsetyForDesignerMenu /2f) + IpadModifier;
                             GlobalPaddingExtra.Top -= IpadModifier;
 						}
 						else
 						{
-							this.GlobalAlignment = DWAlignment.DWALIGNMENT_TOPLEFT;
+							this.GlobalAlignment = (DWAlignment.Top | DWAlignment.Left);
 							this.GlobalPadding.Top = (offsety / 2f)+4.5f + IpadModifier;
 						}
 						this.GlobalPadding.Top -= 2;
@@ -145,12 +146,31 @@ namespace Pelvedor
 					}
 				} else if (!(double.IsNaN ((double)topImageHeight)) && topImageHeight > 0 && !double.IsNaN ((double)offsety) && Math.Abs (offsety) < 64) {
 					// remove image height
-					this.GlobalAlignment = DWAlignment.DWALIGNMENT_TOPLEFT;
+					this.GlobalAlignment = (DWAlignment.Top | DWAlignment.Left);
 					this.GlobalPadding.Top = 0;
 				}
 			}
 		}
 
-		public UIFont Font{ get { return UIFont.SystemFontOfSize (this.FontSize, this.boldFont ? UIFontWeight.Bold : UIFontWeight.Regular); } }
+		/// <summary>
+		/// Counts the child as a menu item; the caption with the most lines sets MaxLinesTitle.
+		/// </summary>
+		internal void SetLayoutWidthForChild (ApplicationItem child)
+		{
+			model = child.Parent ?? model;
+			menuItemCount++;
+			if (child.Caption != null)
+				MaxLinesTitle = Math.Max (MaxLinesTitle, child.Caption.Split ('\n').Length);
+		}
+
+		/// <summary>
+		/// Fits the rows of the counted items to the screen, without a top image.
+		/// </summary>
+		internal void LayoutCell ()
+		{
+			AdjustMenuToFitScreen ((nfloat)float.NaN);
+		}
+
+		public UIFont Font{ get { return this.boldFont ? UIFont.BoldSystemFontOfSize (this.FontSize) : UIFont.SystemFontOfSize (this.FontSize); } }
 	}
 }

@@ -13,22 +13,35 @@ namespace Pelvedor
 	internal class PageTurnAnimationController:AnimationNavigationController 
 	{
 		UIPageViewController pageController;
+
+		public PageTurnAnimationController(UIView view, IAMSiblingNavigation<UIViewController> browser, Action onSwitch)
+			: base(view, browser, onSwitch)
+		{
+		}
 		
 		/// <summary>
-		/// PageViewCache calls back with a page index, and that controller is shown without
-		/// animation.
+		/// The controller of the shown sibling is shown without animation.
 		/// </summary>
 		void SetActiveVC()
 		{
-			var browser=(IAMSiblingNavigation<UIKit.UIViewController>)RootController;
-			this.RootController.PageViewCache(RootController.GetCurrentItemIndex(),
-				this.RootController.GetNumberOfTabs(),(page) => {
-					var controller =browser.GetTabForIndex(page);
-					this.pageController.SetViewControllers(new UIViewController[]{controller.ViewController},
-						UIPageViewControllerNavigationDirection.Forward,false,null);
-				});
+			var controller =browser.GetTabForIndex(browser.Index);
+			if (controller != null)
+				this.pageController.SetViewControllers(new UIViewController[]{controller},
+					UIPageViewControllerNavigationDirection.Forward,false,null);
+		}
 
-
+		/// <summary>
+		/// The position of the controller among the shown sibling and its neighbours; -1 when it is
+		/// none of them.
+		/// </summary>
+		int GetIndexOfController(UIViewController controller)
+		{
+			for (int i = browser.Index - 1; i <= browser.Index + 1; i++)
+			{
+				if (i >= 0 && i < browser.Count && browser.GetTabForIndex(i) == controller)
+					return i;
+			}
+			return -1;
 		}
 		
 		
@@ -42,12 +55,13 @@ namespace Pelvedor
 
 			// An initial controller has to be set before the page controller's view is shown.
 			this.pageController.SetViewControllers(new[]{
-				this.RootController.CurrentViewController as UIViewController
+				this.currentViewController
 			},UIPageViewControllerNavigationDirection.Forward,false,null);
 			// DidFinishAnimating only fires for gesture-driven turns. Next and Previous call
 			// OnPageSwitch themselves after their programmatic sets.
 			this.pageController.DidFinishAnimating+= OnPageSwitch;
 			
+			this.pageController.View.Frame = this.View.Bounds;
 			this.View.AddSubview(pageController.View);
 
 			Action doUpdate=() => this.SetActiveVC();
@@ -57,30 +71,27 @@ namespace Pelvedor
 		}
 		
 		/// <summary>
-		/// Looks up the index of the displayed controller, resolves it in RootController, then
-		/// refreshes the cache around the current index. It does nothing below iOS 5.
+		/// Looks up the index of the displayed controller and makes that sibling the shown one,
+		/// which also loads its next and previous. It does nothing below iOS 5.
 		/// </summary>
 		private void OnPageSwitch(object sneder,EventArgs e)
 		{
 			if(UIDevice.CurrentDevice.CheckSystemVersion(5,0)){
 				var viewController=this.pageController.ViewControllers[0];
-				var vcIndex=this.RootController.GetIndexOfController(viewController);
+				var vcIndex=this.GetIndexOfController(viewController);
 				
-				var wdgfactory=
-					(IAMSwipeControllerWidget)this.RootController.GetTabForIndex((int)vcIndex);
-				
-				this.RootController.ResolveViewController(wdgfactory.ViewController);
-				//Update cache of the next and previous 
-				this.RootController.ViewCache((int)this.RootController.GetCurrentItemIndex());
+				if (vcIndex >= 0 && vcIndex != browser.Index)
+					this.MoveTo(vcIndex);
 			}
 		}
 		
 		internal override void Next()
 		{
-			// WillNavigateToNext is called before Next is read, so Next is resolved in the
-			// advancing state.
-			RootController.WillNavigateToNext();
-			this.pageController.SetViewControllers(new[]{this.RootController.Next.ViewController},
+			// At the last sibling there is nothing to turn to.
+			var next=browser.GetTabForIndex(browser.Index + 1);
+			if (next == null)
+				return;
+			this.pageController.SetViewControllers(new[]{next},
 			                                  UIPageViewControllerNavigationDirection.Forward,true,new UICompletionHandler(
 			                                  (completed)=>{}));
 			OnPageSwitch(null,null);
@@ -88,8 +99,10 @@ namespace Pelvedor
 		}
 		internal override void Previous()
 		{
-			RootController.WillNavigateBack();
-			this.pageController.SetViewControllers(new UIViewController[]{this.RootController.Previous.ViewController},
+			var previous=browser.GetTabForIndex(browser.Index - 1);
+			if (previous == null)
+				return;
+			this.pageController.SetViewControllers(new UIViewController[]{previous},
 			                                       UIPageViewControllerNavigationDirection.Reverse,true,new UICompletionHandler(
 			                                           (completed)=>{}));
 			OnPageSwitch(null,null);

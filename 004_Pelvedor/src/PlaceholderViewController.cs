@@ -32,10 +32,10 @@ namespace Pelvedor
 		{
 			base.ViewDidLoad ();
 				
-			// ApplicationItem must be set before the view loads. Light gray is used when no
-			// background colour value is present.
-			var backgroundColorCode = applicationItem.values.Find (x => x is BackgroundColorCodeValue) as BackgroundColorCodeValue;
-			View.BackgroundColor = JHelper.GetColorFromCode (backgroundColorCode, UIColor.LightGray);
+			// The item's BackgroundColorCode property (hex) colours the view. Light gray is used when
+			// no item or no background colour value is present.
+			var backgroundColorCode = applicationItem != null ? applicationItem ["BackgroundColorCode"] : null;
+			View.BackgroundColor = ColorUtility.ColorFromHex (backgroundColorCode) ?? UIColor.LightGray;
         }
 
 		/// <summary>

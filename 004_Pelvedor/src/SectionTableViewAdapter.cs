@@ -102,7 +102,7 @@ namespace Pelvedor
 			this.datasource = data;
 			// Flattens in section order, e.g. sections of 2 and 3 items give 5 items, with the
 			// second section starting at index 2.
-			this.items = (from temp in data select temp.Items).SelectMany<IList<T>, T>(temp => temp).ToList();
+			this._list = (from temp in data select temp.Items).SelectMany<IList<T>, T>(temp => temp).ToList();
 		}
 
 	}

@@ -22,16 +22,23 @@ namespace Pelvedor
 		nfloat animationProgress;
 		UIView wait;
 		bool isNavigating,isAnimating,isElastieking;
+		UIViewController currentController;
+		int navigateToIndex;
+
+		public SlideNavigationViewController(UIView view, IAMSiblingNavigation<UIViewController> browser, Action onSwitch)
+			: base(view, browser, onSwitch)
+		{
+		}
 	
 		internal override void DidStart()
 		{
 			//wait view
-			this.wait = NSBundle.MainBundle.LoadNib("WaitView", this, null).GetItem<UIView>(0);
+			this.wait = new UIView(this.View.Bounds) { BackgroundColor = UIColor.White };
 			this.View.AddSubview(wait);
 			this.mirrorFade = true;
 			this.horizontal = true;
 			
-			AddInitialViewController(this.RootController.CurrentViewController as UIViewController);
+			AddInitialViewController(this.currentViewController);
 			
 			//We will listen to the pan when in horizontal state
 			if (horizontal)
@@ -41,8 +48,8 @@ namespace Pelvedor
 		}
 		private void InitGesture()
 		{
-			//gesture to trigger
-			this.recognizer = new UIPanGestureRecognizer(this.PanAction);
+			//gesture to trigger; a pan to the left goes forward
+			this.recognizer = new UIPanGestureRecognizer(() => this.PanAction(this.recognizer.TranslationInView(this.View).X <= 0));
 			this.recognizeView = this.View;
 			this.recognizeView.AddGestureRecognizer(recognizer);
 		}
@@ -50,11 +57,11 @@ namespace Pelvedor
 
 		internal override void Next()
 		{
-			this.PanAction();
+			this.PanAction(true);
 		}
 		internal override void Previous()
 		{
-			this.PanAction();
+			this.PanAction(false);
 		}
 
 		void AddInitialViewController(UIViewController ctrl)
@@ -63,6 +70,7 @@ namespace Pelvedor
 			this.isNavigating=true;
 			this.isAnimating=false;
 			//init
+			this.currentController=ctrl;
 			this.currentView=ctrl.View;
 			//Misc
 			this.fade = new UIView(this.View.Bounds);
@@ -82,9 +90,8 @@ namespace Pelvedor
 			this.sliding.AddSubview(ctrl.View);
 		
 			//add view in order
-			this.View.AddSubview(ctrl.View);
-			// Stacking order is back, then fade, then sliding on top. Changing this order changes
-			// which layer covers which.
+			// Stacking order is back, then fade, then sliding (holding the current view) on top.
+			// Changing this order changes which layer covers which.
 			this.View.AddSubview(this.back);
 			this.View.AddSubview(this.fade);
 			this.View.AddSubview(this.sliding);
@@ -93,48 +100,61 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// When finished is true, navigateTo becomes the current view. Otherwise the old view stays
-		/// current. The view stack is rebuilt either way.
+		/// When finished is true, navigateTo becomes the current view and its sibling the shown one.
+		/// Otherwise the old view stays current. The view stack is rebuilt either way.
 		/// </summary>
 		void EndNavigate(bool finsished)
 		{
+			var leaving = this.currentController;
 			//on disapear
-			RootController.DisappearViewController(this.currentView.NextResponder as UIViewController);
+			if (finsished){leaving.ViewWillDisappear(false);}
 			
-			//show new view if navigation effectve
-			if (finsished){RootController.AppearViewController(this.navigateTo);}
 			//Use new view as current view
-			this.currentView = (finsished)?this.navigateTo.View:this.currentView;
+			this.currentController = (finsished)?this.navigateTo:this.currentController;
+			this.currentView = this.currentController.View;
 
 			//reset stance!
+			leaving.View.RemoveFromSuperview();
+			this.navigateTo.View.RemoveFromSuperview();
 			this.back.RemoveFromSuperview();
 			this.fade.RemoveFromSuperview();
 			this.sliding.RemoveFromSuperview();
 			
 			//update view
-			this.AddInitialViewController(this.currentView.NextResponder as UIViewController);
+			this.AddInitialViewController(this.currentController);
 			
-			//on appear
-			RootController.AppearViewController(this.currentView.NextResponder as UIViewController);
+			//show new view if navigation effective
+			if (finsished){
+				leaving.ViewDidDisappear(false);
+				this.MoveTo(this.navigateToIndex);
+				this.currentController.ViewDidAppear(false);
+			}
 		}
 
-		void PanAction()
+		/// <summary>
+		/// Slides to the next sibling (forward) or the previous one; nothing happens at either end
+		/// or while a slide is running.
+		/// </summary>
+		void PanAction(bool forward)
 		{
+			if (this.isAnimating)
+				return;
+			//next current 
+			this.navigateToIndex = this.browser.Index + (forward ? 1 : -1);
+			this.navigateTo = this.browser.GetTabForIndex(this.navigateToIndex);
+			if (this.navigateTo == null)
+				return;
+			this.isAnimating = true;
+
 			//animation progress nfloat 0 - 1
 			this.animationProgress = 1;
-
-			RootController.WillNavigateToNext();
 			
-			//next current 
-			this.navigateTo = this.RootController.Next;
-			
-			// Slides forward only when Seed is the first controller. In that case back is parked
-			// one full width to the left, off screen.
-			this.slideForward = this.RootController.Seed == this.RootController.ViewControllers[0];
+			// Going back, back is parked one full width to the left, off screen.
+			this.slideForward = forward;
 			this.back.RemoveFromSuperview();
 			this.back = new UIView(this.View.Bounds);
 			//place on view
-			if (this.slideForward)
+			if (!this.slideForward)
 			{
 				this.back.Frame = new RectangleF(-this.View.Bounds.Width, this.back.Frame.Y, this.View.Bounds.Width, this.View.Bounds.Height);
 			}
@@ -143,14 +163,11 @@ namespace Pelvedor
 			this.back.Opaque=mirrorFade;
 			this.back.BackgroundColor=(mirrorFade)?UIColor.Black:UIColor.White;
 
+			this.navigateTo.View.Frame = this.back.Bounds;
 			this.back.InsertSubview(this.navigateTo.View, 0);
 			
-			//misc
-			if(this.View.Subviews.Length<=1)
-			{
-			    // back is only inserted here when the root view holds at most one subview.
-			    this.View.InsertSubview(this.back,1);
-			}
+			//misc: back goes under the fade and the sliding view
+			this.View.InsertSubview(this.back,0);
 
 			nfloat aProgress=1;
 			//animate
@@ -196,7 +213,7 @@ namespace Pelvedor
 				if(too==0){
 					this.EndNavigate(e.Finished);
 				}else{
-				   this.AddInitialViewController(this.currentView.NextResponder as UIViewController);	
+				   this.AddInitialViewController(this.currentController);	
 				}
 				
 				this.isAnimating=false;

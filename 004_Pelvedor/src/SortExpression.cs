@@ -15,6 +15,22 @@ namespace Pelvedor
 
 		private SortDirection direction;
 
+		/// <summary>
+		/// Name of the property to sort on and its direction; a null name makes this the default
+		/// sort, whose property is taken from the data.
+		/// </summary>
+		internal KeyValuePair<string, SortDirection> sortPropertyKVP;
+
+		internal SortProperty<TObject> SortProperty { get; set; }
+
+		internal bool IsDefaultSort
+		{
+			get
+			{
+				return this.sortPropertyKVP.Key == null;
+			}
+		}
+
 		internal Func<TObject, object> Expression
 		{
 			get

@@ -15,6 +15,11 @@ namespace Pelvedor
 
 		public UIColor ContrastingCellColor { get; }
 
+		/// <summary>
+		/// The gap in points between the image and the title of a button that stacks them.
+		/// </summary>
+		internal nfloat ImageTitleSpacing { get; set; } = 4;
+
 		public UIColor TitleColor { get; }
 		public UIColor SubTitleColor {
 			get;

@@ -3,9 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using CoreGraphics;
 using Foundation;
-using Pelvedor.New;
-using Pelvedor.ViewControllers;
 using UIKit;
 
 namespace Pelvedor
@@ -37,7 +36,7 @@ namespace Pelvedor
 	[Widget ("Menu", 4, "buttongroepheader")]
 	[Widget ("Lijst", 2, "ButtonGroupHeader")]
 	[PelvedorID ("33474226-2310-42d6-8e25-3e5ac8e5362a", "Lijst met tabheader")]
-	class TabMenuHeader : BaseSubViewController, IAMSiblingNavigation<UIViewController>, ISplitMaster
+	class TabMenuHeader : BaseSubViewController, IAMSiblingNavigation<UIViewController>, ISplitMaster, IAMSiblingSelected
 	{
 		public nfloat TabHeight {
 			get; private set;
@@ -47,13 +46,23 @@ namespace Pelvedor
 
 		List<ApplicationItem> sortedChildren;
 
-		AnimationNavigationController animationController;
+		/// <summary>
+		/// Display 3 of the menu widget is the infinity menu, whose pages are swiped.
+		/// </summary>
+		const int MenuInfinity = 3;
+
+		TabMenuInfinityController animationController;
 
 		UIView animationRoot;
 
 		IList _currentCollection;
 
-		SiblingTabState siblingTabState;
+		SiblingTabState siblingTabState = new SiblingTabState ();
+
+		/// <summary>
+		/// A navigation waiting for this menu: the item and the ids on its path.
+		/// </summary>
+		Tuple<ApplicationItem, Guid?[]> NavigationApplicationItem;
 
 		DWBusyView busyView;
 
@@ -97,7 +106,8 @@ namespace Pelvedor
 		{
 			base.ViewDidAppear(animated);
 
-			Session.CurrentPelvedorUIViewController = PelvedorUIViewController;
+			if (CurrentActiveViewController is WidgetBase)
+				WidgetBase.CurrentPage = (WidgetBase)CurrentActiveViewController;
 		}
 
 		public override IList CurrentCollection {
@@ -114,7 +124,7 @@ namespace Pelvedor
 
 		protected bool HasAnimation {
 			get {
-				return (ApplicationItem.ChildWidgetId == WidgetId.MENU_INFINITY);
+				return (ChildWidgetIdOf (ApplicationItem) == MenuInfinity);
 			}
 		}
 
@@ -125,16 +135,16 @@ namespace Pelvedor
 				return;
 
 			var id = path.Item1.Id;
-			var path2 = new long?[] {
+			var path2 = new Guid?[] {
 				id
 			};
 
 			// The model path is rebuilt with the item's own id in front. For example, models {7,
 			// 9} on item 3 become {3, 7, 9}.
-			if (path.Models != null)
-				path2 = new long?[path.Models.Length + 1];
-			if (path.Models != null)
-				Array.Copy (path.Models, 0, path2, 1, path.Models.Length);
+			if (path.Item2 != null)
+				path2 = new Guid?[path.Item2.Length + 1];
+			if (path.Item2 != null)
+				Array.Copy (path.Item2, 0, path2, 1, path.Item2.Length);
 			path2 [0] = id;
 			path = Tuple.Create (path.Item1, path2.ToArray ());
 
@@ -144,9 +154,9 @@ namespace Pelvedor
 			// Both branches load the same path, so the window state does not change what happens
 			// here.
 			if (View.Window == null) {
-				DWObjectTable.Instance.LoadData (path);
+				UIManager.NavigateTo (path.Item1.Id);
 			} else
-				DWObjectTable.Instance.LoadData (path);
+				UIManager.NavigateTo (path.Item1.Id);
 
 
 		}
@@ -155,20 +165,27 @@ namespace Pelvedor
 		{
 			base.ViewDidStart ();
 			
+			UpdateFromApplicationItem (ApplicationItem);
+			Setup ();
+
 			if (this.HasAnimation) {
 				this.MakeAnimationController ();
 			}
+
+			// The first child's page is shown from the start.
+			if (sortedChildren.Count > 0)
+				ApplyIndex (0, GetTabForIndex (0));
 		}
 
 		void MakeAnimationController ()
 		{
-			animationController = new TabMenuInfinityController (View, ChildRectangle) {
+			animationController = new TabMenuInfinityController (View, this, new CGRect (0, TabHeight, View.Bounds.Width, View.Bounds.Height - TabHeight)) {
 				MenuItemCount = Children.Count
 			};
 			animationController.AddChildViewControllers (ChildViewControllers);
-			animationController.AddChildRootView (PelvedorUIViewController);
+			animationController.AddChildRootView (CurrentActiveViewController != null ? CurrentActiveViewController.View : null);
 
-			animationRoot = animationController.View;
+			animationRoot = animationController.RootView;
 			animationRoot.Frame = View.Bounds;
 			View.InsertSubviewBelow (animationRoot, segmentContainer);
 
@@ -185,8 +202,8 @@ namespace Pelvedor
 			// limits the children to that single child.
 			if (sortedChildren == null) {
 				var path = NavigationApplicationItem;
-				if (path != null && path.Models != null) {
-					var models = path.Models;
+				if (path != null && path.Item2 != null) {
+					var models = path.Item2;
 					foreach (var c in Children) {
 						if (c.Id == models.Last ()) {
 							children = new ReadOnlyCollection<ApplicationItem> (new ApplicationItem[] {
@@ -203,7 +220,8 @@ namespace Pelvedor
 				children = sortedChildren;
 			}
 
-			base.UpdateFromApplicationItem (newItem, children);
+			sortedChildren = new List<ApplicationItem> (children);
+			base.UpdateFromApplicationItem (newItem);
 		}
 
 		public override void SetChildViewController (UIViewController controller)
@@ -211,13 +229,14 @@ namespace Pelvedor
 			var appItem = this.ApplicationItem;
 			// In infinity mode the first child controller goes into the animation controller and
 			// not the normal container. Later controllers take the base path.
-			if (animationController != null && appItem.ChildWidgetId == WidgetId.MENU_INFINITY && animationController.ChildViewControllers.Length == 0) {
+			if (animationController != null && ChildWidgetIdOf (appItem) == MenuInfinity && animationController.ChildViewControllers.Length == 0) {
 				animationController.AddChildViewController (controller);
 				animationController.AddChildRootView (controller.View);
 			} else {
 				base.SetChildViewController (controller);
 
-				if (segmentContainer != null)
+				var childControllerIndex = sortedChildren == null ? -1 : sortedChildren.FindIndex (c => SubViewControllers.ContainsKey (c) && SubViewControllers [c].Contains (controller));
+				if (segmentContainer != null && childControllerIndex >= 0)
 					segmentContainer.SelectedIndex = childControllerIndex;
 			}
 		}
@@ -228,15 +247,19 @@ namespace Pelvedor
 			// child, segmentContainer stays null and TabHeight stays zero.
 			if (sortedChildren.Count > 1) {
 				// Falls back to the tab bar's setting when this widget has no item of its own.
-				bool indicator = (this.ApplicationItem != null)? this.ApplicationItem.IndicatorsEnabled: this.Tabbar.ApplicationItem.IndicatorsEnabled;
-				segmentContainer = new LabelTabScrollView (sortedChildren.Select (x => x.Label).ToArray (), indicator) {
-					BackgroundColor = Settings.get_color (this.ApplicationItem, Settings.get_SegmentedControlColors, Settings.NominalPages.SegmentedControlColorTabKeys, WidgetDefaults.segmentedControl, Settings.NominalPages.SegmentedControlColorKeys)
+				var tabbar = ParentViewController as TabbarController;
+				bool indicator = (this.ApplicationItem != null)? IndicatorsEnabledOf (this.ApplicationItem): tabbar != null && IndicatorsEnabledOf (tabbar.ApplicationItem);
+				var style = this.ApplicationItem != null ? this.ApplicationItem.Style : null;
+				segmentContainer = new LabelTabScrollView (new CGRect (0, 0, View.Bounds.Width, indicator ? 90.0f : 44.0f), null, 0, LabelTabStyle.Lines) {
+					BackgroundColor = (style != null ? style.NavigationBarTintColor : null) ?? UIColor.White
 				};
+				for (int i = 0; i < sortedChildren.Count; i++)
+					segmentContainer.InsertSegment (sortedChildren [i].Caption, -1, i);
 
-				segmentContainer.SelectedSegmentChanged += SelectedSegmentChanged;
+				segmentContainer.ValueChanged += SelectedSegmentChanged;
 				View.AddSubview (segmentContainer);
 
-				TabHeight = segmentContainer.SegmentHeight;
+				TabHeight = segmentContainer.Frame.Height;
 			}
 		}
 
@@ -251,19 +274,19 @@ namespace Pelvedor
 
 			// The selection is passed upward so an enclosing tab bar or header shows the same
 			// index.
-			if (this.Parent != null) {
-				if (this.Parent is TabbarController) {
-					var parent = this.Parent as TabbarController;
+			if (this.ParentViewController != null) {
+				if (this.ParentViewController is TabbarController) {
+					var parent = this.ParentViewController as TabbarController;
 					parent.SelectedTab = index;
-				} else if (this.Parent is TabMenuHeader) {
-					var parent = this.Parent as TabMenuHeader;
+				} else if (this.ParentViewController is TabMenuHeader) {
+					var parent = this.ParentViewController as TabMenuHeader;
 
 					parent.SetActiveTabIndex (index);
 				} else {
-					Logger.Log ("The tabmenuheader is either not added as a child to another widget, either that is not a menu of any sort.", "WARNING");
+					Debug.Warning ("The tabmenuheader is either not added as a child to another widget, either that is not a menu of any sort.");
 				}
 			} else {
-				Logger.Log ("The tabmenuheader is not added to the tree.");
+				Debug.Log ("The tabmenuheader is not added to the tree.");
 			}
 		}
 
@@ -281,9 +304,9 @@ namespace Pelvedor
 
 			// SelectedIndex is -1 when nothing is selected. In that case nothing is switched.
 			if (selectedIndex > -1) {
-				var g = GetChildByIndex (selectedIndex);
+				var g = GetTabForIndex (selectedIndex);
 
-				var visibleViewController = PelvedorUIViewController;
+				var visibleViewController = CurrentActiveViewController;
 				// Applies the index only when the chosen child is not already on screen. This
 				// avoids rebuilding the visible page.
 				if (g != visibleViewController) {
@@ -296,11 +319,12 @@ namespace Pelvedor
 
 		void SelectIndex (int index)
 		{
-			if (PelvedorUIViewController != null) {
-				var tuple = Tuple.Create (sortedChildren [index], (long[])null, (SplitMasterBehaviour?)null);
+			if (CurrentActiveViewController != null) {
 				// The visible child is asked to sync its own sibling tab state before this header
 				// updates its own.
-				PelvedorUIViewController.PerformSelector ((NSString)"UpdateSiblingTabState", tuple, 0);
+				var childHeader = CurrentActiveViewController as TabMenuHeader;
+				if (childHeader != null)
+					childHeader.UpdateSiblingTabState ();
 				UpdateSiblingTabState ();
 			}
 		}
@@ -322,7 +346,7 @@ namespace Pelvedor
 					segmentContainer.SetEnabled (false, (uint)i);
 			}
 
-			segmentContainer.SelectedSegment = (uint)index;
+			segmentContainer.SelectedIndex = index;
 		}
 
 		internal override void NavigateTo (ApplicationItem item, bool animated)
@@ -333,24 +357,24 @@ namespace Pelvedor
 				var child = Children[i];
 				// Tries to switch to a direct child matching the item first. Otherwise it hands
 				// off to the parent navigation or searches two levels of grandchildren.
-				if (child.IsPrototypeEquivalent (itemCollection)) {
+				if (IsPrototypeEquivalent (child, itemCollection)) {
 
 					ActivateSegmentForAnimation (i);
 					siblingTabState.TabIndex = i;
 
-					var controller = GetChildByIndex (i);
+					var controller = GetTabForIndex (i);
 
-					var models = item.Models == null || item.Models.Length == 0? null : item.Models;
+					var models = ModelsOf (item) == null || ModelsOf (item).Length == 0? null : ModelsOf (item);
 					if (models != null)
 						RefreshChild (controller, item);
 
 					// The target is already visible, so a split master only gets a master update
 					// and no controller is switched.
-					if(controller == PelvedorUIViewController){
-						var parentSplitMaster = PelvedorUIViewController as ISplitMaster;
+					if(controller == CurrentActiveViewController){
+						var parentSplitMaster = CurrentActiveViewController as ISplitMaster;
 						if (parentSplitMaster != null) {
-							var path = Tuple.Create (item, models, (SplitMasterBehaviour?)SplitMasterBehaviour.DoMasterUpdate);
-							PerformSelector ((NSString)"NavigateSplit:", path, 0.0);
+							SplitMasterBehaviour = SplitMasterBehaviour.DoMasterUpdate;
+							parentSplitMaster.IsMaster = true;
 						}
 						
 						return;
@@ -362,36 +386,36 @@ namespace Pelvedor
 				}
 			}
 
-			if (Parent is IAMNavigation) {
-				PopChild (PelvedorUIViewController, item, animated);
+			if (ParentViewController is BaseSubViewController) {
+				PopChild (CurrentActiveViewController, item, animated);
 
-				(Parent as IAMNavigation).NavigateTo (item, false);
+				(ParentViewController as BaseSubViewController).NavigateTo (item, false);
 			}
 
-			if (item.ChildWidgetId != WidgetId.MENU_INFINITY) {
-				long? itemId = null;
+			if (ChildWidgetIdOf (item) != MenuInfinity) {
+				Guid? itemId = null;
 
-				if (item.Models != null && item.Models.Length > 0)
-					itemId = item.Models.First ();
+				if (ModelsOf (item) != null && ModelsOf (item).Length > 0)
+					itemId = ModelsOf (item).First ();
 
-				Tuple<ApplicationItem, long?[]> path = null;
+				Tuple<ApplicationItem, Guid?[]> path = null;
 
-				foreach (var ii in item.Children) {
-					if (ii.IsPrototypeEquivalent (itemCollection)) {
+				foreach (var ii in item.Children ?? new List<ApplicationItem> ()) {
+					if (IsPrototypeEquivalent (ii, itemCollection)) {
 						// A model id on the item takes priority: the first matching child is used
 						// with that id. Otherwise a matching grandchild is used with the child's
 						// id as its model.
 						if (itemId != null) {
-							path = Tuple.Create (ii, new long?[] {
+							path = Tuple.Create (ii, new Guid?[] {
 								itemId
 							});
 
 							break;
 						}
 
-						foreach (var iii in ii.Children) {
-							if (iii.IsPrototypeEquivalent (itemCollection)) {
-								path = Tuple.Create (iii, new long?[] {
+						foreach (var iii in ii.Children ?? new List<ApplicationItem> ()) {
+							if (IsPrototypeEquivalent (iii, itemCollection)) {
+								path = Tuple.Create (iii, new Guid?[] {
 									ii.Id
 								});
 
@@ -402,9 +426,9 @@ namespace Pelvedor
 				}
 
 				if (path != null)
-					PerformSelector ((NSString)"NavigateChildItem:", path, 0.0);
+					BeginInvokeOnMainThread (() => ShowChild (path.Item1, animated));
 			} else
-				NavigationApplicationItem = Tuple.Create (item, (long?[])null);
+				NavigationApplicationItem = Tuple.Create (item, (Guid?[])null);
 		}
 
 		void ActivateSegmentForAnimation (int index)
@@ -423,16 +447,16 @@ namespace Pelvedor
 			if (controller == null)
 				return;
 
-			var oldPath = controller.GetNavigationApplicationItem ();
+			var oldPage = controller as WidgetBase;
 			// A controller that already shows the same item is left untouched, which avoids a
 			// reload.
-			if (oldPath != null && item != null) {
-				var olditem = oldPath.Item1;
+			if (oldPage != null && oldPage.ApplicationItem != null && item != null) {
+				var olditem = oldPage.ApplicationItem;
 				if (olditem.Id == item.Id)
 					return;
 			}
 
-			ChildControllerRefreshHelper (controller, item);
+			BaseSubViewController.RefreshChild (controller, item);
 		}
 
 		void RemoveBusyView ()
@@ -446,7 +470,7 @@ namespace Pelvedor
 		protected override void PlaceChildViewController (UIViewController activeViewController)
 		{
 			var appItem = this.ApplicationItem;
-			if (animationController != null && appItem.ChildWidgetId == WidgetId.MENU_INFINITY && animationController.ChildViewControllers.Length == 0) {
+			if (animationController != null && ChildWidgetIdOf (appItem) == MenuInfinity && animationController.ChildViewControllers.Length == 0) {
 				animationController.AddChildViewController (activeViewController);
 				animationController.AddChildRootView (activeViewController.View);
 			} else {
@@ -455,27 +479,28 @@ namespace Pelvedor
 				// After placing the child, the preceding sibling becomes split master. On pages
 				// listed for child widget 49 it is turned back into a normal page.
 				var sibling = PopSibling (-1);
-				var ctrl = sibling as IAMSplitMaster;
+				var ctrl = sibling as ISplitMaster;
 				if (ctrl != null) {
 					ctrl.IsMaster = true;
-					if (appItem.ChildWidgetId.HasValue)
+					if (ChildWidgetIdOf (appItem).HasValue)
 					{
-						if (appItem.ChildWidgetId.GetValueOrDefault () == 49) {
-							if (this.Settings.AyyMacaw.UseNavigationForSplitFromPages.Contains(this.PageId)) {
+						if (ChildWidgetIdOf (appItem).GetValueOrDefault () == 49) {
+							if (UsesNavigationForSplit) {
 								ctrl.IsMaster = false;
 							}
 						}
 					}
 
-					var data = activeViewController.GetNavigationApplicationItem ();
+					var page = activeViewController as WidgetBase;
+					var data = page != null ? page.ApplicationItem : null;
 					UpdateSiblingTabState ();
 
 					if (data != null) {
-						sibling.PerformSelector ((Foundation.NSString)"NavigateSplit:", Tuple.Create (data.Item1, data.Item2, SplitMasterBehaviour), 0.0);
+						BeginInvokeOnMainThread (() => BaseSubViewController.NavigateTo (sibling, data, false));
 					}
 				}
 
-				if (WidgetId == WidgetId.SIMPLE_MENU_SWIPE) {
+				if (HasAnimation) {
 					UpdateSiblingTabState ();
 				}
 			}
@@ -490,7 +515,7 @@ namespace Pelvedor
 					animationController.SwitchedChild -= SelectedSegmentChanged;
 
 				if (this.segmentContainer != null) {
-					this.segmentContainer.SelectedSegmentChanged -= SelectedSegmentChanged;
+					this.segmentContainer.ValueChanged -= SelectedSegmentChanged;
 				}
 			}
 
@@ -519,19 +544,19 @@ namespace Pelvedor
 			// ReloadPreviousNext, it does not reattach them as children.
 			if (didCleanPreviousNextForMemoryWarning) {
 				var index = Index;
-				previous = index > 0? GetChildByIndex (index - 1): null;
+				previous = index > 0? GetTabForIndex (index - 1): null;
 				// next is null at the last segment. For example, index 4 of Count 5 has no next.
-				next = index + 1 >= Count? null: GetChildByIndex (index + 1);
-				jumpTo = GetChildByIndex (0);
+				next = index + 1 >= Count? null: GetTabForIndex (index + 1);
+				jumpTo = GetTabForIndex (0);
 			}
 		}
 
 		public void ReloadPreviousNext ()
 		{
 			var index = Index;
-			previous = index > 0? GetChildByIndex (index - 1): null;
-			next = index + 1 >= Count? null: GetChildByIndex (index + 1);
-			jumpTo = GetChildByIndex (0);
+			previous = index > 0? GetTabForIndex (index - 1): null;
+			next = index + 1 >= Count? null: GetTabForIndex (index + 1);
+			jumpTo = GetTabForIndex (0);
 			DisposePreviousNext ();
 			InternalSetNext (next);
 			InternalSetPrevious (previous);
@@ -565,13 +590,14 @@ namespace Pelvedor
 		}
 
 		public UIViewController CurrentView {
+			get { return CurrentActiveViewController; }
 			set {
 				if (value != null) {
-					Logger.Log ("****************************" + ApplicationItem.ChildWidgetId);
+					Debug.Log ("****************************" + ChildWidgetIdOf (ApplicationItem));
 					// For child widget 49, the controller is only added on pages listed in
 					// UseNavigationForSplitFromPages.
-					if (ApplicationItem.ChildWidgetId == 49) {
-						if(Settings.AyyMacaw.UseNavigationForSplitFromPages.Contains(this.PageId))
+					if (ChildWidgetIdOf (ApplicationItem) == 49) {
+						if(UsesNavigationForSplit)
 						AddChildViewController (value);
 					} else
 					AddChildViewController (value);
@@ -598,9 +624,110 @@ namespace Pelvedor
 				if (animated) {
 					controller.View.RemoveFromSuperview ();
 				} else {
-					controller.Self ().RemoveFromParentViewController ();
+					controller.RemoveFromParentViewController ();
 				}
 			}
+		}
+
+		List<ApplicationItem> Children {
+			get { return ApplicationItem != null && ApplicationItem.Children != null? ApplicationItem.Children: new List<ApplicationItem> (); }
+		}
+
+		/// <summary>
+		/// The display of the menu that is the item's first child, when that child is a menu;
+		/// null otherwise.
+		/// </summary>
+		static int? ChildWidgetIdOf (ApplicationItem item)
+		{
+			var child = item != null && item.Children != null? item.Children.FirstOrDefault (): null;
+			int id;
+			return child != null && child.Widget == "Menu" && int.TryParse (child.WidgetId, out id)? id: (int?)null;
+		}
+
+		static bool IndicatorsEnabledOf (ApplicationItem item)
+		{
+			return item != null && string.Equals (item ["IndicatorsEnabled"], "true", StringComparison.OrdinalIgnoreCase);
+		}
+
+		/// <summary>
+		/// The ids on the path an item is opened for, as navigation passes them in its
+		/// "Models" argument; null when there are none.
+		/// </summary>
+		static Guid?[] ModelsOf (ApplicationItem item)
+		{
+			object models = null;
+			if (item != null && item.Arguments != null)
+				item.Arguments.TryGetValue ("Models", out models);
+			return models as Guid?[];
+		}
+
+		static bool IsPrototypeEquivalent (ApplicationItem item, object other)
+		{
+			var otherItem = other as ApplicationItem;
+			return item != null && otherItem != null && item.Id == otherItem.Id;
+		}
+
+		/// <summary>
+		/// Whether the app lists this page in its "UseNavigationForSplitFromPages" setting (page
+		/// ids separated by commas, on the app's root item).
+		/// </summary>
+		bool UsesNavigationForSplit {
+			get {
+				var root = ApplicationItem;
+				while (root != null && root.Parent != null)
+					root = root.Parent;
+				var pages = root != null? root ["UseNavigationForSplitFromPages"]: null;
+				return pages != null && ApplicationItem != null && pages.Split (',').Any (x => x.Trim () == ApplicationItem.Id.ToString ());
+			}
+		}
+
+		/// <summary>
+		/// The page of the child at the given position, made on first use and kept; null when
+		/// the position is out of range or the child has no page.
+		/// </summary>
+		public UIViewController GetTabForIndex (int index)
+		{
+			if (sortedChildren == null || index < 0 || index >= sortedChildren.Count)
+				return null;
+			var item = sortedChildren [index];
+			List<UIViewController> controllers;
+			if (SubViewControllers.TryGetValue (item, out controllers) && controllers.Count > 0)
+				return controllers.Last ();
+			var controller = item.LoadViewController (NavigationController);
+			if (controller != null)
+				SubViewControllers [item] = new List<UIViewController> { controller };
+			return controller;
+		}
+
+		public bool MoveTo (int index)
+		{
+			if (sortedChildren == null || index < 0 || index >= sortedChildren.Count)
+				return false;
+			if (segmentContainer != null)
+				segmentContainer.SelectedIndex = index;
+			ApplyIndex (index, GetTabForIndex (index));
+			return true;
+		}
+
+		/// <summary>
+		/// Shows the page of the child at the given position under the header, in place of the
+		/// page shown before.
+		/// </summary>
+		void ApplyIndex (int index, UIViewController controller, bool animated = false, ApplicationItem item = null)
+		{
+			if (controller == null || index < 0 || index >= sortedChildren.Count)
+				return;
+			var shown = CurrentActiveViewController;
+			if (shown != null && shown != controller && shown.IsViewLoaded)
+				shown.View.RemoveFromSuperview ();
+
+			ActiveItem = sortedChildren [index];
+			controller.View.Frame = new CGRect (0, TabHeight, View.Bounds.Width, View.Bounds.Height - TabHeight);
+			PlaceChildViewController (controller);
+			if (controller.ParentViewController != this)
+				AddChildViewController (controller);
+			CurrentActiveViewController = controller;
+			siblingTabState.TabIndex = index;
 		}
 
 		void DisposePreviousNext ()

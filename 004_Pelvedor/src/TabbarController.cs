@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using CoreGraphics;
 using Foundation;
 using UIKit;
 
@@ -21,24 +22,55 @@ namespace Pelvedor {
 		DWTabbarItem MoreTab;
 		bool showTitles;
 		protected MenuLayoutData settings;
+		nfloat tabSpacing;
+		WidgetBase MoreMenu;
 
 		DWTabbarItem selected;
+
+		/// <summary>
+		/// Display 3 of the menu widget is the infinity bar; display 1 is the plain tab bar.
+		/// </summary>
+		bool IsInfinity {
+			get { return ApplicationItem != null && ApplicationItem.WidgetId == "3"; }
+		}
+
+		bool IndicatorsEnabled {
+			get { return ApplicationItem != null && string.Equals (ApplicationItem ["IndicatorsEnabled"], "true", StringComparison.OrdinalIgnoreCase); }
+		}
+
+		bool UsesSiblingNavigation {
+			get { return ApplicationItem != null && string.Equals (ApplicationItem ["UsesSiblingNavigation"], "true", StringComparison.OrdinalIgnoreCase); }
+		}
 
 		public override ApplicationItem ApplicationItem {
 			set {
 				base.ApplicationItem = value;
 
-				settings = new MenuLayoutData (Settings);
+				settings = new MenuLayoutData ();
 				// Icons are shown when at least one child has a tab bar icon.
-				showIcons = Children.Count ((x) => x.MenuTabbarIconId != null) > 0;
+				showIcons = value != null && value.Children != null && value.Children.Count ((x) => x.Image != null) > 0;
 			}
 		}
 
 		public DWTabbarItem Selected {
 			set {
+				// The previous tab is shown unselected again.
+				if (selected != null && selected != value)
+					selected.IsSelected = false;
 				selected = value;
 				// The setter needs a non-null value, because it marks the item selected.
-				selected.Selected = true;
+				selected.IsSelected = true;
+			}
+		}
+
+		/// <summary>
+		/// Marks the tab at the given position selected without opening its page, as a header
+		/// inside the page does when it switches.
+		/// </summary>
+		public int SelectedTab {
+			set {
+				if (Tabs != null && value >= 0 && value < Tabs.Count)
+					Selected = Tabs [value];
 			}
 		}
 
@@ -46,7 +78,7 @@ namespace Pelvedor {
 		{
 			// The child fills the area above the bar. For example, a 568-point area with a
 			// 44-point bar leaves 524 points for content.
-			ctrl.View.Frame = new RectangleF ((float)ChildRectangle.X, (float)ChildRectangle.Y, (float)ChildRectangle.Width, (float)ChildRectangle.Height - (float)TabbarHeight);
+			ctrl.View.Frame = new RectangleF ((float)View.Bounds.X, (float)View.Bounds.Y, (float)View.Bounds.Width, (float)View.Bounds.Height - (float)TabbarHeight);
 			ctrl.View.AutoresizingMask = UIViewAutoresizing.FlexibleMargins | UIViewAutoresizing.FlexibleWidth | UIViewAutoresizing.FlexibleHeight;
 			ctrl.View.ClipsToBounds = true;
 			View.InsertSubviewAbove (ctrl.View, (UIView)null);
@@ -59,7 +91,7 @@ namespace Pelvedor {
 			// records its position.
 			for (int i = Math.Min (this.tabbar.Subviews.Length, 5) - 1; i >= 0; --i) {
 				if (this.tabbar.Subviews[i].Tag == 0) {
-					((DWTabbarItem)tabbar.Subviews [i]).SetSelected (true);
+					((DWTabbarItem)tabbar.Subviews [i]).IsSelected = true;
 					tag = i;
 				}
 			}
@@ -79,8 +111,9 @@ namespace Pelvedor {
 		{
 			// The more tab leaves this controller and opens the more menu.
 			if (item == MoreTab) {
-				DWObjectTable.PopViewController (this);
-				DWObjectTable.LoadData (MoreMenu.ApplicationItem, (List<long?>)null);
+				MoreMenu = MoreMenu ?? MakeMoreMenuItem ().LoadViewController (NavigationController) as WidgetBase;
+				if (MoreMenu != null)
+					PushViewControllerDW (MoreMenu, true, null, MoreMenu.ApplicationItem);
 				return;
 			}
 
@@ -88,69 +121,86 @@ namespace Pelvedor {
 			tabItemCount = index;
 
 			var sibling = PopSibling (SplitMasterBehaviour == SplitMasterBehaviour.DoMasterUpdate? 0: -1) as BaseSubViewController;
-			if (sibling != null && sibling.PelvedorUIViewController is IAMSiblingSelected) {
-				var ctrl = (IAMSiblingSelected)sibling.PelvedorUIViewController;
+			if (sibling != null && sibling.CurrentActiveViewController is IAMSiblingSelected) {
+				var ctrl = (IAMSiblingSelected)sibling.CurrentActiveViewController;
 
 				ctrl.OnSwitch ();
 			}
 
-			// Tab 0 with a controller already showing reuses that controller instead of creating a
-			// new one.
-			var hasBounced = index == 0 && PelvedorUIViewController != null;
-			var newController = hasBounced? PelvedorUIViewController: Children[index].GetController ();
+			var shownController = CurrentActiveViewController;
+			ActiveItem = Children [index];
 
-			// In split mode other than master update, the split sibling's master delegate is
+			// A tab whose page was made before reuses that page instead of creating a new one.
+			var hasBounced = CurrentActiveViewController != null;
+			var newController = hasBounced? CurrentActiveViewController: Children[index].LoadViewController (NavigationController);
+			if (newController == null)
+				return;
+
+			// In split mode other than master update, the split sibling itself, as master, is
 			// shown.
 			if (SplitMasterBehaviour != SplitMasterBehaviour.None && SplitMasterBehaviour != SplitMasterBehaviour.DoMasterUpdate) {
-				var splitSibling = sibling as IAMSplitMaster;
-				if (splitSibling != null) {
-					newController = (UIViewController)splitSibling.Master.Delegate;
+				var splitSibling = sibling as ISplitMaster;
+				if (splitSibling != null && splitSibling.CanBeMaster) {
+					newController = (UIViewController)splitSibling;
 				}
 			}
 
-			// Reselecting the current tab only pops a split controller back to its root.
-			if (newController == PelvedorUIViewController) {
-				var newSplitMaster = newController as Pelvedor.SplitController;
+			// Reselecting the current tab only pops a navigation controller back to its root.
+			if (newController == shownController) {
+				var newSplitMaster = newController as UINavigationController;
 				if(newSplitMaster != null)
-					newSplitMaster.PopToRootViewController((bool?)null);
+					newSplitMaster.PopToRootViewController(true);
 				return;
 			}
 
-			if(settings != null)
-				settings.ResetLayouts();
-
 			// With indicators on, a sibling header handles the change through its own tab index.
-			if(ApplicationItem.IndicatorsEnabled == true && sibling is IAMSiblingNavigation<UIViewController>) {
-				((IAMSiblingNavigation<UIViewController>)sibling).SetActiveTabIndex(index);
+			if(IndicatorsEnabled == true && sibling is IAMSiblingNavigation<UIViewController>) {
+				((IAMSiblingNavigation<UIViewController>)sibling).MoveTo(index);
 			} else {
 				if (sibling != null)
 					PushSibling (sibling);
 
 				if (hasBounced) {
-					newController.View.Frame = new RectangleF ((float)ChildRectangle.X, (float)ChildRectangle.Y, (float)ChildRectangle.Width, (float)ChildRectangle.Height);
+					newController.View.Frame = new RectangleF ((float)View.Bounds.X, (float)View.Bounds.Y, (float)View.Bounds.Width, (float)View.Bounds.Height - (float)TabbarHeight);
 					View.InsertSubviewAbove (newController.View, (UIView)null);
 				} else
 					PlaceChildViewController (newController);
 			}
+
+			CurrentActiveViewController = newController;
+			Selected = item;
+		}
+
+		/// <summary>
+		/// The menu behind the more tab: a list of the children that have no tab of their own.
+		/// </summary>
+		ApplicationItem MakeMoreMenuItem ()
+		{
+			return new ApplicationItem (Guid.NewGuid (), "...", ApplicationItem.Id) {
+				Widget = "Menu",
+				WidgetId = "2",
+				Parent = ApplicationItem,
+				Children = Children.Skip (4).ToList ()
+			};
 		}
 
 		public override void SetChildViewController (UIViewController controller)
 		{
-			var hasBounced = PelvedorUIViewController != null;
+			var hasBounced = CurrentActiveViewController != null;
 
-			if (ApplicationItem.UsesSiblingNavigation == false) {
-				var ctlr = PelvedorUIViewController;
+			if (UsesSiblingNavigation == false) {
+				var ctlr = CurrentActiveViewController;
 				if (ctlr == controller)
 					return;
 
 				if (ctlr != null)
-					ctlr.Self ().RemoveFromParentViewController ();
+					ctlr.RemoveFromParentViewController ();
 
 				PlaceChildViewController (controller);
 			} else if (selected != null) {
 				BaseSubViewController child;
 				if (hasBounced) {
-					var ctrl = PelvedorUIViewController;
+					var ctrl = CurrentActiveViewController;
 					child = PopSibling (-1) as BaseSubViewController;
 
 					controller = ctrl;
@@ -158,8 +208,8 @@ namespace Pelvedor {
 					child = PopSibling (SplitMasterBehaviour == SplitMasterBehaviour.DoMasterUpdate? 0: -1) as BaseSubViewController;
 				}
 
-				if (child != null && child.PelvedorUIViewController is IAMSiblingSelected) {
-					var ctrl2 = (IAMSiblingSelected)child.PelvedorUIViewController;
+				if (child != null && child.CurrentActiveViewController is IAMSiblingSelected) {
+					var ctrl2 = (IAMSiblingSelected)child.CurrentActiveViewController;
 
 					ctrl2.OnSwitch ();
 				}
@@ -168,7 +218,7 @@ namespace Pelvedor {
 					PushSibling (child);
 
 				if (hasBounced) {
-					controller.View.Frame = new RectangleF ((float)ChildRectangle.X, (float)ChildRectangle.Y, (float)ChildRectangle.Width, (float)ChildRectangle.Height);
+					controller.View.Frame = new RectangleF ((float)View.Bounds.X, (float)View.Bounds.Y, (float)View.Bounds.Width, (float)View.Bounds.Height - (float)TabbarHeight);
 					View.InsertSubviewAbove (controller.View, (UIView)null);
 				} else
 					PlaceChildViewController (controller);
@@ -176,12 +226,12 @@ namespace Pelvedor {
 				if (controller == MoreMenu) {
 					PlaceChildViewController (controller);
 				} else {
-					var ctrl = PelvedorUIViewController;
+					var ctrl = CurrentActiveViewController;
 					if (ctrl == controller)
 						return;
 
 					if (ctrl != null)
-						ctrl.Self ().RemoveFromParentViewController ();
+						ctrl.RemoveFromParentViewController ();
 					
 					PlaceChildViewController (controller);
 				}
@@ -194,63 +244,48 @@ namespace Pelvedor {
 
 			// The infinity bar is 1.3 times 44, which is 57.2 points. Indicators override either
 			// height to 90.
-			TabbarHeight = 44.0f * (WidgetId == WidgetId.MENU_INFINITY? 1.3f: 1.0f);
-			if (this.ApplicationItem.IndicatorsEnabled == true)
+			TabbarHeight = 44.0f * (IsInfinity? 1.3f: 1.0f);
+			if (this.IndicatorsEnabled == true)
 			{
 				TabbarHeight = 90.0f;
 			}
 
 			// Infinity shows the grandchildren of the first child, unless there are no children.
-			Children = this.WidgetId != WidgetId.MENU_INFINITY || ApplicationItem.Children.Count == 0? ApplicationItem.Children: ApplicationItem.Children[0].Children;
+			var children = ApplicationItem.Children ?? new List<ApplicationItem> ();
+			Children = !IsInfinity || children.Count == 0? children: children[0].Children ?? new List<ApplicationItem> ();
 
-			settings = settings ?? new MenuLayoutData (Settings);
-			settings.ResetLayouts ();
-			settings.TabBarEnabled = true;
-
-			foreach (var child in Children) {
-				settings.SetLayoutWidthForChild (child);
-			}
+			settings = settings ?? new MenuLayoutData ();
 		}
 
 		public virtual void InitializeItems()
 		{
 			base.ViewDidLoad ();
 			
-			Children.ForEach(child => {
-				// The tab title is picked from the non-"#empty#" texts, preferring dynamic font. A
-				// single space is used when both are empty.
-				var segmentText = new [] {
-					new StringAttributes (child.MenuTabbarTitle, Settings, HasDynamicFontTitle),
-					new StringAttributes (child.MenuTitle, Settings, HasDynamicFontTitle)
-				}.Where ((x) => x.Text != "#empty#").OrderByDescending ((x) => x.DynamicFont).FirstOrDefault () ?? new StringAttributes (" ", Settings, HasDynamicFontTitle);
+			// Up to five tabs in TABBAR mode are 64 points wide; otherwise the bar is shared out
+			// evenly, leaving the 5-point padding on the left.
+			var count = Children.Count;
+			var tabWidth = !IsInfinity && count <= 5? 64.0f: (float)(tabbar.Frame.Size.Width - 5.0f - (count - 1) * tabSpacing) / Math.Max (count, 1);
+			var tabSize = new CGSize (tabWidth, tabbar.Frame.Size.Height);
+			var theme = ApplicationItem.Style ?? Theme;
 
-				var dws = new DWTabbarItem (child, true, new RectangleF ((PointF)PointF.Empty, (SizeF)tabbar.Frame.Size), null as Action<DWTabbarItem>, settings) {
-					TitleLabel = {
-						Font = Settings.ApplyAppearancesCustomFont (segmentText.Font ?? (segmentText.DynamicFont? UIFont.FromDescriptor (UIFont.PreferredBody.FontDescriptor.CreateWithTraits (UIFontDescriptorSymbolicTraits.Bold), 13f * segmentText.Multiplier): UIFont.SystemFontOfSize (13.0f * segmentText.Multiplier)))
-					}
+			Children.ForEach(child => {
+				// The tab title is picked from the non-"#empty#" texts, preferring the tab bar title.
+				// A single space is used when both are empty.
+				var segmentText = new [] {
+					child ["MenuTabbarTitle"],
+					child.Caption
+				}.Where ((x) => !string.IsNullOrEmpty (x) && x != "#empty#").FirstOrDefault () ?? " ";
+
+				var dws = new DWTabbarItem (theme, new CGRect (CGPoint.Empty, tabSize), showIcons? child.Image: null, segmentText, false, showTitles, UIFont.SystemFontOfSize (13.0f), showIcons) {
+					AppItem = child,
+					OnClick = SelectItem
 				};
 
 				if (showTitles) {
-					dws.Text = segmentText.Text;
-					dws.TextColor = (WidgetId == WidgetId.TABBAR ? UIColor.Blue : UIColor.White);
-					// The icon is laid out under a text-free layout with a nonzero width, at least
-					// 10. The real layout is restored afterwards.
-					var backupLayoutData = Settings.Layouts.GetLayout(child) ?? new MenuLayoutData(Settings, width:1);
-					var width = backupLayoutData.TextLayout.Dimension.Width == 0? 10: backupLayoutData.TextLayout.Dimension.Width;
-					var textlessLayoutData = new MenuLayoutData (Settings, width:width);
-					Settings.Layouts.SetLayout (child, textlessLayoutData);
-					dws.Layout (true);
-
-					dws.MakeImageView (true, tabbar);
-					Settings.Layouts.SetLayout (child, backupLayoutData);
-					dws.Layout ();
-				} else {
-					dws.Layout (true);
-					dws.MakeImageView (true, tabbar);
+					dws.TextColor = (!IsInfinity ? UIColor.Blue : UIColor.White).ToHexString (false);
 				}
 
-				dws.Settings = Settings;
-				dws.Initialize (false, false);
+				dws.Frame = new CGRect (5.0f + tabItemCount * (tabWidth + tabSpacing), 0, tabWidth, tabbar.Frame.Size.Height);
 				tabbar.AddSubview (dws);
 
 				// Tags follow creation order, starting from the current tabItemCount.
@@ -260,22 +295,23 @@ namespace Pelvedor {
 			});
 
 			// More than five children adds a more tab one fifth of the bar wide.
-			if (WidgetId != WidgetId.MENU_INFINITY && Children.Count > 5) {
-				MoreTab = new DWTabbarItem (null, Settings, HasDynamicFontTitle) {
-					Frame = new RectangleF ((PointF)PointF.Empty, new SizeF ((float)tabbar.Frame.Size.Width/5, (float)tabbar.Frame.Size.Height)),
-					Background = settings.BackgroundImage
+			if (!IsInfinity && Children.Count > 5) {
+				MoreTab = new DWTabbarItem (theme, new CGRect (0, 0, (float)tabbar.Frame.Size.Width/5, (float)tabbar.Frame.Size.Height), null, "...", false, true) {
+					Frame = new RectangleF ((float)tabbar.Frame.Size.Width * 4/5, 0, (float)tabbar.Frame.Size.Width/5, (float)tabbar.Frame.Size.Height),
+					OnClick = SelectItem
 				};
-				MoreTab.MakeIcon ("...").WithSizes ((float)tabbar.Frame.Size.Width/10, (float)(tabbar.Bounds.Height - (showTitles ? 9.33f : 0.0f)));
-				MoreTab.Layout (true);
 
 				tabbar.AddSubview (MoreTab);
 			}
 			
-			// Tabs must not be empty here, or indexing throws.
-			Tabs [0].Selected = true;
+			if (Tabs.Count == 0)
+				return;
+			Tabs [0].IsSelected = true;
 			Selected = Tabs[0];
+			// The first tab's page is shown from the start.
+			SelectItem (Tabs [0]);
 			
-			tabbar.BackgroundColor = settings.BackgroundColor;
+			tabbar.BackgroundColor = View.BackgroundColor ?? UIColor.White;
 		}
 
 		protected override void ViewDidStart ()
@@ -288,15 +324,15 @@ namespace Pelvedor {
 				return;
 			}
 			
-			tabbar = new DWLinearLayout ();
+			tabbar = new DWLinearLayout (DWLinearLayout.Orientation.horizontal);
 			// Up to five tabs in TABBAR mode are centred at 64 points each plus 10-point gaps. For
 			// example, 3 tabs give 212 points. Otherwise the bar spans the full width.
-			tabbar.Frame = new RectangleF ((Children.Count > 5 ? 0.0f : (float)(View.Bounds.Width - ((Children.Count * 64.0f) + ((Children.Count - 1) * 10.0f))) / 2.0f), (float)(View.Bounds.Height - TabbarHeight), WidgetId == WidgetId.TABBAR && Children.Count <= 5 ? (Children.Count * 64.0f) + ((Children.Count - 1) * 10.0f) : (float)View.Bounds.Width, (float)TabbarHeight);
-			tabbar.Spacing = Children.Count > 5 ? (WidgetId == WidgetId.TABBAR ? 10.0f : 20.0f) : 10.0f;
-			tabbar.Padding = new TLRBEdgeInsets (0.0f, 5.0f, 0.0f, 5.0f);
-			tabbar.Decal = true;
+			tabbar.Frame = new RectangleF ((Children.Count > 5 ? 0.0f : (float)(View.Bounds.Width - ((Children.Count * 64.0f) + ((Children.Count - 1) * 10.0f))) / 2.0f), (float)(View.Bounds.Height - TabbarHeight), !IsInfinity && Children.Count <= 5 ? (Children.Count * 64.0f) + ((Children.Count - 1) * 10.0f) : (float)View.Bounds.Width, (float)TabbarHeight);
+			tabSpacing = Children.Count > 5 ? (!IsInfinity ? 10.0f : 20.0f) : 10.0f;
+			tabbar.Padding = new DWPadding { Top = 0.0f, Left = 5.0f, Right = 0.0f, Bottom = 5.0f };
 			Tabs = new List<DWTabbarItem> ();
-			this.showTitles = Settings.ValueForName ("displayTitle", WidgetId != WidgetId.MENU_INFINITY);
+			bool displayTitle;
+			this.showTitles = bool.TryParse (ApplicationItem ["displayTitle"], out displayTitle) ? displayTitle : !IsInfinity;
 
 			View.AddSubview (tabbar);
 
@@ -307,10 +343,10 @@ namespace Pelvedor {
 		{
 			base.ViewDidAppear(animated);
 
-			AMItem.RenderEntryPoint(GetType().Name, ApplicationItem.MenuTitle, "Page", ApplicationItem, null, null);
+			Debug.TraceFormat("{0}: page '{1}' shown", GetType().Name, ApplicationItem.Caption);
 
-			if (this.PelvedorUIViewController != null)
-				Session.CurrentPelvedorUIViewController = this.PelvedorUIViewController;
+			if (this.CurrentActiveViewController is WidgetBase)
+				WidgetBase.CurrentPage = (WidgetBase)this.CurrentActiveViewController;
 		}
 
 		public override void ApplyTheme ()
@@ -325,18 +361,19 @@ namespace Pelvedor {
 			DWTabbarItem[] tabs = Tabs != null ? Tabs.ToArray () : null;
 			if (tabs != null) {
 				foreach (DWTabbarItem dwTabBarItem in tabs) {
-					dwTabBarItem.UpdateColors ();
+					dwTabBarItem.ApplyTheme ();
 				}
 			}
 
-			if (tabs == null || selected == null || (Tabbar == null || Tabbar.PelvedorUIViewController == null))
+			var shown = CurrentActiveViewController as WidgetBase;
+			if (tabs == null || selected == null || shown == null || shown.ApplicationItem == null)
 				return;
 
 			DWTabbarItem index = null;
 			foreach (DWTabbarItem dwTabBarItem in tabs) {
 				// Reselects the tab that matches the visible controller so selection follows the
 				// theme change.
-				if (dwTabBarItem.ApplicationItem.IsPrototypeEquivalent (Tabbar.PelvedorUIViewController)) {
+				if (dwTabBarItem.AppItem != null && dwTabBarItem.AppItem.Id == shown.ApplicationItem.Id) {
 					index = dwTabBarItem;
 					break;
 				}

@@ -4,11 +4,7 @@ using CoreGraphics;
 using System.Collections.Generic;
 using CoreAnimation;
 using Foundation;
-using Pelvedor.Tree;
-using ApplicationCore;
 using System.Linq;
-using Pelvedor.PlatformDependent.Helper;
-using Pelvedor.PlatformDependent;
 
 namespace Pelvedor
 {
@@ -103,6 +99,16 @@ namespace Pelvedor
         UIColor highlightColor;
         UIColor highlightIconColor;
 
+        static readonly UIColor HighlightTextColor = UIColor.White;
+        static readonly UIColor MenuTextColor = UIColor.Black;
+
+        /// <summary>
+        /// Backdrop layers of the control; shown while a touch is down, hidden again when the
+        /// highlight is removed.
+        /// </summary>
+        internal CALayer HighlightLayer { get; set; }
+        internal CALayer TopHighlightLayer { get; set; }
+
         /// <summary>
         /// Setting either color clears the other, so only the last one set is in effect.
         /// </summary>
@@ -129,6 +135,10 @@ namespace Pelvedor
             this.views = views;
         }
 
+        public ControlHighlighter(UIView view, bool inverted = false) : this(new List<UIView> { view }, inverted)
+        {
+        }
+
         public void OnTouchStart(object sender, EventArgs e)
         {
             AddHighlightColor((UIView)sender);
@@ -151,7 +161,11 @@ namespace Pelvedor
                 if (view != clickedOn && view != temp)
                     AntiCG(view);
             });
-            theList?.Where(m => m != null).ToList().ForEach(view => InternalAddHighlight(view, clickedOn, highlightColor ?? UI.Instance.White));
+            theList?.Where(m => m != null).ToList().ForEach(view => InternalAddHighlight(view, clickedOn, highlightColor ?? UIColor.White));
+            if (HighlightLayer != null)
+                HighlightLayer.Opacity = 1f;
+            if (TopHighlightLayer != null)
+                TopHighlightLayer.Opacity = 1f;
         }
 
         public void AddHighlight(UIView clickedOn)
@@ -161,17 +175,15 @@ namespace Pelvedor
 
         void AntiCG(UIView view)
         {
-            // Assumes every such view is backed by an AntiCGLayer and is an AntiCGView.
-            var layer = (AntiCGLayer)view.Layer;
+            // Only image views have a mask image: their highlighted image.
+            var imageView = view as UIImageView;
+            if (imageView == null)
+                return;
 
-            UIImage image = layer.MaskImage;
-            if (image == null)
-            {
-                image = layer.ContentCleanerImage;
-            }
+            UIImage image = imageView.HighlightedImage;
             if (image != null)
             {
-                ((AntiCGView)view).SetImage(image);
+                imageView.Highlighted = true;
                 antiCGViews.Add(view);
             }
         }
@@ -183,10 +195,10 @@ namespace Pelvedor
             if (view is DWImageView)
             {
                 CAKeyFrameAnimation animation = CAKeyFrameAnimation.FromKeyPath("backgroundColor");
-                animation.Values = new[] {
-                    Colors.FromRGBA(0, 0, 0, 0).CGColor,
+                animation.SetValues(new[] {
+                    UIColor.FromRGBA(0, 0, 0, 0).CGColor,
                     highlightColor.CGColor,
-                };
+                });
 
                 // Three key times are given for two color values.
                 animation.KeyTimes = new NSNumber[] { 0f, 0.1f, 1f };
@@ -199,8 +211,8 @@ namespace Pelvedor
             {
                 if (clickedOn is UILabel)
                 {
-                    if (clickedOn.TextColor() != Colors.HighlightText)
-                        ((UILabel)clickedOn).SetTextColor(Colors.HighlightText);
+                    if (((UILabel)clickedOn).TextColor != HighlightTextColor)
+                        ((UILabel)clickedOn).TextColor = HighlightTextColor;
                 }
                 else
                 {
@@ -219,8 +231,9 @@ namespace Pelvedor
                 {
                     foreach (var layer in feedbackLayers)
                     {
-                        if (((layer.ValueForKey((NSString)UIAccessibilityIdentifier.Instance)) != null && ((layer.ValueForKey((NSString)UIAccessibilityIdentifier.Instance))) is DWImageView))
-                            ((DWImageView)(layer.ValueForKey((NSString)UIAccessibilityIdentifier.Instance))).TintColor = Colors.MenuText;
+                        var imageView = views.OfType<DWImageView>().FirstOrDefault(v => v.Layer == layer);
+                        if (imageView != null)
+                            imageView.TintColor = MenuTextColor;
                     }
                     continue;
                 }
@@ -228,8 +241,8 @@ namespace Pelvedor
                 if (view is UILabel)
                 {
                     var label = (UILabel)view;
-                    if (label.TextColor() != (Colors.MenuText))
-                        label.SetTextColor(Colors.MenuText);
+                    if (label.TextColor != MenuTextColor)
+                        label.TextColor = MenuTextColor;
                 }
                 else
                 {
@@ -251,9 +264,30 @@ namespace Pelvedor
 
             foreach (var view in antiCGViews)
             {
-                ((AntiCGView)view).ResetImage();
+                ((UIImageView)view).Highlighted = false;
             }
             antiCGViews.Clear();
+
+            if (HighlightLayer != null)
+                HighlightLayer.Opacity = 0f;
+            if (TopHighlightLayer != null)
+                TopHighlightLayer.Opacity = 0f;
+        }
+
+        /// <summary>
+        /// Gives every label under the view the highlight text colour, or the menu text colour
+        /// when the highlight is taken away.
+        /// </summary>
+        void WalkOverView(UIView view, UIView clickedOn, bool highlight)
+        {
+            foreach (var subview in view.Subviews)
+            {
+                var label = subview as UILabel;
+                if (label != null)
+                    label.TextColor = highlight ? HighlightTextColor : MenuTextColor;
+                else
+                    WalkOverView(subview, clickedOn, highlight);
+            }
         }
 
         public void RemoveHighLight()
@@ -270,11 +304,8 @@ namespace Pelvedor
             // With no feedback layers there is nothing to fade and cleanup does not run.
             if (feedbackLayers.Count > 0)
             {
-                AnimationDelegate.Start(feedbackLayers[0], delegate
-                {
-                    // The fade takes 10 seconds with no highlight color and 0.6 seconds with one.
-                    completion();
-                }, AnimationNames.opacityname, 0f, time: highlightColor == null ? 10f : 0.6f);
+                // The fade takes 10 seconds with no highlight color and 0.6 seconds with one.
+                UIView.Animate(highlightColor == null ? 10f : 0.6f, () => feedbackLayers[0].Opacity = 0f, completion);
             }
         }
     }

@@ -48,7 +48,7 @@ namespace Pelvedor
 		/// <summary>
 		/// The newest live screen opened for the item id; null when none is.
 		/// </summary>
-		static UIViewController FindViewController(Guid id)
+		internal static UIViewController FindViewController(Guid id)
 		{
 			lock (openControllers)
 			{

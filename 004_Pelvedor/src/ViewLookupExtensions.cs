@@ -48,6 +48,44 @@ namespace Pelvedor
             return container;
         }
 
+        /// <summary>
+        /// The button with the given name in the view's tree. When the layout has none, a hidden
+        /// button is added under that name.
+        /// </summary>
+        internal static UIButton GetButton(this UIView view, string name)
+        {
+            var button = Find(view, name) as UIButton;
+            if (button == null)
+            {
+                button = new UIButton(new CGRect(10, 20, view.Bounds.Width - 20, 44))
+                {
+                    AccessibilityIdentifier = name,
+                    Hidden = true
+                };
+                view.AddSubview(button);
+            }
+            return button;
+        }
+
+        /// <summary>
+        /// The image view with the given name in the view's tree. When the layout has none, a
+        /// hidden image view is added under that name.
+        /// </summary>
+        internal static UIImageView GetImage(this UIView view, string name)
+        {
+            var image = Find(view, name) as UIImageView;
+            if (image == null)
+            {
+                image = new UIImageView(new CGRect(10, 20, 64, 64))
+                {
+                    AccessibilityIdentifier = name,
+                    Hidden = true
+                };
+                view.AddSubview(image);
+            }
+            return image;
+        }
+
         static UIView Find(UIView view, string name)
         {
             if (view.AccessibilityIdentifier == name)

@@ -19,6 +19,11 @@ namespace Pelvedor.Controls
 		private WeakReference _lookupController = null;
         private string _providerName;
 		
+		public DWLookupField() : base()
+		{
+			Initialize();
+		}
+
 		public DWLookupField(CGRect frame) : base(frame)
 		{
 			Initialize();
@@ -49,7 +54,7 @@ namespace Pelvedor.Controls
 			_btnLookup.TitleEdgeInsets = new UIEdgeInsets(2, 2, 2, 2);
 			_btnLookup.AutosizeToTitle();
 			_btnLookup.SetRefit();
-			_btnLookup.Dock = Gravity.Right;
+			_btnLookup.Dock = DWAlignment.Right;
 			_btnLookup.BackgroundColor = UIColor.White;
 			_btnLookup.TouchUpInside += HandleLookupButtonClicked;
 			_btnLookup.Layer.CornerRadius = 4f;
@@ -65,9 +70,9 @@ namespace Pelvedor.Controls
     
 		public override void LayoutSubviews()
 		{
-			_btnLookup.Frame = Boardview.CalculateRelativeFrame(_btnLookup.GetFrame());
+			_btnLookup.Frame = CalculateRelativeFrame(_btnLookup.Frame);
 			// The lookup button is hidden whenever the field is disabled.
-			_btnLookup.Hidden = !IsEnabled;
+			_btnLookup.Hidden = !Enabled;
 			base.LayoutSubviews();
 			// The field narrows by the button width on every layout pass, so repeated passes keep
 			// shrinking it.
@@ -75,6 +80,18 @@ namespace Pelvedor.Controls
 		}
 		
 		
+		/// <summary>
+		/// The button frame docked inside the field: at the right or left edge, vertically
+		/// centred, keeping its size.
+		/// </summary>
+		CGRect CalculateRelativeFrame(CGRect frame)
+		{
+			var bounds = Bounds;
+			var x = (_btnLookup.Dock & DWAlignment.Left) != 0 ? bounds.X : bounds.Right - frame.Width;
+			var y = bounds.Y + (bounds.Height - frame.Height) / 2;
+			return new CGRect(x, y, frame.Width, frame.Height);
+		}
+
 		private void HandleLookupButtonClicked(object sender, EventArgs e)
 		{
 			ShowLookupController();
@@ -87,9 +104,11 @@ namespace Pelvedor.Controls
 			{
 				try
 				{
-					// The item key is the provider name followed by " Lookup"; a missing key is
-					// logged, then rethrown with the name.
-					return PelveDorProvider.Instance.ApplicationFactory.AppItems[_providerName + " Lookup"];
+					// The item is named after the provider followed by " Lookup"; a missing item is
+					// reported with the name.
+					var item = CommandHandler.FindApplicationItem(i => i.Caption == _providerName + " Lookup");
+					if (item != null)
+						return item;
 				}
 				catch(Exception e)
 				{
@@ -103,32 +122,28 @@ namespace Pelvedor.Controls
 		
 		protected virtual void ShowLookupController()
 		{
-			// The getter is read twice; the handlers attach to the second lookup.
-			LookupApplicationItem.Activate();
             var search = LookupApplicationItem;
-			// Both exits handle the result, so one result can be applied twice; handlers build up
-			// with every opening.
-			search.DisappearedState += delegate {
-                if (search.IsDisposed == false && search.BoardManager.PageResult is LookupResult)
-				{
-                    HandleLookupResult((LookupResult)search.BoardManager.PageResult);
-				}
-			};
-            search.CompletedState += delegate {
-                if (search.IsDisposed == false && search.BoardManager.PageResult is LookupResult)
-				{
-                    HandleLookupResult((LookupResult)search.BoardManager.PageResult);
-				}
-			};
+			var controller = search.LoadViewController();
+			if (controller == null)
+				return;
+			_lookupController = new WeakReference(controller);
+			// The lookup page reports the chosen result once; the field then takes it.
+			var page = controller as ILookupPage;
+			if (page != null)
+			{
+				page.ResultChosen += HandleLookupResult;
+			}
+			UIManager.PushViewControllerDW(null, controller, true, null, search);
 		}
 		
 		protected virtual void HandleLookupResult(LookupResult result)
 		{
 			_result = result;
 			// Text, binding value and change notice are updated in this order.
-			CurrentText = _result.Value;
-			((IControlDataBinding)_base._Binding).Value = _result;
-            ControlChanged(_controlWasChanged);
+			Text = Convert.ToString(_result.Value);
+			if (binding != null)
+				binding.Value = _result;
+            SendActionForControlEvents(UIControlEvent.ValueChanged);
 		}
 
         public override void Reset()

@@ -1,13 +1,12 @@
 using System;
 using UIKit;
 using CoreGraphics;
-using Pelvedor.Helpers;
-using Pelvedor.CrossDevice.MarkupRenderer;
 using Pelvedor.DataModel;
 
 using Valvonix.Signature.Touch;
 using Pelvedor.DataModel.Forms;
 using Foundation;
+using System.Drawing;
 
 namespace Pelvedor.Controls
 {
@@ -28,6 +27,13 @@ namespace Pelvedor.Controls
 		object mockedValue;
 		bool mockedActive;
 		string isEmpty;
+
+		/// <summary>
+		/// Whether signatures show their accept button; every layout build turns it on.
+		/// </summary>
+		internal static bool AcceptButton { get; set; }
+
+		public AMSize? DeclaredSize { get; set; }
 
 		
 		public DWSignature() : this(null, CGRect.Empty)
@@ -87,9 +93,9 @@ namespace Pelvedor.Controls
 		public override void TouchesEnded (NSSet touches, UIEvent evt)
 		{
 			// Flips the flag on every finished stroke rather than setting it, so two strokes leave
-			// it where it started; throws if no binding or parameter was supplied.
+			// it where it started; throws if no binding was supplied.
 			dataBindingValue.isSignatureEmpty = !dataBindingValue.isSignatureEmpty;
-			Alert.ShowInfo (dataBindingValue.isSignatureEmpty.ToString());
+			UserMessage.ShowWarning (null, dataBindingValue.isSignatureEmpty.ToString());
 
 			base.TouchesEnded (touches, evt);
 			EnableContainerScrolling (true);
@@ -177,8 +183,6 @@ namespace Pelvedor.Controls
 			set 
 			{
 				this.parameterBinding = value; 
-				// The parameter doubles as the binding read in TouchesEnded.
-				dataBindingValue = parameterBinding;
 			}
 		}
 

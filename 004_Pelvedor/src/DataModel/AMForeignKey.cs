@@ -66,6 +66,28 @@ namespace Pelvedor.DataModel
 		{
 		}
 
+		/// <summary>
+		/// A key from the column of a local list, as used by relation filters.
+		/// </summary>
+		internal AMForeignKey(CMSList localCmsList, AMDataField localColumn)
+		{
+			this.localCmsList = localCmsList;
+			this.localColumn = localColumn;
+		}
+
+		/// <summary>
+		/// The local list and its key column.
+		/// </summary>
+		internal CMSList List
+		{
+			get { return localCmsList; }
+		}
+
+		internal AMDataField Field
+		{
+			get { return localColumn; }
+		}
+
 		public AMForeignKey(CMSList localCmsList, AMDataField localColumn, CMSList foreignCmsList, AMDataField foreignColumn, bool isRefferedByForeignCMSList)
 		{
 		}

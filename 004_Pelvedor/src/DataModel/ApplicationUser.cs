@@ -53,6 +53,7 @@ namespace Pelvedor.DataModel {
         }
 
         public string FullName {
+            get { return fullName; }
             set {
                 fullName = value;
             }

@@ -47,6 +47,16 @@ namespace Pelvedor.Scripting
             }
         }
 
+        /// <summary>
+        /// The caption the template binds; Value is then the link the button opens.
+        /// </summary>
+        public Pelvedor.Expressions.IExpression Caption { get; set; }
+
+        /// <summary>
+        /// A link opens in the app that handles it rather than in a web view of this app.
+        /// </summary>
+        public bool OpenExternal { get; set; }
+
         public void BindClick(Action action)
         {
             if (Button == null)

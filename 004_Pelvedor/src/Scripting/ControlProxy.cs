@@ -40,6 +40,64 @@ namespace Pelvedor.Scripting
             View = view;
         }
 
+        private System.Collections.Generic.List<System.Action<object>> refreshHandlers = new System.Collections.Generic.List<System.Action<object>>();
+
+        /// <summary>
+        /// Expressions of the template node the control was built from; null where the node
+        /// gives none.
+        /// </summary>
+        public Pelvedor.Expressions.IExpression ValueExpression { get; set; }
+        public Pelvedor.Expressions.IExpression VisibleExpression { get; set; }
+        public Pelvedor.Expressions.IExpression BackgroundColorExpression { get; set; }
+        public Pelvedor.Expressions.IExpression Color { get; set; }
+        public Pelvedor.Expressions.IExpression StrokeThickness { get; set; }
+        public Pelvedor.Expressions.IExpression Placeholder { get; set; }
+        public Pelvedor.Expressions.IExpression OutputFormat { get; set; }
+        public Pelvedor.Expressions.IExpression DisplayFormat { get; set; }
+        public Pelvedor.Expressions.IExpression DatePickerMode { get; set; }
+        public Pelvedor.Expressions.IExpression LngExpression { get; set; }
+
+        /// <summary>
+        /// The choices the template node lists for the control (lookups, tabs).
+        /// </summary>
+        public System.Collections.Generic.List<PropertyBag> Options { get; set; }
+
+        /// <summary>
+        /// Shown and hidden with an animation rather than at once.
+        /// </summary>
+        public bool Animated { get; set; }
+
+        /// <summary>
+        /// Adds a handler run with the bound value whenever the template refreshes the control.
+        /// </summary>
+        public void OnRefresh(System.Action<object> handler)
+        {
+            refreshHandlers.Add(handler);
+        }
+
+        /// <summary>
+        /// Shows the bound value: the refresh handlers do it when there are any, otherwise the
+        /// value's text becomes the control's value.
+        /// </summary>
+        public void Refresh(object value)
+        {
+            if (refreshHandlers.Count == 0)
+            {
+                Value = BindingConverter.ConvertToString(value);
+                return;
+            }
+            foreach (var handler in refreshHandlers.ToArray())
+                handler(value);
+        }
+
+        /// <summary>
+        /// Shows or hides the control (with its label and wrapper) whatever the flag was before.
+        /// </summary>
+        public void SetVisibility(bool value)
+        {
+            SetVisible(value);
+        }
+
         public virtual string Value
         {
             set

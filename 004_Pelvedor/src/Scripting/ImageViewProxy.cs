@@ -7,6 +7,11 @@ namespace Pelvedor.Scripting
     [Preserve(AllMembers = true)]
     internal partial class ImageViewProxy : ControlProxy
     {
+        public ImageViewProxy(object view)
+            : base(view)
+        {
+        }
+
         public DWImageView ImageView
         {
             get { return View as DWImageView; }
@@ -22,7 +27,7 @@ namespace Pelvedor.Scripting
                 if (ImageView == null) {
                     return;
                 }
-                ImageView.Url = value;
+                ImageView.ImageUrl = value;
             }
         }
 
@@ -49,7 +54,7 @@ namespace Pelvedor.Scripting
                 {
                     return;
                 }
-                ImageView.Url = value;
+                ImageView.ImageUrl = value;
             }
         }
     }

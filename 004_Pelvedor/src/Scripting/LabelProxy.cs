@@ -45,6 +45,23 @@ namespace Pelvedor.Scripting
             }
         }
 
+        /// <summary>
+        /// Format of the value, e.g. "{0:N2}"; null or empty shows the value as it is.
+        /// </summary>
+        public Pelvedor.Expressions.IExpression Format { get; set; }
+
+        /// <summary>
+        /// What the label holds: "Hidden", "Email", "Phone" or "Store"; anything else is plain
+        /// text.
+        /// </summary>
+        public string StoreType { get; set; }
+
+        /// <summary>
+        /// Run on a tap of an e-mail or a phone label.
+        /// </summary>
+        public System.Action AutoLinkMail { get; set; }
+        public System.Action AutoLinkPhone { get; set; }
+
         public override void UpdateVisiblity()
         {
             if (Label != null)

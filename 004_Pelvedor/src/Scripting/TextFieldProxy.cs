@@ -6,6 +6,21 @@ namespace Pelvedor.Scripting
     [Preserve(AllMembers = true)]
     internal partial class TextFieldProxy : ControlProxy
     {
+        public TextFieldProxy(object view)
+            : base(view)
+        {
+        }
+
+        /// <summary>
+        /// Format of the value shown, e.g. "{0} kg"; null or empty shows it as it is.
+        /// </summary>
+        public Pelvedor.Expressions.IExpression Format { get; set; }
+
+        /// <summary>
+        /// The kind of input, e.g. "Date".
+        /// </summary>
+        public string Type { get; set; }
+
         /// <summary>
         /// Returns null when the view is not a UITextField, and the setters below then do nothing.
         /// </summary>

@@ -279,7 +279,7 @@ namespace Pelvedor.Services {
         /// The files named by the given rows of the apps table that exist in the working folder of
         /// the application.
         /// </summary>
-        List<string> deleteFilesFromFolder(DataRow[] rows, ApplicationInfo application){
+        internal static List<string> deleteFilesFromFolder(DataRow[] rows, ApplicationInfo application){
             var files = new List<string>();
             foreach (DataRow row in rows){
                 if (!row.Table.Columns.Contains(apps.appsFileName) || row.IsNull(apps.appsFileName))
@@ -291,7 +291,7 @@ namespace Pelvedor.Services {
             return files;
         }
 
-        void deleteFilesInList(string[] files){
+        internal static void deleteFilesInList(string[] files){
             foreach (string file in files){
                 Debug.Log(MessageType.AMUpdate, "Removing " + file);
                 File.Delete(file);

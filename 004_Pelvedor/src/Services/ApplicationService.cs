@@ -804,10 +804,13 @@ namespace Pelvedor.Services{
             var tempDBPath = affn.sqlliteTemporalLoadDB + affn.sqlliteExtension;
             if (!Directory.Exists(workFolder))
                 Directory.CreateDirectory(workFolder);
-            DataSet dsData = current.RuntimeData.Clone();
+            // Without runtime data yet, the package's structure gives the tables.
+            DataSet dsData = current.RuntimeData != null ? current.RuntimeData.Clone() : structure.Clone();
             Debug.Log(MessageType.Service, "Rebuilding app data from update package");
             foreach (DataTable table in structure.Tables){
                 Debug.Log(MessageType.Service, "Rebuilding {0}", table.TableName);
+                if (!dsData.Tables.Contains(table.TableName))
+                    dsData.Tables.Add(table.Clone());
                 // A table is emptied only when the structure has it. Other tables keep their
                 // cloned state, which is empty because Clone copies no rows.
                 dsData.Tables[table.TableName].Rows.Clear();

@@ -32,7 +32,7 @@ namespace Pelvedor.Services
     }
 
     [Preserve(AllMembers = true)]
-    partial class ShakerService : IShakerService, ISupportsApplicationItem
+    partial class ShakerService : DeferredUIService, IShakerService, ISupportsApplicationItem
     {
         internal const string ItemTemplate = @"<container direction=""H"" padding=""10""><image width=""64"" height=""64"" data-field=""ImageId"" padding=""5"" gravity=""center"" /><label data-field=""Name"" fontSize=""24"" padding=""5"" gravity=""center"" /><image width=""13"" height=""13"" name=""checkbox"" padding=""0,0,0,5"" gravity=""center"" /></container>";
 
@@ -46,11 +46,20 @@ namespace Pelvedor.Services
 
         public bool Allowed
         {
+            get { return _allowed; }
             // Needs ApplicationItem assigned first, otherwise the view lookup dereferences null.
-            set { _applicationItem.View.GetButton("buttonTap").Enabled = value; }
+            set { _allowed = value; _applicationItem.View.GetButton("buttonTap").Enabled = value; }
         }
+        bool _allowed = true;
 
         string _url;
+
+        /// <summary>
+        /// The settings given by Configure: ShakerServiceUrl (the shaker server),
+        /// ShakerServiceTimeServer (the time server's host), ShakerServiceThreshold and
+        /// DefaultProviderUrl.
+        /// </summary>
+        PropertyBag Settings = new PropertyBag();
 
         public ApplicationItem ApplicationItem
         {
@@ -60,18 +69,17 @@ namespace Pelvedor.Services
 
                 // Must be set before Pending, Allowed and the display helpers are used, since they
                 // all read this item.
-                _applicationItem.AttachEvent("Command:Intro_CloseMessage", CloseIntroduction);
+                if (_applicationItem.View != null)
+                    _applicationItem.View.GetButton("Intro_CloseMessage").TouchUpInside += (sender, e) => CloseIntroduction(sender, e);
 
                 // Each assignment adds new foreground and background handlers; assigning twice
                 // runs them twice.
-                AppDelegate.Instance.OnWillEnterForeground += delegate
+                ContextService.Context.CustomSignal += signal =>
                 {
-                    UpdateSelfInfo();
-                };
-
-                AppDelegate.Instance.OnDidEnterBackground += delegate
-                {
-                    Shutdown();
+                    if (signal == Signals.ApplicationDidEnterForeground)
+                        UpdateSelfInfo();
+                    else if (signal == Signals.ApplicationDidEnterBackground)
+                        Shutdown();
                 };
 
                 // Seeds the flag as false, so the cast below never meets a missing key.
@@ -84,11 +92,14 @@ namespace Pelvedor.Services
                 {
                     // A boot step that finishes at once; its completion callback is what shows the
                     // intro after boot.
-                    BootLoader.Instance.AddWork(ValueType.Boot, typeof(ShakerService).Name, 100, 100f, delegate(ProgressCallback progress, object state) {
+                    var boot = new BootLoader();
+                    boot.WorkAction = delegate(ProgressCallback progress, object state) {
                         progress(100, string.Empty);
-                    }, delegate {
+                    };
+                    boot.Completed += delegate {
                         ShowIntroduction();
-                    });
+                    };
+                    boot.Start(typeof(ShakerService).Name);
                 }
             }
         }
@@ -148,6 +159,16 @@ namespace Pelvedor.Services
 
         ApplicationItem detailChild = null;
 
+        /// <summary>
+        /// The attendees the board of the shaker shows, one at a time.
+        /// </summary>
+        readonly BoardDataSource attendees = new BoardDataSource();
+
+        /// <summary>
+        /// Set while the attendee list moves on screen; _afterAnimationActions run when it ends.
+        /// </summary>
+        bool animating;
+
         public ShakeInfo Self;
         
         /// <summary>
@@ -172,6 +193,7 @@ namespace Pelvedor.Services
         public void Configure(PropertyBag settings)
         {
             Settings = settings;
+            NetworkTimeProtocol.Server = settings.GetValue("ShakerServiceTimeServer");
         }
 
         public void Startup()
@@ -180,8 +202,8 @@ namespace Pelvedor.Services
             // methods that touch Self throw.
             NetworkTimeProtocol.Synchronize(PROTOCOL, TSFORMAT, synchronized =>
             {
-                var msg = new NetworkMessage(PelveDorProvider.Instance.WebAppUrl);
-                var offset = CalculateServerTimeOffset(TimeZone.CurrentTimeZone, DateTime.Now);
+                var msg = new NetworkMessage(Settings.GetValue("ShakerServiceUrl"));
+                var offset = NetworkTimeProtocol.OffsetInMilliseconds;
 
                 msg.SendAsync("GET", "/selfinfo", (success, value) =>
                 {
@@ -209,7 +231,7 @@ namespace Pelvedor.Services
                         Id = selfReceived.Id,
                         PhotoId = string.Format(PICTURE, PelveDorProvider.Instance.UserIdentity),
                         DeviceId =  PelveDorProvider.Instance.DeviceId,
-                        Roundtrip = synchronized.ComputeRoundtripDelay(),
+                        Roundtrip = NetworkTimeProtocol.ComputeRoundtripDelay(),
                         Lng = 999999.0,
                         Lat = 999999.0,
                         GeoOffset = 1000.0
@@ -218,8 +240,8 @@ namespace Pelvedor.Services
                     var acc = PelveDorProvider.Instance.CurrentCoordinate;
                     if (acc != null)
                     {
-                        Self.Lat = acc.Latitude;
-                        Self.Lng = acc.Longitude;
+                        Self.Lat = acc.Coordinate.Latitude;
+                        Self.Lng = acc.Coordinate.Longitude;
                         // Altitude divided by 10000 becomes the tolerance in degrees, e.g. 500 m
                         // gives 0.05.
                         Self.GeoOffset = acc.Altitude/10000; // 10.000 meters allowed 
@@ -233,7 +255,7 @@ namespace Pelvedor.Services
                     // first-time post too.
                     if (!PelveDorProvider.Instance.PreferenceBag.ContainsKey("ShakerServiceSelfInfoStored"))
                     {
-                        msg.Request.SendAsync("POST", "/selfinfo", Self.Payload, (suc, val) =>
+                        msg.Request.SendAsync("POST", "/selfinfo", JsonConvert.SerializeObject(Self), (suc, val) =>
                         {
                             PelveDorProvider.Instance.PreferenceBag["ShakerServiceSelfInfoStored"] = suc;
                         });
@@ -247,7 +269,7 @@ namespace Pelvedor.Services
         private void StartConnection(string url)
         {
             // A threshold of zero makes the ratio below infinite or NaN.
-            var threshold = Settings.GetValue<double>("ShakerServiceThreshold");
+            var threshold = Convert.ToDouble(Settings.GetValue("ShakerServiceThreshold"), System.Globalization.CultureInfo.InvariantCulture);
 
             // Set up the detector for the first time
             MotionProcessingService.Instance.Initialize();
@@ -275,6 +297,8 @@ namespace Pelvedor.Services
                 return trigger;
             };
 
+            MotionProcessingService.ShakeDetected = SendShake;
+
             // release the block  
             MotionProcessingService.AfterProcessedEnd = () =>
             {
@@ -292,6 +316,7 @@ namespace Pelvedor.Services
             // Replaces the handlers instead of clearing them, so callers never invoke a null
             // delegate.
             MotionProcessingService.ShakeTrigger = (interval, value) => false;
+            MotionProcessingService.ShakeDetected = delegate { };
             MotionProcessingService.AfterProcessedEnd = delegate { };
         }
 
@@ -308,14 +333,14 @@ namespace Pelvedor.Services
 
             if (acc != null)
             {
-                Self.Lng = acc.Longitude;
-                Self.Lat = acc.Latitude;
+                Self.Lng = acc.Coordinate.Longitude;
+                Self.Lat = acc.Coordinate.Latitude;
                 Self.GeoOffset = acc.Altitude/10000; // 10.000 meters allowed
             }
 
 
             new NetworkMessage(_url).UseRequest(req =>
-                req.SendAsync("POST", HubUrl + "/shake", Self.Payload, (success, value) =>
+                req.SendAsync("POST", HubUrl + "/shake", JsonConvert.SerializeObject(Self), (success, value) =>
                 {
                     // The view is touched from the network callback; both signature images are
                     // hidden whatever the outcome.
@@ -333,11 +358,13 @@ namespace Pelvedor.Services
                         BaseApplicationBackground.IsTriggeringShake = false; 
                     }
 
-                    ((UINavigationController)PelveDorProvider.Instance.ApplicationController).PopViewController(true); 
+                    UIManager.Pop((ApplicationItem)null); 
                     PelveDorProvider.Instance.Suspended = false;
                 })
             );
 
+            var sent = ShakeSent;
+            if (sent != null) sent();
         }
 
         private void CompleteShake()
@@ -368,7 +395,7 @@ namespace Pelvedor.Services
 
                 // Waits for a running board animation by queuing the notification into
                 // _afterAnimationActions.
-                if (_applicationItem.View.boardManager.animationView == null)
+                if (!animating)
                 {
                     ExecuteDeferredUIAction(() =>
                     {
@@ -434,7 +461,7 @@ namespace Pelvedor.Services
             // The location POST goes first and the confirm is sent from its callback whatever its
             // result.
             new NetworkMessage(_url).UseRequest(req =>
-                req.SendAsync("POST", "/members/" + PelveDorProvider.Instance.DeviceId + "/location", PelveDorProvider.Instance.LocationAsJson, (sucl, vall) =>
+                req.SendAsync("POST", "/members/" + PelveDorProvider.Instance.DeviceId + "/location", JsonConvert.SerializeObject(new { Self.Lat, Self.Lng, Self.GeoOffset }), (sucl, vall) =>
                     req.SendAsync("POST", HubUrl + "/confirm", str, (success, value) =>
                     {
                         // The confirm outcome is not checked; the handler runs even when the POST
@@ -464,13 +491,13 @@ namespace Pelvedor.Services
 
             if (acc != null)
             {
-                Self.Lng = acc.Longitude;
-                Self.Lat = acc.Latitude;
+                Self.Lng = acc.Coordinate.Longitude;
+                Self.Lat = acc.Coordinate.Latitude;
                 Self.GeoOffset = acc.Altitude/10000; // 10.000 meters allowed
             }
 
             // send selfinfo new Location
-            new NetworkMessage(_url).Request.SendAsync("POST", "/selfinfo", Self.Payload, (suc, val) =>
+            new NetworkMessage(_url).Request.SendAsync("POST", "/selfinfo", JsonConvert.SerializeObject(Self), (suc, val) =>
             {
                 Debug.WriteLine("Self Updated: " + val + " " + suc); 
             });
@@ -480,7 +507,7 @@ namespace Pelvedor.Services
         {
             if (WebPageTask.IsAnyoneWebpageOpen)
             {
-                LayoutManager.Instance.ToFront(_applicationItem.View.boardManager);
+                UIManager.NavigateTo(_applicationItem.Id);
 
                 var selfLat = Self.Lat;
                 var selfLng = Self.Lng;
@@ -547,7 +574,7 @@ namespace Pelvedor.Services
             }
             else
             {
-                ExecuteDeferredUIAction(() => LayoutManager.Instance.SwitchTo("AttendeeDetail", id));
+                ExecuteDeferredUIAction(() => UIManager.NavigateTo("AttendeeDetail"));
             }
         }
 
@@ -567,14 +594,14 @@ namespace Pelvedor.Services
                 // string.
                 endpoint.Request.SendAsync("GET", this, (sync, result) =>
                 {
-                    dynamic json      = null;
-                    dynamic firstHit  = null;
+                    Newtonsoft.Json.Linq.JArray json      = null;
+                    Newtonsoft.Json.Linq.JToken firstHit  = null;
 
                     // A bad or empty reply leaves json null and skips adding; the display still
                     // closes.
                     try
                     {
-                        json     = JsonConvert.DeserializeObject<dynamic>(result);
+                        json     = JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JArray>(result);
                         firstHit = json[0];
                     }
                     catch (Exception e)
@@ -585,9 +612,10 @@ namespace Pelvedor.Services
                     {
                         var attendee = new CMSListContent
                         {
-                            Text = firstHit.name,
-                            Image = "http://graph.facebook.com/" + firstHit.devicetype + "/picture?width=80&height=80",
-                            Contact = string.Format("{0}/@/contact/{1}/{2}", PelveDorProvider.Instance.Settings.GetValue<String>("DefaultProviderUrl"), firstHit.id, firstHit.identity),
+                            Name = (string)firstHit["name"],
+                            ImageId = "http://graph.facebook.com/" + (string)firstHit["devicetype"] + "/picture?width=80&height=80",
+                            Contact = string.Format("{0}/@/contact/{1}/{2}", Settings.GetValue("DefaultProviderUrl"), (string)firstHit["id"], (string)firstHit["identity"]),
+                            ValidFrom = DateTime.Now.ToString("yyyy-MM-dd"),
                             ValidTo = DateTime.Now.ToString("yyyy-MM-dd")
                         };
 
@@ -623,31 +651,30 @@ namespace Pelvedor.Services
 
         private void WireEvents()
         {
-            _applicationItem.View.GetButton("closeisclosedButton").SetEvent(onTouchUpInside: CloseIntroduction);
+            _applicationItem.View.GetButton("closeisclosedButton").TouchUpInside += (sender, e) => CloseIntroduction(sender, e);
 
-            _applicationItem.View.GetButton("closeButton").SetEvent(
-                onTouchUpInside: delegate { CloseDisplay(true); },
-                onTouchUpOutside: delegate { displayOpen = false; });
+            _applicationItem.View.GetButton("closeButton").TouchUpInside += delegate { CloseDisplay(true); };
+            _applicationItem.View.GetButton("closeButton").TouchUpOutside += delegate { displayOpen = false; };
 
-            _applicationItem.View.GetButton("buttonTap").SetEvent(
-                onTouchUpInside: delegate
+            _applicationItem.View.GetButton("buttonTap").TouchUpInside +=
+                delegate
                 {
                     // A tap sets the trigger to full and runs the handler by hand; the handler
                     // then recomputes from a value of 0.
                     TriggerValue = 1;
                     MotionProcessingService.ShakeTrigger(0, 0);
-                });
+                };
 
 
-            _applicationItem.View.GetButton("allowButton").SetEvent(onTouchUpInside: delegate
+            _applicationItem.View.GetButton("allowButton").TouchUpInside += delegate
             {
                 // The button Tag holds the index into Invitations, so it must be set to a valid
                 // index before a tap.
                 _invitationHandled(Invitations[(int)_applicationItem.View.GetButton("allowButton").Tag]);
                 DataSource_GoNext(this, null); 
-            });
+            };
 
-            _applicationItem.View.GetButton("ignoreButton").SetEvent(onTouchUpInside: delegate
+            _applicationItem.View.GetButton("ignoreButton").TouchUpInside += delegate
             {
                 var invitation = Invitations[(int)_applicationItem.View.GetButton("ignoreButton").Tag];
                 ShakeConfirmed(invitation);
@@ -665,46 +692,69 @@ namespace Pelvedor.Services
                     displayOpen = false;
                     NavigationPage_Disappearing(this, null); 
                 }
-            });
+            };
 
    
-            var source = _applicationItem.View.GetContainer("dynamic_attendees").DataSource;
+            var source = attendees;
             source.GoNext  += DataSource_GoNext;      
             source.GoPrev  += DataSource_GoPrev;
             source.Preload += DataSource_Preload;
 
-            _applicationItem.View.GetButton("addattendeelistButton").SetEvent(onTouchUpInside: delegate
+            _applicationItem.View.GetButton("addattendeelistButton").TouchUpInside += delegate
             {  
                 Find("facebook", id =>
                 {
                     ExecuteDeferredUIAction(() =>
                     {
-                        var item    = new PropertyBag();
                         var content = new CMSListContent
                         {
-                            Text  = "New Attendee",
-                            Image = "http://graph.facebook.com/"+ id + "/picture",
+                            Name  = "New Attendee",
+                            ImageId = "http://graph.facebook.com/"+ id + "/picture",
                             Contact = string.Format("{0}/@/contact/{1}/{1}", 
-                                    PelveDorProvider.Instance.Settings.GetValue<String>("DefaultProviderUrl"), id),
+                                    Settings.GetValue("DefaultProviderUrl"), id),
+                            ValidFrom = DateTime.Now.ToString("yyyy-MM-dd"),
                             ValidTo = DateTime.Now.ToString("yyyy-MM-dd")
                         };
-                        item.SetValue("content", content);
 
-                        var contents = !PelveDorProvider.Instance.PreferenceBag.ContainsKey("AttendeesAdded") ? new PropertyBag() :
-                                PelveDorProvider.Instance.PreferenceBag.GetValue<PropertyBag>("AttendeesAdded");
+                        var contents = !PelveDorProvider.Instance.PreferenceBag.ContainsKey("AttendeesAdded") ? new Dictionary<string, CMSListContent>() :
+                                PelveDorProvider.Instance.PreferenceBag.GetValue<Dictionary<string, CMSListContent>>("AttendeesAdded");
                         // A fresh NOID key per entry, so repeated adds never overwrite each other.
                         contents["NOID-" + Guid.NewGuid().ToString("N")] = content;
                         PelveDorProvider.Instance.PreferenceBag["AttendeesAdded"] = contents;
                         
-                        ((IDataSource)source).ItemAdd(item);
+                        source.ItemAdd(content);
                         // The entry is removed before being set again so Settings receives the
                         // whole updated bag.
                         Settings.Remove("AttendeesAdded");
-                        Settings["AttendeesAdded"] = PelveDorProvider.Instance.PreferenceBag.GetValue<PropertyBag>("AttendeesAdded");
+                        Settings["AttendeesAdded"] = JsonConvert.SerializeObject(contents);
                     });             
                     }
                     , true
                 );
+            };
+        }
+
+        /// <summary>
+        /// Asks the user for the id of a person at the provider (e.g. facebook); found gets the id
+        /// entered. With ask unset nothing is asked and found does not run.
+        /// </summary>
+        private void Find(string provider, Action<string> found, bool ask)
+        {
+            if (!ask) return;
+            ExecuteDeferredUIAction(() =>
+            {
+                var alert = UIAlertController.Create("Add attendee", "The " + provider + " id of the attendee", UIAlertControllerStyle.Alert);
+                alert.AddTextField(field => field.Placeholder = provider + " id");
+                alert.AddAction(UIAlertAction.Create("Cancel", UIAlertActionStyle.Cancel, null));
+                alert.AddAction(UIAlertAction.Create("Add", UIAlertActionStyle.Default, action =>
+                {
+                    var id = alert.TextFields[0].Text;
+                    if (!string.IsNullOrWhiteSpace(id))
+                        found(id.Trim());
+                }));
+                MarkViewAndService();
+                if (ApplicationController != null)
+                    ApplicationController.PresentViewController(alert, true, null);
             });
         }
 
@@ -713,10 +763,8 @@ namespace Pelvedor.Services
             // Runs at most until the flag is set by CloseIntroduction.
             if ((bool)PelveDorProvider.Instance.PreferenceBag["Shaker_IntroductionDisplayed"]) return;
             
-            // Registers the reset before Execute so the flag is cleared whenever the intro goes
-            // away.
-            IntroductionBoundaries.Whenever(() => introOnScreen = false); 
-            IntroductionBoundaries.Execute("boot7", ShowIntroductionScreen);
+            // CloseIntroduction clears the flag when the intro goes away.
+            ExecuteDeferredUIAction(ShowIntroductionScreen);
             introOnScreen = true;
             return;
         }
@@ -725,7 +773,7 @@ namespace Pelvedor.Services
         private void CloseIntroduction(object sender = null, EventArgs e = null)
         {
             PelveDorProvider.Instance.PreferenceBag["Shaker_IntroductionDisplayed"] = true;
-            LayoutManager.Instance.GetCurrentBoardManager().CloseBoard();
+            UIManager.Pop((ApplicationItem)null);
             introOnScreen = false;
         }
 
@@ -743,8 +791,7 @@ namespace Pelvedor.Services
 
         void ShowIntroductionScreen()
         {
-            LayoutManager.Instance.SwitchTo("Welcome", "-animation-none");
-            (LayoutManager.Instance.GetCurrentBoardManager().themeManager as WalkthroughManager).Start(); 
+            UIManager.NavigateTo("Welcome");
         }
 
         private void DisplayMessage()
@@ -762,16 +809,17 @@ namespace Pelvedor.Services
             _applicationItem.View.GetButton("buttonTap").Hidden = true;
             _applicationItem.View.GetLabel("buttonTapLabel").Hidden = false;
             // With an image sequence the animation stands in for the text.
-            _applicationItem.View.GetLabel("buttonTapLabel").Text = _applicationItem.View.GetContainer("attendeerequestProgress").HasImageSequence ? string.Empty : "Sending";
-            _applicationItem.View.GetContainer("attendeerequestProgress").Visible = true;
-            _applicationItem.View.GetContainer("attendeerequestProgress").GetAnimation("active").Param("duration", (double)timeout / 1000.0);
-            _applicationItem.View.GetContainer("attendeerequestProgress").Param("states", "active_loop");
+            var progress = _applicationItem.View.GetImage("attendeerequestProgress");
+            _applicationItem.View.GetLabel("buttonTapLabel").Text = progress.AnimationImages != null && progress.AnimationImages.Length > 0 ? string.Empty : "Sending";
+            progress.Hidden = false;
+            progress.AnimationDuration = (double)timeout / 1000.0;
+            progress.StartAnimating();
         }
 
         private void HideMessage()
         {
-            _applicationItem.View.GetContainer("attendeerequestProgress").Visible = false;
-            _applicationItem.View.GetContainer("attendeerequestProgress").Param("states", "active_loop");
+            _applicationItem.View.GetImage("attendeerequestProgress").Hidden = true;
+            _applicationItem.View.GetImage("attendeerequestProgress").StopAnimating();
             _applicationItem.View.GetLabel("buttonTapLabel").Text = "Rejected";
         }
 
@@ -789,20 +837,26 @@ namespace Pelvedor.Services
                 else
                 {
                     _applicationItem.View.GetContainer("static_infoarea").Hidden = true;
-                    _applicationItem.View.GetContainer("dynamic_attendees").Reload();
+                    attendees.Reload(PelveDorProvider.Instance.PreferenceBag.GetValue<List<CMSListContent>>("ShakerService_AttendeesStorage"));
 
+                    animating = true;
                     UIView.Animate(1.0, () =>
                     {
-                        _applicationItem.View.GetChild<DWBoardView>("attendeeListContainer").Frame = BoardLayoutManager.CalculateRelativeRealFrame(
-                            new CGRect(0, 0, 1, 1), PelveDorProvider.Instance.GetPointForControl("attendeeList.Induction"));
+                        // The list takes the whole screen of the shaker.
+                        _applicationItem.View.GetContainer("attendeeListContainer").Frame = _applicationItem.View.Bounds;
 
                         // The board images are preloaded then cleared when there is more than one
                         // invitation.
                         if (Invitations.Count() > 1)
                         {
-                            _applicationItem.View.GetContainer("static_board").PreLoad();
-                            _applicationItem.View.GetContainer("static_board").Images = null;
+                            _applicationItem.View.GetImage("static_board").Image = null;
                         }
+                    }, () =>
+                    {
+                        animating = false;
+                        var after = _afterAnimationActions;
+                        _afterAnimationActions = null;
+                        if (after != null) after();
                     });
 
                     displayOpen = true;
@@ -823,35 +877,34 @@ namespace Pelvedor.Services
         private void CloseDisplay(bool showBoard)
         {
             HideMessage();
-            LayoutManager.Instance.GetCurrentBoardManager().stateContainer.StopAllAnimations();
-            LayoutManager.Instance.GetCurrentBoardManager().stateContainer.Visible = false;
+            _applicationItem.View.GetContainer("attendeeListContainer").Hidden = true;
             if (showBoard) 
-                ((UINavigationController)PelveDorProvider.Instance.ApplicationController).PopViewController(true); 
+                UIManager.Pop((ApplicationItem)null); 
         }
 
         private void DataSource_GoPrev(object sender, EventArgs e)
         {
-            _applicationItem.View.GetContainer("dynamic_attendees").SelectPreviousImageInBoard();
+            attendees.SelectPrevious();
             // Strips the provider prefix from Contact, leaving the id path passed to OpenAttendee.
-            OpenAttendee(((CMSListContent)_applicationItem.View.GetContainer("dynamic_attendees").DataSource.CurrentDataChild).Contact.Replace(
-                string.Format("{0}/@/contact/", PelveDorProvider.Instance.Settings.GetValue<String>("DefaultProviderUrl")), string.Empty));
+            OpenAttendee(attendees.CurrentDataChild.Contact.Replace(
+                string.Format("{0}/@/contact/", Settings.GetValue("DefaultProviderUrl")), string.Empty));
         }
 
         private void DataSource_GoNext(object sender, EventArgs e)
         {
-            _applicationItem.View.GetContainer("dynamic_attendees").SelectNextImageInBoard();
-            OpenAttendee(((CMSListContent)_applicationItem.View.GetContainer("dynamic_attendees").DataSource.CurrentDataChild).Contact.Replace(
-                string.Format("{0}/@/contact/", PelveDorProvider.Instance.Settings.GetValue<String>("DefaultProviderUrl")), string.Empty));
+            attendees.SelectNext();
+            OpenAttendee(attendees.CurrentDataChild.Contact.Replace(
+                string.Format("{0}/@/contact/", Settings.GetValue("DefaultProviderUrl")), string.Empty));
         }
 
         void DataSource_Preload(object sender, DataSourceLoadStatusEventArgs e)
         {
             // An empty source does nothing and leaves the current child unchanged.
-            if (!((IDataSource)sender).HasValues) return;
+            if (!((BoardDataSource)sender).HasValues) return;
            
-            ((IDataSource)sender).CurrentDataChildId = e.DataChildId;
-            OpenAttendee(((CMSListContent)((IDataSource)sender).CurrentDataChild).Contact.Replace(
-                string.Format("{0}/@/contact/", PelveDorProvider.Instance.Settings.GetValue<String>("DefaultProviderUrl")), string.Empty));
+            ((BoardDataSource)sender).CurrentDataChildId = e.DataChildId;
+            OpenAttendee(((BoardDataSource)sender).CurrentDataChild.Contact.Replace(
+                string.Format("{0}/@/contact/", Settings.GetValue("DefaultProviderUrl")), string.Empty));
         }
         #endregion
 

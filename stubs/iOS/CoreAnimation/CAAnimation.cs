@@ -54,6 +54,8 @@ namespace CoreAnimation
 		public static CAKeyFrameAnimation FromKeyPath (string path) => new CAKeyFrameAnimation { KeyPath = path };
 
 		public virtual NSObject [] Values { get; set; }
+		public virtual void SetValues (ObjCRuntime.INativeObject [] value) { NativeValues = value; }
+		internal ObjCRuntime.INativeObject [] NativeValues { get; private set; }
 		public virtual NSNumber [] KeyTimes { get; set; }
 		public virtual CAMediaTimingFunction [] TimingFunctions { get; set; }
 	}

@@ -37,6 +37,8 @@ namespace CoreAnimation
 		public virtual nfloat CornerRadius { get; set; }
 		public virtual bool MasksToBounds { get; set; }
 		public virtual float Opacity { get; set; } = 1;
+		public virtual string ContentsGravity { get; set; }
+		public static NSString GravityCenter { get { return new NSString ("center"); } }
 		public virtual bool Hidden { get; set; }
 		public virtual CGColor ShadowColor { get; set; }
 		public virtual float ShadowOpacity { get; set; }
@@ -105,11 +107,37 @@ namespace CoreAnimation
 		public virtual void RemoveAllAnimations () => animations.Clear ();
 		public virtual string [] AnimationKeys => animations.Count == 0 ? null : new List<string> (animations.Keys).ToArray ();
 
+		public virtual ICALayerDelegate Delegate { get; set; }
+
+		/// <summary>
+		/// Asks the delegate to draw into the current graphics context; nothing is shown.
+		/// </summary>
+		public virtual void Display ()
+		{
+			var d = Delegate as CALayerDelegate;
+			d?.DisplayLayer (this);
+			d?.DrawLayer (this, UIKit.UIGraphics.GetCurrentContext ());
+		}
+
 		public virtual void SetNeedsDisplay () { }
 		public virtual void SetNeedsLayout () { }
 		public virtual void LayoutIfNeeded () { }
 		public virtual void LayoutSublayers () { }
 		public virtual void DrawInContext (CGContext ctx) { }
 		public virtual void RenderInContext (CGContext ctx) { }
+	}
+
+	public interface ICALayerDelegate : ObjCRuntime.INativeObject
+	{
+	}
+
+	public class CALayerDelegate : NSObject, ICALayerDelegate
+	{
+		public CALayerDelegate () { }
+		protected internal CALayerDelegate (IntPtr handle) : base (handle) { }
+
+		public virtual void DisplayLayer (CALayer layer) { }
+		public virtual void DrawLayer (CALayer layer, CGContext context) { }
+		public virtual void LayoutSublayersOfLayer (CALayer layer) { }
 	}
 }

@@ -3,8 +3,9 @@ using System;
 
 namespace CoreGraphics
 {
-	public class CGColor
+	public class CGColor : ObjCRuntime.INativeObject
 	{
+		public IntPtr Handle => IntPtr.Zero;
 		public CGColor (nfloat red, nfloat green, nfloat blue, nfloat alpha) { Components = new nfloat [] { red, green, blue, alpha }; }
 
 		public nfloat [] Components { get; }

@@ -13,6 +13,13 @@ namespace CoreGraphics
 		EOFillStroke,
 	}
 
+	public enum CGBlendMode
+	{
+		Normal, Multiply, Screen, Overlay, Darken, Lighten, ColorDodge, ColorBurn, SoftLight, HardLight,
+		Difference, Exclusion, Hue, Saturation, Color, Luminosity, Clear, Copy, SourceIn, SourceOut,
+		SourceAtop, DestinationOver, DestinationIn, DestinationOut, DestinationAtop, XOR, PlusDarker, PlusLighter,
+	}
+
 	public class CGContext : IDisposable
 	{
 		class State
@@ -33,6 +40,10 @@ namespace CoreGraphics
 		public void SaveState () => saved.Push (new State { LineWidth = state.LineWidth, StrokeColor = state.StrokeColor, Tx = state.Tx, Ty = state.Ty });
 		public void RestoreState () => state = saved.Pop ();
 		public void TranslateCTM (nfloat tx, nfloat ty) { state.Tx += tx; state.Ty += ty; }
+		public void ScaleCTM (nfloat sx, nfloat sy) { }
+		public void SetBlendMode (CGBlendMode mode) => BlendMode = mode;
+		public CGBlendMode BlendMode { get; private set; }
+		public void DrawImage (CGRect rect, CGImage image) { }
 		public void SetLineWidth (nfloat w) => state.LineWidth = w;
 		public void SetStrokeColor (CGColor color) => state.StrokeColor = color;
 		public void AddPath (CGPath path) => paths.Add (path);

@@ -1,4 +1,4 @@
-// Stand-in of the iOS SDK: an ordered, fixed list of objects.
+// Stand-in of the iOS SDK: an ordered list of objects; NSMutableArray can be changed.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -6,7 +6,7 @@ namespace Foundation
 {
 	public class NSArray : NSObject
 	{
-		readonly List<NSObject> items;
+		protected readonly List<NSObject> items;
 
 		public NSArray (params NSObject [] items)
 		{
@@ -19,5 +19,20 @@ namespace Foundation
 
 		public static NSArray FromStrings (params string [] items) =>
 			new NSArray ((items ?? new string [0]).Select (s => (NSObject) (NSString) s).ToArray ());
+
+		public static NSArray FromNSObjects (params NSObject [] items) => new NSArray (items);
+	}
+
+	public class NSMutableArray : NSArray
+	{
+		public NSMutableArray () { }
+		public NSMutableArray (nuint capacity) { }
+
+		public void Add (NSObject obj) => items.Add (obj);
+		public void Insert (NSObject obj, nint index) => items.Insert ((int) index, obj);
+		public void RemoveObject (nint index) => items.RemoveAt ((int) index);
+		public void RemoveLastObject () => items.RemoveAt (items.Count - 1);
+		public void RemoveAllObjects () => items.Clear ();
+		public void ReplaceObject (nint index, NSObject withObject) => items [(int) index] = withObject;
 	}
 }

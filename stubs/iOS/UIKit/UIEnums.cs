@@ -130,6 +130,12 @@ namespace UIKit
 		public static bool IsFlat (this UIDeviceOrientation orientation) => orientation == UIDeviceOrientation.FaceUp || orientation == UIDeviceOrientation.FaceDown;
 	}
 
+	public static class UIInterfaceOrientationExtensions
+	{
+		public static bool IsPortrait (this UIInterfaceOrientation orientation) => orientation == UIInterfaceOrientation.Portrait || orientation == UIInterfaceOrientation.PortraitUpsideDown;
+		public static bool IsLandscape (this UIInterfaceOrientation orientation) => orientation == UIInterfaceOrientation.LandscapeLeft || orientation == UIInterfaceOrientation.LandscapeRight;
+	}
+
 	public enum UIUserInterfaceIdiom : long
 	{
 		Unspecified = -1, Phone = 0, Pad = 1, TV = 2, CarPlay = 3,
@@ -350,5 +356,11 @@ namespace UIKit
 	public enum UIUserNotificationType : ulong
 	{
 		None = 0, Badge = 1 << 0, Sound = 1 << 1, Alert = 1 << 2,
+	}
+
+	[Flags]
+	public enum UIAccessibilityTrait : ulong
+	{
+		None = 0, Button = 1 << 0, Link = 1 << 1, Image = 1 << 2, Selected = 1 << 3, StaticText = 1 << 6, Header = 1 << 16,
 	}
 }

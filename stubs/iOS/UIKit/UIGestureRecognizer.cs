@@ -120,6 +120,17 @@ namespace UIKit
 		public virtual nuint NumberOfTouchesRequired { get; set; } = 1;
 	}
 
+	public class UIPinchGestureRecognizer : UIGestureRecognizer
+	{
+		public UIPinchGestureRecognizer () { }
+		public UIPinchGestureRecognizer (Action action) : base (action) { }
+		public UIPinchGestureRecognizer (Action<UIPinchGestureRecognizer> action) { AddTarget (() => action (this)); }
+		public UIPinchGestureRecognizer (NSObject target, Selector action) : base (target, action) { }
+
+		public virtual nfloat Scale { get; set; } = 1;
+		public virtual nfloat Velocity => 0;
+	}
+
 	public class UISwipeGestureRecognizer : UIGestureRecognizer
 	{
 		public UISwipeGestureRecognizer () { }

@@ -44,6 +44,7 @@ namespace UIKit
 		public virtual CGSize Size { get; protected set; }
 		public string Name { get; protected set; }
 		public virtual nfloat CurrentScale { get; private set; } = 1;
+		public virtual CGImage CGImage => new CGImage ((nint) (double) (Size.Width * CurrentScale), (nint) (double) (Size.Height * CurrentScale));
 		public virtual UIImageOrientation Orientation { get; private set; }
 		public virtual UIImageRenderingMode RenderingMode { get; private set; }
 		public virtual UIEdgeInsets CapInsets { get; private set; }

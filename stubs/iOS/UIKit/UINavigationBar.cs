@@ -110,6 +110,7 @@ namespace UIKit
 		public virtual bool Enabled { get; set; } = true;
 		public virtual nint Tag { get; set; }
 		public virtual UIEdgeInsets ImageInsets { get; set; }
+		public virtual UIAccessibilityTrait AccessibilityTraits { get; set; }
 	}
 
 	public class UIBarButtonItem : UIBarItem

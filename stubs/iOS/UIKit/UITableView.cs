@@ -27,6 +27,8 @@ namespace UIKit
 
 		public virtual UITableViewStyle Style { get; }
 		public virtual UITableViewSource Source { get; set; }
+		public virtual NSObject WeakDataSource { get; set; }
+		public virtual IUITableViewDataSource DataSource { get => WeakDataSource as IUITableViewDataSource; set => WeakDataSource = value as NSObject; }
 		public virtual nfloat RowHeight { get; set; } = 44;
 		public virtual nfloat EstimatedRowHeight { get; set; }
 		public virtual nfloat SectionHeaderHeight { get; set; } = 22;

@@ -109,6 +109,8 @@ namespace UIKit
 		public virtual UIColor TintColor { get; set; }
 		public virtual nint Tag { get; set; }
 		public virtual bool UserInteractionEnabled { get; set; } = true;
+		public virtual UIAccessibilityTrait AccessibilityTraits { get; set; }
+		public virtual bool AccessibilityElementsHidden { get; set; }
 		public virtual bool MultipleTouchEnabled { get; set; }
 		public virtual bool ExclusiveTouch { get; set; }
 		public virtual bool ClipsToBounds { get; set; }
@@ -121,6 +123,10 @@ namespace UIKit
 		public virtual string AccessibilityLabel { get; set; }
 		public virtual bool IsAccessibilityElement { get; set; }
 		public virtual UIView Superview { get; private set; }
+
+		// The controller whose root view this is: the next responder after the view, as on iOS.
+		internal UIViewController owningController;
+		public override UIResponder NextResponder => (UIResponder) owningController ?? Superview;
 		public virtual UIView [] Subviews => subviews.ToArray ();
 		public virtual UIGestureRecognizer [] GestureRecognizers {
 			get => recognizers.Count == 0 ? null : recognizers.ToArray ();

@@ -32,7 +32,7 @@ namespace UIKit
 					try {
 						LoadView ();
 						if (view == null)
-							view = new UIView (UIScreen.MainScreen.Bounds);
+							View = new UIView (UIScreen.MainScreen.Bounds);
 					} finally {
 						loading = false;
 					}
@@ -40,10 +40,17 @@ namespace UIKit
 				}
 				return view;
 			}
-			set => view = value;
+			set {
+				if (view != null && view.owningController == this)
+					view.owningController = null;
+				view = value;
+				if (view != null)
+					view.owningController = this;
+			}
 		}
 
 		public virtual bool IsViewLoaded => view != null;
+		public override UIResponder NextResponder => view?.Superview;
 		public virtual UIView ViewIfLoaded => view;
 
 		/// <summary>Makes a plain view the size of the screen, as iOS does without a nib.</summary>

@@ -16,6 +16,7 @@ namespace UIKit
 
 		public string LoadedHtml { get; private set; }
 		public NSUrlRequest Request { get; private set; }
+		public virtual bool ScalesPageToFit { get; set; }
 
 		/// <summary>The scripts run in the page, in order (stand-in only).</summary>
 		public IReadOnlyList<string> EvaluatedScripts => scripts;

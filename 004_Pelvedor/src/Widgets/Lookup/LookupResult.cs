@@ -2,9 +2,7 @@ using Foundation;
 using UIKit;
 
 using Pelvedor.Widgets.DataList;
-using Pelvedor.Widgets.List;
 using Pelvedor.Widgets;
-using Pelvedor.Environment;
 
 namespace Pelvedor.Widgets.Lookup
 {

@@ -28,6 +28,11 @@ namespace Pelvedor.Services.REST.Pelvedor
 		internal const string amSerializadoCarpetaEstructura = "estructura/";
 
 		/// <summary>
+		/// The folder of the content of the previous update in the work folder.
+		/// </summary>
+		internal const string amUpdateDIR = "update/";
+
+		/// <summary>
 		/// The template file of an update.
 		/// </summary>
 		internal const string amSerializadoPlantilla = "plantilla.xml";

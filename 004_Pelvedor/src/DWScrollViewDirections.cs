@@ -1,0 +1,12 @@
+namespace Pelvedor
+{
+    /// <summary>
+    /// The way a DWScrollView was last moved.
+    /// </summary>
+    enum DWScrollViewDirections
+    {
+        DWScrollViewDirectionNone,
+        DWScrollViewDirectionLeft,
+        DWScrollViewDirectionRight,
+    }
+}

@@ -1,0 +1,6 @@
+using System;
+
+namespace Pelvedor
+{
+	internal delegate void DataSourceUpdateCompletedEventHandler (object sender, EventArgs e);
+}

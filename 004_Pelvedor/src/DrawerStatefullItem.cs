@@ -1,0 +1,9 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// Saved state of a drawer screen.
+	/// </summary>
+	internal class DrawerStatefullItem : StateFullItem
+	{
+	}
+}

@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+
+namespace Pelvedor
+{
+	/// <summary>
+	/// The titles of the analytics events of one category.
+	/// </summary>
+	internal class EventTitleCollection
+	{
+		internal string CatId { get; set; }
+
+		internal readonly List<string> Titles = new List<string>();
+	}
+}

@@ -1,0 +1,10 @@
+namespace Pelvedor
+{
+    /// <summary>
+    /// Checks one text value; true when it is valid.
+    /// </summary>
+    interface IValidator
+    {
+        bool Validate(string value);
+    }
+}

@@ -1,0 +1,14 @@
+namespace Pelvedor
+{
+    /// <summary>
+    /// The effect sibling screens are switched with.
+    /// </summary>
+    internal enum NavigationTransition
+    {
+        Budge,
+        Fold,
+        PageTurn,
+        Swipe,
+        Flip,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Pelvedor
+{
+	internal enum SortDirection
+	{
+		Ascending,
+		Descending
+	}
+}

@@ -1,0 +1,11 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// The kind of side menu: a flat list or a tree with expandable children.
+	/// </summary>
+	internal enum TreeMenuType
+	{
+		HamburgerMenu,
+		HamburgerTreeMenu
+	}
+}

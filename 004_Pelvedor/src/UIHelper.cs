@@ -1,0 +1,36 @@
+using CoreGraphics;
+using Foundation;
+using UIKit;
+
+namespace Pelvedor
+{
+    /// <summary>
+    /// Views and screens made for links a template opens.
+    /// </summary>
+    static class UIHelper
+    {
+        /// <summary>
+        /// A web view of the screen's size loading the link.
+        /// </summary>
+        public static UIWebView InitFullscreenWebView(string url)
+        {
+            var webView = new UIWebView(UIScreen.MainScreen.Bounds);
+            var link = NSUrl.FromString(url);
+            if (link != null)
+                webView.LoadRequest(new NSUrlRequest(link));
+            return webView;
+        }
+
+        /// <summary>
+        /// Presents the screen over the screen on top.
+        /// </summary>
+        public static void Present(UIViewController controller)
+        {
+            UIViewController top = UIApplication.SharedApplication?.KeyWindow?.RootViewController;
+            while (top != null && top.PresentedViewController != null)
+                top = top.PresentedViewController;
+            if (top != null)
+                top.PresentViewController(controller, true, null);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+// Stand-in of the iOS SDK: a bitmap image known by its pixel size; no pixels.
+using System;
+
+namespace CoreGraphics
+{
+	public class CGImage : IDisposable
+	{
+		public CGImage (nint width, nint height) { Width = width; Height = height; }
+
+		public nint Width { get; }
+		public nint Height { get; }
+
+		public void Dispose () { }
+	}
+}

@@ -1,0 +1,23 @@
+// Stand-in of the iOS SDK: a Bezier path, kept as its CGPath; nothing is drawn.
+using System;
+using CoreGraphics;
+using Foundation;
+
+namespace UIKit
+{
+	public class UIBezierPath : NSObject
+	{
+		public CGPath CGPath { get; set; } = new CGPath ();
+
+		public static UIBezierPath FromRect (CGRect rect)
+		{
+			var path = new CGPath ();
+			path.MoveToPoint (rect.X, rect.Y);
+			path.AddLineToPoint (rect.X + rect.Width, rect.Y);
+			path.AddLineToPoint (rect.X + rect.Width, rect.Y + rect.Height);
+			path.AddLineToPoint (rect.X, rect.Y + rect.Height);
+			path.CloseSubpath ();
+			return new UIBezierPath { CGPath = path };
+		}
+	}
+}
