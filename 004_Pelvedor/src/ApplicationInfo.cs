@@ -238,6 +238,12 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// How a user of the application who forgot the password gets back in.
+		/// </summary>
+		[XmlIgnore]
+		internal ApplicationUserPasswordRecoveryType ApplicationUserPasswordRecoveryType { get; set; }
+
+		/// <summary>
 		/// The folder that holds the installed files of the application, below the installation
 		/// path; ends in a path separator.
 		/// </summary>
@@ -381,6 +387,7 @@ namespace Pelvedor
 			item.Name = (string)element.Attribute("name");
 			item.Caption = (string)element.Attribute("caption") ?? item.Name;
 			item.Widget = (string)element.Attribute("widget");
+			item.WidgetId = (string)element.Attribute("display");
 			item.Script = (string)element.Element("script");
 			item.Visible = (string)element.Attribute("visible") != "false";
 		}

@@ -21,5 +21,11 @@ namespace Pelvedor
         internal const string LoginProviderIdEmail = "email";
         internal const string LoginProviderIdFacebook = "facebook";
         internal const string LoginProviderIdTwitter = "twitter";
+
+        /// <summary>
+        /// Ids of external login providers an application may add to its own.
+        /// </summary>
+        internal const string LoginProviderIdGoogle = "google";
+        internal const string LoginProviderIdMicrosoft = "microsoft";
     }
 }

@@ -40,6 +40,29 @@ namespace Pelvedor
 		public event Action FilterUpdated { add{} remove{} }
 
 		/// <summary>
+		/// The rows the search runs over.
+		/// </summary>
+		internal System.Collections.Generic.IList<CMSListContent> ListContent { get; set; }
+
+		/// <summary>
+		/// Called with the text when a search is started.
+		/// </summary>
+		internal Action<string> OnSearch { get; set; }
+
+		/// <summary>
+		/// Called when the text changes, to filter the rows.
+		/// </summary>
+		internal Action OnFilterContentForSearchText { get; set; }
+
+		/// <summary>
+		/// Lays the bar out again in the current theme.
+		/// </summary>
+		internal void UpdateTheme ()
+		{
+			SetNeedsLayout ();
+		}
+
+		/// <summary>
 		/// When set, clearing the text keeps the keyboard on the field.
 		/// </summary>
 		public bool FocusOnClear { set{} }

@@ -357,6 +357,34 @@ namespace Pelvedor
 			this.Placeholder = (placeholder != null) ? placeholder.Replace ("${$Column}", GetType ().Name) : "";
 		}
 
+		/// <summary>
+		/// Raised when the link at the field's right end is tapped: the control set as its
+		/// RightView, e.g. a "forgot password" button.
+		/// </summary>
+		internal event EventHandler LinkTaped;
+
+		public override UIView RightView
+		{
+			get { return base.RightView; }
+			set
+			{
+				var old = base.RightView as UIControl;
+				if (old != null)
+					old.TouchUpInside -= HandleLinkTouchUpInside;
+				base.RightView = value;
+				var link = value as UIControl;
+				if (link != null)
+					link.TouchUpInside += HandleLinkTouchUpInside;
+			}
+		}
+
+		void HandleLinkTouchUpInside (object sender, EventArgs e)
+		{
+			var handler = LinkTaped;
+			if (handler != null)
+				handler (this, EventArgs.Empty);
+		}
+
 		public virtual void ApplyTheme ()
 		{
 			var style = this.style;

@@ -648,6 +648,8 @@ namespace Pelvedor
             this.btnHome = new UIButton(new CGRect(0, 0, 64, 64));
             this.btnHome.TouchUpInside += (s, e) => ToggleMenu();
             UpdateHomeButton();
+            // The bar button of the screen hosting the menu opens and closes it.
+            NavigationItem.LeftBarButtonItem = new UIBarButtonItem(UIImage.FromBundle("Icons/Hamburger"), UIBarButtonItemStyle.Plain, (s, e) => ToggleMenu());
 
             if (showMenuOnLoad != null)
                 menuData.ShowMenuOnLoad = (bool)showMenuOnLoad;
@@ -1410,7 +1412,8 @@ namespace Pelvedor
                 }
             }
             // While the menu is locked the content stays hidden.
-            internalContentController.View.Hidden = MenuIsLocked;
+            if (internalContentController != null)
+                internalContentController.View.Hidden = MenuIsLocked;
             if (item != null && !(item is ControlPair<ApplicationItem, UIControl>)) // this code breaks the control
             {
                 SetChildViewController(internalContentController);
@@ -1550,6 +1553,9 @@ namespace Pelvedor
 
         internal void ShowMenu()
         {
+            // Without a page there is no content to slide.
+            if (internalContentController == null)
+                return;
             // Distance above 0 opens the menu wider by the extra area width.
             nfloat offset = menuWidth + (Distance > 0 ? AreaWidthActual : 0);
             nfloat openDistance = menuDepth;
@@ -1569,6 +1575,8 @@ namespace Pelvedor
 
         internal void HideMenu()
         {
+            if (internalContentController == null)
+                return;
             _disableTouches = true;
             // Hiding a locked menu returns the content to the lock distance instead of to 0.
             if (menuLockDistance == float.MaxValue)
@@ -1775,9 +1783,8 @@ namespace Pelvedor
         }
 
         /// <summary>
-        /// Builds the menu tree from the children of this menu's item, ordered by Order; hidden
-        /// children (Visible unset in the definition counts as shown) are left out. With reload the
-        /// table shows the new rows.
+        /// Builds the menu tree from the children of this menu's item, ordered by Order (unset
+        /// first). With reload the table shows the new rows.
         /// </summary>
         void LoadNodes(bool reload = true)
         {
@@ -1926,13 +1933,24 @@ namespace Pelvedor
         }
 
         /// <summary>
-        /// Puts the table on the menu's view, beside the content, and shows the rows.
+        /// Shows the rows in the list's own table, which takes the insets and colour of the given
+        /// one; without a list table the given one is put on the menu's view.
         /// </summary>
         void Setup(UITableView table)
         {
+            var listTable = TableView;
+            if (listTable != null && listTable != table)
+            {
+                listTable.ContentInset = table.ContentInset;
+                listTable.ScrollIndicatorInsets = table.ScrollIndicatorInsets;
+                listTable.BackgroundColor = table.BackgroundColor;
+                table = listTable;
+                Publics.Instance.SetTableView(table);
+            }
+            else if (table.Superview != View)
+                View.AddSubview(table);
             this.table = table;
             table.Frame = new CGRect(0, 66, menuWidth, UIScreen.MainScreen.Bounds.Height - 66);
-            View.AddSubview(table);
             LoadData();
         }
     }

@@ -68,6 +68,9 @@ namespace Pelvedor
 		/// </summary>
 		public void DoUnwireEvents()
 		{
+			// Nothing was wired before DidStart made the gallery.
+			if (this.galleryView == null)
+				return;
 			this.galleryView.WillFoldToPageNumber-=this.WillFoldToPageNumber;
 			this.galleryView.WillUnfoldToPageNumber-= this.WillUnfoldToPageNumber;
 			this.galleryView.DidScrollToPageNumber-= this.DidScrollToPageNumber;

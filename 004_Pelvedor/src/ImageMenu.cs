@@ -172,6 +172,12 @@ namespace Pelvedor
 		{
 			imageView.AppItemContext = menuItem;
 			imageView.AccessibilityLabel = menuItem.Caption;
+			// The caption sits at the foot of the icon.
+			imageView.AddSubview (new UILabel (new CGRect (0, imageView.Frame.Height - 24, imageView.Frame.Width, 24)) {
+				Text = menuItem.Caption,
+				TextAlignment = UITextAlignment.Center,
+				AutoresizingMask = UIViewAutoresizing.FlexibleWidth | UIViewAutoresizing.FlexibleTopMargin
+			});
 			imageView.OnClick = delegate {
 				openingItem = menuItem;
 				ShowChild (menuItem);

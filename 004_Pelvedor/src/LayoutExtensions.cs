@@ -8,6 +8,13 @@ namespace Pelvedor
     internal static class LayoutExtensions
     {
         /// <summary>
+        /// Theme keys of the action bar background: its colour is stored under the key with
+        /// "_color", its image under the key with "_image".
+        /// </summary>
+        const string THEME_HEADER_P = "actionbar_background_portrait";
+        const string THEME_HEADER_L = "actionbar_background_landscape";
+
+        /// <summary>
         ///     Gets the Backgroundinfo based on the ApplicationItem and the current Context
         /// </summary>
         internal static void BackgroundTheme(this ApplicationItem item, string name, out string color, out string image)
@@ -15,7 +22,7 @@ namespace Pelvedor
             color = "";
             image = "";
 
-            if (item.ColorTheme == null)
+            if (string.IsNullOrEmpty(item.Theme))
             {
                 BackgroundThemeGlobal(name, out color, out image);
                 return;
@@ -25,32 +32,32 @@ namespace Pelvedor
             {
                 case "images/actionbar_background_portrait":
                 case "images/actionbar_background_portrait.jpg":
-                    // Either value is null when the theme has no entry with that name, unlike the
-                    // empty string from the global path.
-                    color = item.ColorTheme.FirstOrDefault(t => t.Name == Global.THEME_HEADER_COLOR_P)?.Value;
-                    image = item.ColorTheme.FirstOrDefault(t => t.Name == Global.THEME_HEADER_IMAGE_P)?.Value;
+                    // The item's own theme decides, scoped to the item first; a missing value is
+                    // empty, as on the global path.
+                    new ThemeBase(item).PickExactPair(THEME_HEADER_P, THEME_HEADER_P, out color, out image);
                     return;
                 case "images/actionbar_background_landscape":
                 case "images/actionbar_background_landscape.jpg":
-                    color = item.ColorTheme.FirstOrDefault(t => t.Name == Global.THEME_HEADER_COLOR_L)?.Value;
-                    image = item.ColorTheme.FirstOrDefault(t => t.Name == Global.THEME_HEADER_IMAGE_L)?.Value;
+                    new ThemeBase(item).PickExactPair(THEME_HEADER_L, THEME_HEADER_L, out color, out image);
                     return;
             }
             BackgroundThemeGlobal(name, out color, out image);
         }
 
         /// <summary>
-        /// Colour is stored under the name itself and the image under the name with a trailing "$",
-        /// e.g. "x" and "x$".
+        /// The colour (as "#RRGGBB") and the image the loaded theme holds under the name; both
+        /// empty when no theme is loaded.
         /// </summary>
         internal static void BackgroundThemeGlobal(string name, out string color, out string image)
         {
             color = "";
             image = "";
-            if (Global.Theme.ContainsKey(name))
-                color = Global.Theme[name];
-            if (Global.Theme.ContainsKey(name + "$"))
-                image = Global.Theme[name + "$"];
+            if (!Theme.IsLoaded || string.IsNullOrEmpty(name))
+                return;
+            var themeColor = Theme.Colors[name];
+            if (themeColor != null)
+                color = themeColor.ToHexString(false);
+            image = Theme.Images[name] ?? "";
         }
     }
 }

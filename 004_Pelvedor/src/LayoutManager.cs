@@ -86,7 +86,12 @@ namespace Pelvedor
 
         private Dictionary<string, Func<LayoutTemplate, LayoutDefinition, object>> ControlMapping = new Dictionary<string, Func<LayoutTemplate, LayoutDefinition, object>>()
         {
-            {"Label", (layout, cell)=> new DWLabel()},
+            {"Label", (layout, cell)=> new DWLabel()
+                {
+                    Layout = new DWLayoutParam(cell) { NoHTML = !"true".Equals(cell["html"], StringComparison.OrdinalIgnoreCase) },
+                    Lines = LinesOf(cell),
+                }
+            },
             {"Divider", (layout, cell)=> new DWTextView(){
                     BackgroundColor = UIColor.Gray,
                     TextColor = UIColor.Gray,
@@ -110,6 +115,16 @@ namespace Pelvedor
             {"TabView", (layout, cell)=> new DWTabView()},
             {"MapView", (layout, cell)=> new DWMapView()},
         };
+
+        /// <summary>
+        /// The lines a label shows, e.g. lines='1'; without a number it wraps over as many lines as
+        /// its text needs.
+        /// </summary>
+        private static nint LinesOf(LayoutDefinition cell)
+        {
+            int lines;
+            return int.TryParse(cell["lines", "maxlines"], out lines) && lines > 0 ? lines : 0;
+        }
 
         /// <summary>
         /// Builds one node below a layout: a frame or linear layout with its own children, or a
@@ -679,43 +694,50 @@ namespace Pelvedor
         /// </summary>
         private void InternalBuild(LayoutTemplate layout, LayoutDefinition definitionCell, object container)
         {
+            // A single control built on its own (e.g. the item template of a repeater) gets a
+            // frame layout of its own to sit in, across the width and as high as the control.
+            var wrapsControl = definitionCell.Parent != null && !definitionCell.AddChildViewsRecursive;
             DWFrameLayout control;
             if (definitionCell.ui == "LinearLayout")
                 control = new DWLinearLayout(definitionCell.Orientation);
             else
                 control = new DWFrameLayout();
-            control.Layout = new DWLayoutParam(definitionCell);
+            control.Layout = wrapsControl ? new DWLayoutParam(SizingType.MatchParent, SizingType.WrapContent) : new DWLayoutParam(definitionCell);
             var padding = definitionCell["padding"];
-            if (!string.IsNullOrEmpty(padding))
+            if (!string.IsNullOrEmpty(padding) && !wrapsControl)
                 control.Padding = new DWPadding(padding);
 
             var superContainer = container as UIView;
-            if (definitionCell.Parent == null)
+            if (layout.Root == null)
             {
                 layout.VisualRoot = control;
             }
             if (superContainer != null)
             {
-                AddControlToContainer(layout, control, definitionCell, container, false);
-            }
-            SetBorder(layout, control, definitionCell);
-
-            if (!string.IsNullOrEmpty(definitionCell["id", "name"]))
-            {
-                var proxy = new ControlProxy(control) { VisibleExpression = definitionCell.VisibleExpression, BackgroundColorExpression = Expression(definitionCell, "background", "backgroundcolor") };
-                layout.RegisterControl(definitionCell.Id, proxy);
-                RegisterBindings(layout, proxy, definitionCell);
-            }
-            else if (definitionCell.VisibleExpression != null)
-            {
-                RegisterVisibleToggle(layout, new ControlProxy(control) { VisibleExpression = definitionCell.VisibleExpression }, definitionCell);
+                AddControlToContainer(layout, control, wrapsControl ? null : definitionCell, container, false);
             }
 
-            if (definitionCell.Children != null && definitionCell.Children.Count > 0)
+            if (!wrapsControl)
             {
-                foreach (var child in definitionCell.Children)
+                SetBorder(layout, control, definitionCell);
+                if (!string.IsNullOrEmpty(definitionCell["id", "name"]))
                 {
-                    AddControl(layout, child, definitionCell, control, child == definitionCell.Children.Last());
+                    var proxy = new ControlProxy(control) { VisibleExpression = definitionCell.VisibleExpression, BackgroundColorExpression = Expression(definitionCell, "background", "backgroundcolor") };
+                    layout.RegisterControl(definitionCell.Id, proxy);
+                    RegisterBindings(layout, proxy, definitionCell);
+                }
+                else if (definitionCell.VisibleExpression != null)
+                {
+                    RegisterVisibleToggle(layout, new ControlProxy(control) { VisibleExpression = definitionCell.VisibleExpression }, definitionCell);
+                }
+            }
+
+            var children = wrapsControl ? new List<LayoutDefinition> { definitionCell } : definitionCell.Children;
+            if (children != null && children.Count > 0)
+            {
+                foreach (var child in children)
+                {
+                    AddControl(layout, child, definitionCell, control, child == children.Last());
                 }
             }
             LayoutManager.RecalcLayoutSize(control);
@@ -731,14 +753,16 @@ namespace Pelvedor
             if (superContainer == null)
                 return;
             var frameLayout = container as DWFrameLayout;
+            // Without a node the view spans the width and is as high as its content.
+            var param = cell != null ? new DWLayoutParam(cell) : new DWLayoutParam(SizingType.MatchParent, SizingType.WrapContent);
             if (frameLayout != null && frameLayout.Layout != null)
             {
-                frameLayout.AddControl(view, new DWLayoutParam(cell));
+                frameLayout.AddControl(view, param);
             }
             else
             {
                 ModifyUIView.ManualAddSubview(superContainer, view);
-                ModifyUIView.SetConstraintsForChild(superContainer, view, new DWConstraints(cell.LayoutParam.Margin));
+                ModifyUIView.SetConstraintsForChild(superContainer, view, new DWConstraints(param.Margin));
             }
             if (lastControl)
                 RecalcLayoutSize(superContainer);

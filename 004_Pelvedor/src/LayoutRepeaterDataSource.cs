@@ -128,7 +128,7 @@ namespace Pelvedor {
 		{
 			this.layoutView = layoutView;
 			this.canSelect = canSelect;
-			layoutDefinition = LayoutManager.Current.Templates[itemTemplate];
+			layoutDefinition = itemTemplate == null ? null : LayoutManager.Current.Templates[itemTemplate];
 		}
 
 		/// <summary>

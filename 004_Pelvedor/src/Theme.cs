@@ -350,6 +350,7 @@ namespace Pelvedor
 		}
 
 		internal static bool IsLightTheme { get { return theme == ThemeBase.Light; } }
+		internal static bool IsLoaded { get { return theme != null; } }
 
 		internal static void SetBackgroundImage (UIView view, string key, bool forceRefresh = false)
 		{

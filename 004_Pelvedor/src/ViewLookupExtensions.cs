@@ -86,6 +86,21 @@ namespace Pelvedor
             return image;
         }
 
+        /// <summary>
+        /// The view with the given name among the view's subviews; when it has none, the view
+        /// made by create is added to it under that name, so a second call gets the same view.
+        /// </summary>
+        internal static T IdentifierSubviews<T>(this UIView view, string name, Func<T> create) where T : UIView
+        {
+            foreach (var subview in view.Subviews)
+                if (subview.AccessibilityIdentifier == name && subview is T)
+                    return (T)subview;
+            var made = create();
+            made.AccessibilityIdentifier = name;
+            view.AddSubview(made);
+            return made;
+        }
+
         static UIView Find(UIView view, string name)
         {
             if (view.AccessibilityIdentifier == name)

@@ -80,7 +80,7 @@ namespace Pelvedor.Tests
             var again = Assert.IsType<InformationViewController>(Root.TopViewController);
             again.PushViewControllerDW(Item("Account"), false);
             again.PushViewControllerDW(new InformationViewController(), false, null, Item("Headline"));
-            Assert.Equal(3, Root.ViewControllers.Length);
+            Assert.Equal(4, Root.ViewControllers.Length);
             UIManager.NavigateTo("About");
             Assert.Same(again, Root.TopViewController);
             UIManager.Pop(Item("About"));

@@ -229,6 +229,8 @@ namespace Pelvedor.Tests
             Assert.IsType<ExternalCMSDataService>(ServiceLocator.Get<IExternalCMSDataService>());
             Assert.IsType<NewsletterService>(ServiceLocator.Get<INewsletterService>());
             Assert.IsType<ApplicationUserAccountService>(ServiceLocator.Get<IApplicationUserAccountService>());
+            Assert.IsType<ApplicationUpdateService>(ServiceLocator.Get<IApplicationUpdateService>());
+            Assert.IsType<ShakerService>(ServiceLocator.Get<IShakerService>());
         }
     }
 }

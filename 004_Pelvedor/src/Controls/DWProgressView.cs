@@ -4,6 +4,7 @@ using Foundation;
 using UIKit;
 using Pelvedor.DataModel;
 using ObjCRuntime;
+using System.Drawing;
 
 namespace Pelvedor.Controls
 {
@@ -19,6 +20,8 @@ namespace Pelvedor.Controls
         private IControlDataBinding binding;
         private bool isRequired;
         private string dataType;
+
+        public AMSize? DeclaredSize { get; set; }
 
         internal UIProgressView ProgressView
         {
@@ -67,14 +70,15 @@ namespace Pelvedor.Controls
 		{
 		    base.LayoutSubviews ();
 
-            LPLayoutParams layoutParams = new LPLayoutParams (Frame);
+            DWLayoutParam layoutParams = new DWLayoutParam (new AMSize (Frame.Size));
 
             var control = ProgressView;
             // The bar is centred vertically and keeps its own layout height inside whatever frame
             // this view gets.
-            layoutParams.AddRule(LPLayoutParams.CENTER_VERTICAL);
-            DWLayoutUtils.SetLayoutRules(control, layoutParams.Rules, false);
-            control.FixHeight(DIMENSION_BEHAVIOR.LAYOUT_SIZE);
+            layoutParams.Gravity = VerticalAlignments.Center | HorizontalAlignments.Stretch;
+            layoutParams.Control = control;
+            layoutParams.SetHeight(control.Frame.Height);
+            layoutParams.DoLayout(CGPoint.Empty, new AMSize (Bounds.Size), null);
 		}
 								
 		internal double MaxValue {
@@ -102,7 +106,7 @@ namespace Pelvedor.Controls
 				var progress = currentValue / _maxValue;
 				// At or above the maximum the bar switches to the done colour, e.g. 120 of 120
 				// gives 1.
-				_progressView.ProgressTintColor = progress < 1 ? DWApp.AppTheme.ProgressBarColor : DWApp.AppTheme.ProgressBarDoneColor;
+				_progressView.ProgressTintColor = progress < 1 ? Theme.Colors.Get ("ProgressBarColor") : Theme.Colors.Get ("ProgressBarDoneColor");
 				_progressView.SetProgress((float)progress, false);
 			}
 		}
@@ -144,10 +148,10 @@ namespace Pelvedor.Controls
 			if (this.binding == null) {
 				ResetInternal();
 			} else {
-			    var uiControlDataBinding = this.binding as UIControlDataBinding;
+			    var uiControlDataBinding = this.binding;
 			    if (uiControlDataBinding != null) {
 				    this.DataType = uiControlDataBinding.DataType;
-				    this.parameterBinding = uiControlDataBinding.ParameterBinding;
+				    this.parameterBinding = uiControlDataBinding.ParamBinding;
 			    }
 			    ResetInternal ();
 			}
@@ -155,7 +159,7 @@ namespace Pelvedor.Controls
 		
 		/// <summary>
 		/// The stored value is shown again only when it matches DataType, and never when it is
-		/// below the parameter's MinValue. A boxed value of another type makes the cast throw.
+		/// below the parameter's MinimalValue. A boxed value of another type makes the cast throw.
 		/// </summary>
 		private void ResetInternal ()
 		{
@@ -163,14 +167,14 @@ namespace Pelvedor.Controls
 			if (v != null) {
 				if (this.dataType == "Int") {
 					int intValue = (int)v;
-					if (this.parameterBinding == null || intValue >= this.parameterBinding.MinValue) {
+					if (this.parameterBinding == null || this.parameterBinding.MinimalValue == null || intValue >= Convert.ToDouble (this.parameterBinding.MinimalValue)) {
 						// This assignment goes back through the Value setter, which stores the
 						// value and redraws the bar.
 						Value = (int)v;
 					}
 				} else if (this.dataType == "Double") {
 					double doubleValue = (double)v;
-					if (this.parameterBinding == null || doubleValue >= this.parameterBinding.MinValue) {
+					if (this.parameterBinding == null || this.parameterBinding.MinimalValue == null || doubleValue >= Convert.ToDouble (this.parameterBinding.MinimalValue)) {
 						Value = (double)v;
 					}
 				}

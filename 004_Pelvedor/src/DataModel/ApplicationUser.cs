@@ -60,6 +60,7 @@ namespace Pelvedor.DataModel {
         }
 
         public string EmailAddress {
+            get { return emailAddress; }
             set {
                 emailAddress = value;
             }

@@ -130,6 +130,7 @@ namespace Pelvedor.DataModel
         
         internal bool IsSearchable
 		{
+			get { return isSearchable; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{

@@ -37,6 +37,7 @@ namespace System
         
         internal string LayoutFile
         {
+            get { return _layoutFile; }
             set { _layoutFile = value; }
         }
 

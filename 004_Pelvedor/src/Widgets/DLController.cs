@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
+using System.Reflection;
 
 using Foundation;
 using UIKit;
@@ -10,29 +11,22 @@ using CoreGraphics;
 using CoreLocation;
 using MapKit;
 
-using Environment;
 
-using Pelvedor.Design;
-using Pelvedor.CMS.Json;
-using Pelvedor.CMS.Xml;
 using Pelvedor.DataModel;
 using Pelvedor.Widgets.DataList;
 using Pelvedor.Services;
-using Pelvedor.Threading;
-using Pelvedor.StaticResources;
-using Pelvedor.Utils;
 
 namespace Pelvedor.Widgets
 {
-    [Widget("DataList", DefaultView.List, "List")]
-    [Widget("DataList", DefaultView.Map, "Map")]
-    [Widget("DataList", DefaultView.Calendar, "Calendar")]
-    [Widget("DataList", DefaultView.Graph, "Graph")]
+    [Widget("DataList", (int)Environment.DataListView.List, "List")]
+    [Widget("DataList", (int)Environment.DataListView.Map, "Map")]
+    [Widget("DataList", (int)Environment.DataListView.Calendar, "Calendar")]
+    [Widget("DataList", (int)Environment.DataListView.Graph, "Graph")]
     [Widget("Lijst")]
     [Widget("Lijst", 1)]
     [PelvedorID("cd373d3b-48ed-43aa-b8da-4fd97531e8e1")]
     [Preserve(AllMembers = true)]
-    internal partial class DLController : DataWidgetBase<CMSListContent>, ISupportsLiveUpdate, ISplitMaster
+    internal partial class DLController : DataWidgetBase<CMSListContent>, ISupportsLiveUpdate, ISplitMaster, IBaseListViewController
     {
         protected DWSearchBar searchBar;
         private UIView topImageView;
@@ -97,6 +91,101 @@ namespace Pelvedor.Widgets
 
         protected bool SearchbarIsSetup { get; private set; }
 
+        DLSettings settings;
+
+        /// <summary>
+        /// The settings this list and its controls share, read from the application item on first use.
+        /// </summary>
+        internal DLSettings Settings
+        {
+            get
+            {
+                if (settings == null)
+                {
+                    settings = new DLSettings(ApplicationItem);
+                }
+                return settings;
+            }
+        }
+
+        internal ApplicationItem Item
+        {
+            get { return ApplicationItem; }
+        }
+
+
+        /// <summary>
+        /// The favourite button the base puts on the right of the navigation bar.
+        /// </summary>
+        protected UIBarButtonItem FavoriteButton
+        {
+            get { return NavigationItem.RightBarButtonItem; }
+        }
+
+        DLNoItemView emptySetView;
+
+        /// <summary>
+        /// The view shown when no control is active, made on first use.
+        /// </summary>
+        internal DLNoItemView EmptySetView
+        {
+            get
+            {
+                if (emptySetView == null)
+                {
+                    emptySetView = new DLNoItemView(View.Bounds);
+                    emptySetView.AutoresizingMask = UIViewAutoresizing.FlexibleDimensions;
+                    View.AddSubview(emptySetView);
+                }
+                return emptySetView;
+            }
+        }
+
+        /// <summary>
+        /// The control that is shown now.
+        /// </summary>
+        public DLControl CurrentView
+        {
+            get { return activeView; }
+        }
+
+        internal UIView TopImageView
+        {
+            get { return topImageView; }
+        }
+
+        internal void SetImage(UIView imageView)
+        {
+            topImageView = imageView;
+        }
+
+        /// <summary>
+        /// Reads the rows again from the application item and binds them to the controls.
+        /// </summary>
+        internal void UpdateDataSource()
+        {
+            Settings.Data = DLSettings.LoadData(Item);
+            HandleDataUpdateCompleted();
+        }
+
+        static Func<CMSListContent, bool> ItemMatchingField<T>(string field, Func<T, bool> predicate)
+        {
+            return item =>
+            {
+                object value = item[field];
+                if (value is T)
+                {
+                    return predicate((T)value);
+                }
+                var text = value as string;
+                if (typeof(T) == typeof(Char) && !String.IsNullOrEmpty(text))
+                {
+                    return predicate((T)(object)text[0]);
+                }
+                return false;
+            };
+        }
+
         public DLController()
         {
         }
@@ -112,43 +201,55 @@ namespace Pelvedor.Widgets
             SetImage(new UIImageView());
             View.AddSubview(TopImageView);
 
-            View.KeyboardConfig = new KeyboardConfig(KeyboardHandling.DoPan, View);
+            keyboardWillShowNotification = NSNotificationCenter.DefaultCenter.AddObserver(UIKeyboard.WillShowNotification, HandleKeyboardWillShowNotification);
 
-            View.OverlayConfig = new OverlayConfig(OverlayHandling.DoPan, this);
+            keyboardWillHideNotification = NSNotificationCenter.DefaultCenter.AddObserver(UIKeyboard.WillHideNotification, HandleKeyboardWillHideNotification);
 
             // gather views:
             views = new List<DataListView>();
 
-            if (Environment.ApplicationItem.IsListViewEnabled(this.Item))
+            if (DLSettings.IsListViewEnabled(this.Item))
             {
                 CreateListControl();
             }
 
-            if (Environment.ApplicationItem.IsCoverFlowViewEnabled(this.Item))
+            if (DLSettings.IsCoverFlowViewEnabled(this.Item))
             {
                 CreateCoverFlowControl();
             }
 
-            if (Environment.ApplicationItem.IsMapViewEnabled(this.Item))
+            if (DLSettings.IsMapViewEnabled(this.Item))
             {
                 CreateMapsControl();
             }
 
-            if (Environment.ApplicationItem.IsCalendarViewEnabled(this.Item))
+            if (DLSettings.IsCalendarViewEnabled(this.Item))
             {
                 CreateCalendarControl();
             }
 
-            if (Environment.ApplicationItem.IsGraphViewEnabled(this.Item))
+            if (DLSettings.IsGraphViewEnabled(this.Item))
             {
                 CreateGraphControl();
             }
 
-            if(Environment.ApplicationItem.IsJavascriptViewEnabled(this.Item))
+            if(DLSettings.IsJavascriptViewEnabled(this.Item))
             {
                 CreateJavaScriptControl();
             }
 
+
+			// The controls fill the view; ToggleView shows only the active one.
+			foreach (var control in activeViews)
+			{
+				control.Frame = View.Bounds;
+				control.AutoresizingMask = UIViewAutoresizing.FlexibleDimensions;
+				View.AddSubview(control);
+			}
+
+			btnToggleView = new UIButton(UIButtonType.Custom);
+			btnToggleView.AccessibilityValue = (NSString)(DefaultView ?? DataListView.List);
+			btnToggleView.TouchUpInside += HandleToggleViewButtonClicked;
 
 			// Runs after every enabled control is created, so the active view is chosen from the
 			// full set. ToggleView reads btnToggleView and activeView without null checks, so both
@@ -171,19 +272,18 @@ namespace Pelvedor.Widgets
 
             // With JSON search enabled, data is fetched through the search bar's handlers instead,
             // so an update on every appearance is skipped.
-            if(!WebService.IsJsonSearchOnCurrentAppEnabled())
+            if(!Settings.IsJsonSearchOnCurrentAppEnabled)
                 UpdateDataSource();
 
             if (Title != null)
-                CustomNavigationBar.Title = Title.Contains("{") ? String.Empty : Title;
+                NavigationItem.Title = Title.Contains("{") ? String.Empty : Title;
         }
 
         public override void ViewWillDisappear(bool animated)
         {
             base.ViewWillDisappear(animated);
             // remove keyboard and overlay elements if view is not visible.
-            View.KeyboardHandling.Dispose();
-            View.OverlayHandling.Dispose();
+            View.EndEditing(true);
         }
 
         public override void ViewDidDisappear(bool animated)
@@ -307,11 +407,11 @@ namespace Pelvedor.Widgets
         {
             // The share button replaces the favourite button only when favourites are on, the web
             // service has an empty Id and sharing is supported. Otherwise the base button is used.
-            if (Settings.Favorites == true && String.IsNullOrEmpty(WebService.Id) && DataListController.CanShareFavorites(WebService))
+            if (Settings.Favorites == true && String.IsNullOrEmpty(WebService?.Name) && DataListController.CanShareFavorites(WebService))
             {
                 sendMailButton = new UIBarButtonItem(UIBarButtonSystemItem.Action);
                 sendMailButton.Clicked += ShareFavoritesViaMail;
-                CustomNavigationBar.RightButton = sendMailButton;
+                NavigationItem.RightBarButtonItem = sendMailButton;
             }
             else
             {
@@ -335,7 +435,7 @@ namespace Pelvedor.Widgets
             this.searchBar.ListContent = this.Settings.Data;
             this.searchBar.OnSearch = Search;
             this.searchBar.OnFilterContentForSearchText = FilterUpdate;
-            this.CustomNavigationBar.SearchView = searchBar;
+            this.NavigationItem.TitleView = searchBar;
         }
 
         #region ISupportsLiveUpdate implementation
@@ -367,7 +467,7 @@ namespace Pelvedor.Widgets
                             SetupSorting(this.dataContainer, this.Item);
                             SetupIndexing(this.dataContainer, this.Item);
 
-                            this.Item.SetProperty(key, target.GetPropertyToString(key));
+                            this.Item.SetProperty(key, target[key]);
                             UpdateDataSource();
                         }
                         break;
@@ -385,7 +485,7 @@ namespace Pelvedor.Widgets
                             }
                             SetupIndexing(this.dataContainer, this.Item);
 
-                            this.Item.SetProperty(key, target.GetPropertyToString(key));
+                            this.Item.SetProperty(key, target[key]);
                             foreach (DLControl view in activeViews)
                             {
                                 view.ViewController.ReloadData();
@@ -393,7 +493,7 @@ namespace Pelvedor.Widgets
                         }
                         break;
                     default:
-                        this.Item.SetProperty(key, target.GetPropertyToString(key));
+                        this.Item.SetProperty(key, target[key]);
                         break;
                 }
             }
@@ -470,7 +570,7 @@ namespace Pelvedor.Widgets
         {
             get
             {
-                return (Settings.Favorites && String.IsNullOrEmpty(WebService.Id));
+                return (Settings.Favorites && String.IsNullOrEmpty(WebService?.Name));
             }
         }
 
@@ -514,28 +614,25 @@ namespace Pelvedor.Widgets
         protected virtual void HandleItemSelected(CMSListContent selectedItem, ArgumentStore arguments, bool animated)
         {
             ApplicationItem itemToShow;
-            if (!ApplicationItem.TryParse(selectedItem.ItemUri, out itemToShow))
+            if (!DLSettings.TryGetItem(Item, selectedItem, out itemToShow))
             {
                 return;
             }
 
-            ListContentHelper.ApplyArguments(ref arguments, selectedItem);
-
-            if(itemToShow is ActionLink) //Special case for DataListLink items.
+            // The chosen row is handed to the opened screen as its current item.
+            if (selectedItem != null)
             {
-                ApplicationItemOpenCoordinator.ResolveApplicationItem((ActionLink)itemToShow, arguments, animated, null, null);
-
-                return;
+                arguments[WidgetBase.CurrentItemArgument] = selectedItem;
             }
-
-            arguments[this.Item.VisualBase.Id] = selectedItem;
-            ApplicationItemOpenCoordinator.ResolveApplicationItem(
-                itemToShow,
-                arguments,
-                animated,
-                coordinatedController => ShowChildForNavigation(coordinatedController as DLController, arguments, animated),
-                coordinatedController => ShowChildForNavigation(coordinatedController as DLController, arguments, animated)
-            );
+            if (itemToShow.Arguments == null)
+            {
+                itemToShow.Arguments = new Dictionary<string, object>();
+            }
+            foreach (var argument in arguments)
+            {
+                itemToShow.Arguments[argument.Key] = argument.Value;
+            }
+            ShowChild(itemToShow, animated);
         }
 
         protected virtual void Setup()
@@ -544,7 +641,7 @@ namespace Pelvedor.Widgets
 
         protected virtual void HandleHeaderWebServiceUpdateComplete(object sender, AMWebserviceOnSuccessEventArgs e)
         {
-            UpdateHeaderFromWebService(e.Webservice);
+            UpdateHeaderFromWebService(sender as AMWebservice);
         }
 
         protected virtual void UpdateHeaderFromWebService(AMWebservice headerWebService)
@@ -656,24 +753,24 @@ namespace Pelvedor.Widgets
 
         private void HandleDataUpdateCompleted()
         {
-            InvokeOnPrimaryThread(HandleDataUpdateCompletedInternal);
+            InvokeOnMainThread(HandleDataUpdateCompletedInternal);
         }
 
         internal override void HandleDataTaskFailed()
         {
-            InvokeOnPrimaryThread(HandleDataUpdateFailedInternal);
+            InvokeOnMainThread(HandleDataUpdateFailedInternal);
         }
 
         private void HandleDataUpdateFailed(object ex)
         {
-            InvokeOnPrimaryThread(HandleDataUpdateFailedInternal);
+            InvokeOnMainThread(HandleDataUpdateFailedInternal);
         }
 
         private void Search(string searchString)
         {
-            if(WebService.IsJsonSearchOnCurrentAppEnabled())
+            if(Settings.IsJsonSearchOnCurrentAppEnabled)
             {
-                this.WebService.ActiveInputParameter = searchString;
+                Settings.ActiveInputParameter = searchString;
                 this.HandleDataUpdateCompleted();
             }
             else
@@ -684,7 +781,7 @@ namespace Pelvedor.Widgets
 
         private void FilterUpdate()
         {
-            if(!WebService.IsJsonSearchOnCurrentAppEnabled())
+            if(!Settings.IsJsonSearchOnCurrentAppEnabled)
                 UpdateFavoriteStatus();
         }
 
@@ -733,29 +830,29 @@ namespace Pelvedor.Widgets
             string labelKey;
 
             // update the toggle button icon
-            btnToggleView.AccessibilityIdentifier = DLControl.FinalizeAccessibilityId(activeView, AccessibilityIdentifierKeys.ButtonId);
+            btnToggleView.AccessibilityIdentifier = DLControl.FinalizeAccessibilityId(activeView, "ToggleViewButton");
             switch (activeView.Type)
             {
                 case DLViewType.Map:
-                    btnToggleView.SetImage(ImageProvider.GetResource("showmap"), UIControlState.Normal);
-                    labelKey = Localizations.ViewModelAccessibility.GoToMapView;
+                    btnToggleView.SetImage(UIImage.FromBundle("showmap"), UIControlState.Normal);
+                    labelKey = "GoToMapView";
                     break;
                 case DLViewType.ListExclusive:
                 case DLViewType.SplitScreen:
-                    btnToggleView.SetImage(ImageProvider.GetResource("showlist"), UIControlState.Normal);
-                    labelKey = Localizations.ViewModelAccessibility.GoToListView;
+                    btnToggleView.SetImage(UIImage.FromBundle("showlist"), UIControlState.Normal);
+                    labelKey = "GoToListView";
                     break;
                 case DLViewType.List:
-                    btnToggleView.SetImage(ImageProvider.GetResource("showlist"), UIControlState.Normal);
-                    labelKey = Localizations.ViewModelAccessibility.GoToListView;
+                    btnToggleView.SetImage(UIImage.FromBundle("showlist"), UIControlState.Normal);
+                    labelKey = "GoToListView";
                     break;
                 case DLViewType.Calendar:
-                    btnToggleView.SetImage(ImageProvider.GetResource("showcalendar"), UIControlState.Normal);
-                    labelKey = Localizations.ViewModelAccessibility.GoToCalendarView;
+                    btnToggleView.SetImage(UIImage.FromBundle("showcalendar"), UIControlState.Normal);
+                    labelKey = "GoToCalendarView";
                     break;
                 case DLViewType.Graph:
-                    btnToggleView.SetImage(ImageProvider.GetResource("showgraph"), UIControlState.Normal);
-                    labelKey = Localizations.ViewModelAccessibility.GoToGraphView;
+                    btnToggleView.SetImage(UIImage.FromBundle("showgraph"), UIControlState.Normal);
+                    labelKey = "GoToGraphView";
                     break;
                 default:
                     labelKey = null;
@@ -763,7 +860,7 @@ namespace Pelvedor.Widgets
             }
             // Types with no matching case, such as cover flow and script, keep the previous image
             // and get no label.
-            btnToggleView.AccessibilityLabel = (labelKey != null ? A11YLabel.GetFromResources(labelKey, false) : null);
+            btnToggleView.AccessibilityLabel = labelKey;
 
 
             // hide everything first
@@ -779,8 +876,25 @@ namespace Pelvedor.Widgets
             // only the active view should be visible now!
             activeView.IsVisible = true;
 
-            InvalidateLayout(); // assume rendering state may have changed
+            View.SetNeedsLayout(); // assume rendering state may have changed
 
+        }
+
+
+        /// <summary>
+        /// Shows the toggle button when there is another view to go to, and stores that view in it.
+        /// </summary>
+        private void UpdateToggleViewButton(bool showToggleButton, DataListView nextView)
+        {
+            if (btnToggleView == null)
+            {
+                return;
+            }
+            if (nextView != null)
+            {
+                btnToggleView.AccessibilityValue = (NSString)nextView;
+            }
+            btnToggleView.Hidden = !showToggleButton || isKeyboardVisible;
         }
 
         private void UpdateToggleViewButton()
@@ -815,18 +929,17 @@ namespace Pelvedor.Widgets
 
         private void CreateMapsControl()
         {
-            var webService = Settings.WebServices.FirstOrDefault(ws => ws.Variant == WebserviceVariant.App);
+            var webService = Settings.WebService;
             if (webService != null)
             {
-                var pinField = Item.GetProperty(MapViewPinFieldProperty);
+                var pinField = Item[MapViewPinFieldProperty];
                 if (!String.IsNullOrEmpty(pinField))
                 {
-                    webService.PinField = pinField;
-                    webService.Script = null;
+                    webService[MapViewPinFieldProperty] = pinField;
                 }
             }
 
-            var mapView = new DLMapControl(this.Settings);
+            var mapView = new DLMapsControl(this.Settings);
 			mapView.SetNavigationController(this.NavigationController);
 			activeViews.Add(mapView);
             views.Add(mapView.Model);
@@ -858,7 +971,7 @@ namespace Pelvedor.Widgets
 
         private void CreateCoverFlowControl()
         {
-            var coverFlowView = new DLCoverFlowControl(this.Settings);
+            var coverFlowView = new DLCoverFlow(this.Settings);
 			coverFlowView.SetNavigationController(this.NavigationController);
 			activeViews.Add(coverFlowView);
             views.Add(coverFlowView.Model);
@@ -883,38 +996,37 @@ namespace Pelvedor.Widgets
             if (headerDef != null)
             {
                 this.headerLayout = new LayoutTemplate();
-                this.headerLayout.EvaluateLayout(headerDef);
+                LayoutManager.Current.Build(this.headerLayout, headerDef, View);
 
                 // The header gets a fixed 45pt height and a centred text row bound to
                 // "__HEADER__", 10pt from the left with 15pt padding, transparent and not
                 // focusable.
-                headerLayout.Height = 45f;
-                headerLayout.BackgroundColor = UIColor.Clear;
+                headerLayout.Root.Frame = new CGRect(headerLayout.Root.Frame.X, headerLayout.Root.Frame.Y, headerLayout.Root.Frame.Width, 45f);
+                headerLayout.Root.BackgroundColor = UIColor.Clear;
 
                 var tvSectionLayout = new LayoutTemplate();
-                var tvSectionLayoutDef = new LayoutDefinition("TextView");
-                tvSectionLayoutDef.SetProperty("binding", "__HEADER__");
+                var tvSectionLayoutDef = new LayoutDefinition(new LayoutDefinitionSettings()) { ui = "TextView" };
+                tvSectionLayoutDef.SetValue("binding", "__HEADER__");
 
-                tvSectionLayoutDef.SetProperty("fontSize", ApplicationSettings.DefaultFontSize.ToString());
-                tvSectionLayoutDef.SetProperty("fontColor", ColorUtil.ColorFromHex(ApplicationSettings.ApplicationDesign.TintColor).ToDecimalString());
-                tvSectionLayoutDef.SetProperty("fontFamily", ApplicationSettings.GetFont(FontRole.Highlight));
-                tvSectionLayoutDef.SetProperty("top.centerv", "header");
-                tvSectionLayoutDef.SetProperty("left", "dim.abs.left");
+                tvSectionLayoutDef.SetValue("fontSize", UIFont.SystemFontSize.ToString());
+                tvSectionLayoutDef.SetValue("fontColor", Theme.NavigationBarTintColor.ToHexString());
+                tvSectionLayoutDef.SetValue("fontFamily", UIFont.BoldSystemFontOfSize(UIFont.SystemFontSize).Name);
+                tvSectionLayoutDef.SetValue("top.centerv", "header");
+                tvSectionLayoutDef.SetValue("left", "dim.abs.left");
 
-                tvSectionLayoutDef.SetProperty("left.offset", "10.0");
-                tvSectionLayoutDef.SetProperty("paddingH", "15.0");
-                tvSectionLayoutDef.SetProperty("bgcolor", "#00000000");
-                tvSectionLayoutDef.SetProperty("focusable", "false");
-                tvSectionLayoutDef.SetProperty("enabled", "false");
+                tvSectionLayoutDef.SetValue("left.offset", "10.0");
+                tvSectionLayoutDef.SetValue("paddingH", "15.0");
+                tvSectionLayoutDef.SetValue("bgcolor", "#00000000");
+                tvSectionLayoutDef.SetValue("focusable", "false");
+                tvSectionLayoutDef.SetValue("enabled", "false");
 
-                tvSectionLayout.EvaluateLayout(tvSectionLayoutDef);
-                headerLayout.LayoutViews.Add(tvSectionLayout);
+                LayoutManager.Current.Build(tvSectionLayout, tvSectionLayoutDef, headerLayout.Root);
             }
 
             if (footerDef != null)
             {
                 this.footerLayout = new LayoutTemplate();
-                this.footerLayout.EvaluateLayout(footerDef);
+                LayoutManager.Current.Build(this.footerLayout, footerDef, View);
             }
         }
 
@@ -958,8 +1070,8 @@ namespace Pelvedor.Widgets
             else
             {
                 emptyView.Text = this.Settings.EmptyText;
-                emptyView.TintColor = ColorUtil.ColorFromHex(ApplicationSettings.ApplicationDesign.TintColor);
-                emptyView.HighlightColor = ColorUtil.ColorFromHex(ApplicationSettings.ApplicationDesign.HighlightColor);
+                emptyView.TintColor = Theme.NavigationBarTintColor;
+                emptyView.HighlightColor = Theme.LinkColor;
             }
 
             emptyView.IsHidden = false;
@@ -972,12 +1084,12 @@ namespace Pelvedor.Widgets
 
             if (!String.IsNullOrEmpty(Settings.SearchPlaceholder))
             {
-                searchBar.SearchPlaceholder = Settings.SearchPlaceholder;
+                searchBar.DefaultSearchText = Settings.SearchPlaceholder;
             }
 
-            if (Environment.ApplicationItem.IsSearchInputFieldsEnabled(Settings.Item))
+            if (DLSettings.IsSearchInputFieldsEnabled(Settings.Item))
             {
-                SetupInputSearch(Settings.WebService, Environment.ApplicationItem.GetSearchInputParameters(Settings.Item));
+                SetupInputSearch(Settings.WebService, DLSettings.GetSearchInputParameters(Settings.Item));
             }
 
             SetSearchbar(searchBar);
@@ -993,25 +1105,25 @@ namespace Pelvedor.Widgets
                 // SetSearchbar installs. That only happens if searchBar was already set by an
                 // earlier setup, since SetupSearchBarInternal calls this before SetSearchbar.
                 searchBar.OnSearch = delegate(string obj) {
-                    webservice.ActiveInputParameter = searchBar.Text;
+                    Settings.ActiveInputParameter = searchBar.InputView?.Text;
                     this.HandleDataUpdateCompleted();
                 };
 
-                if(WebService.IsJsonSearchOnCurrentAppEnabled())
+                if(Settings.IsJsonSearchOnCurrentAppEnabled)
                 {
-                    var liveSearchParametersNames = searchParams.Where(x => x.IsLiveSearchParameter).Select(x => x.ParameterName).ToList(); // does currently not work with dedicated columns, since then there is no search parameter, but multiple fields
+                    var liveSearchParametersNames = searchParams.Where(x => x.IsSearchable).Select(x => x.Name).ToList(); // does currently not work with dedicated columns, since then there is no search parameter, but multiple fields
 
                     if(liveSearchParametersNames.Any())
                     {
                         searchBar.OnFilterContentForSearchText = delegate()
                         {
-                            var searchText = searchBar.Text;
+                            var searchText = searchBar.InputView?.Text;
                             // A request is sent only when the text differs from the last live
                             // search. Empty or blank text is sent as "*".
-                            if (!webservice.HasSameLiveSearchParameters(liveSearchParametersNames, searchText))
+                            if (!String.Equals(Settings.ActiveInputParameter, searchText))
                             {
                                 //follow cipage behaviour and send a &a=*
-                                webservice.ActiveInputParameter = string.IsNullOrWhiteSpace(searchText) ? "*" : searchText;
+                                Settings.ActiveInputParameter = string.IsNullOrWhiteSpace(searchText) ? "*" : searchText;
                                 HandleDataUpdateCompleted();
                             }
                         };
@@ -1026,12 +1138,12 @@ namespace Pelvedor.Widgets
                 foreach (var searchParam in searchParams)
                 {
                     paramExists = false;
-                    if (webservice.CustomParams != null)
+                    if (webservice.InputParameters != null)
                     {
-                        foreach (var cParam in webservice.CustomParams)
+                        foreach (var cParam in webservice.InputParameters)
                         {
-                            if (cParam.Name.Contains(searchParam.ParameterName)
-                                || cParam.Value.Contains(searchParam.ParameterName))
+                            if (cParam.Name.Contains(searchParam.Name)
+                                || Convert.ToString(cParam.Value).Contains(searchParam.Name))
                             {
                                 paramExists = true;
                                 break;
@@ -1040,7 +1152,7 @@ namespace Pelvedor.Widgets
                     }
                     if (!paramExists)
                     {
-                        webservice.AddCustomParam(searchParam.ParameterName, "");
+                        webservice[searchParam.Name] = "";
                     }
                 }
             }
@@ -1074,7 +1186,7 @@ namespace Pelvedor.Widgets
                     btnToggleView = null;
                 }
 
-                DLNoItemView emptyView = this.ViewController.EmptySetView;
+                DLNoItemView emptyView = this.EmptySetView;
                 ObservableCollection<LayoutTemplate> headerLayouts = new ObservableCollection<LayoutTemplate>(new[] { this.Settings.HeaderLayoutTemplate });
 
                 emptyView.SetupWithHeaders(headerLayouts, ((IList<CMSListContent>)Settings.DataSource).FirstOrDefault(), this.Settings.Splitview);
@@ -1104,7 +1216,7 @@ namespace Pelvedor.Widgets
                 // Layout is invalidated only when the mode actually changes.
                 if (value == masterMode) return;
                 masterMode = value;
-                base.View.InvalidateLayout();
+                base.View.SetNeedsLayout();
 
             }
         }
@@ -1115,9 +1227,9 @@ namespace Pelvedor.Widgets
 
         internal static void SetupIndexing(DLDataContainer dataContainer, ApplicationItem applicationItem)
         {
-            String groupFieldTitle = ApplicationItem.GetGroupFieldTitle(applicationItem);
-            String indexField = ApplicationItem.GetIndexField(applicationItem);
-            String distinctField = ApplicationItem.GetDistinctField(applicationItem);
+            String groupFieldTitle = DLSettings.GetGroupFieldTitle(applicationItem);
+            String indexField = DLSettings.GetIndexField(applicationItem);
+            String distinctField = DLSettings.GetDistinctField(applicationItem);
 
             // Only one grouping applies, in this priority order: group title (non-empty "Field_"
             // values), first letter of the index field upper-cased (for example "apple" goes under
@@ -1125,23 +1237,23 @@ namespace Pelvedor.Widgets
             if (!String.IsNullOrEmpty(groupFieldTitle))
             {
                 Func<CMSListContent, bool> byColumnFunc = ItemMatchingField<String>("Field_" + groupFieldTitle, value => !String.IsNullOrEmpty(value));
-                dataContainer.GroupBy(byColumnFunc, item => (String)item.GetProperty("Field_" + groupFieldTitle));
+                dataContainer.GroupBy(byColumnFunc, item => (String)item["Field_" + groupFieldTitle]);
             }
             else if (!String.IsNullOrEmpty(indexField))
             {
                 Func<CMSListContent, bool> byColumnFunc = ItemMatchingField<Char>(indexField, value => true);
-                dataContainer.GroupBy(byColumnFunc, item => Char.ToUpper(((String)item.GetProperty(indexField)).FirstOrDefault()));
+                dataContainer.GroupBy(byColumnFunc, item => Char.ToUpper(((String)item[indexField]).FirstOrDefault()));
             }
             else if (!String.IsNullOrEmpty(distinctField))
             {
                 Func<CMSListContent, bool> byColumnFunc = ItemMatchingField<String>(distinctField, value => true);
-                dataContainer.GroupBy(byColumnFunc, item => (String)item.GetProperty(distinctField));
+                dataContainer.GroupBy(byColumnFunc, item => (String)item[distinctField]);
             }
         }
 
         internal static void SetupSorting(DLDataContainer dataContainer, ApplicationItem applicationItem)
         {
-            String sortField = ApplicationItem.GetSortField(applicationItem);
+            String sortField = DLSettings.GetSortField(applicationItem);
 
             if (sortField != null)
             {
@@ -1150,7 +1262,7 @@ namespace Pelvedor.Widgets
                 bool shouldSortDescending = sortField.StartsWith("-", StringComparison.Ordinal);
                 int startOfColumnName = shouldSortDescending ? 1 : 0;
                 String columnToSortOn = sortField.Substring(startOfColumnName);
-                dataContainer.OrderBy(item => item.GetProperty(columnToSortOn), shouldSortDescending);
+                dataContainer.OrderBy(item => item[columnToSortOn], shouldSortDescending);
             }
         }
 
@@ -1167,7 +1279,7 @@ namespace Pelvedor.Widgets
             // A null or empty value leaves any existing filter argument unchanged.
             if (!String.IsNullOrEmpty(value))
             {
-                item.ApplicationArguments["filter"] = value;
+                item.Arguments["filter"] = value;
             }
         }
 
@@ -1178,15 +1290,11 @@ namespace Pelvedor.Widgets
                 var appItem = (ApplicationItem) item;
                 // An application item is opened with its own arguments. A list record is resolved
                 // to an item first, and its arguments are built from it.
-                HandleItemSelected(null, appItem.ApplicationArguments, true);
+                ShowChild(appItem, true);
             }
             else 
             {
-                IManageableItem manageable = CMSListContent.AsManageable((CMSListContent) item, this.Settings);
-                IApplicationItemResolverService appItemResolver = IoC.ServiceLocator.Get<IApplicationItemResolverService>();
-                ApplicationItem applicationItem = appItemResolver.ResolveApplicationItem(manageable);
                 ArgumentStore args = new ArgumentStore();
-                ListContentHelper.ApplyArguments(ref args, manageable, applicationItem);
 
                 HandleItemSelected(item as CMSListContent, args, true);
             }

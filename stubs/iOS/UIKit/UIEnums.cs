@@ -146,6 +146,11 @@ namespace UIKit
 		WhiteLarge, White, Gray,
 	}
 
+	public enum UIProgressViewStyle : long
+	{
+		Default, Bar,
+	}
+
 	public enum UIBarButtonSystemItem : long
 	{
 		Done, Cancel, Edit, Save, Add, FlexibleSpace, FixedSpace, Compose, Reply, Action, Organize, Bookmarks, Search, Refresh, Stop, Camera, Trash, Play, Pause, Rewind, FastForward, Undo, Redo, PageCurl,

@@ -121,6 +121,7 @@ namespace UIKit
 		public virtual bool TranslatesAutoresizingMaskIntoConstraints { get; set; } = true;
 		public virtual string AccessibilityIdentifier { get; set; }
 		public virtual string AccessibilityLabel { get; set; }
+		public virtual string AccessibilityValue { get; set; }
 		public virtual bool IsAccessibilityElement { get; set; }
 		public virtual UIView Superview { get; private set; }
 
@@ -344,6 +345,7 @@ namespace UIKit
 			Frame = new CGRect (Frame.X, Frame.Y, s.Width, s.Height);
 		}
 		public virtual CGSize IntrinsicContentSize => new CGSize (-1, -1);
+		public virtual void InvalidateIntrinsicContentSize () => SetNeedsLayout ();
 
 		/// <summary>This view's origin in the coordinates of its window (or of its topmost superview).</summary>
 		CGPoint OriginInRoot ()

@@ -9,6 +9,10 @@ namespace WebKit
 {
 	public class WKWebViewConfiguration : NSObject
 	{
+		readonly System.Collections.Generic.Dictionary<string, IWKUrlSchemeHandler> schemeHandlers = new System.Collections.Generic.Dictionary<string, IWKUrlSchemeHandler> ();
+
+		public virtual void SetUrlSchemeHandler (IWKUrlSchemeHandler urlSchemeHandler, string urlScheme) => schemeHandlers [urlScheme] = urlSchemeHandler;
+		public virtual IWKUrlSchemeHandler GetUrlSchemeHandler (string urlScheme) => schemeHandlers.TryGetValue (urlScheme, out var handler) ? handler : null;
 	}
 
 	public class WKWebView : UIView
@@ -24,11 +28,16 @@ namespace WebKit
 		public virtual UIScrollView ScrollView { get; }
 		public virtual bool IsLoading { get; private set; }
 		public virtual NSUrl Url { get; private set; }
+		public virtual string Title { get; private set; }
+		public virtual WKNavigationDelegate NavigationDelegate { get; set; }
+		public virtual WKUIDelegate UIDelegate { get; set; }
 
 		public virtual WKNavigation LoadHtmlString (string htmlString, NSUrl baseUrl)
 		{
 			Url = baseUrl;
-			return new WKNavigation ();
+			var navigation = new WKNavigation ();
+			NavigationDelegate?.DidFinishNavigation (this, navigation);
+			return navigation;
 		}
 
 		public virtual WKNavigation LoadRequest (NSUrlRequest request)
@@ -41,6 +50,55 @@ namespace WebKit
 	}
 
 	public class WKNavigation : NSObject
+	{
+	}
+
+	public enum WKNavigationType : long
+	{
+		LinkActivated = 0,
+		FormSubmitted = 1,
+		BackForward = 2,
+		Reload = 3,
+		FormResubmitted = 4,
+		Other = -1
+	}
+
+	public enum WKNavigationActionPolicy : long
+	{
+		Cancel = 0,
+		Allow = 1
+	}
+
+	public class WKFrameInfo : NSObject
+	{
+		public virtual bool MainFrame { get; set; } = true;
+		public virtual NSUrlRequest Request { get; set; }
+	}
+
+	public class WKNavigationAction : NSObject
+	{
+		public virtual WKNavigationType NavigationType { get; set; } = WKNavigationType.Other;
+		public virtual NSUrlRequest Request { get; set; }
+		public virtual WKFrameInfo SourceFrame { get; set; }
+		public virtual WKFrameInfo TargetFrame { get; set; }
+	}
+
+	public class WKNavigationDelegate : NSObject
+	{
+		public virtual void DecidePolicy (WKWebView webView, WKNavigationAction navigationAction, Action<WKNavigationActionPolicy> decisionHandler) => decisionHandler (WKNavigationActionPolicy.Allow);
+		public virtual void DidStartProvisionalNavigation (WKWebView webView, WKNavigation navigation) { }
+		public virtual void DidFinishNavigation (WKWebView webView, WKNavigation navigation) { }
+		public virtual void DidFailNavigation (WKWebView webView, WKNavigation navigation, NSError error) { }
+	}
+
+	public class WKUIDelegate : NSObject
+	{
+		public virtual void RunJavaScriptAlertPanel (WKWebView webView, string message, WKFrameInfo frame, Action completionHandler) => completionHandler ();
+		public virtual void RunJavaScriptConfirmPanel (WKWebView webView, string message, WKFrameInfo frame, Action<bool> completionHandler) => completionHandler (false);
+		public virtual void RunJavaScriptTextInputPanel (WKWebView webView, string prompt, string defaultText, WKFrameInfo frame, Action<string> completionHandler) => completionHandler (null);
+	}
+
+	public interface IWKUrlSchemeHandler
 	{
 	}
 }

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using UIKit;
-using MultiFormHtmlExtractionExample;
 using Pelvedor.DataModel;
 using Foundation;
 
@@ -29,7 +28,10 @@ namespace Pelvedor.Widgets.DataList
         /// <summary>
         /// Should clear all fields and views of DLControl in order for garbage collector to release it.
         /// </summary>
-        internal abstract void CleanUp();
+        internal virtual void CleanUp()
+        {
+            navigationController = null;
+        }
 
 
         internal DLControl() : base() { }
@@ -46,6 +48,14 @@ namespace Pelvedor.Widgets.DataList
             SetDataContainer(dataContainer);
         }
         internal DLControl(IntPtr ptr) : base(ptr) { }
+        /// <summary>
+        /// Made from the list's settings; the rows come in later through DataSource.
+        /// </summary>
+        internal DLControl(DLSettings settings) : base()
+        {
+            this.settings = settings;
+            SetDataContainer(new DLDataContainer());
+        }
 
         IEnumerable<IGrouping<string, CMSListContent>> activeData;
 
@@ -54,7 +64,10 @@ namespace Pelvedor.Widgets.DataList
         /// </summary>
         protected IEnumerable<IGrouping<string, CMSListContent>> ActiveData
         {
-            // Write-only; subclasses take the data through HandleDataChanged.
+            get
+            {
+                return activeData;
+            }
             set
             {
                 activeData = value;
@@ -136,5 +149,111 @@ namespace Pelvedor.Widgets.DataList
         {
         }
 
+
+        DLSettings settings;
+        UINavigationController navigationController;
+        DataListView model;
+
+        internal DLViewType Type
+        {
+            get { return DataListView.FromName(ViewType).Type; }
+        }
+
+        /// <summary>
+        /// The model of this control in the list's views.
+        /// </summary>
+        internal DataListView Model
+        {
+            get
+            {
+                if (model == null)
+                    model = DataListView.FromType(Type);
+                return model;
+            }
+        }
+
+        internal bool IsVisible
+        {
+            get { return !Hidden; }
+            set { Hidden = !value; }
+        }
+
+        internal UIView View
+        {
+            get { return this; }
+        }
+
+        internal DLControl ViewController
+        {
+            get { return this; }
+        }
+
+        internal UINavigationController NavigationController
+        {
+            get { return navigationController; }
+        }
+
+        internal void SetNavigationController(UINavigationController navigationController)
+        {
+            this.navigationController = navigationController;
+        }
+
+        /// <summary>
+        /// Setting it binds the settings' rows, as one group, to the control.
+        /// </summary>
+        internal DLSettings DataSource
+        {
+            get { return settings; }
+            set
+            {
+                settings = value;
+                ReloadData();
+            }
+        }
+
+        internal virtual bool IsEmpty
+        {
+            get { return settings == null || settings.Data == null || settings.Data.Count == 0; }
+        }
+
+        internal virtual bool AutoPopSubController
+        {
+            get { return false; }
+        }
+
+        DLNoItemView emptySetView;
+
+        /// <summary>
+        /// The view shown when there are no rows, made on first use.
+        /// </summary>
+        internal DLNoItemView EmptySetView
+        {
+            get
+            {
+                if (emptySetView == null)
+                {
+                    emptySetView = new DLNoItemView(Bounds);
+                    emptySetView.IsHidden = true;
+                    AddSubview(emptySetView);
+                }
+                return emptySetView;
+            }
+        }
+
+        internal virtual void ReloadData()
+        {
+            if (settings == null || settings.Data == null)
+            {
+                NotifyDataChanged();
+                return;
+            }
+            var group = new DLDataContainer.DLGrouping(settings.VisibleData) { Key = String.Empty };
+            NotifyDataChanged(new IGrouping<string, CMSListContent>[] { group });
+        }
+
+        internal static string FinalizeAccessibilityId(DLControl control, string key)
+        {
+            return control == null ? key : control.Type + "_" + key;
+        }
     }
 }

@@ -24,9 +24,9 @@ namespace Pelvedor.Widgets.DataList
 		private UILabel albumLabel;
 		private UIImage defaultImage;
 		
-		internal override DataListView ViewType
+		internal override Environment.DataListView ViewType
 		{
-			get { return DataListView.CoverFlow; }
+			get { return Environment.DataListView.CoverFlow; }
 		}
 
 		protected override void Initialize()
@@ -90,6 +90,11 @@ namespace Pelvedor.Widgets.DataList
 		}
 
 		#region Constructors
+
+		internal DLCoverFlow(DLSettings settings)
+			: base(settings)
+		{
+		}
 
 		public DLCoverFlow()
 		{

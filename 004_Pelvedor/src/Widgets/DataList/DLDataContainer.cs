@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Pelvedor.DataModel;
-using Pelvedor.Helpers.Uri;
 using System.Collections.ObjectModel;
-using Pelvedor.ActionScript;
-using Pelvedor.Util;
 
 namespace Pelvedor.Widgets.DataList
 {
@@ -36,7 +33,7 @@ namespace Pelvedor.Widgets.DataList
 			get
 			{
 				// A list id of 0 marks static data, which cannot be reloaded from the server.
-				if (cmsList == null || CMSList.CmsListId == 0)
+				if (cmsList == null || CMSList.Count == 0)
 					// static data
 					return false;
 
@@ -70,7 +67,7 @@ namespace Pelvedor.Widgets.DataList
 			{
 				// Setting the same filter again leaves the cache intact; only a changed value
 				// clears it.
-				if (searchFilter == value)
+				if (ReferenceEquals(searchFilter, value))
 					return;
 
 				searchFilter = value;
@@ -197,7 +194,7 @@ namespace Pelvedor.Widgets.DataList
 			// reported as already complete.
 			if (forceRefresh || cmsList == null)
 			{
-				OnUpdate(); // forcefully update (make async to be able to submit results with DidStartUpdating, DidStartParsing etc.)
+				OnUpdate(forceRefresh); // forcefully update (make async to be able to submit results with DidStartUpdating, DidStartParsing etc.)
 				return;
 			}
 
@@ -245,6 +242,145 @@ namespace Pelvedor.Widgets.DataList
 			void CalculateHash()
 			{
 			}
+		}
+
+		AMWebservice webService;
+
+		internal DLDataContainer(AMWebservice webService, ApplicationItem applicationItem)
+		{
+			this.webService = webService;
+			this.applicationItem = applicationItem;
+		}
+
+		bool isUpdating;
+
+		public object Result
+		{
+			get { return UnGroupedResult; }
+		}
+
+		public bool IsUpdateRequired
+		{
+			get { return UnGroupedResult == null; }
+		}
+
+		public bool IsSwitchingDataSource
+		{
+			get { return isUpdating; }
+		}
+
+		public void BindValues()
+		{
+		}
+
+		public void MapValues()
+		{
+		}
+
+		/// <summary>
+		/// Loads the rows again: from the CMS list when one is set, else from the application
+		/// item's lists and children.
+		/// </summary>
+		void OnUpdate(bool forceRefresh = false)
+		{
+			isUpdating = true;
+			try
+			{
+				DidStartUpdating?.Invoke();
+				IList<CMSListContent> rows = cmsList != null
+					? (IList<CMSListContent>)cmsList.ToList()
+					: (applicationItem != null ? DLSettings.LoadData(applicationItem) : new List<CMSListContent>());
+				DidStartParsing?.Invoke();
+				UnGroupedResult = ApplyOrdering(rows.Where(r => filterExpression == null || filterExpression(r))).ToList();
+				cachedFilters = null;
+			}
+			catch (Exception ex)
+			{
+				isUpdating = false;
+				UpdateFailed?.Invoke(this, new UnhandledExceptionEventArgs(ex, false));
+				return;
+			}
+			isUpdating = false;
+			UpdateCompleted?.Invoke(this, EventArgs.Empty);
+		}
+
+		Func<CMSListContent, object> orderBy;
+		bool orderDescending;
+
+		IEnumerable<CMSListContent> ApplyOrdering(IEnumerable<CMSListContent> rows)
+		{
+			if (orderBy == null)
+				return rows;
+			return orderDescending ? rows.OrderByDescending(orderBy) : rows.OrderBy(orderBy);
+		}
+
+		internal void OrderBy(Func<CMSListContent, object> keySelector, bool descending)
+		{
+			orderBy = keySelector;
+			orderDescending = descending;
+			cachedFilters = null;
+		}
+
+		internal void GroupBy<TKey>(Func<CMSListContent, bool> filter, Func<CMSListContent, TKey> keySelector)
+		{
+			AdditionalFilter = filter;
+			GroupByExpression = item => Convert.ToString(keySelector(item));
+		}
+
+		internal void ResetSortOptions()
+		{
+			orderBy = null;
+			orderDescending = false;
+			sortFields = null;
+			cachedFilters = null;
+		}
+
+		internal void ResetIndexOptions()
+		{
+			groupByExpression = null;
+			distinctField = null;
+			cachedFilters = null;
+		}
+
+		internal IList<CMSListContent> ObjectList
+		{
+			get { return UnGroupedResult; }
+		}
+
+		internal int Count
+		{
+			get { return UnGroupedResult == null ? 0 : UnGroupedResult.Count; }
+		}
+
+		internal IEnumerable<object> DataForColumn(string column)
+		{
+			if (UnGroupedResult == null)
+				return Enumerable.Empty<object>();
+			return UnGroupedResult.Select(r => r[column]);
+		}
+
+		internal void HandleViewDidStart()
+		{
+			if (IsUpdateRequired)
+				Update();
+		}
+
+		/// <summary>
+		/// Drops the listeners of the update events; the rows are kept.
+		/// </summary>
+		internal void CloseStreams()
+		{
+			UpdateCompleted = null;
+			UpdateFailed = null;
+			DidStartParsing = null;
+			DidStartUpdating = null;
+		}
+
+		internal void Dispose()
+		{
+			CloseStreams();
+			UnGroupedResult = null;
+			cachedFilters = null;
 		}
 	}
 }

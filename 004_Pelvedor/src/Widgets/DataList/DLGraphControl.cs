@@ -50,6 +50,11 @@ namespace Pelvedor.Widgets.DataList
 
 		#region Constructors
 
+		internal DLGraphControl(DLSettings settings)
+			: base(settings)
+		{
+		}
+
 		internal DLGraphControl()
 		{
 		}

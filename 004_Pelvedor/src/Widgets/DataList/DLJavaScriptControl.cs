@@ -4,11 +4,9 @@ using System.Json;
 using Foundation;
 using UIKit;
 using CoreGraphics;
-using AssetsLibrary;
 
 using Pelvedor.DataModel;
-using Pelvedor.ViewControllers;
-using Pelvedor.Environment;
+using System.Linq;
 
 namespace Pelvedor.Widgets.DataList
 {
@@ -17,12 +15,32 @@ namespace Pelvedor.Widgets.DataList
 		private WidgetBase javaScriptView;
 		private ApplicationItem javaScriptApplicationItem;
 
-		internal override DataListView ViewType
+		internal override Environment.DataListView ViewType
 		{
-			get { return DataListView.JavaScript; }
+			get { return Environment.DataListView.JavaScript; }
 		}
 
+		/// <summary>
+		/// True when the script screen could not be made; such a control is left out of the list.
+		/// </summary>
+		internal bool HasError
+		{
+			get { return javaScriptView == null; }
+		}
+
+		/// <summary>
+		/// The row the script is given.
+		/// </summary>
+		internal int SelectedIndex { get; set; }
+
+		internal const string JavaScriptItemId = "686391D1-93E3-4394-9889-BA33855B2DB7";
+
 		#region Constructors
+
+		internal DLJavaScriptControl(DLSettings settings)
+			: base(settings)
+		{
+		}
 
 		internal DLJavaScriptControl()
 		{
@@ -67,22 +85,26 @@ namespace Pelvedor.Widgets.DataList
 		protected override void SetupControl()
 		{			
 			// Setup a new NavigationController and JavaScriptNavigationController:
-			javaScriptApplicationItem = ApplicationInfo.ItemForId("686391D1-93E3-4394-9889-BA33855B2DB7");
+			javaScriptApplicationItem = ApplicationInfo.Current?.Items?.FirstOrDefault(i => String.Equals(i.Id.ToString(), JavaScriptItemId, StringComparison.OrdinalIgnoreCase));
+			if (javaScriptApplicationItem == null)
+				return;
 
-			CustomJSViewController controller = (CustomJSViewController)WidgetFactory.MakeWidget(typeof (CustomJSViewController), javaScriptApplicationItem);
+			CustomJSViewController controller = javaScriptApplicationItem.LoadViewController() as CustomJSViewController;
+			if (controller == null)
+				return;
 			javaScriptView = controller;
 			
 			// This taken from CustomJSViewController.StartWidget
 			JsonObject parameters = new JsonObject();
 			
 			// These are the mandatory defaults:
-			parameters["orientation"] = ApplicationInfo.CurrentOrientation;
+			parameters["orientation"] = UIApplication.SharedApplication.StatusBarOrientation.ToString();
 			// safe_top is the combined height of the navigation bar and status bar, so content
 			// starts below both.
-			parameters["safe_top"] = ViewControllerLayout.NavBarHeight() + ViewControllerLayout.StatusBarHeight();
+			parameters["safe_top"] = (double)((NavigationController != null ? NavigationController.NavigationBar.Frame.Height : 44) + UIApplication.SharedApplication.StatusBarFrame.Height);
 			parameters["made_direct"] = true;
-			parameters["width"] = View.Frame.Width;
-			parameters["height"] = View.Frame.Height;
+			parameters["width"] = (double)View.Frame.Width;
+			parameters["height"] = (double)View.Frame.Height;
 
 			controller.Params = parameters;
 			
@@ -100,7 +122,7 @@ namespace Pelvedor.Widgets.DataList
 		{
 			// Only the item at SelectedIndex is sent to the script; a null item leaves the
 			// script's data unchanged.
-			CMSListContent item = DataContainer[SelectedIndex];
+			CMSListContent item = DataContainer.ObjectList != null && SelectedIndex >= 0 && SelectedIndex < DataContainer.ObjectList.Count ? DataContainer.ObjectList[SelectedIndex] : null;
 
 			if (item == null)
 				return;
@@ -124,7 +146,7 @@ namespace Pelvedor.Widgets.DataList
 			{
 				dynamic host = ((CustomJSViewController)javaScriptView).javaScriptHost;
 
-				host["inputData"] = item.DataRepresentation;
+				host["inputData"] = DataRepresentationOf(item);
 				host["inputDataIsValid"] = true;
 
 				// item_id is copied into the custom params only when the input data has that
@@ -138,6 +160,19 @@ namespace Pelvedor.Widgets.DataList
 				// new values.
 				host.globals.CallFunction("sendMessage", "didUpdateInputData");
 			}
+		}
+
+
+		/// <summary>
+		/// The row as a JSON object: its name, description and extra fields.
+		/// </summary>
+		static JsonObject DataRepresentationOf(CMSListContent item)
+		{
+			var data = new JsonObject();
+			data["name"] = item.Name;
+			data["description"] = item.Description;
+			data["item_id"] = item.Id.ToString();
+			return data;
 		}
 
 		private void ReloadJavaScriptControl()

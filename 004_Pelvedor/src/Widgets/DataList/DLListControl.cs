@@ -1,22 +1,11 @@
-using Pelvedor.Common.Extensions;
-using Pelvedor.PaperFoldGallery.IOS.Controls;
-using Pelvedor.PaperFoldGallery.IOS.Models;
 using CoreGraphics;
 using Foundation;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using UIKit;
-using TwoDWallet.DataManagers;
-using TwoDWallet.Environment;
-using TwoDWallet.Items.Context;
-using TwoDWallet.Styling;
-using Pelvedor.PaperFoldGallery.IOS.Controls.Shapes;
 using ObjCRuntime;
 using Pelvedor.Controls;
-using TwoDWallet.Util;
-using TwoDWallet.Controls;
-using Pelvedor.Common.Linq.Expressions;
 using System.Threading;
 
 namespace Pelvedor.Widgets.DataList {
@@ -56,8 +45,24 @@ namespace Pelvedor.Widgets.DataList {
 
 		public UIView TopImage {
 			set {
+				topImage = value;
+				UpdateTopImage ();
 			}
 		}
+
+		/// <summary>
+		/// The top image, when there is one, heads the table.
+		/// </summary>
+		void UpdateTopImage ()
+		{
+			if (topImage != null)
+				TableViewHeader = topImage;
+		}
+
+		/// <summary>
+		/// The list has no size of its own: it fills its container.
+		/// </summary>
+		public System.Drawing.AMSize? DeclaredSize => null;
 
 		public UIView HeaderView {
 			set {
@@ -67,6 +72,11 @@ namespace Pelvedor.Widgets.DataList {
 		internal override Func<System.Threading.Tasks.Task> CreatePullToRefreshTask {
 			set {
 			}
+		}
+
+		internal DLListControl (DLSettings settings)
+			: base (settings)
+		{
 		}
 
 		internal DLListControl ()
@@ -135,7 +145,80 @@ namespace Pelvedor.Widgets.DataList {
 			
 		internal virtual void SetupTableViewSource ()
 		{
+			// One flat list of the active data's groups, shown in the control's table.
+			var rows = new List<CMSListContent> ();
+			if (ActiveData != null) {
+				foreach (var group in ActiveData)
+					rows.AddRange (group);
+			}
+			var source = new DLListTableViewSource (rows, DrawCell);
+			source.OnSelect = (item, indexPath) => {
+				DidSelectRow (item, indexPath);
+				ItemSelected?.Invoke (item);
+			};
+			usedTableViewSource = source;
+			tableViewSource = source;
+			TableView.Source = source;
+			TableView.ReloadData ();
+			if (rows.Count == 0)
+				ShowEmptyView ();
+			else
+				HideEmptyView ();
+		}
 
+		UITableView tableView;
+
+		/// <summary>
+		/// The table of the rows, made on first use to fill the control.
+		/// </summary>
+		internal UITableView TableView {
+			get {
+				if (tableView == null) {
+					tableView = new UITableView (Bounds, UITableViewStyle.Plain);
+					tableView.AutoresizingMask = UIViewAutoresizing.FlexibleDimensions;
+					AddSubview (tableView);
+				}
+				return tableView;
+			}
+		}
+
+		internal bool ShowScrollBar {
+			set { TableView.ShowsVerticalScrollIndicator = value; }
+		}
+
+		internal UIView TableViewHeader {
+			set { TableView.TableHeaderView = value; }
+		}
+
+		void DidScroll ()
+		{
+			TableView.SetNeedsLayout ();
+		}
+
+		void RemoveEmptyView ()
+		{
+			if (emptyView != null) {
+				emptyView.RemoveFromSuperview ();
+				emptyView = null;
+			}
+		}
+
+		int IndexOf (CMSListContent item)
+		{
+			return usedTableViewSource is DLListTableViewSource ? ((DLListTableViewSource)usedTableViewSource).IndexOf (item) : -1;
+		}
+
+		void SelectRow (NSIndexPath index)
+		{
+			if (index.Row >= 0)
+				TableView.SelectRow (index, false, UITableViewScrollPosition.None);
+		}
+
+		void DeselectRows ()
+		{
+			var selected = TableView.IndexPathForSelectedRow;
+			if (selected != null)
+				TableView.DeselectRow (selected, false);
 		}
 
 		void UpdateForColumnChange ()
@@ -169,6 +252,7 @@ namespace Pelvedor.Widgets.DataList {
 		string emptyViewText;
 		internal string EmptyViewText {
 			set {
+				emptyViewText = value;
 			}
 		}
 
@@ -192,22 +276,23 @@ namespace Pelvedor.Widgets.DataList {
 
 		protected virtual void ShowEmptyView ()
 		{
-			
+			EmptySetView.Text = emptyViewText;
+			EmptySetView.IsHidden = false;
+			BringSubviewToFront (EmptySetView);
 		}
 
 		protected virtual void HideEmptyView ()
 		{
-			
+			EmptySetView.IsHidden = true;
 		}
 
 		protected override void SetupControl ()
 		{
 			ShowScrollBar = false;
 
-			// The first top-level view of the "Header" nib becomes the table header.
-			var header = UINib.FromName ("Header", null).Instantiate (null, null) [0] as UIView;
-			// The header is stretched to the full screen width and keeps the height it has in the
-			// nib.
+			// The table header starts as an empty view; SetTableViewHeader and the top image fill it.
+			var header = new UIView ();
+			// The header is stretched to the full screen width and keeps its own height.
 			header.Frame = new CGRect (header.Frame.Location, new CGSize (UIScreen.MainScreen.Bounds.Width, header.Frame.Height));
 			TableViewHeader = header;
 		}
@@ -221,7 +306,25 @@ namespace Pelvedor.Widgets.DataList {
 			DidScroll ();
 
 			// The top image is updated last, after the source has been rebuilt for the new data.
-			UpdateTopImage (viewLevel);
+			UpdateTopImage ();
+		}
+
+
+		/// <summary>
+		/// True when the control's navigation is the master side of a split view: its
+		/// navigation controller sits in another container.
+		/// </summary>
+		bool IsMemberOfMasterNavigation {
+			get { return NavigationController != null && NavigationController.ParentViewController != null; }
+		}
+
+		/// <summary>
+		/// Opens the record as the detail of the list and returns the screen that shows it.
+		/// </summary>
+		UIViewController ShowDetailPage (CMSListContent item)
+		{
+			ItemSelected?.Invoke (item);
+			return NavigationController?.TopViewController;
 		}
 
 		void SelectDetail ()
@@ -231,63 +334,63 @@ namespace Pelvedor.Widgets.DataList {
 			if (DataContainer.ObjectList == null || DataContainer.ObjectList.Count == 0) {
 				return;
 			}
-			ISplitDetail detail = null;
+			UIViewController detail = null;
 			// if not Master Navigation, select first item and we are done
-			if (!App.GetOwningViewController (this).NavigationController.IsMemberOfMasterNavigation ()) {
+			if (!IsMemberOfMasterNavigation) {
 				// The Featured view type looks up the featured-items navigation controller and
 				// every other view type looks up the list one. Detail is only driven when that
 				// controller's top view controller is a list controller.
-				if (!(MainViewController.GetViewController (ViewType == Environment.DataListView.Featured ? FeaturedItemsListView.NavigationControllerTag : ListView.NavigationControllerTag).TopViewController is IBaseListViewController)) {
+				if (!(NavigationController.TopViewController is IBaseListViewController)) {
 					return;
 				}
-				if (MainViewController.GetViewController (ViewType == Environment.DataListView.Featured ? FeaturedItemsListView.NavigationControllerTag : ListView.NavigationControllerTag).TopViewController is IBaseListViewController && (MainViewController.GetViewController (ViewType == Environment.DataListView.Featured ? FeaturedItemsListView.NavigationControllerTag : ListView.NavigationControllerTag).TopViewController as IBaseListViewController).CurrentView == this) {
-					if (iPad) {
+				if (NavigationController.TopViewController is IBaseListViewController && (NavigationController.TopViewController as IBaseListViewController).CurrentView == this) {
+					if (UIDevice.CurrentDevice.UserInterfaceIdiom == UIUserInterfaceIdiom.Pad) {
 						if (detail as UIViewController == null || UIInterfaceOrientation.Portrait == UIApplication.SharedApplication.StatusBarOrientation || UIInterfaceOrientation.PortraitUpsideDown == UIApplication.SharedApplication.StatusBarOrientation) {
 							if (detail as UIViewController == null || UIInterfaceOrientation.Portrait == UIApplication.SharedApplication.StatusBarOrientation || UIInterfaceOrientation.PortraitUpsideDown == UIApplication.SharedApplication.StatusBarOrientation) {
 								if (detail as UIViewController == null || UIInterfaceOrientation.Portrait == UIApplication.SharedApplication.StatusBarOrientation || UIInterfaceOrientation.PortraitUpsideDown == UIApplication.SharedApplication.StatusBarOrientation) {
 									return;
-								} else if ((MainViewController.GetViewController (ViewType == Environment.DataListView.Featured ? FeaturedItemsListView.NavigationControllerTag : ListView.NavigationControllerTag).TopViewController as UIViewController).PresentedViewController != null) {
+								} else if ((NavigationController.TopViewController as UIViewController).PresentedViewController != null) {
 									return;
 								}
-							} else if ((MainViewController.GetViewController (ViewType == Environment.DataListView.Featured ? FeaturedItemsListView.NavigationControllerTag : ListView.NavigationControllerTag).TopViewController as UIViewController).PresentedViewController != null) {
+							} else if ((NavigationController.TopViewController as UIViewController).PresentedViewController != null) {
 								return;
 							}
-						} else if ((MainViewController.GetViewController (ViewType == Environment.DataListView.Featured ? FeaturedItemsListView.NavigationControllerTag : ListView.NavigationControllerTag).TopViewController as UIViewController).PresentedViewController != null) {
+						} else if ((NavigationController.TopViewController as UIViewController).PresentedViewController != null) {
 							return;
 						}
 					}
 					// When the split view reports a top list index, that item is shown. Otherwise
 					// the first item is shown.
-					var firstIndex = App.GetSplitView (this).GetTopListIndexer ();
-					var firstItem = firstIndex == null ? DataContainer.ObjectList [0] : usedTableViewSource.ItemForIndex (firstIndex);
-					detail = App.GetSplitView (this).ShowDetailPage (firstItem);
+					var firstIndex = TableView.IndexPathForSelectedRow;
+					var firstItem = firstIndex == null ? DataContainer.ObjectList [0] : ((DLListTableViewSource)usedTableViewSource).ItemForIndex (firstIndex);
+					detail = ShowDetailPage (firstItem);
 					// Only the fallback item is selected here, so a selection that came from the
 					// split view's own index is left as it is.
 					if (firstIndex == null) {
-						usedTableViewSource.SelectItem (firstItem);
+						SelectItem (firstItem);
 					}
 					if (detail as UIViewController == null || UIInterfaceOrientation.Portrait == UIApplication.SharedApplication.StatusBarOrientation || UIInterfaceOrientation.PortraitUpsideDown == UIApplication.SharedApplication.StatusBarOrientation) {
 					} else {
 						return;
 					}
 				} else {
-					if (MainViewController.GetViewController (ViewType == Environment.DataListView.Featured ? FeaturedItemsListView.NavigationControllerTag : ListView.NavigationControllerTag).TopViewController is IBaseListViewController == false) {
+					if (NavigationController.TopViewController is IBaseListViewController == false) {
 						return;
 					}
 				}
 			}
 
-			if (MainViewController.GetViewController (ViewType == Environment.DataListView.Featured ? FeaturedItemsListView.NavigationControllerTag : ListView.NavigationControllerTag).TopViewController is IBaseListViewController && (MainViewController.GetViewController (ViewType == Environment.DataListView.Featured ? FeaturedItemsListView.NavigationControllerTag : ListView.NavigationControllerTag).TopViewController as IBaseListViewController).CurrentView == this) {
+			if (NavigationController.TopViewController is IBaseListViewController && (NavigationController.TopViewController as IBaseListViewController).CurrentView == this) {
 				// This read is in range because of the empty-list check at the top of the method.
 				var item = DataContainer.ObjectList [0];
-				detail = App.GetSplitView (this).ShowDetailPage (item);
+				detail = ShowDetailPage (item);
 				SelectItem (item);
 				if (detail as UIViewController == null || UIInterfaceOrientation.Portrait == UIApplication.SharedApplication.StatusBarOrientation || UIInterfaceOrientation.PortraitUpsideDown == UIApplication.SharedApplication.StatusBarOrientation) {
 				} else {
 					return;
 				}
 			} else {
-				if (MainViewController.GetViewController (ViewType == Environment.DataListView.Featured ? FeaturedItemsListView.NavigationControllerTag : ListView.NavigationControllerTag).TopViewController is IBaseListViewController == false) {
+				if (NavigationController.TopViewController is IBaseListViewController == false) {
 					return;
 				}
 			}
@@ -295,10 +398,6 @@ namespace Pelvedor.Widgets.DataList {
 
 		internal override void CleanUp ()
 		{
-			// This undoes the subscription made in Initialize. Without it the environment event
-			// keeps a reference to this control after cleanup.
-			App.ActiveEnvironmentChanged -= OnEnvironmentChanged;
-
 			emptyView = null;
 
 			mut = null;
@@ -339,7 +438,7 @@ namespace Pelvedor.Widgets.DataList {
 				// Thumb and section sources map an item to its own index path through
 				// IPrivateTableViewSource. If the item is not found, an empty NSIndexPath is used.
 				if (usedTableViewSource is ThumbTableViewSource<CMSListContent> || usedTableViewSource is SectionTableViewAdapter<CMSListContent, string, DWViewHolderCell>) {
-					index = (usedTableViewSource as IPrivateTableViewSource).GetIndexForItem (item) ?? new NSIndexPath ();
+					index = (usedTableViewSource as IPrivateTableViewSource)?.GetIndexForItem (item) ?? NSIndexPath.FromRowSection (-1, 0);
 				} else {
 					// Other sources are treated as a single section, so the item's position is its
 					// row in section 0.
@@ -369,12 +468,9 @@ namespace Pelvedor.Widgets.DataList {
 
 		protected override void Initialize ()
 		{
-			// The control adds itself to the main view of the LIST level when it initializes.
-			GetMainView (LevelType.LIST).Add (this);
-			App.ActiveEnvironmentChanged += OnEnvironmentChanged;
-
-			// Initialization also reports the current credentials as logged in.
-			CredentialHandler.Current.LoggedIn ();
+			// The owning DataList places the control in its view; here the data is bound and the
+			// table set up.
+			base.Initialize ();
 		}
 
 		void DataContainerUpdateFailed (object ex)

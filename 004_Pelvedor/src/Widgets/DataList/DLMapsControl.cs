@@ -176,6 +176,11 @@ namespace Pelvedor.Widgets.DataList
 			}
 		}
 		
+		internal DLMapsControl(DLSettings settings)
+			: base(settings)
+		{
+		}
+
 		internal DLMapsControl() : base() { }
 		internal DLMapsControl(CGRect frame) : base(frame) { }
 		internal DLMapsControl(CGRect frame, DLDataContainer dataContainer) : base(frame, dataContainer) { }
@@ -491,7 +496,7 @@ namespace Pelvedor.Widgets.DataList
 
 		internal override Environment.DataListView ViewType {
 			get {
-				return Environment.DataListView.Maps;
+				return Environment.DataListView.Map;
 			}
 		}
 		

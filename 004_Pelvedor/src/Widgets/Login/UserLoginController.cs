@@ -7,11 +7,11 @@ using CoreAnimation;
 using UIKit;
 using ObjCRuntime;
 using CoreGraphics;
-using ZXing.Mobile;
 using Newtonsoft.Json;
 
 using Pelvedor.Widgets.DataList;
 using Pelvedor.DataModel;
+using Pelvedor.IoC;
 using Pelvedor.Services;
 using Pelvedor.Services.IOS;
 
@@ -84,16 +84,16 @@ namespace Pelvedor.Widgets.Login
 				// With a login button present only its click triggers login; without one,
 				// finishing either text field does.
 				if (btnLogin != null) {
-					btnLogin.Click += (s, e) => loginAction ();
+					btnLogin.TouchUpInside += (s, e) => loginAction ();
 				} else {
-					txtPassword.Completed += (sender, e) => loginAction ();
-					txtUsername.Completed += (sender, e) => loginAction ();
+					txtPassword.EditingDidEndOnExit += (sender, e) => loginAction ();
+					txtUsername.EditingDidEndOnExit += (sender, e) => loginAction ();
 				}
 			}
 		}
 		
 		/// <summary>
-		/// The completion callback runs only when AuthenticateUser returns without throwing,
+		/// The completion callback runs only when the sign-in returns without throwing,
 		/// whatever the login status; a throw is logged and the callback is skipped.
 		/// </summary>
 		internal virtual Action LoginCompleteHandler {
@@ -102,22 +102,22 @@ namespace Pelvedor.Widgets.Login
 				
 				Action loginAction = () => {
 					try {
-						var result = Environment.AuthenticateUser (txtUsername.Text, txtPassword.Text);
+						var result = ServiceLocator.Get<IApplicationUserAccountService> ().Login (txtUsername.Text, txtPassword.Text);
 
 						HandleLoginResult (result);
 
 						value ();
 
 					} catch (Exception e) {
-						Environment.LogError (logger, "LoginCompleteHandler", e.Message);
+						Debug.Error ("{0}: {1}", "LoginCompleteHandler", e.Message);
 					}
 				};
 
 				if (btnLogin != null) {
-					btnLogin.Click += (s, e) => loginAction ();
+					btnLogin.TouchUpInside += (s, e) => loginAction ();
 				} else {
-					txtPassword.Completed += (sender, e) => loginAction ();
-					txtUsername.Completed += (sender, e) => loginAction ();;
+					txtPassword.EditingDidEndOnExit += (sender, e) => loginAction ();
+					txtUsername.EditingDidEndOnExit += (sender, e) => loginAction ();;
 				}
 			}
 		}
@@ -125,14 +125,14 @@ namespace Pelvedor.Widgets.Login
 		internal virtual string UsernameLabel {
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			get {
-				return GetProperty (UsernameLabelTextProperty, "LoginUsernameCaption");
+				return ApplicationItem[UsernameLabelTextProperty] ?? "LoginUsernameCaption";
 			}
 		}
 				
 		internal virtual string UserNamePlaceHolder {
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			get {
-				return GetProperty(UsernamePlaceholderProperty, "LoginUsernamePlaceholder");
+				return ApplicationItem[UsernamePlaceholderProperty] ?? "LoginUsernamePlaceholder";
 			}
 		}
 
@@ -142,7 +142,7 @@ namespace Pelvedor.Widgets.Login
 				string defaultDescriptionText = LocalizedStrings.BT("DefaultLoginDescriptionText");
 				// Only a custom template may override the description; the built-in template
 				// always shows the localized default.
-				return (customTemplate) ? GetProperty ("Description", defaultDescriptionText) : defaultDescriptionText;
+				return (customTemplate) ? ApplicationItem["Description"] ?? defaultDescriptionText : defaultDescriptionText;
 			}
 		}
 		
@@ -156,7 +156,7 @@ namespace Pelvedor.Widgets.Login
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		protected override void AMSetupControls ()
 		{			
-			txtPassword.IsPasswordField = true;
+			txtPassword.SecureTextEntry = true;
 			
 			SetupDescriptionText ();
 			SetupRegisterButton ();
@@ -179,7 +179,7 @@ namespace Pelvedor.Widgets.Login
 		void SetupDescriptionText ()
 		{
 			var loginDescriptionText = LoginDescription;
-			var label = currentView.FindViewByTag(TagList.LoginDescription) as DWLabel;
+			var label = View.GetLabel(TagList.LoginDescription);
 			if(label != null){
 				label.Text = loginDescriptionText;
 			}
@@ -189,14 +189,14 @@ namespace Pelvedor.Widgets.Login
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		void SetupLoginProviderButtons ()
 		{
-			var orLable = currentView.FindViewByTag(TagList.LoginOrLabel);
-			var buttonContainer = currentView.FindViewByTag(TagList.LoginButtonView);
+			var orLable = View.GetLabel(TagList.LoginOrLabel);
+			var buttonContainer = View.GetContainer(TagList.LoginButtonView);
 
-			// A provider must both be an external provider known to the app context and be
-			// configured on this item; codes match case-insensitively.
-			var availableProviders = ApplicationContext.Instance.ApplicationUserAccountLoginProviders.Where(p => p.ProviderType == ApplicationUserAccountLoginProviderType.ExternalLoginProvider);
-			var configuredProviders = applicationItem.ApplicationUserLoginProviders
-				.Where(p => availableProviders.Any(a => string.Equals(p.Code, a.Code, StringComparison.InvariantCultureIgnoreCase)))
+			// A provider must both be an external provider the account service supports and be
+			// configured on the application; ids match case-insensitively.
+			var availableProviders = (ServiceLocator.Get<IApplicationUserAccountService> ().SupportedLoginProviders ?? Enumerable.Empty<ApplicationUserAccountLoginProvider> ()).Where(p => p.LoginProvider != Environment.LoginProvider.PelveDor);
+			var configuredProviders = (ApplicationItem.ApplicationInfo?.CurrentApplicationUserAccountLoginProvider ?? new List<ApplicationUserAccountLoginProvider> ())
+				.Where(p => availableProviders.Any(a => string.Equals(p.Id, a.Id, StringComparison.InvariantCultureIgnoreCase)))
 				.ToArray();
 
 			// The "or" label and provider container stay hidden unless at least one provider
@@ -208,19 +208,17 @@ namespace Pelvedor.Widgets.Login
 				foreach (var provider in configuredProviders) {
 					DWButton result = null;
 					
-					InternalCreateProviderButton (provider, buttonContainer as DWLinearLayout, button => {
+					InternalCreateProviderButton (provider, buttonContainer, button => {
 						result = button;										
 					});
 
 					// The callback never runs for provider codes the switch does not know, so
 					// those providers get no button.
 					if (result != null) {
-						result.Click += async (s, e) =>
+						result.TouchUpInside += async (s, e) =>
 						{
-							// The provider code is passed lower-cased, matching the lower-cased
-							// comparison in InternalCreateProviderButton.
-							var loginResult = await Environment.AuthenticateUserExternalProviderAsync (applicationItem.ApplicationDefinition.ApplicationKey, provider.Code.ToLower (), false);
-							HandleLoginResult (loginResult);
+							var loginResult = await ServiceLocator.Get<IApplicationUserAccountService> ().LoginWithExternalProviderAsync (provider, ApplicationItem);
+							BeginInvokeOnMainThread (() => HandleLoginResult (loginResult));
 						};
 					}
 				}
@@ -233,12 +231,12 @@ namespace Pelvedor.Widgets.Login
 		/// result, shows the same invalid-credentials alert.
 		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		void HandleLoginResult (Environment.LoginResult result)
+		void HandleLoginResult (Environment.LoginResult? result)
 		{
 
 			if (result != null) {
-				if (result.Status == Environment.LoginStatus.AccountLocked ||
-					result.Status == Environment.LoginStatus.Success) {
+				if (result == Environment.LoginResult.UserIsBlocked ||
+					result == Environment.LoginResult.Success) {
 			
 					DismissController ();
 				
@@ -268,9 +266,9 @@ namespace Pelvedor.Widgets.Login
 			}
 
 			try {
-				btnLogin.Click += HandleLoginButtonClicked;
+				btnLogin.TouchUpInside += HandleLoginButtonClicked;
 			} catch (Exception e) {
-				Environment.LogError (logger, "SetupLoginButton/HandleLoginButtonClicked", e.Message);
+				Debug.Error ("{0}: {1}", "SetupLoginButton/HandleLoginButtonClicked", e.Message);
 			}
 		}
 		
@@ -282,9 +280,9 @@ namespace Pelvedor.Widgets.Login
 			}
 
 			try {
-				btnRegister.Click += HandleRegisterButtonClicked;
+				btnRegister.TouchUpInside += HandleRegisterButtonClicked;
 			} catch (Exception e) {
-				Environment.LogError (logger, "SetupRegisterButton/HandleRegisterButtonClicked", e.Message);
+				Debug.Error ("{0}: {1}", "SetupRegisterButton/HandleRegisterButtonClicked", e.Message);
 			}
 		}
 		
@@ -296,7 +294,7 @@ namespace Pelvedor.Widgets.Login
 			}
 		
 			// Enforce that the password is lower case			
-			txtPassword.Changed += (sender, e) => {
+			txtPassword.EditingChanged += (sender, e) => {
 				if (txtPassword.Text != txtPassword.Text.ToLower ()) {
 					txtPassword.Text = txtPassword.Text.ToLower ();
 				}
@@ -310,7 +308,7 @@ namespace Pelvedor.Widgets.Login
 			};
 
 			// Finishing the password field submits the login even when a login button exists.
-			txtPassword.Completed += HandleLoginButtonClicked;
+			txtPassword.EditingDidEndOnExit += HandleLoginButtonClicked;
 
 		}
 
@@ -318,10 +316,10 @@ namespace Pelvedor.Widgets.Login
 		void SetupUsernameTextField ()
 		{
 			if(txtUsername != null){
-				txtUsername.LabelText = customTemplate ? GetProperty (UsernameLabelTextProperty, LocalizedStrings.BT("LoginUsernameCaption")) : LocalizedStrings.BT("LoginUsernameCaption");
-				txtUsername.PlaceholderText = customTemplate ? GetProperty (UsernamePlaceholderProperty, LocalizedStrings.BT("LoginUsernamePlaceholder")) : LocalizedStrings.BT("LoginUsernamePlaceholder");
+				View.GetLabel (TagList.UsernameLabel).Text = customTemplate ? ApplicationItem[UsernameLabelTextProperty] ?? LocalizedStrings.BT("LoginUsernameCaption") : LocalizedStrings.BT("LoginUsernameCaption");
+				txtUsername.Placeholder = customTemplate ? ApplicationItem[UsernamePlaceholderProperty] ?? LocalizedStrings.BT("LoginUsernamePlaceholder") : LocalizedStrings.BT("LoginUsernamePlaceholder");
 			} else {
-				Environment.LogDebug("UserLoginController#SetupUsernameTextField", "txtUsername is null");
+				Debug.TraceFormat("{0}: {1}", "UserLoginController#SetupUsernameTextField", "txtUsername is null");
 			}
 		}
 		
@@ -337,25 +335,25 @@ namespace Pelvedor.Widgets.Login
 				};
 			
 			} catch (Exception e) {
-				Environment.LogError (logger, "SetupForgotMyPassword", e.Message);
+				Debug.Error ("{0}: {1}", "SetupForgotMyPassword", e.Message);
 			}
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		void ShowOverlay ()
 		{
-			if (overlayView != null) {
-				overlayView.Update (OverlayView.State.Running);
-				CommonMethods.FadeInView (overlayView);
+			if (activityIndicatorView != null) {
+				activityIndicatorView.Hidden = false;
+				activityIndicatorView.AnimateFadeOpacity (Constants.fadeAnimationDurationInSeconds, true);
 			}
 		}
 		
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		void HideOverlay ()
 		{
-			if (overlayView != null) {
-				overlayView.Update (OverlayView.State.Hidden);
-				CommonMethods.FadeOutView (overlayView);
+			if (activityIndicatorView != null) {
+				activityIndicatorView.Hidden = true;
+				activityIndicatorView.AnimateFadeOpacity (Constants.fadeAnimationDurationInSeconds, false);
 			}
 		}
 
@@ -369,13 +367,13 @@ namespace Pelvedor.Widgets.Login
 		{
 			try {
 				
-				var loginResult = await Environment.AuthenticateUserAsync (txtUsername.Text, txtPassword.Text, this.showLoadingIndicator);
+				var loginResult = await ServiceLocator.Get<IApplicationUserAccountService> ().LoginAsync (txtUsername.Text, txtPassword.Text);
 
-				HandleLoginResult (loginResult);
+				BeginInvokeOnMainThread (() => HandleLoginResult (loginResult));
 
 				
 			} catch (Exception ex) {
-				Environment.LogError (logger, "HandleLoginButtonClicked", ex.Message);
+				Debug.Error ("{0}: {1}", "HandleLoginButtonClicked", ex.Message);
 			}
 		}
 
@@ -385,7 +383,7 @@ namespace Pelvedor.Widgets.Login
 			try {
 			
 				var applicationUser = new ApplicationUser {
-					Username = txtUsername.Text
+					EmailAddress = txtUsername.Text
 				};
 
 				UIAlertView alert = new UIAlertView ("", "", null, LocalizedStrings.Instance.GetString("Cancel"));
@@ -393,9 +391,9 @@ namespace Pelvedor.Widgets.Login
 				
 				alert.Message = LocalizedStrings.Instance.GetString("ForgotPasswordTitle");
 				// The message depends on the recovery type; other types keep the generic title.
-				if(applicationItem.ApplicationDefinition.ApplicationUserPasswordRecoveryType == ApplicationUserPasswordRecoveryType.EmailContainingLatestPassword){
+				if(ApplicationItem.ApplicationInfo.ApplicationUserPasswordRecoveryType == ApplicationUserPasswordRecoveryType.EmailContainingLatestPassword){
 					alert.Message = LocalizedStrings.Instance.GetString("ForgotPasswordTitleConfirmEmailEntry");
-				} else if(applicationItem.ApplicationDefinition.ApplicationUserPasswordRecoveryType == ApplicationUserPasswordRecoveryType.ChangePasswordViaEmail){
+				} else if(ApplicationItem.ApplicationInfo.ApplicationUserPasswordRecoveryType == ApplicationUserPasswordRecoveryType.ChangePasswordViaEmail){
 					alert.Message = LocalizedStrings.Instance.GetString("ForgotPasswordTitleChangePasswordViaEmail");
 				}
 				
@@ -422,7 +420,7 @@ namespace Pelvedor.Widgets.Login
 							
 						progressIndicator.Show();
 
-						var success = await Environment.ForgotPasswordAsync(applicationUser, showLoadingIndicator);
+						var success = await ServiceLocator.Get<IApplicationUserAccountService> ().ResetPasswordAsync(applicationUser.EmailAddress);
 
 						progressIndicator.DismissWithClickedButtonIndex(0, true);
 						
@@ -430,9 +428,9 @@ namespace Pelvedor.Widgets.Login
 						// On failure no message is shown; the progress alert is simply closed.
 						if(success){ //Only show this message if email was sent
 
-							if(applicationItem.ApplicationDefinition.ApplicationUserPasswordRecoveryType == ApplicationUserPasswordRecoveryType.EmailContainingLatestPassword){
+							if(ApplicationItem.ApplicationInfo.ApplicationUserPasswordRecoveryType == ApplicationUserPasswordRecoveryType.EmailContainingLatestPassword){
 								alert2.Message = LocalizedStrings.Instance.GetString("ForgotPasswordMessage");
-							} else if(applicationItem.ApplicationDefinition.ApplicationUserPasswordRecoveryType == ApplicationUserPasswordRecoveryType.ChangePasswordViaEmail){
+							} else if(ApplicationItem.ApplicationInfo.ApplicationUserPasswordRecoveryType == ApplicationUserPasswordRecoveryType.ChangePasswordViaEmail){
 								alert2.Message = LocalizedStrings.Instance.GetString("ForgotPasswordMessageChangePasswordViaEmial");
 							}
 							alert2.Clicked += (sender2, e2) => {
@@ -450,7 +448,7 @@ namespace Pelvedor.Widgets.Login
 				alert.Show();
 				
 			} catch (Exception e) {
-				Environment.LogError (logger, "HandleForgotPasswordClicked", e.Message);
+				Debug.Error ("{0}: {1}", "HandleForgotPasswordClicked", e.Message);
 			}
 		}
 
@@ -460,26 +458,13 @@ namespace Pelvedor.Widgets.Login
 			try {
 				// The register page is found by its tag among the application items; with no such
 				// page the tap does nothing.
-				var nextPageItem = new Utilities.Utilities ().FindController (TagList.RegisterPage, () => applicationItem.ApplicationDefinition.ApplicationItems, item=>item.GetExtendedProperty(TagList.Tag));
+				var nextPageItem = (ContextService.Context.GetApplicationOrNull ()?.Items ?? new List<ApplicationItem> ()).Find (item => item[TagList.Tag] == TagList.RegisterPage);
 				if (nextPageItem == null)
 					return;
-				if(Strategy.GetLoaderHandler(nextPageItem) != null){
-					var parentScreen = parentWindow.GetCurrentScreen();
-					WidgetBase ctrl;
-					var arg = new Dictionary<string, object>();
-					arg.Add("stagingOptions", stagingOptions);
-					arg.Add("parentTag", parentScreen.SettingsKey);
-					ctrl = Strategy.GetLoaderHandler(nextPageItem)(nextPageItem, arg);
-					if(ctrl != null){
-						ctrl.WidgetCompleteHandler += widget => {
-							parentWindow.GotoToWidget(widget, dataFilters, applicationItem.StagingOptions.StageDirection , parentScreen, stagingOptions);
-						};
-						ctrl.RequestWidgetComplete();
-					}
-				}
+				ShowChild (nextPageItem);
 					
 			} catch (Exception ex) {
-				Environment.LogError (logger, "HandleRegisterButtonClicked", ex.Message);
+				Debug.Error ("{0}: {1}", "HandleRegisterButtonClicked", ex.Message);
 			}
 		}
 
@@ -490,13 +475,13 @@ namespace Pelvedor.Widgets.Login
 			DismissControllerInternal ();
 
 			#region Refresh List
-			// Index 1 of SettingsKeys must exist; when it names a settings screen, the list
-			// underneath is reloaded so it reflects the signed-in user.
-			if(applicationItem.SettingsKeys[1].StartsWith(TagList.Settings, StringComparison.InvariantCultureIgnoreCase)){
-				UIViewController controller = UIApplication.SharedApplication.GetTopMostViewController ();
-				DLListController listController = controller as DLListController;		
+			// When the page underneath is a settings screen, its list is reloaded so it reflects
+			// the signed-in user.
+			if((ApplicationItem.Parent?.Name ?? string.Empty).StartsWith(TagList.Settings, StringComparison.InvariantCultureIgnoreCase)){
+				UIViewController controller = ApplicationContext.Navigation?.TopViewController;
+				ISupportsRefresh listController = controller as ISupportsRefresh;		
 				if(listController != null){
-					listController.LoadData();
+					listController.RefreshData();
 				}
 			}
 			#endregion
@@ -506,9 +491,10 @@ namespace Pelvedor.Widgets.Login
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		void DismissControllerInternal ()
 		{
-			// A hosting window dismisses its own modal; otherwise the controller dismisses itself.
-			if (parentWindow != null) {
-				parentWindow.DismissModal ();
+			// A screen in a navigation is taken off it (a presented one closes its presentation);
+			// otherwise the controller dismisses itself.
+			if (NavigationController != null) {
+				UIManager.Pop (this);
 				
 			} else {
 				DismissViewController (true, null);					
@@ -517,30 +503,30 @@ namespace Pelvedor.Widgets.Login
 		#endregion		
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
-		void InternalCreateProviderButton (ApplicationUserAccountLoginProvider provder, DWLinearLayout buttonContainer, Action<DWButton> resultCallback)
+		void InternalCreateProviderButton (ApplicationUserAccountLoginProvider provder, UIView buttonContainer, Action<DWButton> resultCallback)
 		{
 			// Provider codes are compared in lower case; the same tagged button is reused if the
 			// container already holds it.
-			switch (provder.Code.ToLower ()) {
-			case ApplicationUserAccountLoginProvider.FacebookProviderCode:
+			switch (provder.Id.ToLower ()) {
+			case Constants.LoginProviderIdFacebook:
 				var facebookButton = buttonContainer.IdentifierSubviews (TagList.FaceBookLogin, () => {
 					return new DWButton();
 				});
-				facebookButton.SetImage (Images.FacebookButton);
+				facebookButton.SetImage ("FacebookButton.png", UIControlState.Normal);
 				resultCallback (facebookButton);
 				break;
-			case ApplicationUserAccountLoginProvider.GoogleProviderCode:
+			case Constants.LoginProviderIdGoogle:
 				var googleButton = buttonContainer.IdentifierSubviews (TagList.GooglePlusLogin, () => {
 					return new DWButton();
 				});
-				googleButton.SetImage (Images.GooglePlusButton);
+				googleButton.SetImage ("GooglePlusButton.png", UIControlState.Normal);
 				resultCallback (googleButton);
 				break;
-			case ApplicationUserAccountLoginProvider.MicrosoftProviderCode:
+			case Constants.LoginProviderIdMicrosoft:
 				var microsoftButton = buttonContainer.IdentifierSubviews (TagList.MicrosoftLogin, () => {
 					return new DWButton();
 				});
-				microsoftButton.SetImage (Images.MicrosoftButton);
+				microsoftButton.SetImage ("MicrosoftButton.png", UIControlState.Normal);
 				resultCallback (microsoftButton);
 				break;
 			}

@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+
+using Pelvedor.LanguageResource;
+
+namespace Pelvedor.Services.IOS
+{
+	/// <summary>
+	/// The texts the widgets show the user, by id: the device language's text, else the one of
+	/// the development language (see Strings), else the runtime's own English text, else the id.
+	/// </summary>
+	internal class LocalizedStrings
+	{
+		static readonly LocalizedStrings instance = new LocalizedStrings ();
+
+		/// <summary>
+		/// The runtime's own English texts, for ids that no strings file of the bundle gives.
+		/// </summary>
+		static readonly Dictionary<string, string> defaults = new Dictionary<string, string> {
+			{ "Ok", "OK" },
+			{ "Cancel", "Cancel" },
+			{ "DefaultLoginDescriptionText", "Log in with your account." },
+			{ "LoginUsernameCaption", "Email address" },
+			{ "LoginUsernamePlaceholder", "name@example.com" },
+			{ "InvalidUsernameAndPasswordTitle", "Log in failed" },
+			{ "InvalidUsernameAndPasswordMessage", "The email address or password is not correct, or you cannot log in right now." },
+			{ "ForgotPasswordTitle", "Forgot your password?" },
+			{ "ForgotPasswordTitleConfirmEmailEntry", "Your password will be sent to the email address you entered." },
+			{ "ForgotPasswordTitleChangePasswordViaEmail", "A link to change your password will be sent to the email address you entered." },
+			{ "ForgotPasswordMessage", "Your password has been sent to your email address." },
+			{ "ForgotPasswordMessageChangePasswordViaEmial", "A link to change your password has been sent to your email address." },
+		};
+
+		internal static LocalizedStrings Instance {
+			get { return instance; }
+		}
+
+		/// <summary>
+		/// Short for Instance.GetString.
+		/// </summary>
+		internal static string BT (string id)
+		{
+			return instance.GetString (id);
+		}
+
+		internal string GetString (string id)
+		{
+			if (string.IsNullOrEmpty (id))
+				return id;
+			var text = Strings.GetLocalizedString (LanguageResources.Localizable.Language, id);
+			if (text == id)
+				text = Strings.GetLocalizedString (Strings.DevelopmentLanguage, id);
+			string fallback;
+			if (text == id && defaults.TryGetValue (id, out fallback))
+				return fallback;
+			return text;
+		}
+	}
+}

@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using Foundation;
+using UIKit;
+
+namespace Pelvedor.Widgets.DataList
+{
+    /// <summary>
+    /// The rows of a DataList's list view: one cell per record, its name as the title and its
+    /// description below; DrawCell may change the cell after that.
+    /// </summary>
+    internal class DLListTableViewSource : System.TableViewSource<CMSListContent>
+    {
+        internal const string CellIdentifier = "DLListCell";
+
+        internal DLListTableViewSource(IList<CMSListContent> list, DrawCellDelegate drawCell)
+            : base(list, drawCell)
+        {
+        }
+
+        public override nint RowsInSection(UITableView tableview, nint section)
+        {
+            return _list == null ? 0 : _list.Count;
+        }
+
+        public override UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath)
+        {
+            var cell = tableView.DequeueReusableCell(CellIdentifier) ?? new UITableViewCell(UITableViewCellStyle.Subtitle, CellIdentifier);
+            var item = _list[(int)indexPath.Row];
+            cell.TextLabel.Text = item.Name;
+            if (cell.DetailTextLabel != null)
+            {
+                cell.DetailTextLabel.Text = item.Description;
+            }
+            if (_drawCell != null)
+            {
+                _drawCell(item, cell, indexPath);
+            }
+            return cell;
+        }
+
+        internal int IndexOf(CMSListContent item)
+        {
+            return _list == null ? -1 : _list.IndexOf(item);
+        }
+
+        internal CMSListContent ItemForIndex(NSIndexPath indexPath)
+        {
+            var row = (int)indexPath.Row;
+            return _list == null || row < 0 || row >= _list.Count ? null : _list[row];
+        }
+    }
+}
