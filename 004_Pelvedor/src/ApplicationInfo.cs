@@ -390,6 +390,9 @@ namespace Pelvedor
 			item.WidgetId = (string)element.Attribute("display");
 			item.Script = (string)element.Element("script");
 			item.Visible = (string)element.Attribute("visible") != "false";
+			// Any other attribute is a property of the item (e.g. UsesSiblingNavigation on a menu).
+			foreach (var attribute in element.Attributes().Where(a => !new[] { "name", "caption", "widget", "display", "visible" }.Contains(a.Name.LocalName)))
+				item[attribute.Name.LocalName] = attribute.Value;
 		}
 
 		/// <summary>

@@ -7,13 +7,11 @@ using System.Web;
 using System.Linq;
 using System.Reflection;
 using UIKit;
-using Pelvedor.Scripting.Utils;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Runtime.CompilerServices;
 using Pelvedor.Scripting;
 using Pelvedor.Scripting.Internals;
-using ZXing.Mobile;
 using System.Xml.Serialization;
 using Pelvedor.DataModel;
 
@@ -54,6 +52,76 @@ namespace Pelvedor
 		}
 
 		#region Properties
+
+		/// <summary>
+		/// True once the page has loaded; events reach it only then.
+		/// </summary>
+		internal bool IsDataReady { get; set; }
+
+		/// <summary>
+		/// The widget's item, whose name titles the page's alerts.
+		/// </summary>
+		internal ApplicationItem Plugin { get; set; }
+
+		readonly Dictionary<string, object> globals = new Dictionary<string, object>();
+
+		/// <summary>
+		/// A global value of the page; setting it hands the value to the page as JSON.
+		/// </summary>
+		internal object this[string name]
+		{
+			get { object value; return globals.TryGetValue(name, out value) ? value : null; }
+			set
+			{
+				globals[name] = value;
+				EvaluateScript(string.Format("window[{0}] = {1};", JsonConvert.SerializeObject(name), value == null ? "null" : value.ToString()));
+			}
+		}
+
+		/// <summary>
+		/// Parameters the page sends along with its requests.
+		/// </summary>
+		internal Dictionary<string, object> CustomParams { get; } = new Dictionary<string, object>();
+
+		/// <summary>
+		/// Raises the named event in the page.
+		/// </summary>
+		internal void Fire(string eventName)
+		{
+			if (!IsDataReady)
+				return;
+			EvaluateScript(string.Format("if (window.AM && AM.fire) AM.fire({0});", JsonConvert.SerializeObject(eventName)));
+		}
+
+		/// <summary>
+		/// Sends a message to the page's sendMessage function.
+		/// </summary>
+		internal void SendMessage(string message)
+		{
+			EvaluateScript(string.Format("if (window.sendMessage) sendMessage({0});", JsonConvert.SerializeObject(message)));
+		}
+
+		/// <summary>
+		/// Links the user follows that the page cannot show are opened by the system.
+		/// </summary>
+		internal bool TryOpenUrl(NSUrl url)
+		{
+			if (url == null || !UIApplication.SharedApplication.CanOpenUrl(url))
+				return false;
+			return UIApplication.SharedApplication.OpenUrl(url);
+		}
+
+		/// <summary>
+		/// Starts the server the page is loaded from, on a free port of this machine only.
+		/// </summary>
+		private void StartLocalWebserver()
+		{
+			server = new LocalWebServer(0, true);
+			server.AssetStoreType = downloader?.AssetType;
+			server.AssetHtmlFolder = downloader?.AssetHtmlFolder;
+			server.ApplicationBaseDir = downloader?.ApplicationBaseDir;
+			Port = server.Port;
+		}
 
 		/// <summary>
 		/// Prefix that core script requests are resolved against. It is set by StartApp.
@@ -522,9 +590,9 @@ window.PelveDor.language = '{object:language}';
 				return;
 
 			//Get CoreJS, DataJS and ThemeCss ready
-			ThemeCss = new TextTemplate (THEME_CSS, ReadAllText);
-			DataJS = new TextTemplate (DATA_JS, ReadAllText);
-			CoreJS = new TextTemplate (CORE_JS, ReadAllText);
+			ThemeCss = new TextTemplate (THEME_CSS);
+			DataJS = new TextTemplate (DATA_JS);
+			CoreJS = new TextTemplate (CORE_JS);
 
 			string localBase = null;
 			do {
@@ -536,9 +604,9 @@ window.PelveDor.language = '{object:language}';
 			Directory.CreateDirectory (localBase);
 
 			string appLocalDir = Path.Combine (localBase, "application");
-			// When Settings.Name is null, CoreKeys.APP_ID is used as the application name for
-			// loading.
-			downloader.StartLoadingApplication (localBase, appLocalDir, Settings.Name == null? CoreKeys.APP_ID: Settings.Name); 
+			// When the application has no name, its internal id is used as the application name
+			// for loading.
+			downloader.StartLoadingApplication (localBase, appLocalDir, ApplicationInfo.Current?.Name == null? ApplicationInfo.Current?.AppInternalId: ApplicationInfo.Current.Name); 
 
 		}
 
@@ -552,7 +620,7 @@ window.PelveDor.language = '{object:language}';
 				server.ApplicationBaseDir = downloader.ApplicationBaseDir;
 			} else {
 				StartLocalWebserver ();
-				LoadCustomJSApp (AppConfig.CurrentApplicationName);
+				LoadCustomJSApp (ApplicationInfo.Current?.Name);
 			}
 
 			BaseUrl = string.Format("http://127.0.0.1:{0}", Port);

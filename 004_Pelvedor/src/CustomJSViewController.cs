@@ -7,7 +7,7 @@ using System.Web;
 using System.Collections.ObjectModel;
 using WebKit;
 using ObjCRuntime;
-using AssetHelper;
+using System.Linq;
 using Foundation;
 using UIKit;
 
@@ -78,20 +78,24 @@ namespace Pelvedor {
 			/// </summary>
 			public override void RunJavaScriptAlertPanel (WKWebView webView, string message, WKFrameInfo frame, Action completionHandler)
 			{
-				var alert = webView.ShowMessageBox (currentHost.Plugin.Name, message);
-				alert.ButtonClicked += delegate {
+				var alert = UIAlertController.Create (currentHost.Plugin.Name, message, UIAlertControllerStyle.Alert);
+				alert.AddAction (UIAlertAction.Create ("OK", UIAlertActionStyle.Default, delegate {
 					completionHandler(); 
-				};
+				}));
+				currentHost.CurrentWindow.PresentViewController (alert, true, null);
 			}
 
 			public override void RunJavaScriptConfirmPanel (WKWebView webView, string message, WKFrameInfo frame, Action<bool> completionHandler)
 			{
-				var alert = webView.ShowMessageBox (currentHost.Plugin.Name, message, MessageBoxButtons.YesNo);
-				alert.ButtonClicked += delegate(object sender, MessageBoxButtonClickedEventArgs e) {
-					// Only button id 1 counts as confirmation; any other button resolves the
-					// confirm as false.
-					completionHandler(e.ButtonId == 1);
-				};
+				var alert = UIAlertController.Create (currentHost.Plugin.Name, message, UIAlertControllerStyle.Alert);
+				// Only the Yes button counts as confirmation; No resolves the confirm as false.
+				alert.AddAction (UIAlertAction.Create ("No", UIAlertActionStyle.Cancel, delegate {
+					completionHandler(false);
+				}));
+				alert.AddAction (UIAlertAction.Create ("Yes", UIAlertActionStyle.Default, delegate {
+					completionHandler(true);
+				}));
+				currentHost.CurrentWindow.PresentViewController (alert, true, null);
 			}
 
 			public override void RunJavaScriptTextInputPanel (WKWebView webView, string prompt, string defaultText, WKFrameInfo frame, Action<string> completionHandler)
@@ -126,6 +130,71 @@ namespace Pelvedor {
 		private UIBarButtonItem backButton;
 
 		/// <summary>
+		/// The screen opened from this one's page, if any; back goes to it first.
+		/// </summary>
+		private CustomJSViewController child;
+
+		private bool CanGoBack => child != null;
+
+		/// <summary>
+		/// The item a live update last brought; null while the screen shows its own item.
+		/// </summary>
+		internal ApplicationItem LiveUpdatedApplicationItem { get; private set; }
+
+		/// <summary>
+		/// True once the screen was popped off the navigation stack.
+		/// </summary>
+		internal bool IsFinished { get; private set; }
+
+		/// <summary>
+		/// The widget's own item: what the page's alerts are titled with.
+		/// </summary>
+		internal ApplicationItem Plugin => ApplicationItem;
+
+		/// <summary>
+		/// The host the page talks to.
+		/// </summary>
+		internal CustomJSHost javaScriptHost => jsHost;
+
+		/// <summary>
+		/// The start parameters handed to the page (orientation, safe top, size ...).
+		/// </summary>
+		internal System.Json.JsonObject Params { get; set; }
+
+		/// <summary>
+		/// Makes the screen's views: the web view and its back button.
+		/// </summary>
+		internal void CreateWidget() {
+			AMSetupControlsIfNeeded();
+		}
+
+		/// <summary>
+		/// Starts the page: sets up host and browser as on a first appearance.
+		/// </summary>
+		internal void StartWidget() {
+			ViewDidStart();
+		}
+
+		private void TriggerEvent(string eventName) {
+			jsHost?.Fire(eventName);
+		}
+
+		/// <summary>
+		/// Ends this screen's transition by taking it off the navigation stack without animation.
+		/// </summary>
+		private void AMFixPreviousTransition() {
+			if (NavigationController != null && NavigationController.TopViewController == this)
+				NavigationController.PopViewController(false);
+		}
+
+		private static string PropertiesOf(ApplicationItem item) {
+			var properties = item.CustomProperties;
+			if (properties == null)
+				return null;
+			return JsonConvert.SerializeObject(properties.AllKeys.ToDictionary(k => k, k => properties[k]));
+		}
+
+		/// <summary>
 		/// Once the page is ready, the page handles back itself through the "backButton" event;
 		/// before that, native back is used.
 		/// </summary>
@@ -134,7 +203,7 @@ namespace Pelvedor {
 				try{
 					TriggerEvent("backButton");
 				} catch(Exception ex){
-					BugFinder.Notify("Error firing backbutton event", ex);
+					Debug.LogError(Services.MessageType.Service, "Error firing backbutton event: {0}", ex);
 				}
 			} else {
 				InternalGoBack();
@@ -158,7 +227,7 @@ namespace Pelvedor {
 				InternalGoBack();
 			} else {
 				
-				AMApp.GoBack(this);
+				NavigationController?.PopViewController(true);
 			}
 		}
 
@@ -192,6 +261,7 @@ namespace Pelvedor {
 		public virtual object CurrentItem => previous;
 
 		public void PerformUpdate(ApplicationItem target, PropertyBag changes) {
+			LiveUpdatedApplicationItem = target;
 			BeginInvokeOnMainThread(() => {
 				UpdateFromApplicationItem(target);
 			});
@@ -200,18 +270,18 @@ namespace Pelvedor {
 		public virtual void UpdateFromApplicationItem(ApplicationItem newItem) {
 			// New content reloads the whole page and skips the property check; only with unchanged
 			// content do property changes fire "update".
-			if(lastContent != newItem.Content) {
-				lastContent = newItem.Content;
+			if(lastContent != newItem["Content"]) {
+				lastContent = newItem["Content"];
 				jsBrowser.LoadPage(lastContent, "application/x-pelvedor-widget+zip");
 
 			} else 
-			if(lastProps != newItem.Properties.Serialize()) {
-				lastProps = newItem.Properties.Serialize();
+			if(lastProps != PropertiesOf(newItem)) {
+				lastProps = PropertiesOf(newItem);
 				TriggerEvent("update");
 			}
 		}
 		protected override void AMSetupControls() {
-			var pl = AMResourceManager.GetCustomColor("navigationbar");
+			var pl = Theme != null ? Theme.NavigationBarTintColor : null;
 
 
 			WKWebViewConfiguration wc = new WKWebViewConfiguration();
@@ -236,7 +306,7 @@ namespace Pelvedor {
 			View.BackgroundColor = UIColor.White;
 			View.AddSubview (webview);
 
-			backButton = new UIBarButtonItem(StringResources.Resources.PopoverBack, UIBarButtonItemStyle.Plain, delegate{
+			backButton = new UIBarButtonItem("Back", UIBarButtonItemStyle.Plain, delegate{
 				FireBackButtonClicked();
 			});
 			NavigationItem.LeftBarButtonItem = backButton;
@@ -273,7 +343,7 @@ namespace Pelvedor {
 		}
 
 		public void ShowAlert(string message) {
-			base.ShowAlert (ApplicationItem.Name, message);
+			base.ShowMessage (ApplicationItem.Name, message);
 		}
 		public override void ViewDidAppear (bool animated) {
 			base.ViewDidAppear (animated);

@@ -31,9 +31,8 @@ namespace Pelvedor {
 			// The 70x70 image and 20x15 label frames are starting sizes only; LayoutSubViews here
 			// does nothing to change them.
 			ImageView = new DWImageView(new System.Drawing.RectangleF(0, 0, 70, 70));
-			ImageView.Background.BackgroundColor = UIColor.Clear;
 			ImageView.BackgroundColor = UIColor.Clear;
-			ImageView.IsRound = false;
+			ImageView.Layer.CornerRadius = 0;
 
 			label = new UILabel(new System.Drawing.RectangleF(0, 0, 20, 15));
 			label.Font = UIFont.FromName("Tison", (nfloat)14);
@@ -52,7 +51,8 @@ namespace Pelvedor {
 
 			// Update UI
 			ImageView.Hidden = false;
-			ImageView.LoadImage(instance.imageLoader, DefaultImage);
+			ImageView.DefaultImageUrl = DefaultImage;
+			ImageView.ImageUrl = instance.Image;
 			label.Text = instance["name"];
 
 			// Internal links use the plain text style and all others the emphasized one; the style

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using CoreGraphics;
 using Foundation;
-using Pelvedor.PaperFoldGallery.IOS;
-using Pelvedor.StaticResources;
 using UIKit;
 
 namespace Pelvedor

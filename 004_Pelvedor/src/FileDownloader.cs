@@ -1,6 +1,5 @@
 using System;
 using Foundation;
-using Pelvedor.Touch;
 
 using System.Collections.Generic;
 
@@ -8,7 +7,6 @@ using ICSharpCode.SharpZipLib.Zip;
 using CoreFoundation;
 
 using Newtonsoft.Json;
-using Pelvedor.DataSource;
 
 namespace Pelvedor
 {
@@ -42,6 +40,29 @@ namespace Pelvedor
         [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]
         public FileDownloader()
         {
+        }
+
+        /// <summary>
+        /// What the application's assets are stored as, the folder of its html below the base
+        /// folder, and the base folder itself; set by StartLoadingApplication.
+        /// </summary>
+        internal string AssetType { get; private set; }
+
+        internal string AssetHtmlFolder { get; private set; }
+
+        internal string ApplicationBaseDir { get; private set; }
+
+        /// <summary>
+        /// Prepares the folders of the named application: its files go to appLocalDir, below
+        /// localBase. An application that is already there is used as it is.
+        /// </summary>
+        internal void StartLoadingApplication(string localBase, string appLocalDir, string applicationName)
+        {
+            System.IO.Directory.CreateDirectory(appLocalDir);
+            ApplicationBaseDir = localBase;
+            AssetHtmlFolder = System.IO.Path.GetFileName(appLocalDir);
+            AssetType = "folder";
+            ArchiveFolder = appLocalDir;
         }
 
         public bool IsAvailable { [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]get; }

@@ -25,6 +25,14 @@ namespace Pelvedor
 		string rootFolder;
 
 		public string RootFolder { set { rootFolder = value; } }
+
+		/// <summary>
+		/// Where the served application lives: what its assets are stored as, the folder of its
+		/// html and its base folder.
+		/// </summary>
+		internal string AssetStoreType { get; set; }
+		internal string AssetHtmlFolder { get; set; }
+		internal string ApplicationBaseDir { get; set; }
 		public IWebCommandHandler CommandHandler { get { return commandHandler; } }
 		public int Port { get { return port; } }
 		public bool IsRunning { get { return listener.IsListening; } }
@@ -141,7 +149,7 @@ namespace Pelvedor
 				//get our body
 				if(context.Request.ContentLength64==0){
 
-					var bytes = StringHelper.GetBytes("{\"Status\":401,\"Data\":{\"Message\":\"no content\"},\"Success\":false}");
+					var bytes = Encoding.UTF8.GetBytes("{\"Status\":401,\"Data\":{\"Message\":\"no content\"},\"Success\":false}");
 
 
 					context.Response.OutputStream.Write(bytes,0,bytes.Length);
@@ -163,7 +171,7 @@ namespace Pelvedor
 					if(path.StartsWith("/table/")||path.StartsWith("/otask/")||path.StartsWith("/sql/"))
 					{
 						if(method=="POST"||method=="PUT"){
-							var bytes = StringHelper.GetBytes("{\"Status\":200,\"Data\":{\"Message\":\"OK\"},\"Success\":true}");
+							var bytes = Encoding.UTF8.GetBytes("{\"Status\":200,\"Data\":{\"Message\":\"OK\"},\"Success\":true}");
 
 							context.Response.OutputStream.Write(bytes,0,bytes.Length);
 							context.Response.OutputStream.Close ();
@@ -211,7 +219,7 @@ namespace Pelvedor
 
 			//is there a handler
 			var handlerlist = handlers.Where (a => a.Key.Split ('?') [0] == url.Split ('?') [0]).Select (a => a.Value).ToList ();
-			var extension = Extensions.Path.GetExtension (url);
+			var extension = Path.GetExtension (url.Split ('?') [0]);
 			if (extension.Length > 2 && extension.StartsWith ("."))
 				handlerlist.AddRange (handlers.Where (a => a.Key.Split ('?') [0] == extension).Select (a => a.Value));
 			var rawHandlerWithSlash = handlerlist.FirstOrDefault ();
@@ -295,7 +303,7 @@ namespace Pelvedor
 									listener.Prefixes.Add (prefix);
 								}
 								listener.Start ();
-								App.Current.LocalServerUrl = "localhost:"+port.ToString ();
+								this.port = port;
 								port = 0x4546;
 							}
 							catch(SocketException e)

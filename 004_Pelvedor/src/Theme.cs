@@ -169,6 +169,21 @@ namespace Pelvedor
 			theme.SetValue (key, value, model);
 		}
 
+		/// <summary>
+		/// Gives a label the colour and font the theme has under the style key; keys the theme
+		/// lacks leave the label as it is.
+		/// </summary>
+		internal static void ApplyThemeToView (UIView view, string styleKey)
+		{
+			var label = view as UILabel;
+			if (label == null || !IsLoaded || styleKey == null)
+				return;
+			if (Colors.ContainsKey (styleKey))
+				label.TextColor = Colors [styleKey];
+			if (Fonts.ContainsKey (styleKey) && !string.IsNullOrEmpty (Fonts [styleKey]))
+				label.Font = UIFont.FromName (Fonts [styleKey], label.Font != null ? label.Font.PointSize : UIFont.SystemFontSize);
+		}
+
 		internal static StringLookup<UIColor> Colors {
 			get {
 				return (theme.Colors ?? (theme.Colors = new StringLookup<UIColor> ()));

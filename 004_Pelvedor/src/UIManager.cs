@@ -176,6 +176,17 @@ namespace Pelvedor
 			// An item without a controller is reported by LoadViewController; nothing is pushed.
 			if (controller == null)
 				return;
+			// An item of a menu that uses sibling navigation opens in the sibling browser, with the app's transition.
+			var menu = child.Parent;
+			if (menu != null && string.Equals(menu["UsesSiblingNavigation"], "true", StringComparison.OrdinalIgnoreCase))
+			{
+				string effect = null;
+				var app = ContextService.Context.GetApplicationOrNull();
+				NavigationTransition navigationTransition;
+				if (app == null || !app.Settings.TryGetValue("NavigationTransition", out effect) || !Enum.TryParse(effect, out navigationTransition))
+					navigationTransition = NavigationTransition.Budge;
+				controller = new SiblingNavigationViewController(controller) { Browser = new SubMenuSiblingBrowser(menu, controller), NavigationTransition = navigationTransition };
+			}
 			PushViewControllerDW(c, controller, animated, transition, child);
 		}
 		

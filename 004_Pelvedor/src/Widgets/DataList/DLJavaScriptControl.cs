@@ -144,21 +144,22 @@ namespace Pelvedor.Widgets.DataList
 		{
 			if (javaScriptView != null)
 			{
-				dynamic host = ((CustomJSViewController)javaScriptView).javaScriptHost;
+				CustomJSHost host = ((CustomJSViewController)javaScriptView).javaScriptHost;
+				JsonObject inputData = DataRepresentationOf(item);
 
-				host["inputData"] = DataRepresentationOf(item);
+				host["inputData"] = inputData;
 				host["inputDataIsValid"] = true;
 
 				// item_id is copied into the custom params only when the input data has that
 				// property.
-				if (host.inputData.HasProperty("item_id"))
+				if (inputData.ContainsKey("item_id"))
 				{
-					host.customParams["item_id"] = host.inputData.item_id;
+					host.CustomParams["item_id"] = (string)inputData["item_id"];
 				}
 
 				// The script is told its input changed after both fields are set, so it reads the
 				// new values.
-				host.globals.CallFunction("sendMessage", "didUpdateInputData");
+				host.SendMessage("didUpdateInputData");
 			}
 		}
 
@@ -179,12 +180,12 @@ namespace Pelvedor.Widgets.DataList
 		{
 			if (javaScriptView != null)
 			{
-				dynamic host = ((CustomJSViewController)javaScriptView).javaScriptHost;
+				CustomJSHost host = ((CustomJSViewController)javaScriptView).javaScriptHost;
 
 				host["inputData"] = null;
 				host["inputDataIsValid"] = false;
 
-				host.globals.CallFunction("sendMessage", "didUpdateInputData");
+				host.SendMessage("didUpdateInputData");
 			}
 		}
 	}
