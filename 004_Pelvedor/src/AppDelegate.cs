@@ -272,6 +272,8 @@ namespace Pelvedor
 
             Console.WriteLine("AppId: "+LaunchHelper.AppInternalId);
             ServiceLocator.Default.RegisterInstance(typeof(ApplicationContext), new ApplicationContext { Application = app }, null, null);
+            // The usage tracker the screens mark their actions with (Analytics.Current).
+            new Analytics();
 
 
             // Reuses the image cache from the previous session when one is found, otherwise starts

@@ -18,9 +18,7 @@ namespace Pelvedor
         public DWImageViewLayout(CGRect rect)
             : base(rect)
         {
-            Wire.Do(
-                OnClicked, ev => Touch.Tap.ScanStop += ev,
-                ev => Touch.Tap.ScanStop -= ev, MakeImageClickable);
+            MakeImageClickable();
         }
 
 		public DWImageViewLayout(IControlDataBinding dataBinding) : this(CGRect.Empty)
@@ -30,18 +28,59 @@ namespace Pelvedor
 
 		public void MakeImageClickable()
 		{
-			this.AddOnClick (new UIView (CGRect.Empty),
-                    OnClicked);
+			UserInteractionEnabled = true;
+			AddGestureRecognizer (new UITapGestureRecognizer (() => OnClicked (this)));
         }
         void OnClicked(object sender)
         {
             if (OnClick != null)
-                OnClick.Invoke(this);
-            else if (dataBinder != null && dataBinder.OriginalContent != null && OnClick == null)
-                dataBinder.OriginalContent.OnClick();
+                OnClick.Invoke(this, EventArgs.Empty);
+            else if (dataBinder != null && dataBinder.Value is Action && OnClick == null)
+                ((Action)dataBinder.Value)();
         }
 
-		public DWLayoutParam Layout { set { layout = value; SetNeedsLayout (); } }
+		public DWLayoutParam Layout { get { return layout; } set { layout = value; SetNeedsLayout (); } }
+
+		/// <summary>
+		/// The image declares no size of its own; its layout gives it one.
+		/// </summary>
+		public AMSize? DeclaredSize => null;
+
+		/// <summary>
+		/// Set once the image was sized for the layout; the next layout pass reports it.
+		/// </summary>
+		bool imageToResizeNotifyFinished;
+
+		/// <summary>
+		/// Raised after the image was sized and laid out.
+		/// </summary>
+		internal event EventHandler ImageResized;
+
+		void NotifyFinished ()
+		{
+			ImageResized?.Invoke (this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Redraws the image in the current theme; with applyLayout the view is laid out again too.
+		/// </summary>
+		void ApplyTheme (bool applyLayout)
+		{
+			SetNeedsDisplay ();
+			if (applyLayout)
+				SetNeedsLayout ();
+		}
+
+		/// <summary>
+		/// Fits the size within the width the view may take, keeping its aspect ratio.
+		/// </summary>
+		System.Drawing.SizeF calcDesiredScalingSize (System.Drawing.SizeF size)
+		{
+			var maxWidth = (float)(Superview != null && Superview.Bounds.Width > 0 ? Superview.Bounds.Width : UIScreen.MainScreen.Bounds.Width);
+			if (size.Width <= maxWidth || size.Width <= 0)
+				return size;
+			return new System.Drawing.SizeF (maxWidth, size.Height * maxWidth / size.Width);
+		}
 
 		public IControlDataBinding Binding { set { dataBinder = value; } }
 
@@ -60,7 +99,7 @@ namespace Pelvedor
 					}
 					else
 					{
-						NSLog ("warning: TODO - support object types for DWImageView::Value {0}", value.GetType ());
+						Debug.Log (string.Format ("warning: TODO - support object types for DWImageView::Value {0}", value.GetType ()));
 					}
 				}
 				else
@@ -148,7 +187,7 @@ namespace Pelvedor
 				var _size = default(System.Drawing.SizeF);
                 if (layout.Control == null)
                 {
-					NSLogCallStackConditional("DoImageChanged requires layout.Control != null");
+					Debug.Log("DoImageChanged requires layout.Control != null");
                     return;
                 }
                 if (wantWrapSize)
@@ -169,52 +208,34 @@ namespace Pelvedor
 				if (((float)_size.Width > 0) && ((float)_size.Height > 0))
 				{
 					imageToSize = this.Image;
-					var multi_screen_OK = UIScreen.MainScreen.Scale;
-					var upper_limit = MaxScale * multi_screen_OK;
-					// The factor includes the screen scale, so on a 2x screen the requested pixels
-					// are doubled.
-					var fac = multi_screen_OK * SizeToFit(ref _size, MaxImageCacheSize / 2, maxScaling: upper_limit);
-					var id = CacheID.ScaledImageId();
-					NonblockingScalingImageCache.Instance.RequestImageScaling(imageToSize, size: _size, imageID: id, factor: (float)fac,
-						wantWrapSize: wantWrapSize,
-						wrappedSize: imager =>
-						{
-                            var lp = layout;
-                            // The layout may be cleared before the scaled image arrives; then the
-                            // size is dropped.
-                            if (lp == null) return;
-                            lp.ClientSize = new AMSize (imager.Size);
-						},
-						notify: imager =>
-						{
-							if (fixedContentFirst is CGRect)
-								imageToResizeNotifyFinished = true;
-						}
-						);
-					SetImage(imager: img => ScaleToFill(img, wantWrapSize && ((CGRect)fixedContentFirst).IsEmpty ? _size : (SizeF) ((CGRect)fixedContentFirst).Size));
-					SetAlignmentFromGravity(layout.ContentAlignment);
+					// The image is shown at the computed size; in wrap mode the layout takes that
+					// size as its client size.
+					if (wantWrapSize)
+						layout.ClientSize = new AMSize (_size);
+					if (fixedContentFirst is CGRect)
+						imageToResizeNotifyFinished = true;
+					SetAlignment (layout.ContentAlignment);
+					SetNeedsLayout ();
 				}
 			}
 			finally
 			{
 				// Runs even after an early return, so the nearest sized ancestor outside a scroll
-				// view gets a maximum size on every image change.
-				var ltriple = this.TopMostParent<ILayoutTemplateControl>().SelectFromSuperViewTree(c => !(c is UIScrollView) && (c.DeclaredSize != null || c.EffectiveLayout != null) ? c : null);
-				if (ltriple != null && ltriple.EffectiveLayout != null && default(AMSize).Equals(ltriple.DeclaredSize))
+				// view is laid out again on every image change.
+				for (var ancestor = Superview; ancestor != null && !(ancestor is UIScrollView); ancestor = ancestor.Superview)
 				{
-					var scale = ltriple.DeclaredSize.Scale;
-					ltriple.EffectiveLayout.MaxSize = new AMSize()
-						{
-							Width = scale.Width * this.TopMostParent<ILayoutTemplateControl>().DeclaredSize.Height / this.TopMostParent<ILayoutTemplateControl>().DeclaredSize.AspectRatio,
-							Height = scale.Height * this.TopMostParent<ILayoutTemplateControl>().DeclaredSize.Width / this.TopMostParent<ILayoutTemplateControl>().DeclaredSize.AspectRatio.Inv()
-						};
+					if (ancestor is IDWLayout)
+					{
+						ancestor.SetNeedsLayout ();
+						break;
+					}
 				}
 			}
 		}
 
         void OnRelayoutTick(object s, EventArgs e)
         {
-            NSLog("warning OnRelayoutTick");
+            Debug.Log("warning OnRelayoutTick");
 			// Unlike the other captures this stores null in wrap mode.
 			fixedContentFirst = layout != null && layout.Control != null && !wantWrapSize ? layout.Control.Frame : (CGRect?) null;
 			LayoutSubviews();
@@ -222,7 +243,7 @@ namespace Pelvedor
 
         void StartRelayoutTimer()
         {
-            DispatcherTimer.CreateTimer(TimeSpan.FromSeconds(0.2), OnRelayoutTick);
+            NSTimer.CreateScheduledTimer(0.2, false, timer => OnRelayoutTick(timer, EventArgs.Empty));
         }
 	}
 }

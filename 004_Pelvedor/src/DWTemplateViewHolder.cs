@@ -13,6 +13,7 @@ namespace Pelvedor
     {
         internal const string DefaultTemplate = @"<!-- <div class=""ide-container ide-element"" style=""""><div class=""ide-label-placeholder"" data-field=""{0}"" data-type=""label"" label="""" data-label="""" style=""margin: 5px;"">naam</div></div> --><div data-width=""fill_parent"" data-height=""wrap_content"" data-type=""label"" data-field=""{0}"" padding=""5""></div>";
         UIView container;
+        DWViewHolderCell cell;
         LayoutTemplate layout;
         public LayoutTemplate Layout { get { return layout; } }
 
@@ -59,32 +60,36 @@ namespace Pelvedor
 
         public void CreateView(DWViewHolderCell instance)
         {
-            container = TemplateHelperView.ApplyTemplate(instance.View, Style, layoutDefinition ?? new LayoutDefinition(template));
+            cell = instance;
+            var definition = layoutDefinition ?? LayoutDefinition.Parse(template);
+            layout = new LayoutTemplate();
+            layout.Style = Style;
+            LayoutManager.Current.Build(layout, definition, instance.ContentView);
+            container = layout.Root;
             // An empty container or a constant cell height records the initial height.
-            if (container.Bounds == CGRect.Empty || instance.ListContent.LayoutDefinition.HeightSizing.IsConstant)
+            if (container.Bounds == CGRect.Empty || definition.HeightSizing.IsConstant)
             {
-                lastHeight = container.Height();
+                lastHeight = (float)container.Frame.Height;
             }
             // Wrapped cells start at the container's measured height.
-            if (instance.ListContent.LayoutDefinition.HeightSizing == SizingType.WrapContent)
-                new DWViewHolderSetter((ControlCell) instance).CellSize.Height = container.Height();
+            if (definition.HeightSizing == SizingType.WrapContent)
+                new DWViewHolderSetter(instance).Height = container.Frame.Height;
         }
 
         public void UpdateView(object instance)
         {
             layout.DataBind(instance);
-            var height = container.Height();
+            var height = container.Frame.Height;
             {
                 // The container is either a template view or an image view whose first subview
                 // holds one image layout.
-                var parent = container is LayoutTemplateView ? (IDWLayout)container : ((IDWLayout)((UIImageView)container).Subviews[0].Cast<DWImageViewLayout>().Single());
+                var parent = container is IDWLayout ? (IDWLayout)container : container.Subviews.OfType<DWImageViewLayout>().Single();
                 if (parent is DWFrameLayout)
                     ((DWFrameLayout)parent).LayoutControls();
                 else 
                     parent.Layout.DoLayout(default(CGPoint), parent.Layout.ClientSize, null);
             }
-			height = container.Height();
-            var cell = ((ControlCell)View.ValueKey);
+			height = container.Frame.Height;
             var set = new DWViewHolderSetter(cell);
             container.SetNeedsLayout();
             Action layoutSubviews = null;
@@ -93,17 +98,17 @@ namespace Pelvedor
             layoutSubviews = delegate
             {
                 container.LayoutSubviews();
-                var h = container.Height();
+                var h = container.Frame.Height;
                 if (h == height)
                     heightSameCount++;
                 else
                     heightSameCount = 0;
                 height = h;
                 // A NaN height is never written to the cell.
-                if (float.IsNaN(height))
+                if (float.IsNaN((float)height))
                     Console.WriteLine("debugging: height is NaN");
                 else
-                    set.CellSize.Height = height;
+                    set.Height = height;
                 if (heightSameCount < 2)
                     UIApplication.SharedApplication.InvokeOnMainThread(layoutSubviews);
             };
@@ -126,10 +131,10 @@ namespace Pelvedor
                 return;
             // Template views are disposed; image containers only unwire their image layout's
             // events.
-            if (container is LayoutTemplateView)
-                (container as LayoutTemplateView).DisposeWhenInactive();
+            if (container is IDWLayout)
+                layout.Dispose();
             else
-                container.Cast<DWImageViewLayout>().Single().DoUnwireEvents();
+                container.Subviews.OfType<DWImageViewLayout>().Single().DoUnwireEvents();
         }
 
         public void ApplyTheme()

@@ -1229,15 +1229,13 @@ namespace Pelvedor
         }
 
         /// <summary>
-        /// An empty value, "false", "0", "no", "hidden" or "gone" hides the control (its label and
-        /// wrapper too), any other value shows it, e.g. visible='{Email}' shows it for an item
-        /// with an e-mail address; the template is laid out again, where a hidden control takes
-        /// no room.
+        /// A value that does not parse as true counts as false and hides the control (its label
+        /// and wrapper too); the template is laid out again, where a hidden control takes no room.
         /// </summary>
         public void Bind(object context)
         {
-            var text = (System.Convert.ToString(value.Execute(context)) ?? "").Trim().ToLowerInvariant();
-            var result = !(text.Length == 0 || text == "false" || text == "0" || text == "no" || text == "hidden" || text == "gone");
+            bool result;
+            bool.TryParse(System.Convert.ToString(value.Execute(context)), out result);
             Control.SetVisibility(result);
             LayoutManager.RecalcLayoutSize((UIView)Control.View);
         }

@@ -160,12 +160,12 @@ namespace Pelvedor
                                 {
                                         var view = new UIView();
                                         if(!String.IsNullOrEmpty(source.formatCellView))
-                                                Pelvedor.StaticResources.Apply(view, source.formatCellView);
+                                                Theme.ApplyThemeToView(view, source.formatCellView);
 
                                         cell.Columns.Add(view);
 
                                         if(cell.ContentView.Subviews.Contains(cell.Columns[i]))
-                                                cell.Columns[i].Subviews.Each(v=>v.RemoveFromSuperview());
+                                                Array.ForEach(cell.Columns[i].Subviews, v=>v.RemoveFromSuperview());
 
                                         cell.ContentView.AddSubview(cell.Columns[i]);
 

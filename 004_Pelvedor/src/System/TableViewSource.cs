@@ -100,6 +100,47 @@ namespace System
 
         public IList<T> Data { get { return _list; } }
 
+        /// <summary>
+        /// The views a multi-column source has placed for the row it binds last.
+        /// </summary>
+        internal List<UIView> view = new List<UIView>();
+
+        /// <summary>
+        /// The theme key applied to each column view, or null.
+        /// </summary>
+        internal string formatCellView;
+
+        /// <summary>
+        /// The item at the flat index, with a function that draws it into a column view and returns
+        /// the drawn view; past the last item that function gives null.
+        /// </summary>
+        internal Tuple<Func<UIView, UIView>, T> GetCellForIndex(nint index)
+        {
+            bool hasItem = _list != null && index >= 0 && index < _list.Count;
+            T item = hasItem ? _list[(int)index] : default(T);
+            Func<UIView, UIView> draw = container =>
+            {
+                if (!hasItem)
+                    return null;
+                var cell = new UITableViewCell(UITableViewCellStyle.Default, _reusableCellIdentifier);
+                cell.Frame = container.Bounds;
+                cell.TextLabel.Text = item == null ? null : item.ToString();
+                if (_drawCell != null)
+                    _drawCell(item, cell, NSIndexPath.FromRowSection(index, 0));
+                container.AddSubview(cell);
+                return cell;
+            };
+            return Tuple.Create(draw, item);
+        }
+
+        /// <summary>
+        /// The item at the flat index; the list has one section.
+        /// </summary>
+        internal T GetItemAt(nint section, nint index)
+        {
+            return _list != null && index >= 0 && index < _list.Count ? _list[(int)index] : default(T);
+        }
+
 
         public Action<T, NSIndexPath> OnSelect
         {

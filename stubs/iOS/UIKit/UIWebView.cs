@@ -21,13 +21,49 @@ namespace UIKit
 		/// <summary>The scripts run in the page, in order (stand-in only).</summary>
 		public IReadOnlyList<string> EvaluatedScripts => scripts;
 
-		public virtual void LoadHtmlString (string htmlContent, NSUrl baseUrl) => LoadedHtml = htmlContent;
-		public virtual void LoadRequest (NSUrlRequest request) => Request = request;
+		public virtual UIWebViewDelegate Delegate { get; set; }
+		public event EventHandler LoadStarted;
+		public event EventHandler LoadFinished;
+		public event EventHandler<UIWebErrorArgs> LoadError;
+
+		/// <summary>Loading ends at once: the delegate and LoadFinished are told the page finished.</summary>
+		public virtual void LoadHtmlString (string htmlContent, NSUrl baseUrl)
+		{
+			LoadedHtml = htmlContent;
+			Finish ();
+		}
+
+		public virtual void LoadRequest (NSUrlRequest request)
+		{
+			Request = request;
+			Finish ();
+		}
+
+		void Finish ()
+		{
+			LoadStarted?.Invoke (this, EventArgs.Empty);
+			Delegate?.LoadStarted (this);
+			Delegate?.LoadingFinished (this);
+			LoadFinished?.Invoke (this, EventArgs.Empty);
+		}
 
 		public virtual string EvaluateJavascript (string script)
 		{
 			scripts.Add (script);
 			return string.Empty;
 		}
+	}
+
+	public class UIWebViewDelegate : NSObject
+	{
+		public virtual void LoadStarted (UIWebView webView) { }
+		public virtual void LoadingFinished (UIWebView webView) { }
+		public virtual void LoadFailed (UIWebView webView, NSError error) { }
+	}
+
+	public class UIWebErrorArgs : EventArgs
+	{
+		public UIWebErrorArgs (NSError error) { Error = error; }
+		public NSError Error { get; }
 	}
 }

@@ -154,6 +154,14 @@ namespace Pelvedor.Widgets.DataList
         UINavigationController navigationController;
         DataListView model;
 
+        /// <summary>
+        /// The settings of the list this control shows.
+        /// </summary>
+        internal DLSettings Settings
+        {
+            get { return settings; }
+        }
+
         internal DLViewType Type
         {
             get { return DataListView.FromName(ViewType).Type; }

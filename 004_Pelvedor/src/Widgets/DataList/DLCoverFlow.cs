@@ -5,7 +5,7 @@ using CoreGraphics;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using Pelvedor.DataModel;
-using Pelvedor.Environment;
+using System.Linq;
 
 namespace Pelvedor.Widgets.DataList
 {
@@ -19,7 +19,7 @@ namespace Pelvedor.Widgets.DataList
 
 		protected UIView emptyView;
 
-		private OpenFlowView coverflow;
+		private OpenFlowView coverflow = new OpenFlowView(UIScreen.MainScreen.Bounds);
 		private Dictionary<string, UIImageProxy> ImageProxies = new Dictionary<string, UIImageProxy>();
 		private UILabel albumLabel;
 		private UIImage defaultImage;
@@ -27,6 +27,20 @@ namespace Pelvedor.Widgets.DataList
 		internal override Environment.DataListView ViewType
 		{
 			get { return Environment.DataListView.CoverFlow; }
+		}
+
+
+		/// <summary>
+		/// The fields of a record that give its cover image and its title.
+		/// </summary>
+		string CoverFlowImageField
+		{
+			get { return (Settings != null ? Settings.GetValueOrDefault<string>(DLController.CoverFlowImageFieldProperty) : null) ?? "ImageId"; }
+		}
+
+		string CoverFlowTextField
+		{
+			get { return (Settings != null ? Settings.GetValueOrDefault<string>(DLController.CoverFlowTitleFieldProperty) : null) ?? "Name"; }
 		}
 
 		protected override void Initialize()
@@ -50,7 +64,7 @@ namespace Pelvedor.Widgets.DataList
 			coverflow.NumberOfImages = activeData.Count;
 
 			for (int i = 0; i < activeData.Count; i++)
-				LoadImage(i, (string)activeData[i].DataRepresentation[SettingsBase.CoverFlowImageField]);
+				LoadImage(i, (string)activeData[i][CoverFlowImageField]);
 
 			UpdateCoverFlow();
 		}
@@ -64,7 +78,7 @@ namespace Pelvedor.Widgets.DataList
 				coverflow.SetImageForPosition(coverflow.CurrentScreenIndex, defaultImage);
 				// Indexing activeData throws when the list is empty; the empty catch below
 				// swallows that.
-				albumLabel.Text = (string)(activeData[coverflow.CurrentScreenIndex]).DataRepresentation[SettingsBase.CoverFlowTextField];
+				albumLabel.Text = (string)(activeData[coverflow.CurrentScreenIndex])[CoverFlowTextField];
 
 				int num = coverflow.IndexToPosition(coverflow.CurrentScreenIndex);
 			}
@@ -77,7 +91,7 @@ namespace Pelvedor.Widgets.DataList
 		private void UpdateEmptyView()
 		{
 			if (emptyView != null)
-				((IEmptyView)emptyView).InitialSetup(emptyViewText);
+				((DLNoItemView)emptyView).Text = emptyViewText;
 		}
 
 		internal string EmptyViewText
@@ -131,71 +145,40 @@ namespace Pelvedor.Widgets.DataList
 
 			BuildCoverLabel();
 
-			SetupParallaxRefreshView(this);
-			yo();
+			coverflow.DecelerationEnded += coverflow_DecelerationEnded;
 		}
 
 		private void Click(object sender, EventArgs e)
 		{
-			if (SearchBar != null)
-				SearchBar.EndEditing(true);	
+			EndEditing(true);	
 
 			// Navigation bar touches are blocked while the tap is handled and re-enabled at the
 			// end; an exception in between leaves it disabled.
-			NavController.NavigationBar.UserInteractionEnabled = false;
+			if (NavigationController != null)
+				NavigationController.NavigationBar.UserInteractionEnabled = false;
 
 			var index = coverflow.CurrentScreenIndex;
 			// Throws when activeData is empty or the index is past the end.
 			var selectedItem = activeData[index];
-			var dataRepresentation = new NSData();
 
-			// Found by reflection because CreateDetailListItem is non-public; it is null if the
-			// name or signature changes.
-			var createDetailListItemMethodInfo =
-				typeof(DataList).GetMethod("CreateDetailListItem", System.Reflection.BindingFlags.NonPublic
-					| System.Reflection.BindingFlags.Instance,
-					null,
-					new [] { typeof(NSData) },
-					null);
-			
-			var part = Settings.GetValueOrDefault<WidgetSubPart>(PartKeys.HandleListItemClickedPart);
-			var detailWidgetId = Settings.GetValueOrDefault<string>(PartKeys.DetailWidgetID);
-			var parentWidgetId = Settings.GetValueOrDefault<string>(PartKeys.ParentWidgetID);
+			// The owning list opens the chosen record.
+			if (ItemSelected != null)
+				ItemSelected(selectedItem);
 
-			if (!part.Equals(WidgetSubPart.NoAction))
-			{
-				DataList dl = null;
-
-				// Check if this is part of another widget:
-				if (!String.IsNullOrEmpty(parentWidgetId))
-				{
-					Logger.LogMessage(Logger.LoggerLevel.Error, "Embedded detail widgets not implemented");
-					dl = (DataList)createDetailListItemMethodInfo.Invoke(this, new object[]{dataRepresentation});
-				}
-
-                // Handle processing and push the navigation controller on:
-                if (part != WidgetSubPart.NoAction)
-                    HandlePartProcessor(dl, part, selectedItem);
-			}
-
-			NavController.NavigationBar.UserInteractionEnabled = true;
+			if (NavigationController != null)
+				NavigationController.NavigationBar.UserInteractionEnabled = true;
 		}
 		
 		private void ResetEmptyView()
 		{
-			try
-			{
-				Remove(emptyView);
-			}catch(Exception ex)
-			{
-
-			}
+			if (emptyView != null)
+				emptyView.RemoveFromSuperview();
 
 			var parentSize = new CGSize(Frame.Width, Frame.Height);
 			// 20 points margin on each side; height is 48 + 20 + 20 = 88 points.
 			var emptyViewSize = new CGSize(parentSize.Width - 20 - 20, 48 + 20 + 20);
 			// Centered vertically: y = height/2 - 44.
-			emptyView = DataViewFactory.BuildEmptyView(new CGPoint(20.0f, (parentSize.Height / 2) - (emptyViewSize.Height / 2)), emptyViewSize);
+			emptyView = new DLNoItemView(new CGRect(new CGPoint(20.0f, (parentSize.Height / 2) - (emptyViewSize.Height / 2)), emptyViewSize)) { Text = emptyViewText };
 			emptyView.Hidden = true;
 			Add(emptyView);
 		}
@@ -225,7 +208,7 @@ namespace Pelvedor.Widgets.DataList
 
 		private void SetCoverTitle()
 		{
-			albumLabel.Text = activeData[coverflow.CurrentScreenIndex].Title;
+			albumLabel.Text = activeData[coverflow.CurrentScreenIndex].Name;
 		}
 
 		private void RemoveCoverLabel()
@@ -273,7 +256,7 @@ namespace Pelvedor.Widgets.DataList
 			// Requests outside the current list are ignored, since the data can shrink between
 			// requests.
 			if (index >= 0 && index < activeData.Count)
-				LoadImage(index, (string)activeData[index].DataRepresentation[SettingsBase.CoverFlowImageField]);
+				LoadImage(index, (string)activeData[index][CoverFlowImageField]);
 		}
 
 		static Regex iTunesHostRegex = new Regex(@"(^|\.)apple\.com$", RegexOptions.IgnoreCase);
@@ -291,7 +274,7 @@ namespace Pelvedor.Widgets.DataList
 			{
 				// Paths are resolved against the web service endpoint, which must be an absolute
 				// URI.
-				url = new Uri(new Uri(SettingsBase.WebServiceEndpoint, UriKind.Absolute), imageId).ToString();
+				url = new Uri(new Uri(Settings.WebService.Url, UriKind.Absolute), imageId).ToString();
 			}
 			else
 			{
@@ -309,7 +292,7 @@ namespace Pelvedor.Widgets.DataList
 								InvokeOnMainThread(delegate()
 							{
 								// if image is still displayed
-								if (index >= 0 && index < activeData.Count && (string)activeData[index].DataRepresentation[SettingsBase.CoverFlowImageField] == imageId)
+								if (index >= 0 && index < activeData.Count && (string)activeData[index][CoverFlowImageField] == imageId)
 								{
 									coverflow.SetImageForPosition(index, image);
 
@@ -317,9 +300,9 @@ namespace Pelvedor.Widgets.DataList
 									int smallPosition = coverflow.SourcePositionFromRealPosition(index == 0 ? coverflow.NumberOfImages - 1 : index - 1);
 									int bigPosition = coverflow.SourcePositionFromRealPosition(index == coverflow.NumberOfImages - 1 ? 0 : index + 1);
 									if (coverflow.GetImage(smallPosition) == defaultImage)
-										LoadImage(index == 0 ? activeData.Count - 1 : index - 1, (string)activeData[index == 0 ? activeData.Count - 1 : index - 1].DataRepresentation[SettingsBase.CoverFlowImageField]);
+										LoadImage(index == 0 ? activeData.Count - 1 : index - 1, (string)activeData[index == 0 ? activeData.Count - 1 : index - 1][CoverFlowImageField]);
 									if (coverflow.GetImage(bigPosition) == defaultImage)
-										LoadImage(index == activeData.Count - 1 ? 0 : index + 1, (string)activeData[index == activeData.Count - 1 ? 0 : index + 1].DataRepresentation[SettingsBase.CoverFlowImageField]);
+										LoadImage(index == activeData.Count - 1 ? 0 : index + 1, (string)activeData[index == activeData.Count - 1 ? 0 : index + 1][CoverFlowImageField]);
 								}
 							});
 						}))
@@ -333,9 +316,9 @@ namespace Pelvedor.Widgets.DataList
 						int smallPosition = coverflow.SourcePositionFromRealPosition(index == 0 ? coverflow.NumberOfImages - 1 : index - 1);
 						int bigPosition = coverflow.SourcePositionFromRealPosition(index == coverflow.NumberOfImages - 1 ? 0 : index + 1);
 						if (coverflow.GetImage(smallPosition) == defaultImage)
-							LoadImage(index == 0 ? activeData.Count - 1 : index - 1, (string)activeData[index == 0 ? activeData.Count - 1 : index - 1].DataRepresentation[SettingsBase.CoverFlowImageField]);
+							LoadImage(index == 0 ? activeData.Count - 1 : index - 1, (string)activeData[index == 0 ? activeData.Count - 1 : index - 1][CoverFlowImageField]);
 						if (coverflow.GetImage(bigPosition) == defaultImage)
-							LoadImage(index == activeData.Count - 1 ? 0 : index + 1, (string)activeData[index == activeData.Count - 1 ? 0 : index + 1].DataRepresentation[SettingsBase.CoverFlowImageField]);
+							LoadImage(index == activeData.Count - 1 ? 0 : index + 1, (string)activeData[index == activeData.Count - 1 ? 0 : index + 1][CoverFlowImageField]);
 					}
 				}
 			}

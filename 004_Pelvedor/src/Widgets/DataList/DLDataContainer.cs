@@ -382,5 +382,26 @@ namespace Pelvedor.Widgets.DataList
 			UnGroupedResult = null;
 			cachedFilters = null;
 		}
+
+		/// <summary>
+		/// True while a search has results; SearchItems holds them.
+		/// </summary>
+		internal bool IsSearching
+		{
+			get { return lastSearchResult.HasValue; }
+		}
+
+		internal List<CMSListContent> SearchItems
+		{
+			get { return lastSearchResult.HasValue ? lastSearchResult.Value.Value.ToList() : new List<CMSListContent>(); }
+		}
+
+		/// <summary>
+		/// The rows of the last update.
+		/// </summary>
+		internal List<CMSListContent> CmsListContent
+		{
+			get { return UnGroupedResult == null ? new List<CMSListContent>() : UnGroupedResult.ToList(); }
+		}
 	}
 }

@@ -43,9 +43,9 @@ namespace Pelvedor.Widgets.DataList
 		/// that enum.
 		/// </summary>
 		string[] chartTypeStrings = new string[] { 
-			Strings.DataList.PieChart, 
-			Strings.DataList.BarChart, 
-			Strings.DataList.LineChart 
+			"Pie chart", 
+			"Bar chart", 
+			"Line chart" 
 		};
 
 		#region Constructors
@@ -79,25 +79,25 @@ namespace Pelvedor.Widgets.DataList
 		void HandleSwitchGraphButtonClicked(object sender, EventArgs e)
 		{
 			// Show an alert view to select a new chart type:
-			using (PopoverView pw = new PopoverView(
-				Strings.DataList.ChangeChartType,
-				chartTypeStrings,
-				new PointF((float)(Frame.Width - 20), 30),
-				(int index, string item) => {
-					// The popover index becomes the chart type, so reordering chartTypeStrings
+			var sheet = UIAlertController.Create(null, "Change chart type", UIAlertControllerStyle.ActionSheet);
+			for (int i = 0; i < chartTypeStrings.Length; i++)
+			{
+				int index = i;
+				sheet.AddAction(UIAlertAction.Create(chartTypeStrings[i], UIAlertActionStyle.Default, action => {
+					// The chosen index becomes the chart type, so reordering chartTypeStrings
 					// changes which chart is chosen.
 					currentChartType = (Environment.ChartType)index;
 					// Passing null clears onWebLoadComplete, so InjectJavascript skips every
 					// script until a new callback is set.
 					SetupControlInternal(null);
-				}
-			))
-				pw.Show();
+				}));
+			}
+			NavigationController?.TopViewController?.PresentViewController(sheet, true, null);
 		}
 
 		void WebViewLoadError (object sender, EventArgs e)
 		{
-			Logger.LogMessage(Logger.LoggerLevel.Error, "Could not load page for graph widget");
+			Debug.LogError(Services.MessageType.Service, "Could not load page for graph widget");
 		}
 
 		void WebViewLoadFinished (object sender, EventArgs e)
@@ -114,6 +114,41 @@ namespace Pelvedor.Widgets.DataList
 			base.CleanUp();
 		}
 
+		internal const string SelectedChartTypeProperty = "SelectedChartType";
+		internal const string InitialChartProperty = "InitialChart";
+
+		/// <summary>
+		/// The global options (title, w2ui) that come with the chart data.
+		/// </summary>
+		JObject accompaniedDataGresponseContent = new JObject();
+
+		UIWebView webView;
+
+		/// <summary>
+		/// The page the chart is drawn in, made on first use to fill the control.
+		/// </summary>
+		internal UIWebView WebView
+		{
+			get
+			{
+				if (webView == null)
+				{
+					webView = new UIWebView(Bounds);
+					webView.AutoresizingMask = UIViewAutoresizing.FlexibleDimensions;
+					AddSubview(webView);
+				}
+				return webView;
+			}
+		}
+
+		/// <summary>
+		/// The setting's value, HTML-decoded; empty when it is not set.
+		/// </summary>
+		string SafelyDecodeString(string key)
+		{
+			return System.Net.WebUtility.HtmlDecode(Settings.GetValueOrDefault<string>(key) ?? String.Empty);
+		}
+
 		#region Properties
 
 		internal override Environment.DataListView ViewType
@@ -123,7 +158,7 @@ namespace Pelvedor.Widgets.DataList
 
 		internal Environment.ChartType ChartType
 		{
-			get { return Settings.GetValueOrDefault<Environment.ChartType>(SettingsBase.SelectedChartType); }
+			get { return Settings.GetValueOrDefault<Environment.ChartType>(SelectedChartTypeProperty); }
 		}
 
 		internal string LabelField
@@ -142,12 +177,12 @@ namespace Pelvedor.Widgets.DataList
 
 		void ResolveLabelField()
 		{
-			labelField = SafelyDecodeString(SettingsBase.GraphLabelField);
+			labelField = SafelyDecodeString(Environment.PropertyDefinitions.Constants.DataListGraphLabelField);
 		}
 
 		void ResolveDataFieldOne()
 		{
-			dataFieldOne = SafelyDecodeString(SettingsBase.GraphDataFieldOne);
+			dataFieldOne = SafelyDecodeString(Environment.PropertyDefinitions.Constants.DataListGraphDataFieldOne);
 		}
 
 		#endregion
@@ -161,16 +196,17 @@ namespace Pelvedor.Widgets.DataList
 			// Handlers are added on every setup call, so running setup twice doubles each
 			// callback.
 			WebView.LoadFinished += WebViewLoadFinished;
-			WebView.FailedToLoad += WebViewLoadError;
+			WebView.LoadError += WebViewLoadError;
 	
 			// Setup graph switch button:
 			btnSwitchGraphs = new UIButton(UIButtonType.System);
-			btnSwitchGraphs.SetTitle(Strings.DataList.ChangeChartType, UIControlState.Normal);
+			btnSwitchGraphs.SetTitle("Change chart type", UIControlState.Normal);
 			btnSwitchGraphs.TouchUpInside += HandleSwitchGraphButtonClicked;
 
-			// The bottom bar holds only the chart switch button, and it replaces whatever buttons
-			// were there before.
-			BottomBar.SetButtons(new List<UIButton> { btnSwitchGraphs });
+			// The chart switch button sits along the bottom of the control.
+			btnSwitchGraphs.Frame = new CGRect(0, Bounds.Height - 44, Bounds.Width, 44);
+			btnSwitchGraphs.AutoresizingMask = UIViewAutoresizing.FlexibleWidth | UIViewAutoresizing.FlexibleTopMargin;
+			AddSubview(btnSwitchGraphs);
 		}
 
 		protected override void HandleDataChanged()
@@ -186,9 +222,9 @@ namespace Pelvedor.Widgets.DataList
 		void BuildInitialChart()
 		{
 			// "InitialChart" is set from server side settings
-			string url = SettingsBase.InitialChart;
+			string url = Settings.GetValueOrDefault<string>(InitialChartProperty);
 
-			Logger.LogMessage(Logger.LoggerLevel.Trace, "Building initial graph with url: " + url);
+			Debug.Log("Building initial graph with url: " + url);
 
 			// NSUrl is built straight from the setting, so a missing or malformed InitialChart
 			// gives an unusable request.
@@ -215,8 +251,7 @@ namespace Pelvedor.Widgets.DataList
 
             // The interceptor replaces any delegate set earlier, so only this DidFinishLoad runs.
             WebView.Delegate = delegateInterceptor;
-			ViewWillLoad();
-			ViewDidAppear(true);
+			BringSubviewToFront(WebView);
 			WebView.LoadRequest(request);
 		}
 
@@ -238,7 +273,7 @@ namespace Pelvedor.Widgets.DataList
 					// to load null values for missing data. So for this reason
 					// we add data points one at a time.
 
-					AMDataField dataPointOneDataField = DataContainer.DataForColumn ((SettingsBase.GraphDataFieldOne));
+					var dataPointOneDataField = DataContainer.DataForColumn ((Environment.PropertyDefinitions.Constants.DataListGraphDataFieldOne));
 
 					// dataPoints starts empty after SetupControlInternal, so this loop does
 					// nothing until points are added.
@@ -249,12 +284,12 @@ namespace Pelvedor.Widgets.DataList
 						{
 							// A fresh id is made for each point, so every SetValue call is keyed
 							// separately.
-							var guid = CFUUID.Create().ToString();
+							var guid = Guid.NewGuid().ToString();
 							dataPoint.SetValue(
-								dataPointOneDataField.Data.Max(d => {
+								dataPointOneDataField.Max(d => {
 									// Values that do not parse count as 0, so the max is never
 									// below 0 when any row exists; for "3", "x", "12" it is 12.
-									long v; return long.TryParse(d.StringValue, out v) ? v : 0L; 
+									long v; return long.TryParse(Convert.ToString(d), out v) ? v : 0L; 
 								}
 
 							), guid);
@@ -265,7 +300,7 @@ namespace Pelvedor.Widgets.DataList
 			catch (Exception e)
 			{
 				// Failures are logged and swallowed, so the chart keeps its previous data.
-				Logger.LogException(Logger.ExceptionLevel.Unknown, e);
+				Debug.LogError(Services.MessageType.Service, "{0}", e);
 			}
 		}
 
@@ -344,7 +379,7 @@ namespace Pelvedor.Widgets.DataList
 			}
 			catch (Exception e)
 			{
-				Logger.LogException(Logger.ExceptionLevel.Unknown, e);
+				Debug.LogError(Services.MessageType.Service, "{0}", e);
 			}
 		}
 	}
@@ -363,6 +398,14 @@ namespace Pelvedor.Widgets.DataList
 		internal string Label { get; private set; }
 
 		private string JSValueDefines;
+
+		/// <summary>
+		/// Sets the value under the key.
+		/// </summary>
+		internal void SetValue(double value, string key)
+		{
+			values[key] = value;
+		}
 
 		public DLGraphDataPoint(string label)
 		{

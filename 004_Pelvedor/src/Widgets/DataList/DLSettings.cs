@@ -245,5 +245,31 @@ namespace Pelvedor.Widgets.DataList
         {
             return text != null && text.IndexOf(part, StringComparison.OrdinalIgnoreCase) >= 0;
         }
+
+        /// <summary>
+        /// The item's property under the key as a T (enums by name or number), or default(T) when
+        /// it is missing or does not convert.
+        /// </summary>
+        internal T GetValueOrDefault<T>(string key)
+        {
+            var value = Item == null ? null : Item[key];
+            if (value == null)
+                return default(T);
+            try
+            {
+                var type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
+                if (type.IsEnum)
+                    return (T)Enum.Parse(type, value, true);
+                return (T)Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture);
+            }
+            catch (FormatException)
+            {
+                return default(T);
+            }
+            catch (ArgumentException)
+            {
+                return default(T);
+            }
+        }
     }
 }
