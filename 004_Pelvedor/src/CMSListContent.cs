@@ -60,13 +60,16 @@ namespace Pelvedor
             set { }
         }
         public int Order {
-            set { }
+            get { return order; }
+            set { order = value; }
         }
         public double? Lat {
-            set { }
+            get { return lat; }
+            set { lat = value; }
         }
         public double? Long {
-            set { }
+            get { return lng; }
+            set { lng = value; }
         }
         public string ImageId {
             get { return imageid; }

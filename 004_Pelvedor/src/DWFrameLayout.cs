@@ -309,7 +309,7 @@ namespace Pelvedor
             var margin = param.Margin;
             var room = new CGSize((nfloat)Math.Max(0, (float)(slot.Width - margin.Left - margin.Right)), (nfloat)Math.Max(0, (float)(slot.Height - margin.Top - margin.Bottom)));
             var size = (CGSize)param.ClientSize;
-            if (param.WidthSizing == SizingType.MatchParent || (param.Gravity & DWAlignment.HorizontalStretch) != 0 && !param.WidthSizing.IsConstant)
+            if (param.WidthSizing == SizingType.MatchParent)
                 size.Width = room.Width;
             if (param.HeightSizing == SizingType.MatchParent)
                 size.Height = room.Height;

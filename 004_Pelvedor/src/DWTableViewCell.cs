@@ -68,6 +68,11 @@ namespace Pelvedor
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		public DWTableViewCell(UITableViewCellStyle cellStyle, NSString reuseidentifier) : this(cellStyle, (string)reuseidentifier)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public DWTableViewCell(IntPtr ptr) : base(ptr)
 		{
 			this.ContentView.Frame = new CoreGraphics.CGRect(0, 0, this.ContentView.Frame.Width,

@@ -720,7 +720,7 @@ namespace Pelvedor
             if (!wrapsControl)
             {
                 SetBorder(layout, control, definitionCell);
-                if (!string.IsNullOrEmpty(definitionCell["id", "name"]))
+                if (!string.IsNullOrEmpty(definitionCell.Id))
                 {
                     var proxy = new ControlProxy(control) { VisibleExpression = definitionCell.VisibleExpression, BackgroundColorExpression = Expression(definitionCell, "background", "backgroundcolor") };
                     layout.RegisterControl(definitionCell.Id, proxy);

@@ -133,8 +133,11 @@ namespace Pelvedor {
 			// A tab whose page was made before reuses that page instead of creating a new one.
 			var hasBounced = CurrentActiveViewController != null;
 			var newController = hasBounced? CurrentActiveViewController: Children[index].LoadViewController (NavigationController);
-			if (newController == null)
+			// A tab without a page leaves the page shown before active.
+			if (newController == null) {
+				ActiveItem = selected != null ? selected.AppItem : null;
 				return;
+			}
 
 			// In split mode other than master update, the split sibling itself, as master, is
 			// shown.
@@ -263,12 +266,14 @@ namespace Pelvedor {
 			
 			// Up to five tabs in TABBAR mode are 64 points wide; otherwise the bar is shared out
 			// evenly, leaving the 5-point padding on the left.
-			var count = Children.Count;
+			// With a more tab, four tabs and the more tab share the bar.
+			var hasMore = !IsInfinity && Children.Count > 5;
+			var count = hasMore? 5: Children.Count;
 			var tabWidth = !IsInfinity && count <= 5? 64.0f: (float)(tabbar.Frame.Size.Width - 5.0f - (count - 1) * tabSpacing) / Math.Max (count, 1);
 			var tabSize = new CGSize (tabWidth, tabbar.Frame.Size.Height);
 			var theme = ApplicationItem.Style ?? Theme;
 
-			Children.ForEach(child => {
+			Children.Take (hasMore? 4: Children.Count).ToList ().ForEach(child => {
 				// The tab title is picked from the non-"#empty#" texts, preferring the tab bar title.
 				// A single space is used when both are empty.
 				var segmentText = new [] {
@@ -295,7 +300,7 @@ namespace Pelvedor {
 			});
 
 			// More than five children adds a more tab one fifth of the bar wide.
-			if (!IsInfinity && Children.Count > 5) {
+			if (hasMore) {
 				MoreTab = new DWTabbarItem (theme, new CGRect (0, 0, (float)tabbar.Frame.Size.Width/5, (float)tabbar.Frame.Size.Height), null, "...", false, true) {
 					Frame = new RectangleF ((float)tabbar.Frame.Size.Width * 4/5, 0, (float)tabbar.Frame.Size.Width/5, (float)tabbar.Frame.Size.Height),
 					OnClick = SelectItem

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using CoreGraphics;
+using Pelvedor.Widgets;
+using Pelvedor.Widgets.Login;
 using UIKit;
 using Xunit;
 
@@ -225,6 +227,215 @@ namespace Pelvedor.Tests
             var plain = new BackgroundHolder(null, UIColor.Red);
             Assert.IsType<BackgroundColorView>(plain.BackgroundObject);
             Assert.Equal("#FF0000", Hex(plain.BackgroundObject.View.BackgroundColor));
+        }
+
+        static UINavigationController Root => (UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController;
+
+        static T Control<T>(LayoutTemplate template, string name) where T : UIView => (T)template.Controls[name].View;
+
+        static nfloat Wrapped(UIView view, nfloat width) => view.SizeThatFits(new CGSize(width, 0)).Height;
+
+        [Fact]
+        public void A_widgets_shipped_template_becomes_its_screens_view_tree()
+        {
+            ProgramHost.Start();
+
+            // The Login page's widget UserLogin shows Widgets/Login/UserLoginControllerTemplate.xml.
+            UIManager.NavigateTo("Login");
+            UIApplication.RunUntilDone();
+
+            var login = Assert.IsType<UserLoginController>(Root.TopViewController);
+            var width = login.View.Bounds.Width;
+            var root = login.View.Subviews.OfType<DWFrameLayout>().Single();
+            var main = Assert.IsType<DWLinearLayout>(root.Subviews.Single());
+            Assert.Equal(new[] { "lblUsername", "txtUsername", "lblPassword", "txtPassword", "buttonContainer" }, main.Subviews.Select(v => v.AccessibilityIdentifier));
+            Assert.IsType<DWLabel>(main.Subviews[0]);
+            Assert.IsType<DWTextField>(main.Subviews[1]);
+
+            // layout_margin='16' on every side of the vertical layout; the root wraps it.
+            Assert.Equal(new CGRect(0, 0, width, main.Frame.Height + 32), root.Frame);
+            Assert.Equal(new CGRect(16, 16, width - 32, main.Frame.Height), main.Frame);
+
+            // The children stack from the top, each as high as it needs (wrap_content); a field's
+            // margin '0,0,0,8' is top, right, bottom, left: 8 from the left, the rest of the width.
+            var label = main.Subviews[0];
+            var user = main.Subviews[1];
+            Assert.Equal(new CGRect(0, 0, width - 32, Wrapped(label, width - 32)), label.Frame);
+            Assert.Equal(new CGRect(8, label.Frame.Bottom, width - 40, Wrapped(user, width - 40)), user.Frame);
+            Assert.Equal(main.Subviews[3].Frame.Bottom, main.Subviews[4].Frame.Y);
+
+            // The two buttons of weight 1 share the horizontal row; 44 high each.
+            var row = (DWLinearLayout)main.Subviews[4];
+            var half = (width - 32) / 2;
+            Assert.Equal(new[] { new CGRect(0, 0, half, 44), new CGRect(half, 0, half, 44) }, row.Subviews.Select(v => v.Frame));
+            Assert.Equal(main.Frame.Height, row.Frame.Bottom);
+            Assert.Equal("Login", ((UIButton)row.Subviews[0]).Title(UIControlState.Normal));
+        }
+
+        [Fact]
+        public void A_widgets_shipped_template_fills_from_a_data_item_and_empties_again()
+        {
+            ProgramHost.Start();
+            var confirmation = new CHOManualConfirmationController();
+            UIManager.PushViewControllerDW(Root, confirmation, false);
+            UIApplication.RunUntilDone();
+
+            // Widgets/Checkout/Templates/CHOManualConfirmationTemplate.xml: lblOrder shows
+            // '{Checkout_FirstName} {Checkout_LastName}' above the Back and Confirm buttons.
+            var main = confirmation.View.Subviews.OfType<DWFrameLayout>().Single().Subviews.Single();
+            var order = (UILabel)main.Subviews[0].Subviews.Single();
+            var back = main.Subviews[1];
+            var emptyTop = back.Frame.Y;
+            var oneLine = order.Frame.Height;
+
+            // A name too long for one line: the label grows and the buttons below move down.
+            confirmation.Bind(confirmation, Item("Checkout_FirstName", "Ann", "Checkout_LastName", "Smith-Featherstonehaugh of Upper Middleton on the Wold"));
+
+            Assert.Equal("Ann Smith-Featherstonehaugh of Upper Middleton on the Wold", order.Text);
+            Assert.Equal(Wrapped(order, order.Frame.Width), order.Frame.Height);
+            Assert.True(order.Frame.Height > oneLine);
+            Assert.Equal(emptyTop + order.Frame.Height - oneLine, back.Frame.Y);
+
+            confirmation.ClearBindings();
+            Assert.Equal(" ", order.Text);
+            Assert.Equal(emptyTop, back.Frame.Y);
+        }
+
+        const string BindingTemplate = @"<template xmlns='http://android.schemas.com'>
+  <LinearLayout orientation='vertical' layout_width='match_parent' layout_height='wrap_content'>
+    <Label id='lblName' text='{Firstname} {Surname}' />
+    <Label id='lblPrice' value='{Price}' format='Price: {0} EUR' />
+    <ImageView id='imgPhoto' value='{Photo}' layout_width='40' layout_height='40' />
+    <TextField id='txtEmail' text='{Email}' visible='{HasEmail}' />
+    <TextField id='txtNote' text='Note: {Note}' />
+    <ListView id='lstOrders' items='{Orders}'>
+      <Label text='{Title}' />
+    </ListView>
+  </LinearLayout>
+</template>";
+
+        static string ImageUrl(LayoutTemplate template) =>
+            (string)typeof(DWImageView).GetField("imageUrl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(template.Controls["imgPhoto"].View);
+
+        static List<CMSListContent> Orders(params string[] titles) => titles.Select(t => Item("Title", t)).ToList();
+
+        [Fact]
+        public void Bindings_fill_text_format_image_visibility_and_repeater_and_submit_writes_fields_back()
+        {
+            ProgramHost.Start();
+            var template = new LayoutTemplate();
+            LayoutManager.Current.Build(template, LayoutDefinition.Parse(BindingTemplate), new UIView(new CGRect(0, 0, 320, 480)));
+            var ann = Item("Firstname", "Ann", "Surname", "Smith", "Price", "12", "Photo", "ann.png", "Email", "ann@example.org", "HasEmail", "True", "Note", "n");
+            ann["Orders"] = Orders("One", "Two");
+
+            template.DataBind(ann);
+
+            Assert.Equal("Ann Smith", Control<UILabel>(template, "lblName").Text);
+            Assert.Equal("Price: 12 EUR", Control<UILabel>(template, "lblPrice").Text);
+            Assert.Equal("ann.png", ImageUrl(template));
+            var email = Control<UITextField>(template, "txtEmail");
+            Assert.Equal("ann@example.org", email.Text);
+            Assert.False(email.Hidden);
+            Assert.Equal("Note: n", Control<UITextField>(template, "txtNote").Text);
+            var orders = Control<UIView>(template, "lstOrders");
+            Assert.Equal(new[] { "One", "Two" }, orders.Subviews.Select(v => ((UILabel)v.Subviews.Single()).Text));
+
+            // Submit writes a field's text back into the item when its binding is one field only.
+            email.Text = "new@example.org";
+            Control<UITextField>(template, "txtNote").Text = "Note: changed";
+            template.Submit();
+            Assert.Equal("new@example.org", ann["Email"]);
+            Assert.Equal("n", ann["Note"]);
+
+            // Only a value that reads as true shows the control; a hidden one takes no room.
+            foreach (var shown in new[] { "true", " TRUE " })
+            {
+                template.DataBind(Item("HasEmail", shown));
+                Assert.False(email.Hidden, shown);
+            }
+            foreach (var hidden in new[] { "false", "", "yes", "1", "ann@example.org" })
+            {
+                template.DataBind(Item("HasEmail", hidden));
+                Assert.True(email.Hidden, hidden);
+                Assert.Equal(email.Frame.Y, Control<UIView>(template, "txtNote").Frame.Y);
+            }
+
+            // The repeater builds one item per entry of the bound list each time, none without a list.
+            var bob = Item("Firstname", "Bob");
+            bob["Orders"] = Orders("A", "B", "C");
+            template.DataBind(bob);
+            Assert.Equal(3, orders.Subviews.Length);
+            Assert.Equal(3 * Wrapped(orders.Subviews[0].Subviews[0], 320), orders.Frame.Height);
+            template.DataBind(Item("Firstname", "Cy"));
+            Assert.Empty(orders.Subviews);
+            Assert.Null(ImageUrl(template));
+            Assert.Equal("Price:  EUR", Control<UILabel>(template, "lblPrice").Text);
+        }
+
+        const string ParamTemplate = @"<template xmlns='http://android.schemas.com'>
+  <FrameLayout layout_width='match_parent' layout_height='wrap_content' layout_margin='8' padding='5'>
+    <LinearLayout orientation='vertical' layout_width='match_parent' layout_height='wrap_content' layout_margin='4,10'>
+      <Label id='lblTitle' text='Title' />
+      <TextField id='txtFixed' layout_width='200' layout_height='44' layout_margin='1,2,3,4' />
+      <Button id='btnWrap' text='Save' layout_width='wrap_content' layout_height='wrap_content' />
+      <LinearLayout orientation='horizontal' layout_width='match_parent' layout_height='30'>
+        <Button id='btnFixed' text='A' layout_width='60' />
+        <Label id='lblOne' text='x' layout_weight='1' />
+        <Label id='lblThree' text='y' layout_weight='3' layout_height='match_parent' />
+      </LinearLayout>
+    </LinearLayout>
+  </FrameLayout>
+</template>";
+
+        [Fact]
+        public void Layout_params_size_and_place_the_views_and_a_change_lays_out_the_whole_template_again()
+        {
+            ProgramHost.Start();
+            var template = new LayoutTemplate();
+            var host = new UIView(new CGRect(0, 0, 320, 480));
+            LayoutManager.Current.Build(template, LayoutDefinition.Parse(ParamTemplate), host);
+            template.DataBind(null);
+
+            // match_parent: the parent's width less margins and padding: 320 - 2*8 margin, - 2*5
+            // padding, - 2*10 margin ('4,10' is top/bottom 4, left/right 10).
+            var frame = template.Root.Subviews.Single();
+            var linear = frame.Subviews.Single();
+            Assert.Equal(new CGRect(8, 8, 304, frame.Frame.Height), frame.Frame);
+            Assert.Equal(new CGRect(15, 9, 274, linear.Frame.Height), linear.Frame);
+            // Heights wrap the content: margins 8 + 8 around the frame; padding 5 + 5 and margins
+            // 4 + 4 around the linear layout.
+            Assert.Equal(frame.Frame.Height + 16, template.Root.Frame.Height);
+            Assert.Equal(linear.Frame.Height + 18, frame.Frame.Height);
+
+            var title = Control<UIView>(template, "lblTitle");
+            var lineHeight = Wrapped(title, 274);
+            Assert.Equal(new CGRect(0, 0, 274, lineHeight), title.Frame);
+
+            // Fixed size, margin '1,2,3,4' = top 1, right 2, bottom 3, left 4.
+            var fixedField = Control<UIView>(template, "txtFixed");
+            Assert.Equal(new CGRect(4, lineHeight + 1, 200, 44), fixedField.Frame);
+
+            // wrap_content: as large as the control needs, at the left.
+            var wrap = Control<UIView>(template, "btnWrap");
+            var need = wrap.SizeThatFits(CGSize.Empty);
+            Assert.Equal(new CGRect(0, lineHeight + 48, need.Width, need.Height), wrap.Frame);
+
+            // Weights share what the fixed 60 leaves (274 - 60 = 214) as 1 : 3; a wrapped height
+            // is centred in the 30 high row, a match_parent one fills it.
+            var row = Control<UIView>(template, "btnFixed").Superview;
+            Assert.Equal(30, (double)row.Frame.Height);
+            var one = Control<UIView>(template, "lblOne");
+            Assert.Equal(new CGRect(60, (30 - lineHeight) / 2, 53.5, lineHeight), one.Frame);
+            Assert.Equal(new CGRect(113.5, 0, 160.5, 30), Control<UIView>(template, "lblThree").Frame);
+            Assert.Equal(row.Frame.Bottom, linear.Frame.Height);
+
+            // A change to one view lays out the whole template from it: hiding the fixed field
+            // frees its 44 and its margins 1 and 3 all the way up.
+            var rootHeight = template.Root.Frame.Height;
+            fixedField.Hidden = true;
+            LayoutManager.RecalcLayoutSize(fixedField);
+            Assert.Equal(lineHeight, wrap.Frame.Y);
+            Assert.Equal(rootHeight - 48, template.Root.Frame.Height);
         }
     }
 }

@@ -45,6 +45,9 @@ namespace Foundation
 			}
 		}
 
+		public virtual void WillChangeValue (string forKey) { }
+		public virtual void DidChangeValue (string forKey) { }
+
 		/// <summary>Key-value observing: the stand-in reports no changes; disposing the result ends the observation.</summary>
 		public virtual IDisposable AddObserver (NSString key, NSKeyValueObservingOptions options, Action<NSObservedChange> observer) => new NSObject ();
 

@@ -7,6 +7,16 @@ namespace MapKit
 		public double Y;
 
 		public MKMapPoint (double x, double y) { X = x; Y = y; }
+
+		/// <summary>Spherical Mercator projection onto a world 2^28 units wide, as MapKit's.</summary>
+		public static MKMapPoint FromCoordinate (CoreLocation.CLLocationCoordinate2D coordinate)
+		{
+			const double world = 268435456.0;
+			var x = (coordinate.Longitude + 180.0) / 360.0 * world;
+			var sin = System.Math.Sin (coordinate.Latitude * System.Math.PI / 180.0);
+			var y = (0.5 - System.Math.Log ((1 + sin) / (1 - sin)) / (4 * System.Math.PI)) * world;
+			return new MKMapPoint (x, y);
+		}
 	}
 
 	public struct MKMapSize

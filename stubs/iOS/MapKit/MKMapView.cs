@@ -92,6 +92,42 @@ namespace MapKit
 
 		public virtual void RemoveAnnotation (IMKAnnotation annotation) => annotations.Remove (annotation);
 
+		readonly List<IMKOverlay> overlays = new List<IMKOverlay> ();
+		readonly List<IMKAnnotation> selected = new List<IMKAnnotation> ();
+
+		public virtual IMKOverlay [] Overlays => overlays.ToArray ();
+		public virtual IMKAnnotation [] SelectedAnnotations => selected.ToArray ();
+		public virtual MKMapRect VisibleMapRect { get; set; }
+		public virtual MKRendererForOverlayDelegate OverlayRenderer { get; set; }
+
+		public virtual void AddOverlays (IMKOverlay [] overlays, MKOverlayLevel level) => this.overlays.AddRange (overlays ?? new IMKOverlay [0]);
+		public virtual void RemoveOverlays (IMKOverlay [] overlays)
+		{
+			foreach (var o in overlays ?? new IMKOverlay [0])
+				this.overlays.Remove (o);
+		}
+
+		public virtual void SetVisibleMapRect (MKMapRect mapRect, UIEdgeInsets edgePadding, bool animate) => VisibleMapRect = mapRect;
+
+		/// <summary>Selects the annotation; the delegate is told, as when the user taps its pin.</summary>
+		public virtual void SelectAnnotation (IMKAnnotation annotation, bool animated)
+		{
+			if (annotation == null)
+				return;
+			selected.Clear ();
+			selected.Add (annotation);
+			var view = ViewForAnnotation (annotation);
+			if (view != null)
+				(Delegate as MKMapViewDelegate)?.DidSelectAnnotationView (this, view);
+		}
+
+		public virtual MKAnnotationView ViewForAnnotation (IMKAnnotation annotation)
+		{
+			if (annotation == null || !annotations.Contains (annotation))
+				return null;
+			return (Delegate as MKMapViewDelegate)?.GetViewForAnnotation (this, annotation) ?? new MKAnnotationView (annotation, null);
+		}
+
 		public virtual void RemoveAnnotations (params IMKAnnotation [] annotations)
 		{
 			foreach (var a in (annotations ?? new IMKAnnotation [0]).ToArray ())

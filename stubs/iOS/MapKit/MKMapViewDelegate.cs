@@ -15,6 +15,9 @@ namespace MapKit
 		protected internal MKMapViewDelegate (IntPtr handle) : base (handle) { }
 
 		public virtual MKAnnotationView GetViewForAnnotation (MKMapView mapView, IMKAnnotation annotation) => null;
+		public virtual void DidSelectAnnotationView (MKMapView mapView, MKAnnotationView view) { }
+		public virtual void DidDeselectAnnotationView (MKMapView mapView, MKAnnotationView view) { }
+		public virtual void CalloutAccessoryControlTapped (MKMapView mapView, MKAnnotationView view, UIKit.UIControl control) { }
 		public virtual void ChangedDragState (MKMapView mapView, MKAnnotationView annotationView, MKAnnotationViewDragState newState, MKAnnotationViewDragState oldState) { }
 	}
 }

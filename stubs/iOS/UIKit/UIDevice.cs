@@ -11,6 +11,12 @@ namespace UIKit
 		public static UIDevice CurrentDevice { get; } = new UIDevice ();
 
 		public static NSString OrientationDidChangeNotification { get; } = new NSString ("UIDeviceOrientationDidChangeNotification");
+
+		public static class Notifications
+		{
+			public static NSObject ObserveOrientationDidChange (EventHandler<NSNotificationEventArgs> handler) =>
+				NSNotificationCenter.DefaultCenter.AddObserver (OrientationDidChangeNotification, n => handler (null, new NSNotificationEventArgs (n)));
+		}
 		public static NSString BatteryLevelDidChangeNotification { get; } = new NSString ("UIDeviceBatteryLevelDidChangeNotification");
 		public static NSString BatteryStateDidChangeNotification { get; } = new NSString ("UIDeviceBatteryStateDidChangeNotification");
 		public static NSString ProximityStateDidChangeNotification { get; } = new NSString ("UIDeviceProximityStateDidChangeNotification");

@@ -1152,6 +1152,7 @@ namespace Pelvedor.DataModel
 		/// </summary>
 		public Guid DataTypeId
 		{
+			get { return _dataTypeId; }
 		    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set
 			{ SetProperty(ref _dataTypeId, value); }
 		}
@@ -1253,6 +1254,7 @@ namespace Pelvedor.DataModel
 		/// </summary>
 		public int? Order
 		{
+			get { return _order; }
 		    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set
 			{ SetProperty(ref _order, value); }
 		}

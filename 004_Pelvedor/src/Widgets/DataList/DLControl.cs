@@ -20,7 +20,9 @@ namespace Pelvedor.Widgets.DataList
         /// Abstract base for themed list views fed from a DLDataContainer.
         /// </summary>
         internal abstract Environment.DataListView ViewType { get; }
-        protected abstract void SetupControl();
+        protected virtual void SetupControl()
+        {
+        }
         /// <summary>
         /// Handles the data changed.
         /// </summary>

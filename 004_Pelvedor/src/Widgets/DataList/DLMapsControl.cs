@@ -9,11 +9,7 @@ using CoreGraphics;
 using MapKit;
 using CoreLocation;
 
-using Pelvedor.CMS.Diagnostics;
 using Pelvedor.DataModel;
-using Pelvedor.DataModel.Tokens;
-using Pelvedor.DataModel.ExpressionParsers;
-using Pelvedor.ViewDataModels;
 using Pelvedor.Controls;
 
 namespace Pelvedor.Widgets.DataList
@@ -81,8 +77,8 @@ namespace Pelvedor.Widgets.DataList
 				this.subtitle = subtitle;
 				// The default getters read the item's own Latitude and Longitude.
 				// CalculateCoordinatesForMarkers relies on them being non-null.
-				this.getLatitude = item => item.Latitude;
-				this.getLongitude = item => item.Longitude;
+				this.getLatitude = item => item.Lat ?? 0;
+				this.getLongitude = item => item.Long ?? 0;
 			}
 
 			internal string MarkerImage {
@@ -157,6 +153,85 @@ namespace Pelvedor.Widgets.DataList
 		}
 		
 		internal const string EnableClusteringProperty = "EnableClustering";
+
+		/// <summary>
+		/// The first pin of each group of pins at one place stands for the others here.
+		/// </summary>
+		readonly Dictionary<CMSListContent, List<CMSListContent>> clusteredItems = new Dictionary<CMSListContent, List<CMSListContent>> ();
+
+		UIView BackgroundView { get; set; }
+
+		UIActivityIndicatorView ActivityIndicator { get; set; }
+
+		/// <summary>
+		/// True while the views are made by the interface builder glue; the map is then not made.
+		/// </summary>
+		bool DesignMode {
+			get { return Pelvedor.Settings.RuntimeInterfaceBuilderGlue; }
+		}
+
+		bool LoadingIndicatorVisible {
+			set {
+				if (this.ActivityIndicator == null)
+					return;
+				this.ActivityIndicator.Hidden = !value;
+				if (value)
+					this.ActivityIndicator.StartAnimating ();
+				else
+					this.ActivityIndicator.StopAnimating ();
+			}
+		}
+
+		static readonly Guid TextDataTypeId = new Guid (Environment.DataTypes.Constants.Text);
+
+		/// <summary>
+		/// The fields of the list the pins come from.
+		/// </summary>
+		IEnumerable<AMDataField> Fields {
+			get {
+				var list = DataContainer != null ? DataContainer.CMSList : null;
+				return list != null && list.Fields != null ? list.Fields : Enumerable.Empty<AMDataField> ();
+			}
+		}
+
+		AMDataField FieldNamed (string name)
+		{
+			return Fields.FirstOrDefault (f => f.Name == name);
+		}
+
+		static string ValueOf (CMSListContent item, string field)
+		{
+			var value = item [field];
+			return value == null ? null : Convert.ToString (value, System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		static string LocationString (CMSListContent item)
+		{
+			return string.Format (System.Globalization.CultureInfo.InvariantCulture, "{0},{1}", item.Lat, item.Long);
+		}
+
+		static double Radians (double degrees)
+		{
+			return degrees * Math.PI / 180.0;
+		}
+
+		static double Degrees (double radians)
+		{
+			return radians * 180.0 / Math.PI;
+		}
+
+		/// <summary>
+		/// The map rectangle around the circle.
+		/// </summary>
+		static MKMapRect MapRectOf (CLCircularRegion region)
+		{
+			var metersPerDegree = 111320.0;
+			var latDelta = region.Radius / metersPerDegree;
+			var lngDelta = region.Radius / (metersPerDegree * Math.Max (0.01, Math.Cos (Radians (region.Center.Latitude))));
+			var a = MKMapPoint.FromCoordinate (new CLLocationCoordinate2D (region.Center.Latitude + latDelta, region.Center.Longitude - lngDelta));
+			var b = MKMapPoint.FromCoordinate (new CLLocationCoordinate2D (region.Center.Latitude - latDelta, region.Center.Longitude + lngDelta));
+			return new MKMapRect (Math.Min (a.X, b.X), Math.Min (a.Y, b.Y), Math.Abs (b.X - a.X), Math.Abs (b.Y - a.Y));
+		}
 		
 		private List<DLMapsAnnotation> annotations;
 		private NSObject orientationChangedNotification;
@@ -170,9 +245,8 @@ namespace Pelvedor.Widgets.DataList
 		protected virtual bool EnableClustering {
 			get {
 				// default to false because the ping clusters are bloody slow to load
-				var enableClusteringProp = this.ViewDescription.GetProperty(EnableClusteringProperty, DataTypeInfo.Boolean);
-				// A missing or null property means clustering is off.
-				return (enableClusteringProp == null || enableClusteringProp.Value == null) ? false : (bool)enableClusteringProp.Value;
+				// A missing or non-boolean property means clustering is off.
+				return Settings != null && Settings.GetValueOrDefault<bool>(EnableClusteringProperty);
 			}
 		}
 		
@@ -211,9 +285,8 @@ namespace Pelvedor.Widgets.DataList
 				// create background view
 				if (this.BackgroundView == null)
 				{
-					this.BackgroundView = new BackgroundView();
-					if (this.ViewController != null)
-						this.ViewController.AddContainedViewController(this.BackgroundView.ViewController);
+					this.BackgroundView = new UIView(this.Bounds) { AutoresizingMask = UIViewAutoresizing.All, UserInteractionEnabled = false };
+					this.InsertSubview(this.BackgroundView, 0);
 				}
 			}
 		}
@@ -226,18 +299,18 @@ namespace Pelvedor.Widgets.DataList
 			if (markerImageUrl != null && !this.pinImages.TryGetValue(markerImageUrl, out markerImage))
 			{
 				this.pinImages[markerImageUrl] = this.Placeholder;
-				ImageLoader.API.LoadImage(markerImageUrl, delegate(object s, CacheRequestCompletedEventArgs<string> e)
+				CachedImageRequester.Default.GetImage(new Uri(markerImageUrl, UriKind.RelativeOrAbsolute), delegate(UIImage image, Uri uri)
                 {
 					try
 					{
-						if (e != null && e.Result != null)
+						if (image != null)
 						{
 							var toBeDisposed = this.pinImages[markerImageUrl];
 							// The placeholder is shared by every URL that is still loading, so it
 							// must not be disposed here.
 							if (toBeDisposed != null && toBeDisposed != this._placeHolder)
 								toBeDisposed.Dispose();
-							this.pinImages[markerImageUrl] = e.Result;
+							this.pinImages[markerImageUrl] = image;
 							if (this.mapView != null)
 							{
 								// We can't just do mapView.ViewForAnnotation because it is returning the clusters and we need to properly check type here
@@ -263,7 +336,7 @@ namespace Pelvedor.Widgets.DataList
 					catch (Exception ex)
 					{
 						// when the list is already closed, this calculation crashes, because no mapview is present anymore - fail safe and continue without map
-						log.Error(ex);
+						Debug.LogError(Services.MessageType.Service, "{0}", ex);
 					}
 				});
 			}
@@ -271,7 +344,7 @@ namespace Pelvedor.Widgets.DataList
 
 		public UIImage Placeholder {
 			get {
-				return this._placeHolder = this._placeHolder ?? PlaceholderImage.CreatePdf("default_map_pin", 20, null);
+				return this._placeHolder = this._placeHolder ?? UIImage.FromBundle("default_map_pin");
 			}
 		}
 		
@@ -306,7 +379,7 @@ namespace Pelvedor.Widgets.DataList
 			// The indicator is created once and added as a subview. On later calls it is only
 			// shown again.
 			if (this.ActivityIndicator == null) {
-				this.ActivityIndicator = new ActivityIndicatorView();
+				this.ActivityIndicator = new UIActivityIndicatorView(UIActivityIndicatorViewStyle.Gray);
 				this.AddSubviews(new UIView[] { this.ActivityIndicator });
 				this.SetNeedsLayout();
 			} else {
@@ -348,33 +421,21 @@ namespace Pelvedor.Widgets.DataList
 		}
 		
 		private void UpdatePinAnnotations(List<CMSListContent> activeData) {
-			List<CMSContentProperty> markerImageUrlProperties;
-			this.imageField = this.DataType.Fields.GetByIndex ("MarkerImage");
-			string markerImageUrl;
-			// The selected category's MarkerImage is the default marker. It may name a content
-			// reference, which is then resolved to that content's string.
-			if (this.SelectedCategory != null && this.SelectedCategory.Content != null && this.SelectedCategory.Content.TryGetValue ("MarkerImage", out markerImageUrlProperties))
-				markerImageUrl = markerImageUrlProperties.Select (markerImageUrlProperty => {
-					var contentReference = markerImageUrlProperty.ContentReference;
-					if (contentReference == null)
-						return markerImageUrlProperty.ToString();
-					var content = DataContainer.GetContentByReference(contentReference);
-					return content == null ? markerImageUrlProperty.ToString() : content.ToString();
-				}).Where(s => s != null).FirstOrDefault();
-			else
-				markerImageUrl = null;
+			this.imageField = FieldNamed ("MarkerImage");
+			// The list's MarkerImage setting is the default marker.
+			string markerImageUrl = Settings != null ? Settings.GetValueOrDefault<string> ("MarkerImage") : null;
 			this.CalculateCoordinatesForMarkers(annotations);
 			var newAnnotations = new List<DLMapsAnnotation>();
 			foreach (CMSListContent item in activeData) {
 				DLMapsAnnotation annotation;
 				const string titleField = "Title";
-				if (this.DataType.Fields.Contains(titleField)) {
-					annotation = new DLMapsAnnotation (item, item.GetValue (titleField), null);
+				if (FieldNamed (titleField) != null) {
+					annotation = new DLMapsAnnotation (item, ValueOf (item, titleField), null);
 					// When the data type has an image field, each item's own value replaces the
 					// current URL. This value then also carries over to later items that are
 					// handled in this loop.
-					if (this.imageField.IsColorImageOrImageField ()) {
-						markerImageUrl = item.GetValue (this.imageField.Name);
+					if (this.imageField != null) {
+						markerImageUrl = ValueOf (item, this.imageField.Name);
 					}
 					annotation.MarkerImage = markerImageUrl;
 				} else {
@@ -435,28 +496,25 @@ namespace Pelvedor.Widgets.DataList
 		protected override void HandleDataChanged() {
 			this.LoadingIndicatorVisible = true;
 			var activeData = new List<CMSListContent>();
-			if (this.DataSet != null && this.DataSet.HasData && this.DataType != null) {
-				var latitudeField = this.DataType.Fields.GetByIndex ("Latitude");
-				var longitudeField = this.DataType.Fields.GetByIndex ("Longitude");
-				if (latitudeField != null && longitudeField != null) {
-					var latitudeFieldName = latitudeField.Name;
-					var longitudeFieldName = longitudeField.Name;
-					activeData.AddRange (this.DataSet.ItemsFiltered ?? this.DataSet.ItemsUnfiltered);
-					// Clusters are only shown when clusters are allowed here AND when they are allowed in the server DataSet.
-					if (this.EnableClustering && this.DataSet.EnableMapPinClustering) {
+			var rows = DataSource != null ? DataSource.VisibleData : null;
+			if (rows != null && rows.Count > 0) {
+				{
+					activeData.AddRange (rows);
+					// Clusters are only shown when clusters are allowed for this list.
+					if (this.EnableClustering) {
 						// Items with both coordinates are grouped by LocationString. The first
 						// item of each group stands for the whole group and gets the group's list
 						// as ClusteredItems. This changes the shared data items.
-						var clusters = activeData.Where (item => item.GetValue (latitudeFieldName) != null && item.GetValue (longitudeFieldName) != null).GroupBy (item => item.LocationString).Select (cluster => {
+						var clusters = activeData.Where (item => item.Lat.HasValue && item.Long.HasValue).GroupBy (item => LocationString (item)).Select (cluster => {
 							var clusterList = cluster.ToList ();
 							var item = clusterList.First<CMSListContent> ();
-							item.ClusteredItems = clusterList;
+							clusteredItems [item] = clusterList;
 							return item;
 						});
 						// HACK: We seem to be getting a crash when MapView.Annotations is called from here with no active data. Also happens in other controls that are using Annotations
 						if (activeData.Count > 0) {
 							// If clusters are different, then the annotations aren't, so no updates necessary then.
-							if (!Enumerable.SequenceEqual (activeData.Where (data => data.ClusteredItems == null), clusters)) {
+							if (!Enumerable.SequenceEqual (activeData.Where (data => !clusteredItems.ContainsKey (data)), clusters)) {
 								UpdatePinAnnotations (clusters.ToList ());
 							}
 						}
@@ -478,9 +536,9 @@ namespace Pelvedor.Widgets.DataList
 			// The map is disposed and set to null before the images are released. The pending
 			// image callbacks check mapView for null.
 			this.orientationChangedNotification.Dispose ();
-			this.mapView.DisposeIfNotNull ();
+			if (this.mapView != null)
+				this.mapView.Dispose ();
 			this.mapView = null;
-			this.Delegate = null;
 			this.annotations.Clear ();
 			// This also disposes the shared placeholder if it is still stored under a URL.
 			foreach (var pinImage in pinImages) {
@@ -489,7 +547,7 @@ namespace Pelvedor.Widgets.DataList
 
 			this.pinImages.Clear ();
 			if (this.BackgroundView != null)
-				this.BackgroundView.CleanUp ();
+				this.BackgroundView.RemoveFromSuperview ();
 			this.BackgroundView = null;
 			base.CleanUp();
 		}
@@ -502,28 +560,28 @@ namespace Pelvedor.Widgets.DataList
 		
 		protected virtual bool ShowUserLocation {
 			get {
-				return this.ViewDescription.ShowUserLocation;
+				return Settings != null && Settings.GetValueOrDefault<bool> ("ShowUserLocation");
 			}
 		}
 
 		protected virtual string TitleField {
 			get {
 				const string titleFieldName = "Title";
-				if (DataType.Fields.Contains (titleFieldName)) {
+				if (FieldNamed (titleFieldName) != null) {
 					return titleFieldName;
 				}
 				// Fallback order: a field named Title, then the first Text field by Order, then a
 				// field named Name, else null.
-				var title = DataType.Fields.Where (f => f.DataType == DataTypeInfo.Text).OrderBy (f => f.Order).Select(f => f.Name).Take (1).ToArray();
+				var title = Fields.Where (f => f.DataTypeId == TextDataTypeId).OrderBy (f => f.Order).Select(f => f.Name).Take (1).ToArray();
 				const string nameFieldName = "Name";
-				return title.Length == 0 ? (this.DataType.Fields.Contains (nameFieldName) ? nameFieldName : null) : title [0];
+				return title.Length == 0 ? (FieldNamed (nameFieldName) != null ? nameFieldName : null) : title [0];
 			}
 		}
 		
 		protected virtual string DirectionField {
 			get {
-				// The first field of type Direction by Order, or null if there is none.
-				return DataType.Fields.Where (f => f.DataType == DataTypeInfo.Direction).OrderBy (f => f.Order).Select(f => f.Name).Take (1).FirstOrDefault ();
+				// The first field named Direction by Order, or null if there is none.
+				return Fields.Where (f => f.Name == "Direction").OrderBy (f => f.Order).Select(f => f.Name).Take (1).FirstOrDefault ();
 			}
 		}
 
@@ -540,9 +598,9 @@ namespace Pelvedor.Widgets.DataList
 			end.lat = asin(sin(start.lat) * cos(d) + cos(start.lat) * sin(d) * cos(brng))
 			end.long = start.long + atan2(sin(brng) * sin(d) * cos(start.lat), cos(d) - sin(start.lat) * sin(end.lat))
 */
-			var startLat = latitude.ToRadians();
-			var startLon = longitude.ToRadians();
-			var bearingInRadians = bearing.ToRadians();
+			var startLat = Radians (latitude);
+			var startLon = Radians (longitude);
+			var bearingInRadians = Radians (bearing);
 			
 			var endLat = Math.Asin(Math.Sin(startLat) * Math.Cos(distanceRadians) +
 			                       Math.Cos(startLat) * Math.Sin(distanceRadians) * Math.Cos(bearingInRadians));
@@ -550,14 +608,14 @@ namespace Pelvedor.Widgets.DataList
 			// into -180..180.
 			var endLong = startLon + Math.Atan2(Math.Sin(bearingInRadians) * Math.Sin(distanceRadians) * Math.Cos(startLat),
 			                                    Math.Cos(distanceRadians) - Math.Sin(startLat) * Math.Sin(endLat));
-			newLatitude = endLat.ToDegrees();
-			newLongitude = endLong.ToDegrees();
+			newLatitude = Degrees (endLat);
+			newLongitude = Degrees (endLong);
 		}
 
 		protected bool DrawRoute {
 			get {
 				// A missing or non-boolean value counts as false.
-				return this.ViewDescription.GetProperty ("DrawRoute", DataTypeInfo.Boolean).Value as bool? ?? false;
+				return Settings != null && Settings.GetValueOrDefault<bool> ("DrawRoute");
 			}
 		}
 
@@ -608,7 +666,7 @@ namespace Pelvedor.Widgets.DataList
 				// Example: pins at latitudes 10 and 20 give a centre latitude of 15. The circle's
 				// rectangle becomes the visible area, with a 5 pt inset.
 				var validRegion = new CLCircularRegion (new CLLocationCoordinate2D ((_MinLat + _MaxLat) / 2, (_MinLon + _MaxLon) / 2), 21600, "validRegion");
-				mapView.SetVisibleMapRect (validRegion.ToMapRect (),  new UIEdgeInsets(5, 5, 5, 5), false);
+				mapView.SetVisibleMapRect (MapRectOf (validRegion),  new UIEdgeInsets(5, 5, 5, 5), false);
 			}
 			if (drawRoute) {
 				var mapPointLinesArr = mapPointLines.ToArray();

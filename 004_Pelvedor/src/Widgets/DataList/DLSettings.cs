@@ -103,10 +103,11 @@ namespace Pelvedor.Widgets.DataList
                     rows.AddRange(list.Where(c => c != null));
                 }
             }
-            if (rows.Count == 0 && item.Children != null)
+            var children = ItemsOf(item);
+            if (rows.Count == 0 && children != null)
             {
                 int order = 0;
-                foreach (var child in item.Children.Where(c => c.Visible))
+                foreach (var child in children.Where(c => c.Visible))
                 {
                     var row = new CMSListContent();
                     row.Name = child.Caption ?? child.Name;
@@ -118,6 +119,20 @@ namespace Pelvedor.Widgets.DataList
                 }
             }
             return rows;
+        }
+
+        /// <summary>
+        /// The items the list shows: the item's own children, or, for a menu entry that names a
+        /// page, the items of that page.
+        /// </summary>
+        internal static List<ApplicationItem> ItemsOf(ApplicationItem item)
+        {
+            if (item.Children != null && item.Children.Count > 0)
+                return item.Children;
+            var application = item.ApplicationInfo ?? ApplicationInfo.Current;
+            var pages = application != null ? application.Pages : null;
+            var page = pages != null ? pages.FirstOrDefault(p => p != item && p.Name == item.Name) : null;
+            return page != null ? page.Children : item.Children;
         }
 
         static bool IsViewEnabled(ApplicationItem item, string key, bool defaultValue)
@@ -192,10 +207,11 @@ namespace Pelvedor.Widgets.DataList
         internal static bool TryGetItem(ApplicationItem owner, CMSListContent row, out ApplicationItem item)
         {
             item = null;
-            if (owner == null || row == null || owner.Children == null)
+            var children = owner == null ? null : ItemsOf(owner);
+            if (children == null || row == null)
                 return false;
             var name = row["ItemName"] as string;
-            item = owner.Children.FirstOrDefault(c => c.Name == name);
+            item = children.FirstOrDefault(c => c.Name == name);
             return item != null;
         }
 
