@@ -389,6 +389,10 @@ namespace Pelvedor
 			item.Widget = (string)element.Attribute("widget");
 			item.WidgetId = (string)element.Attribute("display");
 			item.Script = (string)element.Element("script");
+			// The item's own theme (Colors, Fonts, Images ... as ThemeBase reads them) and the style the item's screens use.
+			item.Theme = element.Element("theme")?.ToString();
+			if (item.Theme != null)
+				item.SetStyle(new Style(item));
 			item.Visible = (string)element.Attribute("visible") != "false";
 			// Any other attribute is a property of the item (e.g. UsesSiblingNavigation on a menu).
 			foreach (var attribute in element.Attributes().Where(a => !new[] { "name", "caption", "widget", "display", "visible" }.Contains(a.Name.LocalName)))

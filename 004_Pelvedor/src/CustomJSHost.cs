@@ -623,7 +623,7 @@ window.PelveDor.language = '{object:language}';
 				LoadCustomJSApp (ApplicationInfo.Current?.Name);
 			}
 
-			BaseUrl = string.Format("http://127.0.0.1:{0}", Port);
+			BaseUrl = string.Format("http://localhost:{0}", Port);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -99,7 +99,7 @@ namespace Pelvedor
                 }
             },
             {"Button", (layout, cell)=> new DWButton()},
-            {"TextField", (layout, cell)=> new DWTextField()},
+            {"TextField", (layout, cell)=> new DWTextField(layout.Style)},
             {"Image", (layout, cell)=> new DWImageView()},
             {"ImageView", (layout, cell)=> new DWImageView()},
             {"Signature", (layout, cell)=> new DWSignature()},

@@ -47,6 +47,7 @@ namespace Pelvedor
 		}
 
 		public Style Style {
+			get { return _style; }
 			set {  
 				_style = value; 
 			}

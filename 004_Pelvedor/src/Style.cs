@@ -13,37 +13,59 @@ namespace Pelvedor
 
 		public bool HasTransparantNavigationBar { get { return theme == ThemeBase.Light; } }
 
-		public UIColor ContrastingCellColor { get; }
+		public UIColor ContrastingCellColor { get { return Color ("ContrastingCellColor"); } }
 
 		/// <summary>
 		/// The gap in points between the image and the title of a button that stacks them.
 		/// </summary>
 		internal nfloat ImageTitleSpacing { get; set; } = 4;
 
-		public UIColor TitleColor { get; }
+		public UIColor TitleColor { get { return Color ("TitleColor"); } }
 		public UIColor SubTitleColor {
-			get;
+			get { return Color ("SubTitleColor"); }
 		}
 		public UIColor BodyColor {
-			get;
+			get { return Color ("BodyColor"); }
 		}
 		public UIColor TextEntryColor {
-			get;
+			get { return Color ("TextEntryColor"); }
 		}
 
 		public UIColor SubscriptColor {
-			get;
+			get { return Color ("SubscriptColor"); }
 		}
 
 		public UIColor LinkColor {
-			get;
+			get { return Color ("LinkColor"); }
 		}
 
 		public UIColor IconColor {
-			get;
+			get { return Color ("IconColor"); }
 		}
 		public UIColor NavigationBarTintColor {
-			get;
+			get { return Color ("NavigationBarTintColor"); }
+		}
+
+		/// <summary>
+		/// The colour the item's theme gives under the name; null when it gives none, so the
+		/// caller keeps its own.
+		/// </summary>
+		UIColor Color (string name)
+		{
+			return theme != null ? theme.Colors.Get (name) : null;
+		}
+
+		/// <summary>
+		/// The screen background of the item's theme: its Background image, else its Background
+		/// value (an image, or a colour as "#RRGGBB"); "" when it has none.
+		/// </summary>
+		internal string Background {
+			get {
+				if (theme == null)
+					return "";
+				var image = theme.PickExactKey ("Background_image");
+				return image != "" ? image : theme.PickExactKey ("Background");
+			}
 		}
 
 		UIImage disclosureIndicatorImage;

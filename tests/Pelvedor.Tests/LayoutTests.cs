@@ -273,6 +273,29 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void The_login_page_shows_its_theme_and_a_value_the_theme_lacks_leaves_the_control_as_it_is()
+        {
+            ProgramHost.Start();
+
+            // SAMPLE/application.xml gives the Login page a theme: a text entry colour and a background.
+            UIManager.NavigateTo("Login");
+            UIApplication.RunUntilDone();
+
+            var login = Assert.IsType<UserLoginController>(Root.TopViewController);
+            var user = (UITextField)login.View.Subviews.OfType<DWFrameLayout>().Single().Subviews.Single().Subviews[1];
+            Assert.Equal("#F4F1EA", Hex(login.View.BackgroundColor));
+            Assert.Equal("#336699", Hex(user.TextColor));
+
+            // The item's theme changes: the new background shows; without a text entry colour the
+            // field keeps its own, and the style has no colour for a caller to use.
+            login.ApplicationItem.Theme = "<theme><Colors><Background>#000000</Background></Colors></theme>";
+            login.ApplyTheme();
+            Assert.Equal("#000000", Hex(login.View.BackgroundColor));
+            Assert.Equal("#336699", Hex(user.TextColor));
+            Assert.Null(login.ApplicationItem.Style.TextEntryColor);
+        }
+
+        [Fact]
         public void A_widgets_shipped_template_fills_from_a_data_item_and_empties_again()
         {
             ProgramHost.Start();

@@ -239,9 +239,11 @@ namespace Pelvedor.Widgets
             }
 
 
-			// The controls fill the view; ToggleView shows only the active one.
+			// The controls fill the view; ToggleView shows only the active one. A record chosen in
+			// any of them is opened by this list.
 			foreach (var control in activeViews)
 			{
+				control.ItemSelected = HandleItemSelected;
 				control.Frame = View.Bounds;
 				control.AutoresizingMask = UIViewAutoresizing.FlexibleDimensions;
 				View.AddSubview(control);

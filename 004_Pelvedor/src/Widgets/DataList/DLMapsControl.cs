@@ -494,6 +494,9 @@ namespace Pelvedor.Widgets.DataList
 		}
 
 		protected override void HandleDataChanged() {
+			// Data can arrive from the base Initialize before the map is made; pins wait for it.
+			if (this.mapView == null || this.annotations == null)
+				return;
 			this.LoadingIndicatorVisible = true;
 			var activeData = new List<CMSListContent>();
 			var rows = DataSource != null ? DataSource.VisibleData : null;

@@ -129,7 +129,7 @@ namespace Pelvedor.Widgets.DataList
         {
             if (item.Children != null && item.Children.Count > 0)
                 return item.Children;
-            var application = item.ApplicationInfo ?? ApplicationInfo.Current;
+            var application = item.ApplicationInfo ?? ApplicationInfo.Current ?? Services.ContextService.Context.GetApplicationOrNull();
             var pages = application != null ? application.Pages : null;
             var page = pages != null ? pages.FirstOrDefault(p => p != item && p.Name == item.Name) : null;
             return page != null ? page.Children : item.Children;
