@@ -135,6 +135,8 @@ namespace Pelvedor
             services.RegisterType<IViewControllerProviderService, ViewControllerProviderService>(null, RegistrationType.Single, true);
             services.RegisterType<IApplicationUpdateService, ApplicationUpdateService>(null, RegistrationType.Single, true);
             services.RegisterType<IShakerService, ShakerService>(null, RegistrationType.Single, true);
+            services.RegisterInstance(typeof(IApplicationDeploymentService), new ApplicationDeploymentService(ServiceLocator.Get<IApplicationService>(), ServiceLocator.Get<IApplicationUpdateService>()), null, null);
+            services.RegisterType<DataProviderService, DataProviderService>(null, RegistrationType.Single, true);
             services.RegisterType<Services.ISendMailService, Services.SendMailService>(null, RegistrationType.Single, true);
             services.RegisterType<Runtime.IEffectService, EffectService>(null, RegistrationType.Single, true);
             services.RegisterType<IUserLocationService, UserLocationService>(null, RegistrationType.Single, true);

@@ -231,6 +231,8 @@ namespace Pelvedor.Tests
             Assert.IsType<ApplicationUserAccountService>(ServiceLocator.Get<IApplicationUserAccountService>());
             Assert.IsType<ApplicationUpdateService>(ServiceLocator.Get<IApplicationUpdateService>());
             Assert.IsType<ShakerService>(ServiceLocator.Get<IShakerService>());
+            Assert.IsType<ApplicationDeploymentService>(ServiceLocator.Get<IApplicationDeploymentService>());
+            Assert.NotNull(ServiceLocator.Get<DataProviderService>());
         }
     }
 }
