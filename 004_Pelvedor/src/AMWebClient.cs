@@ -20,6 +20,11 @@ namespace Pelvedor
         #endregion
 
         #region Properties
+        internal NetworkSettings NetworkSettings
+        {
+            get { return Pelvedor.NetworkSettings.Global; }
+        }
+
         internal int Timeout
         {
             set

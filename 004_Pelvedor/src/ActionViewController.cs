@@ -44,7 +44,7 @@ namespace Pelvedor
 
 		internal override void BindData ()
 		{
-			DataSource = App.CurrentApplication.Actions.ToList ();
+			DataSource = ApplicationInfo.Current.Actions.Values.ToList ();
 			TableView.ScrollsToTop = true;
 		}
 
@@ -56,7 +56,7 @@ namespace Pelvedor
 		protected override void BindCellData (LayoutTemplate template, AMAction obj)
 		{
 			try {
-				template.BindData (obj);
+				template.DataBind (obj);
 			} catch {
 			}
 		}
@@ -67,7 +67,7 @@ namespace Pelvedor
 
 			UIView.Animate (0.5, () => {
 				if(timer!= null) {
-					timer.Stop();
+					timer.Cancel();
 				}
 				if(slider != null) {
 					slider.SlideToPosition(slider.Content.View, (nfloat)slider.Content.View.Frame.Width,0.5, true);                

@@ -156,6 +156,8 @@ namespace Pelvedor
             services.RegisterType<IAudioService, AudioService>(null, RegistrationType.Single, true);
             services.RegisterType<IUIService, UIService>(null, RegistrationType.Single, true);
             services.RegisterType<INewsletterService, NewsletterService>(null, RegistrationType.Single, true);
+            services.RegisterType<IPelvedorService, PelvedorService>(null, RegistrationType.Single, true);
+            services.RegisterType<IPelvedorUsageService, PelvedorUsageService>(null, RegistrationType.Single, true);
             services.RegisterInstance(typeof(IApplicationUserAccountService), new ApplicationUserAccountService(ServiceLocator.Get<IPelvedorUsageService>()), null, null);
 
             ServiceLocator

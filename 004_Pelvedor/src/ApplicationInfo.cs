@@ -219,6 +219,19 @@ namespace Pelvedor
 			get { return ActionList.StaticActions.Concat(Actions != null ? Actions.Values : Enumerable.Empty<AMAction>()); }
 		}
 
+		/// <summary>
+		/// The items marked searchable; null when the app has none.
+		/// </summary>
+		[XmlIgnore]
+		internal List<ApplicationItem> SearchableItems
+		{
+			get
+			{
+				var found = Items != null ? Items.FindAll(item => string.Equals(item[Environment.PropertyDefinitions.DataList.Constants.IsSearchable], "true", StringComparison.OrdinalIgnoreCase)) : null;
+				return found != null && found.Count > 0 ? found : null;
+			}
+		}
+
 		[XmlIgnore]
 		internal CmsData CmsData => cmsData;
 

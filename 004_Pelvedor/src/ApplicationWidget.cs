@@ -1,6 +1,5 @@
+using System;
 using System.Web.Services;
-
-using Pelvedor.StaticResources;
 
 namespace Pelvedor
 {

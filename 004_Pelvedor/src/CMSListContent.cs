@@ -91,7 +91,16 @@ namespace Pelvedor
             get; 
         }
 
-        public Guid ApplicationItemId { set { } }
+        Guid applicationItemId;
+        public Guid ApplicationItemId { set { applicationItemId = value; } }
+
+        /// <summary>
+        /// The application item the content belongs to; null when the installed application has
+        /// no item with that id.
+        /// </summary>
+        public ApplicationItem ParentCMSItem {
+            get { return CommandHandler.FindApplicationItem(item => item.Id == applicationItemId); }
+        }
         public DateTime? PublishDateTime { set { } }
         public string ExternalDataSourceID { set { } }
         public bool IsFavorite { set { } }
@@ -188,6 +197,16 @@ namespace Pelvedor
 
         public void SetProperty(string name, object value)
         {
+        }
+
+        /// <summary>
+        /// The field's value as text; false when the field holds nothing.
+        /// </summary>
+        internal bool GetField(string name, out string value)
+        {
+            var field = this[name];
+            value = field != null ? System.Convert.ToString(field, System.Globalization.CultureInfo.InvariantCulture) : null;
+            return value != null;
         }
     }
 }

@@ -44,7 +44,7 @@ namespace Pelvedor
 		private void UpdateFailedHandler(Object ex)
 		{
 			if (UpdateFailed != null)
-				UpdateFailed.Invoke(ex);
+				UpdateFailed.Invoke(this, new UnhandledExceptionEventArgs(ex, false));
 		}
 
 		public event PhotoSourceUpdatedEventHandler UpdateCompleted;

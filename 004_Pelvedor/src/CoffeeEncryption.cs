@@ -38,6 +38,28 @@ class CoffeeEncryption
 	{
 		CurrentAlgorithm = algorithm;
 	}
+
+	/// <summary>
+	/// Where a web service using this cipher keeps copies of its messages; null keeps none.
+	/// </summary>
+	internal string DumpPath { get; set; }
+
+	/// <summary>
+	/// Switches the cipher on for a host's traffic (MobileWebService.Enable).
+	/// </summary>
+	internal void Initalize()
+	{
+		CurrentAlgorithm = Algorithm.Coffee;
+	}
+
+	/// <summary>
+	/// Certificate check for the host's connections: only a certificate without policy errors
+	/// (trusted chain, matching name, in date) is accepted.
+	/// </summary>
+	internal bool validateServerCertificate(object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors)
+	{
+		return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
+	}
 	
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public void Crypt(uint[] data) { }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml;
 using System.Xml.Serialization;
 using Foundation;
-using StringResources;
 
 namespace Pelvedor {
 	/// <summary>

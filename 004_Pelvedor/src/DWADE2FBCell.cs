@@ -24,6 +24,25 @@ namespace Pelvedor
 			: base (ptr)
 		{
 		}
+
+		bool updateTextOnlyIfChanged;
+		bool updateImageOnlyIfChanged;
+
+		/// <summary>
+		/// When on, setting the same text again leaves the label untouched.
+		/// </summary>
+		void UpdateTextOnlyIfChanged (bool value)
+		{
+			updateTextOnlyIfChanged = value;
+		}
+
+		/// <summary>
+		/// When on, setting the same image again leaves the icon untouched.
+		/// </summary>
+		void UpdateImageOnlyIfChanged (bool value)
+		{
+			updateImageOnlyIfChanged = value;
+		}
 		
 		public override void LayoutSubviews ()
 		{
@@ -43,8 +62,8 @@ namespace Pelvedor
 					}
 				}
 			} catch (Exception ex) {
-				Logger.Log ("Something went wrong with layouting an ADE2FB Cell. ");
-				Logger.Log (ex.ToString ());
+				Debug.Log ("Something went wrong with layouting an ADE2FB Cell. ");
+				Debug.Log (ex.ToString ());
 			}
 		}
 	}

@@ -67,7 +67,7 @@ namespace Pelvedor
 		{
 			Initialize ();
 			// The image size is applied before the frame.
-			SetCGSize (maxImageSize);
+			imageView.RequestSize = maxImageSize;
             Frame = frame;
 		}
 
@@ -88,7 +88,7 @@ namespace Pelvedor
          public void SetScaleFactor (UIImage image, CoreGraphics.CGSize size)
 		{
             imageView.Image = image.Scale (new CoreGraphics.CGSize (size.Width, size.Height));
-            imageView.WidgetWidth = (int) size.Width;
+            imageView.RequestSize = size;
         }
 
 		public void SetImageUrl (string url)
@@ -108,7 +108,9 @@ namespace Pelvedor
 			NetworkCredential credential = null)
 		{
             imageView.ContentMode = contentMode;
-            imageView.SetImageUrl (url, showAcitivityIndicator, credential);
+            imageView.ShowActivityIndicator = showAcitivityIndicator;
+            imageView.Credential = credential;
+            imageView.ImageUrl = url;
 		}
         
     }

@@ -19,6 +19,43 @@ namespace Pelvedor
         public Type Type { get; set; }
         public string Group { get; set; }
 
+        object value;
+
+        /// <summary>
+        /// A new value is passed on to the OnValueChanged listeners.
+        /// </summary>
+        public object Value
+        {
+            get { return value; }
+            set
+            {
+                this.value = value;
+                OnValueChanged?.Invoke(value);
+            }
+        }
+
+        public bool Valid { get; set; } = true;
+        public bool Required { get { return IsRequired; } set { IsRequired = value; } }
+        public string DataType { get; set; }
+        public WSInputParameter ParamBinding { get; set; }
+        public DataBindingTemplate Template { get; set; }
+        public DataBindingType BindingType { get { return DataBindingType.TwoWay; } }
+        public string ControllerId { get { return Control; } }
+        public ControllerActionBinding ControllerActionBinding { get { return null; } }
+        public BindingData Data { get { return null; } }
+        public bool isSignatureEmpty { get; set; }
+
+        public event Action<object> OnValueChanged;
+
+        /// <summary>
+        /// A required field is valid only with a non-empty value; the result is kept in Valid.
+        /// </summary>
+        public bool Validate()
+        {
+            Valid = !Required || (value != null && !string.IsNullOrEmpty(value.ToString()));
+            return Valid;
+        }
+
         #endregion
 
         internal DWInputItem() { }

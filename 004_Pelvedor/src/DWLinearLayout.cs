@@ -12,6 +12,7 @@ namespace Pelvedor
 
         public Orientation TheOrientation { set { orientation = value; } }
 		public DWLinearLayout(IntPtr ptr) : base(ptr) {}
+		public DWLinearLayout() : base() {}
 		public DWLinearLayout(Orientation orientation) : base() 
 		{
             this.orientation = orientation;

@@ -84,6 +84,7 @@ namespace Pelvedor {
 		}
 
 		internal IViewHolder ViewHolder {
+			get { return viewHolder; }
 			set {
 				viewHolder = value;
 			}

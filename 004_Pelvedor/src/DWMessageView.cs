@@ -1,6 +1,4 @@
 using MitaDex;
-using MitaDex.Content;
-using MitaDex.Rex;
 using Foundation;
 using UIKit;
 

@@ -130,7 +130,7 @@ namespace Pelvedor
 					button.RemoveFromSuperview();
 			} catch (Exception e) {
 				
-				Tracking.TrackErrorSync(e, new
+				MetricsService.TrackError(e, new
 				{
 					Method = "DWPickerWheel.Remove(animated=" + animated + ")",
 				});

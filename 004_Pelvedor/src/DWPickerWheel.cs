@@ -51,7 +51,7 @@ namespace Pelvedor
 				picker.RemoveFromSuperview();
 			} catch (Exception e) {
 				
-				Tracking.TrackErrorSync(e, new
+				MetricsService.TrackError(e, new
 				{
 					Method = "DWPickerWheel.Remove(animated=" + animated + ")",
 				});

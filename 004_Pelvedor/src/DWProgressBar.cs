@@ -140,7 +140,7 @@ namespace Pelvedor
 				progressView.Image = value;
                 // With VoiceOver on, progress is shown through opacity instead of width, so the
                 // layout runs under that opacity before the previous alpha is restored.
-                if (VoiceOver.IsOn)
+                if (UIAccessibility.IsVoiceOverRunning)
                 {
 					var alpha = progressView.Layer.Opacity;
 					progressView.Layer.Opacity = progress;
@@ -204,7 +204,7 @@ namespace Pelvedor
 
             // The background image is added at zero opacity when VoiceOver is on, then set back to
             // its previous opacity.
-            if (VoiceOver.IsOn)
+            if (UIAccessibility.IsVoiceOverRunning)
             {
 				var alpha = backgroundImageView.Layer.Opacity;
 				backgroundImageView.Layer.Opacity = 0f;
@@ -220,9 +220,9 @@ namespace Pelvedor
 			this.progressView.ClipsToBounds = true;
 			this.progressView.Image = progressImage;
 
-            if (VoiceOver.IsOn)
+            if (UIAccessibility.IsVoiceOverRunning)
             {
-                progressView.AccessibilityTraits = UIAccessibilityTrait.AdjustsValue;
+                progressView.AccessibilityTraits = UIAccessibilityTrait.Adjustable;
             }
 
 			containerView.AddSubview(progressView);
@@ -241,7 +241,7 @@ namespace Pelvedor
 			containerView.Frame = new CGRect(borderWidth, borderWidth, innerWidth, innerHeight);
 			containerView.Layer.CornerRadius = cornerRadius;
 
-			if (VoiceOver.IsOn) {
+			if (UIAccessibility.IsVoiceOverRunning) {
 				progressView.Frame = new CGRect(0, 0, innerWidth, innerHeight);
 				progressView.Layer.CornerRadius = cornerRadius;
 

@@ -26,6 +26,6 @@ namespace Pelvedor
 				onLayoutSubViews ();
 		}
 			
-		public DWLayoutParam Layout { set { layout = value; SetNeedsLayout (); } }
+		public DWLayoutParam Layout { get { return layout; } set { layout = value; SetNeedsLayout (); } }
 	}
 }

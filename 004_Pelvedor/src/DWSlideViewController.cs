@@ -60,7 +60,7 @@ namespace Pelvedor
 		{
 			if (viewController != null) {
 				viewController.View.RemoveFromSuperview ();
-				RecursiveRemoveFromParentViewController (viewController);
+				viewController.RemoveFromParentViewController ();
 			}
 
 			if (value == null) {
@@ -69,7 +69,7 @@ namespace Pelvedor
 				return;
 			}
 
-			RecursiveAddToParentViewController (value);
+			AddChildViewController (value);
 			value.View.Frame = content.View.Frame;
 			if (!value.View.Frame.Contains (this.View.Frame)) {
 				value.View.Frame = this.View.Frame;
@@ -123,7 +123,7 @@ namespace Pelvedor
 
 				panRecognizer = new UIPanGestureRecognizer (PanAction);
 
-				panRecognizer.WeakDelegate = new WillBeginGestureRecognizerDelegate ();
+				panRecognizer.Delegate = new WillBeginGestureRecognizerDelegate ();
 				this.content.View.AddGestureRecognizer (panRecognizer);
 
 				this.View.AddSubview (content.View);
@@ -167,7 +167,7 @@ namespace Pelvedor
 
 		public void ToggleMenu ()
 		{
-			if (App.CurrentApplication.SearchableItems == null) {
+			if (ApplicationInfo.Current.SearchableItems == null) {
 				if (this.View.Frame.Location.X == 0) {                   
 					ShowMenu ();
 				} else {               

@@ -41,5 +41,7 @@ namespace Pelvedor
 		object value;
 		public object Value{ set{ this.value = value;}}
 
+		public System.Drawing.AMSize? DeclaredSize { get; set; }
+
 	}
 }

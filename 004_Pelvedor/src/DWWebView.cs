@@ -90,10 +90,19 @@ namespace Pelvedor
 			get; [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 			private set; }
 
+		DWLayoutParam _layout;
+
 		DWLayoutParam IDWLayout.Layout { [MethodImpl(MethodImplOptions.NoInlining)]
+			get
+			{
+				return _layout;
+			}
 			set
 			{
+				_layout = value;
 			} }
+
+		public AMSize? DeclaredSize { get; set; }
 
 		#endregion
 

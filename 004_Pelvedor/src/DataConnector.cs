@@ -9,6 +9,18 @@ namespace Pelvedor
     {
         Dictionary<string, T> dataSources;
 
+        protected DataConnector()
+        {
+        }
+
+        /// <summary>
+        /// A connector that knows the name it is registered under.
+        /// </summary>
+        protected DataConnector(string connectorName)
+        {
+            ConnectorName = connectorName;
+        }
+
         /// <summary>
         /// Name the connector is registered under.
         /// </summary>

@@ -69,6 +69,16 @@ namespace Pelvedor
 		{
 		}
 
+		internal static nfloat GetWidth(this UIView view)
+		{
+			return view.Frame.Width;
+		}
+
+		internal static nfloat GetHeight(this UIView view)
+		{
+			return view.Frame.Height;
+		}
+
 		/// <summary>
 		/// afterAnimationEnded is run once the move has finished.
 		/// </summary>

@@ -15,6 +15,8 @@ namespace Pelvedor
 
         #region OutputPath property 
         public string OutputPath { get; private set; }
+
+        public string Filepath { get => OutputPath; }
         #endregion OutputPath property 
 
         #region PerformRequestHandler property 

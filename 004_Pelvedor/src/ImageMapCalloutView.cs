@@ -58,7 +58,7 @@ namespace Pelvedor
 			private set { }
 		}
 
-		public override IMKAnnotation Annotation
+		public override MKAnnotation Annotation
 		{
 			set { }
 		}

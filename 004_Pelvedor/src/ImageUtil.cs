@@ -13,6 +13,11 @@ namespace Pelvedor
         static readonly Dictionary<string, UIImage> loaded = new Dictionary<string, UIImage>();
 
         /// <summary>
+        /// The image shown while an image is loading or when it cannot be had: the app's Default.png.
+        /// </summary>
+        internal const string DEFAULT_IMAGE_URL = "Default.png";
+
+        /// <summary>
         /// The URL with the wanted size as query parameters, e.g. "a.jpg" with 100 by 50 gives
         /// "a.jpg?width=100&amp;height=50". Null or empty stays as it is.
         /// </summary>

@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using WebKit;
 
-using JavaScriptCore;
 
 
 

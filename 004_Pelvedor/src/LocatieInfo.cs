@@ -52,7 +52,7 @@ namespace Pelvedor
 			// count.
 			sheet.CancelButtonIndex = options.Count;
 			sheet.Clicked += (object sender, UIButtonEventArgs e) => {
-				var bi = e.ButtonIndex;
+				var bi = (int)e.ButtonIndex;
 				// The button index is matched to an entry by position in this list, so it must
 				// follow the same order the buttons were added in.
 				var sorted = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>> (options);
@@ -76,6 +76,26 @@ namespace Pelvedor
 			// The sheet is shown in the first application window.
 			UIWindow mainWindow = UIApplication.SharedApplication.Windows [0];
 			sheet.ShowInView (mainWindow);
+		}
+
+		/// <summary>
+		/// The map apps to offer, by button title: Apple Maps always, Google Maps when it is
+		/// installed. Apple Maps' URL carries the name and place itself; the Google Maps URL gets
+		/// them added by the caller. A zoom level above zero is passed on to both.
+		/// </summary>
+		System.Collections.Generic.Dictionary<string, string> GetLaunchOptions (CLLocation location = null, double zoomLevel = 0)
+		{
+			var inv = System.Globalization.CultureInfo.InvariantCulture;
+			var lat = location != null ? location.Coordinate.Latitude : latitude;
+			var lng = location != null ? location.Coordinate.Longitude : longtitude;
+			var zoom = zoomLevel > 0 ? Math.Round (zoomLevel).ToString (inv) : null;
+
+			var options = new System.Collections.Generic.Dictionary<string, string> ();
+			var apple = string.Format (inv, "http://maps.apple.com/?q={0}&ll={1},{2}", Uri.EscapeDataString (naam ?? string.Empty), lat, lng);
+			options.Add ("Apple Maps", zoom != null ? apple + "&z=" + zoom : apple);
+			if (UIApplication.SharedApplication.CanOpenUrl (new Foundation.NSUrl ("comgooglemaps://")))
+				options.Add ("Google Maps", zoom != null ? "comgooglemaps://?zoom=" + zoom : "comgooglemaps://?");
+			return options;
 		}
 	}
 }

@@ -16,9 +16,9 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// Throws or returns whatever Data gives when the key is absent.
+		/// Null when the key is absent.
 		/// </summary>
-		public string LocatieTypeNaam { get { return Data["LocatieTypeNaam"]; } }
+		public string LocatieTypeNaam { get { return this["LocatieTypeNaam"] as string; } }
 		public CMSListContent LocatieType { get { return type; }  }
 
         public void InitializeType(CMSListContent type)

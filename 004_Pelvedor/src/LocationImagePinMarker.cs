@@ -12,6 +12,11 @@ namespace Pelvedor
 		string subtitle;
 		string title;
 
+		internal LocationImagePinMarker (CLLocationCoordinate2D coordinate, string title, string subtitle, LocatieItem item)
+			: base (coordinate, title, subtitle, item)
+		{
+		}
+
 		public override string Subtitle
 		{
 			get { return subtitle;}

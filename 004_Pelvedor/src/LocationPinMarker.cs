@@ -8,6 +8,7 @@ namespace Pelvedor
 	{
 		string title;
 		string subtitle;
+		CLLocationCoordinate2D coordinate;
 		LocatieItem item;
 
 		internal LocatieItem Item
@@ -35,6 +36,11 @@ namespace Pelvedor
 			WillChangeValue("coordinate");
 			coordinate = value;
 			DidChangeValue("coordinate");
+		}
+
+		public override CLLocationCoordinate2D Coordinate
+		{
+			get { return coordinate; }
 		}
 
 		public override string Title

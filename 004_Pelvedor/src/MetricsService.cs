@@ -15,5 +15,16 @@ namespace Pelvedor
 
             Debug.LogError(MessageType.Service, "{0}: {1}", exception.GetType().Name, exception.ToString());
         }
+
+        /// <summary>
+        /// The error with where it happened (an object whose properties say so, e.g. new { Method = ... }).
+        /// </summary>
+        internal static void TrackError(Exception exception, object details)
+        {
+            if (exception == null)
+                return;
+
+            Debug.LogError(MessageType.Service, "{0}: {1} ({2})", exception.GetType().Name, exception.ToString(), details);
+        }
     }
 }

@@ -36,10 +36,10 @@ namespace Pelvedor
 
 		public NavBarImage (string image)
 		{
-			var img = ResourceUtil.getImageAsset (image); 
+			var img = UIImage.FromBundle (image); 
 			// The view is centered on the screen width and sized to the bundled asset that has the
 			// same name.
-			this.Frame = new CGRect (new CGPoint (Device.DEVICE_WIDTH / 2 - img.Size.Width / 2, 0), img.Size);
+			this.Frame = new CGRect (new CGPoint (UIScreen.MainScreen.Bounds.Width / 2 - img.Size.Width / 2, 0), img.Size);
 
 			var imageDownloader = new DWImageView ()
 			{

@@ -44,8 +44,8 @@ namespace Pelvedor
 
 		public NavBarImageAndTitle (string image, string title) : base()
 		{
-			var img = ResourceUtil.getImageAsset (image); 
-			this.Frame = new CGRect (new CGPoint (Device.DEVICE_WIDTH / 2 - img.Size.Width / 2, 0), img.Size);
+			var img = UIImage.FromBundle (image); 
+			this.Frame = new CGRect (new CGPoint (UIScreen.MainScreen.Bounds.Width / 2 - img.Size.Width / 2, 0), img.Size);
 
 			var imageDownloader = new DWImageView ()
 			{

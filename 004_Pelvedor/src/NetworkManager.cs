@@ -1,5 +1,4 @@
 using System.Net.Http;
-using SystemConfiguration;
 using System;
 using System.Net.NetworkInformation;
 using System.IO.Compression;

@@ -34,6 +34,8 @@ namespace Pelvedor
 
         public string OutputPath { get { return outputPath; } private set { outputPath = value; } }
 
+        public string Filepath { get { return outputPath; } }
+
         public int Page { get { return page; } }
 
         private int page;

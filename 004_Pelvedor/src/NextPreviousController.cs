@@ -39,18 +39,18 @@ namespace Pelvedor
 
         public NextPreviousController()
         {
-            ScrollEnabled = false;
+            scrollViewEnabled = false;
         }
 
         public NextPreviousController(bool enableScrolling)
         {
-            ScrollEnabled = enableScrolling;
+            scrollViewEnabled = enableScrolling;
         }
 
         public NextPreviousController(IntPtr ptr)
             : base(ptr)
         {
-            ScrollEnabled = false;
+            scrollViewEnabled = false;
         }
 
         protected override void ViewDidStart()
@@ -125,7 +125,7 @@ namespace Pelvedor
             }
 
             nextPreviousControl = new UISegmentedControl(new[] { "<", ">" });
-            nextPreviousControl.SegmentedStyle = UISegmentedControlStyle.Bar;
+            nextPreviousControl.ControlStyle = UISegmentedControlStyle.Bar;
 
             if (addControlsAnimated)
                 nextPreviousControl.Alpha = 0.0f;

@@ -8,7 +8,7 @@ namespace Pelvedor
 {
     /// <summary>
     /// Shifts and enlarges the content view depending on where this view sits inside the nearest
-    /// DWCompositeView, which gives a depth effect while scrolling.
+    /// DWScrollView, which gives a depth effect while scrolling.
     /// </summary>
     class ParallaxView : UIView, IDWLayout
     {
@@ -58,7 +58,7 @@ namespace Pelvedor
         {
             // The host is looked up lazily at draw time, because the superview chain is not known
             // at construction. Once a host is found, the lookup stops.
-            if (!(host is DWCompositeView))
+            if (!(host is DWScrollView))
             {
                 UpdateHost();
             }
@@ -67,7 +67,7 @@ namespace Pelvedor
 
         void UpdateHost()
         {
-            host = this.FindNextSuperView<DWCompositeView>();
+            host = this.FindNextSuperView<DWScrollView>();
             if (host != null)
             {
                 hostHeight = host.Frame.Height;
@@ -114,6 +114,6 @@ namespace Pelvedor
         {
         }
 
-        public DWLayoutParam Layout { set { _layout = value; } }
+        public DWLayoutParam Layout { get { return _layout; } set { _layout = value; } }
     }
 }

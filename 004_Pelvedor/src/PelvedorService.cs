@@ -10,31 +10,37 @@ namespace Pelvedor
 
 		public event ProgressCallback Progress;
 		public event TransferProgressDelegate Transfer;
+
+		/// <summary>
+		/// The address of the server; Start sets it.
+		/// </summary>
+		public string Url { get; set; }
 		
 		public void Start(string url)
 		{
-			var service = client = new MobileWebService(new Uri(url));
+			Url = url;
+			var service = client = new MobileWebService(url);
 				
-			// Status updates are logged and forwarded with the "%" marker.
-			service.Progress += (string status) => { 
+			// Status updates are logged and forwarded with their percentage.
+			service.Progress += (int percentage, string status) => { 
 				Log.Info("HTTP Request service status=" + status);
 				if (Progress != null)
-					Progress("%", status);
+					Progress(percentage, status);
 			};
 			service.Transfer += HandleTransferProgress;
-			// Widget definitions are read before the transfer is erased.
-			Expression.ReadEntries(service.GetWidgetDefinitions());
-			service.TransferErased();
+			// Widget definitions (the designer info) are asked for before the transfer is erased.
+			service.GetDesignerInfoAsync();
+			service.ExpectedWrite = 0;
 			Log.Info("HTTP Request finished");
 		}
 		
-		void HandleTransferProgress (int current, int total, int bps, bool reading)
+		void HandleTransferProgress (int percentage)
 		{
 			if (Transfer != null)
-				Transfer(current, total, bps, reading);
-			// Once current reaches total, all transfer subscribers are dropped, so later transfers
-			// report nothing.
-			if (current == total) Transfer = null;
+				Transfer(percentage);
+			// Once the transfer reaches 100 percent, all transfer subscribers are dropped, so later
+			// transfers report nothing.
+			if (percentage == 100) Transfer = null;
 		}
 	}
 }

@@ -1,6 +1,11 @@
 using System;
 using System.Data;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
 
+using Pelvedor.Services;
 using Pelvedor.SollevanUsage;
 
 namespace Pelvedor
@@ -13,6 +18,12 @@ namespace Pelvedor
 	{
 		protected UsageWebService client;
 
+		/// <summary>
+		/// The usage server Start was given; without one, Post goes to the usage address of the
+		/// running application.
+		/// </summary>
+		string url;
+
 		public void HandleTransferProgress(int current, int total, int bps, bool reading)
 		{
 		}
@@ -22,6 +33,56 @@ namespace Pelvedor
 		public event ProgressCallback Progress;
 
 		public void Start(string url) {
+			this.url = url;
+			client = new UsageWebService(url);
+		}
+
+		/// <summary>
+		/// Posts the JSON on the thread pool; onCompleted gets whether the server answered 2xx, the
+		/// answer's text (or why there is none) and the NSHttpUrlResponse with the status code
+		/// (null when no server answered).
+		/// </summary>
+		public void Post(string jsonString, Action<bool, string, object> onCompleted) {
+			var address = url ?? ContextService.Context.ApplicationUsageUrl;
+			if (string.IsNullOrEmpty(address)) {
+				if (onCompleted != null)
+					onCompleted(false, "No usage server", null);
+				return;
+			}
+			ThreadPool.QueueUserWorkItem(delegate {
+				bool success = false;
+				string text;
+				Foundation.NSHttpUrlResponse response = null;
+				try {
+					var request = (HttpWebRequest)WebRequest.Create(address);
+					request.Method = "POST";
+					request.ContentType = "application/json";
+					var body = Encoding.UTF8.GetBytes(jsonString ?? string.Empty);
+					using (var stream = request.GetRequestStream())
+						stream.Write(body, 0, body.Length);
+					using (var answer = (HttpWebResponse)request.GetResponse()) {
+						response = Answer(answer, out text);
+						success = (int)answer.StatusCode >= 200 && (int)answer.StatusCode < 300;
+					}
+				} catch (WebException exc) when (exc.Response is HttpWebResponse) {
+					using (var answer = (HttpWebResponse)exc.Response)
+						response = Answer(answer, out text);
+				} catch (Exception exc) {
+					text = exc.Message;
+				}
+				if (onCompleted != null)
+					onCompleted(success, text, response);
+			});
+		}
+
+		static Foundation.NSHttpUrlResponse Answer(HttpWebResponse answer, out string text) {
+			using (var reader = new StreamReader(answer.GetResponseStream(), Encoding.UTF8))
+				text = reader.ReadToEnd();
+			return new Foundation.NSHttpUrlResponse {
+				StatusCode = (int)answer.StatusCode,
+				Url = new Foundation.NSUrl(answer.ResponseUri.ToString()),
+				MimeType = answer.ContentType
+			};
 		}
 
 		public void SaveLikes(Guid applicationId, DataSet changes) {

@@ -30,7 +30,7 @@ namespace Pelvedor
 			this.name = name;
 			this.extraInfo = extraInfo;
 #if DEBUG
-			var user = Environment.GetEnvironmentVariable ("USER");
+			var user = System.Environment.GetEnvironmentVariable ("USER");
 			started = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
 			logOutput = user == "userA" || user == "userB" || user == "userC" || user == "userD";
 			memory = Memory.TryGetAvailable ();
@@ -40,7 +40,7 @@ namespace Pelvedor
 		public PerformanceTimer (string name, bool overrideSymbol = false) {
 			this.name = name;
 #if DEBUG
-			var user = Environment.GetEnvironmentVariable ("USER");
+			var user = System.Environment.GetEnvironmentVariable ("USER");
 			started = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
 			logOutput = overrideSymbol || user == "userA" || user == "userB" || user == "userC" || user == "userD";
 			memory = Memory.TryGetAvailable ();
@@ -58,7 +58,7 @@ namespace Pelvedor
 			this.warningMessage = warningMessage;
 			started = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
 #if DEBUG
-			var user = Environment.GetEnvironmentVariable ("USER");
+			var user = System.Environment.GetEnvironmentVariable ("USER");
 			logOutput = user == "userA" || user == "userB" || user == "userC" || user == "userD";
 			memory = Memory.TryGetAvailable ();
 #endif
@@ -69,7 +69,7 @@ namespace Pelvedor
 			var threshold = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond - this.started;
 
 			if (warningTimeout > 0 && threshold > warningTimeout) {
-				Logger.Warn ("Warning timeout: {0} timed out after {1}ms: {2}", this.name, warningTimeout, warningMessage);
+				Debug.Warning ("Warning timeout: {0} timed out after {1}ms: {2}", this.name, warningTimeout, warningMessage);
 			}
 #if DEBUG
 			if (logOutput) {
@@ -77,7 +77,7 @@ namespace Pelvedor
 				long currentMemory = Memory.TryGetAvailable ();
 				var memoryInformation = memory != 0 ? String.Format (" (memory: {0} AVAILABLE)", currentMemory) : String.Empty;
 				var extraInformation = this.extraInfo != null ? String.Format ("\n  {0}", this.extraInfo ()) : String.Empty;
-				Logger.Trace ("PERF:\t{0}\t{1}{2}{3}", name, timeInformation, memoryInformation, extraInformation);
+				Debug.TraceFormat ("PERF:\t{0}\t{1}{2}{3}", name, timeInformation, memoryInformation, extraInformation);
 			}
 #endif
         }

@@ -135,9 +135,10 @@ internal class ProgressStream: Stream
 	}
 	
 	/// <summary>
-	/// Position has no getter; as CanSeek is false, callers should not rely on positioning.
+	/// Position can't be read and setting it does nothing; as CanSeek is false, callers should not rely on positioning.
 	/// </summary>
 	public override long Position {
+		get { throw new NotSupportedException (); }
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		set {}
 	}
@@ -149,6 +150,20 @@ internal class ProgressStream: Stream
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void SetLength (long value)
 	{
+	}
+
+	public override int Read (byte[] buffer, int offset, int count)
+	{
+		var read = baseStream.Read (buffer, offset, count);
+		if (echo != null)
+			echo.Write (buffer, offset, read);
+		OnBytesMoved (read, true);
+		return read;
+	}
+
+	public override long Seek (long offset, SeekOrigin origin)
+	{
+		throw new NotSupportedException ();
 	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]

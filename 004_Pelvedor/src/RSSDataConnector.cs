@@ -1,3 +1,4 @@
+using System;
 using Foundation;
 
 namespace Pelvedor
@@ -8,5 +9,10 @@ namespace Pelvedor
 	class RssDataConnector : DataConnector<IDataSource>
 	{
 		internal static UrlCache<string, string> cache;
+
+		protected override IDataSource MakeDataSource(ApplicationItem properties)
+		{
+			return new WebcallDataSource(() => "RSS", "RSS", "RSS_" + properties.Id + ".xml");
+		}
 	}
 }

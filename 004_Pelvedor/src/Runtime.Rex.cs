@@ -30,6 +30,23 @@ namespace Pelvedor {
 		}
 
 		/// <summary>
+		/// Whether type is the class named className (by its .NET or registered Objective-C name)
+		/// or derives from it.
+		/// </summary>
+		internal static bool IsClassInstalled(string className, Type type)
+		{
+			for (var t = type; t != null; t = t.BaseType)
+			{
+				if (t.Name == className)
+					return true;
+				var register = (Foundation.RegisterAttribute)Attribute.GetCustomAttribute(t, typeof(Foundation.RegisterAttribute), false);
+				if (register != null && register.Name == className)
+					return true;
+			}
+			return false;
+		}
+
+		/// <summary>
 		/// Runs the action on the main loop.
 		/// </summary>
 		internal static void DispatchToMainThread(Action action)

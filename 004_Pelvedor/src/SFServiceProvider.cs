@@ -128,6 +128,14 @@ namespace Pelvedor
 	/// </summary>
 	class SFServiceProvider : OAuth2ServiceProvider
 	{
+		/// <summary>
+		/// Stands apart from any app item: the Salesforce screens make it themselves and give it the token.
+		/// </summary>
+		internal SFServiceProvider()
+			: base(new ServiceProvider((ApplicationItem)null))
+		{
+		}
+
 		internal string OAuthAccessToken { get; set; }
 		internal string OAuthRefreshToken { get; set; }
 		internal string EndpointUrl { get; set; }

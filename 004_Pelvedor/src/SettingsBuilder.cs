@@ -1,6 +1,5 @@
 using Pelvedor.Controls;
 using Pelvedor.DataModel;
-using Microsoft.Xrm.Sdk.Query;
 using UIKit;
 using System.Runtime.CompilerServices;
 

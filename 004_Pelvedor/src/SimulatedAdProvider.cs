@@ -18,6 +18,24 @@ namespace Pelvedor
         Action<string> _AdFailed;
         Action _AdReceived;
 
+        UIView bannerView;
+
+        /// <summary>
+        /// A gray placeholder of banner size, made on first use, stands in for a real ad.
+        /// </summary>
+        public UIView BannerView
+        {
+            get
+            {
+                if (bannerView == null)
+                {
+                    bannerView = new UIView(new CoreGraphics.CGRect(0, 0, 320, 50));
+                    bannerView.BackgroundColor = UIColor.Gray;
+                }
+                return bannerView;
+            }
+        }
+
         internal bool IsValid
         {
             get { return isValid; }

@@ -30,6 +30,10 @@ class SoapEncryption : SoapExtension
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public SoapEncryption () { }
 	
+	public override object GetInitializer (Type serviceType) { return null; }
+
+	public override object GetInitializer (LogicalMethodInfo methodInfo, SoapExtensionAttribute attribute) { return null; }
+
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public override void ProcessMessage (SoapMessage message) { }
 	[MethodImpl(MethodImplOptions.NoInlining)]
@@ -56,8 +60,6 @@ class SoapEncryptionAttribute : SoapExtensionAttribute
 	public SoapEncryptionAttribute() { }
 	[MethodImpl(MethodImplOptions.NoInlining)]
 	public SoapEncryptionAttribute(string url) { }
-	/// <summary>
-	/// Priority is write-only here; the base class requires the override.
-	/// </summary>
-	public override int Priority { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+	public override Type ExtensionType { get { return typeof(SoapEncryption); } }
+	public override int Priority { get { return priority; } [MethodImpl(MethodImplOptions.NoInlining)] set { priority = value; } }
 }

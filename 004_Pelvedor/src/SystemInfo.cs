@@ -82,7 +82,7 @@ namespace Pelvedor
 		{
 			AppVersion = exe.GetName().Version;
 			
-			isip = new SolleVanSystemInfoProvider();
+			isip = new SystemInfoProvider();
 
 			var device = UIKit.UIDevice.CurrentDevice;
 			

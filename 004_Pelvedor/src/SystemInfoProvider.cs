@@ -19,7 +19,7 @@ namespace Pelvedor
 			// IdentifierForVendor can be null, for example before the first unlock after a
 			// restart, so an empty ID is used then.
 			DeviceID = vendorId != null ? vendorId.AsString () : "";
-			DataFolder = Environment.GetFolderPath (Environment.SpecialFolder.Personal);
+			DataFolder = System.Environment.GetFolderPath (System.Environment.SpecialFolder.Personal);
 			// Caches sits beside Documents under Library in the app sandbox.
 			CacheFolder = Path.Combine (DataFolder, "..", "Library", "Caches");
 		}

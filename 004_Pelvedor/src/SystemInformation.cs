@@ -18,7 +18,7 @@ namespace Pelvedor
 			// yields null if the key is absent.
 			AppVersion = NSBundle.MainBundle.InfoDictionary["CFBundleShortVersionString"] as NSString;
 			AppSimulator_DesignerName = NSBundle.MainBundle.InfoDictionary["CFBundleName"] as NSString;
-			DeviceName = DeviceSupportHelper.DeviceName;
+			DeviceName = DeviceHardware.DeviceVersion ?? UIDevice.CurrentDevice.Model;
 			IOSVersion = UIDevice.CurrentDevice.SystemVersion;
 			// Any system from 7.0 upward reports 7, and everything older reports 6.
 			IOSVersionMajor = UIDevice.CurrentDevice.CheckSystemVersion (7, 0) ? 7 : 6;

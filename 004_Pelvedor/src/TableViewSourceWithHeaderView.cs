@@ -1,3 +1,4 @@
+using System;
 using Foundation;
 using UIKit;
 

@@ -29,7 +29,12 @@ namespace Pelvedor
 		internal override void BindCell (TObject item, DWViewHolderCell cell)
 		{
 			base.BindCell(item,cell);
-			cell.Holder.BindData(item);
+			if (cell.ViewHolder == null) {
+				var holder = new DWTemplateViewHolder { Template = template };
+				holder.CreateView(cell);
+				cell.ViewHolder = holder;
+			}
+			((IViewHolder<object>)cell.ViewHolder).UpdateView(item);
 		}
 
 		protected virtual void BindCellData(LayoutTemplate template,TObject obj)

@@ -33,7 +33,12 @@ namespace Pelvedor
 			using(new NSAutoreleasePool())
 			{
 				base.BindCell(item,cell);
-				cell.Holder.BindData(item);
+				if (cell.ViewHolder == null) {
+					var holder = new DWTemplateViewHolder { Template = template };
+					holder.CreateView(cell);
+					cell.ViewHolder = holder;
+				}
+				((IViewHolder<object>)cell.ViewHolder).UpdateView(item);
 			}
 		}
 

@@ -347,6 +347,29 @@ namespace Pelvedor
 			get { return Colors.Get ("IconColor") ?? UIColor.Black; }
 		}
 
+		public static UIColor DetailMessageColor {
+			get { return Colors.Get ("DetailMessageColor") ?? UIColor.Black; }
+		}
+
+		public static UIColor VotingResultButtonColor {
+			get { return Colors.Get ("VotingResultButtonColor") ?? UIColor.Black; }
+		}
+
+		/// <summary>
+		/// The theme's font for the main line of a two-line list cell, at the system size; the
+		/// bold system font when the theme names none.
+		/// </summary>
+		public static UIFont ListCellDoubleLineMainLabelFont {
+			get {
+				var name = Fonts.ContainsKey ("ListCellDoubleLineMainLabel") ? Fonts ["ListCellDoubleLineMainLabel"] : null;
+				return (string.IsNullOrEmpty (name) ? null : UIFont.FromName (name, UIFont.SystemFontSize)) ?? UIFont.BoldSystemFontOfSize (UIFont.SystemFontSize);
+			}
+		}
+
+		public static UITextAlignment ListCellDoubleLineMainLabelAlignment {
+			get { return UITextAlignment.Left; }
+		}
+
 		public static UIImage DisclosureIndicatorImage {
 			// Caches one tinted arrow per TextEntryColor hex value. The tinted image is built on
 			// every call, even when the cache already holds one.

@@ -60,6 +60,20 @@ namespace Pelvedor
 			}
 		}
 
+		/// <summary>
+		/// The live screens opened for the item id, oldest first.
+		/// </summary>
+		static System.Collections.Generic.List<UIViewController> ViewControllersOf(Guid id)
+		{
+			lock (openControllers)
+			{
+				System.Collections.Generic.List<WeakReference> list;
+				if (!openControllers.TryGetValue(id, out list))
+					return new System.Collections.Generic.List<UIViewController>();
+				return list.ConvertAll(r => r.Target as UIViewController).FindAll(c => c != null);
+			}
+		}
+
 		static ApplicationItem FindItem(Predicate<ApplicationItem> match)
 		{
 			var app = ContextService.Context.GetApplicationOrNull();
@@ -268,8 +282,19 @@ namespace Pelvedor
 
 		static void RefreshItemInternal(ApplicationItem item, PropertyBag updates = null)
 		{
-	
-			
+			if (item == null)
+				return;
+			foreach (var controller in ViewControllersOf(item.Id))
+			{
+				// A screen that takes changes shows the item again; one that only reloads its data reloads it.
+				// A container takes updates for the children it hosts, not for its own item.
+				var refreshable = controller as ISupportsRefresh;
+				var live = controller is BaseSubViewController ? null : controller as ISupportsLiveUpdate;
+				if (live != null && (updates != null || refreshable == null))
+					live.PerformUpdate(item, updates ?? new PropertyBag());
+				else if (refreshable != null)
+					refreshable.RefreshData();
+			}
 		}
 
 		internal static void Pop(ISupportsApplicationItem child = null, bool animated=true)
@@ -446,9 +471,14 @@ namespace Pelvedor
 		
 		internal static void Refresh(ApplicationItem item)
 		{
-			
-			
-			
+			if (item == null)
+				return;
+			Execute(() =>
+			{
+				RefreshItemInternal(item);
+				if (item.Children != null)
+					item.Children.ForEach(RefreshChild);
+			}, "Refresh");
 		}
 		
 		/// <summary>
@@ -461,28 +491,27 @@ namespace Pelvedor
 		
 		internal static void HideDetailView()
 		{
-			
-			
-			
+			Execute(InternalHideDetailView, "HideDetailView");
 		}
 		
 		internal static void ShowDetailView(Guid applicationItemId)
 		{
-			
-			
-			
+			Execute(() => InternalShowDetailView(applicationItemId), "ShowDetailView");
 		}
 		
 		static void InternalHideDetailView()
 		{
-			
+			// The detail is the page navigated to last; the page beneath it shows again.
+			var detail = FindViewController(lastDestinationOfNavigation);
+			if (detail != null)
+				PopController(detail, true);
 		}
 		
 		static void InternalShowDetailView(Guid applicationItemId)
 		{
-			
-			
-			
+			// Without a split view the detail takes the navigation: an open page of the item is gone
+			// back to, else the item's page is pushed.
+			NavigateTo(Guid.Empty, applicationItemId);
 		}
 		
 		static void InternalShowDetailTransitionInDesignWidget(int transition)
@@ -584,14 +613,26 @@ namespace Pelvedor
 		
 		public static void Refresh(PropertyBag updates = null)
 		{
-			
-			
-			
+			Execute(() => RefreshInternal(updates), "Refresh");
 		}
 		
 		internal static void UpdateReference(ApplicationItem oldItem, ApplicationItem newItem)
 		{
-			
+			if (oldItem == null || newItem == null)
+				return;
+			// The screens of the old item show the new one and are found under its id.
+			var controllers = ViewControllersOf(oldItem.Id);
+			lock (openControllers)
+				openControllers.Remove(oldItem.Id);
+			foreach (var controller in controllers)
+			{
+				var widget = controller as WidgetBase;
+				if (widget != null && widget.ApplicationItem == oldItem)
+					widget.BindApplicationItem(newItem, false);
+				RegisterViewController(newItem, controller);
+			}
+			if (lastDestinationOfNavigation == oldItem.Id)
+				LastDestinationOfNavigation = newItem.Id;
 		}
 		
 		/// <summary>
@@ -600,7 +641,8 @@ namespace Pelvedor
 		[Obsolete("Use: UpdateReference(ApplicationItem oldItem, ApplicationItem newItem)")]
 		internal static void UpdateReference(Guid idOld, Guid idNew)
 		{
-			
+			var open = FindViewController(idOld) as WidgetBase;
+			UpdateReference(open != null ? open.ApplicationItem : FindItem(i => i.Id == idOld), FindItem(i => i.Id == idNew));
 		}
 		
 		internal static void ForceClose()
@@ -627,12 +669,22 @@ namespace Pelvedor
 
 		static void RefreshInternal(PropertyBag updates=null)
 		{
-			
+			// Every item with a screen open takes the updates.
+			System.Collections.Generic.List<Guid> ids;
+			lock (openControllers)
+				ids = new System.Collections.Generic.List<Guid>(openControllers.Keys);
+			foreach (var id in ids)
+			{
+				var open = FindViewController(id) as WidgetBase;
+				RefreshItemInternal(FindItem(i => i.Id == id) ?? (open != null ? open.ApplicationItem : null), updates);
+			}
 		}
 		
 		static void RefreshChild(ApplicationItem child)
 		{
-			
+			RefreshItemInternal(child);
+			if (child != null && child.Children != null)
+				child.Children.ForEach(RefreshChild);
 		}
 		
 		static void ExecuteInternal(Action action, object context)

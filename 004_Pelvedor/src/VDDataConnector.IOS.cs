@@ -1,3 +1,4 @@
+using System;
 using Foundation;
 namespace Pelvedor
 {
@@ -11,6 +12,16 @@ namespace Pelvedor
     #region base overrides
 		public VDDataConnector ()
 		{
+		}
+
+		/// <summary>
+		/// The videos come from the web call of the name the connector is registered under; each
+		/// item keeps its own file.
+		/// </summary>
+		protected override IDataSource MakeDataSource (ApplicationItem properties)
+		{
+			var name = ConnectorName ?? "VideoLosseVideosDataSource";
+			return new WebcallDataSource (() => name, name, name + "_" + properties.Id + ".xml");
 		}
     #endregion
   }

@@ -83,7 +83,7 @@ namespace Pelvedor
 		[System.Reflection.Obfuscation(Exclude = true)]
         public static void PreInitializeWidget(ApplicationItem item)
         {
-            item.WidgetController = typeof(VTBaseControl);
+            item.ControllerType = typeof(VTBaseControl);
         }
 			
         #region IVTQuestionTypeControl implementation
@@ -100,7 +100,7 @@ namespace Pelvedor
             { 
                 question = value;
 				// The question content is HTML-encoded. For example, "&amp;" is shown as "&".
-				lblQuestion.Text = HttpUtility.HtmlDecode(question.Content.Item);
+				lblQuestion.Text = System.Net.WebUtility.HtmlDecode(question.Question);
             }
         }
         public List<VTAnswerOption> AnswerOptions

@@ -49,6 +49,7 @@ namespace Pelvedor
 		
 		internal string Question
 		{
+			get { return _question; }
 			set { _question = value; }
 		}
 		

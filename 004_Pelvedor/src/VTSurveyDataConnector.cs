@@ -1,3 +1,4 @@
+using System;
 using Pelvedor.DataModel;
 
 namespace Pelvedor
@@ -11,6 +12,14 @@ namespace Pelvedor
 	{
 			public VTSurveyDataConnector():base("Voting")
 			{
+			}
+
+			/// <summary>
+			/// The surveys come from the web call of the connector's name; each item keeps its own file.
+			/// </summary>
+			protected override IDataSource MakeDataSource(ApplicationItem properties)
+			{
+				return new WebcallDataSource(() => ConnectorName, ConnectorName, ConnectorName + "_" + properties.Id + ".xml");
 			}
 	}
 }

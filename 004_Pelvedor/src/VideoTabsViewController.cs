@@ -25,7 +25,7 @@ namespace Pelvedor {
 		/// </summary>
 		internal static void PreInitializeWidget(ApplicationItem item)
 		{
-			item.WidgetController = typeof(VideoTabsViewController);
+			item.ControllerType = typeof(VideoTabsViewController);
 		}
 	}
 }

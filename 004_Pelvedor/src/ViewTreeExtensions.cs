@@ -25,6 +25,20 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// The nearest superview of type T, the view itself not included; null when there is none.
+        /// </summary>
+        internal static T FindNextSuperView<T>(this UIView view) where T : class
+        {
+            for (var v = view.Superview; v != null; v = v.Superview)
+            {
+                var t = v as T;
+                if (t != null)
+                    return t;
+            }
+            return null;
+        }
+
+        /// <summary>
         /// The last superview up the chain, or the view itself when it has none.
         /// </summary>
         internal static UIView TopSuperview(this UIView view)

@@ -1,3 +1,4 @@
+using System;
 using Newtonsoft.Json;
 using Foundation;
 
@@ -20,6 +21,15 @@ namespace Pelvedor
 
 		static VimeoDataConnector ()
     {
+		}
+
+		/// <summary>
+		/// The Vimeo videos come from the web call of the connector's name; each item keeps its own
+		/// file.
+		/// </summary>
+		protected override IDataSource MakeDataSource (ApplicationItem properties)
+		{
+			return new WebcallDataSource (() => "VideoNew", "VideoNew", "VideoNew_" + properties.Id + ".xml");
 		}
 
 		private enum ResultType

@@ -1,9 +1,7 @@
 using System;
 using CoreGraphics;
 using Foundation;
-using ThemeEngine;
 using UIKit;
-using Webfonts = ThemeEngine.Webfonts;
 
 namespace Pelvedor
 {

@@ -194,15 +194,43 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The data object of the last update; null before the first one.
+		/// </summary>
+		public object Result
+		{
+			get { return _dataObject; }
+		}
+
+		public bool IsUpdateRequired
+		{
+			get { return _dataObject == null; }
+		}
+
+		public bool IsSwitchingDataSource
+		{
+			get { return false; }
+		}
+
+		/// <summary>
+		/// A web call takes no bound parameters, so there is nothing to bind or map.
+		/// </summary>
+		public void BindValues()
+		{
+		}
+
+		public void MapValues()
+		{
+		}
+
+		/// <summary>
 		/// Creates a new instance of the <see cref="WebcallDataSource"/> class.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private WebcallDataSource()
 		{
 			// Both public constructors call this() first, so the service is resolved before their
-			// own bodies run. If Provider cannot resolve it, construction fails for every
-			// overload.
-			applicationService = Provider.Resolve<Services.IApplicationService>();
+			// own bodies run. While the service is not registered it stays null.
+			applicationService = IoC.ServiceLocator.Get<Services.IApplicationService>();
 		}
 
 		/// <summary>

@@ -1,5 +1,4 @@
 using Pelvedor.DataModel;
-using Pelvedor.Xml.WebserviceResults;
 
 
 namespace Pelvedor

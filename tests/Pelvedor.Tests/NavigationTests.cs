@@ -138,6 +138,52 @@ namespace Pelvedor.Tests
             Assert.Equal(count, Widget.Views.Sum(v => v.Value.Count));
         }
 
+        /// <summary>
+        /// Counts the pages a web view finished loading.
+        /// </summary>
+        class Loads : WebKit.WKNavigationDelegate
+        {
+            internal int Count;
+
+            public override void DidFinishNavigation(WebKit.WKWebView webView, WebKit.WKNavigation navigation) => Count++;
+        }
+
+        [Fact]
+        public void A_detail_is_shown_and_hidden_a_refresh_reaches_the_open_screens_of_an_item_and_a_new_item_takes_over_its_screens()
+        {
+            ProgramHost.Start();
+            var home = Root.TopViewController;
+
+            // The detail is the item's page: pushed, then gone back to while it is open.
+            UIManager.ShowDetailView(Item("About").Id);
+            var about = Assert.IsType<InformationViewController>(Root.TopViewController);
+            about.PushViewControllerDW(Item("Account"), false);
+            UIManager.ShowDetailView(Item("About").Id);
+            UIApplication.RunUntilDone();
+            Assert.Same(about, Root.TopViewController);
+            Assert.Equal(2, Root.ViewControllers.Length);
+
+            // A refresh of the item or of its parent loads its open page again; one of another item does not.
+            var loads = new Loads();
+            about.View.Subviews.OfType<WebKit.WKWebView>().Single().NavigationDelegate = loads;
+            UIManager.Refresh(Item("About"));
+            UIManager.Refresh(Item("Home"));
+            UIManager.Refresh(Item("Account"));
+            UIApplication.RunUntilDone();
+            Assert.Equal(2, loads.Count);
+
+            // The item replaced by a new one: its page shows the new one, is found by it and is hidden as the detail.
+            var renewed = new ApplicationItem(Guid.NewGuid(), "About us", null) { Name = "About", Widget = "Html" };
+            UIManager.UpdateReference(Item("About"), renewed);
+            Assert.Same(renewed, about.ApplicationItem);
+            Assert.Null(UIManager.FindViewController(Item("About").Id));
+            Assert.Same(about, UIManager.FindViewController(renewed.Id));
+            UIManager.HideDetailView();
+            UIApplication.RunUntilDone();
+            Assert.Same(home, Root.TopViewController);
+            Assert.True(about.IsCleanedUp);
+        }
+
         [Fact]
         public void An_item_set_to_another_widget_opens_that_widget()
         {

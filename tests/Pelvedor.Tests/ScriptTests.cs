@@ -161,7 +161,7 @@ writeln(sign(-4) + "" "" + sign(0) + "" "" + sign(2))
             // Nothing of a script with a syntax error runs.
             Assert.Empty(engine.Output);
             Assert.Contains("line 3", Assert.Single(engine.Errors));
-            Assert.Equal(ErrorCode.SyntaxError, captured.Last.ErrorCode);
+            Assert.Equal(Scripting.ErrorCode.SyntaxError, captured.Last.ErrorCode);
             Assert.IsType<ScriptExecuteException>(captured.Last.Exception);
 
             // A character the language does not know.
@@ -174,7 +174,7 @@ writeln(sign(-4) + "" "" + sign(0) + "" "" + sign(2))
             engine.ParseScript("Go.Click => {\n  writeln(nosuch(1))\n  writeln(\"after\")\n}");
             engine.ExecuteEvent("Go", "Click", null);
             Assert.Contains("nosuch", Assert.Single(engine.Errors));
-            Assert.Equal(ErrorCode.InternalFunctionNotFound, captured.Last.ErrorCode);
+            Assert.Equal(Scripting.ErrorCode.InternalFunctionNotFound, captured.Last.ErrorCode);
             Assert.Empty(engine.Output);
         }
 
@@ -200,10 +200,10 @@ writeln(sign(-4) + "" "" + sign(0) + "" "" + sign(2))
 
             // Without a mail account an email is reported as not sent.
             var app = (AppCommands)Pelvedor.IoC.ServiceLocator.Get<CommandHandler>().GetObject("Application");
-            ErrorCode? mail = null;
+            Scripting.ErrorCode? mail = null;
             app.MailSendCompleted += (s, e) => mail = e.ErrorCode;
             app.Email("info@example.org", "Hi", "Hello");
-            Assert.Equal(ErrorCode.ErrorSend, mail);
+            Assert.Equal(Scripting.ErrorCode.ErrorSend, mail);
         }
 
         [Fact]

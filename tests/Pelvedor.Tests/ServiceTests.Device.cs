@@ -120,7 +120,7 @@ namespace Pelvedor.Tests
             Assert.Contains(sheet, DeferredUIService.OpenMessageBlocks);
 
             UserMessage.ShowWarning(null, "before");
-            sheet.Complete(null, false, new NSError(new NSString("NSCocoaErrorDomain"), (int)ErrorCode.UserDismissed));
+            sheet.Complete(null, false, new NSError(new NSString("NSCocoaErrorDomain"), (int)Services.ErrorCode.UserDismissed));
             UIApplication.RunUntilDone();
             Assert.Null(Root.PresentedViewController);
             Assert.DoesNotContain(sheet, DeferredUIService.OpenMessageBlocks);

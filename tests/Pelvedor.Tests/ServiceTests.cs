@@ -233,6 +233,8 @@ namespace Pelvedor.Tests
             Assert.IsType<ShakerService>(ServiceLocator.Get<IShakerService>());
             Assert.IsType<ApplicationDeploymentService>(ServiceLocator.Get<IApplicationDeploymentService>());
             Assert.NotNull(ServiceLocator.Get<DataProviderService>());
+            Assert.IsType<PelvedorService>(ServiceLocator.Get<IPelvedorService>());
+            Assert.IsType<PelvedorUsageService>(ServiceLocator.Get<IPelvedorUsageService>());
         }
     }
 }

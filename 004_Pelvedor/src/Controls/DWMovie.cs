@@ -23,7 +23,7 @@ namespace Pelvedor.Controls
 
 		protected virtual void Initialize ()
 		{
-			this.Orientation = Orientations.Vertical;
+			this.TheOrientation = Orientation.vertical;
 		}
 
 		// Dealloc
@@ -82,7 +82,7 @@ namespace Pelvedor.Controls
 		{
 			// Player updates are routed through the main thread, since UIKit and the player may
 			// only be touched there.
-			DWApp.ExecuteOnMainThreadAsync (() => {
+			BeginInvokeOnMainThread (() => {
 				this.HandleSourceUrlChangedInternal ();
 			});
 		}

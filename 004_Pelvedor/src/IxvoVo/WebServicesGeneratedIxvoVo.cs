@@ -80,6 +80,20 @@ namespace Pelvedor.IxvoVo
 			}
 			this.Enable (new Uri("https://api.mobile-service.example/mobileWebservice.asmx"));
 		}
+
+		private bool IsLocalFileSystemWebService(string url) 
+		{
+			if (((url == null) || ((object)(url) == (object)string.Empty))) 
+			{
+				return false;
+			}
+			System.Uri wsUri = new System.Uri(url);
+			if (((wsUri.Port >= 1024) && (string.Compare(wsUri.Host, "localHost", System.StringComparison.OrdinalIgnoreCase) == 0))) 
+			{
+				return true;
+			}
+			return false;
+		}
 	
 		public event PelvedorMethodCompletedEventHandler PelvedorMethodCompleted;
 		
@@ -135,6 +149,10 @@ namespace Pelvedor.IxvoVo
 			static MonitoredWebRequest()
 			{
 				MonitoredWebRequest.Counter = 0;
+			}
+
+			protected MonitoredWebRequest(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
+			{
 			}
 		}
 

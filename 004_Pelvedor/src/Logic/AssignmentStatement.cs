@@ -18,12 +18,11 @@ namespace Pelvedor.Logic
 
 
         /// <summary>
-        /// The script field is never assigned in the shown code, so this depends on it being set
-        /// before Execute.
+        /// Runs the statement's Value as script and reports its result.
         /// </summary>
         public override void Execute(Scope scope, Action<object> callback)
         {
-            var v = AMScriptEngine.ParseScript(script.Expression.Source);
+            var v = new AMScriptEngine(value, null);
 
             v.Execute(scope, (result) =>
             {

@@ -21,8 +21,9 @@ namespace Pelvedor.Logic
         internal const string SaveResult = "SaveResult";
         internal const string AssignVariables = "AssignVariables";
         internal const string Then = "Then";
+        internal const string Option = "Option";
 
-        static readonly string[] All = { True, False, Loop, Repeat, Success, Fail, Error, Done, Script, AssignParameters, SaveResult, AssignVariables, Then };
+        static readonly string[] All = { True, False, Loop, Repeat, Success, Fail, Error, Done, Script, AssignParameters, SaveResult, AssignVariables, Then, Option };
 
         /// <summary>
         /// Whether an element of this name holds a branch or assignment rather than a statement.

@@ -20,7 +20,7 @@ namespace Pelvedor.Logic
             // dictionary is built.
             options = xml
                 .Descendants()
-                .Where(x => x.Name.LocalName == Tags.Option)
+                .Where(x => x.Name.LocalName == AssignmentTags.Option)
                 .Select(item => item.Value)
                 .ToDictionary(a => a, a => ParseChildNodelList(xml, a));
         }
@@ -46,7 +46,7 @@ namespace Pelvedor.Logic
         {
             if (messageService != null)
             {
-                messageService?.Unwire();
+                (messageService as ICanUnwireEvents)?.DoUnwireEvents();
                 messageService = null;
             }
         }
@@ -62,9 +62,8 @@ namespace Pelvedor.Logic
 
             // If no message service is registered, nothing is shown and the callback is never
             // called.
-            messageService = AppInstance
-                .Submanagers.Get<IMessageService>();
-            messageService?.Show(title, message, optionsDictionary, (i) => { ShowMessageCallback(i, scope, callback); });
+            messageService = IoC.ServiceLocator.Get<IMessageService>();
+            messageService?.ShowMessage(title, message, (i) => { ShowMessageCallback(i, scope, callback); }, optionsDictionary.Keys.ToArray());
         }
     }
 }

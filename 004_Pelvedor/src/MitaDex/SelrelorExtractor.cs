@@ -39,6 +39,32 @@ namespace MitaDex
     {
     }
 
+    public string GetTableName()
+    {
+      return FDT.TableName;
+    }
+
+    public bool IsEmpty()
+    {
+      return FDT.Rows.Count == 0;
+    }
+
+    /// <summary>
+    /// Returns the number of fields (columns) to be read.
+    /// </summary>
+    public int StartFieldDefs()
+    {
+      return FDT.Columns.Count;
+    }
+
+    /// <summary>
+    /// Returns the number of rows to be read.
+    /// </summary>
+    public int StartRows()
+    {
+      return FDT.Rows.Count;
+    }
+
     internal DataTable FDT;
   }
 

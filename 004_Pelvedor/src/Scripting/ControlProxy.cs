@@ -100,6 +100,10 @@ namespace Pelvedor.Scripting
 
         public virtual string Value
         {
+            get
+            {
+                return _value;
+            }
             set
             {
                 _value = value;

@@ -6,6 +6,11 @@ namespace Pelvedor.Scripting
     [Preserve(AllMembers = true)]
     internal partial class DateTimePickerProxy : ControlProxy
     {
+        public DateTimePickerProxy(object view)
+            : base(view)
+        {
+        }
+
         public DWDatePickerView DatePicker
         {
             get { return View as DWDatePickerView; }

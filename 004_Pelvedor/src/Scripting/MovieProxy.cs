@@ -6,6 +6,11 @@ namespace Pelvedor.Scripting
     [Preserve(AllMembers = true)]
     internal partial class MovieProxy : ControlProxy
     {
+        public MovieProxy(object view)
+            : base(view)
+        {
+        }
+
         internal DWMovie Player
         {
             get { return View as DWMovie; }

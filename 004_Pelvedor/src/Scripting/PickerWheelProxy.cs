@@ -6,6 +6,11 @@ namespace Pelvedor.Scripting
     [Preserve(AllMembers = true)]
     internal partial class PickerWheelProxy : ControlProxy
     {
+        public PickerWheelProxy(object view)
+            : base(view)
+        {
+        }
+
         public DWPickerWheelView PickerWheel
         {
             get { return View as DWPickerWheelView; }

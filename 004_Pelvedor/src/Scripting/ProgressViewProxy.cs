@@ -4,6 +4,11 @@ namespace Pelvedor.Scripting
 {
     internal partial class ProgressViewProxy : ControlProxy
     {
+        public ProgressViewProxy(object view)
+            : base(view)
+        {
+        }
+
         public DWProgressView ProgressView
         {
             get { return View as DWProgressView; }

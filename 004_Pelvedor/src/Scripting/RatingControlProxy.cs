@@ -6,6 +6,11 @@ namespace Pelvedor.Scripting
     [Preserve(AllMembers = true)]
     internal partial class RatingControlProxy : ControlProxy
     {
+        public RatingControlProxy(object view)
+            : base(view)
+        {
+        }
+
         public DWRatingControl RatingControl
         {
             get { return View as DWRatingControl; }

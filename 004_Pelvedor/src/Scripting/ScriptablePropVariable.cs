@@ -2,6 +2,11 @@ namespace Pelvedor.Scripting
 {
 	internal class ScriptablePropVariable : Internals.VariableSymbol
 	{
+		public ScriptablePropVariable(string name)
+			: base(name)
+		{
+		}
+
 		/// <summary>
 		/// The override only forwards to the base property.
 		/// </summary>

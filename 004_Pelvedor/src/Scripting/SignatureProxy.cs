@@ -6,6 +6,11 @@ namespace Pelvedor.Scripting
     [Preserve(AllMembers = true)]
     internal partial class SignatureProxy : ControlProxy
     {
+        public SignatureProxy(object view)
+            : base(view)
+        {
+        }
+
         /// <summary>
         /// Returns null when the view is not a DWSignature.
         /// </summary>

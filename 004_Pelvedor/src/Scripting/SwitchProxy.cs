@@ -7,6 +7,11 @@ namespace Pelvedor.Scripting
     [Preserve(AllMembers = true)]
     internal partial class SwitchProxy : ControlProxy
     {
+        public SwitchProxy(object view)
+            : base(view)
+        {
+        }
+
         internal event EventHandler ValueChanged;
 
         private void HandleValueChanged(object sender, EventArgs e)

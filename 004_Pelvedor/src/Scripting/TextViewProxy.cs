@@ -6,6 +6,11 @@ namespace Pelvedor.Scripting
     [Preserve(AllMembers = true)]
     internal partial class TextViewProxy : ControlProxy
     {
+        public TextViewProxy(object view)
+            : base(view)
+        {
+        }
+
         public DWTextView TextView
         {
             get { return View as DWTextView; }

@@ -12,6 +12,11 @@ namespace Pelvedor.Scripting
 
 		#endregion
 
+		public WebViewProxy (object view)
+			: base (view)
+		{
+		}
+
 		#region Properties
 
 		public override string Value {

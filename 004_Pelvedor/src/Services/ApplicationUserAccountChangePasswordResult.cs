@@ -12,7 +12,7 @@ namespace Pelvedor.Services
 		bool success;
 		string failureReason;
 
-		internal bool Success { [MethodImpl(MethodImplOptions.NoInlining)] set { success = value; } }
-		internal string FailureReason { [MethodImpl(MethodImplOptions.NoInlining)] set { failureReason = value; } }
+		internal bool Success { get { return success; } [MethodImpl(MethodImplOptions.NoInlining)] set { success = value; } }
+		internal string FailureReason { get { return failureReason; } [MethodImpl(MethodImplOptions.NoInlining)] set { failureReason = value; } }
 	}
 }

@@ -99,6 +99,10 @@ namespace Pelvedor.SollevanUsage
 			{
 				_last = 0;
 			}
+
+			protected MonitoredWebRequest(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
+			{
+			}
 		}
 
 		private void OnGetContentUpdateCompleted(object arg) 

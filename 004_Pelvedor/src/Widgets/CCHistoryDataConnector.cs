@@ -1,5 +1,4 @@
 using System;
-using System.Data.Entity;
 using Pelvedor.Widgets;
 using Pelvedor.DataModel;
 using System.Data;
@@ -47,6 +46,17 @@ namespace Pelvedor.Widgets
 
         public CCHistoryDataConnector()
         {
+        }
+
+        /// <summary>
+        /// The purchase history comes from the web call of the connector's name; each item keeps its
+        /// own file, and the images of the purchases are queued for download.
+        /// </summary>
+        protected override IDataSource MakeDataSource(ApplicationItem properties)
+        {
+            return new WebcallDataSource(() => "InternalCCAccountHistory", "InternalCCAccountHistory", "InternalCCAccountHistory_" + properties.Id + ".xml") {
+                PostProcessDataSetHandler = PostProcessResult
+            };
         }
     }
 }

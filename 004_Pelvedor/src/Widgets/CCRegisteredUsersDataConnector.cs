@@ -1,8 +1,7 @@
-using System.Data.Entity;
+using System;
 using Pelvedor.Widgets;
 using Pelvedor.DataModel;
 using Pelvedor.Services;
-using EntityFramework.BulkInsert.Extensions;
 using Foundation;
 
 namespace Pelvedor.Widgets
@@ -25,6 +24,15 @@ namespace Pelvedor.Widgets
 
         public CCRegisteredUsersDataConnector()
         {
+        }
+
+        /// <summary>
+        /// The registered users come from the web call of the connector's name; each item keeps its
+        /// own file.
+        /// </summary>
+        protected override IDataSource MakeDataSource(ApplicationItem properties)
+        {
+            return new WebcallDataSource(() => "InternalCCRegisteredUsers", "InternalCCRegisteredUsers", "InternalCCRegisteredUsers_" + properties.Id + ".xml");
         }
     }
 }

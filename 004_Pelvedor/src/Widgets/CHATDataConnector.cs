@@ -1,11 +1,10 @@
-using System.Data.Entity;
+using System;
 using Pelvedor.Widgets;
 using Pelvedor.DataModel;
 using System.Data;
 using Pelvedor.Services;
 using ICSharpCode.SharpZipLib.Zip;
 using Newtonsoft.Json;
-using Pelvedor.UIComponents;
 using Foundation;
 
 namespace Pelvedor.Widgets
@@ -36,6 +35,17 @@ namespace Pelvedor.Widgets
 
 		public CHATDataConnector()
 		{
+		}
+
+		/// <summary>
+		/// The rows come from the web call of the connector's name; each item keeps its own file,
+		/// and SaveModified handles what was received.
+		/// </summary>
+		protected override IDataSource MakeDataSource(ApplicationItem properties)
+		{
+			return new WebcallDataSource(() => "Chat", "Chat", "Chat_" + properties.Id + ".xml") {
+				PostProcessDataSetHandler = SaveModified
+			};
 		}
 	}
 }

@@ -1,8 +1,6 @@
-using System.Data.Entity;
-using System.Data.Entity.Infrastructure;
+using System;
 using Pelvedor.DataModel;
 using Pelvedor.Services;
-using Pelvedor.UIComponents;
 using Pelvedor.Widgets.DataList;
 using Foundation;
 using UIKit;
@@ -58,6 +56,14 @@ namespace Pelvedor.Widgets
 
 		public DLDataConnector()
 		{
+		}
+
+		/// <summary>
+		/// The list's rows come from the web service of the item's data list settings.
+		/// </summary>
+		protected override IDataSource MakeDataSource(ApplicationItem properties)
+		{
+			return new DLDataContainer(new DLSettings(properties).WebService, properties);
 		}
 	}
 }

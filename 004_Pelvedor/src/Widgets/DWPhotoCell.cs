@@ -1,9 +1,5 @@
-using Pelvedor.Widgets.Menu;
-using Pelvedor.Widgets.Shared;
 using CoreGraphics;
 using UIKit;
-using Pelvedor.StaticResources;
-using Pelvedor.CC.iOS;
 
 namespace Pelvedor.Widgets
 {

@@ -1,4 +1,4 @@
-using System.Data.Entity;
+using System;
 using Pelvedor.Widgets;
 using Pelvedor.DataModel;
 using Pelvedor.Services;
@@ -23,6 +23,14 @@ namespace Pelvedor.Widgets
 
 		public MSGCategoriesDataConnector()
 		{
+		}
+
+		/// <summary>
+		/// The categories come from the web call of the connector's name; each item keeps its own file.
+		/// </summary>
+		protected override IDataSource MakeDataSource(ApplicationItem properties)
+		{
+			return new WebcallDataSource(() => "MessagesCategories", "MessagesCategories", "MessagesCategories_" + properties.Id + ".xml");
 		}
 	}
 }

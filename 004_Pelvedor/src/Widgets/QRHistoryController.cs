@@ -4,7 +4,6 @@ using Pelvedor.DataModel;
 using Pelvedor.Widgets;
 using Newtonsoft.Json.Linq;
 using Pelvedor.Services;
-using Pelvedor.StaticResources;
 using Pelvedor;
 
 namespace Pelvedor.Widgets

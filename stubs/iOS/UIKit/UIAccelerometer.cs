@@ -19,6 +19,14 @@ namespace UIKit
 		}
 	}
 
+	public class UIAccelerometerDelegate : NSObject
+	{
+		public UIAccelerometerDelegate () { }
+		protected internal UIAccelerometerDelegate (IntPtr handle) : base (handle) { }
+
+		public virtual void DidAccelerate (UIAccelerometer accelerometer, UIAcceleration acceleration) { }
+	}
+
 	public class UIAcceleration : NSObject
 	{
 		public virtual double X => 0;

@@ -1,5 +1,5 @@
 // Stand-in of the iOS SDK: an action sheet keeps its buttons; shown, it sits on top of the window until a
-// button index is chosen (DismissWithClickedButtonIndex), which raises Clicked and Dismissed.
+// button index is chosen (DismissWithClickedButtonIndex), which raises Clicked and Dismissed (events and Delegate).
 using System;
 using System.Collections.Generic;
 using CoreGraphics;
@@ -17,6 +17,7 @@ namespace UIKit
 		public UIActionSheet (string title, NSObject del, string cancelTitle, string destroy, params string [] other)
 		{
 			Title = title;
+			Delegate = del as UIActionSheetDelegate;
 			if (destroy != null)
 				DestructiveButtonIndex = AddButton (destroy);
 			foreach (var o in other ?? new string [0])
@@ -33,6 +34,7 @@ namespace UIKit
 		public virtual nint ButtonCount => buttons.Count;
 		public virtual bool Visible => Superview != null;
 		public virtual UIActionSheetStyle Style { get; set; }
+		public virtual UIActionSheetDelegate Delegate { get; set; }
 
 		public event EventHandler<UIButtonEventArgs> Clicked;
 		public event EventHandler<UIButtonEventArgs> Dismissed;
@@ -64,9 +66,25 @@ namespace UIKit
 		public virtual void DismissWithClickedButtonIndex (nint buttonIndex, bool animated)
 		{
 			Clicked?.Invoke (this, new UIButtonEventArgs (buttonIndex));
+			Delegate?.Clicked (this, buttonIndex);
+			Delegate?.WillDismiss (this, buttonIndex);
 			RemoveFromSuperview ();
 			Dismissed?.Invoke (this, new UIButtonEventArgs (buttonIndex));
+			Delegate?.Dismissed (this, buttonIndex);
 		}
+	}
+
+	public class UIActionSheetDelegate : NSObject
+	{
+		public UIActionSheetDelegate () { }
+		protected internal UIActionSheetDelegate (IntPtr handle) : base (handle) { }
+
+		public virtual void Clicked (UIActionSheet actionSheet, nint buttonIndex) { }
+		public virtual void WillDismiss (UIActionSheet actionSheet, nint buttonIndex) { }
+		public virtual void Dismissed (UIActionSheet actionSheet, nint buttonIndex) { }
+		public virtual void Canceled (UIActionSheet actionSheet) { }
+		public virtual void Presented (UIActionSheet actionSheet) { }
+		public virtual void WillPresent (UIActionSheet actionSheet) { }
 	}
 
 	public enum UIActionSheetStyle : long

@@ -30,6 +30,13 @@ namespace UIKit
 		public virtual nint NumberOfTouches => 0;
 		public virtual UIGestureRecognizerDelegate Delegate { get; set; }
 
+		/// <summary>Touch hooks a subclass overrides; the stand-in tracks no touches, so nothing calls them unless a test does.</summary>
+		public virtual void TouchesBegan (NSSet touches, UIEvent evt) { }
+		public virtual void TouchesMoved (NSSet touches, UIEvent evt) { }
+		public virtual void TouchesEnded (NSSet touches, UIEvent evt) { }
+		public virtual void TouchesCancelled (NSSet touches, UIEvent evt) { }
+		public virtual void IgnoreTouch (UITouch touch, UIEvent forEvent) { }
+
 		public Func<UIGestureRecognizer, bool> ShouldBegin { get; set; }
 		public Func<UIGestureRecognizer, UITouch, bool> ShouldReceiveTouch { get; set; }
 		public Func<UIGestureRecognizer, UIGestureRecognizer, bool> ShouldRecognizeSimultaneously { get; set; }

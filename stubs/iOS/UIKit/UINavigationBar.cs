@@ -44,6 +44,7 @@ namespace UIKit
 
 		public virtual UIBarStyle BarStyle { get; set; }
 		public virtual UIColor BarTintColor { get; set; }
+		public virtual UIStringAttributes TitleTextAttributes { get; set; }
 		public virtual bool Translucent { get; set; } = true;
 		public virtual UIImage ShadowImage { get; set; }
 		public virtual UIImage BackIndicatorImage { get; set; }

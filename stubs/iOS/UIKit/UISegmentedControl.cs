@@ -22,6 +22,7 @@ namespace UIKit
 
 		public UISegmentedControl () { }
 		public UISegmentedControl (CGRect frame) : base (frame) { }
+		protected internal UISegmentedControl (IntPtr handle) : base (handle) { }
 		public UISegmentedControl (params string [] segmentTitles)
 		{
 			foreach (var title in segmentTitles)

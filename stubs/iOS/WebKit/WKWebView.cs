@@ -17,6 +17,8 @@ namespace WebKit
 
 	public class WKWebView : UIView
 	{
+		public WKWebView () : this (CGRect.Empty, null) { }
+
 		public WKWebView (CGRect frame, WKWebViewConfiguration configuration) : base (frame)
 		{
 			Configuration = configuration ?? new WKWebViewConfiguration ();
@@ -99,6 +101,10 @@ namespace WebKit
 	}
 
 	public interface IWKUrlSchemeHandler
+	{
+	}
+
+	public interface IWKUrlSchemeTask
 	{
 	}
 }

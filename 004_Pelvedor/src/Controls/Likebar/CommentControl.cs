@@ -48,16 +48,17 @@ namespace Pelvedor.Controls.Likebar
 
 		public UIView View
 		{
+			get { return view; }
 			set 
 			{ 
 				view = value;
 
 				// The supplied view must hold a button tagged 100 and a label tagged 200; a
 				// missing button throws on the next line.
-				commentButton = view.SubviewWithTag(100) as UIButton;
+				commentButton = view.ViewWithTag(100) as UIButton;
 				commentButton.TouchUpInside += commentButton_TouchUpInside;
 				
-				commentLabel = view.SubviewWithTag(200) as UILabel;
+				commentLabel = view.ViewWithTag(200) as UILabel;
 			}
 		}
 		

@@ -60,15 +60,16 @@ namespace Pelvedor.Controls.Likebar
 		
 		public UIView View
 		{
+			get { return view; }
 			set 
 			{ 
 				view = value;
 				// Expects a button tagged 100 and a label tagged 200 inside the view; the label
 				// becomes ExtraView.
-				UIButton likeButton = view.SubviewWithTag(100) as UIButton;
+				UIButton likeButton = view.ViewWithTag(100) as UIButton;
 				likeButton.TouchUpInside += likeButton_TouchUpInside;
 				
-				likeAmountLabel = view.SubviewWithTag(200) as UILabel;
+				likeAmountLabel = view.ViewWithTag(200) as UILabel;
 			}
 		}
 

@@ -36,11 +36,12 @@ namespace Pelvedor.Controls.Likebar
 
 		public UIView View
 		{
+			get { return view; }
 			set 
 			{ 
 				view = value;
 				// The view must contain a button tagged 100, or this throws.
-				shareButton = view.SubviewWithTag(100) as UIButton;
+				shareButton = view.ViewWithTag(100) as UIButton;
 				shareButton.TouchUpInside += shareButton_TouchUpInside;
 			}
 		}

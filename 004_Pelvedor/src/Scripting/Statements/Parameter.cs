@@ -8,6 +8,7 @@ namespace Pelvedor.Scripting.Statements
         /// Holds only what the setters write; there are no getters.
         /// </summary>
         private string _name;
+        private Type _type;
 
         public string Name {
             set { _name=value; }

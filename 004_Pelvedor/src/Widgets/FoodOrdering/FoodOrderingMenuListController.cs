@@ -1,10 +1,9 @@
 using System;
 using System.Reflection;
 using Pelvedor.DataModel;
-using Pelvedor.Detail.SharedClasses;
 using Pelvedor.Services;
 using Foundation;
-using Environment = Pelvedor.Services.Environment;
+using Environment = Pelvedor.Environment;
 
 namespace Pelvedor.Widgets.FoodOrdering
 {

@@ -1,6 +1,6 @@
+using System;
 using Foundation;
 
-using Pelvedor.Widgets.List;
 
 namespace Pelvedor.Widgets.GooglePlus
 {

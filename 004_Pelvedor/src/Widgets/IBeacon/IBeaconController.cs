@@ -1,6 +1,5 @@
 using System;
 using Pelvedor.DataModel;
-using Pelvedor.Services.Hardware;
 using Pelvedor.Services;
 using Foundation;
 

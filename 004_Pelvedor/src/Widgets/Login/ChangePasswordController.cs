@@ -4,6 +4,7 @@ using CoreGraphics;
 using ObjCRuntime;
 using Foundation;
 
+using Pelvedor.IoC;
 using Pelvedor.Services;
 using Pelvedor.Services.IOS;
 
@@ -25,6 +26,8 @@ namespace Pelvedor.Widgets.Login
 		DWTextField txtNewPassword;
 		DWTextField txtConfirmNewPassword;
 		DWButton btnChangePassword;		
+		DWLabel descriptionLabel;
+		DWLabel headerLabel;
 		
 		#region Public Arguments
 		
@@ -65,9 +68,9 @@ namespace Pelvedor.Widgets.Login
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		protected override void AMSetupControls ()
 		{
-			this.TitleText = applicationItem.NavigationTitle;
+			this.Title = ApplicationItem.Caption;
 			if(btnChangePassword != null){
-				btnChangePassword.Click += HandleChangePasswordButtonClicked;
+				btnChangePassword.OnClick += HandleChangePasswordButtonClicked;
 			}
 			if(headerLabel != null){
 				headerLabel.Hidden=true;
@@ -95,15 +98,15 @@ namespace Pelvedor.Widgets.Login
 						try{
 							// Both passwords are lower-cased to match how the login field stores
 							// passwords.
-							var result = await ApplicationContext.Instance.ApplicationService.ChangePasswordActiveApplicationUserAsync(GetActiveDataStrategy(), txtCurrentPassword.Text.ToLower(), txtNewPassword.Text.ToLower(), this.showLoadingIndicator);
+							var result = await ServiceLocator.Get<IApplicationUserAccountService> ().ChangePasswordAsync(txtCurrentPassword.Text.ToLower(), txtNewPassword.Text.ToLower());
 
-							if(result.Status == ApplicationUserAccountChangePasswordStatus.Success){
+							if(result.Success){
 								OnCompletedHandler();
 							}else{
 
 								UIAlertView failureAlert = new UIAlertView();
 								
-								failureAlert.Message = result.StatusMessage;
+								failureAlert.Message = result.FailureReason;
 								failureAlert.AddButton ("Ok");
 								failureAlert.Show();
 								
@@ -111,7 +114,7 @@ namespace Pelvedor.Widgets.Login
 							}
 						}
 						catch(Exception exc){
-							Environment.LogError(logger, "HandleChangePasswordButtonClicked", exc.Message);
+							Debug.Error("{0}: {1}", "HandleChangePasswordButtonClicked", exc.Message);
 						}
 					}				                          
 				};				
@@ -119,7 +122,7 @@ namespace Pelvedor.Widgets.Login
 				alert.Show();
 
 			}catch(Exception exc){
-				Environment.LogError(logger, "HandleChangePasswordButtonClicked", exc.Message);
+				Debug.Error("{0}: {1}", "HandleChangePasswordButtonClicked", exc.Message);
 			}
 		}
 		#endregion

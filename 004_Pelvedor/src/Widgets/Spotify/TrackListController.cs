@@ -30,7 +30,7 @@ namespace Pelvedor.Widgets.Spotify
 			 * `@albumId`
 			 */
 			// Create a Spotify Web Service: 
-			var spotifyTrackWebService = new Widgets.WebService (applicationItem.ApplicationId, "Spotify Tracks - sample test");
+			var spotifyTrackWebService = new Widgets.WebService (applicationItem.AppId, "Spotify Tracks - sample test");
 
             // Configure the endpoint
             spotifyTrackWebService.WebEndpoint = "https://api.spotify.com/v1/albums/@" + AlbumIdProperty + "/tracks";

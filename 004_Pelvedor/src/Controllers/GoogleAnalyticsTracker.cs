@@ -1,0 +1,22 @@
+namespace PelveDor.Controllers
+{
+	/// <summary>
+	/// Reports the screens a user opens to the app's analytics.
+	/// </summary>
+	internal class GoogleAnalyticsTracker
+	{
+		/// <summary>
+		/// The screen reported last; null before any.
+		/// </summary>
+		internal string CurrentScreen { get; private set; }
+
+		/// <summary>
+		/// Reports the screen as shown; dropped while analytics are off.
+		/// </summary>
+		internal void CheckGoogleAnalytics(string screen)
+		{
+			CurrentScreen = screen;
+			Pelvedor.Analytics.TraceEvent("screen shown", screen, "ScreenView");
+		}
+	}
+}

@@ -1,0 +1,6 @@
+using System;
+
+namespace Pelvedor
+{
+	internal delegate void PhotoSourceUpdatedEventHandler (object sender, EventArgs e);
+}
