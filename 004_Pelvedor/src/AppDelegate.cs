@@ -252,6 +252,21 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// Reports a failed load: the address that failed goes to onFailingUrl, which may open it
+        /// another way; without one the user is told what went wrong.
+        /// </summary>
+        internal static void HandleErrorCode(DWErrorCode code, NSError error, Action<NSUrl> onFailingUrl)
+        {
+            Pelvedor.Debug.Warning("{0} in {1}: {2}", code.Code, code.MessageHost != null ? code.MessageHost.GetType().Name : "-", error);
+            var failing = error != null && error.UserInfo != null ? error.UserInfo["NSErrorFailingURLKey"] ?? error.UserInfo["NSErrorFailingURLStringKey"] : null;
+            var url = failing as NSUrl ?? (failing != null ? NSUrl.FromString(failing.ToString()) : null);
+            if (url != null && onFailingUrl != null)
+                onFailingUrl(url);
+            else
+                UserMessage.Error(@"Pelvedor", error != null ? error.LocalizedDescription : code.Code.ToString());
+        }
+
+        /// <summary>
         /// Opens the page an app link names (its host, e.g. app://Login), presented as a page.
         /// </summary>
         internal void HandleUrl(NSUrl url)

@@ -39,11 +39,11 @@ namespace Pelvedor
             // NSURLErrorDomain code -999 means the load was cancelled, for example by a newer
             // navigation, so it is not reported as an error.
             if(error.Code != -999) // -999 = The operation couldn't be completed. (NSURLErrorDomain error -999.)
-			App.HandleErrorCode (new DWErrorCode (ErrorCodes.MALFORMEDURL, messageHost), error, url => {
-				// This app-specific scheme URL pops the last tab detail page instead of loading
+			AppDelegate.HandleErrorCode (new DWErrorCode (ErrorCodes.MALFORMEDURL, messageHost), error, url => {
+				// This app-specific scheme URL pops the page in front instead of loading
 				// anything.
 				if (url.AbsoluteString == "pelvedor://action/back")
-					TabDetailPageController.LastView.NavigationController.PopViewController (true);
+					WidgetBase.CurrentPage.NavigationController.PopViewController (true);
 				else if (url.AbsoluteString.StartsWith ("http://") || url.AbsoluteString.StartsWith ("https://")) {
 					// The alternative handler gets the first chance at an http(s) link; the popup
 					// only appears when no handler is set or the handler returns false.

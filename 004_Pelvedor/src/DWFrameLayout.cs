@@ -45,6 +45,11 @@ namespace Pelvedor
         /// </summary>
         public ApplicationItem AppItemContext { get; set; }
 
+        /// <summary>
+        /// The controller whose view holds this layout.
+        /// </summary>
+        public UIViewController AttachedViewController { get; set; }
+
         public DWFrameLayout() : base () {}
         public DWFrameLayout(CGRect frame) : base(frame) { }
 

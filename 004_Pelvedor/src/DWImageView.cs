@@ -24,6 +24,17 @@ namespace Pelvedor
 
 		string defaultImageUrl;
 		DWAlignment amScaleType;
+
+		/// <summary>
+		/// Draws the image in one colour: the image shown is made a template image in the tint
+		/// colour.
+		/// </summary>
+		internal void Tint(UIColor tint)
+		{
+			TintColor = tint;
+			if (Image != null)
+				Image = Image.ImageWithRenderingMode(UIImageRenderingMode.AlwaysTemplate);
+		}
 		internal DWAlignment AMScaleType {
 			set {
 				amScaleType = value;

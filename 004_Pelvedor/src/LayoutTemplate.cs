@@ -41,6 +41,11 @@ namespace Pelvedor
 		/// </summary>
 		public DWFrameLayout Root { get { return visualRoot; } }
 
+		/// <summary>
+		/// The padding of the template's layout; zero before a build.
+		/// </summary>
+		public DWPadding Padding { get { return visualRoot != null ? visualRoot.Padding : DWPadding.Zero; } }
+
 		public CMSListContent BoundObject { 
 			get { return boundObject; }
 			private set { boundObject = value; }

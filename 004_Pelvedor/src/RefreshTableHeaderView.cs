@@ -13,6 +13,17 @@ namespace Pelvedor
 	/// </summary>
 	class RefreshTableHeaderView : UIView
 	{
+		/// <summary>
+		/// What the header shows: the pull-to-reload strip, the date of the last update, or neither.
+		/// </summary>
+		[Flags]
+		public enum Style
+		{
+			PULL_TO_RELOAD_ENABLED = 1,
+			DATE_TIME = 2,
+			ALWAYS_ON = 4
+		}
+
 		public enum RefreshStatus
 		{
 			ReleaseToReloadStatus = 0,

@@ -33,15 +33,15 @@ namespace Pelvedor
 
 			View.BackgroundColor = UIKit.UIColor.White;
 
-			// The starting height of 10 is a placeholder; FrameSizeChanged supplies the real
+			// The starting height of 10 is a placeholder; OnSizeChanged supplies the real
 			// height.
-			lin = new DWFrameLayout(new System.Drawing.AMSize(Environment.ScreenWidth, 10), this);
+			lin = new DWFrameLayout(new CoreGraphics.CGRect(0, 0, SystemInfo.ScreenWidth, 10));
 			lin.AttachedViewController = this;
-			MainView.AddSubview(lin);
+			View.AddSubview(lin);
 
-			lin.FrameSizeChanged += (obj) =>
+			lin.OnSizeChanged += (obj) =>
 			{
-				ViewHeight = obj.Height;
+				View.Frame = new CoreGraphics.CGRect(View.Frame.X, View.Frame.Y, View.Frame.Width, obj.Height);
 			};
 		}
     }

@@ -23,6 +23,16 @@ namespace Pelvedor
 				this.template = value;
 			}
 		}
+
+		public TemplateBaseList ()
+		{
+		}
+
+		public TemplateBaseList (IntPtr ptr)
+			: base (ptr)
+		{
+		}
+
 		/// <summary>
 		/// The base binding runs first, then the holder binds the item's data.
 		/// </summary>

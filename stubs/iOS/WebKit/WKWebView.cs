@@ -77,6 +77,19 @@ namespace WebKit
 		public virtual NSUrlRequest Request { get; set; }
 	}
 
+	public enum WKNavigationResponsePolicy : long
+	{
+		Cancel = 0,
+		Allow = 1
+	}
+
+	public class WKNavigationResponse : NSObject
+	{
+		public virtual bool IsForMainFrame { get; set; } = true;
+		public virtual NSUrlResponse Response { get; set; }
+		public virtual bool CanShowMimeType { get; set; } = true;
+	}
+
 	public class WKNavigationAction : NSObject
 	{
 		public virtual WKNavigationType NavigationType { get; set; } = WKNavigationType.Other;
@@ -88,6 +101,7 @@ namespace WebKit
 	public class WKNavigationDelegate : NSObject
 	{
 		public virtual void DecidePolicy (WKWebView webView, WKNavigationAction navigationAction, Action<WKNavigationActionPolicy> decisionHandler) => decisionHandler (WKNavigationActionPolicy.Allow);
+		public virtual void DecidePolicy (WKWebView webView, WKNavigationResponse navigationResponse, Action<WKNavigationResponsePolicy> decisionHandler) => decisionHandler (WKNavigationResponsePolicy.Allow);
 		public virtual void DidStartProvisionalNavigation (WKWebView webView, WKNavigation navigation) { }
 		public virtual void DidFinishNavigation (WKWebView webView, WKNavigation navigation) { }
 		public virtual void DidFailNavigation (WKWebView webView, WKNavigation navigation, NSError error) { }

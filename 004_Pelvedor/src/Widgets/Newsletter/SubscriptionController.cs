@@ -1,10 +1,12 @@
 using System;
+using System.Threading.Tasks;
 using Constraints = System.Collections.Generic.List<Foundation.NSObject>;
 
-using Pelvedor.ViewControllers;
 using Pelvedor.Widgets.DataList;
 using Pelvedor.DataModel;
-using Pelvedor.Environment;
+using Pelvedor.IoC;
+using Pelvedor.Services;
+using static Pelvedor.Environment;
 using Foundation;
 using UIKit;
 
@@ -40,14 +42,51 @@ namespace Pelvedor.Widgets.Newsletter
 		internal virtual NewsletterProvider Provider {
 			set {
 				// Stored as the enum's integer value.
-				Settings[SettingsBase.NewsletterProvider] = (int)value;
+				ApplicationItem[ProviderProperty] = ((int)value).ToString();
 			}
 		}
 
 		internal virtual string DescriptionText {
 			set {
-				Settings[SettingsBase.NewsletterMessageBody] = value;
+				ApplicationItem[DescriptionTextProperty] = value;
 			}
+		}
+
+		/// <summary>
+		/// The provider set on the item, by number or name; without one the app's own (push
+		/// messages) is used.
+		/// </summary>
+		NewsletterProvider CurrentProvider {
+			get {
+				NewsletterProvider provider;
+				return Enum.TryParse(ApplicationItem?[ProviderProperty], true, out provider) ? provider : NewsletterProvider.PelveDor;
+			}
+		}
+
+		/// <summary>
+		/// The MailChimp list and key set on the item, under the names the newsletter service reads.
+		/// </summary>
+		PropertyBag NewsletterArguments {
+			get {
+				var arguments = new PropertyBag();
+				var apiKey = ApplicationItem?[MailChimpApiKeyProperty];
+				var listId = ApplicationItem?[MailChimpListIdProperty];
+				if (!string.IsNullOrEmpty(apiKey))
+					arguments.SetValue(NewsletterService.MailChimpApiKeyArgument, apiKey);
+				if (!string.IsNullOrEmpty(listId))
+					arguments.SetValue(NewsletterService.MailChimpListIdArgument, listId);
+				return arguments;
+			}
+		}
+
+		Task<bool> Subscribe ()
+		{
+			return ServiceLocator.Get<INewsletterService> ().SubscribeAsync(CurrentProvider, txtEmailAddress.Text, NewsletterArguments);
+		}
+
+		Task<bool> Unsubscribe ()
+		{
+			return ServiceLocator.Get<INewsletterService> ().UnsubscribeAsync(CurrentProvider, txtEmailAddress.Text, NewsletterArguments);
 		}
 
 		/// <summary>
@@ -78,8 +117,8 @@ namespace Pelvedor.Widgets.Newsletter
 		void DismissController ()
 		{
 			// Re-enable the navigation bar and dismiss the view controller:
-			NavController.NavigationBar.UserInteractionEnabled = true;
-			NavController.DismissViewController(true, null);
+			NavigationController.NavigationBar.UserInteractionEnabled = true;
+			NavigationController.DismissViewController(true, null);
 		}
 	}
 }

@@ -1,0 +1,23 @@
+using System;
+using CoreGraphics;
+using UIKit;
+
+namespace Pelvedor
+{
+	internal static class UILabelExtensions
+	{
+		/// <summary>
+		/// Fits the label's text to the width in at most maxLines lines: sets Lines to the lines the
+		/// text takes and gives the size it needs.
+		/// </summary>
+		internal static CGSize SetLinesForWidth(this UILabel label, nfloat width, int maxLines)
+		{
+			var lineHeight = label.Font != null ? label.Font.LineHeight : UIFont.SystemFontOfSize(UIFont.SystemFontSize).LineHeight;
+			label.Lines = maxLines;
+			var size = label.SizeThatFits(new CGSize(width, lineHeight * maxLines));
+			var lines = (int)Math.Max(1, Math.Min(maxLines, Math.Ceiling((double)(size.Height / lineHeight))));
+			label.Lines = lines;
+			return new CGSize((nfloat)Math.Min((double)size.Width, (double)width), (nfloat)Math.Min((double)size.Height, (double)(lineHeight * lines)));
+		}
+	}
+}

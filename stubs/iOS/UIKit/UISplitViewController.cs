@@ -1,0 +1,59 @@
+// Stand-in of the iOS SDK: a split view controller keeps its master and detail controllers and its display mode; its
+// delegate and the popover the master column shows in on a narrow screen.
+using System;
+using Foundation;
+
+namespace UIKit
+{
+	public enum UISplitViewControllerDisplayMode : long
+	{
+		Automatic,
+		PrimaryHidden,
+		AllVisible,
+		PrimaryOverlay
+	}
+
+	public class UISplitViewController : UIViewController
+	{
+		UIViewController [] viewControllers = new UIViewController [0];
+
+		public UISplitViewController () { }
+		public UISplitViewController (string nibName, NSBundle bundle) : base (nibName, bundle) { }
+		public UISplitViewController (NSCoder coder) : base (coder) { }
+		protected UISplitViewController (NSObjectFlag t) : base (t) { }
+		protected internal UISplitViewController (IntPtr handle) : base (handle) { }
+
+		public virtual UIViewController [] ViewControllers {
+			get => (UIViewController []) viewControllers.Clone ();
+			set => viewControllers = value ?? new UIViewController [0];
+		}
+
+		public virtual UISplitViewControllerDisplayMode PreferredDisplayMode { get; set; }
+		public virtual UISplitViewControllerDisplayMode DisplayMode => PreferredDisplayMode == UISplitViewControllerDisplayMode.Automatic ? UISplitViewControllerDisplayMode.AllVisible : PreferredDisplayMode;
+		public virtual NSObject WeakDelegate { get; set; }
+		public virtual UISplitViewControllerDelegate Delegate {
+			get => WeakDelegate as UISplitViewControllerDelegate;
+			set => WeakDelegate = value;
+		}
+	}
+
+	public class UISplitViewControllerDelegate : NSObject
+	{
+		public UISplitViewControllerDelegate () { }
+		protected internal UISplitViewControllerDelegate (IntPtr handle) : base (handle) { }
+
+		public virtual void WillHideViewController (UISplitViewController svc, UIViewController aViewController, UIBarButtonItem barButtonItem, UIPopoverController pc) { }
+		public virtual void WillShowViewController (UISplitViewController svc, UIViewController aViewController, UIBarButtonItem button) { }
+		public virtual void WillPresentViewController (UISplitViewController svc, UIPopoverController pc, UIViewController aViewController) { }
+	}
+
+	public class UIPopoverController : NSObject
+	{
+		public UIPopoverController (UIViewController viewController) { ContentViewController = viewController; }
+		protected internal UIPopoverController (IntPtr handle) : base (handle) { }
+
+		public virtual UIViewController ContentViewController { get; set; }
+		public virtual bool PopoverVisible { get; private set; }
+		public virtual void Dismiss (bool animated) => PopoverVisible = false;
+	}
+}
