@@ -45,6 +45,8 @@ namespace Pelvedor
             }
         }
 
+        public System.Drawing.AMSize? DeclaredSize { get; set; }
+
         object bindingKey = null;
         public object Value {
             set
@@ -112,8 +114,8 @@ namespace Pelvedor
                 var _width = this.CurrentImage.Size.Width / this.CurrentImage.Size.Height * (_height - GlowButton.BUTTON_PADDING * 2);
 
                 this.Frame = new CGRect (this.Frame.X, this.Frame.Y, _width, _height);
-                this.ImageEdgeInsets = UIEdgeInsets.FromLTRB (GlowButton.BUTTON_PADDING, GlowButton.BUTTON_PADDING, GlowButton.BUTTON_PADDING, GlowButton.BUTTON_PADDING);
-                this.TitleEdgeInsets = UIEdgeInsets.FromLTRB(0, 0, 0, 0);
+                this.ImageEdgeInsets = new UIEdgeInsets (GlowButton.BUTTON_PADDING, GlowButton.BUTTON_PADDING, GlowButton.BUTTON_PADDING, GlowButton.BUTTON_PADDING);
+                this.TitleEdgeInsets = new UIEdgeInsets (0, 0, 0, 0);
             } 
             else
             {
@@ -124,7 +126,7 @@ namespace Pelvedor
 
                 this.Frame = new CGRect (this.Frame.X, this.Frame.Y, _width, _height);
 
-                this.ImageEdgeInsets = UIEdgeInsets.FromLTRB(0, 0, 0, 0);
+                this.ImageEdgeInsets = new UIEdgeInsets (0, 0, 0, 0);
             }
         }
 
@@ -142,7 +144,7 @@ namespace Pelvedor
                 _width = this.CurrentImage.Size.Width / this.CurrentImage.Size.Height * (_height - GlowButton.BUTTON_PADDING * 2);
                 buttonSize = new CGSize(_width, _height);
 
-                this.ImageEdgeInsets = UIEdgeInsets.FromLTRB (GlowButton.BUTTON_PADDING, GlowButton.BUTTON_PADDING, GlowButton.BUTTON_PADDING, GlowButton.BUTTON_PADDING);
+                this.ImageEdgeInsets = new UIEdgeInsets (GlowButton.BUTTON_PADDING, GlowButton.BUTTON_PADDING, GlowButton.BUTTON_PADDING, GlowButton.BUTTON_PADDING);
                 this.Frame = new CGRect (this.Frame.X, this.Frame.Y, buttonSize.Width, buttonSize.Height);
 
             } 
@@ -153,7 +155,7 @@ namespace Pelvedor
                 buttonSize = new CGSize(_width, _height);
 
                 this.Frame = new CGRect (this.Frame.X, this.Frame.Y, buttonSize.Width, buttonSize.Height);
-                this.ImageEdgeInsets = UIEdgeInsets.FromLTRB(0, 0, 0, 0);
+                this.ImageEdgeInsets = new UIEdgeInsets (0, 0, 0, 0);
             }
         }
 

@@ -73,7 +73,7 @@ namespace Pelvedor
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public KeyboardView (CGRect rect) : base(rect)
 		{
-			this.AutosizesSubviews = true;
+			this.AutoresizesSubviews = true;
 			
 			cijfersList = new string[]{"1","2","3","4","5","6","7","8","9","start","0","wis"};
 			lettersList = new string[]{"q","w","e","r","t","y","u","i","o","p","a","s","d","f","g","h","j","k","l","z","x","c","v","b","n","m"};

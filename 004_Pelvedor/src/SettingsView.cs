@@ -2,7 +2,6 @@ using System;
 using CoreGraphics;
 using Foundation;
 using System.Collections.Generic;
-using XmlTools;
 using UIKit;
 using ObjCRuntime;
 
@@ -47,9 +46,9 @@ namespace Pelvedor
 				// Negative insets pull the text view's content up and left, and the frame layout
 				// adds 8 points above and below.
 				label.ContentInset = new UIEdgeInsets (-8, -6, 0, 0);
-				this.view = new DWFrameLayout { Margin = new DWMargin2 (globalMargin, 0) { Top = 8, Bottom = 8 } };
+				this.view = new DWFrameLayout { Layout = new DWLayoutParam { Margin = new DWPadding (8, globalMargin, 8, globalMargin) } };
 			} else
-				this.view = new DWFrameLayout { Margin = new DWMargin2 (globalMargin) };
+				this.view = new DWFrameLayout { Layout = new DWLayoutParam { Margin = new DWPadding (globalMargin) } };
 			this.view.AddSubview (view);
 			
 			this.click = click;
@@ -67,6 +66,12 @@ namespace Pelvedor
 		}
 
 		public Action OnClick { get { return click; } set { click = value; } }
+
+		public bool ForceMeasure { get { return false; } }
+
+		public System.Drawing.AMSize MaxClientSize { get { return MaxSize; } }
+
+		public System.Drawing.AMSize MaxSize { get { return new System.Drawing.AMSize (Bounds.Size); } }
 	}
 
 	class CellsSection
@@ -105,7 +110,7 @@ namespace Pelvedor
 		{
 			// Looks up the tapped cell by section and row. A cell with no click action does
 			// nothing.
-			var delg = data [indexPath.Section].Cells [indexPath.Row].GetCellsource ().OnClick;
+			var delg = (data [(int)indexPath.Section].Cells [(int)indexPath.Row] as ITableCellsource)?.OnClick;
 			if (delg != null)
 				delg ();
 		}

@@ -39,6 +39,16 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// Makes subview fill the view: it takes the view's bounds and keeps filling them as the
+        /// view is resized.
+        /// </summary>
+        internal static void AlignFullyWithSuperview(this UIView view, UIView subview)
+        {
+            subview.Frame = view.Bounds;
+            subview.AutoresizingMask = UIViewAutoresizing.FlexibleWidth | UIViewAutoresizing.FlexibleHeight;
+        }
+
+        /// <summary>
         /// The last superview up the chain, or the view itself when it has none.
         /// </summary>
         internal static UIView TopSuperview(this UIView view)

@@ -3,8 +3,7 @@ using System;
 namespace Pelvedor.Scripting
 {
     /// <summary>
-    /// The attribute stores an event name that nothing shown reads back, because the property has
-    /// no getter.
+    /// Names the event a command method raises when its work is done.
     /// </summary>
     public class CompletedEventAttribute : Attribute
     {
@@ -17,6 +16,10 @@ namespace Pelvedor.Scripting
 
         public string EventName
         {
+            get
+            {
+                return this.eventName;
+            }
             set
             {
                 this.eventName = value;

@@ -86,6 +86,7 @@ namespace Pelvedor.Scripting
         [Obfuscation(Exclude = true)]
         internal void ShowActivityIndicator()
         {
+            screen.ShowActivityIndicator();
         }
 
         [ScriptMethod("HideLoader")]
@@ -93,6 +94,7 @@ namespace Pelvedor.Scripting
         [Obfuscation(Exclude = true)]
         internal void HideActivityIndicator()
         {
+            screen.HideActivityIndicator();
         }
 
         [Obfuscation(Exclude = true)]

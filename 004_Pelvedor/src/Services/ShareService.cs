@@ -84,7 +84,13 @@ namespace Pelvedor.Services
 		
 		public void Share(string shareText, string imageUrl, string link)
 		{
-			
+			// The text and the link go to the share sheet; what is not given is left out.
+			var items = new List<NSObject>();
+			if (!string.IsNullOrEmpty(shareText))
+				items.Add(NSObject.FromObject(shareText));
+			if (!string.IsNullOrEmpty(link))
+				items.Add(NSUrl.FromString(link));
+			Share(items);
 		}
 
         public void Share(List<NSObject>shareableContent)

@@ -43,6 +43,19 @@ namespace UIKit
 
 		public override bool CanBecomeFirstResponder => Enabled;
 
+		public virtual NSObject WeakDelegate { get; set; }
+		public virtual IUITextFieldDelegate Delegate {
+			get => WeakDelegate as IUITextFieldDelegate;
+			set => WeakDelegate = value as NSObject;
+		}
+
+		/// <summary>Removes the last character, as the keyboard's backspace key does.</summary>
+		public virtual void DeleteBackward ()
+		{
+			if (text.Length > 0)
+				Text = text.Substring (0, text.Length - 1);
+		}
+
 		public Func<UITextField, bool> ShouldReturn { get; set; }
 		public Func<UITextField, bool> ShouldBeginEditing { get; set; }
 		public Func<UITextField, bool> ShouldEndEditing { get; set; }
@@ -78,5 +91,15 @@ namespace UIKit
 
 		public override CGSize SizeThatFits (CGSize size) =>
 			new CGSize (size.Width, UIStringMetrics.Measure ("X", Font, CGSize.Empty, UILineBreakMode.Clip).Height + 8);
+	}
+
+	public interface IUITextFieldDelegate
+	{
+	}
+
+	public class UITextFieldDelegate : NSObject, IUITextFieldDelegate
+	{
+		public UITextFieldDelegate () { }
+		protected internal UITextFieldDelegate (IntPtr handle) : base (handle) { }
 	}
 }

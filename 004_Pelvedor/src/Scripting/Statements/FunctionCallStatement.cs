@@ -35,33 +35,21 @@ namespace Pelvedor.Scripting.Statements
 			private void LoadArgument(Scope scope, int i)
 			{
 				var arg = _arguments [i];
-				var res = arg.Evaluate (scope);
-				var op = res.Result;
-				if (!res.Waiting) 
+				EventHandler<ResultEventArgs> DelayLoop = null;
+				DelayLoop = (object sender, ResultEventArgs e) =>
 				{
-					args.Add(op[0].Object);
-			  		if(++i < _arguments.Count)
-			  		{
-						 LoadArgument(scope, i);
-						 return;
-					}
-			    	Commit(scope);
-            	} 
-			    else 
-				{
-					EventHandler<ResultEventArgs> DelayLoop = (object sender, ResultEventArgs e) =>
-					{
-			        	args.Add(e.Result[0].Object);
+					arg.EvaluationCompleted -= DelayLoop;
+					args.Add(e.Result);
 
-						if(++i == _arguments.Count)
-						{
-							Commit (scope);
-							return;
-						}
-						LoadArgument(scope, i);
-					};
-					arg.EvaluationCompleted += DelayLoop;
-				}
+					if(++i == _arguments.Count)
+					{
+						Commit (scope);
+						return;
+					}
+					LoadArgument(scope, i);
+				};
+				arg.EvaluationCompleted += DelayLoop;
+				arg.Evaluate (scope);
 			}
 			
 			public override void Execute (Scope scope)
@@ -85,12 +73,9 @@ namespace Pelvedor.Scripting.Statements
 				try 
 				{
 					var command = scope.FindCommand(_name, args.Count);
-					var possibleOverloads = command.GetType()
-												   .GetFilteredMethods<System.Reflection.MethodAttributes>(m => m.Name == _name)
-												   .Where(m => m.GetParameters().Select(p => p.ParameterType).ToArray().Overlaps(args.Select(a => a.GetType()).ToArray()));
-					if(!possibleOverloads.Any())
+					var methodInfo = command == null ? null : CommandHandler.FindCommandMethod(command.GetType(), _name, args);
+					if(methodInfo == null)
 						throw new MethodNotFoundException();
-					var methodInfo = possibleOverloads.First(); //this specific method
 					var argTypes   = methodInfo.GetParameters().Select(p => p.ParameterType).ToArray();
 
 					if(argTypes.Length == 1 && argTypes[0] == typeof(object[]))
