@@ -238,6 +238,19 @@ namespace Pelvedor
 		[XmlIgnore]
 		internal List<ApplicationItem> Items { get; set; }
 
+		/// <summary>
+		/// The feature providers of the program, one new instance of every concrete provider class
+		/// that can be made without arguments.
+		/// </summary>
+		internal List<IFeatureProvider> GetFeatures()
+		{
+			return typeof(IFeatureProvider).Assembly.GetTypes()
+				.Where(t => typeof(IFeatureProvider).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters
+					&& t.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+				.Select(t => (IFeatureProvider)Activator.CreateInstance(t, true))
+				.ToList();
+		}
+
 		List<Services.ApplicationUserAccountLoginProvider> loginProviders = new List<Services.ApplicationUserAccountLoginProvider>();
 
 		/// <summary>

@@ -309,6 +309,28 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// The item kept in memory for the id; false when there is none.
+        /// </summary>
+        internal bool TryGetValue(TKey id, out TData data)
+        {
+            lock (cache)
+            {
+                return cache.TryGetValue(id, out data);
+            }
+        }
+
+        /// <summary>
+        /// True while a request for the id waits for its download.
+        /// </summary>
+        internal bool IsRequesting(TKey id)
+        {
+            lock (requestLock)
+            {
+                return pending.Values.Any(list => list.Any(r => Equals(r.ID, id)));
+            }
+        }
+
+        /// <summary>
         /// Marks the request's URL as running; false when it already is.
         /// </summary>
         bool buildNewRequest(ICacheRequest<TKey> request)

@@ -8,6 +8,11 @@ namespace Pelvedor
 		internal ICacheRequest<TKey> Request { get; private set; }
 
 		/// <summary>
+		/// The data the request brought; null when it brought none.
+		/// </summary>
+		internal object Response { get; set; }
+
+		/// <summary>
 		/// Exception is null when the request completed without error.
 		/// </summary>
 		internal CacheRequestCompletedEventArgs(ICacheRequest<TKey> request, Exception ex)

@@ -118,7 +118,7 @@ namespace Pelvedor
 				{
 					HideLoadingScreen ();
 					var alert = UIAlertController.Create(""+e.Error.LocalizedDescription,"",UIAlertControllerStyle.Alert);
-					alert.AddAction(UIAlertAction.Create(L.Get("BUTTON_Ok"), UIAlertActionStyle.Default, (obj) => {
+					alert.AddAction(UIAlertAction.Create(L.S["BUTTON_Ok"], UIAlertActionStyle.Default, (obj) => {
 						Hide();
 					}));
 					this.PresentViewController(alert,false,()=>{
@@ -139,15 +139,15 @@ namespace Pelvedor
 			frame.Y -= this.View.Frame.Height;
 			webView.Frame = frame;
 
-			busyView = new DWBusyView (View, 1);
-			busyView.ShowLoadingScreen ();
+			busyView = new DWBusyView { Frame = View.Bounds, AutoresizingMask = UIViewAutoresizing.FlexibleDimensions };
+			View.AddSubview (busyView);
 		}
 
 		void HideLoadingScreen ()
 		{
 			if(busyView == null)
 				return;
-			busyView.HideLoadingScreen ();
+			busyView.RemoveFromSuperview ();
 			busyView = null;
 		}
 

@@ -1,9 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 
 using Pelvedor.DataModel;
-using Pelvedor.SharedBehavior;
 
 using CoreGraphics;
 using CoreLocation;
@@ -11,7 +11,6 @@ using Foundation;
 using MapKit;
 using ObjCRuntime;
 using UIKit;
-using ZXing.Mobile;
 using ZXing.OneD;
 using ZXing.QrCode;
 
@@ -40,7 +39,7 @@ namespace Pelvedor
         public void Unregister()
         {
             // Unregister must follow a Register; with Handlers still null this call throws.
-            Handlers.ForEach(handler => handler.UnInit());
+            Handlers.ForEach(handler => handler.Shutdown());
 
             Handlers = null;
         }
@@ -52,7 +51,7 @@ namespace Pelvedor
             // Register runs first so Handlers is filled before any handler's Startup is called.
             Handlers.ForEach(handler =>
             {
-                handler.Startup(startedApp);
+                handler.Startup();
             });
         }
     }

@@ -100,5 +100,18 @@ namespace Pelvedor
         {
             
         }
+
+        /// <summary>
+        /// The events of the item's calendar from now until a year ahead.
+        /// </summary>
+        protected override IDataSource MakeDataSource(ApplicationItem properties)
+        {
+            var calendarId = properties[Environment.WidgetPropertyNames.ActiviteitenGoogleCalendarId] ?? string.Empty;
+            var from = DateTime.UtcNow.Date;
+            var url = string.Format(CALENDAR_FEED_URL, Uri.EscapeDataString(calendarId), DEFAULT_API_KEY,
+                Uri.EscapeDataString(from.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", System.Globalization.CultureInfo.InvariantCulture)),
+                Uri.EscapeDataString(from.AddYears(1).ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", System.Globalization.CultureInfo.InvariantCulture)));
+            return new GCDataSource(cache, url);
+        }
     }
 }

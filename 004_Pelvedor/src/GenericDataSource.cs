@@ -12,6 +12,8 @@ namespace Pelvedor
 		/// dataList must then already hold a List&lt;TObject&gt;.
 		/// </summary>
 		private bool didParseObjectsToList;
+		private bool parseCompleted;
+		private GenericParseDataAsListDelegate parseDataAsListHandler;
 
 		public virtual object DataObject {
 			set {
@@ -104,13 +106,45 @@ namespace Pelvedor
 			this.cache = cacheInstance;          
 		}
 
+		/// <summary>
+		/// The object of the last parse, the raw data when no parse handler is set.
+		/// </summary>
+		public object Result {
+			get { return this.dataObject; }
+		}
+
+		/// <summary>
+		/// True until the first parse has completed.
+		/// </summary>
+		public bool IsUpdateRequired {
+			get { return !this.parseCompleted; }
+		}
+
+		public bool IsSwitchingDataSource {
+			get { return false; }
+		}
+
+		/// <summary>
+		/// The request fixes what is loaded, so there are no parameters to bind.
+		/// </summary>
+		public void BindValues ()
+		{
+		}
+
+		/// <summary>
+		/// The parse handlers map the data, so there is nothing left to map.
+		/// </summary>
+		public void MapValues ()
+		{
+		}
+
 		public virtual void Update (bool forceRefresh = false)
 		{
 			TData result;
 
 			// Uses the cached value only when a refresh is not forced; a forced refresh falls
 			// through and queues the request again.
-			if (this.cache.TryGetValue (this.cacheRequest.Key, out result) && !forceRefresh) {
+			if (this.cache.TryGetValue (this.cacheRequest.ID, out result) && !forceRefresh) {
 				this.Parse (result);
 				this.FireUpdateComplete ();
 				return;
@@ -118,13 +152,13 @@ namespace Pelvedor
 
 			// Both branches queue the same request, so a request already in flight for this key
 			// gets queued again.
-			if (this.cache.IsRequesting (this.cacheRequest.Key)) {
-				this.cache.Add (this.cacheRequest, false);
+			if (this.cache.IsRequesting (this.cacheRequest.ID)) {
+				this.cache.BeginRequest (this.cacheRequest);
 				this.FireDidStartUpdating ();
 				return;
 			}
 
-			this.cache.Add (this.cacheRequest, false);
+			this.cache.BeginRequest (this.cacheRequest);
 			this.FireDidStartUpdating ();
 		}
 
@@ -196,5 +230,7 @@ namespace Pelvedor
 		}
 
 		internal delegate TObject GenericParseHandler (TData data);
+
+		internal delegate object GenericParseDataAsListDelegate (TData data);
 	}
 }

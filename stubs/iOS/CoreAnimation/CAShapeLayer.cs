@@ -1,4 +1,5 @@
 // Stand-in of the iOS SDK: a layer that keeps the path it would draw and its fill and stroke colours.
+using System;
 using CoreGraphics;
 using Foundation;
 

@@ -16,6 +16,7 @@ namespace Foundation
 		public static NSUrlRequest FromUrl (NSUrl url) => new NSUrlRequest (url);
 
 		public virtual NSUrl Url { get; protected set; }
+		public virtual NSUrl MainDocumentURL => Url;
 		public virtual NSUrlRequestCachePolicy CachePolicy { get; protected set; }
 		public virtual double TimeoutInterval { get; protected set; } = 60;
 		public virtual string HttpMethod { get; protected set; } = "GET";

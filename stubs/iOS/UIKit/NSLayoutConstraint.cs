@@ -14,9 +14,22 @@ namespace UIKit
 		LessThanOrEqual = -1, Equal = 0, GreaterThanOrEqual = 1,
 	}
 
+	[Flags]
+	public enum NSLayoutFormatOptions : ulong
+	{
+		AlignAllLeft = 1 << 1, AlignAllRight = 1 << 2, AlignAllTop = 1 << 3, AlignAllBottom = 1 << 4,
+		AlignAllLeading = 1 << 5, AlignAllTrailing = 1 << 6, AlignAllCenterX = 1 << 9, AlignAllCenterY = 1 << 10,
+		AlignAllBaseline = 1 << 11,
+		DirectionLeadingToTrailing = 0 << 16, DirectionLeftToRight = 1 << 16, DirectionRightToLeft = 2 << 16,
+	}
+
 	public class NSLayoutConstraint : NSObject
 	{
 		public NSLayoutConstraint () { }
+
+		/// <summary>The format is not parsed here (no solver runs), so no constraints come of it.</summary>
+		public static NSLayoutConstraint [] FromVisualFormat (string format, NSLayoutFormatOptions formatOptions, NSDictionary metrics, NSDictionary views) =>
+			new NSLayoutConstraint [0];
 
 		public static NSLayoutConstraint Create (NSObject view1, NSLayoutAttribute attribute1, NSLayoutRelation relation, NSObject view2, NSLayoutAttribute attribute2, nfloat multiplier, nfloat constant) =>
 			new NSLayoutConstraint {

@@ -17,6 +17,8 @@ namespace UIKit
 		public string LoadedHtml { get; private set; }
 		public NSUrlRequest Request { get; private set; }
 		public virtual bool ScalesPageToFit { get; set; }
+		UIScrollView scrollView;
+		public virtual UIScrollView ScrollView => scrollView ?? (scrollView = new UIScrollView (Bounds));
 
 		/// <summary>The scripts run in the page, in order (stand-in only).</summary>
 		public IReadOnlyList<string> EvaluatedScripts => scripts;
