@@ -11,10 +11,5 @@ namespace Pelvedor
 		/// Raised when a screen transition starts or ends.
 		/// </summary>
 		internal event EventHandler TransitionChanged;
-
-		internal void OnTransitionChanged(object sender)
-		{
-			TransitionChanged?.Invoke(sender, EventArgs.Empty);
-		}
 	}
 }

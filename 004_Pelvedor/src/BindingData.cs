@@ -8,10 +8,5 @@ namespace Pelvedor
     {
         internal object OrgValue { get; set; }
         internal object Value { get; set; }
-
-        internal bool IsChanged
-        {
-            get { return !object.Equals(OrgValue, Value); }
-        }
     }
 }

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 namespace Pelvedor
 {
 	/// <summary>
@@ -8,7 +6,5 @@ namespace Pelvedor
 	internal class EventTitleCollection
 	{
 		internal string CatId { get; set; }
-
-		internal readonly List<string> Titles = new List<string>();
 	}
 }

@@ -67,13 +67,6 @@ namespace Pelvedor.Services
             });
         }
 
-        internal void StopProcessingMotion()
-        {
-            Processing = false;
-            if (motionManager != null)
-                motionManager.StopGyroUpdates();
-        }
-
         /// <summary>
         /// Handles one motion sample; the result tells whether it was taken as a shake.
         /// </summary>
