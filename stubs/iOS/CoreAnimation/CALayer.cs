@@ -138,6 +138,5 @@ namespace CoreAnimation
 
 		public virtual void DisplayLayer (CALayer layer) { }
 		public virtual void DrawLayer (CALayer layer, CGContext context) { }
-		public virtual void LayoutSublayersOfLayer (CALayer layer) { }
 	}
 }

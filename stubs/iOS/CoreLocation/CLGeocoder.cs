@@ -14,14 +14,9 @@ namespace CoreLocation
 
 		public virtual CLLocation Location { get; protected set; }
 		public virtual string Name { get; protected set; }
-		public virtual string Thoroughfare { get; protected set; }
-		public virtual string SubThoroughfare { get; protected set; }
 		public virtual string Locality { get; protected set; }
-		public virtual string SubLocality { get; protected set; }
-		public virtual string AdministrativeArea { get; protected set; }
 		public virtual string PostalCode { get; protected set; }
 		public virtual string Country { get; protected set; }
-		public virtual string IsoCountryCode { get; protected set; }
 	}
 
 	public class CLGeocoder : NSObject
@@ -31,8 +26,6 @@ namespace CoreLocation
 
 		public CLGeocoder () { }
 
-		public virtual bool Geocoding { get; private set; }
-
 		NSError Offline () => new NSError (errorDomain, networkError);
 
 		public virtual void ReverseGeocodeLocation (CLLocation location, CLGeocodeCompletionHandler completionHandler)
@@ -40,17 +33,7 @@ namespace CoreLocation
 			NSRunLoop.Main.Enqueue (() => completionHandler?.Invoke (null, Offline ()));
 		}
 
-		public virtual void GeocodeAddress (string addressString, CLGeocodeCompletionHandler completionHandler)
-		{
-			NSRunLoop.Main.Enqueue (() => completionHandler?.Invoke (null, Offline ()));
-		}
-
-		public virtual Task<CLPlacemark []> ReverseGeocodeLocationAsync (CLLocation location) =>
-			Task.FromException<CLPlacemark []> (new NSErrorException (Offline ()));
-
 		public virtual Task<CLPlacemark []> GeocodeAddressAsync (string addressString) =>
 			Task.FromException<CLPlacemark []> (new NSErrorException (Offline ()));
-
-		public virtual void CancelGeocode () { }
 	}
 }

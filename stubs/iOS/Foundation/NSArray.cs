@@ -31,8 +31,6 @@ namespace Foundation
 		public void Add (NSObject obj) => items.Add (obj);
 		public void Insert (NSObject obj, nint index) => items.Insert ((int) index, obj);
 		public void RemoveObject (nint index) => items.RemoveAt ((int) index);
-		public void RemoveLastObject () => items.RemoveAt (items.Count - 1);
 		public void RemoveAllObjects () => items.Clear ();
-		public void ReplaceObject (nint index, NSObject withObject) => items [(int) index] = withObject;
 	}
 }

@@ -29,7 +29,6 @@ namespace MapKit
 		public virtual MKAnnotation Annotation { get; set; }
 		public virtual string ReuseIdentifier { get; }
 		public virtual bool CanShowCallout { get; set; }
-		public virtual bool Draggable { get; set; }
 		public virtual bool Selected { get; set; }
 		public virtual UIImage Image { get; set; }
 		public virtual MKAnnotationViewDragState DragState { get; set; }
@@ -42,6 +41,5 @@ namespace MapKit
 		public MKPinAnnotationView (IMKAnnotation annotation, string reuseIdentifier) : base (annotation, reuseIdentifier) { }
 
 		public virtual bool AnimatesDrop { get; set; }
-		public virtual UIColor PinTintColor { get; set; }
 	}
 }

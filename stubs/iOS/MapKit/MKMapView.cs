@@ -68,7 +68,6 @@ namespace MapKit
 		public virtual bool ZoomEnabled { get; set; } = true;
 		public virtual bool ScrollEnabled { get; set; } = true;
 		public virtual MKUserLocation UserLocation { get; } = new MKUserLocation ();
-		public virtual bool UserLocationVisible => false;
 
 		public virtual IMKAnnotation [] Annotations => annotations.ToArray ();
 
@@ -95,8 +94,6 @@ namespace MapKit
 		readonly List<IMKOverlay> overlays = new List<IMKOverlay> ();
 		readonly List<IMKAnnotation> selected = new List<IMKAnnotation> ();
 
-		public virtual IMKOverlay [] Overlays => overlays.ToArray ();
-		public virtual IMKAnnotation [] SelectedAnnotations => selected.ToArray ();
 		public virtual MKMapRect VisibleMapRect { get; set; }
 		public virtual MKRendererForOverlayDelegate OverlayRenderer { get; set; }
 

@@ -84,7 +84,6 @@ namespace UIKit
 		public virtual void Dismissed (UIActionSheet actionSheet, nint buttonIndex) { }
 		public virtual void Canceled (UIActionSheet actionSheet) { }
 		public virtual void Presented (UIActionSheet actionSheet) { }
-		public virtual void WillPresent (UIActionSheet actionSheet) { }
 	}
 
 	public enum UIActionSheetStyle : long

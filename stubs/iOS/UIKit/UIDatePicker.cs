@@ -23,11 +23,5 @@ namespace UIKit
 
 		public virtual NSDate Date { get; set; } = NSDate.Now;
 		public virtual UIDatePickerMode Mode { get; set; } = UIDatePickerMode.DateAndTime;
-		public virtual NSDate MinimumDate { get; set; }
-		public virtual NSDate MaximumDate { get; set; }
-		public virtual nint MinuteInterval { get; set; } = 1;
-		public virtual double CountDownDuration { get; set; }
-
-		public virtual void SetDate (NSDate date, bool animated) => Date = date;
 	}
 }

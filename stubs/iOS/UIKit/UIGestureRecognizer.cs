@@ -135,7 +135,6 @@ namespace UIKit
 		public UIPinchGestureRecognizer (NSObject target, Selector action) : base (target, action) { }
 
 		public virtual nfloat Scale { get; set; } = 1;
-		public virtual nfloat Velocity => 0;
 	}
 
 	public class UISwipeGestureRecognizer : UIGestureRecognizer

@@ -86,22 +86,9 @@ namespace UIKit
 			return 0;
 		}
 
-		public virtual string TitleFor (nint row, nint component)
-		{
-			if (WeakDelegate is UIPickerViewModel m)
-				return m.GetTitle (this, row, component);
-			if (WeakDelegate is UIPickerViewDelegate d)
-				return d.GetTitle (this, row, component);
-			return null;
-		}
-
-		public virtual nint SelectedRowInComponent (nint component) =>
-			component < NumberOfComponents && RowsInComponent (component) > 0 ? (selected.TryGetValue (component, out var r) ? r : 0) : -1;
-
 		public virtual void Select (nint row, nint component, bool animated) => selected [component] = row;
 
 		public virtual void ReloadAllComponents () { }
-		public virtual void ReloadComponent (nint component) { }
 
 		// A person turning the wheel to row in component.
 		public virtual void ChooseRow (nint row, nint component)

@@ -20,7 +20,6 @@ namespace UIKit
 
 		public virtual UIProgressViewStyle Style { get; set; }
 		public virtual UIColor ProgressTintColor { get; set; }
-		public virtual UIColor TrackTintColor { get; set; }
 
 		/// <summary>Values outside 0..1 are pinned to the nearest end; NaN counts as 0.</summary>
 		public virtual float Progress {

@@ -44,13 +44,6 @@ namespace UIKit
 			widths.Insert (index, 0);
 		}
 
-		public virtual void RemoveAllSegments ()
-		{
-			titles.Clear ();
-			widths.Clear ();
-			selectedSegment = -1;
-		}
-
 		public virtual void SetTitle (string title, nint segment)
 		{
 			if (segment >= 0 && segment < titles.Count)
@@ -64,8 +57,6 @@ namespace UIKit
 			if (segment >= 0 && segment < widths.Count)
 				widths [(int) segment] = width;
 		}
-
-		public virtual nfloat WidthForSegment (nint segment) => segment >= 0 && segment < widths.Count ? widths [(int) segment] : 0;
 
 		readonly HashSet<long> disabledSegments = new HashSet<long> ();
 

@@ -29,7 +29,6 @@ namespace UIKit
 		}
 
 		public virtual UISplitViewControllerDisplayMode PreferredDisplayMode { get; set; }
-		public virtual UISplitViewControllerDisplayMode DisplayMode => PreferredDisplayMode == UISplitViewControllerDisplayMode.Automatic ? UISplitViewControllerDisplayMode.AllVisible : PreferredDisplayMode;
 		public virtual NSObject WeakDelegate { get; set; }
 		public virtual UISplitViewControllerDelegate Delegate {
 			get => WeakDelegate as UISplitViewControllerDelegate;
@@ -42,7 +41,6 @@ namespace UIKit
 		public UISplitViewControllerDelegate () { }
 		protected internal UISplitViewControllerDelegate (IntPtr handle) : base (handle) { }
 
-		public virtual void WillHideViewController (UISplitViewController svc, UIViewController aViewController, UIBarButtonItem barButtonItem, UIPopoverController pc) { }
 		public virtual void WillShowViewController (UISplitViewController svc, UIViewController aViewController, UIBarButtonItem button) { }
 		public virtual void WillPresentViewController (UISplitViewController svc, UIPopoverController pc, UIViewController aViewController) { }
 	}

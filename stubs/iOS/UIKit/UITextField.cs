@@ -35,7 +35,6 @@ namespace UIKit
 		public virtual UIView LeftView { get; set; }
 		public virtual UIView RightView { get; set; }
 		public virtual UIImage Background { get; set; }
-		public virtual UIImage DisabledBackground { get; set; }
 		public virtual NSAttributedString AttributedPlaceholder { get => Placeholder == null ? null : new NSAttributedString (Placeholder); set => Placeholder = value?.Value; }
 		public new virtual UIView InputView { get; set; }
 		public new virtual UIView InputAccessoryView { get; set; }

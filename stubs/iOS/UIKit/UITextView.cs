@@ -27,7 +27,6 @@ namespace UIKit
 		public virtual void EditingStarted (UITextView textView) { }
 		public virtual void EditingEnded (UITextView textView) { }
 		public virtual void Changed (UITextView textView) { }
-		public virtual void SelectionChanged (UITextView textView) { }
 	}
 
 	public class UITextView : UIScrollView
@@ -40,7 +39,6 @@ namespace UIKit
 		protected internal UITextView (IntPtr handle) : base (handle) { }
 
 		public static NSString TextDidBeginEditingNotification { get; } = new NSString ("UITextViewTextDidBeginEditingNotification");
-		public static NSString TextDidChangeNotification { get; } = new NSString ("UITextViewTextDidChangeNotification");
 		public static NSString TextDidEndEditingNotification { get; } = new NSString ("UITextViewTextDidEndEditingNotification");
 
 		public new virtual UITextViewDelegate Delegate { get => base.Delegate as UITextViewDelegate; set => base.Delegate = value; }
@@ -92,16 +90,6 @@ namespace UIKit
 			Delegate?.EditingEnded (this);
 			Ended?.Invoke (this, EventArgs.Empty);
 			return true;
-		}
-
-		/// <summary>
-		/// What typing does: the text changes, then the delegate and the Changed handlers are told.
-		/// </summary>
-		public virtual void InsertText (string text)
-		{
-			Text = Text + text;
-			Delegate?.Changed (this);
-			Changed?.Invoke (this, EventArgs.Empty);
 		}
 
 		public override CGSize SizeThatFits (CGSize size) =>

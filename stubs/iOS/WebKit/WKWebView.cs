@@ -12,7 +12,6 @@ namespace WebKit
 		readonly System.Collections.Generic.Dictionary<string, IWKUrlSchemeHandler> schemeHandlers = new System.Collections.Generic.Dictionary<string, IWKUrlSchemeHandler> ();
 
 		public virtual void SetUrlSchemeHandler (IWKUrlSchemeHandler urlSchemeHandler, string urlScheme) => schemeHandlers [urlScheme] = urlSchemeHandler;
-		public virtual IWKUrlSchemeHandler GetUrlSchemeHandler (string urlScheme) => schemeHandlers.TryGetValue (urlScheme, out var handler) ? handler : null;
 	}
 
 	public class WKWebView : UIView
@@ -73,7 +72,6 @@ namespace WebKit
 
 	public class WKFrameInfo : NSObject
 	{
-		public virtual bool MainFrame { get; set; } = true;
 		public virtual NSUrlRequest Request { get; set; }
 	}
 
@@ -85,24 +83,19 @@ namespace WebKit
 
 	public class WKNavigationResponse : NSObject
 	{
-		public virtual bool IsForMainFrame { get; set; } = true;
 		public virtual NSUrlResponse Response { get; set; }
-		public virtual bool CanShowMimeType { get; set; } = true;
 	}
 
 	public class WKNavigationAction : NSObject
 	{
 		public virtual WKNavigationType NavigationType { get; set; } = WKNavigationType.Other;
 		public virtual NSUrlRequest Request { get; set; }
-		public virtual WKFrameInfo SourceFrame { get; set; }
-		public virtual WKFrameInfo TargetFrame { get; set; }
 	}
 
 	public class WKNavigationDelegate : NSObject
 	{
 		public virtual void DecidePolicy (WKWebView webView, WKNavigationAction navigationAction, Action<WKNavigationActionPolicy> decisionHandler) => decisionHandler (WKNavigationActionPolicy.Allow);
 		public virtual void DecidePolicy (WKWebView webView, WKNavigationResponse navigationResponse, Action<WKNavigationResponsePolicy> decisionHandler) => decisionHandler (WKNavigationResponsePolicy.Allow);
-		public virtual void DidStartProvisionalNavigation (WKWebView webView, WKNavigation navigation) { }
 		public virtual void DidFinishNavigation (WKWebView webView, WKNavigation navigation) { }
 		public virtual void DidFailNavigation (WKWebView webView, WKNavigation navigation, NSError error) { }
 	}
