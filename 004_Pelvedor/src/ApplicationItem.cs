@@ -205,6 +205,11 @@ namespace Pelvedor
 			set { visible = value; }
 		}
 
+		/// <summary>
+		/// Whether the item's children open in the sibling browser (its property UsesSiblingNavigation).
+		/// </summary>
+		internal bool UsesSiblingNavigation => string.Equals(this["UsesSiblingNavigation"], "true", StringComparison.OrdinalIgnoreCase);
+
 		internal string this[string key]
 		{
 			// Returns null when no custom property has been set yet, so reading never creates the

@@ -39,7 +39,7 @@ namespace Pelvedor {
 		}
 
 		bool UsesSiblingNavigation {
-			get { return ApplicationItem != null && string.Equals (ApplicationItem ["UsesSiblingNavigation"], "true", StringComparison.OrdinalIgnoreCase); }
+			get { return ApplicationItem != null && ApplicationItem.UsesSiblingNavigation; }
 		}
 
 		public override ApplicationItem ApplicationItem {

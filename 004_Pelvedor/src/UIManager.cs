@@ -192,7 +192,7 @@ namespace Pelvedor
 				return;
 			// An item of a menu that uses sibling navigation opens in the sibling browser, with the app's transition.
 			var menu = child.Parent;
-			if (menu != null && string.Equals(menu["UsesSiblingNavigation"], "true", StringComparison.OrdinalIgnoreCase))
+			if (menu != null && menu.UsesSiblingNavigation)
 			{
 				string effect = null;
 				var app = ContextService.Context.GetApplicationOrNull();
