@@ -370,9 +370,9 @@ namespace Pelvedor
 			var loadedPages = new List<ApplicationItem>();
 			var loadedSettings = new Dictionary<string, string>();
 			var items = new List<ApplicationItem>();
-			if (System.IO.File.Exists(file))
+			var root = System.IO.File.Exists(file) ? System.Xml.Linq.XDocument.Load(file).Root : null;
+			if (root != null)
 			{
-				var root = System.Xml.Linq.XDocument.Load(file).Root;
 				foreach (var setting in root.Elements("settings").Elements("setting"))
 					loadedSettings[(string)setting.Attribute("name")] = (string)setting.Attribute("value");
 				foreach (var pageElement in root.Elements("page"))
@@ -393,13 +393,13 @@ namespace Pelvedor
 				}
 			}
 			appServices = new ApplicationServices();
-			if (System.IO.File.Exists(file))
+			if (root != null)
 			{
-				var extensions = System.Xml.Linq.XDocument.Load(file).Root.Element("extensions");
+				var extensions = root.Element("extensions");
 				if (extensions != null)
 					appServices.ExtensionsRaw = string.Concat(extensions.Elements());
 				// The app's logic: its packed form as text, or its document written out in the element.
-				var logic = System.Xml.Linq.XDocument.Load(file).Root.Element("logic");
+				var logic = root.Element("logic");
 				Logic = logic == null ? null : logic.HasElements ? string.Concat(logic.Elements()) : logic.Value.Trim();
 			}
 			settings = loadedSettings;
