@@ -7,6 +7,7 @@ using Pelvedor.Widgets;
 using Pelvedor.Widgets.Login;
 using UIKit;
 using Xunit;
+using static Pelvedor.Tests.ProgramHost;
 
 namespace Pelvedor.Tests
 {
@@ -228,8 +229,6 @@ namespace Pelvedor.Tests
             Assert.IsType<BackgroundColorView>(plain.BackgroundObject);
             Assert.Equal("#FF0000", Hex(plain.BackgroundObject.View.BackgroundColor));
         }
-
-        static UINavigationController Root => (UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController;
 
         static T Control<T>(LayoutTemplate template, string name) where T : UIView => (T)template.Controls[name].View;
 

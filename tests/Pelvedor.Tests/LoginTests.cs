@@ -4,13 +4,12 @@ using Pelvedor.Services;
 using Pelvedor.Widgets.Login;
 using UIKit;
 using Xunit;
+using static Pelvedor.Tests.ProgramHost;
 
 namespace Pelvedor.Tests
 {
     public class LoginTests
     {
-        static UINavigationController Root => (UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController;
-
         static T Find<T>(UIView view, string id) where T : UIView
         {
             if (view is T && view.AccessibilityIdentifier == id)

@@ -6,19 +6,12 @@ using Pelvedor.Services;
 using Pelvedor.Widgets.Login;
 using UIKit;
 using Xunit;
+using static Pelvedor.Tests.ProgramHost;
 
 namespace Pelvedor.Tests
 {
     public class MenuTests
     {
-        static UINavigationController Root => (UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController;
-
-        static ApplicationItem Item(string name)
-        {
-            var app = ContextService.Context.GetApplicationOrNull();
-            return app.Pages.SelectMany(p => new[] { p }.Concat(p.Children)).First(i => i.Name == name);
-        }
-
         /// <summary>
         /// Opens the page as the program does and returns its screen.
         /// </summary>

@@ -3,20 +3,12 @@ using System.Linq;
 using Pelvedor.Services;
 using UIKit;
 using Xunit;
+using static Pelvedor.Tests.ProgramHost;
 
 namespace Pelvedor.Tests
 {
     public class NavigationTests
     {
-        static UINavigationController Root => (UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController;
-
-        static UIView Find(UIView view, string text)
-        {
-            if ((view as UILabel)?.Text == text)
-                return view;
-            return view.Subviews.Select(v => Find(v, text)).FirstOrDefault(v => v != null);
-        }
-
         /// <summary>
         /// Taps the row of the shown page that carries the text, as a user would.
         /// </summary>
@@ -28,12 +20,6 @@ namespace Pelvedor.Tests
             tap.Reset();
             tap.State = UIGestureRecognizerState.Ended;
             UIApplication.RunUntilDone();
-        }
-
-        static ApplicationItem Item(string name)
-        {
-            var app = ContextService.Context.GetApplicationOrNull();
-            return app.Pages.SelectMany(p => new[] { p }.Concat(p.Children)).First(i => i.Name == name);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Pelvedor.Services;
 using UIKit;
 
@@ -26,6 +27,26 @@ namespace Pelvedor.Tests
                 File.Copy(file, target);
             }
             return folder;
+        }
+
+        /// <summary>
+        /// The navigation at the root of the key window, where the program pushes its screens.
+        /// </summary>
+        internal static UINavigationController Root => (UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController;
+
+        /// <summary>
+        /// The page or item of the running application with the name.
+        /// </summary>
+        internal static ApplicationItem Item(string name) => ContextService.Context.GetApplicationOrNull().Items.First(i => i.Name == name);
+
+        /// <summary>
+        /// The label under the view that shows the text; null when there is none.
+        /// </summary>
+        internal static UIView Find(UIView view, string text)
+        {
+            if ((view as UILabel)?.Text == text)
+                return view;
+            return view.Subviews.Select(v => Find(v, text)).FirstOrDefault(v => v != null);
         }
 
         internal static string Start(string installation = null, int idleMilliseconds = 200)

@@ -4,20 +4,12 @@ using System.Linq;
 using Pelvedor.Services;
 using UIKit;
 using Xunit;
+using static Pelvedor.Tests.ProgramHost;
 
 namespace Pelvedor.Tests
 {
     public class SiblingTests
     {
-        static UINavigationController Root => (UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController;
-
-        static UIView Find(UIView view, string text)
-        {
-            if ((view as UILabel)?.Text == text)
-                return view;
-            return view.Subviews.Select(v => Find(v, text)).FirstOrDefault(v => v != null);
-        }
-
         static T FindView<T>(UIView view) where T : UIView
         {
             return view as T ?? view.Subviews.Select(FindView<T>).FirstOrDefault(v => v != null);
@@ -50,11 +42,6 @@ namespace Pelvedor.Tests
             buttons.SendActionForControlEvents(UIControlEvent.ValueChanged);
             UIApplication.RunUntilDone();
             return buttons;
-        }
-
-        static ApplicationItem Item(string name)
-        {
-            return ContextService.Context.GetApplicationOrNull().Items.First(i => i.Name == name);
         }
 
         /// <summary>

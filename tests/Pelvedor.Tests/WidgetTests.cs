@@ -2,13 +2,12 @@ using System;
 using System.Linq;
 using UIKit;
 using Xunit;
+using static Pelvedor.Tests.ProgramHost;
 
 namespace Pelvedor.Tests
 {
     public class WidgetTests
     {
-        static UINavigationController Root => (UINavigationController)UIApplication.SharedApplication.KeyWindow.RootViewController;
-
         [Fact]
         public void A_screen_opens_links_places_bar_buttons_shows_its_busy_indicator_and_goes_back_on_a_swipe()
         {
