@@ -15,18 +15,7 @@ namespace Pelvedor
         /// </summary>
         internal static UILabel GetLabel(this UIView view, string name)
         {
-            var label = Find(view, name) as UILabel;
-            if (label == null)
-            {
-                label = new UILabel(new CGRect(10, 20, view.Bounds.Width - 20, 60))
-                {
-                    AccessibilityIdentifier = name,
-                    Lines = 0,
-                    Hidden = true
-                };
-                view.AddSubview(label);
-            }
-            return label;
+            return FindOrAdd(view, name, () => new UILabel(new CGRect(10, 20, view.Bounds.Width - 20, 60)) { Lines = 0 });
         }
 
         /// <summary>
@@ -35,17 +24,7 @@ namespace Pelvedor
         /// </summary>
         internal static UIView GetContainer(this UIView view, string name)
         {
-            var container = Find(view, name);
-            if (container == null)
-            {
-                container = new UIView(new CGRect(0, 0, view.Bounds.Width, 100))
-                {
-                    AccessibilityIdentifier = name,
-                    Hidden = true
-                };
-                view.InsertSubview(container, 0);
-            }
-            return container;
+            return FindOrAdd(view, name, () => new UIView(new CGRect(0, 0, view.Bounds.Width, 100)), true);
         }
 
         /// <summary>
@@ -54,17 +33,7 @@ namespace Pelvedor
         /// </summary>
         internal static UIButton GetButton(this UIView view, string name)
         {
-            var button = Find(view, name) as UIButton;
-            if (button == null)
-            {
-                button = new UIButton(new CGRect(10, 20, view.Bounds.Width - 20, 44))
-                {
-                    AccessibilityIdentifier = name,
-                    Hidden = true
-                };
-                view.AddSubview(button);
-            }
-            return button;
+            return FindOrAdd(view, name, () => new UIButton(new CGRect(10, 20, view.Bounds.Width - 20, 44)));
         }
 
         /// <summary>
@@ -73,17 +42,26 @@ namespace Pelvedor
         /// </summary>
         internal static UIImageView GetImage(this UIView view, string name)
         {
-            var image = Find(view, name) as UIImageView;
-            if (image == null)
-            {
-                image = new UIImageView(new CGRect(10, 20, 64, 64))
-                {
-                    AccessibilityIdentifier = name,
-                    Hidden = true
-                };
-                view.AddSubview(image);
-            }
-            return image;
+            return FindOrAdd(view, name, () => new UIImageView(new CGRect(10, 20, 64, 64)));
+        }
+
+        /// <summary>
+        /// The view of the type with the given name in the view's tree; when there is none, the view
+        /// made by create is added hidden under that name (behind the other views when asked).
+        /// </summary>
+        static T FindOrAdd<T>(UIView view, string name, Func<T> create, bool behind = false) where T : UIView
+        {
+            var found = Find(view, name) as T;
+            if (found != null)
+                return found;
+            var made = create();
+            made.AccessibilityIdentifier = name;
+            made.Hidden = true;
+            if (behind)
+                view.InsertSubview(made, 0);
+            else
+                view.AddSubview(made);
+            return made;
         }
 
         /// <summary>
