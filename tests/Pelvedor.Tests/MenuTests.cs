@@ -26,14 +26,6 @@ namespace Pelvedor.Tests
 
         static string[] Texts(UIView view) => All(view).OfType<UILabel>().Select(l => l.Text).Where(t => !string.IsNullOrEmpty(t)).ToArray();
 
-        static void Tap(UIView view)
-        {
-            var tap = view.GestureRecognizers.OfType<UITapGestureRecognizer>().Single();
-            tap.Reset();
-            tap.State = UIGestureRecognizerState.Ended;
-            UIApplication.RunUntilDone();
-        }
-
         /// <summary>
         /// A menu item of the given display with children of the given widgets, each child named and
         /// captioned after its widget.

@@ -16,10 +16,7 @@ namespace Pelvedor.Tests
         {
             var row = Find(UIApplication.SharedApplication.KeyWindow, text);
             Assert.NotNull(row);
-            var tap = row.GestureRecognizers.OfType<UITapGestureRecognizer>().Single();
-            tap.Reset();
-            tap.State = UIGestureRecognizerState.Ended;
-            UIApplication.RunUntilDone();
+            ProgramHost.Tap(row);
         }
 
         [Fact]

@@ -49,6 +49,17 @@ namespace Pelvedor.Tests
             return view.Subviews.Select(v => Find(v, text)).FirstOrDefault(v => v != null);
         }
 
+        /// <summary>
+        /// Ends the view's tap gesture as a user's tap does, then runs the main loop.
+        /// </summary>
+        internal static void Tap(UIView view)
+        {
+            var tap = view.GestureRecognizers.OfType<UITapGestureRecognizer>().Single();
+            tap.Reset();
+            tap.State = UIGestureRecognizerState.Ended;
+            UIApplication.RunUntilDone();
+        }
+
         internal static string Start(string installation = null, int idleMilliseconds = 200)
         {
             ContextService.Context.InstallationPath = installation ?? SampleInstallation;
