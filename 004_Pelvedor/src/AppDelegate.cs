@@ -344,12 +344,12 @@ namespace Pelvedor
                             // pages keyed by name.
                             dic.Add(string.Empty, new ScreenContainer(vwcl.GetOrDefaultBy(ViewControllerType.Children, () => null)));
 
+                            LaunchHelper.Screen = dic;
+
                             foreach (var view in vwcl.GetOrDefaultBy(ViewControllerType.Root, () => null).ChildViewControllers.OfType<Pelvedor.WidgetBase>()){
                               if(view is Pelvedor.WidgetBase)
                                     ((Pelvedor.WidgetBase)view).DataTaskCompleted();
                             }
-
-                            LaunchHelper.Screen = dic;
 
                             app.Pages.OfType<PageItem>().ForEach(p =>
                             {

@@ -24,8 +24,13 @@ namespace Pelvedor
                     {
                         var app = ContextService.Context.GetApplicationOrNull();
                         var page = app?.Pages.OfType<PageItem>().FirstOrDefault(p => p.PageType != PageType.Modal);
+                        object built;
                         if (page != null)
-                            root = new ScreenContainer(ViewFactory.CreateView(page, app)) { Title = page.Caption, PageName = page.Name };
+                        {
+                            // The page's screen built at launch is the root; one is built only when none was.
+                            root = LaunchHelper.Screen.TryGetValue(page.Name, out built) ? (UIViewController)built : new ScreenContainer(ViewFactory.CreateView(page, app)) { PageName = page.Name };
+                            root.Title = page.Caption;
+                        }
                     }
                     return root ?? orDefault();
                 case ViewControllerType.Children:

@@ -56,7 +56,8 @@ namespace Pelvedor.Tests
             ProgramHost.Start();
             var menu = Open<MenuList>("Home");
 
-            Assert.Equal(new[] { "News", "About us", "My account", "Calculate", "Tap Calculate" }, Texts(menu.TableView));
+            Assert.Equal(new[] { "News", "About us", "My account", "Calculate", "Tap Calculate", "Icon menu", "Side menu", "Tab menu",
+                "Button header", "Intro", "Stories", "Links", "Log in", "Signature" }, Texts(menu.TableView));
             Select(menu.TableView, 1);
 
             var shown = Assert.IsType<InformationViewController>(Root.TopViewController);

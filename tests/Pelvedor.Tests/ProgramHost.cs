@@ -60,14 +60,19 @@ namespace Pelvedor.Tests
             UIApplication.RunUntilDone();
         }
 
-        internal static string Start(string installation = null, int idleMilliseconds = 200)
+        /// <summary>
+        /// Runs the program; the input is what a user types at the host, one command a line (none by default).
+        /// </summary>
+        internal static string Start(string installation = null, int idleMilliseconds = 200, string input = null)
         {
             ContextService.Context.InstallationPath = installation ?? SampleInstallation;
             ContextService.Context.DrawingNumber = "";
             UIApplication.IdleWait = TimeSpan.FromMilliseconds(idleMilliseconds);
             var output = new StringWriter();
             var console = Console.Out;
+            var keyboard = Console.In;
             Console.SetOut(output);
+            Console.SetIn(new StringReader(input ?? ""));
             try
             {
                 typeof(AppDelegate).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
@@ -75,6 +80,7 @@ namespace Pelvedor.Tests
             finally
             {
                 Console.SetOut(console);
+                Console.SetIn(keyboard);
             }
             return output.ToString();
         }

@@ -32,6 +32,40 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void The_host_takes_a_users_taps_typing_and_going_back()
+        {
+            var output = ProgramHost.Start(input: "tap News\nback\ntap Stories\ntap Second story\ntap System/button_up\nback\nback\n" +
+                "tap My account\ntype name@example.com=joe@example.com\ntap Nowhere\nwave\n");
+
+            var screens = output.Split(new[] { "\n> " }, StringSplitOptions.None);
+            Assert.Equal(12, screens.Length);
+            Assert.StartsWith("tap News", screens[1]);
+            Assert.Contains("title=\"News\"", screens[1]);
+            Assert.Contains("title=\"Sample\"", screens[2]);
+            // A table row is selected through its source; a segment fires its control's ValueChanged.
+            Assert.Contains("title=\"Second story\"", screens[4]);
+            Assert.Contains("title=\"First story\"", screens[5]);
+            Assert.Contains("title=\"Stories\"", screens[6]);
+            Assert.Contains("title=\"Sample\"", screens[7]);
+            Assert.Contains("text=\"joe@example.com\"", screens[9]);
+            Assert.Contains("No view shows \"Nowhere\".", screens[10]);
+            Assert.Contains("Unknown command: wave", screens[11]);
+            Assert.Contains("title=\"My account\"", screens[11]);
+        }
+
+        [Fact]
+        public void The_first_page_and_its_script_are_built_once()
+        {
+            var installation = ProgramHost.CopySample("pelvedor-once-");
+            var definition = Path.Combine(installation, "SAMPLE", "application.xml");
+            File.WriteAllText(definition, File.ReadAllText(definition).Replace("int taps = 0", "int taps = 0\nwriteln(\"Home built\")"));
+
+            var output = ProgramHost.Start(installation);
+
+            Assert.Single(output.Split('\n'), line => line == "Home built");
+        }
+
+        [Fact]
         public void Without_an_installed_app_the_runtime_is_downloaded_and_launched()
         {
             var folder = Path.Combine(Path.GetTempPath(), "pelvedor-start-" + Guid.NewGuid().ToString("N"));

@@ -1,6 +1,7 @@
 // Stand-in of the iOS SDK: the application and the host. UIApplication.Main makes the shared application and
 // the delegate, calls FinishedLaunching, runs the main loop until nothing is queued and no one-shot timer is
-// pending, then prints the key window's view tree (the screen as a person would see it) and returns.
+// pending, then prints the key window's view tree (the screen as a person would see it), then takes the user's
+// input from the console (HostInput) until it ends.
 // A device without push, phone or other apps: remote notifications are never registered, only web URLs open.
 using System;
 using System.Collections.Generic;
@@ -194,12 +195,13 @@ namespace UIKit
 		}
 
 		/// <summary>The host: starts the application, runs the main loop until it is done, lays the key window out
-		/// and prints its view tree to the console.</summary>
+		/// and prints its view tree to the console; then takes a user's input from the console (HostInput).</summary>
 		public static void Main (string [] args, Type principalClass, Type delegateClass)
 		{
 			Start (principalClass, delegateClass);
 			RunUntilDone ();
 			Console.Write (DescribeScreen ());
+			HostInput.Run (Console.In);
 		}
 
 		/// <summary>Makes the shared application (of the principal class when it is an application class) and the

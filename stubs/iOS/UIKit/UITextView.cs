@@ -67,6 +67,8 @@ namespace UIKit
 		public event EventHandler Ended;
 		public event EventHandler Changed;
 
+		internal void OnChanged () => Changed?.Invoke (this, EventArgs.Empty);
+
 		public override bool BecomeFirstResponder ()
 		{
 			if (IsFirstResponder)

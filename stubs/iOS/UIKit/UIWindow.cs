@@ -104,8 +104,9 @@ namespace UIKit
 			LayoutIfNeeded ();
 		}
 
-		/// <summary>The screen as a person would see it: one line per visible view (type, frame, and text, title or
-		/// image name), indented two spaces per depth.</summary>
+		/// <summary>The screen as a person would see it: one line per visible view (type, frame, text, title or
+		/// image name, and the background colour, a label's text colour and font where set), indented two spaces
+		/// per depth.</summary>
 		public string DescribeScreen ()
 		{
 			var sb = new StringBuilder ();
@@ -125,9 +126,24 @@ namespace UIKit
 			var text = Content (view);
 			if (!string.IsNullOrEmpty (text))
 				sb.Append (' ').Append (text);
+			if (view.BackgroundColor != null)
+				sb.Append (" background=").Append (Hex (view.BackgroundColor));
+			var label = view as UILabel;
+			if (label != null && label.TextColor != null && Hex (label.TextColor) != Hex (UIColor.Black))
+				sb.Append (" color=").Append (Hex (label.TextColor));
+			if (label != null && label.Font != null && !label.Font.Equals (UIFont.SystemFontOfSize (17)))
+				sb.Append (" font=\"").Append (label.Font).Append ('"');
 			sb.Append ('\n');
 			foreach (var v in view.Subviews)
 				Describe (v, depth + 1, sb);
+		}
+
+		static string Hex (UIColor color)
+		{
+			nfloat r, g, b, a;
+			color.GetRGBA (out r, out g, out b, out a);
+			Func<nfloat, string> x = c => ((int) Math.Round ((double) c * 255)).ToString ("X2");
+			return "#" + x (r) + x (g) + x (b) + (a < 1 ? x (a) : "");
 		}
 
 		static string Content (UIView view)
@@ -143,6 +159,8 @@ namespace UIKit
 				return (title != null ? "title=\"" + title + "\"" : "") + (image != null ? (title != null ? " " : "") + "image=\"" + image + "\"" : "");
 			case UIImageView i:
 				return i.Image == null ? null : "image=\"" + (i.Image.Name ?? "") + "\"";
+			case UISegmentedControl s:
+				return "segments=\"" + string.Join ("|", Enumerable.Range (0, (int) s.NumberOfSegments).Select (i => s.TitleAt (i))) + "\"";
 			case UINavigationBar n:
 				return n.TopItem?.Title == null ? null : "title=\"" + n.TopItem.Title + "\"";
 			default:
