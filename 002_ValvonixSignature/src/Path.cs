@@ -2,6 +2,7 @@ namespace Valvonix.Signature
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Linq;
     using System.Text;
 
@@ -105,9 +106,7 @@ namespace Valvonix.Signature
             var strokes = new List<List<Point>> ();
             foreach (var line in Encoding.UTF8.GetString (Convert.FromBase64String (data)).Replace ("\r", "").Split ('\n')) {
                 if (!string.IsNullOrWhiteSpace (line)) {
-                    var stroke = new List<Point> ();
-                    // Each non-blank line yields a new empty list, so this test is never true here
-                    // and no stroke is added.
+                    var stroke = line.Split (new [] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select (p => p.Split (',')).Select (p => new Point (nfloat.Parse (p [0], CultureInfo.InvariantCulture), nfloat.Parse (p [1], CultureInfo.InvariantCulture))).ToList ();
                     if (stroke.Count > 0)
                         strokes.Add (stroke);
                 }
@@ -119,6 +118,16 @@ namespace Valvonix.Signature
                 foreach (var point in stroke)
                     UpdateBounds (point);
             this.strokes.AddRange (strokes);
+        }
+
+        /// <summary>
+        /// The finished strokes as LoadAsBase64 reads them: UTF-8 text in Base64, one line a stroke
+        /// of "x,y" points separated by spaces; reduceSpace writes whole points only.
+        /// </summary>
+        public string SaveAsBase64 (bool reduceSpace)
+        {
+            var format = reduceSpace ? "0" : "R";
+            return Convert.ToBase64String (Encoding.UTF8.GetBytes (string.Join ("\n", strokes.Select (stroke => string.Join (" ", stroke.Select (point => point.X.ToString (format, CultureInfo.InvariantCulture) + "," + point.Y.ToString (format, CultureInfo.InvariantCulture)))))));
         }
 
         /// <summary>
@@ -219,7 +228,7 @@ namespace Valvonix.Signature
         void TouchStart (IPath path2, nfloat x, nfloat y)
         {
             UpdateBounds (new Point (x, y));
-            path2.MoveTo (x, y);
+            if (stroke == null) path2.MoveTo (x, y); else path2.LineTo (x, y);
 
             prevMidx = new Point (x, y);
             prevMidx2 = prevMidx;
@@ -270,6 +279,7 @@ namespace Valvonix.Signature
                     }
                 }
             }
+            stroke.Add (new Point (x, y));
         }
 
         void UpdateBounds (Point point)

@@ -454,6 +454,8 @@ namespace Pelvedor
             var signature = control.View as DWSignature;
             if (signature != null)
             {
+                // Submit hands the strokes to the signature's parameter binding.
+                layout.InputControls.Add(signature);
                 if (control.Color != null)
                 {
                     control.Color.Bind(context, colorString =>

@@ -157,6 +157,14 @@ namespace Valvonix.Signature.Touch
             path2.RefreshView();
         }
 
+        /// <summary>
+        /// The finished strokes, in the form LoadAsBase64 takes back.
+        /// </summary>
+        public string SaveAsBase64(bool reduceSpace = true)
+        {
+            return signature.SaveAsBase64(reduceSpace);
+        }
+
         void OnTouchEvent(ITouchEvent te)
         {
             // Touch strokes go to the path field, so they stay on screen until Clear or the

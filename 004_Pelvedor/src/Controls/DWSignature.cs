@@ -93,9 +93,11 @@ namespace Pelvedor.Controls
 		public override void TouchesEnded (NSSet touches, UIEvent evt)
 		{
 			// Flips the flag on every finished stroke rather than setting it, so two strokes leave
-			// it where it started; throws if no binding was supplied.
-			dataBindingValue.isSignatureEmpty = !dataBindingValue.isSignatureEmpty;
-			UserMessage.ShowWarning (null, dataBindingValue.isSignatureEmpty.ToString());
+			// it where it started; a signature made without a binding has no flag to flip.
+			if (dataBindingValue != null) {
+				dataBindingValue.isSignatureEmpty = !dataBindingValue.isSignatureEmpty;
+				UserMessage.ShowWarning (null, dataBindingValue.isSignatureEmpty.ToString());
+			}
 
 			base.TouchesEnded (touches, evt);
 			EnableContainerScrolling (true);
@@ -186,8 +188,12 @@ namespace Pelvedor.Controls
 			}
 		}
 
+		/// <summary>
+		/// Submits the strokes, as SaveAsBase64 gives them, into the parameter binding.
+		/// </summary>
 		public void Bind()
 		{
+			parameterBinding.Value = SaveAsBase64 ();
 		}
 		
 
