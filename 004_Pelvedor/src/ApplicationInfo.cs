@@ -423,6 +423,17 @@ namespace Pelvedor
 			// Any other attribute is a property of the item (e.g. UsesSiblingNavigation on a menu).
 			foreach (var attribute in element.Attributes().Where(a => !new[] { "name", "caption", "widget", "display", "visible" }.Contains(a.Name.LocalName)))
 				item[attribute.Name.LocalName] = attribute.Value;
+			// The item's web services: a <datasource> whose attributes named as a data provider's
+			// properties (Url, Method ...) are those properties.
+			item.DataSources = element.Elements("datasource").Select(e =>
+			{
+				var source = new ApplicationItem { IsDataSource = true, Parent = item };
+				ReadItem(source, e);
+				foreach (var field in typeof(Environment.PropertyDefinitions.DataProvider.Constants).GetFields())
+					if (e.Attribute(field.Name) != null)
+						source[(string)field.GetValue(null)] = (string)e.Attribute(field.Name);
+				return source;
+			}).ToList();
 		}
 
 		/// <summary>

@@ -59,6 +59,37 @@ namespace Pelvedor
             }
         }
 
+        /// <summary>
+        /// Setting the item gives the widget its own connector: the one registered for the item's
+        /// widget and display, made for the item. A widget without one shares its parent's.
+        /// </summary>
+        public override ApplicationItem ApplicationItem
+        {
+            get
+            {
+                return base.ApplicationItem;
+            }
+            set
+            {
+                base.ApplicationItem = value;
+                int weergave;
+                var type = value == null ? null : Widget.GetDataConnectorType(value.Widget, int.TryParse(value.WidgetId, out weergave) ? weergave : 0);
+                if (type == null || !typeof(DataConnector<IDataSource>).IsAssignableFrom(type))
+                {
+                    return;
+                }
+                dataSource = (DataConnector<IDataSource>)Activator.CreateInstance(type, true);
+                dataSource.ConnectorName = dataSource.ConnectorName ?? value.Widget;
+                dataSource.ApplicationItem = value;
+                if (dataSource is ISupportsApplicationItem)
+                {
+                    ((ISupportsApplicationItem)dataSource).ApplicationItem = value;
+                }
+                dataSourceComponent = value.Widget;
+                dataSourceLookup = value.WidgetId;
+            }
+        }
+
         protected DataConnector<IDataSource> ActiveDataConnector
         {
             get
@@ -938,9 +969,16 @@ namespace Pelvedor
         }
 
 
+        /// <summary>
+        /// Loads the data again from the active connector's source, bypassing what is kept.
+        /// </summary>
         public virtual void RefreshData()
         {
-
+            DataConnector<IDataSource> dataSource = ActiveDataConnector;
+            if (dataSource != null)
+            {
+                dataSource.RefreshDataSource();
+            }
         }
 
 

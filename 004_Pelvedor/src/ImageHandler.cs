@@ -106,21 +106,21 @@ namespace Pelvedor
 			// Names that HasWebResource accepts are wrapped in the download url; other names pass
 			// through unchanged.
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get { return this[(HasWebResource(name) ? "https://www.portal.example/webservice.svc/ImageDownload?id=" + name : name), default(string), ImageRequestSize.Mobile, null]; }
+			get { return this[(HasWebResource(name) ? LaunchHelper.PortalUrl + "ImageDownload?id=" + name : name), default(string), ImageRequestSize.Mobile, null]; }
 		}
 
 		//return a generic request for this file with just size
 		public UIImage this[string name, ImageRequestSize size]
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get { return this[(HasWebResource(name) ? "https://www.portal.example/webservice.svc/ImageDownload?id=" + name : name), default(string), size, null]; }
+			get { return this[(HasWebResource(name) ? LaunchHelper.PortalUrl + "ImageDownload?id=" + name : name), default(string), size, null]; }
 		}
 
 		//return a generic request with just a texcolor
 		public UIImage this[string name, string color]
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get { return this[(HasWebResource(name) ? "https://www.portal.example/webservice.svc/ImageDownload?id=" + name : name), color, ImageRequestSize.Mobile, null]; }
+			get { return this[(HasWebResource(name) ? LaunchHelper.PortalUrl + "ImageDownload?id=" + name : name), color, ImageRequestSize.Mobile, null]; }
 		}
 
 		//return a generic request with just an texcolor
@@ -135,7 +135,7 @@ namespace Pelvedor
 				// Each channel is scaled to 0-255 and written as two hex digits, so pure red
 				// becomes "ff0000". The cast truncates, so 0.5 gives 127 (7f).
 				return this[
-					(HasWebResource(name) ? "https://www.portal.example/webservice.svc/ImageDownload?id=" + name : name),
+					(HasWebResource(name) ? LaunchHelper.PortalUrl + "ImageDownload?id=" + name : name),
 					String.Format("{0:x2}{1:x2}{2:x2}", (int)(red * 255), (int)(green * 255), (int)(blue * 255)),
 					ImageRequestSize.Mobile
 				];
@@ -146,7 +146,7 @@ namespace Pelvedor
 		public UIImage this[string name, string color, ImageRequestSize size]
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get { return this[(HasWebResource(name) ? "https://www.portal.example/webservice.svc/ImageDownload?id=" + name : name), color, size, null]; }
+			get { return this[(HasWebResource(name) ? LaunchHelper.PortalUrl + "ImageDownload?id=" + name : name), color, size, null]; }
 		}
 
 		//return a generic request with a color and size
@@ -158,7 +158,7 @@ namespace Pelvedor
 				nfloat red, green, blue, alpha;
 				color.GetRGBA(out red, out green, out blue, out alpha);
 				return this[
-					(HasWebResource(name) ? "https://www.portal.example/webservice.svc/ImageDownload?id=" + name : name),
+					(HasWebResource(name) ? LaunchHelper.PortalUrl + "ImageDownload?id=" + name : name),
 					String.Format("{0:x2}{1:x2}{2:x2}", (int)(red * 255), (int)(green * 255), (int)(blue * 255)),
 					size
 				];
@@ -256,7 +256,7 @@ namespace Pelvedor
 				nfloat red, green, blue, alpha;
 				color.GetRGBA(out red, out green, out blue, out alpha);
 				return this[
-					(HasWebResource(name) ? "https://www.portal.example/webservice.svc/ImageDownload?id=" + name : name),
+					(HasWebResource(name) ? LaunchHelper.PortalUrl + "ImageDownload?id=" + name : name),
 					String.Format("{0:x2}{1:x2}{2:x2}", (int)(red * 255), (int)(green * 255), (int)(blue * 255)),
 					size, webHeaders
 				];

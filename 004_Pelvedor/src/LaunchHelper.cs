@@ -17,6 +17,12 @@ namespace Pelvedor
         /// </summary>
         internal const string DefaultRuntimeUrl = "https://www.portal.example/runtime/runtime.json";
 
+        /// <summary>
+        /// The portal's web service: data calls, images by id and sign-in are made relative to it.
+        /// The setting PELVEDOR_PORTAL_URL points it elsewhere, e.g. at this machine.
+        /// </summary>
+        internal const string DefaultPortalUrl = "https://www.portal.example/webservice.svc/";
+
         internal static bool _message;
 
         internal static bool Initializing { get; set; }
@@ -36,6 +42,11 @@ namespace Pelvedor
         internal static string RuntimeUrl
         {
             get { return System.Environment.GetEnvironmentVariable("PELVEDOR_RUNTIME_URL") ?? DefaultRuntimeUrl; }
+        }
+
+        internal static string PortalUrl
+        {
+            get { return System.Environment.GetEnvironmentVariable("PELVEDOR_PORTAL_URL") ?? DefaultPortalUrl; }
         }
 
         /// <summary>

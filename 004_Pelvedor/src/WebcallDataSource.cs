@@ -1,6 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
+using System.Linq;
+using System.Net;
+using Pelvedor.DataModel;
+using Pelvedor.Services;
 using System.Threading;
 using System.Runtime.CompilerServices;
 
@@ -28,6 +33,7 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_canRefresh = value;
 			}
 		}
 
@@ -40,6 +46,7 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_dataObject = value;
 			}
 		}
   
@@ -52,6 +59,7 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_filename = value;
 			}
 		}
 
@@ -63,6 +71,7 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_getCommand = value;
 			}
 		}
 
@@ -74,6 +83,7 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_tableName = value;
 			}
 		}
 
@@ -85,6 +95,7 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_skipMerge = value;
 			}
 		}
 
@@ -100,6 +111,7 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_preDataSetHandler = value;
 			}
 		}
 
@@ -112,6 +124,7 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_postDataSetHandler = value;
 			}
 		}
 
@@ -132,6 +145,7 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				timeout = value;
 			}
 		}
 
@@ -143,11 +157,13 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				updateCompleted += value;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				updateCompleted -= value;
 			}
 		}
 
@@ -159,11 +175,13 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				updateFailed += value;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				updateFailed -= value;
 			}
 		}
 
@@ -172,11 +190,13 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				didStartParsing += value;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				didStartParsing -= value;
 			}
 		}
 
@@ -185,11 +205,13 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add
 			{
+				didStartUpdating += value;
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove
 			{
+				didStartUpdating -= value;
 			}
 		}
 
@@ -241,7 +263,7 @@ namespace Pelvedor
 		/// <param name="filename">File name.</param>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public WebcallDataSource(Func<string> getCommand, string tableName, string filename)
-			: this()
+			: this(getCommand, tableName, filename, false)
 		{
 		}
 
@@ -258,6 +280,11 @@ namespace Pelvedor
 		public WebcallDataSource(Func<string> getCommand, string tableName, string filename, bool skipMerge)
 			: this()
 		{
+			_getCommand = getCommand;
+			_tableName = tableName;
+			_filename = filename;
+			_skipMerge = skipMerge;
+			PrimaryKeys = primaryKeys = new List<string>();
 		}
 
 		/// <summary>
@@ -266,6 +293,12 @@ namespace Pelvedor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public virtual void Update(bool forceRefresh = false)
 		{
+			if (!forceRefresh && _dataObject != null)
+			{
+				FireUpdateComplete();
+				return;
+			}
+			PerformUpdate(null, null);
 		}
 
 		/// <summary>
@@ -275,21 +308,76 @@ namespace Pelvedor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void PerformUpdate(ProgressCallback progress, object userState)
 		{
+			FireDidStartUpdating();
+			// The rows kept in the file: the answer is merged into them (unless SkipMerge), and with
+			// them only the rows changed since the file was written are asked for.
+			var path = Path.Combine(ContextService.Context.CacheLocation, _filename);
+			DataSet kept = null;
+			if (File.Exists(path))
+			{
+				kept = new DataSet();
+				kept.ReadXml(path, XmlReadMode.ReadSchema);
+			}
+			var url = LaunchHelper.PortalUrl + _getCommand();
+			if (kept != null && !_skipMerge)
+				url += "?since=" + Uri.EscapeDataString(File.GetLastWriteTimeUtc(path).ToString("o"));
+			DataSet result;
+			try
+			{
+				var request = (HttpWebRequest)WebRequest.Create(url);
+				if (timeout > TimeSpan.Zero)
+					request.Timeout = (int)timeout.TotalMilliseconds;
+				result = new DataSet();
+				using (var response = request.GetResponse())
+					result.ReadXml(response.GetResponseStream(), XmlReadMode.ReadSchema);
+			}
+			catch (Exception ex)
+			{
+				// Offline the kept rows are shown, and the failure is reported.
+				if (kept != null && _dataObject == null)
+					_dataObject = kept.TableDeserialize<CMSList>();
+				FireUpdateFailed(ex);
+				return;
+			}
+			if (kept != null && !_skipMerge)
+			{
+				var table = kept.Tables[_tableName];
+				if (table != null && primaryKeys.Count > 0)
+					table.PrimaryKey = primaryKeys.Select(k => table.Columns[k]).ToArray();
+				kept.Merge(result, false, MissingSchemaAction.Add);
+				result = kept;
+			}
+			Directory.CreateDirectory(Path.GetDirectoryName(path));
+			result.WriteXml(path, XmlWriteMode.WriteSchema);
+			if (_preDataSetHandler != null)
+				_preDataSetHandler(this, result);
+			if (didStartParsing != null)
+				didStartParsing();
+			_dataObject = result.TableDeserialize<CMSList>();
+			if (_postDataSetHandler != null)
+				_postDataSetHandler(this, result);
+			FireUpdateComplete();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void FireUpdateFailed(object exception)
 		{
+			if (updateFailed != null)
+				updateFailed(this, new UnhandledExceptionEventArgs(exception, false));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void FireDidStartUpdating()
 		{
+			if (didStartUpdating != null)
+				didStartUpdating();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void FireUpdateComplete()
 		{
+			if (updateCompleted != null)
+				updateCompleted(this, EventArgs.Empty);
 		}
 
 		/// <summary>
@@ -314,6 +402,7 @@ namespace Pelvedor
 		private bool _skipMerge;
 
 		private Func<string> _getCommand;
+		private TimeSpan timeout;
 
 		/// <summary>
 		/// These two handlers and the event fields below are the backing stores for the write-only

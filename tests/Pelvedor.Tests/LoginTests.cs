@@ -18,8 +18,9 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
-        public void The_login_page_takes_user_and_password_and_a_sign_in_without_a_backend_fails()
+        public void A_log_in_is_checked_at_the_backend_and_the_right_password_signs_the_user_in()
         {
+            ProgramHost.StartBackend();
             ProgramHost.Start();
 
             UIManager.NavigateTo("Login");
@@ -28,20 +29,32 @@ namespace Pelvedor.Tests
             var login = Assert.IsType<UserLoginController>(Root.TopViewController);
             var user = Find<DWTextField>(login.View, "txtUsername");
             var password = Find<DWTextField>(login.View, "txtPassword");
+            var button = Find<DWButton>(login.View, "btnLogin");
             Assert.True(password.SecureTextEntry);
 
-            // The password is kept in lower case as it is typed.
-            user.Text = "ann@example.com";
-            password.Text = "Secret";
-            password.SendActionForControlEvents(UIControlEvent.EditingChanged);
-            Assert.Equal("secret", password.Text);
+            // An empty field and a wrong password are refused alike; the password is kept in lower case as it is typed.
+            foreach (var typed in new[] { "", "Demo" })
+            {
+                user.Text = "demo@example.com";
+                password.Text = typed;
+                password.SendActionForControlEvents(UIControlEvent.EditingChanged);
+                button.SendActionForControlEvents(UIControlEvent.TouchUpInside);
+                RunUntil(() => UIApplication.DescribeScreen().Contains("Log in failed"));
 
-            Find<DWButton>(login.View, "btnLogin").SendActionForControlEvents(UIControlEvent.TouchUpInside);
-            UIApplication.RunUntilDone();
+                Assert.Contains("Log in failed", UIApplication.DescribeScreen());
+                UIApplication.SharedApplication.KeyWindow.Subviews.OfType<UIAlertView>().ToList().ForEach(a => a.DismissWithClickedButtonIndex(0, false));
+                Assert.Same(login, Root.TopViewController);
+                Assert.Null(ContextService.Context.GetCurrentUser()?.Token);
+            }
+            Assert.Equal("demo", password.Text);
 
-            Assert.Contains("Log in failed", UIApplication.DescribeScreen());
-            Assert.Same(login, Root.TopViewController);
-            Assert.Null(ContextService.Context.GetCurrentUser()?.Token);
+            password.Text = "demo123";
+            button.SendActionForControlEvents(UIControlEvent.TouchUpInside);
+            RunUntil(() => Root.TopViewController != login);
+
+            Assert.NotSame(login, Root.TopViewController);
+            Assert.Equal("Demo User", ContextService.Context.GetCurrentUser().FullName);
+            Assert.NotNull(ContextService.Context.GetCurrentUser().Token);
         }
     }
 }

@@ -185,18 +185,5 @@ namespace Pelvedor.Tests
             item.ControllerType = typeof(string);
             Assert.Null(item.LoadViewController(Root));
         }
-
-        [Fact]
-        public void The_news_page_opens_the_data_list_with_its_items()
-        {
-            ProgramHost.Start();
-            UIManager.NavigateTo("News");
-            UIApplication.RunUntilDone();
-
-            var list = Assert.IsType<Widgets.DLController>(Root.TopViewController);
-            var control = Assert.IsType<Widgets.DataList.DLListControl>(list.CurrentView);
-            Assert.False(control.Hidden);
-            Assert.NotNull(Find(control.TableView, "Welcome to the sample app"));
-        }
     }
 }

@@ -29,6 +29,28 @@ namespace Pelvedor.Tests
             return folder;
         }
 
+        static Servers.Server backend;
+
+        /// <summary>
+        /// Starts the backend's replacement in-process on a free port, on a copy of its data, and points the
+        /// program's portal setting at it; stops the one started before. Returns it.
+        /// </summary>
+        internal static Servers.Server StartBackend()
+        {
+            backend?.Stop();
+            var data = Path.Combine(Path.GetTempPath(), "pelvedor-backend-" + Guid.NewGuid().ToString("N"));
+            var shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
+            foreach (var file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(data, file.Substring(shipped.Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            backend = new Servers.Server(data);
+            System.Environment.SetEnvironmentVariable("PELVEDOR_PORTAL_URL", backend.Start(0) + "webservice.svc/");
+            return backend;
+        }
+
         /// <summary>
         /// The navigation at the root of the key window, where the program pushes its screens.
         /// </summary>
@@ -47,6 +69,18 @@ namespace Pelvedor.Tests
             if ((view as UILabel)?.Text == text)
                 return view;
             return view.Subviews.Select(v => Find(v, text)).FirstOrDefault(v => v != null);
+        }
+
+        /// <summary>
+        /// Runs the main loop until the condition holds (work from other threads, e.g. a web call, included),
+        /// for ten seconds at most.
+        /// </summary>
+        internal static void RunUntil(Func<bool> condition)
+        {
+            var end = DateTime.UtcNow.AddSeconds(10);
+            do
+                UIApplication.RunUntilDone();
+            while (!condition() && DateTime.UtcNow < end);
         }
 
         /// <summary>

@@ -217,6 +217,13 @@ namespace Pelvedor.DataModel {
 
         public AMWebservice(ApplicationItem applicationItem) : this() {
             ApplicationItem = applicationItem;
+            // The web service item's definition: its name, address and method. A relative address
+            // names a call of the portal's web service.
+            Name = applicationItem.Name;
+            var url = applicationItem[Environment.PropertyDefinitions.DataProvider.Constants.Url];
+            Url = url == null || Uri.IsWellFormedUriString(url, UriKind.Absolute) ? url : LaunchHelper.PortalUrl + url;
+            Environment.DataProviderMethod method;
+            HttpMethod = Enum.TryParse(applicationItem[Environment.PropertyDefinitions.DataProvider.Constants.Method], true, out method) ? method : Environment.DataProviderMethod.GET;
         }
 
         [ScriptMethod("Flush")]
@@ -473,7 +480,7 @@ namespace Pelvedor.DataModel {
             }
         }
 
-        void ProcessQueryStringParameters(UriBuilder uriBuilder, List<WSInputParameter> inputParameters) {
+        internal void ProcessQueryStringParameters(UriBuilder uriBuilder, List<WSInputParameter> inputParameters) {
             // Build query string parameters.
             var queryBuilder = new StringBuilder(uriBuilder.Query.TrimStart('?'));
             foreach(var parameter in inputParameters) {

@@ -9,7 +9,8 @@ namespace Pelvedor.DataModel
 	{
 		/// <summary>
 		/// The rows of the first table of the data set as a CMS list, one content item a row with
-		/// the row's non-null columns as its fields; null when there is no data set or no table.
+		/// the row's non-null columns as its fields (Name, Description and ImageId also as its
+		/// properties); null when there is no data set or no table.
 		/// </summary>
 		internal static T TableDeserialize<T>(this DataSet dataSet) where T : CMSList, new()
 		{
@@ -26,6 +27,10 @@ namespace Pelvedor.DataModel
 					if (!row.IsNull(column))
 						item[column.ColumnName] = row[column];
 				}
+				// The columns a list shows by name.
+				item.Name = item["Name"] as string;
+				item.Description = item["Description"] as string;
+				item.ImageId = System.Convert.ToString(item["ImageId"]);
 				list.Add(item);
 			}
 			return list;

@@ -197,10 +197,33 @@ class ApplicationUserAccountService: IApplicationUserAccountService
 		return Task.Run (() => IsInRole (requiredAuthorizationLevel, allowUserToCancelLogin, loginContext));
 	}
 
+	/// <summary>
+	/// Signs in at the portal's Login call: the answer's user becomes the current user. A refused
+	/// password, or no answer, fails; a blocked account is reported as such.
+	/// </summary>
 	public Environment.LoginResult Login (string emailAddress, string password)
 	{
-		Debug.Print ("Failed to log in because: " + NoSignInService);
-		return Environment.LoginResult.Failed;
+		var call = new ExternalWebCall (LaunchHelper.PortalUrl + "Login", Environment.DataProviderMethod.POST) {
+			Body = "user=" + Uri.EscapeDataString (emailAddress ?? string.Empty) + "&password=" + Uri.EscapeDataString (password ?? string.Empty)
+		};
+		var result = IoC.ServiceLocator.Get<IWebWorkerService> ().Execute (call);
+		if (result.Error != null || result.StatusCode != 200) {
+			Debug.Print ("Failed to log in because: " + (result.Error?.Message ?? result.Result));
+			return result.StatusCode == 403 ? Environment.LoginResult.UserIsBlocked : Environment.LoginResult.Failed;
+		}
+		var answer = new System.Data.DataSet ();
+		answer.ReadXml (new StringReader (result.Result));
+		var row = answer.Tables ["User"].Rows [0];
+		var user = new ApplicationUser {
+			AccountId = Guid.Parse (Convert.ToString (row ["Id"])),
+			Token = Convert.ToString (row ["Token"]),
+			EmailAddress = Convert.ToString (row ["Email"]),
+			FullName = Convert.ToString (row ["Name"]),
+			AuthorizationLevel = Convert.ToInt32 (row ["Level"]),
+			RequiresLogin = false
+		};
+		ContextService.Context.GetApplicationOrNull ()!.ApplicationUserInstance = user;
+		return Environment.LoginResult.Success;
 	}
 
 	public Task<Environment.LoginResult> LoginAsync (string emailAddress, string password)

@@ -123,8 +123,13 @@ namespace Pelvedor.Services
 			try
 			{
 				webservice.FireOnPreExecute();
-				var call = new ExternalWebCall { Url = webservice.Url, HttpMethod = webservice.HttpMethod };
+				// The input parameters go in the query string.
+				var url = new UriBuilder(webservice.Url);
+				webservice.ProcessQueryStringParameters(url, webservice.InputParameters);
+				var call = new ExternalWebCall { Url = url.Uri.AbsoluteUri, HttpMethod = webservice.HttpMethod };
 				var result = webWorkerService.Execute(call);
+				if (result.Error == null && result.StatusCode >= 400)
+					result.Error = new System.Net.WebException("The web service answered " + result.StatusCode + ": " + result.Result);
 				if (result.Error != null)
 				{
 					webservice.FireOnFailed(result.Error);

@@ -160,12 +160,40 @@ namespace Pelvedor.Widgets
         }
 
         /// <summary>
-        /// Reads the rows again from the application item and binds them to the controls.
+        /// Reads the rows again from the item's connector (else from the application item) and
+        /// binds them to the controls; a failed load keeps the rows shown and reports the failure.
         /// </summary>
         internal void UpdateDataSource()
         {
-            Settings.Data = DLSettings.LoadData(Item);
+            var connector = ActiveDataConnector;
+            if (connector != null)
+            {
+                connector.InitializeDataSource();
+            }
+            var source = connector == null ? null : connector.DataSource;
+            if (source == null)
+            {
+                Settings.Data = DLSettings.LoadData(Item);
+                HandleDataUpdateCompleted();
+                return;
+            }
+            // Wired again on each update: the container drops its listeners when the list leaves the screen.
+            source.UpdateCompleted -= HandleSourceUpdateCompleted;
+            source.UpdateCompleted += HandleSourceUpdateCompleted;
+            source.UpdateFailed -= HandleSourceUpdateFailed;
+            source.UpdateFailed += HandleSourceUpdateFailed;
+            source.Update();
+        }
+
+        void HandleSourceUpdateCompleted(object sender, EventArgs e)
+        {
+            Settings.Data = ((IDataSource)sender).Result as IList<CMSListContent> ?? Settings.Data;
             HandleDataUpdateCompleted();
+        }
+
+        void HandleSourceUpdateFailed(object sender, EventArgs e)
+        {
+            HandleDataUpdateFailed(e);
         }
 
         static Func<CMSListContent, bool> ItemMatchingField<T>(string field, Func<T, bool> predicate)
@@ -1072,8 +1100,8 @@ namespace Pelvedor.Widgets
             else
             {
                 emptyView.Text = this.Settings.EmptyText;
-                emptyView.TintColor = Theme.NavigationBarTintColor;
-                emptyView.HighlightColor = Theme.LinkColor;
+                emptyView.TintColor = Theme?.NavigationBarTintColor;
+                emptyView.HighlightColor = Theme?.LinkColor;
             }
 
             emptyView.IsHidden = false;

@@ -6,6 +6,7 @@
 //   type TEXT=VALUE   the text field or view whose placeholder or text is TEXT gets VALUE typed into it
 //   back              the top navigation controller pops, or the presented controller is dismissed
 //   draw X,Y X,Y ...  one stroke through the points (window coordinates) on the view under the first point
+//   pull              the list on the screen is pulled down to refresh (its refresh control fires)
 // Other stand-in folders add their device's events with Add.
 using System;
 using System.Collections.Generic;
@@ -24,6 +25,7 @@ namespace UIKit
 			{ "type", Type },
 			{ "back", _ => Back () },
 			{ "draw", Draw },
+			{ "pull", _ => Pull () },
 		};
 
 		/// <summary>Adds a command; its handler gets the rest of the line and answers null when done, else what went wrong.</summary>
@@ -196,6 +198,16 @@ namespace UIKit
 				top.DismissViewController (true, null);
 			else
 				return "Nothing to go back from.";
+			return null;
+		}
+
+		static string Pull ()
+		{
+			var control = Find<UIRefreshControl> (c => c.Enabled);
+			if (control == null)
+				return "Nothing here can be pulled to refresh.";
+			control.BeginRefreshing ();
+			control.SendActionForControlEvents (UIControlEvent.ValueChanged);
 			return null;
 		}
 

@@ -12,6 +12,7 @@ namespace UIKit
 		public virtual bool Refreshing { get; private set; }
 		public virtual NSAttributedString AttributedTitle { get; set; }
 
+		public virtual void BeginRefreshing () => Refreshing = true;
 		public virtual void EndRefreshing () => Refreshing = false;
 
 	}

@@ -278,8 +278,8 @@ namespace Pelvedor.Widgets.DataList
 		}
 
 		/// <summary>
-		/// Loads the rows again: from the CMS list when one is set, else from the application
-		/// item's lists and children.
+		/// Loads the rows again: from the web service when there is one, else from the CMS list when
+		/// one is set, else from the application item's lists and children.
 		/// </summary>
 		void OnUpdate(bool forceRefresh = false)
 		{
@@ -287,7 +287,17 @@ namespace Pelvedor.Widgets.DataList
 			try
 			{
 				DidStartUpdating?.Invoke();
-				IList<CMSListContent> rows = cmsList != null
+				IList<CMSListContent> rows;
+				if (webService != null)
+				{
+					// The web service's answer (its kept copy unless forced); a failed call keeps the
+					// rows shown and reports the failure.
+					var data = Pelvedor.IoC.ServiceLocator.Get<Pelvedor.Services.IExternalCMSDataService>().Execute(webService, forceRefresh);
+					if (data == null)
+						throw new System.Net.WebException("The web service " + webService.Name + " gave no data.");
+					DataObject = data.TableDeserialize<CMSList>() ?? new CMSList();
+				}
+				rows = cmsList != null
 					? (IList<CMSListContent>)cmsList.ToList()
 					: (applicationItem != null ? DLSettings.LoadData(applicationItem) : new List<CMSListContent>());
 				DidStartParsing?.Invoke();

@@ -20,6 +20,10 @@ namespace Pelvedor.Widgets.DataList
             WebServices = new List<AMWebservice>();
             if (item == null)
                 return;
+            // The item's web services, or for a menu entry that names a page, that page's.
+            var page = item.DataSources != null && item.DataSources.Count > 0 ? item : PageOf(item);
+            if (page != null && page.DataSources != null)
+                WebServices.AddRange(page.DataSources.Select(source => new AMWebservice(source)));
 
             IsSearchEnabled = IsTrue(item["IsSearchEnabled"], false);
             ShowParentItemInHeader = IsTrue(item[DLController.ShowParentItemInHeaderProperty], false);
@@ -129,10 +133,18 @@ namespace Pelvedor.Widgets.DataList
         {
             if (item.Children != null && item.Children.Count > 0)
                 return item.Children;
+            var page = PageOf(item);
+            return page != null ? page.Children : item.Children;
+        }
+
+        /// <summary>
+        /// The page a menu entry names (another item of the same name); null when there is none.
+        /// </summary>
+        static ApplicationItem PageOf(ApplicationItem item)
+        {
             var application = item.ApplicationInfo ?? ApplicationInfo.Current ?? Services.ContextService.Context.GetApplicationOrNull();
             var pages = application != null ? application.Pages : null;
-            var page = pages != null ? pages.FirstOrDefault(p => p != item && p.Name == item.Name) : null;
-            return page != null ? page.Children : item.Children;
+            return pages != null ? pages.FirstOrDefault(p => p != item && p.Name == item.Name) : null;
         }
 
         static bool IsViewEnabled(ApplicationItem item, string key, bool defaultValue)

@@ -1,0 +1,121 @@
+// Replacement of the app's backends for this project's runs and tests: one request and its
+// answer, as the API files see them.
+using System;
+using System.Collections.Specialized;
+using System.Data;
+using System.IO;
+using System.Net;
+using System.Text;
+
+namespace Pelvedor.Servers
+{
+    internal sealed class Exchange
+    {
+        readonly HttpListenerContext context;
+        byte[] body;
+
+        public Exchange(HttpListenerContext context)
+        {
+            this.context = context;
+            Path = Uri.UnescapeDataString(context.Request.Url.AbsolutePath);
+            Query = ParseForm(context.Request.Url.Query.TrimStart('?'));
+        }
+
+        public string Method
+        {
+            get { return context.Request.HttpMethod; }
+        }
+
+        /// <summary>
+        /// The unescaped path, from the first '/'.
+        /// </summary>
+        public string Path { get; private set; }
+
+        /// <summary>
+        /// The path after the prefix of the route that took the request.
+        /// </summary>
+        public string Rest { get; set; }
+
+        /// <summary>
+        /// The query string's parameters (names case-insensitive).
+        /// </summary>
+        public NameValueCollection Query { get; private set; }
+
+        public string ContentType
+        {
+            get { return context.Request.ContentType ?? ""; }
+        }
+
+        public int Status { get; private set; }
+
+        public byte[] Body
+        {
+            get
+            {
+                if (body == null)
+                {
+                    var buffer = new MemoryStream();
+                    context.Request.InputStream.CopyTo(buffer);
+                    body = buffer.ToArray();
+                }
+                return body;
+            }
+        }
+
+        public string BodyText
+        {
+            get { return Encoding.UTF8.GetString(Body); }
+        }
+
+        public void Text(int status, string text)
+        {
+            Bytes(status, "text/plain; charset=utf-8", Encoding.UTF8.GetBytes(text));
+        }
+
+        /// <summary>
+        /// Answers the data set as DataSet XML with its schema inline.
+        /// </summary>
+        public void Xml(int status, DataSet data)
+        {
+            var buffer = new MemoryStream();
+            data.WriteXml(buffer, XmlWriteMode.WriteSchema);
+            Bytes(status, "text/xml; charset=utf-8", buffer.ToArray());
+        }
+
+        public void Bytes(int status, string contentType, byte[] data)
+        {
+            Status = status;
+            var response = context.Response;
+            response.StatusCode = status;
+            response.ContentType = contentType;
+            response.ContentLength64 = data.Length;
+            response.OutputStream.Write(data, 0, data.Length);
+            response.OutputStream.Close();
+        }
+
+        /// <summary>
+        /// Reads name=value pairs joined by '&amp;', as a query string or a form body holds them.
+        /// </summary>
+        public static NameValueCollection ParseForm(string text)
+        {
+            var values = new NameValueCollection(StringComparer.OrdinalIgnoreCase);
+            foreach (string pair in text.Split('&'))
+            {
+                if (pair.Length == 0)
+                {
+                    continue;
+                }
+                int equals = pair.IndexOf('=');
+                string name = equals < 0 ? pair : pair.Substring(0, equals);
+                string value = equals < 0 ? "" : pair.Substring(equals + 1);
+                values.Add(Decode(name), Decode(value));
+            }
+            return values;
+        }
+
+        static string Decode(string text)
+        {
+            return Uri.UnescapeDataString(text.Replace('+', ' '));
+        }
+    }
+}
