@@ -2,7 +2,10 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using Pelvedor.IoC;
 using UIKit;
@@ -210,6 +213,80 @@ namespace Pelvedor.Tests
             }
 
             Assert.Equal("Hallo", Context.Data["greeting"]);
+        }
+
+        const string Fetching = @"<Logic version=""1.0"">
+  <Event name=""Home"">
+    <Event name=""Fetch"">
+      <WebService>
+        <AssignParameters><Calculate><Script>Feed</Script></Calculate></AssignParameters>
+        <Success><ChangeData><Name>outcome</Name><Value>answered</Value></ChangeData></Success>
+        <Fail><ChangeData><Name>outcome</Name><Value>failed</Value></ChangeData></Fail>
+      </WebService>
+      <ChangeData><Name>after</Name><Value>yes</Value></ChangeData>
+    </Event>
+  </Event>
+</Logic>";
+
+        static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        /// <summary>
+        /// Starts the sample with the Fetching logic and a web service item Feed that calls the port.
+        /// </summary>
+        static void StartWithFeed(int port)
+        {
+            var folder = InstallWithLogic(Fetching);
+            var definition = Path.Combine(folder, "SAMPLE", "application.xml");
+            var doc = XDocument.Load(definition);
+            doc.Root.Element("page").Add(new XElement("item", new XAttribute("name", "Feed"), new XAttribute("widget", "WebService"), new XAttribute("visible", "false")));
+            doc.Save(definition);
+            ProgramHost.Start(folder);
+            ProgramHost.Item("Feed")[Environment.PropertyDefinitions.DataProvider.Constants.Url] = "http://127.0.0.1:" + port + "/feed";
+        }
+
+        [Fact]
+        public async Task A_web_service_step_runs_its_success_branch_on_an_answer()
+        {
+            var port = FreePort();
+            using (var server = new HttpListener())
+            {
+                server.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                server.Start();
+                var answered = Task.Run(() =>
+                {
+                    var context = server.GetContext();
+                    var body = Encoding.UTF8.GetBytes("<NewDataSet><Feed><Title>Hello</Title></Feed></NewDataSet>");
+                    context.Response.ContentType = "text/xml";
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                    return context.Request.Url.AbsolutePath;
+                });
+                StartWithFeed(port);
+
+                Raise("Home", "Fetch");
+
+                Assert.Equal("/feed", await answered);
+                Assert.Equal("answered", Context.Data["outcome"]);
+                Assert.Equal("yes", Context.Data["after"]);
+            }
+        }
+
+        [Fact]
+        public void A_web_service_step_runs_its_fail_branch_when_nobody_answers()
+        {
+            StartWithFeed(FreePort());
+
+            Raise("Home", "Fetch");
+
+            Assert.Equal("failed", Context.Data["outcome"]);
+            Assert.Equal("yes", Context.Data["after"]);
         }
     }
 }

@@ -217,6 +217,12 @@ namespace Pelvedor.DataModel {
 
         public AMWebservice(ApplicationItem applicationItem) : this() {
             ApplicationItem = applicationItem;
+            if(applicationItem != null) {
+                Name = applicationItem.Name;
+                Url = applicationItem[Environment.PropertyDefinitions.DataProvider.Constants.Url];
+                Environment.DataProviderMethod method;
+                HttpMethod = Enum.TryParse(applicationItem[Environment.PropertyDefinitions.DataProvider.Constants.Method], true, out method) ? method : Environment.DataProviderMethod.GET;
+            }
         }
 
         [ScriptMethod("Flush")]
@@ -650,5 +656,18 @@ namespace Pelvedor.DataModel {
         [field:IgnoreDataMember]
         internal event EventHandler<AMWebserviceProgressEventArgs> OnProgress;
         #endregion
+
+        /// <summary>
+        /// Runs the web service afresh; each element of the post parameters, when given, sets the
+        /// input parameter of its name. The answer or the error arrives through OnSuccess or
+        /// OnFailure.
+        /// </summary>
+        internal void Execute(XElement postParameters) {
+            if(postParameters != null) {
+                foreach(var parameter in postParameters.Elements())
+                    this[parameter.Name.LocalName] = parameter.Value;
+            }
+            AppData.Services.IExternalCMSDataService.Execute(this, true);
+        }
     }
 }

@@ -14,9 +14,27 @@ namespace Pelvedor.Logic
         {
             Script = script;
             Name = name;
+            // A script that is an XML document (e.g. the PostParameters of a web service step) is
+            // kept as that XML too.
+            if (script != null && script.TrimStart().StartsWith("<", StringComparison.Ordinal))
+            {
+                try
+                {
+                    _xml = System.Xml.Linq.XElement.Parse(script);
+                }
+                catch (System.Xml.XmlException)
+                {
+                    LogicEngine.ParseError("The script {0} is no XML", name);
+                }
+            }
         }
 
         public string Script { get; }
+
+        /// <summary>
+        /// The script read as XML; null when it is none.
+        /// </summary>
+        internal readonly System.Xml.Linq.XElement _xml;
 
         public override void Execute(Scope scope, Action<object> callback)
         {

@@ -79,11 +79,11 @@ namespace Pelvedor.Logic
         }
 
         /// <summary>
-        /// Runs the event's statements in a fresh root scope.
+        /// Runs the event's statements in a fresh root scope, for the block given.
         /// </summary>
-        internal void ExecuteHandlers(Action<object> callback = null)
+        internal void ExecuteHandlers(Action<object> callback = null, Block block = null)
         {
-            Execute(new Scope(ServiceLocator.Get<CommandHandler>()), callback);
+            Execute(new Scope(ServiceLocator.Get<CommandHandler>()) { Block = block }, callback);
         }
     }
 }

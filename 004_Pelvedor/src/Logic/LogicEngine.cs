@@ -445,6 +445,18 @@ namespace Pelvedor.Logic
                     return null;
                 }
             }
+            Statement WebService(XElement element)
+            {
+                try
+                {
+                    return new WebServiceLogic(element);
+                }
+                catch (Exception ex)
+                {
+                    ParseError(ex.Message);
+                    return null;
+                }
+            }
 
             // Keys must match XML element names exactly, case included. Assigning through the
             // indexer means a repeated key would overwrite rather than throw.
@@ -475,7 +487,8 @@ namespace Pelvedor.Logic
                 ["Pause"] = Pause,
                 ["FadeIn"] = FadeIn,
                 ["FadeOut"] = FadeOut,
-                ["Restart"] = Restart
+                ["Restart"] = Restart,
+                ["WebService"] = WebService
             };
         }
         #endregion
@@ -573,6 +586,17 @@ namespace Pelvedor.Logic
             }
         }
 
+        /// <summary>
+        /// The block the events of the named screen run in: its view controller is the proxy of the
+        /// screen's widget, as shown in the navigation (a page's own view has none).
+        /// </summary>
+        static Block BlockFor(string name)
+        {
+            var screen = ApplicationContext.Navigation?.ViewControllers?.OfType<ScreenContainer>().FirstOrDefault(s => s.PageName == name);
+            var widget = screen?.ChildViewControllers?.OfType<WidgetBase>().FirstOrDefault();
+            return new Block { ViewController = widget?.ScreenProxy ?? new ScreenProxy(widget) };
+        }
+
         private static void NavigateOrPushItem(ApplicationItem item)
         {
             ApplicationContext.NavigateOrPushItem(item);
@@ -640,13 +664,14 @@ namespace Pelvedor.Logic
                 // recreating currentScope.
                 if (param.subEvents != null && param.subEvents.ContainsKey(@event))
                 {
-                    param.subEvents[@event].ExecuteHandlers(callback);
+                    param.subEvents[@event].ExecuteHandlers(callback, BlockFor(name));
                     return;
                 }
 
                 // The scope is restored here because the scope setter accepts null.
                 if (currentScope == null)
                     currentScope = new Scope(ServiceLocator.Get<CommandHandler>());
+                currentScope.Block = BlockFor(name);
                 param.ExecuteHandlers(this, callback);
             }
             else

@@ -20,6 +20,11 @@ namespace Pelvedor.Logic
         static readonly Dictionary<string, object> fallbackData = new Dictionary<string, object>();
 
         /// <summary>
+        /// The widget of the application's items that are web services.
+        /// </summary>
+        const string WebServiceWidget = "WebService";
+
+        /// <summary>
         /// The running application's item data.
         /// </summary>
         internal static Dictionary<string, object> Data
@@ -41,6 +46,11 @@ namespace Pelvedor.Logic
             var data = Data;
             if (data.TryGetValue(text, out var value))
                 return value;
+            // A bare name of one of the application's web service items gives its web service.
+            var webServiceItem = ServiceLocator.Get<ApplicationContext>()?.Application?.Items?
+                .FirstOrDefault(i => i.Widget == WebServiceWidget && i.Name == text);
+            if (webServiceItem != null)
+                return new DataModel.AMWebservice(webServiceItem);
             var substituted = Names.Replace(text, m =>
             {
                 if (m.Value.StartsWith("'", StringComparison.Ordinal))

@@ -38,7 +38,9 @@ namespace Pelvedor.Logic
 
             if (evaluation2 != null)
             {
-                callback(new AMExpression(evaluation2).Evaluate(scope));
+                var expression = new AMExpression(evaluation2);
+                expression.EvaluationCompleted += (sender, e) => callback(e.Result);
+                expression.Evaluate(scope);
             }
             else
             {

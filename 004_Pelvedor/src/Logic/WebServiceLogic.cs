@@ -15,6 +15,9 @@ namespace Pelvedor.Logic
         Statement Success;
         Statement Fail;
 
+        EventHandler<AMWebserviceOnSuccessEventArgs> successHandler;
+        EventHandler<AMWebserviceOnFailedEventArgs> failedHandler;
+
         public WebServiceLogic(XElement xml)
             : base(xml)
         {
@@ -86,8 +89,10 @@ namespace Pelvedor.Logic
                 var xml = foundAssignment ? xmlPostParams._xml : null;
                 // Handlers are attached before Execute so that a synchronous success or failure is
                 // not missed.
-                webService.OnSuccessArgs += onSucc;
-                webService.OnFailedArgs += onFl;
+                webService.OnSuccess += onSucc;
+                webService.OnFailure += onFl;
+                successHandler = onSucc;
+                failedHandler = onFl;
                 webService.Execute(xml);
 
                 // Assumes the block's view controller is a ScreenProxy. Any other type makes this
@@ -108,6 +113,8 @@ namespace Pelvedor.Logic
 
         void UnwireWebservice(AMWebservice webservice)
         {
+            webservice.OnSuccess -= successHandler;
+            webservice.OnFailure -= failedHandler;
         }
     }
 }

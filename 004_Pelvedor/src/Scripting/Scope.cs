@@ -13,12 +13,28 @@ namespace Pelvedor.Scripting
         private Scope _parent;
         private readonly Dictionary<string, Symbol> _symbols;
         private readonly CommandHandler _commandHandler;
+        private Block _block;
 
         public Scope Parent
         {
             set
             {
                 _parent = value;
+            }
+        }
+
+        /// <summary>
+        /// The block this scope runs for: its own, else the nearest parent's; null when none has one.
+        /// </summary>
+        internal Block Block
+        {
+            get
+            {
+                return _block ?? _parent?.Block;
+            }
+            set
+            {
+                _block = value;
             }
         }
 

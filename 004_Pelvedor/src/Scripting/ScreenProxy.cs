@@ -136,5 +136,10 @@ namespace Pelvedor.Scripting
         public void Close()
         {
         }
+
+        /// <summary>
+        /// Occurs when the screen is unloaded; what runs for it lets go of its events then.
+        /// </summary>
+        internal event Action OnUnloaded;
     }
 }

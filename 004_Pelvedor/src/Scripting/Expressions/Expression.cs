@@ -17,6 +17,14 @@ namespace Pelvedor.Scripting.Expressions
         public abstract void Evaluate(Scope scope);
 
         /// <summary>
+        /// The expression of a piece of script source, compiled when it is evaluated.
+        /// </summary>
+        public static Expression FromSource(string source)
+        {
+            return new SourceExpression(source);
+        }
+
+        /// <summary>
         /// The value of an expression that holds one without evaluation (a constant); null otherwise.
         /// </summary>
         public virtual object Result {

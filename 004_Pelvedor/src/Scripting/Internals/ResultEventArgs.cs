@@ -14,12 +14,26 @@ namespace Pelvedor.Scripting.Internals
 			Result = result;
 		}
 
+		/// <summary>
+		/// A result computed in the scope.
+		/// </summary>
+		public ResultEventArgs(object result, Scope scope)
+			: this(result)
+		{
+			Scope = scope;
+		}
+
 		public ResultEventArgs(Exception exception)
 		{
 			Exception = exception;
 		}
 
 		public object Result { get; set; }
+
+		/// <summary>
+		/// The scope the result was computed in; null when not given.
+		/// </summary>
+		public Scope Scope { get; }
 
 		/// <summary>
 		/// The error that stopped the operation; null when it succeeded.
