@@ -4,7 +4,6 @@ using Pelvedor.IoC;
 using Pelvedor.Scripting;
 using Foundation;
 using UIKit;
-using Pelvedor.Extensions;
 
 namespace Pelvedor
 {
@@ -259,5 +258,26 @@ namespace Pelvedor
 		}
 
 		#pragma warning restore 618
+
+		const string PullToRefreshText = "Pull down to refresh";
+		const string PullToRefreshReleaseString = "Release to refresh";
+		const string PullToRefreshUpdateOnPullString = "Loading...";
+		const string PullToRefreshLastUpdateString = "Last updated:";
+
+		static readonly UIColor pullToRefreshViewColor = UIColor.FromRGB (226, 231, 237);
+		static readonly UIColor pullToRefreshTextColor = UIColor.FromRGB (87, 108, 137);
+
+		/// <summary>
+		/// The look of the refresh view; null keeps the defaults. Read by Initialize.
+		/// </summary>
+		internal RefreshViewStyle RefreshView { get; set; }
+
+		/// <summary>
+		/// A pull on the refresh control: the table's refresh starts.
+		/// </summary>
+		internal void OnPullToRefresh ()
+		{
+			PullToRefresh?.Invoke (this, EventArgs.Empty);
+		}
 	}
 }

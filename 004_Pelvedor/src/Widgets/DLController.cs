@@ -244,6 +244,7 @@ namespace Pelvedor.Widgets
 			foreach (var control in activeViews)
 			{
 				control.ItemSelected = HandleItemSelected;
+				control.CreatePullToRefreshTask = () => { RefreshData(); return System.Threading.Tasks.Task.CompletedTask; };
 				control.Frame = View.Bounds;
 				control.AutoresizingMask = UIViewAutoresizing.FlexibleDimensions;
 				View.AddSubview(control);

@@ -71,6 +71,11 @@ namespace Pelvedor.Widgets.DataList {
 
 		internal override Func<System.Threading.Tasks.Task> CreatePullToRefreshTask {
 			set {
+				// A pull runs the list's refresh; the refresh view closes when it has finished.
+				TableView.CreatePullToRefreshTask = async () => {
+					await value ();
+					TableView.EndPullToRefresh ();
+				};
 			}
 		}
 
@@ -166,16 +171,18 @@ namespace Pelvedor.Widgets.DataList {
 				HideEmptyView ();
 		}
 
-		UITableView tableView;
+		PullToRefreshTableView tableView;
 
 		/// <summary>
-		/// The table of the rows, made on first use to fill the control.
+		/// The table of the rows, made on first use to fill the control; pulling it down refreshes
+		/// the list.
 		/// </summary>
-		internal UITableView TableView {
+		internal PullToRefreshTableView TableView {
 			get {
 				if (tableView == null) {
-					tableView = new UITableView (Bounds, UITableViewStyle.Plain);
+					tableView = new PullToRefreshTableView { Frame = Bounds };
 					tableView.AutoresizingMask = UIViewAutoresizing.FlexibleDimensions;
+					tableView.Initialize ();
 					AddSubview (tableView);
 				}
 				return tableView;
