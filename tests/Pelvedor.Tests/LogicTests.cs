@@ -211,5 +211,49 @@ namespace Pelvedor.Tests
 
             Assert.Equal("Hallo", Context.Data["greeting"]);
         }
+
+        const string Fetching = @"<Logic version=""1.0"">
+  <Event name=""Home"">
+    <Event name=""Fetch"">
+      <WebService>
+        <AssignParameters><Calculate><Script>Feed</Script></Calculate></AssignParameters>
+        <Success><ChangeData><Name>outcome</Name><Value>answered</Value></ChangeData></Success>
+        <Fail><ChangeData><Name>outcome</Name><Value>failed</Value></ChangeData></Fail>
+      </WebService>
+      <ChangeData><Name>after</Name><Value>yes</Value></ChangeData>
+    </Event>
+  </Event>
+</Logic>";
+
+        /// <summary>
+        /// Starts the sample with the Fetching logic and a web service Feed of the Home page: the backend's News.
+        /// </summary>
+        static Servers.Server StartWithFeed()
+        {
+            var folder = InstallWithLogic(Fetching);
+            var definition = Path.Combine(folder, "SAMPLE", "application.xml");
+            var doc = XDocument.Load(definition);
+            doc.Root.Element("page").Add(new XElement("datasource", new XAttribute("name", "Feed"), new XAttribute("Url", "News")));
+            doc.Save(definition);
+            var backend = ProgramHost.StartBackend();
+            ProgramHost.Start(folder);
+            return backend;
+        }
+
+        [Fact]
+        public void A_web_service_step_runs_its_success_branch_on_an_answer_and_its_fail_branch_on_an_error()
+        {
+            var backend = StartWithFeed();
+
+            Raise("Home", "Fetch");
+            Assert.Equal("answered", Context.Data["outcome"]);
+            Assert.Equal("yes", Context.Data["after"]);
+
+            backend.Stop();
+            Context.Data["after"] = "no";
+            Raise("Home", "Fetch");
+            Assert.Equal("failed", Context.Data["outcome"]);
+            Assert.Equal("yes", Context.Data["after"]);
+        }
     }
 }

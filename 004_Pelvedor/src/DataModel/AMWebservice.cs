@@ -657,5 +657,18 @@ namespace Pelvedor.DataModel {
         [field:IgnoreDataMember]
         internal event EventHandler<AMWebserviceProgressEventArgs> OnProgress;
         #endregion
+
+        /// <summary>
+        /// Runs the web service afresh; each element of the post parameters, when given, sets the
+        /// input parameter of its name. The answer or the error arrives through OnSuccess or
+        /// OnFailure.
+        /// </summary>
+        internal void Execute(XElement postParameters) {
+            if(postParameters != null) {
+                foreach(var parameter in postParameters.Elements())
+                    this[parameter.Name.LocalName] = parameter.Value;
+            }
+            AppData.Services.IExternalCMSDataService.Execute(this, true);
+        }
     }
 }

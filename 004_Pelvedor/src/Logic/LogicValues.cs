@@ -41,6 +41,11 @@ namespace Pelvedor.Logic
             var data = Data;
             if (data.TryGetValue(text, out var value))
                 return value;
+            // A bare name of one of the application's web services (an item's data source) gives it.
+            var webServiceItem = ServiceLocator.Get<ApplicationContext>()?.Application?.Items?
+                .Where(i => i.DataSources != null).SelectMany(i => i.DataSources).FirstOrDefault(i => i.Name == text);
+            if (webServiceItem != null)
+                return new DataModel.AMWebservice(webServiceItem);
             var substituted = Names.Replace(text, m =>
             {
                 if (m.Value.StartsWith("'", StringComparison.Ordinal))
