@@ -880,5 +880,17 @@ namespace Pelvedor
 
             iosNotificationService.HandleNotification(notification.UserInfo);
         }
+
+        /// <summary>
+        /// The pages of the app's navigation, the first at the bottom and the one shown last.
+        /// </summary>
+        internal LinkedList<UIViewController> PageNavigationStack
+        {
+            get
+            {
+                var navigation = NavigationController;
+                return new LinkedList<UIViewController>(navigation != null ? navigation.ViewControllers : new UIViewController[0]);
+            }
+        }
     }
 }

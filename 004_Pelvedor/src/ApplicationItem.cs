@@ -658,5 +658,11 @@ namespace Pelvedor
 		}
 
 		#endregion
+
+		/// <summary>
+		/// Where a screen of the item takes its rows from (e.g. the rows of a data list's detail).
+		/// </summary>
+		[XmlIgnore]
+		internal Widgets.DataList.DLDataContainer DataSource { get; set; }
 	}
 }

@@ -439,5 +439,48 @@ namespace Pelvedor
         }
 
         #endregion
+
+        #region IAMNextPrevious navigation
+
+        EventHandler didFinishFetchingItems;
+
+        event EventHandler IAMNextPrevious.DidFinishFetchingItems
+        {
+            add { didFinishFetchingItems += value; }
+            remove { didFinishFetchingItems -= value; }
+        }
+
+        /// <summary>
+        /// The hosted item becomes the active one; its neighbours are the children beside it.
+        /// </summary>
+        void IAMNextPrevious.Initialize(ApplicationItem item)
+        {
+            if (item != null)
+                activeItem = item;
+            var handler = didFinishFetchingItems;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+        }
+
+        ApplicationItem IAMNextPrevious.Next
+        {
+            get { return SiblingOfActiveItem(1); }
+        }
+
+        ApplicationItem IAMNextPrevious.Previous
+        {
+            get { return SiblingOfActiveItem(-1); }
+        }
+
+        ApplicationItem SiblingOfActiveItem(int step)
+        {
+            var siblings = ApplicationItem != null ? ApplicationItem.Children : null;
+            int at = siblings != null && activeItem != null ? siblings.IndexOf(activeItem) : -1;
+            if (at < 0 || at + step < 0 || at + step >= siblings.Count)
+                return null;
+            return siblings[at + step];
+        }
+
+        #endregion
     }
 }

@@ -72,5 +72,20 @@ namespace Pelvedor
 
 		[Obfuscation(Exclude = true)]
 		public new CMSListContent Last { get; }
+
+		/// <summary>
+		/// Marks a list whose detail template is missing, or is being downloaded.
+		/// </summary>
+		internal const string DetailTemplateError = "<!-- no detail template -->";
+
+		/// <summary>
+		/// The layout of a row's detail page; null when the list gives none.
+		/// </summary>
+		internal string DetailTemplate { get; set; }
+
+		/// <summary>
+		/// Whether the list's rows can go into the cart.
+		/// </summary>
+		internal bool HasCheckout { get; set; }
 	}
 }

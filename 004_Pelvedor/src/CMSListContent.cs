@@ -185,7 +185,10 @@ namespace Pelvedor
             get
             {
                 object value;
-                return extraFields != null && extraFields.TryGetValue(key, out value) ? value : null;
+                if (extraFields != null && extraFields.TryGetValue(key, out value))
+                    return value;
+                // The name and description are fields of the content as well.
+                return key == "Name" ? name : key == "Description" ? description : null;
             }
             set
             {
@@ -207,6 +210,42 @@ namespace Pelvedor
             var field = this[name];
             value = field != null ? System.Convert.ToString(field, System.Globalization.CultureInfo.InvariantCulture) : null;
             return value != null;
+        }
+
+        /// <summary>
+        /// What the content brings with it.
+        /// </summary>
+        [Flags]
+        internal enum ContentStatus
+        {
+            None = 0,
+            HasDetailTemplate = 1,
+        }
+
+        internal ContentStatus StatusOfContent { get; set; }
+
+        /// <summary>
+        /// The address (relative to the app's files) of the content's detail page.
+        /// </summary>
+        public string UrlDetail { get; set; }
+
+        /// <summary>
+        /// The names of the fields the content holds: its name and description when set, then the
+        /// others in the order they were written.
+        /// </summary>
+        internal IEnumerable<string> FieldNames
+        {
+            get
+            {
+                if (name != null)
+                    yield return "Name";
+                if (description != null)
+                    yield return "Description";
+                if (extraFields != null)
+                    foreach (var key in extraFields.Keys)
+                        if (key != "Name" && key != "Description")
+                            yield return key;
+            }
         }
     }
 }

@@ -359,5 +359,24 @@ namespace Pelvedor {
 
 			InitializeBrowser(null);
 		}
+
+		EventHandler didFinishFetchingItems;
+
+		event EventHandler IAMNextPrevious.DidFinishFetchingItems {
+			add { didFinishFetchingItems += value; }
+			remove { didFinishFetchingItems -= value; }
+		}
+
+		/// <summary>
+		/// A page of the browser has no item before or after it; the navigator reports at once.
+		/// </summary>
+		void IAMNextPrevious.Initialize(ApplicationItem item) {
+			didFinishFetchingItems?.Invoke(this, EventArgs.Empty);
+		}
+
+		ApplicationItem IAMNextPrevious.Next => null;
+
+		ApplicationItem IAMNextPrevious.Previous => null;
+
 	}
 }

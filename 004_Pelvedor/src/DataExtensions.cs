@@ -18,6 +18,17 @@ namespace Pelvedor
         private static Dictionary<TypeSignature, List<FieldInfo>> events;
         private static Dictionary<FieldInfo, EventInfo> fieldEvents;
         private static Dictionary<EventInfo, MethodInfo> removeMethods;
+
+        /// <summary>
+        /// The data the source produced at the output: its only output, 0, is the container of its
+        /// rows (a container of rows is its own); null for another output.
+        /// </summary>
+        internal static object ProducedDataAt(this IDataSource source, int output)
+        {
+            if (output != 0)
+                return null;
+            return source as Widgets.DataList.DLDataContainer ?? source.Result;
+        }
     }
 
     internal static class RegularExpressions

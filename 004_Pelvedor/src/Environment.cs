@@ -3119,5 +3119,26 @@ namespace Pelvedor
         }
 
         #endregion Enums
+
+        /// <summary>
+        /// The folder of the installed applications' files; the base of their relative addresses.
+        /// </summary>
+        internal static string LocalPath
+        {
+            get { return Services.ContextService.Context.InstallationPath; }
+        }
+
+        /// <summary>
+        /// The folder where downloaded HTML pages are kept; made on first use.
+        /// </summary>
+        internal static string LocalHTMLCacheFolder
+        {
+            get
+            {
+                var folder = System.IO.Path.Combine(LocalPath, "Cache", "HTML");
+                System.IO.Directory.CreateDirectory(folder);
+                return folder;
+            }
+        }
     }
 }

@@ -59,5 +59,17 @@ namespace Pelvedor
                 color = themeColor.ToHexString(false);
             image = Theme.Images[name] ?? "";
         }
+
+        /// <summary>
+        /// Lays the template's views out again across the width.
+        /// </summary>
+        internal static void LayoutTemplate(this LayoutTemplate template, double width)
+        {
+            var root = template.Root;
+            if (root == null)
+                return;
+            root.Frame = new CoreGraphics.CGRect(root.Frame.X, root.Frame.Y, (System.nfloat)width, root.Frame.Height);
+            template.SetNeedsLayout();
+        }
     }
 }

@@ -203,5 +203,25 @@ namespace Pelvedor
 
         protected virtual void Dispose(bool disposing)
         { }
+
+		/// <summary>
+		/// The data the template shows.
+		/// </summary>
+		internal object DataObject { get; set; }
+
+		/// <summary>
+		/// The layout string the template is built from; null before one is set.
+		/// </summary>
+		internal string StringRepresentation { get; set; }
+
+		/// <summary>
+		/// The screen that shows the template and updates it with its item.
+		/// </summary>
+		internal IAMUpdateable UpdateableEnvironment { get; private set; }
+
+		internal void RegisterEnvironment(IAMUpdateable environment)
+		{
+			UpdateableEnvironment = environment;
+		}
     }
 }

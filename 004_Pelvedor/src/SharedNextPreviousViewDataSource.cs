@@ -46,6 +46,7 @@ namespace Pelvedor {
         }
 
         public T CurrentView {
+            get { return this.current; }
             set {
                 this.current = value;
                 if (this._nextprevious != null) // we managed this ourself, not a page data source.
@@ -59,6 +60,38 @@ namespace Pelvedor {
                 this.next = MakeNewInstance (this._nextprevious.Next);
                 this.previous = MakeNewInstance (this._nextprevious.Previous);
             }
+        }
+
+        /// <summary>
+        /// The shown view is at 0, the one before it at -1 and the one after it at 1.
+        /// </summary>
+        public T GetTabForIndex (int index) {
+            switch (index) {
+                case -1:
+                    return this.previous;
+                case 0:
+                    return this.current;
+                case 1:
+                    return this.next;
+                default:
+                    return default (T);
+            }
+        }
+
+        /// <summary>
+        /// Moves to the view before (-1) or after (1) the shown one; the navigator then looks up
+        /// the neighbours of the new one.
+        /// </summary>
+        public bool MoveTo (int index) {
+            if (index == 0)
+                return true;
+            var target = GetTabForIndex (index);
+            if (target == null || this._nextprevious == null)
+                return false;
+            var item = index > 0 ? this._nextprevious.Next : this._nextprevious.Previous;
+            this.current = target;
+            this._nextprevious.Initialize (item);
+            return true;
         }
 
         public void InitialLoad () {

@@ -618,6 +618,11 @@ namespace Pelvedor.Widgets
             ApplicationItem itemToShow;
             if (!DLSettings.TryGetItem(Item, selectedItem, out itemToShow))
             {
+                // A row of data, not one of the page's items, opens its detail.
+                if (selectedItem != null)
+                {
+                    ShowDetail(selectedItem, animated);
+                }
                 return;
             }
 
@@ -635,6 +640,24 @@ namespace Pelvedor.Widgets
                 itemToShow.Arguments[argument.Key] = argument.Value;
             }
             ShowChild(itemToShow, animated);
+        }
+
+        /// <summary>
+        /// Opens the row's detail page in the sibling browser, which moves to the detail of the row
+        /// before or after it.
+        /// </summary>
+        private void ShowDetail(CMSListContent row, bool animated)
+        {
+            var detailItem = DLDetailController.DetailItemOf(Item, row);
+            var detail = detailItem.LoadViewController(NavigationController) as DLDetailController;
+            if (detail == null)
+            {
+                return;
+            }
+            detail.Rows = Settings.VisibleData;
+            var browser = new DLDetailNextPreviousDataSource(detail, detail);
+            detail.Initialize(detailItem);
+            PushViewControllerDW(new SiblingNavigationViewController(detail) { Browser = browser }, animated, null, detailItem);
         }
 
         protected virtual void Setup()
@@ -1300,6 +1323,14 @@ namespace Pelvedor.Widgets
 
                 HandleItemSelected(item as CMSListContent, args, true);
             }
+        }
+
+        /// <summary>
+        /// The address of a path relative to the base (an absolute path stays as it is).
+        /// </summary>
+        internal static Uri GetUri(Uri baseUri, string path)
+        {
+            return new Uri(baseUri, path ?? String.Empty);
         }
     }
 }

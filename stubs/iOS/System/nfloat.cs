@@ -19,6 +19,8 @@ namespace System
 		public static readonly nfloat NegativeInfinity = new nfloat (double.NegativeInfinity);
 		public static readonly int Size = 8;
 
+		public double Value => v;
+
 		public static implicit operator nfloat (float value) => new nfloat (value);
 		public static implicit operator nfloat (int value) => new nfloat (value);
 		public static implicit operator nfloat (long value) => new nfloat (value);

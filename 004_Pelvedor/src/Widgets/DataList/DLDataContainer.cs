@@ -43,6 +43,7 @@ namespace Pelvedor.Widgets.DataList
 
 		public virtual object DataObject
 		{
+			get { return dataObject; }
 			set
 			{
 				dataObject = value;

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Drawing;
 
 using UIKit;
 using Foundation;
@@ -13,30 +14,12 @@ using Newtonsoft.Json.Linq;
 using System.Collections.ObjectModel;
 using System.Text.RegularExpressions;
 
-using Pelvedor.ValueTrackingSlider.IOS;
-using Pelvedor.PaperFoldGallery.IOS;
-using PelvedorSuperPin.IOS;
 using Valvonix.Lib.Ui;
 using Newtonsoft.Json.Serialization;
-using AM.IOS;
-using Pelvedor.Analytics;
-using Pelvedor.Messages;
 using Pelvedor.Scripting;
-using Pelvedor.ActionScript;
-using Pelvedor.Helpers;
-using Pelvedor.IOS;
-using PelveDor.IOS.Utils;
-using Pelvedor.Actions;
-using Pelvedor.Browser;
 using Pelvedor.DataModel;
-using Pelvedor.Signature.IOS;
-using Pelvedor.StaticResources;
 using ApplicationItemType = Pelvedor.ApplicationItemType;
-using Pelvedor.Util;
 using MessageUI;
-using AssetsLibrary;
-using Pelvedor.Widgets.Share;
-using Pelvedor.Widgets.SelectionList;
 
 namespace Pelvedor.Widgets.DataList
 {
@@ -121,7 +104,7 @@ namespace Pelvedor.Widgets.DataList
 			    CurrentCollection.Count > 0 && 
 			    !(CurrentCollection[0] as CMSListContent).StatusOfContent.HasFlag(CMSListContent.ContentStatus.HasDetailTemplate))
 			{
-				var dataSource = CurrentApplicationItem.DataSource as DLDataContainer;
+				var dataSource = ApplicationItem.DataSource as DLDataContainer;
 				var currentItem = CurrentCollection[0] as CMSListContent;
 				if (dataSource == null || dataSource.CMSList == null
 					|| currentItem == null)
@@ -137,7 +120,7 @@ namespace Pelvedor.Widgets.DataList
 
 				// load HTML file from the server and save it for future use
 				var targetPath = System.IO.Path.Combine(Environment.LocalHTMLCacheFolder, 
-				                                        string.Concat(CurrentApplicationItem.GlobalId, ".html"));
+				                                        string.Concat(ApplicationItem.Id, ".html"));
 
 				// File.Copy below does not overwrite, so a leftover cached file would make the
 				// copy throw.
@@ -145,7 +128,7 @@ namespace Pelvedor.Widgets.DataList
 					System.IO.File.Delete(targetPath);
 
 				var client = NSUrlSession.SharedSession.CreateDownloadTask(
-					new NSUrlRequest(NSUrl.FromString(DLListController.GetUri(new Uri(Environment.LocalPath), currentItem.UrlDetail).AbsoluteUri)),
+					new NSUrlRequest(NSUrl.FromString(DLController.GetUri(new Uri(Environment.LocalPath), currentItem.UrlDetail).AbsoluteUri)),
 					(NSUrl location, NSUrlResponse response, NSError error) =>
 					{
 						// Only a text response is accepted; on an error or another mime type the
@@ -280,7 +263,7 @@ namespace Pelvedor.Widgets.DataList
 			}
 		}
 
-		public void PerformUpdate(ApplicationItem target, Pelvedor.DataModel.PropertyBag changes)
+		public void PerformUpdate(ApplicationItem target, PropertyBag changes)
 		{
 			layout.DataObject = target.DataSource.DataObject;
 			ApplicationItemDidUpdate(true, true);
@@ -291,12 +274,12 @@ namespace Pelvedor.Widgets.DataList
 			var imageListController = controller as DLImageViewController;
 			if (imageListController != null)
 			{
-				imageListController.CurrentApplicationItem = item;
+				imageListController.ApplicationItem = item;
 				return;
 			}
 			var documentListController = controller as DLDocumentListController;
 			if (documentListController != null)
-				documentListController.CurrentApplicationItem = item;
+				documentListController.ApplicationItem = item;
 		}
 
 		public virtual IList CurrentCollection
@@ -355,11 +338,11 @@ namespace Pelvedor.Widgets.DataList
 				// completely remove touch up inside
 				btnAddToCart.RemoveTarget(null, null, UIControlEvent.TouchUpInside);
 				btnAddToCart.TouchUpInside += HandleAddToCartButtonClicked;
-				DLDataContainer container = CurrentApplicationItem.DataSource as DLDataContainer ;
+				DLDataContainer container = ApplicationItem.DataSource as DLDataContainer ;
 				// Menu item details always allow the cart when checkout is enabled; other entries
 				// need a list entry whose list has checkout turned on.
 				var cartEnabled = productDetailController.Value.IsEnabled && container != null 
-					&& (CurrentApplicationItem.Type == ApplicationItemType.DLMenuItemDetail 
+					&& (ApplicationItem.Type == ApplicationItemType.DLMenuItemDetail 
 					    || (CurrentCollection != null && CurrentCollection.Count > 0 && CurrentCollection[0] is CMSListContent && container.CMSList.HasCheckout)) ;
 				UpdateCheckoutButton(cartEnabled);
 			}			
@@ -395,7 +378,7 @@ namespace Pelvedor.Widgets.DataList
 				// Routing is offered only for exactly one list entry that the maps controller
 				// accepts as having a location.
 				bool routeButtonEnabled = mapsController.Value.IsEnabled
-				&& CurrentApplicationItem.DataSource is DLDataContainer
+				&& ApplicationItem.DataSource is DLDataContainer
 				&& CurrentCollection != null
 				&& CurrentCollection.Count == 1
 				&& (CurrentCollection[0] is CMSListContent)
@@ -508,17 +491,19 @@ namespace Pelvedor.Widgets.DataList
 
 			// With more than one entry, the one shown is the entry whose name equals the title of
 			// the top page in the navigation stack; First throws if none matches.
-			if (detailSource.CMSList.Content.Count == 1)
-				collection = detailSource.CMSList.Content;
+			if (detailSource.CMSList.AsReadOnly().Count == 1)
+				collection = detailSource.CMSList.AsReadOnly();
 			else
 			{
 				var item = (UIApplication.SharedApplication.Delegate as AppDelegate).PageNavigationStack.Last.Value.NavigationItem;
-				collection = new ReadOnlyCollection<CMSListContent>(new CMSListContent[] { detailSource.CMSList.Content.First(a => a.Name == item.Title) });
+				collection = new ReadOnlyCollection<CMSListContent>(new CMSListContent[] { detailSource.CMSList.AsReadOnly().First(a => a.Name == item.Title) });
 			}
 
 			// A list without its own detail template gets the error marker, which triggers the
 			// download on the next size change.
 			template = detailSource.CMSList.DetailTemplate ?? CMSList.DetailTemplateError;
+			layout.DataObject = CurrentItem;
+			layout.StringRepresentation = DetailLayout();
 			if (CurrentCollection is ReadOnlyCollection<CMSListContent>)
 				scriptManager.Value.UpdateCurrentItem((ReadOnlyCollection<CMSListContent>)CurrentCollection, 0);
 			UpdateForm();
@@ -535,17 +520,17 @@ namespace Pelvedor.Widgets.DataList
 			// track page level
 			var header = Header as LDHeaderModel;
 			if (header != null)
-				AnalyticsTracker.TrackForApplicationItem(CurrentApplicationItem);
+				AnalyticsTracker.TrackForApplicationItem(ApplicationItem);
 
 			// Expects a collection with at least one item; an empty or null collection throws
 			// here.
 			var lItem = CurrentCollection[0] as CMSListContent;
-			var ds = CurrentApplicationItem.DataSource as DLDataContainer;
+			var ds = ApplicationItem.DataSource as DLDataContainer;
 			if (lItem != null && ds != null && ds.CMSList != null)
 			{
 				// track event sent (by detail page)
 				if (ds != null)
-					AnalyticsTracker.TrackEntityEvent("AppOpenCmsDetail", eventLabel: string.Concat(ds.CMSList.CmsListId, "_", lItem.Id));
+					AnalyticsTracker.TrackEntityEvent("AppOpenCmsDetail", eventLabel: string.Concat(ds.CMSList.Id, "_", lItem.Id));
 
 				// track element action
 				AnalyticsTracker.TrackEntityElementAction("detail", lItem.Id, UIGestureRecognizerState.Ended);
@@ -574,5 +559,222 @@ namespace Pelvedor.Widgets.DataList
 		}
 
 		#endregion
+
+		#region Detail form
+
+		internal const string CheckoutProductTitleProperty = "CheckoutProductTitleField" ;
+		internal const string CheckoutProductDescriptionProperty = "CheckoutProductDescriptionField" ;
+		internal const string CheckoutProductImageProperty = "CheckoutProductImageField" ;
+		internal const string CheckoutProductPriceProperty = "CheckoutProductPriceField" ;
+		internal const string EventNameProperty = "EventNameField" ;
+		internal const string EventDescriptionProperty = "EventDescriptionField" ;
+		internal const string EventStartDateProperty = "EventStartDateField" ;
+		internal const string EventEndDateProperty = "EventEndDateField" ;
+		internal const string EventLocationProperty = "EventLocationField" ;
+		internal const string EventUrlProperty = "EventUrlField" ;
+
+		protected readonly DataListLayoutTemplate frameLayout = new DataListLayoutTemplate();
+		protected UIScrollView scrollView;
+		private readonly Lazy<ProductDetailController> productDetailController = new Lazy<ProductDetailController>();
+		private readonly Lazy<MapsDetailController> mapsController = new Lazy<MapsDetailController>();
+		private readonly Lazy<EventDetailController> eventDetailController = new Lazy<EventDetailController>();
+		private readonly Lazy<DetailScriptManager> scriptManager;
+		private readonly VariableStore variableStore = new VariableStore();
+		private string shareImageField;
+		private string shareUrlField;
+		private IList<CMSListContent> rows;
+		private ApplicationItem previousTarget;
+		private ApplicationItem nextTarget;
+
+		public DLDetailController()
+		{
+			scriptManager = new Lazy<DetailScriptManager>(() => new DetailScriptManager(this));
+			Setup = WidgetSetup.Detail;
+		}
+
+		/// <summary>
+		/// How the screen is shown; a detail page follows the scroll of its form.
+		/// </summary>
+		internal WidgetSetup Setup { get; set; }
+
+		/// <summary>
+		/// The element of the form named "header", when the form has one.
+		/// </summary>
+		internal object Header
+		{
+			get { return frameLayout.GetNamedElement("header"); }
+		}
+
+		/// <summary>
+		/// The screen the layout reads its environment from.
+		/// </summary>
+		internal IAMUpdateable IAMUpdateableEnvironment
+		{
+			get { return this; }
+		}
+
+		/// <summary>
+		/// The rows next/previous move along; the row shown is one of them.
+		/// </summary>
+		internal IList<CMSListContent> Rows
+		{
+			set { rows = value; }
+		}
+
+		internal ApplicationItem PreviousTarget
+		{
+			get { return previousTarget; }
+		}
+
+		internal ApplicationItem NextTarget
+		{
+			get { return nextTarget; }
+		}
+
+		public override void LoadView()
+		{
+			base.LoadView();
+			// The form scrolls inside the screen.
+			scrollView = new UIScrollView(View.Bounds) { AutoresizingMask = UIViewAutoresizing.FlexibleDimensions };
+			View.AddSubview(scrollView);
+			frameLayout.Container = scrollView;
+		}
+
+		/// <summary>
+		/// Reads the screen's settings from its item, then shows the item's row.
+		/// </summary>
+		void ApplicationItemDidUpdate(bool readSettings, bool animated)
+		{
+			var item = ApplicationItem;
+			if (item == null)
+				return;
+			if (readSettings)
+			{
+				var share = item[ShareTemplateProperty];
+				shareTemplate = String.IsNullOrEmpty(share) ? null : new TextTemplate(share);
+				ShareImageField = item[ShareImageFieldProperty];
+				IsNavigateToLocationEnabled = IsTrue(item[IsNavigateToLocationEnabledProperty]);
+				IsCheckoutEnabled = IsTrue(item[IsCheckoutEnabledProperty]);
+			}
+			UpdateFromApplicationItem(item);
+		}
+
+		static bool IsTrue(string value)
+		{
+			bool result;
+			return Boolean.TryParse(value, out result) && result;
+		}
+
+		/// <summary>
+		/// The layout of the row: the list's detail template, else one label for each of the row's
+		/// fields in the default template.
+		/// </summary>
+		string DetailLayout()
+		{
+			if (!String.IsNullOrEmpty(template) && template != CMSList.DetailTemplateError)
+				return template;
+			var row = CurrentItem as CMSListContent;
+			var fields = row == null ? Enumerable.Empty<string>() : row.FieldNames;
+			return String.Format(DefaultDetailTemplate, String.Concat(fields.Select(field => "<label field=\"" + System.Security.SecurityElement.Escape(field) + "\"/>")));
+		}
+
+		/// <summary>
+		/// A value of the form changed: the screen's script knows it by its name.
+		/// </summary>
+		void UpdateValue(string name, object value)
+		{
+			if (Script != null && !String.IsNullOrEmpty(name))
+				Script.AddVariable(name, value);
+		}
+
+		void ResetNamedElements()
+		{
+			btnAddToCart = null;
+			btnNavigateToLocation = null;
+			btnSaveEvent = null;
+			frameLayout.NamedControls.Clear();
+		}
+
+		/// <summary>
+		/// Keeps the scroll offset inside the form after its frame changed.
+		/// </summary>
+		void _updateScrollViewOffset(CGRect frame)
+		{
+			scrollView.ContentSize = frame.Size;
+			var maxY = (nfloat)Math.Max(0, (double)(frame.Height - scrollView.Bounds.Height));
+			if (scrollView.ContentOffset.Y > maxY)
+				scrollView.ContentOffset = new CGPoint(scrollView.ContentOffset.X, maxY);
+		}
+
+		void AddToCart()
+		{
+			var row = CurrentItem as CMSListContent;
+			if (row != null)
+				productDetailController.Value.AddToCart(row);
+		}
+
+		void NavigateToLocation()
+		{
+			var row = CurrentItem as CMSListContent;
+			if (row != null)
+				ShowLink(mapsController.Value.RouteUrl(row));
+		}
+
+		void SaveEvent()
+		{
+			var row = CurrentItem as CMSListContent;
+			if (row != null)
+				eventDetailController.Value.SaveEvent(row);
+		}
+
+		/// <summary>
+		/// The item a detail screen shows the row with: the list's detail widget and template, and the
+		/// row as its data.
+		/// </summary>
+		internal static ApplicationItem DetailItemOf(ApplicationItem list, CMSListContent row)
+		{
+			var content = new CMSList { row };
+			content.DetailTemplate = list[DLController.DetailTemplateProperty];
+			var item = new ApplicationItem(Guid.NewGuid(), row.Name, list.Id) { Name = row.Name, Widget = "LijstDetail", Visible = true, Parent = list };
+			item.SetStyle(list.Style);
+			item.DataObject = row;
+			item.DataSource = new DLDataContainer(null, item) { DataObject = content };
+			return item;
+		}
+
+		#endregion
+
+		#region IAMNextPrevious navigation
+
+		public event EventHandler DidFinishFetchingItems;
+
+		/// <summary>
+		/// Makes the item's row the current one; the items before and after it are those of the
+		/// neighbouring rows.
+		/// </summary>
+		public void Initialize(ApplicationItem item)
+		{
+			var row = item == null ? null : item.DataObject as CMSListContent;
+			int at = rows == null || row == null ? -1 : rows.IndexOf(row);
+			var list = item == null ? null : item.Parent;
+			previousTarget = at > 0 && list != null ? DetailItemOf(list, rows[at - 1]) : null;
+			nextTarget = at >= 0 && at + 1 < rows.Count && list != null ? DetailItemOf(list, rows[at + 1]) : null;
+			var handler = DidFinishFetchingItems;
+			if (handler != null)
+				handler(this, EventArgs.Empty);
+		}
+
+		ApplicationItem IAMNextPrevious.Next
+		{
+			get { return NextTarget; }
+		}
+
+		ApplicationItem IAMNextPrevious.Previous
+		{
+			get { return PreviousTarget; }
+		}
+
+		#endregion
+
 	}
 }

@@ -1,0 +1,12 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// The header of a layout.
+	/// </summary>
+	class LDHeaderModel : LayoutDefinition
+	{
+		public LDHeaderModel(LayoutDefinitionSettings settings) : base(settings)
+		{
+		}
+	}
+}
