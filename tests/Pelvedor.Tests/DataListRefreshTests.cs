@@ -13,7 +13,7 @@ namespace Pelvedor.Tests
         public void Pulling_the_data_list_down_shows_the_backends_changed_rows_and_when_it_was_updated()
         {
             var backend = StartBackend();
-            Start(CopySample("pelvedor-refresh-"), 1000, "tap News\n");
+            Start(CopySample("pelvedor-refresh-"), input: "tap News\n");
             var list = Assert.IsType<Widgets.DLController>(Root.TopViewController);
             var control = Assert.IsType<Widgets.DataList.DLListControl>(list.CurrentView);
             var refresh = control.TableView.Subviews.OfType<TodayUIRefreshControl>().Single();

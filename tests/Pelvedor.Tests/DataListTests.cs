@@ -1,7 +1,5 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using Pelvedor.Services;
 using Pelvedor.Widgets.DataList;
 using UIKit;
 using Xunit;
@@ -15,41 +13,14 @@ namespace Pelvedor.Tests
 
         static string[] Texts(UIView view) => All(view).OfType<UILabel>().Select(l => l.Text).Where(t => !string.IsNullOrEmpty(t)).ToArray();
 
-        static CMSListContent Row(string name, string price)
-        {
-            var row = new CMSListContent { Name = name };
-            row["Price"] = price;
-            return row;
-        }
-
         /// <summary>
-        /// Starts the sample app with three data rows in the News list and opens it.
+        /// Starts the sample app against the backend and taps a row of the News list, as a user does.
         /// </summary>
-        static void OpenNewsWithRows()
+        static SiblingNavigationViewController OpenNewsRow(string row)
         {
-            ProgramHost.Start();
-            var rows = new CMSList { Row("First row", "10"), Row("Second row", "20"), Row("Third row", "30") };
-            foreach (var item in ContextService.Context.GetApplicationOrNull().Items.Where(i => i.Name == "News"))
-                item.Lists.Add(rows);
-            UIManager.NavigateTo("News");
-            UIApplication.RunUntilDone();
-        }
-
-        /// <summary>
-        /// Taps the table row that shows the text, as a user would.
-        /// </summary>
-        static void Tap(string text)
-        {
-            var view = Find(UIApplication.SharedApplication.KeyWindow, text);
-            Assert.NotNull(view);
-            while (!(view is UITableViewCell))
-                view = view.Superview;
-            var cell = (UITableViewCell)view;
-            while (!(view is UITableView))
-                view = view.Superview;
-            var table = (UITableView)view;
-            table.TapRow(table.IndexPathForCell(cell));
-            UIApplication.RunUntilDone();
+            StartBackend();
+            Start(CopySample("pelvedor-detail-"), input: "tap News\ntap " + row + "\n");
+            return Assert.IsType<SiblingNavigationViewController>(Root.TopViewController);
         }
 
         static DLDetailController Shown(SiblingNavigationViewController siblings) => Assert.IsType<DLDetailController>(siblings.CurrentActiveViewController);
@@ -57,42 +28,38 @@ namespace Pelvedor.Tests
         [Fact]
         public void A_row_opens_its_detail_with_its_fields_and_next_and_previous_move_along_the_rows()
         {
-            OpenNewsWithRows();
+            var siblings = OpenNewsRow("City rowing club wins regional final");
 
-            Tap("Second row");
-
-            var siblings = Assert.IsType<SiblingNavigationViewController>(Root.TopViewController);
-            Assert.Equal("Second row", siblings.Title);
-            Assert.Equal(new[] { "Second row", "20" }, Texts(Shown(siblings).View));
+            Assert.Equal("City rowing club wins regional final", siblings.Title);
+            Assert.Contains("The men's eight took the title by half a length.", Texts(Shown(siblings).View));
+            Assert.Contains("Sports", Texts(Shown(siblings).View));
             siblings.Next();
             UIApplication.RunUntilDone();
-            Assert.Equal(new[] { "Third row", "30" }, Texts(Shown(siblings).View));
-            Assert.Equal("Third row", siblings.Title);
+            Assert.Equal("Library extends its opening hours", siblings.Title);
+            Assert.Contains("Library extends its opening hours", Texts(Shown(siblings).View));
             siblings.Previous();
             UIApplication.RunUntilDone();
             siblings.Previous();
             UIApplication.RunUntilDone();
-            Assert.Equal(new[] { "First row", "10" }, Texts(Shown(siblings).View));
+            Assert.Equal("Harbour bridge reopens after repairs", siblings.Title);
         }
 
         [Fact]
         public void The_first_row_has_no_previous_and_the_last_no_next()
         {
-            OpenNewsWithRows();
-            Tap("First row");
-            var siblings = (SiblingNavigationViewController)Root.TopViewController;
+            var siblings = OpenNewsRow("Harbour bridge reopens after repairs");
 
             siblings.Previous();
             UIApplication.RunUntilDone();
-            Assert.Equal("First row", siblings.Title);
+            Assert.Equal("Harbour bridge reopens after repairs", siblings.Title);
             Assert.Null(((IAMNextPrevious)Shown(siblings)).Previous);
-            siblings.Next();
-            UIApplication.RunUntilDone();
-            siblings.Next();
-            UIApplication.RunUntilDone();
-            siblings.Next();
-            UIApplication.RunUntilDone();
-            Assert.Equal(new[] { "Third row", "30" }, Texts(Shown(siblings).View));
+            for (var i = 0; i < 12; i++)
+            {
+                siblings.Next();
+                UIApplication.RunUntilDone();
+            }
+            Assert.Null(((IAMNextPrevious)Shown(siblings)).Next);
+            Assert.Contains("Tennis club opens its courts for the season", Texts(Shown(siblings).View));
         }
     }
 }

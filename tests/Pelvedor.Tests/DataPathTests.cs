@@ -15,9 +15,9 @@ namespace Pelvedor.Tests
             var backend = ProgramHost.StartBackend();
             var installation = ProgramHost.CopySample("pelvedor-data-");
 
-            var online = ProgramHost.Start(installation, 1000, "tap News\n");
+            var online = ProgramHost.Start(installation, input: "tap News\n");
             backend.Stop();
-            var offline = ProgramHost.Start(installation, 1000, "tap News\n");
+            var offline = ProgramHost.Start(installation, input: "tap News\n");
 
             foreach (var output in new[] { online, offline })
             {
