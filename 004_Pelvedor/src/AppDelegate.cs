@@ -209,6 +209,8 @@ namespace Pelvedor
         /// </summary>
         internal void Launch(UIApplication application, NSDictionary options)
         {
+            // The app's server, where the image cache downloads from.
+            AppData.Url = LaunchHelper.PortalUrl;
             mainWindow = new UIWindow(UIScreen.MainScreen.Bounds);
             mainWindow.RootViewController = new UINavigationController();
             mainWindow.MakeKeyAndVisible();

@@ -177,13 +177,15 @@ namespace Pelvedor
 				string filename;
 				string imageId;
 				// When the name matches neither pattern, imageId and filename are null and the
-				// cache name gets empty segments for them.
+				// name itself (e.g. the portal's ImageDownload address) is the cache name.
 				ReverseMatch(name, out filename, out imageId);
 
 				string cacheName;
 
 				//the cache name for this file
 				cacheName = String.Format("/Pelvedor/Runtime/Requests/APP_ID_PLACEHOLDER/1/Colors/{0}/Images/{1}", imageId, filename);
+				if (filename == null)
+					cacheName = name;
 
 				//create a new proxy image and load it asynchronously
 				var proxy = new UIImageProxy(DefaultImage(size));

@@ -15,6 +15,7 @@ namespace Pelvedor
 		ICacheRequest<string> request;
 		Action<UIImage> loaded;
 		Action<UIImage, ICacheRequest<string>> loadedWithRequest;
+		UIView listener;
 
 
 		public string ImageID { [MethodImpl(MethodImplOptions.NoInlining)] set { imageId = value; } }
@@ -47,24 +48,50 @@ namespace Pelvedor
 		}
 
 
+		/// <summary>
+		/// The view (an image view gets the image) and the callback told when the image is ready.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AttachListener(UIView listener, Action<UIImage> imageLoadCompleted = null)
 		{
+			this.listener = listener;
+			loaded = imageLoadCompleted;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AttachListener(UIView listener, Action<UIImage, ICacheRequest<string>> imageLoadCompleted)
 		{
+			this.listener = listener;
+			loadedWithRequest = imageLoadCompleted;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Detach()
 		{
+			listener = null;
+			loaded = null;
+			loadedWithRequest = null;
 		}
 
+		/// <summary>
+		/// The request's file has arrived: its image goes to the listener, on the main thread.
+		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Notify()
 		{
+			var image = request == null || request.Result == null ? null : LoadFromData(Foundation.NSData.FromUrl(new Foundation.NSUrl(request.Result)));
+			if (image == null)
+				return;
+			BeginInvokeOnMainThread(() =>
+			{
+				var imageView = listener as UIImageView;
+				if (imageView != null)
+					imageView.Image = image;
+				if (loaded != null)
+					loaded(image);
+				if (loadedWithRequest != null)
+					loadedWithRequest(image, request);
+			});
 		}
 	}
 }

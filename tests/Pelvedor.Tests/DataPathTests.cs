@@ -27,6 +27,20 @@ namespace Pelvedor.Tests
                 Assert.DoesNotContain("Welcome to the sample app", list);
             }
         }
+        [Fact]
+        public void A_rows_image_comes_from_the_backend_by_its_id()
+        {
+            ProgramHost.StartBackend();
+            ProgramHost.Start(ProgramHost.CopySample("pelvedor-image-"), input: "tap News\n");
+
+            var cell = UIKit.UIApplication.SharedApplication.KeyWindow.Subviews.SelectMany(All).OfType<UIKit.UITableViewCell>()
+                .First(c => c.TextLabel.Text == "Harbour bridge reopens after repairs");
+            ProgramHost.RunUntil(() => cell.ImageView.Image.Size.Width == 64);
+            Assert.Equal(new CoreGraphics.CGSize(64, 64), cell.ImageView.Image.Size);
+        }
+
+        static IEnumerable<UIKit.UIView> All(UIKit.UIView view) => new[] { view }.Concat(view.Subviews.SelectMany(All));
+
         static void WriteTable(Servers.Server backend, params object[][] rows)
         {
             var table = new DataTable("MessagesCategories");

@@ -5,8 +5,8 @@ using UIKit;
 namespace Pelvedor.Widgets.DataList
 {
     /// <summary>
-    /// The rows of a DataList's list view: one cell per record, its name as the title and its
-    /// description below; DrawCell may change the cell after that.
+    /// The rows of a DataList's list view: one cell per record, its name as the title, its
+    /// description below and its image; DrawCell may change the cell after that.
     /// </summary>
     internal class DLListTableViewSource : System.TableViewSource<CMSListContent>
     {
@@ -30,6 +30,13 @@ namespace Pelvedor.Widgets.DataList
             if (cell.DetailTextLabel != null)
             {
                 cell.DetailTextLabel.Text = item.Description;
+            }
+            // The record's image, by its id from the image cache; one still loading shows when it arrives.
+            cell.ImageView.Image = string.IsNullOrEmpty(item.ImageId) ? null : AppDelegate.AppImageCache[item.ImageId];
+            var loading = cell.ImageView.Image as UIImageProxy;
+            if (loading != null)
+            {
+                loading.AttachListener(cell.ImageView);
             }
             if (_drawCell != null)
             {
