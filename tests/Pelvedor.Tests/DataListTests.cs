@@ -26,22 +26,19 @@ namespace Pelvedor.Tests
         static DLDetailController Shown(SiblingNavigationViewController siblings) => Assert.IsType<DLDetailController>(siblings.CurrentActiveViewController);
 
         [Fact]
-        public void A_row_opens_its_detail_with_its_fields_and_next_and_previous_move_along_the_rows()
+        public void A_row_opens_its_detail_with_its_fields_and_a_swipe_moves_to_the_next_or_previous_row()
         {
-            var siblings = OpenNewsRow("City rowing club wins regional final");
+            StartBackend();
+            var output = Start(CopySample("pelvedor-detail-"), input: "tap News\ntap City rowing club wins regional final\nswipe left\nswipe right\nswipe right\n");
 
-            Assert.Equal("City rowing club wins regional final", siblings.Title);
-            Assert.Contains("The men's eight took the title by half a length.", Texts(Shown(siblings).View));
-            Assert.Contains("Sports", Texts(Shown(siblings).View));
-            siblings.Next();
-            UIApplication.RunUntilDone();
-            Assert.Equal("Library extends its opening hours", siblings.Title);
-            Assert.Contains("Library extends its opening hours", Texts(Shown(siblings).View));
-            siblings.Previous();
-            UIApplication.RunUntilDone();
-            siblings.Previous();
-            UIApplication.RunUntilDone();
-            Assert.Equal("Harbour bridge reopens after repairs", siblings.Title);
+            var screens = output.Split(new[] { "\n> " }, System.StringSplitOptions.None);
+            Assert.Contains("title=\"City rowing club wins regional final\"", screens[2]);
+            Assert.Contains("text=\"The men's eight took the title by half a length.\"", screens[2]);
+            Assert.Contains("text=\"Sports\"", screens[2]);
+            Assert.Contains("title=\"Library extends its opening hours\"", screens[3]);
+            Assert.Contains("text=\"From February the central library is open until nine on weekdays.\"", screens[3]);
+            Assert.Contains("title=\"City rowing club wins regional final\"", screens[4]);
+            Assert.Contains("title=\"Harbour bridge reopens after repairs\"", screens[5]);
         }
 
         [Fact]

@@ -7,6 +7,7 @@
 //   back              the top navigation controller pops, or the presented controller is dismissed
 //   draw X,Y X,Y ...  one stroke through the points (window coordinates) on the view under the first point
 //   pull              the list on the screen is pulled down to refresh (its refresh control fires)
+//   swipe left|right  the topmost view that pans is swiped: the finger moves left or right
 // Other stand-in folders add their device's events with Add.
 using System;
 using System.Collections.Generic;
@@ -26,6 +27,7 @@ namespace UIKit
 			{ "back", _ => Back () },
 			{ "draw", Draw },
 			{ "pull", _ => Pull () },
+			{ "swipe", Swipe },
 		};
 
 		/// <summary>Adds a command; its handler gets the rest of the line and answers null when done, else what went wrong.</summary>
@@ -208,6 +210,23 @@ namespace UIKit
 				return "Nothing here can be pulled to refresh.";
 			control.BeginRefreshing ();
 			control.SendActionForControlEvents (UIControlEvent.ValueChanged);
+			return null;
+		}
+
+		static string Swipe (string direction)
+		{
+			var dx = direction == "left" ? -120 : direction == "right" ? 120 : 0;
+			if (dx == 0)
+				return "swipe left|right";
+			var window = UIApplication.SharedApplication?.KeyWindow;
+			var pan = window == null ? null : Visible (window).Reverse ()
+				.SelectMany (v => v.GestureRecognizers?.OfType<UIPanGestureRecognizer> () ?? Enumerable.Empty<UIPanGestureRecognizer> ())
+				.FirstOrDefault (g => g.Enabled);
+			if (pan == null)
+				return "Nothing here can be swiped.";
+			pan.Reset ();
+			pan.SetTranslation (new CGPoint (dx, 0), pan.View);
+			pan.State = UIGestureRecognizerState.Ended;
 			return null;
 		}
 
