@@ -23,6 +23,11 @@ namespace Pelvedor
         /// </summary>
         internal const string DefaultPortalUrl = "https://www.portal.example/webservice.svc/";
 
+        /// <summary>
+        /// The mobile web service (SOAP); the setting PELVEDOR_MOBILE_URL points it elsewhere.
+        /// </summary>
+        internal const string DefaultMobileServiceUrl = "https://api.mobile-service.example/mobileWebservice.asmx";
+
         internal static bool _message;
 
         internal static bool Initializing { get; set; }
@@ -47,6 +52,11 @@ namespace Pelvedor
         internal static string PortalUrl
         {
             get { return System.Environment.GetEnvironmentVariable("PELVEDOR_PORTAL_URL") ?? DefaultPortalUrl; }
+        }
+
+        internal static string MobileServiceUrl
+        {
+            get { return System.Environment.GetEnvironmentVariable("PELVEDOR_MOBILE_URL") ?? DefaultMobileServiceUrl; }
         }
 
         /// <summary>

@@ -63,22 +63,21 @@ namespace Pelvedor.IxvoVo
 	
 		public MobileWebService() 
 		{
-            string url = "https://api.mobile-service.example/mobileWebservice.asmx";
+            string url = LaunchHelper.MobileServiceUrl;
 			if ((this.IsLocalFileSystemWebService(url) == true)) 
 			{
 				this.UseDefaultCredentials = true;
 			}
-			this.Enable (new Uri("https://api.mobile-service.example/mobileWebservice.asmx"));
+			this.Enable (new Uri(url));
 		}
 		
 		public MobileWebService(string url) 
 		{
-            url = "https://api.mobile-service.example/mobileWebservice.asmx";
 			if ((this.IsLocalFileSystemWebService(url) == true)) 
 			{
 				this.UseDefaultCredentials = true;
 			}
-			this.Enable (new Uri("https://api.mobile-service.example/mobileWebservice.asmx"));
+			this.Enable (new Uri(url));
 		}
 
 		private bool IsLocalFileSystemWebService(string url) 

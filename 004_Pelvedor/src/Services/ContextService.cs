@@ -165,11 +165,16 @@ namespace Pelvedor.Services
 			SecurityKey = Guid.NewGuid().ToString("N");
 		}
 
-		internal string ApplicationUsageUrl { get; set; }
+		string applicationUsageUrl, imageUrl, updateUrl;
 
-		internal string ImageUrl { get; set; }
+		/// <summary>
+		/// The usage, image and update servers: the portal until a deployment names its own.
+		/// </summary>
+		internal string ApplicationUsageUrl { get { return applicationUsageUrl ?? LaunchHelper.PortalUrl; } set { applicationUsageUrl = value; } }
 
-		internal string UpdateUrl { get; set; }
+		internal string ImageUrl { get { return imageUrl ?? LaunchHelper.PortalUrl; } set { imageUrl = value; } }
+
+		internal string UpdateUrl { get { return updateUrl ?? LaunchHelper.PortalUrl; } set { updateUrl = value; } }
 
 		internal bool UseAMPushNotifications { get; set; }
 

@@ -42,12 +42,13 @@ namespace Pelvedor.SollevanUsage
 	        Progress(perc, msg);
 	    }
 	
-		public UsageWebService() 
+		public UsageWebService() : this(Services.ContextService.Context.ApplicationUsageUrl)
 		{
 		}
 		
 		public UsageWebService(string url) 
 		{
+			this.Url = url;
 		}
 	
 		public event GetContentUpdateCompletedEventHandler GetContentUpdateCompleted;
