@@ -269,7 +269,7 @@ namespace Pelvedor
         /// An empty cache for a subclass that fills itself: no convertors, kept in the app's cache
         /// folder.
         /// </summary>
-        protected Cache() : this(default(TData), null, null, "default", CacheRequestQueue.CacheFolder)
+        internal Cache() : this(default(TData), null, null, "default", CacheRequestQueue.CacheFolder)
         {
             useMemoryCache = true;
         }

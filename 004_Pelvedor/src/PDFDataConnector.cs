@@ -1,8 +1,6 @@
+using System;
 using Foundation;
 using UIKit;
-using Pelvedor.Widget;
-using Pelvedor.Collection;
-using Pelvedor.Configurations;
 
 namespace Pelvedor
 {
@@ -20,6 +18,11 @@ namespace Pelvedor
 
 		public PDFDataConnector()
 		{
+		}
+
+		protected override IDataSource MakeDataSource(ApplicationItem properties)
+		{
+			return new WebcallDataSource(() => "PDFViewer", "PDFViewer", "PDFViewer_" + properties.Id + ".xml");
 		}
 	}
 }
