@@ -9,6 +9,8 @@ namespace Pelvedor
     {
         internal static UrlCache<string, string> cache;
 
+        readonly MRDataSource dataSource = new MRDataSource(cache);
+
         public MRDataConnector()
         {
             // Request keys are used unchanged as cache keys.
@@ -37,6 +39,15 @@ namespace Pelvedor
                     return url; 
                 }
             };
+        }
+
+        /// <summary>
+        /// The item's music comes from the address it names.
+        /// </summary>
+        protected override IDataSource MakeDataSource(ApplicationItem properties)
+        {
+            dataSource.Url = properties[Environment.WidgetPropertyNames.MuziekUrl];
+            return dataSource;
         }
     }
 }
