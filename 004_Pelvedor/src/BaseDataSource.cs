@@ -2,7 +2,7 @@ using System;
 
 namespace Pelvedor
 {
-	internal partial class BaseDataSource<TObject, TKey, TData> : IUrlDataUpdated<TKey>, INetworkRequest, IDataSource
+	internal partial class BaseDataSource<TObject, TKey, TData> : IUrlDataUpdated<TKey>, IDataRequest, IDataSource
 	{
 		internal delegate TKey CreateCacheKeyDelegate (NetworkRequest request);
 
@@ -10,7 +10,7 @@ namespace Pelvedor
 
 		private Func<NetworkRequest> createRequestDelegate;
 		private UrlCache<TKey, TData> cacheInstance;
-		private NetworkRequest request;
+		protected NetworkRequest request;
 		private DataSourceParseHandler parseHandler;
 		private CreateCacheKeyDelegate createCacheKeyDelegate;
 		private object dataObject;
@@ -186,7 +186,7 @@ namespace Pelvedor
 						if (!cacheInstance.Contains(key)) {
 							// Oops, data was not fetched correctly
 							string errorMessage = string.Format("Failed to load file: {0}", key);
-							Logger.Error(errorMessage);
+							Log.Error(errorMessage);
 							return;
 						}
 
@@ -221,7 +221,7 @@ namespace Pelvedor
 		/// from here and once when the queue finishes.
 		/// </summary>
 		protected virtual void GetDataErrorHandler (object ex) {
-			MessageService.ShowWarning (TheApp.Strings ("fetching_data_failed"));
+			UserMessage.ShowWarning (null, TheApp.Strings ("fetching_data_failed"));
 			this.DoUpdateCompleted ();
 		}
 
@@ -254,6 +254,46 @@ namespace Pelvedor
 			if (this.parserFailedDelegate != null) {
 				this.parserFailedDelegate (ex);
 			}
+		}
+
+		/// <summary>
+		/// Tells the listeners that the data held changed, as a finished update does.
+		/// </summary>
+		protected void OnDataUpdated () {
+			this.DoUpdateCompleted ();
+			LocalHandlerQueue.DispatchAll ();
+		}
+
+		/// <summary>
+		/// The data object of the last update that parsed, null before it.
+		/// </summary>
+		public object Result {
+			get { return this.dataObject; }
+		}
+
+		public bool IsUpdateRequired {
+			get { return this.dataObject == null; }
+		}
+
+		public bool IsSwitchingDataSource {
+			get { return false; }
+		}
+
+		/// <summary>
+		/// The request holds all it needs, so there are no parameters to bind.
+		/// </summary>
+		public void BindValues () { }
+
+		/// <summary>
+		/// The parse handler reads the data; there is nothing to map.
+		/// </summary>
+		public void MapValues () { }
+
+		/// <summary>
+		/// Where the request's answer is kept; null without a request.
+		/// </summary>
+		public string Filepath {
+			get { return this.request != null ? this.request.Filepath : null; }
 		}
 	}
 }

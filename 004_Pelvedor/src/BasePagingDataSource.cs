@@ -30,6 +30,14 @@ namespace Pelvedor
 
 		public event EventHandler HasMoreDataChanged;
 
+		/// <summary>
+		/// The request comes later (SetNewRequest); its answers are kept as text in a cache of
+		/// their own, under the request's address.
+		/// </summary>
+		protected BasePagingDataSource()
+			: base((NetworkRequest)null, new UrlCache<string, TData>(), r => r.Url)
+		{
+		}
 
 		public override void Update(bool forceRefresh = false)
 		{

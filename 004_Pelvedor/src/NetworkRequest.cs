@@ -85,5 +85,10 @@ namespace Pelvedor
 
             progressChanged?.Invoke(e, message);
         }
+
+        /// <summary>
+        /// What may be recorded of this request.
+        /// </summary>
+        public RequestTelemetry Telemetry { get; } = new RequestTelemetry();
     }
 }

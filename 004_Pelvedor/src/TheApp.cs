@@ -41,5 +41,22 @@ namespace Pelvedor
 		/// The installed application; null when none is installed.
 		/// </summary>
 		internal ApplicationInfo Info { get; }
+
+		/// <summary>
+		/// The settings of the application that the runtime reads; none are on without an
+		/// application.
+		/// </summary>
+		internal AppDetails Details ()
+		{
+			return new AppDetails (Info != null && Info.IsAnalyticsEnabled);
+		}
+
+		/// <summary>
+		/// The text of the key in the language of the device.
+		/// </summary>
+		internal static string Strings (string key)
+		{
+			return Foundation.NSBundle.MainBundle.LocalizedString (key, null, null);
+		}
 	}
 }

@@ -1000,5 +1000,18 @@ namespace Pelvedor.Services{
                 return result != 0 ? result : string.Compare(x.Caption, y.Caption, StringComparison.Ordinal);
             }
         }
+
+        readonly Dictionary<string, DateTime> updated = new Dictionary<string, DateTime>();
+
+        /// <summary>
+        /// Notes the time (UTC) at which the data of the address was fetched again.
+        /// </summary>
+        public void MarkAsUpdated(string url){
+            if (url == null)
+                return;
+            lock (updated){
+                updated[url] = DateTime.UtcNow;
+            }
+        }
     }
 }

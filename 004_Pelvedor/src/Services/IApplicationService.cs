@@ -51,5 +51,10 @@ namespace Pelvedor.Services
 		/// Rebuilds the application from the given data set; loaded is the application rebuilt.
 		/// </summary>
 		void LoadApplication(System.Data.DataSet structure, ApplicationInfo current, out ApplicationInfo loaded, ProgressCallback progress);
+
+		/// <summary>
+		/// Notes that the data of the address was fetched again now.
+		/// </summary>
+		void MarkAsUpdated(string url);
 	}
 }

@@ -7,5 +7,6 @@ namespace Pelvedor.Services
 	/// </summary>
 	internal interface IMixedRequestService
 	{
+		TData GetResponse<TData>(NetworkRequest request);
 	}
 }
