@@ -658,5 +658,10 @@ namespace Pelvedor
 		}
 
 		#endregion
+
+		/// <summary>
+		/// What the item holds besides its children, such as the data a data list shows.
+		/// </summary>
+		internal List<object> Content { get; } = new List<object>();
 	}
 }

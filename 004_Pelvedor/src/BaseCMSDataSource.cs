@@ -26,7 +26,7 @@ namespace Pelvedor
         {
             set
             {
-
+                base.DataObject = value;
             }
         }
         #endregion

@@ -208,5 +208,10 @@ namespace Pelvedor
             value = field != null ? System.Convert.ToString(field, System.Globalization.CultureInfo.InvariantCulture) : null;
             return value != null;
         }
+
+        /// <summary>
+        /// The contents of the entry, each with the contents it holds.
+        /// </summary>
+        internal List<CMSContent> Content { get; set; } = new List<CMSContent>();
     }
 }

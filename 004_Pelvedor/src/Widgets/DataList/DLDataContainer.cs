@@ -43,6 +43,10 @@ namespace Pelvedor.Widgets.DataList
 
 		public virtual object DataObject
 		{
+			get
+			{
+				return dataObject;
+			}
 			set
 			{
 				dataObject = value;
@@ -403,5 +407,10 @@ namespace Pelvedor.Widgets.DataList
 		{
 			get { return UnGroupedResult == null ? new List<CMSListContent>() : UnGroupedResult.ToList(); }
 		}
+
+		/// <summary>
+		/// The rows built from content templates: per row its columns, per column its cells.
+		/// </summary>
+		internal List<List<List<DLContent>>> Content { get; } = new List<List<List<DLContent>>>();
 	}
 }

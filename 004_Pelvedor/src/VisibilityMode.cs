@@ -1,0 +1,10 @@
+using System;
+
+namespace Pelvedor
+{
+	internal enum VisibilityMode
+	{
+		OnlyWithDataItem,
+		OnlyWithoutDataItem,
+	}
+}
