@@ -880,5 +880,13 @@ namespace Pelvedor
 
             iosNotificationService.HandleNotification(notification.UserInfo);
         }
+
+        /// <summary>
+        /// The application in front.
+        /// </summary>
+        internal static TheApp CurrentApplication
+        {
+            get { return TheApp.Current; }
+        }
     }
 }

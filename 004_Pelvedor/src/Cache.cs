@@ -64,9 +64,18 @@ namespace Pelvedor
         /// Writes only when the memory cache is on, and without taking the cache lock.
         /// </summary>
         public virtual TData this [TKey id] {
+            get {
+                TData item = default (TData);
+                bool found;
+                lock (cache) {
+                    found = useMemoryCache && cache.TryGetValue (id, out item);
+                }
+                return found && !IsExpired (id) ? item : DefaultValue;
+            }
             set {
                 if (useMemoryCache) {
                     cache [id] = value;
+                    Stored (id);
                 }
             }
         }
@@ -1231,6 +1240,49 @@ namespace Pelvedor
                 }
                 catch (Exception e) {
                     throw e;
+                }
+            }
+        }
+
+        int capacity;
+        TimeSpan lifetime;
+        readonly Dictionary<TKey, DateTime> stored = new Dictionary<TKey, DateTime> ();
+
+        /// <summary>
+        /// A memory cache of at most capacity entries, each kept for lifetime seconds.
+        /// </summary>
+        internal Cache (int capacity, int lifetime) : this ()
+        {
+            this.capacity = capacity;
+            this.lifetime = TimeSpan.FromSeconds (lifetime);
+        }
+
+        /// <summary>
+        /// Whether the entry has outlived the cache's lifetime; entries never expire without one.
+        /// </summary>
+        bool IsExpired (TKey id)
+        {
+            if (lifetime <= TimeSpan.Zero)
+                return false;
+            DateTime time;
+            lock (stored) {
+                return !stored.TryGetValue (id, out time) || DateTime.UtcNow - time >= lifetime;
+            }
+        }
+
+        /// <summary>
+        /// Notes when the entry was stored; beyond the capacity the oldest entry is dropped.
+        /// </summary>
+        void Stored (TKey id)
+        {
+            lock (stored) {
+                stored [id] = DateTime.UtcNow;
+                if (capacity <= 0 || stored.Count <= capacity)
+                    return;
+                var oldest = stored.OrderBy (s => s.Value).First ().Key;
+                stored.Remove (oldest);
+                lock (cache) {
+                    cache.Remove (oldest);
                 }
             }
         }

@@ -68,5 +68,21 @@ namespace Pelvedor
         }
 
         protected abstract T MakeDataSource(ApplicationItem properties);
+
+        /// <summary>
+        /// The data sources that match the query; null when the connector does not search.
+        /// </summary>
+        public virtual IEnumerable<T> Search(string query)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// The next data sources of the last search; null when there are none.
+        /// </summary>
+        public virtual IEnumerable<T> LoadMore()
+        {
+            return null;
+        }
     }
 }

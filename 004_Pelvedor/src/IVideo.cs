@@ -16,5 +16,10 @@ namespace Pelvedor
 		int Views { set; }
 
 		int Likes { set; }
+
+		/// <summary>
+		/// The video's id at its service.
+		/// </summary>
+		string ContentId { get; }
 	}
 }

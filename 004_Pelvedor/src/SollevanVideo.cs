@@ -177,5 +177,10 @@ namespace Pelvedor
 		}
 		
 		#endregion
+
+		/// <summary>
+		/// The video's id at its service.
+		/// </summary>
+		public string ContentId { get; set; }
 	}
 }

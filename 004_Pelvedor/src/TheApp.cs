@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Pelvedor.Services;
 
 namespace Pelvedor
@@ -57,6 +58,29 @@ namespace Pelvedor
 		internal static string Strings (string key)
 		{
 			return Foundation.NSBundle.MainBundle.LocalizedString (key, null, null);
+		}
+
+		/// <summary>
+		/// The outside services the application configures, from its settings named
+		/// "Type.Key" (e.g. "UStream.DevKey"); none without an application.
+		/// </summary>
+		internal IEnumerable<ExtraController> ExtraControllers {
+			get {
+				var controllers = new Dictionary<string, ExtraController> ();
+				if (Info == null || Info.Settings == null)
+					return controllers.Values;
+				foreach (var setting in Info.Settings) {
+					var dot = setting.Key.IndexOf ('.');
+					if (dot <= 0 || dot == setting.Key.Length - 1)
+						continue;
+					var type = setting.Key.Substring (0, dot);
+					ExtraController controller;
+					if (!controllers.TryGetValue (type, out controller))
+						controllers [type] = controller = new ExtraController { Type = type };
+					controller.Data.Add (new ExtraControllerValue { Key = setting.Key.Substring (dot + 1), Value = setting.Value });
+				}
+				return controllers.Values;
+			}
 		}
 	}
 }

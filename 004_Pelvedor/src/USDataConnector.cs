@@ -28,7 +28,7 @@ namespace Pelvedor
 			Console.WriteLine ("CACHE {0} for {1}", data == null ? "MISS" : "HIT", cacheKey);
 
 			if (data == null) {
-				var url = string.Concat ("http://api.ustream.tv/json/", method, "/", query, "?key=", this.DevKey, string.Concat (p));;
+				var url = string.Concat (ApiUrl, method, "/", query, "?key=", this.DevKey, string.Concat (p));;
 
 				Log.Debug (LogClass.Content, "Requesting ustream: " + method + "/" + query);
 				using (var wc = new USOAuthRequest ())
@@ -45,7 +45,7 @@ namespace Pelvedor
 			if (string.IsNullOrWhiteSpace (query))
 				return null;
 
-			var keyvalue = from c in App.CurrentApplication.ExtraControllers
+			var keyvalue = from c in AppDelegate.CurrentApplication.ExtraControllers
 						   where c.Type == "UStream"
 						   select c.Data;
 
@@ -108,10 +108,73 @@ namespace Pelvedor
 		{
 			return LoadMoreData ();     
 		}
+
+		/// <summary>
+		/// The address of the UStream API; the setting PELVEDOR_USTREAM_URL points it elsewhere.
+		/// </summary>
+		static string ApiUrl {
+			get { return System.Environment.GetEnvironmentVariable ("PELVEDOR_USTREAM_URL") ?? "http://api.ustream.tv/json/"; }
+		}
+
+		static USDataConnector ()
+		{
+			JsonDictionaryExtensions.Converters.Add (new USChannelConverter ());
+		}
+
+		string lastQuery;
+		int page;
+
+		/// <summary>
+		/// The first page of the videos that match the query.
+		/// </summary>
+		IEnumerable<IDataSource> SearchQuery (string query)
+		{
+			lastQuery = query;
+			page = 1;
+			return SearchVideos ();
+		}
+
+		/// <summary>
+		/// The next page of the last video search; null before a search.
+		/// </summary>
+		IEnumerable<IDataSource> LoadMoreData ()
+		{
+			if (lastQuery == null)
+				return null;
+			page++;
+			return SearchVideos ();
+		}
+
+		IEnumerable<IDataSource> SearchVideos ()
+		{
+			var data = Request ("search/video", lastQuery, new Dictionary<string, string> { { "page", page.ToString () } });
+			if (data == null) {
+				Log.Error (LogClass.Content, "UStream failed to retrieve data!");
+				return null;
+			}
+
+			var dic = new Dictionary<string, object> ();
+			dic.FromJson (data);
+
+			var videos = dic.GetObject<List<IDataSource>> ("results");
+			if (videos == null)
+				Log.Error (LogClass.Content, "UStream got invalid JSON");
+			return videos;
+		}
+
+		/// <summary>
+		/// The item's videos come from the web call of the connector's name; each item keeps its
+		/// own file.
+		/// </summary>
+		protected override IDataSource MakeDataSource (ApplicationItem properties)
+		{
+			return new WebcallDataSource (() => "VideoNew", "VideoNew", "VideoNew_" + properties.Id + ".xml");
+		}
 	}
 
 	class USRootObject<T>
 	{
+		[JsonProperty ("data")]
 		List<T> data;
 
 		internal List<T> Data {

@@ -8,6 +8,7 @@ namespace Pelvedor
 	[System.Diagnostics.DebuggerDisplay ("UStream ({id}):{Title}")]
 	class USVideo : IVideo
 	{
+		[JsonProperty ("id")]
 		long id;
 		string title;
 		string playerUrl;
@@ -70,6 +71,13 @@ namespace Pelvedor
 		public int DisLikes {
 			get { return dislikes; }
 			set { dislikes = value; }
+		}
+
+		/// <summary>
+		/// The video's (or channel's) id at UStream.
+		/// </summary>
+		public string ContentId {
+			get { return id.ToString (System.Globalization.CultureInfo.InvariantCulture); }
 		}
 	}
 }

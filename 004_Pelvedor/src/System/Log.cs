@@ -347,6 +347,19 @@ namespace System
         }
 
         /// <summary>
+        /// Logs the message under the part of the runtime it comes from.
+        /// </summary>
+        internal static void Debug(Pelvedor.LogClass logClass, string message)
+        {
+            Default.Save(Level.Debug, logClass + ": " + message, null);
+        }
+
+        internal static void Error(Pelvedor.LogClass logClass, string message)
+        {
+            Default.Save(Level.Error, logClass + ": " + message, null);
+        }
+
+        /// <summary>
         /// Logs the exception as an error raised in context.
         /// </summary>
         internal static void LogError(string context, Exception e)
