@@ -225,7 +225,11 @@ namespace Pelvedor
 			this.DoUpdateCompleted ();
 		}
 
-		protected virtual void UpdateFailedHandler (object ex, IDataRequest request) { }
+		protected virtual void UpdateFailedHandler (object ex, IDataRequest request) {
+			if (this.updateFDelegate != null) {
+				this.updateFDelegate (this, new DataSourceUpdateFailedEventArgs (ex, request));
+			}
+		}
 
 		protected virtual void DoUpdateCompleted () {
 			// Handlers run later through LocalHandlerQueue, not on the thread that finished the
