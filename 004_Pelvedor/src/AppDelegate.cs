@@ -894,5 +894,13 @@ namespace Pelvedor
                 return new LinkedList<UIViewController>(navigation != null ? navigation.ViewControllers : new UIViewController[0]);
             }
         }
+
+        /// <summary>
+        /// The application in front.
+        /// </summary>
+        internal static TheApp CurrentApplication
+        {
+            get { return TheApp.Current; }
+        }
     }
 }

@@ -664,5 +664,10 @@ namespace Pelvedor
 		/// </summary>
 		[XmlIgnore]
 		internal Widgets.DataList.DLDataContainer DataSource { get; set; }
+
+		/// <summary>
+		/// What the item holds besides its children, such as the data a data list shows.
+		/// </summary>
+		internal List<object> Content { get; } = new List<object>();
 	}
 }

@@ -247,5 +247,10 @@ namespace Pelvedor
                             yield return key;
             }
         }
+
+        /// <summary>
+        /// The contents of the entry, each with the contents it holds.
+        /// </summary>
+        internal List<CMSContent> Content { get; set; } = new List<CMSContent>();
     }
 }
