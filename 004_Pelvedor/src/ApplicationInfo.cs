@@ -379,16 +379,8 @@ namespace Pelvedor
 				{
 					var page = new PageItem { PageType = (string)pageElement.Attribute("type") == "Modal" ? PageType.Modal : PageType.Normal };
 					ReadItem(page, pageElement);
-					page.Children = new List<ApplicationItem>();
 					items.Add(page);
-					foreach (var itemElement in pageElement.Elements("item"))
-					{
-						var item = new ApplicationItem();
-						ReadItem(item, itemElement);
-						item.Parent = page;
-						page.Children.Add(item);
-						items.Add(item);
-					}
+					ReadChildren(page, pageElement, items);
 					loadedPages.Add(page);
 				}
 			}
@@ -405,6 +397,25 @@ namespace Pelvedor
 			settings = loadedSettings;
 			pages = loadedPages;
 			Items = items;
+		}
+
+		/// <summary>
+		/// The items of a page or item element, each with the items it holds (a folder's), into the
+		/// parent's children and the application's items.
+		/// </summary>
+		static void ReadChildren(ApplicationItem parent, System.Xml.Linq.XElement element, List<ApplicationItem> items)
+		{
+			parent.Children = new List<ApplicationItem>();
+			foreach (var itemElement in element.Elements("item"))
+			{
+				var item = new ApplicationItem();
+				ReadItem(item, itemElement);
+				item.Parent = parent;
+				parent.Children.Add(item);
+				items.Add(item);
+				if (itemElement.Elements("item").Any())
+					ReadChildren(item, itemElement, items);
+			}
 		}
 
 		static void ReadItem(ApplicationItem item, System.Xml.Linq.XElement element)

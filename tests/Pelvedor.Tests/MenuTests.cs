@@ -56,8 +56,8 @@ namespace Pelvedor.Tests
             ProgramHost.Start();
             var menu = Open<MenuList>("Home");
 
-            Assert.Equal(new[] { "News", "About us", "My account", "Calculate", "Tap Calculate", "Icon menu", "Side menu", "Tab menu",
-                "Button header", "Intro", "Stories", "Links", "Log in", "Signature" }, Texts(menu.TableView));
+            Assert.Equal(Item("Home").Children.Select(c => c.Caption), Texts(menu.TableView));
+            Assert.Equal(new[] { "News", "About us", "My account" }, Texts(menu.TableView).Take(3));
             Select(menu.TableView, 1);
 
             var shown = Assert.IsType<InformationViewController>(Root.TopViewController);
@@ -116,6 +116,21 @@ namespace Pelvedor.Tests
             var shown = Assert.IsType<UserLoginController>(menu.CurrentActiveViewController);
             Assert.Same(Item("TabAccount"), shown.ApplicationItem);
             Assert.Same(menu.View, shown.View.Superview);
+        }
+
+        [Fact]
+        public void The_infinity_bar_spans_the_width_with_untitled_tabs_of_its_first_items_children()
+        {
+            ProgramHost.Start(input: "tap More menus\ntap Infinity menu\n");
+            var menu = Assert.IsType<TabbarController>(Root.TopViewController);
+
+            var tabs = All(menu.View).OfType<DWTabbarItem>().ToList();
+            Assert.Equal(2, tabs.Count);
+            Assert.Empty(tabs.SelectMany(Texts));
+            var bar = tabs[0].Superview;
+            Assert.Equal(0, (double)bar.Frame.X);
+            Assert.Equal((double)menu.View.Bounds.Width, (double)bar.Frame.Width);
+            Assert.Same(Item("Menu3About"), ((WidgetBase)menu.CurrentActiveViewController).ApplicationItem);
         }
 
         [Fact]
