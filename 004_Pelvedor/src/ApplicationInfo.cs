@@ -1092,5 +1092,11 @@ namespace Pelvedor
 				}
 			}
 		}
+
+		/// <summary>
+		/// The controller that shows the application while it is open; null otherwise.
+		/// </summary>
+		[XmlIgnore]
+		internal UIKit.UIViewController Controller { get; set; }
 	}
 }

@@ -669,5 +669,12 @@ namespace Pelvedor
 		/// What the item holds besides its children, such as the data a data list shows.
 		/// </summary>
 		internal List<object> Content { get; } = new List<object>();
+
+		/// <summary>
+		/// Values set on the item by the code (templates, bindings, flags), beside the strings of
+		/// CustomProperties.
+		/// </summary>
+		[XmlIgnore]
+		internal Dictionary<string, object> Properties { get; set; } = new Dictionary<string, object>();
 	}
 }

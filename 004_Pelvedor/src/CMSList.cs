@@ -87,5 +87,10 @@ namespace Pelvedor
 		/// Whether the list's rows can go into the cart.
 		/// </summary>
 		internal bool HasCheckout { get; set; }
+
+		/// <summary>
+		/// The row whose contents the list's rows are shown with; null when the list gives none.
+		/// </summary>
+		internal CMSListContent Template { get; set; }
 	}
 }

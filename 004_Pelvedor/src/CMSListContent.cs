@@ -252,5 +252,10 @@ namespace Pelvedor
         /// The contents of the entry, each with the contents it holds.
         /// </summary>
         internal List<CMSContent> Content { get; set; } = new List<CMSContent>();
+
+        /// <summary>
+        /// The rows this row refers to.
+        /// </summary>
+        internal References References { get; } = new References();
     }
 }

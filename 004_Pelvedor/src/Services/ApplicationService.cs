@@ -1013,5 +1013,10 @@ namespace Pelvedor.Services{
                 updated[url] = DateTime.UtcNow;
             }
         }
+
+        public IEnumerable<T> GetApplications<T>() where T : ApplicationInfo
+        {
+            return InstalledApplications.Values.OfType<T>().ToList();
+        }
     }
 }

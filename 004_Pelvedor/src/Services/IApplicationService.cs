@@ -56,5 +56,10 @@ namespace Pelvedor.Services
 		/// Notes that the data of the address was fetched again now.
 		/// </summary>
 		void MarkAsUpdated(string url);
+
+		/// <summary>
+		/// The installed applications of the given kind.
+		/// </summary>
+		IEnumerable<T> GetApplications<T>() where T : ApplicationInfo;
 	}
 }

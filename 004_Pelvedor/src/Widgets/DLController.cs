@@ -1001,7 +1001,7 @@ namespace Pelvedor.Widgets
 
         private void CreateListControl()
         {
-            var listView = new DLListControl(this.Settings);
+            var listView = dlList;
 			listView.SetNavigationController(this.NavigationController);
 			activeViews.Add(listView);
             views.Add(listView.Model);
@@ -1360,6 +1360,17 @@ namespace Pelvedor.Widgets
         internal static Uri GetUri(Uri baseUri, string path)
         {
             return new Uri(baseUri, path ?? String.Empty);
+        }
+
+        DLListControl listControl;
+
+        /// <summary>
+        /// The list control of the data list, made on first use (the controls are set up before
+        /// the list view is added).
+        /// </summary>
+        protected DLListControl dlList
+        {
+            get { return listControl ?? (listControl = new DLListControl(this.Settings)); }
         }
     }
 }

@@ -583,5 +583,23 @@ namespace Pelvedor.Widgets.DataList {
 			}
 		}
 		#endregion
+
+		/// <summary>
+		/// Whether a row's first action button stays shown instead of appearing on a swipe.
+		/// </summary>
+		internal bool KeepFirstActionButtonVisible { get; set; }
+
+		/// <summary>
+		/// Whether the list bounces when dragged past its ends, even when its rows fit.
+		/// </summary>
+		internal bool AlwaysBounceVertical {
+			get { return TableView.AlwaysBounceVertical; }
+			set { TableView.AlwaysBounceVertical = value; }
+		}
+
+		/// <summary>
+		/// Whether the list shows the rows of a CMS list.
+		/// </summary>
+		internal bool Cms { get; set; }
 	}
 }

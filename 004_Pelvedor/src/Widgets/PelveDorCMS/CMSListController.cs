@@ -5,7 +5,6 @@ using Pelvedor.DataModel;
 using ObjCRuntime;
 using UIKit;
 using Foundation;
-using Pelvedor.Widgets.Checkout;
 
 namespace Pelvedor.Widgets.PelveDorCMS
 {
@@ -81,7 +80,7 @@ namespace Pelvedor.Widgets.PelveDorCMS
             var topApplication = ApplicationTypeProvider.GetApp().GetApplications<ApplicationInfo>().FirstOrDefault(app => app.Controller is Pelvedor.Widgets.FlexProduct.FlexProductController);
             // The indexer throws if the key is missing; a value of another type becomes null and
             // skips the setup.
-            var targetApplicationItem = topApplication.ApplicationItem.Properties["TargetApplicationItem"] as ApplicationItem;
+            var targetApplicationItem = topApplication.VisualRoot.Properties["TargetApplicationItem"] as ApplicationItem;
 
             if (targetApplicationItem != null)
             {
@@ -94,9 +93,9 @@ namespace Pelvedor.Widgets.PelveDorCMS
                 featuredAlbums.References.AddRange(targetApplicationItem.Properties["Products"] as References);
 
                 itemList.Template = new CMSListContent();
-                itemList.Template.Content.Add(new Content("Universal", "ApplicationItem", new ApplicationItem { ApplicationItemType = ApplicationItemType.WidgetType, ApplicationID = WidgetIDs.Pelvedor.AlbumWidget, Properties = { { "IsFeatued", true } } }));
+                itemList.Template.Content.Add(new Content("Universal", "ApplicationItem", new ApplicationItem { Type = ApplicationItemType.WidgetType, Widget = WidgetIDs.Pelvedor.AlbumWidget, Properties = { { "IsFeatued", true } } }));
 
-                itemList.ListContent.Add(featuredAlbums);
+                itemList.Add(featuredAlbums);
             }
 		}
 
@@ -106,8 +105,8 @@ namespace Pelvedor.Widgets.PelveDorCMS
 			detailTemplate.Content.Add(new Content("Universal", "OpenUrlInApp", false));
 			detailTemplate.Content.Add(new Content("Universal", "ApplicationItem", new ApplicationItem
 			{
-				ApplicationItemType = ApplicationItemType.WidgetType,
-				ApplicationID = WidgetIDs.WebKit.WebkitView,
+				Type = ApplicationItemType.WidgetType,
+				Widget = WidgetIDs.WebKit.WebkitView,
 				Name = WidgetIDs.WebKit.WebkitView,
 				Properties = new Dictionary<string, object>
 				{
@@ -124,8 +123,8 @@ namespace Pelvedor.Widgets.PelveDorCMS
 			var detailTemplate = new CMSListContent();
 			detailTemplate.Content.Add(new Content("Universal", "ApplicationItem", new ApplicationItem
 			{
-				ApplicationItemType = ApplicationItemType.WidgetType,
-				ApplicationID = WidgetIDs.Pelvedor.ArtistPageWidget,
+				Type = ApplicationItemType.WidgetType,
+				Widget = WidgetIDs.Pelvedor.ArtistPageWidget,
 			}));
 
 			// A caller-given ApplicationItem stored under DetailTemplate is given the
@@ -133,7 +132,7 @@ namespace Pelvedor.Widgets.PelveDorCMS
 			// before the key is overwritten with the combined template.
 			if(applicationItem.Properties.ContainsKey(CMSListController.DetailItemTemplate) && applicationItem.Properties[CMSListController.DetailItemTemplate] is ApplicationItem)
 			{
-				((ApplicationItem)applicationItem.Properties[CMSListController.DetailItemTemplate]).Properties[DLController.ItemViewTemplateID] = "DefaultIphone";
+				((ApplicationItem)applicationItem.Properties[CMSListController.DetailItemTemplate]).Properties[DLController.ItemTemplateProperty] = "DefaultIphone";
 				detailTemplate.Content.Add(new Content("Universal", "ApplicationItem",(ApplicationItem)applicationItem.Properties[CMSListController.DetailItemTemplate]));
 			}
 
@@ -147,11 +146,11 @@ namespace Pelvedor.Widgets.PelveDorCMS
 			var detailTemplate = new CMSListContent();
 			detailTemplate.Content.Add(new Content("Universal", "ApplicationItem", new ApplicationItem
 			{ 
-				ApplicationItemType = ApplicationItemType.WidgetType,
-				ApplicationID = WidgetIDs.Widget.EventWidget,
+				Type = ApplicationItemType.WidgetType,
+				Widget = WidgetIDs.Widget.EventWidget,
 			}));
 
-			var directionsApp = new ApplicationItem() { ApplicationItemType = ApplicationItemType.URLScheme };
+			var directionsApp = new ApplicationItem() { Type = ApplicationItemType.URLScheme };
 
 			// The two URL templates are joined with '|', Google Maps first and then Apple Maps;
 			// each takes {0} and {1} as start and destination address.
@@ -181,8 +180,8 @@ namespace Pelvedor.Widgets.PelveDorCMS
 			var detailTemplate = new CMSListContent();
 			detailTemplate.Content.Add(new Content("Universal", "ApplicationItem", new ApplicationItem
 			{
-				ApplicationItemType = ApplicationItemType.URLScheme,
-				ApplicationID = "AM_URLSCHEME_V2",
+				Type = ApplicationItemType.URLScheme,
+				Widget = "AM_URLSCHEME_V2",
                 Properties = new Dictionary<string, object>
                 {
 					{ URLSchemeWidget.UrlProperty, new Binding("Content.Universal.URL")}
@@ -197,8 +196,8 @@ namespace Pelvedor.Widgets.PelveDorCMS
 			var detailTemplate = new CMSListContent();
 			detailTemplate.Content.Add(new Content("Universal", "ApplicationItem", new ApplicationItem
 			{
-				ApplicationItemType = ApplicationItemType.WidgetType,
-				ApplicationID = WidgetIDs.Pelvedor.PdfViewWidget
+				Type = ApplicationItemType.WidgetType,
+				Widget = WidgetIDs.Pelvedor.PdfViewWidget
 			}));
 
 			applicationItem.Properties [CMSListController.DetailItemTemplate] = detailTemplate;
