@@ -350,6 +350,20 @@ namespace Pelvedor
 				UserMessage.ShowWarning(@"Pelvedor", @"The page '" + caption + @"' cannot be shown: widget '" + widget + @"' is unknown.");
 				return null;
 			}
+			// A widget's static PreInitializeWidget sets up the item (templates, defaults) before
+			// its screen is made.
+			var preInitialize = type.GetMethod(@"PreInitializeWidget", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy, null, new[] { typeof(ApplicationItem) }, null);
+			if (preInitialize != null)
+			{
+				try
+				{
+					preInitialize.Invoke(null, new object[] { this });
+				}
+				catch (TargetInvocationException ex)
+				{
+					Debug.Error("PreInitializeWidget of {0} for item '{1}' failed: {2}", type.Name, caption, ex.InnerException);
+				}
+			}
 			UIKit.UIViewController controller;
 			try
 			{

@@ -202,5 +202,83 @@ namespace Pelvedor.Widgets.PelveDorCMS
 
 			applicationItem.Properties [CMSListController.DetailItemTemplate] = detailTemplate;
 		}
+
+		/// <summary>
+		/// A row opens the item of the list's detail template (set up by PreInitializeWidget for
+		/// the list's kind), with the row's values in its bindings; an item of the URLScheme type
+		/// opens its URL. Without such a template, or when its widget is not available here, the
+		/// row opens its own fields.
+		/// </summary>
+		protected override void HandleItemSelected(CMSListContent selectedItem, ArgumentStore arguments, bool animated)
+		{
+			object value;
+			var template = Item.Properties.TryGetValue(CMSListController.DetailItemTemplate, out value) ? value as CMSListContent : null;
+			var detail = template == null || selectedItem == null ? null : template.Content.OfType<Content>()
+				.Where(content => content.Key == "ApplicationItem").Select(content => content.Value).OfType<ApplicationItem>().FirstOrDefault();
+			if (detail == null)
+			{
+				base.HandleItemSelected(selectedItem, arguments, animated);
+				return;
+			}
+
+			var item = new ApplicationItem(Guid.NewGuid(), selectedItem.Name, Item.Id)
+			{
+				Name = detail.Name ?? selectedItem.Name,
+				Type = detail.Type,
+				Widget = detail.Widget,
+				Visible = true,
+				Parent = Item,
+				DataObject = selectedItem,
+			};
+			item.SetStyle(Item.Style);
+			item.DataSource = new Pelvedor.Widgets.DataList.DLDataContainer(null, item) { DataObject = new CMSList { selectedItem } };
+			foreach (var property in detail.Properties)
+			{
+				var binding = property.Value as Binding;
+				var bound = binding != null ? binding.GetValue(selectedItem) : property.Value;
+				item.Properties[property.Key] = bound;
+				if (bound is string)
+					item.SetProperty(property.Key, bound);
+			}
+
+			if (item.Type == ApplicationItemType.URLScheme)
+			{
+				OpenUrl(item);
+				return;
+			}
+			if (item.ControllerType == null)
+			{
+				base.HandleItemSelected(selectedItem, arguments, animated);
+				return;
+			}
+
+			arguments[WidgetBase.CurrentItemArgument] = selectedItem;
+			item.Arguments = new Dictionary<string, object>();
+			foreach (var argument in arguments)
+			{
+				item.Arguments[argument.Key] = argument.Value;
+			}
+			ShowChild(item, animated);
+		}
+
+		/// <summary>
+		/// Opens the item's URL; with a URL template ('|' between the choices, {0} the start and
+		/// {1} the URL) the first choice an app can open.
+		/// </summary>
+		static void OpenUrl(ApplicationItem item)
+		{
+			var url = item[URLSchemeWidget.UrlProperty];
+			if (string.IsNullOrEmpty(url))
+				return;
+			var urlTemplate = item[URLSchemeWidget.UrlTemplateProperty];
+			var choices = string.IsNullOrEmpty(urlTemplate)
+				? new[] { url }
+				: urlTemplate.Split('|').Select(choice => string.Format(choice, string.Empty, Uri.EscapeDataString(url))).ToArray();
+			var application = UIApplication.SharedApplication;
+			var target = choices.Select(NSUrl.FromString).FirstOrDefault(choice => choice != null && application.CanOpenUrl(choice))
+				?? NSUrl.FromString(choices.Last());
+			if (target == null || !application.OpenUrl(target))
+				UserMessage.ShowWarning(@"Pelvedor", @"'" + url + @"' cannot be opened.");
+		}
     }
 }
