@@ -350,6 +350,20 @@ namespace Pelvedor
 				UserMessage.ShowWarning(@"Pelvedor", @"The page '" + caption + @"' cannot be shown: widget '" + widget + @"' is unknown.");
 				return null;
 			}
+			// A widget's static PreInitializeWidget sets up the item (templates, defaults) before
+			// its screen is made.
+			var preInitialize = type.GetMethod(@"PreInitializeWidget", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy, null, new[] { typeof(ApplicationItem) }, null);
+			if (preInitialize != null)
+			{
+				try
+				{
+					preInitialize.Invoke(null, new object[] { this });
+				}
+				catch (TargetInvocationException ex)
+				{
+					Debug.Error("PreInitializeWidget of {0} for item '{1}' failed: {2}", type.Name, caption, ex.InnerException);
+				}
+			}
 			UIKit.UIViewController controller;
 			try
 			{
@@ -669,5 +683,12 @@ namespace Pelvedor
 		/// What the item holds besides its children, such as the data a data list shows.
 		/// </summary>
 		internal List<object> Content { get; } = new List<object>();
+
+		/// <summary>
+		/// Values set on the item by the code (templates, bindings, flags), beside the strings of
+		/// CustomProperties.
+		/// </summary>
+		[XmlIgnore]
+		internal Dictionary<string, object> Properties { get; set; } = new Dictionary<string, object>();
 	}
 }

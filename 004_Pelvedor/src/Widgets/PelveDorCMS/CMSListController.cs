@@ -5,7 +5,6 @@ using Pelvedor.DataModel;
 using ObjCRuntime;
 using UIKit;
 using Foundation;
-using Pelvedor.Widgets.Checkout;
 
 namespace Pelvedor.Widgets.PelveDorCMS
 {
@@ -81,7 +80,7 @@ namespace Pelvedor.Widgets.PelveDorCMS
             var topApplication = ApplicationTypeProvider.GetApp().GetApplications<ApplicationInfo>().FirstOrDefault(app => app.Controller is Pelvedor.Widgets.FlexProduct.FlexProductController);
             // The indexer throws if the key is missing; a value of another type becomes null and
             // skips the setup.
-            var targetApplicationItem = topApplication.ApplicationItem.Properties["TargetApplicationItem"] as ApplicationItem;
+            var targetApplicationItem = topApplication.VisualRoot.Properties["TargetApplicationItem"] as ApplicationItem;
 
             if (targetApplicationItem != null)
             {
@@ -94,9 +93,9 @@ namespace Pelvedor.Widgets.PelveDorCMS
                 featuredAlbums.References.AddRange(targetApplicationItem.Properties["Products"] as References);
 
                 itemList.Template = new CMSListContent();
-                itemList.Template.Content.Add(new Content("Universal", "ApplicationItem", new ApplicationItem { ApplicationItemType = ApplicationItemType.WidgetType, ApplicationID = WidgetIDs.Pelvedor.AlbumWidget, Properties = { { "IsFeatued", true } } }));
+                itemList.Template.Content.Add(new Content("Universal", "ApplicationItem", new ApplicationItem { Type = ApplicationItemType.WidgetType, Widget = WidgetIDs.Pelvedor.AlbumWidget, Properties = { { "IsFeatued", true } } }));
 
-                itemList.ListContent.Add(featuredAlbums);
+                itemList.Add(featuredAlbums);
             }
 		}
 
@@ -106,8 +105,8 @@ namespace Pelvedor.Widgets.PelveDorCMS
 			detailTemplate.Content.Add(new Content("Universal", "OpenUrlInApp", false));
 			detailTemplate.Content.Add(new Content("Universal", "ApplicationItem", new ApplicationItem
 			{
-				ApplicationItemType = ApplicationItemType.WidgetType,
-				ApplicationID = WidgetIDs.WebKit.WebkitView,
+				Type = ApplicationItemType.WidgetType,
+				Widget = WidgetIDs.WebKit.WebkitView,
 				Name = WidgetIDs.WebKit.WebkitView,
 				Properties = new Dictionary<string, object>
 				{
@@ -124,8 +123,8 @@ namespace Pelvedor.Widgets.PelveDorCMS
 			var detailTemplate = new CMSListContent();
 			detailTemplate.Content.Add(new Content("Universal", "ApplicationItem", new ApplicationItem
 			{
-				ApplicationItemType = ApplicationItemType.WidgetType,
-				ApplicationID = WidgetIDs.Pelvedor.ArtistPageWidget,
+				Type = ApplicationItemType.WidgetType,
+				Widget = WidgetIDs.Pelvedor.ArtistPageWidget,
 			}));
 
 			// A caller-given ApplicationItem stored under DetailTemplate is given the
@@ -133,7 +132,7 @@ namespace Pelvedor.Widgets.PelveDorCMS
 			// before the key is overwritten with the combined template.
 			if(applicationItem.Properties.ContainsKey(CMSListController.DetailItemTemplate) && applicationItem.Properties[CMSListController.DetailItemTemplate] is ApplicationItem)
 			{
-				((ApplicationItem)applicationItem.Properties[CMSListController.DetailItemTemplate]).Properties[DLController.ItemViewTemplateID] = "DefaultIphone";
+				((ApplicationItem)applicationItem.Properties[CMSListController.DetailItemTemplate]).Properties[DLController.ItemTemplateProperty] = "DefaultIphone";
 				detailTemplate.Content.Add(new Content("Universal", "ApplicationItem",(ApplicationItem)applicationItem.Properties[CMSListController.DetailItemTemplate]));
 			}
 
@@ -147,11 +146,11 @@ namespace Pelvedor.Widgets.PelveDorCMS
 			var detailTemplate = new CMSListContent();
 			detailTemplate.Content.Add(new Content("Universal", "ApplicationItem", new ApplicationItem
 			{ 
-				ApplicationItemType = ApplicationItemType.WidgetType,
-				ApplicationID = WidgetIDs.Widget.EventWidget,
+				Type = ApplicationItemType.WidgetType,
+				Widget = WidgetIDs.Widget.EventWidget,
 			}));
 
-			var directionsApp = new ApplicationItem() { ApplicationItemType = ApplicationItemType.URLScheme };
+			var directionsApp = new ApplicationItem() { Type = ApplicationItemType.URLScheme };
 
 			// The two URL templates are joined with '|', Google Maps first and then Apple Maps;
 			// each takes {0} and {1} as start and destination address.
@@ -181,8 +180,8 @@ namespace Pelvedor.Widgets.PelveDorCMS
 			var detailTemplate = new CMSListContent();
 			detailTemplate.Content.Add(new Content("Universal", "ApplicationItem", new ApplicationItem
 			{
-				ApplicationItemType = ApplicationItemType.URLScheme,
-				ApplicationID = "AM_URLSCHEME_V2",
+				Type = ApplicationItemType.URLScheme,
+				Widget = "AM_URLSCHEME_V2",
                 Properties = new Dictionary<string, object>
                 {
 					{ URLSchemeWidget.UrlProperty, new Binding("Content.Universal.URL")}
@@ -197,11 +196,89 @@ namespace Pelvedor.Widgets.PelveDorCMS
 			var detailTemplate = new CMSListContent();
 			detailTemplate.Content.Add(new Content("Universal", "ApplicationItem", new ApplicationItem
 			{
-				ApplicationItemType = ApplicationItemType.WidgetType,
-				ApplicationID = WidgetIDs.Pelvedor.PdfViewWidget
+				Type = ApplicationItemType.WidgetType,
+				Widget = WidgetIDs.Pelvedor.PdfViewWidget
 			}));
 
 			applicationItem.Properties [CMSListController.DetailItemTemplate] = detailTemplate;
+		}
+
+		/// <summary>
+		/// A row opens the item of the list's detail template (set up by PreInitializeWidget for
+		/// the list's kind), with the row's values in its bindings; an item of the URLScheme type
+		/// opens its URL. Without such a template, or when its widget is not available here, the
+		/// row opens its own fields.
+		/// </summary>
+		protected override void HandleItemSelected(CMSListContent selectedItem, ArgumentStore arguments, bool animated)
+		{
+			object value;
+			var template = Item.Properties.TryGetValue(CMSListController.DetailItemTemplate, out value) ? value as CMSListContent : null;
+			var detail = template == null || selectedItem == null ? null : template.Content.OfType<Content>()
+				.Where(content => content.Key == "ApplicationItem").Select(content => content.Value).OfType<ApplicationItem>().FirstOrDefault();
+			if (detail == null)
+			{
+				base.HandleItemSelected(selectedItem, arguments, animated);
+				return;
+			}
+
+			var item = new ApplicationItem(Guid.NewGuid(), selectedItem.Name, Item.Id)
+			{
+				Name = detail.Name ?? selectedItem.Name,
+				Type = detail.Type,
+				Widget = detail.Widget,
+				Visible = true,
+				Parent = Item,
+				DataObject = selectedItem,
+			};
+			item.SetStyle(Item.Style);
+			item.DataSource = new Pelvedor.Widgets.DataList.DLDataContainer(null, item) { DataObject = new CMSList { selectedItem } };
+			foreach (var property in detail.Properties)
+			{
+				var binding = property.Value as Binding;
+				var bound = binding != null ? binding.GetValue(selectedItem) : property.Value;
+				item.Properties[property.Key] = bound;
+				if (bound is string)
+					item.SetProperty(property.Key, bound);
+			}
+
+			if (item.Type == ApplicationItemType.URLScheme)
+			{
+				OpenUrl(item);
+				return;
+			}
+			if (item.ControllerType == null)
+			{
+				base.HandleItemSelected(selectedItem, arguments, animated);
+				return;
+			}
+
+			arguments[WidgetBase.CurrentItemArgument] = selectedItem;
+			item.Arguments = new Dictionary<string, object>();
+			foreach (var argument in arguments)
+			{
+				item.Arguments[argument.Key] = argument.Value;
+			}
+			ShowChild(item, animated);
+		}
+
+		/// <summary>
+		/// Opens the item's URL; with a URL template ('|' between the choices, {0} the start and
+		/// {1} the URL) the first choice an app can open.
+		/// </summary>
+		static void OpenUrl(ApplicationItem item)
+		{
+			var url = item[URLSchemeWidget.UrlProperty];
+			if (string.IsNullOrEmpty(url))
+				return;
+			var urlTemplate = item[URLSchemeWidget.UrlTemplateProperty];
+			var choices = string.IsNullOrEmpty(urlTemplate)
+				? new[] { url }
+				: urlTemplate.Split('|').Select(choice => string.Format(choice, string.Empty, Uri.EscapeDataString(url))).ToArray();
+			var application = UIApplication.SharedApplication;
+			var target = choices.Select(NSUrl.FromString).FirstOrDefault(choice => choice != null && application.CanOpenUrl(choice))
+				?? NSUrl.FromString(choices.Last());
+			if (target == null || !application.OpenUrl(target))
+				UserMessage.ShowWarning(@"Pelvedor", @"'" + url + @"' cannot be opened.");
 		}
     }
 }
