@@ -117,5 +117,13 @@ namespace Pelvedor.Servers
         {
             return Uri.UnescapeDataString(text.Replace('+', ' '));
         }
+
+        /// <summary>
+        /// The request header of the name, or null.
+        /// </summary>
+        public string Header(string name)
+        {
+            return context.Request.Headers[name];
+        }
     }
 }
