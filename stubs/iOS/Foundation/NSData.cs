@@ -74,6 +74,6 @@ namespace Foundation
 			}
 		}
 
-		public override string ToString () => "<" + BitConverter.ToString (bytes).Replace ("-", "").ToLowerInvariant () + ">";
+		public override string ToString () => Encoding.UTF8.GetString (bytes);
 	}
 }

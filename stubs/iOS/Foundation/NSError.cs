@@ -1,5 +1,6 @@
 // Stand-in of the iOS SDK: an error with domain, code and description.
 using System;
+using System.Linq;
 
 namespace Foundation
 {
@@ -38,6 +39,12 @@ namespace Foundation
 
 		public override string Description => LocalizedDescription;
 		public override string ToString () => LocalizedDescription;
+
+		public string LocalizedRecoverySuggestion => UserInfo? ["NSLocalizedRecoverySuggestion"]?.ToString ();
+		public string [] LocalizedRecoveryOptions => RecoveryOptions (UserInfo? ["NSLocalizedRecoveryOptions"] as NSArray);
+
+		static string [] RecoveryOptions (NSArray options) =>
+			options == null ? null : Enumerable.Range (0, (int) options.Count).Select (i => options.GetItem<NSObject> ((nuint) i).ToString ()).ToArray ();
 	}
 
 	public class NSErrorException : Exception
