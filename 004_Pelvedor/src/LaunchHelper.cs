@@ -71,5 +71,16 @@ namespace Pelvedor
                 throw new InvalidOperationException("The application settings have no AppInternalId.");
             AppInternalId = internalId;
         }
+
+        /// <summary>
+        /// The Twitter API's host (app-only token, search, timelines, follows and favourites); the
+        /// setting PELVEDOR_TWITTER_URL points it elsewhere, e.g. at this machine.
+        /// </summary>
+        internal const string DefaultTwitterUrl = "https://api.twitter.com";
+
+        internal static string TwitterUrl
+        {
+            get { return System.Environment.GetEnvironmentVariable("PELVEDOR_TWITTER_URL") ?? DefaultTwitterUrl; }
+        }
     }
 }

@@ -130,7 +130,7 @@ namespace Pelvedor
 		/// </summary>
 		void SetupUserAuthorizedNetworkRequest ()
 		{
-			string requestBearer = "https://api.twitter.com/oauth2/token";
+			string requestBearer = LaunchHelper.TwitterUrl + "/oauth2/token";
 			string body = "grant_type=client_credentials";
 			System.Collections.Generic.List<String> bodyList = new System.Collections.Generic.List<string> ();
 

@@ -257,7 +257,7 @@ namespace Pelvedor
 
         private void SetupUserAuthorizedNetworkRequest()
         {
-		              string url = "https://api.twitter.com/1.1/search/tweets.json?q=" 
+		              string url = LaunchHelper.TwitterUrl + "/1.1/search/tweets.json?q=" 
 			+ Uri.EscapeDataString(SearchPhrase);
             // A page size of zero falls back to 20 results, for example "&count=20"; any other
             // value is passed through unchanged.
@@ -435,7 +435,7 @@ namespace Pelvedor
                             // The URL is rebuilt from hashlist.search_metadata each pass, but only
                             // the statuses of each page are merged into hashlist, so the metadata
                             // read here is the one from the first page.
-                            text = func.Invoke("https://api.twitter.com" +
+                            text = func.Invoke(LaunchHelper.TwitterUrl +
 											   hashlist.search_metadata
 															.next_results, true);
 

@@ -358,7 +358,7 @@ namespace Pelvedor
 			var ids = new System.Collections.Generic.List<string> ();
 			string id = Tweet.id_str;
 			ids.Add (id);
-			string url = "https://api.twitter.com/1.1/favorites/";
+			string url = LaunchHelper.TwitterUrl + "/1.1/favorites/";
 			url += (IsAlreadyFavorited == true ? "destroy.json" : "create.json");
 			TwitterDataController.SharedController.PostToUrl (url, ids, onComplete);
 		}

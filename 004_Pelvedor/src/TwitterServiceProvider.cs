@@ -135,11 +135,11 @@ namespace Pelvedor
 		internal static readonly string ACCESS_TOKEN_SECRET = "YOUR_ACCESS_TOKEN_SECRET";
 		internal static readonly string CALLBACK_URL = "http://callback.example";
 
-		internal static readonly string REQUESTTOKENURL = "https://api.twitter.com/oauth/request_token";
-		internal static readonly string USERAUTHORIZATIONURL = "https://api.twitter.com/oauth/authorize";
-		internal static readonly string ACCESSTOKENURL = "https://api.twitter.com/oauth/access_token";
+		internal static readonly string REQUESTTOKENURL = LaunchHelper.TwitterUrl + "/oauth/request_token";
+		internal static readonly string USERAUTHORIZATIONURL = LaunchHelper.TwitterUrl + "/oauth/authorize";
+		internal static readonly string ACCESSTOKENURL = LaunchHelper.TwitterUrl + "/oauth/access_token";
 
-		internal static readonly string TWITTER_BASE_API = "https://api.twitter.com/1.1/";
+		internal static readonly string TWITTER_BASE_API = LaunchHelper.TwitterUrl + "/1.1/";
 		internal static readonly string TWITTER_SETTINGS_STRING = "account/settings.json";
 		internal static readonly string TWITTER_TIMELINE_URL = TWITTER_BASE_API + "statuses/home_timeline.json";
 		internal static readonly string TWITTER_FRIENDS_URL = TWITTER_BASE_API + "friends/ids.json";

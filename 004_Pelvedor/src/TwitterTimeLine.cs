@@ -121,7 +121,7 @@ namespace Pelvedor
 				} else {
 
 
-                    String tmp = "https://api.twitter.com/1.1/friendships/" + (follow ? "create" : "destroy") + ".json";
+                    String tmp = LaunchHelper.TwitterUrl + "/1.1/friendships/" + (follow ? "create" : "destroy") + ".json";
                     NSDictionary parameters = new NSDictionary("follow", true, "screen_name", screenName);
                     var request = new Twitter.TWRequest (NSUrl.FromString (tmp), parameters, Twitter.TWRequestMethod.Post);
 					request.Account = account;
@@ -171,7 +171,7 @@ namespace Pelvedor
 					onResult (false);
 				} else {
                     NSDictionary parameters;
-						String tmp = "https://api.twitter.com/1.1/friendships/show.json";
+						String tmp = LaunchHelper.TwitterUrl + "/1.1/friendships/show.json";
                         parameters = new NSDictionary("target_screen_name", screenName);
 
 					var request = new Twitter.TWRequest (NSUrl.FromString (tmp), parameters, Twitter.TWRequestMethod.Get);
