@@ -196,5 +196,20 @@ namespace Pelvedor.DataModel {
             // Levels that are not listed, including undefined values, are reported as "None".
             return "None";
         }
+
+        /// <summary>
+        /// The e-mail address (EmailAddress) under the name the registration uses.
+        /// </summary>
+        public string Email {
+            get { return emailAddress; }
+            set {
+                emailAddress = value;
+            }
+        }
+
+        /// <summary>
+        /// The password a new user chose at registration.
+        /// </summary>
+        public string NewPassword { get; set; }
     }
 }

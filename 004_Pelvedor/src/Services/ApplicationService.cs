@@ -1013,5 +1013,51 @@ namespace Pelvedor.Services{
                 updated[url] = DateTime.UtcNow;
             }
         }
+
+        public event EventHandler ApplicationUserDidUpdate;
+
+        /// <summary>
+        /// The user being registered, kept from the registration form for its confirmation.
+        /// </summary>
+        public ApplicationUser NewUser { get; set; }
+
+        /// <summary>
+        /// Posts the new user's e-mail and the code to the backend's ConfirmRegisterNewUser; true
+        /// when it accepts the code.
+        /// </summary>
+        public System.Threading.Tasks.Task<bool> ConfirmRegisterNewUser(string confirmationCode){
+            var email = NewUser == null ? null : NewUser.Email;
+            return System.Threading.Tasks.Task.Run(() => PostToPortal("ConfirmRegisterNewUser", "Email=" + Uri.EscapeDataString(email ?? string.Empty) + "&Code=" + Uri.EscapeDataString(confirmationCode ?? string.Empty)).StatusCode == 200);
+        }
+
+        /// <summary>
+        /// Signs in through the account service; the current user when it succeeds.
+        /// </summary>
+        public System.Threading.Tasks.Task<ApplicationUser> LoginExistingUser(string email, string password){
+            return System.Threading.Tasks.Task.Run(() => {
+                var result = IoC.ServiceLocator.Get<IApplicationUserAccountService>().Login(email, password);
+                return result == Pelvedor.Environment.LoginResult.Success ? ContextService.Context.GetCurrentUser() : null;
+            });
+        }
+
+        public void RaiseApplicationUserDidUpdate(){
+            var handler = ApplicationUserDidUpdate;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Asks the backend to mail a new confirmation code to the address; true when it did.
+        /// </summary>
+        public bool RequestConfirmationCode(string email){
+            return PostToPortal("RequestConfirmationCode", "Email=" + Uri.EscapeDataString(email ?? string.Empty)).StatusCode == 200;
+        }
+
+        static ExternalWebCallResult PostToPortal(string call, string body){
+            var request = new ExternalWebCall(LaunchHelper.PortalUrl + call, Pelvedor.Environment.DataProviderMethod.POST) {
+                Body = body
+            };
+            return IoC.ServiceLocator.Get<IWebWorkerService>().Execute(request);
+        }
     }
 }

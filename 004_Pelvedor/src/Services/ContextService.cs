@@ -310,5 +310,13 @@ namespace Pelvedor.Services
 		{
 			return applicationItem == null ? null : applicationItem.LoadViewController(ApplicationContext.Navigation);
 		}
+
+		/// <summary>
+		/// The app's text for the id, in the app's language; the id itself when it has none.
+		/// </summary>
+		internal string CreateTextRule(string id)
+		{
+			return IOS.LocalizedStrings.BT(id);
+		}
 	}
 }

@@ -56,5 +56,26 @@ namespace Pelvedor.Services
 		/// Notes that the data of the address was fetched again now.
 		/// </summary>
 		void MarkAsUpdated(string url);
+
+		/// <summary>
+		/// Fires when the signed-in user changed (signed in, registered or updated).
+		/// </summary>
+		event EventHandler ApplicationUserDidUpdate;
+
+		/// <summary>
+		/// Confirms the registration of NewUser with the code that was mailed; false when the
+		/// backend refuses the code or cannot be reached.
+		/// </summary>
+		Task<bool> ConfirmRegisterNewUser(string confirmationCode);
+
+		/// <summary>
+		/// Signs the user in; the signed-in user, or null when the sign-in fails.
+		/// </summary>
+		Task<DataModel.ApplicationUser> LoginExistingUser(string email, string password);
+
+		/// <summary>
+		/// Tells the ApplicationUserDidUpdate listeners that the user changed.
+		/// </summary>
+		void RaiseApplicationUserDidUpdate();
 	}
 }

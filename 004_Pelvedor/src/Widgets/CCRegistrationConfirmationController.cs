@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Pelvedor.DataModel;
 using Pelvedor.Services;
-using Pelvedor.UI;
 using CoreGraphics;
 using Foundation;
 using Pelvedor.IoC;
@@ -23,9 +22,15 @@ namespace Pelvedor.Widgets
 		private IApplicationSettingsService applicationSettingsService;
 		#endregion
 
+		/// <summary>
+		/// Runs when the screen is dismissed after a confirmed registration signed the user in.
+		/// </summary>
+		internal EventHandler Action { get; set; }
+
 		#region Constructors
 		public CCRegistrationConfirmationController()
 		{
+			InitializeServices();
 		}
 
 		protected CCRegistrationConfirmationController(IntPtr ptr)
