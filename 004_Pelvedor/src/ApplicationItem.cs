@@ -669,5 +669,43 @@ namespace Pelvedor
 		/// What the item holds besides its children, such as the data a data list shows.
 		/// </summary>
 		internal List<object> Content { get; } = new List<object>();
-	}
+	
+		/// <summary>
+		/// The name of the item's display of its widget (e.g. "rss" or "badge"); empty when the
+		/// widget names none.
+		/// </summary>
+		internal string itemWidgetName
+		{
+			get
+			{
+				int weergave;
+				int.TryParse(WidgetId, out weergave);
+				List<DisplayTypePair> pairs;
+				if (Widget == null || !Pelvedor.Widget.Views.TryGetValue(Widget, out pairs))
+					return string.Empty;
+				var pair = pairs.FirstOrDefault(p => p.displayId == weergave);
+				return pair?.displayName ?? string.Empty;
+			}
+		}
+
+		/// <summary>
+		/// The number of columns the item's list shows.
+		/// </summary>
+		internal int columnCount { get; set; }
+
+		/// <summary>
+		/// The background values of the item's screen.
+		/// </summary>
+		internal List<GroundColorTypeValue> values { get; } = new List<GroundColorTypeValue>();
+
+		/// <summary>
+		/// The kind of work the item's screen does (e.g. "badge").
+		/// </summary>
+		internal string workCategory { get; set; }
+
+		/// <summary>
+		/// The name of the template of the cells of the item's list.
+		/// </summary>
+		internal string cellTemplate { get; set; }
+}
 }

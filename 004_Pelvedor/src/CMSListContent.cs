@@ -76,7 +76,8 @@ namespace Pelvedor
             set { imageid = value; }
         }
         public string Url {
-            set { }
+            get { return this["Url"] as string; }
+            set { this["Url"] = value; }
         }
         /// <summary>
         /// The contact address of the person the content is about, and the days (yyyy-MM-dd) the
@@ -252,5 +253,45 @@ namespace Pelvedor
         /// The contents of the entry, each with the contents it holds.
         /// </summary>
         internal List<CMSContent> Content { get; set; } = new List<CMSContent>();
-    }
+    
+        /// <summary>
+        /// The date the content is sorted by: its Date field (a feed item's publication date).
+        /// </summary>
+        public DateTime SortDate
+        {
+            get
+            {
+                var date = this["Date"];
+                return date is DateTime ? (DateTime)date : date != null ? Convert.ToDateTime(date, System.Globalization.CultureInfo.InvariantCulture) : DateTime.MinValue;
+            }
+        }
+
+        /// <summary>
+        /// The id of the content at its source (a feed item's guid).
+        /// </summary>
+        public string ExternId { get { return this["ExternId"] as string; } }
+
+        /// <summary>
+        /// The position of the content in its feed.
+        /// </summary>
+        public int HeadlineIndex { get { return this["HeadlineIndex"] != null ? Convert.ToInt32(this["HeadlineIndex"]) : 0; } }
+
+
+        /// <summary>
+        /// The author of the content (a feed item's author).
+        /// </summary>
+        public string Author { get { return this["Author"] as string; } }
+
+        /// <summary>
+        /// The subtitle of the article.
+        /// </summary>
+        public string ArticleSubtitle { get { return this["ArticleSubtitle"] as string; } }
+
+        /// <summary>
+        /// The header, title and subtitle of the article's paragraph.
+        /// </summary>
+        public string ParagraphHeader { get { return this["ParagraphHeader"] as string; } }
+        public string ParagraphTitle { get { return this["ParagraphTitle"] as string; } }
+        public string ParagraphSubtitle { get { return this["ParagraphSubtitle"] as string; } }
+}
 }

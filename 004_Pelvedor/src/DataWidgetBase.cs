@@ -1033,5 +1033,25 @@ namespace Pelvedor
         public DataWidgetBase(bool enableScrollView) : base(enableScrollView){
             sortExpressions = new Collection<SortExpression<TObject>>();
         }
-    }
+    
+        private DataWidgetBase<TObject> currentDataWidget;
+
+        /// <summary>
+        /// The widget whose data this screen shows (the list a detail was opened from); the widget
+        /// itself unless one is set.
+        /// </summary>
+        internal DataWidgetBase<TObject> CurrentDataWidget
+        {
+            get { return currentDataWidget ?? this; }
+            set { currentDataWidget = value; }
+        }
+
+        /// <summary>
+        /// The items of the widget's data in their order; empty before the data arrives.
+        /// </summary>
+        internal List<TObject> CurrentCollection
+        {
+            get { return Data != null ? new List<TObject>(Data) : new List<TObject>(); }
+        }
+}
 }

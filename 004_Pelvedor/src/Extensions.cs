@@ -159,5 +159,39 @@ namespace Pelvedor
 		{
 		}
 		#endregion
-	}
+	
+
+		/// <summary>
+		/// The address with its protocol: an image id becomes the backend's download address of
+		/// the image, an address without a protocol gets "http://".
+		/// </summary>
+		internal static string AddProtocolToString(this string url)
+		{
+			if (string.IsNullOrEmpty(url) || url.Contains("://"))
+				return url;
+			Guid id;
+			if (Guid.TryParse(url, out id))
+				return LaunchHelper.PortalUrl + "ImageDownload?id=" + url;
+			return "http://" + url;
+		}
+
+		/// <summary>
+		/// The address without its protocol ("http://", "https://" ...).
+		/// </summary>
+		internal static string RemoveProtocolFromString(this string url)
+		{
+			if (string.IsNullOrEmpty(url))
+				return url;
+			var index = url.IndexOf("://", StringComparison.Ordinal);
+			return index < 0 ? url : url.Substring(index + 3);
+		}
+
+		/// <summary>
+		/// The number as invariant text ("0.75").
+		/// </summary>
+		internal static string SafeToInvariantString(this nfloat value)
+		{
+			return ((double)value).ToString(System.Globalization.CultureInfo.InvariantCulture);
+		}
+}
 }

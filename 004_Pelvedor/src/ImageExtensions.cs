@@ -64,5 +64,32 @@ namespace Pelvedor
                     null);
             }
         }
-    }
+    
+
+        /// <summary>
+        /// Shows the image of the name or address (an album's cover) whole in the view.
+        /// </summary>
+        internal static void SetAlbumImage(this UIImageView imageViewInstance, string image)
+        {
+            imageViewInstance.ContentMode = UIViewContentMode.ScaleAspectFit;
+            imageViewInstance.LoadForWidget(image);
+        }
+
+        /// <summary>
+        /// Shows the image of the name or address (an image id comes from the backend).
+        /// </summary>
+        internal static void LoadForWidget(this UIImageView imageViewInstance, string image)
+        {
+            imageViewInstance.Image = string.IsNullOrEmpty(image) ? null : AppDelegate.AppImageCache[image];
+        }
+
+        /// <summary>
+        /// Whether the name is one of the app's own default images (a "default" image of the
+        /// bundle) rather than an image of the content.
+        /// </summary>
+        internal static bool IsDefaultImage(this string image)
+        {
+            return image != null && System.IO.Path.GetFileName(image).StartsWith("default", StringComparison.OrdinalIgnoreCase);
+        }
+}
 }

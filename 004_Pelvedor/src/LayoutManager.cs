@@ -861,6 +861,14 @@ namespace Pelvedor
         /// The value each value-bound button opens, as last bound.
         /// </summary>
         private readonly Dictionary<UIButton, string> buttonValues = new Dictionary<UIButton, string>();
+
+        /// <summary>
+        /// Whether the device is an iPad.
+        /// </summary>
+        internal bool IsPad
+        {
+            get { return UIKit.UIDevice.CurrentDevice.UserInterfaceIdiom == UIKit.UIUserInterfaceIdiom.Pad; }
+        }
     }
 
 

@@ -9,5 +9,14 @@ namespace Pelvedor
 		{
 			Debug.TraceFormat("[{0}] {1} {2}", category, message, values);
 		}
-	}
+	
+
+		/// <summary>
+		/// Logs an exception that was caught and handled.
+		/// </summary>
+		internal static void Log(this System.Exception exception)
+		{
+			Debug.TraceFormat("[Exception] {0}", exception);
+		}
+}
 }

@@ -83,7 +83,7 @@ namespace Pelvedor
 		
 		public RssDetailViewController() : base() {	}
 
-		public RssDetailViewController(IntPtr ptr) : base (handle: ptr) { }
+		public RssDetailViewController(IntPtr ptr) : base (ptr) { }
 
 		public override void ViewDidLoad ()
 		{
@@ -98,7 +98,7 @@ namespace Pelvedor
 		{
 			set
 			{
-				applicationItem = value;
+				base.ApplicationItem = value;
 				datasource = CurrentDataWidget.CurrentCollection;
 				FindActiveItem();
 				Setup ();
@@ -163,13 +163,13 @@ namespace Pelvedor
 
 			// An article link is shared on its own. Without one, the description and title are
 			// shared as text, and an empty list is possible.
-			if (!string.IsNullOrWhiteSpace (activeItem.ArticleUrl)) {
-				items.Add (NSUrl.FromString (activeItem.ArticleUrl));
+			if (!string.IsNullOrWhiteSpace (activeItem.Url)) {
+				items.Add (NSUrl.FromString (activeItem.Url));
 			} else {
 				if (!string.IsNullOrWhiteSpace (activeItem.Description))
 					items.Add (NSString.FromData (NSData.FromString (activeItem.Description), NSStringEncoding.UTF8));
-				if (!string.IsNullOrWhiteSpace (activeItem.Title))
-					items.Add (NSString.FromData (NSData.FromString (activeItem.Title), NSStringEncoding.UTF8));
+				if (!string.IsNullOrWhiteSpace (activeItem.Name))
+					items.Add (NSString.FromData (NSData.FromString (activeItem.Name), NSStringEncoding.UTF8));
 			}
 
 			var activityController = new UIActivityViewController (items.ToArray (), null) {
@@ -197,22 +197,22 @@ namespace Pelvedor
 				HTML = "<div id=\"date\"><strong><font size=\"2\">" + date.ToString ("dd/MM/yyyy - H:mm") + "</font></strong></div>";
 			}
 
-			if (item.imageUrl != null) {
+			if (item.ImageId != null) {
 				if (showImage) {
 					var screenBounds = this.WindowBounds ();
 					float padding = 0;
 
 					// iPad reserves 300 points in landscape and 200 in portrait. The image is 4:3,
 					// so a 1024-point width gives 724 by 543.
-					if (LayoutManager.Instance.IsPad && screenBounds.Width > screenBounds.Height)
+					if (LayoutManager.Current.IsPad && screenBounds.Width > screenBounds.Height)
 						padding = 300;
-					else if (LayoutManager.Instance.IsPad)
+					else if (LayoutManager.Current.IsPad)
 						padding = 200;
 
 					var width = (screenBounds.Width - padding);
 					var height = width * 3 / 4;
 
-					var webUrl = item.ImageUrl.AddProtocolToString ();
+					var webUrl = item.ImageId.AddProtocolToString ();
 					DownloadImage (webUrl, (aspectRatio, innerPath) => {
 						InvokeOnMainThread (() => {
 							var tag = $"<br/><div id=\"image\"><img src='{innerPath}' style='width:100%'></div>";
@@ -362,10 +362,51 @@ namespace Pelvedor
 					if (OSVersionCheck.OsIsIos7 ())
 						GlobalEventWatcher.Notify (Content);
 					
-					PageTitle = activeItem.Title ?? "";
-					NavigationPageTitle = activeItem.Title ?? "";
+					PageTitle = activeItem.Name ?? "";
+					NavigationPageTitle = activeItem.Name ?? "";
 				}
 			}
+		}
+	
+
+		public event EventHandler DidFinishFetchingItems;
+
+		/// <summary>
+		/// Makes the item's feed item (its data object) the active one and shows it.
+		/// </summary>
+		public void Initialize(ApplicationItem item)
+		{
+			var row = item == null ? null : item.DataObject as CMSListContent;
+			if (row != null && datasource != null && datasource.IndexOf(row) >= 0) {
+				activeItem = row;
+				index = datasource.IndexOf(row);
+				Setup ();
+			}
+			var handler = DidFinishFetchingItems;
+			if (handler != null)
+				handler(this, EventArgs.Empty);
+		}
+
+		public ApplicationItem Next { get { return Neighbour(1); } }
+
+		public ApplicationItem Previous { get { return Neighbour(-1); } }
+
+		/// <summary>
+		/// An item for the feed item the offset away from the active one; null past either end.
+		/// </summary>
+		ApplicationItem Neighbour(int offset)
+		{
+			int at = datasource == null ? -1 : datasource.IndexOf(activeItem);
+			int i = at + offset;
+			if (at < 0 || i < 0 || i >= datasource.Count)
+				return null;
+			return new ApplicationItem {
+				Caption = datasource[i].Name,
+				DataObject = datasource[i],
+				Widget = ApplicationItem?.Widget,
+				WidgetId = ApplicationItem?.WidgetId,
+				Parent = ApplicationItem?.Parent
+			};
 		}
 	}
 }

@@ -10,12 +10,19 @@ using System.Linq;
 namespace Pelvedor {
 	[Widget("RSS", (int)ThemeScreenTypes.LeftScreen, "rss")]
 	[Widget("RSS", (int)ThemeScreenTypes.RightScreen, "badge")]
-	internal class RssViewController : BaseList<CMSListContent, UITableViewCell> {
+	internal class RssViewController : BaseList<CMSListContent, DWTableViewCell> {
 
         enum Weergave : int { Rss = 1, Badge = 2 }
 
         bool showDate, showImages;
         Weergave weergave = Weergave.Rss;
+
+        // A row shows the item's title and, under it, its date.
+        public RssViewController()
+        {
+            resolveTitle = item => item.Name ?? string.Empty;
+            resolveDetail = item => item.SortDate == DateTime.MinValue ? string.Empty : item.SortDate.ToString("dd/MM/yyyy - H:mm");
+        }
         
         // Override
         public override void ViewDidLoad()
@@ -53,7 +60,7 @@ namespace Pelvedor {
         // Cell binder method.
 		internal override void DrawCell(CMSListContent item, UITableViewCell cell, NSIndexPath indexPath)
 		{
-			((DWLinkCell)cell).ApplyTheme();
+			((DWTableViewCell)cell).ApplyTheme();
 			if (item == null)
 				return;
 
@@ -64,22 +71,22 @@ namespace Pelvedor {
 				if (showDate)
 					cell.ImageView.Alpha = 0.0F;
 			}
-			var dwCell = (DWLinkCell)cell;
+			var dwCell = (DWTableViewCell)cell;
 			dwCell.Tag += 10;
               
-            if (item.imageUrl != null)
+            if (item.ImageId != null)
 			{
 				if (showImages)
 				{
 					// Badge mode and default images go through SetAlbumImage. Other images load as
 					// widget images.
-					if (weergave != Weergave.Rss || item.imageUrl.IsDefaultImage())
+					if (weergave != Weergave.Rss || item.ImageId.IsDefaultImage())
 					{
-						cell.ImageView.SetAlbumImage(item.imageUrl);
+						cell.ImageView.SetAlbumImage(item.ImageId);
 					}
 					else
 					{
-						cell.ImageView.LoadForWidget(item.imageUrl);
+						cell.ImageView.LoadForWidget(item.ImageId);
 					}
 				}
 				else
@@ -99,10 +106,12 @@ namespace Pelvedor {
 			var feeditem = CmsListObjects.FirstOrDefault (x => x.ExternId == item.ExternId && x.HeadlineIndex == item.HeadlineIndex) ?? item;
 
 			//Return when there is no article url inside the rss object.
-			if (string.IsNullOrEmpty (Path.GetFileName (feeditem.ArticleUrl)))
+			if (string.IsNullOrEmpty (Path.GetFileName (feeditem.Url)))
 				return;
 
-			var alert = new ApplicationItemMenuViewController (CmsListObjects, feeditem);
+			var alert = new RssDetailViewController (CmsListObjects, feeditem);
+			alert.CurrentDataWidget = this;
+			alert.ApplicationItem = ApplicationItem;
 			NavigationController.PushViewController (alert, true);
 		}
 		// widget type shortcut (iphoneslides)
@@ -117,5 +126,17 @@ namespace Pelvedor {
 				instance.cellTemplate = "badgecell";
 			}
 		}
-	}
+	
+
+		/// <summary>
+		/// The feed is loaded when the list's view has loaded: its data task is initialized (the
+		/// feed is fetched when there are no items yet) and then completed (the items are bound).
+		/// </summary>
+		public override void LoadView()
+		{
+			base.LoadView();
+			DataTaskInitialized();
+			DataTaskCompleted();
+		}
+}
 }

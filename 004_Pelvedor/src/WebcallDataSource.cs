@@ -329,7 +329,7 @@ namespace Pelvedor
 					request.Timeout = (int)timeout.TotalMilliseconds;
 				result = new DataSet();
 				using (var response = request.GetResponse())
-					result.ReadXml(response.GetResponseStream(), XmlReadMode.ReadSchema);
+					result = SyndicationDataSet.Read(response.GetResponseStream(), _tableName);
 			}
 			catch (Exception ex)
 			{

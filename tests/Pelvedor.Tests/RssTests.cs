@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+namespace Pelvedor.Tests
+{
+    public class RssTests
+    {
+        static IDataSource Connect()
+        {
+            var connector = (DataConnector<IDataSource>)Activator.CreateInstance(Widget.GetDataConnectorType("RSS", 1), true);
+            connector.ApplicationItem = new ApplicationItem { Id = Guid.NewGuid(), Name = "Feed", Widget = "RSS", WidgetId = "1" };
+            connector.InitializeDataSource();
+            return connector.DataSource;
+        }
+
+        [Fact]
+        public void The_feeds_items_become_rows_and_a_later_fetch_asks_only_for_newer_items()
+        {
+            var backend = ProgramHost.StartBackend();
+            ProgramHost.Start(ProgramHost.CopySample("pelvedor-rss-"));
+            var source = Connect();
+
+            source.Update(true);
+
+            var rows = ((System.Collections.Generic.IEnumerable<CMSListContent>)source.Result).ToList();
+            Assert.Equal(new[] { "Ferry timetable changes", "Market square repaved", "Lighthouse open day" }, rows.Select(r => r.Name));
+            Assert.Equal(new DateTime(2026, 3, 3, 8, 30, 0), rows[0].SortDate);
+            Assert.Equal("http://127.0.0.1/articles/ferry-timetable.html", rows[0].Url);
+            Assert.Equal("a3d1e5f0-6c2b-4b8e-9f41-2e7c5d9b0c11", rows[0].ImageId);
+            Assert.Equal(2, rows[2].HeadlineIndex);
+
+            source.Update(true);
+            Assert.Equal(3, ((System.Collections.Generic.IEnumerable<CMSListContent>)source.Result).Count());
+        }
+
+        [Fact]
+        public void A_feed_that_is_not_xml_is_reported_as_a_failed_update()
+        {
+            var backend = ProgramHost.StartBackend();
+            File.WriteAllText(Path.Combine(backend.DataFolder, "feeds", "RSS.xml"), "this is no feed");
+            ProgramHost.Start(ProgramHost.CopySample("pelvedor-rss-bad-"));
+            var source = Connect();
+            object failure = null;
+            source.UpdateFailed += (sender, e) => failure = ((UnhandledExceptionEventArgs)e).ExceptionObject;
+
+            source.Update(true);
+
+            Assert.IsType<System.Xml.XmlException>(failure);
+            Assert.Null(source.Result);
+        }
+    }
+}
