@@ -669,7 +669,7 @@ namespace Pelvedor
 		/// What the item holds besides its children, such as the data a data list shows.
 		/// </summary>
 		internal List<object> Content { get; } = new List<object>();
-	
+
 		/// <summary>
 		/// The name of the item's display of its widget (e.g. "rss" or "badge"); empty when the
 		/// widget names none.
@@ -707,5 +707,5 @@ namespace Pelvedor
 		/// The name of the template of the cells of the item's list.
 		/// </summary>
 		internal string cellTemplate { get; set; }
-}
+	}
 }

@@ -253,7 +253,7 @@ namespace Pelvedor
         /// The contents of the entry, each with the contents it holds.
         /// </summary>
         internal List<CMSContent> Content { get; set; } = new List<CMSContent>();
-    
+
         /// <summary>
         /// The date the content is sorted by: its Date field (a feed item's publication date).
         /// </summary>
@@ -293,5 +293,5 @@ namespace Pelvedor
         public string ParagraphHeader { get { return this["ParagraphHeader"] as string; } }
         public string ParagraphTitle { get { return this["ParagraphTitle"] as string; } }
         public string ParagraphSubtitle { get { return this["ParagraphSubtitle"] as string; } }
-}
+    }
 }

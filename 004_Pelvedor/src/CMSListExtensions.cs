@@ -11,7 +11,6 @@ namespace Pelvedor
         /// Never assigned here, so it stays null unless set by a static constructor.
         /// </summary>
         private static readonly Services.ICMSDataService cmsDataService;
-    
 
         /// <summary>
         /// A list of its own with the items; an empty one for none.
@@ -20,5 +19,5 @@ namespace Pelvedor
         {
             return items != null ? new System.Collections.Generic.List<CMSListContent>(items) : new System.Collections.Generic.List<CMSListContent>();
         }
-}
+    }
 }

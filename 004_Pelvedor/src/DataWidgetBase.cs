@@ -1033,7 +1033,7 @@ namespace Pelvedor
         public DataWidgetBase(bool enableScrollView) : base(enableScrollView){
             sortExpressions = new Collection<SortExpression<TObject>>();
         }
-    
+
         private DataWidgetBase<TObject> currentDataWidget;
 
         /// <summary>
@@ -1053,5 +1053,5 @@ namespace Pelvedor
         {
             get { return Data != null ? new List<TObject>(Data) : new List<TObject>(); }
         }
-}
+    }
 }

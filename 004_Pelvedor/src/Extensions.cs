@@ -159,7 +159,6 @@ namespace Pelvedor
 		{
 		}
 		#endregion
-	
 
 		/// <summary>
 		/// The address with its protocol: an image id becomes the backend's download address of
@@ -193,5 +192,5 @@ namespace Pelvedor
 		{
 			return ((double)value).ToString(System.Globalization.CultureInfo.InvariantCulture);
 		}
-}
+	}
 }

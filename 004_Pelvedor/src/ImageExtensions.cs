@@ -64,7 +64,6 @@ namespace Pelvedor
                     null);
             }
         }
-    
 
         /// <summary>
         /// Shows the image of the name or address (an album's cover) whole in the view.
@@ -91,5 +90,5 @@ namespace Pelvedor
         {
             return image != null && System.IO.Path.GetFileName(image).StartsWith("default", StringComparison.OrdinalIgnoreCase);
         }
-}
+    }
 }

@@ -9,7 +9,6 @@ namespace Pelvedor
 		{
 			Debug.TraceFormat("[{0}] {1} {2}", category, message, values);
 		}
-	
 
 		/// <summary>
 		/// Logs an exception that was caught and handled.
@@ -18,5 +17,5 @@ namespace Pelvedor
 		{
 			Debug.TraceFormat("[Exception] {0}", exception);
 		}
-}
+	}
 }

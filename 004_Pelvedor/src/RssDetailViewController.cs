@@ -367,7 +367,6 @@ namespace Pelvedor
 				}
 			}
 		}
-	
 
 		public event EventHandler DidFinishFetchingItems;
 

@@ -126,7 +126,6 @@ namespace Pelvedor {
 				instance.cellTemplate = "badgecell";
 			}
 		}
-	
 
 		/// <summary>
 		/// The feed is loaded when the list's view has loaded: its data task is initialized (the
@@ -138,5 +137,5 @@ namespace Pelvedor {
 			DataTaskInitialized();
 			DataTaskCompleted();
 		}
-}
+	}
 }
