@@ -669,5 +669,39 @@ namespace Pelvedor
 		/// What the item holds besides its children, such as the data a data list shows.
 		/// </summary>
 		internal List<object> Content { get; } = new List<object>();
+
+		/// <summary>
+		/// An item known by its name alone, such as a button a widget adds to its item.
+		/// </summary>
+		public ApplicationItem(string name)
+		{
+			Name = name;
+		}
+
+		/// <summary>
+		/// The field the item's list is sorted on; null when the list keeps its order.
+		/// </summary>
+		internal string SortField { get { return this["SortField"]; } set { this["SortField"] = value; } }
+
+		/// <summary>
+		/// Adds the item as a child unless a child of the same name is there already.
+		/// </summary>
+		internal void AddIfNotExists(ApplicationItem item)
+		{
+			if (children == null)
+				children = new List<ApplicationItem>();
+			if (children.Any(c => c.Name == item.Name))
+				return;
+			item.Parent = this;
+			children.Add(item);
+		}
+
+		/// <summary>
+		/// True when the item's setting of the name has the value (the case of the letters aside).
+		/// </summary>
+		internal bool HasSetting(string name, string value)
+		{
+			return string.Equals(this[name], value, StringComparison.OrdinalIgnoreCase);
+		}
 	}
 }

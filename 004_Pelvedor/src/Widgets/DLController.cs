@@ -1361,5 +1361,24 @@ namespace Pelvedor.Widgets
         {
             return new Uri(baseUri, path ?? String.Empty);
         }
+        /// <summary>
+        /// The list control among the shown controls; null when the list shows none.
+        /// </summary>
+        internal DLListControl ListView
+        {
+            get { return activeViews.OfType<DLListControl>().FirstOrDefault(); }
+        }
+
+        /// <summary>
+        /// The filter the item's script set (its "filter" argument); null when none is set.
+        /// </summary>
+        protected string currentFilter
+        {
+            get
+            {
+                object filter;
+                return Item != null && Item.Arguments != null && Item.Arguments.TryGetValue("filter", out filter) ? filter as string : null;
+            }
+        }
     }
 }

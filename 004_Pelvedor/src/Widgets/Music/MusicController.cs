@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Pelvedor.DataModel;
-using Pelvedor.OutputFormatters;
 using Pelvedor.Services;
 using Pelvedor.Widgets.Music;
 using Pelvedor.Widgets.ListPage;
@@ -35,7 +34,7 @@ namespace Pelvedor.Widgets.Music
 
             // Handlers are static subscriptions added on every ViewDidLoad and are never removed,
             // so they keep this controller alive.
-            ApplicationUserService.BeforeSoftLogin += (sender, e) => InitializeWidget();
+            ApplicationUserService.BeforeSoftLogin += (sender, e) => Initialize();
             ApplicationUserService.AfterLogout += (sender, e) => this.ListView.TableView.ReloadData();
         }
 
@@ -51,9 +50,9 @@ namespace Pelvedor.Widgets.Music
 				if (this.ListView != null)
 				{
 					// Copied to an array so the children can be checked before a new one is added.
-					var items = this.ApplicationItem.AMChildren.ToArray();
+					var items = (this.ApplicationItem.Children ?? new List<ApplicationItem>()).ToArray();
 					// Only one SortButton child is added, whatever the number of calls.
-					if (!items.Any(i => i.ID == "SortButton"))
+					if (!items.Any(i => i.Name == "SortButton"))
 					{
 						var item = new ApplicationItem("SortButton");
 						item.SortField = this.ApplicationItem.SortField;
