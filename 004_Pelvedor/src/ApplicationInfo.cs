@@ -1092,5 +1092,21 @@ namespace Pelvedor
 				}
 			}
 		}
+
+		static readonly Dictionary<string, ApplicationDataContainer> dataContainers = new Dictionary<string, ApplicationDataContainer>();
+
+		/// <summary>
+		/// The data container with the id, made on first use; the same one for every caller.
+		/// </summary>
+		internal static ApplicationDataContainer DataContainerForId(string id)
+		{
+			lock (dataContainers)
+			{
+				ApplicationDataContainer container;
+				if (!dataContainers.TryGetValue(id, out container))
+					dataContainers[id] = container = new ApplicationDataContainer(id);
+				return container;
+			}
+		}
 	}
 }

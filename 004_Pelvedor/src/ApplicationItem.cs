@@ -350,6 +350,7 @@ namespace Pelvedor
 				UserMessage.ShowWarning(@"Pelvedor", @"The page '" + caption + @"' cannot be shown: widget '" + widget + @"' is unknown.");
 				return null;
 			}
+			PreInitialize(type);
 			UIKit.UIViewController controller;
 			try
 			{
@@ -702,6 +703,64 @@ namespace Pelvedor
 		internal bool HasSetting(string name, string value)
 		{
 			return string.Equals(this[name], value, StringComparison.OrdinalIgnoreCase);
+		}
+
+		/// <summary>
+		/// Where the item's widget data, settings and actions take their values from when the item
+		/// sets none.
+		/// </summary>
+		internal ApplicationDataContainer WidgetDataContainer { get; set; }
+		internal ApplicationDataContainer SettingsDataContainer { get; set; }
+		internal ApplicationDataContainer ActionDataContainer { get; set; }
+
+		/// <summary>
+		/// Gives each setting the value unless the item sets it already.
+		/// </summary>
+		internal void SetDefaults(Dictionary<string, object> defaults)
+		{
+			foreach (var entry in defaults)
+			{
+				if (this[entry.Key] == null)
+					SetProperty(entry.Key, entry.Value);
+			}
+		}
+
+		/// <summary>
+		/// The item's value of the name, else its settings container's default; null when neither
+		/// has one.
+		/// </summary>
+		internal string ValueOrDefault(string name)
+		{
+			object value;
+			return this[name] ?? (SettingsDataContainer != null && SettingsDataContainer.DefaultValues.TryGetValue(name, out value) ? value as string : null);
+		}
+
+		/// <summary>
+		/// Makes the widget's web service one of the item's data sources (in place of one of the
+		/// same name).
+		/// </summary>
+		internal void AddWebService(Widgets.WebService webService)
+		{
+			var source = new ApplicationItem(webService.Name) { IsDataSource = true, Parent = this };
+			source.SetProperty(Environment.PropertyDefinitions.DataProvider.Constants.Url, webService.WebEndpoint);
+			source.SetProperty(Environment.PropertyDefinitions.DataProvider.Constants.Method, "GET");
+			dataSources = (dataSources ?? new List<ApplicationItem>()).Where(s => s.Name != webService.Name).Concat(new[] { source }).ToList();
+		}
+
+		bool preInitialized;
+
+		/// <summary>
+		/// Runs the widget's static PreInitializeWidget(ApplicationItem) once for the item, before its
+		/// first controller is made: there the widget adds its web services and defaults to the item.
+		/// </summary>
+		void PreInitialize(Type controllerType)
+		{
+			if (preInitialized)
+				return;
+			preInitialized = true;
+			var method = controllerType.GetMethod("PreInitializeWidget", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy, null, new[] { typeof(ApplicationItem) }, null);
+			if (method != null)
+				method.Invoke(null, new object[] { this });
 		}
 	}
 }

@@ -71,5 +71,13 @@ namespace Pelvedor
                 throw new InvalidOperationException("The application settings have no AppInternalId.");
             AppInternalId = internalId;
         }
+
+        /// <summary>
+        /// The Spotify Web API; the setting PELVEDOR_SPOTIFY_URL points it elsewhere.
+        /// </summary>
+        internal static string SpotifyUrl
+        {
+            get { return System.Environment.GetEnvironmentVariable("PELVEDOR_SPOTIFY_URL") ?? "https://api.spotify.com/"; }
+        }
     }
 }

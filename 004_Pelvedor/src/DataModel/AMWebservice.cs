@@ -222,6 +222,10 @@ namespace Pelvedor.DataModel {
             Name = applicationItem.Name;
             var url = applicationItem[Environment.PropertyDefinitions.DataProvider.Constants.Url];
             Url = url == null || Uri.IsWellFormedUriString(url, UriKind.Absolute) ? url : LaunchHelper.PortalUrl + url;
+            // "@Name" in the address stands for the value of that name of the item the web service
+            // belongs to (or its default).
+            if (Url != null && applicationItem.Parent != null)
+                Url = System.Text.RegularExpressions.Regex.Replace(Url, @"@(\w+)", m => Uri.EscapeDataString(applicationItem.Parent.ValueOrDefault(m.Groups[1].Value) ?? m.Value));
             Environment.DataProviderMethod method;
             HttpMethod = Enum.TryParse(applicationItem[Environment.PropertyDefinitions.DataProvider.Constants.Method], true, out method) ? method : Environment.DataProviderMethod.GET;
         }

@@ -27,8 +27,8 @@ namespace Pelvedor.DataModel
 					if (!row.IsNull(column))
 						item[column.ColumnName] = row[column];
 				}
-				// The columns a list shows by name.
-				item.Name = item["Name"] as string;
+				// The columns a list shows by name (a JSON API's "name" as well).
+				item.Name = (item["Name"] ?? item["name"]) as string;
 				item.Description = item["Description"] as string;
 				item.ImageId = System.Convert.ToString(item["ImageId"]);
 				list.Add(item);

@@ -207,6 +207,9 @@ namespace Pelvedor.Services
 			var table = dataSet.Tables.Add(string.IsNullOrEmpty(webservice?.Name) ? "result" : webservice.Name);
 			if (jsonObject == null)
 				return dataSet;
+			// A page of a paged list (an object holding its rows in "items") gives a row for each.
+			if (jsonObject is JObject && jsonObject["items"] is JArray)
+				jsonObject = jsonObject["items"];
 			var items = jsonObject is JArray ? (IEnumerable<JToken>)jsonObject : new[] { jsonObject };
 			foreach (var item in items)
 			{

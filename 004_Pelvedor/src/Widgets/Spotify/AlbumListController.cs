@@ -32,10 +32,12 @@ namespace Pelvedor.Widgets.Spotify
 			 * `@artistId`
 			 */
 			// Create a Spotify Web Service: 
-			var spotifyAlbumWebService = new Widgets.WebService (applicationItem.ApplicationId, "Spotify Albums - sample test");
+			var spotifyAlbumWebService = new Widgets.WebService (applicationItem.AppId, "Spotify Albums - sample test");
 
             // Configure the endpoint
-            spotifyAlbumWebService.WebEndpoint = "https://api.spotify.com/v1/artists/@" + ArtistIdProperty + "/albums";
+            spotifyAlbumWebService.WebEndpoint = LaunchHelper.SpotifyUrl + "v1/artists/@" + ArtistIdProperty + "/albums";
+
+            applicationItem.AddWebService(spotifyAlbumWebService);
 		}
 
 		private static void SetupChildApplicationItems(ApplicationItem applicationItem)

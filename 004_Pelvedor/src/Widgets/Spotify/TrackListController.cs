@@ -33,7 +33,9 @@ namespace Pelvedor.Widgets.Spotify
 			var spotifyTrackWebService = new Widgets.WebService (applicationItem.AppId, "Spotify Tracks - sample test");
 
             // Configure the endpoint
-            spotifyTrackWebService.WebEndpoint = "https://api.spotify.com/v1/albums/@" + AlbumIdProperty + "/tracks";
+            spotifyTrackWebService.WebEndpoint = LaunchHelper.SpotifyUrl + "v1/albums/@" + AlbumIdProperty + "/tracks";
+
+            applicationItem.AddWebService(spotifyTrackWebService);
 		}
 
 		#endregion

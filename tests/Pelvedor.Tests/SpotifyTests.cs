@@ -1,0 +1,41 @@
+using System.IO;
+using Xunit;
+using static Pelvedor.Tests.ProgramHost;
+
+namespace Pelvedor.Tests
+{
+    public class SpotifyTests
+    {
+        static string OpenAlbums(string installation)
+        {
+            var backend = StartBackend();
+            System.Environment.SetEnvironmentVariable("PELVEDOR_SPOTIFY_URL", backend.BaseAddress);
+            var output = Start(installation, input: "tap Spotify albums\n");
+            return output.Split(new[] { "\n> " }, System.StringSplitOptions.None)[1];
+        }
+
+        [Fact]
+        public void The_albums_page_lists_the_default_artists_albums_from_the_spotify_api()
+        {
+            var screen = OpenAlbums(CopySample("pelvedor-spotify-"));
+
+            Assert.Contains("title=\"Albums\"", screen);
+            Assert.Contains("text=\"Dry Dock\"", screen);
+            Assert.Contains("text=\"Tides\"", screen);
+            Assert.DoesNotContain("text=\"Low Water\"", screen);
+        }
+
+        [Fact]
+        public void An_artist_set_on_the_item_replaces_the_default_artist()
+        {
+            var installation = CopySample("pelvedor-spotify-");
+            var definition = Path.Combine(installation, "SAMPLE", "application.xml");
+            File.WriteAllText(definition, File.ReadAllText(definition).Replace("widget=\"Spotify\"", "widget=\"Spotify\" ArtistId=\"3dRfiJ2650SZu6GbydcHNb\""));
+
+            var screen = OpenAlbums(installation);
+
+            Assert.Contains("text=\"Low Water\"", screen);
+            Assert.DoesNotContain("text=\"Tides\"", screen);
+        }
+    }
+}
