@@ -6,11 +6,11 @@ namespace Pelvedor.Tests
 {
     public class SpotifyTests
     {
-        static string OpenAlbums(string installation)
+        static string OpenAlbums(string installation, string row = "Spotify albums")
         {
             var backend = StartBackend();
             System.Environment.SetEnvironmentVariable("PELVEDOR_SPOTIFY_URL", backend.BaseAddress);
-            var output = Start(installation, input: "tap Spotify albums\n");
+            var output = Start(installation, input: "tap " + row + "\n");
             return output.Split(new[] { "\n> " }, System.StringSplitOptions.None)[1];
         }
 
@@ -36,6 +36,18 @@ namespace Pelvedor.Tests
 
             Assert.Contains("text=\"Low Water\"", screen);
             Assert.DoesNotContain("text=\"Tides\"", screen);
+        }
+
+        [Fact]
+        public void The_track_list_shows_the_albums_tracks_in_their_order()
+        {
+            var screen = OpenAlbums(CopySample("pelvedor-spotify-"), "Spotify tracks");
+
+            Assert.Contains("title=\"Tides\"", screen);
+            var first = screen.IndexOf("text=\"Harbour Lights\"");
+            var second = screen.IndexOf("text=\"Morning Ferry\"");
+            var third = screen.IndexOf("text=\"Slack Tide\"");
+            Assert.True(first > 0 && first < second && second < third);
         }
     }
 }
