@@ -49,5 +49,18 @@ namespace Pelvedor.Tests
             var third = screen.IndexOf("text=\"Slack Tide\"");
             Assert.True(first > 0 && first < second && second < third);
         }
+
+        [Fact]
+        public void An_artist_the_api_does_not_know_gives_an_empty_list()
+        {
+            var installation = CopySample("pelvedor-spotify-");
+            var definition = Path.Combine(installation, "SAMPLE", "application.xml");
+            File.WriteAllText(definition, File.ReadAllText(definition).Replace("widget=\"Spotify\"", "widget=\"Spotify\" ArtistId=\"NoSuchArtist\""));
+
+            var screen = OpenAlbums(installation);
+
+            Assert.Contains("title=\"Albums\"", screen);
+            Assert.DoesNotContain("UITableViewCell", screen);
+        }
     }
 }
