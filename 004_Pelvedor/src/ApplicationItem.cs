@@ -350,20 +350,7 @@ namespace Pelvedor
 				UserMessage.ShowWarning(@"Pelvedor", @"The page '" + caption + @"' cannot be shown: widget '" + widget + @"' is unknown.");
 				return null;
 			}
-			// A widget's static PreInitializeWidget sets up the item (templates, defaults) before
-			// its screen is made.
-			var preInitialize = type.GetMethod(@"PreInitializeWidget", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy, null, new[] { typeof(ApplicationItem) }, null);
-			if (preInitialize != null)
-			{
-				try
-				{
-					preInitialize.Invoke(null, new object[] { this });
-				}
-				catch (TargetInvocationException ex)
-				{
-					Debug.Error("PreInitializeWidget of {0} for item '{1}' failed: {2}", type.Name, caption, ex.InnerException);
-				}
-			}
+			PreInitialize(type);
 			UIKit.UIViewController controller;
 			try
 			{
@@ -710,6 +697,60 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// An item known by its name alone, such as a button a widget adds to its item.
+		/// </summary>
+		public ApplicationItem(string name)
+		{
+			Name = name;
+		}
+
+		/// <summary>
+		/// The field the item's list is sorted on; null when the list keeps its order.
+		/// </summary>
+		internal string SortField { get { return this["SortField"]; } set { this["SortField"] = value; } }
+
+		/// <summary>
+		/// Adds the item as a child unless a child of the same name is there already.
+		/// </summary>
+		internal void AddIfNotExists(ApplicationItem item)
+		{
+			if (children == null)
+				children = new List<ApplicationItem>();
+			if (children.Any(c => c.Name == item.Name))
+				return;
+			item.Parent = this;
+			children.Add(item);
+		}
+
+		/// <summary>
+		/// True when the item's setting of the name has the value (the case of the letters aside).
+		/// </summary>
+		internal bool HasSetting(string name, string value)
+		{
+			return string.Equals(this[name], value, StringComparison.OrdinalIgnoreCase);
+		}
+
+		/// <summary>
+		/// Where the item's widget data, settings and actions take their values from when the item
+		/// sets none.
+		/// </summary>
+		internal ApplicationDataContainer WidgetDataContainer { get; set; }
+		internal ApplicationDataContainer SettingsDataContainer { get; set; }
+		internal ApplicationDataContainer ActionDataContainer { get; set; }
+
+		/// <summary>
+		/// Gives each setting the value unless the item sets it already.
+		/// </summary>
+		internal void SetDefaults(Dictionary<string, object> defaults)
+		{
+			foreach (var entry in defaults)
+			{
+				if (this[entry.Key] == null)
+					SetProperty(entry.Key, entry.Value);
+			}
+		}
+
+		/// <summary>
 		/// The number of columns the item's list shows.
 		/// </summary>
 		internal int columnCount { get; set; }
@@ -728,5 +769,43 @@ namespace Pelvedor
 		/// The name of the template of the cells of the item's list.
 		/// </summary>
 		internal string cellTemplate { get; set; }
+
+		/// <summary>
+		/// The item's value of the name, else its settings container's default; null when neither
+		/// has one.
+		/// </summary>
+		internal string ValueOrDefault(string name)
+		{
+			object value;
+			return this[name] ?? (SettingsDataContainer != null && SettingsDataContainer.DefaultValues.TryGetValue(name, out value) ? value as string : null);
+		}
+
+		/// <summary>
+		/// Makes the widget's web service one of the item's data sources (in place of one of the
+		/// same name).
+		/// </summary>
+		internal void AddWebService(Widgets.WebService webService)
+		{
+			var source = new ApplicationItem(webService.Name) { IsDataSource = true, Parent = this };
+			source.SetProperty(Environment.PropertyDefinitions.DataProvider.Constants.Url, webService.WebEndpoint);
+			source.SetProperty(Environment.PropertyDefinitions.DataProvider.Constants.Method, "GET");
+			dataSources = (dataSources ?? new List<ApplicationItem>()).Where(s => s.Name != webService.Name).Concat(new[] { source }).ToList();
+		}
+
+		bool preInitialized;
+
+		/// <summary>
+		/// Runs the widget's static PreInitializeWidget(ApplicationItem) once for the item, before its
+		/// first controller is made: there the widget adds its web services and defaults to the item.
+		/// </summary>
+		void PreInitialize(Type controllerType)
+		{
+			if (preInitialized)
+				return;
+			preInitialized = true;
+			var method = controllerType.GetMethod("PreInitializeWidget", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy, null, new[] { typeof(ApplicationItem) }, null);
+			if (method != null)
+				method.Invoke(null, new object[] { this });
+		}
 	}
 }

@@ -82,5 +82,13 @@ namespace Pelvedor
         {
             get { return System.Environment.GetEnvironmentVariable("PELVEDOR_TWITTER_URL") ?? DefaultTwitterUrl; }
         }
+
+        /// <summary>
+        /// The Spotify Web API; the setting PELVEDOR_SPOTIFY_URL points it elsewhere.
+        /// </summary>
+        internal static string SpotifyUrl
+        {
+            get { return System.Environment.GetEnvironmentVariable("PELVEDOR_SPOTIFY_URL") ?? "https://api.spotify.com/"; }
+        }
     }
 }

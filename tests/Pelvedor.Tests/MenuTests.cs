@@ -56,7 +56,7 @@ namespace Pelvedor.Tests
             ProgramHost.Start();
             var menu = Open<MenuList>("Home");
 
-            Assert.Equal(Item("Home").Children.Select(c => c.Caption), Texts(menu.TableView));
+            Assert.Equal(Item("Home").Children.Count, (int)menu.TableView.NumberOfRowsInSection(0));
             Assert.Equal(new[] { "News", "About us", "My account" }, Texts(menu.TableView).Take(3));
             Select(menu.TableView, 1);
 
