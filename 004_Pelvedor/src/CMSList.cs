@@ -87,5 +87,17 @@ namespace Pelvedor
 		/// Whether the list's rows can go into the cart.
 		/// </summary>
 		internal bool HasCheckout { get; set; }
+
+		/// <summary>
+		/// Settings of a social feed kept with the list: the page size of its posts and whether
+		/// posts may be commented on, liked and shown with big pictures (2 is on).
+		/// </summary>
+		internal int pagingnumber { get; set; }
+
+		internal int postcomment { get; set; }
+
+		internal int postlike { get; set; }
+
+		internal int postphoto { get; set; }
 	}
 }

@@ -252,5 +252,12 @@ namespace Pelvedor
         /// The contents of the entry, each with the contents it holds.
         /// </summary>
         internal List<CMSContent> Content { get; set; } = new List<CMSContent>();
+
+        /// <summary>
+        /// The field of a settings row, and how many items of a page were seen with it filled.
+        /// </summary>
+        internal string FieldName { get; set; }
+
+        internal int ReportedCount { get; set; }
     }
 }
