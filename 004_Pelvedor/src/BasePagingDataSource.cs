@@ -76,5 +76,22 @@ namespace Pelvedor
 			HasMoreData = HasNextPage != null && HasNextPage(null);
 			base.UpdateFailedHandler(ex, request);
 		}
+
+		/// <summary>
+		/// Work to finish before an update fetches, or null when there is none: the answer is
+		/// fetched and parsed by the update itself.
+		/// </summary>
+		protected virtual System.Threading.Tasks.Task PrepareJsonData(bool forceRefresh)
+		{
+			return null;
+		}
+
+		/// <summary>
+		/// Fetches the data again, as after the user signed in.
+		/// </summary>
+		protected void DoUpdate()
+		{
+			Update(true);
+		}
 	}
 }

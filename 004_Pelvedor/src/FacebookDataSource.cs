@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using Pelvedor.Dataconnectors.Facebook;
 using Pelvedor.DataModel;
-using Pelvedor.Extensions;
 using Pelvedor.IO;
 using Pelvedor.IoC;
 using Newtonsoft.Json;

@@ -1,0 +1,11 @@
+namespace Pelvedor.Dataconnectors
+{
+	/// <summary>
+	/// The social networks whose data the connectors read.
+	/// </summary>
+	internal enum Network
+	{
+		Facebook,
+		Instagram,
+	}
+}

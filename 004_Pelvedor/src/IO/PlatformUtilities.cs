@@ -1,0 +1,53 @@
+using System;
+using Accounts;
+using Foundation;
+
+namespace Pelvedor.IO
+{
+	/// <summary>
+	/// The device's part of the networks' sign-in: the tokens kept on the device and the request
+	/// for one from the device's accounts.
+	/// </summary>
+	internal static class PlatformUtilities
+	{
+		/// <summary>
+		/// The token kept under the name, or null.
+		/// </summary>
+		internal static string GetToken(string name)
+		{
+			return NSUserDefaults.StandardUserDefaults.StringForKey(name);
+		}
+
+		/// <summary>
+		/// Asks the device's Facebook account for access; a granted account's token is kept as
+		/// "FacebookAccessToken". Done is told whether a token is there now.
+		/// </summary>
+		internal static void RequestFacebookToken(Action<bool> done)
+		{
+			RequestToken(ACAccountType.Facebook, "FacebookAccessToken", done);
+		}
+
+		/// <summary>
+		/// As RequestFacebookToken, for the device's Instagram account ("InstagramAccessToken").
+		/// </summary>
+		internal static void RequestInstagramToken(Action<bool> done)
+		{
+			RequestToken("instagram", "InstagramAccessToken", done);
+		}
+
+		static void RequestToken(string accountType, string name, Action<bool> done)
+		{
+			var store = new ACAccountStore();
+			var type = store.FindAccountType(accountType);
+			store.RequestAccess(type, new AccountStoreOptions(), (granted, error) => {
+				var accounts = granted ? store.Accounts(type) : null;
+				if (accounts != null && accounts.Length > 0 && !string.IsNullOrEmpty(accounts[0].Credential.OAuthToken)) {
+					NSUserDefaults.StandardUserDefaults.SetString(accounts[0].Credential.OAuthToken, name);
+					done(true);
+				} else {
+					done(false);
+				}
+			});
+		}
+	}
+}
