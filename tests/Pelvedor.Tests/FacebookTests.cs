@@ -1,0 +1,87 @@
+using Accounts;
+using Foundation;
+using Pelvedor.Dataconnectors.Facebook;
+using Pelvedor.IO;
+using Xunit;
+using static Pelvedor.Tests.ProgramHost;
+
+namespace Pelvedor.Tests
+{
+    public class FacebookTests
+    {
+        /// <summary>
+        /// Asks the device for a Facebook token as the data source does, and waits for the answer.
+        /// </summary>
+        static bool RequestToken()
+        {
+            bool? answer = null;
+            PlatformUtilities.RequestFacebookToken(hasToken => answer = hasToken);
+            RunUntil(() => answer != null);
+            return answer.Value;
+        }
+
+        /// <summary>
+        /// Updates a feed source of the page against the replacement and gives the answer it parsed, or null.
+        /// </summary>
+        static string Feed(string query)
+        {
+            string parsed = null;
+            int completions = 0;
+            var source = new FacebookDataSource<string>();
+            source.SetNewRequest(new NetworkRequest(FacebookSetup.GraphUrl + "1234567890/feed?" + query, "facebook-feed-" + System.Guid.NewGuid().ToString("N") + ".json"));
+            source.ParseHandler = (data, onError) => parsed = data;
+            source.UpdateCompleted += (sender, e) => completions++;
+            source.Update(true);
+            // A refused fetch reports completion twice: at the failure and when the update ends.
+            RunUntil(() => parsed != null || completions >= 2);
+            return parsed;
+        }
+
+        [Fact]
+        public void Without_an_account_the_feed_is_refused_and_with_the_named_account_its_token_brings_the_posts()
+        {
+            var backend = StartBackend();
+            System.Environment.SetEnvironmentVariable("PELVEDOR_FACEBOOK_URL", backend.BaseAddress + "facebook/");
+            Start();
+            NSUserDefaults.StandardUserDefaults.RemoveObject("FacebookAccessToken");
+            ACAccountStore.AddAccount("facebook", null);
+            try
+            {
+                Assert.False(RequestToken());
+                Assert.Null(PlatformUtilities.GetToken("FacebookAccessToken"));
+                Assert.Null(Feed("limit=2"));
+
+                ACAccountStore.AddAccount("facebook", "demo-facebook-token");
+                Assert.True(RequestToken());
+                Assert.Equal("demo-facebook-token", PlatformUtilities.GetToken("FacebookAccessToken"));
+                var feed = Feed("limit=2");
+                Assert.Contains("Bericht 12 van Pelvedor", feed);
+                Assert.Contains("Bericht 11 van Pelvedor", feed);
+                Assert.DoesNotContain("Bericht 10 van Pelvedor", feed);
+                Assert.Contains("\"next\"", feed);
+            }
+            finally
+            {
+                ACAccountStore.AddAccount("facebook", null);
+                NSUserDefaults.StandardUserDefaults.RemoveObject("FacebookAccessToken");
+                // The update read the sample app into TheApp.Current, which no launch drops again.
+                TheApp.ClearInstance();
+            }
+        }
+
+        [Fact]
+        public void A_request_carries_the_kept_token_once_in_place_of_the_one_it_had()
+        {
+            NSUserDefaults.StandardUserDefaults.SetString("kept", "FacebookAccessToken");
+            try
+            {
+                Assert.Equal("http://graph.example/1/feed?limit=2&access_token=kept", FacebookSetup.CreateFacebookRequest("http://graph.example/1/feed?access_token=old&limit=2").Url);
+                Assert.Equal("http://graph.example/1/feed?access_token=kept", FacebookSetup.CreateFacebookRequest("http://graph.example/1/feed").Url);
+            }
+            finally
+            {
+                NSUserDefaults.StandardUserDefaults.RemoveObject("FacebookAccessToken");
+            }
+        }
+    }
+}
