@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Pelvedor.Dataconnectors;
 using Pelvedor.Dataconnectors.Instagram;
 using Pelvedor.DataModel;
-using Pelvedor.Extensions;
 using Pelvedor.IO;
 using Pelvedor.IoC;
 using Newtonsoft.Json;

@@ -12,5 +12,10 @@ namespace Pelvedor
 
 		private static bool reachable = false;
 		private static long lastCheck;
+
+		/// <summary>
+		/// The network an authentication failure of the Instagram connector names.
+		/// </summary>
+		internal static readonly Dataconnectors.Network Instagram = Dataconnectors.Network.Instagram;
 	}
 }

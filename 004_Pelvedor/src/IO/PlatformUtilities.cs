@@ -35,6 +35,24 @@ namespace Pelvedor.IO
 			RequestToken("instagram", "InstagramAccessToken", done);
 		}
 
+		/// <summary>
+		/// The address with the token as its access_token, in place of one it had; without a
+		/// token, the address without one.
+		/// </summary>
+		internal static string WithAccessToken(string url, string token)
+		{
+			var address = url;
+			int at = address.IndexOf("access_token=", StringComparison.Ordinal);
+			if (at > 0 && (address[at - 1] == '?' || address[at - 1] == '&')) {
+				int end = address.IndexOf('&', at);
+				address = address.Substring(0, at - 1) + (end < 0 ? "" : address[at - 1] + address.Substring(end + 1));
+			}
+			if (!string.IsNullOrEmpty(token)) {
+				address += (address.Contains("?") ? "&" : "?") + "access_token=" + Uri.EscapeDataString(token);
+			}
+			return address;
+		}
+
 		static void RequestToken(string accountType, string name, Action<bool> done)
 		{
 			var store = new ACAccountStore();

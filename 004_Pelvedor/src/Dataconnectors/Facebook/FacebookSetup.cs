@@ -24,18 +24,7 @@ namespace Pelvedor.Dataconnectors.Facebook
 		/// </summary>
 		internal static NetworkRequest CreateFacebookRequest(string url)
 		{
-			var token = PlatformUtilities.GetToken("FacebookAccessToken");
-			var address = url;
-			int at = address.IndexOf("access_token=", StringComparison.Ordinal);
-			if (at > 0 && (address[at - 1] == '?' || address[at - 1] == '&'))
-			{
-				int end = address.IndexOf('&', at);
-				address = address.Substring(0, at - 1) + (end < 0 ? "" : address[at - 1] + address.Substring(end + 1));
-			}
-			if (!string.IsNullOrEmpty(token))
-			{
-				address += (address.Contains("?") ? "&" : "?") + "access_token=" + Uri.EscapeDataString(token);
-			}
+			var address = PlatformUtilities.WithAccessToken(url, PlatformUtilities.GetToken("FacebookAccessToken"));
 			return new NetworkRequest(address, string.Format("facebook_{0:x8}.json", address.GetHashCode()));
 		}
 	}
