@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Accounts;
 using Foundation;
 using Pelvedor.Dataconnectors.Facebook;
@@ -81,6 +83,32 @@ namespace Pelvedor.Tests
             finally
             {
                 NSUserDefaults.StandardUserDefaults.RemoveObject("FacebookAccessToken");
+            }
+        }
+            [Fact]
+        public void The_events_display_Facebook_reads_the_events_of_the_apps_page_with_the_kept_token()
+        {
+            var backend = StartBackend();
+            System.Environment.SetEnvironmentVariable("PELVEDOR_FACEBOOK_URL", backend.BaseAddress + "facebook/");
+            var installation = CopySample("pelvedor-fbevents-");
+            var definition = Path.Combine(installation, "SAMPLE", "application.xml");
+            File.WriteAllText(definition, File.ReadAllText(definition).Replace("<settings>", "<settings>\n    <setting name=\"ASAFBIID\" value=\"1234567890\" />"));
+            Start(installation);
+            NSUserDefaults.StandardUserDefaults.SetString("demo-facebook-token", "FacebookAccessToken");
+            try
+            {
+                var connector = (DataConnector<IDataSource>)Activator.CreateInstance(Widget.GetDataConnectorType("Events", IosImplLevel.Advanced), true);
+                Assert.IsType<FacebookEventDataConnector>(connector);
+                connector.ApplicationItem = Item("Home");
+                connector.RefreshDataSource();
+                RunUntil(() => connector.DataSource.Result != null);
+
+                Assert.NotNull(connector.DataSource.Result);
+            }
+            finally
+            {
+                NSUserDefaults.StandardUserDefaults.RemoveObject("FacebookAccessToken");
+                TheApp.ClearInstance();
             }
         }
     }
