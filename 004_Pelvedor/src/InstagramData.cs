@@ -27,6 +27,7 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_meta = value;
 			}
 		}
 
@@ -36,6 +37,7 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_data = value;
 			}
 		}
 	}
@@ -63,6 +65,7 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_username = value;
 			}
 		}
 
@@ -72,6 +75,7 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_bio = value;
 			}
 		}
 
@@ -81,6 +85,7 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_website = value;
 			}
 		}
 
@@ -90,6 +95,7 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_profile_picture = value;
 			}
 		}
 
@@ -99,6 +105,7 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_full_name = value;
 			}
 		}
 
@@ -108,6 +115,7 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_id = value;
 			}
 		}
 		#endregion
@@ -130,6 +138,7 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_code = value;
 			}
 		}
 	}
@@ -147,6 +156,7 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_meta = value;
 			}
 		}
 	}
@@ -170,6 +180,7 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_error_type = value;
 			}
 		}
 
@@ -179,6 +190,7 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_code = value;
 			}
 		}
 
@@ -188,6 +200,7 @@ namespace Pelvedor
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
+				_error_message = value;
 			}
 		}
 	}
