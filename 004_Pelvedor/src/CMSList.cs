@@ -92,5 +92,17 @@ namespace Pelvedor
 		/// The row whose contents the list's rows are shown with; null when the list gives none.
 		/// </summary>
 		internal CMSListContent Template { get; set; }
+
+		/// <summary>
+		/// Settings of a social feed kept with the list: the page size of its posts and whether
+		/// posts may be commented on, liked and shown with big pictures (2 is on).
+		/// </summary>
+		internal int pagingnumber { get; set; }
+
+		internal int postcomment { get; set; }
+
+		internal int postlike { get; set; }
+
+		internal int postphoto { get; set; }
 	}
 }

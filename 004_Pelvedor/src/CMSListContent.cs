@@ -298,5 +298,12 @@ namespace Pelvedor
         public string ParagraphHeader { get { return this["ParagraphHeader"] as string; } }
         public string ParagraphTitle { get { return this["ParagraphTitle"] as string; } }
         public string ParagraphSubtitle { get { return this["ParagraphSubtitle"] as string; } }
+
+        /// <summary>
+        /// The field of a settings row, and how many items of a page were seen with it filled.
+        /// </summary>
+        internal string FieldName { get; set; }
+
+        internal int ReportedCount { get; set; }
     }
 }

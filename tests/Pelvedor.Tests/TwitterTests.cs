@@ -22,7 +22,7 @@ namespace Pelvedor.Tests
             alert.DismissWithClickedButtonIndex(0, false);
             Assert.Null(granted);
 
-            ACAccountStore.AddDeviceAccount(ACAccountType.Twitter, "demo");
+            ACAccountStore.AddAccount(ACAccountType.Twitter, "demo");
             try
             {
                 SocialManager.AvailableAccountRequest(twitter, (ok, error) => granted = ok);
@@ -32,7 +32,7 @@ namespace Pelvedor.Tests
             }
             finally
             {
-                ACAccountStore.AddDeviceAccount(ACAccountType.Twitter, null);
+                ACAccountStore.AddAccount(ACAccountType.Twitter, null);
             }
         }
     }

@@ -1,5 +1,4 @@
-// Stand-in of the iOS SDK: an account of the device's account store.
-using System;
+// Stand-in of the iOS SDK: an account of the device's account store, with its credential (its token).
 using Foundation;
 
 namespace Accounts
@@ -11,10 +10,12 @@ namespace Accounts
 			AccountType = accountType;
 			Username = username;
 			Identifier = accountType.Identifier + "/" + username;
+			Credential = new ACAccountCredential (username, null);
 		}
 
 		public ACAccountType AccountType { get; }
 		public string Username { get; }
 		public string Identifier { get; }
+		public ACAccountCredential Credential { get; set; }
 	}
 }
