@@ -591,5 +591,24 @@ namespace Pelvedor
 			Alpha = 0;
 			UIView.Animate(duration, () => Alpha = 1);
 		}
+
+		/// <summary>
+		/// A view of the named image, sized as given and fitted by the resize method.
+		/// </summary>
+		internal DWImageView (string imageUrl, CGSize size, ResizeMethod resizeMethod, FadeOptions fadeOptions) : base (new CGRect (CGPoint.Empty, size))
+		{
+			this.Initialize ();
+			ContentMode = resizeMethod == ResizeMethod.Fill ? UIViewContentMode.ScaleToFill : UIViewContentMode.ScaleAspectFit;
+			FadeInAfterLoad = fadeOptions == FadeOptions.Always;
+			ImageUrl = imageUrl;
+		}
+
+		internal DWImageView (string imageUrl, CGSize size, FadeOptions fadeOptions) : this (imageUrl, size, ResizeMethod.Fit, fadeOptions)
+		{
+		}
+
+		internal DWImageView (string imageUrl, ResizeMethod resizeMethod = ResizeMethod.Fit) : this (imageUrl, CGSize.Empty, resizeMethod, FadeOptions.Always)
+		{
+		}
 	}
 }

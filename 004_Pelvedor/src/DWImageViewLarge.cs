@@ -65,5 +65,28 @@ namespace Pelvedor
 					handler (this, e);
 			};
 		}
+
+		DWImageView loader;
+
+		/// <summary>
+		/// A large view of the image at the url, in the frame given; the image is shown when it has
+		/// loaded.
+		/// </summary>
+		internal DWImageViewLarge (string imageUrl, FadeOptions fadeOptions, CoreGraphics.CGRect rect) : this (rect)
+		{
+			ImageUrl = imageUrl;
+			loader = new DWImageView (imageUrl, false, (sender, hasImage) => {
+				if (hasImage && loader != null && loader.Image != null)
+					Image = loader.Image;
+			});
+		}
+
+		/// <summary>
+		/// The image shown.
+		/// </summary>
+		internal UIImage Image {
+			get { return ImageView.Image; }
+			set { ImageView.Image = value; }
+		}
 	}
 }

@@ -44,5 +44,15 @@ namespace Pelvedor
                 top = top.PresentedViewController;
             top.PresentViewController(controller, animated, null);
         }
+
+        /// <summary>
+        /// The controller leaves its navigation stack, as its back button does.
+        /// </summary>
+        internal static void PopViewController(this UIViewController controller, bool animated)
+        {
+            var navigation = controller.NavigationController;
+            if (navigation != null)
+                navigation.PopViewController(animated);
+        }
     }
 }

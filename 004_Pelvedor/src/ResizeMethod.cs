@@ -1,0 +1,11 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// How an image view fits its image to its size.
+	/// </summary>
+	enum ResizeMethod
+	{
+		Fit,
+		Fill
+	}
+}
