@@ -159,5 +159,14 @@ namespace Pelvedor
 		{
 		}
 		#endregion
+
+		/// <summary>
+		/// Shows the view from transparent to opaque over the given seconds.
+		/// </summary>
+		internal static void FadeIn(this UIView view, float duration)
+		{
+			view.Alpha = 0;
+			UIView.Animate(duration, () => view.Alpha = 1);
+		}
 	}
 }

@@ -19,5 +19,14 @@ namespace Pelvedor
 			label.Lines = lines;
 			return new CGSize((nfloat)Math.Min((double)size.Width, (double)width), (nfloat)Math.Min((double)size.Height, (double)(lineHeight * lines)));
 		}
+
+		/// <summary>
+		/// Sets the label's height to the height its text takes at the width.
+		/// </summary>
+		internal static void AdjustHeightToFit(this UILabel label, nfloat width)
+		{
+			var size = label.SizeThatFits(new CGSize(width, nfloat.MaxValue));
+			label.Frame = new CGRect(label.Frame.X, label.Frame.Y, label.Frame.Width, size.Height);
+		}
 	}
 }

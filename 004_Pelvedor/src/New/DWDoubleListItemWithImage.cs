@@ -40,5 +40,97 @@ namespace Pelvedor.New
 			// Only an item with a widget opens a page; the others are plain rows.
 			Accessory = string.IsNullOrEmpty (item.Widget) ? UITableViewCellAccessory.None : UITableViewCellAccessory.DisclosureIndicator;
 		}
+
+		/// <summary>
+		/// A cell drawn as a view of its own, for an ApplicationItem or a CMSListContent: the image
+		/// of the item over its title, sized as given; extraHeight is the room below for more text.
+		/// </summary>
+		internal DWDoubleListItemWithImage (object item, CoreGraphics.CGSize size, nfloat extraHeight) : base (UITableViewCellStyle.Default, (string)null)
+		{
+			widgetSize = size;
+			Frame = new CoreGraphics.CGRect (0, 0, size.Width, size.Height + extraHeight);
+			TitleLabel = new UILabel ();
+			AddSubview (TitleLabel);
+			CellInfoButton = new UIButton ();
+			AddSubview (CellInfoButton);
+			AddSubview (ImageView);
+			BindHolder (null);
+
+			var applicationItem = item as ApplicationItem;
+			var content = item as CMSListContent;
+			if (applicationItem != null) {
+				TitleLabel.Text = applicationItem.Caption;
+				ImageView.Image = string.IsNullOrEmpty (applicationItem.Image) ? null : UIImage.FromBundle (applicationItem.Image);
+			} else if (content != null) {
+				TitleLabel.Text = content.Name;
+				imageLoader = new DWImageView (content.ImageId, false, (sender, hasImage) => {
+					if (hasImage && imageLoader != null && imageLoader.Image != null)
+						ImageView.Image = imageLoader.Image;
+				});
+			}
+			PerformLayout (new CoreGraphics.CGSize (Frame.Width, Frame.Height));
+		}
+
+		DWImageView imageLoader;
+
+		/// <summary>
+		/// The size the cell was made for.
+		/// </summary>
+		protected CoreGraphics.CGSize widgetSize;
+
+		protected bool showAdditionalInfo;
+
+		/// <summary>
+		/// The info arrow stays hidden when set.
+		/// </summary>
+		protected bool hideArrow;
+
+		protected float normalTitleFontSize;
+
+		protected float normalSubTitleFontSize;
+
+		/// <summary>
+		/// The title of the item.
+		/// </summary>
+		public UILabel TitleLabel { get; private set; }
+
+		/// <summary>
+		/// The arrow that tells the item has more to show.
+		/// </summary>
+		public UIButton CellInfoButton { get; private set; }
+
+		/// <summary>
+		/// The colour of the app's list cells.
+		/// </summary>
+		protected System.Drawing.Color CellColor {
+			get { return Initializer.CellColor; }
+		}
+
+		/// <summary>
+		/// Places the image of the cell: a margin of 10 around it, with 60 left below for the texts.
+		/// A subclass adds its own views to the layout.
+		/// </summary>
+		protected virtual void BindHolder (LayoutTemplate layout)
+		{
+			ImageView.Frame = new CoreGraphics.CGRect (10, 10, (nfloat)Math.Max (0, (double)widgetSize.Width - 20), (nfloat)Math.Max (0, (double)widgetSize.Height - 70));
+		}
+
+		/// <summary>
+		/// Where the texts below the image start and the room they have.
+		/// </summary>
+		protected void TextLayout (out CoreGraphics.CGPoint point, out CoreGraphics.CGSize size)
+		{
+			point = new CoreGraphics.CGPoint (10, ImageView.Frame.Bottom + 5);
+			size = new CoreGraphics.CGSize ((nfloat)Math.Max (0, (double)Frame.Width - 20), 20);
+		}
+
+		/// <summary>
+		/// Gives the cell the size and lays its views out at once.
+		/// </summary>
+		protected void PerformLayout (CoreGraphics.CGSize size)
+		{
+			Frame = new CoreGraphics.CGRect (Frame.Location, size);
+			LayoutSubviews ();
+		}
 	}
 }

@@ -24,5 +24,30 @@ namespace Pelvedor.New
 		{
 			return html == null ? null : Regex.Replace(html, "<[^>]*>", string.Empty);
 		}
+
+		/// <summary>
+		/// A title label of the widget's theme: the title colour, the font size and weight given,
+		/// on one line unless multiline.
+		/// </summary>
+		internal static UILabel CreateWidgetTitleLabel(float fontSize, FontWeight weight, bool multiline)
+		{
+			var label = new UILabel();
+			label.Font = weight == FontWeight.BOLD ? UIFont.BoldSystemFontOfSize(fontSize) : UIFont.SystemFontOfSize(fontSize);
+			label.TextColor = Theme.TitleColor;
+			label.Lines = multiline ? 0 : 1;
+			return label;
+		}
+
+		/// <summary>
+		/// A description label of the widget's theme at the font size given.
+		/// </summary>
+		internal static UILabel CreateWidgetDescriptionLabel(float fontSize)
+		{
+			var label = new UILabel();
+			label.Font = UIFont.SystemFontOfSize(fontSize);
+			label.TextColor = Theme.SubTitleColor;
+			label.Lines = 0;
+			return label;
+		}
 	}
 }

@@ -64,5 +64,8 @@ namespace UIKit
 			UIStringMetrics.Measure (Text, Font, new CGSize (Lines == 1 ? 0 : size.Width, 0), Lines == 1 ? UILineBreakMode.Clip : UILineBreakMode.WordWrap, (int) Lines);
 
 		public override CGSize IntrinsicContentSize => SizeThatFits (new CGSize (PreferredMaxLayoutWidth, 0));
+
+		/// <summary>The lines the text may take (numberOfLines); the same value as Lines.</summary>
+		public nint NumberOfLines { get => Lines; set => Lines = value; }
 	}
 }

@@ -3,7 +3,6 @@ using CoreGraphics;
 using UIKit;
 using System;
 using System.Linq;
-using ValueTrackingSlider;
 using System.Drawing;
 
 namespace Pelvedor.Widgets.Photos
@@ -19,6 +18,14 @@ namespace Pelvedor.Widgets.Photos
         DWImageView _KaderView;
         UILabel _DatumLabel;
         UILabel _AdditionalInfoLabel;
+
+        public DWDoubleListItemWithImageAndShadow(UITableViewCellStyle style, Foundation.NSString reuseIdentifier) : base(style, reuseIdentifier)
+        {
+        }
+
+        internal DWDoubleListItemWithImageAndShadow(object item, CGSize size, int infoHeight) : base(item, size, infoHeight)
+        {
+        }
 
         public UIView ShadeView
         {
@@ -209,7 +216,8 @@ namespace Pelvedor.Widgets.Photos
 
                 // Overlay views follow the image frame on every layout so they stay lined up after
                 // resizes.
-                ShadeView.Frame = ImageView.Frame;
+                if (ShadeView != null)
+                    ShadeView.Frame = ImageView.Frame;
                 KaderView.Frame = ImageView.Frame;
                 KaderView.Layer.CornerRadius = ImageView.Layer.CornerRadius;
                 KaderView.Hidden = true;
