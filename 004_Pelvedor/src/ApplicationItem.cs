@@ -668,6 +668,65 @@ namespace Pelvedor
 		/// <summary>
 		/// What the item holds besides its children, such as the data a data list shows.
 		/// </summary>
-		internal List<object> Content { get; } = new List<object>();
+		internal ApplicationItemContent Content { get; } = new ApplicationItemContent();
+
+		/// <summary>
+		/// Whether the item has a non-empty property of that name.
+		/// </summary>
+		internal bool HasValue(string key)
+		{
+			return !string.IsNullOrEmpty(this[key]);
+		}
+
+		/// <summary>
+		/// The item's properties by name, as its scripts see them; empty when it has none.
+		/// </summary>
+		internal Dictionary<string, string> GetJavascriptParameters()
+		{
+			var parameters = new Dictionary<string, string>();
+			if (CustomProperties != null)
+				foreach (string key in CustomProperties.AllKeys)
+					if (key != null)
+						parameters[key] = CustomProperties[key];
+			return parameters;
+		}
+
+		/// <summary>
+		/// The item's properties with the parameters it was last opened with over them.
+		/// </summary>
+		internal Dictionary<string, string> GetParameters()
+		{
+			var parameters = GetJavascriptParameters();
+			if (OpenParameters != null)
+				foreach (var parameter in OpenParameters)
+					parameters[parameter.Key] = parameter.Value;
+			return parameters;
+		}
+
+		/// <summary>
+		/// The parameters the item's screen was last opened with (U.PushWidgetController).
+		/// </summary>
+		[XmlIgnore]
+		internal Dictionary<string, string> OpenParameters { get; set; }
+
+		/// <summary>
+		/// The key the item's content is kept under: its id.
+		/// </summary>
+		internal string ContentId
+		{
+			get { return Id.ToString(); }
+		}
+
+		/// <summary>
+		/// The background colour of the item's content (its content data "BackgroundColor").
+		/// </summary>
+		internal string BackgroundColor
+		{
+			get
+			{
+				object color;
+				return Content.Data.TryGetValue("BackgroundColor", out color) && color != null ? color.ToString() : null;
+			}
+		}
 	}
 }

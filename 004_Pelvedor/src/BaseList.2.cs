@@ -957,5 +957,72 @@ namespace Pelvedor
 
 			lastSelectedRow = indexPath;
 		}
+
+		IList<IGrouping<string, TObject>> itemsSource;
+
+		/// <summary>
+		/// The items of the list in their groups; setting it shows them in the table, in the order of
+		/// the groups.
+		/// </summary>
+		internal IList<IGrouping<string, TObject>> ItemsSource {
+			get {
+				return itemsSource;
+			}
+			set {
+				itemsSource = value;
+				DataSource = value == null ? new List<TObject> () : value.SelectMany (group => group).ToList ();
+				ds = DataSource;
+				BindData ();
+			}
+		}
+
+		/// <summary>
+		/// The children of the item that the list shows: the visible ones, in their order.
+		/// </summary>
+		internal IEnumerable<ApplicationItem> GetSuitableApplicationItems (ApplicationItem item)
+		{
+			if (item == null || item.Children == null)
+				return Enumerable.Empty<ApplicationItem> ();
+			return item.Children.Where (child => child.Visible).ToList ();
+		}
+
+		/// <summary>
+		/// The content the list's items come from.
+		/// </summary>
+		protected DataManager dataManager = DataManager.Instance;
+
+		/// <summary>
+		/// Shows the list's empty view behind the table.
+		/// </summary>
+		protected void ShowBackgroundView ()
+		{
+			if (TableView != null)
+				ShowEmptyView ();
+		}
+
+		/// <summary>
+		/// Runs the callback of a row: the row becomes the list's selected item and the list's
+		/// script hears its ItemClicked event.
+		/// </summary>
+		protected void HandleCallback (TObject item)
+		{
+			var content = item as CMSListContent;
+			if (content != null)
+				SelectedItem = content;
+			FireScriptEvent (ApplicationItem != null ? ApplicationItem.Name : "List", "ItemClicked");
+		}
+
+		/// <summary>
+		/// The row is shown in the view: counted once per row in the app's statistics.
+		/// </summary>
+		protected void TrackView (TObject item, UIView view)
+		{
+			var content = item as CMSListContent;
+			if (content == null || !trackedRows.Add (content.Id.ToString ()))
+				return;
+			Analytics.Mark (Analytics.ActionGroups.InApp, Analytics.Actions.Unknown, ApplicationItem?.Id, "ListItemShown", content.Id.ToString ());
+		}
+
+		readonly HashSet<string> trackedRows = new HashSet<string> ();
 	}
 }

@@ -87,5 +87,13 @@ namespace Pelvedor
 		/// Whether the list's rows can go into the cart.
 		/// </summary>
 		internal bool HasCheckout { get; set; }
+
+		/// <summary>
+		/// The rows of the list.
+		/// </summary>
+		internal IList<CMSListContent> Content
+		{
+			get { return this; }
+		}
 	}
 }

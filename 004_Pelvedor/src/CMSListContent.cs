@@ -252,5 +252,13 @@ namespace Pelvedor
         /// The contents of the entry, each with the contents it holds.
         /// </summary>
         internal List<CMSContent> Content { get; set; } = new List<CMSContent>();
+
+        /// <summary>
+        /// The fields of the row by name.
+        /// </summary>
+        internal Dictionary<string, object> Data
+        {
+            get { return extraFields ?? (extraFields = new Dictionary<string, object>()); }
+        }
     }
 }

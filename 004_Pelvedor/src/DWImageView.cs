@@ -593,21 +593,22 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// A view of the named image, sized as given and fitted by the resize method.
+		/// A view of the app's image of that name (a file beside the program), sized as given and
+		/// fitted by the resize method; no image when the app has none of that name.
 		/// </summary>
-		internal DWImageView (string imageUrl, CGSize size, ResizeMethod resizeMethod, FadeOptions fadeOptions) : base (new CGRect (CGPoint.Empty, size))
+		internal DWImageView (string imageName, CGSize size, ResizeMethod resizeMethod, FadeOptions fadeOptions) : base (new CGRect (CGPoint.Empty, size))
 		{
 			this.Initialize ();
 			ContentMode = resizeMethod == ResizeMethod.Fill ? UIViewContentMode.ScaleToFill : UIViewContentMode.ScaleAspectFit;
 			FadeInAfterLoad = fadeOptions == FadeOptions.Always;
-			ImageUrl = imageUrl;
+			Image = string.IsNullOrEmpty (imageName) ? null : UIImage.FromBundle (imageName);
 		}
 
-		internal DWImageView (string imageUrl, CGSize size, FadeOptions fadeOptions) : this (imageUrl, size, ResizeMethod.Fit, fadeOptions)
+		internal DWImageView (string imageName, CGSize size, FadeOptions fadeOptions) : this (imageName, size, ResizeMethod.Fit, fadeOptions)
 		{
 		}
 
-		internal DWImageView (string imageUrl, ResizeMethod resizeMethod = ResizeMethod.Fit) : this (imageUrl, CGSize.Empty, resizeMethod, FadeOptions.Always)
+		internal DWImageView (string imageName, ResizeMethod resizeMethod = ResizeMethod.Fit) : this (imageName, CGSize.Empty, resizeMethod, FadeOptions.Always)
 		{
 		}
 	}

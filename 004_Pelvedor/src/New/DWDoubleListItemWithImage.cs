@@ -47,6 +47,35 @@ namespace Pelvedor.New
 		/// </summary>
 		internal DWDoubleListItemWithImage (object item, CoreGraphics.CGSize size, nfloat extraHeight) : base (UITableViewCellStyle.Default, (string)null)
 		{
+			BuildHolder (size, extraHeight);
+
+			// The image of an item is its Image, else its property Image (a name or an image id of
+			// the backend); a row's is its ImageId.
+			var applicationItem = item as ApplicationItem;
+			var content = item as CMSListContent;
+			string image = null;
+			if (applicationItem != null) {
+				TitleLabel.Text = applicationItem.Caption;
+				image = applicationItem.Image ?? applicationItem ["Image"];
+			} else if (content != null) {
+				TitleLabel.Text = content.Name;
+				image = content.ImageId;
+			}
+			if (!string.IsNullOrEmpty (image)) {
+				imageLoader = new DWImageView (image, false, (sender, hasImage) => {
+					if (hasImage && imageLoader != null && imageLoader.Image != null)
+						ImageView.Image = imageLoader.Image;
+				});
+			}
+			PerformLayout (new CoreGraphics.CGSize (Frame.Width, Frame.Height));
+		}
+
+		/// <summary>
+		/// Makes the views of the cell for the size: its title, info arrow and image, laid out by
+		/// BindHolder.
+		/// </summary>
+		protected void BuildHolder (CoreGraphics.CGSize size, nfloat extraHeight)
+		{
 			widgetSize = size;
 			Frame = new CoreGraphics.CGRect (0, 0, size.Width, size.Height + extraHeight);
 			TitleLabel = new UILabel ();
@@ -55,20 +84,6 @@ namespace Pelvedor.New
 			AddSubview (CellInfoButton);
 			AddSubview (ImageView);
 			BindHolder (null);
-
-			var applicationItem = item as ApplicationItem;
-			var content = item as CMSListContent;
-			if (applicationItem != null) {
-				TitleLabel.Text = applicationItem.Caption;
-				ImageView.Image = string.IsNullOrEmpty (applicationItem.Image) ? null : UIImage.FromBundle (applicationItem.Image);
-			} else if (content != null) {
-				TitleLabel.Text = content.Name;
-				imageLoader = new DWImageView (content.ImageId, false, (sender, hasImage) => {
-					if (hasImage && imageLoader != null && imageLoader.Image != null)
-						ImageView.Image = imageLoader.Image;
-				});
-			}
-			PerformLayout (new CoreGraphics.CGSize (Frame.Width, Frame.Height));
 		}
 
 		DWImageView imageLoader;

@@ -26,7 +26,7 @@ namespace Pelvedor.New
 		{
 			get
 			{
-				var color = Theme.Colors.Get("CellColor");
+				var color = Theme.IsLoaded ? Theme.Colors.Get("CellColor") : null;
 				if (color == null)
 					return Color.White;
 				nfloat r, g, b, a;
@@ -64,5 +64,15 @@ namespace Pelvedor.New
 		}
 
 		internal static ApplicationItem ActiveColoringItem { get; private set; }
+
+		static readonly System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<CMSCategory>> cmsCategories = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<CMSCategory>>();
+
+		/// <summary>
+		/// The CMS categories of the app by group; empty until the app names some.
+		/// </summary>
+		internal static System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<CMSCategory>> CmsCategories
+		{
+			get { return cmsCategories; }
+		}
 	}
 }

@@ -33,7 +33,7 @@ namespace Pelvedor.New
 		{
 			var label = new UILabel();
 			label.Font = weight == FontWeight.BOLD ? UIFont.BoldSystemFontOfSize(fontSize) : UIFont.SystemFontOfSize(fontSize);
-			label.TextColor = Theme.TitleColor;
+			label.TextColor = Theme.IsLoaded ? Theme.TitleColor : UIColor.Black;
 			label.Lines = multiline ? 0 : 1;
 			return label;
 		}
@@ -45,9 +45,34 @@ namespace Pelvedor.New
 		{
 			var label = new UILabel();
 			label.Font = UIFont.SystemFontOfSize(fontSize);
-			label.TextColor = Theme.SubTitleColor;
+			label.TextColor = Theme.IsLoaded ? Theme.SubTitleColor : UIColor.Black;
 			label.Lines = 0;
 			return label;
+		}
+
+		/// <summary>
+		/// Runs the item's callback: the Click event of the item in the script of the page shown.
+		/// </summary>
+		internal static void HandleCallback(ApplicationItem item)
+		{
+			var page = WidgetBase.CurrentPage;
+			if (page != null && item != null)
+				page.FireScriptEvent(item.Name, "Click");
+		}
+
+		/// <summary>
+		/// Opens the item's widget in the navigation with the parameters given: the widget reads
+		/// them from its item (GetParameters).
+		/// </summary>
+		internal static void PushWidgetController(UINavigationController navigationController, ApplicationItem item, System.Collections.Generic.Dictionary<string, string> parameters)
+		{
+			if (item == null)
+				return;
+			item.OpenParameters = parameters;
+			var controller = item.LoadViewController(navigationController);
+			if (controller == null)
+				return;
+			UIManager.PushViewControllerDW(navigationController != null ? navigationController.TopViewController : null, controller, true, null, item);
 		}
 	}
 }

@@ -21,6 +21,7 @@ namespace Pelvedor.Widgets.Photos
 
         public DWDoubleListItemWithImageAndShadow(UITableViewCellStyle style, Foundation.NSString reuseIdentifier) : base(style, reuseIdentifier)
         {
+            BuildHolder(Frame.Size, 0);
         }
 
         internal DWDoubleListItemWithImageAndShadow(object item, CGSize size, int infoHeight) : base(item, size, infoHeight)

@@ -155,5 +155,10 @@ namespace Pelvedor.Widgets.Photos
         void HandleZoomOut()
         {
         }
+
+        /// <summary>
+        /// The details of the photo shown, by name; none when null.
+        /// </summary>
+        internal System.Collections.Generic.Dictionary<string, string> detailsDict;
     }
 }

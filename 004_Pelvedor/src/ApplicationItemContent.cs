@@ -1,0 +1,25 @@
+using System.Collections.Generic;
+
+namespace Pelvedor
+{
+	/// <summary>
+	/// What an application item holds besides its children: objects such as the data a data list
+	/// shows, its property values by ApplicationItemProperties position, and its named content data.
+	/// </summary>
+	class ApplicationItemContent : List<object>
+	{
+		/// <summary>
+		/// The value at the position; null for a position the content does not hold.
+		/// </summary>
+		public new object this[int index]
+		{
+			get { return index >= 0 && index < Count ? base[index] : null; }
+			set { base[index] = value; }
+		}
+
+		/// <summary>
+		/// The item's content data by name (e.g. "BackgroundColor", "Foto").
+		/// </summary>
+		internal Dictionary<string, object> Data { get; } = new Dictionary<string, object>();
+	}
+}

@@ -1,0 +1,10 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// Positions of an item's property values in its Content.
+	/// </summary>
+	enum ApplicationItemProperties
+	{
+		Caption
+	}
+}
