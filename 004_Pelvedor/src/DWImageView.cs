@@ -611,5 +611,10 @@ namespace Pelvedor
 		internal DWImageView (string imageName, ResizeMethod resizeMethod = ResizeMethod.Fit) : this (imageName, CGSize.Empty, resizeMethod, FadeOptions.Always)
 		{
 		}
+
+		/// <summary>
+		/// The colour of the widget the view belongs to, as hex (e.g. "FF0000").
+		/// </summary>
+		internal string WidgetColor { get; set; }
 	}
 }
