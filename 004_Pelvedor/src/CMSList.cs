@@ -104,5 +104,13 @@ namespace Pelvedor
 		internal int postlike { get; set; }
 
 		internal int postphoto { get; set; }
+
+		/// <summary>
+		/// The rows of the list.
+		/// </summary>
+		internal IList<CMSListContent> Content
+		{
+			get { return this; }
+		}
 	}
 }

@@ -305,5 +305,13 @@ namespace Pelvedor
         internal string FieldName { get; set; }
 
         internal int ReportedCount { get; set; }
+
+        /// <summary>
+        /// The fields of the row by name.
+        /// </summary>
+        internal Dictionary<string, object> Data
+        {
+            get { return extraFields ?? (extraFields = new Dictionary<string, object>()); }
+        }
     }
 }

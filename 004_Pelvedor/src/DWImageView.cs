@@ -591,5 +591,30 @@ namespace Pelvedor
 			Alpha = 0;
 			UIView.Animate(duration, () => Alpha = 1);
 		}
+
+		/// <summary>
+		/// A view of the app's image of that name (a file beside the program), sized as given and
+		/// fitted by the resize method; no image when the app has none of that name.
+		/// </summary>
+		internal DWImageView (string imageName, CGSize size, ResizeMethod resizeMethod, FadeOptions fadeOptions) : base (new CGRect (CGPoint.Empty, size))
+		{
+			this.Initialize ();
+			ContentMode = resizeMethod == ResizeMethod.Fill ? UIViewContentMode.ScaleToFill : UIViewContentMode.ScaleAspectFit;
+			FadeInAfterLoad = fadeOptions == FadeOptions.Always;
+			Image = string.IsNullOrEmpty (imageName) ? null : UIImage.FromBundle (imageName);
+		}
+
+		internal DWImageView (string imageName, CGSize size, FadeOptions fadeOptions) : this (imageName, size, ResizeMethod.Fit, fadeOptions)
+		{
+		}
+
+		internal DWImageView (string imageName, ResizeMethod resizeMethod = ResizeMethod.Fit) : this (imageName, CGSize.Empty, resizeMethod, FadeOptions.Always)
+		{
+		}
+
+		/// <summary>
+		/// The colour of the widget the view belongs to, as hex (e.g. "FF0000").
+		/// </summary>
+		internal string WidgetColor { get; set; }
 	}
 }
