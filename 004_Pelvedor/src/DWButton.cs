@@ -472,5 +472,10 @@ namespace Pelvedor
                     SetImage(value as UIImage, UIControlState.Normal);
                 }
             }
+
+        /// <summary>
+        /// An object the button carries for its owner, e.g. a switch-styled button's on state.
+        /// </summary>
+        internal NSObject UserInfo { get; set; }
     }
 }

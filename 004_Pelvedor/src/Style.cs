@@ -156,5 +156,9 @@ namespace Pelvedor
 		}
 
 		internal StringLookup<string>Images { get { return images; } }
+
+		public UIColor SwitchOnColor {
+			get { return Color ("SwitchOnColor"); }
+		}
 	}
 }

@@ -231,5 +231,7 @@ namespace Pelvedor.Controls
             add { this.ValueChanged += value; }
             remove { this.ValueChanged -= value; }
         }
+
+        public System.Drawing.AMSize? DeclaredSize { get; set; }
     }
 }

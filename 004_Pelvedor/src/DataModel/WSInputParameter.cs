@@ -312,5 +312,13 @@ namespace Pelvedor.DataModel
 		{
             SetValue(value, directValue: false);
 		}
+
+		/// <summary>
+		/// The lower bound as a whole number; no bound reads as int.MinValue.
+		/// </summary>
+		internal int MinValue
+		{
+			get { return MinimalValue == null ? int.MinValue : Convert.ToInt32 (MinimalValue, System.Globalization.CultureInfo.InvariantCulture); }
+		}
     }
 }
