@@ -138,5 +138,27 @@ namespace Pelvedor
             if (screen != null && shown != null && !shown.ViewControllers.Contains(screen))
                 shown.PushViewController(screen, true);
         }
+
+        /// <summary>
+        /// The context of the running application.
+        /// </summary>
+        internal static ApplicationContext Instance
+        {
+            get { return ServiceLocator.Get<ApplicationContext>(); }
+        }
+
+        /// <summary>
+        /// Set when the user came through a change-password link; the profile page then asks for
+        /// the new password.
+        /// </summary>
+        internal bool IsChangePasswordLink { get; set; }
+
+        /// <summary>
+        /// The device and screen the app shows on.
+        /// </summary>
+        internal UI DisplaySettings
+        {
+            get { return UI.Instance; }
+        }
     }
 }

@@ -690,5 +690,25 @@ namespace Pelvedor
 		/// </summary>
 		[XmlIgnore]
 		internal Dictionary<string, object> Properties { get; set; } = new Dictionary<string, object>();
+
+		/// <summary>
+		/// What a screen of the item does when its work is done (e.g. a form's "clearTextFields").
+		/// </summary>
+		internal string ActionCommand { get { return this["ActionCommand"]; } }
+
+		/// <summary>
+		/// How the screens the item opens are shown.
+		/// </summary>
+		internal StagingOptions StagingOptions { get { return new StagingOptions(this); } }
+
+		/// <summary>
+		/// A property of the item as its definition gives it; null when it has none.
+		/// </summary>
+		internal string GetExtendedProperty(string name) { return this[name]; }
+
+		/// <summary>
+		/// The screen of the item, made as a navigation would.
+		/// </summary>
+		internal UIKit.UIViewController GetWidget() { return LoadViewController(); }
 	}
 }

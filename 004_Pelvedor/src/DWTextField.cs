@@ -394,5 +394,15 @@ namespace Pelvedor
 				Font = TextDefaultFont;
 			}
 		}
+
+		/// <summary>
+		/// Marks the field valid or not; an invalid field shows the message in its place.
+		/// </summary>
+		internal void SetValidation (bool valid, string message)
+		{
+			DataSourceUpdated (!valid);
+			if (!valid && message != null)
+				Placeholder = message;
+		}
 	}
 }

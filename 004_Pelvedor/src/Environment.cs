@@ -3140,5 +3140,13 @@ namespace Pelvedor
                 return folder;
             }
         }
+
+        /// <summary>
+        /// Logs an error of the named logger in the given context.
+        /// </summary>
+        internal static void LogError(string logger, string context, string message)
+        {
+            Debug.LogError(Services.MessageType.Service, "{0}.{1}: {2}", logger, context, message);
+        }
     }
 }

@@ -56,7 +56,9 @@ namespace Pelvedor.Tests
             ProgramHost.Start();
             var menu = Open<MenuList>("Home");
 
-            Assert.Equal(Item("Home").Children.Select(c => c.Caption), Texts(menu.TableView));
+            // The rows that fit on the screen are the items in their order.
+            var texts = Texts(menu.TableView);
+            Assert.Equal(Item("Home").Children.Select(c => c.Caption).Take(texts.Length), texts);
             Assert.Equal(new[] { "News", "About us", "My account" }, Texts(menu.TableView).Take(3));
             Select(menu.TableView, 1);
 

@@ -233,5 +233,14 @@ namespace Pelvedor.Controls
         }
 
         public System.Drawing.AMSize? DeclaredSize { get; set; }
+
+        /// <summary>
+        /// Marks the switch valid or not with its border.
+        /// </summary>
+        internal void SetValidation(bool valid, string message)
+        {
+            Layer.BorderColor = valid ? null : UIColor.Red.CGColor;
+            Layer.BorderWidth = valid ? 0 : 1;
+        }
     }
 }

@@ -13,5 +13,13 @@ namespace Pelvedor.Controls
         {
             UIView.Animate(duration, animation, completion);
         }
+
+        /// <summary>
+        /// Runs the action on the main thread, where a view may be changed.
+        /// </summary>
+        internal static void DispatchOnUIThread(this UIView view, Action action)
+        {
+            view.InvokeOnMainThread(action);
+        }
     }
 }

@@ -224,6 +224,11 @@ namespace Pelvedor.DataModel {
             Url = url == null || Uri.IsWellFormedUriString(url, UriKind.Absolute) ? url : LaunchHelper.PortalUrl + url;
             Environment.DataProviderMethod method;
             HttpMethod = Enum.TryParse(applicationItem[Environment.PropertyDefinitions.DataProvider.Constants.Method], true, out method) ? method : Environment.DataProviderMethod.GET;
+            // A definition of its input parameters is read as the definition gives them.
+            if(applicationItem[Environment.PropertyDefinitions.DataProvider.Constants.InputDefinition] != null) {
+                inputParameters = null;
+                ProcessInputDefinition();
+            }
         }
 
         [ScriptMethod("Flush")]
@@ -341,6 +346,7 @@ namespace Pelvedor.DataModel {
                     Name = element.Attribute("Name").Value,
                     PropertyName = element.Attribute("PropertyName").Value,
                     DataType = element.Attribute("Type").Value,
+                    IsRequired = (bool?)element.Attribute("IsRequired") ?? false,
                     Value = element.Attribute("DefaultValue").Value
                 }));
         }
@@ -669,6 +675,64 @@ namespace Pelvedor.DataModel {
                     this[parameter.Name.LocalName] = parameter.Value;
             }
             AppData.Services.IExternalCMSDataService.Execute(this, true);
+        }
+
+        #region Events as the screens name them
+        internal event EventHandler<AMWebserviceOnSuccessEventArgs> Success {
+            add { OnSuccess += value; }
+            remove { OnSuccess -= value; }
+        }
+
+        internal event EventHandler<AMWebserviceOnFailedEventArgs> Failure {
+            add { OnFailure += value; }
+            remove { OnFailure -= value; }
+        }
+
+        internal event EventHandler Cancelled {
+            add { OnCancelled += value; }
+            remove { OnCancelled -= value; }
+        }
+
+        internal event EventHandler PreExecute {
+            add { OnPreExecute += value; }
+            remove { OnPreExecute -= value; }
+        }
+
+        internal event EventHandler InvalidParameters {
+            add { OnInvalidInputParameters += value; }
+            remove { OnInvalidInputParameters -= value; }
+        }
+
+        internal event EventHandler<AMWebserviceProgressEventArgs> Progress {
+            add { OnProgress += value; }
+            remove { OnProgress -= value; }
+        }
+        #endregion
+
+        /// <summary>
+        /// The input parameters the last run refused: the required ones that had no value.
+        /// </summary>
+        internal List<WSInputParameter> Parameters { get; private set; } = new List<WSInputParameter>();
+
+        /// <summary>
+        /// A property of the web service's item as its definition gives it; null when it has none.
+        /// </summary>
+        internal string GetExtendedProperty(string name) {
+            return applicationItem == null ? null : applicationItem[name];
+        }
+
+        /// <summary>
+        /// A run needs a value for every required input parameter; those without one are kept in
+        /// Parameters.
+        /// </summary>
+        internal bool ValidateInputParameters() {
+            Parameters = InputParameters.Where(parameter => parameter.IsRequired && string.IsNullOrWhiteSpace(Convert.ToString(parameter.Value, System.Globalization.CultureInfo.InvariantCulture))).ToList();
+            return Parameters.Count == 0;
+        }
+
+        internal void FireOnInvalidInputParameters() {
+            if(OnInvalidInputParameters != null)
+                OnInvalidInputParameters(this, EventArgs.Empty);
         }
     }
 }

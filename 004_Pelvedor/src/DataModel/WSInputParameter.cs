@@ -63,6 +63,7 @@ namespace Pelvedor.DataModel
         
         internal string DataType
 		{
+			get { return dataType; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{

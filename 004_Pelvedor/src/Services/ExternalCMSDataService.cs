@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using Foundation;
@@ -122,11 +123,22 @@ namespace Pelvedor.Services
 			}
 			try
 			{
+				// A required input parameter without a value refuses the run.
+				if (!webservice.ValidateInputParameters())
+				{
+					webservice.FireOnInvalidInputParameters();
+					return null;
+				}
 				webservice.FireOnPreExecute();
-				// The input parameters go in the query string.
+				// The input parameters go in the query string; a call that sends (POST, PUT ...)
+				// sends them as its form body.
 				var url = new UriBuilder(webservice.Url);
-				webservice.ProcessQueryStringParameters(url, webservice.InputParameters);
-				var call = new ExternalWebCall { Url = url.Uri.AbsoluteUri, HttpMethod = webservice.HttpMethod };
+				var call = new ExternalWebCall { HttpMethod = webservice.HttpMethod };
+				if (webservice.HttpMethod == Environment.DataProviderMethod.GET)
+					webservice.ProcessQueryStringParameters(url, webservice.InputParameters);
+				else
+					call.Body = FormBody(webservice);
+				call.Url = url.Uri.AbsoluteUri;
 				var result = webWorkerService.Execute(call);
 				if (result.Error == null && result.StatusCode >= 400)
 					result.Error = new System.Net.WebException("The web service answered " + result.StatusCode + ": " + result.Result);
@@ -182,14 +194,22 @@ namespace Pelvedor.Services
 		}
 
 		/// <summary>
-		/// An answer that starts with "&lt;" is read as XML, any other as JSON; an empty one gives an
-		/// empty DataSet.
+		/// The input parameters as form fields: name=value joined by "&amp;", escaped.
+		/// </summary>
+		static string FormBody(AMWebservice webservice)
+		{
+			return string.Join("&", webservice.InputParameters.Select(parameter => Uri.EscapeDataString(parameter.Name) + "=" + Uri.EscapeDataString(Convert.ToString(parameter.Value ?? string.Empty, System.Globalization.CultureInfo.InvariantCulture))));
+		}
+
+		/// <summary>
+		/// An answer that starts with "&lt;" is read as XML, any other as JSON; an empty one, or
+		/// the plain acknowledgement of a call that sends (e.g. "OK"), gives an empty DataSet.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public DataSet ConvertWebServiceResultToDataSet(AMWebservice webservice, string result)
 		{
 			var text = result == null ? string.Empty : result.Trim();
-			if (text.Length == 0)
+			if (text.Length == 0 || webservice.HttpMethod != Environment.DataProviderMethod.GET && !text.StartsWith("<", StringComparison.Ordinal) && !text.StartsWith("{", StringComparison.Ordinal) && !text.StartsWith("[", StringComparison.Ordinal))
 				return new DataSet();
 			if (text.StartsWith("<", StringComparison.Ordinal))
 				return ConvertXmlToDataSet(webservice, System.Xml.Linq.XDocument.Parse(text));

@@ -28,6 +28,16 @@ namespace Pelvedor.Services.IOS
 			{ "ForgotPasswordTitleChangePasswordViaEmail", "A link to change your password will be sent to the email address you entered." },
 			{ "ForgotPasswordMessage", "Your password has been sent to your email address." },
 			{ "ForgotPasswordMessageChangePasswordViaEmial", "A link to change your password has been sent to your email address." },
+			{ "ErrorTitle", "Error" },
+			{ "FormSubmit", "Send" },
+			{ "FormReset", "Clear" },
+			{ "FormThankYouMessageTitle", "Thank you" },
+			{ "FormThankYouMessageBody", "Your form has been sent." },
+			{ "FormMessageFailure", "Your form could not be sent." },
+			{ "FormMessageFailureConnection", "Your form could not be sent: the server cannot be reached." },
+			{ "InvalidParameterMessage", "Please fill in this field." },
+			{ "UnhandledFormFieldErrorMessage", "A field of the form is not valid." },
+			{ "ChangePasswordMessage", "Choose your new password." },
 		};
 
 		internal static LocalizedStrings Instance {

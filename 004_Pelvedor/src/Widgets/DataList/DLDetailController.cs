@@ -776,5 +776,10 @@ namespace Pelvedor.Widgets.DataList
 
 		#endregion
 
+		public DLDetailController(IntPtr ptr) : base(ptr)
+		{
+			scriptManager = new Lazy<DetailScriptManager>(() => new DetailScriptManager(this));
+			Setup = WidgetSetup.Detail;
+		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 using Foundation;
@@ -6,6 +7,7 @@ using ObjCRuntime;
 using UIKit;
 using CoreGraphics;
 
+using Pelvedor.Controls;
 using Pelvedor.Services;
 using Pelvedor.Services.IOS;
 using Pelvedor.DataModel;
@@ -170,8 +172,8 @@ namespace Pelvedor.Widgets.Form
 					}
 				}
 				ApplicationContext.Instance.IsChangePasswordLink = true;
-				var controller = new Utilities.Utilities ().FindController("ProfilePage", () => AMContext.Instance.ApplicationDefinition.ApplicationItems, item => item.GetExtendedProperty("Tag"), null);
-				parentWindow.GotoToWidget(controller.GetWidget(), null, applicationItem.StagingOptions.StageDirection);
+				var controller = new Utilities.Utilities ().FindController("ProfilePage", () => ApplicationContext.Instance.Application.Pages, item => item.GetExtendedProperty("Tag"), null);
+				parentWindow.GotoToWidget(controller.GetWidget(), null, ApplicationItem.StagingOptions.StageDirection);
 
 			} else {
 				ShowFinishController ();
@@ -192,7 +194,7 @@ namespace Pelvedor.Widgets.Form
 			foreach (FormField item in fields) {
 
 				if(item.DataType == DataType.Date){
-					((DWDatePicker)item.data["editText"]).Date = DateTime.Now.ToUniversalTime();
+					((DWDatePickerView)item.data["editText"]).Date = DateTime.Now.ToUniversalTime();
 				}else if(item.DataType == DataType.Bool){
 					((DWSwitch)item.data["editText"]).SetState(false, false);
 				}else{
@@ -210,7 +212,7 @@ namespace Pelvedor.Widgets.Form
 			// key, spanning the full screen width.
 			var buttonScreen = ControllerViews.FirstOrDefault (x => x.ReferenceKey == Screen.ParentSettingsKeys.Last ());
 			if (buttonScreen != null) {
-				progressBar.Frame = new CGRect (0, (buttonScreen.Frame.Y - 2), AMContext.Instance.DisplaySettings.ScreenWidth,
+				progressBar.Frame = new CGRect (0, (buttonScreen.Frame.Y - 2), ApplicationContext.Instance.DisplaySettings.ScreenWidth,
 				                                10);
 			}
 			if(carParkProgressEnabled){
@@ -267,8 +269,8 @@ namespace Pelvedor.Widgets.Form
 						}
 						
 					} else if (field.DataType == DataType.Date) {
-						((DWDatePicker)field.data["editText"]).Date = DateTime.Now.ToUniversalTime();
-						((DWDatePicker)field.data["editText"]).SetValidation(false, invalidParametersText);
+						((DWDatePickerView)field.data["editText"]).Date = DateTime.Now.ToUniversalTime();
+						((DWDatePickerView)field.data["editText"]).SetValidation(false, invalidParametersText);
 					} else if (field.DataType == DataType.Bool || field.DataType == DataType.ExtBool) {
 						((DWSwitch)field.data["editText"]).SetState(false, false);
 						((DWSwitch)field.data["editText"]).SetValidation(false, invalidParametersText);
@@ -330,11 +332,150 @@ namespace Pelvedor.Widgets.Form
 		{
 			// "clearTextFields" keeps the user on the form with its inputs reset instead of
 			// completing.
-			if(applicationItem.ActionCommand == "clearTextFields"){
+			if(ApplicationItem.ActionCommand == "clearTextFields"){
 				ClearInput ();
 			}else{
 				FireOnComplete ();
 			}
 		}
+
+		#region Form
+
+		static readonly string logger = typeof (FormController).Name;
+
+		readonly List<FormField> fields = new List<FormField> ();
+		readonly List<ControllerView> controllerViews = new List<ControllerView> ();
+		readonly ScreenSettings screen = new ScreenSettings ();
+		ControllerView fieldContainer;
+		ControllerView buttonContainer;
+		DWButton btnSubmit;
+		DWButton btnReset;
+		bool carParkProgressEnabled;
+
+		/// <summary>
+		/// The parts of the form: its fields, then its buttons.
+		/// </summary>
+		IEnumerable<ControllerView> ControllerViews {
+			get { return controllerViews; }
+		}
+
+		ScreenSettings Screen {
+			get { return screen; }
+		}
+
+		/// <summary>
+		/// The form shows its item as its detail (the caption and description above the fields).
+		/// </summary>
+		[global::System.Reflection.Obfuscation (Exclude = true)]
+		public static void PreInitializeWidget (ApplicationItem applicationItem)
+		{
+			if (applicationItem.DataSource != null)
+				return;
+			var intro = new CMSListContent { Name = applicationItem.Caption, Description = applicationItem.Description ?? applicationItem ["Description"] };
+			applicationItem.DataSource = new DLDataContainer (null, applicationItem) { DataObject = new CMSList { intro } };
+		}
+
+		public override void ViewDidLoad ()
+		{
+			base.ViewDidLoad ();
+			SetupForm ();
+		}
+
+		/// <summary>
+		/// A field for each input parameter of the item's web service (its data provider), under
+		/// the detail, then the Send and Clear buttons.
+		/// </summary>
+		void SetupForm ()
+		{
+			dataProvider = new DLSettings (ApplicationItem).WebService;
+			if (dataProvider == null)
+				return;
+			carParkProgressEnabled = GetProperty ("ProgressEnabled", "true") != "false";
+
+			nfloat width = View.Bounds.Width;
+			nfloat top = 10;
+			foreach (var view in scrollView.Subviews)
+				top = (nfloat)Math.Max ((double)top, (double)(view.Frame.Bottom + 10));
+
+			fieldContainer = new ControllerView { ReferenceKey = "Fields" };
+			nfloat y = 0;
+			foreach (var parameter in dataProvider.InputParameters) {
+				var field = new FormField (parameter);
+				var frame = new CGRect (10, y, width - 20, 36);
+				UIControl editor;
+				if (field.DataType == DataType.Date) {
+					editor = new DWDatePickerView (frame) { Placeholder = parameter.Name };
+				} else if (field.DataType == DataType.Bool) {
+					editor = new DWSwitch (frame);
+				} else {
+					var text = new DWTextField (frame) { Placeholder = parameter.Name, Hidden = field.DataType == DataType.Hidden };
+					text.IsRequired = parameter.IsRequired;
+					text.ParameterBinding = parameter;
+					editor = text;
+				}
+				// Editing again after a refusal enables Send again.
+				editor.EditingChanged += (sender, e) => UpdateSubmitButtonState (true);
+				editor.ValueChanged += (sender, e) => UpdateSubmitButtonState (true);
+				field.data ["editText"] = editor;
+				fields.Add (field);
+				fieldContainer.AddSubview (editor);
+				if (!editor.Hidden)
+					y += 46;
+			}
+			fieldContainer.Frame = new CGRect (0, top, width, y);
+
+			buttonContainer = new ControllerView { ReferenceKey = "Buttons", Frame = new CGRect (0, top + y + 10, width, 44) };
+			btnSubmit = new DWButton (new CGRect (10, 0, (width - 30) / 2, 44));
+			btnSubmit.SetTitle (GetProperty ("SubmitButtonText", LocalizedStrings.BT ("FormSubmit")), UIControlState.Normal);
+			btnSubmit.TouchUpInside += HandleSubmitButtonClicked;
+			btnReset = new DWButton (new CGRect (20 + (width - 30) / 2, 0, (width - 30) / 2, 44));
+			btnReset.SetTitle (GetProperty ("ResetButtonText", LocalizedStrings.BT ("FormReset")), UIControlState.Normal);
+			btnReset.TouchUpInside += (sender, e) => ClearInput ();
+			buttonContainer.AddSubview (btnSubmit);
+			buttonContainer.AddSubview (btnReset);
+
+			foreach (var view in new [] { fieldContainer, buttonContainer }) {
+				controllerViews.Add (view);
+				Screen.ParentSettingsKeys.Add (view.ReferenceKey);
+				scrollView.AddSubview (view);
+			}
+			scrollView.ContentSize = new CGSize (width, buttonContainer.Frame.Bottom + 10);
+		}
+
+		/// <summary>
+		/// The fields' values go to the data provider's parameters and it is run; its events tell
+		/// the outcome.
+		/// </summary>
+		void HandleSubmitButtonClicked (object sender, EventArgs e)
+		{
+			foreach (var field in fields)
+				dataProvider.SetParameterValue (field.Name, ValueOf (field), false);
+			DetachEvents ();
+			AttachEvents ();
+			dataProvider.Execute (null);
+		}
+
+		/// <summary>
+		/// A switch gives its state; any other field (a date picker too) the text it shows.
+		/// </summary>
+		static object ValueOf (FormField field)
+		{
+			if (field.DataType == DataType.Bool)
+				return ((DWSwitch)field.data ["editText"]).On;
+			return ((DWTextField)field.data ["editText"]).Text ?? "";
+		}
+
+		/// <summary>
+		/// The form is done: the thank-you message shows and the form closes.
+		/// </summary>
+		void FireOnComplete ()
+		{
+			var alert = new UIAlertView (ThankYouTitle, ThankYouMessage, null, LocalizedStrings.Instance.GetString ("Ok"));
+			alert.Show ();
+			if (NavigationController != null && NavigationController.TopViewController == this)
+				NavigationController.PopViewController (true);
+		}
+
+		#endregion
 	}
 }
