@@ -957,5 +957,25 @@ namespace Pelvedor
 
 			lastSelectedRow = indexPath;
 		}
+
+		/// <summary>
+		/// The source that holds the list's rows and scrolls its table.
+		/// </summary>
+		protected TableViewSource<TObject,TCell> Manager {
+			get { return currentTableSource; }
+		}
+
+		/// <summary>
+		/// Shows the text behind the empty table.
+		/// </summary>
+		protected void ShowEmptyMessageView (string text)
+		{
+			EmptyViewText = text;
+			var label = EmptyView as UILabel ?? new UILabel { TextAlignment = UITextAlignment.Center };
+			label.Text = text;
+			label.Frame = TableView.Frame;
+			EmptyView = label;
+			TableView.BackgroundView = label;
+		}
 	}
 }

@@ -54,7 +54,7 @@ namespace Pelvedor
 			// On hide the table takes back the full view height and scrolls to the newest comment
 			// if there is one.
 			NSNotificationCenter.DefaultCenter.AddObserver (UIKeyboard.WillHideNotification, (e) => {
-				ListTableView.Frame = this.View.Bounds;
+				TableView.Frame = this.View.Bounds;
 
 				if (Manager.Data != null && (int)(Manager.Data as ICollection).Count > 0) {
 					ScrollToLastItem ();
@@ -73,7 +73,7 @@ namespace Pelvedor
 			if (MainView.SubtractTopBarHeight()) {
 				keyboardHeight -= 20;
 			}
-			ListTableView.Frame = new RectangleF (0, 0, (float)ListTableView.Frame.Width, keyboardHeight);
+			TableView.Frame = new RectangleF (0, 0, (float)TableView.Frame.Width, keyboardHeight);
 
 			if (Manager.Data != null && (int)(Manager.Data as ICollection).Count > 0) {
 				ScrollToLastItem ();
@@ -87,13 +87,13 @@ namespace Pelvedor
 				(vw.Subviews [0] as UISegmentedControl).Hidden = true;
 				(vw.InputViewController.ParentViewController.View.Subviews [1] as UIImageView).Hidden = true;
 			}
-			Manager.ScrollToLastItem (!IsIpad, UITableViewScrollPosition.Middle);
+			Manager.ScrollToLastItem (!UI.Instance.IsIpad, UITableViewScrollPosition.Middle);
 			
 		}
 
 		void HandleKeyboardWillHide (object sender, NSNotificationEventArgs e)
 		{
-			ListTableView.Frame = this.View.Bounds;
+			TableView.Frame = this.View.Bounds;
 		}
 
 		protected virtual void PlaatsAnnulerenButton ()
@@ -159,7 +159,7 @@ namespace Pelvedor
 			commentBox.Frame = new CGRect (commentBox.Frame.X, commentBox.Frame.Y, commentBox.Frame.Width, height);
 
 			// The table ends where the input container begins.
-			ListTableView.Frame = new CGRect (ListTableView.Frame.X, ListTableView.Frame.Y, ListTableView.Frame.Width, (int)containerFrame.Y);
+			TableView.Frame = new CGRect (TableView.Frame.X, TableView.Frame.Y, TableView.Frame.Width, (int)containerFrame.Y);
 			ScrollToLastItem ();
 		}
 
@@ -169,7 +169,7 @@ namespace Pelvedor
 				containerView.Alpha = 0;
 			}, () => {
 				containerView.Hidden = true;
-				ListTableView.Frame = Container.Bounds;
+				TableView.Frame = Container.Bounds;
 			});
 		}
 
@@ -179,8 +179,8 @@ namespace Pelvedor
 				containerView.Hidden = false;
 				containerView.Alpha = 1;
 			}, () => {
-				ListTableView.Frame = ListTableView.Superview.Bounds;
-				ListTableView.ContentOffset = new CoreGraphics.CGPoint (0, 0);
+				TableView.Frame = TableView.Superview.Bounds;
+				TableView.ContentOffset = new CoreGraphics.CGPoint (0, 0);
 			});
 		}
 
@@ -207,6 +207,20 @@ namespace Pelvedor
 		{
 			commentBox.Text = null;
 			GaUitTypeModus ();
+		}
+
+		/// <summary>
+		/// The view the list and the input bar lie in.
+		/// </summary>
+		UIView Container {
+			get { return TableView.Superview ?? View; }
+		}
+
+		/// <summary>
+		/// Sends the text as a new comment; the callback, when given, gets the comment once it is added.
+		/// </summary>
+		protected virtual void AddComment (string text, RequestDelegate<T> onAdded)
+		{
 		}
 
 		#endregion

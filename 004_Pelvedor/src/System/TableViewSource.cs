@@ -506,5 +506,15 @@ namespace System
                 cell.BackgroundColor = _backgroundColor;
             }
         }
+
+        /// <summary>
+        /// Scrolls the table to the last row, when it has rows.
+        /// </summary>
+        internal void ScrollToLastItem(bool animated, UITableViewScrollPosition position)
+        {
+            if (_tableView == null || _list == null || _list.Count == 0)
+                return;
+            _tableView.ScrollToRow(NSIndexPath.FromRowSection(_list.Count - 1, 0), position, animated);
+        }
     }
 }

@@ -28,5 +28,12 @@ namespace UIKit
 		public static CGRect BoundsFromNotification (NSNotification n) => new CGRect (CGPoint.Empty, FrameEndFromNotification (n).Size);
 		public static double AnimationDurationFromNotification (NSNotification n) => (n?.UserInfo?.ObjectForKey (AnimationDurationUserInfoKey) as NSNumber)?.DoubleValue ?? 0;
 		public static UIViewAnimationCurve AnimationCurveFromNotification (NSNotification n) => (UIViewAnimationCurve) ((n?.UserInfo?.ObjectForKey (AnimationCurveUserInfoKey) as NSNumber)?.Int32Value ?? 0);
+
+		public static class Notifications
+		{
+			/// <summary>Calls the handler each time the keyboard is about to show.</summary>
+			public static NSObject ObserveWillShow (EventHandler<NSNotificationEventArgs> handler) =>
+				NSNotificationCenter.DefaultCenter.AddObserver (WillShowNotification, n => handler (null, new NSNotificationEventArgs (n)));
+		}
 	}
 }

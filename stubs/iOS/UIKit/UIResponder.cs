@@ -50,5 +50,10 @@ namespace UIKit
 		}
 
 		public virtual bool CanPerform (Selector action, NSObject withSender) => false;
+
+		/// <summary>No custom input view is shown here, so no responder has its controller.</summary>
+		public virtual UIInputViewController InputViewController => null;
+
+		public virtual void ReloadInputViews () { }
 	}
 }
