@@ -231,5 +231,16 @@ namespace Pelvedor.Controls
             add { this.ValueChanged += value; }
             remove { this.ValueChanged -= value; }
         }
+
+        public System.Drawing.AMSize? DeclaredSize { get; set; }
+
+        /// <summary>
+        /// Marks the switch valid or not with its border.
+        /// </summary>
+        internal void SetValidation(bool valid, string message)
+        {
+            Layer.BorderColor = valid ? null : UIColor.Red.CGColor;
+            Layer.BorderWidth = valid ? 0 : 1;
+        }
     }
 }

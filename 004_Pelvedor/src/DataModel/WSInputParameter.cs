@@ -63,6 +63,7 @@ namespace Pelvedor.DataModel
         
         internal string DataType
 		{
+			get { return dataType; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
@@ -311,6 +312,14 @@ namespace Pelvedor.DataModel
 		internal void SetValueUsingTemplate(object value)
 		{
             SetValue(value, directValue: false);
+		}
+
+		/// <summary>
+		/// The lower bound as a whole number; no bound reads as int.MinValue.
+		/// </summary>
+		internal int MinValue
+		{
+			get { return MinimalValue == null ? int.MinValue : Convert.ToInt32 (MinimalValue, System.Globalization.CultureInfo.InvariantCulture); }
 		}
     }
 }
