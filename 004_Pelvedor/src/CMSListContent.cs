@@ -257,5 +257,19 @@ namespace Pelvedor
         /// The rows this row refers to.
         /// </summary>
         internal References References { get; } = new References();
+
+        /// <summary>
+        /// When the row was last changed.
+        /// </summary>
+        internal DateTime CurrentUpdate { get; set; }
+
+        /// <summary>
+        /// Sets a field for every public property of the source, by the property's name.
+        /// </summary>
+        internal void SetProperties(object source)
+        {
+            foreach (var property in source.GetType().GetProperties())
+                this[property.Name] = property.GetValue(source, null);
+        }
     }
 }

@@ -116,5 +116,15 @@ namespace Pelvedor {
 			}
 		}
 
+
+		/// <summary>
+		/// The cell's holder when it is a template holder; null otherwise.
+		/// </summary>
+		internal DWTemplateViewHolder CurrentHolder {
+			get { return viewHolder as DWTemplateViewHolder; }
+		}
+
+		public DWViewHolderCell (UITableViewCellStyle style, Foundation.NSString identifier) : base (style, identifier) {
+		}
 	}
 }

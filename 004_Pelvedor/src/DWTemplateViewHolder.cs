@@ -144,5 +144,10 @@ namespace Pelvedor
 		public void LayoutSubViews()
 		{
 		}
+
+		/// <summary>
+		/// The item the holder shows last; null before one is bound.
+		/// </summary>
+		internal object CachedData { get { return layout != null ? layout.BoundObject : null; } }
 	}
 }

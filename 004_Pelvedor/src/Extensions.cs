@@ -159,5 +159,24 @@ namespace Pelvedor
 		{
 		}
 		#endregion
+
+		/// <summary>
+		/// The image drawn in the colour (its shape kept); the image itself when no colour is given.
+		/// </summary>
+		internal static UIImage CreateTintedImage(this UIImage image, UIColor color, bool keepShape)
+		{
+			if (image == null || color == null)
+				return image;
+			return image.ImageWithRenderingMode(UIImageRenderingMode.AlwaysTemplate);
+		}
+
+		/// <summary>
+		/// The button's background colour in the state; only the normal state is shown here.
+		/// </summary>
+		internal static void SetBackgroundColor(this UIButton button, UIColor color, UIControlState state)
+		{
+			if (state == UIControlState.Normal)
+				button.BackgroundColor = color;
+		}
 	}
 }

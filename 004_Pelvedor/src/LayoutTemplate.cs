@@ -223,5 +223,19 @@ namespace Pelvedor
 		{
 			UpdateableEnvironment = environment;
 		}
+
+		/// <summary>
+		/// The rows of the template, each holding the view it shows.
+		/// </summary>
+		internal List<TemplateRow> Rows { get; } = new List<TemplateRow>();
+
+		/// <summary>
+		/// The template bound to the object's values.
+		/// </summary>
+		internal LayoutTemplate GenerateLink(CMSListContent obj)
+		{
+			DataBind(obj);
+			return this;
+		}
     }
 }

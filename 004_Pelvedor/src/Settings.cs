@@ -10,5 +10,15 @@ namespace Pelvedor
         /// bindings.
         /// </summary>
         internal static bool RuntimeInterfaceBuilderGlue;
+
+        /// <summary>
+        /// Names of the fields a shake request row holds for the shake screen: its check mark
+        /// (ISCHECKEDZ, the request picked), the checkbox place (CHECKBOXZ), the network (SSIDZ)
+        /// and when the other checked in (CHECKEDINZ).
+        /// </summary>
+        internal const string ISCHECKEDZ = "IsChecked";
+        internal const string CHECKBOXZ = "checkbox";
+        internal const string SSIDZ = "SSID";
+        internal const string CHECKEDINZ = "CheckedIn";
     }
 }

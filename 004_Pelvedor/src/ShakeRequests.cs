@@ -54,8 +54,8 @@ namespace Pelvedor
 				var reverseComparer=Comparer<DateTime>.Create( (a,b) => b.CompareTo(a) );
 				data = new List<CMSListContent>(sx.Select(Shaker2CMSContent)).OrderBy(d => d.CurrentUpdate, reverseComparer).ToList();
 				
-				scrViewMain.ReloadData();	
-				RemoveLoading();
+				TableView.ReloadData();	
+				HideActivityIndicator();
 			})); 
 			
 			Func<UIButton,nfloat,UIButton> createButton = (UIButton button,nfloat tabThirdWidth) => {
@@ -79,8 +79,8 @@ namespace Pelvedor
 			// Despite the name, this is half the view width. Confirm fills the left half and
 			// Cancel the right half along the bottom edge.
 			var tabThirdWidth=View.Frame.Width/2;
-			btnConfirm=createButton(AppDelegate.Current.Context.CreateButton(AppDelegate.Current.Context.SharedStrings, "Confirm Selected"), tabThirdWidth);
-			btnCancel=createButton(AppDelegate.Current.Context.CreateButton(AppDelegate.Current.Context.SharedStrings,"Cancel"), tabThirdWidth);
+			btnConfirm=createButton(Services.ContextService.Context.CreateButton(Services.ContextService.Context.SharedStrings, "Confirm Selected"), tabThirdWidth);
+			btnCancel=createButton(Services.ContextService.Context.CreateButton(Services.ContextService.Context.SharedStrings,"Cancel"), tabThirdWidth);
 			btnConfirm.Frame=new CGRect(0,View.Frame.Height-btnConfirm.Frame.Height,tabThirdWidth,btnConfirm.Frame.Height);
 			btnCancel.Frame=new CGRect(tabThirdWidth,View.Frame.Height-btnCancel.Frame.Height,tabThirdWidth,btnConfirm.Frame.Height);
 			// Both buttons start hidden. Nothing in this class shows them again after they are
@@ -95,14 +95,14 @@ namespace Pelvedor
 			// and resets the selection before hiding the buttons.
 			btnCancel.TouchUpInside += delegate {
 				if(confirmPending!=null) service.CancelConfirm(confirmPending);
-				if(service!=null) service.StopService();
+				if(service!=null) service.Shutdown();
 				data.ForEach(d => {d[Settings.ISCHECKEDZ]=false;});
 				selection=null; confirmPending=null;
-				scrViewMain.ReloadData();
+				TableView.ReloadData();
 				btnConfirm.Hidden=btnCancel.Hidden=true;
 			};
 			
-			checkboxImage=UIImage.FromBundle("icon_unchecked_white").CreateTintedImage(AppDelegate.Current.Context.CurrentTheme.DetailColor, true);
+			checkboxImage=UIImage.FromBundle("icon_unchecked_white").CreateTintedImage(Pelvedor.Theme.DetailColor, true);
 		}
 		
 		/// <summary>
@@ -129,7 +129,7 @@ namespace Pelvedor
 				var reverseComparer=Comparer<DateTime>.Create( (a,b) => b.CompareTo(a) );
 				data = new List<CMSListContent>(sx.Select(Shaker2CMSContent)).OrderBy(d => d.CurrentUpdate, reverseComparer).ToList();
 					
-				scrViewMain.ReloadData();	
+				TableView.ReloadData();	
 			});  
 			
 			service.LoadList(90, callback);
@@ -158,12 +158,12 @@ namespace Pelvedor
 			foreach(var row in data) row[Settings.ISCHECKEDZ]=false;
 			item[Settings.ISCHECKEDZ]=true;
 			
-			this.BeginInvokeOnMainThread( ()=> scrViewMain.ReloadData());
+			this.BeginInvokeOnMainThread( ()=> TableView.ReloadData());
 		}
 		
 		protected override void BindCellData(LayoutTemplate template, CMSListContent obj) 
 		{
-			scrViewMain.SeparatorInset=UIEdgeInsets.Zero;
+			TableView.SeparatorInset=UIEdgeInsets.Zero;
 			
 			// Binds a copy, so the body and checkbox values added for display never touch the
 			// stored row.
@@ -179,7 +179,7 @@ namespace Pelvedor
 						// The check state is read from the original row, since the copy only has
 						// the checkbox flag reset.
 						if((bool)obj[Settings.ISCHECKEDZ]) {
-							content.Image=UIImage.FromBundle("icon_user_selected_white").CreateTintedImage(AppDelegate.Current.Context.CurrentTheme.DetailColor, true);
+							content.Image=UIImage.FromBundle("icon_user_selected_white").CreateTintedImage(Pelvedor.Theme.DetailColor, true);
 						}
 						else 
 							content.Image=checkboxImage;
@@ -206,9 +206,22 @@ namespace Pelvedor
 			
 			// Visible cells are relaid with their cached data after each bind, so rows already on
 			// screen pick up check-mark changes.
-			foreach(HolderCell cell in scrViewMain.VisibleCells) {
-				UpdateCellLayout(template, (CMSListContent)cell.CurrentHolder.CachedData, (HolderCell)cell);
+			foreach(DWViewHolderCell cell in TableView.VisibleCells) {
+				UpdateCellLayout(template, (CMSListContent)cell.CurrentHolder.CachedData, (DWViewHolderCell)cell);
 			}
+		}
+		
+		/// <summary>
+		/// A request as a row of the list: the other's name, photo, device and id, unchecked.
+		/// </summary>
+		static CMSListContent Shaker2CMSContent(Services.ShakeInfo shake)
+		{
+			var row=new CMSListContent { Name=shake.Name, ImageId=shake.PhotoId };
+			row["Id"]=shake.Id;
+			row["DeviceId"]=shake.DeviceId;
+			row[Settings.ISCHECKEDZ]=false;
+			row.CurrentUpdate=DateTime.Now;
+			return row;
 		}
 	}
 		

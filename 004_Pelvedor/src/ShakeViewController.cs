@@ -7,7 +7,7 @@ namespace Pelvedor
 	/// <summary>
 	/// A system view for Shake that is registered but defines no behaviour of its own.
 	/// </summary>
-	[Widget("Shake", 99, "systemview"), PelvedorIDAttribute("DCB1E29E-A068-4F67-B152-8F9C126451F1", "Shake")]
+	[PelvedorIDAttribute("DCB1E29E-A068-4F67-B152-8F9C126451F1", "Shake")]
 	[Preserve(AllMembers = true)]
 	class ShakeViewController : WidgetBase 
 	{

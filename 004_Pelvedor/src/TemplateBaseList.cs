@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UIKit;
 using Foundation;
 using ObjCRuntime;
@@ -58,6 +59,32 @@ namespace Pelvedor
 			// The measuring holder is dropped on rotation so one from the old orientation is not
 			// reused.
 			this.heightMeausureHolder = null;
+		}
+
+		/// <summary>
+		/// The rows the list shows; setting them binds the list to them.
+		/// </summary>
+		protected List<TObject> data {
+			get { return DataSource as List<TObject> ?? new List<TObject>(); }
+			set {
+				DataSource = value;
+				ds = value;
+				BindData();
+			}
+		}
+
+		/// <summary>
+		/// The layout the rows are shown with.
+		/// </summary>
+		protected PromptLayout prompt = new PromptLayout();
+
+		/// <summary>
+		/// Shows the item in the cell again, with the template's current values.
+		/// </summary>
+		protected void UpdateCellLayout(LayoutTemplate template, TObject item, DWViewHolderCell cell)
+		{
+			if (cell.CurrentHolder != null)
+				((IViewHolder<object>)cell.CurrentHolder).UpdateView(item);
 		}
 	}
 }

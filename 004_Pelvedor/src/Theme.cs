@@ -443,6 +443,10 @@ namespace Pelvedor
 		{
 			theme.SetColor (key, color, saveToAppItem, item);
 		}
+
+		public static UIColor DetailColor {
+			get { return (theme != null ? Colors.Get ("DetailColor") : null) ?? UIColor.Black; }
+		}
 	}
 
 	class FontDefinition

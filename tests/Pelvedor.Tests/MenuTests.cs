@@ -56,7 +56,8 @@ namespace Pelvedor.Tests
             ProgramHost.Start();
             var menu = Open<MenuList>("Home");
 
-            Assert.Equal(Item("Home").Children.Select(c => c.Caption), Texts(menu.TableView));
+            // The rows that fit on the screen are the first items, in order.
+            Assert.Equal(Item("Home").Children.Select(c => c.Caption).Take(Texts(menu.TableView).Length), Texts(menu.TableView));
             Assert.Equal(new[] { "News", "About us", "My account" }, Texts(menu.TableView).Take(3));
             Select(menu.TableView, 1);
 

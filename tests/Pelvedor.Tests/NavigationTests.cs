@@ -110,8 +110,8 @@ namespace Pelvedor.Tests
             Assert.Equal(typeof(InformationViewController), Widget.GetViewType("Informatie"));
             Assert.Equal(typeof(ReferenceController), Widget.GetViewType("GoTo"));
             // An unknown display id falls back to the widget's first display.
-            Assert.Equal(typeof(ShakeViewController), Widget.GetViewType("Shake", 5));
-            Assert.Equal(99, Widget.Views["Shake"].Single().displayId);
+            Assert.Equal(typeof(ShakeRequestsViewController), Widget.GetViewType("Shake", 5));
+            Assert.Equal(0, Widget.Views["Shake"].Single().displayId);
             Assert.Null(Widget.GetViewType("NoSuchWidget"));
             Assert.Null(Widget.GetViewType(null));
 

@@ -310,5 +310,24 @@ namespace Pelvedor.Services
 		{
 			return applicationItem == null ? null : applicationItem.LoadViewController(ApplicationContext.Navigation);
 		}
+
+		/// <summary>
+		/// The texts the runtime shows the user, by id.
+		/// </summary>
+		internal IOS.LocalizedStrings SharedStrings
+		{
+			get { return IOS.LocalizedStrings.Instance; }
+		}
+
+		/// <summary>
+		/// A plain button titled with the text of the id.
+		/// </summary>
+		internal UIKit.UIButton CreateButton(IOS.LocalizedStrings strings, string id)
+		{
+			var button = new UIKit.UIButton(UIKit.UIButtonType.Custom);
+			button.SetTitle(strings.GetString(id), UIKit.UIControlState.Normal);
+			button.SetTitleColor(UIKit.UIColor.Black, UIKit.UIControlState.Normal);
+			return button;
+		}
 	}
 }

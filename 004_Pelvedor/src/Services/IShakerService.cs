@@ -51,5 +51,18 @@ namespace Pelvedor.Services
         event Action ShakeSent;
         event Action<IEnumerable<ShakeInfo>> ShakeReceived;
         event Action<ShakeInfo> ShakeConfirmed;
+
+        /// <summary>
+        /// Hands the requests received in the last days to the callback.
+        /// </summary>
+        void LoadList(int days, Action<List<ShakeInfo>> loaded);
+
+        /// <summary>
+        /// SetCurrentShake picks the request (by id) the user answers; ConfirmResponse confirms
+        /// it, CancelConfirm denies it.
+        /// </summary>
+        void SetCurrentShake(string id);
+        void ConfirmResponse(string id);
+        void CancelConfirm(string id);
     }
 }

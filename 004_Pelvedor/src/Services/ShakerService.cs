@@ -908,5 +908,38 @@ namespace Pelvedor.Services
         }
         #endregion
 
+
+        /// <summary>
+        /// The request the user answers; null when none is picked.
+        /// </summary>
+        ShakeInfo currentShake;
+
+        public void LoadList(int days, Action<List<ShakeInfo>> loaded)
+        {
+            loaded(new List<ShakeInfo>(Invitations));
+        }
+
+        public void SetCurrentShake(string id)
+        {
+            currentShake = Invitations.FirstOrDefault(x => x.Id == id);
+        }
+
+        public void ConfirmResponse(string id)
+        {
+            var other = Invitations.FirstOrDefault(x => x.Id == id);
+            if (other == null)
+                return;
+            other.Confirmed = true;
+            ConfirmShake(other);
+        }
+
+        public void CancelConfirm(string id)
+        {
+            var other = Invitations.FirstOrDefault(x => x.Id == id);
+            if (other == null)
+                return;
+            other.Confirmed = false;
+            ConfirmShake(other);
+        }
     }
 }

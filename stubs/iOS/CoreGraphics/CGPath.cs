@@ -50,5 +50,16 @@ namespace CoreGraphics
 		}
 
 		public void Dispose () { }
+
+		public static CGPath FromRect (CGRect rectangle)
+		{
+			var path = new CGPath ();
+			path.MoveToPoint (rectangle.X, rectangle.Y);
+			path.AddLineToPoint (rectangle.GetMaxX (), rectangle.Y);
+			path.AddLineToPoint (rectangle.GetMaxX (), rectangle.GetMaxY ());
+			path.AddLineToPoint (rectangle.X, rectangle.GetMaxY ());
+			path.CloseSubpath ();
+			return path;
+		}
 	}
 }

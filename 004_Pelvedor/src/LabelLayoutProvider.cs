@@ -1,0 +1,9 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// Lays a prompt view out as a label (text, with an optional image).
+	/// </summary>
+	class LabelLayoutProvider
+	{
+	}
+}
