@@ -1072,6 +1072,16 @@ namespace Pelvedor
 			this.Platform = UIKit.UIDevice.CurrentDevice.Model;
 			this.Client = DeviceId;
 
+			// An app whose settings give a Google Analytics tracking code (UA) has the screens it
+			// enters tracked by the Google Analytics provider.
+			if (app.Settings.ContainsKey("UA"))
+			{
+				var provider = new GoogleAnalyticsProvider();
+				provider.Setup(new PropertyBag(app.Settings));
+				provider.StartSession();
+				this.externals.Register(provider);
+			}
+
 			// Current is set last, so Json stays null until the fields above are filled.
 			Current = this;
 		}
@@ -1231,6 +1241,14 @@ namespace Pelvedor
 		internal static string TheCategoryIdentifier()
 		{
 			return CategoryIdentifier ?? "Menu";
+		}
+
+		/// <summary>
+		/// Whether the usage tracker has been made (at launch).
+		/// </summary>
+		internal static bool IsRunning
+		{
+			get { return Current != null; }
 		}
 	}
 }

@@ -178,5 +178,13 @@ namespace Pelvedor
 			if (state == UIControlState.Normal)
 				button.BackgroundColor = color;
 		}
+
+		/// <summary>
+		/// The milliseconds since 1 January 1970 (UTC).
+		/// </summary>
+		internal static long ToMilliSecondTimestamp(this DateTime date)
+		{
+			return (long)(date.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
+		}
 	}
 }

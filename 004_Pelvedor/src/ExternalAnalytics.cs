@@ -5,7 +5,8 @@ using System.Collections.Generic;
 
 namespace Pelvedor {
 	/// <summary>
-	/// The queue, providers and timer are never assigned here, so they stay null.
+	/// The queue and timer are never assigned here, so they stay null; the providers are made by
+	/// the first Register.
 	/// </summary>
 	class ExternalAnalytics
 	{	
@@ -20,11 +21,14 @@ namespace Pelvedor {
 		}
 	
 		/// <summary>
-		/// Registering a provider or adding an event has no effect, so nothing is queued or sent.
+		/// The provider is told every screen the user enters and leaves from now on. Adding an
+		/// event has no effect, so nothing is queued or sent.
 		/// </summary>
 		public void Register(IAnalytics provider)
 		{
-	
+			if (Providers == null)
+				Providers = new List<IAnalytics>();
+			Providers.Add(provider);
 		}
 
 		public void Clear()
@@ -46,12 +50,14 @@ namespace Pelvedor {
 
 		public void EnterWidget(string path)
 		{
-			
+			if (Providers != null)
+				Providers.ForEach(provider => provider.EnterWidget(path));
 		}
 
 		public void LeaveWidget()
 		{
-		
+			if (Providers != null)
+				Providers.ForEach(provider => provider.LeaveWidget());
 		}
 
 		/// <summary>

@@ -149,7 +149,7 @@ namespace Pelvedor
 			
 			public void Send(string page)
 			{
-				var ID = Extensions.Path.GetFileNameWithoutExtension(page);
+				var ID = System.IO.Path.GetFileNameWithoutExtension(page);
 				var seconds = this._this_visit;
 				hits++;
 				System.Text.StringBuilder sb = new System.Text.StringBuilder(1024);
@@ -161,8 +161,8 @@ namespace Pelvedor
 				sb.Append("&utmcn=1");
 				sb.AppendFormat("&utmn={0}", rnd.Next(Int32.MaxValue));
 				sb.Append("&utmdt=GOOLE%20PHONEGAP%20DIRECT ");
-				sb.Append("&utmhid=" + Environment.MachineName);
-				sb.Append("&utmhn=" + Environment.MachineName);
+				sb.Append("&utmhid=" + System.Environment.MachineName);
+				sb.Append("&utmhn=" + System.Environment.MachineName);
 				sb.Append("&utmul=nl-NL");
 				sb.Append("&utmwv=1");
 				sb.Append("&utme=LOCALHOST%20SPLASH" + page);
@@ -180,6 +180,35 @@ namespace Pelvedor
 			{
 				packets.Dequeue();
 				
+			}
+
+			/// <summary>
+			/// Starts a visit (the session count and the visit's time move on) or ends it.
+			/// </summary>
+			public void Session(bool start = true)
+			{
+				if (start)
+				{
+					_prev_visit = _this_visit;
+					_this_visit = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+					if (_first_visit < 0)
+						_first_visit = _this_visit;
+					_sessioncount++;
+					_sessionstep = 0;
+				}
+				else
+				{
+					_sessionstep = -1;
+				}
+			}
+
+			/// <summary>
+			/// A page hit of the tracking code on the domain: queued to be sent.
+			/// </summary>
+			public void Track(string trackingcode, string pagedomain, string page)
+			{
+				_sessionstep++;
+				Send(page);
 			}
 		}
 	}

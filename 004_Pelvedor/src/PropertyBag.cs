@@ -129,5 +129,16 @@ namespace Pelvedor
 			}
 			return bag;
 		}
+
+		/// <summary>
+		/// The value under the key converted to the type; the type's default when there is none.
+		/// </summary>
+		public T Get<T>(string key)
+		{
+			var value = this[key];
+			if (value == null)
+				return default(T);
+			return (T)Convert.ChangeType(value, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+		}
 	}
 }
