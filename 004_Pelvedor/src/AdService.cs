@@ -9,7 +9,6 @@ namespace Pelvedor
 {
 	
 	using DataModel;
-	using StatusBar;
 	using CellCreator;
 	#pragma warning disable 0024, 1720
 	[PelvedorID ("f3b5d893-9734-4b96-960f-90cdf1f4951b", "Ad and monetization framework")]

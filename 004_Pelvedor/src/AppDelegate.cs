@@ -295,6 +295,14 @@ namespace Pelvedor
             ServiceLocator.Default.RegisterInstance(typeof(ApplicationContext), new ApplicationContext { Application = app }, null, null);
             // The usage tracker the screens mark their actions with (Analytics.Current).
             new Analytics();
+            // An app whose settings name an ad network shows ads: the ad service places a banner on
+            // each screen that appears (AdService.Inject).
+            if (app.Settings.ContainsKey("AdProvider"))
+            {
+                Settings.Current.Advertising.Provider = app.Settings["AdProvider"];
+                ServiceLocator.Default.RegisterInstance(typeof(IAdService), new AdService(), null, null);
+                AdService.Reset();
+            }
 
 
             // Reuses the image cache from the previous session when one is found, otherwise starts

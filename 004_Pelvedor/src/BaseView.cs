@@ -978,5 +978,14 @@ namespace Pelvedor
             // whether the cached height is reused next time.
             KeyboardOnTrack = ObservedDeviation(currentKeyBoardHeight);
         }
+
+        /// <summary>
+        /// Lays the view out again at once.
+        /// </summary>
+        internal void UpdateLayout()
+        {
+            SetNeedsLayout();
+            LayoutIfNeeded();
+        }
     }
 }

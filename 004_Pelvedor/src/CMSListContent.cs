@@ -271,5 +271,25 @@ namespace Pelvedor
             foreach (var property in source.GetType().GetProperties())
                 this[property.Name] = property.GetValue(source, null);
         }
+
+        /// <summary>
+        /// The HTML layout the content is shown with, the titles it shows when it has no data of
+        /// its own, its data fields and the instructions its cell is built from.
+        /// </summary>
+        internal string Layout { get; set; }
+        internal string DefaultTitle { get; set; }
+        internal string DefaultContentTitle { get; set; }
+        internal List<DataField> Data { get; } = new List<DataField>();
+        internal string Instructions { get; set; }
+
+        /// <summary>
+        /// A named value of a content.
+        /// </summary>
+        internal class DataField
+        {
+            internal string Name { get; set; }
+            internal CMSListContent Parent { get; set; }
+            internal object Value { get; set; }
+        }
     }
 }

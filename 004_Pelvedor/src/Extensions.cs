@@ -186,5 +186,79 @@ namespace Pelvedor
 		{
 			return (long)(date.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds;
 		}
+
+		/// <summary>
+		/// The value converted (or cast) to the type.
+		/// </summary>
+		internal static T To<T>(this object value)
+		{
+			if (value is T)
+				return (T)value;
+			return (T)Convert.ChangeType(value, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>
+		/// The value under the key; the fallback when the key is null or not there.
+		/// </summary>
+		internal static string GetValue(this System.Collections.Generic.Dictionary<string, string> values, string key, string fallback)
+		{
+			string value;
+			return key != null && values.TryGetValue(key, out value) ? value : fallback;
+		}
+
+		/// <summary>
+		/// The cell with a clear background.
+		/// </summary>
+		internal static UITableViewCell WithClearBackground(this UITableViewCell cell)
+		{
+			cell.BackgroundColor = UIColor.Clear;
+			return cell;
+		}
+
+		/// <summary>
+		/// The view of the tag inside the view; the view itself, tagged, when it holds none.
+		/// </summary>
+		internal static UIView WithTag(this UIView view, int tag)
+		{
+			var tagged = view.ViewWithTag(tag);
+			if (tagged != null)
+				return tagged;
+			view.Tag = tag;
+			return view;
+		}
+
+		/// <summary>
+		/// The cell draws no separator line.
+		/// </summary>
+		internal static void HideSeparator(this UITableViewCell cell)
+		{
+			cell.SeparatorInset = new UIEdgeInsets(0, 0, 0, nfloat.MaxValue);
+		}
+
+		/// <summary>
+		/// Runs the handler each time the app reaches the state; once only when asked.
+		/// </summary>
+		internal static void AddObserver<TState>(this object observer, Action<NSNotification> handler, bool once) where TState : AppStates.IAppState
+		{
+			var name = (NSString)typeof(TState).GetProperty("Notification", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null, null);
+			NSObject token = null;
+			token = NSNotificationCenter.DefaultCenter.AddObserver(name, notification => {
+				if (once)
+					NSNotificationCenter.DefaultCenter.RemoveObserver(token);
+				handler(notification);
+			});
+		}
+
+		/// <summary>
+		/// Runs the work on the controller now when its view is loaded, else once it is on the main
+		/// loop.
+		/// </summary>
+		internal static void ExecuteOrQueue(this UIViewController controller, Action<UIViewController> work)
+		{
+			if (controller.IsViewLoaded)
+				work(controller);
+			else
+				controller.BeginInvokeOnMainThread(() => work(controller));
+		}
 	}
 }

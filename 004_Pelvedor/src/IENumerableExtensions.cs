@@ -32,5 +32,13 @@ namespace Pelvedor
         {
             return items != null && System.Linq.Enumerable.Contains(items, value);
         }
+
+        /// <summary>
+        /// Whether the value is one of the values given.
+        /// </summary>
+        public static bool In<T>(this T value, params T[] items)
+        {
+            return In(value, (IEnumerable<T>)items);
+        }
     }
 }

@@ -20,5 +20,10 @@ namespace Pelvedor
         internal const string CHECKBOXZ = "checkbox";
         internal const string SSIDZ = "SSID";
         internal const string CHECKEDINZ = "CheckedIn";
+
+        /// <summary>
+        /// The settings of the app itself, for when no player is signed in.
+        /// </summary>
+        internal static AppSettings Current { get; } = new AppSettings();
     }
 }

@@ -565,5 +565,13 @@ namespace System
             categories = new string[0];
             Notify("Categories");
         }
+
+        /// <summary>
+        /// Writes the message of the severity and category to the debug output; the source may be null.
+        /// </summary>
+        internal static void Dump(object source, string message, ErrorSeverity severity, LogCategories category)
+        {
+            System.Diagnostics.Debug.WriteLine(string.Format("[{0}/{1}] {2}{3}", severity, category, source != null ? source + ": " : string.Empty, message));
+        }
     }
 }

@@ -239,6 +239,9 @@ namespace UIKit
 			if (!loaded)
 				ReloadData ();
 		}
+
+		/// <summary>The index path of the shown row under the point (in the table's coordinates); null when no row is there.</summary>
+		public virtual NSIndexPath IndexPathForRowAtPoint (CGPoint point) => visible.FirstOrDefault (v => v.Value.Frame.Contains (point)).Key;
 	}
 
 	public class UITableViewCell : UIView

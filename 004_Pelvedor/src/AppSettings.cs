@@ -1,0 +1,10 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// Settings of the app a user or the app itself chose: the advertising ones.
+	/// </summary>
+	class AppSettings
+	{
+		internal AdvertisingSettings Advertising { get; set; } = new AdvertisingSettings();
+	}
+}
