@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq.Expressions;
@@ -306,12 +307,67 @@ namespace Pelvedor
 
         internal int ReportedCount { get; set; }
 
+        DataFieldList dataFields;
+
         /// <summary>
-        /// The fields of the row by name.
+        /// The content's data fields; a field is found by its name among them or among the row's values.
         /// </summary>
-        internal Dictionary<string, object> Data
+        internal DataFieldList Data
         {
-            get { return extraFields ?? (extraFields = new Dictionary<string, object>()); }
+            get { return dataFields ?? (dataFields = new DataFieldList(this)); }
+        }
+
+        internal class DataFieldList : List<DataField>
+        {
+            readonly CMSListContent owner;
+
+            internal DataFieldList(CMSListContent owner)
+            {
+                this.owner = owner;
+            }
+
+            internal bool ContainsKey(string name)
+            {
+                return owner[name] != null || this.Any(f => f.Name == name);
+            }
+
+            internal object this[string name]
+            {
+                get { return owner[name] ?? this.Where(f => f.Name == name).Select(f => f.Value).FirstOrDefault(); }
+            }
+        }
+
+        /// <summary>
+        /// When the row was last changed.
+        /// </summary>
+        internal DateTime CurrentUpdate { get; set; }
+
+        /// <summary>
+        /// Sets a field for every public property of the source, by the property's name.
+        /// </summary>
+        internal void SetProperties(object source)
+        {
+            foreach (var property in source.GetType().GetProperties())
+                this[property.Name] = property.GetValue(source, null);
+        }
+
+        /// <summary>
+        /// The HTML layout the content is shown with, the titles it shows when it has no data of
+        /// its own, its data fields and the instructions its cell is built from.
+        /// </summary>
+        internal string Layout { get; set; }
+        internal string DefaultTitle { get; set; }
+        internal string DefaultContentTitle { get; set; }
+        internal string Instructions { get; set; }
+
+        /// <summary>
+        /// A named value of a content.
+        /// </summary>
+        internal class DataField
+        {
+            internal string Name { get; set; }
+            internal CMSListContent Parent { get; set; }
+            internal object Value { get; set; }
         }
     }
 }

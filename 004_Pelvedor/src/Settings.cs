@@ -10,5 +10,20 @@ namespace Pelvedor
         /// bindings.
         /// </summary>
         internal static bool RuntimeInterfaceBuilderGlue;
+
+        /// <summary>
+        /// Names of the fields a shake request row holds for the shake screen: its check mark
+        /// (ISCHECKEDZ, the request picked), the checkbox place (CHECKBOXZ), the network (SSIDZ)
+        /// and when the other checked in (CHECKEDINZ).
+        /// </summary>
+        internal const string ISCHECKEDZ = "IsChecked";
+        internal const string CHECKBOXZ = "checkbox";
+        internal const string SSIDZ = "SSID";
+        internal const string CHECKEDINZ = "CheckedIn";
+
+        /// <summary>
+        /// The settings of the app itself, for when no player is signed in.
+        /// </summary>
+        internal static AppSettings Current { get; } = new AppSettings();
     }
 }
