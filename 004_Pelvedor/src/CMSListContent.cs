@@ -252,7 +252,7 @@ namespace Pelvedor
         /// <summary>
         /// The contents of the entry, each with the contents it holds.
         /// </summary>
-        internal List<CMSContent> Content { get; set; } = new List<CMSContent>();
+        internal CMSContentList Content { get; set; } = new CMSContentList();
 
         /// <summary>
         /// The rows this row refers to.

@@ -32,5 +32,13 @@ namespace Pelvedor
         {
             return items != null && System.Linq.Enumerable.Contains(items, value);
         }
+
+        /// <summary>
+        /// The items in ascending order of the key; equal keys keep their order.
+        /// </summary>
+        public static IEnumerable<T> OrderByAscending<T, TKey>(this IEnumerable<T> @enum, Func<T, TKey> key)
+        {
+            return System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(@enum, key));
+        }
     }
 }

@@ -15,5 +15,9 @@ namespace Pelvedor
 		List<VTAnswerOption> AnswerOptions { set; }
 
 		void Next();
+
+		List<VTAnswerOption> Options { get; set; }
+
+		int OptionCount { set; }
 	}
 }

@@ -28,6 +28,7 @@ namespace Pelvedor
 		
 		internal int Order
 		{
+			get { return _order; }
 			set { _order = value; }
 		}	
 		
@@ -63,6 +64,24 @@ namespace Pelvedor
 			_question = question;
 			_answerOption = answerOption;
 			_order = Order;
+		}
+	
+		/// <summary>
+		/// What was answered: the open answer, else the chosen option's id.
+		/// </summary>
+		internal object Content
+		{
+			get { return _openAnswer ?? (_answerOption != null ? _answerOption.Id.ToString() : null); }
+		}
+
+		static VTAnswerWriter writer;
+
+		/// <summary>
+		/// The store of the answers gathered and not yet submitted.
+		/// </summary>
+		internal static VTAnswerWriter GetWriter()
+		{
+			return writer ?? (writer = new VTAnswerWriter());
 		}
 	}
 }

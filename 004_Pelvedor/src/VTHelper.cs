@@ -227,6 +227,19 @@ namespace Pelvedor
             AMaster.Instance.LogError(ex, new Dictionary<string, object>() { { "action", results.Item1 } });
         }
         #endregion Survey results
+
+        /// <summary>
+        /// A result column of a survey: its caption, the answer it holds and its order. Nested, so
+        /// the name means this column only here and System.Data's everywhere else.
+        /// </summary>
+        class DataColumn : System.Data.DataColumn
+        {
+            internal string caption;
+
+            internal DataColumnAnswer answer = new DataColumnAnswer();
+
+            internal int Order;
+        }
     }
 
     internal class VTQuestionType : AMObject

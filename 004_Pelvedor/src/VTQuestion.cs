@@ -150,5 +150,23 @@ namespace Pelvedor
 			else
 				this.VideoUrl = "";
 		}	
+	
+		/// <summary>
+		/// The question's type; the same value as QuestionType sets.
+		/// </summary>
+		internal VTQuestionType VTQuestionType
+		{
+			get { return _questionType; }
+			set { _questionType = value; }
+		}
+
+		/// <summary>
+		/// The question's answer options; the same list as AnswerOptions sets.
+		/// </summary>
+		internal List<VTAnswerOption> Options
+		{
+			get { return _answerOptions; }
+			set { _answerOptions = value; }
+		}
 	}
 }

@@ -45,5 +45,34 @@ namespace Pelvedor.DataModel
 				scriptable.SetProperty(name, value);
 		}
 
+	
+		public AMObject()
+		{
+		}
+
+		/// <summary>
+		/// An object made from a content list item: it keeps the item's id and the item itself.
+		/// </summary>
+		internal AMObject(Pelvedor.CMSListContent content)
+		{
+			listContent = content;
+			if (content != null)
+				id = content.Id;
+		}
+
+		Pelvedor.CMSListContent listContent;
+
+		/// <summary>
+		/// The item this object was made from (see the constructor), or null.
+		/// </summary>
+		internal Pelvedor.CMSListContent ToCMSListContent()
+		{
+			return listContent;
+		}
+
+		/// <summary>
+		/// The object's number in the local store; children are looked up by it (AMaster.GetChildren).
+		/// </summary>
+		internal int LocalId { get; set; }
 	}
 }

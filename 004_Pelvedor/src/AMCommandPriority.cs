@@ -1,0 +1,10 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// The order in which AMaster handles posted commands.
+	/// </summary>
+	enum AMCommandPriority
+	{
+		Normal
+	}
+}
