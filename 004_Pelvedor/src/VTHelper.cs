@@ -262,6 +262,15 @@ namespace Pelvedor
         #region Methods
         private void ProcessContent(CMSListContent content)
         {
+            string name;
+            string imageUrl;
+            string order;
+            int value;
+
+            Name = content.GetField("Name", out name) ? name : "";
+            ImageUrl = content.GetField("Image", out imageUrl) ? imageUrl : "";
+            if (content.GetField("Order", out order) && int.TryParse(order, out value))
+                Order = value;
         }
         #endregion Methods
         #endregion
@@ -308,6 +317,34 @@ namespace Pelvedor
         #region Methods
         private void ProcessInput(CMSListContent content)
         {
+            string value;
+
+            Name = content.GetField("Name", out value) ? value : "";
+            Description = content.GetField("Description", out value) ? value : "";
+            ImageUrl = content.GetField("Image", out value) ? value : "";
+            IntroductionMessage = content.GetField("IntroductionMessage", out value) ? value : "";
+            ThankYouMessage = content.GetField("ThankYouMessage", out value) ? value : "";
+            ThankYouBackgroundImageUrl = content.GetField("ThankYouBackgroundImage", out value) ? value : "";
+            SendResultTo = content.GetField("SendResultTo", out value) ? value : "";
+
+            // A window without a start is open from the beginning, one without an end stays open.
+            VisibleFrom = ReadDate(content, "VisibleFrom", DateTimeOffset.MinValue);
+            VisibleTill = ReadDate(content, "VisibleTill", DateTimeOffset.MaxValue);
+            VotingEnabledFrom = ReadDate(content, "VotingEnabledFrom", DateTimeOffset.MinValue);
+            VotingEnabledTill = ReadDate(content, "VotingEnabledTill", DateTimeOffset.MaxValue);
+
+            bool allow;
+            AllowMultipleSubmissions = content.GetField("AllowMultipleSubmissions", out value) && bool.TryParse(value, out allow) && allow;
+        }
+
+        static DateTimeOffset ReadDate(CMSListContent content, string name, DateTimeOffset missing)
+        {
+            string value;
+            DateTimeOffset date;
+            if (content.GetField(name, out value) &&
+                DateTimeOffset.TryParse(value, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeUniversal, out date))
+                return date;
+            return missing;
         }
         #endregion Methods
         #endregion

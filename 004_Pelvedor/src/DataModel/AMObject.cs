@@ -57,7 +57,16 @@ namespace Pelvedor.DataModel
 		{
 			listContent = content;
 			if (content != null)
+			{
 				id = content.Id;
+				// The object reads its fields from the item through its own ProcessContent or
+				// ProcessInput (CMSListContent) method, where it has one.
+				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+				var process = GetType().GetMethod("ProcessContent", flags, null, new[] { typeof(Pelvedor.CMSListContent) }, null)
+					?? GetType().GetMethod("ProcessInput", flags, null, new[] { typeof(Pelvedor.CMSListContent) }, null);
+				if (process != null)
+					process.Invoke(this, new object[] { content });
+			}
 		}
 
 		Pelvedor.CMSListContent listContent;
