@@ -40,5 +40,13 @@ namespace Pelvedor
         {
             return In(value, (IEnumerable<T>)items);
         }
+
+        /// <summary>
+        /// The items in ascending order of the key; equal keys keep their order.
+        /// </summary>
+        public static IEnumerable<T> OrderByAscending<T, TKey>(this IEnumerable<T> @enum, Func<T, TKey> key)
+        {
+            return System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(@enum, key));
+        }
     }
 }

@@ -45,5 +45,43 @@ namespace Pelvedor.DataModel
 				scriptable.SetProperty(name, value);
 		}
 
+	
+		public AMObject()
+		{
+		}
+
+		/// <summary>
+		/// An object made from a content list item: it keeps the item's id and the item itself.
+		/// </summary>
+		internal AMObject(Pelvedor.CMSListContent content)
+		{
+			listContent = content;
+			if (content != null)
+			{
+				id = content.Id;
+				// The object reads its fields from the item through its own ProcessContent or
+				// ProcessInput (CMSListContent) method, where it has one.
+				var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+				var process = GetType().GetMethod("ProcessContent", flags, null, new[] { typeof(Pelvedor.CMSListContent) }, null)
+					?? GetType().GetMethod("ProcessInput", flags, null, new[] { typeof(Pelvedor.CMSListContent) }, null);
+				if (process != null)
+					process.Invoke(this, new object[] { content });
+			}
+		}
+
+		Pelvedor.CMSListContent listContent;
+
+		/// <summary>
+		/// The item this object was made from (see the constructor), or null.
+		/// </summary>
+		internal Pelvedor.CMSListContent ToCMSListContent()
+		{
+			return listContent;
+		}
+
+		/// <summary>
+		/// The object's number in the local store; children are looked up by it (AMaster.GetChildren).
+		/// </summary>
+		internal int LocalId { get; set; }
 	}
 }
