@@ -434,6 +434,10 @@ namespace Pelvedor
 			// Any other attribute is a property of the item (e.g. UsesSiblingNavigation on a menu).
 			foreach (var attribute in element.Attributes().Where(a => !new[] { "name", "caption", "widget", "display", "visible" }.Contains(a.Name.LocalName)))
 				item[attribute.Name.LocalName] = attribute.Value;
+			// An attribute named as a property definition (DataListIsMapViewEnabled ...) is that property.
+			foreach (var field in typeof(Environment.PropertyDefinitions.Constants).GetFields())
+				if (element.Attribute(field.Name) != null && field.GetValue(null) is string)
+					item[(string)field.GetValue(null)] = (string)element.Attribute(field.Name);
 			// The item's web services: a <datasource> whose attributes named as a data provider's
 			// properties (Url, Method ...) are those properties.
 			item.DataSources = element.Elements("datasource").Select(e =>

@@ -65,6 +65,8 @@ namespace Pelvedor
 			theme = ApplicationItem != null ? ApplicationItem.Style : null;
 			webview = new WKWebView(View.Bounds, new WKWebViewConfiguration());
 			webview.AutoresizingMask = UIViewAutoresizing.FlexibleDimensions;
+			// A link in the page is the app's to open, as any link of a widget.
+			webview.NavigationDelegate = new MyNavigationDelegate { CanOpenUrlAction = url => true, OpenUrlAction = ShowLink };
 			View.AddSubview(webview);
 			ApplyTheme();
 		}

@@ -82,5 +82,16 @@ namespace Pelvedor
         {
             get { return System.Environment.GetEnvironmentVariable("PELVEDOR_TWITTER_URL") ?? DefaultTwitterUrl; }
         }
+
+        /// <summary>
+        /// MailChimp's API (3.0) on the data center {0} that an API key names; the setting
+        /// PELVEDOR_MAILCHIMP_URL points it elsewhere, e.g. at this machine.
+        /// </summary>
+        internal const string DefaultMailChimpUrl = "https://{0}.api.mailchimp.com/3.0";
+
+        internal static string MailChimpUrl
+        {
+            get { return System.Environment.GetEnvironmentVariable("PELVEDOR_MAILCHIMP_URL") ?? DefaultMailChimpUrl; }
+        }
     }
 }

@@ -56,7 +56,9 @@ namespace Pelvedor.Tests
             ProgramHost.Start();
             var menu = Open<MenuList>("Home");
 
-            Assert.Equal(Item("Home").Children.Select(c => c.Caption), Texts(menu.TableView));
+            // The table shows the rows that fit on the screen, one per item in order, and has a row for every item.
+            Assert.Equal(Item("Home").Children.Select(c => c.Caption).Take(Texts(menu.TableView).Length), Texts(menu.TableView));
+            Assert.Equal(Item("Home").Children.Count, (int)menu.TableView.Source.RowsInSection(menu.TableView, 0));
             Assert.Equal(new[] { "News", "About us", "My account" }, Texts(menu.TableView).Take(3));
             Select(menu.TableView, 1);
 

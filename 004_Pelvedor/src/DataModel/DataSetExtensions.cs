@@ -31,9 +31,30 @@ namespace Pelvedor.DataModel
 				item.Name = item["Name"] as string;
 				item.Description = item["Description"] as string;
 				item.ImageId = System.Convert.ToString(item["ImageId"]);
+				// The columns a map and a calendar place the row by.
+				item.Lat = Coordinate(item["Latitude"]);
+				item.Long = Coordinate(item["Longitude"]);
+				if (item["ValidFrom"] != null)
+					item.ValidFrom = System.Convert.ToString(item["ValidFrom"], System.Globalization.CultureInfo.InvariantCulture);
+				if (item["ValidTo"] != null)
+					item.ValidTo = System.Convert.ToString(item["ValidTo"], System.Globalization.CultureInfo.InvariantCulture);
 				list.Add(item);
 			}
 			return list;
+		}
+
+		/// <summary>
+		/// A latitude or longitude column's value (a number, or its text in invariant form); null
+		/// when the row has none.
+		/// </summary>
+		static double? Coordinate(object value)
+		{
+			double coordinate;
+			if (value == null)
+				return null;
+			if (value is double || value is decimal || value is float)
+				return System.Convert.ToDouble(value);
+			return double.TryParse(System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out coordinate) ? coordinate : (double?)null;
 		}
 
 		/// <summary>

@@ -8,6 +8,7 @@
 //   draw X,Y X,Y ...  one stroke through the points (window coordinates) on the view under the first point
 //   pull              the list on the screen is pulled down to refresh (its refresh control fires)
 //   swipe left|right  the topmost view that pans is swiped: the finger moves left or right
+//   link TEXT         the link that reads TEXT in the web page on the screen is tapped
 // Other stand-in folders add their device's events with Add.
 using System;
 using System.Collections.Generic;
@@ -28,6 +29,7 @@ namespace UIKit
 			{ "draw", Draw },
 			{ "pull", _ => Pull () },
 			{ "swipe", Swipe },
+			{ "link", WebKit.WKWebView.FollowLink },
 		};
 
 		/// <summary>Adds a command; its handler gets the rest of the line and answers null when done, else what went wrong.</summary>

@@ -163,6 +163,11 @@ namespace UIKit
 				return "segments=\"" + string.Join ("|", Enumerable.Range (0, (int) s.NumberOfSegments).Select (i => s.TitleAt (i))) + "\"";
 			case UINavigationBar n:
 				return n.TopItem?.Title == null ? null : "title=\"" + n.TopItem.Title + "\"";
+			case MapKit.MKMapView m:
+				var pins = m.Annotations.OfType<MapKit.MKAnnotation> ().Where (a => !(a is MapKit.MKUserLocation)).Select (a => a.Coordinate.Latitude.ToString ("0.####", CultureInfo.InvariantCulture) + "," + a.Coordinate.Longitude.ToString ("0.####", CultureInfo.InvariantCulture) + (string.IsNullOrEmpty (a.Title) ? "" : " " + a.Title)).ToArray ();
+				return pins.Length == 0 ? null : "pins=\"" + string.Join ("|", pins) + "\"";
+			case WebKit.WKWebView w:
+				return w.PageText != null ? "text=\"" + w.PageText + "\"" : w.Url == null ? null : "url=\"" + w.Url.AbsoluteString + "\"";
 			default:
 				return null;
 			}

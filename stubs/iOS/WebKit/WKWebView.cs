@@ -1,5 +1,6 @@
-// Stand-in of the iOS SDK: a web view keeps the URL it was asked to load and shows nothing; its
-// scroll view is a subview, as on iOS. Loading ends at once.
+// Stand-in of the iOS SDK: a web view keeps the URL or HTML it was asked to load and shows nothing; its
+// scroll view is a subview, as on iOS. Loading ends at once. The host's `link TEXT` follows the link of the
+// loaded HTML whose text is TEXT, through the navigation delegate as a tapped link.
 using System;
 using CoreGraphics;
 using Foundation;
@@ -36,6 +37,7 @@ namespace WebKit
 		public virtual WKNavigation LoadHtmlString (string htmlString, NSUrl baseUrl)
 		{
 			Url = baseUrl;
+			HtmlString = htmlString;
 			var navigation = new WKNavigation ();
 			NavigationDelegate?.DidFinishNavigation (this, navigation);
 			return navigation;
@@ -44,10 +46,55 @@ namespace WebKit
 		public virtual WKNavigation LoadRequest (NSUrlRequest request)
 		{
 			Url = request?.Url;
+			HtmlString = null;
 			return new WKNavigation ();
 		}
 
 		public virtual void StopLoading () => IsLoading = false;
+
+		/// <summary>The HTML last loaded with LoadHtmlString (null after a request): what the page shows.</summary>
+		public string HtmlString { get; private set; }
+
+		static readonly System.Text.RegularExpressions.Regex Anchor = new System.Text.RegularExpressions.Regex ("<a\\s[^>]*href\\s*=\\s*[\"']([^\"']*)[\"'][^>]*>(.*?)</a>", System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Singleline);
+
+		/// <summary>The page's text as a reader sees it: the loaded HTML without its tags.</summary>
+		public string PageText => HtmlString == null ? null : System.Text.RegularExpressions.Regex.Replace (System.Net.WebUtility.HtmlDecode (System.Text.RegularExpressions.Regex.Replace (System.Text.RegularExpressions.Regex.Replace (HtmlString, "<img\\s[^>]*src\\s*=\\s*[\"']([^\"']*)[\"'][^>]*>", "[image $1] "), "<[^>]+>", " ")), "\\s+", " ").Trim ();
+
+		/// <summary>The host's `link TEXT`: the topmost web view on the screen whose HTML has a link with that text
+		/// follows it: its navigation delegate decides on it as a tapped link, and an allowed link loads.</summary>
+		internal static string FollowLink (string text)
+		{
+			var window = UIApplication.SharedApplication?.KeyWindow;
+			var views = new System.Collections.Generic.List<WKWebView> ();
+			Collect (window, views);
+			for (int i = views.Count - 1; i >= 0; i--) {
+				var view = views [i];
+				foreach (System.Text.RegularExpressions.Match m in Anchor.Matches (view.HtmlString ?? "")) {
+					if (System.Net.WebUtility.HtmlDecode (System.Text.RegularExpressions.Regex.Replace (m.Groups [2].Value, "<[^>]+>", "")).Trim () != text)
+						continue;
+					var request = new NSUrlRequest (new NSUrl (System.Net.WebUtility.HtmlDecode (m.Groups [1].Value)));
+					var action = new WKNavigationAction { NavigationType = WKNavigationType.LinkActivated, Request = request };
+					var decider = view.NavigationDelegate ?? new WKNavigationDelegate ();
+					decider.DecidePolicy (view, action, policy => {
+						if (policy == WKNavigationActionPolicy.Allow)
+							view.LoadRequest (request);
+					});
+					return null;
+				}
+			}
+			return "No link on the screen reads \"" + text + "\".";
+		}
+
+		static void Collect (UIView view, System.Collections.Generic.List<WKWebView> views)
+		{
+			if (view == null || view.Hidden || view.Alpha <= 0.01f)
+				return;
+			var web = view as WKWebView;
+			if (web != null)
+				views.Add (web);
+			foreach (var v in view.Subviews)
+				Collect (v, views);
+		}
 	}
 
 	public class WKNavigation : NSObject

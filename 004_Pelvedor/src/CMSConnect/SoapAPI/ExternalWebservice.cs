@@ -36,7 +36,7 @@ namespace Pelvedor.CMSConnect.SoapAPI
         {
             var dash = apiKey.LastIndexOf('-');
             var dataCenter = dash < 0 ? "us1" : apiKey.Substring(dash + 1);
-            var url = string.Format("https://{0}.api.mailchimp.com/3.0/lists/{1}/members/{2}",
+            var url = string.Format(LaunchHelper.MailChimpUrl + "/lists/{1}/members/{2}",
                 dataCenter, Uri.EscapeDataString(listId), MemberHash(emailAddress));
             var body = new JObject
             {

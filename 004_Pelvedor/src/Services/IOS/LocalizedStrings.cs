@@ -28,6 +28,8 @@ namespace Pelvedor.Services.IOS
 			{ "ForgotPasswordTitleChangePasswordViaEmail", "A link to change your password will be sent to the email address you entered." },
 			{ "ForgotPasswordMessage", "Your password has been sent to your email address." },
 			{ "ForgotPasswordMessageChangePasswordViaEmial", "A link to change your password has been sent to your email address." },
+			{ "MissingRequiredValuesAlert", "Missing or invalid values" },
+			{ "EmailIsInvalid", "Enter a valid email address." },
 		};
 
 		internal static LocalizedStrings Instance {

@@ -81,12 +81,27 @@ namespace Pelvedor.Widgets.Newsletter
 
 		Task<bool> Subscribe ()
 		{
+			if (!EmailAddressIsValid ())
+				return Task.FromResult (false);
 			return ServiceLocator.Get<INewsletterService> ().SubscribeAsync(CurrentProvider, txtEmailAddress.Text, NewsletterArguments);
 		}
 
 		Task<bool> Unsubscribe ()
 		{
+			if (!EmailAddressIsValid ())
+				return Task.FromResult (false);
 			return ServiceLocator.Get<INewsletterService> ().UnsubscribeAsync(CurrentProvider, txtEmailAddress.Text, NewsletterArguments);
+		}
+
+		/// <summary>
+		/// An empty or malformed address goes to no newsletter: the user is told so.
+		/// </summary>
+		bool EmailAddressIsValid ()
+		{
+			if (ServiceLocator.Get<IValidationService> ().IsValidEmail (txtEmailAddress.Text))
+				return true;
+			Alert (Services.IOS.LocalizedStrings.BT ("MissingRequiredValuesAlert"), Services.IOS.LocalizedStrings.BT ("EmailIsInvalid"));
+			return false;
 		}
 
 		/// <summary>

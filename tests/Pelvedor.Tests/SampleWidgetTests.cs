@@ -1,0 +1,133 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using UIKit;
+using WebKit;
+using Xunit;
+using static Pelvedor.Tests.ProgramHost;
+
+namespace Pelvedor.Tests
+{
+    public class SampleWidgetTests
+    {
+        static string[] Screens(string output) => output.Split(new[] { "\n> " }, StringSplitOptions.None);
+
+        static WKWebView WebView(UIView view) => view as WKWebView ?? view.Subviews.Select(WebView).FirstOrDefault(w => w != null);
+
+        [Fact]
+        public void A_go_to_item_opens_the_item_it_names()
+        {
+            var output = Start(CopySample("pelvedor-goto-"), input: "tap More screens\ntap Go to About us\n");
+
+            Assert.Contains("title=\"About us\"", Screens(output)[2]);
+            Assert.IsType<InformationViewController>(Root.TopViewController);
+            Assert.Equal("About", ((WidgetBase)Root.TopViewController).ApplicationItem.Name);
+        }
+
+        [Fact]
+        public void An_information_page_shows_its_html_and_image_and_a_link_in_it_opens_as_the_apps_links()
+        {
+            var output = Start(CopySample("pelvedor-html-"), input: "tap More screens\ntap Information\nlink Route\n");
+
+            Assert.Contains("text=\"[image info.png] Opening hours Monday to Friday, 9:00 to 17:00. Route\"", Screens(output)[2]);
+            Assert.Equal("https://example.com/route", UIApplication.SharedApplication.OpenedUrls.Last().AbsoluteString);
+            // The page stays: the link went to the app, not into the web view.
+            Assert.Null(WebView(Root.TopViewController.View).Url);
+        }
+
+        [Fact]
+        public void A_live_update_of_the_items_html_replaces_the_page()
+        {
+            Start(CopySample("pelvedor-htmlupdate-"), input: "tap More screens\ntap Information\n");
+            var page = (InformationViewController)Root.TopViewController;
+
+            page.ApplicationItem["Html"] = "<p>Closed today</p>";
+            page.PerformUpdate(page.ApplicationItem, new PropertyBag { { "Html", "<p>Closed today</p>" } });
+
+            Assert.Equal("[image info.png] Closed today", WebView(page.View).PageText);
+        }
+
+        [Fact]
+        public void The_newsletter_subscribes_and_unsubscribes_an_address_at_mailchimp()
+        {
+            var backend = StartBackend();
+            System.Environment.SetEnvironmentVariable("PELVEDOR_MAILCHIMP_URL", backend.BaseAddress + "3.0");
+            try
+            {
+                Start(CopySample("pelvedor-newsletter-"), input: "tap More screens\ntap Newsletter\ntype Email address=New@Example.com\ntap Subscribe\n");
+                RunUntil(() => Status(backend, "New@Example.com") == "subscribed");
+                Start(CopySample("pelvedor-newsletter-"), input: "tap More screens\ntap Newsletter\ntype Email address=reader@example.com\ntap Unsubscribe\n");
+                RunUntil(() => Status(backend, "reader@example.com") == "unsubscribed");
+
+                Assert.Equal("subscribed", Status(backend, "New@Example.com"));
+                Assert.Equal("unsubscribed", Status(backend, "reader@example.com"));
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("PELVEDOR_MAILCHIMP_URL", null);
+            }
+        }
+
+        static string Status(Servers.Server backend, string email)
+        {
+            var lists = XDocument.Load(Path.Combine(backend.DataFolder, "mailchimp", "lists.xml"));
+            return (string)lists.Descendants("member").FirstOrDefault(m => (string)m.Attribute("email") == email)?.Attribute("status");
+        }
+
+        [Fact]
+        public void The_newsletter_refuses_a_malformed_address_and_sends_nothing()
+        {
+            var backend = StartBackend();
+            System.Environment.SetEnvironmentVariable("PELVEDOR_MAILCHIMP_URL", backend.BaseAddress + "3.0");
+            try
+            {
+                var output = Start(CopySample("pelvedor-newsletterbad-"), input: "tap More screens\ntap Newsletter\ntype Email address=someone@example\ntap Subscribe\n");
+
+                Assert.Contains("text=\"Enter a valid email address.\"", Screens(output)[4]);
+                Assert.Single(XDocument.Load(Path.Combine(backend.DataFolder, "mailchimp", "lists.xml")).Descendants("member"));
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("PELVEDOR_MAILCHIMP_URL", null);
+            }
+        }
+    
+
+        static System.Collections.Generic.IEnumerable<UIView> All(UIView view) => new[] { view }.Concat(view.Subviews.SelectMany(All));
+
+        static T Shown<T>() where T : UIView => All(UIApplication.SharedApplication.KeyWindow).OfType<T>().FirstOrDefault();
+
+        [Fact]
+        public void A_data_list_map_pins_the_backends_rows_at_their_coordinates()
+        {
+            StartBackend();
+            Start(CopySample("pelvedor-placesmap-"), input: "tap More screens\ntap Places on a map\n");
+            RunUntil(() => Shown<MapKit.MKMapView>()?.Annotations.Length == 3);
+
+            Assert.Contains("pins=\"52.3731,4.8922|52.4633,4.5563|52.36,4.8852\"", UIApplication.DescribeScreen());
+            Assert.IsType<Widgets.DLController>(Root.TopViewController);
+        }
+
+        [Fact]
+        public void A_data_list_calendar_marks_the_days_the_backends_rows_start()
+        {
+            StartBackend();
+            Start(CopySample("pelvedor-placescalendar-"), input: "tap More screens\ntap Places by date\n");
+            RunUntil(() => Shown<DWCalendarView>()?.MarkedDays?.Length == 3);
+
+            Assert.Equal(new[] { 15, 17, 22 }, Shown<DWCalendarView>().MarkedDays.Select(d => d.Day));
+        }
+
+        [Fact]
+        public void A_data_list_graph_gets_the_backends_rows()
+        {
+            StartBackend();
+            var output = Start(CopySample("pelvedor-placesgraph-"), input: "tap More screens\ntap Places in a graph\n");
+            RunUntil(() => Shown<Widgets.DataList.DLGraphControl>()?.DataSource?.VisibleData?.Count == 3);
+
+            Assert.Equal(new[] { "Harbour hall", "Old lighthouse", "City museum" }, Shown<Widgets.DataList.DLGraphControl>().DataSource.VisibleData.Select(r => r.Name));
+            Assert.Contains("title=\"Change chart type\"", Screens(output)[2]);
+        }
+    }
+}
