@@ -129,5 +129,17 @@ namespace Pelvedor.Tests
             Assert.Equal(new[] { "Harbour hall", "Old lighthouse", "City museum" }, Shown<Widgets.DataList.DLGraphControl>().DataSource.VisibleData.Select(r => r.Name));
             Assert.Contains("title=\"Change chart type\"", Screens(output)[2]);
         }
+    
+
+        [Fact]
+        public void Mail_on_a_device_without_a_mail_account_says_so_and_closes()
+        {
+            var output = Start(CopySample("pelvedor-mail-"), input: "tap More screens\ntap Mail us\ntap OK\n");
+
+            var screens = Screens(output);
+            Assert.Contains("text=\"This device cannot send mail: no mail account is set up.\"", screens[2]);
+            Assert.Contains("title=\"More screens\"", screens[3]);
+            Assert.IsNotType<DWMailComposerViewController>(Root.TopViewController);
+        }
     }
 }

@@ -30,6 +30,8 @@ namespace Pelvedor.Services.IOS
 			{ "ForgotPasswordMessageChangePasswordViaEmial", "A link to change your password has been sent to your email address." },
 			{ "MissingRequiredValuesAlert", "Missing or invalid values" },
 			{ "EmailIsInvalid", "Enter a valid email address." },
+			{ "MailNotAvailableMessage", "This device cannot send mail: no mail account is set up." },
+			{ "MailSendFailedMessage", "The mail could not be sent." },
 		};
 
 		internal static LocalizedStrings Instance {
