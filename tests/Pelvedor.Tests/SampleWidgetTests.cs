@@ -132,6 +132,19 @@ namespace Pelvedor.Tests
     
 
         [Fact]
+        public void A_list_with_a_tab_header_shows_the_backends_rows_under_its_first_tab()
+        {
+            StartBackend();
+            Start(CopySample("pelvedor-placestabs-"), input: "tap More screens\ntap Places with a header\n");
+            RunUntil(() => UIApplication.DescribeScreen().Contains("text=\"City museum\""));
+
+            var screen = UIApplication.DescribeScreen();
+            Assert.Contains("title=\"About the places\"", screen);
+            Assert.Contains("text=\"Harbour hall\"", screen);
+            Assert.IsType<TabMenuHeader>(Root.TopViewController);
+        }
+
+        [Fact]
         public void Mail_on_a_device_without_a_mail_account_says_so_and_closes()
         {
             var output = Start(CopySample("pelvedor-mail-"), input: "tap More screens\ntap Mail us\ntap OK\n");
