@@ -154,5 +154,26 @@ namespace Pelvedor.Tests
             Assert.Contains("title=\"More screens\"", screens[3]);
             Assert.IsNotType<DWMailComposerViewController>(Root.TopViewController);
         }
+    
+
+        [Fact]
+        public void The_location_map_follows_the_devices_fix()
+        {
+            try
+            {
+                var output = Start(CopySample("pelvedor-location-"), input: "tap More screens\ntap Where am I\nlocation 52.37,4.89\n");
+
+                var screens = Screens(output);
+                Assert.DoesNotContain("you=", screens[2]);
+                Assert.Contains("you=\"52.37,4.89\"", screens[3]);
+                var map = Shown<MapKit.MKMapView>();
+                Assert.Equal(52.37, map.CenterCoordinate.Latitude, 6);
+                Assert.Equal(4.89, map.CenterCoordinate.Longitude, 6);
+            }
+            finally
+            {
+                CoreLocation.CLLocationManager.SetDeviceLocation(null);
+            }
+        }
     }
 }

@@ -1,5 +1,7 @@
 // Stand-in of the iOS SDK: the location manager of a device without GPS or Bluetooth: location services are
-// off, ranging is not available, no fix and no region event ever arrives.
+// off, ranging is not available, no fix and no region event ever arrives, until the host gives the device a
+// fix (`location LAT,LON`, or SetDeviceLocation): then location services are on and the managers that update
+// their location get it.
 using System;
 using Foundation;
 
@@ -9,27 +11,39 @@ namespace CoreLocation
 	{
 		public CLLocationManager () { }
 
-		public static bool LocationServicesEnabled => false;
+		public static bool LocationServicesEnabled => deviceLocation != null;
 		public static bool HeadingAvailable => false;
 		public static bool SignificantLocationChangeMonitoringAvailable => false;
 		public static bool IsRangingAvailable => false;
 		public static bool IsMonitoringAvailable (Type regionClass) => false;
-		public static CLAuthorizationStatus Status => CLAuthorizationStatus.Restricted;
+		public static CLAuthorizationStatus Status => deviceLocation != null ? CLAuthorizationStatus.AuthorizedWhenInUse : CLAuthorizationStatus.Restricted;
 
 		public virtual NSObject Delegate { get; set; }
 		public virtual double DesiredAccuracy { get; set; } = CLLocation.AccuracyBest;
 		public virtual double DistanceFilter { get; set; } = -1;
 		public virtual bool PausesLocationUpdatesAutomatically { get; set; } = true;
 		public virtual bool AllowsBackgroundLocationUpdates { get; set; }
-		public virtual CLLocation Location => null;
+		public virtual CLLocation Location => deviceLocation;
 		public virtual double MaximumRegionMonitoringDistance => -1;
 		public virtual NSSet MonitoredRegions => new NSSet ();
 		public virtual NSSet RangedRegions => new NSSet ();
 
 		public virtual void RequestWhenInUseAuthorization () { }
 		public virtual void RequestAlwaysAuthorization () { }
-		public virtual void StartUpdatingLocation () { }
-		public virtual void StopUpdatingLocation () { }
+		public virtual void StartUpdatingLocation ()
+		{
+			if (updating)
+				return;
+			updating = true;
+			DeviceLocationChanged += HandleDeviceLocationChanged;
+			if (deviceLocation != null)
+				BeginInvokeOnMainThread (() => HandleDeviceLocationChanged (null, EventArgs.Empty));
+		}
+		public virtual void StopUpdatingLocation ()
+		{
+			updating = false;
+			DeviceLocationChanged -= HandleDeviceLocationChanged;
+		}
 		public virtual void RequestLocation () { }
 		public virtual void StartMonitoringSignificantLocationChanges () { }
 		public virtual void StopMonitoringSignificantLocationChanges () { }
@@ -41,7 +55,7 @@ namespace CoreLocation
 		public virtual void StartRangingBeacons (CLBeaconRegion region) { }
 		public virtual void StopRangingBeacons (CLBeaconRegion region) { }
 
-		public event EventHandler<CLLocationsUpdatedEventArgs> LocationsUpdated { add { } remove { } }
+		public event EventHandler<CLLocationsUpdatedEventArgs> LocationsUpdated;
 		public event EventHandler<NSErrorEventArgs> Failed { add { } remove { } }
 		public event EventHandler<CLAuthorizationChangedEventArgs> AuthorizationChanged { add { } remove { } }
 		public event EventHandler<CLRegionEventArgs> RegionEntered { add { } remove { } }
@@ -51,6 +65,41 @@ namespace CoreLocation
 		public event EventHandler<CLRegionBeaconsFailedEventArgs> RangingBeaconsDidFailForRegion { add { } remove { } }
 		public event EventHandler<CLRegionErrorEventArgs> MonitoringFailed { add { } remove { } }
 		public event EventHandler<CLRegionEventArgs> DidStartMonitoringForRegion { add { } remove { } }
+
+		static CLLocation deviceLocation;
+		bool updating;
+
+		/// <summary>Raised when the host gives the device another fix.</summary>
+		internal static event EventHandler DeviceLocationChanged;
+
+		internal static CLLocation DeviceLocation => deviceLocation;
+
+		/// <summary>Stand-in only: the device's location fix from now on (null: no fix again), as its GPS would give it.</summary>
+		public static void SetDeviceLocation (CLLocation location)
+		{
+			deviceLocation = location;
+			DeviceLocationChanged?.Invoke (null, EventArgs.Empty);
+		}
+
+		/// <summary>The host's `location LAT,LON`: the device gets that fix.</summary>
+		internal static string HostLocation (string argument)
+		{
+			var parts = (argument ?? "").Split (',');
+			double latitude, longitude;
+			if (parts.Length != 2
+				|| !double.TryParse (parts [0].Trim (), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out latitude)
+				|| !double.TryParse (parts [1].Trim (), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out longitude)
+				|| Math.Abs (latitude) > 90 || Math.Abs (longitude) > 180)
+				return "location LAT,LON (degrees, e.g. location 52.37,4.89)";
+			SetDeviceLocation (new CLLocation (latitude, longitude));
+			return null;
+		}
+
+		void HandleDeviceLocationChanged (object sender, EventArgs e)
+		{
+			if (updating && deviceLocation != null)
+				LocationsUpdated?.Invoke (this, new CLLocationsUpdatedEventArgs (new [] { deviceLocation }));
+		}
 	}
 
 	public enum CLAuthorizationStatus

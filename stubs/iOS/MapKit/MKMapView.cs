@@ -1,5 +1,6 @@
 // Stand-in of the iOS SDK: a map view; no map is shown. It keeps its annotations, region, center
-// and flags; the user location has no fix, as on a device without GPS.
+// and flags; the user location has no fix, as on a device without GPS, until the host gives the device one
+// (CLLocationManager.SetDeviceLocation): a map that shows the user location then reports it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -46,9 +47,16 @@ namespace MapKit
 
 	public class MKUserLocation : MKAnnotation
 	{
-		public override CLLocationCoordinate2D Coordinate => new CLLocationCoordinate2D ();
-		public virtual CLLocation Location => null;
-		public virtual bool Updating => false;
+		public override CLLocationCoordinate2D Coordinate => CLLocationManager.DeviceLocation?.Coordinate ?? new CLLocationCoordinate2D ();
+		public virtual CLLocation Location => CLLocationManager.DeviceLocation;
+		public virtual bool Updating => CLLocationManager.DeviceLocation != null;
+	}
+
+	public class MKUserLocationEventArgs : EventArgs
+	{
+		public MKUserLocationEventArgs (MKUserLocation userLocation) { UserLocation = userLocation; }
+
+		public MKUserLocation UserLocation { get; set; }
 	}
 
 	public class MKMapView : UIView
@@ -64,7 +72,34 @@ namespace MapKit
 
 		public virtual IMKMapViewDelegate Delegate { get; set; }
 		public virtual MKMapType MapType { get; set; } = MKMapType.Standard;
-		public virtual bool ShowsUserLocation { get; set; }
+		bool showsUserLocation;
+
+		/// <summary>A map showing the user location reports each fix of the device (the delegate and DidUpdateUserLocation).</summary>
+		public virtual bool ShowsUserLocation {
+			get => showsUserLocation;
+			set {
+				if (value == showsUserLocation)
+					return;
+				showsUserLocation = value;
+				if (value) {
+					CLLocationManager.DeviceLocationChanged += HandleDeviceLocationChanged;
+					if (CLLocationManager.DeviceLocation != null)
+						BeginInvokeOnMainThread (() => HandleDeviceLocationChanged (null, EventArgs.Empty));
+				} else {
+					CLLocationManager.DeviceLocationChanged -= HandleDeviceLocationChanged;
+				}
+			}
+		}
+
+		public event EventHandler<MKUserLocationEventArgs> DidUpdateUserLocation;
+
+		void HandleDeviceLocationChanged (object sender, EventArgs e)
+		{
+			if (!showsUserLocation || CLLocationManager.DeviceLocation == null)
+				return;
+			(Delegate as MKMapViewDelegate)?.DidUpdateUserLocation (this, UserLocation);
+			DidUpdateUserLocation?.Invoke (this, new MKUserLocationEventArgs (UserLocation));
+		}
 		public virtual bool ZoomEnabled { get; set; } = true;
 		public virtual bool ScrollEnabled { get; set; } = true;
 		public virtual MKUserLocation UserLocation { get; } = new MKUserLocation ();

@@ -16,6 +16,7 @@ namespace MapKit
 
 		public virtual MKAnnotationView GetViewForAnnotation (MKMapView mapView, IMKAnnotation annotation) => null;
 		public virtual void DidSelectAnnotationView (MKMapView mapView, MKAnnotationView view) { }
+		public virtual void DidUpdateUserLocation (MKMapView mapView, MKUserLocation userLocation) { }
 		public virtual void DidDeselectAnnotationView (MKMapView mapView, MKAnnotationView view) { }
 		public virtual void CalloutAccessoryControlTapped (MKMapView mapView, MKAnnotationView view, UIKit.UIControl control) { }
 		public virtual void ChangedDragState (MKMapView mapView, MKAnnotationView annotationView, MKAnnotationViewDragState newState, MKAnnotationViewDragState oldState) { }

@@ -9,6 +9,7 @@
 //   pull              the list on the screen is pulled down to refresh (its refresh control fires)
 //   swipe left|right  the topmost view that pans is swiped: the finger moves left or right
 //   link TEXT         the link that reads TEXT in the web page on the screen is tapped
+//   location LAT,LON  the device gets that location fix (its GPS finds it)
 // Other stand-in folders add their device's events with Add.
 using System;
 using System.Collections.Generic;
@@ -30,6 +31,7 @@ namespace UIKit
 			{ "pull", _ => Pull () },
 			{ "swipe", Swipe },
 			{ "link", WebKit.WKWebView.FollowLink },
+			{ "location", CoreLocation.CLLocationManager.HostLocation },
 		};
 
 		/// <summary>Adds a command; its handler gets the rest of the line and answers null when done, else what went wrong.</summary>

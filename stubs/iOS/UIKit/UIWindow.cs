@@ -164,8 +164,11 @@ namespace UIKit
 			case UINavigationBar n:
 				return n.TopItem?.Title == null ? null : "title=\"" + n.TopItem.Title + "\"";
 			case MapKit.MKMapView m:
-				var pins = m.Annotations.OfType<MapKit.MKAnnotation> ().Where (a => !(a is MapKit.MKUserLocation)).Select (a => a.Coordinate.Latitude.ToString ("0.####", CultureInfo.InvariantCulture) + "," + a.Coordinate.Longitude.ToString ("0.####", CultureInfo.InvariantCulture) + (string.IsNullOrEmpty (a.Title) ? "" : " " + a.Title)).ToArray ();
-				return pins.Length == 0 ? null : "pins=\"" + string.Join ("|", pins) + "\"";
+				Func<CoreLocation.CLLocationCoordinate2D, string> at = c => c.Latitude.ToString ("0.####", CultureInfo.InvariantCulture) + "," + c.Longitude.ToString ("0.####", CultureInfo.InvariantCulture);
+				var pins = m.Annotations.OfType<MapKit.MKAnnotation> ().Where (a => !(a is MapKit.MKUserLocation)).Select (a => at (a.Coordinate) + (string.IsNullOrEmpty ((a as MapKit.MKShape)?.Title ?? a.Title) ? "" : " " + ((a as MapKit.MKShape)?.Title ?? a.Title))).ToArray ();
+				var you = m.ShowsUserLocation && m.UserLocation.Location != null ? "you=\"" + at (m.UserLocation.Coordinate) + "\"" : null;
+				var shown = (pins.Length == 0 ? "" : "pins=\"" + string.Join ("|", pins) + "\"") + (you == null ? "" : (pins.Length == 0 ? "" : " ") + you);
+				return shown.Length == 0 ? null : shown;
 			case WebKit.WKWebView w:
 				return w.PageText != null ? "text=\"" + w.PageText + "\"" : w.Url == null ? null : "url=\"" + w.Url.AbsoluteString + "\"";
 			default:
