@@ -175,5 +175,19 @@ namespace Pelvedor.Tests
                 CoreLocation.CLLocationManager.SetDeviceLocation(null);
             }
         }
+    
+
+        [Fact]
+        public void The_food_menu_lists_the_backends_dishes_and_a_dish_shows_its_price()
+        {
+            StartBackend();
+            var output = Start(CopySample("pelvedor-food-"), input: "tap More screens\ntap Order food\ntap Fish and chips\n");
+
+            var screens = Screens(output);
+            Assert.Contains("text=\"Tomato soup\"", screens[2]);
+            Assert.Contains("text=\"Apple pie\"", screens[2]);
+            Assert.IsType<Widgets.FoodOrdering.FoodOrderingMenuListController>(Root.ViewControllers[Root.ViewControllers.Length - 2]);
+            Assert.Contains("text=\"12.50\"", screens[3]);
+        }
     }
 }
