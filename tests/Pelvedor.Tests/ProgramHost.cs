@@ -15,12 +15,14 @@ namespace Pelvedor.Tests
         internal static string SampleInstallation => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "runtime") + Path.DirectorySeparatorChar;
 
         /// <summary>
-        /// A copy of the sample installation in a new temporary folder, for a test to change.
+        /// A copy of the sample installation in a new temporary folder, for a test to change; without the rows
+        /// and files that earlier runs kept in its cache.
         /// </summary>
         internal static string CopySample(string prefix)
         {
             var folder = Path.Combine(Path.GetTempPath(), prefix + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
-            foreach (var file in Directory.GetFiles(SampleInstallation, "*", SearchOption.AllDirectories))
+            var cache = Path.Combine(SampleInstallation, "Cache") + Path.DirectorySeparatorChar;
+            foreach (var file in Directory.GetFiles(SampleInstallation, "*", SearchOption.AllDirectories).Where(f => !f.StartsWith(cache, StringComparison.Ordinal)))
             {
                 var target = Path.Combine(folder, file.Substring(SampleInstallation.Length));
                 Directory.CreateDirectory(Path.GetDirectoryName(target));

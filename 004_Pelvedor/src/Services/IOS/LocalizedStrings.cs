@@ -38,6 +38,10 @@ namespace Pelvedor.Services.IOS
 			{ "InvalidParameterMessage", "Please fill in this field." },
 			{ "UnhandledFormFieldErrorMessage", "A field of the form is not valid." },
 			{ "ChangePasswordMessage", "Choose your new password." },
+			{ "MissingRequiredValuesAlert", "Missing or invalid values" },
+			{ "EmailIsInvalid", "Enter a valid email address." },
+			{ "MailNotAvailableMessage", "This device cannot send mail: no mail account is set up." },
+			{ "MailSendFailedMessage", "The mail could not be sent." },
 		};
 
 		internal static LocalizedStrings Instance {
