@@ -1125,5 +1125,12 @@ namespace Pelvedor
 				return container;
 			}
 		}
-	}
+
+		internal Guid Identifier { get { return Id; } }
+
+		/// <summary>
+		/// Whether the application runs in debug mode (its setting Debug).
+		/// </summary>
+		internal bool Debug => Settings.ContainsKey("Debug") && string.Equals(Settings["Debug"], "true", StringComparison.OrdinalIgnoreCase);
+}
 }

@@ -887,5 +887,30 @@ namespace Pelvedor
 		/// The screen of the item, made as a navigation would.
 		/// </summary>
 		internal UIKit.UIViewController GetWidget() { return LoadViewController(); }
-	}
+
+		/// <summary>
+		/// What a user may do with the item's data, from its property AllowDelete; null when the
+		/// item sets none.
+		/// </summary>
+		internal ApplicationItemPermission ApplicationItemPermission
+		{
+			get
+			{
+				var allowDelete = this["AllowDelete"];
+				return allowDelete == null ? null : new ApplicationItemPermission { AllowDelete = string.Equals(allowDelete, "true", StringComparison.OrdinalIgnoreCase) };
+			}
+		}
+
+		internal ApplicationInfo Application { get { return ApplicationInfo; } }
+
+		/// <summary>
+		/// The item as a statistic describes it: its name.
+		/// </summary>
+		internal string Descriptor { get { return Name; } }
+
+		/// <summary>
+		/// The contents the item's data is made of (the first one for new content).
+		/// </summary>
+		internal List<ContentDefinition> ContentDefinitions { get; } = new List<ContentDefinition>();
+}
 }

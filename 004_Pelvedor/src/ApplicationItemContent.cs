@@ -21,5 +21,22 @@ namespace Pelvedor
 		/// The item's content data by name (e.g. "BackgroundColor", "Foto").
 		/// </summary>
 		internal Dictionary<string, object> Data { get; } = new Dictionary<string, object>();
-	}
+
+		public ApplicationItemContent()
+		{
+		}
+
+		/// <summary>
+		/// Content of the item, made of the given fields.
+		/// </summary>
+		internal ApplicationItemContent(ApplicationItem item, List<DataModel.AMDataField> fields)
+		{
+			Owner = item;
+			Fields = fields;
+		}
+
+		internal ApplicationItem Owner { get; private set; }
+
+		internal List<DataModel.AMDataField> Fields { get; private set; }
+}
 }

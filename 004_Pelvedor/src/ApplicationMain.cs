@@ -60,5 +60,14 @@ namespace Pelvedor
 			}
 			return copy;
 		}
-	}
+
+		static readonly ApplicationMain instance = new ApplicationMain();
+
+		internal static ApplicationMain Instance { get { return instance; } }
+
+		/// <summary>
+		/// The user interface the screens are made and shown in.
+		/// </summary>
+		internal UI MainUserInterface { get { return UI.Instance; } }
+}
 }

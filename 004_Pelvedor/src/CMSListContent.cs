@@ -313,5 +313,9 @@ namespace Pelvedor
         {
             get { return extraFields ?? (extraFields = new Dictionary<string, object>()); }
         }
-    }
+
+        internal Guid Identifier {
+            get { return Id; }
+        }
+}
 }

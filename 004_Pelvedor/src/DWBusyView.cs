@@ -72,5 +72,26 @@ namespace Pelvedor
 			label.Layout.WidthWithMarginPadding = (width==0)?(0):(width - thinknessOfIndicator - 20);//20 - padding right
 			base.LayoutSubviews();
 		}
-	}
+
+		/// <summary>
+		/// Shows the busy view with the text of the key while the work runs, on this thread or in
+		/// the background, and hides it after.
+		/// </summary>
+		internal void Start(string titleKey, Action work, bool inBackground)
+		{
+			SetTitle(NSBundle.MainBundle.LocalizedString(titleKey, titleKey));
+			Hidden = false;
+			if (!inBackground)
+			{
+				work();
+				Hidden = true;
+				return;
+			}
+			System.Threading.Tasks.Task.Run(() =>
+			{
+				work();
+				BeginInvokeOnMainThread(() => Hidden = true);
+			});
+		}
+}
 }

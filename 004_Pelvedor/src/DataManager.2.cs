@@ -54,5 +54,44 @@ namespace Pelvedor
 				return false;
 			return item.Children.Count(c => c.Visible) > limit;
 		}
-	}
+
+		static readonly System.Collections.Generic.List<CMSListContent> removedContent = new System.Collections.Generic.List<CMSListContent>();
+
+		/// <summary>
+		/// When the data was last asked for; MinValue makes the next load ask for all of it.
+		/// </summary>
+		internal static System.DateTime LastRequestTime { get; set; }
+
+		/// <summary>
+		/// Marks the row removed in memory; Update makes it final. No row fails.
+		/// </summary>
+		internal static ResultCode Remove(CMSListContent item)
+		{
+			if (item == null)
+				return ResultCode.Failed;
+			lock (removedContent)
+				removedContent.Add(item);
+			return ResultCode.Succeeded;
+		}
+
+		/// <summary>
+		/// Makes the removals done in memory final.
+		/// </summary>
+		internal static ResultCode Update()
+		{
+			lock (removedContent)
+				removedContent.Clear();
+			return ResultCode.Succeeded;
+		}
+
+		internal static void ClearCache()
+		{
+			CacheRegistry.Clear();
+		}
+
+		internal static void ResetLastRequestTime()
+		{
+			LastRequestTime = System.DateTime.MinValue;
+		}
+}
 }

@@ -51,5 +51,25 @@ namespace Pelvedor
 		/// The screen of the left menu on a tablet.
 		/// </summary>
 		internal UIViewController LeftMenuVC { get; set; }
-	}
+
+		/// <summary>
+		/// A compose button for a navigation bar that calls the handler when tapped.
+		/// </summary>
+		internal UIBarButtonItem GetComposeButton(EventHandler handler)
+		{
+			return new UIBarButtonItem(UIBarButtonSystemItem.Compose, handler);
+		}
+
+		/// <summary>
+		/// The controller of the item, bound to it; the title, when given, is its back title. Null
+		/// when the item's widget has no controller.
+		/// </summary>
+		internal UIViewController InstantiateController(ApplicationItem item, string title = null)
+		{
+			var controller = item.LoadViewController();
+			if (controller != null && title != null)
+				controller.NavigationItem.BackBarButtonItem = new UIBarButtonItem(title, UIBarButtonItemStyle.Plain, null);
+			return controller;
+		}
+}
 }

@@ -211,5 +211,27 @@ namespace Pelvedor.DataModel {
         /// The password a new user chose at registration.
         /// </summary>
         public string NewPassword { get; set; }
-    }
+
+        /// <summary>
+        /// The user of the application in front; the null user when no application is.
+        /// </summary>
+        internal static ApplicationUser CurrentApplicationUser {
+            get { return ContextService.Context.GetCurrentUser() ?? CreateNull(); }
+        }
+
+        /// <summary>
+        /// Signed in: the user holds a token and a level above Unauthorized.
+        /// </summary>
+        internal bool IsLoggedIn {
+            get { return !string.IsNullOrEmpty(token) && Level != Environment.AuthorizationLevel.Unauthorized; }
+        }
+
+        internal Guid Identifier {
+            get { return AccountId; }
+        }
+
+        internal string UserName {
+            get { return fullName; }
+        }
+}
 }

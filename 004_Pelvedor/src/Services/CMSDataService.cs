@@ -249,4 +249,14 @@ class CMSDataService: ICMSDataService
 	}
 
 	#endregion // Methods and Events
+
+	/// <summary>
+	/// The named queries the widgets set up.
+	/// </summary>
+	internal List<DataExpression> Expressions { get; } = new List<DataExpression>();
+
+	/// <summary>
+	/// The content structures by name.
+	/// </summary>
+	internal Dictionary<string, ContentStructure> ContentStructures { get; } = new Dictionary<string, ContentStructure>();
 }

@@ -4,10 +4,7 @@ using System.Linq;
 using Foundation;
 using UIKit;
 
-using Pelvedor.Enums;
-using Pelvedor.ApplicationItemProperties;
 using Pelvedor.DataModel;
-using Pelvedor.ApplicationItemConfigurationSettings;
 
 namespace Pelvedor.Widgets
 {
@@ -85,8 +82,8 @@ namespace Pelvedor.Widgets
 				var stat = new CMSDataStatistic ();
 				stat.ApplicationUserIdentifier = applicationUserInstance.Identifier;
 				stat.ApplicationUserName = applicationUserInstance.UserName;
-				stat.ApplicationItemDescription = applicationItemInstance.Descriptor;
-				stat.ApplicationIdentifier = applicationItemInstance.Application.Identifier;
+				stat.ApplicationItemDescription = ApplicationItem.Descriptor;
+				stat.ApplicationIdentifier = ApplicationItem.Application.Identifier;
 				stat.DataField = "read";
 				CMSDataStatistic.Add(stat);
 			}
@@ -100,14 +97,14 @@ namespace Pelvedor.Widgets
 		private void HandleDeleteAction (CMSListContent itemToRemove, NSIndexPath indexPath, TableViewSource<CMSListContent> tableViewSource)
 		{
 			// Is delete action availible?
-			if (applicationItemInstance.ApplicationItemPermission != null && !applicationItemInstance.ApplicationItemPermission.AllowDelete
-				&& !applicationItemInstance.Application.Debug)
+			if (ApplicationItem.ApplicationItemPermission != null && !ApplicationItem.ApplicationItemPermission.AllowDelete
+				&& !ApplicationItem.Application.Debug)
 			{
 				AlertHelper.Error("common_notAllowedToPerformActionOnWidget");
 				return;
 			}
 
-			_busyView.Start("common_removingResult",
+			busyView.Start("common_removingResult",
 				() =>
 				{
 					Debug.Message("Temporarily removing CMSEntity: {0}", itemToRemove.Identifier);

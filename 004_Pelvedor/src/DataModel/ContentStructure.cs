@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+
+namespace Pelvedor.DataModel
+{
+	/// <summary>
+	/// The fields of a content, by the name of the content they belong to.
+	/// </summary>
+	internal class ContentStructure
+	{
+		internal Dictionary<string, List<AMDataField>> Fields { get; } = new Dictionary<string, List<AMDataField>>();
+	}
+}

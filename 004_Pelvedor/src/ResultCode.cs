@@ -1,0 +1,13 @@
+using System;
+
+namespace Pelvedor
+{
+	/// <summary>
+	/// How a change of the data ended.
+	/// </summary>
+	internal enum ResultCode
+	{
+		Succeeded,
+		Failed
+	}
+}
