@@ -1,5 +1,4 @@
 using System;
-using Foundation;
 using UIKit;
 using Pelvedor.Services.IOS;
 
@@ -15,7 +14,7 @@ namespace Pelvedor
 		/// </summary>
 		internal static void Error(string key)
 		{
-			new UIAlertView(LocalizedStrings.Instance.GetString("Error"), NSBundle.MainBundle.LocalizedString(key, key), null, LocalizedStrings.Instance.GetString("Ok"), null).Show();
+			new UIAlertView(LocalizedStrings.Instance.GetString("ErrorTitle"), LocalizedStrings.Instance.GetString(key), null, LocalizedStrings.Instance.GetString("Ok"), null).Show();
 		}
 	}
 }

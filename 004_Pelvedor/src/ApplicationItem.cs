@@ -912,5 +912,10 @@ namespace Pelvedor
 		/// The contents the item's data is made of (the first one for new content).
 		/// </summary>
 		internal List<ContentDefinition> ContentDefinitions { get; } = new List<ContentDefinition>();
+
+		/// <summary>
+		/// The item's id at the backend.
+		/// </summary>
+		internal Guid BackEndId { get { return Id; } }
 }
 }

@@ -79,7 +79,7 @@ namespace Pelvedor
 		/// </summary>
 		internal void Start(string titleKey, Action work, bool inBackground)
 		{
-			SetTitle(NSBundle.MainBundle.LocalizedString(titleKey, titleKey));
+			SetTitle(Services.IOS.LocalizedStrings.Instance.GetString(titleKey));
 			Hidden = false;
 			if (!inBackground)
 			{

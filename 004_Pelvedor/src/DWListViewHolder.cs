@@ -106,6 +106,9 @@ namespace Pelvedor {
 		public DWViewHolderCell (IntPtr ptr) : base (ptr) {
 		}
 
+		public DWViewHolderCell (UITableViewCellStyle style, NSString reuseIdentifier) : base (style, reuseIdentifier) {
+		}
+
 		/// <summary>
 		/// Forwards layout to the holder once the base cell layout has run.
 		/// </summary>

@@ -320,7 +320,7 @@ namespace Pelvedor
 			}
 			var url = LaunchHelper.PortalUrl + _getCommand();
 			if (kept != null && !_skipMerge)
-				url += "?since=" + Uri.EscapeDataString(File.GetLastWriteTimeUtc(path).ToString("o"));
+				url += (url.Contains("?") ? "&" : "?") + "since=" + Uri.EscapeDataString(File.GetLastWriteTimeUtc(path).ToString("o"));
 			DataSet result;
 			try
 			{

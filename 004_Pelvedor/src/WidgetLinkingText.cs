@@ -1,5 +1,5 @@
 using System;
-using Foundation;
+using Pelvedor.Services.IOS;
 
 namespace Pelvedor
 {
@@ -10,12 +10,12 @@ namespace Pelvedor
 	{
 		internal static string common_messageTitle
 		{
-			get { return NSBundle.MainBundle.LocalizedString("common_messageTitle", "Message"); }
+			get { return LocalizedStrings.Instance.GetString("common_messageTitle"); }
 		}
 
 		internal static string common_guestMessage
 		{
-			get { return NSBundle.MainBundle.LocalizedString("common_guestMessage", "Please log in to see your messages."); }
+			get { return LocalizedStrings.Instance.GetString("common_guestMessage"); }
 		}
 	}
 }

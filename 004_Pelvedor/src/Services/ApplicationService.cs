@@ -1064,5 +1064,19 @@ namespace Pelvedor.Services{
             };
             return IoC.ServiceLocator.Get<IWebWorkerService>().Execute(request);
         }
-    }
+
+        public System.Threading.Tasks.Task UpdateAttachment(Guid messageId, bool force, bool as_thumbnail = false){
+            var folder = Path.Combine(ContextService.Context.CacheLocation, "Attachments");
+            var file = Path.Combine(folder, messageId + (as_thumbnail ? "_thumbnail" : string.Empty));
+            if (!force && File.Exists(file))
+                return System.Threading.Tasks.Task.FromResult(0);
+            return System.Threading.Tasks.Task.Run(() => {
+                using (var client = new System.Net.WebClient()) {
+                    var data = client.DownloadData(LaunchHelper.PortalUrl + "ImageDownload?id=" + messageId + (as_thumbnail ? "&thumbnail=true" : string.Empty));
+                    Directory.CreateDirectory(folder);
+                    File.WriteAllBytes(file, data);
+                }
+            });
+        }
+}
 }

@@ -82,5 +82,11 @@ namespace Pelvedor.Services
 		/// Tells the ApplicationUserDidUpdate listeners that the user changed.
 		/// </summary>
 		void RaiseApplicationUserDidUpdate();
-	}
+
+		/// <summary>
+		/// Fetches the attachment of the message (or its thumbnail) into the attachments folder; a
+		/// fetched one is fetched again only when forced.
+		/// </summary>
+		System.Threading.Tasks.Task UpdateAttachment(Guid messageId, bool force, bool as_thumbnail = false);
+}
 }

@@ -89,6 +89,29 @@ namespace Pelvedor.Widgets
 			}
 		}
 
+		/// <summary>
+		/// The messages are loaded when the list's view has loaded: its data task is initialized
+		/// (the messages are fetched when there are none yet) and then completed (they are bound).
+		/// </summary>
+		public override void LoadView ()
+		{
+			Template = ItemTemplate;
+			base.LoadView ();
+			DataTaskInitialized ();
+			DataTaskCompleted ();
+		}
+
+		/// <summary>
+		/// The connector's messages become the list's rows.
+		/// </summary>
+		internal override void HandleDataTaskCompleted ()
+		{
+			var messages = ActiveDataConnector?.DataSource?.Result as ICollection<CMSListContent>;
+			if (messages != null)
+				SetDataSource (messages);
+			base.HandleDataTaskCompleted ();
+		}
+
 		#region Item handlers
 		/// <summary>
 		/// Removes the entry from the DataManager in memory first, then persists the change with

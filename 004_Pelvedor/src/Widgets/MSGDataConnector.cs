@@ -27,7 +27,7 @@ namespace Pelvedor.Widgets
 
 		public MSGDataConnector()
 		{
-			applicationService = Services.Services.Get<IApplicationService>();
+			applicationService = IoC.ServiceLocator.Get<IApplicationService>();
 		}
 
 		/// <summary>
@@ -66,6 +66,17 @@ namespace Pelvedor.Widgets
 					}
 				}
 			}).Wait();
+		}
+
+		/// <summary>
+		/// The rows are the signed-in user's messages (column Recipient) from the web call of the
+		/// connector's name; each item keeps its own file, and SaveModified handles what was received.
+		/// </summary>
+		protected override IDataSource MakeDataSource(ApplicationItem properties)
+		{
+			return new WebcallDataSource(() => "Messages?Recipient=" + ApplicationUser.CurrentApplicationUser.Identifier, "Messages", "Messages_" + properties.Id + ".xml") {
+				PostProcessDataSetHandler = SaveModified
+			};
 		}
 	}
 }

@@ -38,6 +38,11 @@ namespace Pelvedor.Services.IOS
 			{ "InvalidParameterMessage", "Please fill in this field." },
 			{ "UnhandledFormFieldErrorMessage", "A field of the form is not valid." },
 			{ "ChangePasswordMessage", "Choose your new password." },
+			{ "common_messageTitle", "Message" },
+			{ "common_guestMessage", "Log in to see your messages." },
+			{ "common_notAllowedToPerformActionOnWidget", "You are not allowed to do this here." },
+			{ "common_notAbleToLoadThisRecord", "This record cannot be loaded." },
+			{ "common_removingResult", "Removing..." },
 		};
 
 		internal static LocalizedStrings Instance {
