@@ -369,5 +369,9 @@ namespace Pelvedor
             internal CMSListContent Parent { get; set; }
             internal object Value { get; set; }
         }
-    }
+
+        internal Guid Identifier {
+            get { return Id; }
+        }
+}
 }

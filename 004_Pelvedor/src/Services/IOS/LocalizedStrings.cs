@@ -42,6 +42,11 @@ namespace Pelvedor.Services.IOS
 			{ "EmailIsInvalid", "Enter a valid email address." },
 			{ "MailNotAvailableMessage", "This device cannot send mail: no mail account is set up." },
 			{ "MailSendFailedMessage", "The mail could not be sent." },
+			{ "common_messageTitle", "Message" },
+			{ "common_guestMessage", "Log in to see your messages." },
+			{ "common_notAllowedToPerformActionOnWidget", "You are not allowed to do this here." },
+			{ "common_notAbleToLoadThisRecord", "This record cannot be loaded." },
+			{ "common_removingResult", "Removing..." },
 		};
 
 		internal static LocalizedStrings Instance {
