@@ -137,5 +137,16 @@ namespace Pelvedor {
 			DataTaskInitialized();
 			DataTaskCompleted();
 		}
+
+		/// <summary>
+		/// The connector's feed items become the list's rows.
+		/// </summary>
+		internal override void HandleDataTaskCompleted()
+		{
+			var items = ActiveDataConnector?.DataSource?.Result as ICollection<CMSListContent>;
+			if (items != null)
+				SetDataSource(items);
+			base.HandleDataTaskCompleted();
+		}
 	}
 }

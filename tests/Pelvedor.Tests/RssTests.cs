@@ -16,6 +16,18 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void The_rss_page_lists_the_feeds_items_with_their_dates()
+        {
+            ProgramHost.StartBackend();
+            var output = ProgramHost.Start(ProgramHost.CopySample("pelvedor-feed-"), input: "tap Feed\n");
+
+            var list = output.Substring(output.IndexOf("> tap Feed", StringComparison.Ordinal));
+            Assert.Contains("text=\"Ferry timetable changes\"", list);
+            Assert.Contains("text=\"Market square repaved\"", list);
+            Assert.Contains("text=\"03/03/2026 - ", list);
+        }
+
+        [Fact]
         public void The_feeds_items_become_rows_and_a_later_fetch_asks_only_for_newer_items()
         {
             var backend = ProgramHost.StartBackend();
