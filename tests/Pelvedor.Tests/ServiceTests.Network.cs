@@ -78,7 +78,18 @@ namespace Pelvedor.Tests
                 Assert.Equal("/api/retry", server.Requests[0].Path);
                 Assert.Equal(PelveDorProvider.Instance.DeviceId, server.Requests[0].Session);
                 Assert.StartsWith("application/json", server.Requests[0].ContentType);
-                Assert.True(SpinWait.SpinUntil(() => !File.Exists(JanitorService.StoragePath) || !File.ReadAllText(JanitorService.StoragePath).Contains(url), TimeSpan.FromSeconds(10)));
+                // The janitor may delete its file between a look and a read.
+                Assert.True(SpinWait.SpinUntil(() =>
+                {
+                    try
+                    {
+                        return !File.ReadAllText(JanitorService.StoragePath).Contains(url);
+                    }
+                    catch (FileNotFoundException)
+                    {
+                        return true;
+                    }
+                }, TimeSpan.FromSeconds(10)));
             }
         }
 
