@@ -1,6 +1,7 @@
 // Replacement of the app's backends for this project's runs and tests: one request and its
 // answer, as the API files see them.
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Data;
 using System.IO;
@@ -124,6 +125,36 @@ namespace Pelvedor.Servers
         public string Header(string name)
         {
             return context.Request.Headers[name];
+        }
+
+        /// <summary>
+        /// The page (1-based; 0 when none is asked) and page size (default 10) of the query; a bad one is
+        /// answered 400 and gives false.
+        /// </summary>
+        public bool TryPaging(out int page, out int pageSize)
+        {
+            page = 0;
+            pageSize = 10;
+            if (Query["page"] != null && (!int.TryParse(Query["page"], out page) || page < 1)
+                || Query["pageSize"] != null && (!int.TryParse(Query["pageSize"], out pageSize) || pageSize < 1))
+            {
+                Text(400, "Bad page or pageSize");
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// The items of the page asked with TryPaging; all of them when no page is asked.
+        /// </summary>
+        public static List<T> PageOf<T>(List<T> items, int page, int pageSize)
+        {
+            if (page == 0)
+            {
+                return items;
+            }
+            int first = Math.Min((page - 1) * pageSize, items.Count);
+            return items.GetRange(first, Math.Min(pageSize, items.Count - first));
         }
     }
 }

@@ -52,12 +52,9 @@ namespace Pelvedor.Servers
                 exchange.Text(400, "Bad since: " + query["since"]);
                 return;
             }
-            int page = 0;
-            int pageSize = 10;
-            if (query["page"] != null && (!int.TryParse(query["page"], out page) || page < 1)
-                || query["pageSize"] != null && (!int.TryParse(query["pageSize"], out pageSize) || pageSize < 1))
+            int page, pageSize;
+            if (!exchange.TryPaging(out page, out pageSize))
             {
-                exchange.Text(400, "Bad page or pageSize");
                 return;
             }
 
@@ -74,12 +71,7 @@ namespace Pelvedor.Servers
                 exchange.Text(500, "Feed " + name + " cannot be read: " + ex.Message);
                 return;
             }
-            var items = feed.Items.Where(i => (i.PublishDate != DateTimeOffset.MinValue ? i.PublishDate : i.LastUpdatedTime) > since).ToList();
-            if (page > 0)
-            {
-                items = items.Skip((page - 1) * pageSize).Take(pageSize).ToList();
-            }
-            feed.Items = items;
+            feed.Items = Exchange.PageOf(feed.Items.Where(i => (i.PublishDate != DateTimeOffset.MinValue ? i.PublishDate : i.LastUpdatedTime) > since).ToList(), page, pageSize);
             var output = new MemoryStream();
             using (var writer = XmlWriter.Create(output, new XmlWriterSettings { Encoding = new UTF8Encoding(false) }))
             {

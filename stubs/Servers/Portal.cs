@@ -63,12 +63,9 @@ namespace Pelvedor.Servers
                 exchange.Text(400, "Bad since: " + query["since"]);
                 return;
             }
-            int page = 0;
-            int pageSize = 10;
-            if (query["page"] != null && (!int.TryParse(query["page"], out page) || page < 1)
-                || query["pageSize"] != null && (!int.TryParse(query["pageSize"], out pageSize) || pageSize < 1))
+            int page, pageSize;
+            if (!exchange.TryPaging(out page, out pageSize))
             {
-                exchange.Text(400, "Bad page or pageSize");
                 return;
             }
 
@@ -80,11 +77,7 @@ namespace Pelvedor.Servers
                     rows.Add(row);
                 }
             }
-            if (page > 0)
-            {
-                int first = Math.Min((page - 1) * pageSize, rows.Count);
-                rows = rows.GetRange(first, Math.Min(pageSize, rows.Count - first));
-            }
+            rows = Exchange.PageOf(rows, page, pageSize);
             var result = table.Clone();
             foreach (var row in rows)
             {
