@@ -42,5 +42,16 @@ namespace Pelvedor
 
 		public ApplicationItem ApplicationItem { set {
 		} }
+
+		/// <summary>
+		/// Takes the top screen off the widget stack, then opens the item of the name (none when it
+		/// is empty).
+		/// </summary>
+		internal static void PopFromStackAndLaunch(string name)
+		{
+			UIManager.Pop((ISupportsApplicationItem)null, true);
+			if (!string.IsNullOrEmpty(name))
+				UIManager.NavigateTo(name);
+		}
 	}
 }

@@ -32,5 +32,17 @@ namespace Pelvedor
             if (top != null)
                 top.PresentViewController(controller, true, null);
         }
+
+        /// <summary>
+        /// Shows an alert with the title, message and buttons (the cancel button first); the
+        /// callback gets the index of the button tapped.
+        /// </summary>
+        public static void ShowMessageToUser(string title, string message, string cancelButton, UIViewController parent, System.Action<int> callback = null, params string[] otherButtons)
+        {
+            var alert = new UIAlertView(title, message, null, cancelButton, otherButtons);
+            if (callback != null)
+                alert.Clicked += (sender, e) => callback((int)e.ButtonIndex);
+            alert.Show();
+        }
     }
 }

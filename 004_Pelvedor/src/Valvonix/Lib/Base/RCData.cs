@@ -1,0 +1,30 @@
+// Stand-in of the Valvonix library's data object: values by name; a name it does not hold is read
+// from the user's settings.
+using System.Collections.Generic;
+
+namespace Valvonix.Lib.Base
+{
+	/// <summary>
+	/// Values by name.
+	/// </summary>
+	internal class RCData
+	{
+		readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+		/// <summary>
+		/// A data object holding nothing.
+		/// </summary>
+		internal static RCData Empty => new RCData();
+
+		/// <summary>
+		/// The value under the setting's name as text, else the user's setting.
+		/// </summary>
+		internal string GetString(UserSettings.Settings setting)
+		{
+			object value;
+			if (values.TryGetValue(setting.ToString(), out value))
+				return value?.ToString();
+			return UserSettings.Get(setting);
+		}
+	}
+}

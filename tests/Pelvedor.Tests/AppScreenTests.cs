@@ -1,0 +1,32 @@
+using System;
+using System.Linq;
+using UIKit;
+using Xunit;
+using static Pelvedor.Tests.ProgramHost;
+
+namespace Pelvedor.Tests
+{
+    public class AppScreenTests
+    {
+        [Fact]
+        public void Call_asks_for_the_number_of_the_setting_and_dials_it_on_a_device_that_cannot_call()
+        {
+            var output = ProgramHost.Start(input: "tap Call us\ntap Nee\n");
+
+            Assert.Contains("Wilt u het volgende nummer bellen: +31201234567", output);
+            var dialled = UIApplication.SharedApplication.OpenedUrls.Last();
+            Assert.Equal("tel:+31201234567", dialled.AbsoluteString);
+            Assert.False(UIApplication.SharedApplication.CanOpenUrl(dialled));
+        }
+
+        [Fact]
+        public void Call_declined_with_Ja_goes_back_without_dialling()
+        {
+            var output = ProgramHost.Start(input: "tap Call us\ntap Ja\n");
+
+            Assert.DoesNotContain(UIApplication.SharedApplication.OpenedUrls, u => u.Scheme == "tel");
+            Assert.Contains("text=\"Call us\"", output.Substring(output.LastIndexOf("> tap Ja", StringComparison.Ordinal)));
+            Assert.Single(Root.ViewControllers);
+        }
+    }
+}
