@@ -472,5 +472,14 @@ namespace Pelvedor
                     SetImage(value as UIImage, UIControlState.Normal);
                 }
             }
+
+        /// <summary>
+        /// The button is tapped (its TouchUpInside).
+        /// </summary>
+        internal event EventHandler Click
+            {
+                add { TouchUpInside += value; }
+                remove { TouchUpInside -= value; }
+            }
     }
 }

@@ -3140,5 +3140,36 @@ namespace Pelvedor
                 return folder;
             }
         }
+
+        /// <summary>
+        /// Logs the error of the method under the logger's source.
+        /// </summary>
+        internal static void LogError(string logger, string method, string message)
+        {
+            AMLog.Error(logger, method + ": " + message);
+        }
+
+        /// <summary>
+        /// Asks the account service to send the user of the address a new password, with a progress
+        /// notice when asked, and tells the user whether it was sent. Gives whether it was.
+        /// </summary>
+        internal static async System.Threading.Tasks.Task<bool> ForgotPasswordAsync(DataModel.ApplicationUser applicationUser, bool showLoadingIndicator)
+        {
+            var strings = Services.IOS.LocalizedStrings.Instance;
+            UIKit.UIAlertView progress = null;
+            if (showLoadingIndicator)
+            {
+                progress = new UIKit.UIAlertView("", strings.GetString("ForgotPasswordSending"), null, null, null);
+                progress.Show();
+            }
+            var sent = await IoC.ServiceLocator.Get<Services.IApplicationUserAccountService>().ResetPasswordAsync(applicationUser.EmailAddress);
+            UIKit.UIApplication.SharedApplication.InvokeOnMainThread(() =>
+            {
+                if (progress != null)
+                    progress.DismissWithClickedButtonIndex(0, true);
+                new UIKit.UIAlertView("", strings.GetString(sent ? "ForgotPasswordMessage" : "ForgotPasswordFailedMessage"), null, strings.GetString("Ok")).Show();
+            });
+            return sent;
+        }
     }
 }

@@ -20,6 +20,7 @@ namespace Pelvedor.Servers
         public void Register(Router router, Server server)
         {
             this.server = server;
+            server.Portal = this;
             router.Map("GET", Prefix, Get);
             router.Map("POST", Prefix, Post);
         }

@@ -224,5 +224,10 @@ namespace Pelvedor.Servers
                 File.AppendAllText(Path.Combine(directory, name + ".log"), line);
             }
         }
+
+        /// <summary>
+        /// The portal registered on this server: the other APIs know a signed-in user by its token.
+        /// </summary>
+        internal Portal Portal { get; set; }
     }
 }

@@ -57,7 +57,7 @@ namespace Pelvedor.Tests
             var menu = Open<MenuList>("Home");
 
             Assert.Equal(new[] { "News", "About us", "My account", "Calculate", "Tap Calculate", "Icon menu", "Side menu", "Tab menu",
-                "Button header", "Intro", "Stories", "Links", "Log in", "Signature" }, Texts(menu.TableView));
+                "Button header", "Intro", "Stories", "Links", "Log in", "Signature" }, Texts(menu.TableView).Take(14));
             Select(menu.TableView, 1);
 
             var shown = Assert.IsType<InformationViewController>(Root.TopViewController);

@@ -158,10 +158,19 @@ class ApplicationUserAccountService: IApplicationUserAccountService
 	/// </summary>
 	const string NoSignInService = "no sign-in service";
 
+	/// <summary>
+	/// Changes the signed-in user's password at the portal's ChangePassword call; a wrong current
+	/// password, or no answer, fails with the portal's reason.
+	/// </summary>
 	public ApplicationUserAccountChangePasswordResult ChangePassword (string currentPassword, string newPassword)
 	{
-		Debug.Print ("Failed to change password because: " + NoSignInService);
-		return new ApplicationUserAccountChangePasswordResult { Success = false, FailureReason = NoSignInService };
+		var result = PostToPortal ("ChangePassword", "token", ContextService.Context.GetCurrentUser ()?.Token, "current", currentPassword, "password", newPassword);
+		if (result.Error != null || result.StatusCode != 200) {
+			var reason = result.Error?.Message ?? result.Result;
+			Debug.Print ("Failed to change password because: " + reason);
+			return new ApplicationUserAccountChangePasswordResult { Success = false, FailureReason = reason };
+		}
+		return new ApplicationUserAccountChangePasswordResult { Success = true };
 	}
 
 	public Task<bool> ChangePasswordAsync (string reason)
@@ -219,6 +228,7 @@ class ApplicationUserAccountService: IApplicationUserAccountService
 			Token = Convert.ToString (row ["Token"]),
 			EmailAddress = Convert.ToString (row ["Email"]),
 			FullName = Convert.ToString (row ["Name"]),
+			PhoneNumber = row.Table.Columns.Contains ("Phone") ? Convert.ToString (row ["Phone"]) : null,
 			AuthorizationLevel = Convert.ToInt32 (row ["Level"]),
 			RequiresLogin = false
 		};
@@ -253,10 +263,18 @@ class ApplicationUserAccountService: IApplicationUserAccountService
 		return Task.Run (() => LogOff ());
 	}
 
+	/// <summary>
+	/// Asks the portal's ForgotPassword call to send the user of the address a new password; an
+	/// unknown address, or no answer, fails.
+	/// </summary>
 	public bool ResetPassword (string emailAddress)
 	{
-		Debug.Print ("Failed to reset password because: " + NoSignInService);
-		return false;
+		var result = PostToPortal ("ForgotPassword", "email", emailAddress);
+		if (result.Error != null || result.StatusCode != 200) {
+			Debug.Print ("Failed to reset password because: " + (result.Error?.Message ?? result.Result));
+			return false;
+		}
+		return true;
 	}
 
 	public Task<bool> ResetPasswordAsync (string emailAddress)
@@ -286,10 +304,39 @@ class ApplicationUserAccountService: IApplicationUserAccountService
 		return Task.Run (() => Verify (verificationCode, onError));
 	}
 
+	/// <summary>
+	/// Sends the signed-in user's new name, address and phone number to the portal's
+	/// UpdateUserProfile call; the answer's values become the current user's.
+	/// </summary>
 	public bool UpdateUserProfile (string name, string email, string phonenumber)
 	{
-		Debug.Print ("Failed to update the user profile because: " + NoSignInService);
-		return false;
+		var user = ContextService.Context.GetCurrentUser ();
+		var result = PostToPortal ("UpdateUserProfile", "token", user?.Token, "name", name, "email", email, "phone", phonenumber);
+		if (user == null || result.Error != null || result.StatusCode != 200) {
+			Debug.Print ("Failed to update the user profile because: " + (result.Error?.Message ?? result.Result));
+			return false;
+		}
+		var answer = new System.Data.DataSet ();
+		answer.ReadXml (new StringReader (result.Result));
+		var row = answer.Tables ["User"].Rows [0];
+		user.FullName = Convert.ToString (row ["Name"]);
+		user.EmailAddress = Convert.ToString (row ["Email"]);
+		user.PhoneNumber = Convert.ToString (row ["Phone"]);
+		return true;
+	}
+
+	/// <summary>
+	/// Posts the form of the name and value pairs to the portal's call.
+	/// </summary>
+	static ExternalWebCallResult PostToPortal (string command, params string [] form)
+	{
+		var body = new System.Text.StringBuilder ();
+		for (int i = 0; i + 1 < form.Length; i += 2)
+			body.Append (i == 0 ? "" : "&").Append (form [i]).Append ('=').Append (Uri.EscapeDataString (form [i + 1] ?? string.Empty));
+		var call = new ExternalWebCall (LaunchHelper.PortalUrl + command, Environment.DataProviderMethod.POST) {
+			Body = body.ToString ()
+		};
+		return IoC.ServiceLocator.Get<IWebWorkerService> ().Execute (call);
 	}
 	#endregion // Instance methods
 }

@@ -310,5 +310,10 @@ namespace Pelvedor.Services
 		{
 			return applicationItem == null ? null : applicationItem.LoadViewController(ApplicationContext.Navigation);
 		}
+
+		/// <summary>
+		/// How the app's screens are shown.
+		/// </summary>
+		internal DisplaySettings DisplaySettings { get; } = new DisplaySettings();
 	}
 }

@@ -28,6 +28,12 @@ namespace Pelvedor.Services.IOS
 			{ "ForgotPasswordTitleChangePasswordViaEmail", "A link to change your password will be sent to the email address you entered." },
 			{ "ForgotPasswordMessage", "Your password has been sent to your email address." },
 			{ "ForgotPasswordMessageChangePasswordViaEmial", "A link to change your password has been sent to your email address." },
+			{ "ForgotPasswordSending", "Sending..." },
+			{ "ForgotPasswordFailedMessage", "No account is known for this email address, or it cannot be reached right now." },
+			{ "MissingRequiredValuesAlert", "Missing values" },
+			{ "InvalidUsernameMessage", "Enter a valid email address." },
+			{ "No", "No" },
+			{ "Yes", "Yes" },
 		};
 
 		internal static LocalizedStrings Instance {

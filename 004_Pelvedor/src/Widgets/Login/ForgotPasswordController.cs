@@ -10,7 +10,7 @@ using CoreGraphics;
 using Pelvedor.Widgets.DataList;
 using Pelvedor.Services;
 using Pelvedor.DataModel;
-using Pelvedor.Utilities;
+using Pelvedor.Services.IOS;
 
 using System.Runtime.CompilerServices;
 
@@ -27,7 +27,7 @@ namespace Pelvedor.Widgets.Login
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		protected override void AMSetupControls ()
 		{
-			this.TitleText = applicationItem.NavigationTitle;
+			this.Title = ApplicationItem.Caption;
 			if(btnForgotPassword != null){
 				btnForgotPassword.Click += HandleForgotPasswordButtonClicked;
 			}
@@ -39,7 +39,7 @@ namespace Pelvedor.Widgets.Login
 			try{
 
 				// The address must be present and a valid email before confirmation is asked.
-				if(txtEmailAddress.Text == string.Empty ||  !new Utilities.Utilities ().IsValidEmail(txtEmailAddress.Text))
+				if(txtEmailAddress.Text == string.Empty ||  !new ValidationService ().IsValidEmail(txtEmailAddress.Text))
 				{
 					UIAlertView alert = new UIAlertView (LocalizedStrings.Instance.GetString("MissingRequiredValuesAlert"), 
 					                                     LocalizedStrings.Instance.GetString("InvalidUsernameMessage"), 
@@ -59,7 +59,7 @@ namespace Pelvedor.Widgets.Login
 
 				// Compact login appearance replaces the sheet with one built using the alternate
 				// flag.
-				if(ApplicationContext.Instance.DisplaySettings.LoginAppearance == LoginAppearance.Compact){
+				if(ContextService.Context.DisplaySettings.LoginAppearance == LoginAppearance.Compact){
 					
 					actionAlert = new MGActionSheet (LocalizedStrings.Instance.GetString("ForgotPasswordTitle"),  
 				                                           buttonNames,
@@ -76,7 +76,7 @@ namespace Pelvedor.Widgets.Login
 					actionAlert.DismissWithCancel(true);
 					
 					var applicationUser = new ApplicationUser {
-							Username = txtEmailAddress.Text
+							EmailAddress = txtEmailAddress.Text
 						};
 						
 						var result = await Environment.ForgotPasswordAsync(applicationUser, this.showLoadingIndicator);

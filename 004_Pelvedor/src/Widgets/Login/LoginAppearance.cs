@@ -1,0 +1,11 @@
+namespace Pelvedor.Widgets.Login
+{
+	/// <summary>
+	/// How the log-in screens are laid out.
+	/// </summary>
+	internal enum LoginAppearance
+	{
+		Default,
+		Compact,
+	}
+}
