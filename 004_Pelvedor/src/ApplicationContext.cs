@@ -138,5 +138,10 @@ namespace Pelvedor
             if (screen != null && shown != null && !shown.ViewControllers.Contains(screen))
                 shown.PushViewController(screen, true);
         }
+
+        /// <summary>
+        /// Posted when the signed-in user's details change.
+        /// </summary>
+        internal const string ApplicationUserDidUpdateNotification = "ApplicationUserDidUpdate";
     }
 }

@@ -669,5 +669,20 @@ namespace Pelvedor
 		/// What the item holds besides its children, such as the data a data list shows.
 		/// </summary>
 		internal List<object> Content { get; } = new List<object>();
+
+		/// <summary>
+		/// The layout the item's widget was last built from, and the parameter part of it.
+		/// </summary>
+		internal string LastTemplate { get; set; }
+
+		internal string LastParam { get; set; }
+
+		/// <summary>
+		/// The buttons of the item's navigation bar.
+		/// </summary>
+		internal ApplicationItemNavigationBar NavigationBar
+		{
+			get { return new ApplicationItemNavigationBar(this); }
+		}
 	}
 }

@@ -394,5 +394,26 @@ namespace Pelvedor
 				Font = TextDefaultFont;
 			}
 		}
+
+		/// <summary>
+		/// The text changed (its EditingChanged).
+		/// </summary>
+		internal event EventHandler Changed
+		{
+			add { EditingChanged += value; }
+			remove { EditingChanged -= value; }
+		}
+
+		/// <summary>
+		/// Marks the text as valid or not: an invalid text is red and carries the message as its label.
+		/// </summary>
+		internal void SetValidation (bool valid, string message)
+		{
+			AccessibilityLabel = valid ? null : message;
+			if (valid)
+				ApplyTheme ();
+			else
+				TextColor = UIColor.Red;
+		}
 	}
 }

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Pelvedor.Services;
+using Pelvedor.Widgets.Login;
 using UIKit;
 using Xunit;
 using static Pelvedor.Tests.ProgramHost;
@@ -46,6 +48,34 @@ namespace Pelvedor.Tests
             var posted = File.ReadAllText(Path.Combine(backend.DataFolder, "posted", "ForgotPassword.log"));
             Assert.Contains("email=demo@example.com", posted);
             Assert.DoesNotContain("nobody", posted);
+        }
+
+        [Fact]
+        public void A_profile_update_is_saved_at_the_backend_and_shown_on_the_profile_after()
+        {
+            var backend = ProgramHost.StartBackend();
+            ProgramHost.Start(input: "tap Log in\ntype name@example.com=demo@example.com\ntype Password=demo123\ntap Login\n");
+            RunUntil(() => ContextService.Context.ApplicationUser != null);
+            Assert.Equal("+31 20 555 0101", ContextService.Context.ApplicationUser.PhoneNumber);
+
+            UIManager.NavigateTo("Profile");
+            UIApplication.RunUntilDone();
+            var profile = Assert.IsType<UserProfileController>(Root.TopViewController);
+            UIManager.NavigateTo("EditProfile");
+            UIApplication.RunUntilDone();
+            var fields = All(Root.TopViewController.View).OfType<UITextField>().ToList();
+            fields[0].Text = "Demo Renamed";
+            fields[1].Text = "renamed@example.com";
+            fields[2].Text = "+31 6 1234";
+            Tap("Save");
+            RunUntil(() => UIApplication.DescribeScreen().Contains("title=\"OK\""));
+            DismissAlerts();
+
+            var labels = All(profile.View).OfType<UILabel>().Select(l => l.Text).ToList();
+            Assert.Equal(new[] { "Demo Renamed", "renamed@example.com", "+31 6 1234" }, labels);
+            var users = File.ReadAllText(Path.Combine(backend.DataFolder, "tables", "Users.xml"));
+            Assert.Contains("<Email>renamed@example.com</Email>", users);
+            Assert.Contains("<Phone>+31 6 1234</Phone>", users);
         }
     }
 }

@@ -67,6 +67,7 @@ namespace Pelvedor.DataModel {
         }
 
         public string PhoneNumber {
+            get { return phoneNumber; }
             set {
                 phoneNumber = value;
             }

@@ -1013,5 +1013,33 @@ namespace Pelvedor.Services{
                 updated[url] = DateTime.UtcNow;
             }
         }
+
+        /// <summary>
+        /// Saves the user's name, email address and phone number as the signed-in user's: with the
+        /// Remote strategy through the account service, which keeps what the backend answers; then
+        /// tells the observers of ApplicationContext.ApplicationUserDidUpdateNotification.
+        /// </summary>
+        public async System.Threading.Tasks.Task<ApplicationUserUpdateResult> CreateUpdateLocalApplicationUserAsync(DataStrategy strategy, DataModel.ApplicationUser applicationUser, bool showLoadingIndicator)
+        {
+            var current = ContextService.Context.ApplicationUser;
+            if (current == null)
+                return new ApplicationUserUpdateResult { Status = Environment.LoginResult.Failed };
+            if (showLoadingIndicator)
+                UserMessage.RunProgress("Saving...", UserMessage.MaskType.Clear, 0);
+            if (strategy == DataStrategy.Remote)
+            {
+                var saved = await System.Threading.Tasks.Task.Run(() => IoC.ServiceLocator.Get<IApplicationUserAccountService>().UpdateUserProfile(applicationUser.FullName, applicationUser.EmailAddress, applicationUser.PhoneNumber));
+                if (!saved)
+                    return new ApplicationUserUpdateResult { Status = Environment.LoginResult.Failed };
+            }
+            else
+            {
+                current.FullName = applicationUser.FullName;
+                current.EmailAddress = applicationUser.EmailAddress;
+                current.PhoneNumber = applicationUser.PhoneNumber;
+            }
+            Foundation.NSNotificationCenter.DefaultCenter.PostNotificationName(ApplicationContext.ApplicationUserDidUpdateNotification, null);
+            return new ApplicationUserUpdateResult { Status = Environment.LoginResult.Success };
+        }
     }
 }

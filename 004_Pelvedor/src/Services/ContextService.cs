@@ -315,5 +315,37 @@ namespace Pelvedor.Services
 		/// How the app's screens are shown.
 		/// </summary>
 		internal DisplaySettings DisplaySettings { get; } = new DisplaySettings();
+
+		/// <summary>
+		/// The signed-in user of the application in front; null when no one is signed in.
+		/// </summary>
+		internal DataModel.ApplicationUser ApplicationUser
+		{
+			get
+			{
+				var user = GetCurrentUser();
+				return user == null || string.IsNullOrEmpty(user.Token) ? null : user;
+			}
+		}
+
+		internal string ApplicationUserFullName()
+		{
+			return ApplicationUser?.FullName;
+		}
+
+		internal string ApplicationUserEmail()
+		{
+			return ApplicationUser?.EmailAddress;
+		}
+
+		internal string ApplicationUserPhone()
+		{
+			return ApplicationUser?.PhoneNumber;
+		}
+
+		/// <summary>
+		/// The split screen of a tablet; null on a phone.
+		/// </summary>
+		internal AMSplitViewController SplitController { get; set; }
 	}
 }

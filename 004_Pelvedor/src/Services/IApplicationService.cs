@@ -56,5 +56,11 @@ namespace Pelvedor.Services
 		/// Notes that the data of the address was fetched again now.
 		/// </summary>
 		void MarkAsUpdated(string url);
+
+		/// <summary>
+		/// Saves the user's name, email address and phone number as the signed-in user's (at the
+		/// backend too with the Remote strategy), with a progress notice when asked.
+		/// </summary>
+		Task<ApplicationUserUpdateResult> CreateUpdateLocalApplicationUserAsync(DataStrategy strategy, DataModel.ApplicationUser applicationUser, bool showLoadingIndicator);
 	}
 }

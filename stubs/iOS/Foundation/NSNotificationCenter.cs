@@ -26,13 +26,13 @@ namespace Foundation
 		public NSObject AddObserver (NSString aName, Action<NSNotification> notify) => Add (null, aName, notify, null);
 		public NSObject AddObserver (string aName, Action<NSNotification> notify, NSObject fromObject = null) => Add (null, aName, notify, fromObject);
 
-		/// <summary>Calls the observer's method exported under the selector's name (or named like it).</summary>
+		/// <summary>Calls the observer's method exported under the selector's name (or named like it), with the notification (and empty event arguments when it takes two).</summary>
 		public void AddObserver (NSObject observer, Selector aSelector, NSString aName, NSObject anObject)
 		{
 			var method = FindMethod (observer, aSelector?.Name);
 			if (method == null)
 				throw new ArgumentException ("The observer has no method for selector " + aSelector?.Name);
-			Add (observer, aName, n => method.Invoke (observer, method.GetParameters ().Length == 0 ? new object [0] : new object [] { n }), anObject);
+			Add (observer, aName, n => method.Invoke (observer, method.GetParameters ().Length == 0 ? new object [0] : method.GetParameters ().Length == 2 ? new object [] { n, EventArgs.Empty } : new object [] { n }), anObject);
 		}
 
 		static MethodInfo FindMethod (NSObject observer, string selector)

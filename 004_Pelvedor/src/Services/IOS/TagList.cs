@@ -25,5 +25,17 @@ namespace Pelvedor.Services.IOS
 		internal const string FaceBookLogin = "btnFacebookLogin";
 		internal const string GooglePlusLogin = "btnGooglePlusLogin";
 		internal const string MicrosoftLogin = "btnMicrosoftLogin";
+
+		/// <summary>
+		/// Views of the profile layouts, and the profile pages found by their tag.
+		/// </summary>
+		internal const string LabelFullName = "lblFullName";
+		internal const string LabelEmail = "lblEmail";
+		internal const string LabelPhone = "lblPhone";
+		internal const string UpdateUserInformation = "btnUpdateUserProfile";
+		internal const string ChangePassword = "btnChangePassword";
+		internal const string EditUserProfile = "EditUserProfile";
+		internal const string ChangeUserPassword = "ChangeUserPassword";
+		internal const string ProfilePage = "ProfilePage";
 	}
 }

@@ -33,7 +33,7 @@ namespace Pelvedor.Widgets.Login
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		protected override void AMSetupControls ()
 		{	
-			this.TitleText = applicationItem.NavigationTitle;
+			this.Title = ApplicationItem.Caption;
 			
 			// Without a signed-in user the fields get no validation or return-key chaining, but
 			// Save is still wired.
@@ -49,7 +49,7 @@ namespace Pelvedor.Widgets.Login
 		protected Pelvedor.DataModel.ApplicationUser ApplicationUser{
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			get{
-				return ApplicationContext.Instance.ApplicationUser;
+				return ContextService.Context.ApplicationUser;
 			}
 		}
 		
@@ -79,7 +79,7 @@ namespace Pelvedor.Widgets.Login
 				};
 				
 				txtEmail.Changed += (sender, e) => {
-					bool validEmail = new Utilities.Utilities ().IsValidEmail(txtEmail.Text);
+					bool validEmail = new ValidationService ().IsValidEmail(txtEmail.Text);
 					txtEmail.SetValidation(validEmail, LocalizedStrings.Instance.GetString("EmailIsInvalid"));
 				};
 			}
@@ -115,14 +115,14 @@ namespace Pelvedor.Widgets.Login
 				
 				ApplicationUser applicationUser = new ApplicationUser {
 					FullName = txtFullName.Text,
-					Mobile = txtPhone.Text,
-					Email = txtEmail.Text
+					PhoneNumber = txtPhone.Text,
+					EmailAddress = txtEmail.Text
 				};
 				
-				var result = await ApplicationContext.Instance.ApplicationService .CreateUpdateLocalApplicationUserAsync(GetActiveDataStrategy(), applicationUser, this.showLoadingIndicator);
+				var result = await ContextService.Context.ApplicationService .CreateUpdateLocalApplicationUserAsync(GetActiveDataStrategy(), applicationUser, this.showLoadingIndicator);
 
 				LocalizedStrings localizer = LocalizedStrings.Instance;
-				if(result.Status == Environment.LoginStatus.Success){
+				if(result.Status == Environment.LoginResult.Success){
 					btnSave.Enabled = true;
 					UIAlertView alert = new UIAlertView(localizer.GetString("EditUserAlertTitle" ),
 					                                    localizer.GetString("EditUserAlertSuccessMessage"),
@@ -133,9 +133,9 @@ namespace Pelvedor.Widgets.Login
 					alert.Clicked += (sender2, e2) => {						
 						// In a split view the detail pane is switched; otherwise the modal is
 						// closed.
-						if(ApplicationContext.Instance.SplitController != null)
+						if(ContextService.Context.SplitController != null)
 						{
-							ApplicationContext.Instance.SplitController.SwitchDetailController();
+							ContextService.Context.SplitController.SwitchDetailController();
 						}else {
 							DismissModal(parentWindow);
 						}
@@ -158,8 +158,8 @@ namespace Pelvedor.Widgets.Login
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		void InitializeServices ()
 		{
-			applicationService = ActiveApplicationService;
-			applicationSettingsService = ApplicationContext.Instance.ApplicationSettingsService;
+			applicationService = ContextService.Context.ApplicationService;
+			applicationSettingsService = ContextService.Context.Settings;
 		}
 		#endregion
 	}

@@ -48,8 +48,8 @@ namespace Pelvedor.Widgets.Login
 			// On phones, or on tablets when this is not the navigation root, the configured bar
 			// buttons replace the defaults.
 			if (AMContext.DeviceType != DeviceType.Tablet || (NavigationController != null && NavigationController.ViewControllers != null && NavigationController.ViewControllers.Length > 1)) {
-				NavigationItem.LeftBarButtonItem = CustomBarButton (this.applicationItem.NavigationBar.LeftNavigationButton, NavigationBarLocation.Left, 0);
-				NavigationItem.RightBarButtonItem = CustomBarButton (this.applicationItem.NavigationBar.RightNavigationButton, NavigationBarLocation.Right, 0);
+				NavigationItem.LeftBarButtonItem = CustomBarButton (this.ApplicationItem.NavigationBar.LeftNavigationButton, NavigationBarLocation.Left, 0);
+				NavigationItem.RightBarButtonItem = CustomBarButton (this.ApplicationItem.NavigationBar.RightNavigationButton, NavigationBarLocation.Right, 0);
 			}
 			
 			InitializeServices ();
@@ -62,13 +62,13 @@ namespace Pelvedor.Widgets.Login
 		{
 			base.ViewWillAppear (animated);
 			
-			ApplicationItemWillBecomeVisible();
+			SetCurrentActiveApplicationItem();
 			
 			// Labels are refreshed only when a user is signed in and the refresh flag is set.
-			if(ApplicationContext.Instance.ApplicationUser != null && updateLabelValues){
+			if(ContextService.Context.ApplicationUser != null && updateLabelValues){
 				lblFullName.Text = ApplicationUser.FullName;
-				lblEmail.Text = ApplicationUser.Email;
-				lblPhone.Text = ApplicationUser.Mobile;
+				lblEmail.Text = ApplicationUser.EmailAddress;
+				lblPhone.Text = ApplicationUser.PhoneNumber;
 			}
 		}
 		#endregion
@@ -85,7 +85,7 @@ namespace Pelvedor.Widgets.Login
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		protected override void AMSetupControls ()
 		{
-			TitleText = applicationItem.NavigationTitle;
+			Title = ApplicationItem.Caption;
 			
 			lblFullName = (DWLabel)currentView.FindViewByTag (TagList.LabelFullName);
 			lblEmail = (DWLabel)currentView.FindViewByTag (TagList.LabelEmail);
@@ -97,8 +97,8 @@ namespace Pelvedor.Widgets.Login
 			// layout with all three labels.
 			if(updateLabelValues){
 				lblFullName.Text = ApplicationUser.FullName;
-				lblEmail.Text = ApplicationUser.Email;
-				lblPhone.Text = ApplicationUser.Mobile;
+				lblEmail.Text = ApplicationUser.EmailAddress;
+				lblPhone.Text = ApplicationUser.PhoneNumber;
 			}
 
 			if(btnUpdateUserProfile != null){
@@ -110,7 +110,7 @@ namespace Pelvedor.Widgets.Login
 				btnChangePassword.Click += HandleChangePasswordButtonClicked;				
 			}
 			
-			if(ApplicationContext.Instance.ApplicationUser == null){
+			if(ContextService.Context.ApplicationUser == null){
 				if(btnUpdateUserProfile != null){
 					btnUpdateUserProfile.Hidden = true;
 				}
@@ -137,7 +137,7 @@ namespace Pelvedor.Widgets.Login
 		{			
 			try{
 				// Navigation happens only when no user is signed in.
-				if(ApplicationContext.Instance.ApplicationUser==null){
+				if(ContextService.Context.ApplicationUser==null){
 					await AMSplitViewController.ShowViewController(currentView.ReferenceKey, TagList.ProfilePage);
 				}
 					
@@ -172,25 +172,25 @@ namespace Pelvedor.Widgets.Login
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		void HandleApplicationUserDidUpdate (object sender, EventArgs e)
 		{
-			var applicationUser = ApplicationContext.Instance.ApplicationUser;
+			var applicationUser = ContextService.Context.ApplicationUser;
 			
 			if(applicationUser != null){
 				if(lblFullName != null){
 					lblFullName.Text = applicationUser.FullName;
 				}
 				if(lblEmail != null){
-					lblEmail.Text = applicationUser.Email;
+					lblEmail.Text = applicationUser.EmailAddress;
 				}
 				if(lblPhone != null){
-					lblPhone.Text = applicationUser.Mobile;
+					lblPhone.Text = applicationUser.PhoneNumber;
 				}
 			}
 			
 			// These calls overwrite the values just set and run even without a user, without null
 			// checks on the labels.
-			lblFullName.Text = ApplicationContext.Instance.ApplicationUserFullName();
-			lblEmail.Text = ApplicationContext.Instance.ApplicationUserEmail();
-			lblPhone.Text = ApplicationContext.Instance.ApplicationUserPhone();
+			lblFullName.Text = ContextService.Context.ApplicationUserFullName();
+			lblEmail.Text = ContextService.Context.ApplicationUserEmail();
+			lblPhone.Text = ContextService.Context.ApplicationUserPhone();
 		}
 		#endregion
 		
@@ -199,8 +199,8 @@ namespace Pelvedor.Widgets.Login
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		void InitializeServices ()
 		{
-			applicationService = ActiveApplicationService;
-			applicationSettingsService = ApplicationContext.Instance.ApplicationSettingsService;
+			applicationService = ContextService.Context.ApplicationService;
+			applicationSettingsService = ContextService.Context.Settings;
 		}
 		
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -215,7 +215,7 @@ namespace Pelvedor.Widgets.Login
 		internal static void PreInitializeWidget(ApplicationItem applicationItem){
 			// With a signed-in user, the last parameter is removed from the template before the
 			// widget is built.
-			if(ApplicationContext.Instance.ApplicationUser != null){
+			if(ContextService.Context.ApplicationUser != null){
 				applicationItem.LastTemplate = applicationItem.LastTemplate.Replace (applicationItem.LastParam, "");
 			}
 			
@@ -229,7 +229,7 @@ namespace Pelvedor.Widgets.Login
 		protected ApplicationUser ApplicationUser {
 			[MethodImpl (MethodImplOptions.NoInlining)]
 			get {
-				return ApplicationContext.Instance.ApplicationUser;
+				return ContextService.Context.ApplicationUser;
 			}
 		}
 		#endregion
