@@ -77,5 +77,36 @@ namespace Pelvedor.Tests
             Assert.Contains("<Email>renamed@example.com</Email>", users);
             Assert.Contains("<Phone>+31 6 1234</Phone>", users);
         }
+
+        [Fact]
+        public void Change_password_is_checked_at_the_backend_and_the_new_one_signs_in()
+        {
+            var backend = ProgramHost.StartBackend();
+            ProgramHost.Start(input: "tap Log in\ntype name@example.com=demo@example.com\ntype Password=demo123\ntap Login\n");
+            RunUntil(() => ContextService.Context.ApplicationUser != null);
+            UIManager.NavigateTo("ChangePassword");
+            UIApplication.RunUntilDone();
+            var screen = Assert.IsType<ChangePasswordController>(Root.TopViewController);
+
+            var answers = new List<string>();
+            foreach (var current in new[] { "wrong1", "demo123" })
+            {
+                var fields = All(screen.View).OfType<UITextField>().ToList();
+                fields[0].Text = current;
+                fields[1].Text = "secret9";
+                fields[2].Text = "secret9";
+                Tap("Change password");
+                Tap(All(UIApplication.SharedApplication.KeyWindow).OfType<UIAlertView>().Single().ButtonTitle(1));
+                RunUntil(() => File.ReadAllText(Path.Combine(backend.DataFolder, "tables", "Users.xml")).Contains("secret9")
+                    || All(UIApplication.SharedApplication.KeyWindow).OfType<UIAlertView>().Any());
+                answers.Add(UIApplication.DescribeScreen());
+                DismissAlerts();
+            }
+
+            Assert.Contains("Wrong password", answers[0]);
+            Assert.DoesNotContain("Wrong password", answers[1]);
+            Assert.Equal(Environment.LoginResult.Failed, IoC.ServiceLocator.Get<IApplicationUserAccountService>().Login("demo@example.com", "demo123"));
+            Assert.Equal(Environment.LoginResult.Success, IoC.ServiceLocator.Get<IApplicationUserAccountService>().Login("demo@example.com", "secret9"));
+        }
     }
 }
