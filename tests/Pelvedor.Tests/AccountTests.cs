@@ -108,5 +108,20 @@ namespace Pelvedor.Tests
             Assert.Equal(Environment.LoginResult.Failed, IoC.ServiceLocator.Get<IApplicationUserAccountService>().Login("demo@example.com", "demo123"));
             Assert.Equal(Environment.LoginResult.Success, IoC.ServiceLocator.Get<IApplicationUserAccountService>().Login("demo@example.com", "secret9"));
         }
+
+        [Fact]
+        public void A_profile_update_to_another_users_address_or_without_a_sign_in_is_refused()
+        {
+            var backend = ProgramHost.StartBackend();
+            ProgramHost.Start();
+            var accounts = IoC.ServiceLocator.Get<IApplicationUserAccountService>();
+            Assert.False(accounts.UpdateUserProfile("Nobody", "nobody@example.com", ""));
+
+            Assert.Equal(Environment.LoginResult.Success, accounts.Login("demo@example.com", "demo123"));
+            Assert.False(accounts.UpdateUserProfile("Demo User", "blocked@example.com", ""));
+            Assert.Equal("demo@example.com", ContextService.Context.ApplicationUser.EmailAddress);
+            var users = File.ReadAllText(Path.Combine(backend.DataFolder, "tables", "Users.xml"));
+            Assert.Single(users.Split(new[] { "<Email>blocked@example.com</Email>" }, StringSplitOptions.None).Skip(1));
+        }
     }
 }
