@@ -160,5 +160,10 @@ namespace Pelvedor
         {
             get { return UI.Instance; }
         }
+
+        /// <summary>
+        /// Posted when the signed-in user's details change.
+        /// </summary>
+        internal const string ApplicationUserDidUpdateNotification = "ApplicationUserDidUpdate";
     }
 }

@@ -803,6 +803,14 @@ namespace Pelvedor
 			if (preInitialized)
 				return;
 			preInitialized = true;
+			// The widget's layout, and its last element (the part a widget may drop), as the widget will be built from them.
+			var layout = (WidgetLayoutAttribute)Attribute.GetCustomAttribute(controllerType, typeof(WidgetLayoutAttribute));
+			var file = layout == null ? null : System.IO.Path.Combine(Foundation.NSBundle.MainBundle.BundlePath, layout.LayoutFile);
+			if (file != null && System.IO.File.Exists(file))
+			{
+				LastTemplate = System.IO.File.ReadAllText(file);
+				LastParam = LastTemplate.Split('\n').LastOrDefault(l => l.TrimStart().StartsWith("<", StringComparison.Ordinal) && !l.TrimStart().StartsWith("</", StringComparison.Ordinal));
+			}
 			var method = controllerType.GetMethod("PreInitializeWidget", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy, null, new[] { typeof(ApplicationItem) }, null);
 			if (method != null)
 				method.Invoke(null, new object[] { this });
@@ -917,5 +925,20 @@ namespace Pelvedor
 		/// The item's id at the backend.
 		/// </summary>
 		internal Guid BackEndId { get { return Id; } }
-}
+
+		/// <summary>
+		/// The layout the item's widget was last built from, and the parameter part of it.
+		/// </summary>
+		internal string LastTemplate { get; set; }
+
+		internal string LastParam { get; set; }
+
+		/// <summary>
+		/// The buttons of the item's navigation bar.
+		/// </summary>
+		internal ApplicationItemNavigationBar NavigationBar
+		{
+			get { return new ApplicationItemNavigationBar(this); }
+		}
+	}
 }

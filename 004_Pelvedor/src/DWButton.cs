@@ -477,5 +477,14 @@ namespace Pelvedor
         /// An object the button carries for its owner, e.g. a switch-styled button's on state.
         /// </summary>
         internal NSObject UserInfo { get; set; }
+
+        /// <summary>
+        /// The button is tapped (its TouchUpInside).
+        /// </summary>
+        internal event EventHandler Click
+            {
+                add { TouchUpInside += value; }
+                remove { TouchUpInside -= value; }
+            }
     }
 }

@@ -396,6 +396,15 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The text changed (its EditingChanged).
+		/// </summary>
+		internal event EventHandler Changed
+		{
+			add { EditingChanged += value; }
+			remove { EditingChanged -= value; }
+		}
+
+		/// <summary>
 		/// Marks the field valid or not; an invalid field shows the message in its place.
 		/// </summary>
 		internal void SetValidation (bool valid, string message)

@@ -88,5 +88,11 @@ namespace Pelvedor.Services
 		/// fetched one is fetched again only when forced.
 		/// </summary>
 		System.Threading.Tasks.Task UpdateAttachment(Guid messageId, bool force, bool as_thumbnail = false);
-}
+
+		/// <summary>
+		/// Saves the user's name, email address and phone number as the signed-in user's (at the
+		/// backend too with the Remote strategy), with a progress notice when asked.
+		/// </summary>
+		Task<ApplicationUserUpdateResult> CreateUpdateLocalApplicationUserAsync(DataStrategy strategy, DataModel.ApplicationUser applicationUser, bool showLoadingIndicator);
+	}
 }

@@ -47,6 +47,11 @@ namespace Pelvedor.Services.IOS
 			{ "common_notAllowedToPerformActionOnWidget", "You are not allowed to do this here." },
 			{ "common_notAbleToLoadThisRecord", "This record cannot be loaded." },
 			{ "common_removingResult", "Removing..." },
+			{ "ForgotPasswordSending", "Sending..." },
+			{ "ForgotPasswordFailedMessage", "No account is known for this email address, or it cannot be reached right now." },
+			{ "InvalidUsernameMessage", "Enter a valid email address." },
+			{ "No", "No" },
+			{ "Yes", "Yes" },
 		};
 
 		internal static LocalizedStrings Instance {
