@@ -40,6 +40,14 @@ namespace Pelvedor
 				_data = value;
 			}
 		}
+
+		/// <summary>
+		/// Reads a user search answer: its meta block and the users found.
+		/// </summary>
+		public static InstagramUserSearchRootObject FromJson(Newtonsoft.Json.Linq.JObject json)
+		{
+			return json.ToObject<InstagramUserSearchRootObject>();
+		}
 	}
 
 	[Serializable]

@@ -80,7 +80,32 @@ namespace Pelvedor
 		}
 		public InstagramDataConnector()
 		{
+			access = new Pelvedor.Dataconnectors.Instagram.InstagramAccess ();
+			cache = new UrlCache<string, string> ();
+			hashTagCache = new UrlCache<string, string> ();
+			// The endpoints name the API's own address; the setting's API gets the calls.
+			cache.Download = hashTagCache.Download = endpoint => {
+				using (var client = new System.Net.WebClient ()) {
+					client.Encoding = System.Text.Encoding.UTF8;
+					return client.DownloadString (InstagramSetup.CreateRequest (endpoint).Url);
+				}
+			};
+		}
 
+		/// <summary>
+		/// The item's photos, newest first: those of its Hashtag, else those of its InstagramUser
+		/// (the signed-in user when it names none).
+		/// </summary>
+		protected override IDataSource MakeDataSource (ApplicationItem properties)
+		{
+			var hashtag = properties ["Hashtag"];
+			var feed = string.IsNullOrEmpty (hashtag)
+				? string.Format ("{0}users/{1}/media/recent/?count={2}", InstagramSetup.DefaultApiUrl, properties ["InstagramUser"] ?? "self", SettingsManager.AantalFotosPerPage)
+				: string.Format ("{0}tags/{1}/media/recent?count={2}", InstagramSetup.DefaultApiUrl, hashtag.TrimStart ('#'), SettingsManager.AantalFotosPerPage);
+			var source = new InstagramDataSource<List<FotoProduct>> ();
+			source.SetNewRequest (InstagramSetup.CreateRequest (feed));
+			source.ParseHandler = (json, onError) => InstagramUserSelfRootObject.FromJson (JObject.Parse (json)).Fotos;
+			return source;
 		}
 
 		public NetworkRequest Request {

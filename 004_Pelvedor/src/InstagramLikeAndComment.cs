@@ -25,7 +25,7 @@ namespace Pelvedor
 			var commentss=new CommentInstagramExtra(this.object_id);
 			
 			//ACTION!
-			this.commentInfo.CurrentComments(commentss.Exec,new TryFetchCommentsResult((Comment[] result) => onResult(result.Length),
+			this.commentInfo.CurrentComments(commentss.Exec,new TryFetchCommentsResult((Caption[] result) => onResult(result.Length),
 				                                                                           (ex) => onResult(-1))
 			);
 			
@@ -36,7 +36,7 @@ namespace Pelvedor
 			var extraLikes=new InstagramLikeExtra(this.likeInfo.AccessToken,this.object_id);
 					
 			//ACTION!
-			this.likeInfo.CurrentLikes(extraLikes.Exec,new TryFetchLikeResult((Like[] result ) => onResult(result.Length), 
+			this.likeInfo.CurrentLikes(extraLikes.Exec,new TryFetchLikeResult((InstagramLikeData[] result ) => onResult(result.Length), 
 				                   (ex) => onResult(-1)));
 		}
 

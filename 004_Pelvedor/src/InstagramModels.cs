@@ -71,6 +71,32 @@ namespace Pelvedor {
 
 		[DataMember]
 		public InstagramUserSelfData data { get; set; }
+
+		/// <summary>
+		/// The photos of a media answer, whose data is a list of media.
+		/// </summary>
+		public List<FotoProduct> Fotos { get; set; } = new List<FotoProduct> ();
+
+		/// <summary>
+		/// Reads a profile answer (data is one user) or a media answer (data is a list of media,
+		/// kept as Fotos).
+		/// </summary>
+		public static InstagramUserSelfRootObject FromJson (Newtonsoft.Json.Linq.JObject json) {
+			var root = new InstagramUserSelfRootObject ();
+			if (json ["meta"] is Newtonsoft.Json.Linq.JObject)
+				root.meta = json ["meta"].ToObject<InstagramMetaData> ();
+			var data = json ["data"];
+			if (data is Newtonsoft.Json.Linq.JArray) {
+				foreach (var item in data) {
+					var foto = FotoProduct.FromJson (item as Newtonsoft.Json.Linq.JObject);
+					if (foto != null)
+						root.Fotos.Add (foto);
+				}
+			} else if (data is Newtonsoft.Json.Linq.JObject) {
+				root.data = data.ToObject<InstagramUserSelfData> ();
+			}
+			return root;
+		}
 	}
 
 	[DataContract (Name = "Pagination")]
@@ -114,6 +140,25 @@ namespace Pelvedor {
 		/// its default false after deserializing.
 		/// </summary>
 		public bool can_comment { get; set; }
+
+		/// <summary>
+		/// Runs the fetch off the main thread and gives its comments (kept as data, with their
+		/// count) or its error to result.
+		/// </summary>
+		public void CurrentComments (Func<Caption[]> fetch, TryFetchCommentsResult result) {
+			System.Threading.Tasks.Task.Run (() => {
+				Caption[] comments;
+				try {
+					comments = fetch ();
+				} catch (Exception ex) {
+					result.OnError (ex);
+					return;
+				}
+				data = new List<Caption> (comments);
+				count = comments.Length;
+				result.OnResult (comments);
+			});
+		}
 	}
 
 	/// <summary>
@@ -177,6 +222,48 @@ namespace Pelvedor {
 		/// can_like.
 		/// </summary>
 		public bool user_likes { get; set; }
+
+		/// <summary>
+		/// The token the likes are read and given with; the kept one when not set.
+		/// </summary>
+		public string AccessToken { get; set; }
+
+		/// <summary>
+		/// Runs the fetch off the main thread and gives its likes (kept as data, with their count)
+		/// or its error to result.
+		/// </summary>
+		public void CurrentLikes (Func<InstagramLikeData[]> fetch, TryFetchLikeResult result) {
+			System.Threading.Tasks.Task.Run (() => {
+				InstagramLikeData[] likes;
+				try {
+					likes = fetch ();
+				} catch (Exception ex) {
+					result.OnError (ex);
+					return;
+				}
+				data = new List<InstagramLikeData> (likes);
+				count = likes.Length;
+				result.OnResult (likes);
+			});
+		}
+
+		/// <summary>
+		/// Posts a like of the photo off the main thread; onResult gets the answer, or the error.
+		/// </summary>
+		public void Like (InstagramLikeExtra extra, Action<object> onResult) {
+			System.Threading.Tasks.Task.Run (() => {
+				object answer;
+				try {
+					using (var client = new System.Net.WebClient ()) {
+						answer = client.UploadString (extra.Url, "POST", "");
+					}
+					user_likes = true;
+				} catch (Exception ex) {
+					answer = ex;
+				}
+				onResult (answer);
+			});
+		}
 	}
 
 	[DataContract (Name = "LowResolution")]

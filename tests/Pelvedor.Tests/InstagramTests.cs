@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Accounts;
 using Foundation;
 using Pelvedor.Dataconnectors.Instagram;
@@ -45,6 +48,55 @@ namespace Pelvedor.Tests
                 ACAccountStore.AddAccount("instagram", null);
                 NSUserDefaults.StandardUserDefaults.RemoveObject("InstagramAccessToken");
                 // The update read the sample app into TheApp.Current, which no launch drops again.
+                TheApp.ClearInstance();
+            }
+        }
+    
+
+        static int Count(Action<LikeCommentCountDelegate> ask)
+        {
+            int? count = null;
+            ask(n => count = n);
+            RunUntil(() => count != null);
+            return count.Value;
+        }
+
+        [Fact]
+        public void The_Foto2_display_4_connector_gives_a_hashtags_photos_whose_likes_count_and_a_like_is_kept()
+        {
+            var backend = StartBackend();
+            System.Environment.SetEnvironmentVariable("PELVEDOR_INSTAGRAM_URL", backend.BaseAddress + "instagram/");
+            Start();
+            NSUserDefaults.StandardUserDefaults.SetString("demo-instagram-token", "InstagramAccessToken");
+            try
+            {
+                var connector = (DataConnector<IDataSource>)Activator.CreateInstance(Widget.GetDataConnectorType("Foto2", 4), true);
+                Assert.IsType<InstagramDataConnector>(connector);
+
+                List<FotoProduct> photos = null;
+                object error = null;
+                InstagramDataConnector.Instance.GetListHashTagFeed(new List<string> { "pelvedor" }, (fotos, s) => photos = fotos, e => error = e);
+                RunUntil(() => photos != null || error != null);
+                Assert.Null(error);
+                Assert.NotEmpty(photos);
+                Assert.All(photos, p => Assert.Contains("#pelvedor", p.Caption));
+                var first = photos.Single(p => p.Id == "901_501");
+                Assert.Equal("https://instagram.example/m/901_501_640.jpg", first.ImageUrl);
+                Assert.Equal(2, Count(first.LikeAndComment.LikeCount));
+
+                bool liked = false;
+                first.LikeAndComment.DoLike(null, (answer, done) => liked = !(answer is Exception));
+                RunUntil(() => liked);
+                Assert.Equal(3, Count(first.LikeAndComment.LikeCount));
+                Assert.True(Count(first.LikeAndComment.CommentCount) >= 0);
+
+                NSUserDefaults.StandardUserDefaults.RemoveObject("InstagramAccessToken");
+                // Without a token the API refuses the count, which is then -1.
+                Assert.Equal(-1, Count(first.LikeAndComment.LikeCount));
+            }
+            finally
+            {
+                NSUserDefaults.StandardUserDefaults.RemoveObject("InstagramAccessToken");
                 TheApp.ClearInstance();
             }
         }
