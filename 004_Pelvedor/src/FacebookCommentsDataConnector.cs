@@ -1,7 +1,9 @@
+using System;
+using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 
-using Facebook;
 using ObjCRuntime;
+using Pelvedor.Dataconnectors.Facebook;
 
 
 using System.Dynamic;
@@ -20,6 +22,17 @@ namespace Pelvedor {
 
 		public FacebookCommentsDataConnector() {
 			
+		}
+
+		/// <summary>
+		/// The comments of the item's post (its PostId), read from the Graph's answer with the
+		/// kept token.
+		/// </summary>
+		protected override IDataSource MakeDataSource(ApplicationItem properties) {
+			var source = new FacebookDataSource<List<FacebookModel.Comment>>();
+			source.SetNewRequest(FacebookSetup.CreateFacebookRequest(FacebookSetup.GraphUrl + properties["PostId"] + "/comments"));
+			source.ParseHandler = (json, onError) => JObject.Parse(json)["data"].ToObject<List<FacebookModel.Comment>>();
+			return source;
 		}
 
 	}

@@ -50,5 +50,20 @@ namespace Pelvedor
 				base.UpdateFailedHandler (ex, request);
 			}
 		}
+
+		/// <summary>
+		/// A fetch that Facebook refuses for want of a valid token (HTTP 400 or 401) is an
+		/// authentication failure: the device's account is asked for one (UpdateFailedHandler).
+		/// </summary>
+		protected override void GetDataErrorHandler (object ex)
+		{
+			var web = ex as System.Net.WebException;
+			var response = web == null ? null : web.Response as System.Net.HttpWebResponse;
+			if (response != null && (response.StatusCode == System.Net.HttpStatusCode.BadRequest || response.StatusCode == System.Net.HttpStatusCode.Unauthorized)) {
+				UpdateFailedHandler (new DataConnectorAuthenticationNeededException (Dataconnectors.Network.Facebook, web.Message, web), request);
+				return;
+			}
+			base.GetDataErrorHandler (ex);
+		}
 	}
 }

@@ -104,6 +104,7 @@ namespace Pelvedor
 				: string.Format ("{0}tags/{1}/media/recent?count={2}", InstagramSetup.DefaultApiUrl, hashtag.TrimStart ('#'), SettingsManager.AantalFotosPerPage);
 			var source = new InstagramDataSource<List<FotoProduct>> ();
 			source.SetNewRequest (InstagramSetup.CreateRequest (feed));
+			source.AccessToken = access;
 			source.ParseHandler = (json, onError) => InstagramUserSelfRootObject.FromJson (JObject.Parse (json)).Fotos;
 			return source;
 		}

@@ -111,5 +111,35 @@ namespace Pelvedor.Tests
                 TheApp.ClearInstance();
             }
         }
+
+        [Fact]
+        public void The_comments_connector_asks_the_devices_account_when_refused_and_then_brings_the_posts_comments()
+        {
+            var backend = StartBackend();
+            System.Environment.SetEnvironmentVariable("PELVEDOR_FACEBOOK_URL", backend.BaseAddress + "facebook/");
+            Start();
+            NSUserDefaults.StandardUserDefaults.RemoveObject("FacebookAccessToken");
+            ACAccountStore.AddAccount("facebook", "demo-facebook-token");
+            try
+            {
+                var connector = (DataConnector<IDataSource>)Activator.CreateInstance(Widget.GetDataConnectorType("FacebookComments"), true);
+                Assert.IsType<FacebookCommentsDataConnector>(connector);
+                var item = new ApplicationItem("Comments");
+                item.SetProperty("PostId", "1234567890_12");
+                connector.ApplicationItem = item;
+                connector.RefreshDataSource();
+                // The first fetch carries no token and is refused; the account's token fetches again.
+                RunUntil(() => connector.DataSource.Result != null);
+
+                Assert.Equal("demo-facebook-token", PlatformUtilities.GetToken("FacebookAccessToken"));
+                Assert.NotNull(connector.DataSource.Result);
+            }
+            finally
+            {
+                ACAccountStore.AddAccount("facebook", null);
+                NSUserDefaults.StandardUserDefaults.RemoveObject("FacebookAccessToken");
+                TheApp.ClearInstance();
+            }
+        }
     }
 }
