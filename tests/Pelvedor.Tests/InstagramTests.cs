@@ -100,5 +100,28 @@ namespace Pelvedor.Tests
                 TheApp.ClearInstance();
             }
         }
+
+        [Fact]
+        public void Without_a_token_a_hashtags_feed_is_refused_and_reported_as_an_error()
+        {
+            var backend = StartBackend();
+            System.Environment.SetEnvironmentVariable("PELVEDOR_INSTAGRAM_URL", backend.BaseAddress + "instagram/");
+            Start();
+            NSUserDefaults.StandardUserDefaults.RemoveObject("InstagramAccessToken");
+            try
+            {
+                InstagramUserSelfRootObject feed = null;
+                object error = null;
+                InstagramDataConnector.Instance.GetHashTagFeed("zee", (obj, endpoint) => feed = obj, e => error = e);
+                RunUntil(() => feed != null || error != null);
+
+                Assert.Null(feed);
+                Assert.IsType<System.Net.WebException>(error);
+            }
+            finally
+            {
+                TheApp.ClearInstance();
+            }
+        }
     }
 }
