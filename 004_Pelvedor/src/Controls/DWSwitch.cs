@@ -114,6 +114,10 @@ namespace Pelvedor.Controls
 
         private void HandleValueChanged(object sender, EventArgs e)
         {
+            // The new state goes to the binding in its data type: an Int binding gets 1 or 0.
+            this.value = this.dataType == "Int" ? (object)(this.On ? 1 : 0) : this.On;
+            if (this.binding != null)
+                this.binding.Value = this.value;
         }
 
         // Destructor
@@ -141,6 +145,7 @@ namespace Pelvedor.Controls
         {
             // An unboxing cast: a null value or a value that is not Boolean throws here.
             Boolean value = (Boolean) this.value;
+            base.On = value;
         }
 
         public bool IsRequired

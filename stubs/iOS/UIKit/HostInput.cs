@@ -32,6 +32,7 @@ namespace UIKit
 			{ "swipe", Swipe },
 			{ "link", WebKit.WKWebView.FollowLink },
 			{ "location", CoreLocation.CLLocationManager.HostLocation },
+			{ "toggle", UISwitch.HostToggle },
 		};
 
 		/// <summary>Adds a command; its handler gets the rest of the line and answers null when done, else what went wrong.</summary>

@@ -161,6 +161,8 @@ namespace UIKit
 				return i.Image == null ? null : "image=\"" + (i.Image.Name ?? "") + "\"";
 			case UISegmentedControl s:
 				return "segments=\"" + string.Join ("|", Enumerable.Range (0, (int) s.NumberOfSegments).Select (i => s.TitleAt (i))) + "\"";
+			case UISwitch w:
+				return w.On ? "on" : "off";
 			case UINavigationBar n:
 				return n.TopItem?.Title == null ? null : "title=\"" + n.TopItem.Title + "\"";
 			case MapKit.MKMapView m:
