@@ -12,5 +12,13 @@ namespace Pelvedor
 		{
 			get { return WidgetBase.CurrentPage == null ? null : WidgetBase.CurrentPage.Theme; }
 		}
+
+		/// <summary>
+		/// Queues the action on the main loop; it runs after the caller returns.
+		/// </summary>
+		internal static void ExecuteOnMainThreadAsync(System.Action action)
+		{
+			Runtime.DispatchToMainThread(action);
+		}
 	}
 }

@@ -16,5 +16,13 @@ namespace Pelvedor
 			color.GetRGBA(out red, out green, out blue, out alpha);
 			return new DWColor((float)red, (float)green, (float)blue, (float)alpha);
 		}
+
+		/// <summary>
+		/// The colour for a view.
+		/// </summary>
+		internal static UIColor ToColor(this DWColor color)
+		{
+			return color.ToNative();
+		}
 	}
 }

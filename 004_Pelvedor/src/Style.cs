@@ -160,5 +160,27 @@ namespace Pelvedor
 		public UIColor SwitchOnColor {
 			get { return Color ("SwitchOnColor"); }
 		}
+
+		public UIColor BlockBackgroundColor {
+			get { return Color ("BlockBackgroundColor"); }
+		}
+
+		public UIColor BlockTextColor {
+			get { return Color ("BlockTextColor"); }
+		}
+
+		/// <summary>
+		/// The font of a block of input (a picker's field): the system font.
+		/// </summary>
+		public UIFont BlockFont {
+			get { return UIFont.SystemFontOfSize (UIFont.SystemFontSize); }
+		}
+
+		/// <summary>
+		/// The look of a picker wheel's bar and its Done button, from the item's theme colours.
+		/// </summary>
+		internal PickerStyle Picker {
+			get { return new PickerStyle (Color ("PickerTabColor"), Color ("PickerDoneColor")); }
+		}
 	}
 }

@@ -183,5 +183,20 @@ namespace Pelvedor.Controls
 		    text = String.IsNullOrEmpty(text) ? "" : text;
             this.Text = text;
 		}
+
+		/// <summary>
+		/// The number of items the wheel shows; none before they are set.
+		/// </summary>
+		internal int ItemCount {
+			get { return items == null ? 0 : items.Count; }
+		}
+
+		/// <summary>
+		/// The text of the item in the row, as the field shows it.
+		/// </summary>
+		internal string TitleOf (int row)
+		{
+			return _itemToStringConverter (items [row]);
+		}
 	}	
 }
