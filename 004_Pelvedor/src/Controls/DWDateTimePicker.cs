@@ -94,5 +94,21 @@ namespace Pelvedor.Controls
         public DWDateTimePicker()
         {
         }
+
+        public System.Drawing.AMSize? DeclaredSize { get; set; }
+
+        /// <summary>
+        /// The stored value goes to the binding as the mode takes it: a date in Date mode drops
+        /// its time of day. Without a binding or a value nothing changes.
+        /// </summary>
+        private void ResetInternal()
+        {
+            if (this.binding == null || this.value == null)
+                return;
+            if (this.value is System.DateTime && this.mode == DWDateTimePickerMode.Date)
+                this.binding.Value = ((System.DateTime)this.value).Date;
+            else
+                this.binding.Value = this.value;
+        }
 	}
 }
