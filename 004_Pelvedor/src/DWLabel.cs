@@ -194,5 +194,14 @@ namespace Pelvedor
 				}
 			}
 		}
-	}
+	
+		/// <summary>
+		/// The alignment of the text.
+		/// </summary>
+		public UITextAlignment Alignment
+		{
+			get { return TextAlignment; }
+			set { TextAlignment = value; }
+		}
+}
 }

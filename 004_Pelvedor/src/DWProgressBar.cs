@@ -150,6 +150,10 @@ namespace Pelvedor
 			}
 		}
 
+		public DWProgressBar() : this(CGRect.Empty, null)
+		{
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public DWProgressBar(CGRect frame, UIImage progressImage) : base(frame)
 		{

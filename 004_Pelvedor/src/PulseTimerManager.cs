@@ -77,6 +77,52 @@ namespace Pelvedor
             Info.Action = null;
             mgr.PingTimer(Info);
         }
+
+        volatile bool running;
+        volatile bool stopped;
+
+        /// <summary>
+        /// True while work given to RunInBackground runs.
+        /// </summary>
+        public bool IsRunning
+        {
+            get { return running; }
+        }
+
+        /// <summary>
+        /// Runs the work on a background thread of that name; the timer is running until it ends.
+        /// </summary>
+        public void RunInBackground(string name, Action work)
+        {
+            running = true;
+            stopped = false;
+            var thread = new Thread(() =>
+            {
+                try { work(); }
+                finally { running = false; }
+            }) { Name = name, IsBackground = true };
+            thread.Start();
+        }
+
+        /// <summary>
+        /// Waits the milliseconds on the background work's thread and gives the time waited;
+        /// nothing is waited for a time below one or once the timer is stopped.
+        /// </summary>
+        public int WaitFor(int milliseconds)
+        {
+            if (milliseconds <= 0 || stopped)
+                return 0;
+            Thread.Sleep(milliseconds);
+            return milliseconds;
+        }
+
+        /// <summary>
+        /// Ends the waits of the background work.
+        /// </summary>
+        public void StopTimer()
+        {
+            stopped = true;
+        }
     }
 
     internal class PulseTimerManager

@@ -28,5 +28,33 @@ namespace Pelvedor
 			var size = label.SizeThatFits(new CGSize(width, nfloat.MaxValue));
 			label.Frame = new CGRect(label.Frame.X, label.Frame.Y, label.Frame.Width, size.Height);
 		}
-	}
+	
+		/// <summary>
+		/// Slides the label in from below its place in the status bar, then calls done.
+		/// </summary>
+		internal static void AnimateStatusBarIn(this UILabel label, Action done)
+		{
+			var frame = label.Frame;
+			label.Frame = new CGRect(frame.X, frame.Y + frame.Height, frame.Width, frame.Height);
+			label.Alpha = 0;
+			UIView.Animate(0.3, () =>
+			{
+				label.Frame = frame;
+				label.Alpha = 1;
+			}, done);
+		}
+
+		/// <summary>
+		/// Slides the label up out of the status bar, then calls done.
+		/// </summary>
+		internal static void AnimateStatusBarOut(this UILabel label, Action done)
+		{
+			var frame = label.Frame;
+			UIView.Animate(0.3, () =>
+			{
+				label.Frame = new CGRect(frame.X, frame.Y - frame.Height, frame.Width, frame.Height);
+				label.Alpha = 0;
+			}, done);
+		}
+}
 }
