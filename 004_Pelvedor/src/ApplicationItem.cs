@@ -940,5 +940,25 @@ namespace Pelvedor
 		{
 			get { return new ApplicationItemNavigationBar(this); }
 		}
+
+		/// <summary>
+		/// The item's custom information: its properties, and values its screen keeps on it.
+		/// </summary>
+		internal CustomInformationCollection CustomInformation { get { return new CustomInformationCollection(this); } }
+
+		/// <summary>
+		/// The id the backend knows the item's resources (its forms, their submits) by.
+		/// </summary>
+		internal Guid ResourceId { get { return Id; } }
+
+		/// <summary>
+		/// An error of an item's work with the message to show.
+		/// </summary>
+		internal class VariousException : Exception
+		{
+			public VariousException(string message) : base(message)
+			{
+			}
+		}
 	}
 }

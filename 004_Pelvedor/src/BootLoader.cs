@@ -45,7 +45,7 @@ namespace Pelvedor
         /// pagesLoaded gets the pages (and the error, if a step failed), then completed is called
         /// with a continuation that ends the boot.
         /// </summary>
-        internal static void EnqueueInitializationTasks<TPage>(IEnumerable<TPage> pages, Action<Action> completed,
+        internal static void EnqueueInitializationTasks<TPage>(IEnumerable<TPage> pages, System.Action<Action> completed,
             Action<IEnumerable<TPage>, Exception> pagesLoaded, Action<float, float, object> progress)
         {
             var list = (pages ?? Enumerable.Empty<TPage>()).ToList();
@@ -243,5 +243,69 @@ namespace Pelvedor
         /// progress-plus-state signature.
         /// </summary>
         public WorkActionDelegate WorkAction;
+
+        /// <summary>
+        /// A step of the loader's queue: a call whose handlers report how it ended; T is what
+        /// its handler gets.
+        /// </summary>
+        internal delegate void Action<T>();
+
+        readonly Queue<Action<object>> queue = new Queue<Action<object>>();
+
+        /// <summary>
+        /// Queues the steps; Start runs the queue, one step after the other.
+        /// </summary>
+        internal void Add(params Action<object>[] actions)
+        {
+            lock (queue)
+                foreach (var action in actions)
+                    queue.Enqueue(action);
+            if (WorkAction == null)
+                WorkAction = RunQueue;
+        }
+
+        /// <summary>
+        /// Raised when the queue has run; Retry when a step failed (the rest stays queued).
+        /// </summary>
+        internal event EventHandler UnBoot;
+
+        internal event EventHandler Retry;
+
+        /// <summary>
+        /// How long, in seconds, a step's call may take.
+        /// </summary>
+        internal static int Timeout = 30;
+
+        /// <summary>
+        /// The result and the state of the step that completed last.
+        /// </summary>
+        internal object lastResult;
+
+        internal object lastTag;
+
+        void RunQueue(ProgressCallback progress, object userState)
+        {
+            while (true)
+            {
+                Action<object> step;
+                lock (queue)
+                {
+                    if (queue.Count == 0)
+                        break;
+                    step = queue.Dequeue();
+                }
+                try
+                {
+                    step();
+                }
+                catch (System.Exception ex)
+                {
+                    Debug.Error("BootLoader step failed: {0}", ex);
+                    Retry?.Invoke(this, EventArgs.Empty);
+                    return;
+                }
+            }
+            UnBoot?.Invoke(this, EventArgs.Empty);
+        }
     }
 }

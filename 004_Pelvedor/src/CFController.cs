@@ -218,7 +218,7 @@ namespace Pelvedor
 		{
 			// Disposes the controls and then reapplies the enabled state and colour to text
 			// fields.
-			controls.ForEach(c => c.Dispose());
+			controls.ForEach(c => c?.Dispose());
 			ViewDidStart();
 		}
 
@@ -545,6 +545,65 @@ namespace Pelvedor
 				if(!ApplicationItem.CustomInformation.GetBool("savecform"))
 					ClearSavedForm();
 			}
+		}
+
+		/// <summary>
+		/// The resource type of the form's transformations.
+		/// </summary>
+		private const string ResourceTypeXslt = "ContactForm";
+
+		/// <summary>
+		/// A form in script mode starts empty: the forms kept of the item are dropped.
+		/// </summary>
+		private void ClearPrior()
+		{
+			Pelvedor.New.CMSOfflinePool.Instance.Clear(ApplicationItem.ResourceId);
+		}
+
+		/// <summary>
+		/// Creates the seven field slots; a slot's kind is the item's ColumnType{n}: TextArea,
+		/// PhotoPicker, or a text field when it names none.
+		/// </summary>
+		private void BuildForm()
+		{
+			for (int i = 0; i < 7; ++i)
+			{
+				CFFieldIndex field = (CFFieldIndex)(i + 1);
+				CFControlType type;
+				if (!Enum.TryParse(CustomInformation[string.Format("ColumnType{0}", i + 1)] as string, true, out type))
+					type = CFControlType.TextField;
+				CreateControl(i, field, type);
+			}
+		}
+
+		/// <summary>
+		/// The form's input parameters have come: they are kept, and the submit follows.
+		/// </summary>
+		private void CompletedResultHandler(object sender, CompletedEventArgs e)
+		{
+			if (e.Results != null)
+				fieldParameters = new ReadOnlyCollection<WSInputParameter>(e.Results.OfType<WSInputParameter>().ToList());
+			worker.lastTag = sender;
+			worker.lastResult = e;
+			BInvokeOnMainThread(() => HandleBootStep(0));
+		}
+
+		/// <summary>
+		/// A submit of the form has come back; the steps after it follow.
+		/// </summary>
+		private void SubmitCompleted(int index, object sender, CompletedEventArgs e)
+		{
+			worker.lastTag = sender;
+			worker.lastResult = e;
+			BInvokeOnMainThread(() => HandleBootStep(index + 2));
+		}
+
+		/// <summary>
+		/// A call of the form failed: the user is told.
+		/// </summary>
+		private void UnBootException(Exception error)
+		{
+			BInvokeOnMainThread(() => HandleSubmissionError(error.Message));
 		}
 	}
 }

@@ -22,5 +22,10 @@ namespace Pelvedor {
 			Error = error;
 			Cancelled = cancelled;
 		}
+
+		/// <summary>
+		/// What the work brought back; null when it brings nothing.
+		/// </summary>
+		public object[] Results { get; set; }
 	}
 }

@@ -178,6 +178,11 @@ namespace Pelvedor
             {
             }
 
+        public DWButton(DWButtonType type)
+            {
+                ButtonType = type;
+            }
+
         public DWButton(IntPtr ptr) : base(ptr)
             {
             }

@@ -183,7 +183,7 @@ namespace Pelvedor
 			{
 				// Layout must be assigned before Text, since the setter reads layoutParam to
 				// decide between plain and HTML text.
-				if (layoutParam.NoHTML)
+				if (layoutParam == null || layoutParam.NoHTML)
 					base.Text = value;
 				else
 				{

@@ -202,6 +202,16 @@ namespace Pelvedor
             widthSizing = width;
             heightSizing = height;
         }
+        /// <summary>
+        /// Parameters by rule: FullFill fills its slot's width, as high as its content; a weight
+        /// shares the width a horizontal layout leaves with the other weighted children.
+        /// </summary>
+        public DWLayoutParam(DWLayoutRule rule, float weight = 0)
+            : this(rule == DWLayoutRule.FullFill ? SizingType.MatchParent : SizingType.WrapContent, SizingType.WrapContent)
+        {
+            Weight = weight;
+        }
+
         public DWLayoutParam(DWLayoutParam other)
         {
             Margin = other.margin;

@@ -129,6 +129,50 @@ namespace Pelvedor
 			}
 		}
 
+		public DWLinearLayout(DWLayoutRule rule) : this(rule == DWLayoutRule.Horizontal ? Orientation.horizontal : Orientation.vertical)
+		{
+		}
+
+		public DWLinearLayout(DWLayoutRule rule, float padding) : this(rule)
+		{
+			Padding = new DWPadding(padding);
+		}
+
+		/// <summary>
+		/// Appends an empty space of the size along the orientation.
+		/// </summary>
+		internal void DWAppend(float space)
+		{
+			var spacer = new UIView(orientation == Orientation.vertical ? new CGRect(0, 0, 0, space) : new CGRect(0, 0, space, 0));
+			AddControl(spacer, new DWLayoutParam(SizingType.Constant(orientation == Orientation.vertical ? 0 : space), SizingType.Constant(orientation == Orientation.vertical ? space : 0)));
+		}
+
+		/// <summary>
+		/// Appends the view, as large as its content, with the margin around it.
+		/// </summary>
+		internal void DWAppend(UIView view, float margin = 0)
+		{
+			AddControl(view, new DWLayoutParam(SizingType.WrapContent, SizingType.WrapContent) { Margin = new DWPadding(margin) });
+		}
+
+		/// <summary>
+		/// Places the view by the parameters, in its place when it is appended already, else after
+		/// the others.
+		/// </summary>
+		internal void AddLayoutSubview(UIView view, DWLayoutParam param)
+		{
+			var index = controls.FindIndex(c => c.Control == view);
+			if (index < 0)
+			{
+				AddControl(view, param);
+				return;
+			}
+			param.Margin = controls[index].Margin;
+			param.Control = view;
+			controls[index] = param;
+			SetNeedsLayout();
+		}
+
 		internal enum Orientation
 		{
 			vertical = 0,

@@ -728,5 +728,10 @@ namespace Pelvedor
             Coordinate = 0,
             Address = 1
         }
+
+        object IInputControl.Value
+        {
+            get { return parameterBinding?.Value; }
+        }
     }
 }

@@ -324,5 +324,9 @@ namespace Pelvedor
 		    this.Rating = LocalizedStringToFloatValue(Convert.ToString(this.parameterBinding.Value),true);
 		}
 		#pragma warning restore 0169
+
+		object IInputControl.Value {
+			get { return _rating; }
+		}
 	}
 }

@@ -391,5 +391,10 @@ namespace Pelvedor
 		protected override void Dispose(bool disposing) {
             base.Dispose(disposing);
 		}
+
+		object IInputControl.Value
+		{
+			get { return Bar.Value; }
+		}
 	}
 }

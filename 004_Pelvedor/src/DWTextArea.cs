@@ -43,5 +43,14 @@ namespace Pelvedor
 
 		public System.Drawing.AMSize? DeclaredSize { get; set; }
 
+
+		object IInputControl.Value {
+			get { return value; }
+		}
+
+		public void Dispose()
+		{
+			value = null;
+		}
 	}
 }

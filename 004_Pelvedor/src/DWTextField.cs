@@ -413,5 +413,9 @@ namespace Pelvedor
 			if (!valid && message != null)
 				Placeholder = message;
 		}
+
+		object IInputControl.Value {
+			get { return GetValue (); }
+		}
 	}
 }

@@ -365,5 +365,10 @@ namespace Pelvedor
                 }
             }
         }
+
+        object IInputControl.Value
+        {
+            get { return Text; }
+        }
     }
 }

@@ -44,5 +44,13 @@ namespace Pelvedor
                 return dictionary.ToStandardDictionary();
             return value;
         }
+
+        /// <summary>
+        /// The bytes of the data.
+        /// </summary>
+        internal static byte[] ToByteArray(this NSData data)
+        {
+            return data.ToArray();
+        }
     }
 }

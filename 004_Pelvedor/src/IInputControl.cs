@@ -12,5 +12,12 @@ namespace Pelvedor
         WSInputParameter ParameterBinding { set; }
         void Bind();
         void Reset();
+
+        /// <summary>
+        /// What the control holds now (its text, image or value).
+        /// </summary>
+        object Value { get; }
+
+        void Dispose();
     }
 }

@@ -869,6 +869,35 @@ namespace Pelvedor
         {
             get { return UIKit.UIDevice.CurrentDevice.UserInterfaceIdiom == UIKit.UIUserInterfaceIdiom.Pad; }
         }
+
+        /// <summary>
+        /// Shows a spinning progress indicator in the middle of the view until the view shows
+        /// text.
+        /// </summary>
+        internal void ShowIndefiniteProgress(UIView view)
+        {
+            if (view.Subviews.OfType<UIActivityIndicatorView>().Any())
+                return;
+            var indicator = new UIActivityIndicatorView(UIActivityIndicatorViewStyle.Gray) { Center = new CGPoint(view.Bounds.Width / 2, view.Bounds.Height / 2) };
+            view.AddSubview(indicator);
+            indicator.StartAnimating();
+        }
+
+        /// <summary>
+        /// Shows the text to the user in place of the view's progress; dismissed is called when
+        /// the user closes it. The text is kept on the view's screen when keepOnScreen is set.
+        /// </summary>
+        internal void ShowText(UIView view, string text, EventHandler dismissed, bool keepOnScreen)
+        {
+            foreach (var indicator in view.Subviews.OfType<UIActivityIndicatorView>().ToArray())
+                indicator.RemoveFromSuperview();
+            var alert = UIAlertController.Create(null, text, UIAlertControllerStyle.Alert);
+            alert.AddAction(UIAlertAction.Create("OK", UIAlertActionStyle.Default, action => dismissed?.Invoke(view, EventArgs.Empty)));
+            var top = UIApplication.SharedApplication.KeyWindow?.RootViewController;
+            while (top?.PresentedViewController != null)
+                top = top.PresentedViewController;
+            top?.PresentViewController(alert, true, null);
+        }
     }
 
 
@@ -1342,6 +1371,16 @@ namespace Pelvedor
             var textField = Control.View as UITextField;
             if (textField != null)
                 textField.Text = string.Empty;
+        }
+
+        public object Value
+        {
+            get { return (Control.View as UITextField)?.Text; }
+        }
+
+        public void Dispose()
+        {
+            boundData = null;
         }
     }
 

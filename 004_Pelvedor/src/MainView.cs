@@ -5,7 +5,7 @@ namespace Pelvedor
 	/// <summary>
 	/// The main view of the app, under the status bar.
 	/// </summary>
-	internal class MainView
+	internal class MainView : UIScrollView
 	{
 		/// <summary>
 		/// Whether a layout must take the status bar's 20 points off the height it has: true while the

@@ -23,5 +23,17 @@ namespace Pelvedor
 			var result = image.ImageWithRenderingMode(UIImageRenderingMode.AlwaysTemplate);
 			UIApplication.SharedApplication.BeginInvokeOnMainThread(() => onDone?.Invoke(result));
 		}
+
+		/// <summary>
+		/// The bitmap as an image (its PNG bytes).
+		/// </summary>
+		internal static UIImage ToUIImage(this System.Drawing.Bitmap bitmap)
+		{
+			using (var stream = new System.IO.MemoryStream())
+			{
+				bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+				return UIImage.LoadFromData(Foundation.NSData.FromArray(stream.ToArray()));
+			}
+		}
 	}
 }

@@ -86,5 +86,58 @@ namespace Pelvedor
                 view.RemoveFromSuperview();
             item.Dispose();
         }
+
+        /// <summary>
+        /// Calls the action for every view of type T among the views and their subviews.
+        /// </summary>
+        internal static void DWForEachView<T>(this UIView[] views, Action<T> action) where T : UIView
+        {
+            if (views == null)
+                return;
+            foreach (var view in views)
+            {
+                var found = view as T;
+                if (found != null)
+                    action(found);
+                view.Subviews.DWForEachView(action);
+            }
+        }
+
+        /// <summary>
+        /// Adds the view to the parent and the children to the view; returns the view.
+        /// </summary>
+        internal static UIView AddTo(this UIView view, UIView parent, params UIView[] children)
+        {
+            parent.AddSubview(view);
+            foreach (var child in children)
+                view.AddSubview(child);
+            return view;
+        }
+
+        /// <summary>
+        /// Gives the view the frame the function makes for it; returns the view.
+        /// </summary>
+        internal static T Layout<T>(this T view, Func<T, CoreGraphics.CGRect> frame) where T : UIView
+        {
+            view.Frame = frame(view);
+            return view;
+        }
+
+        /// <summary>
+        /// Puts the view's superview at the corner of the anchor, moved by the offset as far as
+        /// it stays inside the anchor; returns the view.
+        /// </summary>
+        internal static T AnchorTo<T>(this T view, UIView anchor, DWAnchor corner, nfloat offset) where T : UIView
+        {
+            var holder = view.Superview ?? view;
+            var frame = holder.Frame;
+            if (corner == DWAnchor.BottomLeft)
+            {
+                frame.X = (nfloat)Math.Max(0, (float)offset);
+                frame.Y = (nfloat)Math.Max(0, (float)(anchor.Bounds.Height - frame.Height));
+            }
+            holder.Frame = frame;
+            return view;
+        }
     }
 }

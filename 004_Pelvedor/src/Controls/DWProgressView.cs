@@ -180,5 +180,9 @@ namespace Pelvedor.Controls
 				}
 			}
 		}
+
+		object IInputControl.Value {
+			get { return value; }
+		}
 	}
 }

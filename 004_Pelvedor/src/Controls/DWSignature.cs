@@ -211,5 +211,10 @@ namespace Pelvedor.Controls
 		{
 		}
 
+
+		object IInputControl.Value
+		{
+			get { return SaveAsBase64 (); }
+		}
 	}
 }

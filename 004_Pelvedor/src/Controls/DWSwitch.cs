@@ -242,5 +242,10 @@ namespace Pelvedor.Controls
             Layer.BorderColor = valid ? null : UIColor.Red.CGColor;
             Layer.BorderWidth = valid ? 0 : 1;
         }
+
+        object IInputControl.Value
+        {
+            get { return On; }
+        }
     }
 }

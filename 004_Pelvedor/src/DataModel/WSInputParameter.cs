@@ -52,7 +52,7 @@ namespace Pelvedor.DataModel
         /// <summary>
         /// The setter ignores the value, so the id read is always Guid.Empty.
         /// </summary>
-        internal Guid Id
+        internal WSParameterId Id
         {
             get { return Guid.Empty; }
             set
@@ -321,5 +321,10 @@ namespace Pelvedor.DataModel
 		{
 			get { return MinimalValue == null ? int.MinValue : Convert.ToInt32 (MinimalValue, System.Globalization.CultureInfo.InvariantCulture); }
 		}
+
+		/// <summary>
+		/// The id of the form component the parameter fills.
+		/// </summary>
+		internal string ComponentId { get; set; }
     }
 }

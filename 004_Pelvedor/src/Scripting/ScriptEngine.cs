@@ -271,5 +271,13 @@ namespace Pelvedor.Scripting
                 base.Write(buffer, index, count);
             }
         }
+
+        /// <summary>
+        /// A screen with a script engine runs in script mode.
+        /// </summary>
+        public static implicit operator bool(ScriptEngine engine)
+        {
+            return !ReferenceEquals(engine, null);
+        }
     }
 }

@@ -374,5 +374,10 @@ namespace Pelvedor.Services
 		/// The split screen of a tablet; null on a phone.
 		/// </summary>
 		internal AMSplitViewController SplitController { get; set; }
+
+		/// <summary>
+		/// Raised when a form of the app has been sent.
+		/// </summary>
+		internal event Action OnSend;
 	}
 }

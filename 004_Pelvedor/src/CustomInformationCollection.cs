@@ -1,0 +1,40 @@
+using System;
+
+namespace Pelvedor
+{
+	/// <summary>
+	/// An item's custom information by key: a value its screen kept on it, else the item's
+	/// property of that name; null when it has neither.
+	/// </summary>
+	internal class CustomInformationCollection
+	{
+		readonly ApplicationItem item;
+
+		public CustomInformationCollection(ApplicationItem item)
+		{
+			this.item = item;
+		}
+
+		public object this[string key]
+		{
+			get
+			{
+				object value;
+				if (item.Properties.TryGetValue(key, out value))
+					return value;
+				return item[key];
+			}
+			set { item.Properties[key] = value; }
+		}
+
+		/// <summary>
+		/// Whether the value of the key is true (a bool, or text that reads "true").
+		/// </summary>
+		internal bool GetBool(string key)
+		{
+			var value = this[key];
+			bool result;
+			return value is bool ? (bool)value : value != null && bool.TryParse(value.ToString(), out result) && result;
+		}
+	}
+}

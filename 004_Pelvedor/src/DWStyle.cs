@@ -1,0 +1,23 @@
+using UIKit;
+
+namespace Pelvedor
+{
+	/// <summary>
+	/// The app's standard fonts and button styles.
+	/// </summary>
+	internal static class DWStyle
+	{
+		/// <summary>
+		/// The font of plain text.
+		/// </summary>
+		internal static UIFont WTFont
+		{
+			get { return UIFont.SystemFontOfSize(14); }
+		}
+
+		/// <summary>
+		/// The style of a screen's main action button.
+		/// </summary>
+		internal const DWButtonType LargeActionButtonStyle = DWButtonType.Default;
+	}
+}
