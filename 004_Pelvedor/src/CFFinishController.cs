@@ -94,5 +94,18 @@ namespace Pelvedor
             Context.OnSend += Finish;
 
         }
+
+        /// <summary>
+        /// The finish screen this one continues (the one under it); itself when it is the first.
+        /// </summary>
+        CFFinishController Parent
+        {
+            get
+            {
+                var stack = NavigationController?.ViewControllers ?? new UIViewController[0];
+                var index = Array.IndexOf(stack, this);
+                return (index > 0 ? stack[index - 1] as CFFinishController : null) ?? this;
+            }
+        }
     }
 }
