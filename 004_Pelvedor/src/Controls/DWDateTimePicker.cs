@@ -110,5 +110,15 @@ namespace Pelvedor.Controls
             else
                 this.binding.Value = this.value;
         }
+
+        object IInputControl.Value
+        {
+            get { return this.value; }
+        }
+
+        // The picker holds no native resources of its own.
+        void IInputControl.Dispose()
+        {
+        }
 	}
 }
