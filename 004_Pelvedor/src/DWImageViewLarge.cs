@@ -88,5 +88,12 @@ namespace Pelvedor
 			get { return ImageView.Image; }
 			set { ImageView.Image = value; }
 		}
+
+		/// <summary>
+		/// A large view of the image at the url, sized to hold the image in the size given.
+		/// </summary>
+		internal DWImageViewLarge (string imageUrl, CoreGraphics.CGSize size) : this (imageUrl, FadeOptions.Always, new CoreGraphics.CGRect (CoreGraphics.CGPoint.Empty, size))
+		{
+		}
 	}
 }

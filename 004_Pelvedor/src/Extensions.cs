@@ -302,5 +302,13 @@ namespace Pelvedor
 			else
 				controller.BeginInvokeOnMainThread(() => work(controller));
 		}
+
+		/// <summary>
+		/// The value as text; null for no value.
+		/// </summary>
+		internal static string ValueAsString(this object value)
+		{
+			return value == null || value == DBNull.Value ? null : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+		}
 	}
 }

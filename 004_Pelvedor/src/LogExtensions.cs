@@ -17,5 +17,13 @@ namespace Pelvedor
 		{
 			Debug.TraceFormat("[Exception] {0}", exception);
 		}
+
+		/// <summary>
+		/// Logs an exception that the object caught and handled, with the object's type.
+		/// </summary>
+		internal static void Trace(this object source, System.Exception exception)
+		{
+			Debug.TraceFormat("[{0}] {1}", source.GetType().Name, exception);
+		}
 	}
 }

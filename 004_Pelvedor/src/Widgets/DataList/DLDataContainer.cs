@@ -419,5 +419,15 @@ namespace Pelvedor.Widgets.DataList
 		/// The rows built from content templates: per row its columns, per column its cells.
 		/// </summary>
 		internal List<List<List<DLContent>>> Content { get; } = new List<List<List<DLContent>>>();
+
+		/// <summary>
+		/// The value of the property (a column of the row) of the first row of the data; null when
+		/// there is none.
+		/// </summary>
+		internal object GetPropertyValue(string name)
+		{
+			var row = CMSList != null ? CMSList.FirstOrDefault() : dataObject as CMSListContent;
+			return row != null ? row[name] : null;
+		}
 	}
 }
