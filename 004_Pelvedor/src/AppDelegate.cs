@@ -910,5 +910,23 @@ namespace Pelvedor
         {
             get { return TheApp.Current; }
         }
+
+        /// <summary>
+        /// The app's delegate; null before launch.
+        /// </summary>
+        internal static AppDelegate Instance
+        {
+            get { return UIApplication.SharedApplication == null ? null : UIApplication.SharedApplication.Delegate as AppDelegate; }
+        }
+
+        /// <summary>
+        /// The store of the objects kept on the device.
+        /// </summary>
+        internal ApplicationItemCoreDataWrapper PersistentStoreCoordinator
+        {
+            get { return persistentStoreCoordinator ?? (persistentStoreCoordinator = new ApplicationItemCoreDataWrapper()); }
+        }
+
+        ApplicationItemCoreDataWrapper persistentStoreCoordinator;
     }
 }

@@ -48,5 +48,31 @@ namespace Pelvedor
 		{
 			get { return false; }
 		}
+
+		public void InitWithApplicationItem(ApplicationItem item, Action<object> onSuccess, Action<object> onFailure)
+		{
+			onSuccess(this);
+		}
+
+		public void Like(Action<object> onSuccess, Action<object> onFailure, Action<object> onRequest)
+		{
+			onFailure(this);
+		}
+
+		public void Request(Action<object> onAllowed, Action<object> onCancel, Action done)
+		{
+			onCancel(this);
+			done();
+		}
+
+		public void Destroy()
+		{
+		}
+
+		public event EventHandler<bool> ItemLiked { add { } remove { } }
+
+		public event Action<ILikeAndComment, int> LikeCounterUpdated { add { } remove { } }
+
+		public event Action<ILikeAndComment, int> CommentCounterUpdated { add { } remove { } }
 	}
 }

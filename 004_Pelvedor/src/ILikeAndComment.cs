@@ -26,5 +26,33 @@ namespace Pelvedor
 		bool DidLike { get; }
 
 		bool CanLike { get; }
+
+		/// <summary>
+		/// Takes the item to like and comment on and fetches its counts; onSuccess or onFailure
+		/// gets the answer.
+		/// </summary>
+		void InitWithApplicationItem(ApplicationItem item, Action<object> onSuccess, Action<object> onFailure);
+
+		/// <summary>
+		/// Likes the item; onRequest gets the request sent.
+		/// </summary>
+		void Like(Action<object> onSuccess, Action<object> onFailure, Action<object> onRequest);
+
+		/// <summary>
+		/// Asks to comment on the item: onAllowed when the user may comment, else onCancel; then
+		/// done.
+		/// </summary>
+		void Request(Action<object> onAllowed, Action<object> onCancel, Action done);
+
+		/// <summary>
+		/// Stops reporting counts.
+		/// </summary>
+		void Destroy();
+
+		event EventHandler<bool> ItemLiked;
+
+		event Action<ILikeAndComment, int> LikeCounterUpdated;
+
+		event Action<ILikeAndComment, int> CommentCounterUpdated;
 	}
 }

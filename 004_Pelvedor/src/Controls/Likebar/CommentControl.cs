@@ -118,5 +118,25 @@ namespace Pelvedor.Controls.Likebar
 			// The label is only set when View was assigned first, otherwise this throws.
 			commentLabel.Text = count.ToString();
 		}
-	}
+
+		/// <summary>
+		/// The item can be commented on: the label shows its number of comments.
+		/// </summary>
+		void DoComment(object sender)
+		{
+			liker.CommentCount(count => {
+				if (commentLabel != null)
+					commentLabel.Text = count.ToString();
+			});
+		}
+
+		/// <summary>
+		/// The item cannot be commented on here (no sign-in or no backend): the label shows no count.
+		/// </summary>
+		void WantCancel(object sender)
+		{
+			if (commentLabel != null)
+				commentLabel.Text = "-";
+		}
+}
 }

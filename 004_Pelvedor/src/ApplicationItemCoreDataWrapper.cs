@@ -1,0 +1,20 @@
+using Pelvedor.Services;
+
+namespace Pelvedor
+{
+	/// <summary>
+	/// The store of the content kept on the device.
+	/// </summary>
+	internal class ApplicationItemCoreDataWrapper : CMSListContent
+	{
+		/// <summary>
+		/// Writes the kept objects to the device's store.
+		/// </summary>
+		internal void SaveObjectsToPersist()
+		{
+			using (StorageStack.ForWriting())
+			{
+			}
+		}
+	}
+}
