@@ -373,5 +373,13 @@ namespace Pelvedor
         internal Guid Identifier {
             get { return Id; }
         }
+
+        /// <summary>
+        /// The values of the content by data field.
+        /// </summary>
+        internal DataRepresentation DataRepresentation
+        {
+            get { return new DataRepresentation(this); }
+        }
 }
 }

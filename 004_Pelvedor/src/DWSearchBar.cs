@@ -162,5 +162,19 @@ namespace Pelvedor
 		void OnSearchReturned(object s, EventArgs e)
 		{
 		}
+
+		/// <summary>
+		/// The titles of the search's scopes.
+		/// </summary>
+		internal string[] ScopeButtonTitles { get; set; }
+
+		/// <summary>
+		/// How the text typed is capitalised.
+		/// </summary>
+		internal UITextAutocapitalizationType AutocapitalizationType
+		{
+			get { return InputView != null ? InputView.AutocapitalizationType : UITextAutocapitalizationType.Sentences; }
+			set { if (InputView != null) InputView.AutocapitalizationType = value; }
+		}
 	}
 }

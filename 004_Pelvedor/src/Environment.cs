@@ -3171,5 +3171,13 @@ namespace Pelvedor
             });
             return sent;
         }
+
+        /// <summary>
+        /// The navigation the app shows its pages in.
+        /// </summary>
+        internal static UIKit.UINavigationController ViewController
+        {
+            get { return UIManager.CurrentNavigationController; }
+        }
     }
 }

@@ -755,5 +755,12 @@ namespace Pelvedor
 		
 		#endregion threading helpers
 
+		/// <summary>
+		/// The navigation controller of the page in front.
+		/// </summary>
+		internal static UINavigationController CurrentNavigationController
+		{
+			get { return FindNavigationController(null); }
+		}
 	}
 }

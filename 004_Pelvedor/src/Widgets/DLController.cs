@@ -1392,5 +1392,18 @@ namespace Pelvedor.Widgets
                 return Item != null && Item.Arguments != null && Item.Arguments.TryGetValue("filter", out filter) ? filter as string : null;
             }
         }
+
+        /// <summary>
+        /// The list's search bar; null while it has none.
+        /// </summary>
+        protected DWSearchBar SearchBar
+        {
+            get { return searchBar; }
+        }
+
+        /// <summary>
+        /// The list opens as a view popping out over the page.
+        /// </summary>
+        protected bool popOutIntoView;
     }
 }

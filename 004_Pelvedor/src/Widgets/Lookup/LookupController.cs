@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Pelvedor.DataModel;
-using Pelvedor.Widgets.List;
 using Pelvedor.Widgets.DataList;
 using Foundation;
 using UIKit;
 using System.Reflection;
-using Pelvedor.Environment;
 using Pelvedor.Widgets;
 using Pelvedor.Widgets.Lookup;
 
