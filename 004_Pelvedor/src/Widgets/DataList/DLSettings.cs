@@ -94,6 +94,8 @@ namespace Pelvedor.Widgets.DataList
         static bool IsTrue(string value, bool defaultValue)
         {
             bool result;
+            if (value == "1" || value == "0")
+                return value == "1";
             return Boolean.TryParse(value, out result) ? result : defaultValue;
         }
 

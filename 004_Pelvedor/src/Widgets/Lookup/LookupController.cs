@@ -14,7 +14,7 @@ namespace Pelvedor.Widgets.Lookup
 {
     [Preserve(AllMembers = true)]
     [Widget("LookupField")]
-    class LookupController : DLController
+    class LookupController : DLController, ILookupPage
     {
 		#region Constructors
 
@@ -36,10 +36,10 @@ namespace Pelvedor.Widgets.Lookup
             SearchBar.AutocapitalizationType = UITextAutocapitalizationType.None;
         }
 
-		protected virtual AMDataField DisplayValueField { get; }
-        protected virtual AMDataField ValueField { get; }
+		protected virtual AMDataField DisplayValueField { get { return new AMDataField { Name = Item[SettingsBase.LookupDisplayValueField] ?? "Name" }; } }
+        protected virtual AMDataField ValueField { get { return new AMDataField { Name = Item[LookupValueField] ?? "Id" }; } }
 
-        protected virtual Action<LookupResult> Callback { get; }
+        protected virtual Action<LookupResult> Callback { get { return result => { var handler = ResultChosen; if (handler != null) handler(result); }; } }
 
 		#region Constructors
 		
@@ -82,5 +82,15 @@ namespace Pelvedor.Widgets.Lookup
                     { PartKeys.HandleListItemClickedPart, "" },
                 });
         }
+
+        /// <summary>
+        /// The setting naming the field of the rows whose value is picked.
+        /// </summary>
+        internal const string LookupValueField = "LookupValueField";
+
+        /// <summary>
+        /// Reports the row picked: its value and the text shown for it.
+        /// </summary>
+        public event Action<LookupResult> ResultChosen;
     }
 }
