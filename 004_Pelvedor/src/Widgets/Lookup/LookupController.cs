@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Pelvedor.DataModel;
-using Pelvedor.Widgets.List;
 using Pelvedor.Widgets.DataList;
 using Foundation;
 using UIKit;
 using System.Reflection;
-using Pelvedor.Environment;
 using Pelvedor.Widgets;
 using Pelvedor.Widgets.Lookup;
 
@@ -16,7 +14,7 @@ namespace Pelvedor.Widgets.Lookup
 {
     [Preserve(AllMembers = true)]
     [Widget("LookupField")]
-    class LookupController : DLController
+    class LookupController : DLController, ILookupPage
     {
 		#region Constructors
 
@@ -38,10 +36,10 @@ namespace Pelvedor.Widgets.Lookup
             SearchBar.AutocapitalizationType = UITextAutocapitalizationType.None;
         }
 
-		protected virtual AMDataField DisplayValueField { get; }
-        protected virtual AMDataField ValueField { get; }
+		protected virtual AMDataField DisplayValueField { get { return new AMDataField { Name = Item[SettingsBase.LookupDisplayValueField] ?? "Name" }; } }
+        protected virtual AMDataField ValueField { get { return new AMDataField { Name = Item[LookupValueField] ?? "Id" }; } }
 
-        protected virtual Action<LookupResult> Callback { get; }
+        protected virtual Action<LookupResult> Callback { get { return result => { var handler = ResultChosen; if (handler != null) handler(result); }; } }
 
 		#region Constructors
 		
@@ -84,5 +82,15 @@ namespace Pelvedor.Widgets.Lookup
                     { PartKeys.HandleListItemClickedPart, "" },
                 });
         }
+
+        /// <summary>
+        /// The setting naming the field of the rows whose value is picked.
+        /// </summary>
+        internal const string LookupValueField = "LookupValueField";
+
+        /// <summary>
+        /// Reports the row picked: its value and the text shown for it.
+        /// </summary>
+        public event Action<LookupResult> ResultChosen;
     }
 }
