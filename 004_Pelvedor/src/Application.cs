@@ -13,5 +13,21 @@ namespace Pelvedor
 			// The same AppDelegate type is passed as both the principal and the delegate class.
 			UIApplication.Main (args, typeof(AppDelegate), typeof(Pelvedor.AppDelegate));
 		}
+
+		/// <summary>
+		/// The app's look: the format of its graphics and the music player's images.
+		/// </summary>
+		internal static ApplicationConfiguration Configuration
+		{
+			get { return new ApplicationConfiguration (TheApp.Current.Info != null ? TheApp.Current.Info.Settings : null); }
+		}
+
+		/// <summary>
+		/// The folder of the app's bundle, ending in a slash.
+		/// </summary>
+		internal static string BundlePath
+		{
+			get { return Foundation.NSBundle.MainBundle.BundlePath.TrimEnd ('/') + "/"; }
+		}
 	}
 }

@@ -165,5 +165,106 @@ namespace Pelvedor
         /// Posted when the signed-in user's details change.
         /// </summary>
         internal const string ApplicationUserDidUpdateNotification = "ApplicationUserDidUpdate";
+
+        /// <summary>
+        /// The app's audio service.
+        /// </summary>
+        internal static Services.IAudioService AudioService
+        {
+            get { return ServiceLocator.Get<Services.IAudioService>(); }
+        }
+
+        /// <summary>
+        /// The application in front.
+        /// </summary>
+        internal static TheApp CurrentApplication
+        {
+            get { return TheApp.Current; }
+        }
+
+        /// <summary>
+        /// The navigation the app's screens are shown in.
+        /// </summary>
+        internal static UINavigationController ApplicationView
+        {
+            get { return Navigation; }
+        }
+
+        static readonly List<UIViewController> orientationLocks = new List<UIViewController>();
+
+        /// <summary>
+        /// Keeps the controller's orientation while something is presented over it.
+        /// </summary>
+        internal static void LockOrientation(UIViewController controller)
+        {
+            lock (orientationLocks)
+                orientationLocks.Add(controller);
+        }
+
+        internal static void UnlockOrientation(UIViewController controller)
+        {
+            lock (orientationLocks)
+                orientationLocks.Remove(controller);
+        }
+
+        internal static bool IsRetina
+        {
+            get { return UIScreen.MainScreen.Scale > 1; }
+        }
+
+        /// <summary>
+        /// Twitter and Facebook need the device's account of the kind; mail a mail account.
+        /// </summary>
+        internal static bool IsSharingServiceAvailable(amService service)
+        {
+            switch (service)
+            {
+                case amService.Twitter:
+                case amService.Facebook:
+                    var store = new Accounts.ACAccountStore();
+                    var type = store.FindAccountType(service == amService.Twitter ? Accounts.ACAccountType.Twitter.ToString() : Accounts.ACAccountType.Facebook.ToString());
+                    var accounts = store.FindAccounts(type);
+                    return accounts != null && accounts.Length > 0;
+                case amService.Mail:
+                    return MessageUI.MFMailComposeViewController.CanSendMail;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// The app's service of the type; made on first use.
+        /// </summary>
+        internal static T GetService<T>() where T : class, new()
+        {
+            return GetService<T>(null);
+        }
+
+        /// <summary>
+        /// The app's service of the type kept for the id; made on first use.
+        /// </summary>
+        internal static T GetService<T>(string id) where T : class, new()
+        {
+            lock (services)
+            {
+                object service;
+                if (!services.TryGetValue(typeof(T).FullName + "/" + id, out service))
+                    services[typeof(T).FullName + "/" + id] = service = new T();
+                return (T)service;
+            }
+        }
+
+        static readonly Dictionary<string, object> services = new Dictionary<string, object>();
+
+        /// <summary>
+        /// Items the system (the shared player) holds on to.
+        /// </summary>
+        internal static List<object> SystemItems { get; } = new List<object>();
+
+        internal static void AssociateItemWithSystem(object item)
+        {
+            lock (SystemItems)
+                if (!SystemItems.Contains(item))
+                    SystemItems.Add(item);
+        }
     }
 }

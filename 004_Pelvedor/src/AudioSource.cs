@@ -40,5 +40,10 @@ namespace Pelvedor
 		/// The application item (page item) that shows this source.
 		/// </summary>
 		internal Guid EnclosingApplicationItemId { get; set; }
+
+		/// <summary>
+		/// Moves to the position in the current track, in seconds.
+		/// </summary>
+		internal abstract void Seek(double seconds);
 	}
 }

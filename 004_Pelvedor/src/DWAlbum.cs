@@ -26,6 +26,10 @@ namespace Pelvedor
 
 		public string Title 
 		{
+			get
+			{
+				return title;
+			}
 			set
 			{
 				title = value;
@@ -34,6 +38,10 @@ namespace Pelvedor
 		
 		public string Artists
 		{
+			get
+			{
+				return artists;
+			}
 			set
 			{
 				artists = value;
@@ -96,6 +104,10 @@ namespace Pelvedor
 		
 		public string RecordLabel
 		{
+			get
+			{
+				return recordLabel;
+			}
 			set
 			{
 				recordLabel = value;
@@ -221,5 +233,10 @@ namespace Pelvedor
 		}
 
 		#endregion
+
+		/// <summary>
+		/// The id of the album the shared music player keeps.
+		/// </summary>
+		internal const string ItemIdForMusicPlayer = "MusicPlayer";
 	}
 }

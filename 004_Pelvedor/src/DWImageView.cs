@@ -616,5 +616,24 @@ namespace Pelvedor
 		/// The colour of the widget the view belongs to, as hex (e.g. "FF0000").
 		/// </summary>
 		internal string WidgetColor { get; set; }
+
+		/// <summary>
+		/// Shows the image at the URL (or bundle name), the parameters' default image until it is loaded.
+		/// </summary>
+		internal void SetImageWithUrl (string url, ImageLoaderParameters parameters)
+		{
+			if (parameters != null && parameters.DefaultImage != null && Image == null)
+				Image = parameters.DefaultImage;
+			ImageUrl = url;
+		}
+
+		/// <summary>
+		/// Shows the package's image: at its bounds' web location when it has one, else by its name.
+		/// </summary>
+		internal DWImageView (string imageName, ItemBounds bounds) : base ()
+		{
+			this.Initialize ();
+			ImageUrl = bounds != null && !string.IsNullOrEmpty (bounds.WebLocation) ? bounds.WebLocation : imageName;
+		}
 	}
 }

@@ -233,22 +233,22 @@ namespace Pelvedor
         /// </summary>
         void UpdatePlayerInfo()
         {
-            var track = audioService.NowPlaying;
-            var album = audioService.NowPlayingAlbum;
+            var track = audioService.ActiveTrack;
+            var album = audioService.ActiveAlbum;
             if (controlCollection.AlbumArtworkView is Pelvedor.MarkedItemView)
             {
                 (controlCollection.AlbumArtworkView as Pelvedor.MarkedItemView).Distributes = false;
             }
 
-            controlCollection.BandNameLabel.Text = album == null ? "" : (album.Artist == null ? "" : album.Artist.Name);
+            controlCollection.BandNameLabel.Text = album == null ? "" : (album.Artists == null ? "" : album.Artists);
             controlCollection.TrackNameLabel.Text = track == null ? "" : track.Name;
-            controlCollection.AlbumNameLabel.Text = album == null ? "" : album.Name;
+            controlCollection.AlbumNameLabel.Text = album == null ? "" : album.Title;
 
             if (track != null)
             {
                 // Runs the like handler with no exception so that a track which is not yet liked
                 // gets marked as liked and the Like button is refreshed.
-                LikeCompleted(this, new CompletedEventArgs(null));
+                LikeCompleted(this, new CompletedEventArgs(null, false));
 
                 string artworkUrl = null;
 
@@ -499,6 +499,11 @@ namespace Pelvedor
                 });
         }
 
+        void CheckForAutoHide(object sender, PulseTimerElapsedEventArgs e)
+        {
+            CheckForAutoHide();
+        }
+
         void UpdateLastAction()
         {
             lastAction = DateTime.UtcNow.ToTicks();
@@ -663,14 +668,14 @@ namespace Pelvedor
 
                     if (ApplicationContext.CurrentApplication.Parameters.GetValueAsBoolean("AnalyticsGoogleOverrideCampaignParameters"))
                     {
-                        var track = audioService.NowPlaying;
+                        var track = audioService.ActiveTrack;
                         if (track != null)
                         {
                             currentTrack = track;
                             track.LogActivity("student.drataren.mopmusic.sharing.email");
 
                             // log as share
-                            GoogleAnalytics.LogAction("MusicPlayerShare",
+                            PelveDor.Controllers.GoogleAnalyticsTracker.LogAction("MusicPlayerShare",
                                 "EMail",
                                 "DWTrack", track.Id);
                         }
@@ -681,56 +686,56 @@ namespace Pelvedor
 
         void ShareViaTwitter()
         {
-            var track = audioService.NowPlaying;
+            var track = audioService.ActiveTrack;
 
             if (ApplicationContext.CurrentApplication.Parameters.GetValueAsBoolean("AnalyticsGoogleOverrideCampaignParameters"))
             {
                 if (track != null)
                 {
                     // log as share
-                    GoogleAnalytics.LogAction("MusicPlayerShare",
+                    PelveDor.Controllers.GoogleAnalyticsTracker.LogAction("MusicPlayerShare",
                         "Twitter",
                         "DWTrack", track.Id);
                 }
             }
 
             string message = null;
-            var album = audioService.NowPlayingAlbum;
+            var album = audioService.ActiveAlbum;
             // The label falls back from the album label to the artist. With no album, track.Id is
             // used instead, which needs a non-null track.
-            var label = album != null ? (album.Label ?? album.Artist) :  /* some default */ track.Id;
+            var label = album != null ? (album.RecordLabel ?? album.Artists) :  /* some default */ track.Id;
 
             // message always starts as null, so the localized parameter text is always used. When
             // that text is empty, the composer receives null.
             message = string.IsNullOrEmpty(message) ? ApplicationContext.CurrentApplication.Parameters.GetValueAsLocalizedString("Twitter.DefaultText") : message;
             message = !string.IsNullOrEmpty(message) ? AM.ApplyTextTemplate(message, track, album, label) : null;
 
-            ApplicationContext.ShowTweetComposer(message);
+            IoC.ServiceLocator.Get<IShareService>().ShareWithTwitter(message, null);
         }
 
         void ShareViaFacebook()
         {
-            var track = audioService.NowPlaying;
+            var track = audioService.ActiveTrack;
 
             if (ApplicationContext.CurrentApplication.Parameters.GetValueAsBoolean("AnalyticsGoogleOverrideCampaignParameters"))
             {
                 if (track != null)
                 {
                     // log as share
-                    GoogleAnalytics.LogAction("MusicPlayerShare",
+                    PelveDor.Controllers.GoogleAnalyticsTracker.LogAction("MusicPlayerShare",
                         "Facebook",
                         "DWTrack", track.Id);
                 }
             }
 
             string message = null;
-            var album = audioService.NowPlayingAlbum;
-            var label = album != null ? (album.Label ?? album.Artist) :  /* some default */ track.Id;
+            var album = audioService.ActiveAlbum;
+            var label = album != null ? (album.RecordLabel ?? album.Artists) :  /* some default */ track.Id;
 
             message = string.IsNullOrEmpty(message) ? ApplicationContext.CurrentApplication.Parameters.GetValueAsLocalizedString("Facebook.DefaultText") : message;
             message = !string.IsNullOrEmpty(message) ? AM.ApplyTextTemplate(message, track, album, label) : null;
 
-            ApplicationContext.ShowFacebookComposer(message);
+            IoC.ServiceLocator.Get<IShareService>().ShareWithFacebook(message, null, null);
         }
 
         /// <summary>
@@ -740,7 +745,7 @@ namespace Pelvedor
         /// </summary>
         void UpdateLikeButton(int additional = 0)
         {
-            var track = audioService.NowPlaying as DWTrack;
+            var track = audioService.ActiveTrack as DWTrack;
             if (track != null)
             {
                 var count = ((track.CustomDataCollection as global::Foundation.NSDictionary).ValueForKey(new NSString("LikeCounter")) as NSNumber).Int32Value;
@@ -779,12 +784,12 @@ namespace Pelvedor
         {
             if (audioService.PlaybackState == PlaybackState.Playing)
             {
-                audioService.User_Pause();
+                audioService.Pause();
             }
             else if (audioService.PlaybackState == PlaybackState.Paused || audioService.PlaybackState == PlaybackState.Stopped)
             {
                 // begin playback on audio service
-                if (audioService.NowPlaying == null)
+                if (audioService.ActiveTrack == null)
                 {
                     // With nothing playing, loads a page of 5 tracks and plays the first one. When
                     // the track has no album, a music-player album is only substituted if the
@@ -812,7 +817,7 @@ namespace Pelvedor
                 }
                 else
                 {
-                    audioService.User_Resume();
+                    audioService.Play();
                     UpdateLikeButton();
                     UpdateShareButton();
                 }
@@ -821,14 +826,14 @@ namespace Pelvedor
 
         void btnNextClicked(object sender, EventArgs e)
         {
-            audioService.SkipToNextItem();
+            audioService.Next();
             UpdateLikeButton();
             UpdateShareButton();
         }
 
         void btnPreviousClicked(object sender, EventArgs e)
         {
-            audioService.SkipToPreviousItem();
+            audioService.Previous();
             UpdateLikeButton();
             UpdateShareButton();
         }
@@ -852,7 +857,7 @@ namespace Pelvedor
 
         void btnLikeClicked(object sender, EventArgs e)
         {
-            var track = audioService.NowPlaying as DWTrack;
+            var track = audioService.ActiveTrack as DWTrack;
             if (track != null)
             {
                 // The count shown is raised by one at once, before the server result arrives in
@@ -872,7 +877,7 @@ namespace Pelvedor
 
         void btnBuyClicked(object sender, EventArgs e)
         {
-            var track = audioService.NowPlaying as DWTrack;
+            var track = audioService.ActiveTrack as DWTrack;
             if (track != null)
             {
                 track.LogActivity("student.drataren.mopmusic.buyinfomation");
@@ -886,7 +891,7 @@ namespace Pelvedor
                     (track.CustomDataCollection as global::Foundation.NSDictionary).SetValueForKey(new NSNumber(value), new NSString("ILikeCounter"));
                     MessageUI.MFMailComposeViewController mailController = new MessageUI.MFMailComposeViewController();
                     mailController.SetSubject("Alert for song purchase!");
-                    mailController.SetMessageBody("I like " + audioService.NowPlayingAlbum.Name + " by " + audioService.NowPlayingAlbum.Artist.Name + " -> Title: " + track.Name, false);
+                    mailController.SetMessageBody("I like " + audioService.ActiveAlbum.Title + " by " + audioService.ActiveAlbum.Artists + " -> Title: " + track.Name, false);
                     mailController.SetToRecipients(new string[] { "music@shop.example" });
 
                     var controller = ApplicationContext.ApplicationView.VisibleViewController;
@@ -1070,7 +1075,7 @@ namespace Pelvedor
         {
             if (audioService.PlaybackState != PlaybackState.Playing)
             {
-                audioService.User_Resume();
+                audioService.Play();
             }
 
             audioService.Volume = controlCollection.SldVolume.Value;
@@ -1088,7 +1093,7 @@ namespace Pelvedor
         /// </summary>
         void LikeCompleted(object sender, CompletedEventArgs e)
         {
-            var track = audioService.NowPlaying as DWTrack;
+            var track = audioService.ActiveTrack as DWTrack;
             if (track != null)
             {
                 var liked = ((track.CustomDataCollection as global::Foundation.NSDictionary).ValueForKey(new NSString("Liked")) != null) ? ((track.CustomDataCollection as global::Foundation.NSDictionary).ValueForKey(new NSString("Liked")) as NSNumber).BoolValue : false;
@@ -1100,7 +1105,7 @@ namespace Pelvedor
                         like.Delete(false);
                     }
 
-                    if (e.Exception == null)
+                    if (e.Error == null)
                     {
                         (track.CustomDataCollection as global::Foundation.NSDictionary).SetValueForKey(new NSNumber(true), new NSString("Liked"));
                         var likeObj = new Like();

@@ -1,3 +1,8 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Foundation;
+
 namespace Pelvedor
 {
 	/// <summary>
@@ -16,6 +21,84 @@ namespace Pelvedor
 		internal DWAlbum Album
 		{
 			get { return album; }
+		}
+
+		/// <summary>
+		/// The track's title.
+		/// </summary>
+		internal string Name { get; set; }
+
+		/// <summary>
+		/// The track's id at the backend.
+		/// </summary>
+		internal string Id { get; set; }
+
+		/// <summary>
+		/// The id of this copy of the track on the device.
+		/// </summary>
+		internal string InstanceIdentifier { get; } = Guid.NewGuid().ToString();
+
+		/// <summary>
+		/// The disks (releases) the track is on; the first one's artwork is preferred.
+		/// </summary>
+		internal List<DWDisk> Disks { get; } = new List<DWDisk>();
+
+		/// <summary>
+		/// The track's own artwork; null when it has none.
+		/// </summary>
+		internal DWImageReference Image { get; set; }
+
+		/// <summary>
+		/// The item the track belongs to (its album when it has one).
+		/// </summary>
+		internal object SuperItem
+		{
+			get { return album; }
+		}
+
+		/// <summary>
+		/// The track's own values (LikeCounter, Liked, ILike, ILikeCounter ...).
+		/// </summary>
+		internal NSMutableDictionary CustomDataCollection { get; } = new NSMutableDictionary();
+
+		/// <summary>
+		/// The activities logged for the track, oldest first.
+		/// </summary>
+		internal List<string> Activities { get; } = new List<string>();
+
+		/// <summary>
+		/// The track's length in seconds; 1 or less while it is not known.
+		/// </summary>
+		internal double Duration { get; set; }
+
+		/// <summary>
+		/// The address the track is played from instead of the one made from its UUID.
+		/// </summary>
+		internal string OverrideURL { get; set; }
+
+		readonly List<object> contents = new List<object>();
+
+		/// <summary>
+		/// Logs an activity of the user on the track to the app's analytics.
+		/// </summary>
+		internal void LogActivity(string activity)
+		{
+			Activities.Add(activity);
+			Analytics.TraceEvent(activity, "DWTrack", Id);
+		}
+
+		/// <summary>
+		/// The first content of the type added to the track; null when there is none.
+		/// </summary>
+		internal T SuperContentOfThisType<T>() where T : class
+		{
+			return contents.OfType<T>().FirstOrDefault();
+		}
+
+		internal void AddContent(Like content)
+		{
+			content.Owner = contents;
+			contents.Add(content);
 		}
 	}
 }

@@ -302,5 +302,48 @@ namespace Pelvedor
 			else
 				controller.BeginInvokeOnMainThread(() => work(controller));
 		}
+
+		/// <summary>
+		/// Runs the action on the main loop once the seconds have passed.
+		/// </summary>
+		internal static void After(this Action action, double seconds)
+		{
+			NSTimer.CreateScheduledTimer(seconds, t => action());
+		}
+
+		/// <summary>
+		/// Moves the view horizontally so that its center is at x.
+		/// </summary>
+		internal static void SetCenter(this UIView view, nfloat x)
+		{
+			view.Center = new CGPoint(x, view.Center.Y);
+		}
+
+		internal static long ToTicks(this DateTime time)
+		{
+			return time.Ticks;
+		}
+
+		/// <summary>
+		/// The image drawn at the size.
+		/// </summary>
+		internal static UIImage SetSize(this UIImage image, nfloat width, nfloat height)
+		{
+			UIGraphics.BeginImageContextWithOptions(new CGSize(width, height), false, 0);
+			image.Draw(new CGRect(0, 0, width, height));
+			var result = UIGraphics.GetImageFromCurrentImageContext();
+			UIGraphics.EndImageContext();
+			return result;
+		}
+
+		/// <summary>
+		/// Sets the slider's value; with sendEvents its value-changed handlers run as for a user's move.
+		/// </summary>
+		internal static void SetValue(this UISlider slider, float value, bool animated, bool sendEvents)
+		{
+			slider.SetValue(value, animated);
+			if (sendEvents)
+				slider.SendActionForControlEvents(UIControlEvent.ValueChanged);
+		}
 	}
 }

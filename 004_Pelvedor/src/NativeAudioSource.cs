@@ -109,5 +109,19 @@ namespace Pelvedor
 			trackIndex = index;
 			player.Seek(CMTime.Zero);
 		}
+
+		internal override void Seek(double seconds)
+		{
+			player.Seek(CMTime.FromSeconds(seconds, 1000));
+		}
+
+		/// <summary>
+		/// Moves to the track when it is one of the album's.
+		/// </summary>
+		internal void Select(DWTrack track)
+		{
+			if (album != null && track != null && track.Album == album)
+				MoveTo(track.Index);
+		}
 	}
 }

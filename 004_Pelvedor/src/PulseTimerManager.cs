@@ -77,6 +77,75 @@ namespace Pelvedor
             Info.Action = null;
             mgr.PingTimer(Info);
         }
+
+        double period;
+
+        /// <summary>
+        /// A timer that raises Elapsed every interval milliseconds once started (once only without
+        /// AutoReset).
+        /// </summary>
+        public PulseTimer(double interval)
+            : this(PulseTimerManager.Current, new PulseTimerManager.TimerInfo())
+        {
+            period = interval;
+        }
+
+        public bool AutoReset { get; set; } = true;
+
+        public bool Enabled { get; private set; }
+
+        /// <summary>
+        /// The view whose main thread Elapsed is raised on.
+        /// </summary>
+        public Foundation.NSObject ControlToExecuteMethodOn { get; set; }
+
+        public event EventHandler<PulseTimerElapsedEventArgs> Elapsed;
+
+        DateTime started;
+
+        /// <summary>
+        /// A timer that raises Elapsed every interval once started.
+        /// </summary>
+        public PulseTimer(TimeSpan interval)
+            : this(interval.TotalMilliseconds)
+        {
+        }
+
+        public void SetInterval(TimeSpan interval)
+        {
+            period = interval.TotalMilliseconds;
+            if (Enabled && AutoReset)
+                Interval = (long)period;
+        }
+
+        public void Start()
+        {
+            Enabled = true;
+            started = DateTime.Now;
+            Info.Interval = AutoReset ? (long)period : 0;
+            Info.StartAt = DateTime.Now.AddMilliseconds(period);
+            Action = OnElapsed;
+        }
+
+        public void Stop()
+        {
+            Enabled = false;
+            Cancel();
+        }
+
+        void OnElapsed()
+        {
+            if (!AutoReset)
+                Enabled = false;
+            var elapsed = Elapsed;
+            if (elapsed == null)
+                return;
+            var args = new PulseTimerElapsedEventArgs(DateTime.Now - started);
+            if (ControlToExecuteMethodOn != null)
+                ControlToExecuteMethodOn.InvokeOnMainThread(() => elapsed(this, args));
+            else
+                elapsed(this, args);
+        }
     }
 
     internal class PulseTimerManager

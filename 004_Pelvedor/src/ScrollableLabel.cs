@@ -96,7 +96,7 @@ namespace Pelvedor
                 InvokeOnMainThread(() =>
                 {
                     //niet in thread vanwege mogelijke exception?
-                    if (this.Layer.Animations == null) //als animation stopt
+                    if (this.Layer.AnimationKeys == null) //als animation stopt
                     {
                         this.label.Hidden = false;
                         if (this.hasFadeAnimation) this.labelClone.Hidden = true;
@@ -143,7 +143,7 @@ namespace Pelvedor
         /// </summary>
         public void RedoAnimations()
         {
-            if (this.label.Layer.Animations != null)
+            if (this.label.Layer.AnimationKeys != null)
             {
                 this.label.Layer.RemoveAllAnimations();
                 this.labelClone.Layer.RemoveAllAnimations();
@@ -177,7 +177,7 @@ namespace Pelvedor
                         InvokeOnMainThread(() =>
                         {
                             //niet in thread vanwege mogelijke exception?
-                            if (this.Layer.Animations == null) //als animation stopt
+                            if (this.Layer.AnimationKeys == null) //als animation stopt
                             {
                                 this.label.Hidden = false;
                                 if (this.hasFadeAnimation) this.labelClone.Hidden = true;
@@ -215,7 +215,7 @@ namespace Pelvedor
                     };
                     this.tmr.Start();
                 }
-                catch (Exception ex) { Logging.Error("Error with label", ex); }
+                catch (Exception ex) { Log.Error("Error with label", ex); }
             }
         }
 
@@ -345,6 +345,23 @@ namespace Pelvedor
         }
 
         #endregion
+
+        /// <summary>
+        /// A ticker of its own label, centered.
+        /// </summary>
+        public ScrollableLabel() : this(new UILabel())
+        {
+        }
+
+        public UIColor textColor { set { this.label.TextColor = this.labelClone.TextColor = value; } }
+
+        /// <summary>
+        /// Lays the ticker out again after its widget changed it.
+        /// </summary>
+        public void UpdateFromWidget()
+        {
+            this.Update();
+        }
 
         #region dispose methods
 

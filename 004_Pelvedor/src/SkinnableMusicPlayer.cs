@@ -517,5 +517,113 @@ namespace Pelvedor
 				btnVolume.SetTitle("", UIControlState.Highlighted);
 			});
 		}
+
+		/*
+		 * The shared player's controls
+		 */
+
+		/// <summary>
+		/// The view the controls are laid out on.
+		/// </summary>
+		internal UIView PlayerView { get; set; }
+
+		DimButtonView dimButton;
+		UIButton btnTimeElapsed;
+		UIButton btnTimeRemaining;
+		UIView cntShare;
+		UIView viewShareIndicator;
+		UIView viewShareSocialNetworksIndicator;
+		UILabel lblShare;
+		System.Collections.Generic.List<UIView> autoHideControls;
+
+		static T Added<T>(UIView parent, T view) where T : UIView
+		{
+			if (parent != null)
+				parent.AddSubview(view);
+			return view;
+		}
+
+		public DimButtonView DimButton { get { return dimButton ?? (dimButton = new DimButtonView()); } }
+		public DWImageView AlbumArtworkView { get { return imgAlbumArt; } }
+		public UILabel BandNameLabel { get { return lblTrackSubTitle; } }
+		public UILabel TrackNameLabel { get { return lblTrackTitle; } }
+		public UILabel AlbumNameLabel { get { return lblTrackAdditionalTitle; } }
+		public UILabel MinutesPlayedLabel { get { return lblCurrentPlaybackTime; } }
+		public UISlider ProgressSlider { get { return sldProgress; } }
+		public UISlider SldVolume { get { return sldVolume; } }
+		public UIButton TimeElapsedLabel { get { return btnTimeElapsed ?? (btnTimeElapsed = Added(cntPlaybackInfo, UIButton.FromType(UIButtonType.Custom))); } }
+		public UIButton TimeRemainingLabel { get { return btnTimeRemaining ?? (btnTimeRemaining = Added(cntPlaybackInfo, UIButton.FromType(UIButtonType.Custom))); } }
+		public UIButton StartAndStopMusic { get { return btnPlayPause; } }
+		public UIButton NextSong { get { return btnNext; } }
+		public UIButton PreviousSong { get { return btnPrevious; } }
+		public UIButton BuyButton { get { return btnBuy; } }
+		public UIButton LikeButton { get { return btnLike; } }
+		public UIButton ShareButton { get { return btnShare; } }
+		public UIButton TwitterButton { get { return btnShareViaTwitter ?? (btnShareViaTwitter = Added(ShareControlCollectionView, HiddenButton("Twitter"))); } }
+		public UIButton FacebookButton { get { return btnShareViaFacebook ?? (btnShareViaFacebook = Added(ShareControlCollectionView, HiddenButton("Facebook"))); } }
+		public UIButton MailButton { get { return btnShareViaMail ?? (btnShareViaMail = Added(ShareControlCollectionView, HiddenButton("Mail"))); } }
+		public UIButton BtnVolume { get { return btnVolume; } }
+		public UIButton BtnClose { get { return btnClose; } }
+		public UIView MusicControlCollectionView { get { return cntControls; } }
+		public UIView ShareControlCollectionView { get { return cntShare ?? (cntShare = Added(PlayerView, new UIView())); } }
+		public UIView ShareIndicator { get { return viewShareIndicator ?? (viewShareIndicator = Added(ShareControlCollectionView, new UIView())); } }
+		public UIView ShareSocialNetworksIndicator { get { return viewShareSocialNetworksIndicator ?? (viewShareSocialNetworksIndicator = Added(ShareControlCollectionView, new UIView())); } }
+		public UIView ShareLabel { get { return lblShare ?? (lblShare = Added(ShareControlCollectionView, new UILabel { Text = "Share" })); } }
+
+		static UIButton HiddenButton(string title)
+		{
+			var button = UIButton.FromType(UIButtonType.Custom);
+			button.SetTitle(title, UIControlState.Normal);
+			button.Frame = new CGRect(0, 0, 30, 30);
+			button.Hidden = true;
+			return button;
+		}
+
+		public System.Collections.Generic.List<UIView> AutoHideControls
+		{
+			get
+			{
+				return autoHideControls ?? (autoHideControls = new System.Collections.Generic.List<UIView> {
+					btnPlayPause, btnNext, btnPrevious, btnShare, btnVolume, sldVolume, cntPlaybackInfo
+				});
+			}
+		}
+
+		public void StartAutoHideAnimation(PulseTimer timer, double duration)
+		{
+			foreach (var control in AutoHideControls)
+			{
+				if (control == sldVolume || control == btnVolume)
+					cntVolume.Hidden = false;
+				control.Hidden = false;
+				control.Alpha = 1;
+			}
+			timer.Start();
+		}
+
+		/// <summary>
+		/// Puts the player's view over the key window, at the height of the screen.
+		/// </summary>
+		public void ShowMusicControls(nfloat screenHeight)
+		{
+			var window = UIApplication.SharedApplication.KeyWindow;
+			PlayerView.Frame = new CGRect(0, 0, window != null ? window.Bounds.Width : PlayerView.Frame.Width, screenHeight);
+			PlayerView.Hidden = false;
+			if (window != null && PlayerView.Superview != window)
+				window.AddSubview(PlayerView);
+			btnPlayPause.Hidden = btnNext.Hidden = btnPrevious.Hidden = false;
+			cntPlaybackInfo.Hidden = false;
+		}
+
+		public void HidePlayerInfo()
+		{
+			PlayerView.Hidden = true;
+			PlayerView.RemoveFromSuperview();
+		}
+
+		public void ReleaseMusicControls()
+		{
+			PlayerView.RemoveFromSuperview();
+		}
 	}
 }

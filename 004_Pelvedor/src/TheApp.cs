@@ -82,5 +82,20 @@ namespace Pelvedor
 				return controllers.Values;
 			}
 		}
+
+		/// <summary>
+		/// The application's settings, read as typed values.
+		/// </summary>
+		internal ApplicationParameters Parameters {
+			get { return new ApplicationParameters (Info != null ? Info.Settings : null); }
+		}
+
+		/// <summary>
+		/// The text of the key in the language of the device.
+		/// </summary>
+		internal string Localize (string key)
+		{
+			return Strings (key);
+		}
 	}
 }

@@ -18,5 +18,13 @@ namespace PelveDor.Controllers
 			CurrentScreen = screen;
 			Pelvedor.Analytics.TraceEvent("screen shown", screen, "ScreenView");
 		}
+
+		/// <summary>
+		/// Reports a user's action on a content (its type and id) to the app's analytics.
+		/// </summary>
+		internal static void LogAction(string category, string action, string contentType, string contentId)
+		{
+			Pelvedor.Analytics.TraceEvent(action, category, contentType + ":" + contentId);
+		}
 	}
 }

@@ -82,6 +82,7 @@ namespace Pelvedor.Services
 
         public void Play()
         {
+            stopped = false;
             player.Play();
         }
 
@@ -205,6 +206,7 @@ namespace Pelvedor.Services
 
         public void Stop()
         {
+            stopped = true;
             player.Stop();
         }
 
@@ -256,5 +258,97 @@ namespace Pelvedor.Services
             lock (knownSources)
                 return id != null && knownSources.TryGetValue(id, out source) ? source : null;
         }
+
+        #region Playback state
+
+        public event EventHandler<DurationChangedEventArgs> PlayableDurationChanged;
+        public event EventHandler<DurationChangedEventArgs> EndPlaybackTimeChanged;
+
+        bool stopped = true;
+
+        public double CurrentPlaybackTime
+        {
+            get { return player.CurrentPlaybackTime; }
+            set
+            {
+                var old = player.CurrentPlaybackTime;
+                player.Seek(value);
+                FireCurrentPlaybackTimeChanged(this, new DurationChangedEventArgs(old, player.CurrentPlaybackTime));
+            }
+        }
+
+        public double Duration
+        {
+            get { return player.Duration; }
+        }
+
+        /// <summary>
+        /// Unknown while nothing is loaded, play-through while it plays, else playable.
+        /// </summary>
+        public LoadState LoadState
+        {
+            get
+            {
+                if (player.Album == null)
+                    return LoadState.Unknown;
+                return player.IsPlaying ? LoadState.Playthroughok : LoadState.Playable;
+            }
+        }
+
+        /// <summary>
+        /// Stopped until a track is played and after Stop; paused when it does not play otherwise.
+        /// </summary>
+        public PlaybackState PlaybackState
+        {
+            get
+            {
+                if (player.IsPlaying)
+                    return PlaybackState.Playing;
+                return stopped || ActiveTrack == null ? PlaybackState.Stopped : PlaybackState.Paused;
+            }
+        }
+
+        public float Volume { get; set; } = 1;
+
+        /// <summary>
+        /// The now-playing information last published: title, artist, album, duration and position.
+        /// </summary>
+        internal NSDictionary NowPlayingInfo { get; private set; }
+
+        public void Play(DWTrack track, DWAlbum album)
+        {
+            var native = player as NativeAudioSource;
+            if (native != null)
+            {
+                native.Load(album);
+                native.Select(track);
+            }
+            ActiveAlbum = album;
+            ActiveTrack = track;
+            stopped = false;
+            player.Play();
+            if (AlbumChanged != null)
+                AlbumChanged(album);
+            if (TrackChanged != null)
+                TrackChanged(track);
+            if (LoadStateChanged != null)
+                LoadStateChanged(this, new LoadStateDidChangeEventArgs((MediaPlayer.MPMovieLoadState)(ulong)LoadState));
+        }
+
+        public void UpdateNowPlayingInfo()
+        {
+            var track = ActiveTrack;
+            if (track == null)
+            {
+                NowPlayingInfo = null;
+                return;
+            }
+            var album = ActiveAlbum;
+            NowPlayingInfo = NSDictionary.FromObjectsAndKeys(
+                new object[] { track.Name ?? "", album != null ? album.Artists ?? "" : "", album != null ? album.Title ?? "" : "", Duration, CurrentPlaybackTime },
+                new object[] { "title", "artist", "albumTitle", "playbackDuration", "elapsedPlaybackTime" });
+        }
+
+        #endregion
     }
 }

@@ -61,5 +61,34 @@ namespace Pelvedor.Services
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void UnregisterAudioSourceInstance(IAudioSource audioSourceInstance);
+
+        /// <summary>
+        /// The position in the active track in seconds; setting it seeks.
+        /// </summary>
+        double CurrentPlaybackTime { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+        double Duration { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        LoadState LoadState { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        PlaybackState PlaybackState { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        float Volume { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] set; }
+
+        event EventHandler<DurationChangedEventArgs> CurrentPlaybackTimeChanged;
+        event EventHandler<EventArgs> PreparedToPlayChanged;
+        event EventHandler<DurationChangedEventArgs> PlayableDurationChanged;
+        event EventHandler<LoadStateDidChangeEventArgs> LoadStateChanged;
+        event EventHandler<DurationChangedEventArgs> EndPlaybackTimeChanged;
+        event EventHandler<DurationAvailableEventArgs> DurationBecameAvailable;
+        event EventHandler<DurationChangedEventArgs> DurationChanged;
+
+        /// <summary>
+        /// Plays the track of the album from its start; the album and track become the active ones.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void Play(DWTrack track, DWAlbum album);
+
+        /// <summary>
+        /// Publishes the active track, album and position as the device's now-playing information.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void UpdateNowPlayingInfo();
     }
 }

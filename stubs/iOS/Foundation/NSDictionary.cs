@@ -90,6 +90,17 @@ namespace Foundation
 		bool ICollection<KeyValuePair<NSObject, NSObject>>.Remove (KeyValuePair<NSObject, NSObject> item) => this is NSMutableDictionary && ((ICollection<KeyValuePair<NSObject, NSObject>>) items).Remove (item);
 
 		public override string ToString () => "{" + string.Join ("; ", items.Select (kv => kv.Key + " = " + kv.Value)) + "}";
+
+		/// <summary>Key-value coding: sets the entry of the key (a null value removes it).</summary>
+		public virtual void SetValueForKey (NSObject value, NSString key)
+		{
+			if (key == null)
+				throw new ArgumentNullException (nameof (key));
+			if (value == null)
+				items.Remove (key);
+			else
+				items [key] = value;
+		}
 	}
 
 	public class NSMutableDictionary : NSDictionary

@@ -98,5 +98,8 @@ namespace UIKit
 		public virtual bool ContinueTracking (UITouch uitouch, UIEvent uievent) => true;
 		public virtual void EndTracking (UITouch uitouch, UIEvent uievent) { }
 		public virtual void CancelTracking (UIEvent uievent) { }
+
+		/// <summary>The older binding's name of TouchInside.</summary>
+		public virtual bool IsTouchInside => TouchInside;
 	}
 }

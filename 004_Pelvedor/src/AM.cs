@@ -1,0 +1,21 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// Text helpers of the app's content.
+	/// </summary>
+	internal static class AM
+	{
+		/// <summary>
+		/// The template with {track}, {album}, {artist} and {label} replaced by the track's name, the
+		/// album's title and artists and the label.
+		/// </summary>
+		internal static string ApplyTextTemplate (string template, DWTrack track, DWAlbum album, string label)
+		{
+			return template
+				.Replace ("{track}", track != null ? track.Name ?? "" : "")
+				.Replace ("{album}", album != null ? album.Title ?? "" : "")
+				.Replace ("{artist}", album != null ? album.Artists ?? "" : "")
+				.Replace ("{label}", label ?? "");
+		}
+	}
+}

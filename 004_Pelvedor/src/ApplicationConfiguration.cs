@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+
+namespace Pelvedor
+{
+	/// <summary>
+	/// The app's look, from its settings: the format (device variant) of its graphics and the music
+	/// player's background and CD case images.
+	/// </summary>
+	internal class ApplicationConfiguration
+	{
+		readonly Dictionary<string, string> settings;
+
+		internal ApplicationConfiguration (Dictionary<string, string> settings)
+		{
+			this.settings = settings ?? new Dictionary<string, string> ();
+		}
+
+		string Get (string name, string defaultValue)
+		{
+			string value;
+			return settings.TryGetValue (name, out value) && !string.IsNullOrEmpty (value) ? value : defaultValue;
+		}
+
+		internal string Format {
+			get { return Get ("Format", "iphone"); }
+		}
+
+		internal string MusicPlayerBackgroundImage {
+			get { return Get ("MusicPlayerBackgroundImage", "player-background.png"); }
+		}
+
+		internal string MusicPlayerCdCaseImage {
+			get { return Get ("MusicPlayerCdCaseImage", "cdcase.png"); }
+		}
+	}
+}

@@ -1,0 +1,10 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// The kinds of resource a package holds.
+	/// </summary>
+	internal enum FileTypes
+	{
+		GraphicsResource,
+	}
+}
