@@ -23,11 +23,11 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// The folder of the app's bundle, ending in a slash.
+		/// The address (file URL) of the app's bundle folder, ending in a slash.
 		/// </summary>
 		internal static string BundlePath
 		{
-			get { return Foundation.NSBundle.MainBundle.BundlePath.TrimEnd ('/') + "/"; }
+			get { return new System.Uri (Foundation.NSBundle.MainBundle.BundlePath.TrimEnd ('/') + "/").AbsoluteUri; }
 		}
 	}
 }

@@ -618,22 +618,35 @@ namespace Pelvedor
 		internal string WidgetColor { get; set; }
 
 		/// <summary>
-		/// Shows the image at the URL (or bundle name), the parameters' default image until it is loaded.
+		/// Shows the image at the URL, or the bundle's image of the name; the parameters' default image until it is loaded.
 		/// </summary>
 		internal void SetImageWithUrl (string url, ImageLoaderParameters parameters)
 		{
 			if (parameters != null && parameters.DefaultImage != null && Image == null)
 				Image = parameters.DefaultImage;
-			ImageUrl = url;
+			var bundled = string.IsNullOrEmpty (url) || url.Contains ("://") ? null : UIImage.FromBundle (url);
+			if (bundled != null)
+				SetImage (bundled);
+			else
+				ImageUrl = url;
 		}
 
 		/// <summary>
-		/// Shows the package's image: at its bounds' web location when it has one, else by its name.
+		/// Shows the package's image: at its bounds' web location when it has one (a file is read at
+		/// once), else the bundle's image of its name.
 		/// </summary>
 		internal DWImageView (string imageName, ItemBounds bounds) : base ()
 		{
 			this.Initialize ();
-			ImageUrl = bounds != null && !string.IsNullOrEmpty (bounds.WebLocation) ? bounds.WebLocation : imageName;
+			var location = bounds != null && !string.IsNullOrEmpty (bounds.WebLocation) ? bounds.WebLocation : imageName;
+			Uri uri;
+			if (Uri.TryCreate (location, UriKind.Absolute, out uri) && uri.IsFile) {
+				var image = UIImage.FromFile (uri.LocalPath);
+				if (image != null)
+					SetImage (image);
+			} else {
+				SetImageWithUrl (location, null);
+			}
 		}
 	}
 }

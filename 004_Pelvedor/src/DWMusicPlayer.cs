@@ -165,6 +165,8 @@ namespace Pelvedor
             audioService.EndPlaybackTimeChanged += PlayerEndPlaybackTimeChanged;
             audioService.DurationBecameAvailable += PlayerDurationBecameAvailable;
             audioService.DurationChanged += PlayerDurationChanged;
+            audioService.TrackChanged += TrackChanged;
+            audioService.AlbumChanged += AlbumChanged;
         }
 
         /// <summary>
@@ -180,6 +182,8 @@ namespace Pelvedor
             audioService.EndPlaybackTimeChanged -= PlayerEndPlaybackTimeChanged;
             audioService.DurationBecameAvailable -= PlayerDurationBecameAvailable;
             audioService.DurationChanged -= PlayerDurationChanged;
+            audioService.TrackChanged -= TrackChanged;
+            audioService.AlbumChanged -= AlbumChanged;
         }
 
         void PlayerCurrentPlaybackTimeChanged(object sender, DurationChangedEventArgs e)

@@ -21,9 +21,18 @@ namespace Pelvedor
 			return new ItemBounds { WebLocation = DoesResourceExist (path) ? path : null };
 		}
 
+		/// <summary>
+		/// Whether the file at the path or file URL exists.
+		/// </summary>
 		internal bool DoesResourceExist (string path)
 		{
-			return !string.IsNullOrEmpty (path) && File.Exists (path);
+			return !string.IsNullOrEmpty (path) && File.Exists (LocalPath (path));
+		}
+
+		static string LocalPath (string path)
+		{
+			Uri uri;
+			return Uri.TryCreate (path, UriKind.Absolute, out uri) && uri.IsFile ? uri.LocalPath : path;
 		}
 
 		/// <summary>
@@ -33,7 +42,7 @@ namespace Pelvedor
 		{
 			Foundation.NSRunLoop.Main.BeginInvokeOnMainThread (() => {
 				var bounds = FindItem (type, name, format);
-				var image = bounds.WebLocation != null ? UIImage.FromFile (bounds.WebLocation) : UIImage.FromBundle (name);
+				var image = bounds.WebLocation != null ? UIImage.FromFile (LocalPath (bounds.WebLocation)) : UIImage.FromBundle (name);
 				completed (image, null);
 			});
 		}

@@ -73,17 +73,20 @@ namespace Pelvedor.Services
         public void Next()
         {
             player.Next();
+            FollowPlayerTrack();
         }
 
         public void Pause()
         {
             player.Pause();
+            FireLoadStateChanged(this, new LoadStateDidChangeEventArgs((MediaPlayer.MPMovieLoadState)(ulong)LoadState));
         }
 
         public void Play()
         {
             stopped = false;
             player.Play();
+            FireLoadStateChanged(this, new LoadStateDidChangeEventArgs((MediaPlayer.MPMovieLoadState)(ulong)LoadState));
         }
 
         public void PlayOrPause()
@@ -97,6 +100,7 @@ namespace Pelvedor.Services
         public void Previous()
         {
             player.Previous();
+            FollowPlayerTrack();
         }
 
         /// <summary>
@@ -208,6 +212,7 @@ namespace Pelvedor.Services
         {
             stopped = true;
             player.Stop();
+            FireLoadStateChanged(this, new LoadStateDidChangeEventArgs((MediaPlayer.MPMovieLoadState)(ulong)LoadState));
         }
 
         public void UnregisterAudioSourceInstance(IAudioSource audioSourceInstance)
@@ -277,9 +282,12 @@ namespace Pelvedor.Services
             }
         }
 
+        /// <summary>
+        /// The player's duration; the active track's own while the player does not know it.
+        /// </summary>
         public double Duration
         {
-            get { return player.Duration; }
+            get { return player.Duration > 0 || ActiveTrack == null ? player.Duration : ActiveTrack.Duration; }
         }
 
         /// <summary>
@@ -331,8 +339,20 @@ namespace Pelvedor.Services
                 AlbumChanged(album);
             if (TrackChanged != null)
                 TrackChanged(track);
-            if (LoadStateChanged != null)
-                LoadStateChanged(this, new LoadStateDidChangeEventArgs((MediaPlayer.MPMovieLoadState)(ulong)LoadState));
+            FireLoadStateChanged(this, new LoadStateDidChangeEventArgs((MediaPlayer.MPMovieLoadState)(ulong)LoadState));
+        }
+
+        /// <summary>
+        /// The player's track after a move becomes the active one, and TrackChanged tells so.
+        /// </summary>
+        void FollowPlayerTrack()
+        {
+            var native = player as NativeAudioSource;
+            if (native == null || native.Track == null || native.Track == ActiveTrack)
+                return;
+            ActiveTrack = native.Track;
+            if (TrackChanged != null)
+                TrackChanged(ActiveTrack);
         }
 
         public void UpdateNowPlayingInfo()

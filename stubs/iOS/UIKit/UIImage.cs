@@ -169,8 +169,8 @@ namespace UIKit
 		public virtual NSData AsJPEG () => AsPNG ();
 		public virtual NSData AsJPEG (nfloat compressionQuality) => AsPNG ();
 
-		public virtual void Draw (CGRect rect) { }
-		public virtual void Draw (CGPoint point) { }
+		public virtual void Draw (CGRect rect) => UIGraphics.DrawImage (this);
+		public virtual void Draw (CGPoint point) => UIGraphics.DrawImage (this);
 
 		public override string ToString () => "UIImage(" + (Name ?? "") + " " + Size.Width + "x" + Size.Height + ")";
 	}

@@ -99,5 +99,28 @@ namespace Pelvedor.Widgets.Music
 			}
 		}
 		#endregion //Events
+
+		#region Playing
+
+		/// <summary>
+		/// A track of the backend plays in the shared player, which shows; another row opens as in
+		/// any data list.
+		/// </summary>
+		protected override void HandleItemSelected(CMSListContent selectedItem)
+		{
+			var id = selectedItem == null ? null : Convert.ToString(selectedItem["Id"]);
+			var list = ApplicationContext.GetService<DWTrackList>();
+			list.Load(ListTargets.Tracks(), ListPageParameters.PageSize(100));
+			var track = id == null ? null : list.CurrentBlock.Items.FirstOrDefault(t => string.Equals(t.Id, id, StringComparison.OrdinalIgnoreCase));
+			if (track == null)
+			{
+				base.HandleItemSelected(selectedItem);
+				return;
+			}
+			ApplicationContext.AudioService.Play(track, track.Album);
+			DWMusicPlayer.EnsureVisible();
+		}
+
+		#endregion
 	}
 }
