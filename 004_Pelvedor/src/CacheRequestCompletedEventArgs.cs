@@ -20,5 +20,13 @@ namespace Pelvedor
 			Exception = ex;
 			Request = request;
 		}
+
+		/// <summary>
+		/// The response as the request's kind of value; the default when it brought none of that kind.
+		/// </summary>
+		internal TKey Value
+		{
+			get { return Response is TKey ? (TKey)Response : default(TKey); }
+		}
 	}
 }

@@ -78,6 +78,10 @@ namespace Pelvedor
 		
 		public string ArtworkUrl
 		{
+			get
+			{
+				return artworkUrl;
+			}
 			set
 			{
 				artworkUrl = value;

@@ -97,11 +97,11 @@ namespace Pelvedor {
 		}
 
 		private void UpdatePlayerInfo () {
-			DWLog.Info ("IN THE UPDATEPLAYERINFO");
+			Log.Info ("IN THE UPDATEPLAYERINFO");
 			// A duration of 1 second or less counts as unknown, so it is taken from the player. A
 			// known duration longer than 1 second is never overwritten here.
 			if (ActiveTrack.Duration <= 1.0) {
-				DWLog.Info ("SETTING THE DURATION ");
+				Log.Info ("SETTING THE DURATION ");
 				ActiveTrack.Duration = player.Duration;
 				if (this.DurationBecameAvailable != null) {
 					this.DurationBecameAvailable (this, new DurationAvailableEventArgs (ActiveTrack));
@@ -142,7 +142,7 @@ namespace Pelvedor {
 				// Forces output to the built-in speaker for local playback. The error result is
 				// ignored.
 				session.OverrideOutputAudioPort (AVFoundation.AVAudioSessionPortOverride.Speaker, out NSError error);
-				player = new DWMoviePlayerController (NSUrl.FromFilename ("itunes-track" + track.ID));
+				player = new DWMoviePlayerController (NSUrl.FromFilename ("itunes-track" + track.Id));
 				RewirePlayerEvents ();
 				player.ControlStyle = MIDMoviePlaybackControlStyle.None;
 				//dont scale so we dont screw up our lockscreen placement.
@@ -252,7 +252,7 @@ namespace Pelvedor {
 					currentTrack.Artwork = image;
 				});
 			} else {
-				currentTrack.UUID = ActiveTrack.ID.ToString ();
+				currentTrack.UUID = ActiveTrack.Id.ToString ();
 				DWCacheObjectService.Instance.GetTrackArtworkAsync (currentTrack, (s, ev) => currentTrack.Artwork = ev.Value);
 			}
 			this.TrackChanged?.Invoke (currentTrack);
@@ -489,5 +489,37 @@ namespace Pelvedor {
 		internal event System.Action<DWMoviePlayerController> PlayerDidUpdate;
 
 		public event System.EventHandler<LoadStateDidChangeEventArgs> LoadStateChanged;
+
+		#region IAudioSource
+
+		public DWAlbum Album {
+			get { return ActiveAlbum; }
+		}
+
+		public DWTrack Track {
+			get { return ActiveTrack; }
+		}
+
+		public void HandleCurrentPlaybackTimeChanged (object sender, DurationChangedEventArgs e) {
+			CurrentPlaybackTimeChanged?.Invoke (sender, e);
+		}
+
+		public void HandleAlbumChanged (DWAlbum album) {
+			SetActiveAlbum (album);
+		}
+
+		public void HandleTrackChanged (DWTrack track) {
+			SetActiveTrack (track);
+		}
+
+		public void HandleDurationChanged (object sender, DurationChangedEventArgs e) {
+			DurationChanged?.Invoke (sender, e);
+		}
+
+		public void HandleDurationBecameAvailable (object sender, DurationAvailableEventArgs e) {
+			DurationBecameAvailable?.Invoke (sender, e);
+		}
+
+		#endregion
 	}
 }

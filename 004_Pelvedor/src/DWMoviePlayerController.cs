@@ -2,7 +2,6 @@ using UIKit;
 using MediaPlayer;
 using Foundation;
 using AVFoundation;
-using AVKit;
 using System;
 using CoreMedia;
 
@@ -48,6 +47,9 @@ namespace Pelvedor
 		public double CurrentPlaybackTime {
 			get {
 				return avPlayer != null ? avPlayer.CurrentTime.Seconds : 0;
+			}
+			set {
+				SeekTo (value);
 			}
 		}
 

@@ -76,6 +76,40 @@ namespace Pelvedor
 		/// </summary>
 		internal string OverrideURL { get; set; }
 
+		/// <summary>
+		/// The id of the track's file in the device's library; null for a track that streams.
+		/// </summary>
+		internal string UUID { get; set; }
+
+		/// <summary>
+		/// Whether the track plays from an address on the network.
+		/// </summary>
+		internal virtual bool HasRemoteStream
+		{
+			get { return !string.IsNullOrEmpty(OverrideURL) && OverrideURL.Contains("://"); }
+		}
+
+		/// <summary>
+		/// The address the track plays from.
+		/// </summary>
+		internal virtual NSUrl GetTrackURL()
+		{
+			return string.IsNullOrEmpty(OverrideURL) ? null : new NSUrl(OverrideURL);
+		}
+
+		/// <summary>
+		/// The album's track after this one; this one when it is the last or has no album.
+		/// </summary>
+		internal DWTrack Next()
+		{
+			return album == null ? this : album.Tracks.Next(this);
+		}
+
+		internal DWTrack Previous()
+		{
+			return album == null ? this : album.Tracks.Previous(this);
+		}
+
 		readonly List<object> contents = new List<object>();
 
 		/// <summary>

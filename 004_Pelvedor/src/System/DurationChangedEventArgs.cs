@@ -22,6 +22,14 @@ namespace System
 			Duration = duration;
 			PlayableDuration = playableDuration;
 		}
+
+		/// <summary>
+		/// The track's duration, as total and playable.
+		/// </summary>
+		internal DurationAvailableEventArgs(Pelvedor.DWTrack track)
+			: this(track.Duration, track.Duration)
+		{
+		}
 	}
 
 	/// <summary>
@@ -63,6 +71,14 @@ namespace System
 			OldDuration = oldDuration;
 			NewDuration = newDuration;
 		}
+
+		/// <summary>
+		/// A duration that is new, with no known one before it.
+		/// </summary>
+		public DurationChangedEventArgs(double newDuration)
+			: this(0, newDuration)
+		{
+		}
 	}
 
 	/// <summary>
@@ -76,5 +92,10 @@ namespace System
 		{
 			TimedMetadata = timedMetadata;
 		}
+
+		/// <summary>
+		/// The stream's metadata items (title, subtitle, artwork), oldest first.
+		/// </summary>
+		internal System.Collections.Generic.List<Pelvedor.StreamMetadataItem> MetadataItems { get; } = new System.Collections.Generic.List<Pelvedor.StreamMetadataItem>();
 	}
 }

@@ -32,6 +32,7 @@ namespace AVFoundation
 		public virtual CMTime Duration => CMTime.Indefinite;
 		public virtual CMTime CurrentTime { get; internal set; } = CMTime.Zero;
 		public virtual NSError Error => null;
+		public virtual AVMetadataItem [] TimedMetadata => null;
 	}
 
 	public class AVPlayer : NSObject
@@ -62,5 +63,9 @@ namespace AVFoundation
 		}
 
 		public virtual void ReplaceCurrentItemWithPlayerItem (AVPlayerItem item) => CurrentItem = item;
+
+		/// <summary>Time does not advance on this device, so the observer is never called; the result is the token to remove.</summary>
+		public virtual NSObject AddPeriodicTimeObserver (CMTime interval, CoreFoundation.DispatchQueue queue, Action<CMTime> handler) => new NSObject ();
+		public virtual void RemoveTimeObserver (NSObject observer) { }
 	}
 }

@@ -51,6 +51,11 @@ namespace Foundation
 		/// <summary>Key-value observing: the stand-in reports no changes; disposing the result ends the observation.</summary>
 		public virtual IDisposable AddObserver (NSString key, NSKeyValueObservingOptions options, Action<NSObservedChange> observer) => new NSObject ();
 
+		/// <summary>Key-value observing: the stand-in reports no changes, so this is called by no one but the code itself.</summary>
+		public virtual void ObserveValue (NSString keyPath, NSObject ofObject, NSDictionary change, IntPtr context) { }
+
+		public virtual void RemoveObserver (NSObject observer, string keyPath) { }
+
 		public void Dispose ()
 		{
 			Dispose (true);
