@@ -62,11 +62,6 @@ namespace Pelvedor
 		internal NSMutableDictionary CustomDataCollection { get; } = new NSMutableDictionary();
 
 		/// <summary>
-		/// The activities logged for the track, oldest first.
-		/// </summary>
-		internal List<string> Activities { get; } = new List<string>();
-
-		/// <summary>
 		/// The track's length in seconds; 1 or less while it is not known.
 		/// </summary>
 		internal double Duration { get; set; }
@@ -117,7 +112,6 @@ namespace Pelvedor
 		/// </summary>
 		internal void LogActivity(string activity)
 		{
-			Activities.Add(activity);
 			Analytics.TraceEvent(activity, "DWTrack", Id);
 		}
 
