@@ -26,6 +26,10 @@ namespace Pelvedor
 
 		public string Title 
 		{
+			get
+			{
+				return title;
+			}
 			set
 			{
 				title = value;
@@ -34,6 +38,10 @@ namespace Pelvedor
 		
 		public string Artists
 		{
+			get
+			{
+				return artists;
+			}
 			set
 			{
 				artists = value;
@@ -70,6 +78,10 @@ namespace Pelvedor
 		
 		public string ArtworkUrl
 		{
+			get
+			{
+				return artworkUrl;
+			}
 			set
 			{
 				artworkUrl = value;
@@ -96,6 +108,10 @@ namespace Pelvedor
 		
 		public string RecordLabel
 		{
+			get
+			{
+				return recordLabel;
+			}
 			set
 			{
 				recordLabel = value;
@@ -221,5 +237,10 @@ namespace Pelvedor
 		}
 
 		#endregion
+
+		/// <summary>
+		/// The id of the album the shared music player keeps.
+		/// </summary>
+		internal const string ItemIdForMusicPlayer = "MusicPlayer";
 	}
 }

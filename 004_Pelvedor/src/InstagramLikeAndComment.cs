@@ -68,5 +68,30 @@ namespace Pelvedor
 		}
 		
 
+		public void InitWithApplicationItem(ApplicationItem item, Action<object> onSuccess, Action<object> onFailure)
+		{
+			onSuccess(this);
+		}
+
+		public void Like(Action<object> onSuccess, Action<object> onFailure, Action<object> onRequest)
+		{
+			DoLike(null, (result, liked) => onSuccess(result));
+		}
+
+		public void Request(Action<object> onAllowed, Action<object> onCancel, Action done)
+		{
+			onAllowed(this);
+			done();
+		}
+
+		public void Destroy()
+		{
+		}
+
+		public event EventHandler<bool> ItemLiked { add { } remove { } }
+
+		public event Action<ILikeAndComment, int> LikeCounterUpdated { add { } remove { } }
+
+		public event Action<ILikeAndComment, int> CommentCounterUpdated { add { } remove { } }
 	}
 }

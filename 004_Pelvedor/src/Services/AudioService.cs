@@ -73,16 +73,20 @@ namespace Pelvedor.Services
         public void Next()
         {
             player.Next();
+            FollowPlayerTrack();
         }
 
         public void Pause()
         {
             player.Pause();
+            FireLoadStateChanged(this, new LoadStateDidChangeEventArgs((MediaPlayer.MPMovieLoadState)(ulong)LoadState));
         }
 
         public void Play()
         {
+            stopped = false;
             player.Play();
+            FireLoadStateChanged(this, new LoadStateDidChangeEventArgs((MediaPlayer.MPMovieLoadState)(ulong)LoadState));
         }
 
         public void PlayOrPause()
@@ -96,6 +100,7 @@ namespace Pelvedor.Services
         public void Previous()
         {
             player.Previous();
+            FollowPlayerTrack();
         }
 
         /// <summary>
@@ -205,7 +210,9 @@ namespace Pelvedor.Services
 
         public void Stop()
         {
+            stopped = true;
             player.Stop();
+            FireLoadStateChanged(this, new LoadStateDidChangeEventArgs((MediaPlayer.MPMovieLoadState)(ulong)LoadState));
         }
 
         public void UnregisterAudioSourceInstance(IAudioSource audioSourceInstance)
@@ -256,5 +263,112 @@ namespace Pelvedor.Services
             lock (knownSources)
                 return id != null && knownSources.TryGetValue(id, out source) ? source : null;
         }
+
+        #region Playback state
+
+        public event EventHandler<DurationChangedEventArgs> PlayableDurationChanged;
+        public event EventHandler<DurationChangedEventArgs> EndPlaybackTimeChanged;
+
+        bool stopped = true;
+
+        public double CurrentPlaybackTime
+        {
+            get { return player.CurrentPlaybackTime; }
+            set
+            {
+                var old = player.CurrentPlaybackTime;
+                player.Seek(value);
+                FireCurrentPlaybackTimeChanged(this, new DurationChangedEventArgs(old, player.CurrentPlaybackTime));
+            }
+        }
+
+        /// <summary>
+        /// The player's duration; the active track's own while the player does not know it.
+        /// </summary>
+        public double Duration
+        {
+            get { return player.Duration > 0 || ActiveTrack == null ? player.Duration : ActiveTrack.Duration; }
+        }
+
+        /// <summary>
+        /// Unknown while nothing is loaded, play-through while it plays, else playable.
+        /// </summary>
+        public LoadState LoadState
+        {
+            get
+            {
+                if (player.Album == null)
+                    return LoadState.Unknown;
+                return player.IsPlaying ? LoadState.Playthroughok : LoadState.Playable;
+            }
+        }
+
+        /// <summary>
+        /// Stopped until a track is played and after Stop; paused when it does not play otherwise.
+        /// </summary>
+        public PlaybackState PlaybackState
+        {
+            get
+            {
+                if (player.IsPlaying)
+                    return PlaybackState.Playing;
+                return stopped || ActiveTrack == null ? PlaybackState.Stopped : PlaybackState.Paused;
+            }
+        }
+
+        public float Volume { get; set; } = 1;
+
+        /// <summary>
+        /// The now-playing information last published: title, artist, album, duration and position.
+        /// </summary>
+        internal NSDictionary NowPlayingInfo { get; private set; }
+
+        public void Play(DWTrack track, DWAlbum album)
+        {
+            var native = player as NativeAudioSource;
+            if (native != null)
+            {
+                native.Load(album);
+                native.Select(track);
+            }
+            ActiveAlbum = album;
+            ActiveTrack = track;
+            stopped = false;
+            player.Play();
+            if (AlbumChanged != null)
+                AlbumChanged(album);
+            if (TrackChanged != null)
+                TrackChanged(track);
+            FireLoadStateChanged(this, new LoadStateDidChangeEventArgs((MediaPlayer.MPMovieLoadState)(ulong)LoadState));
+        }
+
+        /// <summary>
+        /// The player's track after a move becomes the active one, and TrackChanged tells so.
+        /// </summary>
+        void FollowPlayerTrack()
+        {
+            var native = player as NativeAudioSource;
+            if (native == null || native.Track == null || native.Track == ActiveTrack)
+                return;
+            ActiveTrack = native.Track;
+            if (TrackChanged != null)
+                TrackChanged(ActiveTrack);
+        }
+
+        public void UpdateNowPlayingInfo()
+        {
+            var track = ActiveTrack;
+            if (track == null)
+            {
+                NowPlayingInfo = null;
+                return;
+            }
+            var album = ActiveAlbum;
+            NowPlayingInfo = NSDictionary.FromObjectsAndKeys(
+                new object[] { track.Name ?? "", album != null ? album.Artists ?? "" : "", album != null ? album.Title ?? "" : "", Duration, CurrentPlaybackTime },
+                new object[] { "title", "artist", "albumTitle", "playbackDuration", "elapsedPlaybackTime" });
+        }
+
+        #endregion
     }
 }
