@@ -84,5 +84,15 @@ namespace Pelvedor
 			ShowDetailViewController (detailViewController as UINavigationController, this);
 			AutoAdjustTopViewController ();
 		}
+
+		/// <summary>
+		/// The controller of the detail column; the master's when there is no detail.
+		/// </summary>
+		UIViewController TopViewController {
+			get {
+				var controllers = ViewControllers;
+				return controllers.Length > 1 ? controllers [1] : controllers.Length == 1 ? controllers [0] : null;
+			}
+		}
 	}
 }

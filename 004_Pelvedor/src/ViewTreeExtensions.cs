@@ -86,5 +86,17 @@ namespace Pelvedor
                 view.RemoveFromSuperview();
             item.Dispose();
         }
+
+        /// <summary>
+        /// An image view of the view's size that shows a snapshot of it.
+        /// </summary>
+        internal static UIImageView ToImageView(this UIView view)
+        {
+            UIGraphics.BeginImageContextWithOptions(view.Bounds.Size, false, 0);
+            view.Layer.RenderInContext(UIGraphics.GetCurrentContext());
+            var image = UIGraphics.GetImageFromCurrentImageContext();
+            UIGraphics.EndImageContext();
+            return new UIImageView(view.Bounds) { Image = image };
+        }
     }
 }

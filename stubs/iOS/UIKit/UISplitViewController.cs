@@ -34,6 +34,12 @@ namespace UIKit
 			get => WeakDelegate as UISplitViewControllerDelegate;
 			set => WeakDelegate = value;
 		}
+
+		// The detail column shows the controller: it replaces the second of ViewControllers.
+		public virtual void ShowDetailViewController (UIViewController vc, NSObject sender)
+		{
+			viewControllers = viewControllers.Length == 0 ? new [] { vc } : new [] { viewControllers [0], vc };
+		}
 	}
 
 	public class UISplitViewControllerDelegate : NSObject
