@@ -25,11 +25,11 @@ namespace Pelvedor
 			// For module screens the drawer is opened 50 ms later, with no duration and no
 			// animation, on a background task.
 			if (to is ModuleViewController) {
-                Task.Delay(50).ContinueWith (_ => DependencyService.Get<IRootController>().OpenDrawer (0, false, null, true));
+                Task.Delay(50).ContinueWith (_ => IoC.ServiceLocator.Get<IRootController>().OpenDrawer (0, false, null, true));
             }
 
             nfloat screenWidth = 0;
-            screenWidth = Device.SCREEN_WIDTH;
+            screenWidth = ScreenGeometry.Global.ScreenSize.Width;
 			var hiddenFrame = new CGRect(-screenWidth , from.View.Frame.Y, screenWidth, from.View.Frame.Height);
 
             UIView.Animate (TransitionDuration (transitionContext), 0, UIViewAnimationOptions.CurveEaseInOut, () => {
@@ -40,6 +40,12 @@ namespace Pelvedor
             });
 		}
 		#endregion
+
+		[Export ("transitionDuration:")]
+		public double TransitionDuration (IUIViewControllerContextTransitioning transitionContext)
+		{
+			return 0.3;
+		}
 	}
 
 	partial class CustomPopAnimation : NSObject, IUIViewControllerAnimatedTransitioning
@@ -65,7 +71,7 @@ namespace Pelvedor
 
 			// For module screens the drawer is closed at once, before the slide starts.
 			if (from is ModuleViewController) {
-                DependencyService.Get<IRootController>().CloseDrawer(0, false, null);
+                IoC.ServiceLocator.Get<IRootController>().CloseDrawer(0, false, null);
             }
 
 			UIView.Animate(
@@ -79,5 +85,11 @@ namespace Pelvedor
 			);
 		}
 		#endregion
+
+		[Export ("transitionDuration:")]
+		public double TransitionDuration (IUIViewControllerContextTransitioning transitionContext)
+		{
+			return 0.3;
+		}
 	}
 }

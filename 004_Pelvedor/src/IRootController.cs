@@ -1,0 +1,14 @@
+using System;
+
+namespace Pelvedor
+{
+	/// <summary>
+	/// The app's root screen with its side drawer, as the module screens' transitions open and
+	/// close it.
+	/// </summary>
+	internal interface IRootController
+	{
+		void OpenDrawer(int duration, bool animated, Action completion, bool fromModule);
+		void CloseDrawer(int duration, bool animated, Action completion);
+	}
+}
