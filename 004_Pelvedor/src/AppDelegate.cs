@@ -910,5 +910,14 @@ namespace Pelvedor
         {
             get { return TheApp.Current; }
         }
+
+        /// <summary>
+        /// The address the app's pages are loaded from (its HTML folder); a page's address that
+        /// starts with / is under it.
+        /// </summary>
+        internal static string LocalServerUrl
+        {
+            get { return new NSUrl(Variabeles.CurrentFolder, true).AbsoluteString.TrimEnd('/'); }
+        }
     }
 }

@@ -373,5 +373,39 @@ namespace Pelvedor
         internal Guid Identifier {
             get { return Id; }
         }
+
+        /// <summary>
+        /// The content's HTML (a feed item's Value field); empty when it has none.
+        /// </summary>
+        internal object Value
+        {
+            get { return this["Value"] ?? string.Empty; }
+        }
+
+        /// <summary>
+        /// The content's fields by their lower-case names.
+        /// </summary>
+        internal Dictionary<string, object> Tags
+        {
+            get { return FieldNames.GroupBy(n => n.ToLowerInvariant()).ToDictionary(g => g.Key, g => this[g.First()]); }
+        }
+
+        /// <summary>
+        /// The data source the content came from.
+        /// </summary>
+        internal IDataSource ParentDataSource { get; set; }
+
+        /// <summary>
+        /// The feed item shown: the content itself.
+        /// </summary>
+        internal CMSListContent ActiveRssItem
+        {
+            get { return this; }
+        }
+
+        /// <summary>
+        /// The file (or, when not kept, the address) of the feed item's image.
+        /// </summary>
+        internal string ImageFile { get; set; }
 }
 }

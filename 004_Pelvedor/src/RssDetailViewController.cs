@@ -323,6 +323,7 @@ namespace Pelvedor
 				SetHTMLData (author, activeItem.ArticleSubtitle, activeItem.ParagraphHeader, activeItem.ParagraphTitle, activeItem.ParagraphSubtitle);
 
 				ParseHTML (html);
+				RssHelper.ParsHTML (activeItem, showImage, DownloadImage, ParseHTML);
 			};
 
 			Content = WidgetBase.CreateHTMLString ("html-widgets-main.html");

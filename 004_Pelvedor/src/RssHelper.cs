@@ -233,11 +233,11 @@ namespace Pelvedor
 					});
 					string url = imageUrl;
 					if(url.StartsWith("/"))
-						url = App.Current.LocalServerUrl + url;
+						url = AppDelegate.LocalServerUrl + url;
 					html = "<html><body style='margin:0px;padding:0px;'><img src='"+url+"' /></body></html>"+html;
 					if (makeImageLocal != null) {
 						makeImageLocal (imageUrl, (file, content) => {
-							var oldUrl = (imageUrl.StartsWith ("/") ? App.Current.LocalServerUrl : "") + imageUrl;
+							var oldUrl = (imageUrl.StartsWith ("/") ? AppDelegate.LocalServerUrl : "") + imageUrl;
 							html = html.Replace ("" + oldUrl + "", "/IMAGES?FILE=" + imageUrl);
 							if (string.IsNullOrEmpty (iframeMediaVideo)) {
 								LoadHtml(html);

@@ -28,6 +28,16 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void A_feed_item_opens_its_article()
+        {
+            ProgramHost.StartBackend();
+            var output = ProgramHost.Start(ProgramHost.CopySample("pelvedor-feed-detail-"), input: "tap Feed\ntap Ferry timetable changes\n");
+
+            var detail = output.Substring(output.IndexOf("> tap Ferry timetable changes", StringComparison.Ordinal));
+            Assert.Contains("UIWebView (0, 0, 375, 667) text=\"The ferry leaves twice an hour from Monday.\"", detail);
+        }
+
+        [Fact]
         public void The_feeds_items_become_rows_and_a_later_fetch_asks_only_for_newer_items()
         {
             var backend = ProgramHost.StartBackend();

@@ -54,6 +54,9 @@ namespace UIKit
 			scripts.Add (script);
 			return string.Empty;
 		}
+		/// <summary>The page's text as a reader sees it: the loaded HTML without its scripts, styles and tags, an
+		/// image as [image SRC] (stand-in only).</summary>
+		public string PageText => LoadedHtml == null ? null : System.Text.RegularExpressions.Regex.Replace (System.Net.WebUtility.HtmlDecode (System.Text.RegularExpressions.Regex.Replace (System.Text.RegularExpressions.Regex.Replace (System.Text.RegularExpressions.Regex.Replace (LoadedHtml, "<(script|style)\\b.*?</\\1>", " ", System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase), "<img\\s[^>]*src\\s*=\\s*[\"']([^\"']*)[\"'][^>]*>", "[image $1] "), "<[^>]+>", " ")), "\\s+", " ").Trim ();
 	}
 
 	public class UIWebViewDelegate : NSObject

@@ -169,6 +169,8 @@ namespace UIKit
 				var you = m.ShowsUserLocation && m.UserLocation.Location != null ? "you=\"" + at (m.UserLocation.Coordinate) + "\"" : null;
 				var shown = (pins.Length == 0 ? "" : "pins=\"" + string.Join ("|", pins) + "\"") + (you == null ? "" : (pins.Length == 0 ? "" : " ") + you);
 				return shown.Length == 0 ? null : shown;
+			case UIWebView u:
+				return string.IsNullOrEmpty (u.PageText) ? null : "text=\"" + u.PageText + "\"";
 			case WebKit.WKWebView w:
 				return w.PageText != null ? "text=\"" + w.PageText + "\"" : w.Url == null ? null : "url=\"" + w.Url.AbsoluteString + "\"";
 			default:
