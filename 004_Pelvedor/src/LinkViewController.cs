@@ -4,7 +4,6 @@ using CoreGraphics;
 using Foundation;
 using Pelvedor.API;
 using Pelvedor.Controls;
-using Pelvedor.Models;
 using UIKit;
 
 using WebKit;
@@ -84,7 +83,7 @@ namespace Pelvedor
 			// Coming from the menu, properties are re-initialised and both main views and the page
 			// are reloaded.
 			if (previousController.TypeName == "MenuController") {
-				PreInitializeWidget (widget);
+				PreInitializeWidget (ApplicationItem);
 				MainView.DefaultMainView?.Reload ();
 				MainView.SecondaryView?.Reload ();
 				browserView.Reload ();
@@ -120,16 +119,16 @@ namespace Pelvedor
 		{
 			IgnorePager = true;
 			var mustForceDesktopVersion = false;
-			if (widget != null) {
-				if (widget.Properties.ContainsKey ("CanOpenExternal")) {
+			if (ApplicationItem != null) {
+				if (ApplicationItem.Properties.ContainsKey ("CanOpenExternal")) {
 					//We have one that is true or false;
-					if (Boolean.Parse (widget.Properties ["CanOpenExternal"].ToString ())) {
+					if (Boolean.Parse (ApplicationItem.Properties ["CanOpenExternal"].ToString ())) {
 						didOpenExternalUrl = true;
 					}
 				}
-				if (widget.Properties.ContainsKey ("mustForceDesktopVersion")) {
+				if (ApplicationItem.Properties.ContainsKey ("mustForceDesktopVersion")) {
 					//We have one that is true or false;
-					if (Boolean.Parse (widget.Properties ["mustForceDesktopVersion"].ToString ())) {
+					if (Boolean.Parse (ApplicationItem.Properties ["mustForceDesktopVersion"].ToString ())) {
 						mustForceDesktopVersion = true;
 					}
 				}
@@ -169,6 +168,9 @@ namespace Pelvedor
 				webpref.TextInteractionEnabled = true;
 				config.Preferences = webpref;
 			}
+			if (url == null && ApplicationItem != null)
+				url = ApplicationItem ["Url"];
+			CreateToolbar ();
 			var bar = View.Frame.Height - _toolbar.Frame.Height;
 			// The webview starts 49 points above the view and is 49 taller, so its top 49 points
 			// are off-screen.
@@ -182,6 +184,12 @@ namespace Pelvedor
 			// Kept hidden until UpdateProgress reveals it once loading stops.
 			browserView.Hidden = true;
 			View.Add(browserView);
+			var navigationDelegate = new MyNavigationDelegate { CanOpenUrlAction = link => false, OpenUrlAction = link => { } };
+			navigationDelegate.LoadFinished += (s, e) => {
+				UpdateProgress (false);
+				UpdateButtons (false);
+			};
+			browserView.NavigationDelegate = navigationDelegate;
 
 			if (url != null) {
 				var nsurl = new NSUrl (url);
@@ -271,13 +279,39 @@ namespace Pelvedor
 			if (!props.ContainsKey(LinkViewController.OpenInExternalBrowserProperty)) {
 				// Inside this branch the key is missing, so props["CanOpenExternal"] throws when
 				// props is a standard dictionary, because the key is the same constant string.
-				if (true.Equals(props["CanOpenExternal"])) {
+				object canOpenExternal;
+				if (props.TryGetValue("CanOpenExternal", out canOpenExternal) && true.Equals(canOpenExternal)) {
 					//We have one that is true
 					props[LinkViewController.OpenInExternalBrowserProperty] = true;
 				} else {
 					props[LinkViewController.OpenInExternalBrowserProperty] = false;
 				}
 			}
+		}
+
+		/// <summary>
+		/// The bar under the page: back, forward, reload and the load indicator.
+		/// </summary>
+		void CreateToolbar ()
+		{
+			_toolbar = new UIToolbar (new CGRect (0, View.Frame.Height - 44, View.Frame.Width, 44)) {
+				AutoresizingMask = UIViewAutoresizing.FlexibleWidth | UIViewAutoresizing.FlexibleTopMargin
+			};
+			btnPrevious = new UIBarButtonItem (UIBarButtonSystemItem.Rewind, (s, e) => browserView?.GoBack ());
+			btnNext = new UIBarButtonItem (UIBarButtonSystemItem.FastForward, (s, e) => browserView?.GoForward ());
+			btnReload = new UIBarButtonItem (UIBarButtonSystemItem.Refresh, (s, e) => browserView?.Reload ());
+			loadIndicator = new UIBarButtonItem (new UIActivityIndicatorView (UIActivityIndicatorViewStyle.Gray));
+			_toolbar.SetItems (new [] { btnPrevious, btnNext, new UIBarButtonItem (UIBarButtonSystemItem.FlexibleSpace), loadIndicator, btnReload }, false);
+			View.AddSubview (_toolbar);
+		}
+
+		/// <summary>
+		/// The loading view fills the view above the toolbar.
+		/// </summary>
+		void AdjustSingleWebsiteHeight ()
+		{
+			if (loadingView != null)
+				loadingView.Frame = new CGRect (0, 0, View.Frame.Width, View.Frame.Height - (_toolbar != null ? _toolbar.Frame.Height : 0));
 		}
 
 	}

@@ -1,4 +1,5 @@
 using UIKit;
+using Pelvedor.Controls;
 
 namespace Pelvedor
 {
@@ -14,6 +15,26 @@ namespace Pelvedor
 		internal static bool SubtractTopBarHeight ()
 		{
 			return !UIApplication.SharedApplication.StatusBarHidden;
+		}
+
+		/// <summary>
+		/// The view of the app's root controller, which the pages are shown in.
+		/// </summary>
+		internal static UIView DefaultMainView
+		{
+			get { return UIApplication.SharedApplication.KeyWindow?.RootViewController?.View; }
+		}
+
+		/// <summary>
+		/// The detail's view beside it on a split screen; null without one.
+		/// </summary>
+		internal static UIView SecondaryView
+		{
+			get
+			{
+				var split = UIApplication.SharedApplication.KeyWindow?.RootViewController as UISplitViewController;
+				return split != null && split.ViewControllers.Length > 1 ? split.ViewControllers[1].View : null;
+			}
 		}
 	}
 }

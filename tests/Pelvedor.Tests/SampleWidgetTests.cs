@@ -31,9 +31,9 @@ namespace Pelvedor.Tests
             var output = Start(CopySample("pelvedor-html-"), input: "tap More screens\ntap Information\nlink Route\n");
 
             Assert.Contains("text=\"[image info.png] Opening hours Monday to Friday, 9:00 to 17:00. Route\"", Screens(output)[2]);
-            Assert.Equal("https://example.com/route", UIApplication.SharedApplication.OpenedUrls.Last().AbsoluteString);
-            // The page stays: the link went to the app, not into the web view.
-            Assert.Null(WebView(Root.TopViewController.View).Url);
+            // The link went to the app, which opens it in its browser (the WebPage widget), not into the page's web view.
+            Assert.Contains("url=\"https://example.com/route\"", Screens(output)[3]);
+            Assert.IsType<LinkViewController>(Root.TopViewController);
         }
 
         [Fact]

@@ -16,11 +16,11 @@ namespace Pelvedor.Tests
             UIManager.NavigateTo("About");
             var about = Assert.IsType<InformationViewController>(Root.TopViewController);
 
-            // A web page without an in-app page widget goes to the browser; a link nothing opens is reported.
+            // A web page opens in the app's browser (the WebPage widget) under the title; back leaves it.
             about.OpenLink("https://example.org/news", "News");
-            Assert.Contains(UIApplication.SharedApplication.OpenedUrls, u => u.AbsoluteString == "https://example.org/news");
-            about.OpenLink("nosuch://page");
-            Assert.Contains("'nosuch://page' cannot be opened", UserMessage.LastMessage);
+            var browser = Assert.IsType<LinkViewController>(Root.TopViewController);
+            Assert.Equal("News", browser.Title);
+            Root.PopViewController(false);
             Assert.Same(about, Root.TopViewController);
 
             // Bar buttons are added once each, removed singly, and a cleared side keeps only the new ones.

@@ -21,5 +21,41 @@ namespace Pelvedor.Controls
         {
             view.InvokeOnMainThread(action);
         }
+
+        /// <summary>
+        /// Lays the view and its subviews out again.
+        /// </summary>
+        internal static void Reload(this UIView view)
+        {
+            view.SetNeedsLayout();
+            view.LayoutIfNeeded();
+        }
+
+        /// <summary>
+        /// A plain view filling the view, added on top of it; layout, when given, gets it to size
+        /// it.
+        /// </summary>
+        internal static UIView SimpleView(this UIView view, Action<UIView> layout = null)
+        {
+            var simple = new UIView(view.Bounds) { AutoresizingMask = UIViewAutoresizing.FlexibleDimensions };
+            view.AddSubview(simple);
+            if (layout != null)
+                layout(simple);
+            return simple;
+        }
+
+        /// <summary>
+        /// A large spinning activity indicator in the middle of the view, in a square of the height.
+        /// </summary>
+        internal static UIActivityIndicatorView ActivityIndicator(this UIView view, nfloat height)
+        {
+            var indicator = new UIActivityIndicatorView(UIActivityIndicatorViewStyle.WhiteLarge) {
+                Frame = new CoreGraphics.CGRect((view.Bounds.Width - height) / 2, (view.Bounds.Height - height) / 2, height, height),
+                HidesWhenStopped = true
+            };
+            view.AddSubview(indicator);
+            indicator.StartAnimating();
+            return indicator;
+        }
     }
 }

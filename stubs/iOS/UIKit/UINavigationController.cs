@@ -121,8 +121,9 @@ namespace UIKit
 			if (stack.Contains (viewController))
 				throw new InvalidOperationException ("Pushing the same view controller instance more than once is not supported.");
 			var from = TopViewController;
+			// As on iOS, the pushed controller is a child (its NavigationController is set) before it appears.
+			AddChildViewController (viewController);
 			Transition (from, viewController, animated, () => {
-				AddChildViewController (viewController);
 				stack.Add (viewController);
 				viewController.DidMoveToParentViewController (this);
 			});

@@ -13,6 +13,12 @@ namespace WebKit
 		readonly System.Collections.Generic.Dictionary<string, IWKUrlSchemeHandler> schemeHandlers = new System.Collections.Generic.Dictionary<string, IWKUrlSchemeHandler> ();
 
 		public virtual void SetUrlSchemeHandler (IWKUrlSchemeHandler urlSchemeHandler, string urlScheme) => schemeHandlers [urlScheme] = urlSchemeHandler;
+
+		public virtual WKUserContentController UserContentController { get; set; } = new WKUserContentController ();
+
+		public virtual string ApplicationNameForUserAgent { get; set; }
+
+		public virtual WKPreferences Preferences { get; set; } = new WKPreferences ();
 	}
 
 	public class WKWebView : UIView
@@ -43,11 +49,18 @@ namespace WebKit
 			return navigation;
 		}
 
+		/// <summary>The page of the address becomes the one shown, after those shown before it; loading ends at
+		/// once and the navigation delegate is told it finished.</summary>
 		public virtual WKNavigation LoadRequest (NSUrlRequest request)
 		{
 			Url = request?.Url;
 			HtmlString = null;
-			return new WKNavigation ();
+			history.RemoveRange (current + 1, history.Count - current - 1);
+			history.Add (request);
+			current = history.Count - 1;
+			var navigation = new WKNavigation ();
+			NavigationDelegate?.DidFinishNavigation (this, navigation);
+			return navigation;
 		}
 
 		public virtual void StopLoading () => IsLoading = false;
@@ -59,6 +72,40 @@ namespace WebKit
 
 		/// <summary>The page's text as a reader sees it: the loaded HTML without its tags.</summary>
 		public string PageText => HtmlString == null ? null : System.Text.RegularExpressions.Regex.Replace (System.Net.WebUtility.HtmlDecode (System.Text.RegularExpressions.Regex.Replace (System.Text.RegularExpressions.Regex.Replace (HtmlString, "<img\\s[^>]*src\\s*=\\s*[\"']([^\"']*)[\"'][^>]*>", "[image $1] "), "<[^>]+>", " ")), "\\s+", " ").Trim ();
+
+		/// <summary>The pages loaded with LoadRequest, in order, and the one shown among them (stand-in only).</summary>
+		readonly System.Collections.Generic.List<NSUrlRequest> history = new System.Collections.Generic.List<NSUrlRequest> ();
+		int current = -1;
+
+		public virtual bool CanGoBack => current > 0;
+
+		public virtual bool CanGoForward => current >= 0 && current < history.Count - 1;
+
+		/// <summary>Shows the page before the one shown; the navigation delegate is told it finished.</summary>
+		public virtual WKNavigation GoBack () => Go (-1);
+
+		/// <summary>Shows the page after the one shown; the navigation delegate is told it finished.</summary>
+		public virtual WKNavigation GoForward () => Go (1);
+
+		WKNavigation Go (int step)
+		{
+			if (current + step < 0 || current + step >= history.Count)
+				return null;
+			current += step;
+			Url = history [current]?.Url;
+			HtmlString = null;
+			return Reload ();
+		}
+
+		/// <summary>Loads the page shown again: the navigation delegate is told it finished.</summary>
+		public virtual WKNavigation Reload ()
+		{
+			if (Url == null && HtmlString == null)
+				return null;
+			var navigation = new WKNavigation ();
+			NavigationDelegate?.DidFinishNavigation (this, navigation);
+			return navigation;
+		}
 
 		/// <summary>The host's `link TEXT`: the topmost web view on the screen whose HTML has a link with that text
 		/// follows it: its navigation delegate decides on it as a tapped link, and an allowed link loads.</summary>
