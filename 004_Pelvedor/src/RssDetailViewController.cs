@@ -137,6 +137,15 @@ namespace Pelvedor
 				}
 			});
 			LoadWebViewData ();
+
+			// The share button shares the article's link.
+			if (shareButton == null) {
+				shareButton = new UIButton (UIButtonType.System);
+				shareButton.SetTitle ("Share", UIControlState.Normal);
+				shareButton.TouchUpInside += GeneralShareEventHandler;
+			}
+			shareButton.Frame = new CGRect (View.Bounds.Width - BUTTONWIDTH - PADDING, PADDING, BUTTONWIDTH, 44);
+			View.AddSubview (shareButton);
 		}
 
 		private void SetupControls ()

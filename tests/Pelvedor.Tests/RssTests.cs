@@ -38,6 +38,17 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void The_article_shares_its_link()
+        {
+            ProgramHost.StartBackend();
+            ProgramHost.Start(ProgramHost.CopySample("pelvedor-feed-share-"), input: "tap Feed\ntap Ferry timetable changes\ntap Share\n");
+
+            var sheet = Assert.IsType<UIKit.UIActivityViewController>(ProgramHost.Root.PresentedViewController);
+            var link = Assert.IsType<Foundation.NSUrl>(Assert.Single(sheet.ActivityItems));
+            Assert.Equal("http://127.0.0.1/articles/ferry-timetable.html", link.AbsoluteString);
+        }
+
+        [Fact]
         public void The_feeds_items_become_rows_and_a_later_fetch_asks_only_for_newer_items()
         {
             var backend = ProgramHost.StartBackend();
