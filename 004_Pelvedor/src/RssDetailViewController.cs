@@ -137,6 +137,15 @@ namespace Pelvedor
 				}
 			});
 			LoadWebViewData ();
+
+			// The share button shares the article's link.
+			if (shareButton == null) {
+				shareButton = new UIButton (UIButtonType.System);
+				shareButton.SetTitle ("Share", UIControlState.Normal);
+				shareButton.TouchUpInside += GeneralShareEventHandler;
+			}
+			shareButton.Frame = new CGRect (View.Bounds.Width - BUTTONWIDTH - PADDING, PADDING, BUTTONWIDTH, 44);
+			View.AddSubview (shareButton);
 		}
 
 		private void SetupControls ()
@@ -323,6 +332,7 @@ namespace Pelvedor
 				SetHTMLData (author, activeItem.ArticleSubtitle, activeItem.ParagraphHeader, activeItem.ParagraphTitle, activeItem.ParagraphSubtitle);
 
 				ParseHTML (html);
+				RssHelper.ParsHTML (activeItem, showImage, DownloadImage, ParseHTML);
 			};
 
 			Content = WidgetBase.CreateHTMLString ("html-widgets-main.html");
