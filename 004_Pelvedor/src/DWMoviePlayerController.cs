@@ -2,7 +2,6 @@ using UIKit;
 using MediaPlayer;
 using Foundation;
 using AVFoundation;
-using AVKit;
 using System;
 using CoreMedia;
 

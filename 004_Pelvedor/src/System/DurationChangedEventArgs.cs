@@ -63,6 +63,11 @@ namespace System
 			OldDuration = oldDuration;
 			NewDuration = newDuration;
 		}
+
+		public DurationChangedEventArgs(double newDuration)
+		{
+			NewDuration = newDuration;
+		}
 	}
 
 	/// <summary>

@@ -32,6 +32,7 @@ namespace AVFoundation
 		public virtual CMTime Duration => CMTime.Indefinite;
 		public virtual CMTime CurrentTime { get; internal set; } = CMTime.Zero;
 		public virtual NSError Error => null;
+		public virtual AVMetadataItem[] TimedMetadata => new AVMetadataItem[0];
 	}
 
 	public class AVPlayer : NSObject
@@ -62,5 +63,10 @@ namespace AVFoundation
 		}
 
 		public virtual void ReplaceCurrentItemWithPlayerItem (AVPlayerItem item) => CurrentItem = item;
+
+		/// <summary>Time does not advance here, so the block is not called; the result is the token for RemoveTimeObserver.</summary>
+		public virtual NSObject AddPeriodicTimeObserver (CMTime interval, CoreFoundation.DispatchQueue queue, Action<CMTime> handler) => new NSObject ();
+
+		public virtual void RemoveTimeObserver (NSObject observer) { }
 	}
 }

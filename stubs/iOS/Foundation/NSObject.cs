@@ -62,6 +62,13 @@ namespace Foundation
 		}
 
 		public bool Equals (NSObject other) => Equals ((object) other);
+
+		/// <summary>Key-value observing by key path: the stand-in's objects report no changes, so ObserveValue is never called by them.</summary>
+		public virtual void AddObserver (NSObject observer, string keyPath, NSKeyValueObservingOptions options, IntPtr context) { }
+
+		public virtual void RemoveObserver (NSObject observer, string keyPath) { }
+
+		public virtual void ObserveValue (NSString keyPath, NSObject ofObject, NSDictionary change, IntPtr context) { }
 	}
 
 	public class NSObjectFlag
