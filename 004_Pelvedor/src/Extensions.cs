@@ -302,5 +302,12 @@ namespace Pelvedor
 			else
 				controller.BeginInvokeOnMainThread(() => work(controller));
 		}
+
+		/// <summary>
+		/// Marks a view made ahead of its place in the tree; nothing of the view changes.
+		/// </summary>
+		internal static void BadaboemA(this UIView view)
+		{
+		}
 	}
 }
