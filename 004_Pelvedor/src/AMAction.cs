@@ -121,5 +121,10 @@ namespace Pelvedor
 			if (button != null)
 				button.TouchUpInside -= TriggerExecute;
 		}
+
+		/// <summary>
+		/// The image the action's button shows.
+		/// </summary>
+		public UIImage Image { get; set; }
 	}
 }

@@ -940,5 +940,14 @@ namespace Pelvedor
 		{
 			get { return new ApplicationItemNavigationBar(this); }
 		}
+
+		/// <summary>
+		/// What a screen passed on to this item under the key; null when nothing was.
+		/// </summary>
+		internal object GetData(string key)
+		{
+			object value;
+			return Properties.TryGetValue(key, out value) ? value : null;
+		}
 	}
 }

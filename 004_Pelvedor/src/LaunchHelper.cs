@@ -101,5 +101,14 @@ namespace Pelvedor
         {
             get { return System.Environment.GetEnvironmentVariable("PELVEDOR_MAILCHIMP_URL") ?? DefaultMailChimpUrl; }
         }
+
+        /// <summary>
+        /// The backend of the video calls (CallUp); the setting PELVEDOR_CALLUP_URL points it
+        /// elsewhere. The code names no address of its own, so it is the portal's.
+        /// </summary>
+        internal static string CallUpUrl
+        {
+            get { return System.Environment.GetEnvironmentVariable("PELVEDOR_CALLUP_URL") ?? PortalUrl; }
+        }
     }
 }

@@ -182,5 +182,36 @@ namespace Pelvedor
 		/// The video's id at its service.
 		/// </summary>
 		public string ContentId { get; set; }
+
+		public string Name { get { return title; } }
+
+		public int ViewCount { get { return views; } }
+
+		public int Length { get { return duration.HasValue ? (int)duration.Value.TotalMinutes : 0; } }
+
+		public List<string> FlashVoters { get; } = new List<string>();
+
+		public DateTime PubDate {
+			get {
+				DateTime date;
+				return publishedAt ?? (DateTime.TryParse (uploadDate, out date) ? date : DateTime.MinValue);
+			}
+		}
+
+		public string Image { get { return previewImageUrl ?? thumbnail; } }
+
+		/// <summary>
+		/// The image is read from its url when shown, so it is ready at once.
+		/// </summary>
+		public void SetVideoImage (string url, Action<string> loaded)
+		{
+			loaded (url);
+		}
+
+		public void CancelGetVideoImage ()
+		{
+		}
+
+		public string VimeoId { get { return ContentId; } }
 	}
 }

@@ -447,6 +447,36 @@ namespace Pelvedor
 		public static UIColor DetailColor {
 			get { return (theme != null ? Colors.Get ("DetailColor") : null) ?? UIColor.Black; }
 		}
+
+		public static UIColor BackgroundColor {
+			get { return (theme != null ? Colors.Get ("BackgroundColor") : null) ?? UIColor.White; }
+		}
+
+		public static UIColor VideoDetailTitleColor {
+			get { return (theme != null ? Colors.Get ("VideoDetailTitleColor") : null) ?? TitleColor; }
+		}
+
+		public static UIColor VideoDetailSubHeadTextColor {
+			get { return (theme != null ? Colors.Get ("VideoDetailSubHeadTextColor") : null) ?? SubTitleColor; }
+		}
+
+		/// <summary>
+		/// The theme's font for a video's title, at the system size; the bold system font when the
+		/// theme names none.
+		/// </summary>
+		public static UIFont VideoDetailTitleFont {
+			get {
+				var name = theme != null && Fonts.ContainsKey ("VideoDetailTitle") ? Fonts ["VideoDetailTitle"] : null;
+				return (string.IsNullOrEmpty (name) ? null : UIFont.FromName (name, UIFont.SystemFontSize)) ?? UIFont.BoldSystemFontOfSize (UIFont.SystemFontSize);
+			}
+		}
+
+		public static UIFont VideoDetailSubHeadFont {
+			get {
+				var name = theme != null && Fonts.ContainsKey ("VideoDetailSubHead") ? Fonts ["VideoDetailSubHead"] : null;
+				return (string.IsNullOrEmpty (name) ? null : UIFont.FromName (name, UIFont.SmallSystemFontSize)) ?? UIFont.SystemFontOfSize (UIFont.SmallSystemFontSize);
+			}
+		}
 	}
 
 	class FontDefinition

@@ -79,5 +79,36 @@ namespace Pelvedor
 		public string ContentId {
 			get { return id.ToString (System.Globalization.CultureInfo.InvariantCulture); }
 		}
+
+		public string Name { get { return title; } }
+
+		public int ViewCount { get { return views; } }
+
+		public int Length { get { return Duration.HasValue ? (int)Duration.Value.TotalMinutes : 0; } }
+
+		public System.Collections.Generic.List<string> FlashVoters { get; } = new System.Collections.Generic.List<string> ();
+
+		public DateTime PubDate {
+			get {
+				DateTime date;
+				return DateTime.TryParse (uploadDate, out date) ? date : DateTime.MinValue;
+			}
+		}
+
+		public string Image { get { return previewImageUrl; } }
+
+		/// <summary>
+		/// The image is read from its url when shown, so it is ready at once.
+		/// </summary>
+		public void SetVideoImage (string url, Action<string> loaded)
+		{
+			loaded (url);
+		}
+
+		public void CancelGetVideoImage ()
+		{
+		}
+
+		public string VimeoId { get { return ContentId; } }
 	}
 }

@@ -173,5 +173,10 @@ namespace Pelvedor
 				if (!WarningWidgetExcludeList.Contains(name) && GetViewType(name) == null && GetDataConnectorType(name) == null)
 					Debug.Warning("Widget '{0}' has no registered controller", name);
 		}
+
+		/// <summary>
+		/// The texts that widgets show, by key and section.
+		/// </summary>
+		internal static WidgetTranslator Instance { get; } = new WidgetTranslator();
 	}
 }

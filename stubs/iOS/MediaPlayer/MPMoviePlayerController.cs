@@ -1,5 +1,5 @@
 // Stand-in of the iOS SDK: the movie player of a device without audio or video output: it keeps its URL and
-// settings, but playback never starts (the state stays Stopped and nothing loads).
+// settings; playing is only a state (and a line on the host's output naming the stream), nothing loads or is shown.
 using System;
 using CoreGraphics;
 using Foundation;
@@ -16,7 +16,7 @@ namespace MediaPlayer
 		public virtual UIView View { get; } = new UIView (new CGRect (0, 0, 320, 240));
 		public virtual UIView BackgroundView { get; } = new UIView ();
 		public virtual MPMovieControlStyle ControlStyle { get; set; } = MPMovieControlStyle.Default;
-		public virtual MPMoviePlaybackState PlaybackState => MPMoviePlaybackState.Stopped;
+		public virtual MPMoviePlaybackState PlaybackState => playbackState;
 		public virtual MPMovieLoadState LoadState => MPMovieLoadState.Unknown;
 		public virtual MPMovieScalingMode ScalingMode { get; set; } = MPMovieScalingMode.AspectFit;
 		public virtual MPMovieRepeatMode RepeatMode { get; set; }
@@ -29,11 +29,34 @@ namespace MediaPlayer
 		public virtual float CurrentPlaybackRate { get; set; }
 		public virtual bool IsPreparedToPlay => false;
 
-		public virtual void SetFullscreen (bool fullscreen, bool animated) => Fullscreen = fullscreen;
+		/// <summary>Going full screen starts an autoplaying player with a URL: it reports the stream it plays
+		/// on the host's output (nothing is shown or heard); leaving full screen raises DidExitFullscreen.</summary>
+		public virtual void SetFullscreen (bool fullscreen, bool animated)
+		{
+			var was = Fullscreen;
+			Fullscreen = fullscreen;
+			if (fullscreen && ShouldAutoplay && ContentUrl != null)
+				Play ();
+			if (was && !fullscreen)
+				DidExitFullscreen?.Invoke (this, EventArgs.Empty);
+		}
+
 		public virtual void PrepareToPlay () { }
-		public virtual void Play () { }
-		public virtual void Pause () { }
-		public virtual void Stop () { }
+
+		public virtual void Play ()
+		{
+			if (ContentUrl == null || playbackState == MPMoviePlaybackState.Playing)
+				return;
+			playbackState = MPMoviePlaybackState.Playing;
+			Console.WriteLine ("[movie player] playing " + ContentUrl.AbsoluteString);
+		}
+
+		public virtual void Pause () { if (playbackState == MPMoviePlaybackState.Playing) playbackState = MPMoviePlaybackState.Paused; }
+		public virtual void Stop () => playbackState = MPMoviePlaybackState.Stopped;
+
+		public event EventHandler DidExitFullscreen;
+
+		MPMoviePlaybackState playbackState = MPMoviePlaybackState.Stopped;
 	}
 
 	public enum MPMovieControlStyle : long

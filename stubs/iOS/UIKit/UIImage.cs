@@ -77,6 +77,23 @@ namespace UIKit
 
 		public static UIImage LoadFromData (NSData data) => LoadFromData (data, 1);
 
+		/// <summary>The app's image loader: reads the image at the url (http, or a file) and hands it, or null
+		/// when it cannot be read, to the callback.</summary>
+		public static void LoadFromUrl (string url, Action<UIImage> loaded)
+		{
+			UIImage image = null;
+			try {
+				Uri uri;
+				if (!string.IsNullOrEmpty (url) && Uri.TryCreate (url, UriKind.Absolute, out uri) && !uri.IsFile) {
+					using (var client = new System.Net.WebClient ())
+						image = LoadFromData (NSData.FromArray (client.DownloadData (uri)));
+				} else if (!string.IsNullOrEmpty (url))
+					image = FromFile (url);
+			} catch (System.Net.WebException) {
+			}
+			loaded (image);
+		}
+
 		public static UIImage LoadFromData (NSData data, nfloat scale)
 		{
 			if (data == null)

@@ -1,0 +1,10 @@
+using Newtonsoft.Json;
+
+namespace Pelvedor
+{
+	class VimeoVideoRequest
+	{
+		[JsonProperty("files")]
+		public VimeoVideoFiles Files { get; set; }
+	}
+}
