@@ -949,5 +949,36 @@ namespace Pelvedor
 			object value;
 			return Properties.TryGetValue(key, out value) ? value : null;
 		}
+
+		/// <summary>
+		/// The id of the content (a row of the item's list) the item stands for; null when it
+		/// names none.
+		/// </summary>
+		internal Guid? LinkId
+		{
+			get
+			{
+				Guid id;
+				return Guid.TryParse(this["LinkId"], out id) ? id : (Guid?)null;
+			}
+		}
+
+		/// <summary>
+		/// The item's own properties in one text; an item with them heads a group of tiles.
+		/// </summary>
+		internal string CustomProps { get { return this["CustomProps"]; } }
+
+		/// <summary>
+		/// The number of the item's display of its widget (WidgetId); 0 when it names none.
+		/// </summary>
+		internal int WidgetType
+		{
+			get
+			{
+				int weergave;
+				int.TryParse(WidgetId, out weergave);
+				return weergave;
+			}
+		}
 	}
 }

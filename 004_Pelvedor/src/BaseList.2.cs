@@ -987,6 +987,16 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The children of the item that the list shows for the content: the visible ones that
+		/// stand for one of its rows (LinkId), in their order.
+		/// </summary>
+		internal IEnumerable<ApplicationItem> GetSuitableApplicationItems (ApplicationItem item, IEnumerable<CMSListContent> content)
+		{
+			var ids = new HashSet<Guid> ((content ?? Enumerable.Empty<CMSListContent> ()).Select (row => row.Id));
+			return GetSuitableApplicationItems (item).Where (child => child.LinkId.HasValue && ids.Contains (child.LinkId.Value)).ToList ();
+		}
+
+		/// <summary>
 		/// The content the list's items come from.
 		/// </summary>
 		protected DataManager dataManager = DataManager.Instance;
@@ -1043,6 +1053,38 @@ namespace Pelvedor
 			label.Frame = TableView.Frame;
 			EmptyView = label;
 			TableView.BackgroundView = label;
+		}
+
+		/// <summary>
+		/// The label that describes the list, shown in descriptionHeaderView.
+		/// </summary>
+		protected UILabel header;
+
+		UIView descriptionHeader;
+
+		/// <summary>
+		/// The view above the table for the list's description; made and shown on first use, the
+		/// width of the screen. A label added to it is laid out to its width.
+		/// </summary>
+		protected UIView descriptionHeaderView {
+			get {
+				if (descriptionHeader == null) {
+					descriptionHeader = new UIView (new CGRect (0, 0, View.Bounds.Width, 44));
+					if (header != null)
+						header.Frame = new CGRect (10, 0, View.Bounds.Width - 20, 44);
+					SetTableViewHeader (descriptionHeader);
+				}
+				return descriptionHeader;
+			}
+		}
+
+		/// <summary>
+		/// Runs work that a background thread hands over on the main thread, where the list may be
+		/// changed.
+		/// </summary>
+		protected void BGThread (Action work)
+		{
+			InvokeOnMainThread (work);
 		}
 	}
 }

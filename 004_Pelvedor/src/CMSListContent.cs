@@ -335,6 +335,14 @@ namespace Pelvedor
             {
                 get { return owner[name] ?? this.Where(f => f.Name == name).Select(f => f.Value).FirstOrDefault(); }
             }
+
+            /// <summary>
+            /// The names of the row's values and of the fields.
+            /// </summary>
+            internal List<string> Keys
+            {
+                get { return (owner.extraFields != null ? owner.extraFields.Keys.ToList() : new List<string>()).Concat(this.Select(f => f.Name)).Distinct().ToList(); }
+            }
         }
 
         /// <summary>

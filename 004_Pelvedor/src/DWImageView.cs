@@ -616,5 +616,13 @@ namespace Pelvedor
 		/// The colour of the widget the view belongs to, as hex (e.g. "FF0000").
 		/// </summary>
 		internal string WidgetColor { get; set; }
+
+		/// <summary>
+		/// Shows the image at the url (loaded as ImageUrl loads it).
+		/// </summary>
+		internal void SetImage (string url)
+		{
+			ImageUrl = url;
+		}
 	}
 }

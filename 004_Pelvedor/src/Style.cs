@@ -160,5 +160,12 @@ namespace Pelvedor
 		public UIColor SwitchOnColor {
 			get { return Color ("SwitchOnColor"); }
 		}
+
+		/// <summary>
+		/// The language of the device: Dutch, else English.
+		/// </summary>
+		internal Language Language {
+			get { return System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "nl" ? Language.NL : Language.EN; }
+		}
 	}
 }

@@ -31,6 +31,10 @@ namespace Pelvedor.DataModel
 				item.Name = (item["Name"] ?? item["name"]) as string;
 				item.Description = item["Description"] as string;
 				item.ImageId = System.Convert.ToString(item["ImageId"]);
+				// A row's key column is its id.
+				System.Guid id;
+				if (System.Guid.TryParse(System.Convert.ToString(item["Id"]), out id))
+					item.Id = id;
 				// The columns a map and a calendar place the row by.
 				item.Lat = Coordinate(item["Latitude"]);
 				item.Long = Coordinate(item["Longitude"]);

@@ -26,5 +26,16 @@ namespace Pelvedor.New
 			preset = value as Preset;
 			return preset != null;
 		}
+
+		/// <summary>
+		/// The object kept under the key; the default when there is none or it is of another type.
+		/// </summary>
+		internal static T GetObject<T>(string key, T defaultValue)
+		{
+			object value;
+			lock (presets)
+				presets.TryGetValue(key, out value);
+			return value is T ? (T)value : defaultValue;
+		}
 	}
 }

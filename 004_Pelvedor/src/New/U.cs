@@ -51,6 +51,16 @@ namespace Pelvedor.New
 		}
 
 		/// <summary>
+		/// A description label showing the text, at the description size of the app's widgets.
+		/// </summary>
+		internal static UILabel CreateWidgetDescriptionLabel(string text)
+		{
+			var label = CreateWidgetDescriptionLabel(14);
+			label.Text = text;
+			return label;
+		}
+
+		/// <summary>
 		/// Runs the item's callback: the Click event of the item in the script of the page shown.
 		/// </summary>
 		internal static void HandleCallback(ApplicationItem item)

@@ -110,7 +110,7 @@ namespace Pelvedor.Widgets.Video
             base.DrawCell(item, cell, indexPath);
 
            var src = ItemsSource as List<IGrouping<string, ApplicationItem>>;
-            var group = src[indexPath.Section];
+            var group = src[(int)indexPath.Section];
             // Every item after the first in its section is drawn at half width; the first one
             // keeps the full widget size.
             var twoCellSetup = group.ElementAt(0) != item;

@@ -1,0 +1,11 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// The language the app's texts are shown in.
+	/// </summary>
+	enum Language
+	{
+		NL,
+		EN
+	}
+}
