@@ -648,5 +648,13 @@ namespace Pelvedor
 				SetImageWithUrl (location, null);
 			}
 		}
+
+		/// <summary>
+		/// Shows the image at the url (loaded as ImageUrl loads it).
+		/// </summary>
+		internal void SetImage (string url)
+		{
+			ImageUrl = url;
+		}
 	}
 }

@@ -353,5 +353,12 @@ namespace Pelvedor
 			if (sendEvents)
 				slider.SendActionForControlEvents(UIControlEvent.ValueChanged);
 		}
+
+		/// <summary>
+		/// Marks a view made ahead of its place in the tree; nothing of the view changes.
+		/// </summary>
+		internal static void BadaboemA(this UIView view)
+		{
+		}
 	}
 }

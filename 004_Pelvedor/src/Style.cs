@@ -182,5 +182,12 @@ namespace Pelvedor
 		internal PickerStyle Picker {
 			get { return new PickerStyle (Color ("PickerTabColor"), Color ("PickerDoneColor")); }
 		}
+
+		/// <summary>
+		/// The language of the device: Dutch, else English.
+		/// </summary>
+		internal Language Language {
+			get { return System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "nl" ? Language.NL : Language.EN; }
+		}
 	}
 }

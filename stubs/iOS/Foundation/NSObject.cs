@@ -67,6 +67,10 @@ namespace Foundation
 		}
 
 		public bool Equals (NSObject other) => Equals ((object) other);
+
+		/// <summary>Key-value observing by key path: the stand-in's objects report no changes, so ObserveValue is never called by them.</summary>
+		public virtual void AddObserver (NSObject observer, string keyPath, NSKeyValueObservingOptions options, IntPtr context) { }
+
 	}
 
 	public class NSObjectFlag
