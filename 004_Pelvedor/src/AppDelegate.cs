@@ -198,6 +198,8 @@ namespace Pelvedor
             LaunchHelper.LaunchOptions = launchOptions;
             if (launchOptions != null)
                 linkActionUri = launchOptions[UIApplication.LaunchOptionsUrlKey] as NSUrl;
+            if (launchOptions != null)
+                launchNotification = launchOptions[UIApplication.LaunchOptionsRemoteNotificationKey] as NSDictionary;
 
             Launch(application, launchOptions);
             return true;
@@ -293,6 +295,7 @@ namespace Pelvedor
 
             Console.WriteLine("AppId: "+LaunchHelper.AppInternalId);
             ServiceLocator.Default.RegisterInstance(typeof(ApplicationContext), new ApplicationContext { Application = app }, null, null);
+            RegisterForPushNotifications(app);
             // The usage tracker the screens mark their actions with (Analytics.Current).
             new Analytics();
             // An app whose settings name an ad network shows ads: the ad service places a banner on
@@ -339,6 +342,7 @@ namespace Pelvedor
                         cstr.SetContentViewController(applicationStructure);
 
                         InvokeOnMainThread(() => windowManager.SetupNotif());
+                        InvokeOnMainThread(HandleLaunchNotification);
                     },
                     (pages, err) =>
                     {
@@ -856,6 +860,9 @@ namespace Pelvedor
 
             ContextService.Context.SetCustomDeviceId(hexString);
             Debug.TraceFormat("registered remote apn service, token {0}", hexString);
+            ServiceLocator.Get<INotificationService>().NotificationToken = hexString;
+            if (MitaDexManager.Backbone != null)
+                UtilityMethods.RunInWorkerThread(() => MitaDexManager.Backbone.RegisterPushnotification(hexString));
         }
 
         public override void FailedToRegisterForRemoteNotifications(UIApplication application, NSError error)
@@ -909,6 +916,51 @@ namespace Pelvedor
         internal static TheApp CurrentApplication
         {
             get { return TheApp.Current; }
+        }
+
+        /// <summary>
+        /// The push message the app was opened with; handled once the boot is done.
+        /// </summary>
+        private NSDictionary launchNotification;
+
+        /// <summary>
+        /// Makes the backend's manager for the application and registers the device for push
+        /// messages; the token goes to the backend when it comes (RegisteredForRemoteNotifications).
+        /// A content id of a push message opens that content.
+        /// </summary>
+        private void RegisterForPushNotifications(ApplicationInfo app)
+        {
+            AppData.MitaDex = new MitaDexManager(ServiceLocator.Get<IPelvedorService>(), ServiceLocator.Get<IPelvedorUsageService>(), LaunchHelper.PortalUrl) { DreamApp = app };
+            var notifications = ServiceLocator.Get<INotificationService>() as NotificationService;
+            if (notifications != null)
+                notifications.NotificationReceived += OpenNotificationContent;
+            ServiceLocator.Get<INotificationService>().EnablePushNotifications();
+        }
+
+        /// <summary>
+        /// Opens the content a push message names: the item of that id, else of that name; content
+        /// the app does not hold is only logged (the message's alert has been shown).
+        /// </summary>
+        private void OpenNotificationContent(string contentId, Dictionary<string, object> data)
+        {
+            Guid id;
+            var app = ContextService.Context.GetApplicationOrNull();
+            var item = app == null || app.Items == null ? null
+                : app.Items.Find(i => Guid.TryParse(contentId, out id) ? i.Id == id : i.Name == contentId);
+            if (item == null)
+            {
+                Debug.Warning("No content {0} for the push message", contentId);
+                return;
+            }
+            InvokeOnMainThread(() => UIManager.NavigateTo(item.Id));
+        }
+
+        private void HandleLaunchNotification()
+        {
+            var notification = launchNotification;
+            launchNotification = null;
+            if (notification != null)
+                iosNotificationService.ProcessNotification(notification, true);
         }
     }
 }

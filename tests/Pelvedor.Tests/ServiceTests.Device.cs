@@ -236,13 +236,13 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
-        public void Enabling_push_on_a_device_without_push_fails_but_keeps_the_allowed_settings()
+        public void Enabling_push_registers_the_device_and_keeps_the_allowed_settings()
         {
             ProgramHost.Start();
             var service = ServiceLocator.Get<INotificationService>();
 
-            Assert.False(service.EnablePushNotifications());
-            Assert.False(service.NotificationsEnabled);
+            Assert.True(service.EnablePushNotifications());
+            Assert.True(service.NotificationsEnabled);
             UIApplication.RunUntilDone();
             var ios = Assert.IsType<NotificationServiceIOS>(ServiceLocator.Get<INotificationServiceIOS>());
             Assert.True(ios.NotificationSettings.Types.HasFlag(UIUserNotificationType.Alert));

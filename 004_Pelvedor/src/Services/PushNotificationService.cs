@@ -1,10 +1,12 @@
+using System;
 using Pelvedor.DataModel;
 
 namespace Pelvedor.Services
 {
 	/// <summary>
-	/// Registration of the device with the push server. This runtime has no push server: a
-	/// registration is kept on the device and reported as not made, and no publisher data comes back.
+	/// Registration of the device with the push server, the portal's AssignDevice call (its address
+	/// the setting PELVEDOR_PORTAL_URL); the last registration is also kept on the device. No
+	/// publisher data comes back.
 	/// </summary>
 	internal class PushNotificationService
 	{
@@ -29,13 +31,23 @@ namespace Pelvedor.Services
 		}
 
 		/// <summary>
-		/// Keeps the registration; false, since no server took it.
+		/// Keeps the registration and posts it to the portal; true when the portal took it.
 		/// </summary>
 		internal bool AssignDevice(InitialData init)
 		{
 			lock (sync)
 				registration = init;
-			return false;
+			var body = "version=" + Uri.EscapeDataString(init.Version ?? "") + "&deviceToken=" + Uri.EscapeDataString(init.DeviceToken ?? "")
+				+ "&deviceId=" + Uri.EscapeDataString(init.AMDeviceId ?? "") + "&identifier=" + Uri.EscapeDataString(init.Identifier ?? "")
+				+ "&application=" + Uri.EscapeDataString(LaunchHelper.AppInternalId ?? "");
+			var call = new ExternalWebCall(LaunchHelper.PortalUrl + "AssignDevice", Environment.DataProviderMethod.POST) { Body = body };
+			var result = IoC.ServiceLocator.Get<IWebWorkerService>().Execute(call);
+			if (result.Error != null || result.StatusCode != 200)
+			{
+				Log.Warning("The device was not registered for push messages: {0}", result.Error != null ? result.Error.Message : result.Result);
+				return false;
+			}
+			return true;
 		}
 
 		/// <summary>

@@ -10,6 +10,10 @@
 //   swipe left|right  the topmost view that pans is swiped: the finger moves left or right
 //   link TEXT         the link that reads TEXT in the web page on the screen is tapped
 //   location LAT,LON  the device gets that location fix (its GPS finds it)
+//   push JSON         a push message with that payload arrives (e.g. push {"data":{"alert":"Hi","contentId":"7"}})
+//   local ID          the scheduled local notification whose user info holds ID (or whose text is ID) fires
+//   background        the user leaves the app (home button)
+//   foreground        the user opens the app again
 // Other stand-in folders add their device's events with Add.
 using System;
 using System.Collections.Generic;
@@ -32,6 +36,10 @@ namespace UIKit
 			{ "swipe", Swipe },
 			{ "link", WebKit.WKWebView.FollowLink },
 			{ "location", CoreLocation.CLLocationManager.HostLocation },
+			{ "push", UIApplication.HostPush },
+			{ "local", UIApplication.HostLocal },
+			{ "background", _ => UIApplication.HostBackground () },
+			{ "foreground", _ => UIApplication.HostForeground () },
 		};
 
 		/// <summary>Adds a command; its handler gets the rest of the line and answers null when done, else what went wrong.</summary>

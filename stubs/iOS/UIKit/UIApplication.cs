@@ -2,7 +2,7 @@
 // the delegate, calls FinishedLaunching, runs the main loop until nothing is queued and no one-shot timer is
 // pending, then prints the key window's view tree (the screen as a person would see it), then takes the user's
 // input from the console (HostInput) until it ends.
-// A device without push, phone or other apps: remote notifications are never registered, only web URLs open.
+// A device without phone or other apps: only web URLs open. Push registration hands back the device's token.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -129,15 +129,20 @@ namespace UIKit
 		public virtual void SendEvent (UIEvent uievent) { }
 		public virtual bool SendAction (ObjCRuntime.Selector action, NSObject target, NSObject sender, UIEvent forEvent) => false;
 
-		// Notifications: a device without push registration never gets a token.
+		// Notifications: push registration hands the device's token (DeviceToken) to the delegate.
 
-		public virtual bool IsRegisteredForRemoteNotifications => false;
+		public virtual bool IsRegisteredForRemoteNotifications => registeredForRemoteNotifications;
 		public virtual UIRemoteNotificationType EnabledRemoteNotificationTypes => UIRemoteNotificationType.None;
 		public virtual UIUserNotificationSettings CurrentUserNotificationSettings { get; private set; }
 
-		public virtual void RegisterForRemoteNotifications () { }
-		public virtual void RegisterForRemoteNotificationTypes (UIRemoteNotificationType types) { }
-		public virtual void UnregisterForRemoteNotifications () { }
+		public virtual void RegisterForRemoteNotifications ()
+		{
+			registeredForRemoteNotifications = true;
+			NSRunLoop.Main.Enqueue (() => Delegate?.RegisteredForRemoteNotifications (this, NSData.FromArray (DeviceToken)));
+		}
+
+		public virtual void RegisterForRemoteNotificationTypes (UIRemoteNotificationType types) => RegisterForRemoteNotifications ();
+		public virtual void UnregisterForRemoteNotifications () => registeredForRemoteNotifications = false;
 
 		/// <summary>Keeps the settings and tells the delegate on the main loop, as iOS does once the user has answered.</summary>
 		public virtual void RegisterUserNotificationSettings (UIUserNotificationSettings notificationSettings)
@@ -208,6 +213,7 @@ namespace UIKit
 		/// delegate, then calls FinishedLaunching and OnActivated. Returns the delegate.</summary>
 		public static UIApplicationDelegate Start (Type principalClass, Type delegateClass, NSDictionary launchOptions = null)
 		{
+			launchOptions = launchOptions ?? HostLaunchOptions ();
 			NSThread.MarkMain ();
 			if (delegateClass == null && principalClass != null && typeof (UIApplicationDelegate).IsAssignableFrom (principalClass))
 				delegateClass = principalClass;
@@ -251,5 +257,80 @@ namespace UIKit
 
 		/// <summary>The key window's view tree, as the host prints it (empty without a key window).</summary>
 		public static string DescribeScreen () => SharedApplication?.KeyWindow?.DescribeScreen () ?? "";
+
+		bool registeredForRemoteNotifications;
+
+		/// <summary>The push token of this device (32 bytes, the same on every launch), as the push service would give it.</summary>
+		public static byte [] DeviceToken { get; } = System.Security.Cryptography.SHA256.Create ().ComputeHash (System.Text.Encoding.UTF8.GetBytes (UIDevice.CurrentDevice.IdentifierForVendor.AsString ()));
+
+		/// <summary>The launch options of an app opened from a push message: the setting PELVEDOR_LAUNCH_PUSH holds its
+		/// payload (JSON); null without it.</summary>
+		static NSDictionary HostLaunchOptions ()
+		{
+			var payload = System.Environment.GetEnvironmentVariable ("PELVEDOR_LAUNCH_PUSH");
+			if (string.IsNullOrWhiteSpace (payload))
+				return null;
+			return NSDictionary.FromObjectAndKey (HostJson.Parse (payload), LaunchOptionsRemoteNotificationKey);
+		}
+
+		/// <summary>The host's `push JSON`: a push message with that payload arrives and the delegate gets it.</summary>
+		internal static string HostPush (string json)
+		{
+			NSDictionary payload;
+			try {
+				payload = HostJson.Parse (json) as NSDictionary;
+			} catch (FormatException) {
+				payload = null;
+			}
+			var app = SharedApplication;
+			if (payload == null)
+				return "push JSON (an object, e.g. push {\"data\":{\"alert\":\"Hello\",\"contentId\":\"1\"}})";
+			if (app == null || !app.registeredForRemoteNotifications)
+				return "The app is not registered for push messages.";
+			app.Delegate?.ReceivedRemoteNotification (app, payload);
+			return null;
+		}
+
+		/// <summary>The host's `local ID`: the scheduled local notification whose user info holds ID (or whose text
+		/// is ID) fires and leaves the schedule.</summary>
+		internal static string HostLocal (string id)
+		{
+			var app = SharedApplication;
+			var notification = app?.scheduled.FirstOrDefault (n => n.AlertBody == id
+				|| (n.UserInfo != null && n.UserInfo.Values.Any (v => v?.ToString () == id)));
+			if (notification == null)
+				return "No local notification " + id + " is scheduled.";
+			app.scheduled.Remove (notification);
+			app.Delegate?.ReceivedLocalNotification (app, notification);
+			return null;
+		}
+
+		/// <summary>The host's `background`: the user leaves the app (home button).</summary>
+		internal static string HostBackground ()
+		{
+			var app = SharedApplication;
+			if (app == null || app.ApplicationState == UIApplicationState.Background)
+				return "The app is not in front.";
+			app.Delegate?.OnResignActivation (app);
+			NSNotificationCenter.DefaultCenter.PostNotificationName (WillResignActiveNotification, app);
+			app.ApplicationState = UIApplicationState.Background;
+			app.Delegate?.DidEnterBackground (app);
+			NSNotificationCenter.DefaultCenter.PostNotificationName (DidEnterBackgroundNotification, app);
+			return null;
+		}
+
+		/// <summary>The host's `foreground`: the user opens the app again.</summary>
+		internal static string HostForeground ()
+		{
+			var app = SharedApplication;
+			if (app == null || app.ApplicationState != UIApplicationState.Background)
+				return "The app is not in the background.";
+			app.Delegate?.WillEnterForeground (app);
+			NSNotificationCenter.DefaultCenter.PostNotificationName (WillEnterForegroundNotification, app);
+			app.ApplicationState = UIApplicationState.Active;
+			app.Delegate?.OnActivated (app);
+			NSNotificationCenter.DefaultCenter.PostNotificationName (DidBecomeActiveNotification, app);
+			return null;
+		}
 	}
 }
