@@ -85,5 +85,20 @@ namespace Pelvedor.Tests
             }
             Assert.Contains("title=\"Stories\"", output);
         }
+
+        [Fact]
+        public void A_local_notification_kept_across_a_restart_runs_its_action_when_it_fires()
+        {
+            var installation = ProgramHost.CopySample("local");
+            ProgramHost.Start(installation);
+            var id = Guid.NewGuid();
+            ServiceLocator.Get<INotificationService>().CreateLocalNotification(id, "Read the stories", DateTime.Now.AddMinutes(1), "NavigateTo(\"Stories\")", new ArgumentStore());
+
+            var output = ProgramHost.Start(installation, input: "local " + id + "\nback\nlocal " + id + "\n");
+            var fired = output.Substring(output.IndexOf("> local", StringComparison.Ordinal));
+            Assert.Contains("title=\"Stories\"", fired.Substring(0, fired.IndexOf("> back", StringComparison.Ordinal)));
+            // It fired once and left the schedule.
+            Assert.Contains("No local notification " + id + " is scheduled.", output);
+        }
     }
 }

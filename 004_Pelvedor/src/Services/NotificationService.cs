@@ -30,6 +30,9 @@ namespace Pelvedor.Services
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public NotificationService()
 		{
+			commandHandler = new CommandHandler("Notification", typeof(CommandMethodAttribute));
+			RegisterCommandLibrary<NotificationCommandMethodLibrary>();
+			LoadLocalNotifications();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -40,6 +43,9 @@ namespace Pelvedor.Services
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void HandleNotificationAction(string action)
 		{
+			if (string.IsNullOrEmpty(action))
+				return;
+			commandHandler.Execute(action);
 		}
 
 		/// <summary>
@@ -50,6 +56,7 @@ namespace Pelvedor.Services
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RegisterCommandLibrary(Type commandLibraryType)
 		{
+			commandHandler.RegisterCommandLibrary(commandLibraryType);
 		}
 
 		/// <summary>
@@ -58,6 +65,7 @@ namespace Pelvedor.Services
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RegisterCommandLibrary<TLibrary>() where TLibrary : ICommandMethodLibrary
 		{
+			RegisterCommandLibrary(typeof(TLibrary));
 		}
 
 		public bool ShowMessageOnRunningApplication { get; set; } = true;
@@ -127,7 +135,10 @@ namespace Pelvedor.Services
 		public void CreateLocalNotification(Guid id, string message, DateTime fireDate, string action, ArgumentStore arguments, LocalNotificationRepeatInterval repeatInterval = LocalNotificationRepeatInterval.None)
 		{
 			lock (localNotifications)
+			{
 				localNotifications[id.ToString()] = new LocalNotificationEntry { Action = action, Arguments = arguments, RepeatInterval = repeatInterval };
+				SaveLocalNotifications();
+			}
 
 			var notification = new UILocalNotification
 			{
@@ -155,7 +166,10 @@ namespace Pelvedor.Services
 					return;
 				}
 				if (entry.RepeatInterval == LocalNotificationRepeatInterval.None)
+				{
 					localNotifications.Remove(id);
+					SaveLocalNotifications();
+				}
 			}
 
 			if (entry.Arguments != null && arguments != null)
@@ -185,6 +199,55 @@ namespace Pelvedor.Services
 		#endregion
 
 		/// <summary>
+		/// The file the scheduled local notifications' actions and arguments are kept in, so they
+		/// run when one fires after a restart.
+		/// </summary>
+		private static string LocalNotificationsFile
+		{
+			get { return System.IO.Path.Combine(ContextService.Context.CacheLocation, "LocalNotifications.xml"); }
+		}
+
+		private void SaveLocalNotifications()
+		{
+			var root = new System.Xml.Linq.XElement("notifications");
+			foreach (var pair in localNotifications)
+			{
+				var element = new System.Xml.Linq.XElement("notification",
+					new System.Xml.Linq.XAttribute("id", pair.Key),
+					new System.Xml.Linq.XAttribute("action", pair.Value.Action ?? string.Empty),
+					new System.Xml.Linq.XAttribute("repeat", pair.Value.RepeatInterval));
+				if (pair.Value.Arguments != null)
+					foreach (var argument in pair.Value.Arguments)
+						element.Add(new System.Xml.Linq.XElement("argument", new System.Xml.Linq.XAttribute("name", argument.Key), Convert.ToString(argument.Value, System.Globalization.CultureInfo.InvariantCulture)));
+				root.Add(element);
+			}
+			System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(LocalNotificationsFile));
+			root.Save(LocalNotificationsFile);
+		}
+
+		private void LoadLocalNotifications()
+		{
+			if (!System.IO.File.Exists(LocalNotificationsFile))
+				return;
+			try
+			{
+				foreach (var element in System.Xml.Linq.XElement.Load(LocalNotificationsFile).Elements("notification"))
+				{
+					var arguments = new ArgumentStore();
+					foreach (var argument in element.Elements("argument"))
+						arguments[(string)argument.Attribute("name")] = argument.Value;
+					LocalNotificationRepeatInterval repeat;
+					Enum.TryParse((string)element.Attribute("repeat"), out repeat);
+					localNotifications[(string)element.Attribute("id")] = new LocalNotificationEntry { Action = (string)element.Attribute("action"), Arguments = arguments, RepeatInterval = repeat };
+				}
+			}
+			catch (System.Xml.XmlException e)
+			{
+				Debug.TraceFormat("unreadable local notifications: {0}", e.Message);
+			}
+		}
+
+		/// <summary>
 		/// Exposes commands that notifications can trigger by name.
 		/// </summary>
 		[Preserve(AllMembers = true)]
@@ -193,6 +256,7 @@ namespace Pelvedor.Services
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public NotificationCommandMethodLibrary()
 			{
+				Name = "Notification";
 			}
 
 			public ExposureLevel LevelOfExposure { [MethodImpl(MethodImplOptions.NoInlining)] get; }

@@ -14,7 +14,8 @@ namespace UIKit
 	public class UIApplication : UIResponder
 	{
 		readonly List<UIWindow> windows = new List<UIWindow> ();
-		readonly List<UILocalNotification> scheduled = new List<UILocalNotification> ();
+		// The device keeps the scheduled local notifications across the app's launches.
+		static readonly List<UILocalNotification> scheduled = new List<UILocalNotification> ();
 		readonly List<NSUrl> opened = new List<NSUrl> ();
 		readonly Dictionary<nint, Action> backgroundTasks = new Dictionary<nint, Action> ();
 		nint nextTask = 1;
@@ -296,11 +297,11 @@ namespace UIKit
 		internal static string HostLocal (string id)
 		{
 			var app = SharedApplication;
-			var notification = app?.scheduled.FirstOrDefault (n => n.AlertBody == id
+			var notification = app == null ? null : scheduled.FirstOrDefault (n => n.AlertBody == id
 				|| (n.UserInfo != null && n.UserInfo.Values.Any (v => v?.ToString () == id)));
 			if (notification == null)
 				return "No local notification " + id + " is scheduled.";
-			app.scheduled.Remove (notification);
+			scheduled.Remove (notification);
 			app.Delegate?.ReceivedLocalNotification (app, notification);
 			return null;
 		}
