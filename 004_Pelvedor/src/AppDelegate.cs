@@ -456,6 +456,8 @@ namespace Pelvedor
 
             UIApplication.SharedApplication.BeginReceivingRemoteControlEvents();
 
+            // Each stay in the background counts from 0 again, so the action runs every time.
+            counter = 0;
             if (counter >= 0)
             {
                 InvokeOnMainThread(delegate
@@ -572,8 +574,10 @@ namespace Pelvedor
                     .Get<IUserLocationService>();
 
 
-            EventHandler lcs = (s, e) =>
+            EventHandler lcs = null;
+            lcs = (s, e) =>
             {
+                locationService.LocationChanged -= lcs;
                 var currentLocation = locationService.GetCoordinate();
                 if (currentLocation != null && currentLocation.HasValue)
                 {
@@ -587,14 +591,13 @@ namespace Pelvedor
                 }
             };
 
-            // The handler is detached right after the request, so only a location change raised
-            // synchronously inside RequestLocationChange reaches it.
+            // The handler detaches itself when the requested location arrives.
             locationService.LocationChanged += lcs;
 
             if (locationService.CanOperate())
                 locationService.RequestLocationChange();
-
-            locationService.LocationChanged -= lcs;
+            else
+                locationService.LocationChanged -= lcs;
         }
 
         private void DownloadRuntime(string url)
@@ -673,7 +676,7 @@ namespace Pelvedor
 
 
                 // Launch runs even when every download failed.
-                UtilityMethods.RunOnMainThread(() => new AppDelegate().Launch(UIApplication.SharedApplication, LaunchHelper.LaunchOptions));
+                UtilityMethods.RunOnMainThread(() => Launch(UIApplication.SharedApplication, LaunchHelper.LaunchOptions));
             });
 
 

@@ -44,6 +44,17 @@ namespace Pelvedor
 			this.images = images;
 
 			motion = new CMMotionManager ();
+			RegisterForBackgroundNotifications ();
+		}
+
+		/// <summary>
+		/// Has the app delegate tell this view when the app goes to the background and back.
+		/// </summary>
+		void RegisterForBackgroundNotifications ()
+		{
+			var appDelegate = UIApplication.SharedApplication == null ? null : UIApplication.SharedApplication.Delegate as AppDelegate;
+			if (appDelegate != null)
+				appDelegate.RegisterForBackgroundNotifications (this);
 		}
 
 		/// <summary>
@@ -167,6 +178,9 @@ namespace Pelvedor
 		void INotifyEnterBackground.OnAppLeaveBackground ()
 		{
 			StartGyro ();
+			// The app drops its listeners once back in front: this view registers again.
+			if (!disposed)
+				UIApplication.SharedApplication.BeginInvokeOnMainThread (RegisterForBackgroundNotifications);
 		}
 	}
 }

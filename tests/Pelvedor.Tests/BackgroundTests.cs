@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
@@ -99,6 +100,82 @@ namespace Pelvedor.Tests
             Assert.Contains("title=\"Stories\"", fired.Substring(0, fired.IndexOf("> back", StringComparison.Ordinal)));
             // It fired once and left the schedule.
             Assert.Contains("No local notification " + id + " is scheduled.", output);
+        }
+
+        [Fact]
+        public void A_fix_after_the_app_goes_to_the_background_becomes_the_last_known_location()
+        {
+            CoreLocation.CLLocationManager.SetDeviceLocation(null);
+            ProgramHost.Start(input: "location 52.37,4.89\nbackground\n");
+            Assert.Equal(52.37, ContextService.Context.UserLatitude, 5);
+            Assert.Equal(4.89, ContextService.Context.UserLongitude, 5);
+        }
+
+        [Fact]
+        public void Entering_and_leaving_a_monitored_region_reach_the_location_service_listeners()
+        {
+            CoreLocation.CLLocationManager.SetDeviceLocation(null);
+            ProgramHost.Start();
+            var location = ServiceLocator.Get<IUserLocationService>();
+            var events = new List<string>();
+            location.DidEnterRegion += (s, e) => events.Add("enter");
+            location.DidLeaveRegion += (s, e) => events.Add("leave");
+            location.StartMonitoringForRegion(52.3731, 4.8926, 200, "Dam");
+
+            // 5 km away, then on the square (twice: no second entry), then 300 m away.
+            CoreLocation.CLLocationManager.SetDeviceLocation(new CoreLocation.CLLocation(52.33, 4.89));
+            CoreLocation.CLLocationManager.SetDeviceLocation(new CoreLocation.CLLocation(52.3731, 4.8926));
+            CoreLocation.CLLocationManager.SetDeviceLocation(new CoreLocation.CLLocation(52.3735, 4.8930));
+            CoreLocation.CLLocationManager.SetDeviceLocation(new CoreLocation.CLLocation(52.3758, 4.8926));
+            Assert.Equal(new[] { "enter", "leave" }, events);
+
+            // A region no longer monitored raises nothing.
+            location.StopMonitoringForRegion("Dam");
+            CoreLocation.CLLocationManager.SetDeviceLocation(new CoreLocation.CLLocation(52.3731, 4.8926));
+            Assert.Equal(2, events.Count);
+        }
+
+        sealed class Listener : INotifyEnterBackground
+        {
+            internal readonly List<string> Calls = new List<string>();
+
+            public void OnAppEnterBackground() => Calls.Add("background");
+
+            public void OnAppLeaveBackground()
+            {
+                Calls.Add("foreground");
+                // The app drops its listeners once back in front.
+                UIApplication.SharedApplication.BeginInvokeOnMainThread(() => ((AppDelegate)UIApplication.SharedApplication.Delegate).RegisterForBackgroundNotifications(this));
+            }
+        }
+
+        sealed class Effects : Runtime.IEffectService
+        {
+            internal readonly List<SendAction> Sent = new List<SendAction>();
+
+            public void SendAction(SendAction action, WidgetBase page) => Sent.Add(action);
+        }
+
+        [Fact]
+        public void Every_stay_in_the_background_runs_the_listeners_and_the_screen_event()
+        {
+            ProgramHost.Start();
+            var listener = new Listener();
+            ((AppDelegate)UIApplication.SharedApplication.Delegate).RegisterForBackgroundNotifications(listener);
+            var effects = new Effects();
+            ServiceLocator.Default.RegisterInstance(typeof(Runtime.IEffectService), effects, null, null);
+
+            var app = UIApplication.SharedApplication;
+            for (int i = 0; i < 2; i++)
+            {
+                app.Delegate.DidEnterBackground(app);
+                UIApplication.RunUntilDone();
+                app.Delegate.WillEnterForeground(app);
+                UIApplication.RunUntilDone();
+            }
+
+            Assert.Equal(new[] { "background", "foreground", "background", "foreground" }, listener.Calls);
+            Assert.Equal(new[] { "DidEnterBackground", "DidEnterBackground" }, effects.Sent.Select(a => a.ToString()));
         }
     }
 }

@@ -54,5 +54,15 @@ namespace Pelvedor.Services
         /// Asks for the current location; LocationChanged is raised when it arrives.
         /// </summary>
         void RequestLocationChange();
+
+        /// <summary>
+        /// Raised when the device enters a region monitored with StartMonitoringForRegion.
+        /// </summary>
+        event EventHandler<RegionEventArgs> DidEnterRegion;
+
+        /// <summary>
+        /// Raised when the device leaves a region monitored with StartMonitoringForRegion.
+        /// </summary>
+        event EventHandler<RegionEventArgs> DidLeaveRegion;
     }
 }

@@ -74,6 +74,7 @@ namespace Pelvedor.Services
 
             // Captured once at construction. It is not updated when authorization changes.
             this.authorizationStatus = CLLocationManager.Status;
+            locationManager.RequestWhenInUseAuthorization();
         }
 
         private void HandleLocationServiceAuthorizationChanged(object sender, CLAuthorizationChangedEventArgs e)

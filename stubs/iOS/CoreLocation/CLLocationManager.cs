@@ -1,7 +1,7 @@
 // Stand-in of the iOS SDK: the location manager of a device without GPS or Bluetooth: location services are
 // off, ranging is not available, no fix and no region event ever arrives, until the host gives the device a
-// fix (`location LAT,LON`, or SetDeviceLocation): then location services are on and the managers that update
-// their location get it.
+// fix (`location LAT,LON`, or SetDeviceLocation): then location services are on, the managers that update
+// their location (or asked for one) get it, and a fix that enters or leaves a monitored region raises its event.
 using System;
 using Foundation;
 
@@ -35,22 +35,44 @@ namespace CoreLocation
 			if (updating)
 				return;
 			updating = true;
-			DeviceLocationChanged += HandleDeviceLocationChanged;
+			Listen ();
 			if (deviceLocation != null)
 				BeginInvokeOnMainThread (() => HandleDeviceLocationChanged (null, EventArgs.Empty));
 		}
 		public virtual void StopUpdatingLocation ()
 		{
 			updating = false;
-			DeviceLocationChanged -= HandleDeviceLocationChanged;
+			if (!requested && monitored.Count == 0)
+				DeviceLocationChanged -= HandleDeviceLocationChanged;
 		}
-		public virtual void RequestLocation () { }
+		public virtual void RequestLocation ()
+		{
+			if (requested)
+				return;
+			requested = true;
+			Listen ();
+			if (deviceLocation != null)
+				BeginInvokeOnMainThread (() => HandleDeviceLocationChanged (null, EventArgs.Empty));
+		}
 		public virtual void StartMonitoringSignificantLocationChanges () { }
 		public virtual void StopMonitoringSignificantLocationChanges () { }
 		public virtual void StartUpdatingHeading () { }
 		public virtual void StopUpdatingHeading () { }
-		public virtual void StartMonitoring (CLRegion region) { }
-		public virtual void StopMonitoring (CLRegion region) { }
+		public virtual void StartMonitoring (CLRegion region)
+		{
+			if (region == null)
+				return;
+			Listen ();
+			monitored [region] = deviceLocation != null && region.Contains (deviceLocation.Coordinate);
+		}
+
+		public virtual void StopMonitoring (CLRegion region)
+		{
+			if (region == null || !monitored.Remove (region))
+				return;
+			if (monitored.Count == 0 && !updating && !requested)
+				DeviceLocationChanged -= HandleDeviceLocationChanged;
+		}
 		public virtual void RequestState (CLRegion region) { }
 		public virtual void StartRangingBeacons (CLBeaconRegion region) { }
 		public virtual void StopRangingBeacons (CLBeaconRegion region) { }
@@ -58,8 +80,8 @@ namespace CoreLocation
 		public event EventHandler<CLLocationsUpdatedEventArgs> LocationsUpdated;
 		public event EventHandler<NSErrorEventArgs> Failed { add { } remove { } }
 		public event EventHandler<CLAuthorizationChangedEventArgs> AuthorizationChanged { add { } remove { } }
-		public event EventHandler<CLRegionEventArgs> RegionEntered { add { } remove { } }
-		public event EventHandler<CLRegionEventArgs> RegionLeft { add { } remove { } }
+		public event EventHandler<CLRegionEventArgs> RegionEntered;
+		public event EventHandler<CLRegionEventArgs> RegionLeft;
 		public event EventHandler<CLRegionStateDeterminedEventArgs> DidDetermineState { add { } remove { } }
 		public event EventHandler<CLRegionBeaconsRangedEventArgs> DidRangeBeacons { add { } remove { } }
 		public event EventHandler<CLRegionBeaconsFailedEventArgs> RangingBeaconsDidFailForRegion { add { } remove { } }
@@ -68,6 +90,16 @@ namespace CoreLocation
 
 		static CLLocation deviceLocation;
 		bool updating;
+		bool requested;
+
+		/// <summary>Takes the device's fixes (once, however many of the manager's uses want them).</summary>
+		void Listen ()
+		{
+			DeviceLocationChanged -= HandleDeviceLocationChanged;
+			DeviceLocationChanged += HandleDeviceLocationChanged;
+		}
+		// The monitored regions, each with whether the device was inside at the last fix.
+		readonly System.Collections.Generic.Dictionary<CLRegion, bool> monitored = new System.Collections.Generic.Dictionary<CLRegion, bool> ();
 
 		/// <summary>Raised when the host gives the device another fix.</summary>
 		internal static event EventHandler DeviceLocationChanged;
@@ -97,8 +129,26 @@ namespace CoreLocation
 
 		void HandleDeviceLocationChanged (object sender, EventArgs e)
 		{
-			if (updating && deviceLocation != null)
+			if (deviceLocation == null)
+				return;
+			var once = requested && !updating;
+			if (requested) {
+				requested = false;
+				if (!updating && monitored.Count == 0)
+					DeviceLocationChanged -= HandleDeviceLocationChanged;
+			}
+			if (updating || once)
 				LocationsUpdated?.Invoke (this, new CLLocationsUpdatedEventArgs (new [] { deviceLocation }));
+			foreach (var region in new System.Collections.Generic.List<CLRegion> (monitored.Keys)) {
+				var inside = region.Contains (deviceLocation.Coordinate);
+				if (inside == monitored [region])
+					continue;
+				monitored [region] = inside;
+				if (inside && region.NotifyOnEntry)
+					RegionEntered?.Invoke (this, new CLRegionEventArgs (region));
+				else if (!inside && region.NotifyOnExit)
+					RegionLeft?.Invoke (this, new CLRegionEventArgs (region));
+			}
 		}
 	}
 
@@ -145,11 +195,30 @@ namespace CoreLocation
 	public class CLRegion : NSObject
 	{
 		protected CLRegion (string identifier) { Identifier = identifier; }
-		public CLRegion (CLLocationCoordinate2D center, double radius, string identifier) : this (identifier) { }
+		public CLRegion (CLLocationCoordinate2D center, double radius, string identifier) : this (identifier)
+		{
+			regionCenter = center;
+			regionRadius = radius;
+		}
 
 		public virtual string Identifier { get; }
 		public virtual bool NotifyOnEntry { get; set; } = true;
 		public virtual bool NotifyOnExit { get; set; } = true;
+
+		internal CLLocationCoordinate2D regionCenter;
+		internal double regionRadius = -1;
+
+		/// <summary>Whether the coordinate lies within the region's circle (metres over the earth's surface).</summary>
+		internal bool Contains (CLLocationCoordinate2D coordinate)
+		{
+			if (regionRadius < 0)
+				return false;
+			const double earthRadius = 6371000;
+			double lat1 = regionCenter.Latitude * Math.PI / 180, lat2 = coordinate.Latitude * Math.PI / 180;
+			double dLat = lat2 - lat1, dLon = (coordinate.Longitude - regionCenter.Longitude) * Math.PI / 180;
+			var a = Math.Sin (dLat / 2) * Math.Sin (dLat / 2) + Math.Cos (lat1) * Math.Cos (lat2) * Math.Sin (dLon / 2) * Math.Sin (dLon / 2);
+			return earthRadius * 2 * Math.Atan2 (Math.Sqrt (a), Math.Sqrt (1 - a)) <= regionRadius;
+		}
 	}
 
 	public class CLCircularRegion : CLRegion
@@ -158,6 +227,8 @@ namespace CoreLocation
 		{
 			Center = center;
 			Radius = radius;
+			regionCenter = center;
+			regionRadius = radius;
 		}
 
 		public virtual CLLocationCoordinate2D Center { get; }
