@@ -111,6 +111,11 @@ namespace Pelvedor.Tests
 
             Assert.True(File.Exists(Path.Combine(folder, "runtime", "applications.xml")));
             Assert.Contains("text=\"My account\"", UIApplication.DescribeScreen());
+
+            // The app's own delegate went on after the download: it goes to the background and back.
+            var app = UIApplication.SharedApplication;
+            app.Delegate.DidEnterBackground(app);
+            app.Delegate.WillEnterForeground(app);
         }
 
         [Fact]
