@@ -106,9 +106,16 @@ namespace Pelvedor.Tests
         public void A_fix_after_the_app_goes_to_the_background_becomes_the_last_known_location()
         {
             CoreLocation.CLLocationManager.SetDeviceLocation(null);
-            ProgramHost.Start(input: "location 52.37,4.89\nbackground\n");
-            Assert.Equal(52.37, ContextService.Context.UserLatitude, 5);
-            Assert.Equal(4.89, ContextService.Context.UserLongitude, 5);
+            try
+            {
+                ProgramHost.Start(input: "location 52.37,4.89\nbackground\n");
+                Assert.Equal(52.37, ContextService.Context.UserLatitude, 5);
+                Assert.Equal(4.89, ContextService.Context.UserLongitude, 5);
+            }
+            finally
+            {
+                CoreLocation.CLLocationManager.SetDeviceLocation(null);
+            }
         }
 
         [Fact]
@@ -132,6 +139,7 @@ namespace Pelvedor.Tests
             // A region no longer monitored raises nothing.
             location.StopMonitoringForRegion("Dam");
             CoreLocation.CLLocationManager.SetDeviceLocation(new CoreLocation.CLLocation(52.3731, 4.8926));
+            CoreLocation.CLLocationManager.SetDeviceLocation(null);
             Assert.Equal(2, events.Count);
         }
 
