@@ -189,5 +189,18 @@ namespace Pelvedor.Tests
             Assert.IsType<Widgets.FoodOrdering.FoodOrderingMenuListController>(Root.ViewControllers[Root.ViewControllers.Length - 2]);
             Assert.Contains("text=\"12.50\"", screens[3]);
         }
+    
+        [Fact]
+        public void The_google_plus_page_lists_the_backends_posts_and_a_post_opens_with_its_author()
+        {
+            StartBackend();
+            var output = Start(CopySample("pelvedor-gplus-"), input: "tap More screens\ntap Google+ posts\ntap Summer opening hours\n");
+
+            var screens = Screens(output);
+            Assert.Contains("text=\"Harbour festival\"", screens[2]);
+            Assert.Contains("text=\"From July we are open until 20:00 on weekdays.\"", screens[2]);
+            Assert.IsType<Widgets.GooglePlus.GooglePlusListController>(Root.ViewControllers[Root.ViewControllers.Length - 2]);
+            Assert.Contains("text=\"Pelvedor Harbour\"", screens[3]);
+        }
     }
 }
