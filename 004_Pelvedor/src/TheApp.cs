@@ -5,8 +5,8 @@ using Pelvedor.Services;
 namespace Pelvedor
 {
 	/// <summary>
-	/// The application in front, as it was when first asked for; kept until ClearInstance, so a
-	/// restarted app reads it again.
+	/// The application in front; made again when another application comes in front or after
+	/// ClearInstance.
 	/// </summary>
 	internal class TheApp
 	{
@@ -16,8 +16,9 @@ namespace Pelvedor
 		internal static TheApp Current {
 			get {
 				lock (syncRoot) {
-					if (current == null)
-						current = new TheApp (ContextService.Context.GetApplicationOrNull ());
+					var info = ContextService.Context.GetApplicationOrNull ();
+					if (current == null || current.Info != info)
+						current = new TheApp (info);
 					return current;
 				}
 			}
