@@ -61,7 +61,7 @@ namespace Pelvedor
         public void CreateView(DWViewHolderCell instance)
         {
             cell = instance;
-            var definition = layoutDefinition ?? LayoutDefinition.Parse(template);
+            var definition = layoutDefinition ?? LayoutDefinition.Parse(string.IsNullOrWhiteSpace(template) ? template : Widgets.DataList.DataListLayoutTemplate.ToLayoutXml(template));
             layout = new LayoutTemplate();
             layout.Style = Style;
             LayoutManager.Current.Build(layout, definition, instance.ContentView);

@@ -379,7 +379,9 @@ namespace Pelvedor
                     break;
                 case "text":
                 case "value":
-                    ValueExpression = new TextTemplate(value);
+                    // A value with the "AM:" prefix is a command or a formatting, e.g.
+                    // AM:FormatDateTimeLocal([{data:SendDate}]).
+                    ValueExpression = value != null && value.TrimStart().StartsWith(Pelvedor.Expressions.Parser.CommandSignature, System.StringComparison.OrdinalIgnoreCase) ? Pelvedor.Expressions.Parser.ParseToExpression(value) : new TextTemplate(value);
                     extraFields[key] = value;
                     break;
                 case "visible":

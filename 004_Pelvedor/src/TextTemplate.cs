@@ -288,6 +288,7 @@ namespace Pelvedor
 				{ "optional", OptionalInputParser },
 				{ "url", UrlInputParser },
 				{ "stripcmscontent", StripCMSContentInputParser },
+				{ "data", DataInputParser },
 			};
 		}
 
@@ -539,5 +540,14 @@ namespace Pelvedor
 			object Value { get; }
 		}
 		#endregion
+
+		/// <summary>
+		/// "{data:Field}": the field of the data object as it is stored (a date stays a date).
+		/// </summary>
+		void DataInputParser (string input)
+		{
+			var field = input.Trim ();
+			AddPart (data => ReadField (data, field));
+		}
 	}
 }

@@ -35,7 +35,12 @@ namespace Pelvedor.Tests
 
             Assert.Equal(2, list.TableView.NumberOfRowsInSection(0));
             Assert.Equal(new[] { "Welcome to the sample app", "Your order has been sent" }, list.DataSource.Select(m => m.Name).OrderBy(n => n));
-            Assert.DoesNotContain("Log in to see your messages.", UIApplication.DescribeScreen());
+            var screen = UIApplication.DescribeScreen();
+            Assert.Contains("DWLabel (2, 2, 355, 21) text=\"Welcome to the sample app\"", screen);
+            Assert.Contains("text=\"Your order has been sent\"", screen);
+            Assert.Contains("text=\"" + new DateTime(2026, 3, 2, 9, 15, 0, DateTimeKind.Utc).ToLocalTime().ToString("g") + "\"", screen);
+            Assert.DoesNotContain("Your account is blocked", screen);
+            Assert.DoesNotContain("Log in to see your messages.", screen);
             Assert.NotNull(list.NavigationItem.RightBarButtonItem);
         }
     }

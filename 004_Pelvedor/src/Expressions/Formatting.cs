@@ -26,6 +26,7 @@ namespace Pelvedor.Expressions
             ["FormatSpeed"] = FormatSpeed,
             ["DegreesToDecimal"] = DegreesToDecimal,
             ["FormatDegrees"] = FormatDegrees,
+            ["FormatDateTimeLocal"] = FormatDateTimeLocal,
         };
 
         /// <summary>
@@ -126,6 +127,25 @@ namespace Pelvedor.Expressions
 
             result = degValue + minValue / 60 + secValue / 3600;
             return true;
+        }
+
+        /// <summary>
+        /// A moment (a date or a text such as 2026-03-02T09:15:00Z) as the device's local date and
+        /// time, in the format given, else the short date and time; no text for no value, a text
+        /// that is no moment as it is.
+        /// </summary>
+        static object FormatDateTimeLocal(object value, string format)
+        {
+            if (value == null || value as string == "")
+                return "";
+            DateTimeOffset moment;
+            if (value is DateTime)
+                moment = new DateTimeOffset(((DateTime)value).Kind == DateTimeKind.Unspecified ? DateTime.SpecifyKind((DateTime)value, DateTimeKind.Utc) : (DateTime)value);
+            else if (value is DateTimeOffset)
+                moment = (DateTimeOffset)value;
+            else if (!DateTimeOffset.TryParse(Convert.ToString(value, CultureInfo.InvariantCulture), CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal, out moment))
+                return value;
+            return moment.ToLocalTime().ToString(format ?? "g", CultureInfo.CurrentCulture);
         }
     }
 

@@ -117,7 +117,7 @@ namespace Pelvedor.Widgets.DataList
 		/// The layout string as the layout manager reads it: the DataList elements become layout
 		/// elements across the width, a label shows its field, and the whole sits in a template.
 		/// </summary>
-		static string ToLayoutXml(string layout)
+		internal static string ToLayoutXml(string layout)
 		{
 			AddExtensions();
 			var root = XElement.Parse(layout);
