@@ -123,5 +123,16 @@ namespace Pelvedor
 			Next();
 		}
 		#endregion
+
+		/// <summary>
+		/// The answer options the control offers and their number (VTHelper sets both).
+		/// </summary>
+		public List<VTAnswerOption> Options { get; set; }
+
+		protected int optionCount;
+		public int OptionCount
+		{
+			set { optionCount = value; }
+		}
     }
 }
