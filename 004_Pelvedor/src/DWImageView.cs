@@ -648,5 +648,10 @@ namespace Pelvedor
 				SetImageWithUrl (location, null);
 			}
 		}
+
+		/// <summary>
+		/// The view this image is shown in (e.g. the scanner overlay's laser container).
+		/// </summary>
+		internal UIView CurrentView { get; set; }
 	}
 }

@@ -129,5 +129,24 @@ namespace Pelvedor
                 (view as IDisposable).Dispose();
             }
         }
+
+        // The scan options every scanner view starts from (shared by all views).
+        static readonly MobileBarcodeScanningOptions CustomizedOptions = new MobileBarcodeScanningOptions();
+
+        private Action<string> scanned;
+
+        public QRScannerView(CGRect frame,
+                             Action<string> scanned)
+            : base(frame)
+        {
+            this.scanned = scanned;
+            Setup(frame);
+        }
+
+        // Scans for the handler given at construction: it gets the scanned text.
+        internal void StartScanning()
+        {
+            StartScanning(result => scanned?.Invoke(result.Text));
+        }
     }
 }

@@ -10,6 +10,7 @@
 //   swipe left|right  the topmost view that pans is swiped: the finger moves left or right
 //   link TEXT         the link that reads TEXT in the web page on the screen is tapped
 //   location LAT,LON  the device gets that location fix (its GPS finds it)
+//   scan TEXT         the camera sees a code whose text is TEXT (the scanner on the screen reads it)
 // Other stand-in folders add their device's events with Add.
 using System;
 using System.Collections.Generic;
@@ -32,6 +33,7 @@ namespace UIKit
 			{ "swipe", Swipe },
 			{ "link", WebKit.WKWebView.FollowLink },
 			{ "location", CoreLocation.CLLocationManager.HostLocation },
+			{ "scan", AVFoundation.HostCamera.Scan },
 			{ "toggle", UISwitch.HostToggle },
 		};
 
