@@ -11,6 +11,7 @@
 //   link TEXT         the link that reads TEXT in the web page on the screen is tapped
 //   location LAT,LON  the device gets that location fix (its GPS finds it)
 //   scan TEXT         the camera sees a code whose text is TEXT (the scanner on the screen reads it)
+//   shake             the device is shaken (its gyroscope turns fast)
 // Other stand-in folders add their device's events with Add.
 using System;
 using System.Collections.Generic;
@@ -34,6 +35,7 @@ namespace UIKit
 			{ "link", WebKit.WKWebView.FollowLink },
 			{ "location", CoreLocation.CLLocationManager.HostLocation },
 			{ "scan", AVFoundation.HostCamera.Scan },
+			{ "shake", CoreMotion.CMMotionManager.HostShake },
 			{ "toggle", UISwitch.HostToggle },
 		};
 
