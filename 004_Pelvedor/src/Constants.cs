@@ -27,5 +27,14 @@ namespace Pelvedor
         /// </summary>
         internal const string LoginProviderIdGoogle = "google";
         internal const string LoginProviderIdMicrosoft = "microsoft";
+
+        /// <summary>
+        /// Keys of the JSON a scanned QR code holds: the address and signature of a code, the video it
+        /// is for, the order it is for.
+        /// </summary>
+        internal const string AddressJsonKey = "address";
+        internal const string SignatureJsonKey = "signature";
+        internal const string AVideoIdentifierKey = "videoId";
+        internal const string OrderNumberJsonKey = "orderNumber";
     }
 }

@@ -354,5 +354,11 @@ namespace Pelvedor
         }
 
         #endregion
+
+		/// <summary>
+		/// A layout that asks the full height of the screen, as a screen whose content extends
+		/// under the given edges (UIRectEdge) has it.
+		/// </summary>
+		public DWFrameLayout(int edgesForExtendedLayout) : this(UIScreen.MainScreen.Bounds) { }
     }
 }

@@ -370,5 +370,47 @@ namespace Pelvedor
         {
             get { return Text; }
         }
+
+        public DWTextView(string text) : this()
+        {
+            Text = text;
+        }
+
+        /// <summary>
+        /// The horizontal alignment of the text.
+        /// </summary>
+        internal UIControlContentHorizontalAlignment Alignment
+        {
+            set
+            {
+                TextAlignment = value == UIControlContentHorizontalAlignment.Center ? UITextAlignment.Center
+                              : value == UIControlContentHorizontalAlignment.Right ? UITextAlignment.Right
+                              : UITextAlignment.Left;
+            }
+        }
+
+        /// <summary>
+        /// The most lines shown; 0 is no limit.
+        /// </summary>
+        internal int Lines { get; set; }
+
+        internal UILineBreakMode LineBreakMode { get; set; }
+
+        /// <summary>
+        /// The space between the text and the view's edges.
+        /// </summary>
+        internal UIEdgeInsets ContentEdgeInsets
+        {
+            get { return TextContainerInset; }
+            set { TextContainerInset = value; }
+        }
+
+        /// <summary>
+        /// Takes the text style of the app's theme: its text colour.
+        /// </summary>
+        internal void UpdateStyleProperties()
+        {
+            TextColor = DWTheme.ContrastColor;
+        }
     }
 }

@@ -143,10 +143,37 @@ namespace Pelvedor
             Setup(frame);
         }
 
-        // Scans for the handler given at construction: it gets the scanned text.
+        // Scans for the handler given at construction and for OnScannedResult.
         internal void StartScanning()
         {
-            StartScanning(result => scanned?.Invoke(result.Text));
+            StartScanning(result =>
+                          {
+                              scanned?.Invoke(result.Text);
+                              OnScannedResult?.Invoke(result);
+                          });
+        }
+
+        internal event Action<ZXing.Result> OnScannedResult;
+
+        internal MobileBarcodeScanningOptions Config
+        {
+            set { ScanningOptions = value; }
+        }
+
+        // Scans again: a scanner dropped by StopScanning is built anew first, in place of the
+        // disposed views.
+        internal void Restart()
+        {
+            if (scanner == null)
+            {
+                foreach (var view in Subviews.ToList())
+                {
+                    view.RemoveFromSuperview();
+                }
+                Setup(Frame);
+            }
+
+            StartScanning();
         }
     }
 }

@@ -17,5 +17,10 @@ namespace Pelvedor
 		{
 			get { return LocalizedStrings.Instance.GetString("common_guestMessage"); }
 		}
+
+		internal static string qr_viewHistory_buttonText
+		{
+			get { return LocalizedStrings.Instance.GetString("qr_viewHistory_buttonText"); }
+		}
 	}
 }

@@ -259,4 +259,16 @@ class CMSDataService: ICMSDataService
 	/// The content structures by name.
 	/// </summary>
 	internal Dictionary<string, ContentStructure> ContentStructures { get; } = new Dictionary<string, ContentStructure>();
+
+	/// <summary>
+	/// The address of the resource (an image) with the given key, an id the backend knows it by;
+	/// a key that is not an id is refused.
+	/// </summary>
+	internal string LookupResource (string key)
+	{
+		Guid id;
+		if (!Guid.TryParse (key, out id))
+			throw new ArgumentException ("Not a resource key: " + key, nameof (key));
+		return key.AddProtocolToString ();
+	}
 }

@@ -25,5 +25,30 @@ namespace Pelvedor.Utilities
 						yield return child;
 			}
 		}
+
+		/// <summary>
+		/// Asks the backend whether the scanned code (its address, signature and video) is one it
+		/// issued, and tells the user the answer.
+		/// </summary>
+		internal void ValidateQRWithFeedback (Newtonsoft.Json.Linq.JObject code)
+		{
+			var url = string.Format ("{0}QRCodes?Address={1}&Signature={2}&VideoId={3}", LaunchHelper.PortalUrl,
+				Uri.EscapeDataString (code [Constants.AddressJsonKey].ToString ()),
+				Uri.EscapeDataString (code [Constants.SignatureJsonKey].ToString ()),
+				Uri.EscapeDataString (code [Constants.AVideoIdentifierKey].ToString ()));
+			var valid = false;
+			try {
+				using (var client = new System.Net.WebClient ()) {
+					var data = new System.Data.DataSet ();
+					data.ReadXml (new System.IO.StringReader (client.DownloadString (url)));
+					valid = data.Tables.Contains ("QRCodes") && data.Tables ["QRCodes"].Rows.Count > 0;
+				}
+			} catch (System.Net.WebException) {
+				AlertHelper.Error ("QRCodeValidationFailed");
+				return;
+			}
+			var strings = Pelvedor.Services.IOS.LocalizedStrings.Instance;
+			new UIKit.UIAlertView (strings.GetString ("QRCodeTitle"), strings.GetString (valid ? "QRCodeValid" : "QRCodeInvalid"), null, strings.GetString ("Ok"), null).Show ();
+		}
 	}
 }

@@ -4,12 +4,8 @@ using System.Linq;
 using Foundation;
 using UIKit;
 
-using Pelvedor.Enums;
-using Pelvedor.ApplicationItemProperties;
 using Pelvedor.DataModel;
-using Pelvedor.PropertyAttributes;
 
-using Environment;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using ZXing;
@@ -278,5 +274,18 @@ namespace Pelvedor.Widgets
 		}
 		#endregion
 		#endregion
+
+		/// <summary>
+		/// Raised with the text of every scan (the hook for a modal view).
+		/// </summary>
+		internal event Action<string> OnScanResult = delegate { };
+
+		/// <summary>
+		/// The shared helpers: the validation of a scanned code.
+		/// </summary>
+		Pelvedor.Utilities.Utilities Utilities
+		{
+			get { return new Pelvedor.Utilities.Utilities (); }
+		}
 	}
 }

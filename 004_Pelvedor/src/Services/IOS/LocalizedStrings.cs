@@ -52,6 +52,11 @@ namespace Pelvedor.Services.IOS
 			{ "InvalidUsernameMessage", "Enter a valid email address." },
 			{ "No", "No" },
 			{ "Yes", "Yes" },
+			{ "qr_viewHistory_buttonText", "History" },
+			{ "QRCodeTitle", "QR code" },
+			{ "QRCodeValid", "This code is valid." },
+			{ "QRCodeInvalid", "This code is not valid." },
+			{ "QRCodeValidationFailed", "The code could not be checked: the server cannot be reached." },
 		};
 
 		internal static LocalizedStrings Instance {
