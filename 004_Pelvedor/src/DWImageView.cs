@@ -656,5 +656,10 @@ namespace Pelvedor
 		{
 			ImageUrl = url;
 		}
+
+		/// <summary>
+		/// The view this image is shown in (e.g. the scanner overlay's laser container).
+		/// </summary>
+		internal UIView CurrentView { get; set; }
 	}
 }

@@ -129,5 +129,51 @@ namespace Pelvedor
                 (view as IDisposable).Dispose();
             }
         }
+
+        // The scan options every scanner view starts from (shared by all views).
+        static readonly MobileBarcodeScanningOptions CustomizedOptions = new MobileBarcodeScanningOptions();
+
+        private Action<string> scanned;
+
+        public QRScannerView(CGRect frame,
+                             Action<string> scanned)
+            : base(frame)
+        {
+            this.scanned = scanned;
+            Setup(frame);
+        }
+
+        // Scans for the handler given at construction and for OnScannedResult.
+        internal void StartScanning()
+        {
+            StartScanning(result =>
+                          {
+                              scanned?.Invoke(result.Text);
+                              OnScannedResult?.Invoke(result);
+                          });
+        }
+
+        internal event Action<ZXing.Result> OnScannedResult;
+
+        internal MobileBarcodeScanningOptions Config
+        {
+            set { ScanningOptions = value; }
+        }
+
+        // Scans again: a scanner dropped by StopScanning is built anew first, in place of the
+        // disposed views.
+        internal void Restart()
+        {
+            if (scanner == null)
+            {
+                foreach (var view in Subviews.ToList())
+                {
+                    view.RemoveFromSuperview();
+                }
+                Setup(Frame);
+            }
+
+            StartScanning();
+        }
     }
 }

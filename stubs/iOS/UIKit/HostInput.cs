@@ -14,6 +14,8 @@
 //   local ID          the scheduled local notification whose user info holds ID (or whose text is ID) fires
 //   background        the user leaves the app (home button)
 //   foreground        the user opens the app again
+//   scan TEXT         the camera sees a code whose text is TEXT (the scanner on the screen reads it)
+//   shake             the device is shaken (its gyroscope turns fast)
 // Other stand-in folders add their device's events with Add.
 using System;
 using System.Collections.Generic;
@@ -36,6 +38,8 @@ namespace UIKit
 			{ "swipe", Swipe },
 			{ "link", WebKit.WKWebView.FollowLink },
 			{ "location", CoreLocation.CLLocationManager.HostLocation },
+			{ "scan", AVFoundation.HostCamera.Scan },
+			{ "shake", CoreMotion.CMMotionManager.HostShake },
 			{ "toggle", UISwitch.HostToggle },
 			{ "push", UIApplication.HostPush },
 			{ "local", UIApplication.HostLocal },
