@@ -1,7 +1,7 @@
 using System;
 using Pelvedor.Services;
 using System.Collections.Generic;
-using System.Log;
+using static System.Log;
 
 namespace Pelvedor
 {

@@ -1106,5 +1106,18 @@ namespace Pelvedor.Services{
             Foundation.NSNotificationCenter.DefaultCenter.PostNotificationName(ApplicationContext.ApplicationUserDidUpdateNotification, null);
             return new ApplicationUserUpdateResult { Status = Environment.LoginResult.Success };
         }
+
+        readonly EventQueue eventQueue = new EventQueue("applicationservice.events");
+
+        public EventQueue EventQueue{
+            get { return eventQueue; }
+        }
+
+        /// <summary>
+        /// The application service registered with the service locator.
+        /// </summary>
+        internal static IApplicationService Instance{
+            get { return Pelvedor.IoC.ServiceLocator.Get<IApplicationService>(); }
+        }
     }
 }

@@ -94,5 +94,10 @@ namespace Pelvedor.Services
 		/// backend too with the Remote strategy), with a progress notice when asked.
 		/// </summary>
 		Task<ApplicationUserUpdateResult> CreateUpdateLocalApplicationUserAsync(DataStrategy strategy, DataModel.ApplicationUser applicationUser, bool showLoadingIndicator);
+	
+		/// <summary>
+		/// The service's work queued for later on the main loop.
+		/// </summary>
+		EventQueue EventQueue { get; }
 	}
 }

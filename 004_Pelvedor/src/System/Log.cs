@@ -100,6 +100,11 @@ namespace System
                     message = value;
                 }
             }
+
+            /// <summary>
+            /// Who answers for the entry (a name and how to reach him).
+            /// </summary>
+            public string Responsible { get; set; }
         }
 
         internal List<string> AllCategories = new List<string>();
