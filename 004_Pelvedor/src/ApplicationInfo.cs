@@ -1136,5 +1136,15 @@ namespace Pelvedor
 		/// Whether the application runs in debug mode (its setting Debug).
 		/// </summary>
 		internal bool Debug => Settings.ContainsKey("Debug") && string.Equals(Settings["Debug"], "true", StringComparison.OrdinalIgnoreCase);
+
+		/// <summary>
+		/// The code of the application's currency (its setting DefaultCurrencyRegionCode, else the
+		/// runtime's default currency).
+		/// </summary>
+		internal string DefaultCurrencyRegionCode
+		{
+			get { return Settings.ContainsKey("DefaultCurrencyRegionCode") ? Settings["DefaultCurrencyRegionCode"] : Environment.DefaultCurrencyCode; }
+			set { Settings["DefaultCurrencyRegionCode"] = value; }
+		}
 }
 }

@@ -15,7 +15,7 @@ namespace Pelvedor
 	internal static class CurrencyExtensions
 	{
 		// returns the currency configured in the settings
-		public static ZioCurrencyInfoIOS GetCulturalCurrency(this ApplicationInfoIOS app)
+		public static ZioCurrencyInfoIOS GetCulturalCurrency(this ApplicationInfo app)
 		{
 			string code;
 			switch(app.DefaultCurrencyRegionCode)
@@ -33,7 +33,7 @@ namespace Pelvedor
 			return ZioCurrencyInfoIOS.Instance.Value.GetCurrencyInfo(app.DefaultCurrencyRegionCode) ?? ZioCurrencyInfoIOS.Default;
 		}
 
-		public static ZioCurrencyInfoIOS DefaultCurrency(this ApplicationInfoIOS app)
+		public static ZioCurrencyInfoIOS DefaultCurrency(this ApplicationInfo app)
 		{
 			return app.GetCulturalCurrency();
 		}
