@@ -648,5 +648,16 @@ namespace Pelvedor
 				SetImageWithUrl (location, null);
 			}
 		}
+
+		public DWImageView (CGRect frame, UIImage image) : base (frame) { this.Initialize (); Image = image; }
+
+		/// <summary>
+		/// Lets go of the image shown and the address it came from.
+		/// </summary>
+		internal void ClearImages ()
+		{
+			Image = null;
+			imageUrl = null;
+		}
 	}
 }

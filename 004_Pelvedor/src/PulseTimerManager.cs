@@ -192,6 +192,20 @@ namespace Pelvedor
             else
                 elapsed(this, args);
         }
+
+        /// <summary>
+        /// A timer that runs tick on the main thread every interval milliseconds once started,
+        /// until tick returns false.
+        /// </summary>
+        public PulseTimer(Func<bool> tick, ulong interval)
+            : this((double)interval)
+        {
+            Elapsed += (sender, e) => UtilityMethods.RunOnMainThread(() =>
+            {
+                if (Enabled && !tick())
+                    Stop();
+            });
+        }
     }
 
     internal class PulseTimerManager

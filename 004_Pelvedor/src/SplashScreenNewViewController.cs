@@ -3,7 +3,6 @@ using System;
 using System.Drawing;
 using UIKit;
 using Foundation;
-using SuperPin;
 using CoreGraphics;
 
 namespace Pelvedor

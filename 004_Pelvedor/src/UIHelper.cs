@@ -44,5 +44,28 @@ namespace Pelvedor
                 alert.Clicked += (sender, e) => callback((int)e.ButtonIndex);
             alert.Show();
         }
+
+        /// <summary>
+        /// The image of the file (a path or file:// address); null when it is missing.
+        /// </summary>
+        public static UIImage Image(string path)
+        {
+            if (path != null && path.StartsWith("file://"))
+                path = path.Substring("file://".Length);
+            return UIImage.FromFile(path);
+        }
+
+        /// <summary>
+        /// Fetches the image of the address for a view of the given size; the result is null when
+        /// it cannot be fetched.
+        /// </summary>
+        public static System.Threading.Tasks.Task<UIImage> LoadImage(string url, System.nfloat width, System.nfloat height)
+        {
+            return System.Threading.Tasks.Task.Run(() =>
+            {
+                var data = NSData.FromUrl(NSUrl.FromString(url));
+                return data != null ? UIImage.LoadFromData(data) : null;
+            });
+        }
     }
 }

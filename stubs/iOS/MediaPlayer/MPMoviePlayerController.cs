@@ -34,6 +34,9 @@ namespace MediaPlayer
 		public virtual void Play () { }
 		public virtual void Pause () { }
 		public virtual void Stop () { }
+
+		/// <summary>The controller that shows the player's view while it plays.</summary>
+		public virtual UIViewController NowPlayingMovieViewController { get; } = new UIViewController ();
 	}
 
 	public enum MPMovieControlStyle : long
