@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Pelvedor.Services;
 using UIKit;
 using Xunit;
 using static Pelvedor.Tests.ProgramHost;
@@ -27,6 +28,21 @@ namespace Pelvedor.Tests
             Assert.DoesNotContain(UIApplication.SharedApplication.OpenedUrls, u => u.Scheme == "tel");
             Assert.Contains("text=\"Call us\"", output.Substring(output.LastIndexOf("> tap Ja", StringComparison.Ordinal)));
             Assert.Single(Root.ViewControllers);
+        }
+
+        [Fact]
+        public void A_currency_named_by_its_code_is_kept_as_the_apps_own_code_and_an_unknown_one_gives_the_default()
+        {
+            ProgramHost.Start();
+            var app = ContextService.Context.GetApplicationOrNull();
+
+            app.Settings["DefaultCurrencyRegionCode"] = "EUR";
+            Assert.Same(ZioCurrencyInfoIOS.Default, app.GetCulturalCurrency());
+            Assert.Equal("IV", app.DefaultCurrencyRegionCode);
+
+            app.Settings["DefaultCurrencyRegionCode"] = "XYZ";
+            Assert.Same(ZioCurrencyInfoIOS.Default, app.DefaultCurrency());
+            Assert.Equal("XYZ", app.DefaultCurrencyRegionCode);
         }
     }
 }
