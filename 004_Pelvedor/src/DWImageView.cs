@@ -661,5 +661,16 @@ namespace Pelvedor
 		/// The view this image is shown in (e.g. the scanner overlay's laser container).
 		/// </summary>
 		internal UIView CurrentView { get; set; }
+
+		public DWImageView (CGRect frame, UIImage image) : base (frame) { this.Initialize (); Image = image; }
+
+		/// <summary>
+		/// Lets go of the image shown and the address it came from.
+		/// </summary>
+		internal void ClearImages ()
+		{
+			Image = null;
+			imageUrl = null;
+		}
 	}
 }

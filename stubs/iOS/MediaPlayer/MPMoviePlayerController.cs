@@ -57,6 +57,9 @@ namespace MediaPlayer
 		public event EventHandler DidExitFullscreen;
 
 		MPMoviePlaybackState playbackState = MPMoviePlaybackState.Stopped;
+
+		/// <summary>The controller that shows the player's view while it plays.</summary>
+		public virtual UIViewController NowPlayingMovieViewController { get; } = new UIViewController ();
 	}
 
 	public enum MPMovieControlStyle : long
