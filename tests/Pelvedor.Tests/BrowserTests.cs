@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using UIKit;
+using WebKit;
 using Xunit;
 
 namespace Pelvedor.Tests
@@ -29,5 +33,20 @@ namespace Pelvedor.Tests
             Assert.Contains("text=\"Deze pagina is niet te laden, bekijk het later opnieuw\"", page);
             Assert.DoesNotContain("WKWebView", page);
         }
+
+        [Fact]
+        public void The_desktop_setting_of_the_items_definition_reaches_the_browser()
+        {
+            var installation = ProgramHost.CopySample("pelvedor-browser-desktop-");
+            var definition = Path.Combine(installation, "SAMPLE", "application.xml");
+            File.WriteAllText(definition, File.ReadAllText(definition).Replace(" Url=\"https://reviews.example.com/harbour-town\"", " Url=\"https://reviews.example.com/harbour-town\" mustForceDesktopVersion=\"true\""));
+
+            ProgramHost.Start(installation, input: "tap Reviews\n");
+
+            var browser = All(UIApplication.SharedApplication.KeyWindow).OfType<WKWebView>().Single();
+            Assert.False(browser.ScrollView.Bounces);
+        }
+
+        static IEnumerable<UIView> All(UIView view) => new[] { view }.Concat(view.Subviews.SelectMany(All));
     }
 }
