@@ -126,5 +126,19 @@ namespace Pelvedor
 		/// The image the action's button shows.
 		/// </summary>
 		public UIImage Image { get; set; }
+
+		/// <summary>
+		/// A "Done" button in the bar that runs the action.
+		/// </summary>
+		internal static AMAction DoneButton(Action action)
+		{
+			return new AMAction () {
+				Name = "@done",
+				Categorie = "tab_right",
+				DisplayName = "Done",
+				Action = action,
+				Visible = true
+			};
+		}
 	}
 }

@@ -992,5 +992,13 @@ namespace Pelvedor
             if (notification != null)
                 iosNotificationService.ProcessNotification(notification, true);
         }
+
+        /// <summary>
+        /// Opens the item's screen.
+        /// </summary>
+        internal void OpenTarget(ApplicationItem item)
+        {
+            UIManager.NavigateTo(item.Id);
+        }
     }
 }

@@ -1000,5 +1000,13 @@ namespace Pelvedor
 				return weergave;
 			}
 		}
+
+		/// <summary>
+		/// The application that opens the item.
+		/// </summary>
+		internal AppDelegate Renderer
+		{
+			get { return AppDelegate.Instance; }
+		}
 	}
 }

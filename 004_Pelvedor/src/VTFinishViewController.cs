@@ -65,7 +65,7 @@ namespace Pelvedor
         void Finish()
         {
             PopOrDismiss ();
-            try { var obj = ApplicationItem.GetData(WidgetBase.PassedArgument) as ApplicationItem;
+            try { var obj = ApplicationItem.GetData(PassthroughWidget.PassedArgument) as ApplicationItem;
                 obj.Renderer.OpenTarget(obj);
             } catch(Exception e){}            
         }
@@ -74,7 +74,7 @@ namespace Pelvedor
 		[System.Reflection.Obfuscation(Exclude = true)]
 		public static void PreInitializeWidget(ApplicationItem item)
 		{
-			item.WidgetController = typeof(VTFinishViewController);
+			item.ControllerType = typeof(VTFinishViewController);
 		}
 	}
 }
