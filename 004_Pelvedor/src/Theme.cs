@@ -477,6 +477,18 @@ namespace Pelvedor
 				return (string.IsNullOrEmpty (name) ? null : UIFont.FromName (name, UIFont.SmallSystemFontSize)) ?? UIFont.SystemFontOfSize (UIFont.SmallSystemFontSize);
 			}
 		}
+
+		public static UIColor ListCellBackgroundColor {
+			get { return Colors.Get ("ListCellBackgroundColor") ?? UIColor.Clear; }
+		}
+
+		public static UIFont ListCellDoubleLineMinusButtonFont {
+			get { return UIFont.SystemFontOfSize (UIFont.SystemFontSize); }
+		}
+
+		public static UIColor ListCellDoubleLineMinusButtonTextColor {
+			get { return Colors.Get ("ListCellDoubleLineMinusButtonTextColor") ?? UIColor.Black; }
+		}
 	}
 
 	class FontDefinition

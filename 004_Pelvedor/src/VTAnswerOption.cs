@@ -117,5 +117,26 @@ namespace Pelvedor
 				this.LongDescription = longDescription;		
 			
 		}
+
+		/// <summary>
+		/// The option's value on its vote button: its place in the question's options.
+		/// </summary>
+		internal string Value
+		{
+			get { return _order.ToString(); }
+		}
+
+		/// <summary>
+		/// Whether the user voted for the option.
+		/// </summary>
+		internal bool Selected { get; set; }
+
+		/// <summary>
+		/// The option's answer text and order.
+		/// </summary>
+		internal DataColumnAnswer Content
+		{
+			get { return new DataColumnAnswer() { Answer = _name, Order = _order }; }
+		}
 	}
 }

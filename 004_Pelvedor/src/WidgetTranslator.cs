@@ -12,5 +12,10 @@ namespace Pelvedor
 		{
 			return defaultText;
 		}
+
+		/// <summary>
+		/// The voting widgets' shared data.
+		/// </summary>
+		internal VTData VT { get; } = new VTData();
 	}
 }

@@ -126,5 +126,19 @@ namespace System
             if (index >= 0 && index < _list.Count)
                 owner.DidSelectDisclosureButton(_list[index], indexPath);
         }
+
+        public TableViewSource(DrawCellDelegate drawCell, string reusableCellIdentifier) : base((IList<T>)null)
+        {
+            _drawCell = drawCell;
+            _reusableCellIdentifier = reusableCellIdentifier;
+        }
+
+        /// <summary>
+        /// The height of every row.
+        /// </summary>
+        internal nfloat RowHeight
+        {
+            set { CellHeight = value; }
+        }
     }
 }
