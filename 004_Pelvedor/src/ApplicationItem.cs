@@ -1005,5 +1005,13 @@ namespace Pelvedor
 				return weergave;
 			}
 		}
+
+		/// <summary>
+		/// The application that opens the item.
+		/// </summary>
+		internal AppDelegate Renderer
+		{
+			get { return AppDelegate.Instance; }
+		}
 	}
 }
