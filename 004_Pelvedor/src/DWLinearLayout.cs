@@ -178,5 +178,53 @@ namespace Pelvedor
 			vertical = 0,
 			horizontal = 1,
 		}
-	}
+	
+		public DWLinearLayout(PointF location, UIViewController owner) : base(new CGRect(location.X, location.Y, 0, 0))
+		{
+		}
+
+		public CGSize Size { get { return Frame.Size; } }
+
+		/// <summary>
+		/// Whether the layout scrolls when its content is higher than it is.
+		/// </summary>
+		public bool VerticalScrollingEnabled { get; set; }
+
+		/// <summary>
+		/// The view that holds the views added with AddView.
+		/// </summary>
+		public UIView ContainerView { get { return this; } }
+
+		/// <summary>
+		/// Where a view added next goes: under the lowest view added so far.
+		/// </summary>
+		public PointF NextLocation
+		{
+			get
+			{
+				nfloat bottom = Padding.Top;
+				foreach (var view in Subviews)
+					bottom = (nfloat)Math.Max((float)bottom, (float)view.Frame.Bottom);
+				return new PointF((float)Padding.Left, (float)bottom);
+			}
+		}
+
+		/// <summary>
+		/// Adds the view at the location, in its own size.
+		/// </summary>
+		public void AddView(UIView view, PointF location)
+		{
+			view.Frame = new CGRect(location.X, location.Y, view.Frame.Width, view.Frame.Height);
+			AddSubview(view);
+		}
+
+		/// <summary>
+		/// Adds the views built by the template under the views added so far.
+		/// </summary>
+		public void AddView(LayoutTemplate template)
+		{
+			if (template.Root != null)
+				AddView(template.Root, NextLocation);
+		}
+}
 }

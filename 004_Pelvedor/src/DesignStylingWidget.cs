@@ -1,4 +1,3 @@
-using Microsoft.Xrm.Sdk.Query;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,8 +6,6 @@ using System.Drawing;
 using Pelvedor.Controls;
 using CoreGraphics;
 using Foundation;
-using Pelvedor.iOS.Controls;
-using Elbevik.Threading;
 using System.Runtime.CompilerServices;
 
 namespace Pelvedor
@@ -40,6 +37,11 @@ namespace Pelvedor
 			// The theme needs CurrentItem and CurrentCollection, and both must be set when this
 			// runs.
 			InvokeOnMainThread(this.UpdateTheme);
+
+			var floating = new DWLinearLayout(new PointF(), this);
+			floating.SetSize(View.Bounds.Width, 0);
+			View.AddSubview(floating);
+			BuildView(floating);
 		}
 
 		internal override void DidSelectRow(CMSListContent item, NSIndexPath indexPath)
@@ -51,8 +53,8 @@ namespace Pelvedor
 		{
 			CMSProperties properties = new CMSProperties(CurrentItem, CurrentCollection.Cast<CMSListContent>().ToList());
 
-			table.BackgroundColor = UIColor.White;
-			table.SeparatorColor = properties.ListSeparatorColor.ToUIColor ();
+			TableView.BackgroundColor = UIColor.White;
+			TableView.SeparatorColor = properties.ListSeparatorColor.ToUIColor ();
 		}
 
 		void BuildView(DWLinearLayout lin)
@@ -76,14 +78,14 @@ namespace Pelvedor
 				DWLinearLayout lin2 = new DWLinearLayout(new PointF(), this);
 				lin2.BackgroundColor = UIColor.White;
 				lin2.VerticalScrollingEnabled = true;
-				lin2.Padding = new Thickness(
+				lin2.Padding = new DWPadding(
 					0,
 					0,
 					0,
 					-20
 				);
 
-				lin2.SetSize(Environment.ScreenWidth, 40);
+				lin2.SetSize(SystemInfo.ScreenWidth, 40);
 
 
 				// The callback adds each built layout instance to the row container.
@@ -108,13 +110,13 @@ namespace Pelvedor
 				DWLinearLayout lin2 = new DWLinearLayout(new PointF(), this);
 				lin2.BackgroundColor = UIColor.White;
 				lin2.VerticalScrollingEnabled = true;
-				lin2.Padding = new Thickness(
+				lin2.Padding = new DWPadding(
 					0,
 					0,
 					0,
 					-25
 				);
-				lin2.SetSize(Environment.ScreenWidth, 50);
+				lin2.SetSize(SystemInfo.ScreenWidth, 50);
 
 				// itemCount is used by the scroll handler to size the floating container.
 				itemCount++;
@@ -149,11 +151,11 @@ namespace Pelvedor
 
 			int i = 0;
 
-			TableView.Source = new TableSource<CMSListContent, DesignStylingSingleContainerItem>(GetVisibleItems(), TableView, this);
+			TableView.Source = new TableSource<CMSListContent, DesignStylingSingleContainerItem>(Data, TableView, this);
 
 			TableView.LayoutSubviews();
 
-			TableView.ScrolledEvent += HandleScrolledEvent;
+			TableView.Scrolled += HandleScrolledEvent;
 			void HandleScrolledEvent(object sender, EventArgs e)
 			{
 				int c = 0;
@@ -254,6 +256,24 @@ namespace Pelvedor
 		{
 			
 		}
+
+		int itemCount;
+
+		public DesignStylingWidget()
+		{
+			CurrentCollection = new List<CMSListContent>();
+		}
+
+		public event EventHandler DidFinishFetchingItems;
+
+		public void Initialize(ApplicationItem item)
+		{
+			DidFinishFetchingItems?.Invoke(this, EventArgs.Empty);
+		}
+
+		public ApplicationItem Next { get { return null; } }
+
+		public ApplicationItem Previous { get { return null; } }
 
 	}
 }

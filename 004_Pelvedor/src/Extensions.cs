@@ -360,5 +360,13 @@ namespace Pelvedor
 		internal static void BadaboemA(this UIView view)
 		{
 		}
-	}
+	
+		/// <summary>
+		/// Gives the view the size, keeping its origin.
+		/// </summary>
+		internal static void SetSize(this UIView view, nfloat width, nfloat height)
+		{
+			view.Frame = new CGRect(view.Frame.Location, new CGSize(width, height));
+		}
+}
 }

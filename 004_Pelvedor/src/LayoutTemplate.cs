@@ -237,5 +237,66 @@ namespace Pelvedor
 			DataBind(obj);
 			return this;
 		}
-    }
+    
+		nfloat templateWidth, rowHeight;
+
+		/// <summary>
+		/// A template of rows of the width, each at least rowHeight high, showing the default
+		/// fields.
+		/// </summary>
+		public LayoutTemplate(nfloat width, nfloat rowHeight)
+		{
+			templateWidth = width;
+			this.rowHeight = rowHeight;
+		}
+
+		/// <summary>
+		/// The value each field shows where the bound item has none.
+		/// </summary>
+		public Dictionary<string, string> DefaultFieldValues { get; set; }
+
+		/// <summary>
+		/// The fields the template shows, one row each, in this order.
+		/// </summary>
+		public List<string> DefaultFieldNames { get; set; }
+
+		/// <summary>
+		/// Raised when a row of a built instance is tapped.
+		/// </summary>
+		public event EventHandler OnSelect;
+
+		/// <summary>
+		/// Builds an instance of the template for the item (or the default values when null): a
+		/// label per default field under one another; hands it to built.
+		/// </summary>
+		public void Update(CMSListContent item, Action<LayoutTemplate> built)
+		{
+			var instance = new LayoutTemplate(templateWidth, rowHeight)
+			{
+				DefaultFieldValues = DefaultFieldValues,
+				DefaultFieldNames = DefaultFieldNames,
+			};
+			instance.boundObject = item;
+			var root = new DWFrameLayout(new CoreGraphics.CGRect(0, 0, templateWidth, 0));
+			nfloat y = 0;
+			foreach (var name in DefaultFieldNames ?? new List<string>())
+			{
+				string value = null;
+				if (item != null && item[name] != null)
+					value = item[name].ToString();
+				else if (DefaultFieldValues != null)
+					DefaultFieldValues.TryGetValue(name, out value);
+				var label = new DWLabel(new CoreGraphics.CGRect(0, y, templateWidth, rowHeight)) { Text = value };
+				var row = new UIView(new CoreGraphics.CGRect(0, y, templateWidth, rowHeight)) { Tag = -1 };
+				label.Frame = new CoreGraphics.CGRect(0, 0, templateWidth, rowHeight);
+				row.AddSubview(label);
+				row.AddGestureRecognizer(new UITapGestureRecognizer(() => instance.OnSelect?.Invoke(instance, EventArgs.Empty)));
+				root.AddSubview(row);
+				y += rowHeight;
+			}
+			root.Frame = new CoreGraphics.CGRect(0, 0, templateWidth, y);
+			instance.visualRoot = root;
+			built?.Invoke(instance);
+		}
+}
 }

@@ -87,6 +87,13 @@ namespace Pelvedor
 				return this [key + "|" + key2 + "|" + key3 + "|" + key4];
 			}
 		}
-	}
+	
+		/// <summary>
+		/// The stored keys and values.
+		/// </summary>
+		public System.Collections.Generic.IEnumerable<System.Collections.Generic.KeyValuePair<string, T>> Pairs {
+			get { return values; }
+		}
+}
 
 }

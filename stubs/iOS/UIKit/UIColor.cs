@@ -117,5 +117,8 @@ namespace UIKit
 		public override bool Equals (object obj) => obj is UIColor c && c.r == r && c.g == g && c.b == b && c.a == a && c.PatternImage == PatternImage;
 		public override int GetHashCode () => r.GetHashCode () ^ g.GetHashCode () ^ b.GetHashCode () ^ a.GetHashCode ();
 		public override string ToString () => PatternImage != null ? $"UIColor(pattern {PatternImage.Name})" : $"UIColor({r:0.###},{g:0.###},{b:0.###},{a:0.###})";
-	}
+	
+		// A colour of the app's asset catalog; the stand-in's bundle holds none, so none is found (null, as on iOS).
+		public static UIColor FromName (string name) => null;
+}
 }

@@ -242,6 +242,15 @@ namespace UIKit
 
 		/// <summary>The index path of the shown row under the point (in the table's coordinates); null when no row is there.</summary>
 		public virtual NSIndexPath IndexPathForRowAtPoint (CGPoint point) => visible.FirstOrDefault (v => v.Value.Frame.Contains (point)).Key;
+
+		// The row's frame in the table: a shown row where its cell is, any other row as high as RowHeight under the rows before it.
+		public virtual CGRect RectForRowAtIndexPath (NSIndexPath indexPath)
+		{
+			var cell = CellAt (indexPath);
+			if (cell != null)
+				return cell.Frame;
+			return new CGRect (0, RowHeight * indexPath.Row, Bounds.Width, RowHeight);
+		}
 	}
 
 	public class UITableViewCell : UIView
