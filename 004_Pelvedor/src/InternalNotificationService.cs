@@ -39,8 +39,6 @@ namespace Pelvedor
 			while (this.queue.Count > 0)
 			{
 				var notification = this.queue.Dequeue();
-				if (notification.Message != null)
-					UserMessage.ShowWarning(DefaultBanner, notification.Message);
 
 				EventHandler handler = null;
 
@@ -55,6 +53,12 @@ namespace Pelvedor
 					notification.Action = null;
 				};
 
+				if (notification.Message != null)
+				{
+					var banner = new UIAlertView(DefaultBanner, notification.Message, null, Services.StringResources.Get(id: Services.StringResources.OKButton));
+					banner.Canceled += handler;
+					banner.Show();
+				}
 
 			}
 		}

@@ -258,7 +258,8 @@ namespace Pelvedor.Tests
             ProgramHost.Start();
             ServiceLocator.Get<IInternalNotificationService>().Queue("Saved");
             UIApplication.RunUntilDone();
-            Assert.Equal("Saved", UserMessage.LastMessage);
+            var banner = Assert.Single(UIApplication.SharedApplication.KeyWindow.Subviews.OfType<UIAlertView>());
+            Assert.Equal("Saved", banner.Message);
         }
 
         // Job 11: the audio service plays and pauses the device's player and switches the current source.
