@@ -10,8 +10,17 @@ namespace Pelvedor
 		/// </summary>
 		internal static Style AppTheme
 		{
-			get { return WidgetBase.CurrentPage == null ? null : WidgetBase.CurrentPage.Theme; }
+			get
+			{
+				// The page's Theme is never set, and no page is on top while the first screen is built:
+				// then the page item's style, else a style without a theme (its values are none).
+				var page = WidgetBase.CurrentPage;
+				var style = page == null ? null : page.Theme ?? (page.ApplicationItem == null ? null : page.ApplicationItem.Style);
+				return style ?? NoTheme;
+			}
 		}
+
+		static readonly Style NoTheme = new Style(0, null);
 
 		/// <summary>
 		/// Queues the action on the main loop; it runs after the caller returns.

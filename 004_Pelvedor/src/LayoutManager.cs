@@ -114,6 +114,8 @@ namespace Pelvedor
             {"AddressSearchBar", (layout, cell)=> new DWAdvancedSearchBar()},
             {"TabView", (layout, cell)=> new DWTabView()},
             {"MapView", (layout, cell)=> new DWMapView()},
+            {"TextView", (layout, cell)=> new DWTextView()},
+            {"PickerWheel", (layout, cell)=> new Controls.DWPickerWheelView()},
         };
 
         /// <summary>

@@ -16,6 +16,7 @@
 //   foreground        the user opens the app again
 //   scan TEXT         the camera sees a code whose text is TEXT (the scanner on the screen reads it)
 //   shake             the device is shaken (its gyroscope turns fast)
+//   pick TEXT=VALUE   the picker of the field whose placeholder or text is TEXT is turned to the row VALUE
 // Other stand-in folders add their device's events with Add.
 using System;
 using System.Collections.Generic;
@@ -45,6 +46,7 @@ namespace UIKit
 			{ "local", UIApplication.HostLocal },
 			{ "background", _ => UIApplication.HostBackground () },
 			{ "foreground", _ => UIApplication.HostForeground () },
+			{ "pick", UIPickerView.HostPick },
 		};
 
 		/// <summary>Adds a command; its handler gets the rest of the line and answers null when done, else what went wrong.</summary>

@@ -3,6 +3,7 @@
 // the wheel: it sets the row and calls the delegate's Selected.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using CoreGraphics;
 using Foundation;
 
@@ -98,6 +99,44 @@ namespace UIKit
 				m.Selected (this, row, component);
 			else if (WeakDelegate is UIPickerViewDelegate d)
 				d.Selected (this, row, component);
+		}
+
+		// The host's `pick TEXT=VALUE`: the field whose placeholder or text is TEXT and whose keyboard is a
+		// picker opens it, and the person turns the wheel to the row titled VALUE.
+		internal static string HostPick (string argument)
+		{
+			var eq = argument.IndexOf ('=');
+			if (eq < 0)
+				return "pick TEXT=VALUE";
+			var text = argument.Substring (0, eq);
+			var value = argument.Substring (eq + 1);
+			var field = FieldsIn (UIApplication.SharedApplication?.KeyWindow)
+				.LastOrDefault (f => (f.Placeholder == text || f.Text == text) && f.InputView is UIPickerView);
+			if (field == null)
+				return "No picker field shows \"" + text + "\".";
+			var picker = (UIPickerView) field.InputView;
+			for (nint row = 0; row < picker.RowsInComponent (0); row++) {
+				var title = picker.WeakDelegate is UIPickerViewModel m ? m.GetTitle (picker, row, 0)
+					: (picker.WeakDelegate as UIPickerViewDelegate)?.GetTitle (picker, row, 0);
+				if (title == value) {
+					field.BecomeFirstResponder ();
+					picker.ChooseRow (row, 0);
+					field.ResignFirstResponder ();
+					return null;
+				}
+			}
+			return "The picker of \"" + text + "\" has no row \"" + value + "\".";
+		}
+
+		static IEnumerable<UITextField> FieldsIn (UIView view)
+		{
+			if (view == null || view.Hidden)
+				yield break;
+			if (view is UITextField field)
+				yield return field;
+			foreach (var child in view.Subviews)
+				foreach (var found in FieldsIn (child))
+					yield return found;
 		}
 	}
 }
