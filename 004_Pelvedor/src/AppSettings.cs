@@ -6,5 +6,9 @@ namespace Pelvedor
 	class AppSettings
 	{
 		internal AdvertisingSettings Advertising { get; set; } = new AdvertisingSettings();
+
+		internal GuiSettings Gui { get; set; } = new GuiSettings();
+
+		internal ApplicationColors ApplicationColors { get; set; } = new ApplicationColors();
 	}
 }

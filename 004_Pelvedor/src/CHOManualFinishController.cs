@@ -103,6 +103,16 @@ namespace Pelvedor
 			GlobalHeader.AdjustStatusBarStyle = true;
         }
 
+        /// <summary>
+        /// The screen has left the stack: its content view is let go.
+        /// </summary>
+        private void UpdateOutlets()
+        {
+            if (this.scrlContent != null)
+                this.scrlContent.RemoveFromSuperview();
+            this.scrlContent = null;
+        }
+
         private void WebViewHeightCalculated(float newHeight)
         {
         }

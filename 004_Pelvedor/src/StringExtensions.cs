@@ -9,5 +9,13 @@ namespace Pelvedor
         {
             return value == null ? null : value.Replace(character.ToString(), string.Empty);
         }
+
+        /// <summary>
+        /// The text in the app's language (the text itself when no translation is known).
+        /// </summary>
+        internal static string AsLocalized(this string value)
+        {
+            return Services.IOS.LocalizedStrings.BT(value);
+        }
     }
 }

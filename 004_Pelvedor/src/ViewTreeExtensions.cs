@@ -151,5 +151,14 @@ namespace Pelvedor
             UIGraphics.EndImageContext();
             return new UIImageView(view.Bounds) { Image = image };
         }
+
+        /// <summary>
+        /// Gives the view the color as its background; returns the view.
+        /// </summary>
+        internal static T WithBackgroundColor<T>(this T view, UIColor color) where T : UIView
+        {
+            view.BackgroundColor = color;
+            return view;
+        }
     }
 }

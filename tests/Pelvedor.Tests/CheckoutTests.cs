@@ -13,12 +13,12 @@ namespace Pelvedor.Tests
         const string Contact = "tap Order by hand\ntype First name=Ann\ntype Last name=Lee\ntype E-mail=ann@example.com\ntype Phone=0612345678\n";
 
         [Fact]
-        public void A_delivery_order_shows_its_summary_and_Confirm_sends_it_to_the_backend()
+        public void A_delivery_order_shows_its_summary_and_Confirm_sends_it_to_the_backend_and_thanks()
         {
             var backend = StartBackend();
             var posted = Path.Combine(backend.DataFolder, "posted", "InternalCheckoutManual.log");
             var output = Start(CopySample("pelvedor-cho-"), input: Contact
-                + "pick Pickup=Delivery\ntype Address=Main street 1\ntype Postal code=1234 AB\ntype City=Utrecht\ntap Next\ntap Confirm\n");
+                + "pick Pickup=Delivery\ntype Address=Main street 1\ntype Postal code=1234 AB\ntype City=Utrecht\ntap Next\ntap Confirm\ntap OK\n");
             RunUntil(() => File.Exists(posted));
 
             var summary = Screens(output)[10];
@@ -28,6 +28,11 @@ namespace Pelvedor.Tests
             Assert.Equal("Delivery", (string)order["Service"]);
             Assert.Equal("ann@example.com", (string)order["Email"]);
             Assert.Equal("Utrecht", (string)order["DeliveryAddress"]["City"]);
+            var thanks = Screens(output)[11];
+            Assert.Contains("text=\"Thank You\"", thanks);
+            Assert.Contains("title=\"OK\"", thanks);
+            Assert.DoesNotContain("title=\"Confirm\"", thanks);
+            Assert.Contains("UINavigationBar (0, 20, 375, 44) title=\"Sample\"", Screens(output)[12]);
         }
 
         [Fact]

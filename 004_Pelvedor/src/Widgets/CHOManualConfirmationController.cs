@@ -99,6 +99,7 @@ namespace Pelvedor.Widgets
 
 		void ShowThankYouScreen()
 		{
+			PushViewControllerDW (new CHOManualFinishController (), true, null, Item);
 		}
 
 		/// <summary>

@@ -1,0 +1,14 @@
+using UIKit;
+
+namespace Pelvedor
+{
+	/// <summary>
+	/// The app's colors, as its theme sets them.
+	/// </summary>
+	class ApplicationColors
+	{
+		internal UIColor BackgroundColor {
+			get { return Theme.BackgroundColor; }
+		}
+	}
+}
