@@ -9,7 +9,6 @@ using Pelvedor;
 using Pelvedor.Services;
 using PelveDor.Controllers;
 using Accounts;
-using Facebook;
 
 namespace Pelvedor
 {
@@ -187,6 +186,66 @@ namespace Pelvedor
 					tableView.ArrayOfShownValues[i].Cell.SelectedView = null;
 				}
 			}
+        }
+
+        /// <summary>
+        /// Controller that shows a chosen setting's item.
+        /// </summary>
+        CardController cardCtrl = new CardController();
+
+        /// <summary>
+        /// Rows shown before the last refresh.
+        /// </summary>
+        List<ApplicationItem> cachedList;
+
+        WidgetTableView widgetTableView;
+
+        /// <summary>
+        /// The table of setting rows, made on first use inside the view.
+        /// </summary>
+        UITableView TableView
+        {
+            get
+            {
+                if (widgetTableView == null)
+                {
+                    widgetTableView = new WidgetTableView(View.Bounds);
+                    View.AddSubview(widgetTableView);
+                }
+                return widgetTableView;
+            }
+        }
+
+        /// <summary>
+        /// The setting items: the children of this screen's item.
+        /// </summary>
+        List<ApplicationItem> RootWidgets
+        {
+            get { return ApplicationItem?.Children ?? new List<ApplicationItem>(); }
+        }
+
+        /// <summary>
+        /// Fills the table with a row for each setting item.
+        /// </summary>
+        void RefreshWidgetTableData()
+        {
+            WidgetTableView tableView = (WidgetTableView)TableView;
+            cachedList = RootWidgets;
+            tableView.ArrayOfShownValues.Clear();
+            foreach (var item in cachedList)
+            {
+                var cell = new WidgetTableViewCell();
+                cell.TextLabel.Text = item.Caption;
+                tableView.ArrayOfShownValues.Add(new WidgetTableRow { Item = item, Cell = cell });
+            }
+        }
+
+        /// <summary>
+        /// Sizes the table to the view.
+        /// </summary>
+        void UpdateFrame()
+        {
+            TableView.Frame = View.Bounds;
         }
 
     }

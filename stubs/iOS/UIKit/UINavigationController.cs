@@ -179,5 +179,8 @@ namespace UIKit
 				}
 			});
 		}
+
+		// Raised before a controller is shown; nothing raises it in the stand-in.
+		public event EventHandler WillShowViewController;
 	}
 }
