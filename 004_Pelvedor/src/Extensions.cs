@@ -368,5 +368,19 @@ namespace Pelvedor
 		{
 			view.Frame = new CGRect(view.Frame.Location, new CGSize(width, height));
 		}
-}
+
+		/// <summary>
+		/// A bar button made of a button with the two named images (normal, highlighted) that runs
+		/// the handler when tapped.
+		/// </summary>
+		internal static UIBarButtonItem UIButtonAsBarButton(this UIView view, string[] imageNames, Valvonix.CommonTools tools, EventHandler handler)
+		{
+			var button = new UIButton(UIButtonType.Custom);
+			button.SetImage(UIImage.FromBundle(imageNames[0]), UIControlState.Normal);
+			button.SetImage(UIImage.FromBundle(imageNames[1]), UIControlState.Highlighted);
+			button.Frame = new CGRect(0, 0, 44, 44);
+			button.TouchUpInside += handler;
+			return new UIBarButtonItem(button);
+		}
+	}
 }

@@ -54,6 +54,16 @@ namespace Pelvedor
             get { return System.Environment.GetEnvironmentVariable("PELVEDOR_PORTAL_URL") ?? DefaultPortalUrl; }
         }
 
+        /// <summary>
+        /// The OAuth 1 provider (request token, authorisation); the setting PELVEDOR_OAUTH_URL points it elsewhere.
+        /// </summary>
+        internal const string DefaultOAuthUrl = "https://api.oauth-provider.example/oauth/";
+
+        internal static string OAuthUrl
+        {
+            get { return System.Environment.GetEnvironmentVariable("PELVEDOR_OAUTH_URL") ?? DefaultOAuthUrl; }
+        }
+
         internal static string MobileServiceUrl
         {
             get { return System.Environment.GetEnvironmentVariable("PELVEDOR_MOBILE_URL") ?? DefaultMobileServiceUrl; }

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 namespace Pelvedor
 {
 	[PelvedorID("196555D7-6528-4419-AF64-DD7F9670EC90")]
+	[Widget("OAuthLogin")]
     class OAuthLoginController : WidgetBase
     {
 		UIWebView webView;
@@ -17,7 +18,21 @@ namespace Pelvedor
         {}
 
         public OAuthLoginController() : base()
-        {}
+        {
+			// The item being opened (see PreInitializeWidget) names the provider: an OAuth 1 one.
+			if (preInitializedItem != null)
+				ServiceProvider = new OAuth1ServiceProvider(preInitializedItem.ServiceProvider ?? new ServiceProvider(preInitializedItem));
+		}
+
+		static ApplicationItem preInitializedItem;
+
+		/// <summary>
+		/// Called for the item before its controller is made.
+		/// </summary>
+		static void PreInitializeWidget(ApplicationItem item)
+		{
+			preInitializedItem = item;
+		}
 		
 		void CreateWebview()
 		{			

@@ -383,5 +383,34 @@ namespace Pelvedor
         #region Token ==================================================================================================
         #endregion
         #endregion ========================================================================================================
+    
+        #region OAuth1 =================================================================================================
+        /// <summary>
+        /// The request token the provider handed out; the log-in screen asks for a fresh one while
+        /// it is set (the item's property RequestToken).
+        /// </summary>
+        internal string RequestToken
+        {
+            get { return requestToken ?? this.ApplicationItem?["RequestToken"]; }
+            set { requestToken = value; }
+        }
+
+        private string requestToken;
+
+        /// <summary>
+        /// The provider's request-token and authorisation addresses, under the setting
+        /// PELVEDOR_OAUTH_URL (default LaunchHelper.DefaultOAuthUrl).
+        /// </summary>
+        internal string RequestTokenUrl => LaunchHelper.OAuthUrl + "request_token";
+
+        internal string AuthUrl => LaunchHelper.OAuthUrl + "authorize";
+
+        /// <summary>
+        /// The consumer's key and secret, from the item's properties ConsumerKey and ConsumerSecret.
+        /// </summary>
+        internal OAuthToken ConsumerKey => new OAuthToken(this.ApplicationItem?["ConsumerKey"] ?? "");
+
+        internal OAuthToken ConsumerSecret => new OAuthToken(this.ApplicationItem?["ConsumerSecret"] ?? "");
+        #endregion
     }
 }

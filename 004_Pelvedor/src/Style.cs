@@ -189,5 +189,10 @@ namespace Pelvedor
 		internal Language Language {
 			get { return System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName == "nl" ? Language.NL : Language.EN; }
 		}
+	
+		/// <summary>
+		/// The theme's own named values (e.g. "Buttons").
+		/// </summary>
+		internal System.Collections.Generic.Dictionary<string, object> Properties { get; } = new System.Collections.Generic.Dictionary<string, object>();
 	}
 }
