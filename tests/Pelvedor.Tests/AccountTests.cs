@@ -12,7 +12,6 @@ namespace Pelvedor.Tests
 {
     public class AccountTests
     {
-        static IEnumerable<UIView> All(UIView view) => new[] { view }.Concat(view.Subviews.SelectMany(All));
 
         static void Tap(string title)
         {

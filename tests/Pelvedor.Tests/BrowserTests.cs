@@ -1,10 +1,10 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UIKit;
 using WebKit;
 using Xunit;
+using static Pelvedor.Tests.ProgramHost;
 
 namespace Pelvedor.Tests
 {
@@ -46,7 +46,5 @@ namespace Pelvedor.Tests
             var browser = All(UIApplication.SharedApplication.KeyWindow).OfType<WKWebView>().Single();
             Assert.False(browser.ScrollView.Bounces);
         }
-
-        static IEnumerable<UIView> All(UIView view) => new[] { view }.Concat(view.Subviews.SelectMany(All));
     }
 }

@@ -9,7 +9,6 @@ namespace Pelvedor.Tests
 {
     public class DataListTests
     {
-        static IEnumerable<UIView> All(UIView view) => new[] { view }.Concat(view.Subviews.SelectMany(All));
 
         static string[] Texts(UIView view) => All(view).OfType<UILabel>().Select(l => l.Text).Where(t => !string.IsNullOrEmpty(t)).ToArray();
 

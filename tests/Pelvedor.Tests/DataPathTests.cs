@@ -4,6 +4,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using Xunit;
+using static Pelvedor.Tests.ProgramHost;
 
 namespace Pelvedor.Tests
 {
@@ -39,7 +40,6 @@ namespace Pelvedor.Tests
             Assert.Equal(new CoreGraphics.CGSize(64, 64), cell.ImageView.Image.Size);
         }
 
-        static IEnumerable<UIKit.UIView> All(UIKit.UIView view) => new[] { view }.Concat(view.Subviews.SelectMany(All));
 
         static void WriteTable(Servers.Server backend, params object[][] rows)
         {

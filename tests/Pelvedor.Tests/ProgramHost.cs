@@ -12,6 +12,11 @@ namespace Pelvedor.Tests
     /// </summary>
     static class ProgramHost
     {
+        /// <summary>
+        /// The view and all the views under it.
+        /// </summary>
+        internal static System.Collections.Generic.IEnumerable<UIView> All(UIView view) => new[] { view }.Concat(view.Subviews.SelectMany(All));
+
         internal static string SampleInstallation => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "runtime") + Path.DirectorySeparatorChar;
 
         /// <summary>

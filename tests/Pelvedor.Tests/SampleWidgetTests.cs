@@ -94,7 +94,6 @@ namespace Pelvedor.Tests
         }
     
 
-        static System.Collections.Generic.IEnumerable<UIView> All(UIView view) => new[] { view }.Concat(view.Subviews.SelectMany(All));
 
         static T Shown<T>() where T : UIView => All(UIApplication.SharedApplication.KeyWindow).OfType<T>().FirstOrDefault();
 
