@@ -804,10 +804,9 @@ namespace Pelvedor
 				return;
 			preInitialized = true;
 			// The widget's defaults go only where the item's definition sets nothing.
-			if (CustomProperties != null)
-				foreach (string key in CustomProperties.AllKeys)
-					if (key != null && !Properties.ContainsKey(key))
-						Properties[key] = CustomProperties[key];
+			foreach (var property in GetJavascriptParameters())
+				if (!Properties.ContainsKey(property.Key))
+					Properties[property.Key] = property.Value;
 			// The widget's layout, and its last element (the part a widget may drop), as the widget will be built from them.
 			var layout = (WidgetLayoutAttribute)Attribute.GetCustomAttribute(controllerType, typeof(WidgetLayoutAttribute));
 			var file = layout == null ? null : System.IO.Path.Combine(Foundation.NSBundle.MainBundle.BundlePath, layout.LayoutFile);
