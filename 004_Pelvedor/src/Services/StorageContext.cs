@@ -38,5 +38,13 @@ namespace Pelvedor.Services
 			Directory.CreateDirectory(Path.GetDirectoryName(path));
 			tables.WriteXml(path, XmlWriteMode.WriteSchema);
 		}
+
+		/// <summary>
+		/// The rows of the table, each read as an entity; empty when the store holds no such table.
+		/// </summary>
+		internal StorageSet<T> Set<T>(string tableName, Func<DataRow, T> entity)
+		{
+			return new StorageSet<T>(tables.Tables[tableName], entity);
+		}
 	}
 }

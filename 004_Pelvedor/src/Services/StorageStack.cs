@@ -47,5 +47,61 @@ namespace Pelvedor.Services
 				Monitor.Exit(gate);
 			}
 		}
+
+		/// <summary>
+		/// The reward campaigns kept (table Campaign).
+		/// </summary>
+		internal StorageSet<StoredCampaign> Campaign
+		{
+			get { return Context.Set("Campaign", row => new StoredCampaign(row)); }
+		}
+
+		/// <summary>
+		/// The stock available for the campaigns, per location.
+		/// </summary>
+		internal StorageSet<StoredStockItem> AvailableStockItemsForCampaigns
+		{
+			get { return Context.Set("AvailableStockItemsForCampaigns", row => new StoredStockItem(row)); }
+		}
+
+		/// <summary>
+		/// The stock available for the stock items.
+		/// </summary>
+		internal StorageSet<StoredStockItem> AvailableStockItemsForStock
+		{
+			get { return Context.Set("AvailableStockItemsForStock", row => new StoredStockItem(row)); }
+		}
+
+		/// <summary>
+		/// The rewards of the campaigns kept per location.
+		/// </summary>
+		internal StorageSet<StoredCampaignReward> CampaignRewardsForLocation
+		{
+			get { return Context.Set("CampaignRewardsForLocation", row => new StoredCampaignReward(row)); }
+		}
+
+		/// <summary>
+		/// The stock items kept (table StockItem).
+		/// </summary>
+		internal StorageSet<System.Data.DataRow> StockItem
+		{
+			get { return Context.Set("StockItem", row => row); }
+		}
+
+		/// <summary>
+		/// The product categories kept (table ProductCategory).
+		/// </summary>
+		internal StorageSet<System.Data.DataRow> ProductCategory
+		{
+			get { return Context.Set("ProductCategory", row => row); }
+		}
+
+		/// <summary>
+		/// Writes the store's tables to its file now, also when it was opened for reading.
+		/// </summary>
+		internal void SaveChanges()
+		{
+			Context.Save();
+		}
 	}
 }

@@ -100,5 +100,17 @@ namespace Pelvedor.Widgets
 		public CCCampaignsDataConnector()
 		{
 		}
+
+		/// <summary>
+		/// The reward campaigns (table Campaign) from the web call of the connector's name; each item
+		/// keeps its own file, and SaveModifiedAndUpdateRedeemCount recounts the stock of what was
+		/// received.
+		/// </summary>
+		protected override IDataSource MakeDataSource(ApplicationItem properties)
+		{
+			return new WebcallDataSource(() => "InternalRewards", WXConstants.DATATABLE_ENTITY_CAMPAIGN, "InternalRewards_" + properties.Id + ".xml") {
+				PostProcessDataSetHandler = SaveModifiedAndUpdateRedeemCount
+			};
+		}
 	}
 }
