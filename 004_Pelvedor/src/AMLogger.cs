@@ -20,5 +20,13 @@ namespace Pelvedor
             LogHelper.LogWriteLine("{0}: {1} element has no {2}", type, xml?.Name.LocalName, what);
             return false;
         }
+
+        /// <summary>
+        /// Logs the widget of the item that is opened.
+        /// </summary>
+        internal static void LogWidget(ApplicationItem item)
+        {
+            LogHelper.LogWriteLine("Widget {0}: {1}", item.Widget, item.Caption);
+        }
     }
 }

@@ -1012,5 +1012,13 @@ namespace Pelvedor
 		{
 			get { return AppDelegate.Instance; }
 		}
+
+		/// <summary>
+		/// Whether the user may see the item: a visible item is shown to every user.
+		/// </summary>
+		internal bool ContainsUserId(Guid userId)
+		{
+			return Visible;
+		}
 	}
 }

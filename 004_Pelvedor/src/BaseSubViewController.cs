@@ -6,6 +6,9 @@ using System.Linq;
 using UIKit;
 using CoreGraphics;
 using MediaPlayer;
+using Pelvedor.DataModel;
+using Pelvedor.Widgets.DataList;
+using Pelvedor.Widgets.PelveDorCMS;
 
 namespace Pelvedor
 {
@@ -279,11 +282,25 @@ namespace Pelvedor
         /// <param name="appItem">Application item.</param>
         internal void ActivateSubViewController(ApplicationItem appItem, bool multiTask)
         {
+            // A detail that belongs to a collection is shown through its collection master item
+            // rather than through itself.
+            if (appItem.Type == ApplicationItemType.CMSDetail)
+            {
+                CMSDetailContent detail = appItem.DataObject as CMSDetailContent;
+                if (detail != null)
+                {
+                    if (detail.IsCollectionDetail())
+                    {
+                        appItem = new ApplicationItem(detail.CollectionMasterId);
+                    }
+                }
+            }
+
             // Items not visible to the current user are silently ignored.
-            if (appItem.Visible == false)
+            if ((appItem.ContainsUserId(ApplicationUser.CurrentApplicationUser.Identifier) == false))
                 return;
             
-            Debug.TraceFormat("Widget {0}: {1}", appItem.Widget, appItem.Caption);
+            AMLogger.LogWidget(appItem);
 
             UIViewController ctrl = null;
             // A single cached controller is reused and placed again. Stacks of two or more fall
@@ -299,8 +316,116 @@ namespace Pelvedor
                 }
             }
 
-            // The controller is the one the item's widget is registered with.
-            ctrl = appItem.LoadViewController();
+            switch (appItem.Type)
+            {
+                case ApplicationItemType.CMSDetail:
+                    CMSDetailContent detailContent = appItem.DataObject as CMSDetailContent;
+                    if (detailContent != null)
+                    {
+                        // First() throws on a detail with no content items, and only the first
+                        // item's type picks the controller.
+                        var item = detailContent.ContentItems.First();
+                        switch (item.ContentType)
+                        {
+                            case CMSContentType.Image:
+                                ctrl = new CMSDetailPhotoViewController();
+                                break;
+                            case CMSContentType.Link:
+                                ctrl = GoToLink(appItem);
+                                break;
+                            case CMSContentType.File:
+                                ctrl = new WebViewController();
+                                break;
+                            case CMSContentType.YouTube:
+                                ctrl = new VideoDetailViewController();
+                                break;
+                            default:
+                                ctrl = new DLDetailController();
+                            break;
+                        }
+                    }
+                    break;
+
+                case ApplicationItemType.CMSList:
+                    if (this.isPhone)
+                    {
+                        ctrl = new CMSListController();
+                    }
+                    else
+                    {
+                        ctrl = new CMSListController();
+                    }
+                    break;
+
+                case ApplicationItemType.DismissControllerAction:
+                    this.DismissViewController(true, null);
+                    return;
+					
+                case ApplicationItemType.Link:
+                    // The controller returned by GoToLink is dropped here, so ctrl stays null and
+                    // nothing is placed or rotated.
+                    GoToLink(appItem);
+                    break;
+
+                case ApplicationItemType.YouTube:
+                    ctrl = new VideoDetailViewController();
+                    break;
+
+                case ApplicationItemType.Map:
+					// A map inside a map container is not opened again.
+					if (ActionController.CurrentController.ParentViewController is MapViewController) 
+					{
+						return; 
+					}
+                    ctrl = new MapViewController();
+                    break;
+
+                case ApplicationItemType.Photogallery:
+                    if (this.isPhone)
+                    {
+                        CMSList_InlineOverview overview = new CMSList_InlineOverview();
+                        // Without a current application item no controller is made, so nothing is
+                        // shown.
+                        if (this.ApplicationItem != null)
+                        {
+                            var cmsListContent = this.ApplicationItem.DataObject as ReadOnlyCollection<CMSListContent>;
+                            if (cmsListContent != null)
+                            {
+                                overview.collection = cmsListContent;
+                            }
+
+                            ctrl = overview;
+                        }
+                    }
+                    else
+                    {
+                        ctrl = new CMSDetailPhotoViewController();
+                    }
+                    break;
+                case ApplicationItemType.NewsInfo: 
+                    {
+                        var content = appItem.DataObject as NewsInfoContent;
+                        // Throws a NullReferenceException if the content is not NewsInfoContent.
+                        ctrl = new InformationViewController(content.Content);
+                        break;
+                    }
+                case ApplicationItemType.Html:
+                    {
+                        ctrl = new WebViewController();
+                        break;
+                    }
+                default:
+                    // The controller is the one the item's widget is registered with.
+                    ctrl = appItem.LoadViewController();
+                    if (ctrl == null)
+                        Console.WriteLine("BaseSubViewController.ActivateSubviewController: ApplicationItemType.{0} area not handled", appItem.Type);
+                    break;
+            }
+
+            // A controller made here for the item's type shows that item.
+            var widget = ctrl as WidgetBase;
+            if (widget != null && widget.ApplicationItem == null)
+                widget.BindApplicationItem(appItem, false);
 
             if (ctrl != null)
             {
@@ -316,9 +441,9 @@ namespace Pelvedor
                     this.PresentViewController(ctrl, true, delegate { });
                 else
                 {
-                    if (ctrl is IAMNextPrevious)
+                    if (ctrl is DLDetailController)
                     {
-                        Console.WriteLine("ctrl is a detail controller:");
+                        Console.WriteLine("ctrl is DLDetailController:");
                         // A detail controller is only embedded when the requested item is still
                         // the active one, so a late activation for another item is not shown.
                         if (this.activeItem == appItem)
@@ -326,6 +451,24 @@ namespace Pelvedor
                     }
                     else
                         this.PlaceChildViewController(ctrl as UIViewController);
+                }
+
+
+                // Tells a multiview parent which layout to use after the child was placed. Any
+                // non-landscape orientation, including face up or unknown, counts as portrait.
+                if (UIDevice.CurrentDevice.Orientation == UIDeviceOrientation.LandscapeLeft || UIDevice.CurrentDevice.Orientation == UIDeviceOrientation.LandscapeRight)
+                {
+                    if (ActionController.CurrentController is MultiviewViewController)
+                    {
+                        (ActionController.CurrentController as MultiviewViewController).RotateSubView(true);
+                    }
+                }
+                else
+                {
+                    if (ActionController.CurrentController is MultiviewViewController)
+                    {
+                        (ActionController.CurrentController as MultiviewViewController).RotateSubView(false);
+                    }
                 }
             }
         }
@@ -482,5 +625,18 @@ namespace Pelvedor
         }
 
         #endregion
+
+        /// <summary>
+        /// Opens the item's link (its Url) in the app of the device that opens it, the browser for
+        /// a web page; a link nothing opens is reported. The link has no screen here, so the result
+        /// is null.
+        /// </summary>
+        UIViewController GoToLink(ApplicationItem appItem)
+        {
+            var url = appItem[URLSchemeWidget.UrlProperty];
+            if (!IOSOpenUrl.Open(url))
+                UserMessage.ShowWarning(@"Pelvedor", @"'" + url + @"' cannot be opened.");
+            return null;
+        }
     }
 }

@@ -134,5 +134,14 @@ namespace Pelvedor
 		{
 			ApplyTheme (theme, webview);
 		}
+
+		/// <summary>
+		/// The page of the given item.
+		/// </summary>
+		public InformationViewController (ApplicationItem item)
+			: this()
+		{
+			BindApplicationItem(item, false);
+		}
 	}
 }
