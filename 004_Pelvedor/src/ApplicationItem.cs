@@ -798,7 +798,7 @@ namespace Pelvedor
 		/// Runs the widget's static PreInitializeWidget(ApplicationItem) once for the item, before its
 		/// first controller is made: there the widget adds its web services and defaults to the item.
 		/// </summary>
-		void PreInitialize(Type controllerType)
+		internal void PreInitialize(Type controllerType)
 		{
 			if (preInitialized)
 				return;

@@ -422,10 +422,14 @@ namespace Pelvedor
                     break;
             }
 
-            // A controller made here for the item's type shows that item.
+            // A controller made here for the item's type shows that item, set up as its widget's
+            // controller is.
             var widget = ctrl as WidgetBase;
             if (widget != null && widget.ApplicationItem == null)
+            {
+                appItem.PreInitialize(widget.GetType());
                 widget.BindApplicationItem(appItem, false);
+            }
 
             if (ctrl != null)
             {

@@ -22,6 +22,8 @@ namespace Pelvedor.Tests
             var list = Assert.IsType<Widgets.PelveDorCMS.CMSListController>(menu.CurrentActiveViewController);
             Assert.Same(faq, list.ApplicationItem);
             Assert.Same(menu.View, list.View.Superview);
+            // The list's kind set up its detail template, as when the list opens as its widget.
+            Assert.IsType<CMSListContent>(faq.Properties[Widgets.PelveDorCMS.CMSListController.DetailItemTemplate]);
         }
 
         [Fact]
