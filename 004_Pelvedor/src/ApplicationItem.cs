@@ -798,7 +798,7 @@ namespace Pelvedor
 		/// Runs the widget's static PreInitializeWidget(ApplicationItem) once for the item, before its
 		/// first controller is made: there the widget adds its web services and defaults to the item.
 		/// </summary>
-		void PreInitialize(Type controllerType)
+		internal void PreInitialize(Type controllerType)
 		{
 			if (preInitialized)
 				return;
@@ -1011,6 +1011,14 @@ namespace Pelvedor
 		internal AppDelegate Renderer
 		{
 			get { return AppDelegate.Instance; }
+		}
+
+		/// <summary>
+		/// Whether the user may see the item: a visible item is shown to every user.
+		/// </summary>
+		internal bool ContainsUserId(Guid userId)
+		{
+			return Visible;
 		}
 	}
 }
