@@ -16,6 +16,16 @@ namespace Pelvedor
         Func<CMSListContent, bool> Function{ get; }
         CMSList ListDefinition { get; }
         bool IsEmpty { get; }
+
+        /// <summary>
+        /// The field the filter is on, the value it looks for, the item and app item it filters
+        /// and the claim it was made for; null where a filter has none.
+        /// </summary>
+        string FilterOn { get; }
+        string FilterValue { get; }
+        object Item { get; }
+        ApplicationItem Appitem { get; }
+        string ClaimType { get; }
     }
 
     /// <summary>
@@ -168,6 +178,31 @@ namespace Pelvedor
         }
 
         #endregion
+
+        public string FilterOn
+        {
+            get { return field; }
+        }
+
+        public string FilterValue
+        {
+            get { return originalValue == null ? null : Convert.ToString(originalValue); }
+        }
+
+        public object Item
+        {
+            get { return null; }
+        }
+
+        public ApplicationItem Appitem
+        {
+            get { return null; }
+        }
+
+        public string ClaimType
+        {
+            get { return null; }
+        }
     }
 
     /// <summary>
@@ -267,5 +302,22 @@ namespace Pelvedor
         }
 
         #endregion
+
+        /// <summary>
+        /// An empty And group on no list, whose filter values are set by the caller.
+        /// </summary>
+        public AMFilter() : this(null, LogicOperator.And)
+        {
+        }
+
+        public string FilterOn { get; set; }
+
+        public string FilterValue { get; set; }
+
+        public object Item { get; set; }
+
+        public ApplicationItem Appitem { get; set; }
+
+        public string ClaimType { get; set; }
     }
 }

@@ -41,6 +41,31 @@ namespace Pelvedor
         {
             get { return filter.IsEmpty; }
         }
+
+        public string FilterOn
+        {
+            get { return filter.FilterOn; }
+        }
+
+        public string FilterValue
+        {
+            get { return filter.FilterValue; }
+        }
+
+        public object Item
+        {
+            get { return filter.Item; }
+        }
+
+        public ApplicationItem Appitem
+        {
+            get { return filter.Appitem; }
+        }
+
+        public string ClaimType
+        {
+            get { return filter.ClaimType; }
+        }
     }
 
     /// <summary>
@@ -135,6 +160,31 @@ namespace Pelvedor
                 // collected.
                 return String.IsNullOrEmpty(foreignFilter.ListDefinition.GetDataSource().Condition);
             }
+        }
+
+        string IAMFilter.FilterOn
+        {
+            get { return null; }
+        }
+
+        string IAMFilter.FilterValue
+        {
+            get { return null; }
+        }
+
+        object IAMFilter.Item
+        {
+            get { return null; }
+        }
+
+        ApplicationItem IAMFilter.Appitem
+        {
+            get { return null; }
+        }
+
+        string IAMFilter.ClaimType
+        {
+            get { return null; }
         }
     }
 }

@@ -1012,5 +1012,58 @@ namespace Pelvedor
 		{
 			get { return AppDelegate.Instance; }
 		}
+
+		ApplicationItemData data;
+
+		/// <summary>
+		/// The items attached to this one, each holding a data source (a filter, a feed ...).
+		/// </summary>
+		internal ApplicationItemData Data
+		{
+			get { return data ?? (data = new ApplicationItemData()); }
+		}
+
+		object dataSourceObject;
+
+		/// <summary>
+		/// The object the item's data source holds; null for an item made from the definition.
+		/// </summary>
+		internal object GetDataSourceObject()
+		{
+			return dataSourceObject;
+		}
+
+		/// <summary>
+		/// Attaches a new item holding the data source to this one and gives it back.
+		/// </summary>
+		internal ApplicationItem Add(object dataSource)
+		{
+			var appItem = new ApplicationItem { Parent = this, dataSourceObject = dataSource };
+			Data.collection.Add(appItem);
+			return appItem;
+		}
+
+		/// <summary>
+		/// The data source of type T of the items attached to this one; one is made and attached
+		/// when none is.
+		/// </summary>
+		internal T GetAppItem<T>() where T : class, new()
+		{
+			var found = Data.collection.Select(a => a.dataSourceObject).OfType<T>().FirstOrDefault();
+			if (found != null)
+				return found;
+			found = new T();
+			Add(found);
+			return found;
+		}
+
+		/// <summary>
+		/// The last data source of type T of the items attached to this one that matches; null
+		/// when none does.
+		/// </summary>
+		internal T FindLastAppItem<T>(Func<T, bool> match) where T : class
+		{
+			return Data.collection.Select(a => a.dataSourceObject).OfType<T>().LastOrDefault(match);
+		}
 	}
 }

@@ -382,5 +382,13 @@ namespace Pelvedor
 			button.TouchUpInside += handler;
 			return new UIBarButtonItem(button);
 		}
+
+		/// <summary>
+		/// Puts the button's title and image at its left edge.
+		/// </summary>
+		internal static void AlignItemLeft(this UIButton button)
+		{
+			button.HorizontalAlignment = UIControlContentHorizontalAlignment.Left;
+		}
 	}
 }

@@ -5,6 +5,7 @@ using System.Text;
 using UIKit;
 using Foundation;
 using CoreGraphics;
+using Pelvedor.Services.IOS;
 
 namespace Pelvedor
 {
@@ -26,7 +27,7 @@ namespace Pelvedor
 		public override void ViewDidLoad ()
 		{
 			IAMFilter f;
-			f = item.GetDataSourceObject () as AMFilter;
+			f = ApplicationItem.GetDataSourceObject () as AMFilter;
 
 			if (f == null)
 				return;
@@ -59,7 +60,7 @@ namespace Pelvedor
 		void MakeClearButton ()
 		{
 			var button = new UIButton ();
-			button.SetTitle (Resource.GetString ("Clear"), UIControlState.Normal);
+			button.SetTitle (LocalizedStrings.Instance.GetString ("Clear"), UIControlState.Normal);
 			button.AlignItemLeft ();
 			button.TouchUpInside += (sender, e) => Clear (filter);
 			button.SizeToFit ();
@@ -79,12 +80,12 @@ namespace Pelvedor
 			// The first 44 points are left for the close button row; the letters are stacked below
 			// that.
 			CGRect Rect = new CGRect (0, 44, View.Frame.Width, View.Frame.Height - 44);
-			layout.VerticalOrder (Rect, SubViews.ToArray (), new DWMargin2 () { Top = 6, Bottom = 6, }, new DWMargin2 (0, 25, 0, 0));
+			layout.VerticalOrder (Rect, SubViews.ToArray (), new DWPadding () { Top = 6, Bottom = 6, }, new DWPadding (0, 25, 0, 0));
 		}
 
 		void Clear (IAMFilter filter)
 		{
-			RemoveAllSubviews ();
+			View.RemoveAllSubviewsRecurse ();
 			RemoveFromParentViewController ();
 
 			Theme.RemoveValue ("Filter");
@@ -94,18 +95,18 @@ namespace Pelvedor
 			Theme.RemoveValue ("Filter5");
 
 			#region Remove all the filters from the datasource
-			var usher = item.GetAppItem<UsherDataSource> ();
+			var usher = ApplicationItem.GetAppItem<UsherDataSource> ();
 			usher.DataContent = null;
-			var custom = item.GetAppItem<CustomDataSource> ();
+			var custom = ApplicationItem.GetAppItem<CustomDataSource> ();
 			custom.DataContent = PreviousValues;
-			var rss = item.GetAppItem<RssDataSource> ();
+			var rss = ApplicationItem.GetAppItem<RssDataSource> ();
 			rss.DataContent = null;
 
-			var jams = item.GetAppItem<JAMSDataSource> ();
+			var jams = ApplicationItem.GetAppItem<JAMSDataSource> ();
 			jams.lookupResult = null;
 			jams.Theme.RemoveValue ("LookupUrl");
 
-			var remote = item.GetAppItem<RemoteDataSource> ();
+			var remote = ApplicationItem.GetAppItem<RemoteDataSource> ();
 			remote.MCD = null;
 			// MCD was set to null on the line before, so Url always ends up null.
 			remote.Url = remote.MCD != null ? remote.MCD.JsonUrl : null;
@@ -125,13 +126,13 @@ namespace Pelvedor
 		{
 			// Only when the filter has changed are the Usher items replaced and the new filter
 			// attached; otherwise the modal is just closed.
-			if (PassedValuesChanged (new IAMFilter[] { this.item.FindLastAppItem<IAMFilter> (v => v is IAMFilter), this.filter })) {
-				this.item.Data.RemoveAppItems (a => a.Widget == "Usher");
-				var app = this.item.Add (this.filter);
+			if (PassedValuesChanged (new IAMFilter[] { this.ApplicationItem.FindLastAppItem<IAMFilter> (v => v is IAMFilter), this.filter })) {
+				this.ApplicationItem.Data.RemoveAppItems (a => a.Widget == "Usher");
+				var app = this.ApplicationItem.Add (this.filter);
 				Widget.WidgetController.Attach (app);
-				this.PopToParentController ();
+				this.PopOrDismiss ();
 			} else {
-				this.CloseModal ();
+				this.PopOrDismiss ();
 			}
 		}
 
@@ -139,8 +140,8 @@ namespace Pelvedor
 		{
 			this.Theme.RemoveValue ("Filter");
 			UIApplication.SharedApplication.BeginInvokeOnMainThread (() => {
-				((DWWidgetViewController)this.ParentViewController).PopViewController ();
-				this.Dismiss ();
+				((DWWidgetViewController)this.ParentViewController).PopController ();
+				this.PopOrDismiss ();
 			});
 		}
 
@@ -148,9 +149,60 @@ namespace Pelvedor
 		{
 			this.Theme.RemoveValue ("Filter");
 			UIApplication.SharedApplication.BeginInvokeOnMainThread (() => {
-				((DWWidgetViewController)this.ParentViewController).PopViewController ();
-				this.Dismiss ();
+				((DWWidgetViewController)this.ParentViewController).PopController ();
+				this.PopOrDismiss ();
 			});
+		}
+
+		ViewLayout viewLayout;
+
+		/// <summary>
+		/// Places the screen's buttons and letters on its view.
+		/// </summary>
+		ViewLayout layout {
+			get { return viewLayout ?? (viewLayout = new ViewLayout (View)); }
+		}
+
+		List<UIView> subViews;
+
+		/// <summary>
+		/// A label for each letter of the collection, stacked under the close button.
+		/// </summary>
+		List<UIView> SubViews {
+			get {
+				if (subViews == null) {
+					subViews = new List<UIView> ();
+					foreach (var letter in CurrentCollection)
+						subViews.Add (new UILabel { Text = letter.ToString (), TextAlignment = UITextAlignment.Right });
+				}
+				return subViews;
+			}
+		}
+
+		/// <summary>
+		/// The content the list showed before it was filtered; clearing gives it back.
+		/// </summary>
+		internal object PreviousValues { get; set; }
+
+		/// <summary>
+		/// The list page the filter filters; null when it filters none.
+		/// </summary>
+		internal ListWidget Widget { get; set; }
+
+		/// <summary>
+		/// Whether the filters differ: on another field, or on another value. A missing filter
+		/// counts as an empty one.
+		/// </summary>
+		bool PassedValuesChanged (IAMFilter[] filters)
+		{
+			var first = filters [0];
+			for (int i = 1; i < filters.Length; i++) {
+				var other = filters [i];
+				if ((first == null ? null : first.FilterOn) != (other == null ? null : other.FilterOn)
+					|| (first == null ? null : first.FilterValue) != (other == null ? null : other.FilterValue))
+					return true;
+			}
+			return false;
 		}
 	}
 }

@@ -194,5 +194,13 @@ namespace Pelvedor
 		/// The theme's own named values (e.g. "Buttons").
 		/// </summary>
 		internal System.Collections.Generic.Dictionary<string, object> Properties { get; } = new System.Collections.Generic.Dictionary<string, object>();
+
+		/// <summary>
+		/// Forgets the theme's named value; a name it does not hold is passed over.
+		/// </summary>
+		internal void RemoveValue (string name)
+		{
+			Properties.Remove (name);
+		}
 	}
 }

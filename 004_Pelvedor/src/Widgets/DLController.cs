@@ -1405,5 +1405,16 @@ namespace Pelvedor.Widgets
         /// The list opens as a view popping out over the page.
         /// </summary>
         protected bool popOutIntoView;
+
+        /// <summary>
+        /// Attaches the item (one holding a data source, such as a filter) to the list's item and
+        /// reads the rows again.
+        /// </summary>
+        internal void Attach(ApplicationItem appItem)
+        {
+            if (Item != null && !Item.Data.collection.Contains(appItem))
+                Item.Data.collection.Add(appItem);
+            UpdateDataSource();
+        }
     }
 }

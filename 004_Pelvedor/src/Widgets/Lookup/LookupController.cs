@@ -92,5 +92,28 @@ namespace Pelvedor.Widgets.Lookup
         /// Reports the row picked: its value and the text shown for it.
         /// </summary>
         public event Action<LookupResult> ResultChosen;
+
+        public override void ViewDidLoad()
+        {
+            base.ViewDidLoad();
+
+            // The filter button sits at the top right, over the list.
+            var filterButton = new UIButton(new CoreGraphics.CGRect(View.Bounds.Width - 88, 0, 88, 44));
+            filterButton.SetTitle(Pelvedor.Services.IOS.LocalizedStrings.Instance.GetString("Filter"), UIControlState.Normal);
+            filterButton.TouchUpInside += (sender, e) => ShowFilter();
+            View.AddSubview(filterButton);
+        }
+
+        /// <summary>
+        /// Opens the filter screen on the lookup's filter (an empty one is attached the first time);
+        /// it filters this list, and closing it comes back here.
+        /// </summary>
+        internal void ShowFilter()
+        {
+            var filterItem = Item.Data.collection.LastOrDefault(a => a.GetDataSourceObject() is AMFilter) ?? Item.Add(new AMFilter { Appitem = Item });
+            var filterController = new LookupFilterController { ApplicationItem = filterItem, Widget = new ListWidget(this), PreviousValues = Settings.Data };
+            filterController.OnClose = () => Environment.ViewController.PopToViewController(this, true);
+            Environment.ViewController.PushViewController(filterController, true);
+        }
     }
 }

@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+
+namespace Pelvedor
+{
+	/// <summary>
+	/// The items attached to an application item, each holding a data source of it.
+	/// </summary>
+	internal class ApplicationItemData
+	{
+		internal readonly List<ApplicationItem> collection = new List<ApplicationItem>();
+
+		/// <summary>
+		/// Detaches the items that match.
+		/// </summary>
+		internal void RemoveAppItems(Predicate<ApplicationItem> match)
+		{
+			collection.RemoveAll(match);
+		}
+	}
+}
