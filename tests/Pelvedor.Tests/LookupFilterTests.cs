@@ -60,17 +60,11 @@ namespace Pelvedor.Tests
         public void Closing_the_filter_screen_with_the_filter_unchanged_attaches_nothing_to_the_lookup()
         {
             StartBackend();
-            Start(input: "tap Find a place\ntap Filter\n");
-            var filter = Assert.IsType<LookupFilterController>(Root.TopViewController);
-            var lookupItem = filter.ApplicationItem.Parent;
-            var attached = lookupItem.Data.collection.Count;
+            var screens = Start(input: "tap Find a place\ntap Filter\ntap Images/Close.png\n");
 
-            var close = All(filter.View).OfType<UIButton>().Single(b => b.Title(UIControlState.Normal) == null);
-            close.SendActionForControlEvents(UIControlEvent.TouchUpInside);
-            UIApplication.RunUntilDone();
-
-            Assert.IsType<LookupController>(Root.TopViewController);
-            Assert.Equal(attached, lookupItem.Data.collection.Count);
+            Assert.Contains("title=\"Filter\"", screens.Substring(screens.IndexOf("> tap Images/Close.png")));
+            var lookup = Assert.IsType<LookupController>(Root.TopViewController);
+            Assert.IsType<AMFilter>(Assert.Single(lookup.Item.Data.collection).GetDataSourceObject());
         }
 
         [Fact]
@@ -85,7 +79,7 @@ namespace Pelvedor.Tests
             UIApplication.RunUntilDone();
             var filter = Assert.IsType<LookupFilterController>(Root.TopViewController);
 
-            All(filter.View).OfType<UIButton>().Single(b => b.Title(UIControlState.Normal) == null).SendActionForControlEvents(UIControlEvent.TouchUpInside);
+            All(filter.View).OfType<UIButton>().Single(b => b.CurrentImage?.Name == "Images/Close.png").SendActionForControlEvents(UIControlEvent.TouchUpInside);
             UIApplication.RunUntilDone();
 
             Assert.IsType<LookupController>(Root.TopViewController);
