@@ -276,5 +276,17 @@ namespace Pelvedor
                 heightSizing = SizingType.WrapContent;
             }
         }
+
+        public static readonly SizingType FillParent = SizingType.MatchParent;
+        public static readonly SizingType WrapContent = SizingType.WrapContent;
+
+        public DWLayoutParam(UIView control)
+            : this()
+        {
+            this.control = control;
+        }
+
+        public SizingType Width { get { return widthSizing; } set { widthSizing = value; } }
+        public SizingType Height { get { return heightSizing; } set { heightSizing = value; } }
     }
 }

@@ -226,5 +226,10 @@ namespace Pelvedor
 			if (template.Root != null)
 				AddView(template.Root, NextLocation);
 		}
+
+		public DWLinearLayout(Pelvedor.Orientation orientation)
+			: this(orientation == Pelvedor.Orientation.Horizontal ? Orientation.horizontal : Orientation.vertical)
+		{
+		}
 }
 }

@@ -382,5 +382,56 @@ namespace Pelvedor
 			button.TouchUpInside += handler;
 			return new UIBarButtonItem(button);
 		}
+
+		/// <summary>
+		/// Sets a property of a label or text field by its layout name: text, color (hex),
+		/// size and weight of the font (a weight of 0.4 or more is bold), textalignment and
+		/// topPosition (the top of its frame).
+		/// </summary>
+		internal static void SetPropertyValue(this UIView view, string name, object value)
+		{
+			var text = Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+			var label = view as UILabel;
+			var field = view as UITextField;
+			var font = label != null ? label.Font : field != null ? field.Font : null;
+			switch (name.ToLowerInvariant())
+			{
+				case "text":
+					if (label != null)
+						label.Text = text;
+					else if (field != null)
+						field.Text = text;
+					break;
+				case "color":
+					if (label != null)
+						label.TextColor = ColorUtility.ColorFromHex(text);
+					else if (field != null)
+						field.TextColor = ColorUtility.ColorFromHex(text);
+					break;
+				case "size":
+				case "weight":
+					var size = font != null ? font.PointSize : UIFont.SystemFontSize;
+					var number = (nfloat)float.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+					if (name.ToLowerInvariant() == "size")
+						font = font != null ? font.WithSize(number) : UIFont.SystemFontOfSize(number);
+					else
+						font = number >= 0.4f ? UIFont.BoldSystemFontOfSize(size) : UIFont.SystemFontOfSize(size);
+					if (label != null)
+						label.Font = font;
+					else if (field != null)
+						field.Font = font;
+					break;
+				case "textalignment":
+					var alignment = text == "center" ? UITextAlignment.Center : text == "right" ? UITextAlignment.Right : UITextAlignment.Left;
+					if (label != null)
+						label.TextAlignment = alignment;
+					else if (field != null)
+						field.TextAlignment = alignment;
+					break;
+				case "topposition":
+					view.Frame = new CGRect(view.Frame.X, (nfloat)float.Parse(text, System.Globalization.CultureInfo.InvariantCulture), view.Frame.Width, view.Frame.Height);
+					break;
+			}
+		}
 	}
 }

@@ -198,6 +198,8 @@ namespace Pelvedor
 					Text = string.Format ("{0} {1}", Text, buttonTitle);
 				}
 			}
+			if (OnPassChanged != null)
+				OnPassChanged (this, EventArgs.Empty);
 		}
 		
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -250,6 +252,8 @@ namespace Pelvedor
 			} else {
 				Text = "";
 			}
+			if (OnPassChanged != null)
+				OnPassChanged (this, EventArgs.Empty);
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -265,5 +269,10 @@ namespace Pelvedor
 				SwitchToNumericKeyboard ();
 			}
 		}
+
+		/// <summary>
+		/// Raised when a key changes Text.
+		/// </summary>
+		public event EventHandler OnPassChanged;
 	}
 }

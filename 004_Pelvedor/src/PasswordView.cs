@@ -179,5 +179,12 @@ namespace Pelvedor
 			this.Frame = rect;
 		}
 
+		/// <summary>
+		/// The characters typed on the keyboard view, without the spaces it puts between them.
+		/// </summary>
+		public string PasswordValue {
+			get { return keyboardView.Text?.Replace (" ", ""); }
+			set { keyboardView.Text = value; }
+		}
 	}
 }
