@@ -234,5 +234,23 @@ namespace Pelvedor.DataModel {
         internal string UserName {
             get { return fullName; }
         }
+
+        /// <summary>
+        /// The user's fields by name, as a layout shows them.
+        /// </summary>
+        internal Dictionary<string, string> CachedFieldValues {
+            get {
+                return new Dictionary<string, string> {
+                    { "FullName", FullName },
+                    { "EmailAddress", EmailAddress },
+                    { "PhoneNumber", PhoneNumber },
+                };
+            }
+        }
+
+        /// <summary>
+        /// Raised when a field of the user changes.
+        /// </summary>
+        internal event EventHandler OnFieldUpdate;
 }
 }
