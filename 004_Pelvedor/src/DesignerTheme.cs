@@ -89,5 +89,12 @@ namespace Pelvedor
 
 		#endregion
 
+		/// <summary>
+		/// The colours the theme names after the fields (e.g. "TextMiddleLight"); Black where it names none.
+		/// </summary>
+		static DesignerTheme ()
+		{
+			TextMiddleLight = (Theme.IsLoaded ? Theme.Colors.Get ("TextMiddleLight") : null) ?? UIColor.Black;
+		}
 	}
 }

@@ -101,8 +101,8 @@ namespace Pelvedor
 						}
 					} else if (password.ToUpper () != PasswordValue.ToUpper ()) {
 						--TriesLeft;
-						text.SetPropertyValue ("text", PasswordInvalid);
 						ResetBoard ();
+						text.SetPropertyValue ("text", PasswordInvalid);
 						Console.WriteLine ("Password did not match");
 
 					} else {
