@@ -72,7 +72,7 @@ namespace Pelvedor
 		void OnPassChanged (object sender, EventArgs e)
 		{
 			if (PasswordValue.Length == CharLength) {
-				MainThread.CallWhenIdle (() => {
+				UtilityMethods.RunOnMainThread (() => {
 					UpdateBoard ();
 					if (this.TriesLeft == 0 && password.ToUpper () != PasswordValue.ToUpper ()) {
 						this.UserInteractionEnabled = false;
@@ -101,8 +101,8 @@ namespace Pelvedor
 						}
 					} else if (password.ToUpper () != PasswordValue.ToUpper ()) {
 						--TriesLeft;
-						text.SetPropertyValue ("text", PasswordInvalid);
 						ResetBoard ();
+						text.SetPropertyValue ("text", PasswordInvalid);
 						Console.WriteLine ("Password did not match");
 
 					} else {
@@ -179,5 +179,12 @@ namespace Pelvedor
 			this.Frame = rect;
 		}
 
+		/// <summary>
+		/// The characters typed on the keyboard view, without the spaces it puts between them.
+		/// </summary>
+		public string PasswordValue {
+			get { return keyboardView.Text?.Replace (" ", ""); }
+			set { keyboardView.Text = value; }
+		}
 	}
 }
