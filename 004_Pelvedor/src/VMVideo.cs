@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Linq;
 
 using Pelvedor.DataModel;
-using Pelvedor.SharedBehavior;
 
 namespace Pelvedor
 {
@@ -129,17 +128,58 @@ namespace Pelvedor
             _playerUrl = item.Files.OrderByDescending(f => f.Quality)
                                    .FirstOrDefault()
                                    .Uri;
-            _title = item.Name;
-            _description = item.Description;
+            _title = item.name;
+            _description = item.description;
             // The creation time is parsed with the current culture and written back out in that
             // culture's default format.
-            _uploadDate = string.IsNullOrWhiteSpace(item.CreatedTime)
+            _uploadDate = string.IsNullOrWhiteSpace(item.created_time)
                                   ? string.Empty
-                                  : DateTime.Parse(item.CreatedTime)
+                                  : DateTime.Parse(item.created_time)
                                             .ToString();
             _views = item.StatsNumPlays;
             _likes = item.StatsNumLikes;
             _dislikes = item.StatsNumLikes;
         }
+
+        /// <summary>
+        /// The video's id at Vimeo.
+        /// </summary>
+        public string ContentId { get; set; }
+
+        public string Name { get { return _title; } }
+
+        public int ViewCount { get { return _views; } }
+
+        /// <summary>
+        /// The duration is not kept, so the length reads zero.
+        /// </summary>
+        public int Length { get { return 0; } }
+
+        public System.Collections.Generic.List<string> FlashVoters { get; } = new System.Collections.Generic.List<string>();
+
+        public DateTime PubDate
+        {
+            get
+            {
+                DateTime date;
+                return DateTime.TryParse(_uploadDate, out date) ? date : DateTime.MinValue;
+            }
+        }
+
+        public string Image { get { return _previewImageUrl; } }
+
+        /// <summary>
+        /// The image is read from its url when shown, so it is ready at once.
+        /// </summary>
+        public void SetVideoImage(string url, Action<string> loaded)
+        {
+            loaded(url);
+        }
+
+        public void CancelGetVideoImage()
+        {
+        }
+
+        public string VimeoId { get { return ContentId; } }
     }
 }

@@ -48,6 +48,20 @@ namespace Pelvedor
 
         [DataMember()]
         public VimeoStats stats { get; set; }
+
+        /// <summary>
+        /// The video's preview images, one per width.
+        /// </summary>
+        public List<VimeoThumbnail> Thumbnails { get; set; } = new List<VimeoThumbnail>();
+
+        /// <summary>
+        /// The video's files, one per quality.
+        /// </summary>
+        public List<VimeoFile> Files { get; set; } = new List<VimeoFile>();
+
+        public int StatsNumPlays { get; set; }
+
+        public int StatsNumLikes { get; set; }
     }
 
     /// <summary>
