@@ -1012,5 +1012,51 @@ namespace Pelvedor
 		{
 			get { return AppDelegate.Instance; }
 		}
+
+		/// <summary>
+		/// An item that a widget makes itself (e.g. the item a row of its list opens): the item
+		/// under the parent, showing the widget, known by the name.
+		/// </summary>
+		public ApplicationItem(ApplicationItem parent, string widget, string name)
+		{
+			Parent = parent;
+			Widget = widget;
+			Name = name;
+		}
+
+		/// <summary>
+		/// The layout of a row of a list, for an item that stands for a list's row template.
+		/// </summary>
+		[XmlIgnore]
+		internal string Template { get; set; }
+
+		/// <summary>
+		/// The item's setting of the name; null when it sets none.
+		/// </summary>
+		internal string GetSetting(string name) { return this[name]; }
+
+		/// <summary>
+		/// Whether a video of the item plays in its page (setting "playoninline").
+		/// </summary>
+		internal string PlayOnInline { get { return this["playoninline"]; } }
+
+		/// <summary>
+		/// What the item's YouTube source lists: "playlist", "playlistitem", "channel" or "video".
+		/// </summary>
+		internal string YoutubeAggregateType { get { return this["youtubeaggregatetype"]; } }
+
+		/// <summary>
+		/// Gives the item the value under the name unless it has one: a text as its setting, any
+		/// other value (a web service, a template item, a binding) among its Properties.
+		/// </summary>
+		internal void AddIfNotExists(string name, object value)
+		{
+			if (this[name] != null || Properties.ContainsKey(name))
+				return;
+			if (value is string)
+				SetProperty(name, value);
+			else
+				Properties[name] = value;
+		}
 	}
 }

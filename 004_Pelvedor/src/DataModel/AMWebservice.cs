@@ -738,5 +738,28 @@ namespace Pelvedor.DataModel {
             if(OnInvalidInputParameters != null)
                 OnInvalidInputParameters(this, EventArgs.Empty);
         }
+
+        /// <summary>
+        /// The web service its definition file (a path among the app's files) gives: the file's
+        /// root element is read as a datasource element of the app definition (name, Url, Method ...).
+        /// </summary>
+        internal AMWebservice(string inputDefinition) : this(ReadDefinition(inputDefinition)) {
+        }
+
+        static ApplicationItem ReadDefinition(string inputDefinition) {
+            var path = System.IO.Path.Combine(Foundation.NSBundle.MainBundle.BundlePath, inputDefinition);
+            var definition = XElement.Load(path);
+            var source = new ApplicationItem((string)definition.Attribute("name")) { IsDataSource = true };
+            foreach(var field in typeof(Environment.PropertyDefinitions.DataProvider.Constants).GetFields())
+                if(definition.Attribute(field.Name) != null)
+                    source[(string)field.GetValue(null)] = (string)definition.Attribute(field.Name);
+            return source;
+        }
+
+        /// <summary>
+        /// Called with the data set of each answer, and the input parameters it was asked with,
+        /// before the answer is handed on; it may change the data set.
+        /// </summary>
+        internal Action<DataSet, List<WSInputParameter>> GetResponse { get; set; }
     }
 }

@@ -114,6 +114,8 @@ namespace Pelvedor.Services
 					if (System.IO.File.Exists(key))
 					{
 						data = ConvertWebServiceResultToDataSet(webservice, System.IO.File.ReadAllText(key));
+						if (webservice.GetResponse != null)
+							webservice.GetResponse(data, webservice.InputParameters);
 						results[key] = data;
 						return data;
 					}
@@ -148,6 +150,8 @@ namespace Pelvedor.Services
 					return null;
 				}
 				data = ConvertWebServiceResultToDataSet(webservice, result.Result);
+				if (webservice.GetResponse != null)
+					webservice.GetResponse(data, webservice.InputParameters);
 				lock (pendingRequests)
 					results[key] = data;
 				if (!webservice.DisableCaching)

@@ -39,6 +39,7 @@ namespace Pelvedor.Widgets
 	[DataConnector("Link2")]
 	[DataConnector("PDF")]
 	[DataConnector("VideoYouTubeChannelDataSource")]
+	[DataConnector("VideoList")]
 	[Preserve(AllMembers = true)]
 	internal class DLDataConnector : DataConnector<IDataSource>, ISupportsApplicationItem
 	{

@@ -1,10 +1,8 @@
 using System;
 using Pelvedor.DataModel;
-using Pelvedor.DataModel.InputFormatters;
 using Pelvedor.OutputFormatters;
 using Pelvedor.Services;
 using Newtonsoft.Json.Linq;
-using Pelvedor.Widgets.News;
 using Pelvedor.Widgets.ListPage;
 using Foundation;
 using Newtonsoft.Json;
@@ -35,7 +33,7 @@ namespace Pelvedor.Widgets
 		{
 			// When the item names no data source the environment default is used; unmatched values
 			// configure nothing.
-			switch(applicationItem.DataSource ?? EnvironmentController.DefaultDataSource)
+			switch(applicationItem["Datasource"] ?? EnvironmentController.DefaultDataSource)
 			{
 				case "youtubeplaylist":
 					HandleYoutubeDatasource(applicationItem);
@@ -82,7 +80,7 @@ namespace Pelvedor.Widgets
 			AMWebservice webservice = new AMWebservice(inputDefinition);
 			webservice.GetResponse = (output, values) =>
 			{
-				new TransformOutputPayloadUsingJavascript(EnvironmentController.GetWidgetSetting ("YouTubeOutputXSLT",applicationItem.ID))
+				new TransformOutputPayloadUsingJavascript(EnvironmentController.GetWidgetSetting ("YouTubeOutputXSLT",applicationItem.Id))
 					.HandleOutbound(output);
 			};
 			// AddIfNotExists keeps any web service already on the item, so the first setup call
@@ -95,7 +93,7 @@ namespace Pelvedor.Widgets
 			AMWebservice webservice = new AMWebservice("Widgets/Videos/Definitions/YoutubeVideoInput.xml");
 			webservice.GetResponse = (output, values) =>
 			{
-				new TransformOutputPayloadUsingJavascript(EnvironmentController.GetWidgetSetting ("YouTubeOutputXSLT",applicationItem.ID))
+				new TransformOutputPayloadUsingJavascript(EnvironmentController.GetWidgetSetting ("YouTubeOutputXSLT",applicationItem.Id))
 					.HandleOutbound(output);
 			};
 			applicationItem.AddIfNotExists("WebService", webservice);

@@ -24,6 +24,10 @@ namespace Pelvedor.Widgets.DataList
             var page = item.DataSources != null && item.DataSources.Count > 0 ? item : PageOf(item);
             if (page != null && page.DataSources != null)
                 WebServices.AddRange(page.DataSources.Select(source => new AMWebservice(source)));
+            // Else the web service the item's widget set up for it (a video list's).
+            var widgetWebService = item.GetData("WebService") as AMWebservice;
+            if (WebServices.Count == 0 && widgetWebService != null)
+                WebServices.Add(widgetWebService);
 
             IsSearchEnabled = IsTrue(item["IsSearchEnabled"], false);
             ShowParentItemInHeader = IsTrue(item[DLController.ShowParentItemInHeaderProperty], false);

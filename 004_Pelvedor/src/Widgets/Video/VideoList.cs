@@ -4,7 +4,8 @@ namespace Pelvedor.Widgets.Video
 	/// The page of a video list: the screens a video list's items open with the entry point
 	/// "VideoList" (see VideoListController).
 	/// </summary>
-	abstract class VideoList : WidgetBase
+	[System.Widget("VideoList")]
+	class VideoList : VideoListController
 	{
 	}
 }
