@@ -408,7 +408,8 @@ namespace Pelvedor
 			parent.Children = new List<ApplicationItem>();
 			foreach (var itemElement in element.Elements("item"))
 			{
-				var item = new ApplicationItem();
+				// A comments widget's provider item is a CommentProvider.
+				var item = (string)itemElement.Attribute("widget") == CommentProvider.WidgetName ? new CommentProvider() : new ApplicationItem();
 				ReadItem(item, itemElement);
 				item.Parent = parent;
 				parent.Children.Add(item);

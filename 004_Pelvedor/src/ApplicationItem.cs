@@ -1012,5 +1012,21 @@ namespace Pelvedor
 		{
 			get { return AppDelegate.Instance; }
 		}
+
+		/// <summary>
+		/// A comment provider's: a user may delete a comment (its CanDelete property is "true").
+		/// </summary>
+		internal bool CanDelete
+		{
+			get { return string.Equals(this["CanDelete"], "true", StringComparison.OrdinalIgnoreCase); }
+		}
+
+		/// <summary>
+		/// A comment provider's: the address of its comments' REST service (its CMSRestUrl property).
+		/// </summary>
+		internal string CMSRestUrl
+		{
+			get { return this["CMSRestUrl"]; }
+		}
 	}
 }

@@ -33,5 +33,18 @@ namespace Pelvedor
 			}
 			return stringId;
 		}
+
+		/// <summary>
+		/// The texts the comments widget shows, in the user's language.
+		/// </summary>
+		internal static string WidgetCommentsPostedTitle => Services.IOS.LocalizedStrings.Instance.GetString ("WidgetCommentsPostedTitle");
+
+		internal static string UINoThanks => Services.IOS.LocalizedStrings.Instance.GetString ("UINoThanks");
+
+		internal static string UIYes => Services.IOS.LocalizedStrings.Instance.GetString ("Yes");
+
+		internal static string UIForm => Services.IOS.LocalizedStrings.Instance.GetString ("UIForm");
+
+		internal static string UIFormValidationRequired => Services.IOS.LocalizedStrings.Instance.GetString ("InvalidParameterMessage");
 	}
 }

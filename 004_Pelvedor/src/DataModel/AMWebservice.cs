@@ -738,5 +738,53 @@ namespace Pelvedor.DataModel {
             if(OnInvalidInputParameters != null)
                 OnInvalidInputParameters(this, EventArgs.Empty);
         }
+
+        /// <summary>
+        /// The web service of the application's data source of that name (as the settings name
+        /// an input set).
+        /// </summary>
+        internal AMWebservice(string name) : this(ServiceLocator.Get<ApplicationContext>()?.Application?.Items?
+            .Where(i => i.DataSources != null).SelectMany(i => i.DataSources).FirstOrDefault(i => i.Name == name)
+            ?? throw new ArgumentException("No data source named " + name, nameof(name))) {
+        }
+
+        /// <summary>
+        /// Called with the call about to be sent and the parameter values of ExecuteAsync: sets its
+        /// headers.
+        /// </summary>
+        internal Action<ExternalWebCall, Dictionary<string, object>> GetRequest { get; set; }
+
+        /// <summary>
+        /// Called with the call once it is answered and the parameter values of ExecuteAsync.
+        /// </summary>
+        internal Action<ExternalWebCall, Dictionary<string, object>> GetResponse { get; set; }
+
+        /// <summary>
+        /// The parameter values of the last ExecuteAsync.
+        /// </summary>
+        internal Dictionary<string, object> ParameterValues { get; private set; }
+
+        /// <summary>
+        /// Runs the web service afresh on the main loop after the present work, each value setting
+        /// the input parameter of its name; the answer or the error arrives through OnSuccess or
+        /// OnFailure.
+        /// </summary>
+        internal void ExecuteAsync(Dictionary<string, object> parameterValues) {
+            ParameterValues = parameterValues;
+            foreach(var parameter in parameterValues)
+                this[parameter.Key] = Convert.ToString(parameter.Value, System.Globalization.CultureInfo.InvariantCulture);
+            NSRunLoop.Main.BeginInvokeOnMainThread(() => AppData.Services.IExternalCMSDataService.Execute(this, true));
+        }
+
+        /// <summary>
+        /// Signs the call in with HTTP Basic authentication: the user is the UserPersonId and the
+        /// password the UserPassKey of the parameter values.
+        /// </summary>
+        internal void SetUsernamePasswordBasicAuthenticationHeaders(ExternalWebCall call, Dictionary<string, object> parameterValues) {
+            object user, password;
+            if(parameterValues == null || !parameterValues.TryGetValue("UserPersonId", out user) || !parameterValues.TryGetValue("UserPassKey", out password))
+                return;
+            call.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":" + password));
+        }
     }
 }

@@ -233,6 +233,10 @@ class ApplicationUserAccountService: IApplicationUserAccountService
 			RequiresLogin = false
 		};
 		ContextService.Context.GetApplicationOrNull ()!.ApplicationUserInstance = user;
+		// The user's id and pass key, as the widgets that call the portal for the user read them.
+		var settings = IoC.ServiceLocator.Get<IApplicationSettingsService> ();
+		settings.SaveValue (SettingsNames.UserPersonId, user.AccountId.ToString ());
+		settings.SaveValue (SettingsNames.UserPasskey, user.Token);
 		return Environment.LoginResult.Success;
 	}
 

@@ -139,7 +139,9 @@ namespace Pelvedor.Services
 				else
 					call.Body = FormBody(webservice);
 				call.Url = url.Uri.AbsoluteUri;
+				webservice.GetRequest?.Invoke(call, webservice.ParameterValues);
 				var result = webWorkerService.Execute(call);
+				webservice.GetResponse?.Invoke(call, webservice.ParameterValues);
 				if (result.Error == null && result.StatusCode >= 400)
 					result.Error = new System.Net.WebException("The web service answered " + result.StatusCode + ": " + result.Result);
 				if (result.Error != null)
@@ -148,8 +150,12 @@ namespace Pelvedor.Services
 					return null;
 				}
 				data = ConvertWebServiceResultToDataSet(webservice, result.Result);
+				// No longer pending once answered, so a listener may run the web service again.
 				lock (pendingRequests)
+				{
 					results[key] = data;
+					pendingRequests.Remove(key);
+				}
 				if (!webservice.DisableCaching)
 				{
 					System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(key));

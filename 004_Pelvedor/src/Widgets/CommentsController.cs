@@ -4,10 +4,12 @@ using System.Linq;
 using Pelvedor.DataModel;
 using Pelvedor.DataModel.InputFormatters;
 using Pelvedor.Notifications.iOS;
-using Pelvedor.OutputFormatters;
 using Pelvedor.Services;
 using Pelvedor.Services.iOS;
+using CoreGraphics;
+using Foundation;
 using UIKit;
+using Pelvedor.Services.IOS;
 
 namespace Pelvedor.Widgets
 {
@@ -72,7 +74,7 @@ namespace Pelvedor.Widgets
 			{
 				// A different provider means the cached web service belongs to the old item, so it
 				// is dropped before the new item is stored.
-				if (CommentProvider != value) {
+				if (ApplicationItem != null && CommentProvider != value) {
 					WebService = null;
 				}
 				base.ApplicationItem = value;
@@ -85,10 +87,10 @@ namespace Pelvedor.Widgets
 			{
 				// Returns null, after logging a warning, when no child is a CommentProvider;
 				// callers must check for null before use.
-				var provider = ApplicationItem.AMChildren.FirstOrDefault(i => i is CommentProvider) as CommentProvider;
+				var provider = ApplicationItem.Children.FirstOrDefault(i => i is CommentProvider) as CommentProvider;
 				if (provider == null)
 				{
-					PelvedorMdmWrapper.LogWarning("This widget with id: " + ApplicationItem.ID + " does not have a CommentProvider as a child");
+					Log.Warning("This widget with id: " + ApplicationItem.Id + " does not have a CommentProvider as a child");
 				}
 				return provider;
 			}
@@ -103,7 +105,7 @@ namespace Pelvedor.Widgets
 				if (string.IsNullOrWhiteSpace(EnvironmentController.GetSetting(SettingsNames.UserPersonId))
 					|| string.IsNullOrWhiteSpace(EnvironmentController.GetSetting(SettingsNames.UserPasskey)))
 				{
-					PelvedorMdmWrapper.LogWarning("CommentController>DeleteItem()\r\nUserPersonId or UserPasskey is empty");
+					Log.Warning("CommentController>DeleteItem()\r\nUserPersonId or UserPasskey is empty");
 					Assertions
 						.AssertionFailedLogin();
 					return;
@@ -115,7 +117,7 @@ namespace Pelvedor.Widgets
 					{
 						{ "UserPassKey", EnvironmentController.GetSetting(SettingsNames.UserPasskey) },
 						{ "UserPersonId", EnvironmentController.GetSetting(SettingsNames.UserPersonId) },
-						{ "MessageId", content.ID }
+						{ "MessageId", content["Id"] }
 					};
 
 					// The delete request is built from the GetCommentsInputSet setting, and the
@@ -125,7 +127,7 @@ namespace Pelvedor.Widgets
 					// A new service and new handlers are created on every delete, so each call
 					// gets its own subscriptions.
 					deleteWebService.Success += OnDeleteSucces;
-					deleteWebService.Failed += OnDeleteFailed;
+					deleteWebService.OnFailure += OnDeleteFailed;
 					deleteWebService.ExecuteAsync(parameterValues);
 				}
 			}
@@ -133,7 +135,7 @@ namespace Pelvedor.Widgets
 
 		private void OnDeleteFailed(object sender, AMWebserviceOnFailedEventArgs e)
 		{
-			Assertions.AssertionFailedWebservice(e.Error);
+			Assertions.AssertionFailedWebservice(e.Exception);
 			// Input is re-enabled on failure as well as success so the screen never stays locked
 			// after a request ends.
 			EnableUserInput();
@@ -142,7 +144,7 @@ namespace Pelvedor.Widgets
 		private void OnDeleteSucces(object sender, AMWebserviceOnSuccessEventArgs e)
 		{
 			EnableUserInput();
-			Refresh();
+			RefreshData();
 		}
 
 		protected override void Setup()
@@ -162,7 +164,7 @@ namespace Pelvedor.Widgets
 		{
 			get
 			{
-				return this.CommentProvider.CMSRestUrl + "/" + this.ApplicationItem.ID + "/items";
+				return this.CommentProvider.CMSRestUrl + "/" + this.ApplicationItem.Id + "/items";
 			}
 		}
 
@@ -178,7 +180,7 @@ namespace Pelvedor.Widgets
 			if (string.IsNullOrWhiteSpace(EnvironmentController.GetSetting(SettingsNames.UserPersonId)) ||
 				string.IsNullOrWhiteSpace(EnvironmentController.GetSetting(SettingsNames.UserPasskey)))
 			{
-				PelvedorMdmWrapper.LogWarning("CommentsController>SendButtonClick()\r\nUserPersonId or UserPasskey is empty");
+				Log.Warning("CommentsController>SendButtonClick()\r\nUserPersonId or UserPasskey is empty");
 				Assertions
 					.AssertionFailedLogin();
 				return;
@@ -208,20 +210,20 @@ namespace Pelvedor.Widgets
 			postWebService = new AMWebservice(EnvironmentController.GetSetting(SettingsNames.SetCommentInputSet));
 			ConfigureParametersForWebService(postWebService);
 			postWebService.Success += OnPostSucces;
-			postWebService.Failed += OnPostFailed;
+			postWebService.OnFailure += OnPostFailed;
 			postWebService.ExecuteAsync(parameterValues);
 		}
 
 		private void OnPostFailed(object sender, AMWebserviceOnFailedEventArgs e)
 		{
-			Assertions.AssertionFailedWebservice(e.Error);
+			Assertions.AssertionFailedWebservice(e.Exception);
 			EnableUserInput();
 		}
 
 		private void OnPostSucces(object sender, AMWebserviceOnSuccessEventArgs e)
 		{
 			this.EnableUserInput();
-			Refresh();
+			RefreshData();
 		}
 
 		private void ConfigureParametersForWebService(AMWebservice webService)
@@ -255,19 +257,56 @@ namespace Pelvedor.Widgets
 			ConfigureParametersForWebService(getWebService);
 			// This adds another Failed handler on every call, so calling Setup repeatedly on one
 			// service stacks handlers.
-			getWebService.Failed += (sender, e) => Assertions.AssertionFailedWebservice(e.Error);
+			getWebService.OnFailure += (sender, e) => Assertions.AssertionFailedWebservice(e.Exception);
 			WebService = getWebService;
 			ExecuteWebService(parameterValues);
 		}
 
 		protected virtual void SetupPostWebService()
 		{
+			// The field to write a comment in and its send button lie in a bar under the list.
+			var bounds = View.Bounds;
+			if (CurrentView != null)
+			{
+				CurrentView.Frame = new CGRect(0, 0, bounds.Width, bounds.Height - 44);
+			}
+			commentField = new DWTextField(new CGRect(8, bounds.Height - 40, bounds.Width - 96, 36));
+			commentField.Placeholder = Strings.UIForm;
+			commentField.AutoresizingMask = UIViewAutoresizing.FlexibleWidth | UIViewAutoresizing.FlexibleTopMargin;
+			View.AddSubview(commentField);
+			sendButton = new DWButton(new CGRect(bounds.Width - 80, bounds.Height - 40, 72, 36));
+			sendButton.SetTitle(LocalizedStrings.Instance.GetString("FormSubmit"), UIControlState.Normal);
+			sendButton.AutoresizingMask = UIViewAutoresizing.FlexibleLeftMargin | UIViewAutoresizing.FlexibleTopMargin;
+			sendButton.TouchUpInside += SendButtonClick;
+			View.AddSubview(sendButton);
 		}
 
 		protected virtual void SetupDeleteWebService()
 		{
+			// A comment can be deleted from the list only where the provider allows it.
+			deleteItemDelegate = DeleteItem;
+			canDeleteItemDelegate = content => CommentProvider != null && CommentProvider.CanDelete;
+			if (ListView != null)
+			{
+				ListView.DeleteItemDelegate = deleteItemDelegate;
+				ListView.CanDeleteItemDelegate = canDeleteItemDelegate;
+			}
 		}
 
 		#endregion
+
+		public override void ViewDidLoad()
+		{
+			base.ViewDidLoad();
+			Setup();
+		}
+
+		/// <summary>
+		/// Tells the app's notifications the user's answer.
+		/// </summary>
+		void PostNotificationTrigger(ulong trigger)
+		{
+			NSNotificationCenter.DefaultCenter.PostNotificationName(typeof(NotificationTrigger).Name, NSNumber.FromInt64((long)trigger));
+		}
 	}
 }

@@ -611,6 +611,15 @@ namespace Pelvedor.Widgets
             {
                 return Settings.WebService;
             }
+            set
+            {
+                // The list's own web service is replaced; null leaves it none.
+                Settings.WebServices.Clear();
+                if (value != null)
+                {
+                    Settings.WebServices.Add(value);
+                }
+            }
         }
 
         internal virtual DLDataContainer DataContainer
@@ -1405,5 +1414,33 @@ namespace Pelvedor.Widgets
         /// The list opens as a view popping out over the page.
         /// </summary>
         protected bool popOutIntoView;
+
+        /// <summary>
+        /// Runs the list's web service with the parameter values; the answer or the error arrives
+        /// through its events.
+        /// </summary>
+        protected void ExecuteWebService(Dictionary<string, object> parameterValues)
+        {
+            if (WebService != null)
+            {
+                WebService.ExecuteAsync(parameterValues);
+            }
+        }
+
+        /// <summary>
+        /// The screen takes the user's touches again.
+        /// </summary>
+        protected void EnableUserInput()
+        {
+            View.UserInteractionEnabled = true;
+        }
+
+        /// <summary>
+        /// The screen takes no touches while a request runs.
+        /// </summary>
+        protected void DisableUserInput()
+        {
+            View.UserInteractionEnabled = false;
+        }
     }
 }

@@ -17,6 +17,7 @@
 //   scan TEXT         the camera sees a code whose text is TEXT (the scanner on the screen reads it)
 //   shake             the device is shaken (its gyroscope turns fast)
 //   pick TEXT=VALUE   the picker of the field whose placeholder or text is TEXT is turned to the row VALUE
+//   delete TEXT       the table row that shows TEXT is swiped left and its Delete button tapped
 // Other stand-in folders add their device's events with Add.
 using System;
 using System.Collections.Generic;
@@ -47,6 +48,7 @@ namespace UIKit
 			{ "background", _ => UIApplication.HostBackground () },
 			{ "foreground", _ => UIApplication.HostForeground () },
 			{ "pick", UIPickerView.HostPick },
+			{ "delete", Delete },
 		};
 
 		/// <summary>Adds a command; its handler gets the rest of the line and answers null when done, else what went wrong.</summary>
@@ -277,6 +279,32 @@ namespace UIKit
 			}
 			if (points.Count == 1)
 				view.TouchesEnded (new NSSet (new UITouch (view, view.ConvertPointFromView (points [0], window))), null);
+			return null;
+		}
+
+		/// <summary>
+		/// The table row that shows the text is swiped left and its Delete button tapped: its source commits
+		/// the deletion, when the source deletes rows (overrides CommitEditingStyle) and lets this one be edited.
+		/// </summary>
+		static string Delete (string text)
+		{
+			var view = Find<UIView> (v => Shows (v, text));
+			if (view == null)
+				return "No view shows \"" + text + "\".";
+			UITableViewCell cell = null;
+			for (var v = view; v != null && cell == null; v = v.Superview)
+				cell = v as UITableViewCell;
+			UITableView table = null;
+			for (var s = cell?.Superview; s != null && table == null; s = s.Superview)
+				table = s as UITableView;
+			var row = table?.IndexPathForCell (cell);
+			var source = table?.Source;
+			if (row == null || source == null)
+				return "\"" + text + "\" is not in a table row.";
+			if (source.GetType ().GetMethod ("CommitEditingStyle").DeclaringType == typeof (UITableViewSource)
+				|| !source.CanEditRow (table, row) || source.EditingStyleForRow (table, row) != UITableViewCellEditingStyle.Delete)
+				return "The row of \"" + text + "\" cannot be deleted.";
+			source.CommitEditingStyle (table, UITableViewCellEditingStyle.Delete, row);
 			return null;
 		}
 	}

@@ -57,6 +57,11 @@ namespace Pelvedor.Services.IOS
 			{ "QRCodeValid", "This code is valid." },
 			{ "QRCodeInvalid", "This code is not valid." },
 			{ "QRCodeValidationFailed", "The code could not be checked: the server cannot be reached." },
+			{ "WidgetCommentsPostedTitle", "Comment posted" },
+			{ "UINoThanks", "No thanks" },
+			{ "UIForm", "Comment" },
+			{ "AssertionFailedLogin", "Log in to do this." },
+			{ "AssertionFailedWebservice", "This could not be done: the server cannot be reached or refused it." },
 		};
 
 		internal static LocalizedStrings Instance {

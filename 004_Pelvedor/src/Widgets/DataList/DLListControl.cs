@@ -157,6 +157,8 @@ namespace Pelvedor.Widgets.DataList {
 					rows.AddRange (group);
 			}
 			var source = new DLListTableViewSource (rows, DrawCell);
+			source.OnDelete = deleteItemDelegate;
+			source.CanDelete = canDeleteItemDelegate;
 			source.OnSelect = (item, indexPath) => {
 				DidSelectRow (item, indexPath);
 				ItemSelected?.Invoke (item);
@@ -266,12 +268,18 @@ namespace Pelvedor.Widgets.DataList {
 		Action<CMSListContent> deleteItemDelegate;
 		public Action<CMSListContent> DeleteItemDelegate {
 			set {
+				deleteItemDelegate = value;
+				if (tableViewSource is DLListTableViewSource)
+					((DLListTableViewSource)tableViewSource).OnDelete = value;
 			}
 		}
 
 		Func<CMSListContent, bool> canDeleteItemDelegate;
 		public Func<CMSListContent, bool> CanDeleteItemDelegate {
 			set {
+				canDeleteItemDelegate = value;
+				if (tableViewSource is DLListTableViewSource)
+					((DLListTableViewSource)tableViewSource).CanDelete = value;
 			}
 		}
 

@@ -55,5 +55,29 @@ namespace Pelvedor.Widgets.DataList
             var row = (int)indexPath.Row;
             return _list == null || row < 0 || row >= _list.Count ? null : _list[row];
         }
+
+        /// <summary>
+        /// Deletes a row's record; null when the list deletes none.
+        /// </summary>
+        internal System.Action<CMSListContent> OnDelete { get; set; }
+
+        /// <summary>
+        /// Whether a row's record may be deleted; null lets every one be.
+        /// </summary>
+        internal System.Func<CMSListContent, bool> CanDelete { get; set; }
+
+        public override bool CanEditRow(UITableView tableView, NSIndexPath indexPath)
+        {
+            var item = ItemForIndex(indexPath);
+            return OnDelete != null && item != null && (CanDelete == null || CanDelete(item));
+        }
+
+        public override void CommitEditingStyle(UITableView tableView, UITableViewCellEditingStyle editingStyle, NSIndexPath indexPath)
+        {
+            if (editingStyle == UITableViewCellEditingStyle.Delete && CanEditRow(tableView, indexPath))
+            {
+                OnDelete(ItemForIndex(indexPath));
+            }
+        }
     }
 }
