@@ -1000,5 +1000,45 @@ namespace Pelvedor
         {
             UIManager.NavigateTo(item.Id);
         }
+
+        /// <summary>
+        /// How the screen is laid out around its content (the ad row, the tab bar at start).
+        /// </summary>
+        internal ZioSettings ZioSettings { get; } = new ZioSettings();
+
+        /// <summary>
+        /// The content item that stands for the app when no other is active (what is shared then);
+        /// null when there is none.
+        /// </summary>
+        internal CMSListContent Cover { get; set; }
+
+        /// <summary>
+        /// While set, no alert is shown (a popover is being presented on the iPad).
+        /// </summary>
+        internal bool NoAlertBecauseIPad { get; set; }
+
+        /// <summary>
+        /// The screen the user sees: the top of the key window's navigation (the selected tab's),
+        /// or what it presents.
+        /// </summary>
+        internal UIViewController GetVisibleViewController
+        {
+            get
+            {
+                var controller = UIApplication.SharedApplication.KeyWindow?.RootViewController;
+                while (controller != null)
+                {
+                    if (controller.PresentedViewController != null)
+                        controller = controller.PresentedViewController;
+                    else if (controller is UINavigationController && ((UINavigationController)controller).TopViewController != null)
+                        controller = ((UINavigationController)controller).TopViewController;
+                    else if (controller is UITabBarController && ((UITabBarController)controller).SelectedViewController != null)
+                        controller = ((UITabBarController)controller).SelectedViewController;
+                    else
+                        break;
+                }
+                return controller;
+            }
+        }
     }
 }

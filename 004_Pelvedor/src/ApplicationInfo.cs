@@ -1147,5 +1147,29 @@ namespace Pelvedor
 			get { return Settings.ContainsKey("DefaultCurrencyRegionCode") ? Settings["DefaultCurrencyRegionCode"] : Environment.DefaultCurrencyCode; }
 			set { Settings["DefaultCurrencyRegionCode"] = value; }
 		}
+
+		/// <summary>
+		/// The app's items can be liked (its setting IsLikable is "true").
+		/// </summary>
+		internal bool IsLikable
+		{
+			get { string value; return Settings.TryGetValue("IsLikable", out value) && string.Equals(value, "true", StringComparison.OrdinalIgnoreCase); }
+		}
+
+		/// <summary>
+		/// The app's items can be commented on (its setting IsCommentable is "true").
+		/// </summary>
+		internal bool IsCommentable
+		{
+			get { string value; return Settings.TryGetValue("IsCommentable", out value) && string.Equals(value, "true", StringComparison.OrdinalIgnoreCase); }
+		}
+
+		/// <summary>
+		/// The app runs on an iPad.
+		/// </summary>
+		internal bool UseIPad
+		{
+			get { return UIKit.UIDevice.CurrentDevice.UserInterfaceIdiom == UIKit.UIUserInterfaceIdiom.Pad; }
+		}
 }
 }

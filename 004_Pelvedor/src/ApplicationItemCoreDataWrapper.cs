@@ -16,5 +16,13 @@ namespace Pelvedor
 			{
 			}
 		}
+
+		/// <summary>
+		/// The stored content item as the application item it belongs to.
+		/// </summary>
+		public static implicit operator ApplicationItem(ApplicationItemCoreDataWrapper wrapper)
+		{
+			return wrapper == null ? null : wrapper.ParentCMSItem;
+		}
 	}
 }

@@ -48,5 +48,23 @@ namespace Pelvedor
         {
             return System.Linq.Enumerable.ToList(System.Linq.Enumerable.OrderBy(@enum, key));
         }
+
+        /// <summary>
+        /// Calls the action with each item, over a copy, so the action may change the source.
+        /// </summary>
+        public static void ApplyAll<T>(this IEnumerable<T> @enum, Action<T> action)
+        {
+            foreach (T obj in new List<T>(@enum))
+                action(obj);
+        }
+
+        /// <summary>
+        /// Calls the action with each item and its index.
+        /// </summary>
+        public static void ApplyAllWithIndex<T>(this IList<T> list, Action<T, int> action)
+        {
+            for (int i = 0; i < list.Count; i++)
+                action(list[i], i);
+        }
     }
 }

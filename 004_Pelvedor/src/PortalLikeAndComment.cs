@@ -25,7 +25,23 @@ namespace Pelvedor
 
 		public event EventHandler<bool> ItemLiked;
 
-		public event Action<ILikeAndComment, int> LikeCounterUpdated;
+		Action<ILikeAndComment, int> likeCounterUpdated;
+		bool counted;
+
+		/// <summary>
+		/// A listener added once the counts are fetched hears the known count at once (a like control
+		/// listens after InitWithApplicationItem, which answers before it returns).
+		/// </summary>
+		public event Action<ILikeAndComment, int> LikeCounterUpdated
+		{
+			add
+			{
+				likeCounterUpdated += value;
+				if (counted && value != null)
+					value(this, likes);
+			}
+			remove { likeCounterUpdated -= value; }
+		}
 
 		public event Action<ILikeAndComment, int> CommentCounterUpdated;
 
@@ -114,7 +130,7 @@ namespace Pelvedor
 		{
 			destroyed = true;
 			ItemLiked = null;
-			LikeCounterUpdated = null;
+			likeCounterUpdated = null;
 			CommentCounterUpdated = null;
 		}
 
@@ -142,7 +158,8 @@ namespace Pelvedor
 			comments = commentRows.Rows.Count;
 			var user = ApplicationUser.CurrentApplicationUser;
 			didLike = user.IsLoggedIn && likeRows.Columns.Contains("UserId") && likeRows.Select("UserId = '" + user.Identifier + "'").Length > 0;
-			var likeHandler = LikeCounterUpdated;
+			counted = true;
+			var likeHandler = likeCounterUpdated;
 			if (likeHandler != null)
 				likeHandler(this, likes);
 			var commentHandler = CommentCounterUpdated;

@@ -24,9 +24,13 @@ namespace UIKit
 		public UIActivity [] ApplicationActivities { get; }
 		public virtual NSString [] ExcludedActivityTypes { get; set; }
 		public virtual UIActivityViewControllerCompletion CompletionWithItemsHandler { get; set; }
+		public virtual Action<NSString, bool> CompletionHandler { get; set; }
 
 		/// <summary>Ends the sheet (stand-in only: what the user's choice does).</summary>
-		public void Complete (NSString activityType, bool completed, NSError error = null) =>
+		public void Complete (NSString activityType, bool completed, NSError error = null)
+		{
 			CompletionWithItemsHandler?.Invoke (activityType, completed, null, error);
+			CompletionHandler?.Invoke (activityType, completed);
+		}
 	}
 }

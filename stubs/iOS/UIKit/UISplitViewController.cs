@@ -1,6 +1,7 @@
 // Stand-in of the iOS SDK: a split view controller keeps its master and detail controllers and its display mode; its
 // delegate and the popover the master column shows in on a narrow screen.
 using System;
+using CoreGraphics;
 using Foundation;
 
 namespace UIKit
@@ -59,5 +60,8 @@ namespace UIKit
 		public virtual UIViewController ContentViewController { get; set; }
 		public virtual bool PopoverVisible { get; private set; }
 		public virtual void Dismiss (bool animated) => PopoverVisible = false;
+		public virtual CGSize PopoverContentSize { get; set; }
+		/// <summary>Shows the popover pointing at the bar button (nothing is drawn).</summary>
+		public virtual void PresentFromBarButtonItem (UIBarButtonItem item, UIPopoverArrowDirection arrowDirections, bool animated) => PopoverVisible = true;
 	}
 }

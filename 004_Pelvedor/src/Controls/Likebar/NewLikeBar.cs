@@ -8,6 +8,7 @@ using Foundation;
 using UIKit;
 
 using Pelvedor.DataModel;
+using Pelvedor.Services;
 
 namespace Pelvedor.Controls.Likebar
 {
@@ -116,7 +117,7 @@ namespace Pelvedor.Controls.Likebar
 		{
 			ActiveItem = item;
 			
-			if (ApplicationInfo.Instance.IsLikable)
+			if (ContextService.Context.GetApplicationOrNull().IsLikable)
 			{
 				likeBarControls.ForEach(
 					control =>
@@ -131,7 +132,7 @@ namespace Pelvedor.Controls.Likebar
 				);
 			}
 			
-			if (ApplicationInfo.Instance.IsCommentable)
+			if (ContextService.Context.GetApplicationOrNull().IsCommentable)
 			{
 				likeBarControls.ForEach(
 					control =>
@@ -213,7 +214,7 @@ namespace Pelvedor.Controls.Likebar
 		{
 			// Lays out again for stored items when liking or commenting is on, before the
 			// visibility check.
-			if (item is ApplicationItemCoreDataWrapper && (ApplicationInfo.Instance.IsLikable || ApplicationInfo.Instance.IsCommentable))
+			if (item is ApplicationItemCoreDataWrapper && (ContextService.Context.GetApplicationOrNull().IsLikable || ContextService.Context.GetApplicationOrNull().IsCommentable))
 				LayoutSubviews();
 			
 			if (IsVisible)
@@ -371,7 +372,7 @@ namespace Pelvedor.Controls.Likebar
 				}			
 			};
 
-			if (ApplicationInfo.Instance.UseIPad) 
+			if (ContextService.Context.GetApplicationOrNull().UseIPad) 
 			{
 				UIViewController viewController = AppDelegate.Instance.GetVisibleViewController;
 				
@@ -421,5 +422,38 @@ namespace Pelvedor.Controls.Likebar
 			}
 		}
 		#endregion
+
+		/// <summary>
+		/// The app, whose settings place the bar.
+		/// </summary>
+		private AppDelegate viewController
+		{
+			get { return AppDelegate.Instance; }
+		}
+
+		/// <summary>
+		/// The bar has controls to show; without any it stays hidden.
+		/// </summary>
+		private bool hasContent
+		{
+			get { return likeBarControls.Count > 0; }
+		}
+
+		private nfloat likeBarHeight
+		{
+			get { return Frame.Height; }
+		}
+
+		/// <summary>
+		/// Moves the bar to the frame; with remove it is taken away once there.
+		/// </summary>
+		private void ShowViewAnimated(CGRect frame, bool remove)
+		{
+			UIView.Animate(0.3, () => Frame = frame, () =>
+			{
+				if (remove)
+					RemoveFromSuperview();
+			});
+		}
 	}
 }
