@@ -1,11 +1,13 @@
 // Replacement of the portal's comment input sets (webservice.svc/Comments/...) for this project's runs
 // and tests: lists an item's comments from data/tables/Comments.xml, stores a posted comment there and
-// deletes one. Posting and deleting need a signed-in user: UserPersonId and UserPassKey are the Id and
-// token the portal's Login gave; a user deletes only a comment of their own.
+// deletes one. Posting and deleting need a signed-in user: UserPersonId and UserPassKey (or the Basic
+// authorization of the two) are the Id and token the portal's Login gave; a user deletes only a comment
+// of their own.
 using System;
 using System.Collections.Specialized;
 using System.Data;
 using System.Linq;
+using System.Text;
 
 namespace Pelvedor.Servers
 {
@@ -43,7 +45,7 @@ namespace Pelvedor.Servers
                 string message = query["MessageId"];
                 if (!string.IsNullOrEmpty(message))
                 {
-                    Guid? user = SignedIn(query);
+                    Guid? user = SignedIn(exchange, query);
                     if (user == null)
                     {
                         exchange.Text(401, "Not signed in");
@@ -95,7 +97,7 @@ namespace Pelvedor.Servers
         {
             var form = Exchange.ParseForm(exchange.BodyText);
             string item = exchange.Query["ItemId"] ?? form["ItemId"];
-            Guid? user = SignedIn(form);
+            Guid? user = SignedIn(exchange, form);
             if (user == null)
             {
                 exchange.Text(401, "Not signed in");
@@ -127,13 +129,23 @@ namespace Pelvedor.Servers
         }
 
         /// <summary>
-        /// The user whose token is the UserPassKey, when that user is the UserPersonId; else null.
+        /// The user whose token is the pass key, when that user is the person id: from the Basic
+        /// authorization (person id:pass key) when the call has one, else UserPersonId and UserPassKey;
+        /// else null.
         /// </summary>
-        Guid? SignedIn(NameValueCollection values)
+        Guid? SignedIn(Exchange exchange, NameValueCollection values)
         {
-            Guid? user = server.Portal?.UserOf(values["UserPassKey"]);
+            string personId = values["UserPersonId"], passKey = values["UserPassKey"];
+            string authorization = exchange.Header("Authorization");
+            if (authorization != null && authorization.StartsWith("Basic ", StringComparison.OrdinalIgnoreCase))
+            {
+                string[] credentials = Encoding.UTF8.GetString(Convert.FromBase64String(authorization.Substring(6).Trim())).Split(new[] { ':' }, 2);
+                personId = credentials[0];
+                passKey = credentials.Length > 1 ? credentials[1] : null;
+            }
+            Guid? user = server.Portal?.UserOf(passKey);
             Guid person;
-            return user != null && Guid.TryParse(values["UserPersonId"], out person) && person == user ? user : null;
+            return user != null && Guid.TryParse(personId, out person) && person == user ? user : null;
         }
     }
 }

@@ -126,6 +126,9 @@ namespace Pelvedor.Services
 
             // Every request carries the device id as the session header, including GET calls.
             request.Headers.Add("X-AM-Session", PelveDorProvider.Instance.DeviceId);
+            // The call's own headers (e.g. a web service's security token) go with it.
+            foreach (var header in call.Headers)
+                request.Headers.TryAddWithoutValidation(header.Key, header.Value);
 
             // A GET never carries a body, even when a payload is set.
             if (call.HasPayload && call.HttpMethod != Pelvedor.Environment.DataProviderMethod.GET)
@@ -187,6 +190,8 @@ namespace Pelvedor.Services
             Debug.WriteLine("SendAsync: {0}, {1}", webCall.HttpMethod, webCall.Url);
             var request = new HttpRequestMessage(HttpMethodOf(webCall), webCall.Url);
             request.Headers.Add("X-AM-Session", PelveDorProvider.Instance.DeviceId);
+            foreach (var header in webCall.Headers)
+                request.Headers.TryAddWithoutValidation(header.Key, header.Value);
             if (webCall.HasPayload && webCall.HttpMethod != Pelvedor.Environment.DataProviderMethod.GET)
             {
                 // The payload goes out unescaped in both modes, so it must already be valid JSON
