@@ -71,5 +71,14 @@ namespace Pelvedor.Tests
             Assert.Contains("Log in to do this.", Screens(output).Last());
             Assert.Single(Comments(backend));
         }
+        [Fact]
+        public void An_empty_comment_is_refused_before_anything_is_sent()
+        {
+            var backend = StartBackend();
+            var output = Start(CopySample("pelvedor-commentsempty-"), idleMilliseconds: 1500, input: LogIn + "tap Guestbook\ntype Comment=   \ntap Send\n");
+
+            Assert.Contains("Please fill in this field.", Screens(output).Last());
+            Assert.Single(Comments(backend));
+        }
     }
 }
