@@ -408,7 +408,8 @@ namespace Pelvedor
 			parent.Children = new List<ApplicationItem>();
 			foreach (var itemElement in element.Elements("item"))
 			{
-				var item = new ApplicationItem();
+				// A comments widget's provider item is a CommentProvider.
+				var item = (string)itemElement.Attribute("widget") == CommentProvider.WidgetName ? new CommentProvider() : new ApplicationItem();
 				ReadItem(item, itemElement);
 				item.Parent = parent;
 				parent.Children.Add(item);
@@ -1145,6 +1146,30 @@ namespace Pelvedor
 		{
 			get { return Settings.ContainsKey("DefaultCurrencyRegionCode") ? Settings["DefaultCurrencyRegionCode"] : Environment.DefaultCurrencyCode; }
 			set { Settings["DefaultCurrencyRegionCode"] = value; }
+		}
+
+		/// <summary>
+		/// The app's items can be liked (its setting IsLikable is "true").
+		/// </summary>
+		internal bool IsLikable
+		{
+			get { string value; return Settings.TryGetValue("IsLikable", out value) && string.Equals(value, "true", StringComparison.OrdinalIgnoreCase); }
+		}
+
+		/// <summary>
+		/// The app's items can be commented on (its setting IsCommentable is "true").
+		/// </summary>
+		internal bool IsCommentable
+		{
+			get { string value; return Settings.TryGetValue("IsCommentable", out value) && string.Equals(value, "true", StringComparison.OrdinalIgnoreCase); }
+		}
+
+		/// <summary>
+		/// The app runs on an iPad.
+		/// </summary>
+		internal bool UseIPad
+		{
+			get { return UIKit.UIDevice.CurrentDevice.UserInterfaceIdiom == UIKit.UIUserInterfaceIdiom.Pad; }
 		}
 }
 }

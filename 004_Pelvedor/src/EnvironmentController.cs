@@ -1,10 +1,13 @@
 using System;
 
+using Pelvedor.IoC;
+using Pelvedor.Services;
+
 namespace Pelvedor
 {
 	/// <summary>
-	/// The settings of the running application that widgets read: the application's settings,
-	/// over which an item's own setting of the same name goes.
+	/// The settings of the running application that widgets read: the values saved on the device
+	/// and the application's settings, over which an item's own setting of the same name goes.
 	/// </summary>
 	internal static class EnvironmentController
 	{
@@ -18,13 +21,14 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// The application's setting of the name; null when it sets none.
+		/// The value saved under the name, else the application definition's setting of that name;
+		/// null when neither has one.
 		/// </summary>
 		internal static string GetSetting(string name)
 		{
-			var application = ApplicationInfo.Current;
-			string value;
-			return application != null && application.Settings.TryGetValue(name, out value) ? value : null;
+			string defined = null;
+			ServiceLocator.Get<ApplicationContext>()?.Application?.Settings?.TryGetValue(name, out defined);
+			return ServiceLocator.Get<IApplicationSettingsService>().LoadValue(name, defined) as string;
 		}
 
 		/// <summary>

@@ -177,5 +177,10 @@ namespace Pelvedor
 			this.responseCallbackHandler(response);
 			return;
 		}
+
+		/// <summary>
+		/// The answer as the data set the web service made of it, once it is answered.
+		/// </summary>
+		internal System.Data.DataSet ResultData { get; set; }
 	}
 }

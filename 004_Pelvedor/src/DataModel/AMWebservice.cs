@@ -740,10 +740,17 @@ namespace Pelvedor.DataModel {
         }
 
         /// <summary>
-        /// The web service its definition file (a path among the app's files) gives: the file's
-        /// root element is read as a datasource element of the app definition (name, Url, Method ...).
+        /// The web service of the application's data source of that name (as the settings name
+        /// an input set), else the one its definition file (a path among the app's files) gives:
+        /// the file's root element is read as a datasource element of the app definition (name,
+        /// Url, Method ...).
         /// </summary>
-        internal AMWebservice(string inputDefinition) : this(ReadDefinition(inputDefinition)) {
+        internal AMWebservice(string input) : this(FindDataSource(input) ?? ReadDefinition(input)) {
+        }
+
+        static ApplicationItem FindDataSource(string name) {
+            return ServiceLocator.Get<ApplicationContext>()?.Application?.Items?
+                .Where(i => i.DataSources != null).SelectMany(i => i.DataSources).FirstOrDefault(i => i.Name == name);
         }
 
         static ApplicationItem ReadDefinition(string inputDefinition) {
@@ -757,9 +764,42 @@ namespace Pelvedor.DataModel {
         }
 
         /// <summary>
-        /// Called with the data set of each answer, and the input parameters it was asked with,
-        /// before the answer is handed on; it may change the data set.
+        /// Called with the call about to be sent and the parameter values of ExecuteAsync: sets its
+        /// headers.
         /// </summary>
-        internal Action<DataSet, List<WSInputParameter>> GetResponse { get; set; }
+        internal Action<ExternalWebCall, Dictionary<string, object>> GetRequest { get; set; }
+
+        /// <summary>
+        /// Called with the call once it is answered and the parameter values of ExecuteAsync.
+        /// </summary>
+        internal Action<ExternalWebCall, Dictionary<string, object>> GetResponse { get; set; }
+
+        /// <summary>
+        /// The parameter values of the last ExecuteAsync.
+        /// </summary>
+        internal Dictionary<string, object> ParameterValues { get; private set; }
+
+        /// <summary>
+        /// Runs the web service afresh on the main loop after the present work, each value setting
+        /// the input parameter of its name; the answer or the error arrives through OnSuccess or
+        /// OnFailure.
+        /// </summary>
+        internal void ExecuteAsync(Dictionary<string, object> parameterValues) {
+            ParameterValues = parameterValues;
+            foreach(var parameter in parameterValues)
+                this[parameter.Key] = Convert.ToString(parameter.Value, System.Globalization.CultureInfo.InvariantCulture);
+            NSRunLoop.Main.BeginInvokeOnMainThread(() => AppData.Services.IExternalCMSDataService.Execute(this, true));
+        }
+
+        /// <summary>
+        /// Signs the call in with HTTP Basic authentication: the user is the UserPersonId and the
+        /// password the UserPassKey of the parameter values.
+        /// </summary>
+        internal void SetUsernamePasswordBasicAuthenticationHeaders(ExternalWebCall call, Dictionary<string, object> parameterValues) {
+            object user, password;
+            if(parameterValues == null || !parameterValues.TryGetValue("UserPersonId", out user) || !parameterValues.TryGetValue("UserPassKey", out password))
+                return;
+            call.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":" + password));
+        }
     }
 }

@@ -3,6 +3,8 @@ using System.IO;
 using System.Xml;
 using System.Xml.Xsl;
 
+using Pelvedor;
+
 namespace Pelvedor.OutputFormatters
 {
 	/// <summary>
@@ -19,10 +21,11 @@ namespace Pelvedor.OutputFormatters
 		}
 
 		/// <summary>
-		/// Replaces the data set's tables by those of the transformed answer.
+		/// Replaces the answer's data set's tables by those of the transformed answer.
 		/// </summary>
-		internal void HandleOutbound(DataSet output)
+		internal void HandleOutbound(ExternalWebCall call)
 		{
+			var output = call.ResultData;
 			if (output == null || string.IsNullOrWhiteSpace(transform))
 				return;
 			var xslt = new XslCompiledTransform();

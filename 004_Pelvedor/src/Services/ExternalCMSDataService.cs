@@ -114,8 +114,7 @@ namespace Pelvedor.Services
 					if (System.IO.File.Exists(key))
 					{
 						data = ConvertWebServiceResultToDataSet(webservice, System.IO.File.ReadAllText(key));
-						if (webservice.GetResponse != null)
-							webservice.GetResponse(data, webservice.InputParameters);
+						webservice.GetResponse?.Invoke(new ExternalWebCall { ResultData = data }, webservice.ParameterValues);
 						results[key] = data;
 						return data;
 					}
@@ -141,6 +140,7 @@ namespace Pelvedor.Services
 				else
 					call.Body = FormBody(webservice);
 				call.Url = url.Uri.AbsoluteUri;
+				webservice.GetRequest?.Invoke(call, webservice.ParameterValues);
 				var result = webWorkerService.Execute(call);
 				if (result.Error == null && result.StatusCode >= 400)
 					result.Error = new System.Net.WebException("The web service answered " + result.StatusCode + ": " + result.Result);
@@ -150,10 +150,14 @@ namespace Pelvedor.Services
 					return null;
 				}
 				data = ConvertWebServiceResultToDataSet(webservice, result.Result);
-				if (webservice.GetResponse != null)
-					webservice.GetResponse(data, webservice.InputParameters);
+				call.ResultData = data;
+				webservice.GetResponse?.Invoke(call, webservice.ParameterValues);
+				// No longer pending once answered, so a listener may run the web service again.
 				lock (pendingRequests)
+				{
 					results[key] = data;
+					pendingRequests.Remove(key);
+				}
 				if (!webservice.DisableCaching)
 				{
 					System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(key));
