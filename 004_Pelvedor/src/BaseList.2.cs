@@ -1086,5 +1086,149 @@ namespace Pelvedor
 		{
 			InvokeOnMainThread (work);
 		}
+
+		/// <summary>
+		/// The items the list's data came as (see ReadDatasourceItems); empty before it arrives.
+		/// </summary>
+		protected IList<object> DatasourceItems { get; private set; } = new List<object> ();
+
+		ManagedTableSource managedTableSource;
+
+		/// <summary>
+		/// The rows of the list as SetupDatasource sets them up: set, the table shows them in the
+		/// list's cells, drawn by DrawCell and selected through DidSelectRow.
+		/// </summary>
+		protected ManagedTableSource Datasource {
+			get {
+				return managedTableSource;
+			}
+			set {
+				managedTableSource = value;
+				value.CreateCell = identifier => (TCell)Activator.CreateInstance (typeof(TCell), UITableViewCellStyle.Subtitle, new NSString (identifier));
+				value.DrawCell = (item, cell, indexPath) => DrawCell ((TObject)item, cell, indexPath);
+				value.Select = (item, indexPath) => InternalDidSelectRow ((TObject)item, indexPath);
+				ds = value.Items.Cast<TObject> ().ToList ();
+				TableView.Source = value;
+			}
+		}
+
+		/// <summary>
+		/// The kind of master-detail screen the item asks for (its MasterDetailType value, e.g.
+		/// 30203 for a CD album); 0 when it names none.
+		/// </summary>
+		protected int MasterDetailType {
+			get {
+				int type;
+				return ApplicationItem != null && int.TryParse (ApplicationItem ["MasterDetailType"], out type) ? type : 0;
+			}
+		}
+
+		MasterDetailController masterDetailController;
+
+		/// <summary>
+		/// The master-detail screen the list is the master of.
+		/// </summary>
+		protected MasterDetailController MasterDetailController {
+			get {
+				return masterDetailController ?? (masterDetailController = new MasterDetailController (this));
+			}
+		}
+
+		bool loadingDatasource;
+
+		/// <summary>
+		/// A list with a connector of its own loads its data the first time it appears: the items
+		/// are read (DatasourceItems), the item's Template (a layout) is built above the table and
+		/// its views go to the list's fields of their ids (ApplyOutlets), then the list sets up its
+		/// rows (SetupDatasource). A failure is shown to the user as a failed update is.
+		/// </summary>
+		public override void ViewWillAppear (bool animated)
+		{
+			base.ViewWillAppear (animated);
+			var connector = base.dataSource;
+			if (connector == null || managedTableSource != null || loadingDatasource)
+				return;
+
+			loadingDatasource = true;
+			connector.InitializeDataSource ();
+			var source = connector.DataSource;
+			DataSourceUpdateCompletedEventHandler completed = null;
+			DataSourceUpdateFailedEventHandler failed = null;
+			completed = (sender, e) => {
+				source.UpdateCompleted -= completed;
+				source.UpdateFailed -= failed;
+				IList<object> items = null;
+				Exception error = null;
+				try {
+					items = ReadDatasourceItems (source.Result);
+				} catch (Exception ex) {
+					error = ex;
+				}
+				BeginInvokeOnMainThread (() => {
+					loadingDatasource = false;
+					// A list closed meanwhile has no view left to show the data in.
+					if (!IsViewLoaded)
+						return;
+					if (error != null) {
+						ShowDatasourceFailure (error);
+						return;
+					}
+					try {
+						DatasourceItems = items;
+						BuildOutletTemplate ();
+						SetupDatasource ();
+						TableView.ReloadData ();
+					} catch (Exception ex) {
+						ShowDatasourceFailure (ex);
+					}
+				});
+			};
+			failed = (sender, e) => {
+				source.UpdateCompleted -= completed;
+				source.UpdateFailed -= failed;
+				var args = e as DataSourceUpdateFailedEventArgs;
+				var error = args == null ? null : args.Exception as Exception;
+				BeginInvokeOnMainThread (() => {
+					loadingDatasource = false;
+					ShowDatasourceFailure (error ?? new Exception (e.ToString ()));
+				});
+			};
+			source.UpdateCompleted += completed;
+			source.UpdateFailed += failed;
+			source.Update ();
+		}
+
+		/// <summary>
+		/// The entries of the data source's result; a text result is the address of a media RSS
+		/// feed (as the AudioRSS connector gives it) and gives that feed's channel.
+		/// </summary>
+		static IList<object> ReadDatasourceItems (object result)
+		{
+			var address = result as string;
+			if (address != null)
+				return new List<object> { MediaRssChannel.Load (address) };
+			var entries = result as System.Collections.IEnumerable;
+			return entries == null ? new List<object> () : entries.Cast<object> ().ToList ();
+		}
+
+		void BuildOutletTemplate ()
+		{
+			var layout = ApplicationItem == null ? null : ApplicationItem ["Template"];
+			if (string.IsNullOrEmpty (layout))
+				return;
+			var header = new UIView (new CGRect (0, 0, TableView.Bounds.Width, 0));
+			var template = new LayoutTemplate ();
+			LayoutManager.Current.Build (template, LayoutDefinition.Parse (layout), header);
+			header.LayoutIfNeeded ();
+			header.Frame = new CGRect (0, 0, TableView.Bounds.Width, template.Root != null ? template.Root.Frame.Bottom : 0);
+			SetTableViewHeader (header);
+			OutletTemplate = template;
+			ApplyOutlets ();
+		}
+
+		void ShowDatasourceFailure (Exception error)
+		{
+			new UIAlertView ("Oeps!", error.Message, null, "Ok", null).Show ();
+		}
 	}
 }

@@ -242,5 +242,14 @@ namespace Pelvedor
 		/// The id of the album the shared music player keeps.
 		/// </summary>
 		internal const string ItemIdForMusicPlayer = "MusicPlayer";
+
+		/// <summary>
+		/// The line under the album's header: a format of the number of tracks ({0}) and their
+		/// total play time ({1}).
+		/// </summary>
+		internal string AdditionalInfo
+		{
+			get { return "{0} nummers, {1}"; }
+		}
 	}
 }

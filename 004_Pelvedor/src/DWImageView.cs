@@ -672,5 +672,13 @@ namespace Pelvedor
 			Image = null;
 			imageUrl = null;
 		}
+
+		/// <summary>
+		/// Shows the image at the address, as ImageUrl does.
+		/// </summary>
+		internal void AssignImageByWay (string url)
+		{
+			ImageUrl = url;
+		}
 	}
 }

@@ -128,5 +128,15 @@ namespace Pelvedor
 			content.Owner = contents;
 			contents.Add(content);
 		}
+
+		/// <summary>
+		/// The track's description (the feed's text of it).
+		/// </summary>
+		internal string description { get; set; }
+
+		/// <summary>
+		/// The title of the part of the list the track is in; null when the list has no parts.
+		/// </summary>
+		internal string SectionHeader { get; set; }
 	}
 }

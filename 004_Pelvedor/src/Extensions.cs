@@ -382,5 +382,25 @@ namespace Pelvedor
 			button.TouchUpInside += handler;
 			return new UIBarButtonItem(button);
 		}
+
+		/// <summary>
+		/// Gives the view the frame.
+		/// </summary>
+		internal static void UpdateFrame(this UIView view, nfloat x, nfloat y, nfloat width, nfloat height)
+		{
+			view.Frame = new CGRect(x, y, width, height);
+		}
+
+		/// <summary>
+		/// The play time of the seconds as a player shows it: minutes and seconds ("3:05"), with the
+		/// hours in front when asked ("0:03:05", "1:02:03").
+		/// </summary>
+		internal static string ToPlayTime(this double seconds, bool showHours)
+		{
+			var time = TimeSpan.FromSeconds(Math.Round(seconds));
+			return showHours
+				? string.Format("{0}:{1:00}:{2:00}", (int)time.TotalHours, time.Minutes, time.Seconds)
+				: string.Format("{0}:{1:00}", (int)time.TotalMinutes, time.Seconds);
+		}
 	}
 }

@@ -31,7 +31,7 @@ namespace Pelvedor
 
             // Hours appear in play times only when the total runs to at least one hour. For
             // example, 3599 seconds stays in minutes format.
-            showHours = channel.items.Sum(q => q.DurationInSeconds) >= 3600;
+            showHours = channel.items.Sum(q => q.Duration) >= 3600;
 
             this.SetupHeader(channel);
             this.Datasource = new ManagedTableSource(channel.items, BaseItemCell.CellIdentifier);
@@ -68,9 +68,9 @@ namespace Pelvedor
                     rssAlbum = new DWLPAlbum()
                         {
                             Name = channel.description,
-                            Date = channel.pubDate,
-                            Artist = channel.copyright,
-                            ImageUrl = channel.icon.href
+                            ReleaseData = channel.pubDate,
+                            Artists = channel.copyright,
+                            ArtworkUrl = channel.icon.Href
                         };
 
                     break;
@@ -96,9 +96,9 @@ namespace Pelvedor
                     rssAlbum = new DWK7Album()
                         {
                             Name = channel.description,
-                            Date = channel.pubDate,
-                            Artist = channel.copyright,
-                            ImageUrl = channel.icon.href
+                            ReleaseData = channel.pubDate,
+                            Artists = channel.copyright,
+                            ArtworkUrl = channel.icon.Href
                         };
 
                     break;
@@ -124,9 +124,9 @@ namespace Pelvedor
                     rssAlbum = new DWCDAlbum()
                         {
                             Name = channel.description,
-                            Date = channel.pubDate,
-                            Artist = channel.copyright,
-                            ImageUrl = channel.icon.href
+                            ReleaseData = channel.pubDate,
+                            Artists = channel.copyright,
+                            ArtworkUrl = channel.icon.Href
                         };
                     break;
                 #endregion
@@ -151,20 +151,20 @@ namespace Pelvedor
                     rssAlbum = new DWTVAlbum()
                         {
                             Name = channel.description,
-                            Date = channel.pubDate,
-                            Artist = channel.copyright,
-                            ImageUrl = channel.icon.href
+                            ReleaseData = channel.pubDate,
+                            Artists = channel.copyright,
+                            ArtworkUrl = channel.icon.Href
                         };
                     break;
                     #endregion
             }
-            string imageUrl = rssAlbum.ImageUrl;
+            string imageUrl = rssAlbum.ArtworkUrl;
             // AdditionalInfo is a format string. Argument 0 is the track count and argument 1 is
             // the total play time.
-            string additionalInfo = string.Format(rssAlbum.AdditionalInfo, channel.items.Count(), channel.items.Sum(q => q.DurationInSeconds).ToPlayTime(showHours));
+            string additionalInfo = string.Format(rssAlbum.AdditionalInfo, channel.items.Count(), channel.items.Sum(q => q.Duration).ToPlayTime(showHours));
             imgCdCase.AssignImageByWay(imageUrl);
             lblAlbumName.Text = rssAlbum.Name;
-            lblSubtitle.Text = rssAlbum.Artist;
+            lblSubtitle.Text = rssAlbum.Artists;
             imgAlbumArt.AssignImageByWay(imageUrl);
             // lblAdditionalInfo is not checked above, so a template without it fails here.
             lblAdditionalInfo.Text = additionalInfo;
@@ -196,14 +196,14 @@ namespace Pelvedor
             var channel = ((MediaRssChannel)this.DatasourceItems.First());
             // Tracks are matched by identifier. First throws if the feed no longer holds the
             // selected track.
-            var track = channel.items.First(e => e.identifier.Equals(item.identifier));
+            var track = channel.items.First(e => e.Id.Equals(item.Id));
 
             var theDetailPage = new Page(track.description);
 
             var theTitle = new UILabel();
             theTitle.UpdateFrame(20, 20, 280, 30);
             theTitle.Font = UIFont.BoldSystemFontOfSize(20);
-            theTitle.Text = track.title;
+            theTitle.Text = track.Name;
 
             var theDescription = new UITextView();
             // The text fills the view, with a 20-point margin on each side and room left for the

@@ -134,7 +134,8 @@ namespace Pelvedor
 
 		/// <summary>
 		/// The controller type registered for the widget name and display: the one of that
-		/// display id, else the widget's first. Null for an unknown name.
+		/// display id, else the widget's default (registered without one), else its first. Null
+		/// for an unknown name.
 		/// </summary>
 		internal static Type GetViewType(string name, int weergave = 0)
 		{
@@ -156,7 +157,7 @@ namespace Pelvedor
 				List<DisplayTypePair> pairs;
 				if (!list.TryGetValue(name, out pairs) || pairs.Count == 0)
 					return null;
-				var pair = pairs.FirstOrDefault(p => p.displayId == weergave) ?? pairs[0];
+				var pair = pairs.FirstOrDefault(p => p.displayId == weergave) ?? pairs.FirstOrDefault(p => p.displayId == 0) ?? pairs[0];
 				return pair.type;
 			}
 		}

@@ -1,0 +1,9 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// An album released as a long-playing record (Plaat).
+	/// </summary>
+	internal class DWLPAlbum : DWAlbum
+	{
+	}
+}
