@@ -299,5 +299,19 @@ namespace Pelvedor
 		public string Filepath {
 			get { return this.request != null ? this.request.Filepath : null; }
 		}
+
+		public event DataExtractingCompleteEventHandler DataExtractingCompletedEvent {
+			add { if (request != null) request.DataExtractingCompletedEvent += value; }
+			remove { if (request != null) request.DataExtractingCompletedEvent -= value; }
+		}
+
+		public void Refresh ()
+		{
+			Update (true);
+		}
+
+		public NetworkRequest OriginalNetworkRequest {
+			get { return request; }
+		}
 	}
 }

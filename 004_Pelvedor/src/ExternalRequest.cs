@@ -56,5 +56,30 @@ namespace Pelvedor
             _performRequestHandler = performRequestHandler;
             _saveHandler = saveHandler;
         }
+
+        public event DataExtractingCompleteEventHandler DataExtractingCompletedEvent;
+
+        /// <summary>
+        /// Fetches through PerformRequestHandler and stores through SaveHandler on a worker; the
+        /// event is raised there.
+        /// </summary>
+        public void Refresh()
+        {
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                Foundation.NSError error = null;
+                try
+                {
+                    _saveHandler(_performRequestHandler(_url), OutputPath);
+                }
+                catch (Exception ex)
+                {
+                    error = new Foundation.NSError(new Foundation.NSString("NSURLErrorDomain"), -1, Foundation.NSDictionary.FromObjectAndKey(new Foundation.NSString(ex.Message), Foundation.NSError.LocalizedDescriptionKey));
+                }
+                DataExtractingCompletedEvent?.Invoke(this, error);
+            });
+        }
+
+        public NetworkRequest OriginalNetworkRequest { get { return null; } }
     }
 }

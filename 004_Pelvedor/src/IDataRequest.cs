@@ -6,5 +6,20 @@ namespace Pelvedor
     internal interface IDataRequest
     {
         string Filepath { get; }
+
+        /// <summary>
+        /// Raised when the data has been stored in Filepath (error null) or could not be.
+        /// </summary>
+        event DataExtractingCompleteEventHandler DataExtractingCompletedEvent;
+
+        /// <summary>
+        /// Fetches the data (again).
+        /// </summary>
+        void Refresh();
+
+        /// <summary>
+        /// The network request that fetches the data, null when there is none yet.
+        /// </summary>
+        NetworkRequest OriginalNetworkRequest { get; }
     }
 }

@@ -90,5 +90,37 @@ namespace Pelvedor
         /// What may be recorded of this request.
         /// </summary>
         public RequestTelemetry Telemetry { get; } = new RequestTelemetry();
+
+        public event DataExtractingCompleteEventHandler DataExtractingCompletedEvent;
+
+        /// <summary>
+        /// GETs Url (with Headers and Credential) into OutputPath on a worker; the event is raised
+        /// there.
+        /// </summary>
+        public void Refresh()
+        {
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                Foundation.NSError error = null;
+                try
+                {
+                    System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(OutputPath)));
+                    using (var client = new WebClient())
+                    {
+                        if (Headers != null)
+                            client.Headers.Add(Headers);
+                        client.Credentials = Credential;
+                        client.DownloadFile(Url, OutputPath);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    error = new Foundation.NSError(new Foundation.NSString("NSURLErrorDomain"), -1, Foundation.NSDictionary.FromObjectAndKey(new Foundation.NSString(ex.Message), Foundation.NSError.LocalizedDescriptionKey));
+                }
+                DataExtractingCompletedEvent?.Invoke(this, error);
+            });
+        }
+
+        public NetworkRequest OriginalNetworkRequest { get { return this; } }
     }
 }

@@ -468,6 +468,12 @@ namespace Pelvedor
 				_indices = value;
 			}
 		}
+
+		public string type {
+			get {
+				return _type;
+			}
+		}
 	}
 
 	/// <summary>

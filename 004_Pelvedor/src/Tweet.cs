@@ -387,5 +387,21 @@ namespace Pelvedor
                 return extendedentitiesValue;
             }
         }
+
+        public User user
+        {
+            get
+            {
+                return _user;
+            }
+        }
+
+        public long Id
+        {
+            get
+            {
+                return idValue;
+            }
+        }
     }
 }

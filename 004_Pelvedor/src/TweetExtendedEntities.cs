@@ -18,6 +18,10 @@ namespace Pelvedor
         [DataMember]
         public override List<ExtendedMediaEntity> media
         {
+            get
+            {
+                return mediaEntityArray;
+            }
             set
             {
                 mediaEntityArray = value;

@@ -79,6 +79,17 @@ namespace Pelvedor
         {
         }
 
+        public string name { get { return Name; } }
+
+        public string screen_name { get { return ScreenName; } }
+
+        public string profile_image_url_https { get { return SecureProfileImageUrl; } }
+
+        /// <summary>
+        /// The member id of the author where the tweet comes from one of the app's members; null
+        /// for others.
+        /// </summary>
+        public string mid { get; set; }
     }
 
 
@@ -129,6 +140,7 @@ namespace Pelvedor
         public RetweetedEntities entities { get; set; }
         public bool retweeted { get; set; }
 
+        public TweetExtendedEntities extended_entities { get; set; }
     }
 
     [Serializable]

@@ -15,6 +15,10 @@ namespace Pelvedor
 
         public virtual List<ExtendedMediaEntity> media
         {
+            get
+            {
+                return mediaEntityArray;
+            }
             set
             {
                 mediaEntityArray = value;

@@ -762,5 +762,13 @@ namespace Pelvedor
 		{
 			get { return FindNavigationController(null); }
 		}
+
+		/// <summary>
+		/// Shows or hides the network activity spinner in the status bar.
+		/// </summary>
+		internal static void SpinningConnectionActivitySwitch (SpinningState state)
+		{
+			UIApplication.SharedApplication.NetworkActivityIndicatorVisible = state == SpinningState.On;
+		}
 	}
 }

@@ -1,0 +1,17 @@
+namespace Pelvedor
+{
+    /// <summary>
+    /// A source of tweets (a search or one or more user timelines) that reports when an update
+    /// ends.
+    /// </summary>
+    internal interface ITwitterDataSource
+    {
+        event DidUpdateEventHandler OnUpdateCompleted;
+
+        event DidUpdateFailedEventHandler OnUpdateFailed;
+
+        bool CanRefresh { get; }
+
+        void Update(bool forceUpdate = false);
+    }
+}
