@@ -399,6 +399,7 @@ namespace Pelvedor
                 {
                     WebRequest webRequest = WebRequest.Create(url);
                     webRequest.Credentials = CredentialCache.DefaultCredentials;
+                    webRequest.Headers.Add(NetworkUtilities.HeadersFor(url));
                     using (
                         StreamReader streamReader =
                             new StreamReader(
@@ -429,7 +430,7 @@ namespace Pelvedor
             // response.
             hashlist = twitterJsonConversion.GetHashTagsFromData();
 
-            // next_results is a query string relative to the API host; when it is null or empty
+            // next_results is a query string relative to the search address; when it is null or empty
             // there are no further pages, so avatars are queued and completion is raised
             // synchronously on this thread.
             if (hashlist.search_metadata.next_results != "" &&
@@ -444,10 +445,9 @@ namespace Pelvedor
                     {
                         try
                         {
-                            // The URL is rebuilt from hashlist.search_metadata each pass, but only
-                            // the statuses of each page are merged into hashlist, so the metadata
-                            // read here is the one from the first page.
-                            text = func.Invoke(LaunchHelper.TwitterUrl +
+                            // The URL is rebuilt from hashlist.search_metadata each pass; each
+                            // page's metadata replaces it, so the next pass asks for the page after.
+                            text = func.Invoke(LaunchHelper.TwitterUrl + "/1.1/search/tweets.json" +
 											   hashlist.search_metadata
 															.next_results, true);
 
@@ -458,9 +458,9 @@ namespace Pelvedor
                             // enumerate Results without it.
                             lock (hashlistlock)
                             {
-                                hashlist.Results.AddRange(
-                                    twitterJsonConversion.GetHashTagsFromData()
-                                             .Results);
+                                var page = twitterJsonConversion.GetHashTagsFromData();
+                                hashlist.Results.AddRange(page.Results);
+                                hashlist.search_metadata = page.search_metadata;
                             }
                         }
                         catch (Exception ex)
@@ -468,7 +468,7 @@ namespace Pelvedor
                             Debug.WriteLine(ex.Message + "--" + ex.StackTrace);
                         }
                     }
-                    while (text.Length > 16);
+                    while (text != null && !string.IsNullOrEmpty(hashlist.search_metadata.next_results));
 
 
 					Action<string> action = delegate(string obj)

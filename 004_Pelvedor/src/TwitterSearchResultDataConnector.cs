@@ -1,3 +1,4 @@
+using System;
 using UIKit;
 using Foundation;
 using Newtonsoft.Json;
@@ -20,5 +21,13 @@ namespace Pelvedor
 		public TwitterSearchResultDataConnector()
 		{
 		} 
+
+		/// <summary>
+		/// A search of the item's Hashtag (a #tag, @name, from:name or words).
+		/// </summary>
+		protected override ITwitterDataSource MakeDataSource (ApplicationItem properties)
+		{
+			return new TwitterDataHashtagManager (properties ["Hashtag"]);
+		}
 	}
 }

@@ -39,6 +39,42 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void A_search_with_more_results_than_a_page_follows_next_results_until_the_last_page()
+        {
+            var backend = StartBackend();
+            var tweets = System.Xml.Linq.XElement.Load(Path.Combine(backend.DataFolder, "twitter", "tweets.xml"));
+            for (int i = 1; i <= 45; i++)
+                tweets.Add(new System.Xml.Linq.XElement("tweet", new System.Xml.Linq.XAttribute("id", 9000 + i), new System.Xml.Linq.XAttribute("user", "pelvedor"),
+                    new System.Xml.Linq.XAttribute("created_at", "2026-12-03T10:00:00Z"), new System.Xml.Linq.XElement("text", "Harbour day " + i + " #harbourday")));
+            tweets.Save(Path.Combine(backend.DataFolder, "twitter", "tweets.xml"));
+            System.Environment.SetEnvironmentVariable("PELVEDOR_TWITTER_URL", backend.BaseAddress.TrimEnd('/'));
+            try
+            {
+                Start();
+                // The connector registered for the Twitter widget's display 2 ("hash") makes the search of the item's Hashtag.
+                var connector = (DataConnector<ITwitterDataSource>)Activator.CreateInstance(Widget.GetDataConnectorType("Twitter", 2), true);
+                connector.ApplicationItem = new ApplicationItem { Id = Guid.NewGuid(), Name = "Harbour day", Widget = "Twitter" };
+                connector.ApplicationItem["Hashtag"] = "#harbourday";
+                connector.InitializeDataSource();
+                var source = connector.DataSource;
+                int completions = 0;
+                source.OnUpdateCompleted += (sender, error) => completions++;
+
+                source.Update();
+                // The first page is reported when it arrives, the whole list when the last page has.
+                RunUntil(() => completions >= 2);
+
+                Assert.Equal(2, completions);
+                var ids = ((TwitterDataHashtagManager)source).Hashlist.Results.Select(t => t.Id).ToList();
+                Assert.Equal(Enumerable.Range(9001, 45).Select(i => (long)i).OrderByDescending(i => i), ids);
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("PELVEDOR_TWITTER_URL", null);
+            }
+        }
+
+        [Fact]
         public void When_the_app_is_refused_a_token_the_search_opens_the_twitter_login()
         {
             var backend = StartBackend();
