@@ -120,5 +120,15 @@ namespace Pelvedor
         {
             get { return System.Environment.GetEnvironmentVariable("PELVEDOR_CALLUP_URL") ?? PortalUrl; }
         }
+
+        /// <summary>
+        /// The port of the time server (NetworkTimeProtocol); the setting PELVEDOR_TIMESERVER_PORT
+        /// points it elsewhere, else it is the port the code names.
+        /// </summary>
+        internal static int TimeServerPort(int port)
+        {
+            int chosen;
+            return int.TryParse(System.Environment.GetEnvironmentVariable("PELVEDOR_TIMESERVER_PORT"), out chosen) ? chosen : port;
+        }
     }
 }

@@ -157,6 +157,8 @@ namespace Pelvedor
 			// Selection is exclusive: every row is unchecked before this one is checked.
 			foreach(var row in data) row[Settings.ISCHECKEDZ]=false;
 			item[Settings.ISCHECKEDZ]=true;
+			selection=item["Id"] as string;
+			btnConfirm.Hidden=btnCancel.Hidden=false;
 			
 			this.BeginInvokeOnMainThread( ()=> TableView.ReloadData());
 		}

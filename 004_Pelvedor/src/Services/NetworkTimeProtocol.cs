@@ -49,6 +49,7 @@ namespace Pelvedor.Services
                         string stamp;
                         using (var client = new TcpClient())
                         {
+                            port = LaunchHelper.TimeServerPort(port);
                             if (!client.ConnectAsync(Server, port).Wait(5000))
                                 throw new TimeoutException("No answer from the time server " + Server + ":" + port);
                             client.ReceiveTimeout = 5000;

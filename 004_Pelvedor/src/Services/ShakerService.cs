@@ -188,6 +188,9 @@ namespace Pelvedor.Services
 
         public void Prepare(ApplicationItem widget)
         {
+            ApplicationItem = widget;
+            ShakeReceived -= KeepRequests;
+            ShakeReceived += KeepRequests;
         }
 
         public void Configure(PropertyBag settings)
@@ -249,7 +252,7 @@ namespace Pelvedor.Services
 
                     // The raw /selfinfo reply is kept as the base URL for later messages and as
                     // the hub URL.
-                    _url = value;
+                    _url = Settings.GetValue("ShakerServiceUrl");
 
                     // The first POST result is stored, so a failed post (false) stops any later
                     // first-time post too.
@@ -261,7 +264,7 @@ namespace Pelvedor.Services
                         });
                     }
 
-                    StartConnection(value);
+                    StartConnection(_url);
                 });
             });
         }
@@ -940,6 +943,23 @@ namespace Pelvedor.Services
                 return;
             other.Confirmed = false;
             ConfirmShake(other);
+        }
+
+        /// <summary>
+        /// The requests the hub delivered are kept: in Invitations, which the list shows and the
+        /// user answers, and in the stored requests that ConfirmShake takes them out of.
+        /// </summary>
+        void KeepRequests(IEnumerable<ShakeInfo> others)
+        {
+            var stored = PelveDorProvider.Instance.PreferenceBag.GetValue<List<ShakeInfo>>("ShakerServiceRequests") ?? new List<ShakeInfo>();
+            foreach (var other in others)
+            {
+                if (!Invitations.Any(x => x == other || (x.Id != null && x.Id == other.Id)))
+                    Invitations.Add(other);
+                if (!stored.Any(x => x == other || (x.Id != null && x.Id == other.Id)))
+                    stored.Add(other);
+            }
+            PelveDorProvider.Instance.PreferenceBag["ShakerServiceRequests"] = stored;
         }
     }
 }
