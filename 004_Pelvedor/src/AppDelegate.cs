@@ -298,6 +298,10 @@ namespace Pelvedor
             RegisterForPushNotifications(app);
             // The usage tracker the screens mark their actions with (Analytics.Current).
             new Analytics();
+            // The app's features (e.g. beacons, for an app with an IBeacon item) start with it.
+            var externalEvents = new ExternalEventService();
+            ServiceLocator.Default.RegisterInstance(typeof(IExternalEventService), externalEvents, null, null);
+            externalEvents.Startup(app);
             // An app whose settings name an ad network shows ads: the ad service places a banner on
             // each screen that appears (AdService.Inject).
             if (app.Settings.ContainsKey("AdProvider"))

@@ -239,16 +239,26 @@ namespace Pelvedor
 		internal List<ApplicationItem> Items { get; set; }
 
 		/// <summary>
-		/// The feature providers of the program, one new instance of every concrete provider class
-		/// that can be made without arguments.
+		/// The feature providers of the application, prepared: one new instance of every concrete
+		/// provider class that can be made without arguments and whose FeatureProvider attributes
+		/// name a block (a widget's PelvedorID) that one of the application's items uses.
 		/// </summary>
 		internal List<IFeatureProvider> GetFeatures()
 		{
-			return typeof(IFeatureProvider).Assembly.GetTypes()
+			var blocks = new HashSet<Guid>((Items ?? new List<ApplicationItem>())
+				.Select(item => item.ControllerType)
+				.Where(type => type != null)
+				.SelectMany(type => type.GetCustomAttributes(typeof(PelvedorIDAttribute), false).Cast<PelvedorIDAttribute>())
+				.Select(id => id.ID));
+			var features = typeof(IFeatureProvider).Assembly.GetTypes()
 				.Where(t => typeof(IFeatureProvider).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters
-					&& t.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+					&& t.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+					&& t.GetCustomAttributes(typeof(System.FeatureProviderAttribute), false).Cast<System.FeatureProviderAttribute>()
+						.Any(feature => { Guid block; return Guid.TryParse(feature.Block, out block) && blocks.Contains(block); }))
 				.Select(t => (IFeatureProvider)Activator.CreateInstance(t, true))
 				.ToList();
+			features.ForEach(feature => feature.Prepare());
+			return features;
 		}
 
 		List<Services.ApplicationUserAccountLoginProvider> loginProviders = new List<Services.ApplicationUserAccountLoginProvider>();

@@ -1012,5 +1012,22 @@ namespace Pelvedor
 		{
 			get { return AppDelegate.Instance; }
 		}
+
+		/// <summary>
+		/// The values the app keeps for the user while it runs, which the item's scripts reach.
+		/// </summary>
+		internal PreferenceBag Store
+		{
+			get { return PelveDorProvider.Instance.PreferenceBag; }
+		}
+
+		/// <summary>
+		/// The start of the application the item runs in (its Instance is the running application's
+		/// context).
+		/// </summary>
+		internal ApplicationStartup Startup
+		{
+			get { return new ApplicationStartup(); }
+		}
 	}
 }

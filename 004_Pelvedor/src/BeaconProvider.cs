@@ -44,9 +44,9 @@ namespace Pelvedor
 			this.locationMgr = new CLLocationManager();
 			// NSUuid is built from the descriptor string, so each of MyUUID, AMUUID and DHUUID
 			// must hold a well-formed UUID.
-			this.myRegion = new CLBeaconRegion(new NSUuid(this.Descriptor.GetStringValue("MyUUID")), "myRegion");
-			this.amRegion = new CLBeaconRegion(new NSUuid(this.Descriptor.GetStringValue("AMUUID")), "amRegion");
-			this.dhRegion = new CLBeaconRegion(new NSUuid(this.Descriptor.GetStringValue("DHUUID")), "dhRegion");
+			this.myRegion = new CLBeaconRegion(new NSUuid(this.Descriptor.GetValue("MyUUID")), "myRegion");
+			this.amRegion = new CLBeaconRegion(new NSUuid(this.Descriptor.GetValue("AMUUID")), "amRegion");
+			this.dhRegion = new CLBeaconRegion(new NSUuid(this.Descriptor.GetValue("DHUUID")), "dhRegion");
 
 			// Region and advertiser tables are created here, so StartAdvertising before Prepare
 			// finds no dictionary.
@@ -177,7 +177,7 @@ namespace Pelvedor
 				beacon.LastSeen = DateTime.Now;
 				beacon.Rssi = scan.Rssi;
 				// TxPower is clamped to the range -128 to 0, so 5 becomes 0 and -200 becomes -128.
-				beacon.TxPower = Math.Max(Math.Min(scan.TxPower, 0), -128);
+				beacon.TxPower = Math.Max(Math.Min(scan.TXPower, 0), -128);
 			}
 		}
 
@@ -533,7 +533,7 @@ namespace Pelvedor
 				{
 					foreach (var beacon in triggers)
 					{
-						service.Script.Execute("onbeacondetected", beacon);
+						service.Script.ExecuteEvent(beacon.Name, "onbeacondetected", null);
 					}
 				}
 				service.WireEvents();
@@ -582,6 +582,7 @@ namespace Pelvedor
 		}
 		public BeaconProvider()
 		{
+			Current = this;
 		}
 
 		// iOS7 beacon monitoring
@@ -615,6 +616,24 @@ namespace Pelvedor
 					if (region != null)
 						region.Trigger(false);
 				}
+			}
+		}
+
+		/// <summary>
+		/// The settings of the feature: the running application's settings (MyUUID, AMUUID and
+		/// DHUUID, the UUIDs of the three regions).
+		/// </summary>
+		internal PropertyBag Descriptor
+		{
+			get
+			{
+				var settings = new PropertyBag();
+				var context = IoC.ServiceLocator.Get<ApplicationContext>();
+				var app = context == null ? null : context.Application;
+				if (app != null)
+					foreach (var setting in app.Settings)
+						settings[setting.Key] = setting.Value;
+				return settings;
 			}
 		}
 	}

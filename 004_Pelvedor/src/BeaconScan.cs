@@ -13,13 +13,13 @@ namespace Pelvedor
 
 		public string Id { set { id = value; } }
 		public string Name { set { name = value; } }
-		public string ProximityUuid { set { proximityUuid = value; } }
-		public int Major { set { major = value; } }
-		public int Minor { set { minor = value; } }
+		public string ProximityUuid { get { return proximityUuid; } set { proximityUuid = value; } }
+		public int Major { get { return major; } set { major = value; } }
+		public int Minor { get { return minor; } set { minor = value; } }
 		public int Range { set { range = value; } }
-		public int Rssi { set { rssi = value; } }
+		public int Rssi { get { return rssi; } set { rssi = value; } }
 		public double Distance { set { distance = value; } }
-		public int TXPower { set { txPower = value; } }
+		public int TXPower { get { return txPower; } set { txPower = value; } }
 
 		static System.Collections.Generic.List<string> known = new System.Collections.Generic.List<string> ();
 

@@ -73,7 +73,7 @@ namespace Pelvedor
 				this.events = new[] { "onconnect", "ondisconnect" };
 
 			if (Array.IndexOf(this.events, @event) >= 0 && this.Script != null)
-				this.Script.Execute("on" + @event, id);
+				this.Script.ExecuteEvent(id, "on" + @event, null);
 		}
 
 		public void FireUpdated()
@@ -96,7 +96,7 @@ namespace Pelvedor
 		{
 			this.InitScript();
 
-			this.Script.Execute("onbeacondetected", beacon);
+			this.Script.ExecuteEvent(beacon.Name, "onbeacondetected", null);
 			SubmitAnalytics(beacon);
 		}
 		private void Trigger()
@@ -115,9 +115,73 @@ namespace Pelvedor
 
 		public void WireEvents()
 		{
+			if (this.Script != null)
+				return;
+			this.InitScript();
+			this.Script.ParseScript(this.context.Script);
 		}
 		public void UnwireEvents()
 		{
+		}
+
+		/// <summary>
+		/// The list's id as text.
+		/// </summary>
+		internal new string Id
+		{
+			get { return base.Id.ToString(); }
+		}
+
+		/// <summary>
+		/// The beacon UUID the list listens for (its item's ProximityUuid); null listens for any.
+		/// </summary>
+		internal string ProximityUuid
+		{
+			get { return ItemValue("ProximityUuid"); }
+		}
+
+		/// <summary>
+		/// 1 when the list is on (its item's Enabled).
+		/// </summary>
+		internal int Enabled
+		{
+			get
+			{
+				int enabled;
+				return int.TryParse(ItemValue("Enabled"), out enabled) ? enabled : 0;
+			}
+		}
+
+		/// <summary>
+		/// Whether the beacon has the list's UUID, major and minor number, where the list's item
+		/// names them.
+		/// </summary>
+		internal bool CheckProximityUuid(Beacon beacon)
+		{
+			return string.IsNullOrEmpty(ProximityUuid) || string.Equals(ProximityUuid, beacon.ProximityUuid, StringComparison.OrdinalIgnoreCase);
+		}
+
+		internal bool CheckMajor(Beacon beacon)
+		{
+			return string.IsNullOrEmpty(ItemValue("Major")) || ItemValue("Major") == beacon.Major.ToString();
+		}
+
+		internal bool CheckMinor(Beacon beacon)
+		{
+			return string.IsNullOrEmpty(ItemValue("Minor")) || ItemValue("Minor") == beacon.Minor.ToString();
+		}
+
+		string ItemValue(string name)
+		{
+			return this.context != null ? this.context[name] : null;
+		}
+
+		/// <summary>
+		/// Marks the beacon's detection in the usage the app tracks.
+		/// </summary>
+		private void SubmitAnalytics(CMSListContent beacon)
+		{
+			Analytics.TraceEvent("Beacon detected", Name, beacon == null ? null : beacon.Name);
 		}
 	}
 }

@@ -112,5 +112,45 @@ namespace Pelvedor
 		{
 			get { return this; }
 		}
+
+		static ApplicationInfo listsApplication;
+		static List<CMSList> lists = new List<CMSList>();
+
+		/// <summary>
+		/// The lists of the application that runs (its context's): a beacon list (BeaconService) for each of its
+		/// IBeacon items, its rows the item's children with their values, made once for each
+		/// application that runs.
+		/// </summary>
+		internal static List<CMSList> Lists
+		{
+			get
+			{
+				var context = IoC.ServiceLocator.Get<ApplicationContext>();
+				var app = context == null ? null : context.Application;
+				if (app != listsApplication)
+				{
+					listsApplication = app;
+					lists = new List<CMSList>();
+					if (app != null && app.Items != null)
+					{
+						foreach (var item in app.Items.FindAll(i => i.Widget == "IBeacon"))
+						{
+							var list = new BeaconService(item) { Name = item.Name };
+							if (item.Children != null)
+								foreach (var child in item.Children)
+								{
+									var row = new CMSListContent { Name = child.Name };
+									if (child.CustomProperties != null)
+										foreach (string key in child.CustomProperties)
+											row[key] = child.CustomProperties[key];
+									list.Add(row);
+								}
+							lists.Add(list);
+						}
+					}
+				}
+				return lists;
+			}
+		}
 	}
 }

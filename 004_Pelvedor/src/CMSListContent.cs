@@ -423,5 +423,57 @@ namespace Pelvedor
         /// The file (or, when not kept, the address) of the feed item's image.
         /// </summary>
         internal string ImageFile { get; set; }
+
+        /// <summary>
+        /// A beacon row: the beacon's proximity UUID, major and minor numbers (its fields of those
+        /// names), the row's own Uuid, the transmit power it is seen with (OnDisplay), whether it
+        /// triggers on entering or leaving its range (OnEntry, OnExit) and the range it triggers in
+        /// (Range: 0 immediate, 1 near, 2 far). Range is read by name (reflection), so it is public.
+        /// </summary>
+        internal string ProximityUuid
+        {
+            get { return Convert.ToString(this["ProximityUuid"]); }
+        }
+
+        internal int Major
+        {
+            get { return BeaconNumber("Major"); }
+        }
+
+        internal int Minor
+        {
+            get { return BeaconNumber("Minor"); }
+        }
+
+        internal string Uuid
+        {
+            get { return Convert.ToString(this["Uuid"] ?? this["Id"]); }
+        }
+
+        internal int OnDisplay
+        {
+            get { return BeaconNumber("OnDisplay"); }
+        }
+
+        internal bool OnEntry
+        {
+            get { return string.Equals(Convert.ToString(this["OnEntry"]), "true", StringComparison.OrdinalIgnoreCase); }
+        }
+
+        internal bool OnExit
+        {
+            get { return string.Equals(Convert.ToString(this["OnExit"]), "true", StringComparison.OrdinalIgnoreCase); }
+        }
+
+        public int Range
+        {
+            get { return BeaconNumber("Range"); }
+        }
+
+        int BeaconNumber(string field)
+        {
+            int number;
+            return int.TryParse(Convert.ToString(this[field]), System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out number) ? number : 0;
+        }
 }
 }

@@ -84,5 +84,25 @@ namespace Pelvedor.Tests
             Assert.Equal(self, (string)answer["Member"]);
             Assert.True((bool)answer["Confirmed"]);
         }
+
+        [Fact]
+        public void The_hub_matches_only_shakes_within_its_window_and_takes_one_answer_a_request()
+        {
+            var backend = StartBackend();
+            var shakes = Path.Combine(backend.DataFolder, "shaker", "shakes.json");
+            // Bram shook a minute ago, outside the hub's window of 10 seconds; Anna just now.
+            File.WriteAllText(shakes, "[{\"Id\":\"m-bram\",\"Name\":\"Bram\",\"At\":\"" + System.DateTime.UtcNow.AddMinutes(-1).ToString("o") + "\"}]");
+            using (var client = new WebClient())
+            {
+                client.UploadString(backend.BaseAddress + "shaker/shake", "{\"Id\":\"m-anna\",\"Name\":\"Anna\"}");
+                var matches = JArray.Parse(client.UploadString(backend.BaseAddress + "shaker/shake", "{\"Id\":\"m-self\",\"Name\":\"Me\",\"Lat\":52.0,\"Lng\":4.0,\"GeoOffset\":0.01}"));
+                Assert.Equal(new[] { "m-anna" }, matches.Select(m => (string)m["Id"]));
+
+                var refused = Assert.Throws<WebException>(() => client.UploadString(backend.BaseAddress + "shaker/confirm", "{\"Confirm\":\"m-self\",\"Deny\":\"m-self\",\"Attendee\":\"m-anna\"}"));
+                Assert.Equal(HttpStatusCode.BadRequest, ((HttpWebResponse)refused.Response).StatusCode);
+                var unknown = Assert.Throws<WebException>(() => client.UploadString(backend.BaseAddress + "shaker/confirm", "{\"Deny\":\"m-self\",\"Attendee\":\"m-nobody\"}"));
+                Assert.Equal(HttpStatusCode.NotFound, ((HttpWebResponse)unknown.Response).StatusCode);
+            }
+        }
     }
 }

@@ -253,6 +253,10 @@ namespace System
 
         public string Block
         {
+            get
+            {
+                return _block;
+            }
             set
             {
                 _block = value;
@@ -261,6 +265,10 @@ namespace System
 
         public string Name
         {
+            get
+            {
+                return _featurename;
+            }
             set
             {
                 _featurename = value;

@@ -2,6 +2,8 @@
 // off, ranging is not available, no fix and no region event ever arrives, until the host gives the device a
 // fix (`location LAT,LON`, or SetDeviceLocation): then location services are on, the managers that update
 // their location (or asked for one) get it, and a fix that enters or leaves a monitored region raises its event.
+// Beacons are ranged, but none is in range until the host brings one (`beacon UUID MAJOR MINOR PROXIMITY`): then
+// the managers ranging a region of that UUID get it.
 using System;
 using Foundation;
 
@@ -14,7 +16,7 @@ namespace CoreLocation
 		public static bool LocationServicesEnabled => deviceLocation != null;
 		public static bool HeadingAvailable => false;
 		public static bool SignificantLocationChangeMonitoringAvailable => false;
-		public static bool IsRangingAvailable => false;
+		public static bool IsRangingAvailable => true;
 		public static bool IsMonitoringAvailable (Type regionClass) => false;
 		public static CLAuthorizationStatus Status => deviceLocation != null ? CLAuthorizationStatus.AuthorizedWhenInUse : CLAuthorizationStatus.Restricted;
 
@@ -74,8 +76,25 @@ namespace CoreLocation
 				DeviceLocationChanged -= HandleDeviceLocationChanged;
 		}
 		public virtual void RequestState (CLRegion region) { }
-		public virtual void StartRangingBeacons (CLBeaconRegion region) { }
-		public virtual void StopRangingBeacons (CLBeaconRegion region) { }
+		public virtual void StartRangingBeacons (CLBeaconRegion region)
+		{
+			if (region == null)
+				return;
+			lock (rangingManagers) {
+				ranged.Add (region);
+				rangingApplication = UIKit.UIApplication.SharedApplication;
+				if (!rangingManagers.Contains (this))
+					rangingManagers.Add (this);
+			}
+		}
+		public virtual void StopRangingBeacons (CLBeaconRegion region)
+		{
+			lock (rangingManagers) {
+				ranged.Remove (region);
+				if (ranged.Count == 0)
+					rangingManagers.Remove (this);
+			}
+		}
 
 		public event EventHandler<CLLocationsUpdatedEventArgs> LocationsUpdated;
 		public event EventHandler<NSErrorEventArgs> Failed { add { } remove { } }
@@ -83,7 +102,7 @@ namespace CoreLocation
 		public event EventHandler<CLRegionEventArgs> RegionEntered;
 		public event EventHandler<CLRegionEventArgs> RegionLeft;
 		public event EventHandler<CLRegionStateDeterminedEventArgs> DidDetermineState { add { } remove { } }
-		public event EventHandler<CLRegionBeaconsRangedEventArgs> DidRangeBeacons { add { } remove { } }
+		public event EventHandler<CLRegionBeaconsRangedEventArgs> DidRangeBeacons;
 		public event EventHandler<CLRegionBeaconsFailedEventArgs> RangingBeaconsDidFailForRegion { add { } remove { } }
 		public event EventHandler<CLRegionErrorEventArgs> MonitoringFailed { add { } remove { } }
 		public event EventHandler<CLRegionEventArgs> DidStartMonitoringForRegion { add { } remove { } }
@@ -149,6 +168,44 @@ namespace CoreLocation
 				else if (!inside && region.NotifyOnExit)
 					RegionLeft?.Invoke (this, new CLRegionEventArgs (region));
 			}
+		}
+
+		// The beacon regions this manager ranges (for the application that was running then), and the managers that
+		// range any; a manager of an application that has ended gets no beacon.
+		readonly System.Collections.Generic.List<CLBeaconRegion> ranged = new System.Collections.Generic.List<CLBeaconRegion> ();
+		UIKit.UIApplication rangingApplication;
+		static readonly System.Collections.Generic.List<CLLocationManager> rangingManagers = new System.Collections.Generic.List<CLLocationManager> ();
+
+		/// <summary>The host's `beacon UUID MAJOR MINOR PROXIMITY`: that beacon is in range (Immediate, Near or Far;
+		/// Unknown: out of range); each manager ranging a region that holds it gets it, on the main thread.</summary>
+		internal static string HostBeacon (string argument)
+		{
+			const string usage = "beacon UUID MAJOR MINOR PROXIMITY (Immediate, Near, Far or Unknown), e.g. beacon B9407F30-F5F8-466E-AFF9-25556B57FE6E 1 2 Near";
+			var parts = (argument ?? "").Split (new [] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			Guid uuid;
+			ushort major, minor;
+			CLProximity proximity;
+			if (parts.Length != 4 || !Guid.TryParse (parts [0], out uuid) || !ushort.TryParse (parts [1], out major) || !ushort.TryParse (parts [2], out minor)
+				|| !Enum.TryParse (parts [3], true, out proximity) || !Enum.IsDefined (typeof (CLProximity), proximity))
+				return usage;
+			var id = new NSUuid (uuid.ToString ());
+			var rssi = proximity == CLProximity.Immediate ? -45 : proximity == CLProximity.Near ? -65 : proximity == CLProximity.Far ? -85 : 0;
+			var accuracy = proximity == CLProximity.Immediate ? 0.2 : proximity == CLProximity.Near ? 1.5 : proximity == CLProximity.Far ? 8.0 : -1.0;
+			var beacon = new CLBeacon (id, NSNumber.FromInt32 (major), NSNumber.FromInt32 (minor), proximity, accuracy, rssi);
+			System.Collections.Generic.List<CLLocationManager> managers;
+			lock (rangingManagers) {
+				rangingManagers.RemoveAll (m => m.rangingApplication != UIKit.UIApplication.SharedApplication);
+				managers = new System.Collections.Generic.List<CLLocationManager> (rangingManagers);
+			}
+			foreach (var manager in managers)
+				foreach (var region in manager.ranged.ToArray ()) {
+					if (!region.ProximityUuid.Equals (id) || region.Major != null && region.Major.Int32Value != major || region.Minor != null && region.Minor.Int32Value != minor)
+						continue;
+					var ranging = manager;
+					var holding = region;
+					ranging.BeginInvokeOnMainThread (() => ranging.DidRangeBeacons?.Invoke (ranging, new CLRegionBeaconsRangedEventArgs (new [] { beacon }, holding)));
+				}
+			return null;
 		}
 	}
 

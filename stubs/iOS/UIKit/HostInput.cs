@@ -16,6 +16,7 @@
 //   foreground        the user opens the app again
 //   scan TEXT         the camera sees a code whose text is TEXT (the scanner on the screen reads it)
 //   shake             the device is shaken (its gyroscope turns fast)
+//   beacon UUID MAJOR MINOR PROXIMITY  that beacon comes into range (Immediate, Near, Far; Unknown: out of range)
 //   pick TEXT=VALUE   the picker of the field whose placeholder or text is TEXT is turned to the row VALUE
 // Other stand-in folders add their device's events with Add.
 using System;
@@ -41,6 +42,7 @@ namespace UIKit
 			{ "location", CoreLocation.CLLocationManager.HostLocation },
 			{ "scan", AVFoundation.HostCamera.Scan },
 			{ "shake", CoreMotion.CMMotionManager.HostShake },
+			{ "beacon", CoreLocation.CLLocationManager.HostBeacon },
 			{ "toggle", UISwitch.HostToggle },
 			{ "push", UIApplication.HostPush },
 			{ "local", UIApplication.HostLocal },
