@@ -196,6 +196,7 @@ namespace Pelvedor
         public override bool FinishedLaunching(UIApplication application, NSDictionary launchOptions)
         {
             LaunchHelper.LaunchOptions = launchOptions;
+            LaunchHelper.MivoRioDesigner = LaunchHelper.DesignerPreview;
             if (launchOptions != null)
                 linkActionUri = launchOptions[UIApplication.LaunchOptionsUrlKey] as NSUrl;
             if (launchOptions != null)
@@ -343,6 +344,9 @@ namespace Pelvedor
 
                         InvokeOnMainThread(() => windowManager.SetupNotif());
                         InvokeOnMainThread(HandleLaunchNotification);
+                        // In the designer's live preview the designer takes over once the app is shown.
+                        if (LaunchHelper.MivoRioDesigner)
+                            InvokeOnMainThread(StartDesigner);
                     },
                     (pages, err) =>
                     {
@@ -719,6 +723,16 @@ namespace Pelvedor
             Panel.MergeWidgets(pageItems, wg);
 
             DeviceSharedMethods.StartMonitorForAccelerations(ref AccellerometerObserver);
+
+            // The designer's info is asked for now and every few seconds after, on a thread of its own,
+            // so a change made in the designer shows on the open screen.
+            var timer = designerTimer = new PulseTimer(TimeSpan.FromSeconds(2));
+            timer.RunInBackground("Designer", () =>
+            {
+                do
+                    MitaDexManager.Backbone.LoginManager.UpdateDesignerInfo();
+                while (LaunchHelper.MivoRioDesigner && timer.WaitFor(2000) > 0);
+            });
         }
 
         internal void ShowSplashScreen(bool autoTimeOut, string imageUrl, Action continueWith)
@@ -1000,5 +1014,10 @@ namespace Pelvedor
         {
             UIManager.NavigateTo(item.Id);
         }
+
+        /// <summary>
+        /// Asks for the designer's info again while the app is the designer's live preview.
+        /// </summary>
+        private PulseTimer designerTimer;
     }
 }

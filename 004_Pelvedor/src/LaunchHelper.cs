@@ -120,5 +120,14 @@ namespace Pelvedor
         {
             get { return System.Environment.GetEnvironmentVariable("PELVEDOR_CALLUP_URL") ?? PortalUrl; }
         }
+
+        /// <summary>
+        /// Whether this run is the designer's live preview of the app (the setting PELVEDOR_DESIGNER
+        /// is true): the designer's changes are asked for from the mobile web service and shown.
+        /// </summary>
+        internal static bool DesignerPreview
+        {
+            get { return string.Equals(System.Environment.GetEnvironmentVariable("PELVEDOR_DESIGNER"), "true", StringComparison.OrdinalIgnoreCase); }
+        }
     }
 }

@@ -55,10 +55,48 @@ namespace Pelvedor
 
 		void ReadDesignerInfo()
 		{
+			var data = Client.DesignerInfo;
+			if (data == null)
+				return;
+			DesignerManager.LoadDesignerInfo(data);
+			// The designer's values of the items: a changed value goes into the item and its open screens show it.
+			var app = ContextService.Context.GetApplicationOrNull();
+			var values = data.Tables["ItemProperties"];
+			if (app == null || values == null)
+				return;
+			var changed = new List<ApplicationItem>();
+			foreach (DataRow row in values.Rows)
+			{
+				var name = row["Item"] as string;
+				var property = row["Property"] as string;
+				var value = row["Value"] as string;
+				var item = app.Items.Find(i => i.Name == name);
+				if (item == null || string.IsNullOrEmpty(property))
+					continue;
+				if (property == "Caption")
+				{
+					if (item.Caption == value)
+						continue;
+					item.Caption = value;
+				}
+				else
+				{
+					if (item[property] == value)
+						continue;
+					item[property] = value;
+				}
+				if (!changed.Contains(item))
+					changed.Add(item);
+			}
+			foreach (var item in changed)
+				UIManager.Refresh(item);
 		}
 
 		internal void UpdateDesignerInfo()
 		{
+			Client.DesignerInfoReceived -= HandleDesignerInfoReceived;
+			Client.DesignerInfoReceived += HandleDesignerInfoReceived;
+			Client.Start(LaunchHelper.MobileServiceUrl);
 		}
 
 		void MergeTranslations(DataTable translations)
@@ -105,5 +143,15 @@ namespace Pelvedor
         public void ResetHost(string host)
         {
         }
+
+        void HandleDesignerInfoReceived(object sender, EventArgs e)
+        {
+            UtilityMethods.RunOnMainThread(ReadDesignerInfo);
+        }
+
+        /// <summary>
+        /// The catalogue of widgets the designer info holds.
+        /// </summary>
+        internal DesignerManager DesignerManager { get; } = new DesignerManager();
     }
 }

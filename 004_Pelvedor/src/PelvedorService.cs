@@ -28,6 +28,7 @@ namespace Pelvedor
 					Progress(percentage, status);
 			};
 			service.Transfer += HandleTransferProgress;
+			service.GetDesignerInfoCompleted += HandleDesignerInfo;
 			// Widget definitions (the designer info) are asked for before the transfer is erased.
 			service.GetDesignerInfoAsync();
 			service.ExpectedWrite = 0;
@@ -42,5 +43,27 @@ namespace Pelvedor
 			// transfers report nothing.
 			if (percentage == 100) Transfer = null;
 		}
+
+		void HandleDesignerInfo(object sender, GetDesignerInfoCompletedEventArgs e)
+		{
+			if (e.Error != null || e.Cancelled)
+			{
+				Log.LogError("GetDesignerInfo", e.Error);
+				return;
+			}
+			DesignerInfo = e.Result;
+			if (DesignerInfoReceived != null)
+				DesignerInfoReceived(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// The designer info the server answered with last; null until it has answered.
+		/// </summary>
+		public System.Data.DataSet DesignerInfo { get; private set; }
+
+		/// <summary>
+		/// Occurs when the server has answered with the designer info (DesignerInfo).
+		/// </summary>
+		public event EventHandler DesignerInfoReceived;
 	}
 }

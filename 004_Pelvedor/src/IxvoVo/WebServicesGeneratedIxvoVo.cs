@@ -64,6 +64,7 @@ namespace Pelvedor.IxvoVo
 		public MobileWebService() 
 		{
             string url = LaunchHelper.MobileServiceUrl;
+			this.Url = url;
 			if ((this.IsLocalFileSystemWebService(url) == true)) 
 			{
 				this.UseDefaultCredentials = true;
@@ -73,6 +74,7 @@ namespace Pelvedor.IxvoVo
 		
 		public MobileWebService(string url) 
 		{
+			this.Url = url;
 			if ((this.IsLocalFileSystemWebService(url) == true)) 
 			{
 				this.UseDefaultCredentials = true;
@@ -171,6 +173,11 @@ namespace Pelvedor.IxvoVo
 		
 		private void OnGetDesignerInfoCompleted(object arg) 
 		{
+			if ((this.GetDesignerInfoCompleted != null)) 
+			{
+				System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
+				this.GetDesignerInfoCompleted(this, new GetDesignerInfoCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+			}
 		}
 		
 		public void LoginAsync(string loginToken, string loginId, string deviceCode) 
@@ -192,6 +199,13 @@ namespace Pelvedor.IxvoVo
 		
 		private void OnLoginCompleted(object arg) 
 		{
+		}
+
+		[System.Web.Services.Protocols.SoapDocumentMethodAttribute("http://tempuri.org/GetDesignerInfo", RequestNamespace="http://tempuri.org/", ResponseNamespace="http://tempuri.org/", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Wrapped)]
+		public System.Data.DataSet GetDesignerInfo() 
+		{
+			object[] results = this.Invoke("GetDesignerInfo", new object[0]);
+			return ((System.Data.DataSet)(results[0]));
 		}
 	}
 	
