@@ -26,6 +26,23 @@ namespace Pelvedor
 		/// ids that link them across tables.
 		/// </summary>
 		public void LoadDesignerInfo(DataSet data) {
+			var widgets = data == null ? null : data.Tables["Widgets"];
+			if (widgets == null)
+				return;
+			WidgetDefinitions.Clear();
+			WidgetNames.Clear();
+			foreach (DataRow row in widgets.Rows) {
+				var name = row["Name"] as string;
+				if (string.IsNullOrEmpty(name))
+					continue;
+				var displayName = widgets.Columns.Contains("DisplayName") ? row["DisplayName"] as string : null;
+				WidgetDefinitions[name] = new WidgetDefinition {
+					Name = name,
+					DisplayName = displayName ?? name,
+					Description = widgets.Columns.Contains("Description") ? row["Description"] as string : null
+				};
+				WidgetNames.Add(new WidgetNaam { Display = displayName ?? name, Name = name });
+			}
 		}
 
 		public List<DesignerManager.WidgetNaam> WidgetNames { get; }
@@ -46,12 +63,14 @@ namespace Pelvedor
 			public string Display
 			{
 				set {
+					display = value;
 				}
 			}
 
 			public string Name
 			{
 				set {
+					name = value;
 				}
 			}
 		}
@@ -104,18 +123,21 @@ namespace Pelvedor
 			public string Name
 			{
 				set {
+					name = value;
 				}
 			}
 
 			public string DisplayName
 			{
 				set {
+					displayName = value;
 				}
 			}
 
 			public string Description
 			{
 				set {
+					description = value;
 				}
 			}
 
@@ -448,6 +470,15 @@ namespace Pelvedor
             LinkedIn,
 
             MenuStyle
+        }
+
+        /// <summary>
+        /// An empty catalogue; LoadDesignerInfo fills it.
+        /// </summary>
+        internal DesignerManager()
+        {
+            WidgetDefinitions = new Dictionary<string, DesignerManager.WidgetDefinition>();
+            WidgetNames = new List<DesignerManager.WidgetNaam>();
         }
     }
 }

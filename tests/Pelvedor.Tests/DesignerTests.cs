@@ -31,6 +31,7 @@ namespace Pelvedor.Tests
                 ProgramHost.Start(input: "tap More screens\ntap Information\n");
                 ProgramHost.RunUntil(() => Page().Contains("Saturday, 10:00 to 14:00"));
                 Assert.Contains("Saturday, 10:00 to 14:00", Page());
+                Assert.Equal(new[] { "Informatie", "DataList" }, MitaDexManager.Backbone.LoginManager.DesignerManager.WidgetDefinitions.Keys);
 
                 File.WriteAllText(Path.Combine(backend.DataFolder, "designer", "DesignerInfo.xml"), DesignerInfo("<h1>Closed</h1><p>Closed for the holidays.</p>"));
                 ProgramHost.RunUntil(() => Page().Contains("Closed for the holidays."));
