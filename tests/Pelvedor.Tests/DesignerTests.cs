@@ -46,6 +46,25 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void Without_the_designer_s_service_the_preview_shows_the_app_as_installed()
+        {
+            ProgramHost.StartBackend();
+            System.Environment.SetEnvironmentVariable("PELVEDOR_MOBILE_URL", "http://127.0.0.1:1/mobileWebservice.asmx");
+            System.Environment.SetEnvironmentVariable("PELVEDOR_DESIGNER", "true");
+            try
+            {
+                var output = ProgramHost.Start(input: "tap More screens\ntap Information\n");
+
+                Assert.Contains("text=\"[image info.png] Opening hours Monday to Friday, 9:00 to 17:00. Route\"", output.Substring(output.IndexOf("> tap Information", StringComparison.Ordinal)));
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("PELVEDOR_DESIGNER", null);
+                System.Environment.SetEnvironmentVariable("PELVEDOR_MOBILE_URL", null);
+            }
+        }
+
+        [Fact]
         public void The_mobile_web_service_refuses_what_is_not_a_call_it_serves()
         {
             var backend = ProgramHost.StartBackend();
