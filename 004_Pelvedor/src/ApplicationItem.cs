@@ -1012,5 +1012,46 @@ namespace Pelvedor
 		{
 			get { return AppDelegate.Instance; }
 		}
-	}
+	
+		/// <summary>
+		/// The item a screen of this item opens its content in: its first child.
+		/// </summary>
+		internal ApplicationItem SubItem
+		{
+			get { return children != null && children.Count > 0 ? children[0] : null; }
+		}
+
+		/// <summary>
+		/// What the item's screen looks up: the first value is the address it shows (its Url).
+		/// </summary>
+		internal string[] Lookup
+		{
+			get { return new[] { this["Url"] }; }
+			set { this["Url"] = value != null && value.Length > 0 ? value[0] : null; }
+		}
+
+		/// <summary>
+		/// Gives each child item the content it is opened for (its DataObject) and, when given, what
+		/// it looks up.
+		/// </summary>
+		internal void ChildrenLookup(string[] lookup, object[] dataContext)
+		{
+			if (children == null)
+				return;
+			foreach (var child in children)
+			{
+				child.DataObject = dataContext;
+				if (lookup != null)
+					child.Lookup = lookup;
+			}
+		}
+
+		/// <summary>
+		/// The item's screen, to be shown in the given navigation controller.
+		/// </summary>
+		internal UIKit.UIViewController ToController(UIKit.UINavigationController navigationController)
+		{
+			return LoadViewController(navigationController);
+		}
+}
 }

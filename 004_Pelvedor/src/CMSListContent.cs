@@ -423,5 +423,29 @@ namespace Pelvedor
         /// The file (or, when not kept, the address) of the feed item's image.
         /// </summary>
         internal string ImageFile { get; set; }
+
+        /// <summary>
+        /// The address of the item's whole story (a feed item's link): its Url.
+        /// </summary>
+        internal string FullStoryUrl
+        {
+            get { return Url; }
+        }
+
+        /// <summary>
+        /// The item's headline (its Name) without HTML tags.
+        /// </summary>
+        internal string HeadlineStripped
+        {
+            get { return Pelvedor.New.U.StripHTMLTags(Name); }
+        }
+
+        /// <summary>
+        /// The item's small image: its image id or address.
+        /// </summary>
+        internal string Thumbnail
+        {
+            get { return ImageId; }
+        }
 }
 }

@@ -4,6 +4,7 @@ using CoreAnimation;
 using CoreGraphics;
 using Foundation;
 using UIKit;
+using Pelvedor.Widgets.DataList;
 
 namespace Pelvedor
 {
@@ -235,5 +236,28 @@ namespace Pelvedor
 				}
 			});
 		}
-	}
+	
+		/// <summary>
+		/// The cover view is made with the screen's view; then the feed is loaded: its data task
+		/// is initialized (the feed is fetched when there are no items yet) and completed.
+		/// </summary>
+		public override void ViewDidLoad ()
+		{
+			InitializeComponent ();
+			base.ViewDidLoad ();
+			DataTaskInitialized ();
+			DataTaskCompleted ();
+		}
+
+		/// <summary>
+		/// The connector's feed items become the covers.
+		/// </summary>
+		internal override void HandleDataTaskCompleted ()
+		{
+			var items = ActiveDataConnector?.DataSource?.Result as ICollection<CMSListContent>;
+			if (items != null)
+				SetDataSource (items);
+			base.HandleDataTaskCompleted ();
+		}
+}
 }

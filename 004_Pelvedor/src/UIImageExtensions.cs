@@ -35,5 +35,36 @@ namespace Pelvedor
 				return UIImage.LoadFromData(Foundation.NSData.FromArray(stream.ToArray()));
 			}
 		}
-	}
+	
+		/// <summary>
+		/// The image scaled down, keeping its proportions, to fit the width and height; a smaller
+		/// image is kept as it is.
+		/// </summary>
+		internal static UIImage ChangeSizeToMax(this UIImage image, nfloat maxWidth, nfloat maxHeight)
+		{
+			var factor = (nfloat)Math.Min(1, Math.Min(maxWidth / image.Size.Width, maxHeight / image.Size.Height));
+			if (factor >= 1)
+				return image;
+			var size = new CoreGraphics.CGSize(image.Size.Width * factor, image.Size.Height * factor);
+			UIGraphics.BeginImageContextWithOptions(size, false, 0);
+			image.Draw(new CoreGraphics.CGRect(CoreGraphics.CGPoint.Empty, size));
+			var result = UIGraphics.GetImageFromCurrentImageContext();
+			UIGraphics.EndImageContext();
+			return result;
+		}
+
+		/// <summary>
+		/// The image with its corners rounded off at the radius.
+		/// </summary>
+		internal static UIImage ImageWithRoundedCorners(this UIImage image, nfloat radius)
+		{
+			var rect = new CoreGraphics.CGRect(CoreGraphics.CGPoint.Empty, image.Size);
+			UIGraphics.BeginImageContextWithOptions(image.Size, false, image.CurrentScale);
+			UIBezierPath.FromRoundedRect(rect, radius).AddClip();
+			image.Draw(rect);
+			var result = UIGraphics.GetImageFromCurrentImageContext();
+			UIGraphics.EndImageContext();
+			return result;
+		}
+}
 }

@@ -93,5 +93,22 @@ namespace Pelvedor
 					loadedWithRequest(image, request);
 			});
 		}
-	}
+	
+		/// <summary>
+		/// A proxy without an image yet: the image is set (Image) once it has loaded.
+		/// </summary>
+		public UIImageProxy() : base()
+		{
+		}
+
+		/// <summary>
+		/// Whether the image has loaded.
+		/// </summary>
+		public ProxyState State { get; set; }
+
+		/// <summary>
+		/// The loaded image.
+		/// </summary>
+		public UIImage Image { get; set; }
+}
 }

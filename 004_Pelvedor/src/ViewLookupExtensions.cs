@@ -91,5 +91,13 @@ namespace Pelvedor
             }
             return null;
         }
-    }
+    
+        /// <summary>
+        /// Names the view (its AccessibilityIdentifier) by the parts given, joined with dots.
+        /// </summary>
+        internal static void Viewname(this UIView view, string[] parts)
+        {
+            view.AccessibilityIdentifier = string.Join(".", parts);
+        }
+}
 }

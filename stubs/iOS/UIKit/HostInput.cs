@@ -133,6 +133,20 @@ namespace UIKit
 				segments.SendActionForControlEvents (UIControlEvent.ValueChanged);
 				return null;
 			}
+			if (TapFrom (view))
+				return null;
+			// A view that takes no touches (a label, an image) lets the finger through to the view under it.
+			var window = UIApplication.SharedApplication?.KeyWindow;
+			var under = view.UserInteractionEnabled || window == null ? null
+				: window.HitTest (view.ConvertPointToView (new CGPoint (view.Bounds.Width / 2, view.Bounds.Height / 2), window), null);
+			if (under != null && TapFrom (under))
+				return null;
+			return "Nothing happens when \"" + text + "\" is tapped.";
+		}
+
+		/// <summary>The nearest tap gesture, control or table row of the view or its ancestors takes the tap; false when none does.</summary>
+		static bool TapFrom (UIView view)
+		{
 			for (var v = view; v != null; v = v.Superview) {
 				if (!v.UserInteractionEnabled)
 					continue;
@@ -140,12 +154,12 @@ namespace UIKit
 				if (tap != null) {
 					tap.Reset ();
 					tap.State = UIGestureRecognizerState.Ended;
-					return null;
+					return true;
 				}
 				var control = v as UIControl;
 				if (control != null && control.Enabled) {
 					control.SendActionForControlEvents (UIControlEvent.TouchUpInside);
-					return null;
+					return true;
 				}
 				var cell = v as UITableViewCell;
 				UITableView table = null;
@@ -154,10 +168,10 @@ namespace UIKit
 				var row = table?.IndexPathForCell (cell);
 				if (row != null) {
 					table.TapRow (row);
-					return null;
+					return true;
 				}
 			}
-			return "Nothing happens when \"" + text + "\" is tapped.";
+			return false;
 		}
 
 		static string Type (string argument)

@@ -44,7 +44,7 @@ namespace UIKit
 		public virtual CGSize Size { get; protected set; }
 		public string Name { get; protected set; }
 		public virtual nfloat CurrentScale { get; private set; } = 1;
-		public virtual CGImage CGImage => new CGImage ((nint) (double) (Size.Width * CurrentScale), (nint) (double) (Size.Height * CurrentScale));
+		public virtual CGImage CGImage => new CGImage ((nint) (long) (double) (Size.Width * CurrentScale), (nint) (long) (double) (Size.Height * CurrentScale)) { Name = Name };
 		public virtual UIImageOrientation Orientation { get; private set; }
 		public virtual UIImageRenderingMode RenderingMode { get; private set; }
 		public virtual UIEdgeInsets CapInsets { get; private set; }
@@ -190,5 +190,14 @@ namespace UIKit
 		public virtual void Draw (CGPoint point) => UIGraphics.DrawImage (this);
 
 		public override string ToString () => "UIImage(" + (Name ?? "") + " " + Size.Width + "x" + Size.Height + ")";
-	}
+	
+		/// <summary>The image of the bitmap at the scale (it keeps the name of the image the bitmap came from).</summary>
+		public UIImage (CGImage cgImage, nfloat scale, UIImageOrientation orientation)
+		{
+			Size = new CGSize ((double) cgImage.Width / (double) scale, (double) cgImage.Height / (double) scale);
+			Name = cgImage.Name;
+			CurrentScale = scale;
+			Orientation = orientation;
+		}
+}
 }

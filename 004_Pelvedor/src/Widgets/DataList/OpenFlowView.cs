@@ -110,5 +110,75 @@ namespace Pelvedor.Widgets.DataList
         {
             currentImageView.Image = numberOfImages == 0 ? null : GetImage(currentScreenIndex);
         }
-    }
+    
+        readonly Dictionary<int, OpenFlowCover> covers = new Dictionary<int, OpenFlowCover>();
+        EventHandler coverClicked;
+        UITapGestureRecognizer coverTap;
+
+        /// <summary>
+        /// Raised when the current cover is tapped (ClickedCoverIndex is its index).
+        /// </summary>
+        internal event EventHandler OnCoverClicked
+        {
+            add
+            {
+                coverClicked += value;
+                if (coverTap == null)
+                {
+                    coverTap = new UITapGestureRecognizer(HandleCoverTap);
+                    AddGestureRecognizer(coverTap);
+                }
+            }
+            remove { coverClicked -= value; }
+        }
+
+        /// <summary>
+        /// The index of the cover that was tapped last.
+        /// </summary>
+        internal int ClickedCoverIndex { get; private set; }
+
+        /// <summary>
+        /// The index of the cover in the middle, the current one.
+        /// </summary>
+        internal int CenterCoverIndex
+        {
+            get { return currentScreenIndex; }
+        }
+
+        /// <summary>
+        /// Makes the cover at the index the current one.
+        /// </summary>
+        internal void SetCoverAt(int index, bool animated)
+        {
+            SetCurrentIndex(index);
+        }
+
+        /// <summary>
+        /// The cover at the index; its image is known by the index.
+        /// </summary>
+        internal OpenFlowCover GetCoverAt(int index)
+        {
+            OpenFlowCover cover;
+            if (!covers.TryGetValue(index, out cover))
+                covers[index] = cover = new OpenFlowCover { ImageName = index.ToString() };
+            return cover;
+        }
+
+        /// <summary>
+        /// Gives the cover at the index its image.
+        /// </summary>
+        internal void SetImage(UIImage image, int index)
+        {
+            SetImageForPosition(index, image);
+            GetCoverAt(index).IsLoaded = image != null;
+        }
+
+        void HandleCoverTap()
+        {
+            if (numberOfImages == 0)
+                return;
+            ClickedCoverIndex = currentScreenIndex;
+            coverClicked?.Invoke(this, EventArgs.Empty);
+        }
+}
 }
