@@ -1053,5 +1053,11 @@ namespace Pelvedor
 		{
 			return LoadViewController(navigationController);
 		}
+
+		/// <summary>
+		/// Values the item's screens hand to each other by name (e.g. the photo shown).
+		/// </summary>
+		[XmlIgnore]
+		internal Dictionary<string, object> Context { get; } = new Dictionary<string, object>();
 }
 }

@@ -447,5 +447,21 @@ namespace Pelvedor
         {
             get { return ImageId; }
         }
+
+        /// <summary>
+        /// The content's fields by their names.
+        /// </summary>
+        internal Dictionary<string, object> Attributes
+        {
+            get { return FieldNames.Distinct().ToDictionary(n => n, n => this[n]); }
+        }
+
+        /// <summary>
+        /// The value of the content's field, as it is kept (text, a date ...); null when it has none.
+        /// </summary>
+        internal dynamic GetAttribute(string name)
+        {
+            return this[name];
+        }
 }
 }

@@ -172,5 +172,21 @@ namespace Pelvedor
 
             base.SetImage (image, forState);
         }
-	}
+	
+        /// <summary>
+        /// A button the size of the image, for a toggle over the view given.
+        /// </summary>
+        public GlowButton(UIImage image, UIView view) : this(new CGRect(CGPoint.Empty, image != null ? image.Size : CGSize.Empty))
+        {
+        }
+
+        /// <summary>
+        /// Whether what the button folds is folded: the button shows its selected state.
+        /// </summary>
+        internal bool Collapsed
+        {
+            get { return Selected; }
+            set { Selected = value; }
+        }
+}
 }
