@@ -672,5 +672,13 @@ namespace Pelvedor
 			Image = null;
 			imageUrl = null;
 		}
-	}
+	
+		/// <summary>
+		/// The size of the image shown; empty without one.
+		/// </summary>
+		internal CGSize Size
+		{
+			get { return Image != null ? Image.Size : CGSize.Empty; }
+		}
+}
 }

@@ -66,5 +66,27 @@ namespace Pelvedor
 			UIGraphics.EndImageContext();
 			return result;
 		}
+
+		/// <summary>
+		/// The image drawn at the new width and height (ScaleToFill stretches it to them).
+		/// </summary>
+		internal static UIImage Resize(this UIImage image, nfloat newWidth, nfloat newHeight, UIViewContentMode contentMode)
+		{
+			var size = new CoreGraphics.CGSize(newWidth, newHeight);
+			UIGraphics.BeginImageContextWithOptions(size, false, 0);
+			image.Draw(new CoreGraphics.CGRect(CoreGraphics.CGPoint.Empty, size));
+			var result = UIGraphics.GetImageFromCurrentImageContext();
+			UIGraphics.EndImageContext();
+			return result;
+		}
+
+		/// <summary>
+		/// The frame the text takes in the font, wrapped at the width.
+		/// </summary>
+		internal static CoreGraphics.CGRect StringSizeOnWidth(this UILabel label, nfloat width, string text, UIFont font)
+		{
+			var size = label.StringSize(text ?? string.Empty, font, new CoreGraphics.CGSize(width, nfloat.MaxValue), UILineBreakMode.WordWrap);
+			return new CoreGraphics.CGRect(CoreGraphics.CGPoint.Empty, size);
+		}
 }
 }
