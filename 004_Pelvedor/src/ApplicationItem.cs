@@ -1012,7 +1012,7 @@ namespace Pelvedor
 		{
 			get { return AppDelegate.Instance; }
 		}
-	
+
 		/// <summary>
 		/// The item a screen of this item opens its content in: its first child.
 		/// </summary>
@@ -1059,5 +1059,5 @@ namespace Pelvedor
 		/// </summary>
 		[XmlIgnore]
 		internal Dictionary<string, object> Context { get; } = new Dictionary<string, object>();
-}
+	}
 }

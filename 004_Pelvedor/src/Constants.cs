@@ -36,10 +36,10 @@ namespace Pelvedor
         internal const string SignatureJsonKey = "signature";
         internal const string AVideoIdentifierKey = "videoId";
         internal const string OrderNumberJsonKey = "orderNumber";
-    
+
         /// <summary>
         /// The font of the polaroid photos' captions.
         /// </summary>
         internal const string PELVEDOR_FONT = "HelveticaNeue";
-}
+    }
 }

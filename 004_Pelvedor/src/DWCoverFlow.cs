@@ -236,7 +236,7 @@ namespace Pelvedor
 				}
 			});
 		}
-	
+
 		/// <summary>
 		/// The cover view is made with the screen's view; then the feed is loaded: its data task
 		/// is initialized (the feed is fetched when there are no items yet) and completed.
@@ -259,5 +259,5 @@ namespace Pelvedor
 				SetDataSource (items);
 			base.HandleDataTaskCompleted ();
 		}
-}
+	}
 }

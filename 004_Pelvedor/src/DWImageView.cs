@@ -672,7 +672,7 @@ namespace Pelvedor
 			Image = null;
 			imageUrl = null;
 		}
-	
+
 		/// <summary>
 		/// The size of the image shown; empty without one.
 		/// </summary>
@@ -680,5 +680,5 @@ namespace Pelvedor
 		{
 			get { return Image != null ? Image.Size : CGSize.Empty; }
 		}
-}
+	}
 }

@@ -1053,10 +1053,10 @@ namespace Pelvedor
         {
             get { return Data != null ? new List<TObject>(Data) : new List<TObject>(); }
         }
-    
+
         /// <summary>
         /// The content the widget's child items are looked up for (ApplicationItem.ChildrenLookup).
         /// </summary>
         protected TObject[] childDataContext;
-}
+    }
 }

@@ -172,7 +172,7 @@ namespace Pelvedor
 
             base.SetImage (image, forState);
         }
-	
+
         /// <summary>
         /// A button the size of the image, for a toggle over the view given.
         /// </summary>
@@ -188,5 +188,5 @@ namespace Pelvedor
             get { return Selected; }
             set { Selected = value; }
         }
-}
+	}
 }

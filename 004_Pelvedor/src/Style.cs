@@ -194,12 +194,12 @@ namespace Pelvedor
 		/// The theme's own named values (e.g. "Buttons").
 		/// </summary>
 		internal System.Collections.Generic.Dictionary<string, object> Properties { get; } = new System.Collections.Generic.Dictionary<string, object>();
-	
+
 		/// <summary>
 		/// The light text colour of the item's theme (FontColorLight).
 		/// </summary>
 		public UIColor FontColorLight {
 			get { return Color ("FontColorLight"); }
 		}
-}
+	}
 }

@@ -35,7 +35,7 @@ namespace Pelvedor
 				return UIImage.LoadFromData(Foundation.NSData.FromArray(stream.ToArray()));
 			}
 		}
-	
+
 		/// <summary>
 		/// The image scaled down, keeping its proportions, to fit the width and height; a smaller
 		/// image is kept as it is.
@@ -88,5 +88,5 @@ namespace Pelvedor
 			var size = label.StringSize(text ?? string.Empty, font, new CoreGraphics.CGSize(width, nfloat.MaxValue), UILineBreakMode.WordWrap);
 			return new CoreGraphics.CGRect(CoreGraphics.CGPoint.Empty, size);
 		}
-}
+	}
 }

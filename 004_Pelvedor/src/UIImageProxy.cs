@@ -93,7 +93,7 @@ namespace Pelvedor
 					loadedWithRequest(image, request);
 			});
 		}
-	
+
 		/// <summary>
 		/// A proxy without an image yet: the image is set (Image) once it has loaded.
 		/// </summary>
@@ -110,5 +110,5 @@ namespace Pelvedor
 		/// The loaded image.
 		/// </summary>
 		public UIImage Image { get; set; }
-}
+	}
 }

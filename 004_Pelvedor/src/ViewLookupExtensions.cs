@@ -91,7 +91,7 @@ namespace Pelvedor
             }
             return null;
         }
-    
+
         /// <summary>
         /// Names the view (its AccessibilityIdentifier) by the parts given, joined with dots.
         /// </summary>
@@ -99,5 +99,5 @@ namespace Pelvedor
         {
             view.AccessibilityIdentifier = string.Join(".", parts);
         }
-}
+    }
 }

@@ -11,8 +11,8 @@ namespace CoreGraphics
 		public nint Height { get; }
 
 		public void Dispose () { }
-	
+
 		/// <summary>The name of the image the bitmap was taken from, for the host's screen.</summary>
 		internal string Name { get; set; }
-}
+	}
 }

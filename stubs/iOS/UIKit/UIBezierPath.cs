@@ -19,11 +19,11 @@ namespace UIKit
 			path.CloseSubpath ();
 			return new UIBezierPath { CGPath = path };
 		}
-	
+
 		/// <summary>The rectangle with rounded corners (kept as its rectangle).</summary>
 		public static UIBezierPath FromRoundedRect (CGRect rect, nfloat cornerRadius) => FromRect (rect);
 
 		/// <summary>Clips the current context's drawing to the path; nothing is drawn here.</summary>
 		public void AddClip () { }
-}
+	}
 }

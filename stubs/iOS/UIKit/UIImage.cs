@@ -190,7 +190,7 @@ namespace UIKit
 		public virtual void Draw (CGPoint point) => UIGraphics.DrawImage (this);
 
 		public override string ToString () => "UIImage(" + (Name ?? "") + " " + Size.Width + "x" + Size.Height + ")";
-	
+
 		/// <summary>The image of the bitmap at the scale (it keeps the name of the image the bitmap came from).</summary>
 		public UIImage (CGImage cgImage, nfloat scale, UIImageOrientation orientation)
 		{
@@ -199,5 +199,5 @@ namespace UIKit
 			CurrentScale = scale;
 			Orientation = orientation;
 		}
-}
+	}
 }

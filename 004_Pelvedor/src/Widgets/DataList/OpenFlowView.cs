@@ -110,7 +110,7 @@ namespace Pelvedor.Widgets.DataList
         {
             currentImageView.Image = numberOfImages == 0 ? null : GetImage(currentScreenIndex);
         }
-    
+
         readonly Dictionary<int, OpenFlowCover> covers = new Dictionary<int, OpenFlowCover>();
         EventHandler coverClicked;
         UITapGestureRecognizer coverTap;
@@ -180,5 +180,5 @@ namespace Pelvedor.Widgets.DataList
             ClickedCoverIndex = currentScreenIndex;
             coverClicked?.Invoke(this, EventArgs.Empty);
         }
-}
+    }
 }
