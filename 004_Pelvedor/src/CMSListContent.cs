@@ -475,5 +475,45 @@ namespace Pelvedor
             int number;
             return int.TryParse(Convert.ToString(this[field]), System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out number) ? number : 0;
         }
+
+        /// <summary>
+        /// The address of the item's whole story (a feed item's link): its Url.
+        /// </summary>
+        internal string FullStoryUrl
+        {
+            get { return Url; }
+        }
+
+        /// <summary>
+        /// The item's headline (its Name) without HTML tags.
+        /// </summary>
+        internal string HeadlineStripped
+        {
+            get { return Pelvedor.New.U.StripHTMLTags(Name); }
+        }
+
+        /// <summary>
+        /// The item's small image: its image id or address.
+        /// </summary>
+        internal string Thumbnail
+        {
+            get { return ImageId; }
+        }
+
+        /// <summary>
+        /// The content's fields by their names.
+        /// </summary>
+        internal Dictionary<string, object> Attributes
+        {
+            get { return FieldNames.Distinct().ToDictionary(n => n, n => this[n]); }
+        }
+
+        /// <summary>
+        /// The value of the content's field, as it is kept (text, a date ...); null when it has none.
+        /// </summary>
+        internal dynamic GetAttribute(string name)
+        {
+            return this[name];
+        }
 }
 }

@@ -680,5 +680,13 @@ namespace Pelvedor
 		{
 			ImageUrl = url;
 		}
+
+		/// <summary>
+		/// The size of the image shown; empty without one.
+		/// </summary>
+		internal CGSize Size
+		{
+			get { return Image != null ? Image.Size : CGSize.Empty; }
+		}
 	}
 }

@@ -202,5 +202,12 @@ namespace Pelvedor
 		{
 			Properties.Remove (name);
 		}
+
+		/// <summary>
+		/// The light text colour of the item's theme (FontColorLight).
+		/// </summary>
+		public UIColor FontColorLight {
+			get { return Color ("FontColorLight"); }
+		}
 	}
 }
