@@ -35,15 +35,17 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// Answers the children of the item with the local id; with refresh the cached list is
-		/// dropped first. An item without children answers an empty list.
+		/// Answers the children of the item with the local id on the main loop, after the caller's
+		/// own work; with refresh the cached list is dropped first. An item without children
+		/// answers an empty list.
 		/// </summary>
 		internal void GetChildren(int localId, Action<List<AMObject>> callback, bool refresh)
 		{
 			List<AMObject> items;
 			if (!children.TryGetValue(localId, out items))
 				items = new List<AMObject>();
-			callback(items.ToList());
+			items = items.ToList();
+			UIApplication.SharedApplication.BeginInvokeOnMainThread(() => callback(items));
 		}
 
 		/// <summary>
@@ -86,6 +88,14 @@ namespace Pelvedor
 		{
 			var answers = VTAnswer.GetWriter().ReadAll().ToList();
 			return Tuple.Create(answers, answers.Count);
+		}
+
+		/// <summary>
+		/// The children of the item with the local id, as the voting data gives them.
+		/// </summary>
+		internal void SetChildren(int localId, List<AMObject> items)
+		{
+			children[localId] = items;
 		}
 	}
 }

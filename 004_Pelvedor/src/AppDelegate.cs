@@ -1000,5 +1000,25 @@ namespace Pelvedor
         {
             UIManager.NavigateTo(item.Id);
         }
+    
+
+        /// <summary>
+        /// Opens the item's screen over the controller, in its navigation.
+        /// </summary>
+        internal void OpenIn(ApplicationItem item, UIViewController from)
+        {
+            UIManager.PushViewControllerDW(from, item, true);
+        }
+
+        /// <summary>
+        /// Opens the item's screen in the place of the controller.
+        /// </summary>
+        internal void OpenInThisView(ApplicationItem item, UIViewController from)
+        {
+            var navigation = from.NavigationController;
+            if (navigation != null && navigation.ViewControllers.Length > 1)
+                navigation.PopViewController(false);
+            UIManager.PushViewControllerDW(navigation ?? from, item, true);
+        }
     }
 }

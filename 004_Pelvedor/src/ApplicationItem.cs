@@ -669,7 +669,12 @@ namespace Pelvedor
 		/// <summary>
 		/// What the item holds besides its children, such as the data a data list shows.
 		/// </summary>
-		internal ApplicationItemContent Content { get; } = new ApplicationItemContent();
+		internal ApplicationItemContent Content
+		{
+			get { return content ?? (content = new ApplicationItemContent(this, null)); }
+		}
+
+		ApplicationItemContent content;
 
 		/// <summary>
 		/// Values set on the item by the code (templates, bindings, flags), beside the strings of
@@ -1011,6 +1016,28 @@ namespace Pelvedor
 		internal AppDelegate Renderer
 		{
 			get { return AppDelegate.Instance; }
+		}
+	
+
+		/// <summary>
+		/// The object the item holds: the row chosen in its list, or what its screen was opened with.
+		/// </summary>
+		internal object Data { get; set; }
+
+		/// <summary>
+		/// The object of that type the item holds (Data); null when it holds none.
+		/// </summary>
+		internal T GetContainedItem<T>() where T : class
+		{
+			return Data as T;
+		}
+
+		/// <summary>
+		/// The menu row the item is opened from, and where it routes to.
+		/// </summary>
+		internal MenuItem MenuItem
+		{
+			get { return new MenuItem(this); }
 		}
 	}
 }

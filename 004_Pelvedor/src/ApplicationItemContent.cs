@@ -38,5 +38,19 @@ namespace Pelvedor
 		internal ApplicationItem Owner { get; private set; }
 
 		internal List<DataModel.AMDataField> Fields { get; private set; }
+
+		/// <summary>
+		/// The item's content value by name: its content data, else the item's property of that name.
+		/// </summary>
+		internal string this[string name]
+		{
+			get
+			{
+				object value;
+				if (Data.TryGetValue(name, out value) && value != null)
+					return value.ToString();
+				return Owner == null ? null : Owner[name];
+			}
+		}
 }
 }

@@ -1086,5 +1086,17 @@ namespace Pelvedor
 		{
 			InvokeOnMainThread (work);
 		}
+
+		/// <summary>
+		/// The fetched items become the list's rows, with their titles and details.
+		/// </summary>
+		internal override void ShowListData (IList<TObject> data, Func<TObject, string> title, Func<TObject, string> detail)
+		{
+			resolveTitle = title ?? resolveTitle;
+			resolveDetail = detail ?? resolveDetail;
+			DataSource = data;
+			ds = data;
+			BindData ();
+		}
 	}
 }

@@ -1053,5 +1053,14 @@ namespace Pelvedor
         {
             get { return Data != null ? new List<TObject>(Data) : new List<TObject>(); }
         }
+
+        /// <summary>
+        /// Shows the items a list data source fetched (see ListDataSource), with the title and
+        /// detail of each row where given.
+        /// </summary>
+        internal virtual void ShowListData(IList<TObject> data, Func<TObject, string> title, Func<TObject, string> detail)
+        {
+            HandleResult(data);
+        }
     }
 }

@@ -348,11 +348,11 @@ namespace Pelvedor
 		}
 
 		public static UIColor DetailMessageColor {
-			get { return Colors.Get ("DetailMessageColor") ?? UIColor.Black; }
+			get { return (theme != null ? Colors.Get ("DetailMessageColor") : null) ?? UIColor.Black; }
 		}
 
 		public static UIColor VotingResultButtonColor {
-			get { return Colors.Get ("VotingResultButtonColor") ?? UIColor.Black; }
+			get { return (theme != null ? Colors.Get ("VotingResultButtonColor") : null) ?? UIColor.Black; }
 		}
 
 		/// <summary>
@@ -361,7 +361,7 @@ namespace Pelvedor
 		/// </summary>
 		public static UIFont ListCellDoubleLineMainLabelFont {
 			get {
-				var name = Fonts.ContainsKey ("ListCellDoubleLineMainLabel") ? Fonts ["ListCellDoubleLineMainLabel"] : null;
+				var name = theme != null && Fonts.ContainsKey ("ListCellDoubleLineMainLabel") ? Fonts ["ListCellDoubleLineMainLabel"] : null;
 				return (string.IsNullOrEmpty (name) ? null : UIFont.FromName (name, UIFont.SystemFontSize)) ?? UIFont.BoldSystemFontOfSize (UIFont.SystemFontSize);
 			}
 		}
@@ -479,7 +479,7 @@ namespace Pelvedor
 		}
 
 		public static UIColor ListCellBackgroundColor {
-			get { return Colors.Get ("ListCellBackgroundColor") ?? UIColor.Clear; }
+			get { return (theme != null ? Colors.Get ("ListCellBackgroundColor") : null) ?? UIColor.Clear; }
 		}
 
 		public static UIFont ListCellDoubleLineMinusButtonFont {
@@ -487,7 +487,7 @@ namespace Pelvedor
 		}
 
 		public static UIColor ListCellDoubleLineMinusButtonTextColor {
-			get { return Colors.Get ("ListCellDoubleLineMinusButtonTextColor") ?? UIColor.Black; }
+			get { return (theme != null ? Colors.Get ("ListCellDoubleLineMinusButtonTextColor") : null) ?? UIColor.Black; }
 		}
 	}
 

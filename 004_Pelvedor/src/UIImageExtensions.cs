@@ -35,5 +35,13 @@ namespace Pelvedor
 				return UIImage.LoadFromData(Foundation.NSData.FromArray(stream.ToArray()));
 			}
 		}
+
+		/// <summary>
+		/// Loads the image at the url and hands it to the callback (null when it cannot be loaded).
+		/// </summary>
+		internal static void ToUIImage(this string url, Action<UIImage> loaded)
+		{
+			UIImage.LoadFromUrl(url, loaded);
+		}
 	}
 }

@@ -67,11 +67,12 @@ namespace Pelvedor
 		}
 	
 		/// <summary>
-		/// What was answered: the open answer, else the chosen option's id.
+		/// What was answered: the open answer, else the chosen option's key (its question's id and
+		/// its answer).
 		/// </summary>
 		internal object Content
 		{
-			get { return _openAnswer ?? (_answerOption != null ? _answerOption.Id.ToString() : null); }
+			get { return _openAnswer ?? (_answerOption != null ? _answerOption.Key : null); }
 		}
 
 		static VTAnswerWriter writer;

@@ -138,5 +138,13 @@ namespace Pelvedor
 		{
 			get { return new DataColumnAnswer() { Answer = _name, Order = _order }; }
 		}
+
+		/// <summary>
+		/// The option's key among all options: its question's id and its answer.
+		/// </summary>
+		internal string Key
+		{
+			get { return _questionId + "/" + _name; }
+		}
 	}
 }

@@ -20,5 +20,11 @@ namespace Pelvedor
 			lock (answers)
 				answers.Clear();
 		}
+
+		internal void Write(VTAnswer answer)
+		{
+			lock (answers)
+				answers.Add(answer);
+		}
 	}
 }

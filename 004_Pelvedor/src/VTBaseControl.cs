@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Web;
 
 using Foundation;
@@ -13,6 +14,7 @@ namespace Pelvedor
     /// Preserve keeps all members from being removed by the linker.
     /// </summary>
     [Preserve(AllMembers=true)]
+    [Widget("Survey")]
     class VTBaseControl : WidgetBase, IVTQuestionTypeControl
     {
         #region properties
@@ -77,7 +79,19 @@ namespace Pelvedor
 			SetNextButton();
         }
 
-		protected virtual void SetNextButton(){}
+		protected virtual void SetNextButton()
+		{
+			// One Next button at the bottom, above the control's own views, however often it is set.
+			if (btnNext == null)
+			{
+				btnNext = new UIButton(UIButtonType.System);
+				btnNext.TouchUpInside += OnNextClicked;
+				View.AddSubview(btnNext);
+			}
+			btnNext.SetTitle(Widget.Instance.Translate("Next", "next_question", "Next"), UIControlState.Normal);
+			btnNext.Frame = new CoreGraphics.CGRect(View.Bounds.Width - 110, View.Bounds.Height - 60, 100, 44);
+			View.BringSubviewToFront(btnNext);
+		}
 		#endregion
             
 		[System.Reflection.Obfuscation(Exclude = true)]
@@ -116,7 +130,14 @@ namespace Pelvedor
 		/// <summary>
 		/// An empty hook that subclasses override to move to the next step.
 		/// </summary>
-		public virtual void Next(){}
+		public virtual void Next()
+		{
+			// The options voted for are the question's answers; then the survey moves on.
+			if (answerOptions != null)
+				foreach (var option in answerOptions.Where(o => o.Selected))
+					VTAnswer.GetWriter().Write(new VTAnswer(question, option, option.Content.Order));
+			VTHelper.NextQuestion(question);
+		}
 
 		void OnNextClicked(object s, EventArgs e)
 		{
@@ -133,6 +154,42 @@ namespace Pelvedor
 		public int OptionCount
 		{
 			set { optionCount = value; }
+		}
+
+		bool surveyStarted;
+
+		UIButton btnNext;
+
+		/// <summary>
+		/// Opened for an item that holds a survey, the control starts it: its first question takes
+		/// the control's place.
+		/// </summary>
+		public override void ViewDidAppear(bool animated)
+		{
+			base.ViewDidAppear(animated);
+			var survey = ApplicationItem == null ? null : ApplicationItem.GetContainedItem<VTSurvey>();
+			if (survey != null && !surveyStarted)
+			{
+				surveyStarted = true;
+				VTHelper.StartSurvey(survey, NavigationController);
+			}
+		}
+
+		/// <summary>
+		/// The question label and container are made after the base's ViewDidLoad
+		/// (SetupBaseControls), so the theme is applied as the control appears.
+		/// </summary>
+		protected override bool AppliesThemeOnLoad
+		{
+			get { return false; }
+		}
+
+		public override void ViewWillAppear(bool animated)
+		{
+			base.ViewWillAppear(animated);
+			// Reading View loads it, and with it the controls, where it is not loaded yet.
+			if (View != null)
+				ApplyTheme();
 		}
     }
 }

@@ -35,6 +35,19 @@ namespace Pelvedor
 
         protected override void SetNextButton()
         {
+            base.SetNextButton();
+            // The options are the rows; a row tapped is the one vote of the question.
+            if (tableSource != null && Options != null)
+            {
+                tableSource.ReloadData(Options);
+                tableSource.OnSelect = (option, indexPath) =>
+                {
+                    foreach (var item in Options)
+                        item.Selected = item == option;
+                    tblAnswerOptions.ReloadData();
+                };
+                tblAnswerOptions.ReloadData();
+            }
         }
 
         #endregion

@@ -197,6 +197,57 @@ namespace Pelvedor
 
         private static void SubmitSurvey(ApplicationItem parent, VTSurvey survey, DataTable result = null, Dictionary<string, object> arguments = null, Action<Exception, Dictionary<string, object>> onError = null)
         {
+            arguments = arguments ?? new Dictionary<string, object>();
+            arguments["survey"] = survey.Id;
+            var answers = VTAnswer.GetWriter().ReadAll().ToList();
+
+            // Refused before anything is sent: a survey outside its voting window, and one this
+            // device submitted before unless it allows multiple submissions.
+            var now = DateTimeOffset.UtcNow;
+            Exception refusal = null;
+            if (now < survey.VotingEnabledFrom || now > survey.VotingEnabledTill)
+                refusal = new InvalidOperationException("Voting is closed for this survey");
+            else if (!survey.AllowMultipleSubmissions && WasSubmitted(survey))
+                refusal = new InvalidOperationException("You have already voted in this survey");
+            else if (!answers.Any())
+                refusal = new InvalidOperationException("Please vote first");
+
+            if (refusal == null)
+            {
+                try
+                {
+                    var form = "Survey=" + Uri.EscapeDataString(survey.Id.ToString()) +
+                        "&Device=" + Uri.EscapeDataString(UIDevice.CurrentDevice.IdentifierForVendor.AsString()) +
+                        string.Concat(answers.Select(answer => "&Answer=" + Uri.EscapeDataString(VTCast.CastTo<string>(answer.Content))));
+                    using (var client = new System.Net.WebClient())
+                    {
+                        client.Headers[System.Net.HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
+                        client.UploadString(LaunchHelper.PortalUrl + "Voting", "POST", form);
+                    }
+                }
+                catch (System.Net.WebException ex)
+                {
+                    // The backend's reason, where it gives one.
+                    var response = ex.Response as System.Net.HttpWebResponse;
+                    string reason = null;
+                    if (response != null)
+                        using (var reader = new System.IO.StreamReader(response.GetResponseStream()))
+                            reason = reader.ReadToEnd();
+                    refusal = new InvalidOperationException(string.IsNullOrEmpty(reason) ? ex.Message : reason, ex);
+                }
+            }
+
+            if (refusal != null)
+            {
+                if (onError != null)
+                    onError(refusal, arguments);
+                ShowMessage(refusal.Message, "");
+                return;
+            }
+
+            KeepSubmitted(survey);
+            AppendAnswersToResult(answers);
+            SetSubmissionComplete(survey);
         }
 
         private static void SetSubmissionComplete(VTSurvey survey)
@@ -239,6 +290,95 @@ namespace Pelvedor
             internal DataColumnAnswer answer = new DataColumnAnswer();
 
             internal int Order;
+        }
+
+        /// <summary>
+        /// The file of the installation that keeps the surveys this device submitted, one id a line.
+        /// </summary>
+        static string SubmittedFile
+        {
+            get { return System.IO.Path.Combine(Pelvedor.Services.ContextService.Context.CacheLocation, "VotingSubmitted.txt"); }
+        }
+
+        static bool WasSubmitted(VTSurvey survey)
+        {
+            return System.IO.File.Exists(SubmittedFile) && System.IO.File.ReadAllLines(SubmittedFile).Contains(survey.Id.ToString());
+        }
+
+        static void KeepSubmitted(VTSurvey survey)
+        {
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(SubmittedFile));
+            System.IO.File.AppendAllLines(SubmittedFile, new[] { survey.Id.ToString() });
+        }
+
+        /// <summary>
+        /// The navigation the survey's questions are shown in.
+        /// </summary>
+        static UINavigationController surveyNavigation;
+
+        static VTHelper()
+        {
+            AMaster.Instance.CommandPosted += HandleCommand;
+        }
+
+        /// <summary>
+        /// Starts the survey: its questions are loaded (again, with fresh answer options, when it
+        /// was started before) and the first one is shown. No item is current while they load
+        /// (SetCurrentSurvey compares the survey with it); the survey is from then on.
+        /// </summary>
+        internal static void StartSurvey(VTSurvey survey, UINavigationController navigation)
+        {
+            surveyNavigation = navigation;
+            VTAnswer.GetWriter().DeleteAll();
+            survey.Questions = null;
+            AMaster.Instance.CurrentApplicationItem = null;
+            SetCurrentSurvey(survey);
+            AMaster.Instance.CurrentApplicationItem = survey;
+        }
+
+        /// <summary>
+        /// After a question of the current survey: the next question is shown, and after the last
+        /// one the answers are submitted.
+        /// </summary>
+        internal static void NextQuestion(VTQuestion question)
+        {
+            var survey = AMaster.Instance.CurrentApplicationItem as VTSurvey;
+            if (survey == null || survey.Questions == null)
+                return;
+            var next = survey.Questions.SkipWhile(item => item != question).Skip(1).FirstOrDefault();
+            if (next != null)
+                SetCurrentQuestion(next);
+            else
+                SubmitSurvey(null, survey, null, null, HandleSubmissionError);
+        }
+
+        /// <summary>
+        /// ShowItemDetail shows the question in the control of its question type (the class whose
+        /// PelvedorID is the type's id), in the place of the question shown before.
+        /// </summary>
+        static void HandleCommand(AMCommand command, Dictionary<string, object> arguments)
+        {
+            object value;
+            var question = command == AMCommand.ShowItemDetail && arguments.TryGetValue("item", out value) ? value as VTQuestion : null;
+            var survey = AMaster.Instance.CurrentApplicationItem as VTSurvey;
+            if (question == null || question.VTQuestionType == null || survey == null)
+                return;
+            var control = ReflectionHelper.CreateProvider(question.VTQuestionType.Id.ToString()) as IVTQuestionTypeControl;
+            var controller = control as UIViewController;
+            var navigation = surveyNavigation;
+            if (controller == null || navigation == null)
+                return;
+            control.QuestionType = question.VTQuestionType;
+            control.AnswerOptions = question.Options;
+            control.Options = question.Options;
+            control.OptionCount = question.Options == null ? 0 : question.Options.Count;
+            controller.Title = survey.Name;
+            // The question label is made with the view.
+            controller.View.ToString();
+            control.Question = question;
+            if (navigation.TopViewController is IVTQuestionTypeControl)
+                navigation.PopViewController(false);
+            navigation.PushViewController(controller, true);
         }
     }
 
@@ -348,5 +488,34 @@ namespace Pelvedor
         }
         #endregion Methods
         #endregion
+
+        /// <summary>
+        /// The survey's title and description in the list of surveys.
+        /// </summary>
+        internal string ListTitle
+        {
+            get { return Name; }
+        }
+
+        internal string ListDescription
+        {
+            get { return Description; }
+        }
+
+        /// <summary>
+        /// The address of the survey's image; null when it has none.
+        /// </summary>
+        internal string Image
+        {
+            get { return string.IsNullOrEmpty(ImageUrl) ? null : ImageUrl; }
+        }
+
+        /// <summary>
+        /// The survey itself, as the list's rows read it.
+        /// </summary>
+        internal dynamic DynamicObject
+        {
+            get { return this; }
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using UIKit;
 
 using Foundation;
@@ -5,7 +6,6 @@ using CoreGraphics;
 using System.Reflection;
 
 using Pelvedor.New;
-using SuperPin;
 using Valvonix.Signature.Touch;
 
 namespace Pelvedor
@@ -62,10 +62,10 @@ namespace Pelvedor
             if (child != null)
             {
                 child.Data = (Item as ApplicationItem).GetContainedItem<VTSurvey>() ;
-                (Renderer as App).OpenIn(child, this);
+                (Renderer as AppDelegate).OpenIn(child, this);
             } else {
-                applicationItem.ChildItems.Insert (0, Item as ApplicationItem);
-                (Renderer as App).OpenInThisView(applicationItem, this);
+                applicationItem.Children.Insert (0, Item as ApplicationItem);
+                (Renderer as AppDelegate).OpenInThisView(applicationItem, this);
             }
         }
 
@@ -74,7 +74,7 @@ namespace Pelvedor
 		[System.Reflection.Obfuscation(Exclude = true)]
 		public static void PreInitializeWidget(ApplicationItem item)
 		{
-			item.WidgetController = typeof(VTSurveyListViewController);
+			item.ControllerType = typeof(VTSurveyListViewController);
 		}
 	}
 }

@@ -83,5 +83,16 @@ namespace Pelvedor.DataModel
 		/// The object's number in the local store; children are looked up by it (AMaster.GetChildren).
 		/// </summary>
 		internal int LocalId { get; set; }
+
+		/// <summary>
+		/// Keeps the item an object was read from by its own constructor (which does not keep it),
+		/// with the item's id where the object has none.
+		/// </summary>
+		internal void SetCMSListContent(Pelvedor.CMSListContent content)
+		{
+			listContent = content;
+			if (content != null && id == Guid.Empty)
+				id = content.Id;
+		}
 	}
 }

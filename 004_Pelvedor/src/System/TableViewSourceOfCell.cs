@@ -111,7 +111,12 @@ namespace System
 
             var index = (int)indexPath.Row;
             if (index >= 0 && index < _list.Count)
+            {
+                // The row chosen is what the list's item holds now (ApplicationItem.Data).
+                if (owner.ApplicationItem != null)
+                    owner.ApplicationItem.Data = _list[index];
                 owner.InternalDidSelectRow(_list[index], indexPath);
+            }
         }
 
         public override void AccessoryButtonTapped(UITableView tableView, NSIndexPath indexPath)
