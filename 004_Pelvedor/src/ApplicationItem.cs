@@ -669,7 +669,12 @@ namespace Pelvedor
 		/// <summary>
 		/// What the item holds besides its children, such as the data a data list shows.
 		/// </summary>
-		internal ApplicationItemContent Content { get; } = new ApplicationItemContent();
+		internal ApplicationItemContent Content
+		{
+			get { return content ?? (content = new ApplicationItemContent(this, null)); }
+		}
+
+		ApplicationItemContent content;
 
 		/// <summary>
 		/// Values set on the item by the code (templates, bindings, flags), beside the strings of
@@ -1029,6 +1034,7 @@ namespace Pelvedor
 		internal ApplicationItemData Data
 		{
 			get { return data ?? (data = new ApplicationItemData()); }
+			set { data = value; }
 		}
 
 		object dataSourceObject;
@@ -1199,5 +1205,22 @@ namespace Pelvedor
 		/// </summary>
 		[XmlIgnore]
 		internal Dictionary<string, object> Context { get; } = new Dictionary<string, object>();
+
+		/// <summary>
+		/// The data source of type T last attached to the item (the row chosen in its list, or what
+		/// its screen was opened with); null when none is.
+		/// </summary>
+		internal T GetContainedItem<T>() where T : class
+		{
+			return FindLastAppItem<T>(contained => true);
+		}
+
+		/// <summary>
+		/// The menu row the item is opened from, and where it routes to.
+		/// </summary>
+		internal MenuItem MenuItem
+		{
+			get { return new MenuItem(this); }
+		}
 	}
 }

@@ -17,5 +17,16 @@ namespace Pelvedor
 		{
 			collection.RemoveAll(match);
 		}
+
+		/// <summary>
+		/// The data of an item given an object to hold (a survey, a row): one attached item holding it.
+		/// </summary>
+		public static implicit operator ApplicationItemData(DataModel.AMObject content)
+		{
+			var holder = new ApplicationItem();
+			if (content != null)
+				holder.Add(content);
+			return holder.Data;
+		}
 	}
 }

@@ -1230,5 +1230,17 @@ namespace Pelvedor
 		{
 			new UIAlertView ("Oeps!", error.Message, null, "Ok", null).Show ();
 		}
+
+		/// <summary>
+		/// The fetched items become the list's rows, with their titles and details.
+		/// </summary>
+		internal override void ShowListData (IList<TObject> data, Func<TObject, string> title, Func<TObject, string> detail)
+		{
+			resolveTitle = title ?? resolveTitle;
+			resolveDetail = detail ?? resolveDetail;
+			DataSource = data;
+			ds = data;
+			BindData ();
+		}
 	}
 }

@@ -1058,5 +1058,14 @@ namespace Pelvedor
         /// The content the widget's child items are looked up for (ApplicationItem.ChildrenLookup).
         /// </summary>
         protected TObject[] childDataContext;
+
+        /// <summary>
+        /// Shows the items a list data source fetched (see ListDataSource), with the title and
+        /// detail of each row where given.
+        /// </summary>
+        internal virtual void ShowListData(IList<TObject> data, Func<TObject, string> title, Func<TObject, string> detail)
+        {
+            HandleResult(data);
+        }
     }
 }

@@ -88,5 +88,13 @@ namespace Pelvedor
 			var size = label.StringSize(text ?? string.Empty, font, new CoreGraphics.CGSize(width, nfloat.MaxValue), UILineBreakMode.WordWrap);
 			return new CoreGraphics.CGRect(CoreGraphics.CGPoint.Empty, size);
 		}
+
+		/// <summary>
+		/// Loads the image at the url and hands it to the callback (null when it cannot be loaded).
+		/// </summary>
+		internal static void ToUIImage(this string url, Action<UIImage> loaded)
+		{
+			UIImage.LoadFromUrl(url, loaded);
+		}
 	}
 }

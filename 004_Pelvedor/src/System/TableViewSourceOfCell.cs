@@ -111,7 +111,12 @@ namespace System
 
             var index = (int)indexPath.Row;
             if (index >= 0 && index < _list.Count)
+            {
+                // The row chosen is attached to the list's item (ApplicationItem.Data).
+                if (owner.ApplicationItem != null)
+                    owner.ApplicationItem.Add(_list[index]);
                 owner.InternalDidSelectRow(_list[index], indexPath);
+            }
         }
 
         public override void AccessoryButtonTapped(UITableView tableView, NSIndexPath indexPath)
