@@ -16,5 +16,31 @@ namespace Pelvedor
 		{
 			new UIAlertView(LocalizedStrings.Instance.GetString("ErrorTitle"), LocalizedStrings.Instance.GetString(key), null, LocalizedStrings.Instance.GetString("Ok"), null).Show();
 		}
+
+		/// <summary>
+		/// Shows the text of the key, in the user's language, as an error with the detail below it.
+		/// </summary>
+		internal static void Error(string key, string detail)
+		{
+			new UIAlertView(LocalizedStrings.Instance.GetString("ErrorTitle"), LocalizedStrings.Instance.GetString(key) + "\n" + detail, null, LocalizedStrings.Instance.GetString("Ok"), null).Show();
+		}
+
+		/// <summary>
+		/// Runs the action on the main thread, after what is queued there.
+		/// </summary>
+		internal static void ExecuteOnMainThreadAsync(Action action)
+		{
+			UIApplication.SharedApplication.BeginInvokeOnMainThread(action);
+		}
+
+		/// <summary>
+		/// Shows the title and message as a warning with No and Yes; the answer gets true for Yes.
+		/// </summary>
+		internal static void WarningYesNo(string title, string message, Action<bool> answer)
+		{
+			var alert = new UIAlertView(title, message, null, LocalizedStrings.Instance.GetString("No"), LocalizedStrings.Instance.GetString("Yes"));
+			alert.Clicked += (sender, e) => answer(e.ButtonIndex != alert.CancelButtonIndex);
+			alert.Show();
+		}
 	}
 }

@@ -408,7 +408,8 @@ namespace Pelvedor
 			parent.Children = new List<ApplicationItem>();
 			foreach (var itemElement in element.Elements("item"))
 			{
-				var item = new ApplicationItem();
+				// The app's purchase is its item named Checkout; the items under it are its gift cards.
+				var item = (string)itemElement.Attribute("name") == "Checkout" ? new Checkout() : parent is Checkout ? new PurchaseGiftCard() : new ApplicationItem();
 				ReadItem(item, itemElement);
 				item.Parent = parent;
 				parent.Children.Add(item);

@@ -918,7 +918,7 @@ namespace Pelvedor
 		/// <summary>
 		/// The item as a statistic describes it: its name.
 		/// </summary>
-		internal string Descriptor { get { return Name; } }
+		internal string Descriptor { get { return Name; } set { Name = value; } }
 
 		/// <summary>
 		/// The contents the item's data is made of (the first one for new content).
@@ -1012,5 +1012,76 @@ namespace Pelvedor
 		{
 			get { return AppDelegate.Instance; }
 		}
+
+		/// <summary>
+		/// The name of the item's screen at the backend (its property "Filename").
+		/// </summary>
+		internal string Filename
+		{
+			get { return this["Filename"]; }
+		}
+
+		/// <summary>
+		/// A copy of the item with its own properties; its children and parent are the original's.
+		/// </summary>
+		internal object Clone()
+		{
+			var copy = (ApplicationItem)MemberwiseClone();
+			copy.CustomProperties = CustomProperties == null ? null : new NameValueCollection(CustomProperties);
+			return copy;
+		}
+
+		/// <summary>
+		/// The item's configuration as JSON (its property "Configuration").
+		/// </summary>
+		internal string ConfigurationAsString
+		{
+			get { return this["Configuration"]; }
+			set { this["Configuration"] = value; }
+		}
+
+		/// <summary>
+		/// The values of the item's configuration by name; empty when it has none.
+		/// </summary>
+		internal ApplicationItemConfiguration Configuration
+		{
+			get { return new ApplicationItemConfiguration(ConfigurationAsString); }
+		}
+
+		/// <summary>
+		/// The id of the application the item belongs to; the application's own unless set.
+		/// </summary>
+		internal Guid ApplicationIdentifier
+		{
+			get
+			{
+				Guid id;
+				return Guid.TryParse(this["ApplicationIdentifier"], out id) ? id : (Application != null ? Application.Identifier : Guid.Empty);
+			}
+			set { this["ApplicationIdentifier"] = value.ToString(); }
+		}
+
+		/// <summary>
+		/// The id of the project the item belongs to (its property "ProjectIdentifier").
+		/// </summary>
+		internal Guid ProjectIdentifier
+		{
+			get
+			{
+				Guid id;
+				return Guid.TryParse(this["ProjectIdentifier"], out id) ? id : Guid.Empty;
+			}
+			set { this["ProjectIdentifier"] = value.ToString(); }
+		}
+
+		/// <summary>
+		/// The item's own id.
+		/// </summary>
+		internal Guid Identifier { get { return Id; } }
+
+		/// <summary>
+		/// Metrics the item's widget reports with the item.
+		/// </summary>
+		internal Dictionary<string, object> AdditionalMetrics { get; set; }
 	}
 }

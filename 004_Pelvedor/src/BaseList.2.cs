@@ -1086,5 +1086,58 @@ namespace Pelvedor
 		{
 			InvokeOnMainThread (work);
 		}
+
+		/// <summary>
+		/// The list's pull-to-refresh control; made with the list's handlers when the table has none.
+		/// </summary>
+		protected UIRefreshControl PullToRefreshControl {
+			get {
+				var control = TableView != null ? TableView.Subviews.OfType<UIRefreshControl> ().FirstOrDefault () : null;
+				if (control == null) {
+					control = new UIRefreshControl ();
+					control.ValueChanged += HandlePullDown;
+					if (TableView != null)
+						TableView.AddSubview (control);
+				}
+				return control;
+			}
+		}
+
+		ListDownloader<TObject> listDownloader;
+
+		/// <summary>
+		/// Hands the rows of the list's data source to its callback each time they are loaded; null
+		/// while the list has no data connector.
+		/// </summary>
+		protected ListDownloader<TObject> downloader {
+			get {
+				var connector = ActiveDataConnector;
+				if (connector == null)
+					return null;
+				if (listDownloader == null || listDownloader.Connector != connector)
+					listDownloader = new ListDownloader<TObject> (connector, this);
+				return listDownloader;
+			}
+		}
+
+		/// <summary>
+		/// The rows handed to the list (sorted and filtered as the list's expressions say) are
+		/// shown in its table.
+		/// </summary>
+		protected override void HandleResult (IList<TObject> result)
+		{
+			base.HandleResult (result);
+			ds = base.Data;
+			DataSource = ds;
+			if (TableView == null)
+				return;
+			currentTableSource = new TableViewSource<TObject,TCell> (this, TableView, DataSource, this.enableCellReusing) {
+				ResolveTitleForHeader = getTitleForHeaderDelegate,
+				CreateViewForHeader = getViewForHeaderDelegate,
+				HeightForHeader = getHeightForHeaderDelegate
+			};
+			TableView.Source = currentTableSource;
+			TableView.ReloadData ();
+		}
 	}
 }

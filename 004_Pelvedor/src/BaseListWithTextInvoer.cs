@@ -224,5 +224,78 @@ namespace Pelvedor
 		}
 
 		#endregion
+
+		public BaseListWithTextInvoer ()
+		{
+		}
+
+		public BaseListWithTextInvoer (IntPtr ptr) : base (ptr)
+		{
+		}
+
+		/// <summary>
+		/// The list above an input bar: a text box and a Send button along the bottom of the screen.
+		/// </summary>
+		public override void LoadView ()
+		{
+			base.LoadView ();
+			padding = 6;
+			MinHeight = 36;
+			MaxHeight = 100;
+			var barHeight = MinHeight + 2 * padding;
+			var bounds = View.Bounds;
+			containerView = new UIView (new CGRect (0, bounds.Height - barHeight, bounds.Width, barHeight)) {
+				AutoresizingMask = UIViewAutoresizing.FlexibleWidth | UIViewAutoresizing.FlexibleTopMargin
+			};
+			commentBox = new DWTextView (new CGRect (padding, padding, bounds.Width - 80 - 3 * padding, MinHeight)) { Text = DefaultText ?? string.Empty };
+			sendButton = new UIButton (UIButtonType.System) { Frame = new CGRect (bounds.Width - 80 - padding, padding, 80, MinHeight) };
+			sendButton.SetTitle (Services.IOS.LocalizedStrings.Instance.GetString ("Send"), UIControlState.Normal);
+			containerView.AddSubview (commentBox);
+			containerView.AddSubview (sendButton);
+			View.AddSubview (containerView);
+			TableView.Frame = new CGRect (0, 0, bounds.Width, bounds.Height - barHeight);
+		}
+
+		/// <summary>
+		/// The text box of the input bar.
+		/// </summary>
+		protected UITextView TextInputView {
+			get { return commentBox; }
+		}
+
+		bool isSending;
+
+		/// <summary>
+		/// While a text is being sent, the Send button does not send another.
+		/// </summary>
+		protected bool IsSending {
+			get { return isSending; }
+			set {
+				isSending = value;
+				UpdateSaveButton (commentBox != null ? commentBox.Text : null);
+			}
+		}
+
+		/// <summary>
+		/// The Send button sends only while there is text and none is being sent.
+		/// </summary>
+		protected void UpdateSaveButton (string text)
+		{
+			if (sendButton != null)
+				sendButton.Enabled = !isSending && !string.IsNullOrEmpty (text);
+		}
+
+		/// <summary>
+		/// The busy view of the list, made on first use.
+		/// </summary>
+		protected DWBusyView _busyView {
+			get {
+				if (busyView == null) {
+					busyView = new DWBusyView { AutoresizingMask = UIViewAutoresizing.FlexibleMargins };
+					View.AddSubview (busyView);
+				}
+				return busyView;
+			}
+		}
 	}
 }

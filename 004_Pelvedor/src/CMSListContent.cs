@@ -378,8 +378,12 @@ namespace Pelvedor
             internal object Value { get; set; }
         }
 
-        internal Guid Identifier {
-            get { return Id; }
+        internal int Identifier {
+            get
+            {
+                int identifier;
+                return int.TryParse(System.Convert.ToString(this["Identifier"], System.Globalization.CultureInfo.InvariantCulture), out identifier) ? identifier : 0;
+            }
         }
 
         /// <summary>
@@ -423,5 +427,34 @@ namespace Pelvedor
         /// The file (or, when not kept, the address) of the feed item's image.
         /// </summary>
         internal string ImageFile { get; set; }
+        /// <summary>
+        /// The fields of the content by name.
+        /// </summary>
+        internal ContentProperties Properties
+        {
+            get { return new ContentProperties(this); }
+        }
+
+        /// <summary>
+        /// The structure (the kind of content) the content is of.
+        /// </summary>
+        internal Pelvedor.DataModel.ContentStructure ContentStructure { get; set; } = new Pelvedor.DataModel.ContentStructure();
+
+        /// <summary>
+        /// Removes the field; false when the content does not hold it.
+        /// </summary>
+        internal bool RemoveField(string name)
+        {
+            return extraFields != null && extraFields.Remove(name);
+        }
+
+        /// <summary>
+        /// Puts the fields in the order of their names.
+        /// </summary>
+        internal void SortFields()
+        {
+            if (extraFields != null)
+                extraFields = extraFields.OrderBy(field => field.Key, StringComparer.Ordinal).ToDictionary(field => field.Key, field => field.Value);
+        }
 }
 }

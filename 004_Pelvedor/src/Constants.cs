@@ -36,5 +36,19 @@ namespace Pelvedor
         internal const string SignatureJsonKey = "signature";
         internal const string AVideoIdentifierKey = "videoId";
         internal const string OrderNumberJsonKey = "orderNumber";
+
+        /// <summary>
+        /// The address of the messaging server the chat posts to (the setting PELVEDOR_MESSAGING_URL),
+        /// without a closing slash.
+        /// </summary>
+        internal static string MessagingServer
+        {
+            get { return LaunchHelper.MessagingUrl.TrimEnd('/'); }
+        }
+
+        /// <summary>
+        /// The separator between a chat message's date and its text.
+        /// </summary>
+        internal const string UTF8Dashes = " \u2014 ";
     }
 }

@@ -93,5 +93,21 @@ namespace Pelvedor
 				BeginInvokeOnMainThread(() => Hidden = true);
 			});
 		}
+
+		/// <summary>
+		/// Shows the busy view until Stop.
+		/// </summary>
+		internal void Start()
+		{
+			Hidden = false;
+		}
+
+		/// <summary>
+		/// Hides the busy view.
+		/// </summary>
+		internal void Stop()
+		{
+			Hidden = true;
+		}
 }
 }

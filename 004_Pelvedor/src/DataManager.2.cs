@@ -93,5 +93,59 @@ namespace Pelvedor
 		{
 			LastRequestTime = System.DateTime.MinValue;
 		}
+
+		static readonly System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<CMSListContent>> entities = new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<CMSListContent>>();
+
+		/// <summary>
+		/// The kept feeds of each class of content (e.g. "CMSListContent"), by class name.
+		/// </summary>
+		internal static readonly ClassContainerCollection ClassContainers = new ClassContainerCollection();
+
+		/// <summary>
+		/// Keeps the rows as the entities of the type (e.g. "ApplicationUser"), in place of an entity
+		/// with the same Identifier field.
+		/// </summary>
+		internal static void AddEntities(string typeName, System.Collections.Generic.IEnumerable<CMSListContent> rows)
+		{
+			lock (entities)
+			{
+				System.Collections.Generic.List<CMSListContent> kept;
+				if (!entities.TryGetValue(typeName, out kept))
+					entities[typeName] = kept = new System.Collections.Generic.List<CMSListContent>();
+				foreach (var row in rows)
+				{
+					var identifier = System.Convert.ToString(row["Identifier"]);
+					kept.RemoveAll(entity => string.Equals(System.Convert.ToString(entity["Identifier"]), identifier, System.StringComparison.OrdinalIgnoreCase));
+					kept.Add(row);
+				}
+			}
+		}
+
+		/// <summary>
+		/// The kept entity of the type whose Identifier field is the identifier (in any case); null
+		/// when there is none.
+		/// </summary>
+		internal static CMSListContent FindEntity(string typeName, string identifier)
+		{
+			if (identifier == null)
+				return null;
+			lock (entities)
+			{
+				System.Collections.Generic.List<CMSListContent> kept;
+				return entities.TryGetValue(typeName, out kept) ? kept.Find(entity => string.Equals(System.Convert.ToString(entity["Identifier"]), identifier, System.StringComparison.OrdinalIgnoreCase)) : null;
+			}
+		}
+
+		/// <summary>
+		/// The kept entities of the type; empty when there are none.
+		/// </summary>
+		internal static System.Collections.Generic.IList<CMSListContent> FindEntities(string typeName)
+		{
+			lock (entities)
+			{
+				System.Collections.Generic.List<CMSListContent> kept;
+				return typeName != null && entities.TryGetValue(typeName, out kept) ? new System.Collections.Generic.List<CMSListContent>(kept) : new System.Collections.Generic.List<CMSListContent>();
+			}
+		}
 }
 }

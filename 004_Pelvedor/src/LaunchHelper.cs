@@ -120,5 +120,14 @@ namespace Pelvedor
         {
             get { return System.Environment.GetEnvironmentVariable("PELVEDOR_CALLUP_URL") ?? PortalUrl; }
         }
+
+        /// <summary>
+        /// The messaging server of the chat; the setting PELVEDOR_MESSAGING_URL points it
+        /// elsewhere. The code names no address of its own, so it is the portal's.
+        /// </summary>
+        internal static string MessagingUrl
+        {
+            get { return System.Environment.GetEnvironmentVariable("PELVEDOR_MESSAGING_URL") ?? PortalUrl; }
+        }
     }
 }

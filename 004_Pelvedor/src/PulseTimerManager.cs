@@ -206,6 +206,16 @@ namespace Pelvedor
                     Stop();
             });
         }
+
+        /// <summary>
+        /// A timer that runs the work on the main thread every interval seconds, started at once.
+        /// </summary>
+        public PulseTimer(Action work, double seconds)
+            : this(seconds * 1000)
+        {
+            Elapsed += (sender, e) => UtilityMethods.RunOnMainThread(work);
+            Start();
+        }
     }
 
     internal class PulseTimerManager

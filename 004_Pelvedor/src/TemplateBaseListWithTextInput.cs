@@ -54,5 +54,14 @@ namespace Pelvedor
 			// reused.
 			this.heightMeausureHolder = null;
 		}
+
+		public TemplateBaseListWithTextInput ()
+		{
+		}
+
+		public TemplateBaseListWithTextInput (IntPtr ptr)
+			: base (ptr)
+		{
+		}
 	}
 }

@@ -71,5 +71,59 @@ namespace Pelvedor
 				controller.NavigationItem.BackBarButtonItem = new UIBarButtonItem(title, UIBarButtonItemStyle.Plain, null);
 			return controller;
 		}
+
+		/// <summary>
+		/// Raised when a widget has finished an action for another (e.g. a user was made); the
+		/// item is what it made.
+		/// </summary>
+		internal event EventHandler<Pelvedor.Widgets.WidgetSelectedEventArgs> WidgetCompletedExternalAction;
+
+		/// <summary>
+		/// A compose button for a navigation bar that runs the action when tapped.
+		/// </summary>
+		internal UIBarButtonItem GetComposeButton(Action action)
+		{
+			return GetComposeButton((sender, e) => action());
+		}
+
+		/// <summary>
+		/// The controller of the item for the screen that opens it; null without an item or when
+		/// its widget has no controller.
+		/// </summary>
+		internal object InstantiateStandardController(UIViewController owner, ApplicationItem item)
+		{
+			return item == null ? null : InstantiateController(item);
+		}
+
+		/// <summary>
+		/// Shows the controller over the screens of the navigation.
+		/// </summary>
+		internal void OverlayController(object controller, UINavigationController navigationController)
+		{
+			var viewController = controller as UIViewController;
+			if (viewController != null)
+				UIManager.PresentViewControllerDW(navigationController ?? AppDelegate.RootViewController, viewController, true);
+		}
+
+		/// <summary>
+		/// Opens the items, in order, as the path of screens from the current one.
+		/// </summary>
+		internal void NavigateTo(System.Collections.Generic.IEnumerable<ApplicationItem> items)
+		{
+			Pelvedor.Widgets.WidgetNavigationHelper.NavigateTo(this, items, null);
+		}
+
+		/// <summary>
+		/// The screen on top, where the user is working.
+		/// </summary>
+		internal UIViewController GetExecutingController()
+		{
+			var root = AppDelegate.RootViewController;
+			var top = root;
+			while (top != null && top.PresentedViewController != null)
+				top = top.PresentedViewController;
+			var navigation = top as UINavigationController;
+			return navigation != null && navigation.TopViewController != null ? navigation.TopViewController : top;
+		}
 }
 }

@@ -234,5 +234,31 @@ namespace Pelvedor.DataModel {
         internal string UserName {
             get { return fullName; }
         }
+
+        /// <summary>
+        /// The name of the content structure users are kept under.
+        /// </summary>
+        internal static string ItemTypeName {
+            get { return "ApplicationUser"; }
+        }
+
+        /// <summary>
+        /// Posts the text as a message from this user to the messaging server's address. Chat is a
+        /// paid feature: while the application's chat is not enabled (a paid purchase), nothing is
+        /// posted and the message fails.
+        /// </summary>
+        internal MessageSendResult SendMessage(HttpService httpService, string url, string text) {
+            var application = ContextService.Context.GetApplicationOrNull();
+            if (application == null || !application.IsChatEnabled)
+                return new MessageSendResult(false);
+            try {
+                httpService.Post(url + "&user=" + Uri.EscapeDataString(Identifier.ToString()), text);
+                return new MessageSendResult(true);
+            }
+            catch (System.Net.WebException exception) {
+                Debug.Warning("Message not sent: {0}", exception.Message);
+                return new MessageSendResult(false);
+            }
+        }
 }
 }

@@ -13,5 +13,7 @@ namespace Pelvedor.DataModel
 		internal string TargetEntityName { get; set; }
 
 		internal string ExpressionString { get; set; }
+
+		internal Pelvedor.Enums.ExpressionTypeOption ExpressionType { get; set; }
 	}
 }

@@ -370,5 +370,25 @@ namespace Pelvedor.Services
         }
 
         #endregion
+
+        /// <summary>
+        /// The app's audio service.
+        /// </summary>
+        internal static AudioService Shared
+        {
+            get { return IoC.ServiceLocator.Get<IAudioService>() as AudioService; }
+        }
+
+        /// <summary>
+        /// The registered audio source whose track is named so (e.g. a sound "message-received");
+        /// null when there is none.
+        /// </summary>
+        internal IAudioSource Get(string name)
+        {
+            lock (syncRoot)
+            {
+                return sources.Find(source => source.Track != null && source.Track.Name == name);
+            }
+        }
     }
 }

@@ -271,4 +271,96 @@ class CMSDataService: ICMSDataService
 			throw new ArgumentException ("Not a resource key: " + key, nameof (key));
 		return key.AddProtocolToString ();
 	}
+
+	readonly Dictionary<string, object> filterValues = new Dictionary<string, object> ();
+
+	/// <summary>
+	/// Keeps the value of a query filter slot (e.g. "filter3", the other user of a conversation).
+	/// </summary>
+	internal void SetFilterValue (string name, object value)
+	{
+		lock (syncRoot) {
+			filterValues[ name ] = value;
+		}
+	}
+
+	/// <summary>
+	/// The value of the query filter slot as text; null when it was not set.
+	/// </summary>
+	internal string GetFilterValue (string name)
+	{
+		lock (syncRoot) {
+			object value;
+			return filterValues.TryGetValue (name, out value) && value != null ? Convert.ToString (value, System.Globalization.CultureInfo.InvariantCulture) : null;
+		}
+	}
+
+	/// <summary>
+	/// The content the named expression asks for: the kept entities of its target.
+	/// </summary>
+	internal IList<CMSListContent> Request (Pelvedor.PelveDorContent.Request request)
+	{
+		var expression = Expressions.LastOrDefault (e => e.ExpressionName == request.ExpressionName);
+		if (expression == null) {
+			return new List<CMSListContent> ();
+		}
+		return DataManager.FindEntities (expression.TargetEntityName);
+	}
+
+	/// <summary>
+	/// The rows of the backend's table (e.g. "ApplicationUsers") that the query selects, fetched
+	/// in the background; the time out is in seconds.
+	/// </summary>
+	internal System.Threading.Tasks.Task<IList<CMSListContent>> GetCMSContentAsync (string table, string query, System.Threading.CancellationToken cancellationToken, int timeout)
+	{
+		return System.Threading.Tasks.Task.Run<IList<CMSListContent>> (() => {
+			var result = new DataSet ();
+			using (var client = new System.Net.WebClient ()) {
+				result.ReadXml (new System.IO.StringReader (client.DownloadString (LaunchHelper.PortalUrl + table)));
+			}
+			var rows = new List<CMSListContent> ();
+			if (result.Tables.Count > 0) {
+				foreach (System.Data.DataRow row in result.Tables[ 0 ].Rows) {
+					var content = new CMSListContent ();
+					foreach (System.Data.DataColumn column in result.Tables[ 0 ].Columns) {
+						content[ column.ColumnName ] = row[ column ] is DBNull ? null : row[ column ];
+					}
+					rows.Add (content);
+				}
+			}
+			return rows;
+		}, cancellationToken);
+	}
+
+	/// <summary>
+	/// The item of the application with the id (as text); null when there is none.
+	/// </summary>
+	internal ApplicationItem ApplicationItemById (string identifier)
+	{
+		Guid id;
+		var items = ContextService.Context.GetApplicationOrNull ()?.Items;
+		return items != null && Guid.TryParse (identifier, out id) ? items.Find (item => item.Id == id) : null;
+	}
+
+	/// <summary>
+	/// The items of the application that match the filter's values (projectId, applicationId,
+	/// widgetType properties of the values object).
+	/// </summary>
+	internal IEnumerable<ApplicationItem> GetApplicationItems (Pelvedor.Enums.ApplicationItemFilter filter, object values)
+	{
+		var items = ContextService.Context.GetApplicationOrNull ()?.Items ?? new List<ApplicationItem> ();
+		Func<string, object> value = name => values?.GetType ().GetProperty (name)?.GetValue (values, null);
+		return items.Where (item =>
+			(!filter.HasFlag (Pelvedor.Enums.ApplicationItemFilter.ProjectIdentifier) || Equals (item.ProjectIdentifier, value ("projectId")))
+			&& (!filter.HasFlag (Pelvedor.Enums.ApplicationItemFilter.ApplicationId) || Equals (item.ApplicationIdentifier, value ("applicationId")))
+			&& (!filter.HasFlag (Pelvedor.Enums.ApplicationItemFilter.WidgetType) || Equals (item.WidgetType, value ("widgetType")))).ToList ();
+	}
+
+	/// <summary>
+	/// The services (the web connection) a widget's work uses, for the screen it works for.
+	/// </summary>
+	internal ServicesContext GetServicesContext (Pelvedor.Enums.ServicesContextOption option, object executionContext)
+	{
+		return new ServicesContext ();
+	}
 }

@@ -6,9 +6,7 @@ using System.Text.RegularExpressions;
 using Foundation;
 using UIKit;
 
-using Environment;
 using Pelvedor.Enums;
-using Pelvedor.ApplicationItemProperties;
 using Pelvedor.ApplicationItemConfigurationSettings;
 using Pelvedor.DataModel;
 using System.Reflection;
@@ -129,7 +127,7 @@ namespace Pelvedor.Widgets
 								// second, so going back lands on the overview.
 								var chatConversationApplicationItems = new[] 
 								{
-									this.applicationItemInstance,
+									this.ApplicationItem,
 									chatConversationApplicationItem
 								};
 
@@ -185,10 +183,10 @@ namespace Pelvedor.Widgets
 
 			// The clone gets its application and project identifiers copied over explicitly from
 			// this item.
-			var applicationItem = (ApplicationItem)applicationItemInstance.Clone();
+			var applicationItem = (ApplicationItem)ApplicationItem.Clone();
 			
-			applicationItem.ApplicationIdentifier = applicationItemInstance.ApplicationIdentifier;
-			applicationItem.ProjectIdentifier = applicationItemInstance.ProjectIdentifier;
+			applicationItem.ApplicationIdentifier = ApplicationItem.ApplicationIdentifier;
+			applicationItem.ProjectIdentifier = ApplicationItem.ProjectIdentifier;
 
 			applicationItem.Descriptor = targetUserName;
 			applicationItem.ConfigurationAsString = applicationItemParameters.ToJSONString();
@@ -196,7 +194,7 @@ namespace Pelvedor.Widgets
 			var applicationItems = new List<ApplicationItem> ();
 					
 			// Navigate top application item, then conversation
-			applicationItems.Add (applicationItemInstance);
+			applicationItems.Add (ApplicationItem);
 			applicationItems.Add (applicationItem);
 
 			WidgetNavigationHelper.NavigateTo (ApplicationMain.Instance.MainUserInterface, applicationItems);
@@ -220,9 +218,9 @@ namespace Pelvedor.Widgets
 			string targetUserIdentifier = item.Properties["Identifier"].Cast<string>();
 			
 			var applicationItem = Engine.GetApplicationItems (ApplicationItemFilter.ProjectIdentifier | ApplicationItemFilter.ApplicationId | ApplicationItemFilter.WidgetType,
-			                                                  new {projectId = applicationItemInstance.ProjectIdentifier, applicationId = applicationItemInstance.ApplicationIdentifier, widgetType = WidgetType.InternalChatConversation}).FirstOrDefault();
+			                                                  new {projectId = ApplicationItem.ProjectIdentifier, applicationId = ApplicationItem.ApplicationIdentifier, widgetType = WidgetType.InternalChatConversation}).FirstOrDefault();
 
-			var applicationItems = new ApplicationItem[] { applicationItemInstance, applicationItem };
+			var applicationItems = new ApplicationItem[] { ApplicationItem, applicationItem };
 					
 			// Do navigation here
 			ApplicationMain.Instance.MainUserInterface.NavigateTo (applicationItems);
@@ -373,5 +371,65 @@ namespace Pelvedor.Widgets
 			                         });
 		}
 		#endregion
+
+		/// <summary>
+		/// A widget finished an action for the chat (e.g. a user was made): the conversations are
+		/// loaded again.
+		/// </summary>
+		private void HandleWidgetCompletedExternalAction(object sender, WidgetSelectedEventArgs e)
+		{
+			RefreshData();
+		}
+
+		/// <summary>
+		/// The id of the application's item for a conversation with the user (an item whose
+		/// configuration names the user's Identifier); null when there is none.
+		/// </summary>
+		private string HasConversationWithUser(CMSListContent user)
+		{
+			var userIdentifier = user.Properties["Identifier"].Cast<string>();
+
+			if (string.IsNullOrEmpty(userIdentifier))
+				return null;
+
+			var conversation = Engine.GetApplicationItems(ApplicationItemFilter.None, null).FirstOrDefault(item => string.Equals(item.Configuration.GetDefault<string>("identifier", null), userIdentifier, StringComparison.OrdinalIgnoreCase));
+
+			return conversation != null ? conversation.Id.ToString() : null;
+		}
+
+		/// <summary>
+		/// A new item for a conversation with the user: a copy of this item named after the user,
+		/// whose configuration names the user's Identifier; null when the user has none.
+		/// </summary>
+		private ApplicationItem CreateConversationApplicationItemForUser(CMSListContent user)
+		{
+			var userIdentifier = user.Properties["Identifier"].Cast<string>();
+
+			if (string.IsNullOrEmpty(userIdentifier))
+				return null;
+
+			var applicationItem = (ApplicationItem)ApplicationItem.Clone();
+
+			applicationItem.Descriptor = user.Properties["UserName"].Cast<string>();
+			applicationItem.ConfigurationAsString = new Dictionary<string, string> { { "identifier", userIdentifier } }.ToJSONString();
+
+			return applicationItem;
+		}
+
+		/// <summary>
+		/// The conversations are listed with the row template, and loaded from the list's data
+		/// source when its view is made.
+		/// </summary>
+		public override void LoadView()
+		{
+			Template = ItemTemplate;
+			base.LoadView();
+
+			if (downloader != null)
+			{
+				downloader.CallbackHandler = HandleResult;
+				RefreshData();
+			}
+		}
 	}	
 }

@@ -3,10 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Foundation;
 
-using Environment;
+using Pelvedor.Services;
 
 using Pelvedor.Enums;
-using Pelvedor.ApplicationItemProperties;
 using int32 = System.Int32;
 using Pelvedor.DataModel;
 using System.Threading;
@@ -137,11 +136,11 @@ namespace Pelvedor.Widgets
 
 					// Chat items post to the fixed conversation controller. Other items use their
 					// own file name and add the messaging-server prefix when it is missing.
-					if (applicationItemInstance.WidgetType == WidgetType.Chat)
+					if (ApplicationItem.WidgetType == WidgetType.Chat)
 						controllerName = Constants.MessagingServer + "/" + "CHATConversationController";
 					else
 					{
-						controllerName = ApplicationItemInstance.Filename;
+						controllerName = ApplicationItem.Filename;
 
 						if (!controllerName.StartsWith(Constants.MessagingServer, StringComparison.OrdinalIgnoreCase))
 							controllerName = Constants.MessagingServer + "/" + controllerName;
@@ -221,7 +220,7 @@ namespace Pelvedor.Widgets
 			var dataExpression = new DataExpression()
 			{
 				ExpressionName = "DefaultFeed",
-				TargetEntityName = ApplicationItemInstance.ContentDefinitions.First().Reference,
+				TargetEntityName = ApplicationItem.ContentDefinitions.First().Reference,
 				ExpressionString = "sort=modificationdate desc"
 			};
 
@@ -272,6 +271,20 @@ namespace Pelvedor.Widgets
 					Debug.Error("{0}: {1}, {2}", "Unable to play system sound", exception.GetType().Name, exception.StackTrace);
 				}
 			});
+		}
+
+		/// <summary>
+		/// Each message shows its text, with its send date below it in local time.
+		/// </summary>
+		internal const string ItemTemplate = "<container direction=\"vertical\" margin=\"8\">   <label field=\"message\" height=\"wrap_content\" width=\"fill_parent\" margin=\"2\" />   <label value=\"AM:FormatDateTimeLocal([{data:SendDate}])\" height=\"wrap_content\" width=\"fill_parent\" margin=\"2\" /></container>";
+
+		/// <summary>
+		/// The messages are shown with the row template.
+		/// </summary>
+		public override void LoadView()
+		{
+			Template = ItemTemplate;
+			base.LoadView();
 		}
 	}
 }

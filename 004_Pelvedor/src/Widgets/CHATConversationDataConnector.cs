@@ -26,10 +26,14 @@ namespace Pelvedor.Widgets
 		}
 
 		/// <summary>
-		/// Has no effect; nothing received is stored here.
+		/// The received messages are kept as the entities of the conversations (by their
+		/// Identifier), where the chat overview reads the last ones.
 		/// </summary>
 		void SaveModified(WebcallDataSource dataSource, DataSet result)
 		{
+			var messages = dataSource.Result as System.Collections.Generic.IEnumerable<CMSListContent>;
+			if (messages != null)
+				DataManager.AddEntities("InternalChatConversation", messages);
 			return;
 		}
 

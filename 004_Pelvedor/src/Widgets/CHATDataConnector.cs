@@ -25,10 +25,14 @@ namespace Pelvedor.Widgets
 		}
 
 		/// <summary>
-		/// Has no effect; nothing received is stored here.
+		/// The users of the received conversations are kept as the app's users (by their
+		/// Identifier), where a conversation finds the other side.
 		/// </summary>
 		void SaveModified(WebcallDataSource source, DataSet result)
 		{
+			var conversations = source.Result as System.Collections.Generic.IEnumerable<CMSListContent>;
+			if (conversations != null)
+				DataManager.AddEntities(ApplicationUser.ItemTypeName, conversations);
 			return;
 		}
 

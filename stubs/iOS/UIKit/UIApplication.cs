@@ -207,7 +207,14 @@ namespace UIKit
 			Start (principalClass, delegateClass);
 			RunUntilDone ();
 			Console.Write (DescribeScreen ());
-			HostInput.Run (Console.In);
+			// While the user's input runs, the main thread has UIKit's synchronization context.
+			var previous = System.Threading.SynchronizationContext.Current;
+			System.Threading.SynchronizationContext.SetSynchronizationContext (new UIKitSynchronizationContext ());
+			try {
+				HostInput.Run (Console.In);
+			} finally {
+				System.Threading.SynchronizationContext.SetSynchronizationContext (previous);
+			}
 		}
 
 		/// <summary>Makes the shared application (of the principal class when it is an application class) and the
