@@ -418,8 +418,9 @@ namespace Pelvedor
 			parent.Children = new List<ApplicationItem>();
 			foreach (var itemElement in element.Elements("item"))
 			{
-				// A comments widget's provider item is a CommentProvider.
-				var item = (string)itemElement.Attribute("widget") == CommentProvider.WidgetName ? new CommentProvider() : new ApplicationItem();
+				// A comments widget's provider item is a CommentProvider; the app's purchase is its item
+				// named Checkout, and the items under it are its gift cards.
+				var item = (string)itemElement.Attribute("widget") == CommentProvider.WidgetName ? new CommentProvider() : (string)itemElement.Attribute("name") == "Checkout" ? new Checkout() : parent is Checkout ? new PurchaseGiftCard() : new ApplicationItem();
 				ReadItem(item, itemElement);
 				item.Parent = parent;
 				parent.Children.Add(item);

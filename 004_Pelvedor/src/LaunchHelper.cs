@@ -139,5 +139,14 @@ namespace Pelvedor
         {
             get { return string.Equals(System.Environment.GetEnvironmentVariable("PELVEDOR_DESIGNER"), "true", StringComparison.OrdinalIgnoreCase); }
         }
+
+        /// <summary>
+        /// The messaging server of the chat; the setting PELVEDOR_MESSAGING_URL points it
+        /// elsewhere. The code names no address of its own, so it is the portal's.
+        /// </summary>
+        internal static string MessagingUrl
+        {
+            get { return System.Environment.GetEnvironmentVariable("PELVEDOR_MESSAGING_URL") ?? PortalUrl; }
+        }
     }
 }
