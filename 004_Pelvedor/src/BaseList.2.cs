@@ -1287,13 +1287,7 @@ namespace Pelvedor
 			DataSource = ds;
 			if (TableView == null)
 				return;
-			currentTableSource = new TableViewSource<TObject,TCell> (this, TableView, DataSource, this.enableCellReusing) {
-				ResolveTitleForHeader = getTitleForHeaderDelegate,
-				CreateViewForHeader = getViewForHeaderDelegate,
-				HeightForHeader = getHeightForHeaderDelegate
-			};
-			TableView.Source = currentTableSource;
-			TableView.ReloadData ();
+			BindData ();
 		}
 	}
 }
