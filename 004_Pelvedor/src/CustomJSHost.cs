@@ -28,11 +28,13 @@ namespace Pelvedor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public CustomJSHost (CustomJSViewController root)
 		{
+			Initialize (root);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Shutdown()
 		{
+			server?.Stop ();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -567,6 +569,8 @@ window.PelveDor.language = '{object:language}';
 				return null;
 			};
 
+			EmptyResponse = new byte[0];
+
 		}
 
 		#region Initialize 
@@ -574,6 +578,29 @@ window.PelveDor.language = '{object:language}';
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Initialize(CustomJSViewController root)
 		{
+			CurrentWindow = root;
+			StartLocalWebserver ();
+			BaseUrl = string.Format("http://localhost:{0}", Port);
+
+			// The item's page is the server's start page; the page's calls into the app are
+			// requests of "pelvedor/..." paths.
+			var content = root.ApplicationItem?["Content"];
+			if (content != null)
+				server.Add ("index.html", System.Text.Encoding.UTF8.GetBytes (content));
+			server.Add ("pelvedor/alert", (url, query) => {
+				var message = HttpUtility.UrlDecode ((query ?? "").TrimStart ('?'));
+				root.BeginInvokeOnMainThread (() => root.ShowAlert (message));
+				return EmptyResponse;
+			});
+			server.Add ("pelvedor/nav/title", (url, query) => {
+				var title = HttpUtility.UrlDecode ((query ?? "").TrimStart ('?'));
+				root.BeginInvokeOnMainThread (() => root.Title = title);
+				return EmptyResponse;
+			});
+			server.Add ("pelvedor/nav/pop", (url, query) => {
+				root.BeginInvokeOnMainThread (() => root.GoBack ());
+				return EmptyResponse;
+			});
 		}
 
 		internal string SrcGuid { [MethodImpl(MethodImplOptions.NoInlining)] get; }

@@ -251,9 +251,20 @@ namespace Pelvedor {
 
 		private void InitializeBrowserInternal(string loadpage, object previous) {
 			lastProps = null;
+
+			// The browser made for this start takes the place of the one on the screen and talks
+			// to this start's host.
+			foreach (var shown in View.Subviews.OfType<WKWebView>().Where(v => v != webview).ToArray())
+				shown.RemoveFromSuperview();
+			webview.NavigationDelegate = new CSJNavigationDelegate { host = jsHost };
+			webview.UIDelegate = new CSJUIDelegate { host = jsHost };
+			View.AddSubview(webview);
+
+			LoadStartPage();
 		}
 
 		private void LoadStartPage() {
+			webview.LoadRequest(new NSUrlRequest(new NSUrl(jsHost.BaseUrl + "/index.html")));
 		}
 		
 		public virtual System.Collections.IList CurrentCollection => collection;

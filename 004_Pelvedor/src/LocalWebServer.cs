@@ -310,6 +310,10 @@ namespace Pelvedor
 							{
 								Console.WriteLine(e.Message);
 							}
+							catch(HttpListenerException e)
+							{
+								Console.WriteLine(e.Message);
+							}
 						}
 					}
 					else

@@ -1,4 +1,5 @@
-// Stand-in of the iOS SDK: a web view keeps the URL or HTML it was asked to load and shows nothing; its
+// Stand-in of the iOS SDK: a web view keeps the URL or HTML it was asked to load and shows nothing but a page
+// of the device's own server (http://localhost), which it fetches; its
 // scroll view is a subview, as on iOS. Loading ends at once. The host's `link TEXT` follows the link of the
 // loaded HTML whose text is TEXT, through the navigation delegate as a tapped link.
 using System;
@@ -58,6 +59,7 @@ namespace WebKit
 			history.RemoveRange (current + 1, history.Count - current - 1);
 			history.Add (request);
 			current = history.Count - 1;
+			HtmlString = FetchFromDevice (Url);
 			var navigation = new WKNavigation ();
 			NavigationDelegate?.DidFinishNavigation (this, navigation);
 			return navigation;
@@ -119,7 +121,7 @@ namespace WebKit
 				foreach (System.Text.RegularExpressions.Match m in Anchor.Matches (view.HtmlString ?? "")) {
 					if (System.Net.WebUtility.HtmlDecode (System.Text.RegularExpressions.Regex.Replace (m.Groups [2].Value, "<[^>]+>", "")).Trim () != text)
 						continue;
-					var request = new NSUrlRequest (new NSUrl (System.Net.WebUtility.HtmlDecode (m.Groups [1].Value)));
+					var request = new NSUrlRequest (ResolveLink (view.Url, System.Net.WebUtility.HtmlDecode (m.Groups [1].Value)));
 					var action = new WKNavigationAction { NavigationType = WKNavigationType.LinkActivated, Request = request };
 					var decider = view.NavigationDelegate ?? new WKNavigationDelegate ();
 					decider.DecidePolicy (view, action, policy => {
@@ -141,6 +143,35 @@ namespace WebKit
 				views.Add (web);
 			foreach (var v in view.Subviews)
 				Collect (v, views);
+		}
+
+		/// <summary>A page of the device's own web server (http://localhost) loads as a browser loads it: its
+		/// HTML is what the web view shows (an error answer shows its body, often nothing). Other addresses load
+		/// no page here.</summary>
+		static string FetchFromDevice (NSUrl url)
+		{
+			Uri uri;
+			if (url == null || !Uri.TryCreate (url.AbsoluteString, UriKind.Absolute, out uri) || uri.Scheme != "http" || uri.Host != "localhost")
+				return null;
+			try {
+				using (var client = new System.Net.WebClient ())
+					return client.DownloadString (uri);
+			} catch (System.Net.WebException e) {
+				var response = e.Response as System.Net.HttpWebResponse;
+				if (response == null)
+					return null;
+				using (var reader = new System.IO.StreamReader (response.GetResponseStream ()))
+					return reader.ReadToEnd ();
+			}
+		}
+
+		/// <summary>A link's address as a browser takes it: relative to the address of the page it is on.</summary>
+		static NSUrl ResolveLink (NSUrl page, string href)
+		{
+			Uri baseUri, resolved;
+			if (page != null && Uri.TryCreate (page.AbsoluteString, UriKind.Absolute, out baseUri) && !Uri.TryCreate (href, UriKind.Absolute, out resolved) && Uri.TryCreate (baseUri, href, out resolved))
+				return new NSUrl (resolved.AbsoluteUri);
+			return new NSUrl (href);
 		}
 	}
 
