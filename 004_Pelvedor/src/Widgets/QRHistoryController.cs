@@ -51,6 +51,10 @@ namespace Pelvedor.Widgets
 
 		public override void ViewDidLoad()
 		{
+			base.ViewDidLoad();
+			Template = ListTemplate;
+			Setup();
+			GetQRHistory();
 		}
 
 		private void ExportClick()
