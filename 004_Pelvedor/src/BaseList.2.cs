@@ -1287,7 +1287,13 @@ namespace Pelvedor
 			DataSource = ds;
 			if (TableView == null)
 				return;
-			BindData ();
+			currentTableSource = new TableViewSource<TObject,TCell> (this, TableView, DataSource, this.enableCellReusing) {
+				ResolveTitleForHeader = getTitleForHeaderDelegate,
+				CreateViewForHeader = getViewForHeaderDelegate,
+				HeightForHeader = getHeightForHeaderDelegate
+			};
+			TableView.Source = currentTableSource;
+			TableView.ReloadData ();
 		}
 	}
 }
