@@ -44,5 +44,9 @@ namespace Pelvedor
 		internal AppearanceColor GridVideoCellShade {
 			get { return new AppearanceColor ("GridVideoCellShade", UIColor.Black.ColorWithAlpha (0.5f)); }
 		}
+
+		internal AppearanceColor SettingsRowPressColor {
+			get { return new AppearanceColor ("SettingsRowPressColor", UIColor.LightGray); }
+		}
 	}
 }

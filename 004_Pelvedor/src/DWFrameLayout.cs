@@ -360,5 +360,14 @@ namespace Pelvedor
 		/// under the given edges (UIRectEdge) has it.
 		/// </summary>
 		public DWFrameLayout(int edgesForExtendedLayout) : this(UIScreen.MainScreen.Bounds) { }
+
+		/// <summary>
+		/// A layout at the location that holds its owner view.
+		/// </summary>
+		public DWFrameLayout(System.Drawing.PointF location, UIView owner) : base(new CGRect(location.X, location.Y, 0, 0))
+		{
+			if (owner != null)
+				AddSubview(owner);
+		}
     }
 }

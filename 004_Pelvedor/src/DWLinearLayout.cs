@@ -231,5 +231,72 @@ namespace Pelvedor
 			: this(orientation == Pelvedor.Orientation.Horizontal ? Orientation.horizontal : Orientation.vertical)
 		{
 		}
+
+		/// <summary>
+		/// A layout at the location made for its owner; an owner that is a view is shown inside it.
+		/// </summary>
+		public DWLinearLayout(PointF location, object owner) : base(new CGRect(location.X, location.Y, 0, 0))
+		{
+			var view = owner as UIView;
+			if (view != null)
+				AddSubview(view);
+		}
+
+		/// <summary>
+		/// The view that takes the layout's size (SetSize).
+		/// </summary>
+		public UIView GonerView { get; set; }
+
+		public Gravity Gravity { get; set; }
+
+		public Alignment Alignment { get; set; }
+
+		public DWPadding Margin { get; set; }
+
+		public nfloat PaddingRight
+		{
+			get { return Padding.Right; }
+			set { Padding = new DWPadding(Padding.Top, value, Padding.Bottom, Padding.Left); }
+		}
+
+		/// <summary>
+		/// Sizes the layout, and its GonerView with it.
+		/// </summary>
+		public void SetSize(nfloat width, nfloat height)
+		{
+			Frame = new CGRect(Frame.X, Frame.Y, width, height);
+			if (GonerView != null)
+				GonerView.Frame = new CGRect(0, 0, width, height);
+		}
+
+		/// <summary>
+		/// The templates added with LayoutTemplate.AddTo, whose controls the indexer finds.
+		/// </summary>
+		internal System.Collections.Generic.List<LayoutTemplate> AddedTemplates { get; } = new System.Collections.Generic.List<LayoutTemplate>();
+
+		/// <summary>
+		/// The control of the id in the templates added to the layout; null when there is none.
+		/// </summary>
+		public object this[string id]
+		{
+			get
+			{
+				foreach (var template in AddedTemplates)
+				{
+					Scripting.ControlProxy proxy;
+					if (template.Controls.TryGetValue(id, out proxy))
+						return proxy.View;
+				}
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// Adds the view in its own size under the views added so far.
+		/// </summary>
+		public void AddView(UIView view)
+		{
+			AddView(view, NextLocation);
+		}
 }
 }

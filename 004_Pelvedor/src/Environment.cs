@@ -3179,5 +3179,10 @@ namespace Pelvedor
         {
             get { return UIManager.CurrentNavigationController; }
         }
+
+        /// <summary>
+        /// What the screens of the app share while it runs.
+        /// </summary>
+        public static SharedEnvironment SharedEnvironment { get; } = new SharedEnvironment();
     }
 }

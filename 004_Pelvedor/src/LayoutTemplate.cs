@@ -298,5 +298,51 @@ namespace Pelvedor
 			instance.visualRoot = root;
 			built?.Invoke(instance);
 		}
+
+		/// <summary>
+		/// Builds an instance again with the field values of the other template (when given); hands
+		/// it and its root view to built.
+		/// </summary>
+		public void Update(LayoutTemplate values, Action<LayoutTemplate, UIView> built)
+		{
+			if (values != null)
+				DefaultFieldValues = values.DefaultFieldValues;
+			Update((CMSListContent)null, instance => built?.Invoke(instance, instance.Root));
+		}
+
+		/// <summary>
+		/// Builds the views of the layout string (with the DataList elements &lt;container&gt; and
+		/// &lt;label field='..'/&gt;) in a new instance that shows the default field values.
+		/// </summary>
+		public LayoutTemplate Build(string layout)
+		{
+			var instance = new LayoutTemplate(templateWidth, rowHeight) { DefaultFieldValues = DefaultFieldValues };
+			var container = new UIView(new CoreGraphics.CGRect(0, 0, templateWidth > 0 ? templateWidth : UIScreen.MainScreen.Bounds.Width, 0));
+			LayoutManager.Current.Build(instance, LayoutDefinition.Parse(Widgets.DataList.DataListLayoutTemplate.ToLayoutXml(layout)), container);
+			instance.DataBind(new CMSListContent(DefaultFieldValues ?? new Dictionary<string, string>()));
+			return instance;
+		}
+
+		/// <summary>
+		/// Adds the built views to the layout, after the ones it holds.
+		/// </summary>
+		public void AddTo(DWFrameLayout target)
+		{
+			if (Root != null)
+				target.AddControl(Root, new DWLayoutParam(SizingType.MatchParent, SizingType.WrapContent));
+			var linear = target as DWLinearLayout;
+			if (linear != null)
+				linear.AddedTemplates.Add(this);
+		}
+
+		/// <summary>
+		/// Shows the value in the control of the name.
+		/// </summary>
+		public void SetProperty(string name, object value)
+		{
+			ControlProxy proxy;
+			if (controls.TryGetValue(name, out proxy))
+				proxy.Refresh(value);
+		}
 }
 }

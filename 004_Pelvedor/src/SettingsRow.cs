@@ -45,7 +45,7 @@ namespace Pelvedor
 				// BindClickEvent.
 				Layout = new LayoutTemplate()
 				{
-					FieldValues = new Dictionary<string, string>()
+					DefaultFieldValues = new Dictionary<string, string>()
 					{
 						{ "name", name },
 						{ "value", value },
@@ -57,7 +57,7 @@ namespace Pelvedor
 				Template = "<container height=\"50\" direction=\"vertical\" padding=\"10\"><label field=\"Name\" /><label touchable=\"false\" textalignment=\"right\" id=\"Value\" /><image src=\"{DESIGNSTYLING_ICON:Arrow Right:icon_arrow_right}\" touchable=\"false\" gravity=\"right\" alignment=\"right\" height=\"12\" padding=\"10\" width=\"-\" /></container>";
 				Layout = new LayoutTemplate()
 				{
-					FieldValues = new Dictionary<string, string>()
+					DefaultFieldValues = new Dictionary<string, string>()
 					{
 						{ "name", name },
 						{ "value", value },
@@ -228,6 +228,10 @@ namespace Pelvedor
 			else
 				onBindLayout(layout);
 		}
+
+		protected SettingsRow()
+		{
+		}
 	}
 
 	class SettingsRowWithDetail : SettingsRow
@@ -269,7 +273,7 @@ namespace Pelvedor
 			{
 				// Throws when the layout has no "key" field; the value is stored as "True" or
 				// "False".
-				Environment.SharedEnvironment.SharedPropertyBag.MutableProperties[layout.FieldValues["key"]] = value ? bool.TrueString : bool.FalseString;
+				Environment.SharedEnvironment.SharedPropertyBag.MutableProperties[layout.DefaultFieldValues["key"]] = value ? bool.TrueString : bool.FalseString;
 			};
 
 			if (onBindLayout == null)
@@ -283,16 +287,16 @@ namespace Pelvedor
 					var iconConfirmed = briderel.MustacheIconPath("confirmed");
 					var iconDenied = briderel.MustacheIconPath("denied");
 
-					layout.FieldValues = new Dictionary<string, string>()
+					layout.DefaultFieldValues = new Dictionary<string, string>()
 					{
-						{ "Name", this.layout.FieldValues != null && this.layout.FieldValues.ContainsKey("name") ? this.layout.FieldValues["name"] : null },
+						{ "Name", this.layout.DefaultFieldValues != null && this.layout.DefaultFieldValues.ContainsKey("name") ? this.layout.DefaultFieldValues["name"] : null },
 					};
 					layout.Build(@"<container height=""50"" direction=""vertical"" padding=""10""><label margin=""0,0,10,0"" field=""Name"" /></container>").AddTo(builder);
 
-					if (this.layout.FieldValues != null && this.layout.FieldValues.ContainsKey("value"))
+					if (this.layout.DefaultFieldValues != null && this.layout.DefaultFieldValues.ContainsKey("value"))
 					{
 						// Any value other than exactly "True" counts as false.
-						boolValue = this.layout.FieldValues["value"] == "True";
+						boolValue = this.layout.DefaultFieldValues["value"] == "True";
 					}
 
 					var labelDenied = new TouchableUIView();
@@ -385,8 +389,8 @@ namespace Pelvedor
 
 			var labelTemplate = @"<container height=""50"" direction=""vertical"" padding=""10"">";
 
-			// Throws when layout or its FieldValues is null.
-			if (layout.FieldValues.ContainsKey("text"))
+			// Throws when layout or its DefaultFieldValues is null.
+			if (layout.DefaultFieldValues.ContainsKey("text"))
 				labelTemplate += @"<label field=""Name"" />{0}<label margin=""0,0,10,0"" id=""Value"" />";
 			else
 				labelTemplate += @"<label margin=""0,0,10,0"" field=""Name"" />{0}";
@@ -399,14 +403,14 @@ namespace Pelvedor
 
 			var switchControl = builder["Switch"] as DWSwitch;
 
-			switchControl.IsOn = defaultValue;
+			switchControl.On = defaultValue;
 
 			switchControl.ValueChanged += (object s, EventArgs e) =>
 			{
-				obj.SetProperty("Value", switchControl.IsOn ? "True" : "False");
+				obj.SetProperty("Value", switchControl.On ? "True" : "False");
 				// onChanged has no null check, so it must be assigned before the switch is
 				// toggled.
-				onChanged(switchControl.IsOn);
+				onChanged(switchControl.On);
 			};
 		}
 

@@ -489,6 +489,13 @@ namespace Pelvedor
 		public static UIColor ListCellDoubleLineMinusButtonTextColor {
 			get { return (theme != null ? Colors.Get ("ListCellDoubleLineMinusButtonTextColor") : null) ?? UIColor.Black; }
 		}
+
+		/// <summary>
+		/// The colours read from the theme under their own names.
+		/// </summary>
+		public static ColorAppearance Current {
+			get { return ColorAppearance.Current; }
+		}
 	}
 
 	class FontDefinition

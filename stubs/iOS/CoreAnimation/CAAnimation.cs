@@ -47,6 +47,8 @@ namespace CoreAnimation
 		public void SetFrom (NSObject value) => From = value;
 		public void SetTo (NSObject value) => To = value;
 		public void SetBy (NSObject value) => By = value;
+		public void SetFrom (ObjCRuntime.INativeObject value) => From = value as NSObject;
+		public void SetTo (ObjCRuntime.INativeObject value) => To = value as NSObject;
 	}
 
 	public class CAKeyFrameAnimation : CAPropertyAnimation

@@ -1,0 +1,10 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// What the screens of the app share while it runs: the settings the user changes.
+	/// </summary>
+	class SharedEnvironment
+	{
+		public SharedPropertyBag SharedPropertyBag { get; } = new SharedPropertyBag();
+	}
+}
