@@ -399,6 +399,43 @@ namespace Pelvedor
 		}
 
 		#endregion
+
+		public System.Drawing.AMSize? DeclaredSize { get; set; }
+
+		internal bool RecalculateLayoutOnChange { get; set; }
+
+		/// <summary>
+		/// The stored image value (type and data), as the form reads it.
+		/// </summary>
+		object IInputControl.Value {
+			get { return bindingSource; }
+		}
+
+		/// <summary>
+		/// Shows whether the bound value is valid now.
+		/// </summary>
+		void SetValid ()
+		{
+			if (parameterBinding != null) {
+				UpdateControlValidState (parameterBinding.IsValid ());
+			}
+		}
+
+		/// <summary>
+		/// Draws the centred square of cropSize (the image moved by deltaX or deltaY, whichever is
+		/// positive) into the width x height image context begun by HandleCrop, and stores the result.
+		/// </summary>
+		void CropImage (UIImage image, CGSize cropSize, nfloat deltaX, nfloat deltaY, string extension, nint width, nint height)
+		{
+			nfloat scale = (nfloat)width / cropSize.Width;
+			nfloat x = deltaX > 0 ? deltaX : 0;
+			nfloat y = deltaY > 0 ? deltaY : 0;
+			image.Draw (new CGRect (-x * scale, -y * scale, image.Size.Width * scale, image.Size.Height * scale));
+			var cropped = UIGraphics.GetImageFromCurrentImageContext ();
+			UIGraphics.EndImageContext ();
+			var imageBytes = (extension == "jpg") ? cropped.AsJPEG ().ToArray () : cropped.AsPNG ().ToArray ();
+			CompressImageAndSetValue (extension, imageBytes);
+		}
 	}
 
 	public class DWImagePickerDelegate : UIImagePickerControllerDelegate

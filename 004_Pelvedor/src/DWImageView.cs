@@ -650,14 +650,6 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// Shows the image at the url (loaded as ImageUrl loads it).
-		/// </summary>
-		internal void SetImage (string url)
-		{
-			ImageUrl = url;
-		}
-
-		/// <summary>
 		/// The view this image is shown in (e.g. the scanner overlay's laser container).
 		/// </summary>
 		internal UIView CurrentView { get; set; }

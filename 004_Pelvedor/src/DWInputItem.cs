@@ -66,5 +66,14 @@ namespace Pelvedor
         internal DWInputItem(AMDataField fieldDefinition)
         {
         }
+        /// <summary>
+        /// The value is passed on to the OnValueChanged listeners again.
+        /// </summary>
+        public void BindControl()
+        {
+            OnValueChanged?.Invoke(value);
+        }
+
+        public event EventHandler<ValidationChangedArgs> ValidationChanged;
     }
 }

@@ -460,5 +460,14 @@ namespace Pelvedor
 				? string.Format("{0}:{1:00}:{2:00}", (int)time.TotalHours, time.Minutes, time.Seconds)
 				: string.Format("{0}:{1:00}", (int)time.TotalMinutes, time.Seconds);
 		}
+
+		/// <summary>
+		/// Shows the image at the url (loaded as ImageUrl loads it). An extension, so that
+		/// SetImage (null) still means the view's own SetImage (UIImage).
+		/// </summary>
+		internal static void SetImage(this DWImageView view, string url)
+		{
+			view.ImageUrl = url;
+		}
 	}
 }

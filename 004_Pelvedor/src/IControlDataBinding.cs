@@ -23,5 +23,12 @@ namespace Pelvedor
         bool isSignatureEmpty { get; set; }
         bool Validate();
         event Action<object> OnValueChanged;
+
+        /// <summary>
+        /// Shows the binding's value in its control.
+        /// </summary>
+        void BindControl();
+
+        event EventHandler<ValidationChangedArgs> ValidationChanged;
     }
 }

@@ -326,5 +326,46 @@ namespace Pelvedor.DataModel
 		/// The id of the form component the parameter fills.
 		/// </summary>
 		internal string ComponentId { get; set; }
+
+		/// <summary>
+		/// The form control's settings for this parameter (e.g. an image picker's size and required flag).
+		/// </summary>
+		internal WSInputParameterMapping Mapping { get; set; }
+
+		/// <summary>
+		/// Set when the control's value was taken away, so the next check treats the value as missing.
+		/// </summary>
+		internal bool ForceBindingCheckOnValidationChange { get; set; }
+
+		/// <summary>
+		/// A required parameter (or mapping) is valid only with a value that is not empty.
+		/// </summary>
+		internal bool IsValid()
+		{
+			bool required = isRequired || (Mapping != null && Mapping.Required);
+			if (!required)
+				return true;
+			if (ForceBindingCheckOnValidationChange)
+				return false;
+			return value != null && value.ToString().Length > 0;
+		}
+
+		/// <summary>
+		/// Starts the checks over: a value taken away no longer counts.
+		/// </summary>
+		internal void ResetValidState()
+		{
+			ForceBindingCheckOnValidationChange = false;
+		}
+
+		internal string ValidationErrorMessage
+		{
+			get { return IsValid() ? null : string.Format("{0} is required", name); }
+		}
+
+		internal object GetValue()
+		{
+			return Value;
+		}
     }
 }

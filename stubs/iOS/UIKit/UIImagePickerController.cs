@@ -37,5 +37,7 @@ namespace UIKit
 			else
 				Canceled?.Invoke (this, EventArgs.Empty);
 		}
+
+		public static bool SourceTypeAvailable (UIImagePickerControllerSourceType sourceType) => IsSourceTypeAvailable (sourceType);
 	}
 }

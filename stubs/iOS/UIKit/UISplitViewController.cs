@@ -63,5 +63,7 @@ namespace UIKit
 		public virtual CGSize PopoverContentSize { get; set; }
 		/// <summary>Shows the popover pointing at the bar button (nothing is drawn).</summary>
 		public virtual void PresentFromBarButtonItem (UIBarButtonItem item, UIPopoverArrowDirection arrowDirections, bool animated) => PopoverVisible = true;
+		/// <summary>Shows the popover pointing at the rectangle of the view (nothing is drawn).</summary>
+		public virtual void PresentFromRect (CGRect rect, UIView view, UIPopoverArrowDirection arrowDirections, bool animated) => PopoverVisible = true;
 	}
 }
