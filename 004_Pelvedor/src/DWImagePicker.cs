@@ -484,5 +484,16 @@ namespace Pelvedor
 			}
 			this.OnImagePickedFinished (image, imageExtension);
 		}
+
+		// Kept for the photo action sheet (FotoActionsheetDelegate); the picker reports no library
+		// button press and offers no cropping here.
+		private Action onLibraryButtonPressed;
+		private bool allowCropping;
+
+		public DWImagePickerDelegate (Action<UIImage, string> imagePickedHandler, Action libraryButtonPressed, bool allowCropping) : this (imagePickedHandler)
+		{
+			this.onLibraryButtonPressed = libraryButtonPressed;
+			this.allowCropping = allowCropping;
+		}
 	}
 }

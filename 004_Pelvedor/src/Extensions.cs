@@ -469,5 +469,13 @@ namespace Pelvedor
 		{
 			view.ImageUrl = url;
 		}
+
+		/// <summary>
+		/// Tells the controller that its content changed height, so its view is laid out again.
+		/// </summary>
+		internal static void HeightChanged(this UIViewController controller)
+		{
+			controller.View.SetNeedsLayout();
+		}
 	}
 }

@@ -27,5 +27,14 @@ namespace Pelvedor
 			foreach (var recognizer in view.GestureRecognizers)
 				view.RemoveGestureRecognizer(recognizer);
 		}
+
+		/// <summary>
+		/// Takes the view out of the tree and lets go of it.
+		/// </summary>
+		internal static void RemoveAndDispose(this UIView view)
+		{
+			view.RemoveFromSuperview();
+			view.Dispose();
+		}
 	}
 }

@@ -39,5 +39,13 @@ namespace UIKit
 		}
 
 		public static bool SourceTypeAvailable (UIImagePickerControllerSourceType sourceType) => IsSourceTypeAvailable (sourceType);
+
+		/// <summary>The media types of a source: images, or null for a source the device lacks (the camera).</summary>
+		public static string[] AvailableMediaTypes (UIImagePickerControllerSourceType sourceType) =>
+			IsSourceTypeAvailable (sourceType) ? new [] { "public.image" } : null;
+
+		public virtual string[] MediaTypes { get; set; }
+		public virtual UIImagePickerControllerCameraDevice CameraDevice { get; set; }
+		public virtual UIImagePickerControllerCameraCaptureMode CameraCaptureMode { get; set; }
 	}
 }
