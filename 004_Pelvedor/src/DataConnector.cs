@@ -84,5 +84,15 @@ namespace Pelvedor
         {
             return null;
         }
+
+        /// <summary>
+        /// A connector whose data can be relied on as far as reliability says.
+        /// </summary>
+        protected DataConnector(ConnectorReliability reliability)
+        {
+            Reliability = reliability;
+        }
+
+        internal ConnectorReliability Reliability { get; private set; }
     }
 }

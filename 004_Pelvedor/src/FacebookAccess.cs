@@ -254,5 +254,41 @@ namespace Pelvedor {
 			}
 		}
 		#endregion
+
+		static FacebookAccess defaultAccess;
+
+		/// <summary>
+		/// The app's access to Facebook, made on first use.
+		/// </summary>
+		public static FacebookAccess Default {
+			get {
+				return defaultAccess ?? (defaultAccess = new FacebookAccess());
+			}
+		}
+
+		/// <summary>
+		/// Once signed in, posts the text (with the link and the icon, when given) to the user's
+		/// Facebook wall; done is told the signed-in user and whether Facebook took the post.
+		/// </summary>
+		public void ShareString(UIView viewToAdd, string text, UIViewController parent, string linkUrl, string iconUrl, Action<FacebookModel.User, bool> done)
+		{
+			ExecuteWithPermission(() => {
+				var form = new System.Collections.Generic.Dictionary<string, string> { { "message", text }, { "access_token", AccessToken ?? "" } };
+				if (!String.IsNullOrEmpty(linkUrl))
+					form["link"] = linkUrl;
+				if (!String.IsNullOrEmpty(iconUrl))
+					form["picture"] = iconUrl;
+				bool posted;
+				try {
+					using (var client = new System.Net.Http.HttpClient())
+						posted = client.PostAsync(Pelvedor.Dataconnectors.Facebook.FacebookSetup.GraphUrl + "me/feed", new System.Net.Http.FormUrlEncodedContent(form)).Result.IsSuccessStatusCode;
+				} catch (AggregateException ex) {
+					Log.Error(ex.GetBaseException());
+					posted = false;
+				}
+				if (done != null)
+					done(LogedInUser, posted);
+			}, parent);
+		}
     }
 }

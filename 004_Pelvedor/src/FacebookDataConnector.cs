@@ -51,5 +51,17 @@ namespace Pelvedor
             // stay valid.
             cache = new UrlCache<string, string>(CoreServices.IO.SearchPathDirectory.DocumentDirectory, DataCaching.CacheFacebookData ? TimeSpan.FromDays(DataTitanium.CachedFilesExpireInDays) : TimeSpan.Zero, null, d => d);
         }
+
+        /// <summary>
+        /// The posts on the wall of the app's Facebook page (setting ASAFBIID), newest first, read
+        /// from the Graph's answer with the kept token.
+        /// </summary>
+        protected override IDataSource MakeDataSource(ApplicationItem properties)
+        {
+            var source = new FacebookDataSource<System.Collections.Generic.List<FacebookModel.WallMessage>>();
+            source.SetNewRequest(Dataconnectors.Facebook.FacebookSetup.CreateFacebookRequest(Dataconnectors.Facebook.FacebookSetup.GraphUrl + ConfigManager.GetValueForKey("ASAFBIID") + "/feed"));
+            source.ParseHandler = (json, onError) => Newtonsoft.Json.Linq.JObject.Parse(json)["data"].ToObject<System.Collections.Generic.List<FacebookModel.WallMessage>>();
+            return source;
+        }
     }
 }

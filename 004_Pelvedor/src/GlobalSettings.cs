@@ -38,5 +38,22 @@ namespace Pelvedor
 			ServiceLocator.Get<ApplicationContext>()?.Application?.Settings?.TryGetValue(name, out value);
 			return value;
 		}
+
+		/// <summary>
+		/// The id the server gives the running application.
+		/// </summary>
+		internal static string ApplicationId
+		{
+			get { return ApplicationInfo.Current?.ApplicationUuid; }
+		}
+
+		/// <summary>
+		/// The application's page on the portal's website, to which a call appends its own
+		/// parameters (name=value).
+		/// </summary>
+		internal static string WebsiteRoot
+		{
+			get { return LaunchHelper.PortalUrl + "Website?ApplicationId=" + System.Uri.EscapeDataString(ApplicationId ?? "") + "&"; }
+		}
 	}
 }

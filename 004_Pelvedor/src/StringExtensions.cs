@@ -17,5 +17,13 @@ namespace Pelvedor
         {
             return Services.IOS.LocalizedStrings.BT(value);
         }
+
+        /// <summary>
+        /// The text as a format with the values filled in (string.Format).
+        /// </summary>
+        internal static string Fmt(this string format, params object[] values)
+        {
+            return string.Format(format, values);
+        }
     }
 }

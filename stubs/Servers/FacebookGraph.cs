@@ -136,6 +136,11 @@ namespace Pelvedor.Servers
             string source;
             lock (server.Sync)
             {
+                if (parts.Length == 2 && parts[1] == "feed" && (parts[0] == "me" || parts[0] == (string)account["id"]))
+                {
+                    PostToWall(exchange, account, form);
+                    return;
+                }
                 if (parts.Length != 2 || (parts[1] != "comments" && parts[1] != "likes") || Find(parts[0], out source) == null)
                 {
                     Error(exchange, 400, "GraphMethodException", 100, "Cannot post to " + exchange.Rest);
@@ -286,6 +291,35 @@ namespace Pelvedor.Servers
             {
                 return false;
             }
+        }
+
+        /// <summary>
+        /// me/feed: a post (message, with link and picture when given) on the signed-in user's own
+        /// wall, kept with the posts under the user's id.
+        /// </summary>
+        void PostToWall(Exchange exchange, JObject account, System.Collections.Specialized.NameValueCollection form)
+        {
+            var message = form["message"];
+            if (string.IsNullOrWhiteSpace(message) && string.IsNullOrWhiteSpace(form["link"]))
+            {
+                Error(exchange, 400, "OAuthException", 100, "(#100) A post needs a message or a link");
+                return;
+            }
+            var posts = Load("posts");
+            var id = (string)account["id"] + "_" + (posts.OfType<JObject>().Count(p => (string)p["page"] == (string)account["id"]) + 1);
+            var post = new JObject { { "id", id }, { "page", account["id"] }, { "from", new JObject { { "id", account["id"] }, { "name", account["name"] } } },
+                { "message", message ?? "" }, { "created_time", DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss+0000") }, { "type", string.IsNullOrEmpty(form["link"]) ? "status" : "link" } };
+            if (!string.IsNullOrEmpty(form["link"]))
+            {
+                post["link"] = form["link"];
+            }
+            if (!string.IsNullOrEmpty(form["picture"]))
+            {
+                post["picture"] = form["picture"];
+            }
+            posts.Add(post);
+            Save("posts", posts);
+            Json(exchange, 200, new JObject { { "id", id } });
         }
     }
 }

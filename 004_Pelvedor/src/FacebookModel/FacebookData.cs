@@ -17,12 +17,13 @@ namespace FacebookModel
 		/// filled.
 		/// </summary>
 		[DataMember]
-		public string name { set { _name = value; } }
+		public string name { get { return _name; } set { _name = value; } }
 		
 		string _id;
 		[DataMember]
 		public string id
 		{
+			get { return _id; }
 			set{ _id = value; }
 		}
 		

@@ -290,5 +290,17 @@ namespace UIKit
 		{
 			base.Dispose (disposing);
 		}
+
+		/// <summary>
+		/// Shows the controller as iOS does: pushed on the navigation controller this one is in, else
+		/// presented over this one.
+		/// </summary>
+		public virtual void ShowViewController (UIViewController vc, NSObject sender)
+		{
+			if (NavigationController != null)
+				NavigationController.PushViewController (vc, true);
+			else
+				PresentViewController (vc, true, null);
+		}
 	}
 }
