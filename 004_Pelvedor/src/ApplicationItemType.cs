@@ -64,5 +64,10 @@ namespace Pelvedor
 		/// An HTML page.
 		/// </summary>
 		internal const string Html = "Html";
+
+		/// <summary>
+		/// The user's profile screens (sign in or register).
+		/// </summary>
+		internal const string ProfileNavigation = "ProfileNavigation";
 	}
 }

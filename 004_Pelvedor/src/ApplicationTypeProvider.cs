@@ -9,5 +9,15 @@ namespace Pelvedor
 		{
 			return IoC.ServiceLocator.Get<Services.IApplicationService>();
 		}
+
+		static readonly AppointmentsProvider appointments = new AppointmentsProvider();
+
+		/// <summary>
+		/// The appointment calls of the booking screens.
+		/// </summary>
+		internal static AppointmentsProvider Appointments
+		{
+			get { return appointments; }
+		}
 	}
 }

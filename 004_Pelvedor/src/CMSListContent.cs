@@ -549,5 +549,27 @@ namespace Pelvedor
             if (extraFields != null)
                 extraFields = extraFields.OrderBy(field => field.Key, StringComparer.Ordinal).ToDictionary(field => field.Key, field => field.Value);
         }
+
+        /// <summary>
+        /// The value at a dotted path of field names (e.g. "Location.Name"), then the language
+        /// asked; a plain value stands for every language. Null when a step is missing.
+        /// </summary>
+        internal object GetValueFromKeyPath(string keyPath, string language = null)
+        {
+            object current = this;
+            var path = language == null ? keyPath : keyPath + "." + language;
+            foreach (var part in path.Split('.'))
+            {
+                var content = current as CMSListContent;
+                var values = current as IDictionary<string, object>;
+                if (content != null)
+                    current = content[part];
+                else if (values != null)
+                    current = values.TryGetValue(part, out current) ? current : null;
+                if (current == null)
+                    return null;
+            }
+            return current;
+        }
 }
 }

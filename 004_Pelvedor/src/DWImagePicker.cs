@@ -399,6 +399,10 @@ namespace Pelvedor
 		}
 
 		#endregion
+
+		IControlDataBinding IInputControl.Binding { get { return dataBinding; } }
+
+		Scene IInputControl.Scene { get { return Scene.Of((object)this as UIKit.UIResponder); } }
 	}
 
 	public class DWImagePickerDelegate : UIImagePickerControllerDelegate

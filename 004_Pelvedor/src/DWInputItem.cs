@@ -66,5 +66,7 @@ namespace Pelvedor
         internal DWInputItem(AMDataField fieldDefinition)
         {
         }
+
+        public string Path { get { return Binding; } }
     }
 }

@@ -733,5 +733,9 @@ namespace Pelvedor
         {
             get { return parameterBinding?.Value; }
         }
+
+        IControlDataBinding IInputControl.Binding { get { return null; } }
+
+        Scene IInputControl.Scene { get { return Scene.Of((object)this as UIKit.UIResponder); } }
     }
 }

@@ -73,5 +73,9 @@ namespace Pelvedor
 			Reset();
 			base.Dispose(disposing);
 		}
+
+		IControlDataBinding IInputControl.Binding { get { return null; } }
+
+		Scene IInputControl.Scene { get { return Scene.Of((object)this as UIKit.UIResponder); } }
 	}
 }

@@ -328,5 +328,9 @@ namespace Pelvedor
 		object IInputControl.Value {
 			get { return _rating; }
 		}
+
+		IControlDataBinding IInputControl.Binding { get { return null; } }
+
+		Scene IInputControl.Scene { get { return Scene.Of(this); } }
 	}
 }

@@ -396,5 +396,9 @@ namespace Pelvedor
 		{
 			get { return Bar.Value; }
 		}
+
+		IControlDataBinding IInputControl.Binding { get { return null; } }
+
+		Scene IInputControl.Scene { get { return Scene.Of((object)this as UIKit.UIResponder); } }
 	}
 }

@@ -52,5 +52,9 @@ namespace Pelvedor
 		{
 			value = null;
 		}
+
+		IControlDataBinding IInputControl.Binding { get { return binding; } }
+
+		Scene IInputControl.Scene { get { return Scene.Of((object)this as UIKit.UIResponder); } }
 	}
 }

@@ -153,6 +153,7 @@ namespace Pelvedor
 
 		public IControlDataBinding Binding
 		{
+			get { return binding; }
 			set
 			{
 				// The binding is stored before the glue check, unlike the label, so validation can
@@ -417,5 +418,17 @@ namespace Pelvedor
 		object IInputControl.Value {
 			get { return GetValue (); }
 		}
+
+		/// <summary>
+		/// The screen the field is shown on; null while it is on none.
+		/// </summary>
+		internal Scene Scene
+		{
+			get { return Scene.Of(this); }
+		}
+
+		IControlDataBinding IInputControl.Binding { get { return binding; } }
+
+		Scene IInputControl.Scene { get { return Scene; } }
 	}
 }

@@ -412,5 +412,9 @@ namespace Pelvedor
         {
             TextColor = DWTheme.ContrastColor;
         }
+
+        IControlDataBinding IInputControl.Binding { get { return binding; } }
+
+        Scene IInputControl.Scene { get { return Scene.Of((object)this as UIKit.UIResponder); } }
     }
 }

@@ -23,5 +23,10 @@ namespace Pelvedor
         bool isSignatureEmpty { get; set; }
         bool Validate();
         event Action<object> OnValueChanged;
+
+        /// <summary>
+        /// The name of the value the control is bound to.
+        /// </summary>
+        string Path { get; }
     }
 }

@@ -19,5 +19,15 @@ namespace Pelvedor
         object Value { get; }
 
         void Dispose();
+
+        /// <summary>
+        /// The binding the control reports its value through; null for a control without one.
+        /// </summary>
+        IControlDataBinding Binding { get; }
+
+        /// <summary>
+        /// The screen the control is shown on; null while it is on none.
+        /// </summary>
+        Scene Scene { get; }
     }
 }

@@ -1384,6 +1384,10 @@ namespace Pelvedor
         {
             boundData = null;
         }
+
+        IControlDataBinding IInputControl.Binding { get { return null; } }
+
+        Scene IInputControl.Scene { get { return Scene.Of((object)this as UIKit.UIResponder); } }
     }
 
     internal class ControlScope : Scope

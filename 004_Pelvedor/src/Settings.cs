@@ -25,5 +25,14 @@ namespace Pelvedor
         /// The settings of the app itself, for when no player is signed in.
         /// </summary>
         internal static AppSettings Current { get; } = new AppSettings();
+
+        /// <summary>
+        /// A value the app keeps on the device under the key; the default when none is kept.
+        /// </summary>
+        internal static T Get<T>(string key)
+        {
+            var value = Foundation.NSUserDefaults.StandardUserDefaults.StringForKey(key);
+            return value == null ? default(T) : (T)System.Convert.ChangeType(value, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+        }
     }
 }

@@ -28,5 +28,10 @@ namespace Pelvedor
 		{
 			internal const string EventWidget = "Event";
 		}
+
+		internal static class Appointments
+		{
+			internal const string ScheduleAppointmentWidget = "Appointments__ScheduleAppointment";
+		}
 	}
 }

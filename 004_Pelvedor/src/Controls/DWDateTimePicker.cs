@@ -120,5 +120,9 @@ namespace Pelvedor.Controls
         void IInputControl.Dispose()
         {
         }
+
+        IControlDataBinding IInputControl.Binding { get { return binding; } }
+
+        Scene IInputControl.Scene { get { return Scene.Of((object)this as UIKit.UIResponder); } }
 	}
 }

@@ -184,5 +184,9 @@ namespace Pelvedor.Controls
 		object IInputControl.Value {
 			get { return value; }
 		}
+
+        IControlDataBinding IInputControl.Binding { get { return binding; } }
+
+        Scene IInputControl.Scene { get { return Scene.Of(this); } }
 	}
 }

@@ -216,5 +216,9 @@ namespace Pelvedor.Controls
 		{
 			get { return SaveAsBase64 (); }
 		}
+
+		IControlDataBinding IInputControl.Binding { get { return dataBindingValue; } }
+
+		Scene IInputControl.Scene { get { return Scene.Of(this); } }
 	}
 }

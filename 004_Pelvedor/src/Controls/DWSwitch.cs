@@ -252,5 +252,9 @@ namespace Pelvedor.Controls
         {
             get { return On; }
         }
+
+        IControlDataBinding IInputControl.Binding { get { return binding; } }
+
+        Scene IInputControl.Scene { get { return Scene.Of(this); } }
     }
 }

@@ -801,5 +801,34 @@ namespace Pelvedor.DataModel {
                 return;
             call.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":" + password));
         }
+
+        /// <summary>
+        /// A web service whose answers go to the callback.
+        /// </summary>
+        internal AMWebservice(EventHandler<AMWebserviceOnSuccessEventArgs> callback) : this() {
+            OnSuccess += callback;
+        }
+
+        internal string ServiceUrl {
+            get { return Url; }
+            set { Url = value; }
+        }
+
+        internal event EventHandler<AMWebserviceOnFailedEventArgs> OnLoadError {
+            add { OnFailure += value; }
+            remove { OnFailure -= value; }
+        }
+
+        internal event EventHandler<AMWebserviceOnSuccessEventArgs> OnLoadSuccess {
+            add { OnSuccess += value; }
+            remove { OnSuccess -= value; }
+        }
+
+        /// <summary>
+        /// Loads the service afresh with the parameter values it has.
+        /// </summary>
+        internal void Requery() {
+            ExecuteAsync(ParameterValues ?? new Dictionary<string, object>());
+        }
     }
 }

@@ -1119,5 +1119,12 @@ namespace Pelvedor.Services{
         internal static IApplicationService Instance{
             get { return Pelvedor.IoC.ServiceLocator.Get<IApplicationService>(); }
         }
+
+        readonly RootNavigation root = new RootNavigation();
+
+        /// <summary>
+        /// The app's root screen and its trail.
+        /// </summary>
+        public RootNavigation Root { get { return root; } }
     }
 }

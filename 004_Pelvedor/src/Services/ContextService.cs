@@ -379,5 +379,19 @@ namespace Pelvedor.Services
 		/// Raised when a form of the app has been sent.
 		/// </summary>
 		internal event Action OnSend;
+
+		/// <summary>
+		/// Adds the entry to the device's calendar through the calendar service.
+		/// </summary>
+		internal void CreateCalendarEntry(CalendarEntryCreateOptions options)
+		{
+			var record = new PropertyBag();
+			record["TITLE"] = options.Title;
+			record["DESCRIPTION"] = options.Description;
+			record["STARTDATE"] = options.StartDateTime.ToString("o");
+			record["ENDDATE"] = options.EndDateTime.ToString("o");
+			record["LOCATION"] = options.Location;
+			IoC.ServiceLocator.Get<ICalendarService>().Add(record);
+		}
 	}
 }

@@ -26,5 +26,15 @@ namespace Pelvedor.Services
 			// Set once here; the property setter is private.
 			this.webCall = webCall;
 		}
+
+		/// <summary>
+		/// How a call ended: done, refused by the server, or not completed.
+		/// </summary>
+		internal enum ResultType
+		{
+			Success,
+			Failure,
+			Exception
+		}
 	}
 }

@@ -99,5 +99,10 @@ namespace Pelvedor.Services
 		/// The service's work queued for later on the main loop.
 		/// </summary>
 		EventQueue EventQueue { get; }
+
+		/// <summary>
+		/// The app's root screen and its trail.
+		/// </summary>
+		RootNavigation Root { get; }
 	}
 }

@@ -1453,5 +1453,21 @@ namespace Pelvedor.Widgets
         {
             View.UserInteractionEnabled = false;
         }
+
+        /// <summary>
+        /// Shows the rows of the web service's answer.
+        /// </summary>
+        protected void HandleWebserviceLoadSuccess(AMWebservice webService)
+        {
+            HandleResult(webService.DataSet.TableDeserialize<CMSList>() ?? new CMSList());
+        }
+
+        /// <summary>
+        /// A web service that failed shows no rows.
+        /// </summary>
+        protected void HandleWebserviceLoadError(AMWebservice webService)
+        {
+            HandleResult(new CMSList());
+        }
     }
 }

@@ -62,6 +62,9 @@ namespace Pelvedor.Services.IOS
 			{ "UIForm", "Comment" },
 			{ "AssertionFailedLogin", "Log in to do this." },
 			{ "AssertionFailedWebservice", "This could not be done: the server cannot be reached or refused it." },
+			{ "BookingFailedTitle", "Booking failed" },
+			{ "BookingFailedMessage", "The appointment could not be booked. Please choose another time." },
+			{ "BookingSuccessMessage", "Your appointment is booked." },
 		};
 
 		internal static LocalizedStrings Instance {

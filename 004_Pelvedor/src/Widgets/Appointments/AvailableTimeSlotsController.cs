@@ -29,7 +29,7 @@ namespace Pelvedor.Widgets.Appointments
             base.ViewDidLoad ();
             dlList.AlwaysBounceVertical = true;
 
-            dlList.DisplaySetting.SelectionColumn = true;
+            dlList.Settings.SelectionColumn = true;
         }
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace Pelvedor.Widgets.Appointments
             // neither outcome is missed.
             _getAvailableTimeSlots.Requery();
 
-            scheduleAppointmentApplicationItem = new ApplicationItem { ApplicationItemType = ApplicationItemType.WidgetType, ApplicationID = WidgetIDs.Appointments.ScheduleAppointmentWidget, Name = WidgetIDs.Appointments.ScheduleAppointmentWidget};
+            scheduleAppointmentApplicationItem = new ApplicationItem { Type = ApplicationItemType.WidgetType, Widget = WidgetIDs.Appointments.ScheduleAppointmentWidget, Name = WidgetIDs.Appointments.ScheduleAppointmentWidget};
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Pelvedor.DataModel;
+using Pelvedor.Services;
 using Foundation;
 using UIKit;
 
@@ -71,7 +72,7 @@ namespace Pelvedor.Widgets.Appointments
 
         void HandleSignInOrRegisterButtonClicked(object sender, EventArgs e)
         {
-            this.PresentViewModel(new UIViewModel { ApplicationItem = new ApplicationItem { ApplicationItemType = ApplicationItemType.ProfileNavigation }, AnimatePresentation = true });
+            this.PresentViewModel(new UIViewModel { ApplicationItem = new ApplicationItem { Type = ApplicationItemType.ProfileNavigation }, AnimatePresentation = true });
         }
 
         /// <summary>
@@ -187,6 +188,18 @@ namespace Pelvedor.Widgets.Appointments
         {
             ApplicationTypeProvider.GetApp().Root.Crumbs.Clear();
             ApplicationTypeProvider.GetApp().Root.PresentApplication(new ApplicationInfo());
+        }
+
+        /// <summary>
+        /// The entry's text: the type's description, then who it is with.
+        /// </summary>
+        object GetCalendarDescription()
+        {
+            var description = SelectedAppointmentType.GetValueFromKeyPath("Description", "Universal") as string;
+            var resourceName = SelectedAppointmentResource == null ? null : SelectedAppointmentResource.GetValueFromKeyPath("Name", "Universal") as string;
+            if (AMUIRepository.IsNullOrWhiteSpace(resourceName))
+                return description;
+            return AMUIRepository.IsNullOrWhiteSpace(description) ? resourceName : description + "\n" + resourceName;
         }
 	}
 }

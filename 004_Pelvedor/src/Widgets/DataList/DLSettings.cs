@@ -305,5 +305,10 @@ namespace Pelvedor.Widgets.DataList
                 return default(T);
             }
         }
+
+        /// <summary>
+        /// Whether the list marks the row chosen.
+        /// </summary>
+        internal bool SelectionColumn { get; set; }
     }
 }

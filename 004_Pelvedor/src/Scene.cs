@@ -1,0 +1,37 @@
+using System;
+using UIKit;
+
+namespace Pelvedor
+{
+	/// <summary>
+	/// The screen a control is shown on: its controller, and the main thread it updates on.
+	/// </summary>
+	internal class Scene
+	{
+		internal WidgetBase Controller { get; private set; }
+
+		internal Scene(WidgetBase controller)
+		{
+			Controller = controller;
+		}
+
+		/// <summary>
+		/// The scene of the screen that holds the view; null while the view is on none.
+		/// </summary>
+		internal static Scene Of(UIResponder view)
+		{
+			for (var responder = view; responder != null; responder = responder.NextResponder)
+			{
+				var controller = responder as WidgetBase;
+				if (controller != null)
+					return controller.Scene;
+			}
+			return null;
+		}
+
+		internal void BeginInvokeOnMainThread(Action action)
+		{
+			Controller.BeginInvokeOnMainThread(action);
+		}
+	}
+}

@@ -1,0 +1,70 @@
+using System.IO;
+using System.Net;
+using System.Threading.Tasks;
+using Pelvedor.Services;
+using Xunit;
+using static Pelvedor.Tests.ProgramHost;
+
+namespace Pelvedor.Tests
+{
+    public class AppointmentsTests
+    {
+        static CMSListContent Row(string id)
+        {
+            var row = new CMSListContent();
+            row["Id"] = id;
+            return row;
+        }
+
+        static readonly CMSListContent Location = Row("c683ca37-ce99-59f6-a739-849e5e8317d4");
+        static readonly CMSListContent Type = Row("3f1c2a10-7d4e-4c55-9a0b-0a1d2e3f4a01");
+        static readonly CMSListContent Resource = Row("8b2d4e6f-1a3c-4e5f-8a7b-9c0d1e2f3a02");
+
+        static async Task<int> OfferedSlots()
+        {
+            using (var client = new WebClient())
+            {
+                var xml = await client.DownloadStringTaskAsync(ApplicationTypeProvider.Appointments.GetTimeSlotsUrl(null, Location, Type, Resource));
+                return xml.Split(new[] { "<AppointmentTimeSlots>" }, System.StringSplitOptions.None).Length - 1;
+            }
+        }
+
+        [Fact]
+        public async Task A_booked_slot_is_kept_by_the_backend_and_no_longer_offered()
+        {
+            var backend = StartBackend();
+            Assert.Equal(3, await OfferedSlots());
+
+            var slot = Row("b1e0c7a2-5d11-4c3e-9f21-0c6a1b2d3e02");
+            var result = await ApplicationTypeProvider.Appointments.ScheduleAppointment(slot, Location, Type, Resource, "Ann", "ann@example.com", "0612345678", "Window seat");
+
+            Assert.Equal(ExternalWebCallResult.ResultType.Success, result.Result);
+            Assert.Equal(2, await OfferedSlots());
+            var table = File.ReadAllText(Path.Combine(backend.DataFolder, "tables", "AppointmentTimeSlots.xml"));
+            Assert.Contains("<CustomerEmail>ann@example.com</CustomerEmail>", table);
+        }
+
+        [Fact]
+        public async Task A_booking_the_portal_refuses_is_a_failure_and_an_unreachable_portal_an_exception()
+        {
+            var backend = StartBackend();
+            var portal = System.Environment.GetEnvironmentVariable("PELVEDOR_PORTAL_URL");
+            var slot = Row("b1e0c7a2-5d11-4c3e-9f21-0c6a1b2d3e01");
+            try
+            {
+                System.Environment.SetEnvironmentVariable("PELVEDOR_PORTAL_URL", portal + "missing/");
+                var refused = await ApplicationTypeProvider.Appointments.ScheduleAppointment(slot, Location, Type, Resource, "Ann", "ann@example.com", null, null);
+                Assert.Equal(ExternalWebCallResult.ResultType.Failure, refused.Result);
+                Assert.Equal(404, refused.Response.StatusCode);
+
+                backend.Stop();
+                var unreachable = await ApplicationTypeProvider.Appointments.ScheduleAppointment(slot, Location, Type, Resource, "Ann", "ann@example.com", null, null);
+                Assert.Equal(ExternalWebCallResult.ResultType.Exception, unreachable.Result);
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("PELVEDOR_PORTAL_URL", portal);
+            }
+        }
+    }
+}
