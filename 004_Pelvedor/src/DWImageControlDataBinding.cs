@@ -53,6 +53,7 @@ namespace Pelvedor
         public ControllerActionBinding ControllerActionBinding { get { return null; } }
         public BindingData Data { get { return null; } }
         public bool isSignatureEmpty { get; set; }
+        public string Path { get { return ParamBinding?.Name; } }
 
         public event Action<object> OnValueChanged;
         public event EventHandler<ValidationChangedArgs> ValidationChanged;

@@ -436,6 +436,10 @@ namespace Pelvedor
 			var imageBytes = (extension == "jpg") ? cropped.AsJPEG ().ToArray () : cropped.AsPNG ().ToArray ();
 			CompressImageAndSetValue (extension, imageBytes);
 		}
+
+		IControlDataBinding IInputControl.Binding { get { return dataBinding; } }
+
+		Scene IInputControl.Scene { get { return Scene.Of((object)this as UIKit.UIResponder); } }
 	}
 
 	public class DWImagePickerDelegate : UIImagePickerControllerDelegate

@@ -75,5 +75,7 @@ namespace Pelvedor
         }
 
         public event EventHandler<ValidationChangedArgs> ValidationChanged;
+
+        public string Path { get { return Binding; } }
     }
 }

@@ -30,5 +30,10 @@ namespace Pelvedor
         void BindControl();
 
         event EventHandler<ValidationChangedArgs> ValidationChanged;
+
+        /// <summary>
+        /// The name of the value the control is bound to.
+        /// </summary>
+        string Path { get; }
     }
 }
