@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Foundation;
 using ObjCRuntime;
-using Pelvedor.Core;
-using Pelvedor.DataConnectors;
 using System;
 using Pelvedor;
 
@@ -63,5 +61,50 @@ namespace Pelvedor.ApplicationManager.Events
 
         SFServiceProvider salesforceServiceProvider;
         ApplicationItem tempItem;
+
+		/// <summary>
+		/// The records of the item's object (its Query: Account, Lead or Contact) at the signed-in
+		/// instance, each with the fields the object's describe names, by label.
+		/// </summary>
+		protected override IDataSource MakeDataSource(ApplicationItem properties)
+		{
+			var item = properties ?? tempItem;
+			var objectName = item != null ? item["Query"] as string : null;
+			var query = objectName == "Lead" ? LeadsQuery : objectName == "Contact" ? ContactsQuery : AccountsQuery;
+			var provider = salesforceServiceProvider ?? new SFServiceProvider();
+			var headers = new System.Net.WebHeaderCollection();
+			headers[System.Net.HttpRequestHeader.Authorization] = "Bearer " + provider.OAuthAccessToken;
+			var url = string.Format(QueryUrl, provider.EndpointUrl, Uri.EscapeDataString(query));
+			var describeUrl = string.Format(ObjectMetaDataUrl, provider.EndpointUrl, query.Substring(query.LastIndexOf(' ') + 1));
+			CurrentDataSource = new GenericDataSource<List<CMSListContent>, string, string>(cache, new CacheGetRequest<string>("Salesforce", ImageRequestSize.Mobile, url, headers));
+			CurrentDataSource.ParseHandler = data => ParseRecords(data, describeUrl, headers);
+			return CurrentDataSource;
+		}
+
+		static List<CMSListContent> ParseRecords(string data, string describeUrl, System.Net.WebHeaderCollection headers)
+		{
+			var rows = new List<CMSListContent>();
+			if (string.IsNullOrEmpty(data))
+				return rows;
+			SFRootObject description;
+			using (var client = new System.Net.WebClient { Headers = headers, Encoding = System.Text.Encoding.UTF8 })
+			using (var stream = new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(client.DownloadString(describeUrl))))
+				description = (SFRootObject)new System.Runtime.Serialization.Json.DataContractJsonSerializer(typeof(SFRootObject)).ReadObject(stream);
+			var records = Newtonsoft.Json.Linq.JObject.Parse(data)["records"];
+			if (records == null)
+				return rows;
+			foreach (var record in records) {
+				var row = new CMSListContent();
+				foreach (var field in description.fields ?? new List<SFField>()) {
+					var value = record[field.Name];
+					if (value != null && value.Type != Newtonsoft.Json.Linq.JTokenType.Null)
+						row[field.Label ?? field.Name] = value.ToString();
+				}
+				row["Id"] = (string)record["Id"];
+				row["Name"] = (string)record["Name"];
+				rows.Add(row);
+			}
+			return rows;
+		}
     }
 }
