@@ -1293,5 +1293,22 @@ namespace Pelvedor
 		/// Metrics the item's widget reports with the item.
 		/// </summary>
 		internal Dictionary<string, object> AdditionalMetrics { get; set; }
+
+		/// <summary>
+		/// The item whose way of showing entries the item takes (e.g. the page of a launcher); null when none.
+		/// </summary>
+		[XmlIgnore]
+		internal ApplicationItem AssociatedContainer { get; set; }
+
+		/// <summary>
+		/// The widget made for the item; null until one is made.
+		/// </summary>
+		[XmlIgnore]
+		internal object WidgetData { get; set; }
+
+		/// <summary>
+		/// The item's kind of display as a number (for a container, an EntryStyle).
+		/// </summary>
+		internal int Enum { get; set; }
 	}
 }

@@ -12,7 +12,7 @@ namespace Pelvedor
 			get
 			{
 				AccountOption option;
-				return Enum.TryParse(this["UserLoginOption"], true, out option) ? option : AccountOption.Never;
+				return System.Enum.TryParse(this["UserLoginOption"], true, out option) ? option : AccountOption.Never;
 			}
 		}
 	}
