@@ -119,5 +119,7 @@ namespace Pelvedor
 			}
 
 		}
+
+		public bool IsSystemVideo { get { return false; } }
 	}
 }

@@ -1310,5 +1310,10 @@ namespace Pelvedor
 		/// The item's kind of display as a number (for a container, an EntryStyle).
 		/// </summary>
 		internal int Enum { get; set; }
+
+		/// <summary>
+		/// The item's file setting: the backend call that gives its video.
+		/// </summary>
+		internal string File { get { return this["File"]; } }
 	}
 }

@@ -57,5 +57,10 @@ namespace Pelvedor
 		/// The id by which the backend's video call knows the video.
 		/// </summary>
 		string VimeoId { get; }
+
+		/// <summary>
+		/// A video of the app itself, which opens without the subscribe question.
+		/// </summary>
+		bool IsSystemVideo { get; }
 	}
 }

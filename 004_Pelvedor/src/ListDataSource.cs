@@ -55,5 +55,21 @@ namespace Pelvedor
 				Add(item);
 			controller.ShowListData(this, resolveTitle, resolveDetail);
 		}
+
+		/// <summary>
+		/// The items held now.
+		/// </summary>
+		internal IList<T> Data
+		{
+			get { return this; }
+		}
+
+		/// <summary>
+		/// Fetches the items again.
+		/// </summary>
+		internal void UpdateData(bool reset)
+		{
+			controller.BeginInvokeOnMainThread(Fetch);
+		}
 	}
 }

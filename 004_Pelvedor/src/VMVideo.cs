@@ -181,5 +181,7 @@ namespace Pelvedor
         }
 
         public string VimeoId { get { return ContentId; } }
+
+        public bool IsSystemVideo { get { return false; } }
     }
 }

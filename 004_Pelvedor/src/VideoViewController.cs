@@ -177,7 +177,7 @@ namespace Pelvedor
 			{
                 (this.DataSource as ListDataSource<IVideo>).Data.Add((IVideo)WidgetArgument);
 				this.pullActionView.EndRefreshing();
-                this.tableView.ScrollEnabled = true;
+                this.TableView.ScrollEnabled = true;
 			}
 			else
 			{
@@ -186,13 +186,13 @@ namespace Pelvedor
 					try
 					{
 						var obj = Newtonsoft.Json.JsonConvert.DeserializeObject<ConfigurationResponse>(res);
-                        BeginInvokeOnMainThread(() => (this.DataSource as ListDataSource<IVideo>).Data.Insert(0, new VimeoVideo(obj.Data[0])));
+                        BeginInvokeOnMainThread(() => (this.DataSource as ListDataSource<IVideo>).Data.Insert(0, new VMVideo(obj.Data[0])));
 					}
 					catch(Exception ex)
 					{
 					}
 					BeginInvokeOnMainThread(new Action(() => this.pullActionView.EndRefreshing()));
-                    BeginInvokeOnMainThread(() => this.tableView.ScrollEnabled = true);
+                    BeginInvokeOnMainThread(() => this.TableView.ScrollEnabled = true);
 				}, "com.ml.pl." + this.GetType().FullName);
 			}
 		}
@@ -219,7 +219,7 @@ namespace Pelvedor
                         (DataSource as ListDataSource<IVideo, UITableViewCell>).Data.Clear();
                         this.CanShowHeader = true;
                         this.weergave = Weergave.Boekenplank;
-                        Table.ReloadData();
+                        TableView.ReloadData();
 						this.canSubscribe = XAppSettings.Instance.GetSetting("IsSubscribeEnabled") == "true";
                         if(canSubscribe) {
 			                CallUp.SendJsonRequest("subscribe/fcm?device=" + ML.AppConfig.App.DeviceToken, "{ \"listItemType\": \"video\","

@@ -62,6 +62,12 @@ namespace Pelvedor
         public int StatsNumPlays { get; set; }
 
         public int StatsNumLikes { get; set; }
+
+        /// <summary>
+        /// The video's address as the backend's video calls give it.
+        /// </summary>
+        [DataMember()]
+        public string Url { get; set; }
     }
 
     /// <summary>

@@ -30,5 +30,36 @@ namespace Pelvedor.New
 			if (done != null)
 				done(answer, error);
 		}
+
+		/// <summary>
+		/// Posts the JSON to the command at LaunchHelper.CallUpUrl; calls back as Send does.
+		/// </summary>
+		internal static void SendJsonRequest(string command, string json, Action<string, Exception> done, string tag)
+		{
+			string answer = null;
+			Exception error = null;
+			try
+			{
+				using (var client = new WebClient { Encoding = Encoding.UTF8 })
+				{
+					client.Headers[HttpRequestHeader.ContentType] = "application/json";
+					answer = client.UploadString(LaunchHelper.CallUpUrl + command, json);
+				}
+			}
+			catch (WebException e)
+			{
+				error = e;
+			}
+			if (done != null)
+				done(answer, error);
+		}
+
+		/// <summary>
+		/// Sends the command; its answer is not read.
+		/// </summary>
+		internal static void Send(string command)
+		{
+			Send(command, null, null);
+		}
 	}
 }

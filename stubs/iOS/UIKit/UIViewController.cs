@@ -302,5 +302,10 @@ namespace UIKit
 			else
 				PresentViewController (vc, true, null);
 		}
+
+		// There is no storyboard, so no segue is performed.
+		public virtual void PerformSegue (string identifier, NSObject sender)
+		{
+		}
 	}
 }
