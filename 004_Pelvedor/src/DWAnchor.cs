@@ -5,6 +5,8 @@ namespace Pelvedor
 	/// </summary>
 	internal enum DWAnchor
 	{
-		BottomLeft
+		BottomLeft,
+		MiddleCenter,
+		TopLeft
 	}
 }

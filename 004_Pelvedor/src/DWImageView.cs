@@ -680,5 +680,20 @@ namespace Pelvedor
 		{
 			get { return Image != null ? Image.Size : CGSize.Empty; }
 		}
+
+		/// <summary>
+		/// Whether the image is scaled to the image cell it is in.
+		/// </summary>
+		internal bool RelativeToImageCell { get; set; }
+
+		/// <summary>
+		/// Where the image sits across the cell, 0 left to 1 right.
+		/// </summary>
+		internal nfloat RelativeImageHorizontal { get; set; }
+
+		/// <summary>
+		/// Where the image sits down the cell, 0 top to 1 bottom.
+		/// </summary>
+		internal nfloat RelativeImageVertical { get; set; }
 	}
 }

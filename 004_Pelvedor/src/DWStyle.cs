@@ -19,5 +19,21 @@ namespace Pelvedor
 		/// The style of a screen's main action button.
 		/// </summary>
 		internal const DWButtonType LargeActionButtonStyle = DWButtonType.Default;
+
+		/// <summary>
+		/// The light font of plain text.
+		/// </summary>
+		internal static UIFont LightWTFont
+		{
+			get { return UIFont.SystemFontOfSize(14); }
+		}
+
+		/// <summary>
+		/// The light font of small text (dates).
+		/// </summary>
+		internal static UIFont WLightFont
+		{
+			get { return UIFont.SystemFontOfSize(12); }
+		}
 	}
 }

@@ -62,5 +62,16 @@ internal partial class DWThumbCell : UITableViewCell, IImageDateNameTextCell
 			base.LayoutSubviews();
 			Console.WriteLine("Maat van date " + DateLabel.Frame.Height);
 		}
+
+		public UILabel DateLabel;
+
+		protected DWThumbCell() : this(UITableViewCellStyle.Default, null)
+		{
+		}
+
+		protected void ForEachSubview<T>(Action<T> action) where T : UIView
+		{
+			ViewPlacementExtensions.ForEachSubview(this, action);
+		}
 	}
 }

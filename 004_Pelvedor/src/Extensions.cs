@@ -477,5 +477,13 @@ namespace Pelvedor
 		{
 			controller.View.SetNeedsLayout();
 		}
+
+		/// <summary>
+		/// The date and time as shown under a message or post.
+		/// </summary>
+		internal static string DateTimeString(this DateTime date)
+		{
+			return date.ToString("g");
+		}
 	}
 }

@@ -1,0 +1,11 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// The way a view is moved.
+	/// </summary>
+	internal enum Direction
+	{
+		Horizontal,
+		Vertical
+	}
+}
