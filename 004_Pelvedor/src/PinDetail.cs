@@ -7,7 +7,7 @@ namespace Pelvedor
 {
 	class PinDetail : DWImageView, IOptionPopupableView
 	{
-		Marker marker;
+		LocationPinMarker marker;
 		UILabel title;
 		UILabel subtitle;
 		UIButton accessory;
@@ -15,7 +15,7 @@ namespace Pelvedor
 		TextTemplate ttTitle;
 		TextTemplate ttSubTitle;
 
-		public Marker Marker
+		public LocationPinMarker Marker
 		{
 			set { marker = value; }
 		}

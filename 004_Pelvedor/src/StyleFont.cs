@@ -22,5 +22,10 @@ namespace Pelvedor
 			var font = string.IsNullOrEmpty(Name) ? null : UIFont.FromName(Name, Size);
 			return font ?? UIFont.SystemFontOfSize(Size);
 		}
+
+		public UIFont Font
+		{
+			get { return ToFont(); }
+		}
 	}
 }

@@ -549,5 +549,29 @@ namespace Pelvedor
 			var field = input.Trim ();
 			AddPart (data => ReadField (data, field));
 		}
+
+		/// <summary>
+		/// The named properties of the text's look and place ("color", "bgColor", "x", "y", "w", "h").
+		/// </summary>
+		internal Dictionary<string, string> Properties { get; } = new Dictionary<string, string>();
+
+		/// <summary>
+		/// The font of the text.
+		/// </summary>
+		internal StyleFont Font { get; set; } = new StyleFont(null, UIKit.UIFont.SystemFontSize);
+
+		/// <summary>
+		/// The colour in the named property (by name or as hex); the fallback when it is absent or not a colour.
+		/// </summary>
+		internal UIKit.UIColor ParseColorString(string name, UIKit.UIColor fallback = null)
+		{
+			string color;
+			if (!Properties.TryGetValue(name, out color) || color == null)
+				return fallback;
+			string hex;
+			if (LayoutDefinition.ColorMap.TryGetValue(color.Trim(), out hex))
+				color = hex;
+			return ColorUtility.ColorFromHex(color.Trim()) ?? fallback;
+		}
 	}
 }
