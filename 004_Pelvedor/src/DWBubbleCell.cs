@@ -68,5 +68,14 @@ namespace Pelvedor
 
 			this.bubbleView = container;
 		}
+
+		protected UIView View;
+		protected UILabel DetailLabel = new DWLabel();
+		protected bool turnAround;
+
+		protected float Padding
+		{
+			get { return 5; }
+		}
 	}
 }
