@@ -58,6 +58,12 @@ namespace Pelvedor
 		internal WidgetBase ParentPage { get; set; }
 
 		/// <summary>
+		/// The order the list's rows are first shown in; null when they keep the order they came
+		/// in.
+		/// </summary>
+		internal System.Collections.ObjectModel.Collection<SortExpression<CMSListContent>> InitialSort { get; set; }
+
+		/// <summary>
 		/// The condition the rows were loaded with; empty when they are unfiltered.
 		/// </summary>
 		internal string Condition { get; set; }

@@ -164,6 +164,32 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// Whether the bar shows the button that clears its text.
+		/// </summary>
+		internal bool ClearVisible { get; set; }
+
+		/// <summary>
+		/// Raised when the text searched for changes.
+		/// </summary>
+		internal event EventHandler SearchChanged;
+
+		/// <summary>
+		/// The text typed, as typed; null while the bar has no field.
+		/// </summary>
+		internal string RawText
+		{
+			get { return InputView != null ? InputView.Text : null; }
+		}
+
+		/// <summary>
+		/// Takes away the dim over the content shown while searching; the bar puts none over it
+		/// here, so there is nothing to take away.
+		/// </summary>
+		internal void HideDim ()
+		{
+		}
+
+		/// <summary>
 		/// The titles of the search's scopes.
 		/// </summary>
 		internal string[] ScopeButtonTitles { get; set; }

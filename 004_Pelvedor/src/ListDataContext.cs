@@ -1,4 +1,6 @@
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Pelvedor.DataModel;
 
 namespace Pelvedor
@@ -7,7 +9,7 @@ namespace Pelvedor
     /// The rows of one list as a page shows them: the list definition and the filters a search
     /// bar or lookup applies to it.
     /// </summary>
-    internal class ListDataContext
+    internal class ListDataContext : IEnumerable<CMSListContent>
     {
         readonly List<IAMFilter> filters = new List<IAMFilter>();
 
@@ -32,10 +34,12 @@ namespace Pelvedor
         }
 
         /// <summary>
-        /// Replaces every filter by this one; null leaves the rows unfiltered.
+        /// Replaces every filter by this one; null leaves the rows unfiltered. Reads the filter
+        /// set last, or null.
         /// </summary>
-        internal AMFilter Filter
+        internal IAMFilter Filter
         {
+            get { return filters.LastOrDefault(); }
             set
             {
                 filters.Clear();
@@ -59,6 +63,62 @@ namespace Pelvedor
         internal void RemoveFilterField(string fieldName)
         {
             filters.RemoveAll(filter => filter is AMFieldFilter && ((AMFieldFilter)filter).FieldName == fieldName);
+        }
+
+        /// <summary>
+        /// The list (and the page's list context) that this context is connected to; null when it
+        /// stands alone.
+        /// </summary>
+        internal DataContextBinding BindingTo { get; set; }
+
+        /// <summary>
+        /// The text of the lookup value that the filter of this context is bound to.
+        /// </summary>
+        internal object LookupFor { get; set; }
+
+        /// <summary>
+        /// Leaves the page that shows the list, once: a page already left stays where it is. The
+        /// data is the row picked (or null); the lookup that picked it holds it already.
+        /// </summary>
+        internal void NavigateBack(object data)
+        {
+            if (ParentPage != null && (ParentPage.ParentViewController != null || ParentPage.PresentingViewController != null))
+                ParentPage.PopOrDismiss();
+        }
+
+        /// <summary>
+        /// Sorts the list's rows in place by the sort expressions, the first deciding most.
+        /// </summary>
+        internal void OrderByMany(IEnumerable<SortExpression<CMSListContent>> sortExpressions)
+        {
+            if (OwnListDefinition == null || sortExpressions == null)
+                return;
+            IOrderedEnumerable<CMSListContent> ordered = null;
+            foreach (var sort in sortExpressions.Where(s => s.Expression != null)) {
+                var comparer = sort.Comparer ?? Comparer<object>.Default;
+                if (ordered == null)
+                    ordered = sort.Direction == SortDirection.Descending ? OwnListDefinition.OrderByDescending(sort.Expression, comparer) : OwnListDefinition.OrderBy(sort.Expression, comparer);
+                else
+                    ordered = sort.Direction == SortDirection.Descending ? ordered.ThenByDescending(sort.Expression, comparer) : ordered.ThenBy(sort.Expression, comparer);
+            }
+            if (ordered == null)
+                return;
+            var rows = ordered.ToList();
+            OwnListDefinition.Clear();
+            OwnListDefinition.AddRange(rows);
+        }
+
+        /// <summary>
+        /// The rows of the list.
+        /// </summary>
+        public IEnumerator<CMSListContent> GetEnumerator()
+        {
+            return OwnListDefinition != null ? OwnListDefinition.GetEnumerator() : Enumerable.Empty<CMSListContent>().GetEnumerator();
+        }
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
         }
     }
 }

@@ -9,6 +9,7 @@ namespace Pelvedor
     {
         readonly CMSList listDefinition;
         readonly List<string> fields;
+        readonly List<IAMFilter> appendedFields = new List<IAMFilter>();
 
         internal ListSearchFilter(CMSList listDefinition, List<string> fields)
         {
@@ -17,10 +18,32 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// Adds a condition that every row of the search must meet as well: the field compared to
+        /// the value.
+        /// </summary>
+        internal ListSearchFilter AppendField(string field, AMFilter.Operator filterType, object value)
+        {
+            appendedFields.Add(new AMFieldFilter(listDefinition, field, filterType, value));
+            return this;
+        }
+
+        /// <summary>
         /// A row matches when one of the fields contains the text; empty text gives an empty
-        /// filter, which matches every row.
+        /// filter, which matches every row. Fields appended must match too.
         /// </summary>
         internal AMFilter GetFilter(string text)
+        {
+            if (appendedFields.Count > 0) {
+                var all = new AMFilter(listDefinition, AMFilter.LogicOperator.And);
+                all.AddRange(appendedFields);
+                if (!string.IsNullOrEmpty(text))
+                    all.Add(SearchFilter(text));
+                return all;
+            }
+            return SearchFilter(text);
+        }
+
+        AMFilter SearchFilter(string text)
         {
             var filter = new AMFilter(listDefinition, AMFilter.LogicOperator.Or);
             if (string.IsNullOrEmpty(text))

@@ -5,6 +5,7 @@ using Foundation;
 using CoreGraphics;
 using System.Linq;
 using Pelvedor.DataModel;
+using Pelvedor.Services.IOS;
 
 namespace Pelvedor
 {
@@ -40,8 +41,8 @@ namespace Pelvedor
 
             searchBar = new DWSearchBar();
             searchBar.AutoresizingMask = UIViewAutoresizing.FlexibleWidth;
-            searchBar.SearchBar.Placeholder = LocaleProvider.Current.GetLocale("CMS.SEARCH");
-            searchBar.SearchBar.ReturnKeyType = UIReturnKeyType.Search;
+            searchBar.InputView.Placeholder = LocalizedStrings.Instance.GetString("CMS.SEARCH");
+            searchBar.InputView.ReturnKeyType = UIReturnKeyType.Search;
             searchBar.ClearVisible = true;
 
             TableView.TableHeaderView = searchBar;
@@ -124,7 +125,7 @@ namespace Pelvedor
             // and navigation stays unchanged.
             if (item[this.LookupField.Name].Equals(this.LookupFor.Text)) {
                 new DWNotificationView.Builder()
-                .SetText(LocaleProvider.Current.GetLocale("AT_LEAST_ONE_REQUIRED"))
+                .SetText(LocalizedStrings.Instance.GetString("AT_LEAST_ONE_REQUIRED"))
                 .SetColor(DWNotificationView.DWNotificationViewColor.Orange)
                 .Build()
                 .Show(3);
@@ -185,6 +186,45 @@ namespace Pelvedor
             this.BubbleOneTime(() => {
                 this.PageDataContext.NavigateBack(data: item);
             });
+        }
+
+        /// <summary>
+        /// The rows of the list the value is looked up in.
+        /// </summary>
+        internal ListDataContext DataContext { get; set; }
+
+        /// <summary>
+        /// The list context of the page: its filter and the list it is connected to.
+        /// </summary>
+        internal ListDataContext PageDataContext { get; set; }
+
+        /// <summary>
+        /// The value looked up: the text shown for it and the row it was picked from.
+        /// </summary>
+        internal LookupValue LookupFor { get; set; }
+
+        /// <summary>
+        /// The field of the rows whose value is picked.
+        /// </summary>
+        internal AMDataField LookupField { get; set; }
+
+        /// <summary>
+        /// Binds the filter to X: with a filter set, the page's list context gets from X what the
+        /// handler gives it.
+        /// </summary>
+        void BindToEvent<TX>(IAMFilter filter, Action<ListDataContext, FilterBinding<TX>> handler, TX X)
+        {
+            if (filter == null || PageDataContext == null)
+                return;
+            handler(PageDataContext, new FilterBinding<TX> { Filter = filter, X = X });
+        }
+
+        /// <summary>
+        /// Runs the action once, after what the main loop is doing now.
+        /// </summary>
+        void BubbleOneTime(System.Action action)
+        {
+            BeginInvokeOnMainThread(action);
         }
     }
 }
