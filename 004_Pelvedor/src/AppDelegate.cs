@@ -948,6 +948,11 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// The speed of the app's sprite runs: 1 is the normal pace, 1.5 half as fast again.
+        /// </summary>
+        internal float Speed { get; set; } = 1;
+
+        /// <summary>
         /// The store of the objects kept on the device.
         /// </summary>
         internal ApplicationItemCoreDataWrapper PersistentStoreCoordinator

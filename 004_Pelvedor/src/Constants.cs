@@ -43,6 +43,11 @@ namespace Pelvedor
         internal const string PELVEDOR_FONT = "HelveticaNeue";
 
         /// <summary>
+        /// The illustration images the polaroid stack shows, one picked at random for each photo.
+        /// </summary>
+        internal static readonly string[] STRIB_ILLUSTRATION_IMAGES = { "Images/strib_illustration.png" };
+
+        /// <summary>
         /// The address of the messaging server the chat posts to (the setting PELVEDOR_MESSAGING_URL),
         /// without a closing slash.
         /// </summary>

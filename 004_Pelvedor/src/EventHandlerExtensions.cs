@@ -15,6 +15,18 @@ namespace Pelvedor
             }
         }
 
+        /// <summary>
+        /// Runs every handler of the event, one after another, with no sender; nothing when there
+        /// are none.
+        /// </summary>
+        internal static void InvokeAll(this EventHandler handler)
+        {
+            if (handler == null)
+                return;
+            foreach (EventHandler h in handler.GetInvocationList())
+                h(null, EventArgs.Empty);
+        }
+
         internal static void SafeInvoke(this Action action)
         {
             if (action != null)

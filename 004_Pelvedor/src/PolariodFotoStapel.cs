@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using CoreGraphics;
-using CoreImage;
 using UIKit;
 using Foundation;
 
@@ -327,5 +326,27 @@ namespace Pelvedor
 		}
 
 		private void bog() { Console.WriteLine(typeof(PolariodFotoStapel<T>).FullName); }
+
+		/// <summary>
+		/// Lays a black overlay over the photo, which RemoveBlackOverlay takes away again.
+		/// </summary>
+		private void MakeFotoBlack(PolaroidImageView polaroid)
+		{
+			polaroid.AddBlackOverlay ();
+		}
+
+		/// <summary>
+		/// Cross-fades from the one photo to the other in SECONDEN_NEXT_PHOTO seconds: the first
+		/// shows, the second fades out.
+		/// </summary>
+		private void FotoTransitionCross(UIView from, UIView to)
+		{
+			from.Hidden = false;
+			from.Alpha = 0;
+			UIView.Animate (SECONDEN_NEXT_PHOTO, () => {
+				from.Alpha = 1;
+				to.Alpha = 0;
+			});
+		}
 	}
 }

@@ -105,6 +105,62 @@ namespace Pelvedor {
 			this.AddSubview(this._imageView);
 		}
 			
+		private const int BLACK_OVERLAY_TAG = 4640;
+
+		private const double SPRITE_SECONDS = 2;
+
+		/// <summary>
+		/// Whether the card holds a photo.
+		/// </summary>
+		public bool IsPhotoLoaded
+		{
+			get { return this._imageView.Image != null; }
+		}
+
+		/// <summary>
+		/// Moves the card's top-left corner to the location.
+		/// </summary>
+		public void MoveTo(CGPoint location)
+		{
+			this.Frame = new CGRect (location, this.Frame.Size);
+		}
+
+		/// <summary>
+		/// Shows the card and runs it from the one point to the other, at the app's sprite speed
+		/// (2 seconds at speed 1); the actions run when it has arrived.
+		/// </summary>
+		public void Sprite(CGPoint from, CGPoint to, Action actions = null)
+		{
+			var speed = this.App () == null || this.App ().Speed <= 0 ? 1 : this.App ().Speed;
+			this.Center = from;
+			this.Hidden = false;
+			UIView.Animate (SPRITE_SECONDS / speed, () => this.Center = to, () => {
+				if (actions != null)
+					actions ();
+			});
+		}
+
+		/// <summary>
+		/// Lays a black overlay over the whole card.
+		/// </summary>
+		public void AddBlackOverlay()
+		{
+			if (this.ViewWithTag (BLACK_OVERLAY_TAG) != null)
+				return;
+			var overlay = new UIView (this.Bounds) { BackgroundColor = UIColor.Black, Tag = BLACK_OVERLAY_TAG };
+			this.AddSubview (overlay);
+		}
+
+		/// <summary>
+		/// Takes the black overlay off the card, if it has one.
+		/// </summary>
+		public void RemoveBlackOverlay()
+		{
+			var overlay = this.ViewWithTag (BLACK_OVERLAY_TAG);
+			if (overlay != null)
+				overlay.RemoveFromSuperview ();
+		}
+
 		private void SetLocationForKader(Kader kader, nfloat x, nfloat y)
 		{
 		}

@@ -157,6 +157,21 @@ namespace Pelvedor
         {
         }
 
+        EventHandler timerEvent;
+
+        /// <summary>
+        /// The handler run on every tick once started, in place of the one set before.
+        /// </summary>
+        public EventHandler InvokeOnTimerEvent
+        {
+            set
+            {
+                if (timerEvent == null)
+                    Elapsed += (sender, e) => timerEvent?.Invoke(sender, e);
+                timerEvent = value;
+            }
+        }
+
         public void SetInterval(TimeSpan interval)
         {
             period = interval.TotalMilliseconds;

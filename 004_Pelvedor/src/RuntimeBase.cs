@@ -160,6 +160,14 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// Whether the app is shown as a gallery: gallery options are set for it.
+		/// </summary>
+		internal bool IsGalleryMode ()
+		{
+			return AppData.CurrentGalleryOptions != null;
+		}
+
+		/// <summary>
 		/// Async processor for startup, update and launch tasks
 		/// </summary>
 		internal BootLoader Worker

@@ -115,6 +115,35 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// Makes a view of type T with the frame and background colour, adds it to the view and
+        /// returns it.
+        /// </summary>
+        internal static T Add<T>(this UIView view, CoreGraphics.CGRect frame, UIColor backgroundColor) where T : UIView, new()
+        {
+            var child = new T { Frame = frame, BackgroundColor = backgroundColor };
+            view.AddSubview(child);
+            return child;
+        }
+
+        /// <summary>
+        /// Brings the view in front of its siblings; a view without a superview stays as it is.
+        /// </summary>
+        internal static void SetFront(this UIView view)
+        {
+            if (view.Superview != null)
+                view.Superview.BringSubviewToFront(view);
+        }
+
+        /// <summary>
+        /// Sends the view behind its siblings; a view without a superview stays as it is.
+        /// </summary>
+        internal static void SetBehind(this UIView view)
+        {
+            if (view.Superview != null)
+                view.Superview.SendSubviewToBack(view);
+        }
+
+        /// <summary>
         /// Gives the view the frame the function makes for it; returns the view.
         /// </summary>
         internal static T Layout<T>(this T view, Func<T, CoreGraphics.CGRect> frame) where T : UIView
