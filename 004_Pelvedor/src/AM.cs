@@ -17,5 +17,22 @@ namespace Pelvedor
 				.Replace ("{artist}", album != null ? album.Artists ?? "" : "")
 				.Replace ("{label}", label ?? "");
 		}
+
+		/// <summary>
+		/// The application as it is shown.
+		/// </summary>
+		internal static class Application
+		{
+			internal static class ApplicationRender
+			{
+				/// <summary>
+				/// The app's name (its title, else the program's name).
+				/// </summary>
+				internal static string ApplicationName
+				{
+					get { return SystemInfo.AppName; }
+				}
+			}
+		}
 	}
 }

@@ -112,6 +112,10 @@ namespace UIKit
 		public virtual nint Tag { get; set; }
 		public virtual UIEdgeInsets ImageInsets { get; set; }
 		public virtual UIAccessibilityTrait AccessibilityTraits { get; set; }
+
+		readonly System.Collections.Generic.Dictionary<UIControlState, UITextAttributes> titleTextAttributes = new System.Collections.Generic.Dictionary<UIControlState, UITextAttributes> ();
+		public virtual void SetTitleTextAttributes (UITextAttributes attributes, UIControlState state) => titleTextAttributes[state] = attributes;
+		public virtual UITextAttributes GetTitleTextAttributes (UIControlState state) => titleTextAttributes.TryGetValue (state, out var a) ? a : null;
 	}
 
 	public class UIBarButtonItem : UIBarItem

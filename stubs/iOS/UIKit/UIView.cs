@@ -114,6 +114,7 @@ namespace UIKit
 		public virtual bool MultipleTouchEnabled { get; set; }
 		public virtual bool ExclusiveTouch { get; set; }
 		public virtual bool ClipsToBounds { get; set; }
+		public virtual bool AutosizesSubviews { get; set; } = true;
 		/// <summary>The space kept free inside the edges for content; 8 points a side, as iOS has it.</summary>
 		public virtual UIEdgeInsets LayoutMargins { get; set; } = new UIEdgeInsets (8, 8, 8, 8);
 		public virtual bool ClearsContextBeforeDrawing { get; set; } = true;

@@ -49,6 +49,11 @@ namespace UIKit
 			LoadFinished?.Invoke (this, EventArgs.Empty);
 		}
 
+		/// <summary>Loading ends at once here, so there is nothing left to stop.</summary>
+		public virtual void StopLoading ()
+		{
+		}
+
 		public virtual string EvaluateJavascript (string script)
 		{
 			scripts.Add (script);
