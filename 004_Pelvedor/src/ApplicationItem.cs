@@ -1315,5 +1315,49 @@ namespace Pelvedor
 		/// The item's file setting: the backend call that gives its video.
 		/// </summary>
 		internal string File { get { return this["File"]; } }
+
+		/// <summary>
+		/// The item itself or the first item under it (depth first) whose setting Operandi names the operation; null when none.
+		/// </summary>
+		internal ApplicationItem FindApplicationItemByOperandi(string operandi)
+		{
+			if (this["Operandi"] == operandi)
+				return this;
+			foreach (var child in children ?? new List<ApplicationItem>())
+			{
+				var found = child.FindApplicationItemByOperandi(operandi);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// The item's upper value setting (ValueMaximum), e.g. the address a Twitter timeline generator reads.
+		/// </summary>
+		internal string ValueMaximum { get { return this["ValueMaximum"]; } }
+
+		/// <summary>
+		/// The items whose screens this item leads to (e.g. a timeline's hashtag list).
+		/// </summary>
+		[XmlIgnore]
+		internal List<ApplicationItem> LinkedViews { get; } = new List<ApplicationItem>();
+
+		/// <summary>
+		/// How the item's entry is shown: whether it is visible, and its values (screen names, hashtags) per control state.
+		/// </summary>
+		[XmlIgnore]
+		internal ItemEntryStyle EntryStyle { get; } = new ItemEntryStyle();
+
+		/// <summary>
+		/// The item's actions; left and right are the first and the last of them run (null when the item has none).
+		/// </summary>
+		internal List<AMAction> GetMappedOperations(out Action left, out Action right)
+		{
+			var operations = actions ?? new List<AMAction>();
+			left = operations.Count > 0 ? (Action)operations[0].Execute : null;
+			right = operations.Count > 0 ? (Action)operations[operations.Count - 1].Execute : null;
+			return operations;
+		}
 	}
 }

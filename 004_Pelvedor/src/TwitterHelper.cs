@@ -10,6 +10,21 @@ namespace Pelvedor
 {
 	internal static class TwitterHelper
 	{
+		/// <summary>
+		/// Whether the device holds a Twitter account that can tweet.
+		/// </summary>
+		internal static bool HasTweetableAccounts {
+			get { return global::Twitter.TWTweetComposeViewController.CanSendTweet; }
+		}
+
+		/// <summary>
+		/// Whether access to the device's Twitter accounts is granted (a Twitter account is signed in).
+		/// </summary>
+		internal static bool IsLoggedIn ()
+		{
+			return SocialManager.AccountStore.FindAccountType (Accounts.ACAccountType.Twitter).AccessGranted;
+		}
+
 		internal static void DetermineTwitterView (ApplicationItem appitem)
 		{
 			var item = appitem.FindApplicationItemByOperandi("TWITTER_TIMELINE_GENERATOR_TWITTERURI");
