@@ -45,9 +45,9 @@ namespace Pelvedor
 			this.TableView.TableHeaderView = headerView;
 
 			//binding table items
-			Dataset = this.dataset;
+			DataSource = this.dataset;
 			SetAccountsIfNeeded ();
-			ReloadData ();
+			RebindData ();
 		}
 			
 		internal override void DrawCell (ACAccount item, UITableViewCell cell, NSIndexPath indexPath)
@@ -58,7 +58,7 @@ namespace Pelvedor
 			castedCell.Set (new DWSingleListItem.CellData{ mainLbl = cellValue, Selected = false });
 
 			// Identifies the last row by account Identifier, so Dataset must be non-empty here.
-			if (item.Identifier == this.Dataset [Dataset.Count - 1].Identifier) 
+			if (item.Identifier == this.DataSource [DataSource.Count - 1].Identifier) 
 			{
 				castedCell.Hideline ();
 				castedCell.ShowWhiteLine ();
@@ -76,6 +76,17 @@ namespace Pelvedor
 
 		private void bon() {
 			
+		}
+
+		/// <summary>
+		/// With no accounts given, lists the device's Twitter accounts (none unless the device holds one).
+		/// </summary>
+		private void SetAccountsIfNeeded ()
+		{
+			if (DataSource != null)
+				return;
+			var store = SocialManager.AccountStore;
+			DataSource = new List<ACAccount> (store.FindAccounts (store.FindAccountType (ACAccountType.Twitter)));
 		}
 	}
 }

@@ -203,6 +203,11 @@ namespace Pelvedor
 			}
 		}
 
+		/// <summary>
+		/// Name of the layout of the list's cells (StaticNibNames).
+		/// </summary>
+		internal string CellNibName { get; set; }
+
 		bool fireDidSelectRow;
 
 		public bool FireDidSelectRow {

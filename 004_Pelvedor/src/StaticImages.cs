@@ -17,5 +17,8 @@ namespace Pelvedor
 		internal const string caltafenKader11 = "Kaders/caltafen_kader11.png";
 		internal const string caltafenKader12 = "Kaders/caltafen_kader12.png";
 		internal const string caltafenKader13 = "Kaders/caltafen_kader13.png";
+		internal const string twitterLogoImage = "Images/twitter_logo.png";
+		internal const string accountlijn = "Images/account_lijn.png";
+		internal const string accountbom = "Images/account_bom.png";
 	}
 }

@@ -132,5 +132,29 @@ namespace Pelvedor
                     action(t);
             }
         }
+
+        /// <summary>
+        /// Makes a subview of the kind at the frame and adds it: a label shows the content as its text (in the
+        /// colour, alignment and font given), an image view the bundle's image the content names.
+        /// </summary>
+        internal static T Add<T>(this UIView container, CGRect frame, string content, UIColor color = null, UITextAlignment alignment = UITextAlignment.Left, UIFont font = null) where T : UIView, new()
+        {
+            var view = new T { Frame = frame };
+            var label = view as UILabel;
+            if (label != null)
+            {
+                label.Text = content;
+                label.TextAlignment = alignment;
+                if (color != null)
+                    label.TextColor = color;
+                if (font != null)
+                    label.Font = font;
+            }
+            var image = view as UIImageView;
+            if (image != null)
+                image.Image = UIImage.FromBundle(content);
+            container.AddSubview(view);
+            return view;
+        }
     }
 }
