@@ -48,5 +48,37 @@ namespace Pelvedor
 		internal AppearanceColor SettingsRowPressColor {
 			get { return new AppearanceColor ("SettingsRowPressColor", UIColor.LightGray); }
 		}
+
+		readonly System.Collections.Generic.Dictionary<System.Type, object> widgets = new System.Collections.Generic.Dictionary<System.Type, object> ();
+
+		/// <summary>
+		/// Shows the theme's message of the setting (its text) to the user, on the main thread.
+		/// </summary>
+		internal void ApplySetting (string setting)
+		{
+			UIApplication.SharedApplication.BeginInvokeOnMainThread (() =>
+				new UIAlertView (string.Empty, Widget.Instance.Translate (setting, "settings", setting), null, "OK").Show ());
+		}
+
+		/// <summary>
+		/// The theme's text of the button; the key is its default text.
+		/// </summary>
+		internal object GetButtonText (string key)
+		{
+			return Widget.Instance.Translate (key, "buttons", key);
+		}
+
+		/// <summary>
+		/// The kept settings of the module (ModuleDefinition), one object of its type for the app.
+		/// </summary>
+		internal object GetWidget (System.Type module)
+		{
+			lock (widgets) {
+				object settings;
+				if (!widgets.TryGetValue (module, out settings))
+					widgets [module] = settings = System.Activator.CreateInstance (module);
+				return settings;
+			}
+		}
 	}
 }

@@ -158,6 +158,18 @@ namespace Pelvedor
 		internal static void Assign(this DWImageView obj, UIImage image)
 		{
 		}
+		/// <summary>
+		/// The number as JSON writes it (invariant digits), e.g. for a web API's parameter.
+		/// </summary>
+		internal static string ToJsonString(this int value)
+		{
+			return JsonConvert.ToString(value);
+		}
+
+		internal static string ToJsonString(this long value)
+		{
+			return JsonConvert.ToString(value);
+		}
 		#endregion
 
 		/// <summary>

@@ -25,11 +25,22 @@ namespace Pelvedor
 		string bearerToken;
 
 		/// <summary>
+		/// The device account picked in PerformAccountSelection; the providers made after it send its requests.
+		/// </summary>
+		static Accounts.ACAccount signedInAccount;
+
+		static void Signin (Accounts.ACAccount account)
+		{
+			signedInAccount = account;
+		}
+
+		/// <summary>
 		/// Asks the API for an app-only bearer token on a worker (unless a user logged in) and
 		/// then hands this provider to onCompleted: Result says whether the calls can be made.
 		/// </summary>
 		internal TwitterServiceProvider (Action<TwitterServiceProvider> onCompleted)
 		{
+			activeAccount = signedInAccount;
 			Task.Run (() => {
 				if (UserToken != null) {
 					Result = RequestResult.AlreadyAuthorized;

@@ -5,7 +5,6 @@ using Foundation;
 using Accounts;
 using Pelvedor.New;
 using Twitter;
-using PerpetualEngine.Storage;
 using CoreGraphics;
 using Social;
 using UIKit;
