@@ -803,6 +803,11 @@ namespace Pelvedor
 
 						var HttpRequestMessage = new HttpRequestMessage (HttpMethod.Get, request.URL);
 
+						// The request's headers (its authorization) go with it.
+						if (request.WebHeaderCollection != null)
+							foreach (string name in request.WebHeaderCollection)
+								HttpRequestMessage.Headers.TryAddWithoutValidation (name, request.WebHeaderCollection [name]);
+
 						IResponse response = request as IResponse;
 
 						if (response != null) {
@@ -1255,6 +1260,9 @@ namespace Pelvedor
         {
             this.capacity = capacity;
             this.lifetime = TimeSpan.FromSeconds (lifetime);
+            // A memory cache of text keeps each download as its UTF-8 text.
+            if (typeof (TData) == typeof (string))
+                ByteConvertor = (request, buffer) => (TData)(object)System.Text.Encoding.UTF8.GetString (buffer);
         }
 
         /// <summary>

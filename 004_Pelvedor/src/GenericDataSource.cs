@@ -42,7 +42,18 @@ namespace Pelvedor
 		}
 
 		public virtual ICacheRequest<TKey> CacheRequest {
-			set { this.cacheRequest = value; }
+			set {
+				this.cacheRequest = value;
+				// The request tells its handlers once it completes; the data it brought is then
+				// in the cache under its id.
+				var getRequest = value as CacheGetRequest<TKey>;
+				if (getRequest != null)
+					getRequest.Handle ((sender, e) => {
+						TData data;
+						this.cache.TryGetValue (value.ID, out data);
+						this.HandleRequestCompleted (sender, new CacheRequestCompletedEventArgs<TKey> (value, null) { Response = data });
+					});
+			}
 		}
 
 		public virtual GenericParseHandler ParseHandler {
