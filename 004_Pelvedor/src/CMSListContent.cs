@@ -307,41 +307,25 @@ namespace Pelvedor
 
         internal int ReportedCount { get; set; }
 
-        DataFieldList dataFields;
+        System.Dynamic.ExpandoObject data;
 
         /// <summary>
-        /// The content's data fields; a field is found by its name among them or among the row's values.
+        /// The content's values by name, as one object (an ExpandoObject, whose members are its
+        /// fields): the row's values that are set, and the data fields added to it.
         /// </summary>
-        internal DataFieldList Data
+        internal IDictionary<string, object> Data
         {
-            get { return dataFields ?? (dataFields = new DataFieldList(this)); }
-        }
-
-        internal class DataFieldList : List<DataField>
-        {
-            readonly CMSListContent owner;
-
-            internal DataFieldList(CMSListContent owner)
+            get
             {
-                this.owner = owner;
-            }
-
-            internal bool ContainsKey(string name)
-            {
-                return owner[name] != null || this.Any(f => f.Name == name);
-            }
-
-            internal object this[string name]
-            {
-                get { return owner[name] ?? this.Where(f => f.Name == name).Select(f => f.Value).FirstOrDefault(); }
-            }
-
-            /// <summary>
-            /// The names of the row's values and of the fields.
-            /// </summary>
-            internal List<string> Keys
-            {
-                get { return (owner.extraFields != null ? owner.extraFields.Keys.ToList() : new List<string>()).Concat(this.Select(f => f.Name)).Distinct().ToList(); }
+                IDictionary<string, object> values = data ?? (data = new System.Dynamic.ExpandoObject());
+                foreach (var name in FieldNames)
+                {
+                    if (this[name] != null)
+                        values[name] = this[name];
+                    else
+                        values.Remove(name);
+                }
+                return values;
             }
         }
 
@@ -376,6 +360,14 @@ namespace Pelvedor
             internal string Name { get; set; }
             internal CMSListContent Parent { get; set; }
             internal object Value { get; set; }
+
+            /// <summary>
+            /// A field added to a content's values is its name and value.
+            /// </summary>
+            public static implicit operator KeyValuePair<string, object>(DataField field)
+            {
+                return new KeyValuePair<string, object>(field.Name, field.Value);
+            }
         }
 
         internal int Identifier {

@@ -11,9 +11,9 @@ namespace Pelvedor
 	{
 		internal static HtmlConverter Current { get; } = new HtmlConverter();
 
-		internal string Convert(string layout, List<CMSListContent.DataField> data)
+		internal string Convert(string layout, IDictionary<string, object> data)
 		{
-			return (layout ?? string.Empty) + string.Concat(data.Select(field => "<div data-field='" + field.Name + "'>" + field.Value + "</div>"));
+			return (layout ?? string.Empty) + string.Concat(data.Select(field => "<div data-field='" + field.Key + "'>" + field.Value + "</div>"));
 		}
 	}
 }

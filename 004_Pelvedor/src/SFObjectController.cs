@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UIKit;
 using CoreGraphics;
+using Pelvedor.ApplicationManager.Events;
 
 namespace Pelvedor
 {
