@@ -940,6 +940,22 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// The app's delegate (Instance); null before launch.
+        /// </summary>
+        internal static AppDelegate Current
+        {
+            get { return Instance; }
+        }
+
+        /// <summary>
+        /// The context of the running application.
+        /// </summary>
+        internal ApplicationContext Context
+        {
+            get { return ApplicationContext.Instance; }
+        }
+
+        /// <summary>
         /// The app's delegate; null before launch.
         /// </summary>
         internal static AppDelegate Instance

@@ -140,6 +140,25 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// Whether the device is without a network: then the user is told so and true is returned.
+        /// </summary>
+        internal bool CheckConnection()
+        {
+            if (System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable())
+                return false;
+            UserMessage.ShowWarning("Pelvedor", "No network connection.\nPlease check your internet connection and try again later.");
+            return true;
+        }
+
+        /// <summary>
+        /// The first screen of the app's navigation, through which screens are pushed.
+        /// </summary>
+        internal UIViewController MainController
+        {
+            get { return Navigation?.ViewControllers?.FirstOrDefault(); }
+        }
+
+        /// <summary>
         /// The context of the running application.
         /// </summary>
         internal static ApplicationContext Instance

@@ -1092,6 +1092,78 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// An item that a widget makes under its own item, e.g. for a row of its list.
+		/// </summary>
+		public ApplicationItem(ApplicationItem parent)
+		{
+			Parent = parent;
+		}
+
+		/// <summary>
+		/// The item's identifier as text (its property ID, else its id).
+		/// </summary>
+		internal string ID
+		{
+			get { return this["ID"] ?? Id.ToString(); }
+			set { this["ID"] = value; }
+		}
+
+		PromptLayout prompt;
+
+		/// <summary>
+		/// The layout a row of the item's list is shown with: the fields its property PromptFields
+		/// names (separated by commas); null when it names none.
+		/// </summary>
+		[XmlIgnore]
+		internal PromptLayout Prompt
+		{
+			get
+			{
+				if (prompt == null && !string.IsNullOrEmpty(this["PromptFields"]))
+					prompt = new GenericPromptLayout(DWKeyValue.FromKeyValue(KeyValue), LocationType.List, new List<string>(), new LayoutTemplate()) {
+						PromptFields = this["PromptFields"].Split(',').Select(f => f.Trim()).Where(f => f.Length > 0).ToList()
+					};
+				return prompt;
+			}
+			set { prompt = value; }
+		}
+
+		ModuleConfiguration moduleConfiguration;
+
+		/// <summary>
+		/// The configuration of the module the item's widget belongs to (a Salesforce widget's
+		/// connection); made for the item on first use.
+		/// </summary>
+		[XmlIgnore]
+		internal ModuleConfiguration ModuleConfiguration
+		{
+			get { return moduleConfiguration ?? (moduleConfiguration = ModuleConfiguration.For(this)); }
+			set { moduleConfiguration = value; }
+		}
+
+		CMSListContent source;
+
+		/// <summary>
+		/// The content the item shows (e.g. the row of a list it was made for); an empty one until set.
+		/// </summary>
+		[XmlIgnore]
+		internal CMSListContent Source
+		{
+			get { return source ?? (source = new CMSListContent()); }
+			set { source = value; }
+		}
+
+		/// <summary>
+		/// The screen of the item's widget, showing the content; null when the widget has none.
+		/// </summary>
+		internal object CreateController(CMSListContent content)
+		{
+			if (content != null)
+				Source = content;
+			return LoadViewController();
+		}
+
+		/// <summary>
 		/// The layout of a row of a list, for an item that stands for a list's row template.
 		/// </summary>
 		[XmlIgnore]

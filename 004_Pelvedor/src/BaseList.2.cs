@@ -1259,6 +1259,55 @@ namespace Pelvedor
 			}
 		}
 
+		/// <summary>
+		/// The width the list's rows are laid out in; the table's width until set otherwise.
+		/// </summary>
+		protected nfloat listWidth;
+
+		protected nfloat ListWidth {
+			get {
+				if (listWidth <= 0 && TableView != null)
+					listWidth = TableView.Bounds.Width;
+				return listWidth;
+			}
+		}
+
+		/// <summary>
+		/// The list is loading: its busy view shows.
+		/// </summary>
+		protected void ShowLoading (bool animated = false)
+		{
+			ShowBusyView ();
+		}
+
+		/// <summary>
+		/// The list is done loading: its busy view goes.
+		/// </summary>
+		protected void RemoveLoading (bool animated = false)
+		{
+			HideBusyView ();
+		}
+
+		UILabel resultLabel;
+
+		/// <summary>
+		/// The label over the list that tells the outcome of loading (e.g. that the user has to sign in
+		/// first); made on first use, the width of the list.
+		/// </summary>
+		protected UILabel ResultLabel {
+			get {
+				if (resultLabel == null) {
+					resultLabel = new UILabel (new CGRect (10, 0, View.Bounds.Width - 20, 88)) {
+						TextAlignment = UITextAlignment.Center,
+						Lines = 0,
+						AutoresizingMask = UIViewAutoresizing.FlexibleWidth
+					};
+					View.AddSubview (resultLabel);
+				}
+				return resultLabel;
+			}
+		}
+
 		ListDownloader<TObject> listDownloader;
 
 		/// <summary>

@@ -330,6 +330,29 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// The layout the content is shown with when it stands for an item's row.
+        /// </summary>
+        internal PromptLayout Prompt { get; set; }
+
+        /// <summary>
+        /// The Salesforce record the content shows.
+        /// </summary>
+        internal SFObject sfRecord { get; set; }
+
+        /// <summary>
+        /// The items the content's rows open.
+        /// </summary>
+        internal List<ApplicationItem> ApplicationItems { get; private set; }
+
+        /// <summary>
+        /// The items become those the content's rows open.
+        /// </summary>
+        internal void ResolveApplicationItems(List<ApplicationItem> items)
+        {
+            ApplicationItems = items;
+        }
+
+        /// <summary>
         /// When the row was last changed.
         /// </summary>
         internal DateTime CurrentUpdate { get; set; }

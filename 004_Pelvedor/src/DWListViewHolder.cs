@@ -91,6 +91,21 @@ namespace Pelvedor {
 		}
 			
 
+		DWCellContentView view;
+
+		/// <summary>
+		/// The content of the cell that shows one view; made on first use, the cell's width.
+		/// </summary>
+		internal DWCellContentView View {
+			get {
+				if (view == null) {
+					view = new DWCellContentView { Frame = ContentView.Bounds, AutoresizingMask = UIViewAutoresizing.FlexibleWidth };
+					ContentView.AddSubview (view);
+				}
+				return view;
+			}
+		}
+
 		public DWImageView Seperator {
 			set { 
 				seperator = value;

@@ -67,6 +67,15 @@ namespace Pelvedor
                 source.Update(true);
         }
 
+        /// <summary>
+        /// Forgets the data source made for the current item: the next load makes a new one.
+        /// </summary>
+        internal void ResetDataSource()
+        {
+            if (ApplicationItem != null && dataSources != null)
+                dataSources.Remove(ApplicationItem.Id.ToString());
+        }
+
         protected abstract T MakeDataSource(ApplicationItem properties);
 
         /// <summary>

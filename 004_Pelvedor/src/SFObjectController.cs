@@ -213,5 +213,31 @@ namespace Pelvedor
 			
 			salesforceServiceProvider.Login();
 		}
+		
+		/// <summary>
+		/// Loads the records with the provider's connector and shows them, a row each; the sign-in
+		/// message goes once they are there.
+		/// </summary>
+		void Update()
+		{
+			var connector = SFActiveDataConnector;
+			if (connector == null)
+				return;
+			ShowLoading();
+			connector.InitializeDataSource();
+			var source = connector.DataSource;
+			DataSourceUpdateCompletedEventHandler completed = null;
+			completed = (sender, e) => {
+				source.UpdateCompleted -= completed;
+				var rows = (source.Result as IEnumerable<CMSListContent> ?? new List<CMSListContent>()).ToList();
+				BeginInvokeOnMainThread(() => {
+					RemoveLoading();
+					ResultLabel.Text = string.Empty;
+					ShowListData(rows, null, null);
+				});
+			};
+			source.UpdateCompleted += completed;
+			source.Update();
+		}
 	}
 }

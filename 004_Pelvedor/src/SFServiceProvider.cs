@@ -134,6 +134,117 @@ namespace Pelvedor
 		internal SFServiceProvider()
 			: base(new ServiceProvider((ApplicationItem)null))
 		{
+			// A sign-in kept on the device from before holds.
+			OAuthAccessToken = Settings.Get<string>(SavedKey + "access_token");
+			EndpointUrl = Settings.Get<string>(SavedKey + "instance_url");
+		}
+
+		/// <summary>
+		/// The key the values of a sign-in are kept on the device under, before each value's name.
+		/// </summary>
+		const string SavedKey = "Salesforce.";
+
+		/// <summary>
+		/// Where the sign-in asks for a token: the setting PELVEDOR_SALESFORCE_URL, else Salesforce's own
+		/// login address.
+		/// </summary>
+		static string LoginUrl
+		{
+			get { return System.Environment.GetEnvironmentVariable("PELVEDOR_SALESFORCE_URL") ?? "https://login.salesforce.com/"; }
+		}
+
+		internal bool IsLoggedIn
+		{
+			get { return !string.IsNullOrEmpty(OAuthAccessToken); }
+		}
+
+		internal string AccessToken
+		{
+			get { return OAuthAccessToken; }
+		}
+
+		/// <summary>
+		/// Told the values of a sign-in once it is answered (access_token, instance_url, ...; error
+		/// and error_description when refused).
+		/// </summary>
+		internal event Action<Dictionary<string, string>> LoginCallback;
+
+		/// <summary>
+		/// The address of the screen the sign-in returns to.
+		/// </summary>
+		internal string UpdateURI { get; set; }
+
+		/// <summary>
+		/// The data connector of the provider's item.
+		/// </summary>
+		internal DataConnector<IDataSource> DataConnector { get; set; }
+
+		internal DataConnector<IDataSource> ActiveDataConnector
+		{
+			get { return DataConnector; }
+		}
+
+		/// <summary>
+		/// Signs in with the device's Salesforce account (the account store's "salesforce" account,
+		/// named user:password) through OAuth2's username-password flow, with the connected app of the
+		/// app's settings SalesforceClientId and SalesforceClientSecret. A device without such an
+		/// account does not sign in. The answer is kept and told to LoginCallback on the main thread.
+		/// </summary>
+		internal void Login()
+		{
+			var store = new Accounts.ACAccountStore();
+			var account = System.Linq.Enumerable.FirstOrDefault(store.FindAccounts(store.FindAccountType("salesforce")));
+			if (account == null)
+				return;
+			var split = account.Username.LastIndexOf(':');
+			var username = split < 0 ? account.Username : account.Username.Substring(0, split);
+			var password = split < 0 ? string.Empty : account.Username.Substring(split + 1);
+			string clientId = null, clientSecret = null;
+			var application = ApplicationContext.Instance != null ? ApplicationContext.Instance.Application : null;
+			if (application != null) {
+				application.Settings.TryGetValue("SalesforceClientId", out clientId);
+				application.Settings.TryGetValue("SalesforceClientSecret", out clientSecret);
+			}
+			System.Threading.Tasks.Task.Run(() => {
+				var parameters = new Dictionary<string, string>();
+				string answer;
+				try {
+					using (var client = new WebClient { Encoding = System.Text.Encoding.UTF8 }) {
+						client.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
+						answer = client.UploadString(LoginUrl.TrimEnd('/') + "/services/oauth2/token", "grant_type=password"
+							+ "&client_id=" + Uri.EscapeDataString(clientId ?? string.Empty)
+							+ "&client_secret=" + Uri.EscapeDataString(clientSecret ?? string.Empty)
+							+ "&username=" + Uri.EscapeDataString(username)
+							+ "&password=" + Uri.EscapeDataString(password));
+					}
+				}
+				catch (WebException e) {
+					answer = null;
+					if (e.Response != null)
+						using (var reader = new System.IO.StreamReader(e.Response.GetResponseStream()))
+							answer = reader.ReadToEnd();
+					if (string.IsNullOrEmpty(answer))
+						parameters["error"] = e.Message;
+				}
+				try {
+					if (!string.IsNullOrEmpty(answer))
+						foreach (var pair in Newtonsoft.Json.Linq.JObject.Parse(answer))
+							parameters[pair.Key] = pair.Value.ToString();
+				}
+				catch (Newtonsoft.Json.JsonException) {
+					parameters["error"] = answer;
+				}
+				if (parameters.ContainsKey("access_token")) {
+					SaveAuthorizationParamters(parameters);
+					OAuthAccessToken = parameters["access_token"];
+					EndpointUrl = parameters.ContainsKey("instance_url") ? parameters["instance_url"] : null;
+				}
+				new Foundation.NSObject().BeginInvokeOnMainThread(() => {
+					var callback = LoginCallback;
+					if (callback != null)
+						callback(parameters);
+				});
+			});
 		}
 
 		internal string OAuthAccessToken { get; set; }
@@ -145,10 +256,19 @@ namespace Pelvedor
 		/// </summary>
 		internal WebHeaderCollection OAuthWebHeaderCollection { get; private set; }
 		/// <summary>
-		/// Currently a no-op, so passing parameters here stores nothing.
+		/// Keeps the values of a sign-in on the device (each under its name), so that it holds for the
+		/// next start; null forgets the kept token and instance.
 		/// </summary>
 		public static void SaveAuthorizationParamters(Dictionary<string, string> parameters)
 		{
+			var defaults = Foundation.NSUserDefaults.StandardUserDefaults;
+			if (parameters == null) {
+				defaults.RemoveObject(SavedKey + "access_token");
+				defaults.RemoveObject(SavedKey + "instance_url");
+				return;
+			}
+			foreach (var parameter in parameters)
+				defaults.SetString(parameter.Value, SavedKey + parameter.Key);
 		}
 	}
 }

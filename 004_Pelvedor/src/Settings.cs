@@ -22,6 +22,21 @@ namespace Pelvedor
         internal const string CHECKEDINZ = "CheckedIn";
 
         /// <summary>
+        /// Name of the field a Salesforce row keeps its record (SFObject) under.
+        /// </summary>
+        internal const string Z_OBJECT = "SFObject";
+
+        /// <summary>
+        /// The size of the text a prompt's fields are shown in.
+        /// </summary>
+        internal enum PromptSize
+        {
+            Small,
+            Medium,
+            Large
+        }
+
+        /// <summary>
         /// The settings of the app itself, for when no player is signed in.
         /// </summary>
         internal static AppSettings Current { get; } = new AppSettings();

@@ -11,6 +11,16 @@ namespace Pelvedor
     internal static class ViewControllerExtensions
     {
         /// <summary>
+        /// Pushes the screen of the item (by its id) on the navigation; a missing screen pushes nothing.
+        /// </summary>
+        internal static void PushController(this UINavigationController navigation, string id, UIViewController controller, bool animated)
+        {
+            if (navigation == null || controller == null)
+                return;
+            navigation.PushViewController(controller, animated);
+        }
+
+        /// <summary>
         /// Makes content the structure's content: the root of a navigation structure, else its
         /// only child.
         /// </summary>

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Foundation;
 using ObjCRuntime;
 using System;
@@ -61,6 +62,27 @@ namespace Pelvedor.ApplicationManager.Events
 
         SFServiceProvider salesforceServiceProvider;
         ApplicationItem tempItem;
+		string activeAccessToken;
+
+		/// <summary>
+		/// The token the queries are made with (else the provider's); a new one drops what was
+		/// loaded with the old, so the next load asks again.
+		/// </summary>
+		internal string ActiveAccessToken
+		{
+			get { return activeAccessToken; }
+			set
+			{
+				activeAccessToken = value;
+				cache.ClearMemoryCache();
+				ResetDataSource();
+			}
+		}
+
+		/// <summary>
+		/// The records of the last query.
+		/// </summary>
+		internal SFQueryResponse Data { get; private set; }
 
 		/// <summary>
 		/// The records of the item's object (its Query: Account, Lead or Contact) at the signed-in
@@ -71,13 +93,18 @@ namespace Pelvedor.ApplicationManager.Events
 			var item = properties ?? tempItem;
 			var objectName = item != null ? item["Query"] as string : null;
 			var query = objectName == "Lead" ? LeadsQuery : objectName == "Contact" ? ContactsQuery : AccountsQuery;
-			var provider = salesforceServiceProvider ?? new SFServiceProvider();
+			var configuration = item != null ? item.ModuleConfiguration as SFModuleConfiguration : null;
+			var provider = salesforceServiceProvider ?? (configuration != null ? configuration.Connection.Provider : null) ?? new SFServiceProvider();
 			var headers = new System.Net.WebHeaderCollection();
-			headers[System.Net.HttpRequestHeader.Authorization] = "Bearer " + provider.OAuthAccessToken;
+			headers[System.Net.HttpRequestHeader.Authorization] = "Bearer " + (ActiveAccessToken ?? provider.OAuthAccessToken);
 			var url = string.Format(QueryUrl, provider.EndpointUrl, Uri.EscapeDataString(query));
 			var describeUrl = string.Format(ObjectMetaDataUrl, provider.EndpointUrl, query.Substring(query.LastIndexOf(' ') + 1));
 			CurrentDataSource = new GenericDataSource<List<CMSListContent>, string, string>(cache, new CacheGetRequest<string>("Salesforce", ImageRequestSize.Mobile, url, headers));
-			CurrentDataSource.ParseHandler = data => ParseRecords(data, describeUrl, headers);
+			CurrentDataSource.ParseHandler = data => {
+				var rows = ParseRecords(data, describeUrl, headers);
+				Data = new SFQueryResponse { Body = new SFQueryResult { Records = rows.Select(r => (SFObject)r[Settings.Z_OBJECT]).ToList() } };
+				return rows;
+			};
 			return CurrentDataSource;
 		}
 
@@ -102,6 +129,7 @@ namespace Pelvedor.ApplicationManager.Events
 				}
 				row["Id"] = (string)record["Id"];
 				row["Name"] = (string)record["Name"];
+				row[Settings.Z_OBJECT] = new SFObject { Id = (string)record["Id"], Type = (string)record["attributes"]?["type"] };
 				rows.Add(row);
 			}
 			return rows;

@@ -1,0 +1,15 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// The key value of an item (ApplicationItem.KeyValue) that a prompt layout belongs to.
+	/// </summary>
+	class DWKeyValue
+	{
+		internal string Value { get; private set; }
+
+		internal static DWKeyValue FromKeyValue(string keyValue)
+		{
+			return new DWKeyValue { Value = keyValue };
+		}
+	}
+}

@@ -1,0 +1,28 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// The configuration of the module an item's widget belongs to, made for the item.
+	/// </summary>
+	class ModuleConfiguration
+	{
+		internal ModuleConfiguration(ApplicationItem item)
+		{
+			Item = item;
+		}
+
+		/// <summary>
+		/// The item the configuration is made for.
+		/// </summary>
+		internal ApplicationItem Item { get; private set; }
+
+		/// <summary>
+		/// The configuration of the item's module: a Salesforce widget's is its connection.
+		/// </summary>
+		internal static ModuleConfiguration For(ApplicationItem item)
+		{
+			if (item.Widget != null && item.Widget.StartsWith("Salesforce", System.StringComparison.Ordinal))
+				return new SFModuleConfiguration(item);
+			return new ModuleConfiguration(item);
+		}
+	}
+}
