@@ -16,10 +16,13 @@ namespace Pelvedor
 		internal ApplicationItem Item { get; private set; }
 
 		/// <summary>
-		/// The configuration of the item's module: a Salesforce widget's is its connection.
+		/// The configuration of the item's module: a Salesforce widget's is its connection; an item
+		/// that a widget made under its own item (one without a widget) shares its parent's.
 		/// </summary>
 		internal static ModuleConfiguration For(ApplicationItem item)
 		{
+			if (item.Widget == null && item.Parent != null)
+				return item.Parent.ModuleConfiguration;
 			if (item.Widget != null && item.Widget.StartsWith("Salesforce", System.StringComparison.Ordinal))
 				return new SFModuleConfiguration(item);
 			return new ModuleConfiguration(item);

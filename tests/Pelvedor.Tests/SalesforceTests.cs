@@ -1,0 +1,70 @@
+using System;
+using System.Linq;
+using Accounts;
+using UIKit;
+using Xunit;
+using static Pelvedor.Tests.ProgramHost;
+
+namespace Pelvedor.Tests
+{
+    public class SalesforceTests
+    {
+        const string OpenAccounts = "tap More screens\ntap Salesforce accounts\n";
+
+        /// <summary>
+        /// The replacement's address is the sign-in's; no sign-in is kept from an earlier run.
+        /// </summary>
+        static Servers.Server StartSalesforce()
+        {
+            var backend = StartBackend();
+            System.Environment.SetEnvironmentVariable("PELVEDOR_SALESFORCE_URL", backend.BaseAddress);
+            SFServiceProvider.SaveAuthorizationParamters(null);
+            return backend;
+        }
+
+        [Fact]
+        public void The_query_screen_signs_in_with_the_devices_account_and_shows_a_row_for_each_account_record()
+        {
+            StartSalesforce();
+            ACAccountStore.AddAccount("salesforce", "demo@pelvedor.example:demo123");
+            try
+            {
+                Start(CopySample("pelvedor-salesforce-"), input: OpenAccounts);
+                var screen = Assert.IsType<SFObjectController>(Root.TopViewController);
+                RunUntil(() => screen.TableView.NumberOfRowsInSection(0) == 2);
+
+                var connector = (Pelvedor.ApplicationManager.Events.SFDataConnector)((SFModuleConfiguration)screen.ApplicationItem.ModuleConfiguration).Connection.Provider.ActiveDataConnector;
+                Assert.Equal(new[] { "Harbour Ferries", "Northern Road Records" }, connector.CurrentDataSource.TypedObject.Select(r => (string)r["Account Name"]));
+                Assert.Equal(2, connector.Data.Body.Records.Count);
+                var describe = UIApplication.DescribeScreen();
+                Assert.Contains("text=\"Phone\"", describe);
+                Assert.DoesNotContain("YOU NEED TO LOG INTO SALESFORCE", describe);
+                Assert.False(string.IsNullOrEmpty(Settings.Get<string>("Salesforce.access_token")));
+
+                // A row opens the record's detail, which is not built here: the screen stays, and the
+                // item made for the rows is given the record tapped.
+                var first = Foundation.NSIndexPath.FromRowSection(0, 0);
+                screen.TableView.Source.RowSelected(screen.TableView, first);
+                screen.TableView.Source.RowSelected(screen.TableView, first);
+                Assert.Same(screen, Root.TopViewController);
+                Assert.Equal(connector.Data.Body.Records[0].Id, screen.ApplicationItem.Source.ApplicationItems.Last().Source.sfRecord.Id);
+            }
+            finally
+            {
+                ACAccountStore.AddAccount("salesforce", null);
+            }
+        }
+
+        [Fact]
+        public void Without_a_Salesforce_account_the_query_screen_asks_to_log_in_and_shows_no_records()
+        {
+            StartSalesforce();
+
+            var output = Start(CopySample("pelvedor-salesforce-"), input: OpenAccounts);
+
+            var screen = Assert.IsType<SFObjectController>(Root.TopViewController);
+            Assert.Contains("YOU NEED TO LOG INTO SALESFORCE BEFORE YOU CAN SEE ANY SOCIAL UPDATES.", output);
+            Assert.Equal(0, screen.TableView.NumberOfRowsInSection(0));
+        }
+    }
+}
