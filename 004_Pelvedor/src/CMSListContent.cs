@@ -318,11 +318,15 @@ namespace Pelvedor
             get
             {
                 IDictionary<string, object> values = data ?? (data = new System.Dynamic.ExpandoObject());
-                foreach (var name in FieldNames)
+                // Only what changed is written, so that reading the values while going through their
+                // keys leaves the keys as they were.
+                foreach (var name in FieldNames.ToList())
                 {
-                    if (this[name] != null)
-                        values[name] = this[name];
-                    else
+                    object kept;
+                    var value = this[name];
+                    if (value != null && (!values.TryGetValue(name, out kept) || !Equals(kept, value)))
+                        values[name] = value;
+                    else if (value == null && values.ContainsKey(name))
                         values.Remove(name);
                 }
                 return values;
