@@ -140,11 +140,13 @@ namespace Pelvedor
         }
 
         /// <summary>
-        /// Whether the device is without a network: then the user is told so and true is returned.
+        /// Whether the device is without a network (no interface up, the loopback one included, as the
+        /// replacement servers listen there): then the user is told so and true is returned.
         /// </summary>
         internal bool CheckConnection()
         {
-            if (System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable())
+            if (System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces()
+                .Any(n => n.OperationalStatus != System.Net.NetworkInformation.OperationalStatus.Down))
                 return false;
             UserMessage.ShowWarning("Pelvedor", "No network connection.\nPlease check your internet connection and try again later.");
             return true;
