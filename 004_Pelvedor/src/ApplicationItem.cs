@@ -1315,5 +1315,196 @@ namespace Pelvedor
 		/// The item's file setting: the backend call that gives its video.
 		/// </summary>
 		internal string File { get { return this["File"]; } }
+
+		WeakCache weakCache;
+		UIKit.UIViewController widgetController;
+		readonly Dictionary<string, CMSListContent> argument = new Dictionary<string, CMSListContent>();
+
+		/// <summary>
+		/// What the item keeps without holding it alive: its list and current row by cache id.
+		/// </summary>
+		internal WeakCache WeakCache
+		{
+			get { return weakCache ?? (weakCache = new WeakCache(this)); }
+		}
+
+		/// <summary>
+		/// The rows handed to the item's screen by the screens before it, by name.
+		/// </summary>
+		internal Dictionary<string, CMSListContent> Argument
+		{
+			get { return argument; }
+		}
+
+		/// <summary>
+		/// The item's arguments as given, apart from its data; null routes them to its list's rows.
+		/// </summary>
+		internal object ArgumentAsIs { get; set; }
+
+		/// <summary>
+		/// The item above this one in the app's tree.
+		/// </summary>
+		internal ApplicationItem ParentApplicationItem
+		{
+			get { return Parent; }
+		}
+
+		/// <summary>
+		/// The items under this one as widgets.
+		/// </summary>
+		internal List<ApplicationItemWidget> Widgets
+		{
+			get { return (Children ?? new List<ApplicationItem>()).Select(child => new ApplicationItemWidget(child)).ToList(); }
+		}
+
+		/// <summary>
+		/// The items of the app's tree (this item's, from its top) whose widget has the name.
+		/// </summary>
+		internal List<ApplicationItemWidget> GetWidgetsByName(string widgetName)
+		{
+			var top = this;
+			while (top.Parent != null)
+				top = top.Parent;
+			var found = new List<ApplicationItemWidget>();
+			var pending = new Stack<ApplicationItem>();
+			pending.Push(top);
+			while (pending.Count > 0)
+			{
+				var item = pending.Pop();
+				if (string.Equals(item.Widget, widgetName, StringComparison.OrdinalIgnoreCase))
+					found.Add(new ApplicationItemWidget(item));
+				if (item.Children != null)
+					for (int i = item.Children.Count - 1; i >= 0; i--)
+						pending.Push(item.Children[i]);
+			}
+			return found;
+		}
+
+		/// <summary>
+		/// The item's screen, made on first ask and kept for the item.
+		/// </summary>
+		internal UIKit.UIViewController GetWidgetController()
+		{
+			return widgetController ?? (widgetController = LoadViewController());
+		}
+
+		/// <summary>
+		/// What the item's screen was made with: the item and its arguments.
+		/// </summary>
+		internal Dictionary<string, object> LastCreateDependenciesInfo
+		{
+			get
+			{
+				var info = Arguments == null ? new Dictionary<string, object>() : new Dictionary<string, object>(Arguments);
+				info["ApplicationItem"] = this;
+				return info;
+			}
+		}
+
+		/// <summary>
+		/// Gives the screen what it needs from the dependencies: its item, when it has none yet.
+		/// </summary>
+		internal void PassFromCreateDependenciesToObject(Dictionary<string, object> dependencies, object target)
+		{
+			var widget = target as WidgetBase;
+			var item = dependencies == null ? null : dependencies["ApplicationItem"] as ApplicationItem;
+			if (widget != null && item != null && widget.ApplicationItem == null)
+				widget.ApplicationItem = item;
+		}
+
+		/// <summary>
+		/// Whether the item's setting of the name is on ("true").
+		/// </summary>
+		internal bool GetProperty(string name)
+		{
+			return string.Equals(this[name], "true", StringComparison.OrdinalIgnoreCase);
+		}
+
+		/// <summary>
+		/// The item's own data, not kept arguments: a fresh store for its screen's WidgetArgument.
+		/// </summary>
+		internal Dictionary<string, object> CreateOriginalDataSourceStorage()
+		{
+			return Arguments == null ? new Dictionary<string, object>() : new Dictionary<string, object>(Arguments);
+		}
+
+		/// <summary>
+		/// Reads the rows of the item's child of that name again, when its screen is made.
+		/// </summary>
+		internal void LoadChildItem(string name)
+		{
+			var child = Children == null ? null : Children.Find(c => c.Name == name);
+			var screen = child == null ? null : child.widgetController as WidgetBase;
+			if (screen != null)
+				screen.RefreshDataSource();
+		}
+
+		/// <summary>
+		/// Makes the screens of the item's children, on the main loop's next turn when Async is given.
+		/// </summary>
+		internal void LoadChildItemsAsync(Pelvedor.Widgets.DataList.AMRefreshDataFlags flags)
+		{
+			Action load = () =>
+			{
+				if (Children != null)
+					foreach (var child in Children.ToArray())
+						child.GetWidgetController();
+			};
+			if (flags.HasFlag(Pelvedor.Widgets.DataList.AMRefreshDataFlags.Async))
+				UIKit.UIApplication.SharedApplication.BeginInvokeOnMainThread(load);
+			else
+				load();
+		}
+
+		/// <summary>
+		/// The controller at the root of the app's window.
+		/// </summary>
+		internal UIKit.UIViewController GetRootController()
+		{
+			var window = UIKit.UIApplication.SharedApplication.KeyWindow;
+			return window == null ? null : window.RootViewController;
+		}
+
+		/// <summary>
+		/// The rows handed to the item of the tree whose screen is of the type.
+		/// </summary>
+		internal Dictionary<string, CMSListContent> GetDependecyArguments(Type controllerType)
+		{
+			var item = TreeItems().FirstOrDefault(i => i.ControllerType == controllerType);
+			return item == null ? new Dictionary<string, CMSListContent>() : item.Argument;
+		}
+
+		/// <summary>
+		/// The arguments the items of the tree whose screen is of the type were made with.
+		/// </summary>
+		internal List<Dictionary<string, object>> GetDependecyCreatedArguments(Type controllerType)
+		{
+			return TreeItems().Where(i => i.ControllerType == controllerType && i.Arguments != null).Select(i => i.Arguments).ToList();
+		}
+
+		IEnumerable<ApplicationItem> TreeItems()
+		{
+			var top = this;
+			while (top.Parent != null)
+				top = top.Parent;
+			var pending = new Stack<ApplicationItem>();
+			pending.Push(top);
+			while (pending.Count > 0)
+			{
+				var item = pending.Pop();
+				yield return item;
+				if (item.Children != null)
+					foreach (var child in item.Children)
+						pending.Push(child);
+			}
+		}
+
+		/// <summary>
+		/// Runs a script step on the item; the step acts on what it names.
+		/// </summary>
+		internal Scripting.ItemAddingOrRemovingScriptingInfo Do(Scripting.ItemAddingOrRemovingScriptingInfo step)
+		{
+			return step;
+		}
 	}
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Pelvedor.DataModel;
 
@@ -72,6 +73,40 @@ namespace Pelvedor
 
 		[Obfuscation(Exclude = true)]
 		public new CMSListContent Last { get; }
+
+		/// <summary>
+		/// The cache id under which an item's list is kept (WeakCache).
+		/// </summary>
+		internal static string CreateCacheId()
+		{
+			return "CMSList";
+		}
+
+		/// <summary>
+		/// The name of the table the list was read from.
+		/// </summary>
+		internal string TableName
+		{
+			get { return Name; }
+		}
+
+		/// <summary>
+		/// The list that rows built from content templates were made from (the list of the data they
+		/// belong to); null when no row is built.
+		/// </summary>
+		public static explicit operator CMSList(List<List<List<Widgets.DataList.DLContent>>> rows)
+		{
+			var cell = rows == null ? null : rows.SelectMany(row => row).SelectMany(column => column).FirstOrDefault(content => content != null && content.DataContainer != null);
+			return cell == null ? null : cell.DataContainer.CMSList;
+		}
+
+		/// <summary>
+		/// The fields of the list's first row (a list read with a limit of one is that row).
+		/// </summary>
+		internal ContentProperties Properties
+		{
+			get { return (Count > 0 ? this[0] : new CMSListContent()).Properties; }
+		}
 
 		/// <summary>
 		/// Marks a list whose detail template is missing, or is being downloaded.

@@ -521,6 +521,26 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// The cache id under which an item's current row is kept (WeakCache).
+        /// </summary>
+        internal static string CreateCacheId()
+        {
+            return "CMSListContent";
+        }
+
+        /// <summary>
+        /// The content's number in the CMS (its CmsId field); 0 when it has none.
+        /// </summary>
+        internal long CmsId
+        {
+            get
+            {
+                long id;
+                return long.TryParse(System.Convert.ToString(this["CmsId"], System.Globalization.CultureInfo.InvariantCulture), out id) ? id : 0;
+            }
+        }
+
+        /// <summary>
         /// The fields of the content by name.
         /// </summary>
         internal ContentProperties Properties

@@ -19,5 +19,15 @@ namespace Pelvedor
         {
             return items != null ? new System.Collections.Generic.List<CMSListContent>(items) : new System.Collections.Generic.List<CMSListContent>();
         }
+
+        /// <summary>
+        /// The cache id of a list read by a query: the list is kept under it while it lives.
+        /// </summary>
+        internal static string CreateCacheId(this CMSList list)
+        {
+            var id = "CMSList:" + list.Name + ":" + System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(list);
+            WeakCache.Keep(id, list);
+            return id;
+        }
     }
 }

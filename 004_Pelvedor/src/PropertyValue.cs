@@ -39,5 +39,23 @@ namespace Pelvedor
 				return (T)(object)text;
 			return (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
 		}
+
+		/// <summary>
+		/// The value as text; empty when there is none.
+		/// </summary>
+		public override string ToString()
+		{
+			return Convert.ToString(value, CultureInfo.InvariantCulture) ?? string.Empty;
+		}
+
+		public static explicit operator int(PropertyValue property)
+		{
+			return property.Cast<int>();
+		}
+
+		public static explicit operator long(PropertyValue property)
+		{
+			return property.Cast<long>();
+		}
 	}
 }

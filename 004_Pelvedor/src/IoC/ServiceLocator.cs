@@ -302,6 +302,14 @@ namespace Pelvedor.IoC
         }
 
         /// <summary>
+        /// The service registered without a tag on this locator; the default value when none is.
+        /// </summary>
+        internal TService Resolve<TService>()
+        {
+            return (TService)(this.GetService(typeof(TService), null) ?? default(TService));
+        }
+
+        /// <summary>
         /// Whether a service is registered without a tag for the given type.
         /// </summary>
         internal bool IsRegistered(Type serviceType)

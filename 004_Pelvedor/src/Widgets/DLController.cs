@@ -173,6 +173,12 @@ namespace Pelvedor.Widgets
             var source = connector == null ? null : connector.DataSource;
             if (source == null)
             {
+                // Rows given to the list's data (SetDataSource) are shown as they are.
+                if (DataSource != null && DataSource.CMSList != null)
+                {
+                    RefreshDataSource();
+                    return;
+                }
                 Settings.Data = DLSettings.LoadData(Item);
                 HandleDataUpdateCompleted();
                 return;
@@ -1282,6 +1288,77 @@ namespace Pelvedor.Widgets
                 base.View.SetNeedsLayout();
 
             }
+        }
+
+        /// <summary>
+        /// The data sets of the list's data, each on the row chosen last, and the queries made from
+        /// the list.
+        /// </summary>
+        internal AMDataContext DataContext
+        {
+            get { return new AMDataContext(DataSource); }
+        }
+
+        /// <summary>
+        /// How many rows can be chosen at a time.
+        /// </summary>
+        internal AMSelectMode SelectMode { get; set; }
+
+        Dictionary<string, object> hiddenValues;
+
+        /// <summary>
+        /// Rows whose fields hold one of the values given are not shown (SetFilter replaces the
+        /// values given before).
+        /// </summary>
+        internal void Filter(AMFilterMode mode, Dictionary<string, object> values)
+        {
+            hiddenValues = new Dictionary<string, object>(values);
+            if (DataSource != null)
+                DataSource.AdditionalFilter = row => !hiddenValues.Any(hidden => IsSameValue(row[hidden.Key], hidden.Value));
+        }
+
+        static bool IsSameValue(object field, object value)
+        {
+            if (field == null || value == null)
+                return field == value;
+            return string.Equals(Convert.ToString(field, System.Globalization.CultureInfo.InvariantCulture), Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture), StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// Every row is shown again: the values hidden by Filter are cleared.
+        /// </summary>
+        internal void ResetVisibility()
+        {
+            hiddenValues = null;
+            if (DataSource != null)
+                DataSource.AdditionalFilter = null;
+        }
+
+        /// <summary>
+        /// Shows the rows of the list's data (those its filter lets through), else reads them again
+        /// from the list's connector.
+        /// </summary>
+        internal override void RefreshDataSource(AMRefreshDataFlags flags = AMRefreshDataFlags.All)
+        {
+            var list = DataSource == null ? null : DataSource.CMSList;
+            if (list == null)
+            {
+                if (IsViewLoaded)
+                    UpdateDataSource();
+                return;
+            }
+            var filter = DataSource.AdditionalFilter;
+            Settings.Data = list.Where(row => filter == null || filter(row)).ToList();
+            if (IsViewLoaded)
+                HandleDataUpdateCompleted();
+        }
+
+        /// <summary>
+        /// The list becomes the detail side of a split view, not its master.
+        /// </summary>
+        internal void SetupAsSplitDetail(ISplitMaster detail)
+        {
+            detail.IsMaster = false;
         }
 
         internal static void SetupHeaders(DLDataContainer dataContainer, ApplicationItem applicationItem)

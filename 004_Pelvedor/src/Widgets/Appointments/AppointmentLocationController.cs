@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Pelvedor.DataModel;
-using Pelvedor.Utils;
 using Pelvedor.Widgets.DataList;
 using Foundation;
 using UIKit;
@@ -15,6 +14,7 @@ namespace Pelvedor.Widgets.Appointments
 	[PelvedorID("DABA7381-2A92-4DF5-A75B-53F9F9A3509C")]
 	class AppointmentLocationController : DLController
 	{
+		internal const string WidgetName = "Appointments";
 		internal const string SelectedAppointmentLocationArgument = "SelectedAppointmentLocation";
 		ApplicationItem selectAppointmentTypeApplicationItem;
 
@@ -76,7 +76,7 @@ namespace Pelvedor.Widgets.Appointments
 			bool showMoreInfo = this.selectAppointmentTypeApplicationItem.GetProperty("AMTabShowMoreInfo");
 			string displayValue = this.selectAppointmentTypeApplicationItem.DataSource.DataDisplayValue;
 
-			var widget = this.selectAppointmentTypeApplicationItem.GetWidgetController() as WidgetController;
+			var widget = this.selectAppointmentTypeApplicationItem.GetWidgetController() as WidgetBase;
 
 			if (widget != null)
 			{

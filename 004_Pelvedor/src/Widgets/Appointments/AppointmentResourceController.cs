@@ -7,7 +7,6 @@ using Pelvedor.Widgets.DataList;
 using Foundation;
 using System.Globalization;
 using Pelvedor.Scripting;
-using Pelvedor.Utils;
 using UIKit;
 
 namespace Pelvedor.Widgets.Appointments
@@ -17,6 +16,7 @@ namespace Pelvedor.Widgets.Appointments
 	[PelvedorID("610B8831-A8E1-4CDC-B60C-6029078DF7DC")]
 	class AppointmentResourceController : DLController
 	{
+		internal const string WidgetName = "Appointments__AppointmentResources";
 		internal const string SelectedAppointmentResourceArgument = "SelectedAppointmentResource"; 
 		CMSList resources;
 		CMSList resourceServices;
@@ -345,7 +345,7 @@ namespace Pelvedor.Widgets.Appointments
 		{
 			// Clears the previously selected resource on the time-slot step before this list is
 			// shown.
-			var selectTimeSlotWidget = this.ApplicationItem.GetWidgetsByName(AppointmentDayController.WidgetName)[0];
+			var selectTimeSlotWidget = this.ApplicationItem.GetWidgetsByName(AvailableTimeSlotsController.WidgetName)[0];
 			this.selectTimeSlotApplicationItem = selectTimeSlotWidget.ApplicationItem;
 			this.selectTimeSlotApplicationItem.Argument[SelectedAppointmentResourceArgument] = null;
 

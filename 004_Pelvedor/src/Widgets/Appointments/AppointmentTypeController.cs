@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Pelvedor.DataModel;
-using Pelvedor.Utils;
 using Pelvedor.Widgets.DataList;
 using Pelvedor.Scripting;
 using Foundation;
@@ -15,6 +14,7 @@ namespace Pelvedor.Widgets.Appointments
 	[PelvedorID("F7922BDF-95AF-4B52-AD6A-F0834A5121DD")]
 	class AppointmentTypeController : DLController
 	{
+		internal const string WidgetName = "Appointments__AppointmentTypes";
 		internal const string SelectedAppointmentTypeArgument = "SelectedAppointmentType";
 		ApplicationItem selectResourceApplicationItem;
 		CMSList resourceServices;
@@ -192,7 +192,7 @@ namespace Pelvedor.Widgets.Appointments
 			// at this point data source must be loaded with appointment locations that we do restore here
 			var providerLoadResult = AMBase.Dependency.Resolve<ApplicationItem>().WeakCache.LoadAsSync(resourcesCacheId);
 
-			var widget = this.selectResourceApplicationItem.GetWidgetController() as WidgetController;
+			var widget = this.selectResourceApplicationItem.GetWidgetController() as WidgetBase;
 			widget.CheckIfUserCanPostItem(contentWebserviceServerUrl,null,showMoreInfo,delegate
 			{
 				// The same type as before only refreshes the resource screen; a different one

@@ -15,6 +15,7 @@ namespace Pelvedor.Widgets.Appointments
     [Widget("Appointments__AvailableTimeSlots")]
     internal class AvailableTimeSlotsController : DLController
     {
+        internal const string WidgetName = "Appointments__AvailableTimeSlots";
         internal const string SelectedTimeSlotArguments = "SelectedTimeSlot";
 
         AMWebservice _getAvailableTimeSlots;

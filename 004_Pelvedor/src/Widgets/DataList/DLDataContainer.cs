@@ -80,6 +80,7 @@ namespace Pelvedor.Widgets.DataList
 		Func<CMSListContent, bool> filterExpression;
 		internal Func<CMSListContent, bool> AdditionalFilter
 		{
+			get { return filterExpression; }
 			set
 			{
 				if (filterExpression == value)
@@ -429,5 +430,57 @@ namespace Pelvedor.Widgets.DataList
 			var row = CMSList != null ? CMSList.FirstOrDefault() : dataObject as CMSListContent;
 			return row != null ? row[name] : null;
 		}
+
+		readonly List<AMDataSet> dataSets = new List<AMDataSet>();
+
+		/// <summary>
+		/// The data's named data sets.
+		/// </summary>
+		internal List<AMDataSet> DataSets
+		{
+			get { return dataSets; }
+		}
+
+		/// <summary>
+		/// Where the data keeps its data sets: the data itself.
+		/// </summary>
+		internal DLDataContainer DataStorage
+		{
+			get { return this; }
+		}
+
+		/// <summary>
+		/// The row chosen last in the list that shows the data; null when none is.
+		/// </summary>
+		internal CMSListContent Current { get; set; }
+
+		/// <summary>
+		/// The rows are those of the list from now on.
+		/// </summary>
+		internal void SetDataSource(CMSList list)
+		{
+			DataObject = list;
+		}
+
+		/// <summary>
+		/// The address of the web service the rows come from: the data's own, else the portal's.
+		/// </summary>
+		internal string ContentWebserviceServerUrl
+		{
+			get { return webService != null && !string.IsNullOrEmpty(webService.ServiceUrl) ? webService.ServiceUrl : LaunchHelper.PortalUrl; }
+		}
+
+		/// <summary>
+		/// The expression a row is shown by (the item's DisplayValue setting).
+		/// </summary>
+		internal string DataDisplayValue
+		{
+			get { return applicationItem == null ? null : applicationItem["DisplayValue"]; }
+		}
+
+		/// <summary>
+		/// Asks the screen of the data's item to read its rows again; null when no screen asks.
+		/// </summary>
+		internal Action AskForApplicationItemControllerRequery { get; set; }
 	}
 }

@@ -145,7 +145,10 @@ namespace Pelvedor.Widgets.DataList {
 
 		internal virtual void DidSelectRow (CMSListContent item, NSIndexPath indexPath)
 		{
-			
+			// The chosen row becomes the current row of the data shown.
+			var container = DataContainer ?? (DataSource != null && DataSource.Item != null ? DataSource.Item.DataSource : null);
+			if (container != null)
+				container.Current = item;
 		}
 			
 		internal virtual void SetupTableViewSource ()

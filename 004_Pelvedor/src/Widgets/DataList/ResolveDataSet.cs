@@ -1,0 +1,10 @@
+namespace Pelvedor.Widgets.DataList
+{
+	/// <summary>
+	/// The property of a content that names the data set its rows go into.
+	/// </summary>
+	internal static class ResolveDataSet
+	{
+		internal const string CustomDataSetName = "AMDLDataSetName";
+	}
+}
