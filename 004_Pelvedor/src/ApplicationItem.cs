@@ -1329,11 +1329,18 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// The rows handed to the item's screen by the screens before it, by name.
+		/// The rows the screens of the item's tree hand on to each other, by name: one store for
+		/// the tree (its top item's), so a screen reads what another one set.
 		/// </summary>
 		internal Dictionary<string, CMSListContent> Argument
 		{
-			get { return argument; }
+			get
+			{
+				var top = this;
+				while (top.Parent != null)
+					top = top.Parent;
+				return top.argument;
+			}
 		}
 
 		/// <summary>
@@ -1381,10 +1388,13 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// The item's screen, made on first ask and kept for the item.
+		/// The item's screen, made on first ask and kept for the item, with the item's data (empty
+		/// when it has none yet).
 		/// </summary>
 		internal UIKit.UIViewController GetWidgetController()
 		{
+			if (DataSource == null)
+				DataSource = new Pelvedor.Widgets.DataList.DLDataContainer(null, this);
 			return widgetController ?? (widgetController = LoadViewController());
 		}
 

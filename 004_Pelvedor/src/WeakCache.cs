@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Pelvedor
 {
 	/// <summary>
 	/// What an item keeps by cache id without holding it alive: a kept object is given while it
-	/// lives; the item's list (CMSList's id) and its current row (CMSListContent's id) are read from
-	/// the item when they are not kept.
+	/// lives; the item's list (CMSList's id; none before it is given) and its current row (CMSListContent's id, an empty row before
+	/// one is chosen) are read from the item when they are not kept.
 	/// </summary>
 	internal class WeakCache
 	{
@@ -54,21 +53,13 @@ namespace Pelvedor
 			if (value == null && owner != null)
 			{
 				if (id == CMSList.CreateCacheId())
-					value = owner.DataSource != null && owner.DataSource.CMSList != null ? owner.DataSource.CMSList : ToList(Widgets.DataList.DLSettings.LoadData(owner));
+					value = owner.DataSource != null ? owner.DataSource.CMSList : null;
 				else if (id == CMSListContent.CreateCacheId())
-					value = owner.DataSource != null ? owner.DataSource.Current : null;
+					value = owner.DataSource != null && owner.DataSource.Current != null ? owner.DataSource.Current : new CMSListContent();
 			}
 			if (value != null && loaded != null)
 				loaded(id, value);
 			return value;
-		}
-
-		static CMSList ToList(IList<CMSListContent> rows)
-		{
-			var list = new CMSList();
-			if (rows != null)
-				list.AddRange(rows);
-			return list;
 		}
 	}
 }

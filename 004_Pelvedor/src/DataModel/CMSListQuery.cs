@@ -83,13 +83,8 @@ namespace Pelvedor.DataModel
                 client.Encoding = System.Text.Encoding.UTF8;
                 data.ReadXml(new StringReader(client.DownloadString(LaunchHelper.PortalUrl + tableName)));
             }
-            if (data.Tables.Count == 0)
-                return rows;
-            foreach (DataRow dataRow in data.Tables[0].Rows)
+            foreach (var row in data.TableDeserialize<CMSList>() ?? new CMSList())
             {
-                var row = new CMSListContent();
-                foreach (DataColumn column in data.Tables[0].Columns)
-                    row[column.ColumnName] = dataRow.IsNull(column) ? null : dataRow[column];
                 var passes = brackets.Count == 0 || (orBrackets ? brackets.Any(b => b.Matches(row)) : brackets.All(b => b.Matches(row)));
                 if (!passes)
                     continue;

@@ -165,6 +165,12 @@ namespace Pelvedor.Widgets
         /// </summary>
         internal void UpdateDataSource()
         {
+            // Rows given to the item's data (SetDataSource) are shown as they are, not the connector's.
+            if (Item != null && Item.DataSource != null && Item.DataSource.HasRowsGiven)
+            {
+                RefreshDataSource();
+                return;
+            }
             var connector = ActiveDataConnector;
             if (connector != null)
             {
@@ -173,12 +179,6 @@ namespace Pelvedor.Widgets
             var source = connector == null ? null : connector.DataSource;
             if (source == null)
             {
-                // Rows given to the list's data (SetDataSource) are shown as they are.
-                if (DataSource != null && DataSource.CMSList != null)
-                {
-                    RefreshDataSource();
-                    return;
-                }
                 Settings.Data = DLSettings.LoadData(Item);
                 HandleDataUpdateCompleted();
                 return;
@@ -194,6 +194,10 @@ namespace Pelvedor.Widgets
         void HandleSourceUpdateCompleted(object sender, EventArgs e)
         {
             Settings.Data = ((IDataSource)sender).Result as IList<CMSListContent> ?? Settings.Data;
+            // The item's data may hide rows (Filter): they are not shown.
+            var hidden = Item != null && Item.DataSource != null ? Item.DataSource.AdditionalFilter : null;
+            if (hidden != null && Settings.Data != null)
+                Settings.Data = Settings.Data.Where(hidden).ToList();
             HandleDataUpdateCompleted();
         }
 
@@ -1349,7 +1353,8 @@ namespace Pelvedor.Widgets
             }
             var filter = DataSource.AdditionalFilter;
             Settings.Data = list.Where(row => filter == null || filter(row)).ToList();
-            if (IsViewLoaded)
+            // Before the list's views are made (set-up runs in ViewDidLoad) they show the rows when made.
+            if (views != null)
                 HandleDataUpdateCompleted();
         }
 

@@ -455,12 +455,18 @@ namespace Pelvedor.Widgets.DataList
 		internal CMSListContent Current { get; set; }
 
 		/// <summary>
-		/// The rows are those of the list from now on.
+		/// The rows are those of the list from now on (none given: null).
 		/// </summary>
 		internal void SetDataSource(CMSList list)
 		{
 			DataObject = list;
+			HasRowsGiven = list != null;
 		}
+
+		/// <summary>
+		/// Whether the rows were given (SetDataSource), so a list shows them rather than reading its own.
+		/// </summary>
+		internal bool HasRowsGiven { get; private set; }
 
 		/// <summary>
 		/// The address of the web service the rows come from: the data's own, else the portal's.

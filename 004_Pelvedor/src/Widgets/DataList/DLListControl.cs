@@ -145,10 +145,11 @@ namespace Pelvedor.Widgets.DataList {
 
 		internal virtual void DidSelectRow (CMSListContent item, NSIndexPath indexPath)
 		{
-			// The chosen row becomes the current row of the data shown.
-			var container = DataContainer ?? (DataSource != null && DataSource.Item != null ? DataSource.Item.DataSource : null);
-			if (container != null)
-				container.Current = item;
+			// The chosen row becomes the current row of the data shown and of the list's item's data.
+			if (DataContainer != null)
+				DataContainer.Current = item;
+			if (DataSource != null && DataSource.Item != null && DataSource.Item.DataSource != null)
+				DataSource.Item.DataSource.Current = item;
 		}
 			
 		internal virtual void SetupTableViewSource ()
