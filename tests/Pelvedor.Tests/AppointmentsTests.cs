@@ -29,6 +29,45 @@ namespace Pelvedor.Tests
             }
         }
 
+        static string ScreenAfter(string output, string command)
+        {
+            var start = output.IndexOf("> " + command + "\n", System.StringComparison.Ordinal);
+            var end = output.IndexOf("\n> ", start + 1, System.StringComparison.Ordinal);
+            return end < 0 ? output.Substring(start) : output.Substring(start, end - start);
+        }
+
+        [Fact]
+        public void The_wizard_goes_from_a_location_to_its_types_to_a_resource_to_the_time_step()
+        {
+            StartBackend();
+            var output = Start(CopySample("pelvedor-appointments-"), input: "tap Appointments\ntap Harbour office\ntap Consultation\ntap Anna Jansen\n");
+
+            // The locations, less the one the portal marks hidden.
+            var locations = ScreenAfter(output, "tap Appointments");
+            Assert.Contains("title=\"Choose a location\"", locations);
+            Assert.Contains("text=\"Harbour office\"", locations);
+            Assert.Contains("text=\"City office\"", locations);
+            Assert.DoesNotContain("text=\"Old office\"", locations);
+
+            // The types of the Harbour office's service group only.
+            var types = ScreenAfter(output, "tap Harbour office");
+            Assert.Contains("title=\"Choose a type\"", types);
+            Assert.Contains("text=\"Consultation\"", types);
+            Assert.Contains("text=\"Check-up\"", types);
+            Assert.DoesNotContain("text=\"Repair\"", types);
+
+            // The resource configured for the chosen type.
+            var resources = ScreenAfter(output, "tap Consultation");
+            Assert.Contains("title=\"Choose with whom\"", resources);
+            Assert.Contains("text=\"Anna Jansen\"", resources);
+            Assert.DoesNotContain("text=\"Bas de Wit\"", resources);
+
+            // The time step opens in the calendar around the time-slot widget.
+            Assert.Contains("title=\"Choose a time\"", ScreenAfter(output, "tap Anna Jansen"));
+            var calendar = Assert.IsType<Pelvedor.Widgets.DataList.MCCalendarController>(Root.TopViewController);
+            Assert.IsType<Pelvedor.Widgets.Appointments.AvailableTimeSlotsController>(calendar.ChildViewControllers[0]);
+        }
+
         [Fact]
         public async Task A_booked_slot_is_kept_by_the_backend_and_no_longer_offered()
         {
