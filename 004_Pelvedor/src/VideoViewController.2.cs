@@ -30,6 +30,28 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The fetched videos are bound to the table as the list binds its data: this list's own
+		/// BindData makes a new data source, which would fetch again.
+		/// </summary>
+		internal override void ShowListData(IList<IVideo> data, Func<IVideo, string> title, Func<IVideo, string> detail)
+		{
+			DataSource = data;
+			base.BindData();
+		}
+
+		/// <summary>
+		/// A video's row: its thumbnail in the image view tagged 18, which DrawCell fills, and its
+		/// title.
+		/// </summary>
+		internal override void BindCell(IVideo item, UITableViewCell cell)
+		{
+			base.BindCell(item, cell);
+			if (cell.ContentView.ViewWithTag(18) == null)
+				cell.ContentView.AddSubview(new UIImageView(new CoreGraphics.CGRect(10, 5, 80, 45)) { Tag = 18 });
+			cell.TextLabel.Text = item.Name;
+		}
+
+		/// <summary>
 		/// The shelf of the user's videos.
 		/// </summary>
 		static IList<IVideo> FillBoekenplank(IList<IVideo> videos, string vidUser)

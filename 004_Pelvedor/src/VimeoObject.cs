@@ -52,15 +52,19 @@ namespace Pelvedor
         /// <summary>
         /// The video's preview images, one per width.
         /// </summary>
+        [DataMember()]
         public List<VimeoThumbnail> Thumbnails { get; set; } = new List<VimeoThumbnail>();
 
         /// <summary>
         /// The video's files, one per quality.
         /// </summary>
+        [DataMember()]
         public List<VimeoFile> Files { get; set; } = new List<VimeoFile>();
 
+        [DataMember()]
         public int StatsNumPlays { get; set; }
 
+        [DataMember()]
         public int StatsNumLikes { get; set; }
 
         /// <summary>

@@ -40,7 +40,7 @@ namespace Pelvedor
 			{
 				try
 				{
-					videos.Add(new VMVideo(item));
+					videos.Add(new VMVideo(item) { ContentId = item.uri == null ? null : item.uri.Substring(item.uri.LastIndexOf('/') + 1) });
 				}
 				catch (Exception ex)
 				{

@@ -37,7 +37,7 @@ namespace Pelvedor.Servers
             }
         }
 
-        void Get(Exchange exchange)
+        internal void Get(Exchange exchange)
         {
             string name = exchange.Rest;
             if (string.Equals(name, "ImageDownload", StringComparison.OrdinalIgnoreCase))
