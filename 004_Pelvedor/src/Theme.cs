@@ -453,11 +453,11 @@ namespace Pelvedor
 		}
 
 		public static UIColor VideoDetailTitleColor {
-			get { return (theme != null ? Colors.Get ("VideoDetailTitleColor") : null) ?? TitleColor; }
+			get { return (theme != null ? Colors.Get ("VideoDetailTitleColor") ?? TitleColor : null) ?? UIColor.Black; }
 		}
 
 		public static UIColor VideoDetailSubHeadTextColor {
-			get { return (theme != null ? Colors.Get ("VideoDetailSubHeadTextColor") : null) ?? SubTitleColor; }
+			get { return (theme != null ? Colors.Get ("VideoDetailSubHeadTextColor") ?? SubTitleColor : null) ?? UIColor.Black; }
 		}
 
 		/// <summary>

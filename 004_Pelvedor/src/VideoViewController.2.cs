@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UIKit;
+using Foundation;
 using Newtonsoft.Json;
 
 namespace Pelvedor
@@ -49,6 +50,24 @@ namespace Pelvedor
 			if (cell.ContentView.ViewWithTag(18) == null)
 				cell.ContentView.AddSubview(new UIImageView(new CoreGraphics.CGRect(10, 5, 80, 45)) { Tag = 18 });
 			cell.TextLabel.Text = item.Name;
+		}
+
+		/// <summary>
+		/// The app's storyboard is not here: its DetailSegue pushes the detail of the video the
+		/// segue passes, as the first (and only) video of the detail's item.
+		/// </summary>
+		public override void PerformSegue(string identifier, NSObject sender)
+		{
+			var args = sender as PassthroughArgs;
+			if (identifier != "DetailSegue" || args == null) {
+				base.PerformSegue(identifier, sender);
+				return;
+			}
+			var video = (IVideo)args.Item;
+			var child = new ApplicationItem(ApplicationItem) { Caption = video.Name };
+			child.Properties[PassthroughWidget.PassedArgument] = new List<IVideo> { video };
+			child.Properties[PassthroughWidget.PageDataKey] = 0;
+			UIManager.PushViewControllerDW(this, new VideoDetailViewController(), true, null, child);
 		}
 
 		/// <summary>
