@@ -25,5 +25,13 @@ namespace Pelvedor
 		{
 			return Services.IOS.LocalizedStrings.Instance.GetString(id);
 		}
-	}
+	
+		/// <summary>
+		/// The user of the application in front.
+		/// </summary>
+		internal static DataModel.ApplicationUser ApplicationUser
+		{
+			get { return DataModel.ApplicationUser.CurrentApplicationUser; }
+		}
+}
 }

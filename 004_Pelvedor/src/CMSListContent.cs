@@ -591,5 +591,45 @@ namespace Pelvedor
             }
             return current;
         }
+
+        /// <summary>
+        /// Stores the content at the portal: its fields (the name and description among them) as one
+        /// row with its Id field, posted as DataSet XML to the table its item's
+        /// data source reads (the data source's Url, e.g. Notes), which keeps one row per Id.
+        /// Content of no item, or of an item without a data source, is not stored.
+        /// </summary>
+        internal void Save()
+        {
+            var item = ParentCMSItem;
+            var source = item == null || item.DataSources == null ? null : item.DataSources.FirstOrDefault();
+            var table = source == null ? null : source["Url"];
+            if (string.IsNullOrEmpty(table))
+                return;
+            var row = new System.Data.DataTable(table);
+            row.Columns.Add("Id", typeof(string));
+            var values = new List<object> { this["Id"] == null ? null : System.Convert.ToString(this["Id"], System.Globalization.CultureInfo.InvariantCulture) };
+            foreach (var field in new[] { "Name", "Description" }.Concat(extraFields != null ? extraFields.Keys.Where(k => k != "Id" && k != "Name" && k != "Description") : Enumerable.Empty<string>()))
+            {
+                row.Columns.Add(field, typeof(string));
+                values.Add(this[field] == null ? null : System.Convert.ToString(this[field], System.Globalization.CultureInfo.InvariantCulture));
+            }
+            row.Rows.Add(values.ToArray());
+            var data = new System.Data.DataSet("NewDataSet");
+            data.Tables.Add(row);
+            var body = new System.IO.StringWriter();
+            data.WriteXml(body);
+            try
+            {
+                using (var client = new System.Net.WebClient())
+                {
+                    client.Headers[System.Net.HttpRequestHeader.ContentType] = "text/xml";
+                    client.UploadString(LaunchHelper.PortalUrl + table, body.ToString());
+                }
+            }
+            catch (System.Net.WebException ex)
+            {
+                Debug.Error("{0}: {1}", "CMSListContent.Save", ex.Message);
+            }
+        }
 }
 }

@@ -416,5 +416,11 @@ namespace Pelvedor
         IControlDataBinding IInputControl.Binding { get { return binding; } }
 
         Scene IInputControl.Scene { get { return Scene.Of((object)this as UIKit.UIResponder); } }
-    }
+    
+        /// <summary>
+        /// Asked when the user presses Return: false keeps the newline out of the text; unset, the
+        /// newline is typed.
+        /// </summary>
+        internal Func<DWTextView, bool> ShouldReturn { get; set; }
+}
 }

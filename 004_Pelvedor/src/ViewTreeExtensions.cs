@@ -160,5 +160,18 @@ namespace Pelvedor
             view.BackgroundColor = color;
             return view;
         }
-    }
+    
+        /// <summary>
+        /// Lays a white-to-black gradient (GradientView) behind the view's content, filling it; a view
+        /// that has one already keeps it.
+        /// </summary>
+        internal static void SetGradient(this UIView view)
+        {
+            foreach (var subview in view.Subviews)
+                if (subview is GradientView)
+                    return;
+            var gradient = new GradientView(view.Bounds) { AutoresizingMask = UIViewAutoresizing.FlexibleDimensions };
+            view.InsertSubview(gradient, 0);
+        }
+}
 }

@@ -59,5 +59,14 @@ namespace Pelvedor
 			if (top != null)
 				top.PresentViewController(sheet, true, null);
 		}
+
+		/// <summary>
+		/// Runs the action each time the notification of that name is posted (the keyboard showing
+		/// or hiding, for instance).
+		/// </summary>
+		internal static Foundation.NSObject AddObserver(Foundation.NSString name, Action<Foundation.NSNotification> action)
+		{
+			return Foundation.NSNotificationCenter.DefaultCenter.AddObserver(name, action);
+		}
 	}
 }

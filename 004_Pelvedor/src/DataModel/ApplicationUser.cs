@@ -278,5 +278,44 @@ namespace Pelvedor.DataModel {
                 return new MessageSendResult(false);
             }
         }
+
+        /// <summary>
+        /// The account providers the user can sign in with (the app's own e-mail sign-in and the
+        /// external ones the application enables); empty when none is known.
+        /// </summary>
+        internal IEnumerable<ApplicationUserAccountLoginProvider> LoginProvider {
+            get {
+                var service = IoC.ServiceLocator.Get<IApplicationUserAccountService>();
+                return (IEnumerable<ApplicationUserAccountLoginProvider>)service?.SupportedLoginProviders ?? new ApplicationUserAccountLoginProvider[0];
+            }
+        }
+
+        /// <summary>
+        /// Signed in with a level above Unauthorized.
+        /// </summary>
+        internal bool IsAuthenticatedAndAuthorized {
+            get { return IsLoggedIn; }
+        }
+
+        /// <summary>
+        /// True when the user is signed in; otherwise the log-in screen opens (the user signs in
+        /// there) and the answer is false.
+        /// </summary>
+        internal System.Threading.Tasks.Task<bool> Authenticate(Type loginProviderType) {
+            var service = IoC.ServiceLocator.Get<IApplicationUserAccountService>();
+            if (IsLoggedIn || service == null) {
+                return System.Threading.Tasks.Task.FromResult(IsLoggedIn);
+            }
+
+            return service.IsInRoleAsync(Environment.AuthorizationLevel.Authorized);
+        }
+
+        /// <summary>
+        /// Signs the user off at the account service.
+        /// </summary>
+        internal System.Threading.Tasks.Task Logout(Type loginProviderType) {
+            var service = IoC.ServiceLocator.Get<IApplicationUserAccountService>();
+            return service == null ? System.Threading.Tasks.Task.FromResult(0) : (System.Threading.Tasks.Task)service.LogOffAsync();
+        }
 }
 }

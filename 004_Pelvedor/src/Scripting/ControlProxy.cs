@@ -30,6 +30,14 @@ namespace Pelvedor.Scripting
         /// When a label wrapper is set, it is the view that holds both the label and the control,
         /// so it is returned in place of the bare view.
         /// </summary>
+        /// <summary>
+        /// The control itself (the view), as its own type.
+        /// </summary>
+        public dynamic Widget
+        {
+            get { return view; }
+        }
+
         public object MainView
         {
             get { return viewLabelWrapper != null ? viewLabelWrapper : view; }

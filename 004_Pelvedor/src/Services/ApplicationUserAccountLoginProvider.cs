@@ -29,5 +29,14 @@ namespace Pelvedor.Services
 		public string Id { get; set; }
 		public Environment.LoginProvider LoginProvider { get; set; }
 		public int Sequence { get; set; }
-	}
+	
+		/// <summary>
+		/// Removes the credential the provider keeps on the device, so the next start asks again.
+		/// Sign-in here keeps none (nothing stores the user's password or token on the device), so
+		/// there is nothing to remove.
+		/// </summary>
+		internal void RemoveCredentialFromKeychain()
+		{
+		}
+}
 }

@@ -3,7 +3,6 @@ using System.Reflection;
 using Pelvedor.Widgets;
 using Pelvedor.Scripting;
 using UIKit;
-using Pelvedor.Utils;
 using Pelvedor.Services;
 using System.Linq;
 using ObjCRuntime;
@@ -41,7 +40,7 @@ namespace Pelvedor.Widgets.Attendees
 			txtIntroduction.Text = IntroductionText;
 
 			this._btnLogin = (DWButton)this.GetControlProxy("BtnLogin").Widget;
-			this._btnLogin.Clicked += HandleLoginClicked;
+			this._btnLogin.OnClick += HandleLoginClicked;
 		}
 
         async void HandleLoginClicked(object sender, EventArgs e)

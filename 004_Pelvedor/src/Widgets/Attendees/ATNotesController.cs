@@ -1,7 +1,5 @@
 using System;
-using Pelvedor.Widgets.Notes;
 using UIKit;
-using Pelvedor.Utils;
 using Pelvedor.Scripting;
 using Pelvedor.DataModel;
 using CoreGraphics;
