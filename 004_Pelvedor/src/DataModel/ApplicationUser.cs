@@ -285,8 +285,8 @@ namespace Pelvedor.DataModel {
         /// </summary>
         internal IEnumerable<ApplicationUserAccountLoginProvider> LoginProvider {
             get {
-                var service = IoC.ServiceLocator.Get<IApplicationUserAccountService>();
-                return (IEnumerable<ApplicationUserAccountLoginProvider>)service?.SupportedLoginProviders ?? new ApplicationUserAccountLoginProvider[0];
+                var service = IoC.ServiceLocator.Get<IApplicationUserAccountService>() as ApplicationUserAccountService;
+                return (IEnumerable<ApplicationUserAccountLoginProvider>)service?.ReadSupportedLoginProvidersIfNeeded() ?? new ApplicationUserAccountLoginProvider[0];
             }
         }
 

@@ -108,6 +108,18 @@ class ApplicationUserAccountService: IApplicationUserAccountService
 		this.supportedLoginProviders = managedProviders.AsReadOnly ();
 	}
 
+	/// <summary>
+	/// The providers the user can sign in with; when no change of application was heard yet, they
+	/// are read for the application in front first.
+	/// </summary>
+	internal ReadOnlyCollection<ApplicationUserAccountLoginProvider>? ReadSupportedLoginProvidersIfNeeded ()
+	{
+		var application = ContextService.Context.GetApplicationOrNull ();
+		if (supportedLoginProviders == null && application != null)
+			ReadSupportedLoginProviders (application);
+		return supportedLoginProviders;
+	}
+
 	void ShowUserLoginControllerPopup (ApplicationInfo? application, bool allowUserToCancelLogin, string? loginContext = null)
 	{
 		// Only show if the current environment has already created a directory that the user may use to persist data that we store

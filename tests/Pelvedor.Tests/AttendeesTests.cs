@@ -1,0 +1,34 @@
+using System;
+using System.Linq;
+using Pelvedor.Widgets.Attendees;
+using UIKit;
+using Xunit;
+using static Pelvedor.Tests.ProgramHost;
+
+namespace Pelvedor.Tests
+{
+    public class AttendeesTests
+    {
+        const string LogIn = "tap Log in\ntype name@example.com=demo@example.com\ntype Password=demo123\ntap Login\n";
+
+        [Fact]
+        public void A_signed_in_user_keeps_the_login_goes_through_the_intro_by_the_apps_logic_and_opens_the_notes()
+        {
+            StartBackend();
+            var output = Start(CopySample("pelvedor-attendees-"), idleMilliseconds: 1500, input: LogIn + "tap Attendees\ntap Stay logged in\ntap Login\ntap My notes\n");
+
+            // Opened while signed in, the intro asks whether to log out; the user stays.
+            var intro = output.Substring(output.IndexOf("> tap Attendees", StringComparison.Ordinal));
+            Assert.Contains("title=\"Stay logged in\"", intro);
+            Assert.Contains("title=\"Log out\"", intro);
+            Assert.True(Pelvedor.DataModel.ApplicationUser.CurrentApplicationUser.IsLoggedIn);
+
+            // Login sends the ATTabController event to the app's logic, which opens the attendees' page.
+            var afterLogin = output.Substring(output.IndexOf("> tap Login", output.IndexOf("> tap Attendees", StringComparison.Ordinal), StringComparison.Ordinal));
+            Assert.Contains("text=\"Chat with attendees\"", afterLogin);
+
+            var notes = Assert.IsType<ATNotesController>(Root.TopViewController);
+            Assert.Single(ProgramHost.All(notes.View).OfType<DWTextView>());
+        }
+    }
+}
