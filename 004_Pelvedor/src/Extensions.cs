@@ -198,6 +198,45 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// How long ago the moment (ISO 8601 text, e.g. "2026-12-10T09:15:00.000Z") was: "just now",
+		/// "5 minutes ago", "3 hours ago", "2 days ago"; past a week its date. Text that is no date
+		/// is given back as it is.
+		/// </summary>
+		internal static string FormatTimeAgo(this string moment)
+		{
+			DateTime time;
+			if (!DateTime.TryParse(moment, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal | System.Globalization.DateTimeStyles.AssumeUniversal, out time))
+				return moment;
+			var ago = DateTime.UtcNow - time;
+			if (ago.TotalMinutes < 1)
+				return "just now";
+			if (ago.TotalHours < 1)
+				return (int)ago.TotalMinutes == 1 ? "1 minute ago" : (int)ago.TotalMinutes + " minutes ago";
+			if (ago.TotalDays < 1)
+				return (int)ago.TotalHours == 1 ? "1 hour ago" : (int)ago.TotalHours + " hours ago";
+			if (ago.TotalDays < 7)
+				return (int)ago.TotalDays == 1 ? "1 day ago" : (int)ago.TotalDays + " days ago";
+			return time.ToString("d MMM yyyy", System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>
+		/// The number the text holds (invariant, "14.5"); 0 when it holds none.
+		/// </summary>
+		internal static nfloat SafeParseNFloat(this string text)
+		{
+			float value;
+			return float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value) ? (nfloat)value : (nfloat)0;
+		}
+
+		/// <summary>
+		/// The colour the text names in hex ("#RRGGBB" or "#AARRGGBB").
+		/// </summary>
+		internal static UIColor ToUIColor(this string hex)
+		{
+			return ColorUtility.ColorFromHex(hex);
+		}
+
+		/// <summary>
 		/// The number as invariant text ("0.75").
 		/// </summary>
 		internal static string SafeToInvariantString(this nfloat value)

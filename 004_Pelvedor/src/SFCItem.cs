@@ -52,11 +52,13 @@ namespace Pelvedor
 
 		[DataMember(Name = "createdDate")]
 		public string CreatedDate {
+			get { return _CreatedDate; }
 			set { _CreatedDate = value; }
 		}
 
 		[DataMember(Name = "body")]
 		public SFCBody Body {
+			get { return _Body; }
 			set { _Body = value; }
 		}
 
@@ -90,6 +92,13 @@ namespace Pelvedor
 		[DataMember(Name = "actor")]
 		public SFCActor Actor {
 			set { _Actor = value; }
+		}
+
+		/// <summary>
+		/// The user who posted the item: its actor.
+		/// </summary>
+		public SFCActor CreatedBy {
+			get { return _Actor; }
 		}
 
 		[DataMember(Name = "attachment")]

@@ -12,12 +12,20 @@ namespace Pelvedor
 		string _Text;
 		[DataMember(Name = "type")]
 		public string Type {
+			get { return _Type; }
 			set { _Type = value; }
 		}
 
 		[DataMember(Name = "text")]
 		public string Text {
+			get { return _Text; }
 			set { _Text = value; }
 		}
+
+		/// <summary>
+		/// The record a mention segment names (the mentioned user).
+		/// </summary>
+		[DataMember(Name = "record")]
+		public SFCActor Record { get; set; }
 	}
 }

@@ -18,6 +18,7 @@ namespace Pelvedor
 
 		[DataMember(Name = "smallPhotoUrl")]
 		public string SmallPhotoUrl {
+			get { return _SmallPhotoUrl; }
 			set { _SmallPhotoUrl = value; }
 		}
 	}

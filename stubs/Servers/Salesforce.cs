@@ -1,6 +1,7 @@
 // Replacement of the Salesforce REST API (v24.0) and its OAuth2 token call for this project's runs
 // and tests: the users and connected apps of data/salesforce/org.xml, the objects (fields and
-// records) of data/salesforce/{Object}.xml; a token it issues names this server as the instance.
+// records) of data/salesforce/{Object}.xml, the Chatter news feed of data/salesforce/chatter.xml and the
+// users' photos of data/salesforce/photos; a token it issues names this server as the instance.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,6 +26,8 @@ namespace Pelvedor.Servers
             router.Map("POST", "/services/oauth2/token", Token);
             router.Map("GET", "/services/data/v24.0/sobjects/", Describe);
             router.Map("GET", "/services/data/v24.0/query", Query);
+            router.Map("GET", "/services/data/v24.0/chatter/feeds/news/me/feed-items", Feed);
+            router.Map("GET", "/profilephoto/", Photo);
         }
 
         /// <summary>
@@ -157,6 +160,96 @@ namespace Pelvedor.Servers
                 records.Add(row);
             }
             Json(exchange, 200, new JObject { ["totalSize"] = records.Count, ["done"] = true, ["records"] = records }.ToString());
+        }
+
+        /// <summary>
+        /// The fields a feed can be sorted by (sort=Field Order, order asc or desc, either case), and the
+        /// item's value each compares.
+        /// </summary>
+        static readonly Dictionary<string, string> FeedSortFields = new Dictionary<string, string>
+        {
+            ["CreatedDate"] = "createdDate",
+            ["LastModifiedDate"] = "modifiedDate",
+            ["SystemModstamp"] = "modifiedDate",
+            ["Id"] = "id",
+        };
+
+        /// <summary>
+        /// chatter/feeds/news/me/feed-items[?sort=Field Order]: the items of the feed (newest created
+        /// first when no sort is given), each with its author's name and photos and its body's segments.
+        /// </summary>
+        void Feed(Exchange exchange)
+        {
+            if (!Authorized(exchange))
+            {
+                return;
+            }
+            var sort = Regex.Match(exchange.Query["sort"] ?? "CreatedDate Desc", @"^\s*(\w+?)\s*(asc|desc)\s*$", RegexOptions.IgnoreCase);
+            string field = null;
+            if (!sort.Success || (!FeedSortFields.TryGetValue(sort.Groups[1].Value, out field) && sort.Groups[1].Value != "Name"))
+            {
+                Error(exchange, 400, "INVALID_PARAMETER", "Invalid sort: " + exchange.Query["sort"]);
+                return;
+            }
+            var org = Load("org");
+            string instance = server.BaseAddress.TrimEnd('/');
+            Func<string, JObject> user = id =>
+            {
+                var found = org.Elements("user").FirstOrDefault(u => (string)u.Attribute("id") == id);
+                return new JObject
+                {
+                    ["id"] = id,
+                    ["name"] = found == null ? null : (string)found.Attribute("name"),
+                    ["photo"] = new JObject
+                    {
+                        ["smallPhotoUrl"] = instance + "/profilephoto/" + id + "/T",
+                        ["largePhotoUrl"] = instance + "/profilephoto/" + id + "/F",
+                    },
+                };
+            };
+            var items = Load("chatter").Elements("item").Select(i => new JObject
+            {
+                ["id"] = (string)i.Attribute("id"),
+                ["type"] = "TextPost",
+                ["url"] = "/services/data/v24.0/chatter/feed-items/" + (string)i.Attribute("id"),
+                ["createdDate"] = (string)i.Attribute("createdDate"),
+                ["modifiedDate"] = (string)i.Attribute("modifiedDate"),
+                ["actor"] = user((string)i.Attribute("actor")),
+                ["body"] = new JObject
+                {
+                    ["text"] = string.Concat(i.Elements().Select(e => e.Name == "mention" ? "@" + (string)user((string)e.Attribute("user"))["name"] : e.Value)),
+                    ["messageSegments"] = new JArray(i.Elements().Select(e => e.Name == "mention"
+                        ? new JObject { ["type"] = "Mention", ["text"] = "@" + (string)user((string)e.Attribute("user"))["name"], ["record"] = user((string)e.Attribute("user")) }
+                        : new JObject { ["type"] = "Text", ["text"] = e.Value })),
+                },
+            }).ToList();
+            Func<JObject, string> key = i => field != null ? (string)i[field] : (string)i["actor"]["name"];
+            items = string.Equals(sort.Groups[2].Value, "desc", StringComparison.OrdinalIgnoreCase)
+                ? items.OrderByDescending(key, StringComparer.Ordinal).ToList()
+                : items.OrderBy(key, StringComparer.Ordinal).ToList();
+            Json(exchange, 200, new JObject
+            {
+                ["items"] = new JArray(items),
+                ["currentPageUrl"] = "/services/data/v24.0/chatter/feeds/news/me/feed-items",
+                ["nextPageUrl"] = null,
+                ["isModifiedUrl"] = null,
+            }.ToString());
+        }
+
+        /// <summary>
+        /// profilephoto/{user}/T (small) or /F (full): the user's photo of data/salesforce/photos.
+        /// </summary>
+        void Photo(Exchange exchange)
+        {
+            var parts = exchange.Rest.Trim('/').Split('/');
+            string path = parts.Length == 2 && Server.IsPlainName(parts[0]) && (parts[1] == "T" || parts[1] == "F")
+                ? Path.Combine(server.DataFolder, Folder, "photos", parts[0] + ".png") : null;
+            if (path == null || !File.Exists(path))
+            {
+                Error(exchange, 404, "NOT_FOUND", "The requested resource does not exist");
+                return;
+            }
+            exchange.Bytes(200, "image/png", File.ReadAllBytes(path));
         }
 
         /// <summary>

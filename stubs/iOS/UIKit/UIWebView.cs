@@ -24,6 +24,8 @@ namespace UIKit
 		public IReadOnlyList<string> EvaluatedScripts => scripts;
 
 		public virtual UIWebViewDelegate Delegate { get; set; }
+		/// <summary>Asked before each load; a load it refuses does not happen.</summary>
+		public UIWebLoaderControl ShouldStartLoad { get; set; }
 		public event EventHandler LoadStarted;
 		public event EventHandler LoadFinished;
 		public event EventHandler<UIWebErrorArgs> LoadError;
@@ -31,12 +33,16 @@ namespace UIKit
 		/// <summary>Loading ends at once: the delegate and LoadFinished are told the page finished.</summary>
 		public virtual void LoadHtmlString (string htmlContent, NSUrl baseUrl)
 		{
+			if (ShouldStartLoad != null && !ShouldStartLoad (this, new NSUrlRequest (baseUrl), UIWebViewNavigationType.Other))
+				return;
 			LoadedHtml = htmlContent;
 			Finish ();
 		}
 
 		public virtual void LoadRequest (NSUrlRequest request)
 		{
+			if (ShouldStartLoad != null && !ShouldStartLoad (this, request, UIWebViewNavigationType.Other))
+				return;
 			Request = request;
 			Finish ();
 		}
@@ -62,6 +68,18 @@ namespace UIKit
 		/// <summary>The page's text as a reader sees it: the loaded HTML without its scripts, styles and tags, an
 		/// image as [image SRC] (stand-in only).</summary>
 		public string PageText => LoadedHtml == null ? null : System.Text.RegularExpressions.Regex.Replace (System.Net.WebUtility.HtmlDecode (System.Text.RegularExpressions.Regex.Replace (System.Text.RegularExpressions.Regex.Replace (System.Text.RegularExpressions.Regex.Replace (LoadedHtml, "<(script|style)\\b.*?</\\1>", " ", System.Text.RegularExpressions.RegexOptions.Singleline | System.Text.RegularExpressions.RegexOptions.IgnoreCase), "<img\\s[^>]*src\\s*=\\s*[\"']([^\"']*)[\"'][^>]*>", "[image $1] "), "<[^>]+>", " ")), "\\s+", " ").Trim ();
+	}
+
+	public delegate bool UIWebLoaderControl (UIWebView webView, NSUrlRequest request, UIWebViewNavigationType navigationType);
+
+	public enum UIWebViewNavigationType
+	{
+		LinkClicked,
+		FormSubmitted,
+		BackForward,
+		Reload,
+		FormResubmitted,
+		Other
 	}
 
 	public class UIWebViewDelegate : NSObject
