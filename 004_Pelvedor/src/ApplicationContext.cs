@@ -153,6 +153,16 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// The address of a screen (its path under the app, "/ITEM") under the running application:
+        /// "/APPLICATION/ITEM".
+        /// </summary>
+        internal string GetAbsoluteIOSPath(string path)
+        {
+            var name = Application != null ? Application.Name : null;
+            return "/" + (name ?? string.Empty).Trim('/') + "/" + (path ?? string.Empty).TrimStart('/');
+        }
+
+        /// <summary>
         /// The first screen of the app's navigation, through which screens are pushed.
         /// </summary>
         internal UIViewController MainController

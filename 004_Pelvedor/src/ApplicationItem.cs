@@ -1141,6 +1141,15 @@ namespace Pelvedor
 			set { moduleConfiguration = value; }
 		}
 
+		/// <summary>
+		/// The address of the app's server: the base of the pages the item's screen shows.
+		/// </summary>
+		[XmlIgnore]
+		internal string ServerURLString
+		{
+			get { return AppData.Url; }
+		}
+
 		CMSListContent source;
 
 		/// <summary>

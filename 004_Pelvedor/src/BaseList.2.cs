@@ -1313,6 +1313,78 @@ namespace Pelvedor
 			}
 		}
 
+		/// <summary>
+		/// The font of a row's text.
+		/// </summary>
+		protected UIFont StandardFont {
+			get { return UIFont.SystemFontOfSize (14); }
+		}
+
+		/// <summary>
+		/// Sizes the cell to show the text in the font at the list's width, under a title line of 50:
+		/// a line per started 40 characters that fit across.
+		/// </summary>
+		protected void MeasureObjectHeight (string text, UIFont font, TCell cell)
+		{
+			var perLine = Math.Max (1, (int)(ListWidth / (font.PointSize * 0.5f)));
+			var lines = Math.Max (1, ((text ?? string.Empty).Length + perLine - 1) / perLine);
+			cell.Frame = new CGRect (cell.Frame.X, cell.Frame.Y, ListWidth, 50 + lines * font.LineHeight + 10);
+		}
+
+		/// <summary>
+		/// The HTML page that shows the (already encoded) text in the font, its lines kept.
+		/// </summary>
+		protected string FullString (string html, UIFont font)
+		{
+			return string.Format (System.Globalization.CultureInfo.InvariantCulture,
+				"<html><head><meta name=\"viewport\" content=\"width=device-width\"/></head><body style=\"margin:5px;font-family:'{0}';font-size:{1}px\">{2}</body></html>",
+				font.FamilyName, (double)font.PointSize, (html ?? string.Empty).Replace ("\n", "<br/>"));
+		}
+
+		/// <summary>
+		/// Gives a row's view the look of the list's rows: the theme's row background.
+		/// </summary>
+		protected void ApplyItemStyle (UIView view, TObject item)
+		{
+			if (view == null)
+				return;
+			Pelvedor.Theme.ApplyThemeToView (view, "ListItem");
+		}
+
+		/// <summary>
+		/// A web view in a row shows its page on the row's background and does not scroll by itself
+		/// when transparent (the list scrolls).
+		/// </summary>
+		protected void ApplyGenericStyles (UIWebView webView, bool transparent)
+		{
+			if (webView == null)
+				return;
+			if (transparent) {
+				webView.Opaque = false;
+				webView.BackgroundColor = UIColor.Clear;
+			}
+			webView.ScrollView.ScrollEnabled = !transparent;
+		}
+
+		/// <summary>
+		/// The buttons of a row's menu: one for each child of the list's item that has a caption,
+		/// which opens it.
+		/// </summary>
+		protected List<UIButton> RenderMenuButtons ()
+		{
+			var buttons = new List<UIButton> ();
+			if (ApplicationItem == null || ApplicationItem.Children == null)
+				return buttons;
+			foreach (var child in ApplicationItem.Children.Where (c => !string.IsNullOrEmpty (c.Caption))) {
+				var button = new UIButton (UIButtonType.System);
+				button.SetTitle (child.Caption, UIControlState.Normal);
+				var item = child;
+				button.TouchUpInside += (sender, e) => ShowChild (item);
+				buttons.Add (button);
+			}
+			return buttons;
+		}
+
 		ListDownloader<TObject> listDownloader;
 
 		/// <summary>

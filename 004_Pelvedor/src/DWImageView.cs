@@ -29,6 +29,14 @@ namespace Pelvedor
 		/// Draws the image in one colour: the image shown is made a template image in the tint
 		/// colour.
 		/// </summary>
+		/// <summary>
+		/// Takes the view out of sight.
+		/// </summary>
+		internal void HidePanel()
+		{
+			Hidden = true;
+		}
+
 		internal void Tint(UIColor tint)
 		{
 			TintColor = tint;

@@ -123,6 +123,45 @@ namespace Pelvedor
             boundObject = activeItem;
 		}
 
+		/// <summary>
+		/// A template of the named kind (e.g. "sfc_feed_collection_cell"), whose views Apply builds.
+		/// </summary>
+		public LayoutTemplate(string name)
+		{
+			TemplateName = name;
+		}
+
+		internal string TemplateName { get; private set; }
+
+		List<int> viewTags = new List<int>();
+
+		/// <summary>
+		/// The tags of the views the last Apply built that carry one, in their order in the view tree.
+		/// </summary>
+		internal IList<int> ViewTags { get { return viewTags; } }
+
+		/// <summary>
+		/// Builds the views of the layout (its XML) in the view; their tags become ViewTags.
+		/// </summary>
+		internal void Apply(UIView target, string layout)
+		{
+			var before = new HashSet<UIView>(ViewTree(target));
+			LayoutManager.Current.Build(this, LayoutDefinition.Parse(layout), target);
+			viewTags = new List<int>();
+			foreach (var view in ViewTree(target))
+				if (!before.Contains(view) && view.Tag != 0)
+					viewTags.Add((int)view.Tag);
+		}
+
+		static IEnumerable<UIView> ViewTree(UIView view)
+		{
+			foreach (var child in view.Subviews) {
+				yield return child;
+				foreach (var inner in ViewTree(child))
+					yield return inner;
+			}
+		}
+
 		public void ExecuteEvent(string name, string eventName) 
 		{
 			if (script != null) {

@@ -138,7 +138,22 @@ namespace Pelvedor
 
         public bool AutoReset { get; set; } = true;
 
-        public bool Enabled { get; private set; }
+        bool enabled;
+
+        /// <summary>
+        /// Whether the timer runs: setting it starts or stops it.
+        /// </summary>
+        public bool Enabled
+        {
+            get { return enabled; }
+            set
+            {
+                if (value)
+                    Start();
+                else
+                    Stop();
+            }
+        }
 
         /// <summary>
         /// The view whose main thread Elapsed is raised on.
@@ -181,7 +196,7 @@ namespace Pelvedor
 
         public void Start()
         {
-            Enabled = true;
+            enabled = true;
             started = DateTime.Now;
             Info.Interval = AutoReset ? (long)period : 0;
             Info.StartAt = DateTime.Now.AddMilliseconds(period);
@@ -190,14 +205,14 @@ namespace Pelvedor
 
         public void Stop()
         {
-            Enabled = false;
+            enabled = false;
             Cancel();
         }
 
         void OnElapsed()
         {
             if (!AutoReset)
-                Enabled = false;
+                enabled = false;
             var elapsed = Elapsed;
             if (elapsed == null)
                 return;

@@ -36,6 +36,50 @@ namespace Pelvedor
         internal DWLabel Likes { get { return lblLikes; } }
         internal DWLabel Comments { get { return lblComments; } }
 
+        DWLinearLayout linTitle;
+        UIWebView webContent;
+        HamburgerButton btnHamburger;
+
+        /// <summary>
+        /// The row's title line: the poster's photo, name and time, and the menu button.
+        /// </summary>
+        internal DWLinearLayout LinTitle { get { BuildDefaultViews(); return linTitle; } }
+        internal UILabel LblName { get { BuildDefaultViews(); return lblActorName; } }
+        internal UILabel LblTimeStamp { get { BuildDefaultViews(); return lblPlacedAt; } }
+        internal DWImageView ImgPhoto { get { BuildDefaultViews(); return imgUserImage; } }
+        internal HamburgerButton BtnHamburger { get { BuildDefaultViews(); return btnHamburger; } }
+
+        /// <summary>
+        /// The post's text, as a page under the title line.
+        /// </summary>
+        internal UIWebView WebContent { get { BuildDefaultViews(); return webContent; } }
+
+        /// <summary>
+        /// Makes the views of the row that no layout template built: a title line of 50 high with
+        /// the photo (40 by 40), the name over the time and the menu button, and the text under it.
+        /// </summary>
+        void BuildDefaultViews()
+        {
+            if (linTitle != null)
+                return;
+            var width = ContentView.Bounds.Width > 0 ? ContentView.Bounds.Width : UIScreen.MainScreen.Bounds.Width;
+            linTitle = new DWLinearLayout(new CGRect(0, 0, width, 50), DWLinearLayout.Orientation.horizontal);
+            if (imgUserImage == null)
+                imgUserImage = new DWImageView(new CGRect(5, 5, 40, 40));
+            if (lblActorName == null)
+                lblActorName = new UILabel(new CGRect(50, 5, width - 100, 20));
+            if (lblPlacedAt == null)
+                lblPlacedAt = new UILabel(new CGRect(50, 25, width - 100, 20));
+            btnHamburger = new HamburgerButton { Frame = new CGRect(width - 45, 5, 40, 40) };
+            linTitle.AddSubview(imgUserImage);
+            linTitle.AddSubview(lblActorName);
+            linTitle.AddSubview(lblPlacedAt);
+            linTitle.AddSubview(btnHamburger);
+            webContent = new UIWebView(new CGRect(0, 50, width, 60));
+            ContentView.AddSubview(linTitle);
+            ContentView.AddSubview(webContent);
+        }
+
         public SFCFeedCell()
             : base()
         {

@@ -6,8 +6,28 @@ namespace Pelvedor
 	/// <summary>
 	/// Values the screens share.
 	/// </summary>
-	internal static class Variabeles
+	internal class Variabeles
 	{
+		static readonly Variabeles instance = new Variabeles();
+
+		internal static Variabeles Instance()
+		{
+			return instance;
+		}
+
+		/// <summary>
+		/// The values of the widget screen in front (none when no widget screen is).
+		/// </summary>
+		internal WidgetValues CurrentWidget
+		{
+			get
+			{
+				var navigation = ApplicationContext.Navigation;
+				var widget = navigation != null ? navigation.TopViewController as WidgetBase : null;
+				return WidgetValues.Of(widget != null ? widget.ApplicationItem : null);
+			}
+		}
+
 		/// <summary>
 		/// The folder of the HTML pages and their files, shipped with the app.
 		/// </summary>

@@ -21,6 +21,29 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// Pushes the screen at its address, with the values its route is given (e.g. the item it
+        /// shows); the address is kept in the navigation's route table.
+        /// </summary>
+        internal static void PushController(this UINavigationController navigation, string id, UIViewController controller, string url, bool animated, object parameters)
+        {
+            if (navigation == null || controller == null)
+                return;
+            navigation.RouteTable.Add(url, controller, parameters);
+            navigation.PushViewController(controller, animated);
+        }
+
+        extension(UINavigationController navigation)
+        {
+            /// <summary>
+            /// The addresses of the screens pushed on the navigation.
+            /// </summary>
+            internal RouteTable RouteTable
+            {
+                get { return RouteTable.For(navigation); }
+            }
+        }
+
+        /// <summary>
         /// Makes content the structure's content: the root of a navigation structure, else its
         /// only child.
         /// </summary>

@@ -1,0 +1,12 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// The tint colour (hex) of the widget on screen: its item's TintColor.
+	/// </summary>
+	class WidgetTintColorValue : WidgetValue
+	{
+		internal WidgetTintColorValue(string value) : base(value)
+		{
+		}
+	}
+}
