@@ -90,6 +90,14 @@ namespace Pelvedor
         {
         }
 
+        /// <summary>
+        /// The list's table makes its rows with this one.
+        /// </summary>
+        public SFCFeedCell(UITableViewCellStyle style, Foundation.NSString identifier)
+            : base(style, identifier)
+        {
+        }
+
         public SFCFeedCell(IntPtr ptr)
             : base(ptr)
         {

@@ -257,6 +257,36 @@ namespace Pelvedor
 			}
 		}
 		
+		string sortExpression;
+
+		/// <summary>
+		/// Loads the feed with the provider's connector, in the order of the item's SortField (else
+		/// newest change first), and shows it, a row an item; the sign-in message goes once it is there.
+		/// </summary>
+		void Update()
+		{
+			var connector = SFActiveDataConnector;
+			if (connector == null)
+				return;
+			CreateSortExpression();
+			connector.SortExpression = sortExpression;
+			ShowLoading();
+			connector.InitializeDataSource();
+			var source = connector.DataSource;
+			DataSourceUpdateCompletedEventHandler completed = null;
+			completed = (sender, e) => {
+				source.UpdateCompleted -= completed;
+				var rows = (source.Result as IEnumerable<SFCItem> ?? new List<SFCItem>()).ToList();
+				BeginInvokeOnMainThread(() => {
+					RemoveLoading();
+					ResultLabel.Text = string.Empty;
+					ShowListData(rows, null, null);
+				});
+			};
+			source.UpdateCompleted += completed;
+			source.Update();
+		}
+		
 		void Login() 
 		{
 			ShowLoading();

@@ -56,6 +56,33 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void The_Chatter_list_shows_the_feed_last_changed_first_with_name_time_ago_text_and_photo()
+        {
+            StartSalesforce();
+            ACAccountStore.AddAccount("salesforce", "demo@pelvedor.example:demo123");
+            try
+            {
+                Start(CopySample("pelvedor-salesforce-"), input: "tap More screens\ntap Salesforce Chatter\n");
+                var screen = Assert.IsType<SFCListController>(Root.TopViewController);
+                Func<SFCFeedCell[]> cells = () => screen.TableView.Subviews.OfType<SFCFeedCell>().OrderBy(c => (double)c.Frame.Y).ToArray();
+                RunUntil(() => cells().Length == 3 && cells().All(c => c.ImgPhoto.Image != null));
+
+                // Dana's post was changed last (though created first), then Ruben's two by their change.
+                Assert.Equal(new[] { "Dana Demo", "Ruben Vos", "Ruben Vos" }, cells().Select(c => c.LblName.Text));
+                Assert.Equal(new[] {
+                    "Thanks Ruben Vos , the renewal with Harbour Ferries is signed.",
+                    "Northern Road Records asked for a new quote.",
+                    "The ferry schedule for the winter is in the shared folder." }, cells().Select(c => c.WebContent.PageText));
+                Assert.All(cells(), c => Assert.Matches(@"^(\d+ (minutes?|hours?|days?) ago|\d{1,2} \w{3} \d{4})$", c.LblTimeStamp.Text));
+                Assert.DoesNotContain("YOU NEED TO LOG INTO SALESFORCE", UIApplication.DescribeScreen());
+            }
+            finally
+            {
+                ACAccountStore.AddAccount("salesforce", null);
+            }
+        }
+
+        [Fact]
         public void Without_a_Salesforce_account_the_query_screen_asks_to_log_in_and_shows_no_records()
         {
             StartSalesforce();

@@ -13,6 +13,7 @@ namespace Foundation
 		static readonly Queue<Action> queue = new Queue<Action> ();
 		static readonly List<NSTimer> timers = new List<NSTimer> ();
 		static int running;
+		static int pumping;
 
 		public static NSRunLoop Main { get; } = new NSRunLoop ();
 		public static NSRunLoop Current => Main;
@@ -28,29 +29,36 @@ namespace Foundation
 			}
 		}
 
-		/// <summary>Runs the action on the main loop and waits for it when the loop is running on another thread;
-		/// otherwise it is queued.</summary>
+		/// <summary>Runs the action on the main loop and waits for it, as iOS does, when the loop is running or
+		/// taking work (RunUntilDone) on another thread; otherwise it is queued. A wait ends unfinished once the
+		/// loop has taken no work for a second (the action then runs when it runs again).</summary>
 		internal void Invoke (Action action)
 		{
-			if (Volatile.Read (ref running) == 0) {
+			if (Volatile.Read (ref running) == 0 && Volatile.Read (ref pumping) == 0) {
 				Enqueue (action);
 				return;
 			}
-			using (var done = new ManualResetEventSlim ()) {
-				Exception error = null;
-				Enqueue (() => {
-					try {
-						action ();
-					} catch (Exception e) {
-						error = e;
-					} finally {
-						done.Set ();
-					}
-				});
-				done.Wait ();
-				if (error != null)
-					throw error;
+			var done = new ManualResetEventSlim ();
+			Exception error = null;
+			Enqueue (() => {
+				try {
+					action ();
+				} catch (Exception e) {
+					error = e;
+				} finally {
+					done.Set ();
+				}
+			});
+			var idle = 0;
+			while (!done.Wait (50)) {
+				if (Volatile.Read (ref running) == 0 && Volatile.Read (ref pumping) == 0) {
+					if (++idle >= 20)
+						return;
+				} else
+					idle = 0;
 			}
+			if (error != null)
+				throw error;
 		}
 
 		public void AddTimer (NSTimer timer, NSString forMode) => AddTimer (timer);
@@ -139,16 +147,21 @@ namespace Foundation
 		public void RunUntilDone (TimeSpan settle = default (TimeSpan))
 		{
 			NSThread.MarkMain ();
-			while (true) {
-				RunUntilIdle ();
-				if (FireNextTimer ())
-					continue;
-				if (settle <= TimeSpan.Zero)
-					return;
-				lock (gate) {
-					if (queue.Count == 0 && !timers.Any (t => !t.Repeats) && !Monitor.Wait (gate, settle))
+			Interlocked.Increment (ref pumping);
+			try {
+				while (true) {
+					RunUntilIdle ();
+					if (FireNextTimer ())
+						continue;
+					if (settle <= TimeSpan.Zero)
 						return;
+					lock (gate) {
+						if (queue.Count == 0 && !timers.Any (t => !t.Repeats) && !Monitor.Wait (gate, settle))
+							return;
+					}
 				}
+			} finally {
+				Interlocked.Decrement (ref pumping);
 			}
 		}
 	}
