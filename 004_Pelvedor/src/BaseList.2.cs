@@ -1322,7 +1322,8 @@ namespace Pelvedor
 
 		/// <summary>
 		/// Sizes the cell to show the text in the font at the list's width, under a title line of 50:
-		/// a line per started 40 characters that fit across.
+		/// a line of the font's height per started run of the characters that fit across (each half
+		/// the font's size wide).
 		/// </summary>
 		protected void MeasureObjectHeight (string text, UIFont font, TCell cell)
 		{
@@ -1342,7 +1343,7 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// Gives a row's view the look of the list's rows: the theme's row background.
+		/// Gives a row's view the theme's look of a list item (style key "ListItem").
 		/// </summary>
 		protected void ApplyItemStyle (UIView view, TObject item)
 		{
