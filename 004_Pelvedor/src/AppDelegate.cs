@@ -1082,5 +1082,26 @@ namespace Pelvedor
                 navigation.PopViewController(false);
             UIManager.PushViewControllerDW(navigation ?? from, item, true);
         }
+
+        /// <summary>
+        /// Whether the navigation bar shows the button that writes a post on Facebook (shown while
+        /// the Facebook wall is on the screen).
+        /// </summary>
+        internal bool FacebookComposeButtonVisible { get; private set; }
+
+        /// <summary>
+        /// Whether the navigation bar shows the button that reveals the side menu.
+        /// </summary>
+        internal bool RevealToggleButtonVisible { get; private set; } = true;
+
+        internal void MaakFacebookComposeButtonZichtbaar(bool zichtbaar)
+        {
+            FacebookComposeButtonVisible = zichtbaar;
+        }
+
+        internal void MaakRevealToggleButtonZichtbaar(bool zichtbaar)
+        {
+            RevealToggleButtonVisible = zichtbaar;
+        }
     }
 }

@@ -21,5 +21,9 @@ namespace Pelvedor
 			var color = Theme.IsLoaded ? Theme.Colors.Get (key) : null;
 			return color ?? fallback;
 		}
+
+		internal UIColor UIColor {
+			get { return ToUIColor (); }
+		}
 	}
 }

@@ -29,5 +29,12 @@ namespace Pelvedor
 		{
 			get { return new System.Uri (Foundation.NSBundle.MainBundle.BundlePath.TrimEnd ('/') + "/").AbsoluteUri; }
 		}
+
+		/// <summary>
+		/// The delegate of the running application (the AppDelegate).
+		/// </summary>
+		internal static UIApplicationDelegate SingleAppDelegate {
+			get { return UIApplication.SharedApplication.Delegate; }
+		}
 	}
 }

@@ -1039,7 +1039,14 @@ namespace Pelvedor
 		/// The source that holds the list's rows and scrolls its table.
 		/// </summary>
 		protected TableViewSource<TObject,TCell> Manager {
-			get { return currentTableSource; }
+			get {
+				// A list asked for its source before it bound any data gets an empty one.
+				if (currentTableSource == null && TableView != null) {
+					currentTableSource = new TableViewSource<TObject,TCell> (this, TableView, new List<TObject> (), this.enableCellReusing);
+					TableView.Source = currentTableSource;
+				}
+				return currentTableSource;
+			}
 		}
 
 		/// <summary>
@@ -1294,6 +1301,98 @@ namespace Pelvedor
 			};
 			TableView.Source = currentTableSource;
 			TableView.ReloadData ();
+		}
+
+		/// <summary>
+		/// The table of the list.
+		/// </summary>
+		protected UITableView ListTableView {
+			get { return TableView; }
+		}
+
+		/// <summary>
+		/// The height of a header above the list (e.g. a page's cover).
+		/// </summary>
+		protected const int HEADER_HEIGHT = 200;
+
+		/// <summary>
+		/// Shows the account above the list: its picture (the account's picture_url) beside its
+		/// name; realUser says whether it is the account itself or what stands for it until it comes.
+		/// </summary>
+		protected void AddInfoView (User user, bool realUser)
+		{
+			var info = new UIView (new CGRect (0, 0, View.Bounds.Width, 70));
+			var picture = new DWImageView (new CGRect (10, 10, 50, 50)) { ImageUrl = user.picture_url };
+			info.AddSubview (picture);
+			info.AddSubview (new UILabel (new CGRect (70, 10, View.Bounds.Width - 80, 50)) { Text = user.name ?? user.first_name });
+			SetTableViewHeader (info);
+		}
+
+		/// <summary>
+		/// The busy view goes away.
+		/// </summary>
+		protected void StopLoadAnimation ()
+		{
+			HideBusyView ();
+		}
+
+		/// <summary>
+		/// Shows the busy view through the given runner (e.g. InvokeOnMainThread).
+		/// </summary>
+		protected void ShowBusyView (Action<Action> runner)
+		{
+			runner (ShowBusyView);
+		}
+
+		/// <summary>
+		/// The app setting of the key in the user's language (see WidgetHost).
+		/// </summary>
+		protected string ReturnValueForLanguageKey (string key)
+		{
+			return WidgetHost.ReturnValueForLanguageKey (key);
+		}
+
+		/// <summary>
+		/// Opens the link in the app under the title; shareUrl is the address the page is shared by.
+		/// </summary>
+		protected void OpenURL (string url, string title, string shareUrl)
+		{
+			OpenLink (url, title);
+		}
+
+		/// <summary>
+		/// Opens the screen of the widget named: made, handed to the callback with the navigation it
+		/// is pushed on, and pushed when the callback says so.
+		/// </summary>
+		protected void DrillDownWidget (string widgetName, Func<UIViewController, UINavigationController, bool> prepare)
+		{
+			var type = Widget.GetViewType (widgetName);
+			if (type == null)
+				return;
+			var controller = (UIViewController)Activator.CreateInstance (type);
+			if (prepare (controller, NavigationController))
+				NavigationController.PushViewController (controller, true);
+		}
+
+		string searchQuery;
+
+		/// <summary>
+		/// The query the list was opened for.
+		/// </summary>
+		internal void SetSearchQuery (string query)
+		{
+			searchQuery = query;
+		}
+
+		/// <summary>
+		/// The header above the list is laid out again while the list scrolls.
+		/// </summary>
+		protected void MakeManualEasyScrollViewOffsetHandler ()
+		{
+			TableView.Scrolled += (sender, e) => {
+				if (TableView.TableHeaderView != null)
+					TableView.TableHeaderView.SetNeedsLayout ();
+			};
 		}
 	}
 }

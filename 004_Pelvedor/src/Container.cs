@@ -17,5 +17,12 @@ namespace Pelvedor
 		{
 			return height * UIScreen.MainScreen.Bounds.Height / ShortScreenHeight;
 		}
+
+		/// <summary>
+		/// The room the screens are shown in: the whole screen.
+		/// </summary>
+		internal static CoreGraphics.CGRect Frame {
+			get { return UIScreen.MainScreen.Bounds; }
+		}
 	}
 }

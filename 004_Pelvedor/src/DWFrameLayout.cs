@@ -369,5 +369,111 @@ namespace Pelvedor
 			if (owner != null)
 				AddSubview(owner);
 		}
+
+        internal nfloat Height
+        {
+            get { return Frame.Height; }
+            set { Frame = new CGRect(Frame.X, Frame.Y, Frame.Width, value); }
+        }
+
+        /// <summary>
+        /// A side given as points (a number) or as a part of this layout's side ("100%"); not
+        /// given, the fallback.
+        /// </summary>
+        internal static nfloat SideOf(object side, nfloat parent, nfloat fallback)
+        {
+            var text = side as string;
+            if (text != null)
+            {
+                float percent;
+                return text.EndsWith("%") && float.TryParse(text.TrimEnd('%'), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out percent) ? parent * percent / 100 : fallback;
+            }
+            if (side == null)
+                return fallback;
+            if (side is nfloat)
+                return (nfloat)side;
+            return (nfloat)Convert.ToDouble(side);
+        }
+
+        /// <summary>
+        /// A view placed at left and top in this layout, of the width and height given (a number
+        /// or "100%"); without a width it is as wide as the layout from its left. A layout that
+        /// wraps its content grows to hold it.
+        /// </summary>
+        T Place<T>(T view, object width, object height, nfloat left, nfloat top, nfloat defaultHeight) where T : UIView
+        {
+            var w = SideOf(width, Bounds.Width, Bounds.Width - left);
+            var h = SideOf(height, Bounds.Height, defaultHeight);
+            view.Frame = new CGRect(left, top, w, h);
+            AddSubview(view);
+            if (wrapsContent && top + h > Frame.Height)
+                Height = top + h;
+            return view;
+        }
+
+        internal bool wrapsContent = true;
+
+        /// <summary>
+        /// A frame layout inside this one (see Place); one that wraps its content grows with it.
+        /// </summary>
+        internal DWFrameLayout FrameLayout(object width = null, object height = null, nfloat top = default(nfloat), nfloat left = default(nfloat), bool wrapContent = true)
+        {
+            return Place(new DWFrameLayout { wrapsContent = wrapContent }, width, height, left, top, 0);
+        }
+
+        internal DWFrameLayout FrameLayout(CGRect frame, bool wrapContent = true)
+        {
+            var layout = new DWFrameLayout(frame) { wrapsContent = wrapContent };
+            AddSubview(layout);
+            return layout;
+        }
+
+        /// <summary>
+        /// An image view loading the address (the named image of the app shows until it is loaded).
+        /// </summary>
+        internal DWImageView Image(object width = null, object height = null, nfloat left = default(nfloat), nfloat top = default(nfloat), string imageURL = null, string loadingImageName = null)
+        {
+            var image = Place(new DWImageView(), width, height, left, top, 0);
+            if (loadingImageName != null)
+                image.DefaultImage = UIImage.FromBundle(loadingImageName);
+            image.ImageUrl = imageURL;
+            return image;
+        }
+
+        /// <summary>
+        /// A label of the text, one line high unless a height is given.
+        /// </summary>
+        internal UILabel Text(string text = null, object width = null, object height = null, nfloat top = default(nfloat), nfloat left = default(nfloat), UIFont font = null, bool centerVertically = false)
+        {
+            var label = Place(new UILabel { Text = text }, width, height, left, top, 20);
+            if (font != null)
+                label.Font = font;
+            if (!centerVertically)
+                label.Lines = 0;
+            return label;
+        }
+
+        internal DWTextView TextView(object width = null, nfloat top = default(nfloat), nfloat left = default(nfloat))
+        {
+            return Place(new DWTextView(), width, null, left, top, 40);
+        }
+
+        /// <summary>
+        /// A view that takes touches (see DWTouchView).
+        /// </summary>
+        internal DWTouchView TouchView(object width = null, nfloat top = default(nfloat), object height = null, nfloat left = default(nfloat))
+        {
+            return Place(new DWTouchView(CGRect.Empty), width, height, left, top, 0);
+        }
+
+        /// <summary>
+        /// A view as wide as this layout, growing with what it holds by the stretch factor.
+        /// </summary>
+        internal DWScalableView ScalableView(int stretchFactor = 1)
+        {
+            var view = new DWScalableView(new CGRect(0, 0, Bounds.Width, 0));
+            AddSubview(view);
+            return view;
+        }
     }
 }

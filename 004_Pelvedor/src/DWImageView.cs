@@ -695,5 +695,48 @@ namespace Pelvedor
 		/// Where the image sits down the cell, 0 top to 1 bottom.
 		/// </summary>
 		internal nfloat RelativeImageVertical { get; set; }
+
+		ImageChangedEventHandler imageLoaded;
+
+		/// <summary>
+		/// Called when an image has been loaded into the view (with whether it is not the default
+		/// image); set to null to stop.
+		/// </summary>
+		internal ImageChangedEventHandler ImageLoaded {
+			get { return imageLoaded; }
+			set {
+				if (imageLoaded != null)
+					OnImageChangedHandler -= imageLoaded;
+				imageLoaded = value;
+				if (value != null)
+					OnImageChangedHandler += value;
+			}
+		}
+
+		/// <summary>
+		/// The view itself, where its image is shown.
+		/// </summary>
+		internal UIImageView ImageView {
+			get { return this; }
+		}
+
+		/// <summary>
+		/// Whether the view takes the size of its image, and whether the image is scaled to fill it.
+		/// </summary>
+		internal bool ResizeIfNeeded { get; set; }
+
+		internal bool ScaleImage {
+			get { return ContentMode == UIViewContentMode.ScaleAspectFill; }
+			set { ContentMode = value ? UIViewContentMode.ScaleAspectFill : UIViewContentMode.ScaleToFill; }
+		}
+
+		internal nfloat Width {
+			get { return Frame.Width; }
+		}
+
+		internal nfloat Top {
+			get { return Frame.Y; }
+			set { Frame = new CGRect (Frame.X, value, Frame.Width, Frame.Height); }
+		}
 	}
 }

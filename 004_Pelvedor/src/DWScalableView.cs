@@ -27,5 +27,26 @@ namespace Pelvedor
 		}
 			
 		public DWLayoutParam Layout { get { return layout; } set { layout = value; SetNeedsLayout (); } }
+
+		/// <summary>
+		/// Whether the view takes the size of what it holds.
+		/// </summary>
+		internal bool ResizeIfNeeded { get; set; }
+
+		/// <summary>
+		/// An image view of the size given, at the top left, loading the address (the named image
+		/// of the app shows until it is loaded).
+		/// </summary>
+		internal DWImageView Image (string imageURL = null, int width = 0, int height = 0, string loadingImageName = null)
+		{
+			var image = new DWImageView (new CGRect (0, 0, width, height));
+			if (loadingImageName != null)
+				image.DefaultImage = UIImage.FromBundle (loadingImageName);
+			image.ImageUrl = imageURL;
+			AddSubview (image);
+			if (ResizeIfNeeded)
+				Frame = new CGRect (Frame.X, Frame.Y, (nfloat)Math.Max ((float)Frame.Width, width), (nfloat)Math.Max ((float)Frame.Height, height));
+			return image;
+		}
 	}
 }

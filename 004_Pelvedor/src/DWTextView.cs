@@ -416,5 +416,11 @@ namespace Pelvedor
         IControlDataBinding IInputControl.Binding { get { return binding; } }
 
         Scene IInputControl.Scene { get { return Scene.Of((object)this as UIKit.UIResponder); } }
+
+        internal nfloat Height
+        {
+            get { return Frame.Height; }
+            set { Frame = new CGRect(Frame.X, Frame.Y, Frame.Width, value); }
+        }
     }
 }

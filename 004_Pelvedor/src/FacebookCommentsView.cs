@@ -2,7 +2,6 @@ using UIKit;
 using Foundation;
 using Pelvedor.API;
 using Pelvedor.Controls;
-using Pelvedor.Models;
 using MediaPlayer;
 using FacebookModel;
 using CoreGraphics;
@@ -10,7 +9,7 @@ using CoreGraphics;
 
 namespace Pelvedor
 {
-	[Widget ("FacebookComments", false, "FacebookComments")]
+	[System.Widget ("FacebookComments", false, "FacebookComments")]
 	[Preserve(AllMembers=true)]
 	class FacebookCommentsView : BaseList <Comment, UITableViewCell>
 	{

@@ -5,9 +5,7 @@ using UIKit;
 using Foundation;
 using Pelvedor.API;
 using Pelvedor.Controls;
-using Pelvedor.Models;
 using FacebookModel;
-using Pelvedor.Animations;
 
 
 
@@ -436,7 +434,7 @@ namespace Pelvedor
 				id = id.Split ('&') [0];
 				// Colors are passed as hex so the player page matches the app's accent and text
 				// colors.
-				OpenUrlAction?.Invoke (String.Format ("{0}?vq=720&line_color={1}&text_color={2}&video_id={3}", WidgetHost.ReturnValueForLanguageKey ("youtubeplayerurl"), Colors.AccentColor.UIColor.ToHex (), Colors.BaseListText.UIColor.ToHex (), id), _message);
+				OpenUrlAction?.Invoke (String.Format ("{0}?vq=720&line_color={1}&text_color={2}&video_id={3}", WidgetHost.ReturnValueForLanguageKey ("youtubeplayerurl"), Colors.AccentColor.UIColor.ToHexString (), Colors.BaseListText.UIColor.ToHexString (), id), _message);
 				return;
 				
 			}
@@ -454,5 +452,117 @@ namespace Pelvedor
 		{
 		}
 
+
+		// Whether the cell has a rounded top, middle or bottom (a header cell has all three).
+		bool boven;
+		bool midden;
+		bool onder;
+
+		/// <summary>
+		/// The space above the parts of a row.
+		/// </summary>
+		const int topMargin = 10;
+
+		DWFrameLayout root;
+
+		/// <summary>
+		/// The layout of the row (the template's root), in the cell's content view.
+		/// </summary>
+		DWFrameLayout rootElement {
+			get {
+				if (root == null) {
+					root = template.FrameLayout (new CGRect (0, 0, Bounds.Width, 0), wrapContent: false);
+					ContentView.AddSubview (root);
+				}
+				return root;
+			}
+		}
+
+		/// <summary>
+		/// Puts the view in the row's layout under what is there (height and width as given, else
+		/// its own) and gives back the view, to be moved on with addFrameWidth/Top/Left.
+		/// </summary>
+		UIView addFrameLayout (UIView view, nfloat? height = null, nfloat? width = null)
+		{
+			var top = addFrameHeight (rootElement);
+			view.Frame = new CGRect (0, top, width ?? (view.Frame.Width > 0 ? view.Frame.Width : rootElement.Bounds.Width), height ?? (view.Frame.Height > 0 ? view.Frame.Height : 20));
+			if (view.Superview != rootElement)
+				rootElement.AddSubview (view);
+			return view;
+		}
+
+		/// <summary>
+		/// The view gets the row's width plus the change (a negative change leaves room).
+		/// </summary>
+		void addFrameWidth (UIView view, nfloat change)
+		{
+			view.Frame = new CGRect (view.Frame.X, view.Frame.Y, rootElement.Bounds.Width + change, view.Frame.Height);
+		}
+
+		void addFrameTop (UIView view, nfloat change = default(nfloat))
+		{
+			view.Frame = new CGRect (view.Frame.X, view.Frame.Y + change, view.Frame.Width, view.Frame.Height);
+		}
+
+		void addFrameLeft (UIView view, nfloat change)
+		{
+			view.Frame = new CGRect (view.Frame.X + change, view.Frame.Y, view.Frame.Width, view.Frame.Height);
+		}
+
+		/// <summary>
+		/// The height the views in the layout take (the lowest bottom of its shown views).
+		/// </summary>
+		nfloat addFrameHeight (UIView layout)
+		{
+			nfloat bottom = 0;
+			foreach (var view in layout.Subviews) {
+				if (!view.Hidden && view.Frame.Bottom > bottom)
+					bottom = view.Frame.Bottom;
+			}
+			return bottom;
+		}
+
+		/// <summary>
+		/// The address a post shares: Facebook's own redirect (l.facebook.com/l.php?u=...) gives
+		/// the address in it; no link gives "".
+		/// </summary>
+		string getSharedLink (string link)
+		{
+			if (link == null)
+				return "";
+			var marker = link.IndexOf ("l.php?u=");
+			if (marker == -1)
+				return link.Replace ("https://", "").Replace ("http://", "");
+			var shared = System.Net.WebUtility.UrlDecode (link.Substring (marker + 8).Split ('&') [0]);
+			return shared.Replace ("https://", "").Replace ("http://", "");
+		}
+
+		/// <summary>
+		/// The name of what the post shares, else its text.
+		/// </summary>
+		string getSharedName (WallMessage message)
+		{
+			return message.name ?? message.message;
+		}
+
+		/// <summary>
+		/// The cell takes the height of its row's layout.
+		/// </summary>
+		void SetForCurrentPlatform ()
+		{
+			var height = addFrameHeight (rootElement) + topMargin;
+			rootElement.Frame = new CGRect (0, 0, Bounds.Width, height);
+			Frame = new CGRect (Frame.X, Frame.Y, Frame.Width, height);
+		}
+
+		/// <summary>
+		/// A style of no Facebook cell of its own: the view takes its background colour.
+		/// </summary>
+		void SetDefaultStyle (Style style, UIView view)
+		{
+			var color = style.Colors != null && style.Colors.ContainsKey ("BackgroundColor") ? style.Colors ["BackgroundColor"] : null;
+			if (color != null)
+				view.BackgroundColor = color;
+		}
 	}
 }

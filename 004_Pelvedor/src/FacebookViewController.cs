@@ -3,14 +3,12 @@ using Pelvedor.Controls;
 using UIKit;
 using Foundation;
 using System.Drawing;
-using Pelvedor.Models;
 using Pelvedor.API;
 using FacebookModel;
 using Valvonix.Signature.Touch;
 using CoreGraphics;
 using CoreAnimation;
-using Pelvedor.Animations;
-using SuperPin;
+using Pelvedor.SuperPin;
 
 namespace Pelvedor
 {

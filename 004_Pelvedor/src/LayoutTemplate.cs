@@ -344,5 +344,19 @@ namespace Pelvedor
 			if (controls.TryGetValue(name, out proxy))
 				proxy.Refresh(value);
 		}
+
+		/// <summary>
+		/// The template's root layout, built in code: of the frame given, or as wide as given.
+		/// </summary>
+		public DWFrameLayout FrameLayout(CoreGraphics.CGRect frame, bool wrapContent = true)
+		{
+			visualRoot = new DWFrameLayout(frame) { wrapsContent = wrapContent };
+			return visualRoot;
+		}
+
+		public DWFrameLayout FrameLayout(nfloat width, bool wrapContent = true)
+		{
+			return FrameLayout(new CoreGraphics.CGRect(0, 0, width, 0), wrapContent);
+		}
 }
 }

@@ -36,5 +36,15 @@ namespace Pelvedor
 				return split != null && split.ViewControllers.Length > 1 ? split.ViewControllers[1].View : null;
 			}
 		}
+
+		/// <summary>
+		/// The short side of the screen (its width held upright).
+		/// </summary>
+		internal static System.nfloat SCREEN_SHORT {
+			get {
+				var size = UIScreen.MainScreen.Bounds.Size;
+				return size.Width < size.Height ? size.Width : size.Height;
+			}
+		}
 	}
 }

@@ -209,5 +209,10 @@ namespace Pelvedor
 		public UIColor FontColorLight {
 			get { return Color ("FontColorLight"); }
 		}
+
+		/// <summary>
+		/// The name the style is known by in the theme (e.g. "FacebookCell").
+		/// </summary>
+		public string Id { get; set; }
 	}
 }

@@ -90,6 +90,27 @@ namespace Pelvedor
         /// for others.
         /// </summary>
         public string mid { get; set; }
+
+        /// <summary>
+        /// The id of the account (a Facebook page's id for the page's header).
+        /// </summary>
+        public string id { get; set; }
+
+        public string first_name { get; set; }
+
+        /// <summary>
+        /// The addresses of the account's picture and cover image.
+        /// </summary>
+        public string picture_url { get; set; }
+
+        public string cover_url { get; set; }
+
+        /// <summary>
+        /// The size and place of the account's picture in a header that shows it.
+        /// </summary>
+        public System.Drawing.AMSize Size { get; set; }
+
+        public System.Drawing.AMPoint Point { get; set; }
     }
 
 

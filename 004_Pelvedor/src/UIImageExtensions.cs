@@ -96,5 +96,13 @@ namespace Pelvedor
 		{
 			UIImage.LoadFromUrl(url, loaded);
 		}
+
+		/// <summary>
+		/// The image made to fit a square of the size (its sides in proportion).
+		/// </summary>
+		internal static UIImage ScaleTo(this UIImage image, nfloat size)
+		{
+			return image.ChangeSizeToMax(size, size);
+		}
 	}
 }

@@ -57,5 +57,15 @@ namespace Pelvedor.Controls
             indicator.StartAnimating();
             return indicator;
         }
+
+        /// <summary>
+        /// The view is marked with the numbered set of constraints of the theme it takes (its Tag).
+        /// </summary>
+        internal static void AddConstraint(this UIView view, string constraintSet)
+        {
+            int number;
+            if (int.TryParse(constraintSet, out number))
+                view.Tag = number;
+        }
     }
 }

@@ -246,9 +246,9 @@ namespace FacebookModel
 		/// Setter ignores the value; _from stays null after deserialization.
 		/// </summary>
 		public User from { set{} }
-		public string message { set { _message = value; } }
+		public string message { get { return _message; } set { _message = value; } }
 		string _createdTime;
-		public string created_time { set { _createdTime = value; } }
+		public string created_time { get { return _createdTime; } set { _createdTime = value; } }
 		/// <summary>
 		/// Here likes is a plain count, unlike the Likes type used elsewhere.
 		/// </summary>

@@ -39,6 +39,7 @@ namespace FacebookModel
 
 		[DataMember]
 		public string id {
+			get { return _id; }
 			set {
 				_id = value;
 			}
@@ -46,6 +47,7 @@ namespace FacebookModel
 
 		[DataMember]
 		public string message {
+			get { return _message; }
 			set {
 				_message = value;
 			}
@@ -53,6 +55,7 @@ namespace FacebookModel
 
 		[DataMember]
 		public string story {
+			get { return _story; }
 			set {
 				_story = value;
 			}
@@ -60,6 +63,7 @@ namespace FacebookModel
 
 		[DataMember]
 		public string picture {
+			get { return _picture; }
 			set {
 				_picture = value;
 			}
@@ -85,6 +89,7 @@ namespace FacebookModel
 		[DataMember]
 		public string link
 		{
+			get { return _link; }
 			set {
 				_link = value;
 			}
@@ -92,6 +97,7 @@ namespace FacebookModel
 
 		[DataMember]
 		public string name {
+			get { return _name; }
 			set {
 				_name = value;
 			}
@@ -119,6 +125,7 @@ namespace FacebookModel
 		}
 		[DataMember]
 		public string created_time {
+			get { return _createdTime; }
 			set {
 				_createdTime = value;
 			}
@@ -264,6 +271,72 @@ namespace FacebookModel
 			get
 			{
 				return CachedData.CMS.postphoto==2 ? true : false;
+			}
+		}
+
+		string _description;
+
+		[DataMember]
+		public string description {
+			get { return _description; }
+			set {
+				_description = value;
+			}
+		}
+
+		/// <summary>
+		/// A video post's own name and description; null for other posts.
+		/// </summary>
+		public string video_buildin_name {
+			get { return _type == "video" ? _name : null; }
+		}
+
+		public string video_buildin_description {
+			get { return _type == "video" ? _description : null; }
+		}
+
+		/// <summary>
+		/// How a row shows the post: a video of YouTube plays in the app's player ("youtube"), a
+		/// post with nothing to show opens on Facebook ("facebook_redirect"), else the post's type.
+		/// </summary>
+		public string RenderType {
+			get {
+				if (_type == "video" && _link != null && _link.IndexOf ("youtube.com", StringComparison.OrdinalIgnoreCase) != -1) {
+					return "youtube";
+				}
+				if (_message == null && _story == null && _picture == null && _name == null) {
+					return "facebook_redirect";
+				}
+				return _type;
+			}
+		}
+
+		/// <summary>
+		/// The address of what the post shares (the video's page for a video).
+		/// </summary>
+		public string object_link {
+			get { return _link; }
+		}
+
+		public string LikesCountFormattedString {
+			get { return LikeCountString; }
+		}
+
+		public string CommentsCountFormattedString {
+			get { return CommentCountString; }
+		}
+
+		/// <summary>
+		/// The post's time as the user reads it, e.g. "03-11-2026 10:00"; the Graph's own text when
+		/// it is no time.
+		/// </summary>
+		public string CreatedTimeFormatted {
+			get {
+				DateTime time;
+				if (DateTime.TryParse (_createdTime, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal, out time)) {
+					return time.ToString ("dd-MM-yyyy HH:mm", System.Globalization.CultureInfo.InvariantCulture);
+				}
+				return _createdTime;
 			}
 		}
 	}

@@ -145,5 +145,43 @@ namespace System
         {
             set { CellHeight = value; }
         }
+
+        /// <summary>
+        /// Raised when a fetch of GetData fails (on the thread that fetched).
+        /// </summary>
+        internal event EventHandler<UnhandledExceptionEventArgs> UpdateFailed;
+
+        /// <summary>
+        /// Fetches the path of the Facebook page proxy ("user/i/{page}", "feed/posts/{page}?..",
+        /// "message/comments/all/{post}?..") at the Graph's address with the kept token, at most
+        /// count items. A list that comes (the answer's data) becomes the rows of this source and
+        /// its table shows them; the request made is handed back when it is of the kind asked for.
+        /// </summary>
+        internal void GetData<TRequest>(int count, string path, ref TRequest request)
+        {
+            var address = Pelvedor.Dataconnectors.Facebook.FacebookSetup.GraphUrl + path + (path.Contains("?") ? "&" : "?") + "limit=" + count;
+            var source = new FacebookDataSource<Newtonsoft.Json.Linq.JToken>();
+            source.SetNewRequest(Pelvedor.Dataconnectors.Facebook.FacebookSetup.CreateFacebookRequest(address));
+            source.ParseHandler = (json, onError) => Newtonsoft.Json.Linq.JToken.Parse(json);
+            source.UpdateCompleted += (sender, e) => {
+                var answer = source.Result as Newtonsoft.Json.Linq.JToken;
+                var data = answer == null ? null : answer["data"] as Newtonsoft.Json.Linq.JArray;
+                if (data == null)
+                    return;
+                var rows = data.ToObject<List<T>>();
+                NSRunLoop.Main.BeginInvokeOnMainThread(() => {
+                    _list = rows;
+                    if (_tableView != null)
+                        _tableView.ReloadData();
+                });
+            };
+            source.UpdateFailed += (sender, e) => {
+                var args = e as DataSourceUpdateFailedEventArgs;
+                UpdateFailed?.Invoke(this, new UnhandledExceptionEventArgs(args != null ? args.Exception : (object)e, false));
+            };
+            if (source is TRequest)
+                request = (TRequest)(object)source;
+            source.Update();
+        }
     }
 }

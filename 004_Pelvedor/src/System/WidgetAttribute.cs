@@ -52,5 +52,15 @@ namespace System
             _weergaveid = displayid;
             _weergave = display;
         }
+
+        /// <summary>
+        /// A widget with a display of its own name; the flag says nothing of its display id (0).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public WidgetAttribute(string name, bool hidden, string display)
+        {
+            _name = name;
+            _weergave = display;
+        }
     }
 }
