@@ -453,6 +453,14 @@ namespace Pelvedor
 		}
 
 
+		/// <summary>
+		/// A row of a list, made as the list makes its cells (style and reuse identifier).
+		/// </summary>
+		public FacebookTableCell (UITableViewCellStyle cellStyle, NSString reuseidentifier)
+			: this (cellStyle, (string)reuseidentifier)
+		{
+		}
+
 		// Whether the cell has a rounded top, middle or bottom (a header cell has all three).
 		bool boven;
 		bool midden;

@@ -80,7 +80,7 @@ namespace Pelvedor.Servers
             {
                 return;
             }
-            var parts = exchange.Rest.Trim('/').Split('/');
+            var parts = PageProxy(exchange.Rest.Trim('/').Split('/'));
             lock (server.Sync)
             {
                 if (parts.Length == 1 && parts[0] == "search")
@@ -171,6 +171,28 @@ namespace Pelvedor.Servers
                 }
                 Json(exchange, 200, new JObject { { "success", true } });
             }
+        }
+
+        /// <summary>
+        /// The paths of the app maker's page proxy, answered as the Graph paths they stand for:
+        /// user/i/{page} is the page, feed/posts/{page} its feed, message/comments/all/{post} the
+        /// post's comments.
+        /// </summary>
+        static string[] PageProxy(string[] parts)
+        {
+            if (parts.Length == 3 && parts[0] == "user" && parts[1] == "i")
+            {
+                return new[] { parts[2] };
+            }
+            if (parts.Length == 3 && parts[0] == "feed" && parts[1] == "posts")
+            {
+                return new[] { parts[2], "feed" };
+            }
+            if (parts.Length == 4 && parts[0] == "message" && parts[1] == "comments" && parts[2] == "all")
+            {
+                return new[] { parts[3], "comments" };
+            }
+            return parts;
         }
 
         JObject Find(string id, out string source)

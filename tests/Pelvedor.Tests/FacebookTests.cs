@@ -4,6 +4,7 @@ using Accounts;
 using Foundation;
 using Pelvedor.Dataconnectors.Facebook;
 using Pelvedor.IO;
+using UIKit;
 using Xunit;
 using static Pelvedor.Tests.ProgramHost;
 
@@ -139,6 +140,31 @@ namespace Pelvedor.Tests
                 ACAccountStore.AddAccount("facebook", null);
                 NSUserDefaults.StandardUserDefaults.RemoveObject("FacebookAccessToken");
                 TheApp.ClearInstance();
+            }
+        }
+
+        [Fact]
+        public void Without_an_account_the_wall_shows_the_pages_header_and_no_posts()
+        {
+            var backend = StartBackend();
+            System.Environment.SetEnvironmentVariable("PELVEDOR_FACEBOOK_URL", backend.BaseAddress + "facebook/");
+            NSUserDefaults.StandardUserDefaults.RemoveObject("FacebookAccessToken");
+            ACAccountStore.AddAccount("facebook", null);
+            try
+            {
+                var output = Start(CopySample("pelvedor-facebook-"), input: "tap Facebook wall\n");
+                var wall = Assert.IsType<FacebookViewController>(Root.TopViewController);
+                RunUntil(() => false);
+
+                // The header stands for the page until its own answer comes; the feed is refused
+                // (no token) and the device has no account to give one, so no post is shown.
+                Assert.Contains("text=\"Pelvedor\"", output);
+                Assert.Equal(0, (int)wall.TableView.NumberOfRowsInSection(0));
+                Assert.Null(PlatformUtilities.GetToken("FacebookAccessToken"));
+            }
+            finally
+            {
+                NSUserDefaults.StandardUserDefaults.RemoveObject("FacebookAccessToken");
             }
         }
     }

@@ -162,9 +162,9 @@ namespace System
             var address = Pelvedor.Dataconnectors.Facebook.FacebookSetup.GraphUrl + path + (path.Contains("?") ? "&" : "?") + "limit=" + count;
             var source = new FacebookDataSource<Newtonsoft.Json.Linq.JToken>();
             source.SetNewRequest(Pelvedor.Dataconnectors.Facebook.FacebookSetup.CreateFacebookRequest(address));
-            source.ParseHandler = (json, onError) => Newtonsoft.Json.Linq.JToken.Parse(json);
+            Newtonsoft.Json.Linq.JToken answer = null;
+            source.ParseHandler = (json, onError) => answer = Newtonsoft.Json.Linq.JToken.Parse(json);
             source.UpdateCompleted += (sender, e) => {
-                var answer = source.Result as Newtonsoft.Json.Linq.JToken;
                 var data = answer == null ? null : answer["data"] as Newtonsoft.Json.Linq.JArray;
                 if (data == null)
                     return;
@@ -181,7 +181,7 @@ namespace System
             };
             if (source is TRequest)
                 request = (TRequest)(object)source;
-            source.Update();
+            source.Update(true);
         }
     }
 }
