@@ -422,5 +422,11 @@ namespace Pelvedor
         /// newline is typed.
         /// </summary>
         internal Func<DWTextView, bool> ShouldReturn { get; set; }
-}
+
+        internal nfloat Height
+        {
+            get { return Frame.Height; }
+            set { Frame = new CGRect(Frame.X, Frame.Y, Frame.Width, value); }
+        }
+    }
 }
