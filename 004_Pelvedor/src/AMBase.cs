@@ -21,6 +21,14 @@ namespace Pelvedor
 			UIApplication.SharedApplication.BeginInvokeOnMainThread(() => action(null));
 		}
 
+		/// <summary>
+		/// The app's images (and other shipped resources) by key.
+		/// </summary>
+		internal static AMStaticResources StaticResources
+		{
+			get { return AMStaticResources.Instance; }
+		}
+
 		internal static string Localize(string id)
 		{
 			return Services.IOS.LocalizedStrings.Instance.GetString(id);

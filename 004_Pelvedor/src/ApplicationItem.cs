@@ -1434,7 +1434,7 @@ namespace Pelvedor
 
 		WeakCache weakCache;
 		UIKit.UIViewController widgetController;
-		readonly Dictionary<string, CMSListContent> argument = new Dictionary<string, CMSListContent>();
+		readonly Dictionary<string, dynamic> argument = new Dictionary<string, dynamic>();
 
 		/// <summary>
 		/// What the item keeps without holding it alive: its list and current row by cache id.
@@ -1445,10 +1445,10 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// The rows the screens of the item's tree hand on to each other, by name: one store for
+		/// The values (rows, ids) the screens of the item's tree hand on to each other, by name: one store for
 		/// the tree (its top item's), so a screen reads what another one set.
 		/// </summary>
-		internal Dictionary<string, CMSListContent> Argument
+		internal Dictionary<string, dynamic> Argument
 		{
 			get
 			{
@@ -1478,6 +1478,27 @@ namespace Pelvedor
 		internal List<ApplicationItemWidget> Widgets
 		{
 			get { return (Children ?? new List<ApplicationItem>()).Select(child => new ApplicationItemWidget(child)).ToList(); }
+		}
+
+		/// <summary>
+		/// The first item of the app's tree whose widget has the name; null when there is none.
+		/// </summary>
+		internal ApplicationItem GetWidgetByName(string widgetName)
+		{
+			var found = GetWidgetsByName(widgetName);
+			return found.Count == 0 ? null : found[0].ApplicationItem;
+		}
+
+		/// <summary>
+		/// The signed-in user of the application; null for a guest.
+		/// </summary>
+		internal ApplicationUser User
+		{
+			get
+			{
+				var user = ApplicationUser.CurrentApplicationUser;
+				return user != null && user.IsLoggedIn ? user : null;
+			}
 		}
 
 		/// <summary>
@@ -1594,10 +1615,10 @@ namespace Pelvedor
 		/// <summary>
 		/// The rows handed to the item of the tree whose screen is of the type.
 		/// </summary>
-		internal Dictionary<string, CMSListContent> GetDependecyArguments(Type controllerType)
+		internal Dictionary<string, dynamic> GetDependecyArguments(Type controllerType)
 		{
 			var item = TreeItems().FirstOrDefault(i => i.ControllerType == controllerType);
-			return item == null ? new Dictionary<string, CMSListContent>() : item.Argument;
+			return item == null ? new Dictionary<string, dynamic>() : item.Argument;
 		}
 
 		/// <summary>

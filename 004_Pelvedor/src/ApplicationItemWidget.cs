@@ -14,6 +14,14 @@ namespace Pelvedor
 
 		internal ApplicationItem ApplicationItem { get; private set; }
 
+		/// <summary>
+		/// The name of the item's widget.
+		/// </summary>
+		internal string Name
+		{
+			get { return ApplicationItem.Widget; }
+		}
+
 		internal ApplicationItem GetApplicationItem()
 		{
 			return ApplicationItem;

@@ -612,6 +612,14 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// The content as an entity that records relate to: its identity is its Id field.
+        /// </summary>
+        internal Pelvedor.DataModel.Entity Entity
+        {
+            get { return new Pelvedor.DataModel.Entity(this["Id"] == null ? Id.ToString() : System.Convert.ToString(this["Id"], System.Globalization.CultureInfo.InvariantCulture)); }
+        }
+
+        /// <summary>
         /// Stores the content at the portal: its fields (the name and description among them) as one
         /// row with its Id field, posted as DataSet XML to the table its item's
         /// data source reads (the data source's Url, e.g. Notes), which keeps one row per Id.

@@ -254,6 +254,25 @@ namespace Pelvedor.DataModel {
         internal event EventHandler OnFieldUpdate;
 
         /// <summary>
+        /// The user's fields by name (those of <see cref="CachedFieldValues"/>).
+        /// </summary>
+        internal Dictionary<string, string> Properties {
+            get { return CachedFieldValues; }
+        }
+
+        /// <summary>
+        /// The user as an entity that records relate to: its identity is the user's account id.
+        /// </summary>
+        internal Entity Entity {
+            get { return new Entity(Identifier.ToString()); }
+        }
+
+        /// <summary>
+        /// The user's notes record; null while the user has none.
+        /// </summary>
+        internal CMSListContent Notes { get; set; }
+
+        /// <summary>
         /// The name of the content structure users are kept under.
         /// </summary>
         internal static string ItemTypeName {

@@ -4,6 +4,7 @@ using Pelvedor.Scripting;
 using UIKit;
 using Pelvedor.Widgets.Chat;
 using Pelvedor.Widgets.Notes;
+using Pelvedor.DataModel;
 
 namespace Pelvedor.Widgets.Attendees
 {
@@ -116,12 +117,12 @@ namespace Pelvedor.Widgets.Attendees
 				_chatButtonProxy.Widget.SetImage(image, UIControlState.Normal);
 				_chatButtonProxy.Widget.SetImage(image, UIControlState.Application);
 
-				this._chatButton.Clicked += HandleChatButtonClicked;
+				this._chatButton.OnClick += HandleChatButtonClicked;
 			}
 
 			this._notesButton = (DWButton)this.GetControlProxy("NotesButton").Widget;
 
-			this._notesButton.Clicked += HandleNotesButtonClicked;
+			this._notesButton.OnClick += HandleNotesButtonClicked;
 		}
 
 		private void HandleChatButtonClicked(object sender, EventArgs e)
@@ -141,7 +142,7 @@ namespace Pelvedor.Widgets.Attendees
 
 			var widget = chatRoom.Widgets.Find(w => w.Name == "Logic__Chat");
             
-			var controller = widget.GetWidgetController() as CHController;
+			var controller = widget.GetWidgetController() as CHATController;
 		}
 
 		private void HandleNotesButtonClicked(object sender, EventArgs e)
@@ -184,7 +185,7 @@ namespace Pelvedor.Widgets.Attendees
 
 				var nav = (UINavigationController)tabController;
 
-				var controller = nav.TopViewController as ApplicationItemController;
+				var controller = nav.TopViewController as WidgetBase;
 
 				if(controller != null)
 				{
