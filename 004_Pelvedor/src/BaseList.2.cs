@@ -1300,6 +1300,26 @@ namespace Pelvedor
 			HideBusyView ();
 		}
 
+		/// <summary>
+		/// Loads the source with the busy view showing; once it completes, its rows become the list's.
+		/// </summary>
+		protected void ShowRowsOf (IDataSource source)
+		{
+			ShowLoading ();
+			DataSourceUpdateCompletedEventHandler completed = null;
+			completed = (sender, e) => {
+				source.UpdateCompleted -= completed;
+				var rows = (source.Result as IEnumerable<TObject> ?? new List<TObject> ()).ToList ();
+				BeginInvokeOnMainThread (() => {
+					RemoveLoading ();
+					ResultLabel.Text = string.Empty;
+					ShowListData (rows, null, null);
+				});
+			};
+			source.UpdateCompleted += completed;
+			source.Update ();
+		}
+
 		UILabel resultLabel;
 
 		/// <summary>

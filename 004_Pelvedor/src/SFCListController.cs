@@ -270,21 +270,8 @@ namespace Pelvedor
 				return;
 			CreateSortExpression();
 			connector.SortExpression = sortExpression;
-			ShowLoading();
 			connector.InitializeDataSource();
-			var source = connector.DataSource;
-			DataSourceUpdateCompletedEventHandler completed = null;
-			completed = (sender, e) => {
-				source.UpdateCompleted -= completed;
-				var rows = (source.Result as IEnumerable<SFCItem> ?? new List<SFCItem>()).ToList();
-				BeginInvokeOnMainThread(() => {
-					RemoveLoading();
-					ResultLabel.Text = string.Empty;
-					ShowListData(rows, null, null);
-				});
-			};
-			source.UpdateCompleted += completed;
-			source.Update();
+			ShowRowsOf(connector.DataSource);
 		}
 		
 		void Login() 

@@ -223,21 +223,8 @@ namespace Pelvedor
 			var connector = SFActiveDataConnector;
 			if (connector == null)
 				return;
-			ShowLoading();
 			connector.InitializeDataSource();
-			var source = connector.DataSource;
-			DataSourceUpdateCompletedEventHandler completed = null;
-			completed = (sender, e) => {
-				source.UpdateCompleted -= completed;
-				var rows = (source.Result as IEnumerable<CMSListContent> ?? new List<CMSListContent>()).ToList();
-				BeginInvokeOnMainThread(() => {
-					RemoveLoading();
-					ResultLabel.Text = string.Empty;
-					ShowListData(rows, null, null);
-				});
-			};
-			source.UpdateCompleted += completed;
-			source.Update();
+			ShowRowsOf(connector.DataSource);
 		}
 	}
 }
