@@ -173,11 +173,7 @@ namespace Pelvedor
 			SetNeedsLayout();
 		}
 
-		internal enum Orientation
-		{
-			vertical = 0,
-			horizontal = 1,
-		}
+		public Orientation Orientation { get { return orientation; } set { orientation = value; } }
 	
 		public DWLinearLayout(PointF location, UIViewController owner) : base(new CGRect(location.X, location.Y, 0, 0))
 		{
@@ -225,11 +221,6 @@ namespace Pelvedor
 		{
 			if (template.Root != null)
 				AddView(template.Root, NextLocation);
-		}
-
-		public DWLinearLayout(Pelvedor.Orientation orientation)
-			: this(orientation == Pelvedor.Orientation.Horizontal ? Orientation.horizontal : Orientation.vertical)
-		{
 		}
 
 		/// <summary>

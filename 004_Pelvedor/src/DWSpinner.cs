@@ -49,6 +49,7 @@ namespace Pelvedor
 
         public int Value
             {
+                get { return (int) rawValue; }
                 set
                 {
                     rawValue=value;

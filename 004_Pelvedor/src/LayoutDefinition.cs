@@ -186,7 +186,7 @@ namespace Pelvedor
         /// </summary>
         public Pelvedor.Expressions.IExpression VisibleExpression;
         public bool AddChildViewsRecursive { [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]get { return _ui == "FrameLayout" || _ui == "LinearLayout"; } }
-        public DWLinearLayout.Orientation Orientation;
+        public Orientation Orientation;
         public DWLayoutParam LayoutParam { [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]get { return cachedLayoutParam ?? (cachedLayoutParam = new DWLayoutParam(this)); } }
         public bool HasLabel { [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]get { return label != null; } }
         public LayoutDefinitionLabel Label { [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]get { return label; } [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]set { label = value; } }
@@ -364,7 +364,7 @@ namespace Pelvedor
                     Alignment = string.IsNullOrEmpty(value) ? null : value.ToLowerInvariant().Replace('|', ' ').Replace("center_vertical", "center").Replace("center_horizontal", "center");
                     break;
                 case "orientation":
-                    Orientation = "horizontal".Equals(value, System.StringComparison.OrdinalIgnoreCase) ? DWLinearLayout.Orientation.horizontal : DWLinearLayout.Orientation.vertical;
+                    Orientation = "horizontal".Equals(value, System.StringComparison.OrdinalIgnoreCase) ? Orientation.horizontal : Orientation.vertical;
                     break;
                 case "border":
                 case "borderwidth":

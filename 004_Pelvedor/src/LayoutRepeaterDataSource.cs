@@ -137,7 +137,7 @@ namespace Pelvedor {
 		/// first child (or the template named by itemtemplate) is built for every item.
 		/// </summary>
 		public LayoutRepeaterDataSource (LayoutTemplate layout, LayoutDefinition cell)
-			: this (new DWLinearLayout (DWLinearLayout.Orientation.vertical) { Layout = new DWLayoutParam (cell) }, null, "true".Equals (cell ["selectable", "canselect"], System.StringComparison.OrdinalIgnoreCase))
+			: this (new DWLinearLayout (Orientation.vertical) { Layout = new DWLayoutParam (cell) }, null, "true".Equals (cell ["selectable", "canselect"], System.StringComparison.OrdinalIgnoreCase))
 		{
 			binderPath = cell ["items", "itemssource", "source", "binding"];
 			var itemTemplate = cell ["itemtemplate"];

@@ -7,5 +7,7 @@ namespace Pelvedor
 	{
 		Vertical = 0,
 		Horizontal = 1,
+		vertical = Vertical,
+		horizontal = Horizontal,
 	}
 }

@@ -63,7 +63,7 @@ namespace Pelvedor
             if (linTitle != null)
                 return;
             var width = ContentView.Bounds.Width > 0 ? ContentView.Bounds.Width : UIScreen.MainScreen.Bounds.Width;
-            linTitle = new DWLinearLayout(new CGRect(0, 0, width, 50), DWLinearLayout.Orientation.horizontal);
+            linTitle = new DWLinearLayout(new CGRect(0, 0, width, 50), Orientation.horizontal);
             if (imgUserImage == null)
                 imgUserImage = new DWImageView(new CGRect(5, 5, 40, 40));
             if (lblActorName == null)

@@ -329,7 +329,7 @@ namespace Pelvedor {
 				return;
 			}
 			
-			tabbar = new DWLinearLayout (DWLinearLayout.Orientation.horizontal);
+			tabbar = new DWLinearLayout (Orientation.horizontal);
 			// Up to five tabs in TABBAR mode are centred at 64 points each plus 10-point gaps. For
 			// example, 3 tabs give 212 points. Otherwise the bar spans the full width.
 			tabbar.Frame = new RectangleF ((Children.Count > 5 || IsInfinity ? 0.0f : (float)(View.Bounds.Width - ((Children.Count * 64.0f) + ((Children.Count - 1) * 10.0f))) / 2.0f), (float)(View.Bounds.Height - TabbarHeight), !IsInfinity && Children.Count <= 5 ? (Children.Count * 64.0f) + ((Children.Count - 1) * 10.0f) : (float)View.Bounds.Width, (float)TabbarHeight);

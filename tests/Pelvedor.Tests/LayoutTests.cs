@@ -45,7 +45,7 @@ namespace Pelvedor.Tests
             var linear = frame.Children.Single();
             Assert.Equal(new[] { "Label", "TextField", "Button" }, linear.Children.Select(c => c.ui));
             Assert.Same(root, linear.Children[0].Template);
-            Assert.Equal(DWLinearLayout.Orientation.vertical, linear.Orientation);
+            Assert.Equal(Orientation.vertical, linear.Orientation);
 
             // Two margins: top/bottom then left/right; four: each side.
             var text = linear.Children[1];
