@@ -1000,7 +1000,7 @@ namespace Pelvedor
         /// </summary>
         private void RegisterForPushNotifications(ApplicationInfo app)
         {
-            AppData.MitaDex = new MitaDexManager(ServiceLocator.Get<IPelvedorService>(), ServiceLocator.Get<IPelvedorUsageService>(), LaunchHelper.PortalUrl) { DreamApp = app };
+            AppData.MitaDex = new MitaDexManager(ServiceLocator.Get<IPelvedorService>(), ServiceLocator.Get<IPelvedorUsageService>(), LaunchHelper.PortalUrl, app);
             var notifications = ServiceLocator.Get<INotificationService>() as NotificationService;
             if (notifications != null)
                 notifications.NotificationReceived += OpenNotificationContent;

@@ -55,7 +55,7 @@ namespace Pelvedor{
 		RuntimeInfo runtimeInfo;
 		System.Threading.Thread preparator;
 
-		public MitaDexManager(IPelvedorService service,IPelvedorUsageService usage,string url) {
+		public MitaDexManager(IPelvedorService service,IPelvedorUsageService usage,string url,ApplicationInfo app = null) {
 			try{
 				// Raises the per-host connection cap so parallel downloads are not queued; a
 				// failure here is ignored so construction carries on.
@@ -64,6 +64,7 @@ namespace Pelvedor{
 			}catch(Exception ex){
 			}
 			try{
+				DreamApp = app;
 				Backbone = this;
 				this.client = service;
 				// A null url keeps the address the service already has.
@@ -82,9 +83,7 @@ namespace Pelvedor{
 				string server = UsageServiceUrl;
 
 
-				// Assumes DreamApp is already set; otherwise the NullReferenceException goes to
-				// the catch below and the remaining setup is skipped.
-				ContextService.Context.ApplicationUsageUrl = string.Format(System.Globalization.CultureInfo.InvariantCulture, UsageServiceUrl, DreamApp.Name);
+				ExceptionHandler.PelvedorServerURL = string.Format(System.Globalization.CultureInfo.InvariantCulture, UsageServiceUrl, DreamApp.Name);
 
 				// For example, with server "x/" this yields "x//checkversion/index.json", because
 				// UsageServiceUrl ends in a slash.

@@ -32,6 +32,15 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void The_launch_makes_the_backends_manager_with_the_app_and_logs_no_exception()
+        {
+            var output = ProgramHost.Start();
+
+            Assert.DoesNotContain("Exception", output);
+            Assert.Same(ContextService.Context.GetApplicationOrNull(), MitaDexManager.Backbone.DreamApp);
+        }
+
+        [Fact]
         public void The_host_takes_a_users_taps_typing_and_going_back()
         {
             var output = ProgramHost.Start(input: "tap News\nback\ntap Stories\ntap Second story\ntap System/button_up\nback\nback\n" +
