@@ -42,6 +42,53 @@ namespace Pelvedor
 			floating.SetSize(View.Bounds.Width, 0);
 			View.AddSubview(floating);
 			BuildView(floating);
+			BuildPreview(floating);
+		}
+
+		/// <summary>
+		/// The preview of the theme under the rows: its icon plain and selected, a title, a
+		/// subtitle, a button plain and pressed and two lines of body text, in the theme's fonts
+		/// and colours (black and the system font where the theme has none).
+		/// </summary>
+		void BuildPreview(DWLinearLayout lin)
+		{
+			var fonts = Pelvedor.Theme.IsLoaded ? Pelvedor.Theme.Fonts : new StringLookup<string>();
+			baseFont = fonts.ContainsKey("Default") ? fonts["Default"] : null;
+			headerFont = fonts.ContainsKey("Title") ? fonts["Title"] : baseFont;
+			baseFontSize = (float)UIFont.SystemFontSize;
+			colors = Pelvedor.Theme.IsLoaded ? new[] { Pelvedor.Theme.TitleColor, Pelvedor.Theme.SubTitleColor, Pelvedor.Theme.BodyColor, Pelvedor.Theme.LinkColor, Pelvedor.Theme.IconColor } : new[] { UIColor.Black, UIColor.Black, UIColor.Black, UIColor.Black, UIColor.Black };
+			var arrow = UIImage.FromBundle("Images/Arrow.png");
+			images = new[] { arrow, arrow == null ? null : arrow.ChangeColor(colors[4]) };
+
+			var width = View.Bounds.Width - 20;
+			var preview = new UIView(new CGRect(0, 0, View.Bounds.Width, 8 * 32 + 16)) { BackgroundColor = UIColor.White };
+			icon = new UIImageView(new CGRect(10, 8, 32, 32)) { Image = images[0] };
+			icon_selected = new UIImageView(new CGRect(52, 8, 32, 32)) { Image = images[1] };
+			title = Line(48, "Title", headerFont, baseFontSize + 4, colors[0]);
+			subtitle = Line(80, "Subtitle", headerFont, baseFontSize, colors[1]);
+			button = UIButton.FromType(UIButtonType.System);
+			button.Frame = new CGRect(10, 112, width / 2 - 5, 32);
+			button.SetTitle("Button", UIControlState.Normal);
+			button.SetTitleColor(colors[3], UIControlState.Normal);
+			button_pressed = UIButton.FromType(UIButtonType.System);
+			button_pressed.Frame = new CGRect(width / 2 + 15, 112, width / 2 - 5, 32);
+			button_pressed.SetTitle("Button pressed", UIControlState.Normal);
+			button_pressed.SetTitleColor(colors[4], UIControlState.Normal);
+			bodytext = Line(152, "Body text", baseFont, baseFontSize, colors[2]);
+			bodytext2 = Line(184, "More body text", baseFont, baseFontSize - 2, colors[2]);
+			foreach (var view in new UIView[] { icon, icon_selected, title, subtitle, button, button_pressed, bodytext, bodytext2 })
+				preview.AddSubview(view);
+			accessories = new List<WeakReference> { new WeakReference(preview) };
+			AddItemFloating(lin, preview);
+
+			DWLabel Line(float y, string text, string font, float size, UIColor color)
+			{
+				return new DWLabel(new CGRect(10, y, width, 32)) {
+					Text = text,
+					TextColor = color,
+					Font = (font == null ? null : UIFont.FromName(font, size)) ?? UIFont.SystemFontOfSize(size)
+				};
+			}
 		}
 
 		internal override void DidSelectRow(CMSListContent item, NSIndexPath indexPath)
@@ -219,7 +266,7 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// Throws if any of these views is still null when the widget disappears.
+		/// Takes the preview's views off the screen as the widget disappears.
 		/// </summary>
 		public override void ViewWillDisappear(bool animated)
 		{
