@@ -15,11 +15,13 @@ namespace Pelvedor
 			}
 
 			/// <summary>
-			/// The surveys come from the web call of the connector's name; each item keeps its own file.
+			/// The surveys of the item's PIN (the demo code in demo mode, as the survey list reads them)
+			/// come from the web call of the connector's name; each item keeps its own file.
 			/// </summary>
 			protected override IDataSource MakeDataSource(ApplicationItem properties)
 			{
-				return new WebcallDataSource(() => ConnectorName, ConnectorName, ConnectorName + "_" + properties.Id + ".xml");
+				var pin = SettingsProvider.IsVotePinDemoMode() ? SettingsProvider.GetVotePinDemoCode() : properties.Content["PIN"];
+				return new WebcallDataSource(() => ConnectorName + "?PIN=" + Uri.EscapeDataString(pin ?? ""), ConnectorName, ConnectorName + "_" + properties.Id + ".xml");
 			}
 	}
 }

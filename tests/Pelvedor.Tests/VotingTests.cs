@@ -64,7 +64,8 @@ namespace Pelvedor.Tests
         }
 
         /// <summary>
-        /// The open surveys of the item's PIN; a survey's questions one after another with their
+        /// The open surveys of the item's PIN (the list and its connector both ask for them by the
+        /// PIN, so no failure shows); a survey's questions one after another with their
         /// options and vote counts; the votes are submitted at the end, the backend counts them and
         /// the thank-you message shows; the counts shown next time include them.
         /// </summary>
@@ -74,6 +75,7 @@ namespace Pelvedor.Tests
             var backend = StartBackend();
             var output = Start(CopySample("pelvedor-vote-"), input: VoteSong);
 
+            Assert.DoesNotContain("Oeps!", output);
             var list = Screens(output)[1];
             Assert.Contains("text=\"Song of the night\"", list);
             Assert.Contains("text=\"Early bird poll\"", list);
