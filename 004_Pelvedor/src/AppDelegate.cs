@@ -298,6 +298,13 @@ namespace Pelvedor
             Console.WriteLine("AppId: "+LaunchHelper.AppInternalId);
             ServiceLocator.Default.RegisterInstance(typeof(ApplicationContext), new ApplicationContext { Application = app }, null, null);
             RegisterForPushNotifications(app);
+            // The app's own theme (its definition's <theme>) styles the screens built from here on; a
+            // running app has no designer theme to record before it.
+            if (app.Theme != null)
+            {
+                ThemeBase.DidLoadDesignerTheme = true;
+                Pelvedor.Theme.Load(app.Theme);
+            }
             // The usage tracker the screens mark their actions with (Analytics.Current).
             new Analytics();
             // The app's features (e.g. beacons, for an app with an IBeacon item) start with it.

@@ -362,6 +362,24 @@ namespace Pelvedor
 		[NonSerialized]
 		string logic;
 
+		/// <summary>
+		/// The application's own theme from its definition file (Colors, Fonts, Images ... as an
+		/// item's theme, as ThemeBase reads them); null when it has none.
+		/// </summary>
+		[XmlIgnore]
+		internal string Theme
+		{
+			get
+			{
+				if (pages == null)
+					LoadDefinition();
+				return theme;
+			}
+		}
+
+		[NonSerialized]
+		string theme;
+
 		[XmlIgnore]
 		internal string AppId => DrawingNumber;
 
@@ -403,6 +421,7 @@ namespace Pelvedor
 				// The app's logic: its packed form as text, or its document written out in the element.
 				var logic = root.Element("logic");
 				Logic = logic == null ? null : logic.HasElements ? string.Concat(logic.Elements()) : logic.Value.Trim();
+				theme = root.Element("theme")?.ToString();
 			}
 			settings = loadedSettings;
 			pages = loadedPages;

@@ -53,10 +53,21 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// Font names by key ("Default" for the app's font); SetFont of the theme adds to it.
+		/// Font names by key ("Default" for the app's font): the fonts loaded (a theme's Fonts)
+		/// on first use; SetFont of the theme adds to it.
 		/// </summary>
 		public StringLookup<string> Fonts {
-			get { return fontLookup; }
+			get {
+				if (fontLookup == null) {
+					var lookup = new StringLookup<string> ();
+					lock (allItems) {
+						foreach (var entry in fonts)
+							lookup.Add (entry.Key, entry.Value);
+					}
+					fontLookup = lookup;
+				}
+				return fontLookup;
+			}
 			set { fontLookup = value; }
 		}
 
@@ -405,7 +416,7 @@ namespace Pelvedor
 				}
 				if (info.Fonts != null) {
 					foreach (var e in info.Fonts) {
-						SetValue(prefix + e.Key, e.Value);
+						SetFont(prefix + e.Key, e.Value);
 					}
 				}
 				if (info.Padding != null) {
@@ -452,6 +463,7 @@ namespace Pelvedor
 			// Colours get a new dictionary while the others are cleared in place.
 			colors = new Dictionary<string, string>();
 			colorLookup = null;
+			fontLookup = null;
 			images.Clear();
 			fonts.Clear();
 			allItems.Clear();

@@ -21,7 +21,11 @@ namespace Pelvedor
         {
             var bounds = UIScreen.MainScreen.Bounds;
             var view = new UIView(bounds) { BackgroundColor = UIColor.White };
-            view.AddSubview(new UILabel(new CGRect(0, 20, bounds.Width, RowHeight)) { Text = page.Caption, TextAlignment = UITextAlignment.Center });
+            // The theme's background, caption (Title) and row (ListItem) colours and fonts, where it has them.
+            DesignerTheme.SetBackground(view);
+            var caption = new UILabel(new CGRect(0, 20, bounds.Width, RowHeight)) { Text = page.Caption, TextAlignment = UITextAlignment.Center };
+            Theme.ApplyThemeToView(caption, "Title");
+            view.AddSubview(caption);
             var y = 20 + RowHeight;
             var controls = new Dictionary<string, object>();
             foreach (var item in page.Children ?? new List<ApplicationItem>())
@@ -38,6 +42,7 @@ namespace Pelvedor
                     continue;
                 }
                 var row = new UILabel(new CGRect(16, y, bounds.Width - 32, RowHeight)) { Text = item.Caption, UserInteractionEnabled = true };
+                Theme.ApplyThemeToView(row, "ListItem");
                 // A tap opens the item's screen, the controller its widget is registered with.
                 var opened = item;
                 row.AddGestureRecognizer(new UITapGestureRecognizer(() => UIManager.PushViewControllerDW(null, opened, true)));

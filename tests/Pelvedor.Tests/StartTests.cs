@@ -41,6 +41,17 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void The_apps_theme_colours_and_fonts_show_on_the_first_page()
+        {
+            ProgramHost.Start();
+
+            var screen = UIApplication.DescribeScreen();
+            Assert.Contains("background=#EEF3F8", screen);
+            Assert.Contains("text=\"Sample\" color=#1F3A5F", screen);
+            Assert.Contains("text=\"News\" color=#2E5E8C font=\"Georgia 17\"", screen);
+        }
+
+        [Fact]
         public void The_host_takes_a_users_taps_typing_and_going_back()
         {
             var output = ProgramHost.Start(input: "tap News\nback\ntap Stories\ntap Second story\ntap System/button_up\nback\nback\n" +
