@@ -67,8 +67,18 @@ namespace Pelvedor
 		public string Name { get { return name; } set { name = value; } }
 		public string Categorie { get { return categorie; } set { categorie = value; } }
 		public string DisplayName { set { displayName = value; } }
-		public Action Action { set { action = value; } }
+		public Action Action { get { return action; } set { action = value; } }
 		public bool Visible { set { visible = value; } }
+
+		/// <summary>
+		/// The text the action shows: its display name, else its name.
+		/// </summary>
+		public string Label { get { return displayName ?? name; } }
+
+		/// <summary>
+		/// How a menu shows the action (an information line or a command).
+		/// </summary>
+		public ActionStyle Style { get; set; }
 		public ActionPriority Priority { set { priority = value; } }
 
 		public AMAction ()

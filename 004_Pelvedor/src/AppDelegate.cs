@@ -965,6 +965,42 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// Density-independent points to screen points: on iOS both are the same unit.
+        /// </summary>
+        internal int DPToPixels(int dp)
+        {
+            return dp;
+        }
+
+        /// <summary>
+        /// A colour by the layout's colour names (e.g. "DarkGray") or as hex; gray when it is neither.
+        /// </summary>
+        internal UIColor CreateUIColor(string name)
+        {
+            string hex;
+            if (name != null && LayoutDefinition.ColorMap != null && LayoutDefinition.ColorMap.TryGetValue(name, out hex))
+                name = hex;
+            return ColorUtility.ColorFromHex(name) ?? UIColor.Gray;
+        }
+
+        /// <summary>
+        /// The controller in front (see ActionController.CurrentController).
+        /// </summary>
+        internal UIViewController CurrentController
+        {
+            get { return ActionController.CurrentController; }
+        }
+
+        /// <summary>
+        /// The app's system font of that size and style.
+        /// </summary>
+        internal static UIFont Font(FontSize size, FontStyle style = FontStyle.Normal)
+        {
+            nfloat points = size == FontSize.Small ? UIFont.SmallSystemFontSize : size == FontSize.Large ? UIFont.SystemFontSize + 4 : UIFont.SystemFontSize;
+            return style == FontStyle.Bold ? UIFont.BoldSystemFontOfSize(points) : UIFont.SystemFontOfSize(points);
+        }
+
+        /// <summary>
         /// The speed of the app's sprite runs: 1 is the normal pace, 1.5 half as fast again.
         /// </summary>
         internal float Speed { get; set; } = 1;

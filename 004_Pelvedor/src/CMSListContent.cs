@@ -200,6 +200,40 @@ namespace Pelvedor
             }
         }
 
+        /// <summary>
+        /// The values as text by field name (any case); a name never written reads as null.
+        /// </summary>
+        internal ContentValues Values
+        {
+            get { return new ContentValues(this); }
+        }
+
+        /// <summary>
+        /// The text view of a content's values (CMSListContent.Values).
+        /// </summary>
+        internal class ContentValues : Dictionary<string, string>
+        {
+            readonly CMSListContent content;
+
+            public ContentValues(CMSListContent content) : base(StringComparer.OrdinalIgnoreCase)
+            {
+                this.content = content;
+                if (content.extraFields != null)
+                    foreach (var field in content.extraFields)
+                        base[field.Key] = field.Value == null ? null : field.Value.ToString();
+            }
+
+            public new string this[string key]
+            {
+                get
+                {
+                    string value;
+                    return TryGetValue(key, out value) ? value : content[key] as string;
+                }
+                set { base[key] = value; }
+            }
+        }
+
         public void SetProperty(string name, object value)
         {
         }

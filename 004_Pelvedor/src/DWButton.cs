@@ -188,6 +188,17 @@ namespace Pelvedor
             }
 
         /// <summary>
+        /// A button of that frame showing the content view (with its label) that runs click when tapped.
+        /// </summary>
+        public DWButton(UIButtonType type, CGRect frame, UIView content, UILabel label, Action click) : base(frame)
+            {
+                if (content.Frame.Width == 0)
+                    content.Frame = Bounds;
+                AddSubview(content);
+                TouchUpInside += (sender, e) => click();
+            }
+
+        /// <summary>
         /// Unsubscribes before subscribing, so repeated calls leave exactly one handler.
         /// </summary>
         public void Initialize()

@@ -50,6 +50,32 @@ namespace Pelvedor
         /// </summary>
         public UIViewController AttachedViewController { get; set; }
 
+        /// <summary>
+        /// The popover that shows this layout, while it is open.
+        /// </summary>
+        public DWPopoverControl popup;
+
+        /// <summary>
+        /// Where the screen's content starts: below the status bar and the navigation bar.
+        /// </summary>
+        public nfloat ToolbarY()
+        {
+            var controller = AttachedViewController ?? ActionController.CurrentController;
+            var navigation = controller != null ? controller.NavigationController : null;
+            return navigation != null && !navigation.NavigationBarHidden ? navigation.NavigationBar.Frame.Bottom : 0;
+        }
+
+        /// <summary>
+        /// Shows the modal background (with its actions) over the popover that holds this layout.
+        /// </summary>
+        public void DoModalInPopup(DWModalBackground background, bool animated)
+        {
+            background.Frame = Bounds;
+            AddSubview(background);
+            if (popup != null)
+                popup.BackgroundView = background;
+        }
+
         public DWFrameLayout() : base () {}
         public DWFrameLayout(CGRect frame) : base(frame) { }
 

@@ -5,6 +5,7 @@ using Foundation;
 using UIKit;
 using CoreGraphics;
 using CoreAnimation;
+using App = Pelvedor.AppDelegate;
 
 namespace Pelvedor
 {
@@ -47,7 +48,7 @@ namespace Pelvedor
 		public DWPopoverControl(CGRect rect, nfloat arrowX)
 			: base(rect)
 		{
-			titleHeight = DrawString.sizeWithFontConstrainedToSize("NIET", App.Font(FontSize.Normal), new CGSize(rect.Width - padding, 0), UILineBreakMode.WordWrap).Height + padding;
+			titleHeight = Pelvedor.DrawString.sizeWithFontConstrainedToSize("NIET", App.Font(FontSize.Normal), new CGSize(rect.Width - padding, 0), UILineBreakMode.WordWrap).Height + padding;
 
 			color1 = UIColor.White;
 			color2 = App.Instance.CreateUIColor("DropColor");
@@ -152,6 +153,11 @@ namespace Pelvedor
 			Alpha = 0;
 		}
 
+		/// <summary>
+		/// The modal background that the popover's layout shows over its content.
+		/// </summary>
+		public DWModalBackground BackgroundView { get; set; }
+
 		public string Title
 		{
 			set
@@ -250,7 +256,7 @@ namespace Pelvedor
 				checkmark.Frame = new CGRect(scrollView.Frame.Width - checkmark.Frame.Width, checkmark.Frame.Y, checkmark.Frame.Width, checkmark.Frame.Height);
 			}
 
-			Popup(scrollView, position);
+			Popup(new DWFrameLayout(scrollView.Frame) { scrollView }, position);
 		}
 
 		/// <summary>
@@ -282,8 +288,8 @@ namespace Pelvedor
 
 			popup = new DWPopoverControl(new CGRect(0, 0, ScreenSize.width, ScreenSize.height), App.Instance.CurrentController.View.Frame.Width / screenSizeWidthModifier);
 
-			int fromBottom = (int)ScreenSize.height - view.Frame.Bottom - (int)view.ToolbarY() - 6;
-			int fromTop = view.Frame.Y + view.ToolbarY();
+			int fromBottom = (int)(ScreenSize.height - view.Frame.Bottom - (int)view.ToolbarY() - 6);
+			int fromTop = (int)(view.Frame.Y + view.ToolbarY());
 
 			if (position == null)
 			{
@@ -306,7 +312,7 @@ namespace Pelvedor
 				}
 				else
 				{
-					popupY = fromBottom + (int)abc.Y + (int)position.Frame.Height - view.Frame.Height - App.Instance.DPToPixels(12);
+					popupY = fromBottom + (int)abc.Y + (int)position.Frame.Height - (int)view.Frame.Height - App.Instance.DPToPixels(12);
 				}
 
 				if (view.popup != null && view.popup.BackgroundView != null && view.popup.BackgroundView.Actions != null)
@@ -372,7 +378,7 @@ namespace Pelvedor
 				//title
 				if (string.IsNullOrEmpty(item.Values["title"]) == false)
 				{
-					foreach (var UIComponent in applicationItem.View.Children)
+					foreach (var UIComponent in applicationItem.View.Subviews)
 					{
 						if (UIComponent.GetType() == typeof(EventTitleComponent))
 						{

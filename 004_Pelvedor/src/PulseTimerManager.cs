@@ -138,6 +138,36 @@ namespace Pelvedor
 
         public bool AutoReset { get; set; } = true;
 
+        /// <summary>
+        /// A timer whose Time, Repeats and OnComplete are set before it is enabled.
+        /// </summary>
+        public PulseTimer()
+            : this(0d)
+        {
+        }
+
+        /// <summary>
+        /// The milliseconds until the timer completes (between ticks when it repeats).
+        /// </summary>
+        public int Time
+        {
+            set { period = value; }
+        }
+
+        public bool Repeats
+        {
+            get { return AutoReset; }
+            set { AutoReset = value; }
+        }
+
+        /// <summary>
+        /// Runs on the main thread each time the timer completes.
+        /// </summary>
+        public Action OnComplete
+        {
+            set { Elapsed += (sender, e) => UIKit.UIApplication.SharedApplication.BeginInvokeOnMainThread(value); }
+        }
+
         bool enabled;
 
         /// <summary>

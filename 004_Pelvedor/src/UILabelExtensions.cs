@@ -7,6 +7,14 @@ namespace Pelvedor
 	internal static class UILabelExtensions
 	{
 		/// <summary>
+		/// The width the label's text takes on one line in its font.
+		/// </summary>
+		internal static nfloat WidthThatFits(this UILabel label)
+		{
+			return label.StringSize(label.Text ?? string.Empty, label.Font ?? UIFont.SystemFontOfSize(UIFont.SystemFontSize)).Width;
+		}
+
+		/// <summary>
 		/// Fits the label's text to the width in at most maxLines lines: sets Lines to the lines the
 		/// text takes and gives the size it needs.
 		/// </summary>

@@ -79,6 +79,14 @@ namespace Pelvedor
             return made;
         }
 
+        /// <summary>
+        /// The part of an item's screen with the given name in the view's tree; null when there is none.
+        /// </summary>
+        internal static UIComponent GetChildByName(this UIView view, string name)
+        {
+            return Find(view, name) as UIComponent;
+        }
+
         static UIView Find(UIView view, string name)
         {
             if (view.AccessibilityIdentifier == name)

@@ -1,0 +1,12 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// The sizes of the app's font (AppDelegate.Font).
+	/// </summary>
+	internal enum FontSize
+	{
+		Small,
+		Normal,
+		Large
+	}
+}
