@@ -174,6 +174,28 @@ namespace Pelvedor
 		}
 
 		public Orientation Orientation { get { return orientation; } set { orientation = value; } }
+
+		/// <summary>
+		/// The direction the layout stacks its views in (its Orientation).
+		/// </summary>
+		public enum Direction
+		{
+			Horizontal,
+			Vertical
+		}
+
+		public Direction LayoutDirection
+		{
+			get { return orientation == Orientation.horizontal ? Direction.Horizontal : Direction.Vertical; }
+			set { orientation = value == Direction.Horizontal ? Orientation.horizontal : Orientation.vertical; }
+		}
+
+		/// <summary>
+		/// How wide and high the layout is: "wrap" (its content) or "fill" (its parent).
+		/// </summary>
+		public string WidthSpec { get; set; }
+
+		public string HeightSpec { get; set; }
 	
 		public DWLinearLayout(PointF location, UIViewController owner) : base(new CGRect(location.X, location.Y, 0, 0))
 		{

@@ -142,6 +142,14 @@ namespace Pelvedor
 			}
 		}
 
+		/// <summary>
+		/// Closes the popover with its fade.
+		/// </summary>
+		public void HidePopover()
+		{
+			RemovePopup(true);
+		}
+
 		[Export("animationDidStop:finished:")]
 		void AnimationStopped()
 		{

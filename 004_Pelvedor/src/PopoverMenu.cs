@@ -92,7 +92,7 @@ namespace Pelvedor
             linItem.LayoutDirection = DWLinearLayout.Direction.Horizontal;
             linItem.WidthSpec = "wrap";
             linItem.HeightSpec = "wrap";
-            linItem.Padding = CGRect.Empty;
+            linItem.Padding = DWPadding.Zero;
 
 
             var label = new UILabel();

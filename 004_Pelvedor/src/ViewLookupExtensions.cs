@@ -87,6 +87,20 @@ namespace Pelvedor
             return Find(view, name) as UIComponent;
         }
 
+        /// <summary>
+        /// The view of the type with the given id (its Tag) in the view's tree. When there is none,
+        /// one is added under that id.
+        /// </summary>
+        internal static T GetById<T>(this UIView view, int id) where T : UIView, new()
+        {
+            var found = view.ViewWithTag(id) as T;
+            if (found != null)
+                return found;
+            var made = new T { Tag = id };
+            view.AddSubview(made);
+            return made;
+        }
+
         static UIView Find(UIView view, string name)
         {
             if (view.AccessibilityIdentifier == name)
