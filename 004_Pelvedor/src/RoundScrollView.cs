@@ -281,9 +281,9 @@ namespace Pelvedor
             this.DecelerationEnded += new EventHandler(this.OnDecelerationEnded);
 
             // Drags that end without momentum align here; the others align after deceleration.
-            this.DraggingFinished += (s, e) =>
+            this.DraggingEnded += (s, e) =>
             {
-                if (!e.WillDecelerate)
+                if (!e.Decelerate)
                 {
                     this.AutoAlign();
                 }

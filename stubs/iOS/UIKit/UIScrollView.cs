@@ -36,6 +36,7 @@ namespace UIKit
 		public virtual bool DelaysContentTouches { get; set; } = true;
 		public virtual bool CanCancelContentTouches { get; set; } = true;
 		public virtual nfloat DecelerationRate { get; set; } = 0.998f;
+		public static nfloat DecelerationRateNormal => 0.998f;
 		public virtual UIScrollViewIndicatorStyle IndicatorStyle { get; set; }
 		public virtual UIScrollViewKeyboardDismissMode KeyboardDismissMode { get; set; }
 		public virtual bool Dragging => false;
