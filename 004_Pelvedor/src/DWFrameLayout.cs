@@ -76,6 +76,24 @@ namespace Pelvedor
                 popup.BackgroundView = background;
         }
 
+        /// <summary>
+        /// Sets the layout's background colour.
+        /// </summary>
+        public void SetBackgroundColor(UIColor color)
+        {
+            BackgroundColor = color;
+        }
+
+        /// <summary>
+        /// Tells the layout's binding that the named property changed: the binding takes its new value.
+        /// </summary>
+        protected void Notify(string property)
+        {
+            var info = GetType().GetProperty(property);
+            if (dataBinding != null && info != null)
+                dataBinding.Value = info.GetValue(this);
+        }
+
         public DWFrameLayout() : base () {}
         public DWFrameLayout(CGRect frame) : base(frame) { }
 

@@ -173,6 +173,20 @@ namespace Pelvedor
 		}
 		DWLayoutParam layoutParam;
 
+		/// <summary>
+		/// The layout parameters the label is placed by in its layout (its Layout).
+		/// </summary>
+		public DWLayoutParam LayoutParameters
+		{
+			get { return Layout; }
+			set { Layout = value; }
+		}
+
+		/// <summary>
+		/// Where the label sits in the room its layout gives it.
+		/// </summary>
+		public DWAlignment LayoutGravity { get; set; }
+
 		public override string Text
 		{
 			get

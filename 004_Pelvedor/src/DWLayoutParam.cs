@@ -70,6 +70,11 @@ namespace Pelvedor
         /// Text is shown as given instead of being read as HTML.
         /// </summary>
         public bool NoHTML { get; set; }
+
+        /// <summary>
+        /// The name of the design the layout was made for (e.g. "storebarcodesdk").
+        /// </summary>
+        public string Checksum { get; set; }
         public float Weight;
 
         float border;

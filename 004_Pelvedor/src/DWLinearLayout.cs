@@ -196,6 +196,35 @@ namespace Pelvedor
 		public string WidthSpec { get; set; }
 
 		public string HeightSpec { get; set; }
+
+		/// <summary>
+		/// Layout parameters of a view of a fixed width and height.
+		/// </summary>
+		public class LinearLayoutParams : DWLayoutParam
+		{
+			public LinearLayoutParams(float width, float height)
+				: base(SizingType.Constant(width), SizingType.Constant(height))
+			{
+			}
+
+			public nfloat Width
+			{
+				set { WidthSizing = SizingType.Constant((float)value); }
+			}
+
+			public nfloat Height
+			{
+				set { HeightSizing = SizingType.Constant((float)value); }
+			}
+		}
+
+		/// <summary>
+		/// Appends the view, placed by the parameters.
+		/// </summary>
+		public void AddView(UIView view, DWLayoutParam param)
+		{
+			AddLayoutSubview(view, param);
+		}
 	
 		public DWLinearLayout(PointF location, UIViewController owner) : base(new CGRect(location.X, location.Y, 0, 0))
 		{

@@ -193,7 +193,7 @@ namespace Pelvedor
 
                 label=new DWLabel {
                     TextAlignment=UITextAlignment.Center,
-                    LayoutGravity=Android.Views.GravityFlags.CenterVertical,
+                    LayoutGravity=DWAlignment.VerticalCenter,
                     LayoutParameters=frameLayoutParams,
                 };
 

@@ -31,7 +31,39 @@ namespace Pelvedor
 
         public void Dispose()
         {
+            var onStopped = onStop;
+            onStop = null;
+            onStopped?.Invoke(ticks == 0);
             Cancel();
+        }
+
+        int ticks;
+        Action<bool> onStop;
+
+        /// <summary>
+        /// A timer that runs tick on the main thread every interval milliseconds, started at once;
+        /// disposing it stops it and tells stopped whether it never ticked (a short press).
+        /// </summary>
+        public PulseTimer(Action tick, int interval, Action<bool> stopped)
+            : this((double)interval)
+        {
+            onStop = stopped;
+            Elapsed += (sender, e) => UtilityMethods.RunOnMainThread(() =>
+            {
+                if (!Enabled)
+                    return;
+                ticks++;
+                tick();
+            });
+            Start();
+        }
+
+        /// <summary>
+        /// Ticks every milliseconds from now on.
+        /// </summary>
+        public void ResetWithSpeed(int milliseconds)
+        {
+            SetInterval(TimeSpan.FromMilliseconds(milliseconds));
         }
 
         public long Interval
