@@ -10,9 +10,19 @@ namespace Pelvedor
 		/// </summary>
 		internal static string LastScreen { get; private set; }
 
+		internal static void Debug(string message)
+		{
+			Pelvedor.Debug.TraceFormat("{0}", message);
+		}
+
+		internal static void Debug(string source, string message)
+		{
+			Pelvedor.Debug.TraceFormat("{0}: {1}", source, message);
+		}
+
 		internal static void Error(string source, string message)
 		{
-			Debug.Error("{0}: {1}", source, message);
+			Pelvedor.Debug.Error("{0}: {1}", source, message);
 		}
 
 		/// <summary>
@@ -21,7 +31,7 @@ namespace Pelvedor
 		internal static void FireAnalyticsScreen(string screen)
 		{
 			LastScreen = screen;
-			Debug.TraceFormat("Screen shown: {0}", screen);
+			Pelvedor.Debug.TraceFormat("Screen shown: {0}", screen);
 		}
 	}
 }

@@ -8,6 +8,20 @@ namespace Pelvedor
 {
 	partial class CustomPushAnimation : NSObject, IUIViewControllerAnimatedTransitioning
 	{
+		/// <summary>
+		/// The navigation controller whose pushes this animation runs.
+		/// </summary>
+		internal UINavigationController NavigationController { get; set; }
+
+		/// <summary>
+		/// Pops the top screen of the navigation controller, animated.
+		/// </summary>
+		public void PerformPopAnimation ()
+		{
+			if (NavigationController != null)
+				NavigationController.PopViewController (true);
+		}
+
 		#region IUIViewControllerAnimatedTransitioning impl
 		/// <summary>
 		/// Push animation: the new screen is placed under the old one, and the old one slides off

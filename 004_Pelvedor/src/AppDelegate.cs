@@ -156,6 +156,8 @@ namespace Pelvedor
             services.RegisterType<IInternalNotificationService, InternalNotificationService>(null, RegistrationType.Single, true);
             services.RegisterType<IAudioService, AudioService>(null, RegistrationType.Single, true);
             services.RegisterType<IUIService, UIService>(null, RegistrationType.Single, true);
+            services.RegisterType<IStatusBarColoring, StatusBarColoring>(null, RegistrationType.Single, true);
+            services.RegisterType<IRootController, RootController>(null, RegistrationType.Single, true);
             services.RegisterType<INewsletterService, NewsletterService>(null, RegistrationType.Single, true);
             services.RegisterType<IPelvedorService, PelvedorService>(null, RegistrationType.Single, true);
             services.RegisterType<IPelvedorUsageService, PelvedorUsageService>(null, RegistrationType.Single, true);

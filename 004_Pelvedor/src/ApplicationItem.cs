@@ -326,6 +326,14 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The newest open screen of the item; null while none is open.
+		/// </summary>
+		internal UIKit.UIViewController Work
+		{
+			get { return UIManager.FindViewController(Id); }
+		}
+
+		/// <summary>
 		/// The view of the newest open screen of the item; null while none is open.
 		/// </summary>
 		internal UIKit.UIView View

@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using CoreAnimation;
 using CoreGraphics;
 using MessageUI;
+using Pelvedor.IoC;
 
 namespace Pelvedor
 {
@@ -98,7 +99,7 @@ namespace Pelvedor
 			homeButton.ContentMode = UIViewContentMode.Center;
 			homeButton.TouchUpInside += HomeButtonClicked;
 
-			this.homeButton.ContentHorizontalAlignment = UIControlContentHorizontalAlignment.Left;
+			this.homeButton.HorizontalAlignment = UIControlContentHorizontalAlignment.Left;
 
 			var rightItems = new List<UIBarButtonItem> ();
 			rightItems.Add (new UIBarButtonItem (logOut));
@@ -137,8 +138,8 @@ namespace Pelvedor
 
 			InformationPage iP = new InformationPage (Config.GET_DATA().Settings.InformationText);
             // The page is pushed only after the drawer animation finishes.
-            DependencyService.Get<IRootController>().OpenDrawer(0.5, false, () => {
-                DependencyService.Get<IRootController>().PushViewControllerOnCurrentTab(iP);
+            ServiceLocator.Get<IRootController>().OpenDrawer(0.5, false, () => {
+                ServiceLocator.Get<IRootController>().PushViewControllerOnCurrentTab(iP);
             });
         }
 
@@ -205,7 +206,7 @@ namespace Pelvedor
 			var statusbarBgColor = navbarColor.ColorWithHueOffset (0, 0.2f, 0, 0.2f);
 			var neededContrast = 4.5f;
 			var statusColor = statusbarBgColor.FindBestTextColor (neededContrast, UIColor.White, UIColor.Black);
-			DependencyService.Get<IStatusBarColoring> ().UpdateStatusBarTextColor (statusColor);
+			ServiceLocator.Get<IStatusBarColoring> ().UpdateStatusBarTextColor (statusColor);
 		}
 
 		public static void StyleNavigationBar(UINavigationBar NavigationBar, Action<UIColor> UpdateStatusBarTextColor, Style style)

@@ -36,6 +36,62 @@ namespace Pelvedor
 			}
 		}
 
+		/// <summary>
+		/// Layout flag: a full-screen overlay of OverlayColor dims the screen behind the popover.
+		/// </summary>
+		public const int ShowOverlay = 1;
+
+		public int Layout { get; set; }
+
+		public UIColor OverlayColor { get; set; }
+
+		public UIBlurEffectStyle BlurEffect { get; set; }
+
+		UIView anchor;
+		UIView overlay;
+
+		/// <summary>
+		/// A popover of the content view pointing at the anchor from the given side; ShowInView
+		/// opens it.
+		/// </summary>
+		public DWPopoverControl(UIView anchor, UIView content, ArrowDirection direction)
+			: this(new CGRect(0, 0, content.Frame.Width, content.Frame.Height), 0)
+		{
+			this.anchor = anchor;
+			view = content;
+			AddSubview(content);
+		}
+
+		/// <summary>
+		/// Opens the popover in the view (the screen in front when null), under its anchor, over the
+		/// overlay when the layout asks for one; a tap beside it closes it.
+		/// </summary>
+		public void ShowInView(UIView parent)
+		{
+			parent = parent ?? App.Instance.CurrentController.View;
+			if ((Layout & ShowOverlay) != 0)
+			{
+				overlay = new UIView(parent.Bounds) { BackgroundColor = OverlayColor };
+				parent.AddSubview(overlay);
+			}
+			var below = anchor != null && anchor.Superview != null ? anchor.Superview.ConvertPointToView(new CGPoint(anchor.Frame.X, anchor.Frame.Bottom), parent) : CGPoint.Empty;
+			Frame = new CGRect(NMath.Max(0, NMath.Min(below.X, parent.Bounds.Width - Frame.Width)), below.Y, Frame.Width, Frame.Height);
+			Initialize();
+			parent.AddSubview(this);
+			Popup();
+			GoAwayOnTap();
+		}
+
+		/// <summary>
+		/// Closes the popover and its overlay at once.
+		/// </summary>
+		public void Hide()
+		{
+			if (overlay != null)
+				overlay.RemoveFromSuperview();
+			RemovePopup(false);
+		}
+
 		public DWPopoverControl(IntPtr ptr)
 			: base(ptr)
 		{

@@ -25,5 +25,23 @@ namespace Pelvedor
         {
             return string.Format(format, values);
         }
+
+        /// <summary>
+        /// The file name an image is stored under: lower case, with underscores for spaces.
+        /// </summary>
+        internal static string ToImageCode(this string name)
+        {
+            return name == null ? null : name.Trim().ToLowerInvariant().Replace(' ', '_');
+        }
+
+        /// <summary>
+        /// The address of an image among the app's images ("images/..."); a full URL stays as it is.
+        /// </summary>
+        internal static string ImgResource(this string path)
+        {
+            if (string.IsNullOrEmpty(path) || path.Contains("://") || path.StartsWith("images/"))
+                return path;
+            return "images/" + path.TrimStart('/');
+        }
     }
 }

@@ -214,5 +214,89 @@ namespace Pelvedor
 		/// The name the style is known by in the theme (e.g. "FacebookCell").
 		/// </summary>
 		public string Id { get; set; }
+
+		/// <summary>
+		/// The styles the navigation bar falls back to: basic (an app opening from a start page),
+		/// moving (the others) and the colourful style the setting "Style" may ask for.
+		/// </summary>
+		internal static readonly Style basic = new Style (0, "basic");
+		internal static readonly Style moving = new Style (0, "moving");
+		internal static readonly Style colorful_basic = new Style (0, "colorful_basic");
+
+		/// <summary>
+		/// The style of the page in front; none before a page is shown.
+		/// </summary>
+		internal static Style Current {
+			get { return WidgetBase.CurrentPage != null ? WidgetBase.CurrentPage.Theme : null; }
+		}
+
+		/// <summary>
+		/// A value of the item's theme by name; "" when it has none.
+		/// </summary>
+		string Value (string name)
+		{
+			return theme != null ? theme.PickExactKey (name) : "";
+		}
+
+		/// <summary>
+		/// The theme's tiles of the menu ("Tiles"); "" when it has none.
+		/// </summary>
+		public string tiles {
+			get { return Value ("Tiles"); }
+		}
+
+		/// <summary>
+		/// The navigation bar's text colour by name ("white", "black" ...): the theme's NavbarTextColor, else white.
+		/// </summary>
+		public string navbarTextColor {
+			get { var value = Value ("NavbarTextColor"); return value != "" ? value : "white"; }
+		}
+
+		/// <summary>
+		/// The kind of the navigation bar's background: a gradient or an image where the theme's
+		/// NavbarBackground says so, else a colour.
+		/// </summary>
+		public NavbarBackground navbarBackground {
+			get {
+				NavbarBackground kind;
+				return Enum.TryParse (Value ("NavbarBackground"), true, out kind) ? kind : NavbarBackground.Color;
+			}
+		}
+
+		/// <summary>
+		/// The navigation bar's colour: the theme's navigation bar tint, else dark blue.
+		/// </summary>
+		public UIColor navbarBackgroundColor {
+			get { return NavigationBarTintColor ?? UIColor.FromRGB (0x1F, 0x4E, 0x79); }
+		}
+
+		public UIColor navbarTopColor {
+			get { return Color ("NavbarTopColor") ?? navbarBackgroundColor; }
+		}
+
+		public UIColor navbarBottomColor {
+			get { return Color ("NavbarBottomColor") ?? navbarBackgroundColor; }
+		}
+
+		/// <summary>
+		/// The image of the navigation bar's background (NavbarBackgroundImage), else the bundled one.
+		/// </summary>
+		public string navbarBackgroundImage {
+			get { var value = Value ("NavbarBackgroundImage"); return value != "" ? value : "navigationbackground.png"; }
+		}
+
+		/// <summary>
+		/// The colour class of the bar ("gray", "clear" ...); "" when the theme gives none.
+		/// </summary>
+		public string navbarColorClass {
+			get { return Value ("NavbarColorClass"); }
+		}
+
+		/// <summary>
+		/// The image shown as the title of a page without a title.
+		/// </summary>
+		public string navbarTitleImage {
+			get { var value = Value ("NavbarTitleImage"); return value != "" ? value : "logonavbar.png"; }
+		}
 	}
 }

@@ -368,4 +368,9 @@ namespace UIKit
 	{
 		None = 0, Button = 1 << 0, Link = 1 << 1, Image = 1 << 2, Selected = 1 << 3, StaticText = 1 << 6, Adjustable = 1 << 12, Header = 1 << 16,
 	}
+
+	public enum UIBlurEffectStyle : long
+	{
+		ExtraLight, Light, Dark,
+	}
 }

@@ -1,0 +1,10 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// Colours the status bar's text.
+	/// </summary>
+	internal interface IStatusBarColoring
+	{
+		void UpdateStatusBarTextColor(UIKit.UIColor color);
+	}
+}
