@@ -348,6 +348,14 @@ namespace Pelvedor
                             return;
                         }
                         cstr.SetContentViewController(applicationStructure);
+                        // The app's navigation styles its bar (in the first page's style) and gives each
+                        // screen it shows its home button and title view.
+                        var navigation = cstr as UINavigationController;
+                        if (navigation != null && navigation.TopViewController != null && !(navigation.Delegate is DWNavigationControllerDelegate))
+                        {
+                            var firstPage = app.Pages.OfType<PageItem>().FirstOrDefault(p => p.PageType != PageType.Modal);
+                            navigation.Delegate = new DWNavigationControllerDelegate(navigation, false, false, app.Settings.ContainsKey("AdProvider"), firstPage != null ? firstPage.Style : null);
+                        }
 
                         InvokeOnMainThread(() => windowManager.SetupNotif());
                         InvokeOnMainThread(HandleLaunchNotification);

@@ -12,13 +12,14 @@ namespace Pelvedor
 		{
 			string value;
 			Style = settings != null && settings.TryGetValue("Style", out value) ? value : null;
+			StyleObject = Style == "basic" ? Pelvedor.Style.basic : Style == "moving" ? Pelvedor.Style.moving : null;
 			InformationText = settings != null && settings.TryGetValue("InformationText", out value) ? value : null;
 		}
 
 		public string Style { get; set; }
 
 		/// <summary>
-		/// The style the bars take; none unless the setting names one.
+		/// The style the bars take: the one the setting names ("basic", "moving"); none otherwise.
 		/// </summary>
 		public Style StyleObject { get; set; }
 

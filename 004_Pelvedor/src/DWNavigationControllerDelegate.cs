@@ -157,6 +157,7 @@ namespace Pelvedor
 
 		private void HomeButtonClicked (object sender, EventArgs e)
 		{
+			navigationController.PopToRootViewController (true);
 		}
 
 		/// <summary>

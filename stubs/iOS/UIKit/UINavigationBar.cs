@@ -1,5 +1,7 @@
 // Stand-in of the iOS SDK: the navigation bar keeps its items (the top item's title is what it shows)
-// and its look; the bar items of a navigation item keep their values.
+// and its look; the bar items of a navigation item keep their values. As on iOS, the top item's bar
+// buttons (their custom views, or buttons showing their titles or images) and its title view are
+// views in the bar, so they are seen and tapped.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -30,16 +32,77 @@ namespace UIKit
 			items.Clear ();
 			if (newItems != null)
 				items.AddRange (newItems);
+			ShowTopItem ();
 		}
 
-		public virtual void PushNavigationItem (UINavigationItem item, bool animated) => items.Add (item);
+		public virtual void PushNavigationItem (UINavigationItem item, bool animated)
+		{
+			items.Add (item);
+			ShowTopItem ();
+		}
 
 		public virtual UINavigationItem PopNavigationItem (bool animated)
 		{
 			var top = TopItem;
 			if (top != null)
 				items.RemoveAt (items.Count - 1);
+			ShowTopItem ();
 			return top;
+		}
+
+		readonly List<UIView> itemViews = new List<UIView> ();
+
+		/// <summary>Puts the top item's bar buttons (left from the left edge, right from the right edge) and its title view (centred) in the bar.</summary>
+		internal void ShowTopItem ()
+		{
+			foreach (var v in itemViews)
+				if (v.Superview == this)
+					v.RemoveFromSuperview ();
+			itemViews.Clear ();
+			foreach (var item in items)
+				item.Bar = null;
+			var top = TopItem;
+			if (top == null)
+				return;
+			top.Bar = this;
+			nfloat x = 8;
+			foreach (var b in top.LeftBarButtonItems ?? new UIBarButtonItem [0]) {
+				var v = ViewOf (b);
+				v.Frame = new CGRect (x, (Bounds.Height - v.Frame.Height) / 2, v.Frame.Width, v.Frame.Height);
+				x += v.Frame.Width + 8;
+			}
+			nfloat right = Bounds.Width - 8;
+			foreach (var b in top.RightBarButtonItems ?? new UIBarButtonItem [0]) {
+				var v = ViewOf (b);
+				right -= v.Frame.Width;
+				v.Frame = new CGRect (right, (Bounds.Height - v.Frame.Height) / 2, v.Frame.Width, v.Frame.Height);
+				right -= 8;
+			}
+			var title = top.TitleView;
+			if (title != null) {
+				var size = title.Frame.Width > 0 ? title.Frame.Size : title.Bounds.Size;
+				title.Frame = new CGRect ((Bounds.Width - size.Width) / 2, (Bounds.Height - size.Height) / 2, size.Width, size.Height);
+				AddSubview (title);
+				itemViews.Add (title);
+			}
+		}
+
+		UIView ViewOf (UIBarButtonItem item)
+		{
+			var view = item.CustomView;
+			if (view == null) {
+				var button = new UIButton (new CGRect (0, 0, 60, 30));
+				if (item.Title != null)
+					button.SetTitle (item.Title, UIControlState.Normal);
+				if (item.Image != null)
+					button.SetImage (item.Image, UIControlState.Normal);
+				button.Enabled = item.Enabled;
+				button.TouchUpInside += (s, e) => item.SendClicked ();
+				view = button;
+			}
+			AddSubview (view);
+			itemViews.Add (view);
+			return view;
 		}
 
 		public virtual UIBarStyle BarStyle { get; set; }
@@ -72,7 +135,16 @@ namespace UIKit
 
 		public virtual string Title { get; set; }
 		public virtual string Prompt { get; set; }
-		public virtual UIView TitleView { get; set; }
+
+		/// <summary>The bar showing this item on top (stand-in only): it shows a change of the item's buttons or title view.</summary>
+		internal UINavigationBar Bar;
+		void Changed () => Bar?.ShowTopItem ();
+
+		UIView titleView;
+		public virtual UIView TitleView {
+			get => titleView;
+			set { titleView = value; Changed (); }
+		}
 		public virtual UIBarButtonItem BackBarButtonItem { get; set; }
 		public virtual bool HidesBackButton { get; set; }
 		public virtual bool LeftItemsSupplementBackButton { get; set; }
@@ -80,22 +152,22 @@ namespace UIKit
 
 		public virtual UIBarButtonItem LeftBarButtonItem {
 			get => left.FirstOrDefault ();
-			set => left = value == null ? new UIBarButtonItem [0] : new [] { value };
+			set { left = value == null ? new UIBarButtonItem [0] : new [] { value }; Changed (); }
 		}
 
 		public virtual UIBarButtonItem RightBarButtonItem {
 			get => right.FirstOrDefault ();
-			set => right = value == null ? new UIBarButtonItem [0] : new [] { value };
+			set { right = value == null ? new UIBarButtonItem [0] : new [] { value }; Changed (); }
 		}
 
 		public virtual UIBarButtonItem [] LeftBarButtonItems {
 			get => left.Length == 0 ? null : (UIBarButtonItem []) left.Clone ();
-			set => left = value ?? new UIBarButtonItem [0];
+			set { left = value ?? new UIBarButtonItem [0]; Changed (); }
 		}
 
 		public virtual UIBarButtonItem [] RightBarButtonItems {
 			get => right.Length == 0 ? null : (UIBarButtonItem []) right.Clone ();
-			set => right = value ?? new UIBarButtonItem [0];
+			set { right = value ?? new UIBarButtonItem [0]; Changed (); }
 		}
 
 		public virtual void SetLeftBarButtonItem (UIBarButtonItem item, bool animated) => LeftBarButtonItem = item;

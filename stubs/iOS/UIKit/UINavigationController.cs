@@ -1,6 +1,7 @@
 // Stand-in of the iOS SDK: a navigation controller keeps its stack of controllers; its view holds the
 // navigation bar and the top controller's view. Push and Pop call the appearance methods as iOS does
 // (the leaving controller's WillDisappear, the coming one's WillAppear, then DidDisappear and DidAppear).
+// Its delegate hears WillShowViewController once the stack holds the coming controller, and DidShowViewController after it appeared.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -99,6 +100,9 @@ namespace UIKit
 				to?.BeginAppearance (true, animated);
 			}
 			changeStack ();
+			var navigationDelegate = Delegate as UINavigationControllerDelegate;
+			if (visible && from != to && to != null)
+				navigationDelegate?.WillShowViewController (this, to, animated);
 			if (IsViewLoaded && from != to) {
 				if (to != null)
 					Show (to);
@@ -111,6 +115,8 @@ namespace UIKit
 				to?.LayoutView ();
 				from?.EndAppearance (false, animated);
 				to?.EndAppearance (true, animated);
+				if (to != null)
+					navigationDelegate?.DidShowViewController (this, to, animated);
 			}
 		}
 

@@ -164,7 +164,8 @@ namespace UIKit
 			case UISwitch w:
 				return w.On ? "on" : "off";
 			case UINavigationBar n:
-				return n.TopItem?.Title == null ? null : "title=\"" + n.TopItem.Title + "\"";
+				var tint = n.BarTintColor == null ? "" : "tint=" + Hex (n.BarTintColor);
+				return n.TopItem?.Title == null ? (tint == "" ? null : tint) : "title=\"" + n.TopItem.Title + "\"" + (tint == "" ? "" : " " + tint);
 			case MapKit.MKMapView m:
 				Func<CoreLocation.CLLocationCoordinate2D, string> at = c => c.Latitude.ToString ("0.####", CultureInfo.InvariantCulture) + "," + c.Longitude.ToString ("0.####", CultureInfo.InvariantCulture);
 				var pins = m.Annotations.OfType<MapKit.MKAnnotation> ().Where (a => !(a is MapKit.MKUserLocation)).Select (a => at (a.Coordinate) + (string.IsNullOrEmpty ((a as MapKit.MKShape)?.Title ?? a.Title) ? "" : " " + ((a as MapKit.MKShape)?.Title ?? a.Title))).ToArray ();
