@@ -187,6 +187,24 @@ namespace Pelvedor
 		/// </summary>
 		public DWAlignment LayoutGravity { get; set; }
 
+		/// <summary>
+		/// How the label aligns its text across.
+		/// </summary>
+		public HorizontalAlignment HorizontalAlignment
+		{
+			get { return (HorizontalAlignment)(int)TextAlignment; }
+			set { TextAlignment = value == HorizontalAlignment.fill ? UITextAlignment.Justified : (UITextAlignment)(int)value; }
+		}
+
+		/// <summary>
+		/// The label's width.
+		/// </summary>
+		public nfloat Width
+		{
+			get { return Frame.Width; }
+			set { Frame = new CGRect(Frame.X, Frame.Y, value, Frame.Height); }
+		}
+
 		public override string Text
 		{
 			get

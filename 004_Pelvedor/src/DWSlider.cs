@@ -96,6 +96,32 @@ namespace Pelvedor
 
 		#region Members - DWSlider
 
+		/// <summary>
+		/// The layout node's attributes the slider is set up from.
+		/// </summary>
+		internal LayoutAttributes Attributes { get; } = new LayoutAttributes();
+
+		/// <summary>
+		/// The page showing the slider; null until it is on one.
+		/// </summary>
+		Scene ParentPage
+		{
+			get { return Scene.Of(this); }
+		}
+
+		/// <summary>
+		/// How the slider passes touches through and places and packs its views.
+		/// </summary>
+		internal TouchHandling OnHorizontalTouch { get; set; }
+
+		internal TouchHandling OnVerticalTouch { get; set; }
+
+		internal HorizontalAlignment HorizontalAlignment { get; set; }
+
+		internal VerticalAlignment VerticalAlignment { get; set; }
+
+		internal FlowLayout Packing { get; set; }
+
 		ASValueTrackingSlider bar;
 
 		DWLabel minLabel;
@@ -273,7 +299,7 @@ namespace Pelvedor
 		void Setup()
 		{
 			this.UserInteractionEnabled = true;
-			Orientation = LayoutOrientation.Vertical;
+			Orientation = Orientation.Vertical;
 			OnHorizontalTouch = TouchHandling.allow;
 			OnVerticalTouch = TouchHandling.disallow;
 			this.ContentMode = UIViewContentMode.ScaleToFill;
@@ -343,7 +369,7 @@ namespace Pelvedor
 
 			MinLabel = new DWLabel();
 			MinLabel.Text = iMin.ToString("0.#");
-			MinLabel.VerticalAlignment = VerticalAlignment.fill;
+			MinLabel.VerticalAlignment = (UIControlContentVerticalAlignment)VerticalAlignment.fill;
 			// The assignment also records _displayMinMax, so both labels follow the same
 			// attribute.
 			MinLabel.Hidden = !(_displayMinMax = minMax);
@@ -355,7 +381,7 @@ namespace Pelvedor
 
 			MaxLabel = new DWLabel();
 			MaxLabel.Text = iMax.ToString("0.#");
-			MaxLabel.VerticalAlignment = VerticalAlignment.fill;
+			MaxLabel.VerticalAlignment = (UIControlContentVerticalAlignment)VerticalAlignment.fill;
 			MaxLabel.Hidden = !(_displayMinMax = minMax);
 			MaxLabel.HorizontalAlignment = HorizontalAlignment.right;
 			MaxLabel.TextColor = Style.Current.FormElement.SliderSevereTextColor.ToColor();

@@ -29,6 +29,29 @@ namespace Pelvedor
 			return null;
 		}
 
+		/// <summary>
+		/// The row the screen shows (its selected item): the templates of its
+		/// controls are filled from it.
+		/// </summary>
+		internal CMSListContent Data
+		{
+			get { return Controller.SelectedItem; }
+		}
+
+		/// <summary>
+		/// The input controls bound to the screen's web-service parameters, in the order they bound.
+		/// </summary>
+		internal System.Collections.Generic.List<IInputControl> Inputs { get; } = new System.Collections.Generic.List<IInputControl>();
+
+		/// <summary>
+		/// Binds the input control to the screen: its value goes with the screen's parameters.
+		/// </summary>
+		internal void TryAttachInputParameter(IInputControl input)
+		{
+			if (!Inputs.Contains(input))
+				Inputs.Add(input);
+		}
+
 		internal void BeginInvokeOnMainThread(Action action)
 		{
 			Controller.BeginInvokeOnMainThread(action);

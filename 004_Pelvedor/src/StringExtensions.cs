@@ -27,6 +27,41 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// Whether the text holds a template ("{field}").
+        /// </summary>
+        internal static bool ContainsTemplate(this string value)
+        {
+            return value != null && System.Text.RegularExpressions.Regex.IsMatch(value, "{[^{}]+}");
+        }
+
+        /// <summary>
+        /// The text with each template ("{field}") replaced by the row's value of the field ("" when it
+        /// has none); the text itself without a row.
+        /// </summary>
+        internal static string ReplaceTemplateWith(this string value, CMSListContent data)
+        {
+            if (value == null || data == null)
+                return value;
+            return System.Text.RegularExpressions.Regex.Replace(value, "{([^{}]+)}", m => data.Values[m.Groups[1].Value] ?? "");
+        }
+
+        /// <summary>
+        /// The text filled from the row when it holds a template; the text itself otherwise.
+        /// </summary>
+        internal static string IfContainsTemplateReturns(this string value, CMSListContent data)
+        {
+            return value.ContainsTemplate() ? value.ReplaceTemplateWith(data) : value;
+        }
+
+        /// <summary>
+        /// The colour of a hex text ("#RRGGBB"); null when it is none.
+        /// </summary>
+        internal static UIKit.UIColor ColorWithHexString(this string value)
+        {
+            return ColorUtility.ColorFromHex(value);
+        }
+
+        /// <summary>
         /// The file name an image is stored under: lower case, with underscores for spaces.
         /// </summary>
         internal static string ToImageCode(this string name)

@@ -239,6 +239,18 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The style's font sizes.
+		/// </summary>
+		internal StyleFonts Font { get; } = new StyleFonts ();
+
+		/// <summary>
+		/// The colours of form elements (the theme's SliderSevereTextColor).
+		/// </summary>
+		internal FormElementStyle FormElement {
+			get { return new FormElementStyle (Color ("SliderSevereTextColor")); }
+		}
+
+		/// <summary>
 		/// The theme's tiles of the menu ("Tiles"); "" when it has none.
 		/// </summary>
 		public string tiles {

@@ -24,6 +24,11 @@ namespace UIKit
 
 		public virtual void SetValue (float value, bool animated) => Value = value;
 
+		public virtual UIImage MinValueImage { get; set; }
+		public virtual UIImage MaxValueImage { get; set; }
+		public virtual UIColor MinimumTrackTintColor { get; set; }
+		public virtual UIColor MaximumTrackTintColor { get; set; }
+
 		public virtual void SetThumbImage (UIImage image, UIControlState forState) { }
 		public virtual void SetMinTrackImage (UIImage image, UIControlState forState) { }
 		public virtual void SetMaxTrackImage (UIImage image, UIControlState forState) { }
