@@ -156,6 +156,8 @@ namespace Pelvedor
             services.RegisterType<IInternalNotificationService, InternalNotificationService>(null, RegistrationType.Single, true);
             services.RegisterType<IAudioService, AudioService>(null, RegistrationType.Single, true);
             services.RegisterType<IUIService, UIService>(null, RegistrationType.Single, true);
+            services.RegisterType<IStatusBarColoring, StatusBarColoring>(null, RegistrationType.Single, true);
+            services.RegisterType<IRootController, RootController>(null, RegistrationType.Single, true);
             services.RegisterType<INewsletterService, NewsletterService>(null, RegistrationType.Single, true);
             services.RegisterType<IPelvedorService, PelvedorService>(null, RegistrationType.Single, true);
             services.RegisterType<IPelvedorUsageService, PelvedorUsageService>(null, RegistrationType.Single, true);
@@ -353,6 +355,14 @@ namespace Pelvedor
                             return;
                         }
                         cstr.SetContentViewController(applicationStructure);
+                        // The app's navigation styles its bar (in the first page's style) and gives each
+                        // screen it shows its home button and title view.
+                        var navigation = cstr as UINavigationController;
+                        if (navigation != null && navigation.TopViewController != null && !(navigation.Delegate is DWNavigationControllerDelegate))
+                        {
+                            var firstPage = app.Pages.OfType<PageItem>().FirstOrDefault(p => p.PageType != PageType.Modal);
+                            navigation.Delegate = new DWNavigationControllerDelegate(navigation, false, false, app.Settings.ContainsKey("AdProvider"), firstPage != null ? firstPage.Style : null);
+                        }
 
                         InvokeOnMainThread(() => windowManager.SetupNotif());
                         InvokeOnMainThread(HandleLaunchNotification);
@@ -969,6 +979,42 @@ namespace Pelvedor
         internal static AppDelegate Instance
         {
             get { return UIApplication.SharedApplication == null ? null : UIApplication.SharedApplication.Delegate as AppDelegate; }
+        }
+
+        /// <summary>
+        /// Density-independent points to screen points: on iOS both are the same unit.
+        /// </summary>
+        internal int DPToPixels(int dp)
+        {
+            return dp;
+        }
+
+        /// <summary>
+        /// A colour by the layout's colour names (e.g. "DarkGray") or as hex; gray when it is neither.
+        /// </summary>
+        internal UIColor CreateUIColor(string name)
+        {
+            string hex;
+            if (name != null && LayoutDefinition.ColorMap != null && LayoutDefinition.ColorMap.TryGetValue(name, out hex))
+                name = hex;
+            return ColorUtility.ColorFromHex(name) ?? UIColor.Gray;
+        }
+
+        /// <summary>
+        /// The controller in front (see ActionController.CurrentController).
+        /// </summary>
+        internal UIViewController CurrentController
+        {
+            get { return ActionController.CurrentController; }
+        }
+
+        /// <summary>
+        /// The app's system font of that size and style.
+        /// </summary>
+        internal static UIFont Font(FontSize size, FontStyle style = FontStyle.Normal)
+        {
+            nfloat points = size == FontSize.Small ? UIFont.SmallSystemFontSize : size == FontSize.Large ? UIFont.SystemFontSize + 4 : UIFont.SystemFontSize;
+            return style == FontStyle.Bold ? UIFont.BoldSystemFontOfSize(points) : UIFont.SystemFontOfSize(points);
         }
 
         /// <summary>

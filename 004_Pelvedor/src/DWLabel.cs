@@ -173,6 +173,38 @@ namespace Pelvedor
 		}
 		DWLayoutParam layoutParam;
 
+		/// <summary>
+		/// The layout parameters the label is placed by in its layout (its Layout).
+		/// </summary>
+		public DWLayoutParam LayoutParameters
+		{
+			get { return Layout; }
+			set { Layout = value; }
+		}
+
+		/// <summary>
+		/// Where the label sits in the room its layout gives it.
+		/// </summary>
+		public DWAlignment LayoutGravity { get; set; }
+
+		/// <summary>
+		/// How the label aligns its text across.
+		/// </summary>
+		public HorizontalAlignment HorizontalAlignment
+		{
+			get { return (HorizontalAlignment)(int)TextAlignment; }
+			set { TextAlignment = value == HorizontalAlignment.fill ? UITextAlignment.Justified : (UITextAlignment)(int)value; }
+		}
+
+		/// <summary>
+		/// The label's width.
+		/// </summary>
+		public nfloat Width
+		{
+			get { return Frame.Width; }
+			set { Frame = new CGRect(Frame.X, Frame.Y, value, Frame.Height); }
+		}
+
 		public override string Text
 		{
 			get

@@ -5,6 +5,7 @@ using Foundation;
 using UIKit;
 using CoreGraphics;
 using CoreAnimation;
+using App = Pelvedor.AppDelegate;
 
 namespace Pelvedor
 {
@@ -35,6 +36,62 @@ namespace Pelvedor
 			}
 		}
 
+		/// <summary>
+		/// Layout flag: a full-screen overlay of OverlayColor dims the screen behind the popover.
+		/// </summary>
+		public const int ShowOverlay = 1;
+
+		public int Layout { get; set; }
+
+		public UIColor OverlayColor { get; set; }
+
+		public UIBlurEffectStyle BlurEffect { get; set; }
+
+		UIView anchor;
+		UIView overlay;
+
+		/// <summary>
+		/// A popover of the content view pointing at the anchor from the given side; ShowInView
+		/// opens it.
+		/// </summary>
+		public DWPopoverControl(UIView anchor, UIView content, ArrowDirection direction)
+			: this(new CGRect(0, 0, content.Frame.Width, content.Frame.Height), 0)
+		{
+			this.anchor = anchor;
+			view = content;
+			AddSubview(content);
+		}
+
+		/// <summary>
+		/// Opens the popover in the view (the screen in front when null), under its anchor, over the
+		/// overlay when the layout asks for one; a tap beside it closes it.
+		/// </summary>
+		public void ShowInView(UIView parent)
+		{
+			parent = parent ?? App.Instance.CurrentController.View;
+			if ((Layout & ShowOverlay) != 0)
+			{
+				overlay = new UIView(parent.Bounds) { BackgroundColor = OverlayColor };
+				parent.AddSubview(overlay);
+			}
+			var below = anchor != null && anchor.Superview != null ? anchor.Superview.ConvertPointToView(new CGPoint(anchor.Frame.X, anchor.Frame.Bottom), parent) : CGPoint.Empty;
+			Frame = new CGRect(NMath.Max(0, NMath.Min(below.X, parent.Bounds.Width - Frame.Width)), below.Y, Frame.Width, Frame.Height);
+			Initialize();
+			parent.AddSubview(this);
+			Popup();
+			GoAwayOnTap();
+		}
+
+		/// <summary>
+		/// Closes the popover and its overlay at once.
+		/// </summary>
+		public void Hide()
+		{
+			if (overlay != null)
+				overlay.RemoveFromSuperview();
+			RemovePopup(false);
+		}
+
 		public DWPopoverControl(IntPtr ptr)
 			: base(ptr)
 		{
@@ -47,7 +104,7 @@ namespace Pelvedor
 		public DWPopoverControl(CGRect rect, nfloat arrowX)
 			: base(rect)
 		{
-			titleHeight = DrawString.sizeWithFontConstrainedToSize("NIET", App.Font(FontSize.Normal), new CGSize(rect.Width - padding, 0), UILineBreakMode.WordWrap).Height + padding;
+			titleHeight = Pelvedor.DrawString.sizeWithFontConstrainedToSize("NIET", App.Font(FontSize.Normal), new CGSize(rect.Width - padding, 0), UILineBreakMode.WordWrap).Height + padding;
 
 			color1 = UIColor.White;
 			color2 = App.Instance.CreateUIColor("DropColor");
@@ -141,6 +198,14 @@ namespace Pelvedor
 			}
 		}
 
+		/// <summary>
+		/// Closes the popover with its fade.
+		/// </summary>
+		public void HidePopover()
+		{
+			RemovePopup(true);
+		}
+
 		[Export("animationDidStop:finished:")]
 		void AnimationStopped()
 		{
@@ -151,6 +216,11 @@ namespace Pelvedor
 		{
 			Alpha = 0;
 		}
+
+		/// <summary>
+		/// The modal background that the popover's layout shows over its content.
+		/// </summary>
+		public DWModalBackground BackgroundView { get; set; }
 
 		public string Title
 		{
@@ -250,7 +320,7 @@ namespace Pelvedor
 				checkmark.Frame = new CGRect(scrollView.Frame.Width - checkmark.Frame.Width, checkmark.Frame.Y, checkmark.Frame.Width, checkmark.Frame.Height);
 			}
 
-			Popup(scrollView, position);
+			Popup(new DWFrameLayout(scrollView.Frame) { scrollView }, position);
 		}
 
 		/// <summary>
@@ -282,8 +352,8 @@ namespace Pelvedor
 
 			popup = new DWPopoverControl(new CGRect(0, 0, ScreenSize.width, ScreenSize.height), App.Instance.CurrentController.View.Frame.Width / screenSizeWidthModifier);
 
-			int fromBottom = (int)ScreenSize.height - view.Frame.Bottom - (int)view.ToolbarY() - 6;
-			int fromTop = view.Frame.Y + view.ToolbarY();
+			int fromBottom = (int)(ScreenSize.height - view.Frame.Bottom - (int)view.ToolbarY() - 6);
+			int fromTop = (int)(view.Frame.Y + view.ToolbarY());
 
 			if (position == null)
 			{
@@ -306,7 +376,7 @@ namespace Pelvedor
 				}
 				else
 				{
-					popupY = fromBottom + (int)abc.Y + (int)position.Frame.Height - view.Frame.Height - App.Instance.DPToPixels(12);
+					popupY = fromBottom + (int)abc.Y + (int)position.Frame.Height - (int)view.Frame.Height - App.Instance.DPToPixels(12);
 				}
 
 				if (view.popup != null && view.popup.BackgroundView != null && view.popup.BackgroundView.Actions != null)
@@ -372,7 +442,7 @@ namespace Pelvedor
 				//title
 				if (string.IsNullOrEmpty(item.Values["title"]) == false)
 				{
-					foreach (var UIComponent in applicationItem.View.Children)
+					foreach (var UIComponent in applicationItem.View.Subviews)
 					{
 						if (UIComponent.GetType() == typeof(EventTitleComponent))
 						{

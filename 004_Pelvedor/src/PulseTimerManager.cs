@@ -31,7 +31,39 @@ namespace Pelvedor
 
         public void Dispose()
         {
+            var onStopped = onStop;
+            onStop = null;
+            onStopped?.Invoke(ticks == 0);
             Cancel();
+        }
+
+        int ticks;
+        Action<bool> onStop;
+
+        /// <summary>
+        /// A timer that runs tick on the main thread every interval milliseconds, started at once;
+        /// disposing it stops it and tells stopped whether it never ticked (a short press).
+        /// </summary>
+        public PulseTimer(Action tick, int interval, Action<bool> stopped)
+            : this((double)interval)
+        {
+            onStop = stopped;
+            Elapsed += (sender, e) => UtilityMethods.RunOnMainThread(() =>
+            {
+                if (!Enabled)
+                    return;
+                ticks++;
+                tick();
+            });
+            Start();
+        }
+
+        /// <summary>
+        /// Ticks every milliseconds from now on.
+        /// </summary>
+        public void ResetWithSpeed(int milliseconds)
+        {
+            SetInterval(TimeSpan.FromMilliseconds(milliseconds));
         }
 
         public long Interval
@@ -137,6 +169,36 @@ namespace Pelvedor
         }
 
         public bool AutoReset { get; set; } = true;
+
+        /// <summary>
+        /// A timer whose Time, Repeats and OnComplete are set before it is enabled.
+        /// </summary>
+        public PulseTimer()
+            : this(0d)
+        {
+        }
+
+        /// <summary>
+        /// The milliseconds until the timer completes (between ticks when it repeats).
+        /// </summary>
+        public int Time
+        {
+            set { period = value; }
+        }
+
+        public bool Repeats
+        {
+            get { return AutoReset; }
+            set { AutoReset = value; }
+        }
+
+        /// <summary>
+        /// Runs on the main thread each time the timer completes.
+        /// </summary>
+        public Action OnComplete
+        {
+            set { Elapsed += (sender, e) => UIKit.UIApplication.SharedApplication.BeginInvokeOnMainThread(value); }
+        }
 
         bool enabled;
 
