@@ -83,15 +83,15 @@ namespace Pelvedor
 
 			InternalGuid = contentItem.ContentGuid;
 
-			Title = contentItem ["Title"];
-			Content = contentItem ["Content"];
-			PlayerUrl = contentItem ["PlayerUrl"];
-			ThumbUri = contentItem ["Preview"];
+			Title = contentItem ["Title"] as string;
+			Content = contentItem ["Content"] as string;
+			PlayerUrl = contentItem ["PlayerUrl"] as string;
+			ThumbUri = contentItem ["Preview"] as string;
 			UserName = "System";
 			NrOfVideos = 0;
 			PlayListUrl = "";
-			PreviewImageUrl = contentItem ["Preview"];
-			UploadDate = contentItem ["UploadDate"];
+			PreviewImageUrl = contentItem ["Preview"] as string;
+			UploadDate = contentItem ["UploadDate"] as string;
 
 			VideoType? type;
 			// Checks are done in order and ignore case, so a platform string with both "ios" and
@@ -111,15 +111,45 @@ namespace Pelvedor
 			// types the preview image is used.
 			switch (type) {
 			case VideoType.Youtube:
-				ThumnbnailUrlCollection.Add (contentItem ["PlayerUrl"]);
+				ThumnbnailUrlCollection.Add (contentItem ["PlayerUrl"] as string);
 				break;
 			default:
-				ThumnbnailUrlCollection.Add (contentItem ["Preview"]);
+				ThumnbnailUrlCollection.Add (contentItem ["Preview"] as string);
 				break;
 			}
 
 		}
 
 		public bool IsSystemVideo { get { return false; } }
+
+		public string ContentId { get { return internalGuid; } }
+
+		public string Name { get { return title; } }
+
+		public int ViewCount { get { return views; } }
+
+		public int Length { get { return Duration.HasValue ? (int)Duration.Value.TotalMinutes : 0; } }
+
+		public List<string> FlashVoters { get; } = new List<string> ();
+
+		public DateTime PubDate {
+			get {
+				DateTime date;
+				return DateTime.TryParse (_uploadData, out date) ? date : DateTime.MinValue;
+			}
+		}
+
+		public string Image { get { return PreviewImageUrl; } }
+
+		public void SetVideoImage (string url, Action<string> loaded)
+		{
+			loaded (url);
+		}
+
+		public void CancelGetVideoImage ()
+		{
+		}
+
+		public string VimeoId { get { return ContentId; } }
 	}
 }

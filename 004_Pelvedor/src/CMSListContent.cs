@@ -103,6 +103,14 @@ namespace Pelvedor
         public ApplicationItem ParentCMSItem {
             get { return CommandHandler.FindApplicationItem(item => item.Id == applicationItemId); }
         }
+        /// <summary>
+        /// The content's id, as the video made from it keeps it.
+        /// </summary>
+        public Guid ContentGuid { get { return Id; } }
+        /// <summary>
+        /// The platform field of a video row ("ios", "yt", "vimeo", "cdn"); empty when not given.
+        /// </summary>
+        public string contentPlatform { get { return Convert.ToString(this["Platform"]) ?? string.Empty; } }
         public DateTime? PublishDateTime { set { } }
         public string ExternalDataSourceID { set { } }
         public bool IsFavorite { set { } }

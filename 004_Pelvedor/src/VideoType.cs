@@ -1,0 +1,13 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// Where a video is hosted.
+	/// </summary>
+	enum VideoType
+	{
+		Apple,
+		Youtube,
+		Vimeo,
+		CDN
+	}
+}
