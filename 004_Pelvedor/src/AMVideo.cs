@@ -151,5 +151,10 @@ namespace Pelvedor
 		}
 
 		public string VimeoId { get { return ContentId; } }
+
+		/// <summary>
+		/// The application item that holds the video.
+		/// </summary>
+		internal ApplicationItem ApplicationItem { get; set; }
 	}
 }

@@ -1662,5 +1662,88 @@ namespace Pelvedor
 		{
 			return step;
 		}
+
+		/// <summary>
+		/// A value the code set on the item (Set), else its property of that name; null when neither.
+		/// </summary>
+		internal object Get(string name)
+		{
+			object value;
+			return Properties.TryGetValue(name, out value) ? value : this[name];
+		}
+
+		/// <summary>
+		/// The value under name; when there is none, the given value is set and returned.
+		/// </summary>
+		internal object Get(string name, object value)
+		{
+			var stored = Get(name);
+			if (stored != null)
+				return stored;
+			Set(name, value);
+			return value;
+		}
+
+		internal void Set(string name, object value)
+		{
+			Properties[name] = value;
+		}
+
+		/// <summary>
+		/// The item's theme values (Title, Content, Image ...) that its screens show.
+		/// </summary>
+		internal Style ThemeValues
+		{
+			get { return themeValues ?? (themeValues = new Style(0, null)); }
+		}
+
+		Style themeValues;
+
+		/// <summary>
+		/// The description of the remote content the item's data comes from.
+		/// </summary>
+		internal MCD MCD { get; set; }
+
+		/// <summary>
+		/// The object the item holds as its data source (see Add).
+		/// </summary>
+		internal object datasource
+		{
+			get { return dataSourceObject; }
+			set { dataSourceObject = value; }
+		}
+
+		internal Guid ApplicationItemId { get { return Id; } }
+
+		/// <summary>
+		/// What the item's data source is to the item it is attached to.
+		/// </summary>
+		internal ClaimType Claim { get; set; }
+
+		/// <summary>
+		/// The items under this one that show the widget (or have the name).
+		/// </summary>
+		internal List<ApplicationItem> FindAppItems(string widget)
+		{
+			var found = new List<ApplicationItem>();
+			foreach (var child in Children ?? new List<ApplicationItem>())
+			{
+				if (string.Equals(child.Widget, widget, StringComparison.OrdinalIgnoreCase) || child.Name == widget)
+					found.Add(child);
+				found.AddRange(child.FindAppItems(widget));
+			}
+			return found;
+		}
+
+		/// <summary>
+		/// The nearest item above this one whose data source is a T and that matches; null when none is.
+		/// </summary>
+		internal ApplicationItem FindParent<T>(Func<ApplicationItem, bool> match) where T : class
+		{
+			for (var p = Parent; p != null; p = p.Parent)
+				if (p.Data.DataSource is T && match(p))
+					return p;
+			return null;
+		}
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Pelvedor
 {
@@ -27,6 +28,34 @@ namespace Pelvedor
 			if (content != null)
 				holder.Add(content);
 			return holder.Data;
+		}
+
+		/// <summary>
+		/// The data source last attached; null when none is.
+		/// </summary>
+		internal object DataSource
+		{
+			get { return collection.Select(a => a.datasource).LastOrDefault(d => d != null); }
+		}
+
+		/// <summary>
+		/// Attaches an item holding the data source; a null source is passed over.
+		/// </summary>
+		internal void AddDataSource(object dataSource, ClaimType claim = ClaimType.DataSource)
+		{
+			if (dataSource != null)
+				collection.Add(new ApplicationItem { datasource = dataSource, Claim = claim });
+		}
+
+		internal void AddAppItem(ApplicationItem item)
+		{
+			if (item != null)
+				collection.Add(item);
+		}
+
+		internal void AddAppItems(List<ApplicationItem> items)
+		{
+			items.ForEach(AddAppItem);
 		}
 	}
 }

@@ -62,5 +62,10 @@ namespace Pelvedor
 		/// A video of the app itself, which opens without the subscribe question.
 		/// </summary>
 		bool IsSystemVideo { get; }
+
+		/// <summary>
+		/// The application item the video belongs to, if any.
+		/// </summary>
+		Guid? ApplicationItemId { get; }
 	}
 }

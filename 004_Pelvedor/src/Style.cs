@@ -203,6 +203,20 @@ namespace Pelvedor
 			Properties.Remove (name);
 		}
 
+		internal void SetValue (string name, object value)
+		{
+			Properties [name] = value;
+		}
+
+		/// <summary>
+		/// The theme's named value; null when it holds none.
+		/// </summary>
+		internal object Get (string name)
+		{
+			object value;
+			return Properties.TryGetValue (name, out value) ? value : null;
+		}
+
 		/// <summary>
 		/// The light text colour of the item's theme (FontColorLight).
 		/// </summary>

@@ -16,8 +16,8 @@ namespace Pelvedor
 			// Takes the source's data source and copies its Title and Content into the item's
 			// theme.
 			item.Data.AddDataSource (source.Data.DataSource);
-			item.Theme.SetValue ("Title", source.Theme.Get ("Title"));
-			item.Theme.SetValue ("Content", source.Theme.Get ("Content"));
+			item.ThemeValues.SetValue ("Title", source.ThemeValues.Get ("Title"));
+			item.ThemeValues.SetValue ("Content", source.ThemeValues.Get ("Content"));
 		}
 
 		internal static void CopyProperties (ApplicationItem dest, ApplicationItem source, bool @override, params string[] properties)
@@ -44,9 +44,9 @@ namespace Pelvedor
 			child.Set ("Views", datasource.Get ("Views"));
 			child.Set ("Likes", datasource.Get ("Likes"));
 			child.Set ("DisLikes", datasource.Get ("DisLikes"));
-			child.Theme.SetValue ("Content", datasource.Theme.Get ("Content") ?? datasource.Theme.Get ("Description"));
-			child.Theme.SetValue ("PreviewImage", datasource.Theme.Get ("PreviewImage"));
-			child.Theme.SetValue ("Image", datasource.Theme.Get ("Image"));
+			child.ThemeValues.SetValue ("Content", datasource.ThemeValues.Get ("Content") ?? datasource.ThemeValues.Get ("Description"));
+			child.ThemeValues.SetValue ("PreviewImage", datasource.ThemeValues.Get ("PreviewImage"));
+			child.ThemeValues.SetValue ("Image", datasource.ThemeValues.Get ("Image"));
 			child.MCD = datasource.MCD;
 
 			// The same datasource instance is added to every playlist item. Its MCD is cleared
@@ -100,6 +100,16 @@ namespace Pelvedor
 			child.Data.AddAppItem (parent);
 		}
 
+
+		/// <summary>
+		/// Shows the playlist's title, description and image on the item's theme.
+		/// </summary>
+		internal static void UpdateTheme (ApplicationItem item, IPlayList playList)
+		{
+			item.ThemeValues.SetValue ("Title", playList.Title);
+			item.ThemeValues.SetValue ("Content", playList.Description);
+			item.ThemeValues.SetValue ("Image", playList.Image);
+		}
 
 		/// <param name="item">Item.</param>
 		/// <param name="video">Video.</param>

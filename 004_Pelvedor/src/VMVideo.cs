@@ -183,5 +183,7 @@ namespace Pelvedor
         public string VimeoId { get { return ContentId; } }
 
         public bool IsSystemVideo { get { return false; } }
+
+        public Guid? ApplicationItemId { get; set; }
     }
 }
