@@ -21,7 +21,7 @@ internal class DWNormalImageCell : DWDoubleListItemWithImage, IImageDateNameText
 
 			ContentView.AddSubviews(Seperator, UserNameLabel);
 
-			layout(this, UserNameLabel, Seperator, Image);
+			layout?.Build(this, UserNameLabel, Seperator, Image);
 		}
 		public override void LayoutSubviews()
 		{

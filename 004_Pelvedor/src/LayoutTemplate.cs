@@ -365,6 +365,18 @@ namespace Pelvedor
 		/// <summary>
 		/// Adds the built views to the layout, after the ones it holds.
 		/// </summary>
+		/// <summary>
+		/// Builds the template in the cell: its layout goes under the cell's own views, which stay on top.
+		/// </summary>
+		public void Build(UITableViewCell cell, params UIView[] views)
+		{
+			if (visualRoot != null && visualRoot.Superview != cell.ContentView)
+				cell.ContentView.InsertSubview(visualRoot, 0);
+			foreach (var view in views)
+				if (view != null && view.Superview == cell.ContentView)
+					cell.ContentView.BringSubviewToFront(view);
+		}
+
 		public void AddTo(DWFrameLayout target)
 		{
 			if (Root != null)

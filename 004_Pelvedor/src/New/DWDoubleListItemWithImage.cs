@@ -140,6 +140,34 @@ namespace Pelvedor.New
 		}
 
 		/// <summary>
+		/// A cell that makes its views itself (its BindHolder): a date over a text beside the image.
+		/// </summary>
+		protected DWDoubleListItemWithImage () : base (UITableViewCellStyle.Default, (string)null)
+		{
+			DateLabel = new DWLabel { Font = DWStyle.WLightFont, TextColor = UIColor.Gray };
+			TextView = new UITextView { Font = DWStyle.LightWTFont };
+			Image = new DWImageView ();
+			ContentView.AddSubviews (Image, DateLabel, TextView);
+			BindHolder (null);
+		}
+
+		/// <summary>
+		/// The line under the cell.
+		/// </summary>
+		protected UIView Seperator;
+
+		protected UILabel DateLabel;
+
+		protected UITextView TextView;
+
+		protected DWImageView Image;
+
+		protected void ForEachSubview<T> (Action<T> action) where T : UIView
+		{
+			ViewPlacementExtensions.ForEachSubview (this, action);
+		}
+
+		/// <summary>
 		/// Gives the cell the size and lays its views out at once.
 		/// </summary>
 		protected void PerformLayout (CoreGraphics.CGSize size)
