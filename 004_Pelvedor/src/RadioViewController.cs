@@ -13,7 +13,7 @@ namespace Pelvedor
 	[Widget("Radio")]
 	internal class RadioViewController : WidgetBase
 	{
-		RadioStation activeStation;
+		Controls.RadioStation activeStation;
 		UIScrollView scrlContent;
 
 		public RadioViewController ()
@@ -32,13 +32,14 @@ namespace Pelvedor
 
 		public override void ViewDidAppear (bool animated)
 		{
+			base.ViewDidAppear (animated);
 			// Streaming starts on every appearance, not only the first.
 			activeStation.StartStreamingSounds();
 		}
 
 		private void Setup ()
 		{
-			activeStation = new RadioStation( this.View.Frame );
+			activeStation = new Controls.RadioStation( this.View.Frame );
 
 			this.View.AddSubview( activeStation );
 

@@ -29,6 +29,14 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The name of the storyboard the app's screens are made from.
+		/// </summary>
+		internal static string CurrentStoryboard
+		{
+			get { return "MainStoryboard"; }
+		}
+
+		/// <summary>
 		/// The folder of the HTML pages and their files, shipped with the app.
 		/// </summary>
 		internal static string CurrentFolder
