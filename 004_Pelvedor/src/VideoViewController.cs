@@ -111,7 +111,7 @@ namespace Pelvedor
 					GetYouTubeVideosForChannelNew :
 					weergave == Weergave.Boekenplank ? 
                     (ResolveDataSource<List<IVideo>, IVideo>)(l => VideoViewController.FillBoekenplank(GetYouTubeVideosForChannelNew(l), vidUser)) : 
-					(l => GetYouTubeVideosForChannelNew(l, null))
+					(l => GetYouTubeVideosForChannelNew(l))
             };
         }
 
