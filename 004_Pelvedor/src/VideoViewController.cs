@@ -59,6 +59,8 @@ namespace Pelvedor
                     weergave = Weergave.Boekenplank;
                     this.CanShowHeader = true;
                     BindData ();
+                    if (ApplicationItem.File != null)
+                        LoadProfileVideos ();
                 }
             }
         }
@@ -216,7 +218,7 @@ namespace Pelvedor
                                 DataFetch = l =>  VideoViewController.FillBoekenplank(VimeoVideoHelper.GetVideos(vidUrl), vidUser)
                             };
                         }
-                        (DataSource as ListDataSource<IVideo, UITableViewCell>).Data.Clear();
+                        (DataSource as ListDataSource<IVideo>).Data.Clear();
                         this.CanShowHeader = true;
                         this.weergave = Weergave.Boekenplank;
                         TableView.ReloadData();

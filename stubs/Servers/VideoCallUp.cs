@@ -2,7 +2,8 @@
 // project's runs and tests: video{channel} lists a channel's videos (name, description, date, plays,
 // likes, a 200-wide preview served from data/images, the stream as its file), video{id} answers the
 // video's streams (HLS by CDN), subscribed?video= tells whether the device follows a video and
-// subscribe?video=&fcmToken=&deviceToken= makes it follow. Videos and subscriptions live in
+// subscribe?video=&fcmToken=&deviceToken= makes it follow, video?profile={channel}{file} answers the
+// profile's configuration (the address of its channel's list). Videos and subscriptions live in
 // data/videos/Videos.json. A name that is a table of the portal (e.g. Videos) is the portal's.
 using System;
 using System.IO;
@@ -41,6 +42,11 @@ namespace Pelvedor.Servers
                 server.Portal.Get(exchange);
                 return;
             }
+            if (exchange.Query["profile"] != null)
+            {
+                Profile(exchange);
+                return;
+            }
             var key = exchange.Rest;
             JObject data;
             lock (server.Sync)
@@ -74,6 +80,28 @@ namespace Pelvedor.Servers
                 { "StatsNumPlays", v["plays"] },
                 { "StatsNumLikes", v["likes"] },
             })) } });
+        }
+
+        /// <summary>
+        /// video?profile={channel}{file}: the profile's configuration, whose Url lists the videos of
+        /// the channel the profile belongs to.
+        /// </summary>
+        void Profile(Exchange exchange)
+        {
+            var profile = exchange.Query["profile"];
+            string channel;
+            lock (server.Sync)
+            {
+                channel = JObject.Parse(File.ReadAllText(DataFile))["videos"].Select(v => (string)v["channel"])
+                    .FirstOrDefault(c => profile.StartsWith(c, StringComparison.OrdinalIgnoreCase));
+            }
+            if (channel == null)
+            {
+                Answer(exchange, 404, new JObject { { "error", "No channel for profile " + profile } });
+                return;
+            }
+            var url = "http://" + exchange.Header("Host") + Base + "video" + channel;
+            Answer(exchange, 200, new JObject { { "Data", new JArray(new JObject { { "name", profile }, { "Url", url } }) } });
         }
 
         void Subscribed(Exchange exchange)
