@@ -1541,5 +1541,62 @@ namespace Pelvedor
 					TableView.TableHeaderView.SetNeedsLayout ();
 			};
 		}
+
+		/// <summary>
+		/// The item the list shows.
+		/// </summary>
+		protected ApplicationItem item {
+			get { return ApplicationItem; }
+		}
+
+		/// <summary>
+		/// The items of the rows, one under the list's item for each row (holding the row), as
+		/// ResolveDataSource made them.
+		/// </summary>
+		protected List<ApplicationItem> appCollection { get; private set; } = new List<ApplicationItem> ();
+
+		/// <summary>
+		/// Fetches the rows and hands them to resolved (e.g. ResolveDataSource).
+		/// </summary>
+		protected void SetDataSource (Func<List<TObject>> fetch, Action<List<TObject>> resolved)
+		{
+			resolved (fetch () ?? new List<TObject> ());
+		}
+
+		/// <summary>
+		/// The rows become the list's: each gets its item, and the table shows them.
+		/// </summary>
+		protected void ResolveDataSource (List<TObject> rows)
+		{
+			appCollection = rows.Select (r => new ApplicationItem (ApplicationItem) { datasource = r }).ToList ();
+			ShowListData (rows, null, null);
+		}
+
+		/// <summary>
+		/// Draws the row in the cell made by dequeueCell, which takes the row's place in the table's cell.
+		/// </summary>
+		internal void DrawCell (TObject item, UITableViewCell cell, NSIndexPath indexPath, Func<NSIndexPath, UITableView, TCell> dequeueCell)
+		{
+			foreach (var old in cell.ContentView.Subviews.OfType<TCell> ().ToList ())
+				old.RemoveFromSuperview ();
+			var drawn = dequeueCell (indexPath, TableView);
+			drawn.Frame = cell.ContentView.Bounds;
+			cell.ContentView.AddSubview (drawn);
+		}
+
+		/// <summary>
+		/// Opens the detail screen of a row for its item: the screen of the item's widget.
+		/// </summary>
+		protected void ShowDetailController (ApplicationItem child)
+		{
+			UIManager.PushViewControllerDW (this, child, true);
+		}
+
+		/// <summary>
+		/// The detail screen of the list in its widget's controller.
+		/// </summary>
+		protected Pelvedor.DetailController DetailController {
+			get { return new Pelvedor.DetailController (Scene != null ? Scene.WidgetController : null); }
+		}
 	}
 }

@@ -42,7 +42,7 @@ namespace Pelvedor
 
 		internal override void DidSelectRow (IPlayList item, NSIndexPath indexPath)
 		{
-			VDHelper.UpdateChild (child, appCollection [indexPath.Row], item);
+			VDHelper.UpdateChild (child, appCollection [(int)indexPath.Row], item);
 
 			// With no widget controller, the detail is shown directly. Otherwise the stack is
 			// popped back to the child and the item is selected there.

@@ -10,6 +10,12 @@ namespace Pelvedor
 	{
 		internal WidgetBase Controller { get; private set; }
 
+		/// <summary>
+		/// The controller of the widget whose screens the scene is one of (a list and its detail);
+		/// null when the screen stands alone.
+		/// </summary>
+		internal WidgetController WidgetController { get; set; }
+
 		internal Scene(WidgetBase controller)
 		{
 			Controller = controller;

@@ -13,6 +13,21 @@ namespace Pelvedor
 
 		public bool HasTransparantNavigationBar { get { return theme == ThemeBase.Light; } }
 
+		/// <summary>
+		/// The theme the style reads its values from.
+		/// </summary>
+		internal ThemeBase CurrentTheme { get { return theme; } }
+
+		internal ThemeBase Brood { get { return ThemeBase.Brood; } }
+
+		/// <summary>
+		/// A cell's content view as the theme draws it: clear, over the cell's own background.
+		/// </summary>
+		internal UIView GetDefaultCellContentView ()
+		{
+			return new UIView { BackgroundColor = UIColor.Clear };
+		}
+
 		public UIColor ContrastingCellColor { get { return Color ("ContrastingCellColor"); } }
 
 		/// <summary>

@@ -269,6 +269,11 @@ namespace Pelvedor
 		internal static readonly ThemeBase Light = new ThemeBase();
 
 		/// <summary>
+		/// The Brood theme: list cells on a contrasting background.
+		/// </summary>
+		internal static readonly ThemeBase Brood = new ThemeBase();
+
+		/// <summary>
 		/// The value stored under exactly this key, without any item or widget prefix; "" when
 		/// there is none.
 		/// </summary>

@@ -111,6 +111,18 @@ namespace Pelvedor
 			item.ThemeValues.SetValue ("Image", playList.Image);
 		}
 
+		/// <summary>
+		/// Reads what a playlist screen shows: the item holding the playlist (the item's data source
+		/// item, else the item itself), its playlist and the item its rows open (its PlayListItem,
+		/// else a new item under it).
+		/// </summary>
+		internal static void ReadDetailArguments (ApplicationItem item, out ApplicationItem child, out ApplicationItem datasource, out IPlayList playList)
+		{
+			datasource = item.GetDataSourceObject () as ApplicationItem ?? item;
+			playList = datasource.Data.DataSource as IPlayList ?? datasource.GetDataSourceObject () as IPlayList;
+			child = datasource.FindAppItems ("PlayListItem").FirstOrDefault () ?? new ApplicationItem (datasource);
+		}
+
 		/// <param name="item">Item.</param>
 		/// <param name="video">Video.</param>
 		/// <param name="videos">Videos.</param>

@@ -83,6 +83,45 @@ namespace Pelvedor
 
         private UILabel _nrOfVids;
 
+        public VideoPlayListCell(UITableViewCellStyle style, Foundation.NSString reuseIdentifier) : base(style, reuseIdentifier)
+        {
+            Build(null);
+        }
+
+        /// <summary>
+        /// The row of a playlist entry: its image, title and number of videos.
+        /// </summary>
+        public VideoPlayListCell(IPlayList item, Foundation.NSIndexPath indexPath, UITableView tableView) : this(item, indexPath, tableView, "VideoPlayListCell", null)
+        {
+        }
+
+        /// <summary>
+        /// As above, with the reuse identifier and, when given, the content view the theme gives
+        /// the row's views (laid over the cell's own).
+        /// </summary>
+        public VideoPlayListCell(IPlayList item, Foundation.NSIndexPath indexPath, UITableView tableView, string reuseIdentifier, UIView contentView) : base(UITableViewCellStyle.Default, reuseIdentifier)
+        {
+            Frame = new CGRect(0, 0, tableView != null ? tableView.Bounds.Width : 320, tableView != null && tableView.RowHeight > 0 ? tableView.RowHeight : 90);
+            if (contentView != null)
+            {
+                contentView.Frame = ContentView.Bounds;
+                ContentView.AddSubview(contentView);
+            }
+            Build(item);
+        }
+
+        void Build(IPlayList item)
+        {
+            ImageView = new DWImageView(new CGRect(0, 0, 1, 1), item != null ? item.Image : null);
+            ContainerView = new UIView();
+            ShadowLine = new UIView { BackgroundColor = UIColor.Gray };
+            WhiteLine = new UIView { BackgroundColor = UIColor.White };
+            TextContainerView = new UIView();
+            _textLabel = new UILabel { Lines = 2, Text = item != null ? item.Title : null };
+            _nrOfVids = new UILabel { Text = item != null && item.PlayListItems != null ? item.PlayListItems.Count + " videos" : null };
+            textcontainerView.AddSubviews(_textLabel, _nrOfVids);
+        }
+
         public override void LayoutSubviews()
         {
             base.LayoutSubviews();
