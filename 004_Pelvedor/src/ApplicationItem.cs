@@ -1716,6 +1716,29 @@ namespace Pelvedor
 		internal Guid ApplicationItemId { get { return Id; } }
 
 		/// <summary>
+		/// The object the item shows in its detail: the one it holds.
+		/// </summary>
+		internal object ExplicitDetailItem { get { return datasource; } }
+
+		/// <summary>
+		/// The rows the item holds under the key (e.g. Constants.PAYLOAD_NAME); null when none.
+		/// </summary>
+		internal object ChildrenForKey(string key)
+		{
+			return Get(key);
+		}
+
+		/// <summary>
+		/// What the item keeps of its screen: its data source.
+		/// </summary>
+		internal StorageObject StorageObject
+		{
+			get { return storageObject ?? (storageObject = new StorageObject { DataSource = Data.DataSource }); }
+		}
+
+		StorageObject storageObject;
+
+		/// <summary>
 		/// What the item's data source is to the item it is attached to.
 		/// </summary>
 		internal ClaimType Claim { get; set; }

@@ -104,6 +104,24 @@ namespace Pelvedor
             get { return CommandHandler.FindApplicationItem(item => item.Id == applicationItemId); }
         }
         /// <summary>
+        /// The content's parts: its image (field Image, else its ImageId) and its file (field File).
+        /// </summary>
+        public List<CMSListContentItem> Items
+        {
+            get
+            {
+                var items = new List<CMSListContentItem>();
+                var image = this["Image"] as string ?? ImageId;
+                if (!string.IsNullOrEmpty(image))
+                    items.Add(new CMSListContentItem { Type = "image", WebLocation = image });
+                if (this["File"] is string file && file.Length > 0)
+                    items.Add(new CMSListContentItem { Type = "file", WebLocation = file });
+                return items;
+            }
+        }
+        public string Background { get { return this["Background"] as string; } }
+        public string Title { get { return this["Title"] as string ?? Name; } }
+        /// <summary>
         /// The content's id, as the video made from it keeps it.
         /// </summary>
         public Guid ContentGuid { get { return Id; } }

@@ -6,6 +6,11 @@ namespace Pelvedor
     internal static class Constants
     {
         /// <summary>
+        /// The key under which an item holds the rows it passes to its screen.
+        /// </summary>
+        internal const string PAYLOAD_NAME = "Payload";
+
+        /// <summary>
         /// Length of a control's fade in or fade out.
         /// </summary>
         internal const double fadeAnimationDurationInSeconds = 0.3;

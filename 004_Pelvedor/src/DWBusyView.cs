@@ -18,6 +18,35 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// A busy view over the frame, its indicator in the style given.
+		/// </summary>
+		public DWBusyView(CGRect frame, ActivityIndicatorViewStyle style) : this()
+		{
+			Frame = frame;
+			activityIndicator.ActivityIndicatorViewStyle = style == ActivityIndicatorViewStyle.White ? UIActivityIndicatorViewStyle.White : style == ActivityIndicatorViewStyle.WhiteLarge ? UIActivityIndicatorViewStyle.WhiteLarge : UIActivityIndicatorViewStyle.Gray;
+		}
+
+		/// <summary>
+		/// Puts the indicator in the middle of the view.
+		/// </summary>
+		internal void CenterActivityIndicator()
+		{
+			activityIndicator.Center = new CGPoint(Bounds.Width / 2, Bounds.Height / 2);
+		}
+
+		internal void StartLoading()
+		{
+			activityIndicator.StartAnimating();
+			Start();
+		}
+
+		internal void StopLoading()
+		{
+			activityIndicator.StopAnimating();
+			Stop();
+		}
+
+		/// <summary>
 		/// The indicator starts with a width of 0 because it is hidden until a caption is set.
 		/// </summary>
 		void Setup()

@@ -19,6 +19,11 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// How the content read is kept on the device.
+		/// </summary>
+		internal static PersistentCachingStrategy CachingStrategy { get; set; }
+
+		/// <summary>
 		/// The rows of the item: its web service's answer (kept by the data service, so shown
 		/// offline too), else the records of its lists and its children. An answer that cannot be
 		/// had gives the item's own rows.

@@ -1067,5 +1067,22 @@ namespace Pelvedor
         {
             HandleResult(data);
         }
+
+        /// <summary>
+        /// Sets the screen up to hear the updates of its data source.
+        /// </summary>
+        protected void SetUpForDataSourceUpdate()
+        {
+            WireDataSourceEvents<IList<TObject>>();
+        }
+
+        /// <summary>
+        /// Lays the screen out again for the data it has now.
+        /// </summary>
+        protected void UpdateForm()
+        {
+            View.SetNeedsLayout();
+            View.LayoutIfNeeded();
+        }
     }
 }

@@ -348,5 +348,72 @@ namespace Pelvedor
 				to.Alpha = 0;
 			});
 		}
+
+		Action<int, PolariodFoto> process;
+		readonly List<PolariodFoto> fotos = new List<PolariodFoto> ();
+		int topIndex;
+
+		/// <summary>
+		/// A stack over the frame whose cards (made by create) show the photo process gives each
+		/// card for its place in the photos (see WorkoutCache).
+		/// </summary>
+		public PolariodFotoStapel (CGRect frame, Action<int, PolariodFoto> process, Func<CGRect, List<PolariodFoto>> create) : this (null, CGPoint.Empty, null)
+		{
+			Frame = frame;
+			this.process = process;
+			fotos.AddRange (create (new CGRect (CGPoint.Empty, frame.Size)));
+		}
+
+		/// <summary>
+		/// A stack whose cards are added one by one (AddFoto), over the lists of the manager.
+		/// </summary>
+		public PolariodFotoStapel (CMSListManager manager) : this (null, CGPoint.Empty, null)
+		{
+		}
+
+		public void AddFoto (PolariodFoto foto)
+		{
+			fotos.Add (foto);
+			InsertSubview (foto, 0);
+		}
+
+		/// <summary>
+		/// Shows the photos from the current one: the top card the current photo, each card below the
+		/// next one; the count is the number of photos.
+		/// </summary>
+		public void WorkoutCache (int count, int current)
+		{
+			topIndex = current;
+			for (var k = 0; k < fotos.Count; k++) {
+				process?.Invoke (current + k, fotos [k]);
+				if (fotos [k].Superview != this)
+					InsertSubview (fotos [k], 0);
+			}
+		}
+
+		/// <summary>
+		/// The top card goes to the bottom of the stack, showing the photo after the last card's.
+		/// </summary>
+		public void FlipTheTop ()
+		{
+			if (fotos.Count == 0)
+				return;
+			var top = fotos [0];
+			fotos.RemoveAt (0);
+			fotos.Add (top);
+			top.RemoveFromSuperview ();
+			InsertSubview (top, 0);
+			topIndex++;
+			process?.Invoke (topIndex + fotos.Count - 1, top);
+		}
+
+		/// <summary>
+		/// A touch on the top card flips it.
+		/// </summary>
+		public void DidTouchAt (CGPoint point)
+		{
+			if (fotos.Count > 0 && fotos [0].Frame.Contains (ConvertPointFromView (point, null)))
+				FlipTheTop ();
+		}
 	}
 }

@@ -6,8 +6,6 @@ using Pelvedor;
 using Foundation;
 using UIKit;
 using CoreGraphics;
-using CoreImage;
-using AudioToolbox;
 using Valvonix.Lib.Ui;
 using System.Collections;
 
@@ -117,7 +115,7 @@ namespace Pelvedor
 					i = photoSet.Count + i;
 				}
 
-				ApplicationItem photo = (ApplicationItem) photoSet[i];
+				ApplicationItem photo = new ApplicationItem ().Add (photoSet[i]);
                 CMSListContent listContent = (CMSListContent)photo.ExplicitDetailItem;
 				var imageItem = listContent.Items.Where((x) => x.Type.Equals("image")).First();
                 f.Quote = listContent.Description;

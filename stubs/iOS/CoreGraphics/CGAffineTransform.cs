@@ -44,6 +44,7 @@ namespace CoreGraphics
 		}
 
 		public CGPoint TransformPoint (CGPoint p) => new CGPoint (xx * p.X + xy * p.Y + x0, yx * p.X + yy * p.Y + y0);
+		public CGSize TransformSize (CGSize s) => new CGSize (xx * s.Width + xy * s.Height, yx * s.Width + yy * s.Height);
 
 		public CGRect TransformRect (CGRect r)
 		{
