@@ -120,6 +120,14 @@ namespace Pelvedor
             }
         }
         public string Background { get { return this["Background"] as string; } }
+        /// <summary>
+        /// The address of the content's largest image: its LargeImage field, else its image.
+        /// </summary>
+        /// <summary>
+        /// The address of the content's image: its Image field, else its ImageId.
+        /// </summary>
+        public string ImageUrl { get { return this["Image"] as string ?? ImageId; } }
+        public string LargestImage { get { return this["LargeImage"] as string ?? this["Image"] as string ?? ImageId; } }
         public string Title { get { return this["Title"] as string ?? Name; } }
         /// <summary>
         /// The content's id, as the video made from it keeps it.

@@ -1084,5 +1084,20 @@ namespace Pelvedor
             View.SetNeedsLayout();
             View.LayoutIfNeeded();
         }
+
+        /// <summary>
+        /// The place of the item shown among the widget's rows.
+        /// </summary>
+        internal int ItemIndex { get; set; }
+
+        /// <summary>
+        /// Raised when the screen asks for the next page of rows.
+        /// </summary>
+        internal event EventHandler LoadNext;
+
+        internal void RaiseLoadNext()
+        {
+            LoadNext?.Invoke(this, EventArgs.Empty);
+        }
     }
 }

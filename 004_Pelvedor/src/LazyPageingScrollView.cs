@@ -126,5 +126,75 @@ namespace Pelvedor
 		public void SwitchPage (int newPage, int oldPage, UIScrollView scrollView)
 		{
 		}
+
+		/// <summary>
+		/// The page shown: the horizontal offset in page widths.
+		/// </summary>
+		public int CurrentPage {
+			get { return Bounds.Width > 0 ? (int)Math.Round ((double)(ContentOffset.X / Bounds.Width)) : 0; }
+		}
+
+		/// <summary>
+		/// The number of pages: the content's width in page widths.
+		/// </summary>
+		public int TotalPages {
+			get { return Bounds.Width > 0 ? (int)Math.Ceiling ((double)(ContentSize.Width / Bounds.Width)) : 0; }
+		}
+
+		/// <summary>
+		/// Moves to the next page; false on the last one.
+		/// </summary>
+		public bool PageNextIfPossible ()
+		{
+			if (CurrentPage >= TotalPages - 1)
+				return false;
+			var old = CurrentPage;
+			SetPageHorizontal (old + 1, true);
+			onSwitch?.Invoke (CurrentPage, old, this);
+			return true;
+		}
+
+		/// <summary>
+		/// Moves to the page before; false on the first one.
+		/// </summary>
+		public bool PageBackIfPossible ()
+		{
+			if (CurrentPage <= 0)
+				return false;
+			var old = CurrentPage;
+			SetPageHorizontal (old - 1, true);
+			onSwitch?.Invoke (CurrentPage, old, this);
+			return true;
+		}
+
+		/// <summary>
+		/// Drops the pages' views; they are made again when shown.
+		/// </summary>
+		public void Clear ()
+		{
+			foreach (var view in Subviews)
+				view.RemoveFromSuperview ();
+			activeViews = null;
+		}
+
+		/// <summary>
+		/// The image of the page shown has changed (or has none).
+		/// </summary>
+		public event ImageChangedEventHandler ImageChanged;
+
+		/// <summary>
+		/// The user started dragging the pages.
+		/// </summary>
+		public event EventHandler OnDrag;
+
+		internal void RaiseImageChanged (bool hasImage)
+		{
+			ImageChanged?.Invoke (this, hasImage);
+		}
+
+		internal void RaiseDrag ()
+		{
+			OnDrag?.Invoke (this, EventArgs.Empty);
+		}
 	}
 }

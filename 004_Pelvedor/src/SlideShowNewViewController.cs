@@ -113,7 +113,7 @@ namespace Pelvedor
 		}
 		
 		public SlideShowNewViewController (IntPtr ptr)
-			: base (handle: ptr)
+			: base (ptr)
 		{
 		}
 		private bool _btmFab;
@@ -160,7 +160,7 @@ namespace Pelvedor
 			LikeBar.OnCommentChanged += OnCommentChangedEventHandler;
 			LikeBar.FireWithString = true;
 			// Gives the like bar the image of the slide shown now, or null when there is none.
-			LikeBar.GetImageUrl += delegate(ILikeAndComment sender) {
+			LikeBar.GetImageUrl += delegate(CMSListContent sender) {
 						var currentItem = GetCurrentItem ();
 						if (currentItem == null)
 							return null;
@@ -307,7 +307,7 @@ namespace Pelvedor
 				recognizer.NumberOfTouchesRequired = 2;
 			}
 
-			tapGesture = new UITapGestureRecognizer (ToggleToolbar);
+			tapGesture = new UITapGestureRecognizer (() => ToggleToolbar (this, EventArgs.Empty));
 			View.AddGestureRecognizer (tapGesture);
 
 

@@ -31,5 +31,49 @@ namespace Pelvedor
 		{
 			return keys == null ? null : keys.FirstOrDefault(k => string.Equals(k.Name, name, StringComparison.OrdinalIgnoreCase));
 		}
+
+		/// <summary>
+		/// The theme's configuration values (its set named "configuration"); empty when it has none.
+		/// </summary>
+		internal static ThemeKeyValueSet Configuration
+		{
+			get { return FindKeyValueSetMatchingNames(current.keys, "configuration") ?? new ThemeKeyValueSet("configuration"); }
+		}
+
+		/// <summary>
+		/// The app's image of the name; null when it has none.
+		/// </summary>
+		internal static UIKit.UIImage BuildImage(string name)
+		{
+			return UIKit.UIImage.FromBundle(name);
+		}
+
+		/// <summary>
+		/// The values the page's layout gives the view of that name (the set "page/name"); null when none.
+		/// </summary>
+		internal static ThemeKeyValueSet GetDimentions(ApplicationItem page, string name)
+		{
+			return page == null ? null : FindKeyValueSetMatchingNames(current.keys, page.Name + "/" + name);
+		}
+
+		/// <summary>
+		/// The values the theme gives the view of that name (the set "page/name", or "name").
+		/// </summary>
+		internal ThemeKeyValueSet GetDimentions(string page, string name)
+		{
+			return FindKeyValueSetMatchingNames(keys, string.IsNullOrEmpty(page) ? name : page + "/" + name);
+		}
+
+		/// <summary>
+		/// Gives the view the frame ("x,y,w,h") of the values; nothing for no values.
+		/// </summary>
+		internal static void Apply(UIKit.UIView view, ThemeKeyValueSet dims)
+		{
+			if (view == null || dims == null)
+				return;
+			var frame = ThemeLayoutObject.Parse(dims.GetValue("frame")).FirstOrDefault();
+			if (frame != null)
+				view.Frame = frame.Frame;
+		}
 	}
 }

@@ -43,5 +43,34 @@ namespace Pelvedor
 		{
 			get { return Path.Combine(NSBundle.MainBundle.BundlePath, "HTML"); }
 		}
+
+		/// <summary>
+		/// The running application; null before one is loaded.
+		/// </summary>
+		internal static ApplicationInfo CurrentApplication
+		{
+			get { return Services.ContextService.Context.GetApplicationOrNull(); }
+		}
+
+		/// <summary>
+		/// The place of the page shown among the application's pages.
+		/// </summary>
+		internal static nint SelectedPageIndex
+		{
+			get
+			{
+				var app = CurrentApplication;
+				var page = WidgetBase.CurrentPage != null ? WidgetBase.CurrentPage.ApplicationItem : null;
+				return app == null || page == null ? 0 : System.Math.Max(0, app.Pages.IndexOf(page));
+			}
+		}
+
+		/// <summary>
+		/// Where a slideshow shows its info labels; "-1" shows none.
+		/// </summary>
+		internal string SlideshowInfoPosition
+		{
+			get { return (WidgetBase.CurrentPage != null ? WidgetBase.CurrentPage.ApplicationItem?["SlideshowInfoPosition"] : null) ?? "0"; }
+		}
 	}
 }

@@ -72,6 +72,15 @@ namespace Pelvedor.Controls
             this.Setup();
         }
 
+        /// <summary>
+        /// The detail of a photo by its image's address, over the screen in front.
+        /// </summary>
+        public PhotoDetailView(string imageUrl) : base()
+        {
+            this.childItem = new ApplicationItem { Image = imageUrl };
+            this.Setup();
+        }
+
         //setsup the view.
         private void Setup()
         {

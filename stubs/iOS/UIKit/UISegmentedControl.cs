@@ -60,6 +60,8 @@ namespace UIKit
 
 		readonly HashSet<long> disabledSegments = new HashSet<long> ();
 
+		public virtual bool ApportionsSegmentWidthsByContent { get; set; }
+
 		public virtual void InsertSegment (UIImage image, nint pos, bool animated) => InsertSegment ((string) null, pos, animated);
 
 		/// <summary>A segment out of range is ignored.</summary>

@@ -112,6 +112,52 @@ namespace Pelvedor.Controls.Likebar
 		public NewLikeBar(IntPtr ptr) : base(ptr)
 		{
 		}
+
+		/// <summary>
+		/// A bar whose screen is set later (Controller).
+		/// </summary>
+		public NewLikeBar() : this(null, null)
+		{
+		}
+
+		/// <summary>
+		/// The screen the bar is shown on.
+		/// </summary>
+		public UIViewController Controller
+		{
+			get { return parentViewController; }
+			set { parentViewController = value; }
+		}
+
+		/// <summary>
+		/// Raised when the user likes or unlikes the item shown.
+		/// </summary>
+		public event EventHandler OnLikeChanged;
+
+		/// <summary>
+		/// Raised when the user comments on the item shown.
+		/// </summary>
+		public event EventHandler OnCommentChanged;
+
+		internal void RaiseLikeChanged()
+		{
+			OnLikeChanged?.Invoke(this, EventArgs.Empty);
+		}
+
+		internal void RaiseCommentChanged()
+		{
+			OnCommentChanged?.Invoke(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Whether the bar shares the item as text (its image's address) rather than as the image.
+		/// </summary>
+		public bool FireWithString { get; set; }
+
+		/// <summary>
+		/// Where the bar stands on the screen.
+		/// </summary>
+		public VerticalAlignmentTypes VerticalAlignment { get; set; }
 		
 		public void Update(CMSListContent item)
 		{
