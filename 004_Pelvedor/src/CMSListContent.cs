@@ -103,6 +103,40 @@ namespace Pelvedor
         public ApplicationItem ParentCMSItem {
             get { return CommandHandler.FindApplicationItem(item => item.Id == applicationItemId); }
         }
+        /// <summary>
+        /// The content's parts: its image (field Image, else its ImageId) and its file (field File).
+        /// </summary>
+        public List<CMSListContentItem> Items
+        {
+            get
+            {
+                var items = new List<CMSListContentItem>();
+                var image = this["Image"] as string ?? ImageId;
+                if (!string.IsNullOrEmpty(image))
+                    items.Add(new CMSListContentItem { Type = "image", WebLocation = image });
+                if (this["File"] is string file && file.Length > 0)
+                    items.Add(new CMSListContentItem { Type = "file", WebLocation = file });
+                return items;
+            }
+        }
+        public string Background { get { return this["Background"] as string; } }
+        /// <summary>
+        /// The address of the content's largest image: its LargeImage field, else its image.
+        /// </summary>
+        /// <summary>
+        /// The address of the content's image: its Image field, else its ImageId.
+        /// </summary>
+        public string ImageUrl { get { return this["Image"] as string ?? ImageId; } }
+        public string LargestImage { get { return this["LargeImage"] as string ?? this["Image"] as string ?? ImageId; } }
+        public string Title { get { return this["Title"] as string ?? Name; } }
+        /// <summary>
+        /// The content's id, as the video made from it keeps it.
+        /// </summary>
+        public Guid ContentGuid { get { return Id; } }
+        /// <summary>
+        /// The platform field of a video row ("ios", "yt", "vimeo", "cdn"); empty when not given.
+        /// </summary>
+        public string contentPlatform { get { return Convert.ToString(this["Platform"]) ?? string.Empty; } }
         public DateTime? PublishDateTime { set { } }
         public string ExternalDataSourceID { set { } }
         public bool IsFavorite { set { } }

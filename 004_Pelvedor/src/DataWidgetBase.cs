@@ -1067,5 +1067,37 @@ namespace Pelvedor
         {
             HandleResult(data);
         }
+
+        /// <summary>
+        /// Sets the screen up to hear the updates of its data source.
+        /// </summary>
+        protected void SetUpForDataSourceUpdate()
+        {
+            WireDataSourceEvents<IList<TObject>>();
+        }
+
+        /// <summary>
+        /// Lays the screen out again for the data it has now.
+        /// </summary>
+        protected void UpdateForm()
+        {
+            View.SetNeedsLayout();
+            View.LayoutIfNeeded();
+        }
+
+        /// <summary>
+        /// The place of the item shown among the widget's rows.
+        /// </summary>
+        internal int ItemIndex { get; set; }
+
+        /// <summary>
+        /// Raised when the screen asks for the next page of rows.
+        /// </summary>
+        internal event EventHandler LoadNext;
+
+        internal void RaiseLoadNext()
+        {
+            LoadNext?.Invoke(this, EventArgs.Empty);
+        }
     }
 }

@@ -13,6 +13,21 @@ namespace Pelvedor
 
 		public bool HasTransparantNavigationBar { get { return theme == ThemeBase.Light; } }
 
+		/// <summary>
+		/// The theme the style reads its values from.
+		/// </summary>
+		internal ThemeBase CurrentTheme { get { return theme; } }
+
+		internal ThemeBase Brood { get { return ThemeBase.Brood; } }
+
+		/// <summary>
+		/// A cell's content view as the theme draws it: clear, over the cell's own background.
+		/// </summary>
+		internal UIView GetDefaultCellContentView ()
+		{
+			return new UIView { BackgroundColor = UIColor.Clear };
+		}
+
 		public UIColor ContrastingCellColor { get { return Color ("ContrastingCellColor"); } }
 
 		/// <summary>
@@ -201,6 +216,20 @@ namespace Pelvedor
 		internal void RemoveValue (string name)
 		{
 			Properties.Remove (name);
+		}
+
+		internal void SetValue (string name, object value)
+		{
+			Properties [name] = value;
+		}
+
+		/// <summary>
+		/// The theme's named value; null when it holds none.
+		/// </summary>
+		internal object Get (string name)
+		{
+			object value;
+			return Properties.TryGetValue (name, out value) ? value : null;
 		}
 
 		/// <summary>
