@@ -687,6 +687,7 @@ namespace Pelvedor
 		internal CGSize Size
 		{
 			get { return Image != null ? Image.Size : CGSize.Empty; }
+			set { Frame = new CGRect (Frame.Location, value); }
 		}
 
 		/// <summary>

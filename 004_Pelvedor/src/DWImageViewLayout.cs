@@ -26,6 +26,41 @@ namespace Pelvedor
             dataBinder = dataBinding;
 		}
 
+		public DWImageViewLayout() : this(CGRect.Empty)
+		{
+			OnImageChanged += (sender, hasImage) =>
+			{
+				if (hasImage && Image != null && DidMeasureBounds != null)
+					DidMeasureBounds(new System.Drawing.SizeF((float)Image.Size.Width, (float)Image.Size.Height));
+			};
+		}
+
+		/// <summary>
+		/// The largest size the image takes; it is also the size it is given by default.
+		/// </summary>
+		public System.Drawing.SizeF MaximumSize { get; set; }
+
+		public System.Drawing.SizeF DefaultSize { get { return MaximumSize; } }
+
+		/// <summary>
+		/// Raised with the size of an image once it is shown.
+		/// </summary>
+		public event Action<System.Drawing.SizeF> DidMeasureBounds;
+
+		/// <summary>
+		/// Shows the image at the address the getter gives ("url").
+		/// </summary>
+		public void Bind(string name, Func<object> value)
+		{
+			if (name == "url")
+				ImageUrl = value() as string;
+		}
+
+		public override CGSize SizeThatFits(CGSize size)
+		{
+			return MaximumSize.IsEmpty ? base.SizeThatFits(size) : (CGSize)MaximumSize;
+		}
+
 		public void MakeImageClickable()
 		{
 			UserInteractionEnabled = true;

@@ -21,6 +21,15 @@ namespace Pelvedor
 		public DWLabel ()
 		{
 		}
+		/// <summary>
+		/// Shows the text the getter gives ("text").
+		/// </summary>
+		internal void Bind (string name, Func<object> value)
+		{
+			if (name == "text")
+				Text = value () as string;
+		}
+
 		public DWLabel (IControlDataBinding dataBinding)
 		{
 			Binding = dataBinding;

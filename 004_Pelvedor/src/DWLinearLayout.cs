@@ -179,7 +179,79 @@ namespace Pelvedor
 		{
 		}
 
-		public CGSize Size { get { return Frame.Size; } }
+		public CGSize Size { get { return Frame.Size; } set { Arrange(new CGRect(Frame.Location, value)); } }
+
+		/// <summary>
+		/// The layout itself, as the view that is placed on screen.
+		/// </summary>
+		public UIView UI { get { return this; } }
+
+		System.Collections.ObjectModel.ObservableCollection<UIView> children;
+
+		/// <summary>
+		/// The views the layout places, in order; a view added here goes after the others, as
+		/// wide as the layout and as high as it needs.
+		/// </summary>
+		public System.Collections.ObjectModel.ObservableCollection<UIView> Children
+		{
+			get
+			{
+				if (children == null)
+				{
+					children = new System.Collections.ObjectModel.ObservableCollection<UIView>();
+					children.CollectionChanged += (sender, e) =>
+					{
+						foreach (UIView view in e.NewItems ?? new UIView[0])
+							AddControl(view, new DWLayoutParam(SizingType.MatchParent, SizingType.WrapContent));
+						foreach (UIView view in e.OldItems ?? new UIView[0])
+							view.RemoveFromSuperview();
+					};
+				}
+				return children;
+			}
+		}
+
+		readonly System.Collections.Generic.Dictionary<string, Func<object>> bindings = new System.Collections.Generic.Dictionary<string, Func<object>>();
+
+		/// <summary>
+		/// Sets the named value of the layout ("backgroundColor") from the getter, now and at each
+		/// layout pass, until UndoBindings.
+		/// </summary>
+		public void Bind(string name, Func<object> value)
+		{
+			bindings[name] = value;
+			ApplyBindings();
+		}
+
+		public void UndoBindings()
+		{
+			bindings.Clear();
+		}
+
+		void ApplyBindings()
+		{
+			foreach (var binding in bindings)
+				if (binding.Key == "backgroundColor")
+					BackgroundColor = binding.Value() as UIColor;
+		}
+
+		/// <summary>
+		/// Raised with the size the layout measured when it is put in a view: as wide as that view
+		/// and as high as its children.
+		/// </summary>
+		public event Action<SizeF> DidMeasureBounds;
+
+		public override void MovedToSuperview()
+		{
+			base.MovedToSuperview();
+			if (Superview == null)
+				return;
+			ApplyBindings();
+			var size = Measure(Superview.Bounds.Width, false);
+			Arrange(new CGRect(Frame.Location, size));
+			if (DidMeasureBounds != null)
+				DidMeasureBounds(size);
+		}
 
 		/// <summary>
 		/// Whether the layout scrolls when its content is higher than it is.

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using Pelvedor.XamarinComponent.IOS;
 
 namespace Pelvedor.Widgets
 {
@@ -25,7 +24,7 @@ namespace Pelvedor.Widgets
 			// The same status bar offset as the unlock controller keeps both screens aligned.
 			linContent.DidMeasureBounds += (obj) => {
 				if (linContent != null && UIView != null) {
-					linContent.Size = new SizeF(obj.Width, UIView.Frame.Height - DrawingConstants.StatusBarOffset);
+					linContent.Size = new SizeF(obj.Width, (float)(UIView.Frame.Height - DrawingConstants.StatusBarOffset));
 					linContent.UI.Frame = new CoreGraphics.CGRect(linContent.UI.Frame.X, 
 					                                              linContent.UI.Frame.Y + DrawingConstants.StatusBarOffset, 
 					                                              linContent.UI.Frame.Width,
