@@ -52,6 +52,11 @@ namespace Pelvedor
         }
         #endregion ======================================================================================================
 
+        internal void SetValue<T>(string key, T value)
+        {
+            this[key] = value;
+        }
+
         /// <summary>
         /// Enumerates a copy of the arguments, so the store may change while it is read.
         /// </summary>

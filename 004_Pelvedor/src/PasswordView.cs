@@ -179,6 +179,44 @@ namespace Pelvedor
 			this.Frame = rect;
 		}
 
+		Action<string> initialSetup;
+
+		/// <summary>
+		/// A view that asks for a code it learns later: initialSetup runs once the view is put on
+		/// screen (to give it ExpectedPinCode), success with the code when the right one is
+		/// entered.
+		/// </summary>
+		public PasswordView (CGRect rect, int numberOfCharacters, UIColor backgroundColor, Action<string> initialSetup, Action<string> success) : this ("", 3, rect)
+		{
+			NumberOfCharacters = numberOfCharacters;
+			BackgroundColor = backgroundColor;
+			this.initialSetup = initialSetup;
+			OnPasswordEnteredSucces += success;
+		}
+
+		public override void MovedToSuperview ()
+		{
+			base.MovedToSuperview ();
+			var setup = initialSetup;
+			initialSetup = null;
+			if (Superview != null && setup != null)
+				setup (PasswordValue);
+		}
+
+		/// <summary>
+		/// The code that opens the view; without one the view asks for a new code.
+		/// </summary>
+		public string ExpectedPinCode {
+			get { return password; }
+			set {
+				password = value;
+				IsCreatingNewPassword = String.IsNullOrEmpty (password);
+				text.SetPropertyValue ("text", IsCreatingNewPassword ? this.PasswordCreate : this.PasswordEnter);
+			}
+		}
+
+		public int NumberOfCharacters { get; set; }
+
 		/// <summary>
 		/// The characters typed on the keyboard view, without the spaces it puts between them.
 		/// </summary>

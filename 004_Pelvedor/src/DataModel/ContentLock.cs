@@ -110,6 +110,55 @@ namespace Pelvedor.DataModel
 
         internal event EventHandler DidUnlock;
 
+        /// <summary>
+        /// The kinds of lock, as the unlock screen tells them apart; the numbers are those of
+        /// Environment.ContentLockType.
+        /// </summary>
+        internal enum ContentLockKind
+        {
+            Password = 0x01,
+            InAppPurchase = 0x02,
+            GpsLocation = 0x03,
+            AuthorizationLevel = 0x04,
+            QRCode = 0x05,
+            LoyaltyScan = 0x06,
+            PinCode = 0x07,
+            UserGroups = 0x08
+        }
+
+        internal ContentLockKind InstanceOf
+        {
+            get { return (ContentLockKind)LockType; }
+        }
+
+        ContentLockDescription description;
+        ContentLockCode code;
+
+        /// <summary>
+        /// The text the locked page shows above its unlock control (the item's setting
+        /// "LockDescription").
+        /// </summary>
+        internal ContentLockDescription Description
+        {
+            get { return description ?? (description = new ContentLockDescription(applicationItem["LockDescription"])); }
+        }
+
+        /// <summary>
+        /// The code that opens the lock (the item's setting "LockCode") and its length.
+        /// </summary>
+        internal ContentLockCode Code
+        {
+            get { return code ?? (code = new ContentLockCode { ExpectedValue = applicationItem["LockCode"], NumberOfCharacters = applicationItem["LockCode"]?.Length }); }
+        }
+
+        /// <summary>
+        /// The image the locked page shows (the item's setting "LockImage").
+        /// </summary>
+        internal string DefaultImageUrl
+        {
+            get { return applicationItem["LockImage"]; }
+        }
+
         private ContentLock()
         {
             applicationSettingsService = new Lazy<IApplicationSettingsService>(() => IoC.ServiceLocator.Get<IApplicationSettingsService>());

@@ -4,12 +4,9 @@ using System.Collections.Generic;
 using Foundation;
 using UIKit;
 using ZXing;
-using Pelvedor.StaticResources;
 using CoreGraphics;
 using UIControl = UIKit.UIControl;
 using UIView = UIKit.UIView;
-using Pelvedor.CC.iOS;
-using MonoTouch.Dialog;
 
 namespace Pelvedor.Widgets
 {

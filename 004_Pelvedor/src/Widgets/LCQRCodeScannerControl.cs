@@ -1,11 +1,7 @@
-using Pelvedor.CC.iOS;
 using UIKit;
 using CoreGraphics;
 using AVFoundation;
 using Foundation;
-using Pelvedor.XamarinComponent.IOS;
-using Pelvedor.Widgets.Shared;
-using Pelvedor.StaticResources;
 using ZXing;
 
 namespace Pelvedor.Widgets

@@ -14,7 +14,7 @@ namespace Pelvedor.Widgets
 		protected internal LCUnlockController unlockController;
 		Pelvedor.DataModel.ContentLock contentLock;
 
-		internal abstract bool Unlock(ArgumentStore arguments);
+		internal virtual bool Unlock(ArgumentStore arguments) { contentLock.Unlock(arguments); return !contentLock.IsLocked; }
 		internal abstract void Initialize();
 		internal abstract void CleanUp();
 
@@ -23,6 +23,8 @@ namespace Pelvedor.Widgets
 		{}
 
 		protected LCUnlockControl(IntPtr ptr) : base(ptr) {}
+
+		protected LCUnlockControl() : base() {}
 
 		/// <summary>
 		/// Setting the lock runs Initialize, so unlockController must already be set, as the object

@@ -1,9 +1,5 @@
 using System;
 using System.Drawing;
-using Pelvedor.XamarinComponent.IOS;
-using Pelvedor.CC.iOS;
-using Pelvedor.Widgets.Shared;
-using Pelvedor.StaticResources;
 using ZXing;
 
 namespace Pelvedor.Widgets
@@ -38,7 +34,7 @@ namespace Pelvedor.Widgets
 			{
 				if (linContent != null && UIView != null)
 				{
-					linContent.Size = new System.Drawing.SizeF(obj.Width, UIView.Frame.Height - DrawingConstants.StatusBarOffset);
+					linContent.Size = new System.Drawing.SizeF(obj.Width, (float)(UIView.Frame.Height - DrawingConstants.StatusBarOffset));
 					linContent.UI.Frame = new CoreGraphics.CGRect(linContent.UI.Frame.X,
 					                                              linContent.UI.Frame.Y + DrawingConstants.StatusBarOffset,
 					                                              linContent.UI.Frame.Width,
@@ -132,7 +128,40 @@ namespace Pelvedor.Widgets
 			}
 		}
 
+		/// <summary>
+		/// The lock of the page, as the page's item holds it.
+		/// </summary>
+		internal DataModel.ContentLock AMContentLock { get; set; }
+
+		internal DataModel.ContentLock ContentLock
+		{
+			get { return AMContentLock; }
+		}
+
 		#endregion
+
+		/// <summary>
+		/// What the unlock controls entered ("pincode.input", "qrcode.input").
+		/// </summary>
+		internal ArgumentStore State { get; } = new ArgumentStore();
+
+		/// <summary>
+		/// Raised once the lock opened with what was entered.
+		/// </summary>
+		internal event EventHandler Unlocked;
+
+		/// <summary>
+		/// Tries the lock with what was entered; raises Unlocked when it opens.
+		/// </summary>
+		internal void Unlock()
+		{
+			var arguments = new ArgumentStore();
+			arguments["PinCode"] = State["pincode.input"];
+			arguments["QRCode"] = State["qrcode.input"];
+			ContentLock.Unlock(arguments);
+			if (!ContentLock.IsLocked && Unlocked != null)
+				Unlocked(this, EventArgs.Empty);
+		}
 
 		#region Helpers
 		/// <summary>
