@@ -9,7 +9,7 @@ namespace Pelvedor
 	{
 		internal static UIColor AMForegroundColor
 		{
-			get { return Theme.Colors.Get("ForegroundColor") ?? Theme.BackgroundColor; }
+			get { return Theme.BackgroundColor; }
 		}
 	}
 }

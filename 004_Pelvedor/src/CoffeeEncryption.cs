@@ -32,7 +32,11 @@ class CoffeeEncryption
 	internal Algorithm CurrentAlgorithm { get; private set; } = Algorithm.Coffee;
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	internal CoffeeEncryption(string passphrase) { }
+	internal CoffeeEncryption(string passphrase)
+	{
+		_key = new uint[4];
+		Passphrase(passphrase);
+	}
 
 	internal CoffeeEncryption(Algorithm algorithm, string passphrase) : this(passphrase)
 	{
@@ -62,19 +66,96 @@ class CoffeeEncryption
 	}
 	
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void Crypt(uint[] data) { }
+	public void Crypt(uint[] data)
+	{
+		// TEA: each pair of words is one block.
+		for (int i = 0; i + 1 < data.Length; i += 2)
+		{
+			uint y = data[i], z = data[i + 1], sum = 0;
+			for (int n = 0; n < CYCLES; n++)
+			{
+				sum += Delta;
+				y += ((z << 4) + _key[0]) ^ (z + sum) ^ ((z >> 5) + _key[1]);
+				z += ((y << 4) + _key[2]) ^ (y + sum) ^ ((y >> 5) + _key[3]);
+			}
+			data[i] = y;
+			data[i + 1] = z;
+		}
+	}
+
+	const uint Delta = 0x9E3779B9;
 	
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void Decrypt(uint[] data) { }
+	public void Decrypt(uint[] data)
+	{
+		for (int i = 0; i + 1 < data.Length; i += 2)
+		{
+			uint y = data[i], z = data[i + 1], sum = unchecked(Delta * CYCLES);
+			for (int n = 0; n < CYCLES; n++)
+			{
+				z -= ((y << 4) + _key[2]) ^ (y + sum) ^ ((y >> 5) + _key[3]);
+				y -= ((z << 4) + _key[0]) ^ (z + sum) ^ ((z >> 5) + _key[1]);
+				sum -= Delta;
+			}
+			data[i] = y;
+			data[i + 1] = z;
+		}
+	}
 	
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void DecryptStream(Stream cyphertext, Stream plaintext) { }
+	public void DecryptStream(Stream cyphertext, Stream plaintext)
+	{
+		var bytes = ReadAll(cyphertext);
+		if (bytes.Length == 0 || bytes.Length % 8 != 0)
+			return;
+		var words = new uint[bytes.Length / 4];
+		System.Buffer.BlockCopy(bytes, 0, words, 0, bytes.Length);
+		Decrypt(words);
+		System.Buffer.BlockCopy(words, 0, bytes, 0, bytes.Length);
+		// The last byte tells how many bytes of padding EncryptStream added.
+		var pad = bytes[bytes.Length - 1];
+		if (pad >= 1 && pad <= 8)
+			plaintext.Write(bytes, 0, bytes.Length - pad);
+	}
+
+	static byte[] ReadAll(Stream stream)
+	{
+		using (var all = new MemoryStream())
+		{
+			var buffer = new byte[bufsize];
+			int read;
+			while ((read = stream.Read(buffer, 0, buffer.Length)) > 0)
+				all.Write(buffer, 0, read);
+			return all.ToArray();
+		}
+	}
 	
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	public void EncryptStream(Stream plaintext, Stream cyphertext) { }
+	public void EncryptStream(Stream plaintext, Stream cyphertext)
+	{
+		var data = ReadAll(plaintext);
+		var pad = 8 - data.Length % 8;
+		var bytes = new byte[data.Length + pad];
+		System.Buffer.BlockCopy(data, 0, bytes, 0, data.Length);
+		for (int i = data.Length; i < bytes.Length; i++)
+			bytes[i] = (byte)pad;
+		var words = new uint[bytes.Length / 4];
+		System.Buffer.BlockCopy(bytes, 0, words, 0, bytes.Length);
+		Crypt(words);
+		System.Buffer.BlockCopy(words, 0, bytes, 0, bytes.Length);
+		cyphertext.Write(bytes, 0, bytes.Length);
+	}
 
 	[MethodImpl(MethodImplOptions.NoInlining)]
-	void Passphrase(string passphrase) { }
+	void Passphrase(string passphrase)
+	{
+		// The key is the passphrase's MD5 hash as four words.
+		using (var md5 = MD5.Create())
+		{
+			var hash = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(passphrase ?? string.Empty));
+			System.Buffer.BlockCopy(hash, 0, _key, 0, 16);
+		}
+	}
 
 	/// <summary>
 	/// Text helpers over the stream cipher: the text is taken as UTF-8, and a cipher hash given

@@ -327,6 +327,29 @@ namespace Pelvedor.Services{
             if (applicationInstance == null)
                 throw new NullReferenceException("Could not move locking content widgets. The provided application is null.");
             Debug.Log(MessageType.Service,"MoveLockContentWidgets | DN:{0}", applicationInstance.DrawingNumber);
+            // A LockContent item locks the page or item it is in: its settings become that item's
+            // lock, and it leaves the item's children.
+            foreach (var lockItem in (applicationInstance.Pages != null ? applicationInstance.Items : new List<ApplicationItem>()).Where(i => i.Widget == "LockContent" && i.Parent != null && i["LockType"] != null).ToList()){
+                var locked = lockItem.Parent;
+                Environment.ContentLockType type;
+                if (!Enum.TryParse(lockItem["LockType"], out type))
+                    continue;
+                foreach (var name in new[] { "LockCode", "LockDescription", "LockImage" })
+                    locked[name] = lockItem[name];
+                locked.ContentLockType = type;
+                locked.ContentLockCipherHash = Convert.ToBase64String(new CoffeeEncryption(locked.Id.ToString()).Encrypt(((int)type).ToString()));
+                locked.LockAuthorizationLevel = int.Parse(lockItem["AuthorizationLevel"] ?? "0");
+                locked.LockUserGroups = (lockItem["UserGroups"] ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(Guid.Parse).ToList();
+                locked.ContentLock = new ContentLock(locked);
+                var setup = new ArgumentStore();
+                foreach (var name in new[] { "Latitude", "Longitude", "Radius" })
+                    setup[name] = lockItem[name];
+                setup["PinCode"] = lockItem["LockCode"];
+                if (locked.ContentLock.UserBoundLock != null && locked.ContentLock.UserBoundLock.RequiredInitialUserSetup)
+                    locked.ContentLock.UserBoundLock.PerformInitialSetup(setup);
+                locked.ContentLock.Lock();
+                locked.Children.Remove(lockItem);
+            }
         }
         
         /// <summary>
@@ -892,6 +915,7 @@ namespace Pelvedor.Services{
                                 if (installedApplications.ContainsKey(app.DrawingNumber))
                                     continue;
                                 installedApplications.Add(app.DrawingNumber, app);
+                                MoveLockContentWidgets(app);
                             }
                             var onUpdate = ContextService.Context.OnUpdateFinished ?? ((dn) =>{});
                             ResourceUtilities.UpdateIOSBackupFlag(ContextService.Context.InstallationPath, false);

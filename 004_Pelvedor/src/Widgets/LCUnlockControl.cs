@@ -24,7 +24,7 @@ namespace Pelvedor.Widgets
 
 		protected LCUnlockControl(IntPtr ptr) : base(ptr) {}
 
-		protected LCUnlockControl() : base() {}
+		protected LCUnlockControl() : base(UIScreen.MainScreen.Bounds) {}
 
 		/// <summary>
 		/// Setting the lock runs Initialize, so unlockController must already be set, as the object
