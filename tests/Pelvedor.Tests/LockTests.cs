@@ -21,5 +21,15 @@ namespace Pelvedor.Tests
             Assert.Contains("The secret behind the PIN", screens[10]);
             Assert.DoesNotContain("LCPinCodeControl", screens[12]);
         }
+
+        [Fact]
+        public void A_QR_locked_page_opens_only_on_a_scan_of_its_code()
+        {
+            var screens = Screens(Start(input: "tap Locked pages\ntap QR page\nscan wrong\ntap Scan the QR code to unlock this page. Tap here to scan again.\nscan harbour-gate\n"));
+
+            Assert.Contains("LCQRCodeScannerControl", screens[3]);
+            Assert.DoesNotContain("LCQRCodeScannerControl", screens[5]);
+            Assert.Contains("The secret behind the QR code", screens[5]);
+        }
     }
 }

@@ -188,6 +188,9 @@ namespace Pelvedor.DataModel
                 case Environment.ContentLockType.UserGroups:
                     userBoundLock = new UserGroupLock(instance);
                     break;
+                case Environment.ContentLockType.QRCode:
+                    userBoundLock = new QRCodeLock(instance);
+                    break;
                 default:
                     break;
             }

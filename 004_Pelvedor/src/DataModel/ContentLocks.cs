@@ -271,4 +271,46 @@ namespace Pelvedor.DataModel
             return true;
         }
     }
+
+    sealed partial class QRCodeLock : UserBoundContentLock
+    {
+        string code;
+
+        /// <summary>
+        /// QR locks learn the code a scan must hold before the first unlock.
+        /// </summary>
+        internal override bool RequiredInitialUserSetup
+        {
+            get { return true; }
+        }
+
+        public QRCodeLock(ApplicationItem item)
+        {
+            LockedApplicationItem = item;
+        }
+
+        internal override bool IsLocked()
+        {
+            return !unlocked;
+        }
+
+        /// <summary>
+        /// Unlocks when the scanned QRCODE holds the lock's code.
+        /// </summary>
+        internal override bool TryToUnlock(ArgumentStore arguments)
+        {
+            var scanned = arguments != null ? arguments["QRCode"] as string : null;
+            unlocked = !string.IsNullOrEmpty(code) && scanned == code;
+            return unlocked;
+        }
+
+        /// <summary>
+        /// Takes PINCODE, the lock's code, as the code a scan must hold.
+        /// </summary>
+        internal override bool PerformInitialSetup(ArgumentStore arguments)
+        {
+            code = arguments != null ? arguments["PinCode"] as string : null;
+            return !string.IsNullOrEmpty(code);
+        }
+    }
 }

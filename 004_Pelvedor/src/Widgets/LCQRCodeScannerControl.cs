@@ -66,10 +66,12 @@ namespace Pelvedor.Widgets
 			// the recognizer is attached.
 			var gesture = new UITapGestureRecognizer(() =>
 			{
-				qrCodeScanner.StartScanning();
+				qrCodeScanner.Restart();
 			});
 			lblMessage.AddGestureRecognizer(gesture);
 			lblMessage.UserInteractionEnabled = true;
+			// The lock scans from the start; the message scans again after a code that did not open it.
+			qrCodeScanner.StartScanning();
 		}
 
 		public string ExpectedQRCodeValue
