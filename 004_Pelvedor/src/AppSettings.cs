@@ -10,5 +10,12 @@ namespace Pelvedor
 		internal GuiSettings Gui { get; set; } = new GuiSettings();
 
 		internal ApplicationColors ApplicationColors { get; set; } = new ApplicationColors();
+
+		internal SecuritySettings Security { get; set; } = new SecuritySettings();
+
+		/// <summary>
+		/// The build of the app that was bought (a bought-version lock names it).
+		/// </summary>
+		internal string BuildTag { get; set; } = typeof(AppSettings).Assembly.GetName().Version.ToString();
 	}
 }

@@ -10,5 +10,13 @@ namespace Pelvedor
 		internal UIColor BackgroundColor {
 			get { return Theme.BackgroundColor; }
 		}
+
+		internal UIColor MainButtonTextColor {
+			get { return UIColor.White; }
+		}
+
+		internal UIColor MainButtonTextColorLo {
+			get { return UIColor.LightGray; }
+		}
 	}
 }

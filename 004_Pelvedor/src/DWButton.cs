@@ -165,6 +165,36 @@ namespace Pelvedor
                 Binding = binding;
             }
 
+        /// <summary>
+        /// The color and width of the button's border.
+        /// </summary>
+        internal CoreGraphics.CGColor LayerBorderColor
+        {
+            get { return Layer.BorderColor; }
+            set { Layer.BorderColor = value; }
+        }
+
+        internal nfloat LayerBorderWidth
+        {
+            get { return Layer.BorderWidth; }
+            set { Layer.BorderWidth = value; }
+        }
+
+        /// <summary>
+        /// The button's title in every state.
+        /// </summary>
+        internal string CaptionString
+        {
+            get { return Title(UIControlState.Normal); }
+            set { SetTitle(value, UIControlState.Normal); }
+        }
+
+        internal bool ButtonEnabled
+        {
+            get { return Enabled; }
+            set { Enabled = value; }
+        }
+
         public DWButton()
             {
             }

@@ -7,5 +7,9 @@ namespace Pelvedor
 	/// </summary>
 	internal interface IUsersManager
 	{
+		/// <summary>
+		/// Whether a user is signed in to the app, so a lock can be tried with that user.
+		/// </summary>
+		bool CanUserLogin();
 	}
 }

@@ -9,6 +9,7 @@ using UIKit;
 using Pelvedor.Widgets;
 
 using Pelvedor.DataModel;
+using Pelvedor.Collection;
 #pragma warning disable 169
 namespace Pelvedor
 {

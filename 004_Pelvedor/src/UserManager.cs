@@ -6,5 +6,13 @@ namespace Pelvedor
 	static class UserManager
 	{
 		internal static Player ActivePlayer { get; set; }
+
+		/// <summary>
+		/// The users of the running app, as the service container holds them.
+		/// </summary>
+		internal static IUsersManager Current
+		{
+			get { return IoC.ServiceLocator.Get<IUsersManager>() ?? new UsersManager(); }
+		}
 	}
 }

@@ -29,6 +29,7 @@ namespace Pelvedor.DataModel
 
         internal ApplicationItem ApplicationItem
         {
+            get { return applicationItem; }
             set
             {
                 applicationItem = value;

@@ -16,7 +16,7 @@ namespace Pelvedor.Widgets
 
 		internal virtual bool Unlock(ArgumentStore arguments) { contentLock.Unlock(arguments); return !contentLock.IsLocked; }
 		internal abstract void Initialize();
-		internal abstract void CleanUp();
+		internal virtual void CleanUp() {}
 
 		public LCUnlockControl(CGRect frame)
 			: base(frame)
@@ -36,6 +36,43 @@ namespace Pelvedor.Widgets
 			{
 				contentLock = value;
 				Initialize();
+			}
+		}
+
+		/// <summary>
+		/// The locked item.
+		/// </summary>
+		protected internal ApplicationItem Item
+		{
+			get { return contentLock != null ? contentLock.ApplicationItem : null; }
+		}
+
+		/// <summary>
+		/// The locked item's setting of the name as a T; the default when it has none.
+		/// </summary>
+		protected T GetWidgetAttribute<T>(string name, T defaultValue = default(T))
+		{
+			var value = Item != null ? Item[name] : null;
+			return string.IsNullOrEmpty(value) ? defaultValue : (T)Convert.ChangeType(value, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>
+		/// The page a user fills in to post the values that open the lock (sign-in, group request).
+		/// </summary>
+		protected internal string PostValuesPage { get; private set; }
+
+		/// <summary>
+		/// Stacks the host's views from (x, y) down, each as wide as the host less twice x, and
+		/// keeps the page that posts the values.
+		/// </summary>
+		protected void CreatePostValuesSection(UIView host, nfloat x, nfloat y, string page)
+		{
+			PostValuesPage = page;
+			foreach (var view in host.Subviews)
+			{
+				var size = view.SizeThatFits(new CGSize(host.Frame.Width - x * 2, 0));
+				view.Frame = new CGRect(x, y, host.Frame.Width - x * 2, size.Height > 0 ? size.Height : 44);
+				y += view.Frame.Height + 10;
 			}
 		}
 
