@@ -1173,6 +1173,14 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The layout of the item's screen (its setting "TemplateLayout").
+		/// </summary>
+		internal string TemplateLayout
+		{
+			get { return this["TemplateLayout"]; }
+		}
+
+		/// <summary>
 		/// The layout of a row of a list, for an item that stands for a list's row template.
 		/// </summary>
 		[XmlIgnore]

@@ -3184,5 +3184,42 @@ namespace Pelvedor
         /// What the screens of the app share while it runs.
         /// </summary>
         public static SharedEnvironment SharedEnvironment { get; } = new SharedEnvironment();
+
+        /// <summary>
+        /// What an application item's settings say about the way its screen looks.
+        /// </summary>
+        internal static class ApplicationItem
+        {
+            /// <summary>
+            /// The item's settings whose names end in "_color" and the like, as its designer fixed
+            /// them, by name.
+            /// </summary>
+            internal static Dictionary<string, string> GetFixedProperties(Pelvedor.ApplicationItem item)
+            {
+                var properties = new Dictionary<string, string>();
+                foreach (var name in new[] { "password_bg_color", "password_field_color" })
+                    if (item != null && item[name] != null)
+                        properties[name] = item[name];
+                return properties;
+            }
+
+            /// <summary>
+            /// How the item's password field shows its text (setting "PasswordStyle"); dotted by
+            /// default.
+            /// </summary>
+            internal static StaticResources.PasswordStyle GetPasswordStyle(Pelvedor.ApplicationItem item)
+            {
+                StaticResources.PasswordStyle style;
+                return item != null && Enum.TryParse(item["PasswordStyle"], true, out style) ? style : StaticResources.PasswordStyle.Dotted;
+            }
+
+            /// <summary>
+            /// Whether the item shows a map (its setting IsMapViewEnabled is "true").
+            /// </summary>
+            internal static bool IsMapViewEnabled(Pelvedor.ApplicationItem item)
+            {
+                return item != null && string.Equals(item[PropertyDefinitions.Constants.DataListIsMapViewEnabled], "true", StringComparison.OrdinalIgnoreCase);
+            }
+        }
     }
 }

@@ -353,6 +353,14 @@ namespace Pelvedor
 		/// Builds the views of the layout string (with the DataList elements &lt;container&gt; and
 		/// &lt;label field='..'/&gt;) in a new instance that shows the default field values.
 		/// </summary>
+		/// <summary>
+		/// The slot of the layout with the content id; null when it has none.
+		/// </summary>
+		internal LayoutView ForContentId(int contentId)
+		{
+			return visualRoot == null ? null : System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<LayoutView>(visualRoot.Subviews), v => v.ContentId == contentId);
+		}
+
 		public LayoutTemplate Build(string layout)
 		{
 			var instance = new LayoutTemplate(templateWidth, rowHeight) { DefaultFieldValues = DefaultFieldValues };

@@ -42,6 +42,11 @@ namespace Pelvedor
         internal static AppSettings Current { get; } = new AppSettings();
 
         /// <summary>
+        /// What the device tells the app's locks: where it is ("Latitude", "Longitude").
+        /// </summary>
+        internal static ArgumentStore Arguments { get; } = new ArgumentStore();
+
+        /// <summary>
         /// A value the app keeps on the device under the key; the default when none is kept.
         /// </summary>
         internal static T Get<T>(string key)

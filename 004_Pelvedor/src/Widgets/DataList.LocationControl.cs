@@ -6,7 +6,6 @@ using MapKit;
 using ObjCRuntime;
 using UIKit;
 
-using Pelvedor.Design.Shapes;
 using Pelvedor.Services;
 using Pelvedor.StaticResources;
 

@@ -4,10 +4,8 @@ using UIKit;
 using ObjCRuntime;
 using Foundation;
 
-using Pelvedor.Design.Shapes;
 using Pelvedor.Services;
 using Pelvedor.StaticResources;
-using Pelvedor.Design;
 
 namespace Pelvedor.Widgets
 {
@@ -38,7 +36,7 @@ namespace Pelvedor.Widgets
                 string paragraphFormatting;
                 if(fixedProps.TryGetValue("password_bg_color", out paragraphFormatting))
                 {
-                    linContent.BackgroundColor = ColorUtil.ColorFromHex(paragraphFormatting);
+                    linContent.BackgroundColor = ColorUtility.ColorFromHex(paragraphFormatting);
 
                 }
 
@@ -62,7 +60,7 @@ namespace Pelvedor.Widgets
 
                 if(fixedProps.TryGetValue("password_field_color", out paragraphFormatting))
                 {
-                    txtPassword.BackgroundColor = ColorUtil.ColorFromHex(paragraphFormatting);
+                    txtPassword.BackgroundColor = ColorUtility.ColorFromHex(paragraphFormatting);
 
                 }
 

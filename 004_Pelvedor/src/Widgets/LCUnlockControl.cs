@@ -15,7 +15,7 @@ namespace Pelvedor.Widgets
 		Pelvedor.DataModel.ContentLock contentLock;
 
 		internal virtual bool Unlock(ArgumentStore arguments) { contentLock.Unlock(arguments); return !contentLock.IsLocked; }
-		internal abstract void Initialize();
+		internal virtual void Initialize() {}
 		internal virtual void CleanUp() {}
 
 		public LCUnlockControl(CGRect frame)
@@ -74,6 +74,96 @@ namespace Pelvedor.Widgets
 				view.Frame = new CGRect(x, y, host.Frame.Width - x * 2, size.Height > 0 ? size.Height : 44);
 				y += view.Frame.Height + 10;
 			}
+		}
+
+		/// <summary>
+		/// The view the control's content goes in: the control itself.
+		/// </summary>
+		protected UIView containerView
+		{
+			get { return this; }
+		}
+
+		protected UIView View
+		{
+			get { return this; }
+		}
+
+		/// <summary>
+		/// The locked item's layout ("TemplateLayout"), built; the awaiter gives it when it is ready.
+		/// </summary>
+		protected System.Runtime.CompilerServices.TaskAwaiter<LayoutTemplate> ResolveLayout(string layout)
+		{
+			return System.Threading.Tasks.Task.FromResult(new LayoutTemplate().Build(layout ?? LayoutTemplate.EmptyDefinition)).GetAwaiter();
+		}
+
+		/// <summary>
+		/// The locked item's web service, that checks what unlocks it.
+		/// </summary>
+		protected WebService WebService
+		{
+			get { return webService ?? (webService = new WebService(null, Item != null ? Item.Name : "lock") { ContentLock = contentLock }); }
+		}
+
+		WebService webService;
+
+		/// <summary>
+		/// Lays the control out again once its content changed.
+		/// </summary>
+		protected LCUnlockControl Layout
+		{
+			get { return this; }
+		}
+
+		internal void InvalidateLayout()
+		{
+			SetNeedsLayout();
+		}
+
+		/// <summary>
+		/// Builds the control anew for the lock as it is now; an opened lock lets the unlock
+		/// screen go.
+		/// </summary>
+		protected System.Threading.Tasks.Task ForceTemplateResolution()
+		{
+			if (contentLock != null && !contentLock.IsLocked && unlockController != null)
+				unlockController.Unlock();
+			return System.Threading.Tasks.Task.FromResult(true);
+		}
+
+		/// <summary>
+		/// The title of the locked page, as its navigation bar shows it.
+		/// </summary>
+		protected string Title
+		{
+			get { return Item != null ? Item.Caption : null; }
+		}
+
+		protected UINavigationItem CustomNavigationBar
+		{
+			get { return unlockController != null ? unlockController.NavigationItem : new UINavigationItem(); }
+		}
+
+		/// <summary>
+		/// Leaves the locked page, as a swipe back does.
+		/// </summary>
+		protected void OnSwipeBack(SwipeGestureRecognizer gesture)
+		{
+			if (unlockController != null && unlockController.NavigationController != null)
+				unlockController.NavigationController.PopViewController(true);
+		}
+
+		/// <summary>
+		/// Hides the keyboard of the control's fields.
+		/// </summary>
+		protected LCUnlockControl KeyboardHandling
+		{
+			get { return this; }
+		}
+
+		internal void HideKeyboardButton(bool animated)
+		{
+			EndEditing(true);
 		}
 
 		public LCUnlockControl(Pelvedor.DataModel.ContentLock instance)
