@@ -69,5 +69,16 @@ namespace Pelvedor.Services
         /// Handles the data of a push message.
         /// </summary>
         void ProcessNotification(Dictionary<string, object> options);
+
+        /// <summary>
+        /// Shows the message in the app; a tap on it runs the handler. The sender is what the
+        /// message is about.
+        /// </summary>
+        void ShowNotification(string message, Action<Foundation.NSNotification> tapped, object sender);
+
+        /// <summary>
+        /// Takes the message ShowNotification shows away.
+        /// </summary>
+        void CloseCurrentNoticiation();
     }
 }

@@ -61,6 +61,11 @@ namespace Pelvedor.Services
         event EventHandler<RegionEventArgs> DidEnterRegion;
 
         /// <summary>
+        /// Watches the circle: DidEnterRegion and DidLeaveRegion tell of it as their Region.
+        /// </summary>
+        void StartReceivingLocationChanges(MapKit.MKCircle circle);
+
+        /// <summary>
         /// Raised when the device leaves a region monitored with StartMonitoringForRegion.
         /// </summary>
         event EventHandler<RegionEventArgs> DidLeaveRegion;

@@ -289,5 +289,28 @@ namespace Pelvedor.Services
 			{
 			}
 		}
+	
+		UIAlertView currentNotification;
+
+		public void ShowNotification(string message, Action<NSNotification> tapped, object sender)
+		{
+			CloseCurrentNoticiation();
+			currentNotification = new UIAlertView(string.Empty, message, null, "OK");
+			currentNotification.Clicked += (s, e) =>
+			{
+				currentNotification = null;
+				if (tapped != null)
+					tapped(null);
+			};
+			currentNotification.Show();
+		}
+
+		public void CloseCurrentNoticiation()
+		{
+			var shown = currentNotification;
+			currentNotification = null;
+			if (shown != null)
+				shown.DismissWithClickedButtonIndex(-1, false);
+		}
 	}
 }

@@ -35,6 +35,12 @@ namespace Pelvedor.Services
 		/// <summary>
 		/// Private so instances always come through the full constructor.
 		/// </summary>
+		/// <summary>
+		/// The region watched with StartReceivingLocationChanges that was entered or left; null
+		/// for a region watched by name only.
+		/// </summary>
+		internal object Region { get; set; }
+
 		private RegionEventArgs()
 		{
 		}

@@ -92,13 +92,30 @@ namespace Pelvedor.Services
         {
             // Only the region identifier is carried to subscribers.
             if(this.DidEnterRegion != null)
-                this.DidEnterRegion(this, new RegionEventArgs(0, 0, 0, e.Region.Identifier));
+                this.DidEnterRegion(this, new RegionEventArgs(0, 0, 0, e.Region.Identifier) { Region = CircleOf(e.Region.Identifier) });
         }
 
         private void HandleRegionLeft(object sender, CLRegionEventArgs e)
         {
             if(this.DidLeaveRegion != null)
-                this.DidLeaveRegion(this, new RegionEventArgs(0, 0, 0, e.Region.Identifier));
+                this.DidLeaveRegion(this, new RegionEventArgs(0, 0, 0, e.Region.Identifier) { Region = CircleOf(e.Region.Identifier) });
+        }
+
+        readonly Dictionary<String, MapKit.MKCircle> circles = new Dictionary<String, MapKit.MKCircle>();
+
+        public void StartReceivingLocationChanges(MapKit.MKCircle circle)
+        {
+            var name = "circle-" + System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(circle);
+            lock(this.synchronizationToken)
+                circles[name] = circle;
+            StartMonitoringForRegion(circle.Coordinate.Latitude, circle.Coordinate.Longitude, circle.Radius, name);
+        }
+
+        MapKit.MKCircle CircleOf(String regionName)
+        {
+            MapKit.MKCircle circle;
+            lock(this.synchronizationToken)
+                return regionName != null && circles.TryGetValue(regionName, out circle) ? circle : null;
         }
 
         public void StartMonitoringForRegion(Double latitude, Double longitude, Double radius, String regionName)

@@ -101,6 +101,8 @@ namespace MapKit
 			DidUpdateUserLocation?.Invoke (this, new MKUserLocationEventArgs (UserLocation));
 		}
 		public virtual bool ZoomEnabled { get; set; } = true;
+		public virtual bool RotateEnabled { get; set; } = true;
+		public virtual bool PitchEnabled { get; set; } = true;
 		public virtual bool ScrollEnabled { get; set; } = true;
 		public virtual MKUserLocation UserLocation { get; } = new MKUserLocation ();
 

@@ -27,6 +27,25 @@ namespace MapKit
 		public static MKPolyline FromPoints (MKMapPoint [] points) => new MKPolyline { Points = points ?? new MKMapPoint [0] };
 	}
 
+	public class MKCircle : MKShape, IMKOverlay
+	{
+		public double Radius { get; private set; }
+
+		public static MKCircle Circle (CLLocationCoordinate2D withcenterCoordinate, double radius)
+		{
+			var circle = new MKCircle { Radius = radius };
+			circle.SetCoordinate (withcenterCoordinate);
+			return circle;
+		}
+	}
+
+	public class MKCircleView : UIView
+	{
+		public MKCircle Circle { get; private set; }
+
+		public MKCircleView (MKCircle circle) { Circle = circle; }
+	}
+
 	public class MKOverlayRenderer : NSObject
 	{
 		public MKOverlayRenderer (IMKOverlay overlay) { Overlay = overlay; }
