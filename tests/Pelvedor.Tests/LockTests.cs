@@ -31,5 +31,20 @@ namespace Pelvedor.Tests
             Assert.DoesNotContain("LCQRCodeScannerControl", screens[5]);
             Assert.Contains("The secret behind the QR code", screens[5]);
         }
+    
+        [Fact]
+        public void An_authorization_lock_sends_a_stranger_to_sign_in_and_opens_only_for_a_user_of_its_level()
+        {
+            StartBackend();
+            var screens = Screens(Start(input: "tap Locked pages\ntap Members page\ntap Freischalten...\ntype name@example.com=demo@example.com\ntype Password=demo123\ntap Login\n"
+                + "tap Freischalten...\nback\ntap Staff page\ntap Freischalten...\n"));
+
+            Assert.Contains("title=\"Login\"", screens[3]);
+            Assert.Contains("LCAuthorizationControl", screens[6]);
+            Assert.DoesNotContain("LCAuthorizationControl", screens[7]);
+            Assert.Contains("The secret of the members", screens[7]);
+            // The demo user's level is 1; the staff page asks for 20.
+            Assert.Contains("LCAuthorizationControl", screens[10]);
+        }
     }
 }

@@ -40,12 +40,16 @@ namespace Pelvedor.DataModel
         protected bool unlocked;
 
         /// <summary>
-        /// The signed-in user as stored by the settings service, or null when none is stored.
+        /// The user signed in to the running app, else the one stored by the settings service, or
+        /// null when there is none.
         /// </summary>
         protected static ApplicationUser CurrentUser
         {
             get
             {
+                var signedIn = ContextService.Context.GetCurrentUser();
+                if (signedIn != null && signedIn.Token != null)
+                    return signedIn;
                 var settings = IoC.ServiceLocator.Get<IApplicationSettingsService>();
                 return settings != null ? settings.LoadApplicationUser() : null;
             }

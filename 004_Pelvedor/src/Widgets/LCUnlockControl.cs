@@ -74,6 +74,8 @@ namespace Pelvedor.Widgets
 				view.Frame = new CGRect(x, y, host.Frame.Width - x * 2, size.Height > 0 ? size.Height : 44);
 				y += view.Frame.Height + 10;
 			}
+			// The section fades in once it is laid out.
+			UIView.Animate(0.25, () => host.Alpha = 1);
 		}
 
 		/// <summary>

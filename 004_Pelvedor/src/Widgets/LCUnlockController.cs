@@ -165,8 +165,8 @@ namespace Pelvedor.Widgets
 
 		#region Helpers
 		/// <summary>
-		/// Only PIN and QR locks get an input control; for any other kind nothing is added and no
-		/// Unlocked handler is attached.
+		/// PIN, QR, authorization-level and user-group locks get an input control; for any other
+		/// kind nothing is added and no Unlocked handler is attached.
 		/// </summary>
 		void CreateUnlockControl()
 		{
@@ -182,6 +182,22 @@ namespace Pelvedor.Widgets
 			else if (ContentLock.InstanceOf == DataModel.ContentLock.ContentLockKind.QRCode)
 			{
 				unlockControl = new LCQRCodeScannerControl()
+				{
+					unlockController = this,
+					ContentLock = this.ContentLock
+				};
+			}
+			else if (ContentLock.InstanceOf == DataModel.ContentLock.ContentLockKind.AuthorizationLevel)
+			{
+				unlockControl = new LCAuthorizationControl()
+				{
+					unlockController = this,
+					ContentLock = this.ContentLock
+				};
+			}
+			else if (ContentLock.InstanceOf == DataModel.ContentLock.ContentLockKind.UserGroups)
+			{
+				unlockControl = new LCUserGroupControl()
 				{
 					unlockController = this,
 					ContentLock = this.ContentLock
