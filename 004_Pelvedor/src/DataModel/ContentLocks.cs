@@ -40,12 +40,16 @@ namespace Pelvedor.DataModel
         protected bool unlocked;
 
         /// <summary>
-        /// The signed-in user as stored by the settings service, or null when none is stored.
+        /// The user signed in to the running app, else the one stored by the settings service, or
+        /// null when there is none.
         /// </summary>
         protected static ApplicationUser CurrentUser
         {
             get
             {
+                var signedIn = ContextService.Context.GetCurrentUser();
+                if (signedIn != null && signedIn.Token != null)
+                    return signedIn;
                 var settings = IoC.ServiceLocator.Get<IApplicationSettingsService>();
                 return settings != null ? settings.LoadApplicationUser() : null;
             }
@@ -269,6 +273,48 @@ namespace Pelvedor.DataModel
         internal override bool PerformInitialSetup(ArgumentStore arguments)
         {
             return true;
+        }
+    }
+
+    sealed partial class QRCodeLock : UserBoundContentLock
+    {
+        string code;
+
+        /// <summary>
+        /// QR locks learn the code a scan must hold before the first unlock.
+        /// </summary>
+        internal override bool RequiredInitialUserSetup
+        {
+            get { return true; }
+        }
+
+        public QRCodeLock(ApplicationItem item)
+        {
+            LockedApplicationItem = item;
+        }
+
+        internal override bool IsLocked()
+        {
+            return !unlocked;
+        }
+
+        /// <summary>
+        /// Unlocks when the scanned QRCODE holds the lock's code.
+        /// </summary>
+        internal override bool TryToUnlock(ArgumentStore arguments)
+        {
+            var scanned = arguments != null ? arguments["QRCode"] as string : null;
+            unlocked = !string.IsNullOrEmpty(code) && scanned == code;
+            return unlocked;
+        }
+
+        /// <summary>
+        /// Takes PINCODE, the lock's code, as the code a scan must hold.
+        /// </summary>
+        internal override bool PerformInitialSetup(ArgumentStore arguments)
+        {
+            code = arguments != null ? arguments["PinCode"] as string : null;
+            return !string.IsNullOrEmpty(code);
         }
     }
 }
