@@ -41,6 +41,22 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// The views of this layout; setting it replaces its children with the views given, each
+        /// as wide as the layout and as high as its content.
+        /// </summary>
+        public new UIView[] Subviews
+        {
+            get { return base.Subviews; }
+            set
+            {
+                ClearControls();
+                this.ClearSubviews();
+                foreach (var view in value)
+                    AddControl(view, new DWLayoutParam(SizingType.MatchParent, SizingType.WrapContent));
+            }
+        }
+
+        /// <summary>
         /// The app item a tap on this layout's content opens.
         /// </summary>
         public ApplicationItem AppItemContext { get; set; }

@@ -21,6 +21,8 @@ namespace Pelvedor
             MakeImageClickable();
         }
 
+		public DWImageViewLayout() : this(CGRect.Empty) { }
+
 		public DWImageViewLayout(IControlDataBinding dataBinding) : this(CGRect.Empty)
 		{
             dataBinder = dataBinding;
