@@ -305,6 +305,14 @@ namespace Pelvedor
         /// </summary>
         internal string FieldName { get; set; }
 
+        /// <summary>
+        /// The content's fields as text, by name; reading a field it lacks throws.
+        /// </summary>
+        internal Dictionary<string, string> CMSDictionary
+        {
+            get { return FieldNames.ToDictionary(n => n, n => this[n]?.ToString()); }
+        }
+
         internal int ReportedCount { get; set; }
 
         System.Dynamic.ExpandoObject data;

@@ -57,6 +57,31 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// Called with the new size whenever this layout lays out its children.
+        /// </summary>
+        public System.Action<AMSize> SizeChanged { set { OnSizeChanged += value; } }
+
+        public AMSize Size { get { return new AMSize(Bounds.Size); } }
+
+        /// <summary>
+        /// The size the content is given inside this layout (a zero side: as much as it needs).
+        /// </summary>
+        public AMSize ExpandSize { get; set; }
+
+        /// <summary>
+        /// The area of this layout that holds a rich text: its top and its sides.
+        /// </summary>
+        public LayoutArea RichTextArea { get { return new LayoutArea(this); } }
+
+        internal class LayoutArea
+        {
+            readonly UIView view;
+            public LayoutArea(UIView view) { this.view = view; }
+            public static implicit operator NSLayoutYAxisAnchor(LayoutArea area) { return area.view.TopAnchor; }
+            public static implicit operator NSLayoutXAxisAnchor(LayoutArea area) { return area.view.LeadingAnchor; }
+        }
+
+        /// <summary>
         /// The app item a tap on this layout's content opens.
         /// </summary>
         public ApplicationItem AppItemContext { get; set; }

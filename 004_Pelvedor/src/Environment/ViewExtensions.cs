@@ -1,3 +1,4 @@
+using System.Linq;
 using UIKit;
 
 namespace Environment
@@ -13,6 +14,25 @@ namespace Environment
 			foreach (var view in views)
 				view.TranslatesAutoresizingMaskIntoConstraints = false;
 			return views;
+		}
+
+		/// <summary>
+		/// Adds the constraints to the view.
+		/// </summary>
+		public static void CreateConstraints(this UIView view, params NSLayoutConstraint[] constraints)
+		{
+			view.AddConstraints(constraints);
+		}
+
+		/// <summary>
+		/// Adds the constraints to the view, in place of those it had under the same identifier.
+		/// </summary>
+		public static void CreateConstraintsWithIdentifier(this UIView view, string identifier, params NSLayoutConstraint[] constraints)
+		{
+			view.RemoveConstraints(view.Constraints.Where(c => c.Identifier == identifier).ToArray());
+			foreach (var constraint in constraints)
+				constraint.Identifier = identifier;
+			view.AddConstraints(constraints);
 		}
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using Environment;
 using UIKit;
 using ZXing.QrCode;

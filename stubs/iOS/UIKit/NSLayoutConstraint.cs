@@ -45,5 +45,6 @@ namespace UIKit
 		public virtual nfloat Constant { get; set; }
 		public virtual float Priority { get; set; } = 1000;
 		public virtual bool Active { get; set; }
+		public virtual string Identifier { get; set; }
 	}
 }

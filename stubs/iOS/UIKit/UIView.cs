@@ -120,6 +120,14 @@ namespace UIKit
 		public virtual bool ClearsContextBeforeDrawing { get; set; } = true;
 		public virtual nfloat ContentScaleFactor { get; set; } = 1;
 		public virtual bool TranslatesAutoresizingMaskIntoConstraints { get; set; } = true;
+
+		T Anchor<T> (NSLayoutAttribute attribute) where T : NSLayoutAnchor<T>, new () => new T { Item = this, Attribute = attribute };
+		public NSLayoutYAxisAnchor TopAnchor => Anchor<NSLayoutYAxisAnchor> (NSLayoutAttribute.Top);
+		public NSLayoutYAxisAnchor BottomAnchor => Anchor<NSLayoutYAxisAnchor> (NSLayoutAttribute.Bottom);
+		public NSLayoutXAxisAnchor LeadingAnchor => Anchor<NSLayoutXAxisAnchor> (NSLayoutAttribute.Leading);
+		public NSLayoutXAxisAnchor TrailingAnchor => Anchor<NSLayoutXAxisAnchor> (NSLayoutAttribute.Trailing);
+		public NSLayoutDimension WidthAnchor => Anchor<NSLayoutDimension> (NSLayoutAttribute.Width);
+		public NSLayoutDimension HeightAnchor => Anchor<NSLayoutDimension> (NSLayoutAttribute.Height);
 		public virtual string AccessibilityIdentifier { get; set; }
 		public virtual string AccessibilityLabel { get; set; }
 		public virtual string AccessibilityValue { get; set; }
