@@ -123,6 +123,16 @@ namespace Pelvedor
 
 		public Guid? UserId { get; set; }
 
+		/// <summary>
+		/// The account types (e.g. CUSTOMER) the application lets in; empty: every type.
+		/// </summary>
+		public string[] AccessibleRoles { get; set; } = new string[0];
+
+		/// <summary>
+		/// The id of the tenant's application at the portal.
+		/// </summary>
+		public Guid TenantApplicationId { get; set; }
+
 		public string DrawingNo { get; set; }
 
 		public DateTime ModifiedOn { get; set; }

@@ -906,6 +906,11 @@ namespace Pelvedor
 		internal UIKit.UIViewController GetWidget() { return LoadViewController(); }
 
 		/// <summary>
+		/// Opens the item from the screen, as a tap on it there would.
+		/// </summary>
+		internal void InvokeAction(WidgetBase sender) { sender.ShowChild(this); }
+
+		/// <summary>
 		/// What a user may do with the item's data, from its property AllowDelete; null when the
 		/// item sets none.
 		/// </summary>

@@ -81,6 +81,18 @@ namespace Pelvedor
 			}
 		}
 
+		/// <summary>
+		/// Called with the tap when the label is tapped; a handler makes the label take taps.
+		/// </summary>
+		internal Action<UITapGestureRecognizer> PressedAction
+		{
+			set
+			{
+				AddGestureRecognizer (new UITapGestureRecognizer (value));
+				UserInteractionEnabled = true;
+			}
+		}
+
 		public override void DrawText (CGRect rect)
 		{
 			bool doNotVAlign = false;

@@ -6,6 +6,7 @@ namespace Pelvedor
 	internal static class EventNames
 	{
 		internal const string RegisterConfirm = "RegisterConfirm";
+		internal const string RegisterUser = "RegisterUser";
 		internal const string RegisterSuccess = "RegisterSuccess";
 		internal const string RegisterFailed = "RegisterFailed";
 	}

@@ -214,6 +214,24 @@ namespace Pelvedor.DataModel {
         public string NewPassword { get; set; }
 
         /// <summary>
+        /// The phone number (PhoneNumber) under the name the registration uses.
+        /// </summary>
+        public string Phone {
+            get { return phoneNumber; }
+            set { phoneNumber = value; }
+        }
+
+        /// <summary>
+        /// The kind of account the user asks for at registration (e.g. CUSTOMER).
+        /// </summary>
+        public string AccountType { get; set; } = Pelvedor.CSLA.DataModel.AccessMode.CUSTOMER;
+
+        /// <summary>
+        /// The kind of account the user has (e.g. CUSTOMER, EMPLOYEE).
+        /// </summary>
+        public string UserAccountLevel { get; set; } = Pelvedor.CSLA.DataModel.AccessMode.CUSTOMER;
+
+        /// <summary>
         /// The user of the application in front; the null user when no application is.
         /// </summary>
         internal static ApplicationUser CurrentApplicationUser {

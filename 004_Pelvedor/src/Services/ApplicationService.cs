@@ -1027,6 +1027,34 @@ namespace Pelvedor.Services{
         public ApplicationUser NewUser { get; set; }
 
         /// <summary>
+        /// The signed-in user (a device without one: the null user).
+        /// </summary>
+        public ApplicationUser CurrentUser { get { return ContextService.Context.GetCurrentUser() ?? ApplicationUser.CreateNull(); } }
+
+        /// <summary>
+        /// Posts the new user's registration (e-mail, name, password, phone, account type) to the
+        /// backend's RegisterUser, which mails the confirmation code; a refusal goes to the error
+        /// handler (status, title, the backend's message) and gives false.
+        /// </summary>
+        public bool ValidateRegisterInfo(ApplicationUser user, Action<int, string, string> errorHandler){
+            var result = PostToPortal("RegisterUser", "Email=" + Uri.EscapeDataString(user.Email ?? string.Empty) + "&FullName=" + Uri.EscapeDataString(user.FullName ?? string.Empty)
+                + "&Password=" + Uri.EscapeDataString(user.NewPassword ?? string.Empty) + "&Phone=" + Uri.EscapeDataString(user.Phone ?? string.Empty) + "&AccountType=" + Uri.EscapeDataString(user.AccountType ?? string.Empty));
+            if (result.StatusCode == 200)
+                return true;
+            if (errorHandler != null)
+                errorHandler(result.StatusCode, "Registration", result.Result ?? (result.Error != null ? result.Error.Message : null));
+            return false;
+        }
+
+        /// <summary>
+        /// Asks the backend for an account of the type for the address in the tenant's application;
+        /// true when it took the request.
+        /// </summary>
+        public System.Threading.Tasks.Task<bool> RequestInformationForAccountType(string email, string accountType, Guid tenantId){
+            return System.Threading.Tasks.Task.Run(() => PostToPortal("RequestInformationForAccountType", "Email=" + Uri.EscapeDataString(email ?? string.Empty) + "&AccountType=" + Uri.EscapeDataString(accountType ?? string.Empty) + "&TenantId=" + tenantId).StatusCode == 200);
+        }
+
+        /// <summary>
         /// Posts the new user's e-mail and the code to the backend's ConfirmRegisterNewUser; true
         /// when it accepts the code.
         /// </summary>

@@ -33,6 +33,8 @@ class ApplicationSettingsService: IApplicationSettingsService
 
 	ApplicationInfo? currentApplication;
 
+	public ApplicationInfo CurrentApplication => currentApplication ?? ApplicationInfo.Empty;
+
 	/// <summary>
 	/// Set only on an application change and cleared by Reset.
 	/// </summary>

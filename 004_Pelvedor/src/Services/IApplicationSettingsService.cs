@@ -17,6 +17,11 @@ namespace Pelvedor.Services
         [MethodImpl(MethodImplOptions.NoInlining)]
         bool HasPendingAuthentication();
 
+        /// <summary>
+        /// The application whose settings these are.
+        /// </summary>
+        ApplicationInfo CurrentApplication { get; }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         Dictionary<string, object> GetSettingsForApplicationItem(ApplicationItem applicationItem);
 

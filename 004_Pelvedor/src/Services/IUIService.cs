@@ -13,6 +13,11 @@ namespace Pelvedor.Services
         [MethodImpl(MethodImplOptions.NoInlining)]
         void CloseAllAlertMessages();
 
+        /// <summary>
+        /// A new screen of the widget whose files lie in the folder.
+        /// </summary>
+        T CreateWidgetController<T>(string folder) where T : WidgetBase, new();
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         void DismissModalView(object controllerInstance);
 

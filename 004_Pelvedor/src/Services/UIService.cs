@@ -23,6 +23,11 @@ namespace Pelvedor.Services
         {
         }
 
+        public T CreateWidgetController<T>(string folder) where T : WidgetBase, new()
+        {
+            return new T();
+        }
+
         #region Show and Close modal view
 
         /// <summary>

@@ -1,10 +1,8 @@
 using System;
 using Pelvedor.Controls;
 using Pelvedor.CSLA.DataModel;
-using Pelvedor.CSLA.DataPortal;
 using Pelvedor.DataModel;
 using Pelvedor.Services;
-using Pelvedor.UI;
 using CoreGraphics;
 using Foundation;
 using Pelvedor.IoC;
@@ -193,8 +191,8 @@ namespace Pelvedor.Widgets
         {
             if (termsAndConditionsAppItem != null)
             {
-                var termController = ServiceLocator.Get<IUIService> ().CreateWidgetController<CCTermController> ("Widgets/CustomerCard");
-                termController.Widget.WidgetService = this.WidgetService;
+                var termController = ServiceLocator.Get<IUIService> ().CreateWidgetController<CCTermsAndConditionsController> ("Widgets/CustomerCard");
+                termController.WidgetService = this.WidgetService;
                 PushController (termController);
             }
         }
