@@ -156,6 +156,7 @@ namespace Pelvedor
             services.RegisterType<IInternalNotificationService, InternalNotificationService>(null, RegistrationType.Single, true);
             services.RegisterType<IAudioService, AudioService>(null, RegistrationType.Single, true);
             services.RegisterType<IUIService, UIService>(null, RegistrationType.Single, true);
+            services.RegisterType<Shop.Services.IShopApi, Shop.Services.ShopApi>(null, RegistrationType.Single, true);
             services.RegisterType<INewsletterService, NewsletterService>(null, RegistrationType.Single, true);
             services.RegisterType<IPelvedorService, PelvedorService>(null, RegistrationType.Single, true);
             services.RegisterType<IPelvedorUsageService, PelvedorUsageService>(null, RegistrationType.Single, true);

@@ -249,6 +249,11 @@ namespace Pelvedor
 		internal List<ApplicationItem> Items { get; set; }
 
 		/// <summary>
+		/// The application's items (Items; none when it has none).
+		/// </summary>
+		internal List<ApplicationItem> ApplicationItems { get { return Items ?? new List<ApplicationItem>(); } }
+
+		/// <summary>
 		/// The feature providers of the application, prepared: one new instance of every concrete
 		/// provider class that can be made without arguments and whose FeatureProvider attributes
 		/// name a block (a widget's PelvedorID) that one of the application's items uses.

@@ -911,6 +911,47 @@ namespace Pelvedor
 		internal void InvokeAction(WidgetBase sender) { sender.ShowChild(this); }
 
 		/// <summary>
+		/// The items and all the items they hold that match.
+		/// </summary>
+		internal static IEnumerable<ApplicationItem> FindApplicationItems(IEnumerable<ApplicationItem> items, Func<ApplicationItem, bool> match)
+		{
+			return new ApplicationItemCollection(items).Children.Where(match).ToList();
+		}
+
+		/// <summary>
+		/// The first of the items and all the items they hold that matches; null when none does.
+		/// </summary>
+		internal static ApplicationItem FindApplicationItem(IEnumerable<ApplicationItem> items, Func<ApplicationItem, bool> match)
+		{
+			return FindApplicationItems(items, match).FirstOrDefault();
+		}
+
+		/// <summary>
+		/// The current item when its widget is the one asked for; else null, and found holds the
+		/// items of that widget among the items (which also pass the filter, when given).
+		/// </summary>
+		internal static ApplicationItem FindApplicationItemWithWidget(ApplicationItem current, IEnumerable<ApplicationItem> items, Services.ContextService context, string widget, out IEnumerable<ApplicationItem> found, Func<ApplicationItem, bool> filter)
+		{
+			found = FindApplicationItems(items, item => string.Equals(item.Widget, widget, StringComparison.OrdinalIgnoreCase) && (filter == null || filter(item)));
+			return current != null && string.Equals(current.Widget, widget, StringComparison.OrdinalIgnoreCase) ? current : null;
+		}
+
+		/// <summary>
+		/// The setting of the type made from the nearest of the items (the first); null when there
+		/// are none.
+		/// </summary>
+		internal static T GetMostAccurateSetting<T>(IEnumerable<ApplicationItem> items) where T : class
+		{
+			var item = items.FirstOrDefault();
+			return item == null ? null : (T)Activator.CreateInstance(typeof(T), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public, null, new object[] { item }, null);
+		}
+
+		/// <summary>
+		/// The item's caption and metadata.
+		/// </summary>
+		internal ContentFields Fields { get { return new ContentFields(this); } }
+
+		/// <summary>
 		/// What a user may do with the item's data, from its property AllowDelete; null when the
 		/// item sets none.
 		/// </summary>

@@ -308,6 +308,11 @@ namespace Pelvedor
         /// <summary>
         /// The content's fields as text, by name; reading a field it lacks throws.
         /// </summary>
+        /// <summary>
+        /// The content's fields, in the order written (its metadata).
+        /// </summary>
+        internal ContentFields Fields { get { return new ContentFields(this); } }
+
         internal Dictionary<string, string> CMSDictionary
         {
             get { return FieldNames.ToDictionary(n => n, n => this[n]?.ToString()); }

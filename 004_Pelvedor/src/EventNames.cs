@@ -7,6 +7,7 @@ namespace Pelvedor
 	{
 		internal const string RegisterConfirm = "RegisterConfirm";
 		internal const string RegisterUser = "RegisterUser";
+		internal const string ManageCustomerCards = "ManageCustomerCards";
 		internal const string RegisterSuccess = "RegisterSuccess";
 		internal const string RegisterFailed = "RegisterFailed";
 	}

@@ -314,6 +314,8 @@ namespace Pelvedor.Services
 		/// <summary>
 		/// The app's text for the id, in the app's language; the id itself when it has none.
 		/// </summary>
+		internal RuleComponent RuleComponent { get { return new RuleComponent(this); } }
+
 		internal string CreateTextRule(string id)
 		{
 			return IOS.LocalizedStrings.BT(id);

@@ -34,6 +34,21 @@ namespace Pelvedor.Services
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ShowAlertMessage(string title, string message, string[] buttons, Action<int> onButtonClickHandler = null);
 
+        /// <summary>
+        /// An alert with two buttons, each with its handler (called with its index: 0, 1).
+        /// </summary>
+        void Alert(string title, string message, string first, Action<int> firstHandler, string second, Action<int> secondHandler);
+
+        /// <summary>
+        /// An alert with the message and an OK button.
+        /// </summary>
+        void Alert(string title, string message);
+
+        /// <summary>
+        /// Stacks the views at the top of the view as the layouter's padding and height ask.
+        /// </summary>
+        void LayoutViewGroup(ApplicationFontSize fontSize, UIKit.UIView view, UIKit.UIViewController controller, UIKit.UIView[] views, UIViewLayouter layouter);
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ShowModalView(ApplicationItem applicationItem);
 

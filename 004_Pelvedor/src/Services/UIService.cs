@@ -23,6 +23,29 @@ namespace Pelvedor.Services
         {
         }
 
+        public void Alert(string title, string message, string first, Action<int> firstHandler, string second, Action<int> secondHandler)
+        {
+            ShowAlertMessage(title, message, new[] { first, second }, index => (index == 0 ? firstHandler : secondHandler)?.Invoke(index));
+        }
+
+        public void Alert(string title, string message)
+        {
+            ShowAlertMessage(title, message, new[] { "OK" });
+        }
+
+        public void LayoutViewGroup(ApplicationFontSize fontSize, UIView view, UIViewController controller, UIView[] views, UIViewLayouter layouter)
+        {
+            var top = layouter.Padding.Top;
+            foreach (var child in views)
+            {
+                if (child is UILabel)
+                    ((UILabel)child).Font = UIFont.SystemFontOfSize((int)fontSize);
+                child.Frame = new CGRect(layouter.Padding.Left, top, view.Bounds.Width - layouter.Padding.Left - layouter.Padding.Right, layouter.Height - layouter.Padding.Top - layouter.Padding.Bottom);
+                view.AddSubview(child);
+                top += layouter.Height;
+            }
+        }
+
         public T CreateWidgetController<T>(string folder) where T : WidgetBase, new()
         {
             return new T();

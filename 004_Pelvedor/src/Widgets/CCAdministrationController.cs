@@ -6,7 +6,6 @@ using System.Timers;
 using Pelvedor.DataModel;
 using Pelvedor.Services;
 using Pelvedor.Shop.Services;
-using Pelvedor.UI;
 using Foundation;
 using Newtonsoft.Json.Linq;
 using Pelvedor.IoC;
@@ -118,7 +117,7 @@ namespace Pelvedor.Widgets
                         return false;
                     }
 
-                    return string.Equals(item.Widget.WidgetType, "MessageCenter");
+                    return string.Equals(item.Widget, "MessageCenter");
                 }
             );
 
@@ -143,7 +142,7 @@ namespace Pelvedor.Widgets
 			var collection = ApplicationItemCollection.AsEnumerable();
 
 			if (EnableFiltering)
-				collection = ApplicationItem.FindApplicationItems(this.ApplicationItemCollection, (item) => string.Equals(item.Widget.WidgetType, CCParticipationSetting.WidgetTypeName, StringComparison.InvariantCultureIgnoreCase));
+				collection = ApplicationItem.FindApplicationItems(this.ApplicationItemCollection, (item) => string.Equals(item.Widget, CCParticipationSetting.WidgetTypeName, StringComparison.InvariantCultureIgnoreCase));
 
 			var setting = ApplicationItem.GetMostAccurateSetting<CCParticipationSetting>(collection);
 			if (setting != null)
@@ -185,7 +184,7 @@ namespace Pelvedor.Widgets
 		{
             if (customerDetailsChild == null)
             {
-                customerDetailsChild = ApplicationItem.FindApplicationItem(this.ApplicationItemCollection, (item) => string.Equals("CCTeltebexCustomerDetails", item.Widget.WidgetType, StringComparison.InvariantCultureIgnoreCase));
+                customerDetailsChild = ApplicationItem.FindApplicationItem(this.ApplicationItemCollection, (item) => string.Equals("CCTeltebexCustomerDetails", item.Widget, StringComparison.InvariantCultureIgnoreCase));
             }
 
             if (customerDetailsChild != null)
@@ -222,6 +221,80 @@ namespace Pelvedor.Widgets
 					}
 				});
 			});
+		}
+		#endregion
+
+		#region Screen members
+		UIButton exportButton;
+
+		/// <summary>
+		/// The button above the list that exports the registered users.
+		/// </summary>
+		private UIButton ExportButton
+		{
+			get
+			{
+				if (exportButton == null)
+				{
+					exportButton = new UIButton(new CoreGraphics.CGRect(0, 0, View.Bounds.Width, 44));
+					View.AddSubview(exportButton);
+				}
+				return exportButton;
+			}
+		}
+
+		private const string DefaultExportButtonText = "Export";
+
+		/// <summary>
+		/// The items this screen's item holds.
+		/// </summary>
+		private ApplicationItemCollection ApplicationItemCollection
+		{
+			get { return new ApplicationItemCollection(ApplicationItem?.Children); }
+		}
+
+		/// <summary>
+		/// Whether only the participation items set up the list (item property EnableFiltering).
+		/// </summary>
+		private bool EnableFiltering
+		{
+			get { return string.Equals(ApplicationItem?["EnableFiltering"], "true", StringComparison.OrdinalIgnoreCase); }
+		}
+
+		private IUIService service { get { return ServiceLocator.Get<IUIService>(); } }
+
+		private UITableView tblContent { get { return TableView; } }
+
+		private readonly ResultCollection colResult = new ResultCollection();
+
+		/// <summary>
+		/// The signed-in user's token, with which the portal answers for the user.
+		/// </summary>
+		private string UserToken { get { return ContextService.Context.GetCurrentUser()?.Token; } }
+
+		/// <summary>
+		/// Mails the text as an attachment of the name; a device that cannot send mail is asked
+		/// through a mailto: link (without the attachment).
+		/// </summary>
+		private System.Threading.Tasks.Task MailTo(string subject, string message, string fileName, string content)
+		{
+			var done = new System.Threading.Tasks.TaskCompletionSource<bool>();
+			InvokeOnMainThread(() =>
+			{
+				if (MessageUI.MFMailComposeViewController.CanSendMail)
+				{
+					var composer = new MessageUI.MFMailComposeViewController();
+					composer.SetSubject(subject);
+					composer.SetMessageBody(message, false);
+					composer.AddAttachmentData(NSData.FromString(content ?? string.Empty), "text/csv", fileName);
+					composer.Finished += (sender, e) => composer.DismissViewController(true, null);
+					PresentViewController(composer, true, null);
+				}
+				else
+					UIApplication.SharedApplication.OpenUrl(new NSUrl("mailto:?subject=" + Uri.EscapeDataString(subject ?? string.Empty) + "&body=" + Uri.EscapeDataString(message ?? string.Empty)));
+				done.SetResult(true);
+			});
+			return done.Task;
 		}
 		#endregion
 	}
