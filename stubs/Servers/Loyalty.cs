@@ -338,9 +338,15 @@ namespace Pelvedor.Servers
                 rows.Add(row.Row);
             }
             rows.Sort((a, b) => Number(b["Points"]).CompareTo(Number(a["Points"])));
+            // The app reads a customer's value as AccountValue and opens a customer by its ShopId.
+            sorted.Columns.Add("AccountValue", typeof(string));
+            sorted.Columns.Add("ShopId", typeof(string));
             foreach (var row in rows)
             {
                 sorted.ImportRow(row);
+                var added = sorted.Rows[sorted.Rows.Count - 1];
+                added["AccountValue"] = added["Points"];
+                added["ShopId"] = added["UserId"];
             }
             return sorted;
         }

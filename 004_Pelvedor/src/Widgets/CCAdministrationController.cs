@@ -71,6 +71,12 @@ namespace Pelvedor.Widgets
 		#region TemplateBaseList Overrides
 		protected override void ViewDidStart()
 		{		
+			// The rows are the registered users the item's connector fetches, highest value first,
+			// each shown with the item template.
+			Template = string.Format(ItemTemplate, "points");
+			var connector = ActiveDataConnector;
+			connector.InitializeDataSource();
+			ShowRowsOf(connector.DataSource);
         }
 		#endregion              
 

@@ -1,0 +1,28 @@
+using System;
+using System.Linq;
+using Pelvedor.Widgets;
+using UIKit;
+using Xunit;
+using static Pelvedor.Tests.ProgramHost;
+
+namespace Pelvedor.Tests
+{
+    public class LoyaltyTests
+    {
+        [Fact]
+        public void Administration_lists_the_registered_customers_highest_value_first_and_exports_them()
+        {
+            StartBackend();
+            var output = Start(CopySample("pelvedor-loyalty-"), input: "tap Loyalty card\ntap Registered customers\ntap Export\ntap Yes\n");
+            var list = Assert.IsType<CCAdministrationController>(Root.TopViewController);
+            Assert.Equal(2, list.TableView.NumberOfRowsInSection(0));
+
+            var screen = output.Substring(output.IndexOf("> tap Registered customers", StringComparison.Ordinal));
+            Assert.True(screen.IndexOf("text=\"Demo User\"", StringComparison.Ordinal) < screen.IndexOf("text=\"Blocked User\"", StringComparison.Ordinal));
+            Assert.Contains("text=\"120\"", screen);
+            // The export is fetched, then handed to the device's mail (a device without a mail account: a mailto: link).
+            RunUntil(() => UIApplication.SharedApplication.OpenedUrls.Any(u => u.AbsoluteString.StartsWith("mailto:")));
+            Assert.Contains(UIApplication.SharedApplication.OpenedUrls, u => u.AbsoluteString.StartsWith("mailto:"));
+        }
+    }
+}
