@@ -94,8 +94,21 @@ namespace Pelvedor
 			this.Execute ();
 		}
 
+		/// <summary>
+		/// Raised when the action's button is tapped (as Execute runs).
+		/// </summary>
+		internal event Action AMTouchUpInside;
+
+		/// <summary>
+		/// Whether the action's button takes taps.
+		/// </summary>
+		internal bool Enabled { get; set; } = true;
+
 		public void Execute ()
 		{
+			if (!Enabled)
+				return;
+			AMTouchUpInside?.Invoke ();
 			if (action == null)
 				return;
 

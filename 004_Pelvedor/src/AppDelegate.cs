@@ -157,6 +157,7 @@ namespace Pelvedor
             services.RegisterType<IAudioService, AudioService>(null, RegistrationType.Single, true);
             services.RegisterType<IUIService, UIService>(null, RegistrationType.Single, true);
             services.RegisterType<Shop.Services.IShopApi, Shop.Services.ShopApi>(null, RegistrationType.Single, true);
+            services.RegisterType<Shop.Services.IRefreshLoyaltyProgramme, Shop.Services.RefreshLoyaltyProgramme>(null, RegistrationType.Single, true);
             services.RegisterType<INewsletterService, NewsletterService>(null, RegistrationType.Single, true);
             services.RegisterType<IPelvedorService, PelvedorService>(null, RegistrationType.Single, true);
             services.RegisterType<IPelvedorUsageService, PelvedorUsageService>(null, RegistrationType.Single, true);

@@ -911,6 +911,33 @@ namespace Pelvedor
 		internal void InvokeAction(WidgetBase sender) { sender.ShowChild(this); }
 
 		/// <summary>
+		/// Opens the item from the screen as the action asks: "Modal" and "PushModal" present it,
+		/// anything else pushes it.
+		/// </summary>
+		internal void InvokeAction(WidgetBase sender, AMActionInflatorArgs args)
+		{
+			if (args != null && (args.ActionName == "Modal" || args.ActionName == "PushModal"))
+				sender.PresentViewController(new UIKit.UINavigationController(LoadViewController()), true, null);
+			else
+				InvokeAction(sender);
+		}
+
+		/// <summary>
+		/// The item's settings as the setting class reads them from the item.
+		/// </summary>
+		internal T GetSetting<T>() where T : class
+		{
+			return GetMostAccurateSetting<T>(new[] { this });
+		}
+
+		internal Guid ApplicationItemId { get { return Id; } }
+
+		/// <summary>
+		/// The id of the item the item's action opens (property ActionTarget).
+		/// </summary>
+		internal string ActionTarget { get { return this["ActionTarget"]; } }
+
+		/// <summary>
 		/// The items and all the items they hold that match.
 		/// </summary>
 		internal static IEnumerable<ApplicationItem> FindApplicationItems(IEnumerable<ApplicationItem> items, Func<ApplicationItem, bool> match)

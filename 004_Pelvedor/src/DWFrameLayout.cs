@@ -64,6 +64,11 @@ namespace Pelvedor
         public AMSize Size { get { return new AMSize(Bounds.Size); } }
 
         /// <summary>
+        /// The binding of the layout shown in this one to the object it shows.
+        /// </summary>
+        internal LayoutBindingService LayoutBindingService { get; set; }
+
+        /// <summary>
         /// The size the content is given inside this layout (a zero side: as much as it needs).
         /// </summary>
         public AMSize ExpandSize { get; set; }

@@ -34,6 +34,14 @@ namespace Pelvedor
             Cancel();
         }
 
+        /// <summary>
+        /// Runs the timer's action once, as soon as the main loop is free.
+        /// </summary>
+        public void RunOnce()
+        {
+            StartAt = DateTime.Now;
+        }
+
         public long Interval
         {
             set

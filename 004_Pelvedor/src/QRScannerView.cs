@@ -155,6 +155,37 @@ namespace Pelvedor
 
         internal event Action<ZXing.Result> OnScannedResult;
 
+        /// <summary>
+        /// Gets the text of each code scanned while the scanner runs.
+        /// </summary>
+        internal Action<string> ResultHandler
+        {
+            set { scanned = value; }
+        }
+
+        /// <summary>
+        /// Scans until StopScanner, each code going to the result handler.
+        /// </summary>
+        internal void StartScanner()
+        {
+            scanner?.StartScanning(result => InvokeOnMainThread(() =>
+                                   {
+                                       scanned?.Invoke(result.Text);
+                                       OnScannedResult?.Invoke(result);
+                                   }));
+        }
+
+        internal void StopScanner()
+        {
+            scanner?.StopScanning();
+        }
+
+        internal void CleanUp()
+        {
+            StopScanning();
+            scanned = null;
+        }
+
         internal MobileBarcodeScanningOptions Config
         {
             set { ScanningOptions = value; }

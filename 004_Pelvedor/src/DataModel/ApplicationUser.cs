@@ -231,6 +231,27 @@ namespace Pelvedor.DataModel {
         /// </summary>
         public string UserAccountLevel { get; set; } = Pelvedor.CSLA.DataModel.AccessMode.CUSTOMER;
 
+        internal bool IsCustomer() { return UserAccountLevel == Pelvedor.CSLA.DataModel.AccessMode.CUSTOMER; }
+
+        internal bool IsManager() { return UserAccountLevel == Pelvedor.CSLA.DataModel.AccessMode.MANAGER; }
+
+        /// <summary>
+        /// The token the portal gave the signed-in user (Token); empty for a guest.
+        /// </summary>
+        internal string UserAccessToken { get { return Token; } }
+
+        internal Guid ApplicationUserId { get { return Identifier; } }
+
+        /// <summary>
+        /// The user's coupons (their codes), as the card last loaded them.
+        /// </summary>
+        internal List<string> Coupons { get; set; } = new List<string>();
+
+        /// <summary>
+        /// Set when coupons came in that the card screen has not shown yet.
+        /// </summary>
+        internal bool CouponsAreDirty { get; set; }
+
         /// <summary>
         /// The user of the application in front; the null user when no application is.
         /// </summary>

@@ -1029,6 +1029,18 @@ namespace Pelvedor.Services{
         /// <summary>
         /// The signed-in user (a device without one: the null user).
         /// </summary>
+        public System.Threading.Tasks.Task<bool> UpdateRegisteredUser(ApplicationUser user){
+            return System.Threading.Tasks.Task.Run(() => {
+                string cardId;
+                var card = Pelvedor.Widgets.CCCardView.LoadCard(user.Properties.TryGetValue("CardId", out cardId) ? cardId : null);
+                if (card == null)
+                    return false;
+                user.Coupons = card.Coupons;
+                user.CouponsAreDirty = true;
+                return true;
+            });
+        }
+
         public ApplicationUser CurrentUser { get { return ContextService.Context.GetCurrentUser() ?? ApplicationUser.CreateNull(); } }
 
         /// <summary>

@@ -316,6 +316,11 @@ namespace Pelvedor.Services
 		/// </summary>
 		internal RuleComponent RuleComponent { get { return new RuleComponent(this); } }
 
+		/// <summary>
+		/// The running application (an empty one before it is loaded).
+		/// </summary>
+		internal ApplicationInfo Application { get { return GetApplicationOrNull() ?? ApplicationInfo.Empty; } }
+
 		internal string CreateTextRule(string id)
 		{
 			return IOS.LocalizedStrings.BT(id);

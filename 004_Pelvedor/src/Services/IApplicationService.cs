@@ -74,6 +74,17 @@ namespace Pelvedor.Services
 		Task<bool> ConfirmRegisterNewUser(string confirmationCode);
 
 		/// <summary>
+		/// The signed-in user (a device without one: the null user).
+		/// </summary>
+		Pelvedor.DataModel.ApplicationUser CurrentUser { get; }
+
+		/// <summary>
+		/// Reads the user's card at the portal again (its points and coupons); false when it cannot
+		/// be had.
+		/// </summary>
+		Task<bool> UpdateRegisteredUser(Pelvedor.DataModel.ApplicationUser user);
+
+		/// <summary>
 		/// Signs the user in; the signed-in user, or null when the sign-in fails.
 		/// </summary>
 		Task<DataModel.ApplicationUser> LoginExistingUser(string email, string password);

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using Pelvedor.DataModel;
 using Pelvedor.Services;
 using Pelvedor.Shop.Services;
-using Pelvedor.UI;
+using Pelvedor.CSLA.DataModel;
 using CoreGraphics;
 using Foundation;
 using Pelvedor.IoC;
@@ -44,6 +44,9 @@ namespace Pelvedor.Widgets
 		private IApplicationSettingsService applicationSettingsService;
 		private DWButton btnLoginOrRegister;
 		private DWLinearLayout pnlPlaceholder;
+		private DWFrameLayout pnlMainCard;
+		private DWFrameLayout pnlCustomerCard;
+		private string customerCard;
 		#endregion
 
 		#region Constructors
@@ -77,6 +80,16 @@ namespace Pelvedor.Widgets
 
         protected override void AMSetupControls()
         {
+            // The services, the spinner, the scanner, the bar actions and the timer that finishes
+            // the setup are made here, before the events are wired to them.
+            InitializeServices();
+            waitingIndicator = new UIActivityIndicatorView(UIActivityIndicatorViewStyle.Gray) { Center = View.Center, HidesWhenStopped = true };
+            View.AddSubview(waitingIndicator);
+            qrCodeScanner = new QRScannerView(new CGRect(0, View.Bounds.Height - 200, View.Bounds.Width, 200), (Action<string>)null);
+            View.AddSubview(qrCodeScanner);
+            switchRoleButton = new AMAction();
+            refreshBarButton = new AMAction();
+            loadViewPart2Timer = new PulseTimer(PulseTimerManager.Current, new PulseTimerManager.TimerInfo { Action = LoadViewPart2 });
             // Unwiring before wiring stops handlers from being attached twice when controls are
             // set up again.
             UnwireCustomEvents();
@@ -208,7 +221,7 @@ namespace Pelvedor.Widgets
                 qrCodeScanner.StartScanner();
                 //Do a once-off check if they've got a loyalty programme.
 
-                ApplicationItem loyaltyTriggerAppItm = ApplicationItem.FindApplicationItem (this.ApplicationItem.Children, (item)=>string.Equals (item.Widget.WidgetType,"LoyaltySetup",StringComparison.InvariantCulture));
+                ApplicationItem loyaltyTriggerAppItm = ApplicationItem.FindApplicationItem (this.ApplicationItem.Children, (item)=>string.Equals (item.Widget,"LoyaltySetup",StringComparison.InvariantCulture));
                 if (loyaltyTriggerAppItm != null) {
                     Pelvedor.Widgets.LoyaltySetup loyaltySettingsService = loyaltyTriggerAppItm.GetSetting<Pelvedor.Widgets.LoyaltySetup> ();
                     LoyaltyProgrammeCache.Instance.AssignLoyaltyProgrammeToCustomer (this, loyaltySettingsService);
@@ -243,6 +256,33 @@ namespace Pelvedor.Widgets
 		}
 		#endregion
 
+		/// <summary>
+		/// The role of the user changes to the level; the screen then shows the card of that role and
+		/// the action runs.
+		/// </summary>
+		private void RefreshView(string accountLevel, Action completed = null)
+		{
+			ApplicationUser.UserAccountLevel = accountLevel;
+			pnlMainCard.Hidden = !IsCustomer;
+			RefreshView();
+			completed?.Invoke();
+		}
+
+		private const string LayoutName = "vertical padding:10,10,10,10 margins:0,0,0,0 height:200";
+
+		/// <summary>
+		/// The number of the card shown: the one scanned last, else the signed-in user's.
+		/// </summary>
+		internal string CustomerCard
+		{
+			get
+			{
+				string card;
+				return customerCard ?? (ApplicationUser.Properties.TryGetValue("CardId", out card) ? card : null);
+			}
+			set { customerCard = value; }
+		}
+
 		#region Properties
 		protected ApplicationUser ApplicationUser
 		{
@@ -275,7 +315,7 @@ namespace Pelvedor.Widgets
 		private void HandleLoginOrRegisterButtonClicked (object sender, EventArgs e)
 		{
 			var appItem = ApplicationItem.FindApplicationItem(this.ApplicationItem.Children,
-				(item) => string.Equals(item.Widget.WidgetType, "Login", StringComparison.OrdinalIgnoreCase));
+				(item) => string.Equals(item.Widget, "Login", StringComparison.OrdinalIgnoreCase));
 
 			if (appItem != null)
 				appItem.InvokeAction(this, new AMActionInflatorArgs() { ActionName = "Modal" });
@@ -363,7 +403,7 @@ namespace Pelvedor.Widgets
                                 return false;
                             }
 
-                            return string.Equals(item.Widget.WidgetType, "Login");
+                            return string.Equals(item.Widget, "Login");
                         }
                     );
 

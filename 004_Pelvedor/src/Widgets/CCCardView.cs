@@ -74,6 +74,85 @@ namespace Pelvedor.Widgets
 			}
 		}
 
+		internal const string WidgetTypeName = "CustomerCard";
+
+		/// <summary>
+		/// The number of the card shown.
+		/// </summary>
+		internal string CustomerCard { get; private set; }
+
+		/// <summary>
+		/// The card as the portal last gave it; null until loaded.
+		/// </summary>
+		internal CustomerCardInfo Card { get; private set; }
+
+		internal Pelvedor.UIViewLayouter Layouter { get; set; }
+
+		internal LayoutBindingService LayoutBindingService { get; set; }
+
+		UIView sourceControl;
+
+		/// <summary>
+		/// The panel the card is shown in: the card fills it.
+		/// </summary>
+		internal UIView SourceControl
+		{
+			get { return sourceControl; }
+			set
+			{
+				sourceControl = value;
+				if (value == null)
+					return;
+				Frame = value.Bounds;
+				value.AddSubview(this);
+				var panel = value as DWFrameLayout;
+				if (panel != null)
+					panel.LayoutBindingService = LayoutBindingService;
+			}
+		}
+
+		/// <summary>
+		/// The card of the number (as scanned, or of the signed-in user) is read at the portal and
+		/// shown: the holder's name, the points and the number's QR code.
+		/// </summary>
+		internal void UpdateCustomerCard(string card)
+		{
+			CustomerCard = card;
+			var info = LoadCard(card);
+			Card = info;
+			if (info == null)
+				return;
+			CustomerCard = info.CardId;
+			InvokeOnMainThread(() => {
+				lblFullName.Text = info.Name;
+				lblPoints.Text = info.Points + " points";
+				if (linContent.Superview == null) {
+					linContent.Frame = Bounds;
+					AddSubview(linContent);
+				}
+				if (LayoutBindingService != null)
+					LayoutBindingService.Completed();
+			});
+			var barcode = new ZXing.Mobile.BarcodeWriter {
+				Format = ZXing.BarcodeFormat.QR_CODE, Options = new ZXing.QrCode.QrCodeEncodingOptions { Height = 200, Width = 200 }
+			};
+			UpdateQRCodeImage(barcode.Write(info.CardId));
+		}
+
+		internal static CustomerCardInfo LoadCard(string card)
+		{
+			return CustomerCardInfo.Load(card);
+		}
+
+		/// <summary>
+		/// The card leaves its panel.
+		/// </summary>
+		internal void CleanUp()
+		{
+			RemoveFromSuperview();
+			sourceControl = null;
+		}
+
 		internal void UpdateQRCodeImage(UIImage image)
 		{
 			if(image!=null){

@@ -7,5 +7,6 @@ namespace Pelvedor.CSLA.DataModel
 	{
 		internal const string CUSTOMER = "CUSTOMER";
 		internal const string EMPLOYEE = "EMPLOYEE";
+		internal const string MANAGER = "MANAGER";
 	}
 }
