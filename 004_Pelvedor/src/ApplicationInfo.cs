@@ -447,7 +447,9 @@ namespace Pelvedor
 
 		static void ReadItem(ApplicationItem item, System.Xml.Linq.XElement element)
 		{
-			item.Id = Guid.NewGuid();
+			// An item's id is its attribute id when it gives one (so another item's ActionTarget can name it).
+			Guid id;
+			item.Id = Guid.TryParse((string)element.Attribute("id"), out id) ? id : Guid.NewGuid();
 			item.Name = (string)element.Attribute("name");
 			item.Caption = (string)element.Attribute("caption") ?? item.Name;
 			item.Widget = (string)element.Attribute("widget");
@@ -459,7 +461,7 @@ namespace Pelvedor
 				item.SetStyle(new Style(item));
 			item.Visible = (string)element.Attribute("visible") != "false";
 			// Any other attribute is a property of the item (e.g. UsesSiblingNavigation on a menu).
-			foreach (var attribute in element.Attributes().Where(a => !new[] { "name", "caption", "widget", "display", "visible" }.Contains(a.Name.LocalName)))
+			foreach (var attribute in element.Attributes().Where(a => !new[] { "id", "name", "caption", "widget", "display", "visible" }.Contains(a.Name.LocalName)))
 				item[attribute.Name.LocalName] = attribute.Value;
 			// An attribute named as a property definition (DataListIsMapViewEnabled ...) is that property.
 			foreach (var field in typeof(Environment.PropertyDefinitions.Constants).GetFields())

@@ -63,10 +63,17 @@ namespace Pelvedor
 
         public AMSize Size { get { return new AMSize(Bounds.Size); } }
 
+        LayoutBindingService layoutBindingService;
+
         /// <summary>
-        /// The binding of the layout shown in this one to the object it shows.
+        /// The binding of the layout shown in this one to the object it shows (this layout's own,
+        /// until one is given).
         /// </summary>
-        internal LayoutBindingService LayoutBindingService { get; set; }
+        internal LayoutBindingService LayoutBindingService
+        {
+            get { return layoutBindingService ?? (layoutBindingService = new LayoutBindingService { SourceControl = this }); }
+            set { layoutBindingService = value; }
+        }
 
         /// <summary>
         /// The size the content is given inside this layout (a zero side: as much as it needs).

@@ -10,6 +10,19 @@ namespace Pelvedor.Tests
     public class LoyaltyTests
     {
         [Fact]
+        public void The_card_screen_shows_a_scanned_card_with_its_holder_points_and_qr_code()
+        {
+            StartBackend();
+            var output = Start(CopySample("pelvedor-loyalty-"), input: "tap Loyalty card\ntap My card\nscan CRD-1001\n");
+            Assert.IsType<CCCardController>(Root.TopViewController);
+
+            var screen = output.Substring(output.IndexOf("> scan CRD-1001", StringComparison.Ordinal));
+            Assert.Contains("text=\"Demo User\"", screen);
+            Assert.Contains("text=\"120 points\"", screen);
+            Assert.Contains("image=\"CRD-1001\"", screen);
+        }
+
+        [Fact]
         public void Administration_lists_the_registered_customers_highest_value_first_and_exports_them()
         {
             StartBackend();

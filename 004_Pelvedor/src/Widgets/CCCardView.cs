@@ -126,10 +126,10 @@ namespace Pelvedor.Widgets
 			InvokeOnMainThread(() => {
 				lblFullName.Text = info.Name;
 				lblPoints.Text = info.Points + " points";
-				if (linContent.Superview == null) {
-					linContent.Frame = Bounds;
+				if (linContent.Superview == null)
 					AddSubview(linContent);
-				}
+				linContent.Measure(Bounds.Width, false);
+				linContent.Arrange(Bounds);
 				if (LayoutBindingService != null)
 					LayoutBindingService.Completed();
 			});
