@@ -89,6 +89,30 @@ namespace Pelvedor
             }
         }
 
+        /// <summary>
+        /// The app's delegate.
+        /// </summary>
+        internal static AppDelegate ThisApp
+        {
+            get { return UIApplication.SharedApplication.Delegate as AppDelegate; }
+        }
+
+        /// <summary>
+        /// The navigation the app shows its screens in.
+        /// </summary>
+        internal UINavigationController CurrentNavigationController
+        {
+            get { return NavigationController; }
+        }
+
+        /// <summary>
+        /// The item of the screen in front.
+        /// </summary>
+        internal ApplicationItem ActiveApplicationItem
+        {
+            get { return WidgetBase.CurrentPage?.ApplicationItem; }
+        }
+
         internal static UINavigationController NavigationController
         {
             get

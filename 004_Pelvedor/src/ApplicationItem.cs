@@ -933,6 +933,11 @@ namespace Pelvedor
 		internal Guid ApplicationItemId { get { return Id; } }
 
 		/// <summary>
+		/// The definitions the item can reach (its web services and those of the items it is in).
+		/// </summary>
+		internal ApplicationItemDocument Document { get { return new ApplicationItemDocument(this); } }
+
+		/// <summary>
 		/// The id of the item the item's action opens (property ActionTarget).
 		/// </summary>
 		internal string ActionTarget { get { return this["ActionTarget"]; } }

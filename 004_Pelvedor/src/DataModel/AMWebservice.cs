@@ -276,6 +276,12 @@ namespace Pelvedor.DataModel {
             OnNextPageAvailable(this, new AMWebserviceNextPageOnSuccessEventArgs(nextPageData, SupportsPaging));
         }
 
+        internal void FireOnNextPageAvailable(DataSet nextPageData, byte[] bytes, string message) {
+            if(OnNextPageAvailable == null)
+                return;
+            OnNextPageAvailable(this, new AMWebserviceNextPageOnSuccessEventArgs(nextPageData, Next != null && Next.IsUrl, bytes, message));
+        }
+
         internal void FireOnNextPageFailed(Exception exception = null) {
             if(OnNextPageFailed == null)
                 return;
@@ -291,6 +297,8 @@ namespace Pelvedor.DataModel {
         }
 
         internal void FireOnFailed(Exception ex = null) {
+            if(OnFailed != null)
+                OnFailed(this, EventArgs.Empty);
             if(OnFailure == null)
                 return;
 
@@ -609,6 +617,50 @@ namespace Pelvedor.DataModel {
         [field:NonSerialized]
         [field:IgnoreDataMember]
         internal event EventHandler<AMWebserviceOnSuccessEventArgs> OnSuccess;
+
+        /// <summary>
+        /// Raised when a call of the service fails (beside OnFailure).
+        /// </summary>
+        internal event EventHandler OnFailed;
+
+        /// <summary>
+        /// Raised when the service's data are due to be read again.
+        /// </summary>
+        internal event EventHandler AutoRefreshableTimerTimeout;
+
+        internal void FireAutoRefreshableTimerTimeout() {
+            if(AutoRefreshableTimerTimeout != null)
+                AutoRefreshableTimerTimeout(this, EventArgs.Empty);
+        }
+
+        UIComponents.WebserviceDataConnector dataConnector;
+
+        /// <summary>
+        /// The connector that calls the service and keeps its answers.
+        /// </summary>
+        internal UIComponents.WebserviceDataConnector DataConnector {
+            get { return dataConnector ?? (dataConnector = new UIComponents.WebserviceDataConnector { Webservice = this }); }
+        }
+
+        /// <summary>
+        /// The link to the next page of the answer; null when there is none.
+        /// </summary>
+        internal UIComponents.WebserviceLink Next { get; set; }
+
+        /// <summary>
+        /// Only the kept answer is read (property UseCacheOnly of the service).
+        /// </summary>
+        internal bool UseCacheOnly {
+            get { return string.Equals(GetExtendedProperty("UseCacheOnly"), "true", StringComparison.OrdinalIgnoreCase); }
+        }
+
+        /// <summary>
+        /// Asks for the next page of the answer.
+        /// </summary>
+        internal void LoadNextPage() {
+            if(Next != null && Next.IsUrl)
+                DataConnector.Reverse(Next.Url);
+        }
 
         /// <summary>
         /// Occurs when the next page data is available for a query with paging enabled.

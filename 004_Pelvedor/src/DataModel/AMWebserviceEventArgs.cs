@@ -31,6 +31,21 @@ namespace Pelvedor.DataModel
 		{
 			this.HasMoreData = hasMoreData;
 		}
+
+		/// <summary>
+		/// The page as it was received; Message is the text the service answered in place of data
+		/// (null when it sent data).
+		/// </summary>
+		internal AMWebserviceNextPageOnSuccessEventArgs(DataSet resultData, bool hasMoreData, byte[] bytes, string message)
+			: this(resultData, hasMoreData)
+		{
+			this.Bytes = bytes;
+			this.Message = message;
+		}
+
+		internal byte[] Bytes { get; private set; }
+
+		internal string Message { get; private set; }
 	}
 
 	[Preserve(AllMembers = true)]

@@ -83,7 +83,7 @@ namespace Pelvedor.Widgets
 
             if (Webservice == null)
             {
-                Webservice = ((HUB)UIApplication.SharedApplication.Delegate).ActiveApplicationItem.Document.FindInstance(webserviceId) as AMWebservice;
+                Webservice = ((AppDelegate)UIApplication.SharedApplication.Delegate).ActiveApplicationItem.Document.FindInstance(webserviceId) as AMWebservice;
             }
 
             if (Webservice == null)
@@ -139,7 +139,7 @@ namespace Pelvedor.Widgets
                 // A forced refresh skips the cached response and goes to the server.
                 if (forceRefresh == false)
                 {
-                    (((HUB)UIApplication.SharedApplication.Delegate).ActiveApplicationItem.DataSource as ICCDataSource).ProcessCachedResponse(dataConnector);
+                    (((AppDelegate)UIApplication.SharedApplication.Delegate).ActiveApplicationItem.DataSource as ICCDataSource).ProcessCachedResponse(dataConnector);
                 }
 
                 if (!Webservice.UseCacheOnly)
@@ -285,7 +285,7 @@ namespace Pelvedor.Widgets
 
             if (updateCompletedWrapped != null)
             {
-                updateCompletedWrapped();
+                updateCompletedWrapped(this, EventArgs.Empty);
             }
 
             if (HasMoreDataChanged != null)
@@ -302,11 +302,37 @@ namespace Pelvedor.Widgets
                 updateFailedWrapped(this, new UnhandledExceptionEventArgs(ex, true));
             }
             // On failure the owning data list is detached from this source.
-            DataList.DataList dataList = this.Owner as DataList.DataList;
+            DLController dataList = this.Owner as DLController;
             if (dataList != null)
             {
                 dataList.DataSource = null;
             }
+        }
+
+        /// <summary>
+        /// The data list this source feeds; null when none is set.
+        /// </summary>
+        internal object Owner { get; set; }
+
+        /// <summary>
+        /// Whether the portal can be reached from the view's screen (its address answers).
+        /// </summary>
+        private static Task<bool> IsReachable(UIView view)
+        {
+            return Task.Run(() =>
+            {
+                try
+                {
+                    var request = System.Net.WebRequest.Create(LaunchHelper.PortalUrl);
+                    request.Timeout = 5000;
+                    using (request.GetResponse())
+                        return true;
+                }
+                catch (System.Net.WebException ex)
+                {
+                    return ex.Response != null;
+                }
+            });
         }
 
         public bool HasMoreData
@@ -322,7 +348,7 @@ namespace Pelvedor.Widgets
         /// </summary>
         public async void LoadMoreData()
         {
-            if (await IsReachable(App.ThisApp.CurrentNavigationController.View))
+            if (await IsReachable(AppDelegate.ThisApp.CurrentNavigationController.View))
             {
                 Webservice.LoadNextPage();
             }

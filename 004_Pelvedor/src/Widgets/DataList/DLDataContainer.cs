@@ -11,7 +11,7 @@ namespace Pelvedor.Widgets.DataList
 	{
 		private readonly object syncRoot = new object();
 
-		object dataObject;
+		protected dynamic dataObject;
 		CMSList cmsList;
 		string[] sortFields;
 		internal const string DisableRelationalFilterArgument = "DisableRelationalFilters";
