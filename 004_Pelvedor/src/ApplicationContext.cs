@@ -20,6 +20,33 @@ namespace Pelvedor
         /// </summary>
         internal const string OpenedEvent = "Opened";
 
+        /// <summary>
+        /// The service that keeps the CMS lists.
+        /// </summary>
+        internal static Services.ICMSDataService CMSDataService
+        {
+            get { return IoC.ServiceLocator.Get<Services.ICMSDataService>(); }
+        }
+
+        /// <summary>
+        /// The context of the application that runs.
+        /// </summary>
+        internal static ApplicationContext Current
+        {
+            get { return IoC.ServiceLocator.Get<ApplicationContext>(); }
+        }
+
+        /// <summary>
+        /// The item or the nearest of the items it is in that is a T; null when none is.
+        /// </summary>
+        internal T SearchParentForItemTypeAssignableTo<T>(ApplicationItem start) where T : class
+        {
+            for (var item = start; item != null; item = item.Parent as ApplicationItem)
+                if (item is T)
+                    return item as T;
+            return null;
+        }
+
         LogicEngine logic;
         bool logicLoaded;
         ScriptEngine script;

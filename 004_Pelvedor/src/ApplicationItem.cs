@@ -933,6 +933,11 @@ namespace Pelvedor
 		internal Guid ApplicationItemId { get { return Id; } }
 
 		/// <summary>
+		/// Gives the values of items' properties in the app's language.
+		/// </summary>
+		internal static ApplicationItemLocalizer Localizer { get; } = new ApplicationItemLocalizer();
+
+		/// <summary>
 		/// The definitions the item can reach (its web services and those of the items it is in).
 		/// </summary>
 		internal ApplicationItemDocument Document { get { return new ApplicationItemDocument(this); } }

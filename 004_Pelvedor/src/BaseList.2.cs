@@ -1004,7 +1004,7 @@ namespace Pelvedor
 		/// <summary>
 		/// The content the list's items come from.
 		/// </summary>
-		protected DataManager dataManager = DataManager.Instance;
+		protected DataManagerInstance dataManager = DataManager.Instance;
 
 		/// <summary>
 		/// Shows the list's empty view behind the table.

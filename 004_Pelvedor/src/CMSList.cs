@@ -70,6 +70,31 @@ namespace Pelvedor
 		internal string Condition { get; set; }
 
 		/// <summary>
+		/// The list's id (a new one for each list made).
+		/// </summary>
+		internal System.Guid Id { get; set; } = System.Guid.NewGuid ();
+
+		/// <summary>
+		/// The name of the content type of the list's rows (e.g. "DWAlbum").
+		/// </summary>
+		internal string ListContentTypeName { get; set; }
+
+		/// <summary>
+		/// The id of what the list targets (ListTargets' TargetId).
+		/// </summary>
+		internal string ListTarget { get; set; }
+
+		/// <summary>
+		/// The list's filter as written: pieces "Field=value" or "Field=@Property", comma separated.
+		/// </summary>
+		internal string Filter { get; set; } = string.Empty;
+
+		/// <summary>
+		/// The values the list is opened with, by name.
+		/// </summary>
+		internal ListParameters Parameters { get; } = new ListParameters ();
+
+		/// <summary>
 		/// The rows of the list as loaded, with the condition they were loaded with.
 		/// </summary>
 		internal CMSList GetDataSource()

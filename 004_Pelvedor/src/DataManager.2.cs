@@ -11,48 +11,46 @@ namespace Pelvedor
 	/// </summary>
 	partial class DataManager
 	{
-		static readonly DataManager instance = new DataManager();
+		static readonly DataManagerInstance instance = new DataManagerInstance();
 
-		internal static DataManager Instance
+		/// <summary>
+		/// The content the screens show (the CMS lists of items).
+		/// </summary>
+		internal static DataManagerInstance Instance
 		{
 			get { return instance; }
 		}
 
 		/// <summary>
-		/// The rows of the item: its web service's answer (kept by the data service, so shown
-		/// offline too), else the records of its lists and its children. An answer that cannot be
-		/// had gives the item's own rows.
+		/// A field path ("relation.field", or "relation!field") splits into the field it starts at
+		/// (before the last separator; none for a plain field) and the field it ends at.
 		/// </summary>
-		internal CMSList GetCMSList(ApplicationItem item)
+		internal static void ResolveRelations(string contentTypeName, Pelvedor.Services.ICMSDataService service, string fieldPath, out string startField, out string endField)
 		{
-			var list = new CMSList();
-			if (item == null)
-				return list;
-			var webService = new DLSettings(item).WebService;
-			if (webService != null)
-			{
-				var data = Pelvedor.IoC.ServiceLocator.Get<Pelvedor.Services.IExternalCMSDataService>().Execute(webService, false);
-				var rows = data == null ? null : data.TableDeserialize<CMSList>();
-				if (rows != null)
-				{
-					list.AddRange(rows.Where(r => r != null));
-					return list;
-				}
-			}
-			list.AddRange(DLSettings.LoadData(item));
-			return list;
+			var at = (fieldPath ?? string.Empty).LastIndexOfAny(new[] { '.', '!' });
+			startField = at < 0 ? null : fieldPath.Substring(0, at);
+			endField = at < 0 ? fieldPath : fieldPath.Substring(at + 1);
 		}
 
 		/// <summary>
-		/// Whether the item's submenu may open no more screens: its property SubmenuLimit is the
-		/// number of its children that may be opened, and its visible children are more.
+		/// The relations of the list (its foreign keys keep no columns, so none is left out for the
+		/// field it starts at).
 		/// </summary>
-		internal bool SubmenuLimitReached(ApplicationItem item)
+		internal static void InternalResolveRelations(CMSList listDefinition, string startField, Pelvedor.Services.ICMSDataService service, out System.Collections.Generic.List<AMForeignKey> relations)
 		{
-			int limit;
-			if (item == null || item.Children == null || !int.TryParse(item["SubmenuLimit"], out limit))
-				return false;
-			return item.Children.Count(c => c.Visible) > limit;
+			relations = service.ResolveRelatedCmsLists(listDefinition).ToList();
+		}
+
+		/// <summary>
+		/// The list relates to the item through the content type: the filter is kept as the item's
+		/// filter of the name (for the row at the index) and as the list's filter.
+		/// </summary>
+		static void get_relation(ApplicationItem appItem, string name, CMSList list, IAMFilter filter, int index, string contentTypeName)
+		{
+			appItem.Properties["Filter:" + name] = filter;
+			appItem.Properties["FilterIndex:" + name] = index;
+			list.ListContentTypeName = list.ListContentTypeName ?? contentTypeName;
+			list.Filter = filter.SerializeToCMS();
 		}
 
 		static readonly System.Collections.Generic.List<CMSListContent> removedContent = new System.Collections.Generic.List<CMSListContent>();

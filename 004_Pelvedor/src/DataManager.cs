@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using Pelvedor.Services;
 using Foundation;
-using BigTed;
 using Pelvedor.DataModel;
 using System.Xml.Serialization;
 
@@ -173,7 +172,7 @@ namespace Pelvedor
 			// rebased. The value comes from the list parameters, or else from a translated
 			// property of the nearest ApplicationItem among the parents. Later entries are ignored
 			// after the first success.
-			var list = instance as CMSList;
+			var list = DataManager.Instance.GetCMSList(instance);
 
 			var parts = list.Filter.Split(',');
 			foreach (var piece in parts)
@@ -209,7 +208,7 @@ namespace Pelvedor
 					continue;
 				}
 
-				list.SetFilter(dfilter.PropertyName, list, filter);
+				instance.SetFilter(dfilter.PropertyName, list, filter);
 				break;
 			}
 		}

@@ -15,6 +15,22 @@ namespace Pelvedor
 			return new ListTargets ();
 		}
 
+		/// <summary>
+		/// The target of lists of items (none named).
+		/// </summary>
+		internal static ListTargets Items ()
+		{
+			return Items (null);
+		}
+
+		/// <summary>
+		/// The id a list names its target by.
+		/// </summary>
+		internal string TargetId
+		{
+			get { return Parent == null ? "Items" : "Items:" + Parent; }
+		}
+
 		internal static ListTargets Items (object parent)
 		{
 			return new ListTargets { Parent = parent };

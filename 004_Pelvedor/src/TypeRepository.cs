@@ -29,6 +29,14 @@ namespace Pelvedor
 		{
 		}
 
+		/// <summary>
+		/// A repository with the types of the assembly registered.
+		/// </summary>
+		internal TypeRepository(Assembly assembly) : this()
+		{
+			RegisterAssemblyTypes(assembly);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal TypeRepository()
 		{

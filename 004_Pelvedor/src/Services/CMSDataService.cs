@@ -47,6 +47,22 @@ class CMSDataService: ICMSDataService
 	/// Saves the CMS list as a text file in the help files folder.
 	/// </summary>
 	/// <param name="cmsList">CMS list.</param>
+	readonly Dictionary<Guid, object> instances = new Dictionary<Guid, object> ();
+
+	public void SaveCMSList (CMSList cmsList)
+	{
+		lock (instances)
+			instances [cmsList.Id] = cmsList;
+		SaveCMSListToFile (cmsList);
+	}
+
+	public T GetInstance<T> (Guid id) where T : class
+	{
+		object instance;
+		lock (instances)
+			return instances.TryGetValue (id, out instance) ? instance as T : null;
+	}
+
 	public void SaveCMSListToFile (CMSList cmsList)
 	{
 		// Get the help content folder

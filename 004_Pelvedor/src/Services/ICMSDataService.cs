@@ -65,6 +65,16 @@ namespace Pelvedor.Services
         void SaveCMSListToFile(CMSList cmsList);
 
         /// <summary>
+        /// Keeps the list (by its id) and saves it to its file.
+        /// </summary>
+        void SaveCMSList(CMSList cmsList);
+
+        /// <summary>
+        /// The kept instance of the id; null when none is kept.
+        /// </summary>
+        T GetInstance<T>(System.Guid id) where T : class;
+
+        /// <summary>
         /// Sets the item returned by CurrentCMSListContentItem. Clear it when leaving the list
         /// context so the property reads null again.
         /// </summary>
