@@ -89,6 +89,30 @@ namespace Pelvedor
             }
         }
 
+        /// <summary>
+        /// The app's delegate.
+        /// </summary>
+        internal static AppDelegate ThisApp
+        {
+            get { return UIApplication.SharedApplication.Delegate as AppDelegate; }
+        }
+
+        /// <summary>
+        /// The navigation the app shows its screens in.
+        /// </summary>
+        internal UINavigationController CurrentNavigationController
+        {
+            get { return NavigationController; }
+        }
+
+        /// <summary>
+        /// The item of the screen in front.
+        /// </summary>
+        internal ApplicationItem ActiveApplicationItem
+        {
+            get { return WidgetBase.CurrentPage?.ApplicationItem; }
+        }
+
         internal static UINavigationController NavigationController
         {
             get
@@ -158,6 +182,8 @@ namespace Pelvedor
             services.RegisterType<IUIService, UIService>(null, RegistrationType.Single, true);
             services.RegisterType<IStatusBarColoring, StatusBarColoring>(null, RegistrationType.Single, true);
             services.RegisterType<IRootController, RootController>(null, RegistrationType.Single, true);
+            services.RegisterType<Shop.Services.IShopApi, Shop.Services.ShopApi>(null, RegistrationType.Single, true);
+            services.RegisterType<Shop.Services.IRefreshLoyaltyProgramme, Shop.Services.RefreshLoyaltyProgramme>(null, RegistrationType.Single, true);
             services.RegisterType<INewsletterService, NewsletterService>(null, RegistrationType.Single, true);
             services.RegisterType<IPelvedorService, PelvedorService>(null, RegistrationType.Single, true);
             services.RegisterType<IPelvedorUsageService, PelvedorUsageService>(null, RegistrationType.Single, true);

@@ -123,6 +123,16 @@ namespace Pelvedor
 
 		public Guid? UserId { get; set; }
 
+		/// <summary>
+		/// The account types (e.g. CUSTOMER) the application lets in; empty: every type.
+		/// </summary>
+		public string[] AccessibleRoles { get; set; } = new string[0];
+
+		/// <summary>
+		/// The id of the tenant's application at the portal.
+		/// </summary>
+		public Guid TenantApplicationId { get; set; }
+
 		public string DrawingNo { get; set; }
 
 		public DateTime ModifiedOn { get; set; }
@@ -237,6 +247,11 @@ namespace Pelvedor
 
 		[XmlIgnore]
 		internal List<ApplicationItem> Items { get; set; }
+
+		/// <summary>
+		/// The application's items (Items; none when it has none).
+		/// </summary>
+		internal List<ApplicationItem> ApplicationItems { get { return Items ?? new List<ApplicationItem>(); } }
 
 		/// <summary>
 		/// The feature providers of the application, prepared: one new instance of every concrete
@@ -451,7 +466,9 @@ namespace Pelvedor
 
 		static void ReadItem(ApplicationItem item, System.Xml.Linq.XElement element)
 		{
-			item.Id = Guid.NewGuid();
+			// An item's id is its attribute id when it gives one (so another item's ActionTarget can name it).
+			Guid id;
+			item.Id = Guid.TryParse((string)element.Attribute("id"), out id) ? id : Guid.NewGuid();
 			item.Name = (string)element.Attribute("name");
 			item.Caption = (string)element.Attribute("caption") ?? item.Name;
 			item.Widget = (string)element.Attribute("widget");
@@ -463,7 +480,7 @@ namespace Pelvedor
 				item.SetStyle(new Style(item));
 			item.Visible = (string)element.Attribute("visible") != "false";
 			// Any other attribute is a property of the item (e.g. UsesSiblingNavigation on a menu).
-			foreach (var attribute in element.Attributes().Where(a => !new[] { "name", "caption", "widget", "display", "visible" }.Contains(a.Name.LocalName)))
+			foreach (var attribute in element.Attributes().Where(a => !new[] { "id", "name", "caption", "widget", "display", "visible" }.Contains(a.Name.LocalName)))
 				item[attribute.Name.LocalName] = attribute.Value;
 			// An attribute named as a property definition (DataListIsMapViewEnabled ...) is that property.
 			foreach (var field in typeof(Environment.PropertyDefinitions.Constants).GetFields())

@@ -914,6 +914,89 @@ namespace Pelvedor
 		internal UIKit.UIViewController GetWidget() { return LoadViewController(); }
 
 		/// <summary>
+		/// Opens the item from the screen, as a tap on it there would.
+		/// </summary>
+		internal void InvokeAction(WidgetBase sender) { sender.ShowChild(this); }
+
+		/// <summary>
+		/// Opens the item from the screen as the action asks: "Modal" and "PushModal" present it,
+		/// anything else pushes it.
+		/// </summary>
+		internal void InvokeAction(WidgetBase sender, AMActionInflatorArgs args)
+		{
+			if (args != null && (args.ActionName == "Modal" || args.ActionName == "PushModal"))
+				sender.PresentViewController(new UIKit.UINavigationController(LoadViewController()), true, null);
+			else
+				InvokeAction(sender);
+		}
+
+		/// <summary>
+		/// The item's settings as the setting class reads them from the item.
+		/// </summary>
+		internal T GetSetting<T>() where T : class
+		{
+			return GetMostAccurateSetting<T>(new[] { this });
+		}
+
+		internal Guid ApplicationItemId { get { return Id; } }
+
+		/// <summary>
+		/// Gives the values of items' properties in the app's language.
+		/// </summary>
+		internal static ApplicationItemLocalizer Localizer { get; } = new ApplicationItemLocalizer();
+
+		/// <summary>
+		/// The definitions the item can reach (its web services and those of the items it is in).
+		/// </summary>
+		internal ApplicationItemDocument Document { get { return new ApplicationItemDocument(this); } }
+
+		/// <summary>
+		/// The id of the item the item's action opens (property ActionTarget).
+		/// </summary>
+		internal string ActionTarget { get { return this["ActionTarget"]; } }
+
+		/// <summary>
+		/// The items and all the items they hold that match.
+		/// </summary>
+		internal static IEnumerable<ApplicationItem> FindApplicationItems(IEnumerable<ApplicationItem> items, Func<ApplicationItem, bool> match)
+		{
+			return new ApplicationItemCollection(items).Children.Where(match).ToList();
+		}
+
+		/// <summary>
+		/// The first of the items and all the items they hold that matches; null when none does.
+		/// </summary>
+		internal static ApplicationItem FindApplicationItem(IEnumerable<ApplicationItem> items, Func<ApplicationItem, bool> match)
+		{
+			return FindApplicationItems(items, match).FirstOrDefault();
+		}
+
+		/// <summary>
+		/// The current item when its widget is the one asked for; else null, and found holds the
+		/// items of that widget among the items (which also pass the filter, when given).
+		/// </summary>
+		internal static ApplicationItem FindApplicationItemWithWidget(ApplicationItem current, IEnumerable<ApplicationItem> items, Services.ContextService context, string widget, out IEnumerable<ApplicationItem> found, Func<ApplicationItem, bool> filter)
+		{
+			found = FindApplicationItems(items, item => string.Equals(item.Widget, widget, StringComparison.OrdinalIgnoreCase) && (filter == null || filter(item)));
+			return current != null && string.Equals(current.Widget, widget, StringComparison.OrdinalIgnoreCase) ? current : null;
+		}
+
+		/// <summary>
+		/// The setting of the type made from the nearest of the items (the first); null when there
+		/// are none.
+		/// </summary>
+		internal static T GetMostAccurateSetting<T>(IEnumerable<ApplicationItem> items) where T : class
+		{
+			var item = items.FirstOrDefault();
+			return item == null ? null : (T)Activator.CreateInstance(typeof(T), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public, null, new object[] { item }, null);
+		}
+
+		/// <summary>
+		/// The item's caption and metadata.
+		/// </summary>
+		internal ContentFields Fields { get { return new ContentFields(this); } }
+
+		/// <summary>
 		/// What a user may do with the item's data, from its property AllowDelete; null when the
 		/// item sets none.
 		/// </summary>
@@ -1728,8 +1811,6 @@ namespace Pelvedor
 			get { return dataSourceObject; }
 			set { dataSourceObject = value; }
 		}
-
-		internal Guid ApplicationItemId { get { return Id; } }
 
 		/// <summary>
 		/// The object the item shows in its detail: the one it holds.

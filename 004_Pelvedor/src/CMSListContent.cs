@@ -373,6 +373,19 @@ namespace Pelvedor
         /// </summary>
         internal string FieldName { get; set; }
 
+        /// <summary>
+        /// The content's fields as text, by name; reading a field it lacks throws.
+        /// </summary>
+        /// <summary>
+        /// The content's fields, in the order written (its metadata).
+        /// </summary>
+        internal ContentFields Fields { get { return new ContentFields(this); } }
+
+        internal Dictionary<string, string> CMSDictionary
+        {
+            get { return FieldNames.ToDictionary(n => n, n => this[n]?.ToString()); }
+        }
+
         internal int ReportedCount { get; set; }
 
         System.Dynamic.ExpandoObject data;

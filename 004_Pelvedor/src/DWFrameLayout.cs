@@ -41,6 +41,59 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// The views of this layout; setting it replaces its children with the views given, each
+        /// as wide as the layout and as high as its content.
+        /// </summary>
+        public new UIView[] Subviews
+        {
+            get { return base.Subviews; }
+            set
+            {
+                ClearControls();
+                this.ClearSubviews();
+                foreach (var view in value)
+                    AddControl(view, new DWLayoutParam(SizingType.MatchParent, SizingType.WrapContent));
+            }
+        }
+
+        /// <summary>
+        /// Called with the new size whenever this layout lays out its children.
+        /// </summary>
+        public System.Action<AMSize> SizeChanged { set { OnSizeChanged += value; } }
+
+        public AMSize Size { get { return new AMSize(Bounds.Size); } }
+
+        LayoutBindingService layoutBindingService;
+
+        /// <summary>
+        /// The binding of the layout shown in this one to the object it shows (this layout's own,
+        /// until one is given).
+        /// </summary>
+        internal LayoutBindingService LayoutBindingService
+        {
+            get { return layoutBindingService ?? (layoutBindingService = new LayoutBindingService { SourceControl = this }); }
+            set { layoutBindingService = value; }
+        }
+
+        /// <summary>
+        /// The size the content is given inside this layout (a zero side: as much as it needs).
+        /// </summary>
+        public AMSize ExpandSize { get; set; }
+
+        /// <summary>
+        /// The area of this layout that holds a rich text: its top and its sides.
+        /// </summary>
+        public LayoutArea RichTextArea { get { return new LayoutArea(this); } }
+
+        internal class LayoutArea
+        {
+            readonly UIView view;
+            public LayoutArea(UIView view) { this.view = view; }
+            public static implicit operator NSLayoutYAxisAnchor(LayoutArea area) { return area.view.TopAnchor; }
+            public static implicit operator NSLayoutXAxisAnchor(LayoutArea area) { return area.view.LeadingAnchor; }
+        }
+
+        /// <summary>
         /// The app item a tap on this layout's content opens.
         /// </summary>
         public ApplicationItem AppItemContext { get; set; }

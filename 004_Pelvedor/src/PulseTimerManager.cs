@@ -66,6 +66,14 @@ namespace Pelvedor
             SetInterval(TimeSpan.FromMilliseconds(milliseconds));
         }
 
+        /// <summary>
+        /// Runs the timer's action once, as soon as the main loop is free.
+        /// </summary>
+        public void RunOnce()
+        {
+            StartAt = DateTime.Now;
+        }
+
         public long Interval
         {
             set

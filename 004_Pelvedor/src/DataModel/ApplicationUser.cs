@@ -214,6 +214,45 @@ namespace Pelvedor.DataModel {
         public string NewPassword { get; set; }
 
         /// <summary>
+        /// The phone number (PhoneNumber) under the name the registration uses.
+        /// </summary>
+        public string Phone {
+            get { return phoneNumber; }
+            set { phoneNumber = value; }
+        }
+
+        /// <summary>
+        /// The kind of account the user asks for at registration (e.g. CUSTOMER).
+        /// </summary>
+        public string AccountType { get; set; } = Pelvedor.CSLA.DataModel.AccessMode.CUSTOMER;
+
+        /// <summary>
+        /// The kind of account the user has (e.g. CUSTOMER, EMPLOYEE).
+        /// </summary>
+        public string UserAccountLevel { get; set; } = Pelvedor.CSLA.DataModel.AccessMode.CUSTOMER;
+
+        internal bool IsCustomer() { return UserAccountLevel == Pelvedor.CSLA.DataModel.AccessMode.CUSTOMER; }
+
+        internal bool IsManager() { return UserAccountLevel == Pelvedor.CSLA.DataModel.AccessMode.MANAGER; }
+
+        /// <summary>
+        /// The token the portal gave the signed-in user (Token); empty for a guest.
+        /// </summary>
+        internal string UserAccessToken { get { return Token; } }
+
+        internal Guid ApplicationUserId { get { return Identifier; } }
+
+        /// <summary>
+        /// The user's coupons (their codes), as the card last loaded them.
+        /// </summary>
+        internal List<string> Coupons { get; set; } = new List<string>();
+
+        /// <summary>
+        /// Set when coupons came in that the card screen has not shown yet.
+        /// </summary>
+        internal bool CouponsAreDirty { get; set; }
+
+        /// <summary>
         /// The user of the application in front; the null user when no application is.
         /// </summary>
         internal static ApplicationUser CurrentApplicationUser {

@@ -314,6 +314,13 @@ namespace Pelvedor.Services
 		/// <summary>
 		/// The app's text for the id, in the app's language; the id itself when it has none.
 		/// </summary>
+		internal RuleComponent RuleComponent { get { return new RuleComponent(this); } }
+
+		/// <summary>
+		/// The running application (an empty one before it is loaded).
+		/// </summary>
+		internal ApplicationInfo Application { get { return GetApplicationOrNull() ?? ApplicationInfo.Empty; } }
+
 		internal string CreateTextRule(string id)
 		{
 			return IOS.LocalizedStrings.BT(id);

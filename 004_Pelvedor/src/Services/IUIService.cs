@@ -13,6 +13,11 @@ namespace Pelvedor.Services
         [MethodImpl(MethodImplOptions.NoInlining)]
         void CloseAllAlertMessages();
 
+        /// <summary>
+        /// A new screen of the widget whose files lie in the folder.
+        /// </summary>
+        T CreateWidgetController<T>(string folder) where T : WidgetBase, new();
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         void DismissModalView(object controllerInstance);
 
@@ -28,6 +33,21 @@ namespace Pelvedor.Services
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ShowAlertMessage(string title, string message, string[] buttons, Action<int> onButtonClickHandler = null);
+
+        /// <summary>
+        /// An alert with two buttons, each with its handler (called with its index: 0, 1).
+        /// </summary>
+        void Alert(string title, string message, string first, Action<int> firstHandler, string second, Action<int> secondHandler);
+
+        /// <summary>
+        /// An alert with the message and an OK button.
+        /// </summary>
+        void Alert(string title, string message);
+
+        /// <summary>
+        /// Stacks the views at the top of the view as the layouter's padding and height ask.
+        /// </summary>
+        void LayoutViewGroup(ApplicationFontSize fontSize, UIKit.UIView view, UIKit.UIViewController controller, UIKit.UIView[] views, UIViewLayouter layouter);
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ShowModalView(ApplicationItem applicationItem);
