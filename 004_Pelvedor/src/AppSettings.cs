@@ -10,5 +10,16 @@ namespace Pelvedor
 		internal GuiSettings Gui { get; set; } = new GuiSettings();
 
 		internal ApplicationColors ApplicationColors { get; set; } = new ApplicationColors();
+
+		/// <summary>
+		/// The app's name, its customer's code and the tag of its build, as shown in debug lines.
+		/// </summary>
+		internal string Name { get { return ApplicationInfo.Current?.Name; } }
+
+		internal string CustomerCode { get; set; } = "";
+
+		internal string BuildTag { get { return typeof(AppSettings).Assembly.GetName().Version.ToString(); } }
+
+		internal PropertySettings Properties { get; set; } = new PropertySettings();
 	}
 }

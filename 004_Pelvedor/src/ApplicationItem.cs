@@ -210,6 +210,11 @@ namespace Pelvedor
 		/// </summary>
 		internal bool UsesSiblingNavigation => string.Equals(this["UsesSiblingNavigation"], "true", StringComparison.OrdinalIgnoreCase);
 
+		/// <summary>
+		/// The item's values, each from the item or its nearest parent that has it.
+		/// </summary>
+		internal Collection.ItemValues Value { get { return new Collection.ItemValues(this); } }
+
 		internal string this[string key]
 		{
 			// Returns null when no custom property has been set yet, so reading never creates the

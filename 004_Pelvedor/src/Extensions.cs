@@ -536,5 +536,21 @@ namespace Pelvedor
 		{
 			return date.ToString("g");
 		}
+
+		/// <summary>
+		/// The value of the property of the JSON object the text holds; null when it has none.
+		/// </summary>
+		internal static string GetJObjectPropertyValue(this string json, string property)
+		{
+			return (string)Newtonsoft.Json.Linq.JObject.Parse(json)[property];
+		}
+
+		/// <summary>
+		/// The data source, or one with no data when there is none.
+		/// </summary>
+		internal static WebcallDataSource Coalesce(this WebcallDataSource source)
+		{
+			return source ?? new WebcallDataSource(() => null, null, null);
+		}
 	}
 }

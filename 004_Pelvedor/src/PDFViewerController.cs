@@ -8,10 +8,8 @@ using System.Collections;
 using Pelvedor.DataModel;
 using Pelvedor.Widgets;
 using UIImage = UIKit.UIImage;
-using Pelvedor.Widget;
 using Pelvedor.StatusBar;
-using Pelvedor.Analytics;
-using Pelvedor.DataProvider;
+using Pelvedor.Collection;
 
 namespace Pelvedor
 {
@@ -20,14 +18,14 @@ namespace Pelvedor
 	
 	[Widget("PDFViewer")]
 	[Preserve(AllMembers = true)]
-	internal class PDFViewerController : WidgetBase, IAMNextPrevious, IAMUpdateable
+	internal class PDFViewerController : WidgetBase, IAMNextPrevious, IAMUpdateable, IWidget
 	{
 		UIDocumentInteractionController documentInteractionController;
 		ReadOnlyCollection<CMSListContent> collection;
 		UIView EmptyView;
 		DWLinearLayout linAdditionalButtons;
 		UIButton btnShare;
-		IDataSource datasource;
+		WebcallDataSource datasource;
 
 		public PDFViewerController() : base()
 		{
@@ -286,6 +284,32 @@ namespace Pelvedor
 			this.ApplyOutlets ();
 			this.PulseAnalyticsStart();
 		}
+
+		public event EventHandler DidFinishFetchingItems;
+
+		void IAMNextPrevious.Initialize(ApplicationItem item)
+		{
+			this.UpdateFromApplicationItem(item);
+			this.DidFinishFetchingItems?.Invoke(this, EventArgs.Empty);
+		}
+
+		// The item of the collection entry next to the current one; null at either end.
+		ApplicationItem Sibling(int step)
+		{
+			var index = this.collection == null ? -1 : this.collection.IndexOf(this.CurrentItem as CMSListContent);
+			return index < 0 || index + step < 0 || index + step >= this.collection.Count ? null : this.collection[index + step].ParentCMSItem;
+		}
+
+		public ApplicationItem Next { get { return this.Sibling(1); } }
+
+		public ApplicationItem Previous { get { return this.Sibling(-1); } }
+
+		ApplicationItem IWidget.Item { get { return this.Item; } }
+
+		ReadOnlyCollection<CMSListContent> IWidget.GetCollection(CollectionHolder holder)
+		{
+			return holder.Collection;
+		}
 		#endregion
 		
 		protected virtual void UpdateForm(bool scrollToTop = true, string layout = null)
@@ -296,12 +320,12 @@ namespace Pelvedor
 		{
 			this.btnShare = new UIButton(UIButtonType.Custom);
 			this.btnShare.TouchUpInside += this.HandleDocButtonClicked;
-			this.linAdditionalButtons = new DWLinearLayout(UILayoutConstraintAxis.Horizontal);
+			this.linAdditionalButtons = new DWLinearLayout(Orientation.Horizontal);
 			this.linAdditionalButtons.AddSubview(this.btnShare);
 			// The data source is looked up by the app tag plus ".pdfviewer"; without one no update
 			// events are hooked.
 			var signSet = this.datasource = this.datasource.Coalesce().FindDataSource(Settings.TagId + ".pdfviewer");
-			if (signSet != null) signSet.HookEvents(false, new DataSourceUpdateFailedEventHandler(ex =>
+			if (signSet != null) signSet.HookEvents(false, new DataSourceUpdateFailedEventHandler((sender, ex) =>
 					Dialogs.Dialog.Popup("Error", ex.ToString(), "OK")),
 					()=>this.UpdateData(!this.datasource.Loaded ? "" : (string)this.datasource.Data),
 					UpdateShareButton);
@@ -310,7 +334,7 @@ namespace Pelvedor
 		internal void RequestData()
 		{
 			// Walks up the superviews to the nearest CollectionHolder and takes its collection.
-			for(var collectionHolder = this.Superview.To<UIView>(); collectionHolder != null; collectionHolder = collectionHolder.Superview)
+			for(var collectionHolder = this.View.Superview.To<UIView>(); collectionHolder != null; collectionHolder = collectionHolder.Superview)
 			{
 				if (!collectionHolder.IsKindOfClass (new ObjCRuntime.Class (typeof(CollectionHolder)))) continue;
 					
@@ -322,7 +346,7 @@ namespace Pelvedor
 
 			// Without a holder, the single current item becomes a one-entry collection.
 			this.collection = (this.collection == null) 
-			                  ? new ReadOnlyCollection<CMSListContent>(new[]{(CMSListContent)this.Item}) 
+			                  ? new ReadOnlyCollection<CMSListContent>(new[]{new CMSListContent{ApplicationItemId = this.Item.Id}}) 
 			                  : this.collection;
 		}
 		

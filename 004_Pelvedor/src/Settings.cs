@@ -42,6 +42,11 @@ namespace Pelvedor
         internal static AppSettings Current { get; } = new AppSettings();
 
         /// <summary>
+        /// The tag the app's own data sources are named after (the app's name).
+        /// </summary>
+        internal static string TagId { get { return Current.Name; } }
+
+        /// <summary>
         /// A value the app keeps on the device under the key; the default when none is kept.
         /// </summary>
         internal static T Get<T>(string key)

@@ -359,6 +359,48 @@ namespace Pelvedor
 			FireUpdateComplete();
 		}
 
+		/// <summary>
+		/// The text the source holds (a JSON object); null when it holds none or other data.
+		/// </summary>
+		internal string Data { get { return _dataObject as string; } }
+
+		internal bool Loaded { get { return _dataObject != null; } }
+
+		/// <summary>
+		/// The app's data source of that name, read through its Url; null when the app has none.
+		/// </summary>
+		internal WebcallDataSource FindDataSource(string name)
+		{
+			var item = IoC.ServiceLocator.Get<ApplicationContext>()?.Application?.Items?
+				.Where(i => i.DataSources != null).SelectMany(i => i.DataSources).FirstOrDefault(i => i.Name == name);
+			return item == null ? null : new WebcallDataSource(() => item["Url"], name, name + ".xml");
+		}
+
+		/// <summary>
+		/// Hooks (or with unhook, unhooks) the handlers: failed on a failed update, then loaded and
+		/// changed, in that order, on each completed one.
+		/// </summary>
+		internal void HookEvents(bool unhook, DataSourceUpdateFailedEventHandler failed, Action loaded, Action changed)
+		{
+			DataSourceUpdateCompletedEventHandler completed = (sender, e) => { loaded(); changed(); };
+			if (unhook) {
+				updateFailed -= failed;
+				updateCompleted = null;
+				return;
+			}
+			updateFailed += failed;
+			updateCompleted += completed;
+		}
+
+		/// <summary>
+		/// Loads the data afresh for another item.
+		/// </summary>
+		internal void UpdateData(ApplicationItem item)
+		{
+			_dataObject = null;
+			Update(true);
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void FireUpdateFailed(object exception)
 		{
