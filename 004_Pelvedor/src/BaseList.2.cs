@@ -1320,6 +1320,21 @@ namespace Pelvedor
 			source.Update ();
 		}
 
+		/// <summary>
+		/// The row up to which the images of the coming rows are fetched.
+		/// </summary>
+		protected int currentImageFetcherPage;
+
+		protected readonly ImagePrefetcher imageLoader = new ImagePrefetcher ();
+
+		/// <summary>
+		/// The list's loading ends (at count rows): its busy view goes.
+		/// </summary>
+		protected void End (int count)
+		{
+			RemoveLoading ();
+		}
+
 		UILabel resultLabel;
 
 		/// <summary>

@@ -275,6 +275,12 @@ namespace Pelvedor
         /// <summary>
         /// The id of the content at its source (a feed item's guid).
         /// </summary>
+        public string Title { get { return this["Title"] as string ?? Name; } }
+        public string Subtitle { get { return this["Subtitle"] as string; } }
+        public string ImageUrl { get { return this["ImageUrl"] as string ?? ImageId; } }
+        public int Likes { get { return this["Likes"] != null ? Convert.ToInt32(this["Likes"]) : 0; } }
+        public int Comments { get { return this["Comments"] != null ? Convert.ToInt32(this["Comments"]) : 0; } }
+
         public string ExternId { get { return this["ExternId"] as string; } }
 
         /// <summary>

@@ -24,7 +24,7 @@ namespace Pelvedor
 		internal override void DrawCell(CMSListContent item, UITableViewCell cell, NSIndexPath indexPath)
 		{
 			var itemramp = (DWDoubleListItemWithImage)cell;
-			var rowIndex = indexPath.Row;	
+			var rowIndex = (int)indexPath.Row;	
 
 			itemramp.LeftTAG = "leftLabel-thema-block";
 			itemramp.RightTAG = "rightLabel-thema-block";

@@ -19,6 +19,31 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// The text in the app's language (as AsLocalized).
+        /// </summary>
+        internal static string AMLocalized(this string value)
+        {
+            return value.AsLocalized();
+        }
+
+        /// <summary>
+        /// The text of the HTML without its tags; empty for none.
+        /// </summary>
+        internal static string SafeStripHtml(this string html)
+        {
+            return html == null ? string.Empty : System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(html, "<[^>]*>", string.Empty)).Trim();
+        }
+
+        /// <summary>
+        /// The text with its lines spaced by the factor.
+        /// </summary>
+        internal static Foundation.NSAttributedString LineSpacingAttributedString(this string value, float lineHeightMultiple)
+        {
+            var style = new UIKit.NSMutableParagraphStyle { LineHeightMultiple = lineHeightMultiple };
+            return new Foundation.NSAttributedString(value ?? string.Empty, new UIKit.UIStringAttributes { ParagraphStyle = style });
+        }
+
+        /// <summary>
         /// The text as a format with the values filled in (string.Format).
         /// </summary>
         internal static string Fmt(this string format, params object[] values)

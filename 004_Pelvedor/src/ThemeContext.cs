@@ -25,6 +25,20 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The font the theme's set of the name gives (its "font" and "fontsize"); the fallback
+		/// when the theme has no such set or font.
+		/// </summary>
+		internal UIKit.UIFont GetFontOrDefault(string name, UIKit.UIFont fallback)
+		{
+			var set = FindKeyValueSetMatchingNames(keys, name);
+			var font = set == null ? null : set.GetValue("font");
+			nfloat size;
+			if (font == null)
+				return fallback;
+			return UIKit.UIFont.FromName(font, nfloat.TryParse(set.GetValue("fontsize"), out size) ? size : fallback.PointSize) ?? fallback;
+		}
+
+		/// <summary>
 		/// The set of the keys whose name is the name (without regard to case); null when none is.
 		/// </summary>
 		internal static ThemeKeyValueSet FindKeyValueSetMatchingNames(IEnumerable<ThemeKeyValueSet> keys, string name)

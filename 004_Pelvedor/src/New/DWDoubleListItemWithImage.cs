@@ -89,6 +89,30 @@ namespace Pelvedor.New
 		DWImageView imageLoader;
 
 		/// <summary>
+		/// The theme's set names of the cell's title, its second line and its image.
+		/// </summary>
+		internal string LeftTAG { get; set; }
+
+		internal string RightTAG { get; set; }
+
+		internal string ImageTAG { get; set; }
+
+		/// <summary>
+		/// The title and second line get the fonts of the theme's sets of their tags.
+		/// </summary>
+		internal void ApplyTheme ()
+		{
+			Title.Font = ThemeContext.Current.GetFontOrDefault (LeftTAG, Title.Font);
+			Subtitle.Font = ThemeContext.Current.GetFontOrDefault (RightTAG, Subtitle.Font);
+		}
+
+		internal UILabel Title { get { return TextLabel; } }
+
+		internal UILabel Subtitle { get { return DetailTextLabel; } }
+
+		internal UIImageView Image { get { return ImageView; } }
+
+		/// <summary>
 		/// The size the cell was made for.
 		/// </summary>
 		protected CoreGraphics.CGSize widgetSize;

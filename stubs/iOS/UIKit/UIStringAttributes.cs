@@ -13,6 +13,16 @@ namespace UIKit
 		public float? StrokeWidth { get; set; }
 		public float? KerningAdjustment { get; set; }
 		public NSUnderlineStyle? UnderlineStyle { get; set; }
+		public NSParagraphStyle ParagraphStyle { get; set; }
+	}
+
+	public class NSParagraphStyle
+	{
+		public nfloat LineHeightMultiple { get; set; }
+	}
+
+	public class NSMutableParagraphStyle : NSParagraphStyle
+	{
 	}
 
 	public enum NSUnderlineStyle : long
