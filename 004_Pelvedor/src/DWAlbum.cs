@@ -251,5 +251,15 @@ namespace Pelvedor
 		{
 			get { return "{0} nummers, {1}"; }
 		}
+
+		/// <summary>
+		/// The line under the album's title; none when the title holds it (title - subtitle - count).
+		/// </summary>
+		internal string Subtitle { get; set; }
+
+		/// <summary>
+		/// The place of the album's track being played, counted from 0.
+		/// </summary>
+		internal int TrackIndex { get; set; }
 	}
 }

@@ -54,7 +54,7 @@ namespace Pelvedor
 		
 			// If the content is taller than the rect, contentHeight becomes zero so the whole rect
 			// height counts as free space.
-			var contentHeight = (float)Math.Ceiling(yAnchor) + margin.Vertical(); //Add to maxY at end
+			var contentHeight = (float)Math.Ceiling(yAnchor) + margin.Vertical; //Add to maxY at end
 			var originY = margin.Top;
 			if (contentHeight > rect.Height) {
 				contentHeight = 0.0f;
@@ -91,9 +91,9 @@ namespace Pelvedor
 			// The horizontal value is shifted up two bits and the vertical one added, so
 			// horizontal 1 with vertical 2 gives 6. Centred alignments then replace this with a
 			// marker value.
-			view.Tag = alignment.Horizontal.Alignment;
+			view.Tag = (int)(alignment & HorizontalAlignments.All);
 			view.Tag = view.Tag << 2;
-			view.Tag += alignment.Vertical.Alignment;
+			view.Tag += (int)(alignment & VerticalAlignments.All) >> 4;
 			if (alignment.IsCentered()) {
 				view.Tag = 54321;
 			} else if (alignment.HasCenteredHorizontalAlignment() || alignment.HasCenteredVerticalAlignment()){
