@@ -21,6 +21,27 @@ namespace Pelvedor
 			return settings.TryGetValue (name, out value) && !string.IsNullOrEmpty (value) ? value : defaultValue;
 		}
 
+		/// <summary>
+		/// The configuration of the running app.
+		/// </summary>
+		internal static ApplicationConfiguration Instance {
+			get { return Application.Configuration; }
+		}
+
+		/// <summary>
+		/// The app's settings this configuration reads.
+		/// </summary>
+		internal ApplicationConfiguration Settings {
+			get { return this; }
+		}
+
+		/// <summary>
+		/// The app's icon (an image of the bundle).
+		/// </summary>
+		internal string Icon {
+			get { return Get ("Icon", "Icon.png"); }
+		}
+
 		internal string Format {
 			get { return Get ("Format", "iphone"); }
 		}

@@ -168,7 +168,38 @@ namespace Pelvedor
 			setupNavigation ();
 
 			// Only the buttons are laid out; the header and text keep their fixed frames.
-			Util.LayoutViews (layoutView.Bounds, new DWPadding (PADDING, 0, PADDING, PADDING), new DWAlignment (Horizontal.Center, Vertical.Top), twitterButton, facebookButton, mailButton, storeButton);
+			Util.LayoutViews (layoutView.Bounds, new DWPadding (PADDING, 0, PADDING, PADDING), (HorizontalAlignments.Center | VerticalAlignments.Top), twitterButton, facebookButton, mailButton, storeButton);
+		}
+
+		/// <summary>
+		/// What the screen shares, from its item: the app's address, the tweet's text, the mail's
+		/// subject and text and the link shared on Facebook.
+		/// </summary>
+		string AppUrl { get { return Item?["AppUrl"]; } }
+
+		string AppTwitterBericht { get { return Item?["TwitterBericht"]; } }
+
+		string AppEmailOnderwerp { get { return Item?["EmailOnderwerp"]; } }
+
+		string AppEmailBericht { get { return Item?["EmailBericht"]; } }
+
+		string FacebookShareUrl { get { return Item?["FacebookShareUrl"] ?? AppUrl; } }
+
+		/// <summary>
+		/// The navigation bar shows the screen's title.
+		/// </summary>
+		void setupTopBar ()
+		{
+			Title = navigationBarTitle;
+		}
+
+		/// <summary>
+		/// The navigation bar shows, with its back button.
+		/// </summary>
+		void setupNavigation ()
+		{
+			if (NavigationController != null)
+				NavigationController.SetNavigationBarHidden (false, false);
 		}
 
 		internal void ShareThroughMail(object o, EventArgs e)

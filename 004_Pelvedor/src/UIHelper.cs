@@ -46,6 +46,29 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// The bundle's image of the name, stretched between the caps (top, left, bottom, right)
+        /// when a view is larger; null when it is missing.
+        /// </summary>
+        public static UIImage UiImage(this UIViewController owner, string name, float top, float left, float bottom, float right)
+        {
+            var image = UIImage.FromBundle(name);
+            return image == null ? null : image.CreateResizableImage(new UIEdgeInsets(top, left, bottom, right));
+        }
+
+        /// <summary>
+        /// The text view fades out at its top and bottom edges: a thin band over each edge, in the
+        /// superview's colour.
+        /// </summary>
+        public static void AddFadingEdges(UIView view, UIView superview)
+        {
+            if (superview == null)
+                return;
+            var color = (superview.BackgroundColor ?? UIColor.White).ColorWithAlpha(0.5f);
+            superview.AddSubview(new UIView(new CGRect(view.Frame.X, view.Frame.Y, view.Frame.Width, 8)) { BackgroundColor = color, UserInteractionEnabled = false });
+            superview.AddSubview(new UIView(new CGRect(view.Frame.X, view.Frame.Bottom - 8, view.Frame.Width, 8)) { BackgroundColor = color, UserInteractionEnabled = false });
+        }
+
+        /// <summary>
         /// The image of the file (a path or file:// address); null when it is missing.
         /// </summary>
         public static UIImage Image(string path)
