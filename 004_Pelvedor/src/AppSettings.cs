@@ -14,7 +14,7 @@ namespace Pelvedor
 		/// <summary>
 		/// The app's name, its customer's code and the tag of its build, as shown in debug lines.
 		/// </summary>
-		internal string Name { get { return ApplicationInfo.Current?.Name; } }
+		internal string Name { get { return (ApplicationInfo.Current ?? TheApp.Current?.Info)?.Name; } }
 
 		internal string CustomerCode { get; set; } = "";
 

@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 using UIKit;
@@ -28,6 +30,31 @@ namespace Pelvedor
 		internal static string BundlePath
 		{
 			get { return new System.Uri (Foundation.NSBundle.MainBundle.BundlePath.TrimEnd ('/') + "/").AbsoluteUri; }
+		}
+
+		/// <summary>
+		/// The screen in front.
+		/// </summary>
+		internal static WidgetBase CurrentWidget {
+			get { return WidgetBase.CurrentPage; }
+		}
+
+		/// <summary>
+		/// The first item of the running app whose widget has the name; null when there is none.
+		/// </summary>
+		internal static ApplicationItem GetWidgetByName (string name)
+		{
+			var items = IoC.ServiceLocator.Get<ApplicationContext> ()?.Application?.Items;
+			return items == null ? null : items.Select (i => i.GetWidgetByName (name)).FirstOrDefault (i => i != null);
+		}
+
+		/// <summary>
+		/// A new instance of the class registered for the widget name; null for an unknown name.
+		/// </summary>
+		internal static object GetWidgetForWidgetType (string name)
+		{
+			var type = Widget.GetViewType (name);
+			return type == null ? null : Activator.CreateInstance (type);
 		}
 
 		/// <summary>

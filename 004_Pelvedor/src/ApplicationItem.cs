@@ -1542,6 +1542,8 @@ namespace Pelvedor
 		/// The item's screen, made on first ask and kept for the item, with the item's data (empty
 		/// when it has none yet).
 		/// </summary>
+		internal object ObjectInstance { get { return widgetController; } }
+
 		internal UIKit.UIViewController GetWidgetController()
 		{
 			if (DataSource == null)

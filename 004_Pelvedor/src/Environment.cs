@@ -2569,6 +2569,7 @@ namespace Pelvedor
         {
             Unauthorized = 0x00,
             Authorized = 0x01,
+            Upgraded = 0x02,
             Customer = 10,
             Employee = 20,
             Manager = 25,

@@ -32,6 +32,28 @@ namespace Pelvedor
 
 		public event ProgressCallback Progress;
 
+		public ApplicationInfo CurrentEnterprise {
+			get { return ApplicationInfo.Current; }
+		}
+
+		/// <summary>
+		/// Posts the request (entity, kind, id, parameters, page) and reads the answer, a JSON
+		/// data set; null when the server gives none.
+		/// </summary>
+		public DataSet ExecuteCMSRequestSync(string id, System.Collections.Generic.Dictionary<string, string> parameters, Microsoft.Xrm.Sdk.Query.CMSRequestFetchKind kind, string entityName, Microsoft.Xrm.Sdk.Query.PagingInfo paging, bool includeEmpty) {
+			var request = Newtonsoft.Json.JsonConvert.SerializeObject(new { entity = entityName, kind = kind.ToString(), id, parameters, page = paging == null ? 0 : paging.PageNumber, includeEmpty });
+			string answer = null;
+			using (var done = new ManualResetEvent(false)) {
+				Post(request, (success, text, response) => { answer = success ? text : null; done.Set(); });
+				done.WaitOne();
+			}
+			return string.IsNullOrEmpty(answer) ? null : Newtonsoft.Json.JsonConvert.DeserializeObject<DataSet>(answer);
+		}
+
+		public string GetCacheConnection() {
+			return ContextService.Context.CacheLocation;
+		}
+
 		public void Start(string url) {
 			this.url = url;
 			client = new UsageWebService(url);

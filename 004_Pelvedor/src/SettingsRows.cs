@@ -82,6 +82,7 @@ namespace Pelvedor
 
 		public Action CleanUp
 		{
+			get { return cleanUp ?? delegate { }; }
 			set
 			{
 				cleanUp = value;
@@ -103,5 +104,29 @@ namespace Pelvedor
 			if (onBindLayout != null)
 				onBindLayout(layout);
 		}
+
+		/// <summary>
+		/// The value of the row's layout field (e.g. "name", "value"); null when it has none.
+		/// </summary>
+		internal string GetField(string name)
+		{
+			string value = null;
+			if (layout != null && layout.DefaultFieldValues != null)
+				layout.DefaultFieldValues.TryGetValue(name, out value);
+			return value;
+		}
+	}
+
+	/// <summary>
+	/// A titled group of settings rows.
+	/// </summary>
+	class SettingsRows : System.Collections.Generic.List<SharedView>
+	{
+		internal SettingsRows(string title)
+		{
+			Title = title;
+		}
+
+		internal string Title { get; private set; }
 	}
 }

@@ -5,16 +5,12 @@ using UIKit;
 using System.Linq;
 using Pelvedor.Controls;
 using CoreGraphics;
-using Pelvedor.BaristaResourceAccess;
-using Pelvedor.Controls.ObjectOfInterest;
 using System.Threading;
 using Pelvedor.Scripting;
 using Pelvedor.DataModel;
 using System.Collections;
 using System.Runtime.CompilerServices;
-using Pelvedor.iOS.UI;
 using System.Reflection;
-using Pelvedor.Controls.MapItems;
 
 namespace Pelvedor
 {
@@ -102,6 +98,41 @@ namespace Pelvedor
 			}
 		}
 
+		/// <summary>
+		/// True while the screen must not rebuild its rows.
+		/// </summary>
+		internal bool DisableUI { get; set; }
+
+		UITableView settingsTable;
+
+		/// <summary>
+		/// The table of the rows, filling the screen; made with the screen's view.
+		/// </summary>
+		UITableView table
+		{
+			get
+			{
+				if (settingsTable == null)
+				{
+					settingsTable = new UITableView(View.Bounds, UITableViewStyle.Grouped) { AutoresizingMask = UIViewAutoresizing.FlexibleDimensions };
+					View.AddSubview(settingsTable);
+				}
+				return settingsTable;
+			}
+		}
+
+		/// <summary>
+		/// The groups of rows (SettingsRows) the table shows, a section each.
+		/// </summary>
+		List<object> CurrentDataSource
+		{
+			set
+			{
+				table.Source = new SettingsTableSource(value.Cast<SettingsRows>().ToList());
+				table.ReloadData();
+			}
+		}
+
 		public void ShowMessage(string title, string message)
 		{
 			UIAlertView alert = new UIAlertView(title, message, null, "Ok");
@@ -122,7 +153,7 @@ namespace Pelvedor
 				var user = new Pelvedor.DataModel.ApplicationUser
 				{
 					Name = usageService.CurrentEnterprise.Name,
-					AuthorizationLevel = authorizationLevel
+					AuthorizationLevel = (int)authorizationLevel
 				};
 
 				ThreadPool.QueueUserWorkItem((state) =>

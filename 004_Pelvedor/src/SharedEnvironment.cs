@@ -6,5 +6,10 @@ namespace Pelvedor
 	class SharedEnvironment
 	{
 		public SharedPropertyBag SharedPropertyBag { get; } = new SharedPropertyBag();
+
+		/// <summary>
+		/// The user the app runs for.
+		/// </summary>
+		internal DataModel.ApplicationUser CurrentUser { get; set; }
 	}
 }

@@ -56,6 +56,20 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// A swipe to the right over the view goes back: the navigation controller pops.
+        /// </summary>
+        public static void AddInteractivePopGesture(this UIView view)
+        {
+            if (view == null)
+                return;
+            view.AddGestureRecognizer(new UISwipeGestureRecognizer(() => {
+                var navigation = UIApplication.SharedApplication.KeyWindow?.RootViewController as UINavigationController;
+                if (navigation != null && navigation.ViewControllers.Length > 1)
+                    navigation.PopViewController(true);
+            }) { Direction = UISwipeGestureRecognizerDirection.Right });
+        }
+
+        /// <summary>
         /// The text view fades out at its top and bottom edges: a thin band over each edge, in the
         /// superview's colour.
         /// </summary>

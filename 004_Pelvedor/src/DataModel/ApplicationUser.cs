@@ -52,6 +52,25 @@ namespace Pelvedor.DataModel {
             }
         }
 
+        public string Name {
+            get { return FullName; }
+            set { FullName = value; }
+        }
+
+        /// <summary>
+        /// The user's settings of the widgets, as the backend's columns give them.
+        /// </summary>
+        internal DataColumnPropertyBag WidgetSettings { get; set; }
+
+        /// <summary>
+        /// Keeps the user in the folder (a JSON file), and as the device's user.
+        /// </summary>
+        internal void SaveToLocalStore(string folder) {
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder, StorageKey + ".json"), Newtonsoft.Json.JsonConvert.SerializeObject(new { FullName, Level = Level.ToString() }));
+            Save();
+        }
+
         public string FullName {
             get { return fullName; }
             set {
