@@ -33,6 +33,21 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// How the app's screens are drawn: its configuration (Format).
+		/// </summary>
+		internal static ApplicationConfiguration RenderInfo {
+			get { return Configuration; }
+		}
+
+		/// <summary>
+		/// Runs the work on the main loop after the present work.
+		/// </summary>
+		internal static void AddToDilli (Action work)
+		{
+			UIApplication.SharedApplication.BeginInvokeOnMainThread (work);
+		}
+
+		/// <summary>
 		/// The screen in front.
 		/// </summary>
 		internal static WidgetBase CurrentWidget {

@@ -42,6 +42,32 @@ namespace Pelvedor
 			get { return Get ("Icon", "Icon.png"); }
 		}
 
+		/// <summary>
+		/// The layout (DataList elements) of a news item's detail.
+		/// </summary>
+		internal string NewsDetailTemplate {
+			get { return Get ("NewsDetailTemplate", "<container direction=\"vertical\" padding=\"10\"><label field=\"Title\" /><label field=\"Description\" /></container>"); }
+		}
+
+		/// <summary>
+		/// The widget a list's row opens in (a widget name or a controller class).
+		/// </summary>
+		internal string DetailWidget {
+			get { return Get ("DetailWidget", "NEWSDetailController"); }
+		}
+
+		/// <summary>
+		/// The news rows the app keeps (read from its document NewsList.xml) and how their rows
+		/// are taken from them.
+		/// </summary>
+		internal List<CMSListContent> StorageObject {
+			get { return CMSList.LoadFrom (Get ("NewsListDocument", "NewsList.xml")); }
+		}
+
+		internal ResolveDataSource<List<CMSListContent>, CMSListContent> NewsListDataSource {
+			get { return rows => rows; }
+		}
+
 		internal string Format {
 			get { return Get ("Format", "iphone"); }
 		}

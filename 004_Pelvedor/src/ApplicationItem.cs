@@ -1544,6 +1544,56 @@ namespace Pelvedor
 		/// </summary>
 		internal object ObjectInstance { get { return widgetController; } }
 
+		/// <summary>
+		/// The settings the item's widget takes, by key (a DelegateProperty or an adapter).
+		/// </summary>
+		internal Dictionary<string, object> WidgetKeys { get; } = new Dictionary<string, object>();
+
+		ApplicationItemStorage storageObject;
+		ApplicationItemDataManager dataManager;
+
+		internal ApplicationItemStorage StorageObject { get { return storageObject ?? (storageObject = new ApplicationItemStorage(this)); } }
+
+		/// <summary>
+		/// The rows the item shows.
+		/// </summary>
+		internal ApplicationItemDataManager DataManager { get { return dataManager ?? (dataManager = new ApplicationItemDataManager(this)); } }
+
+		internal bool ContainsKey(string key)
+		{
+			return this[key] != null;
+		}
+
+		/// <summary>
+		/// The place of the row the item's detail shows, and the row itself.
+		/// </summary>
+		internal int CurrentDetailIndex { get; set; }
+
+		internal CMSListContent CurrentListItem { get; set; }
+
+		/// <summary>
+		/// The row the item was made to show.
+		/// </summary>
+		internal CMSListContent ExplicitDetailItem { get; set; }
+
+		/// <summary>
+		/// An item under the parent showing the widget, of the kind given (e.g. a row's detail).
+		/// </summary>
+		internal static ApplicationItem Create(ApplicationItem parent, string widget, string kind)
+		{
+			var made = new ApplicationItem(parent, widget, parent.Name + "." + kind);
+			made.DataSources = parent.DataSources;
+			return made;
+		}
+
+		/// <summary>
+		/// The item's screen is made anew each time it is asked for.
+		/// </summary>
+		internal static void MakeNotSingleton(ApplicationItem item)
+		{
+			item.widgetController = null;
+		}
+
 		internal UIKit.UIViewController GetWidgetController()
 		{
 			if (DataSource == null)

@@ -13,6 +13,23 @@ namespace Pelvedor
 	internal class CMSList : CMSList<CMSListContent>
 	{
 		/// <summary>
+		/// The rows of the document (a data set's XML) at the path or file address; none when it
+		/// is missing.
+		/// </summary>
+		internal static List<CMSListContent> LoadFrom(string path)
+		{
+			System.Uri uri;
+			if (path != null && System.Uri.TryCreate(path, System.UriKind.Absolute, out uri) && uri.IsFile)
+				path = uri.LocalPath;
+			if (path == null || !System.IO.File.Exists(path))
+				return new List<CMSListContent>();
+			var data = new System.Data.DataSet();
+			data.ReadXml(path);
+			var rows = data.TableDeserialize<CMSList>();
+			return rows == null ? new List<CMSListContent>() : rows.ToList();
+		}
+
+		/// <summary>
 		/// The application item name under which lists filled by a web service are cached (the
 		/// "Webservice" widget).
 		/// </summary>

@@ -275,6 +275,11 @@ namespace Pelvedor
         /// <summary>
         /// The id of the content at its source (a feed item's guid).
         /// </summary>
+        /// <summary>
+        /// The row's id as its data gives it (its Id field), else its own id as text.
+        /// </summary>
+        public object IdAsObject { get { return this["Id"] ?? Id.ToString(); } }
+
         public string Title { get { return this["Title"] as string ?? Name; } }
         public string Subtitle { get { return this["Subtitle"] as string; } }
         public string ImageUrl { get { return this["ImageUrl"] as string ?? ImageId; } }

@@ -11,6 +11,16 @@ namespace Pelvedor
         internal const double fadeAnimationDurationInSeconds = 0.3;
 
         /// <summary>
+        /// The graphics format of the larger devices (ApplicationConfiguration.Format).
+        /// </summary>
+        internal const string IPHONE_FORMAT4_TYPE = "iphone4";
+
+        /// <summary>
+        /// The kind of an item a list makes to show one of its rows.
+        /// </summary>
+        internal const string DATASET_CONFIG_TYPE = "dataset";
+
+        /// <summary>
         /// Length of a control's pulse, from invisible back to fully visible.
         /// </summary>
         internal const double pulseAnimationDurationInSeconds = 0.5;

@@ -349,6 +349,33 @@ namespace Pelvedor
 			Update((CMSListContent)null, instance => built?.Invoke(instance, instance.Root));
 		}
 
+		UIView parentView;
+		string templateDefinition;
+
+		/// <summary>
+		/// A template of the width that shows its data in the parent view, built from the layout
+		/// string (DataList elements) each time its data is set.
+		/// </summary>
+		public LayoutTemplate(float width, UIView parent, bool measureOnly, string template)
+		{
+			templateWidth = width;
+			parentView = parent;
+			templateDefinition = template;
+		}
+
+		/// <summary>
+		/// Shows the first of the data (a row) in the parent view: the views of the template are
+		/// built anew and bound to it.
+		/// </summary>
+		public void UpdateDataSource(object[] data)
+		{
+			foreach (var view in parentView.Subviews)
+				view.RemoveFromSuperview();
+			bindings.Clear();
+			LayoutManager.Current.Build(this, LayoutDefinition.Parse(Widgets.DataList.DataListLayoutTemplate.ToLayoutXml(templateDefinition)), parentView);
+			DataBind(data.Length > 0 ? data[0] : null);
+		}
+
 		/// <summary>
 		/// Builds the views of the layout string (with the DataList elements &lt;container&gt; and
 		/// &lt;label field='..'/&gt;) in a new instance that shows the default field values.

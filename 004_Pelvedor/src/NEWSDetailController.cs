@@ -5,6 +5,7 @@ using UIKit;
 using Pelvedor;
 using System.Collections.ObjectModel;
 using System.Collections;
+using System.Drawing;
 
 namespace Pelvedor
 {
@@ -198,7 +199,7 @@ namespace Pelvedor
           }else{
                // Until the widget has loaded, showing the child is deferred and runs on the parent
                // widget.
-               DisplayChildAction = () => {Item.ParentWidget.DisplayChild = true; } ;
+               DisplayChildAction = () => {((WidgetBase)Item.ParentWidget).DisplayChild = true; } ;
           }
 				}
 				catch
@@ -234,5 +235,46 @@ namespace Pelvedor
                   "Facebook", "Facebook",
 				  "Twitter", "Twitter", Item.CurrentListItem, GeneralShareEventHandler);
 		}
+
+		/// <summary>
+		/// The rows of the screen's item.
+		/// </summary>
+		ApplicationItemDataManager DataManager { get { return Item.DataManager; } }
+
+		public event EventHandler DidFinishFetchingItems;
+
+		/// <summary>
+		/// Shows the item's row (its ExplicitDetailItem, else the current one) and tells that its
+		/// neighbours are known.
+		/// </summary>
+		public void Initialize(ApplicationItem item)
+		{
+			if (item != null && item.ExplicitDetailItem != null)
+				item.CurrentListItem = item.ExplicitDetailItem;
+			if (item != null && item.CurrentListItem != null)
+				item.CurrentDetailIndex = Math.Max(0, item.DataManager.ContentItems.IndexOf(item.CurrentListItem));
+			UpdateFromApplicationItem(item);
+			DidFinishFetchingItems?.Invoke(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// An item showing the row after (or before) the shown one; null at either end.
+		/// </summary>
+		ApplicationItem Sibling(int step)
+		{
+			if (Item == null || CurrentCollection == null)
+				return null;
+			var index = CurrentCollection.IndexOf(Item.CurrentListItem) + step;
+			if (index < 0 || index >= CurrentCollection.Count)
+				return null;
+			var sibling = ApplicationItem.Create(Item.Parent ?? Item, Item.Widget, Constants.DATASET_CONFIG_TYPE);
+			sibling.DataSources = Item.DataSources;
+			sibling.ExplicitDetailItem = (CMSListContent)CurrentCollection[index];
+			return sibling;
+		}
+
+		public ApplicationItem Next { get { return Sibling(1); } }
+
+		public ApplicationItem Previous { get { return Sibling(-1); } }
     }
 }
