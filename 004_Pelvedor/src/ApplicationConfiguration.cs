@@ -46,7 +46,7 @@ namespace Pelvedor
 		/// The layout (DataList elements) of a news item's detail.
 		/// </summary>
 		internal string NewsDetailTemplate {
-			get { return Get ("NewsDetailTemplate", "<container direction=\"vertical\" padding=\"10\"><label field=\"Title\" /><label field=\"Description\" /></container>"); }
+			get { return Get ("NewsDetailTemplate", "<container direction=\"vertical\" padding=\"10\"><label field=\"Name\" /><label field=\"Description\" /></container>"); }
 		}
 
 		/// <summary>

@@ -1565,11 +1565,24 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// The place of the row the item's detail shows, and the row itself.
+		/// The place of the row the item's detail shows, and the row itself (set, its place
+		/// follows).
 		/// </summary>
 		internal int CurrentDetailIndex { get; set; }
 
-		internal CMSListContent CurrentListItem { get; set; }
+		CMSListContent currentListItem;
+
+		internal CMSListContent CurrentListItem
+		{
+			get { return currentListItem; }
+			set
+			{
+				currentListItem = value;
+				var index = DataManager.ContentItems.IndexOf(value);
+				if (index >= 0)
+					CurrentDetailIndex = index;
+			}
+		}
 
 		/// <summary>
 		/// The row the item was made to show.
@@ -1583,6 +1596,7 @@ namespace Pelvedor
 		{
 			var made = new ApplicationItem(parent, widget, parent.Name + "." + kind);
 			made.DataSources = parent.DataSources;
+			made.DataManager.ContentItems = parent.DataManager.ContentItems;
 			return made;
 		}
 

@@ -19,7 +19,7 @@ namespace Pelvedor
 			this.item = item;
 		}
 
-		internal List<CMSListContent> ContentItems { get; private set; } = new List<CMSListContent>();
+		internal List<CMSListContent> ContentItems { get; set; } = new List<CMSListContent>();
 
 		/// <summary>
 		/// The addresses of the next and the previous page of rows; null when there is none.

@@ -278,7 +278,14 @@ namespace Pelvedor
         /// <summary>
         /// The row's id as its data gives it (its Id field), else its own id as text.
         /// </summary>
-        public object IdAsObject { get { return this["Id"] ?? Id.ToString(); } }
+        public object IdAsObject { get { return this["Id"]?.ToString() ?? Id.ToString(); } }
+
+        /// <summary>
+        /// The row's elements: here the one its fields give (its Type, Tag, Url and Target).
+        /// </summary>
+        internal List<CMSListContentItem> Items {
+            get { return new List<CMSListContentItem> { new CMSListContentItem { Type = this["Type"] as string, Tag = this["Tag"] as string, Location = Url, WebLocation = this["Target"] as string } }; }
+        }
 
         public string Title { get { return this["Title"] as string ?? Name; } }
         public string Subtitle { get { return this["Subtitle"] as string; } }

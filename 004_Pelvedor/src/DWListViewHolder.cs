@@ -83,6 +83,11 @@ namespace Pelvedor {
 		{
 		}
 
+		/// <summary>
+		/// What shows the cell's row in its content view.
+		/// </summary>
+		internal ViewHolder Holder { get; set; }
+
 		internal IViewHolder ViewHolder {
 			get { return viewHolder; }
 			set {

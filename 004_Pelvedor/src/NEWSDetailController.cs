@@ -75,6 +75,12 @@ namespace Pelvedor
 			
 			scrollView = new UIScrollView();
 			scrollView.ShowsHorizontalScrollIndicator = true;
+			scrollView.Frame = View.Bounds;
+			View.AddSubview(scrollView);
+			// A swipe to the left shows the next row, to the right the one before.
+			UIPanGestureRecognizer pan = null;
+			pan = new UIPanGestureRecognizer(() => { if (pan.State == UIGestureRecognizerState.Ended) Step(pan.TranslationInView(View).X <= 0 ? Next : Previous); });
+			View.AddGestureRecognizer(pan);
 			
 			CreateTemplate();
 
@@ -267,10 +273,16 @@ namespace Pelvedor
 			var index = CurrentCollection.IndexOf(Item.CurrentListItem) + step;
 			if (index < 0 || index >= CurrentCollection.Count)
 				return null;
-			var sibling = ApplicationItem.Create(Item.Parent ?? Item, Item.Widget, Constants.DATASET_CONFIG_TYPE);
-			sibling.DataSources = Item.DataSources;
+			var sibling = ApplicationItem.Create(Item, Item.Widget, Constants.DATASET_CONFIG_TYPE);
+			sibling.Parent = Item.Parent;
 			sibling.ExplicitDetailItem = (CMSListContent)CurrentCollection[index];
 			return sibling;
+		}
+
+		void Step(ApplicationItem sibling)
+		{
+			if (sibling != null)
+				Initialize(sibling);
 		}
 
 		public ApplicationItem Next { get { return Sibling(1); } }

@@ -99,7 +99,7 @@ namespace Pelvedor
 					// An id that fails to parse counts as no match.
 					if (Int32.TryParse(lastItemDate, out idOfLastItem))
 					{	
-						var resolver =  new ResolveDataSource<List<CMSListContent>, CMSListContent>("Id", GetType().GetProperty("CurrentCollection"));
+						var resolver =  ResolveDataSource<List<CMSListContent>, CMSListContent>("Id", GetType().GetProperty("CurrentCollection"));
 						var element = DataManager.ContentItems as List<CMSListContent>;
 						if (MatchesAnyItem(resolver , element, (CMSListContent x) => {
 										string id = (string)x.IdAsObject;
@@ -126,6 +126,29 @@ namespace Pelvedor
 			    Item.StorageObject.ScrollBackDirection =  (int)ComparisonResult.Ascending;
 				DataManager.UpdateValues ();
 			}
+		}
+
+		/// <summary>
+		/// The rows of the screen's item.
+		/// </summary>
+		ApplicationItemDataManager DataManager { get { return Item.DataManager; } }
+
+		/// <summary>
+		/// The resolver of a result's rows: the rows the screen's property holds (a row's key
+		/// field identifies it), else the result itself.
+		/// </summary>
+		ResolveDataSource<TResult, TObject> ResolveDataSource<TResult, TObject>(string key, PropertyInfo property)
+		{
+			return result => (property == null ? result : property.GetValue(this)) as IList<TObject>;
+		}
+
+		/// <summary>
+		/// Whether any of the rows the resolver gives of the data matches.
+		/// </summary>
+		static bool MatchesAnyItem<TResult, TObject>(ResolveDataSource<TResult, TObject> resolver, TResult data, Func<TObject, bool> match)
+		{
+			var rows = data == null ? null : resolver(data);
+			return rows != null && System.Linq.Enumerable.Any(rows, match);
 		}
 
 		void ShowDetailForItem(CMSListContent selectedItem, IList<CMSListContent> list)
@@ -172,7 +195,7 @@ namespace Pelvedor
 		    }
 		    else
 		    {
-		        detailChild.ParentWidget = Item;
+		        detailChild.ParentWidget = this;
 		    }
 		
 		    if (Item.ContainsKey("detailSource"))
@@ -208,7 +231,7 @@ namespace Pelvedor
             
             detailChild.DataManager.LoadNextDataLocation = null;
             detailChild.DataManager.LoadPreviousDataLocation = null;
-			this.ParentViewController.NavigationController.PushViewController((BaseWidget)detailWidget, true);
+			(this.ParentViewController?.NavigationController ?? NavigationController).PushViewController((WidgetBase)detailWidget, true);
 			// The WidgetLoaded commands run after the push, and their exceptions are ignored.
 			Application.AddToDilli(() => 
 			{
