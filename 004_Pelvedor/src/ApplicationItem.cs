@@ -1559,6 +1559,14 @@ namespace Pelvedor
 		/// </summary>
 		internal ApplicationItemDataManager DataManager { get { return dataManager ?? (dataManager = new ApplicationItemDataManager(this)); } }
 
+		/// <summary>
+		/// The app's resources the item names.
+		/// </summary>
+		internal AppResources GetAppResources()
+		{
+			return new AppResources();
+		}
+
 		internal bool ContainsKey(string key)
 		{
 			return this[key] != null;

@@ -18,5 +18,14 @@ namespace Pelvedor
 		{
 			get { return (Theme.IsLoaded ? Theme.Colors[name] : null) ?? UIColor.Black; }
 		}
+
+		/// <summary>
+		/// The theme's second colour of the name (the name with "Secondary"); dark grey when the
+		/// theme has none.
+		/// </summary>
+		internal UIColor SecondaryColor
+		{
+			get { return (Theme.IsLoaded ? Theme.Colors[name + "Secondary"] : null) ?? UIColor.DarkGray; }
+		}
 	}
 }

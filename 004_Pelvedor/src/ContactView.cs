@@ -29,7 +29,7 @@ namespace Pelvedor
         /// The detail map is set only when the location has both latitude and longitude; otherwise
         /// it is cleared.
         /// </summary>
-        LocatieInfo CurrentLocation { set { location = value; childDetailMap = value != null && value.latitude.HasValue && value.longitude.HasValue ? value.DetailMap : null; } }
+        LocatieInfo CurrentLocation { set { location = value; childDetailMap = value != null && value.Latitude != 0 && value.Longtitude != 0 ? value.DetailMap : null; } }
 
         protected UIView emptyView;
         /// <summary>
@@ -50,6 +50,58 @@ namespace Pelvedor
         }
 
         public ContactView(nint ptr) : base(ptr) { }
+
+        /// <summary>
+        /// The room between two sections of cells.
+        /// </summary>
+        internal static float SegmentHeight = 10;
+
+        UITableView tableView;
+
+        /// <summary>
+        /// The table of the contact's cells, filling the screen; made, with its cells, on first use.
+        /// </summary>
+        UITableView TableView
+        {
+            get
+            {
+                if (tableView == null)
+                {
+                    cells = MakeCells();
+                    tableView = new UITableView(View.Bounds, UITableViewStyle.Grouped) { AutoresizingMask = UIViewAutoresizing.FlexibleDimensions };
+                    tableView.Source = new CellListTableViewSource(cells, UIColor.White);
+                    View.AddSubview(tableView);
+                }
+                return tableView;
+            }
+        }
+
+        /// <summary>
+        /// The contact's cells from its item: its name and address, then its phone, e-mail and
+        /// website, each opening what it names when tapped; only the values the item has.
+        /// </summary>
+        List<CellsSection> MakeCells()
+        {
+            var address = new List<UITableViewCell>();
+            var contact = new List<UITableViewCell>();
+            Action<List<UITableViewCell>, string, string, Func<string, string>> add = (section, title, key, link) =>
+            {
+                var value = Item == null ? null : Item.CustomInformation[key] as string;
+                if (!string.IsNullOrEmpty(value))
+                    section.Add(new ContactCell(title, value, link == null ? (Action)null : () => OpenWeburl(link(value))));
+            };
+            add(address, "Naam", "Name", null);
+            add(address, "Adres", "Address", null);
+            add(contact, "Telefoon", "Phone", v => "tel:" + v.Replace(" ", ""));
+            add(contact, "E-mail", "Email", v => "mailto:" + v);
+            add(contact, "Website", "Website", v => v);
+            var sections = new List<CellsSection>();
+            if (address.Count > 0)
+                sections.Add(new CellsSection("Adres", address.ToArray()));
+            if (contact.Count > 0)
+                sections.Add(new CellsSection("Contact", contact.ToArray()));
+            return sections;
+        }
 
         protected override void PlaceTopImageView(UIView view)
         {
@@ -87,7 +139,7 @@ namespace Pelvedor
             TableView.BeginUpdates();
             // The section is replaced by a new one holding only the tapped row, and then that row
             // is reloaded inside the update block.
-            cells[cell.Section] = new CellsSection(cells[cell.Section].Header, cells[cell.Section][cell.Row]);
+            cells[(int)cell.Section] = new CellsSection(cells[(int)cell.Section].Header, cells[(int)cell.Section][(int)cell.Row]);
             TableView.ReloadRows(new[] { cell }, UITableViewRowAnimation.Automatic);
             TableView.EndUpdates();
 
@@ -133,7 +185,7 @@ namespace Pelvedor
             // "NodePanel" is replaced by the first fetched result.
             applicationItem.GetAppResources().getAppResourceByResourceTypeIdAndResourceId(
                 37, // ResourceType: Image
-                (int)applicationItem.CustomInformation["NodePanel"],
+                Convert.ToInt32(applicationItem.CustomInformation["NodePanel"]),
                 "NodePanel",
                 delegate (object sender, CompletedEventArgs a)
                 {
@@ -223,6 +275,16 @@ namespace Pelvedor
                 #pragma warning restore 0168
             }
             RefreshTextLayout();
+        }
+
+        /// <summary>
+        /// The labels take their texts' room: the content label wraps, the title fits its text.
+        /// </summary>
+        void RefreshTextLayout()
+        {
+            ContentLabel.Lines = 0;
+            if (TitleLabel != null)
+                TitleLabel.SizeToFit();
         }
 
         public virtual void ApplyTheme()

@@ -30,6 +30,23 @@ namespace Pelvedor
 		/// <summary>
 		/// Whether the value of the key is true (a bool, or text that reads "true").
 		/// </summary>
+		/// <summary>
+		/// The value of the key, as kept.
+		/// </summary>
+		internal object GetObject(string key)
+		{
+			return this[key];
+		}
+
+		/// <summary>
+		/// Keeps the value under the key unless the key has one.
+		/// </summary>
+		internal void SetIfUnset(string key, object value)
+		{
+			if (this[key] == null)
+				this[key] = value;
+		}
+
 		internal bool GetBool(string key)
 		{
 			var value = this[key];

@@ -16,6 +16,19 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The colours of text and of an empty screen's background.
+		/// </summary>
+		internal static UIColor Black
+		{
+			get { return UIColor.Black; }
+		}
+
+		internal static UIColor Gray20
+		{
+			get { return UIColor.FromWhiteAlpha(0.8f, 1); }
+		}
+
+		/// <summary>
 		/// The style of a screen's main action button.
 		/// </summary>
 		internal const DWButtonType LargeActionButtonStyle = DWButtonType.Default;

@@ -283,6 +283,11 @@ namespace Pelvedor
 		/// <summary>
 		/// The value converted (or cast) to the type.
 		/// </summary>
+		internal static TResult To<T, TResult>(this T value, Func<T, TResult> map)
+		{
+			return map(value);
+		}
+
 		internal static T To<T>(this object value)
 		{
 			if (value is T)

@@ -18,13 +18,27 @@ namespace Pelvedor
 		string website;
 
 		public string Naam { set { naam = value; } }
-		public double Latitude { set { latitude = value; } }
-		public double Longtitude { set { longtitude = value; } }
+		public double Latitude { get { return latitude; } set { latitude = value; } }
+		public double Longtitude { get { return longtitude; } set { longtitude = value; } }
 		public double LatitudeDelta { set { latitudeDelta = value; } }
 		public double LongitudeDelta { set { longitudeDelta = value; } }
 		public string Adres { set { adres = value; } }
 		public string Woonplaats { set { woonplaats = value; } }
 		public string Website { set { website = value; } }
+
+		/// <summary>
+		/// An item that shows the location on a map (widget Locaties), under its name.
+		/// </summary>
+		internal ApplicationItem DetailMap
+		{
+			get
+			{
+				var item = new ApplicationItem(null, "Locaties", naam);
+				item["Latitude"] = latitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
+				item["Longitude"] = longtitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
+				return item;
+			}
+		}
 		
 		public LocatieInfo ()
 		{

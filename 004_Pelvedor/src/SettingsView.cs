@@ -78,6 +78,20 @@ namespace Pelvedor
 	{
 		public string Title;
 		public List<UITableViewCell> Cells;
+
+		public CellsSection()
+		{
+		}
+
+		public CellsSection(string header, params UITableViewCell[] cells)
+		{
+			Title = header;
+			Cells = new List<UITableViewCell>(cells);
+		}
+
+		public string Header { get { return Title; } }
+
+		public UITableViewCell this[int row] { get { return Cells[row]; } }
 	}
 
 	class CellListTableViewSource : UITableViewSource
@@ -104,6 +118,29 @@ namespace Pelvedor
 		{
 			this.data = data;
 			this.color = color;
+		}
+
+		public override nint NumberOfSections (UITableView tableView)
+		{
+			return data.Count;
+		}
+
+		public override nint RowsInSection (UITableView tableview, nint section)
+		{
+			return data [(int)section].Cells.Count;
+		}
+
+		public override string TitleForHeader (UITableView tableView, nint section)
+		{
+			return data [(int)section].Title;
+		}
+
+		public override UITableViewCell GetCell (UITableView tableView, NSIndexPath indexPath)
+		{
+			var cell = data [(int)indexPath.Section].Cells [(int)indexPath.Row];
+			if (color != null)
+				cell.BackgroundColor = color;
+			return cell;
 		}
 
 		public override void RowSelected (UITableView tableView, NSIndexPath indexPath)

@@ -114,6 +114,26 @@ namespace Pelvedor
         /// <summary>
         /// The size of the text in the view's font (a label's own, else the system font).
         /// </summary>
+        /// <summary>
+        /// The size of the text in the view's font, for the screen size category given (-1: the
+        /// smallest; the font as it is otherwise).
+        /// </summary>
+        internal static CGSize StringSize(this UIView view, string text, float screenSizeCategory)
+        {
+            var size = view.StringSize(text);
+            return screenSizeCategory < 0 ? new CGSize(size.Width * 0.9f, size.Height * 0.9f) : size;
+        }
+
+        /// <summary>
+        /// The size of the text in the label's font when wrapped at the width.
+        /// </summary>
+        internal static CGSize BreakStringSize(this UILabel label, string text, nfloat width)
+        {
+            var line = label.StringSize(text);
+            var lines = width <= 0 ? 1 : Math.Max(1, Math.Ceiling((double)(line.Width / width)));
+            return new CGSize(width, line.Height * (nfloat)lines);
+        }
+
         internal static CGSize StringSize(this UIView view, string text)
         {
             var label = view as UILabel;

@@ -156,6 +156,28 @@ namespace Pelvedor
         /// Puts the view's superview at the corner of the anchor, moved by the offset as far as
         /// it stays inside the anchor; returns the view.
         /// </summary>
+        internal static T AnchorTo<T>(this T view, UIView anchor, DWAnchor corner) where T : UIView
+        {
+            return view.AnchorTo(anchor, corner, 0);
+        }
+
+        /// <summary>
+        /// The view's center goes to the middle of the area the transform gives, in the target
+        /// (which takes the view when it has no superview yet), else from the target's origin.
+        /// </summary>
+        internal static T TransformCenterTo<T>(this T view, UIView target, Action<CenterTransform> place) where T : UIView
+        {
+            var transform = new CenterTransform();
+            place(transform);
+            var origin = CoreGraphics.CGPoint.Empty;
+            if (view.Superview == null)
+                target.AddSubview(view);
+            else if (view.Superview != target)
+                origin = target.Frame.Location;
+            view.Center = new CoreGraphics.CGPoint(origin.X + (nfloat)(transform.X / 2), origin.Y + (nfloat)(transform.Y / 2));
+            return view;
+        }
+
         internal static T AnchorTo<T>(this T view, UIView anchor, DWAnchor corner, nfloat offset) where T : UIView
         {
             var holder = view.Superview ?? view;
