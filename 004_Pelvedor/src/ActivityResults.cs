@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UIKit;
 
@@ -25,7 +26,7 @@ namespace Pelvedor
 		/// <summary>
 		/// Gives the storage the result waiting for the data source; false when none waits.
 		/// </summary>
-		internal bool ApplyResolve (object dataSource, StorageObject storage)
+		internal bool ApplyResolve (object dataSource, ApplicationItemStorage storage)
 		{
 			object result;
 			if (dataSource == null || !pending.TryGetValue (dataSource, out result))
@@ -33,6 +34,23 @@ namespace Pelvedor
 			pending.Remove (dataSource);
 			storage.Result = result;
 			return true;
+		}
+
+		/// <summary>
+		/// The screen of the item's widget (a registered widget name, else a controller class of
+		/// the app), given the item; it shows the item's row when it steps through rows.
+		/// </summary>
+		internal static object InstantiateWidget(ApplicationItem item)
+		{
+			var type = Widget.GetViewType(item.Widget) ?? typeof(ActivityResults).Assembly.GetType("Pelvedor." + item.Widget);
+			if (type == null)
+				throw new InvalidOperationException("No screen for the widget " + item.Widget);
+			var widget = (WidgetBase)Activator.CreateInstance(type);
+			widget.ApplicationItem = item;
+			var steps = widget as IAMNextPrevious;
+			if (steps != null)
+				steps.Initialize(item);
+			return widget;
 		}
 	}
 }

@@ -210,6 +210,11 @@ namespace Pelvedor
 		/// </summary>
 		internal bool UsesSiblingNavigation => string.Equals(this["UsesSiblingNavigation"], "true", StringComparison.OrdinalIgnoreCase);
 
+		/// <summary>
+		/// The item's values, each from the item or its nearest parent that has it.
+		/// </summary>
+		internal Collection.ItemValues Value { get { return new Collection.ItemValues(this); } }
+
 		internal string this[string key]
 		{
 			// Returns null when no custom property has been set yet, so reading never creates the
@@ -1636,6 +1641,82 @@ namespace Pelvedor
 		/// The item's screen, made on first ask and kept for the item, with the item's data (empty
 		/// when it has none yet).
 		/// </summary>
+		internal object ObjectInstance { get { return widgetController; } }
+
+		/// <summary>
+		/// The settings the item's widget takes, by key (a DelegateProperty or an adapter).
+		/// </summary>
+		internal Dictionary<string, object> WidgetKeys { get; } = new Dictionary<string, object>();
+
+		ApplicationItemStorage storageObject;
+		ApplicationItemDataManager dataManager;
+
+		internal ApplicationItemStorage StorageObject { get { return storageObject ?? (storageObject = new ApplicationItemStorage(this)); } }
+
+		/// <summary>
+		/// The rows the item shows.
+		/// </summary>
+		internal ApplicationItemDataManager DataManager { get { return dataManager ?? (dataManager = new ApplicationItemDataManager(this)); } }
+
+		/// <summary>
+		/// The app's resources the item names.
+		/// </summary>
+		internal AppResources GetAppResources()
+		{
+			return new AppResources();
+		}
+
+		internal bool ContainsKey(string key)
+		{
+			return this[key] != null;
+		}
+
+		/// <summary>
+		/// The place of the row the item's detail shows, and the row itself (set, its place
+		/// follows).
+		/// </summary>
+		internal int CurrentDetailIndex { get; set; }
+
+		CMSListContent currentListItem;
+
+		internal CMSListContent CurrentListItem
+		{
+			get { return currentListItem; }
+			set
+			{
+				currentListItem = value;
+				var index = DataManager.ContentItems.IndexOf(value);
+				if (index >= 0)
+					CurrentDetailIndex = index;
+			}
+		}
+
+		CMSListContent explicitDetailItem;
+
+		/// <summary>
+		/// The row the item was made to show: the one given, else the one it holds (see Add).
+		/// </summary>
+		internal CMSListContent ExplicitDetailItem { get { return explicitDetailItem ?? datasource as CMSListContent; } set { explicitDetailItem = value; } }
+
+		/// <summary>
+		/// An item under the parent showing the widget, of the kind given (e.g. a row's detail).
+		/// </summary>
+		internal static ApplicationItem Create(ApplicationItem parent, string widget, string kind)
+		{
+			var made = new ApplicationItem(parent, widget, parent.Name + "." + kind);
+			made.DataSources = parent.DataSources;
+			made.DataManager.ContentItems = parent.DataManager.ContentItems;
+			return made;
+		}
+
+		/// <summary>
+		/// The item's screen is made anew each time it is asked for.
+		/// </summary>
+		internal static void MakeNotSingleton(ApplicationItem item)
+		{
+			item.widgetController = null;
+		}
+
 		internal UIKit.UIViewController GetWidgetController()
 		{
 			if (DataSource == null)
@@ -1813,27 +1894,12 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// The object the item shows in its detail: the one it holds.
-		/// </summary>
-		internal object ExplicitDetailItem { get { return datasource; } }
-
-		/// <summary>
 		/// The rows the item holds under the key (e.g. Constants.PAYLOAD_NAME); null when none.
 		/// </summary>
 		internal object ChildrenForKey(string key)
 		{
 			return Get(key);
 		}
-
-		/// <summary>
-		/// What the item keeps of its screen: its data source.
-		/// </summary>
-		internal StorageObject StorageObject
-		{
-			get { return storageObject ?? (storageObject = new StorageObject { DataSource = Data.DataSource }); }
-		}
-
-		StorageObject storageObject;
 
 		/// <summary>
 		/// What the item's data source is to the item it is attached to.

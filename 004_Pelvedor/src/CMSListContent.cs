@@ -104,14 +104,17 @@ namespace Pelvedor
             get { return CommandHandler.FindApplicationItem(item => item.Id == applicationItemId); }
         }
         /// <summary>
-        /// The content's parts: its image (field Image, else its ImageId) and its file (field File).
+        /// The content's parts: the element its fields give (its Type, Tag, Url and Target) when
+        /// it names a Type, its image (field Image, else its ImageUrl or ImageId) and its file (field File).
         /// </summary>
         public List<CMSListContentItem> Items
         {
             get
             {
                 var items = new List<CMSListContentItem>();
-                var image = this["Image"] as string ?? ImageId;
+                if (this["Type"] is string type)
+                    items.Add(new CMSListContentItem { Type = type, Tag = this["Tag"] as string, Location = Url, WebLocation = this["Target"] as string });
+                var image = ImageUrl;
                 if (!string.IsNullOrEmpty(image))
                     items.Add(new CMSListContentItem { Type = "image", WebLocation = image });
                 if (this["File"] is string file && file.Length > 0)
@@ -126,7 +129,7 @@ namespace Pelvedor
         /// <summary>
         /// The address of the content's image: its Image field, else its ImageId.
         /// </summary>
-        public string ImageUrl { get { return this["Image"] as string ?? ImageId; } }
+        public string ImageUrl { get { return this["Image"] as string ?? this["ImageUrl"] as string ?? ImageId; } }
         public string LargestImage { get { return this["LargeImage"] as string ?? this["Image"] as string ?? ImageId; } }
         public string Title { get { return this["Title"] as string ?? Name; } }
         /// <summary>
@@ -343,6 +346,15 @@ namespace Pelvedor
         /// <summary>
         /// The id of the content at its source (a feed item's guid).
         /// </summary>
+        /// <summary>
+        /// The row's id as its data gives it (its Id field), else its own id as text.
+        /// </summary>
+        public object IdAsObject { get { return this["Id"]?.ToString() ?? Id.ToString(); } }
+
+        public string Subtitle { get { return this["Subtitle"] as string; } }
+        public int Likes { get { return this["Likes"] != null ? Convert.ToInt32(this["Likes"]) : 0; } }
+        public int Comments { get { return this["Comments"] != null ? Convert.ToInt32(this["Comments"]) : 0; } }
+
         public string ExternId { get { return this["ExternId"] as string; } }
 
         /// <summary>

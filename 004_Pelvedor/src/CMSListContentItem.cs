@@ -1,20 +1,18 @@
 namespace Pelvedor
 {
 	/// <summary>
-	/// A part of a content row (its image, its file): its kind and where it is.
+	/// An element of a row (its image, its file, a link): its kind, the tag of its commands, its
+	/// address, where it opens and the style of the frame it is shown in.
 	/// </summary>
 	internal class CMSListContentItem
 	{
 		/// <summary>
-		/// "image", "file" ...
+		/// "image", "file", "url" ...
 		/// </summary>
 		internal string Type { get; set; }
-
+		internal string Tag { get; set; }
+		internal string Location { get; set; }
 		internal string WebLocation { get; set; }
-
-		/// <summary>
-		/// The style of the frame the part is shown in.
-		/// </summary>
 		internal string Background { get; set; }
 	}
 }

@@ -283,6 +283,11 @@ namespace Pelvedor
 		/// <summary>
 		/// The value converted (or cast) to the type.
 		/// </summary>
+		internal static TResult To<T, TResult>(this T value, Func<T, TResult> map)
+		{
+			return map(value);
+		}
+
 		internal static T To<T>(this object value)
 		{
 			if (value is T)
@@ -535,6 +540,22 @@ namespace Pelvedor
 		internal static string DateTimeString(this DateTime date)
 		{
 			return date.ToString("g");
+		}
+
+		/// <summary>
+		/// The value of the property of the JSON object the text holds; null when it has none.
+		/// </summary>
+		internal static string GetJObjectPropertyValue(this string json, string property)
+		{
+			return (string)Newtonsoft.Json.Linq.JObject.Parse(json)[property];
+		}
+
+		/// <summary>
+		/// The data source, or one with no data when there is none.
+		/// </summary>
+		internal static WebcallDataSource Coalesce(this WebcallDataSource source)
+		{
+			return source ?? new WebcallDataSource(() => null, null, null);
 		}
 	}
 }

@@ -89,6 +89,35 @@ namespace Pelvedor.New
 		DWImageView imageLoader;
 
 		/// <summary>
+		/// The theme's set names of the cell's title, its second line and its image.
+		/// </summary>
+		internal string LeftTAG { get; set; }
+
+		internal string RightTAG { get; set; }
+
+		internal string ImageTAG { get; set; }
+
+		/// <summary>
+		/// The title and second line get the fonts of the theme's sets of their tags.
+		/// </summary>
+		internal void ApplyTheme ()
+		{
+			Title.Font = ThemeContext.Current.GetFontOrDefault (LeftTAG, Title.Font);
+			Subtitle.Font = ThemeContext.Current.GetFontOrDefault (RightTAG, Subtitle.Font);
+		}
+
+		internal UILabel Title { get { return TextLabel; } }
+
+		internal UILabel Subtitle { get { return DetailTextLabel; } }
+
+		UIImageView image;
+
+		/// <summary>
+		/// The cell's image: the one it made itself, else its own image view.
+		/// </summary>
+		internal UIImageView Image { get { return image ?? ImageView; } set { image = value; } }
+
+		/// <summary>
 		/// The size the cell was made for.
 		/// </summary>
 		protected CoreGraphics.CGSize widgetSize;
@@ -159,8 +188,6 @@ namespace Pelvedor.New
 		protected UILabel DateLabel;
 
 		protected UITextView TextView;
-
-		protected DWImageView Image;
 
 		protected void ForEachSubview<T> (Action<T> action) where T : UIView
 		{
