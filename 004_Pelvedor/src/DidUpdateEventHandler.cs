@@ -1,7 +1,7 @@
 namespace Pelvedor
 {
     /// <summary>
-    /// A Twitter data source finished an update; error is what the source passes along with it.
+    /// A Twitter data source finished an update.
     /// </summary>
-    internal delegate void DidUpdateEventHandler(ITwitterDataSource sender, object error);
+    internal delegate void DidUpdateEventHandler(ITwitterDataSource sender);
 }

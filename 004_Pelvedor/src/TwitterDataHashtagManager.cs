@@ -373,9 +373,7 @@ namespace Pelvedor
                                 }
                                 if (flag)
                                 {
-                                    // Completion is reported with an empty NSError rather than
-                                    // null, so listeners must not treat a non-null error as a
-                                    // failure. On the paging path Parse raises completion itself
+                                    // On the paging path Parse raises completion itself
                                     // as well, so listeners can see it twice.
                                     CallDidUpdateCompleted(new NSError());
                                 }
@@ -551,7 +549,7 @@ namespace Pelvedor
         {
             if (this.OnUpdateCompleted != null)
             {
-                this.OnUpdateCompleted(this, ex);
+                this.OnUpdateCompleted(this);
             }
         }
     }

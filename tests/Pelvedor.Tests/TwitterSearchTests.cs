@@ -19,7 +19,7 @@ namespace Pelvedor.Tests
                 Start();
                 var manager = new TwitterDataHashtagManager("#pelvedor");
                 bool done = false, failed = false;
-                manager.OnUpdateCompleted += (sender, error) => done = true;
+                manager.OnUpdateCompleted += sender => done = true;
                 manager.OnUpdateFailed += (sender, error, request) => failed = true;
 
                 manager.Update();
@@ -58,7 +58,7 @@ namespace Pelvedor.Tests
                 connector.InitializeDataSource();
                 var source = connector.DataSource;
                 int completions = 0;
-                source.OnUpdateCompleted += (sender, error) => completions++;
+                source.OnUpdateCompleted += sender => completions++;
 
                 source.Update();
                 // The first page is reported when it arrives, the whole list when the last page has.
@@ -85,7 +85,7 @@ namespace Pelvedor.Tests
                 Start();
                 var manager = new TwitterDataHashtagManager("#pelvedor");
                 bool done = false;
-                manager.OnUpdateCompleted += (sender, error) => done = true;
+                manager.OnUpdateCompleted += sender => done = true;
 
                 manager.Update();
                 RunUntil(() => Root.PresentedViewController != null);
