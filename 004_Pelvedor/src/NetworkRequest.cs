@@ -57,6 +57,32 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// A call sent by WebDataController: header is its address line (the URL with its query),
+        /// values the pairs of its body, headers its HTTP headers, sent with method.
+        /// </summary>
+        public NetworkRequest(string header, string[] files, string webPath, System.Collections.Generic.List<string> values, bool authorized, System.Collections.Generic.Dictionary<string, string> headers, RequestType method, bool json = false)
+        {
+            _url = header;
+            Body = string.Join("&", values);
+            Method = method;
+            Headers = new WebHeaderCollection();
+            foreach (var pair in headers)
+                Headers[pair.Key] = pair.Value;
+        }
+
+        /// <summary>
+        /// The address line of the call.
+        /// </summary>
+        public string Header { get { return _url; } }
+
+        /// <summary>
+        /// The body of the call, its pairs joined by '&amp;'.
+        /// </summary>
+        public string Body { get; private set; }
+
+        public RequestType Method { get; private set; }
+
+        /// <summary>
         /// Builds a follow-up request that keeps the previous one as ContinueWithOnFailed.
         /// Credential, Headers and OutputPath are not set on this path and stay null.
         /// </summary>

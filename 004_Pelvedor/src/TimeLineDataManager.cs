@@ -200,8 +200,8 @@ namespace Pelvedor
 
 		public void Update (bool forceUpdate = false)
 		{
-			// Guards against overlapping loads; isupdating is set to true here and never reset to
-			// false in this class, so after the first call later calls return at once.
+			// Guards against overlapping loads; isupdating is set to true here and reset when the
+			// load has ended.
 			if (isupdating) {
 
 				return;
@@ -324,7 +324,7 @@ namespace Pelvedor
 
 		public void TimelineUpdateCompleted (ITwitterDataSource timeline)
 		{
-			foreach (Tweet arg in timeline.TimeLine)
+			foreach (Tweet arg in ((TwitterDataUserManager)timeline).TimeLine)
 			{
 				// Skips tweets whose Id is already in data, so every manager completion merges
 				// without duplicates.

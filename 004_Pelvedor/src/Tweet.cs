@@ -388,6 +388,14 @@ namespace Pelvedor
             }
         }
 
+        public string text
+        {
+            get
+            {
+                return _text;
+            }
+        }
+
         public User user
         {
             get

@@ -74,6 +74,57 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// Makes a provider; onLoaded gets it once its token request has ended.
+		/// </summary>
+		internal static bool LoadProvider (Action<TwitterServiceProvider> onLoaded)
+		{
+			new TwitterServiceProvider (onLoaded);
+			return true;
+		}
+
+		/// <summary>
+		/// True when the calls have a token (the app-only bearer token or a user's).
+		/// </summary>
+		internal bool BearerTokenObtained {
+			get { return OAuth != null; }
+		}
+
+		/// <summary>
+		/// False: the timelines are read from the API itself, not through a web page of the app.
+		/// </summary>
+		internal bool WebBased {
+			get { return false; }
+		}
+
+		/// <summary>
+		/// The address of the user timelines.
+		/// </summary>
+		internal string WebPath {
+			get { return TWITTER_BASE_API + "statuses/user_timeline.json?include_rts=true"; }
+		}
+
+		internal string TwitterUrl {
+			get { return LaunchHelper.TwitterUrl; }
+		}
+
+		/// <summary>
+		/// The app's client credentials as the Authorization header of a token request.
+		/// </summary>
+		internal System.Collections.Generic.Dictionary<string, string> AsOAuthHeader ()
+		{
+			string credentials = Uri.EscapeDataString (ApplicationKey) + ":" + Uri.EscapeDataString (ApplicationSecret);
+			return new System.Collections.Generic.Dictionary<string, string> { { "Authorization", "Basic " + Convert.ToBase64String (Encoding.UTF8.GetBytes (credentials)) } };
+		}
+
+		/// <summary>
+		/// The token of the calls as their Authorization header.
+		/// </summary>
+		internal System.Collections.Generic.Dictionary<string, string> BearerAuthorizationHeaderAsDictionary ()
+		{
+			return new System.Collections.Generic.Dictionary<string, string> { { "Authorization", OAuth } };
+		}
+
+		/// <summary>
 		/// Results a call asks for; 0 leaves it to the caller's default.
 		/// </summary>
 		internal int ResultsPerPage { get; set; }

@@ -1,3 +1,4 @@
+using System;
 using UIKit;
 using Foundation;
 using Newtonsoft.Json;
@@ -20,6 +21,14 @@ namespace Pelvedor
 		
 		public TwitterUserTimeLineDataConnector()
 		{
+		}
+
+		/// <summary>
+		/// The timeline of the item's User.
+		/// </summary>
+		protected override TwitterDataUserManager MakeDataSource (ApplicationItem properties)
+		{
+			return new TwitterDataUserManager (properties ["User"]);
 		}
 	}
 }

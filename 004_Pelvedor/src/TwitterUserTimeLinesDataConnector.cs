@@ -1,3 +1,4 @@
+using System;
 using Newtonsoft.Json;
 using Foundation;
 using UIKit;
@@ -14,6 +15,17 @@ namespace Pelvedor
 	{
 		public TwitterUserTimeLinesDataConnector()
 		{
+		}
+
+		/// <summary>
+		/// The timelines of the item's users (User, comma-separated) merged, kept to the tweets
+		/// with its first HashTags word when it has one.
+		/// </summary>
+		protected override ITwitterDataSource MakeDataSource (ApplicationItem properties)
+		{
+			var separators = new[] { ',' };
+			return new TwitterDataUseUsersAsFilterManager ((properties ["User"] ?? "").Split (separators, StringSplitOptions.RemoveEmptyEntries),
+				(properties ["HashTags"] ?? "").Split (separators, StringSplitOptions.RemoveEmptyEntries));
 		}
 	}
 }

@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Threading.Tasks;
+
+namespace Pelvedor
+{
+    /// <summary>
+    /// Sends the data sources' network requests on a worker and hands each answer (null when the
+    /// call failed) to the callback the request was started with.
+    /// </summary>
+    internal class WebDataController
+    {
+        internal static readonly WebDataController SharedController = new WebDataController();
+
+        readonly Dictionary<string, Action<string>> callbacks = new Dictionary<string, Action<string>>();
+        readonly Dictionary<string, NetworkRequest> requests = new Dictionary<string, NetworkRequest>();
+        readonly HashSet<string> running = new HashSet<string>();
+
+        internal void StartRequest(NetworkRequest request, Action<string> onData)
+        {
+            lock (requests)
+            {
+                requests[request.Header] = request;
+                callbacks[request.Header] = onData;
+            }
+            Send(request.Header);
+        }
+
+        /// <summary>
+        /// The data of url is due: the target is told on a worker, so it can start its request.
+        /// </summary>
+        internal void DownloadDataFromUrl(string url, IUrlDataUpdated<string> target)
+        {
+            Task.Run(() => target.UrlDataUpdated(url));
+        }
+
+        /// <summary>
+        /// Sends again the started request with this address line, unless it is still running.
+        /// </summary>
+        internal void DownloadDataFromUrl(string url, IUrlDataUpdated<string> target, string header, string body)
+        {
+            Send(header);
+        }
+
+        void Send(string header)
+        {
+            NetworkRequest request;
+            Action<string> onData;
+            lock (requests)
+            {
+                if (!requests.TryGetValue(header, out request) || !running.Add(header))
+                    return;
+                onData = callbacks[header];
+            }
+            Task.Run(() =>
+            {
+                string answer = null;
+                try
+                {
+                    using (var client = new WebClient())
+                    {
+                        client.Headers.Add(request.Headers);
+                        if (request.Method == RequestType.POST)
+                        {
+                            client.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded;charset=UTF-8";
+                            answer = client.UploadString(request.Header, request.Body);
+                        }
+                        else
+                        {
+                            answer = client.DownloadString(request.Header);
+                        }
+                    }
+                }
+                catch (Exception ex)
+                {
+                    Log.Debug("Request {0} failed: {1}", request.Header, ex.Message);
+                }
+                lock (requests)
+                {
+                    running.Remove(header);
+                }
+                onData(answer);
+            });
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using System;
+using System.Linq;
+using Xunit;
+using static Pelvedor.Tests.ProgramHost;
+
+namespace Pelvedor.Tests
+{
+    public class TwitterTimeLineTests
+    {
+        [Fact]
+        public void The_timeline_connector_loads_the_items_user_timeline_newest_first()
+        {
+            var backend = StartBackend();
+            System.Environment.SetEnvironmentVariable("PELVEDOR_TWITTER_URL", backend.BaseAddress.TrimEnd('/'));
+            try
+            {
+                Start();
+                // The connector registered for the Twitter widget's display 1 ("timeline") loads the item's User.
+                var connector = (DataConnector<TwitterDataUserManager>)Activator.CreateInstance(Widget.GetDataConnectorType("Twitter", 1), true);
+                connector.ApplicationItem = new ApplicationItem { Id = Guid.NewGuid(), Name = "Timeline", Widget = "Twitter" };
+                connector.ApplicationItem["User"] = "pelvedor";
+                connector.InitializeDataSource();
+                var manager = connector.DataSource;
+                RunUntil(() => manager.TimeLine.Count > 0 && !manager.IsUpdateing);
+
+                Assert.Equal(new long[] { 5005, 5003, 5001 }, manager.TimeLine.Select(t => t.Id));
+                Assert.All(manager.TimeLine, t => Assert.Equal("@pelvedor", ((ITweet)t).UserNameLabel));
+
+                int completions = 0;
+                manager.OnUpdateCompleted += sender => completions++;
+                manager.RefreshData();
+                RunUntil(() => completions > 0);
+                Assert.Equal(3, manager.TimeLine.Count);
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("PELVEDOR_TWITTER_URL", null);
+            }
+        }
+
+        [Fact]
+        public void The_multiple_users_connector_merges_their_timelines_kept_to_the_filter_word()
+        {
+            var backend = StartBackend();
+            System.Environment.SetEnvironmentVariable("PELVEDOR_TWITTER_URL", backend.BaseAddress.TrimEnd('/'));
+            try
+            {
+                Start();
+                var connector = (DataConnector<ITwitterDataSource>)Activator.CreateInstance(Widget.GetDataConnectorType("Twitter", 3), true);
+                connector.ApplicationItem = new ApplicationItem { Id = Guid.NewGuid(), Name = "Harbour", Widget = "Twitter" };
+                connector.ApplicationItem["User"] = "pelvedor,harbourcafe";
+                connector.ApplicationItem["HashTags"] = " #Pelvedor ";
+                connector.InitializeDataSource();
+                var source = (TwitterDataUseUsersAsFilterManager)connector.DataSource;
+                RunUntil(() => source.TimeLine.Count == 3);
+
+                // Both users' tweets with the word, whatever its case, and no other.
+                Assert.Equal(new long[] { 5001, 5004, 5005 }, source.TimeLine.Select(t => t.ID).OrderBy(i => i));
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("PELVEDOR_TWITTER_URL", null);
+            }
+        }
+    }
+}
