@@ -11,7 +11,7 @@ namespace Pelvedor
 {
 	[System.Widget ("FacebookComments", false, "FacebookComments")]
 	[Preserve(AllMembers=true)]
-	class FacebookCommentsView : BaseList <Comment, UITableViewCell>
+	class FacebookCommentsView : BaseList <Comment, TableCellWithImage>
 	{
 		enum Weergave {
 			Normal =1,

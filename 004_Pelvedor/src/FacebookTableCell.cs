@@ -69,6 +69,9 @@ namespace Pelvedor
 				
 				
 			} else {
+				makeRowViews ();
+				if (_message == null)
+					return;
 				txtMessage.SelectedRange = new NSRange (0, 0);
 				
 				pictureContainer.Hidden = true;
@@ -551,6 +554,38 @@ namespace Pelvedor
 		string getSharedName (WallMessage message)
 		{
 			return message.name ?? message.message;
+		}
+
+		/// <summary>
+		/// Makes the views of a post's row once (a new cell has none yet): the author's picture, the
+		/// name, time and text, the post's picture, the likes and comments bar and the button that
+		/// opens the comments (OnReagerenClick). A cell bound again lays them out anew.
+		/// </summary>
+		void makeRowViews ()
+		{
+			if (pictureContainer != null) {
+				foreach (var view in rootElement.Subviews)
+					if (view != picture)
+						view.RemoveFromSuperview ();
+				return;
+			}
+			picture = new DWImageView (new CGRect (10, 10, 50, 50));
+			rootElement.AddSubview (picture);
+			pictureLabel = new UILabel ();
+			whenLabel = new UILabel { Font = UIFont.SystemFontOfSize (10), TextColor = Colors.FacebookDate };
+			txtMessage = new DWTextView { ScrollEnabled = false, Editable = false };
+			pictureLarge = new DWImageView (new CGRect (0, 0, Bounds.Width - 20, 150));
+			pictureCaptionLabel = new UILabel ();
+			pictureContainer = new UIView (pictureLarge.Frame);
+			pictureContainer.AddSubview (pictureLarge);
+			likeImageView = new UIImageView (UIImage.FromBundle ("like.png"));
+			commentsImageView = new UIImageView (UIImage.FromBundle ("comments.png"));
+			aantalLikesLabel = new UILabel ();
+			aantalCommentsLabel = new UILabel ();
+			Reageren = "Reageren";
+			commentsButton = new UILabel (new CGRect (Bounds.Width - 95, 0, 85, 35)) { Text = Reageren, UserInteractionEnabled = true };
+			commentsButton.AddGestureRecognizer (new UITapGestureRecognizer (() => OnReagerenClick?.Invoke (this, _message)));
+			ContentView.AddSubview (commentsButton);
 		}
 
 		/// <summary>

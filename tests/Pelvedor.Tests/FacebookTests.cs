@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Accounts;
 using Foundation;
 using Pelvedor.Dataconnectors.Facebook;
@@ -164,6 +165,34 @@ namespace Pelvedor.Tests
             }
             finally
             {
+                NSUserDefaults.StandardUserDefaults.RemoveObject("FacebookAccessToken");
+            }
+        }
+    
+
+        [Fact]
+        public void With_an_account_the_wall_lists_the_pages_posts_and_a_post_opens_its_comments()
+        {
+            var backend = StartBackend();
+            System.Environment.SetEnvironmentVariable("PELVEDOR_FACEBOOK_URL", backend.BaseAddress + "facebook/");
+            NSUserDefaults.StandardUserDefaults.RemoveObject("FacebookAccessToken");
+            ACAccountStore.AddAccount("facebook", "demo-facebook-token");
+            try
+            {
+                Start(CopySample("pelvedor-facebook-"), input: "tap Facebook wall\n");
+                var wall = Assert.IsType<FacebookViewController>(Root.TopViewController);
+                RunUntil(() => (int)wall.TableView.NumberOfRowsInSection(0) > 0);
+
+                // Each post's row shows its text, time and counts; a post's Reageren opens its comments.
+                Assert.Contains("text=\"Bericht 12 van Pelvedor\"", UIApplication.DescribeScreen());
+                Tap(All(wall.View).OfType<UILabel>().First(l => l.Text == "Reageren" && l.Superview.Superview is FacebookTableCell));
+                RunUntil(() => UIApplication.DescribeScreen().Contains("Mooi!"));
+                Assert.IsType<FacebookCommentsView>(Root.TopViewController);
+                Assert.Contains("text=\"Leuk bericht\"", UIApplication.DescribeScreen());
+            }
+            finally
+            {
+                ACAccountStore.AddAccount("facebook", null);
                 NSUserDefaults.StandardUserDefaults.RemoveObject("FacebookAccessToken");
             }
         }

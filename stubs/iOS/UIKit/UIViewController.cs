@@ -154,9 +154,12 @@ namespace UIKit
 
 		internal void BeginAppearance (bool appearing, bool animated)
 		{
-			if (appearing)
+			if (appearing) {
+				// As on iOS, a view appears only after it has loaded.
+				if (View == null)
+					return;
 				ViewWillAppear (animated);
-			else
+			} else
 				ViewWillDisappear (animated);
 			foreach (var c in AppearanceChildren.ToArray ())
 				c.BeginAppearance (appearing, animated);

@@ -151,6 +151,8 @@ namespace UIKit
 			switch (view) {
 			case UILabel l:
 				return l.Text == null ? null : "text=\"" + l.Text + "\"";
+			case UITextView v:
+				return string.IsNullOrEmpty (v.Text) ? null : "text=\"" + v.Text + "\"";
 			case UITextField t:
 				return "text=\"" + (string.IsNullOrEmpty (t.Text) ? "" : t.Text) + "\"" + (string.IsNullOrEmpty (t.Text) && !string.IsNullOrEmpty (t.Placeholder) ? " placeholder=\"" + t.Placeholder + "\"" : "");
 			case UIButton b:
