@@ -14,5 +14,18 @@ namespace Pelvedor
 		{
 			return Path.Combine (parts);
 		}
+
+		/// <summary>
+		/// The site the public profile links of the app start with.
+		/// </summary>
+		internal const string ApiUrl = "https://twitter.com";
+
+		/// <summary>
+		/// The address with one more path component.
+		/// </summary>
+		internal static string AddPathComponent (string address, string component)
+		{
+			return address.TrimEnd ('/') + "/" + component;
+		}
 	}
 }

@@ -26,6 +26,18 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// Shows the title and message with one button (buttonTitle); onOk runs when it is pressed,
+		/// onShown once the alert is up.
+		/// </summary>
+		internal static void HandleOkButtonPress(Action onOk, Action onShown, string title, string message, string buttonTitle)
+		{
+			var alert = new UIAlertView(title, message, null, buttonTitle);
+			alert.Clicked += (sender, e) => onOk?.Invoke();
+			alert.Show();
+			onShown?.Invoke();
+		}
+
+		/// <summary>
 		/// Runs the action on the main thread, after what is queued there.
 		/// </summary>
 		internal static void ExecuteOnMainThreadAsync(Action action)

@@ -179,6 +179,11 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// The product the application belongs to.
+        /// </summary>
+        internal ConfigInfo ConfigInfo { get; } = new ConfigInfo();
+
+        /// <summary>
         /// Set when the user came through a change-password link; the profile page then asks for
         /// the new password.
         /// </summary>

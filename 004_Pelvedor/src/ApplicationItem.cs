@@ -210,6 +210,23 @@ namespace Pelvedor
 		/// </summary>
 		internal bool UsesSiblingNavigation => string.Equals(this["UsesSiblingNavigation"], "true", StringComparison.OrdinalIgnoreCase);
 
+		/// <summary>
+		/// The Twitter account the item is about (its property User).
+		/// </summary>
+		internal string TwitterUsername => this["User"];
+
+		/// <summary>
+		/// How the item's info bar shows its lines (its property ScrollerLayout), null when unset.
+		/// </summary>
+		internal TickerTypes? ScrollerLayout
+		{
+			get
+			{
+				TickerTypes layout;
+				return System.Enum.TryParse(this["ScrollerLayout"], true, out layout) ? layout : (TickerTypes?)null;
+			}
+		}
+
 		internal string this[string key]
 		{
 			// Returns null when no custom property has been set yet, so reading never creates the

@@ -310,6 +310,10 @@ namespace Pelvedor
 			Update (true);
 		}
 
+		public System.Collections.Generic.IDictionary<string, string> Constraints {
+			get { return request != null ? request.Constraints : new System.Collections.Generic.Dictionary<string, string> (); }
+		}
+
 		public NetworkRequest OriginalNetworkRequest {
 			get { return request; }
 		}

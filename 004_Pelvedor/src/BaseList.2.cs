@@ -220,6 +220,7 @@ namespace Pelvedor
 			get {
 				return ds;
 			}
+			set { ds = value; DataSource = value; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -1522,6 +1523,58 @@ namespace Pelvedor
 		}
 
 		string searchQuery;
+
+		/// <summary>
+		/// What the list shows over its table when it has nothing to show (made by the list).
+		/// </summary>
+		protected UIView EmptySuperdataView;
+
+		/// <summary>
+		/// The shade over the list while it loads.
+		/// </summary>
+		protected readonly UIView ProgressShade = new UIView ();
+
+		/// <summary>
+		/// The size of the list's visible area.
+		/// </summary>
+		protected CGSize CalculateVisibleBounds ()
+		{
+			return TableView != null ? TableView.Bounds.Size : View.Bounds.Size;
+		}
+
+		/// <summary>
+		/// Keeps the rows that hold the query the list was opened for in one of their texts; all
+		/// rows when it has none.
+		/// </summary>
+		protected void ApplySearchString ()
+		{
+			if (string.IsNullOrEmpty (searchQuery) || DataSource == null)
+				return;
+			DataSource = DataSource.Where (row => row != null && row.GetType ().GetProperties ().Any (p => p.PropertyType == typeof (string) && p.CanRead && p.GetIndexParameters ().Length == 0
+				&& (p.GetValue (row) as string ?? "").IndexOf (searchQuery, StringComparison.OrdinalIgnoreCase) >= 0)).ToList ();
+		}
+
+		/// <summary>
+		/// Shows the list's rows anew.
+		/// </summary>
+		protected void ReloadData ()
+		{
+			BindData ();
+		}
+
+		/// <summary>
+		/// What went wrong, for the user: the exception's message and the address it happened at.
+		/// </summary>
+		protected string EvolvedException (Exception ex, IDataRequest request)
+		{
+			var url = request?.OriginalNetworkRequest?.Url;
+			return (ex?.Message ?? "") + (url == null ? "" : " (" + url + ")");
+		}
+
+		protected void ShowMessageToUser (string message, string cause)
+		{
+			new UIAlertView (message, cause, null, "OK").Show ();
+		}
 
 		/// <summary>
 		/// The query the list was opened for.

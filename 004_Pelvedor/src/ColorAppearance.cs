@@ -45,6 +45,34 @@ namespace Pelvedor
 			get { return new AppearanceColor ("GridVideoCellShade", UIColor.Black.ColorWithAlpha (0.5f)); }
 		}
 
+		internal AppearanceColor ButtonLabel {
+			get { return new AppearanceColor ("ButtonLabel", UIColor.White); }
+		}
+
+		internal AppearanceColor ButtonBackground {
+			get { return new AppearanceColor ("ButtonBackground", UIColor.FromRGB (29, 161, 242)); }
+		}
+
+		internal AppearanceColor BarParentBackground {
+			get { return new AppearanceColor ("BarParentBackground", UIColor.FromRGB (240, 240, 240)); }
+		}
+
+		internal AppearanceColor Ondertitel {
+			get { return new AppearanceColor ("Ondertitel", UIColor.Gray); }
+		}
+
+		internal AppearanceColor ContentHead {
+			get { return new AppearanceColor ("ContentHead", UIColor.Black); }
+		}
+
+		internal AppearanceColor CardLines {
+			get { return new AppearanceColor ("CardLines", UIColor.LightGray); }
+		}
+
+		internal AppearanceColor TwitterShadeColor {
+			get { return new AppearanceColor ("TwitterShadeColor", UIColor.White.ColorWithAlpha (0.7f)); }
+		}
+
 		internal AppearanceColor SettingsRowPressColor {
 			get { return new AppearanceColor ("SettingsRowPressColor", UIColor.LightGray); }
 		}

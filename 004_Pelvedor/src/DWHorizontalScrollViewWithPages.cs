@@ -42,6 +42,8 @@ namespace Pelvedor
 			this.PagingEnabled = true;
 			Scrolled += HandlerScrollViewScrolled;
 			DecelerationEnded += HandleScrollViewDecelerationEnded;
+			DecelerationEnded += (sender, e) => ScrolledToPage?.Invoke (this, new PageEventArgs (this.lastPage));
+			DraggingEnded += (sender, e) => EndDraggingAction?.Invoke (this, new DelayedAction ());
 		}
 		
 		public float PageSpace
@@ -146,6 +148,50 @@ namespace Pelvedor
 			get { return this.lastPage; }
 			set { MoveToPage (value, false); }
 		}
+
+		/// <summary>
+		/// Puts a page with the Twitter account's name over a line of text at the index (the
+		/// pages grow to hold it).
+		/// </summary>
+		public void AddTwitterAtIndex (int index, string username, string text)
+		{
+			if (index + 1 > this.pages) {
+				Pages = index + 1;
+				UpdateContentSize ();
+			}
+			var page = new UIView (FrameOfPage (index));
+			page.AddSubview (new UILabel (new CGRect (10, 0, Frame.Width - 20, Frame.Height / 2)) { Text = "@" + username });
+			page.AddSubview (new UILabel (new CGRect (10, Frame.Height / 2, Frame.Width - 20, Frame.Height / 2)) { Text = text });
+			AddSubview (page);
+		}
+
+		/// <summary>
+		/// The page on show (as Page).
+		/// </summary>
+		public int CurrentPage {
+			get { return Page; }
+			set { Page = value; }
+		}
+
+		public bool Paging {
+			get { return PagingEnabled; }
+			set { PagingEnabled = value; }
+		}
+
+		/// <summary>
+		/// Raised when scrolling has come to rest on a page.
+		/// </summary>
+		public event EventHandler<PageEventArgs> ScrolledToPage;
+
+		/// <summary>
+		/// A view that follows the finger while the pages are dragged.
+		/// </summary>
+		public UIView ViewToMove { get; set; }
+
+		/// <summary>
+		/// Runs when the user lets go of the pages.
+		/// </summary>
+		public Action<object, DelayedAction> EndDraggingAction { get; set; }
 
 		public CGRect FrameOfPage (int page)
 		{

@@ -742,6 +742,11 @@ namespace Pelvedor
 			get { return Frame.Width; }
 		}
 
+		internal nfloat LayerCornerRadius {
+			get { return Layer.CornerRadius; }
+			set { Layer.CornerRadius = value; ClipsToBounds = value > 0; }
+		}
+
 		internal nfloat Top {
 			get { return Frame.Y; }
 			set { Frame = new CGRect (Frame.X, value, Frame.Width, Frame.Height); }

@@ -81,5 +81,7 @@ namespace Pelvedor
         }
 
         public NetworkRequest OriginalNetworkRequest { get { return null; } }
+
+        public System.Collections.Generic.IDictionary<string, string> Constraints { get; } = new System.Collections.Generic.Dictionary<string, string>();
     }
 }

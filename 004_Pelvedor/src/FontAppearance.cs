@@ -19,6 +19,10 @@ namespace Pelvedor
 			get { return new AppearanceFont ("ChannelVideosTitleGrid", 14f, true); }
 		}
 
+		internal AppearanceFont TitleList {
+			get { return new AppearanceFont ("TitleList", 16f, true); }
+		}
+
 		internal AppearanceFont SubHeadDateLabel {
 			get { return new AppearanceFont ("SubHeadDateLabel", 12f); }
 		}

@@ -8,6 +8,24 @@ namespace Pelvedor
     /// </summary>
     internal static class FoundationExtensions
     {
+        internal static Foundation.NSAttributedString ToNsAttributedString(this string text)
+        {
+            return new Foundation.NSAttributedString(text);
+        }
+
+        internal static bool IsNullOrWhiteSpace(this string text)
+        {
+            return string.IsNullOrWhiteSpace(text);
+        }
+
+        /// <summary>
+        /// True when the nullable holds the value.
+        /// </summary>
+        internal static bool EqualsToNullable<T>(this T? value, T other) where T : struct
+        {
+            return value.HasValue && value.Value.Equals(other);
+        }
+
         internal static NSString AsNSString(this string value)
         {
             return value == null ? null : new NSString(value);

@@ -8,6 +8,11 @@ namespace Pelvedor
         string Filepath { get; }
 
         /// <summary>
+        /// What the request asks for beside its address (e.g. "searchText" for a search).
+        /// </summary>
+        System.Collections.Generic.IDictionary<string, string> Constraints { get; }
+
+        /// <summary>
         /// Raised when the data has been stored in Filepath (error null) or could not be.
         /// </summary>
         event DataExtractingCompleteEventHandler DataExtractingCompletedEvent;

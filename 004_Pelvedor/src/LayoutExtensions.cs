@@ -8,6 +8,21 @@ namespace Pelvedor
     internal static class LayoutExtensions
     {
         /// <summary>
+        /// Styles the row through its layout template.
+        /// </summary>
+        internal static void ApplyStyle<T>(this TwitterCustomCell cell, System.Action<T> apply) where T : LayoutTemplate
+        {
+            if (cell.Template.Style == null)
+                cell.Template.Style = new Style(0, "");
+            apply((T)cell.Template);
+            var style = cell.Template.Style;
+            if (style.BackgroundColor != null)
+                cell.BackgroundColor = style.BackgroundColor.ToUIColor();
+            if (style.Height > 0)
+                cell.Frame = new CoreGraphics.CGRect(cell.Frame.X, cell.Frame.Y, cell.Frame.Width, style.Height);
+        }
+
+        /// <summary>
         /// Theme keys of the action bar background: its colour is stored under the key with
         /// "_color", its image under the key with "_image".
         /// </summary>

@@ -16,6 +16,8 @@ namespace Pelvedor
 
         public NetworkRequest OriginalNetworkRequest { get; private set; }
 
+        public System.Collections.Generic.IDictionary<string, string> Constraints { get { return OriginalNetworkRequest.Constraints; } }
+
         public string Filepath
         {
             get { return OriginalNetworkRequest.Filepath; }

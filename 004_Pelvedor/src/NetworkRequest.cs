@@ -148,5 +148,7 @@ namespace Pelvedor
         }
 
         public NetworkRequest OriginalNetworkRequest { get { return this; } }
+
+        public System.Collections.Generic.IDictionary<string, string> Constraints { get; } = new System.Collections.Generic.Dictionary<string, string>();
     }
 }

@@ -214,5 +214,12 @@ namespace Pelvedor
 		/// The name the style is known by in the theme (e.g. "FacebookCell").
 		/// </summary>
 		public string Id { get; set; }
+
+		/// <summary>
+		/// The height and background colour a styled row takes (0 and null leave them).
+		/// </summary>
+		internal nfloat Height { get; set; }
+
+		internal AppearanceColor BackgroundColor { get; set; }
 	}
 }

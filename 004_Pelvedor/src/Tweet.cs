@@ -388,6 +388,63 @@ namespace Pelvedor
             }
         }
 
+        /// <summary>
+        /// The author's name and screen name; of a retweet, the original author's.
+        /// </summary>
+        public string Name
+        {
+            get
+            {
+                return OriginalUser.name;
+            }
+        }
+
+        public string ScreenName
+        {
+            get
+            {
+                return OriginalUser.screen_name;
+            }
+        }
+
+        /// <summary>
+        /// Who retweeted it (name and screen name); null when it is no retweet.
+        /// </summary>
+        public string RetweetedByUsername
+        {
+            get
+            {
+                return IsRetweet ? _user.name : null;
+            }
+        }
+
+        public string RetweetedByScreenName
+        {
+            get
+            {
+                return IsRetweet ? _user.screen_name : null;
+            }
+        }
+
+        /// <summary>
+        /// Where the tweet is on the web.
+        /// </summary>
+        public string LinkTo
+        {
+            get
+            {
+                return PermaLink;
+            }
+        }
+
+        public string CreatedAt
+        {
+            get
+            {
+                return dateString;
+            }
+        }
+
         public string text
         {
             get

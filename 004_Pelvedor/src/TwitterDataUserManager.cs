@@ -17,7 +17,25 @@ namespace Pelvedor
 		/// <summary>
 		/// When the timeline was last loaded.
 		/// </summary>
-		public DateTime LastUpdate { get; private set; }
+		public DateTime? LastUpdate { get; private set; }
+
+		/// <summary>
+		/// Whole days since the last load (0 when it never loaded).
+		/// </summary>
+		public int DaysSinceLastUpdate {
+			get { return LastUpdate.HasValue ? (int)(DateTime.Now - LastUpdate.Value).TotalDays : 0; }
+		}
+
+		/// <summary>
+		/// The tweets of the timeline (a copy).
+		/// </summary>
+		public System.Collections.Generic.List<Tweet> Items {
+			get { return TimeLine; }
+		}
+
+		public System.Collections.IEnumerable Data {
+			get { return TimeLine; }
+		}
 
 		/// <summary>
 		/// The update has ended: the timeline may load again and the listeners are told.

@@ -58,7 +58,7 @@ namespace Pelvedor
 				// below need UIKit on the main thread.
 				TaskAgent.Instance.RunAsyncOnMainThread(() => {
 					if (!granted) {
-						Pelvedor.UIKit.Helpers.AlertHelper.HandleOkButtonPress (null, null, "Niet toegelaten", "U staat Pelvedor niet toe om namens u te posten. U kunt dit wijzigen in de instellingen van uw persoonlijke Twitter account. Deze staan onder twitter.com/settings/applications", "Instellingen openen");
+						AlertHelper.HandleOkButtonPress (null, null, "Niet toegelaten", "U staat Pelvedor niet toe om namens u te posten. U kunt dit wijzigen in de instellingen van uw persoonlijke Twitter account. Deze staan onder twitter.com/settings/applications", "Instellingen openen");
 						onResult(null);
 					} else {
 						Accounts.ACAccount[] arrayOfAccounts = accountStore.FindAccounts (accountType);
@@ -209,6 +209,34 @@ namespace Pelvedor
 		Dictionary<string, UIImage> twitterFollowIcons = new Dictionary<string, UIImage> ();
 		bool ViewIsVisible=false;
 		bool doesFollow=false;
+
+		/// <summary>
+		/// The row used to measure the rows by.
+		/// </summary>
+		TwitterCustomCell cell;
+
+		/// <summary>
+		/// The timeline being loaded; it becomes the data source when it has loaded.
+		/// </summary>
+		TwitterDataUserManager loadingDatasource;
+
+		/// <summary>
+		/// Set when what the screen shows may be older than the account (a failed update, a follow).
+		/// </summary>
+		internal bool HasNewerRevision { get; set; }
+
+		/// <summary>
+		/// Starts loading the item's account's timeline unless it is loading or loaded already;
+		/// force loads it anew.
+		/// </summary>
+		void LoadDataIfNeeded (bool force = false)
+		{
+			if (loadingDatasource != null && !force)
+				return;
+			loadingDatasource = new TwitterDataUserManager (Item.TwitterUsername);
+			loadingDatasource.OnUpdateCompleted += UpdateComplete;
+			loadingDatasource.OnUpdateFailed += DataManagerUpdateFailed;
+		}
 
 		/// <summary>
 		/// Base profile address with the config ApiVersion as a path segment; user links append "."
@@ -825,6 +853,48 @@ namespace Pelvedor
 		{
 			if (retweetNameClick != null)
 				retweetNameClick ();
+		}
+
+		/// <summary>
+		/// The row takes the theme's text colours: the name as a title, the rest as subtitles.
+		/// </summary>
+		public void ApplyTheme ()
+		{
+			usernameTextLabel.TextColor = ColorAppearance.Current.ContentHead.ToUIColor ();
+			screenname.TextColor = datumTextLabel.TextColor = retweetedByTextLabel.TextColor = ColorAppearance.Current.Ondertitel.ToUIColor ();
+		}
+
+		/// <summary>
+		/// A style of the row gives it its background colour.
+		/// </summary>
+		public void SetStyle (Style style)
+		{
+			var color = style.Colors != null && style.Colors.ContainsKey ("BackgroundColor") ? style.Colors ["BackgroundColor"] : null;
+			if (color != null)
+				BackgroundColor = color;
+		}
+
+		/// <summary>
+		/// Shows the tweet: its author's picture, name and screen name, its text and time, and who
+		/// retweeted it. measure: only the text is set, to measure the row.
+		/// </summary>
+		public void BindData (Tweet item, bool measure)
+		{
+			tweetTextLabel.Text = item.text;
+			tweetTextLabel.Lines = 0;
+			if (measure)
+				return;
+			usernameTextLabel.Text = item.Name;
+			datumTextLabel.Text = item.CreatedAt;
+			userImageView.ImageUrl = item.user?.ProfileImageUrl;
+			retweetedByTextLabel.Text = string.IsNullOrEmpty (item.RetweetedByUsername) ? null : "Retweeted by " + item.RetweetedByUsername;
+		}
+
+		/// <summary>
+		/// The width the row was last laid out for.
+		/// </summary>
+		public nfloat BoundsWidth {
+			get { return Bounds.Width; }
 		}
 	}
 }

@@ -6,6 +6,23 @@ namespace Pelvedor
 	internal static class UIImageExtensions
 	{
 		/// <summary>
+		/// The image view draws its image in the colour (as a template image).
+		/// </summary>
+		internal static void Tint(this UIImageView view, UIColor color)
+		{
+			view.Image = view.Image.ChangeColor(color);
+			view.TintColor = color;
+		}
+
+		/// <summary>
+		/// True when there is an object.
+		/// </summary>
+		internal static bool IsNotNull(this object value)
+		{
+			return value != null;
+		}
+
+		/// <summary>
 		/// The image to be drawn in the given colour: a template image, which iOS tints with the
 		/// view's tint colour; null stays null.
 		/// </summary>

@@ -7,6 +7,16 @@ namespace Pelvedor
 	internal static class UILabelExtensions
 	{
 		/// <summary>
+		/// The label wraps its text over as many lines as fit in maxHeight.
+		/// </summary>
+		internal static void EnableResizeToFitMaxHeight(this UILabel label, nfloat maxHeight)
+		{
+			var lineHeight = label.Font != null ? label.Font.LineHeight : UIFont.SystemFontOfSize(UIFont.SystemFontSize).LineHeight;
+			label.Lines = Math.Max(1, (int)(maxHeight / lineHeight));
+			label.LineBreakMode = UILineBreakMode.WordWrap;
+		}
+
+		/// <summary>
 		/// Fits the label's text to the width in at most maxLines lines: sets Lines to the lines the
 		/// text takes and gives the size it needs.
 		/// </summary>

@@ -9,6 +9,42 @@ namespace Pelvedor
     internal static class ViewTreeExtensions
     {
         /// <summary>
+        /// Takes the subview out of the view.
+        /// </summary>
+        internal static void Remove(this UIView view, UIView subview)
+        {
+            if (subview != null && subview.Superview == view)
+                subview.RemoveFromSuperview();
+        }
+
+        /// <summary>
+        /// The button takes touches the given points beyond its sides; its content stays where it was.
+        /// </summary>
+        internal static void BumpTouchArea(this UIButton button, nfloat top, nfloat left, nfloat bottom, nfloat right)
+        {
+            var frame = button.Frame;
+            button.Frame = new CoreGraphics.CGRect(frame.X - left, frame.Y - top, frame.Width + left + right, frame.Height + top + bottom);
+            var insets = button.ContentEdgeInsets;
+            button.ContentEdgeInsets = new UIEdgeInsets(insets.Top + top, insets.Left + left, insets.Bottom + bottom, insets.Right + right);
+        }
+
+        /// <summary>
+        /// An image of the view's size (what it shows, as far as it is drawn).
+        /// </summary>
+        internal static UIImage ToImage(this UIView view)
+        {
+            return new UIImage(view.Bounds.Size);
+        }
+
+        /// <summary>
+        /// The controller has left for good: it lets go of its data and handlers (CleanUp).
+        /// </summary>
+        internal static void DisposeViewController(this UIViewController owner, UIViewController controller)
+        {
+            (controller as WidgetBase)?.CleanUp();
+        }
+
+        /// <summary>
         /// The outermost view of type T from this view up through its superviews, the view itself
         /// included; null when there is none.
         /// </summary>

@@ -7,7 +7,7 @@ namespace Pelvedor
 {
     /// <summary>
     /// Sends the data sources' network requests on a worker and hands each answer (null when the
-    /// call failed) to the callback the request was started with.
+    /// call failed) to the callback the request was started with, one answer at a time.
     /// </summary>
     internal class WebDataController
     {
@@ -16,6 +16,7 @@ namespace Pelvedor
         readonly Dictionary<string, Action<string>> callbacks = new Dictionary<string, Action<string>>();
         readonly Dictionary<string, NetworkRequest> requests = new Dictionary<string, NetworkRequest>();
         readonly HashSet<string> running = new HashSet<string>();
+        readonly object delivering = new object();
 
         internal void StartRequest(NetworkRequest request, Action<string> onData)
         {
@@ -80,7 +81,10 @@ namespace Pelvedor
                 {
                     running.Remove(header);
                 }
-                onData(answer);
+                lock (delivering)
+                {
+                    onData(answer);
+                }
             });
         }
     }

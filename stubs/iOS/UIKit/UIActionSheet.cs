@@ -39,6 +39,28 @@ namespace UIKit
 		public event EventHandler<UIButtonEventArgs> Clicked;
 		public event EventHandler<UIButtonEventArgs> Dismissed;
 		public event EventHandler Presented;
+		public event EventHandler<UIButtonEventArgs> ButtonClicked;
+		public event EventHandler<UIButtonEventArgs> WillDismiss;
+
+		readonly Dictionary<nint, UIColor> buttonTextColors = new Dictionary<nint, UIColor> ();
+
+		/// <summary>A sheet whose first buttons are the given ones (index = position), then the other, destructive and cancel buttons.</summary>
+		public static UIActionSheet Create (string title, string [] buttons, string cancelTitle, string destructiveTitle, string otherTitle)
+		{
+			var sheet = new UIActionSheet (title);
+			foreach (var b in buttons ?? new string [0])
+				sheet.AddButton (b);
+			if (otherTitle != null)
+				sheet.AddButton (otherTitle);
+			if (destructiveTitle != null)
+				sheet.DestructiveButtonIndex = sheet.AddButton (destructiveTitle);
+			if (cancelTitle != null)
+				sheet.CancelButtonIndex = sheet.AddButton (cancelTitle);
+			return sheet;
+		}
+
+		public virtual void SetButtonTextColor (UIColor color, nint index) => buttonTextColors [index] = color;
+		public virtual UIColor ButtonTextColor (nint index) => buttonTextColors.TryGetValue (index, out var color) ? color : null;
 		public event EventHandler Canceled;
 
 		public virtual nint AddButton (string title)
@@ -66,7 +88,9 @@ namespace UIKit
 		public virtual void DismissWithClickedButtonIndex (nint buttonIndex, bool animated)
 		{
 			Clicked?.Invoke (this, new UIButtonEventArgs (buttonIndex));
+			ButtonClicked?.Invoke (this, new UIButtonEventArgs (buttonIndex));
 			Delegate?.Clicked (this, buttonIndex);
+			WillDismiss?.Invoke (this, new UIButtonEventArgs (buttonIndex));
 			Delegate?.WillDismiss (this, buttonIndex);
 			RemoveFromSuperview ();
 			Dismissed?.Invoke (this, new UIButtonEventArgs (buttonIndex));

@@ -15,7 +15,7 @@ namespace UIKit
 		public UIAlertView () { }
 		public UIAlertView (CGRect frame) : base (frame) { }
 
-		public UIAlertView (string title, string message, NSObject del, string cancelButtonTitle, params string [] otherButtons)
+		public UIAlertView (string title, string message, object del, string cancelButtonTitle, params string [] otherButtons)
 		{
 			Title = title;
 			Message = message;
