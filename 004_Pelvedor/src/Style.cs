@@ -339,5 +339,12 @@ namespace Pelvedor
 		public string navbarTitleImage {
 			get { var value = Value ("NavbarTitleImage"); return value != "" ? value : "logonavbar.png"; }
 		}
+
+		/// <summary>
+		/// The height and background colour a styled row takes (0 and null leave them).
+		/// </summary>
+		internal nfloat Height { get; set; }
+
+		internal AppearanceColor BackgroundColor { get; set; }
 	}
 }
