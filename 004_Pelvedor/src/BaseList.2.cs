@@ -1350,13 +1350,13 @@ namespace Pelvedor
 		/// <summary>
 		/// Sizes the cell to show the text in the font at the list's width, under a title line of 50:
 		/// a line of the font's height per started run of the characters that fit across (each half
-		/// the font's size wide).
+		/// the font's size wide), at least the 60 of a row's text view.
 		/// </summary>
 		protected void MeasureObjectHeight (string text, UIFont font, TCell cell)
 		{
 			var perLine = Math.Max (1, (int)(ListWidth / (font.PointSize * 0.5f)));
 			var lines = Math.Max (1, ((text ?? string.Empty).Length + perLine - 1) / perLine);
-			cell.Frame = new CGRect (cell.Frame.X, cell.Frame.Y, ListWidth, 50 + lines * font.LineHeight + 10);
+			cell.Frame = new CGRect (cell.Frame.X, cell.Frame.Y, ListWidth, 50 + (nfloat)Math.Max (60, lines * font.LineHeight + 10));
 		}
 
 		/// <summary>

@@ -7,16 +7,18 @@ namespace Pelvedor
 {
 	/// <summary>
 	/// The view of a prompt layout: a line for each of its fields, at its place and in its size of
-	/// text; UpdateLayout sizes it to its lines.
+	/// text, showing the record's value of that field; UpdateLayout sizes it to its lines.
 	/// </summary>
 	class PromptView : UIView
 	{
 		readonly GenericPromptLayout layout;
+		readonly CMSListContent item;
 
-		internal PromptView(GenericPromptLayout layout, CGSize size)
+		internal PromptView(GenericPromptLayout layout, CGSize size, CMSListContent item)
 			: base(new CGRect(layout.X, layout.Y, size.Width, size.Height))
 		{
 			this.layout = layout;
+			this.item = item;
 		}
 
 		/// <summary>
@@ -30,7 +32,7 @@ namespace Pelvedor
 			nfloat top = 0;
 			foreach (var field in layout.PromptFields ?? new System.Collections.Generic.List<string>()) {
 				AddSubview(new UILabel(new CGRect(10, top, Frame.Width - 20, lineHeight)) {
-					Text = field,
+					Text = item[field]?.ToString(),
 					Font = UIFont.SystemFontOfSize(lineHeight - 8)
 				});
 				top += lineHeight;

@@ -35,7 +35,7 @@ namespace Pelvedor
         /// </summary>
         internal override SFCItem CurrentItem
         {
-            set
+            get { return currentItem; } set
             {
                 currentItem = value;
 
@@ -45,7 +45,7 @@ namespace Pelvedor
 
         internal override ReadOnlyCollection<SFCItem> CurrentCollection
         {
-            set
+            get { return currentCollection; } set
             {
                 this.currentCollection = value;
                 UpdateForm();

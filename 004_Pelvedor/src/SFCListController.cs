@@ -67,6 +67,22 @@ namespace Pelvedor
 			Bind(item, cell, false);
 		}
 		
+		/// <summary>
+		/// A row is as high as Bind measures its text.
+		/// </summary>
+		internal override void BindData()
+		{
+			base.BindData();
+			if (currentTableSource == null)
+				return;
+			currentTableSource.GetHeightForRowHandler = (item, tableView, indexPath) => {
+				var cell = new SFCFeedCell();
+				Bind(item, cell, true);
+				return cell.Frame.Height;
+			};
+			TableView.ReloadData();
+		}
+		
 		void Bind(SFCItem item, SFCFeedCell cell, bool measure)
 		{		
 			// Builds the plain text of a post from its segments, joined by single spaces. Text

@@ -66,7 +66,7 @@ namespace Pelvedor
 			
 			var measureLayout = new GenericPromptLayout(0, 0, ListWidth, Settings.PromptSize.Medium, prompt.PromptFields, prompt.Template);
 			
-			var view = new PromptView(measureLayout, new CGSize(ListWidth, 100));
+			var view = new PromptView(measureLayout, new CGSize(ListWidth, 100), item);
 	
 			view.UpdateLayout();
 			view.Frame = new CGRect(0, 0, ListWidth, view.Frame.Height);

@@ -15,13 +15,13 @@ namespace Pelvedor
 		System.Collections.ObjectModel.ReadOnlyCollection<CMSListContent> currentCollection;
 		
 		internal override CMSListContent CurrentItem { 
-			set {
+			get { return currentItem; } set {
 				currentItem = value;
 				InternalUpdateForm();
 			}
 		}
 		internal override System.Collections.ObjectModel.ReadOnlyCollection<CMSListContent> CurrentCollection {
-			set {
+			get { return currentCollection; } set {
 				currentCollection = value;
 			}
 		}

@@ -37,7 +37,8 @@ namespace Pelvedor.Tests
                 Assert.Equal(new[] { "Harbour Ferries", "Northern Road Records" }, connector.CurrentDataSource.TypedObject.Select(r => (string)r["Account Name"]));
                 Assert.Equal(2, connector.Data.Body.Records.Count);
                 var describe = UIApplication.DescribeScreen();
-                Assert.Contains("text=\"Phone\"", describe);
+                Assert.Contains("text=\"+31 10 555 0101\"", describe);
+                Assert.DoesNotContain("text=\"Phone\"", describe);
                 Assert.DoesNotContain("YOU NEED TO LOG INTO SALESFORCE", describe);
                 Assert.False(string.IsNullOrEmpty(Settings.Get<string>("Salesforce.access_token")));
 
@@ -73,6 +74,7 @@ namespace Pelvedor.Tests
                     "Thanks Ruben Vos , the renewal with Harbour Ferries is signed.",
                     "Northern Road Records asked for a new quote.",
                     "The ferry schedule for the winter is in the shared folder." }, cells().Select(c => c.WebContent.PageText));
+                Assert.All(cells(), c => Assert.True(c.Frame.Height >= c.WebContent.Frame.Bottom));
                 Assert.All(cells(), c => Assert.Matches(@"^(\d+ (minutes?|hours?|days?) ago|\d{1,2} \w{3} \d{4})$", c.LblTimeStamp.Text));
                 Assert.DoesNotContain("YOU NEED TO LOG INTO SALESFORCE", UIApplication.DescribeScreen());
             }
