@@ -196,6 +196,15 @@ namespace Pelvedor
 		}
 	
 		/// <summary>
+		/// Shows the HTML text, rendered with the label's font and colour; gives the label back.
+		/// </summary>
+		internal DWLabel WithHtml(string html)
+		{
+			AttributedText = (html ?? string.Empty).GetAttributedString(Font.Name, Font.PointSize, TextColor.ToHexString(false), TextColor.ToHexString(false));
+			return this;
+		}
+
+		/// <summary>
 		/// The alignment of the text.
 		/// </summary>
 		public UITextAlignment Alignment

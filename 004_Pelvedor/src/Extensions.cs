@@ -198,6 +198,22 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The value at the index, null when the array is not that long.
+		/// </summary>
+		internal static T SafeGetValueAtIndex<T>(this T[] values, int index)
+		{
+			return values != null && index >= 0 && index < values.Length ? values[index] : default(T);
+		}
+
+		/// <summary>
+		/// The moment in the device's local time (e.g. "10-12-2026 09:15"), empty when there is none.
+		/// </summary>
+		internal static string SafeDisplayValue(this DateTime? moment)
+		{
+			return moment.HasValue ? moment.Value.ToLocalTime().ToString("g", System.Globalization.CultureInfo.CurrentCulture) : string.Empty;
+		}
+
+		/// <summary>
 		/// How long ago the moment (ISO 8601 text, e.g. "2026-12-10T09:15:00.000Z") was: "just now",
 		/// "5 minutes ago", "3 hours ago", "2 days ago"; past a week its date. Text that is no date
 		/// is given back as it is.

@@ -348,23 +348,26 @@ namespace Pelvedor
                 var due = timer.StartAt - DateTime.Now;
                 if (due < TimeSpan.Zero)
                     due = TimeSpan.Zero;
-                scheduled[timer.Id] = Foundation.NSTimer.CreateScheduledTimer(due, t => Fire(timer));
+                // A timer with an interval repeats on the main loop (first after its interval), as a
+                // repeating NSTimer does; a one-shot timer runs once at StartAt.
+                scheduled[timer.Id] = timer.Interval > 0
+                    ? Foundation.NSTimer.CreateRepeatingScheduledTimer(TimeSpan.FromMilliseconds(timer.Interval), t => Fire(timer, t))
+                    : Foundation.NSTimer.CreateScheduledTimer(due, t => Fire(timer, t));
             }
         }
 
-        void Fire(TimerInfo timer)
+        void Fire(TimerInfo timer, Foundation.NSTimer fired)
         {
-            lock (scheduled)
-                scheduled.Remove(timer.Id);
+            if (timer.Interval <= 0)
+                lock (scheduled)
+                    scheduled.Remove(timer.Id);
             var action = timer.Action;
             if (action == null || (timer.StopAt != default(DateTime) && timer.StopAt <= DateTime.Now))
-                return;
-            action();
-            if (timer.Interval > 0)
             {
-                timer.StartAt = DateTime.Now.AddMilliseconds(timer.Interval);
-                PingTimer(timer);
+                fired.Invalidate();
+                return;
             }
+            action();
         }
 
         internal static void Suspend()

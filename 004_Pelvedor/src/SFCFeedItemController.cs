@@ -22,12 +22,27 @@ namespace Pelvedor
         public override void ViewDidLoad()
         {
             base.ViewDidLoad();
+            CreateViews();
             ApplyTheme();
             UpdateForm();
         }
 
         public override void ApplyTheme()
         {
+        }
+
+        /// <summary>
+        /// The item's views: the poster's photo beside the name and the time, the message under them.
+        /// </summary>
+        void CreateViews()
+        {
+            var width = View.Bounds.Width;
+            imgUserImage = new DWImageView(new CoreGraphics.CGRect(10, 10, 50, 50));
+            lblActorName = new UILabel(new CoreGraphics.CGRect(70, 10, width - 80, 25));
+            lblPlacedAt = new UILabel(new CoreGraphics.CGRect(70, 35, width - 80, 25));
+            lblMessage = new DWLabel { Frame = new CoreGraphics.CGRect(10, 70, width - 20, 120), Lines = 0 };
+            linComments = new DWLinearLayout(new CoreGraphics.CGRect(10, 190, width - 20, 0), Orientation.vertical);
+            View.AddSubviews(imgUserImage, lblActorName, lblPlacedAt, lblMessage, linComments);
         }
 
         /// <summary>
@@ -71,7 +86,7 @@ namespace Pelvedor
         protected override void UpdateForm()
         {
             // No image
-            if (currentItem != null && !currentItem.actor.HasImage()) {
+            if (currentItem != null && !currentItem.CreatedBy.HasImage()) {
                 var item = (SFCItem)currentItem;
                 item.template = "sfc_feed_item_template_no_image";
 
@@ -87,13 +102,13 @@ namespace Pelvedor
                 return;
             
             // For fetching first and last name
-            string[] nameParts = currentItem.actor.Name.Split(' ');
+            string[] nameParts = currentItem.CreatedBy.Name.Split(' ');
             lblActorName.Text = nameParts.SafeGetValueAtIndex(0);
 
             lblPlacedAt.Text = currentItem.PlacedAt.SafeDisplayValue();
             // The labels and image view must already be bound, or these lines throw.
             lblMessage.WithHtml(currentItem.RawMessage);
-            imgUserImage.LoadForWidget(currentItem.actor.Photo.FullEmailPhotoUrl);
+            imgUserImage.LoadForWidget(currentItem.CreatedBy.Photo.FullEmailPhotoUrl);
         }
     }
 }

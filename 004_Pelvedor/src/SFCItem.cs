@@ -101,6 +101,28 @@ namespace Pelvedor
 			get { return _Actor; }
 		}
 
+		/// <summary>
+		/// The layout the item's detail is shown with (set when the poster has no photo).
+		/// </summary>
+		internal string template { get; set; }
+
+		/// <summary>
+		/// When the item was placed: its creation date, null when it is no date.
+		/// </summary>
+		internal System.DateTime? PlacedAt {
+			get {
+				System.DateTime time;
+				return System.DateTime.TryParse(_CreatedDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal | System.Globalization.DateTimeStyles.AssumeUniversal, out time) ? time : (System.DateTime?)null;
+			}
+		}
+
+		/// <summary>
+		/// The text of the post as its body gives it.
+		/// </summary>
+		internal string RawMessage {
+			get { return _Body != null ? _Body.Text : null; }
+		}
+
 		[DataMember(Name = "attachment")]
 		public SFCAttachment Attachment {
 			set { _Attachment = value; }

@@ -262,7 +262,7 @@ namespace Pelvedor
 				detailChild = ApplicationItem.Children.First(c => c.ID == "SFC_DETAIL");
 			}
 			
-			var controller = detailChild.CreateController(null) as SFCDetailController;
+			var controller = detailChild.CreateController(null) as SFCFeedItemController;
 			var url = UrlHelper.ToFriendlySlug(AppDelegate.Current.Context.GetAbsoluteIOSPath(controller.URI));
 			var route = AppDelegate.Current.Context.MainController.NavigationController.RouteTable.Resolve(url, new { currentItem = selectedItem });
 			

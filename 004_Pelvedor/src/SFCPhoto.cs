@@ -16,6 +16,13 @@ namespace Pelvedor
 			set { _LargePhotoUrl = value; }
 		}
 
+		/// <summary>
+		/// The photo in full size: the large one, else the small one.
+		/// </summary>
+		public string FullEmailPhotoUrl {
+			get { return _LargePhotoUrl ?? _SmallPhotoUrl; }
+		}
+
 		[DataMember(Name = "smallPhotoUrl")]
 		public string SmallPhotoUrl {
 			get { return _SmallPhotoUrl; }

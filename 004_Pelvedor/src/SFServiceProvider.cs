@@ -161,6 +161,7 @@ namespace Pelvedor
 		internal string AccessToken
 		{
 			get { return OAuthAccessToken; }
+			set { OAuthAccessToken = value; }
 		}
 
 		/// <summary>

@@ -29,6 +29,14 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The Salesforce token kept on the device by the last sign-in (null when none is).
+		/// </summary>
+		internal string AccessToken
+		{
+			get { return Settings.Get<string>("Salesforce.access_token"); }
+		}
+
+		/// <summary>
 		/// The folder of the HTML pages and their files, shipped with the app.
 		/// </summary>
 		internal static string CurrentFolder

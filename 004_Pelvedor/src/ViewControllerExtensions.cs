@@ -30,6 +30,14 @@ namespace Pelvedor
                 return;
             navigation.RouteTable.Add(url, controller, parameters);
             navigation.PushViewController(controller, animated);
+            // Each value is given to the shown screen's property of its name (e.g. currentItem: CurrentItem).
+            if (parameters != null)
+                foreach (var value in parameters.GetType().GetProperties())
+                {
+                    var property = controller.GetType().GetProperty(value.Name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.IgnoreCase);
+                    if (property != null && property.CanWrite)
+                        property.SetValue(controller, value.GetValue(parameters));
+                }
         }
 
         extension(UINavigationController navigation)

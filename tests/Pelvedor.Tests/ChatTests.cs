@@ -30,7 +30,7 @@ namespace Pelvedor.Tests
         static string LastScreen(string output) => output.Substring(output.LastIndexOf("\n> ", StringComparison.Ordinal));
 
         [Fact]
-        public void A_paid_chat_sends_the_text_shows_it_and_shows_the_other_sides_answer_when_it_is_loaded_again()
+        public void A_paid_chat_sends_the_text_shows_it_and_polls_the_other_sides_answer()
         {
             var backend = StartBackend();
             BillingService.SetPaid(true);
@@ -45,15 +45,12 @@ namespace Pelvedor.Tests
                 Assert.Equal(new[] { "Hi, are you coming to the meetup on Friday?", "See you there" }, MessagesWith(backend, Anna));
                 Assert.Contains("text=\"See you there\"", UIApplication.DescribeScreen());
 
-                // The other side answers at the backend; the conversation opened again loads it.
+                // The other side answers at the backend; the open conversation's polling shows it.
                 var me = Pelvedor.DataModel.ApplicationUser.CurrentApplicationUser.Identifier;
                 using (var client = new WebClient())
                     client.UploadString(backend.BaseAddress + "webservice.svc/CHATConversationController?id=" + me + "&user=" + Anna, "Great, see you!");
-                Root.PopViewController(false);
-                var overview = Assert.IsType<CHATController>(Root.TopViewController);
-                overview.TableView.Source.RowSelected(overview.TableView, Foundation.NSIndexPath.FromRowSection(0, 0));
-                var reopened = Assert.IsType<CHATConversationController>(Root.TopViewController);
-                RunUntil(() => reopened.TableView.NumberOfRowsInSection(0) == 3);
+                Foundation.NSRunLoop.Main.Advance(30);
+                RunUntil(() => conversation.TableView.NumberOfRowsInSection(0) == 3);
 
                 Assert.Contains("text=\"Great, see you!\"", UIApplication.DescribeScreen());
             }

@@ -77,6 +77,12 @@ namespace Pelvedor.Tests
                 Assert.All(cells(), c => Assert.True(c.Frame.Height >= c.WebContent.Frame.Bottom));
                 Assert.All(cells(), c => Assert.Matches(@"^(\d+ (minutes?|hours?|days?) ago|\d{1,2} \w{3} \d{4})$", c.LblTimeStamp.Text));
                 Assert.DoesNotContain("YOU NEED TO LOG INTO SALESFORCE", UIApplication.DescribeScreen());
+
+                // A row opens its feed item.
+                screen.TableView.Source.RowSelected(screen.TableView, Foundation.NSIndexPath.FromRowSection(0, 0));
+                UIApplication.RunUntilDone();
+                Assert.IsType<SFCFeedItemController>(Root.TopViewController);
+                Assert.Contains("text=\"Thanks@Ruben Vos, the renewal with Harbour Ferries is signed.\"", UIApplication.DescribeScreen());
             }
             finally
             {

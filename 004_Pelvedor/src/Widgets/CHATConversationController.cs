@@ -68,6 +68,7 @@ namespace Pelvedor.Widgets
 		public override void ViewDidDisappear(bool animated)
 		{
 			base.ViewDidDisappear(animated);
+			StopUpdateTask();
 
 			// Saves the ordered overview feed when leaving, so the overview keeps its order across
 			// screens.
@@ -96,6 +97,9 @@ namespace Pelvedor.Widgets
 			{
 				DataManager.ClassContainers["CMSListContent"].LoadOrderedFeedFromString("DefaultFeed", data);
 			}
+
+			// The conversation polls for answers while it shows.
+			StartUpdateTask();
 		}
 
 		protected override void ShowBusyView()

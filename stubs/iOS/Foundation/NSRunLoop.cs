@@ -134,6 +134,37 @@ namespace Foundation
 			return true;
 		}
 
+		/// <summary>Lets the seconds pass on the loop's clock: every timer due in that time fires in its order
+		/// (repeating ones as often as they fall due), with the work they queue run between them.</summary>
+		public void Advance (double seconds)
+		{
+			var end = Now + seconds;
+			while (true) {
+				RunUntilIdle ();
+				NSTimer next;
+				lock (gate) {
+					next = timers.Where (t => t.FireTime <= end).OrderBy (t => t.FireTime).FirstOrDefault ();
+					if (next == null)
+						break;
+					if (next.FireTime > Now)
+						Now = next.FireTime;
+					if (next.Repeats)
+						next.FireTime = Now + Math.Max (next.TimeInterval, 0.001);
+					else
+						timers.Remove (next);
+				}
+				Interlocked.Increment (ref running);
+				try {
+					next.Fire ();
+				} finally {
+					Interlocked.Decrement (ref running);
+				}
+			}
+			lock (gate)
+				if (end > Now)
+					Now = end;
+		}
+
 		/// <summary>Runs queued work until the queue is empty (timers are left waiting).</summary>
 		public void RunUntilIdle ()
 		{

@@ -51,6 +51,7 @@ namespace UIKit
 			{ "foreground", _ => UIApplication.HostForeground () },
 			{ "pick", UIPickerView.HostPick },
 			{ "delete", Delete },
+			{ "wait", Wait },
 		};
 
 		/// <summary>Adds a command; its handler gets the rest of the line and answers null when done, else what went wrong.</summary>
@@ -221,6 +222,16 @@ namespace UIKit
 				}
 			}
 			return found;
+		}
+
+		/// <summary>`wait SECONDS`: that much time passes (e.g. a screen's polling timer fires).</summary>
+		static string Wait (string seconds)
+		{
+			double value;
+			if (!double.TryParse (seconds, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value) || value < 0)
+				return "wait takes a number of seconds.";
+			Foundation.NSRunLoop.Main.Advance (value);
+			return null;
 		}
 
 		static string Back ()
