@@ -69,18 +69,19 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
-        public async Task A_booked_slot_is_kept_by_the_backend_and_no_longer_offered()
+        public async Task A_slot_booked_on_the_time_step_is_kept_by_the_backend_and_no_longer_offered()
         {
             var backend = StartBackend();
             Assert.Equal(3, await OfferedSlots());
 
-            var slot = Row("b1e0c7a2-5d11-4c3e-9f21-0c6a1b2d3e02");
-            var result = await ApplicationTypeProvider.Appointments.ScheduleAppointment(slot, Location, Type, Resource, "Ann", "ann@example.com", "0612345678", "Window seat");
+            var output = Start(CopySample("pelvedor-appointments-"), input: "tap Appointments\ntap Harbour office\ntap Consultation\ntap Anna Jansen\n"
+                + "tap 09:30 - 10:00\ntype Name=Ann\ntype E-mail=ann@example.com\ntype Phone=0612345678\ntap Schedule appointment\n");
 
-            Assert.Equal(ExternalWebCallResult.ResultType.Success, result.Result);
+            Assert.Contains("text=\"09:30 - 10:00\"", ScreenAfter(output, "tap Anna Jansen"));
+            Assert.Contains("title=\"Book\"", ScreenAfter(output, "tap 09:30 - 10:00"));
+            RunUntil(() => File.ReadAllText(Path.Combine(backend.DataFolder, "tables", "AppointmentTimeSlots.xml")).Contains("ann@example.com"));
             Assert.Equal(2, await OfferedSlots());
-            var table = File.ReadAllText(Path.Combine(backend.DataFolder, "tables", "AppointmentTimeSlots.xml"));
-            Assert.Contains("<CustomerEmail>ann@example.com</CustomerEmail>", table);
+            Assert.Contains("<CustomerEmail>ann@example.com</CustomerEmail>", File.ReadAllText(Path.Combine(backend.DataFolder, "tables", "AppointmentTimeSlots.xml")));
         }
 
         [Fact]

@@ -162,7 +162,7 @@ namespace Pelvedor.DataModel {
         /// <summary>
         /// The data the last run returned; null until then and after a parameter changes.
         /// </summary>
-        internal DataSet DataSet { get; private set; }
+        internal DataSet DataSet { get; set; }
 
 
         /// <summary>

@@ -163,6 +163,7 @@ namespace Pelvedor.Services
 					System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(key));
 					System.IO.File.WriteAllText(key, result.Result ?? string.Empty);
 				}
+				webservice.DataSet = data;
 				webservice.FireOnSuccess(data);
 				return data;
 			}

@@ -1537,11 +1537,27 @@ namespace Pelvedor.Widgets
         }
 
         /// <summary>
-        /// Shows the rows of the web service's answer.
+        /// Shows the rows of the web service's answer. A row refers to each row handed on in the
+        /// item's tree whose id one of its columns holds (e.g. a time slot to its chosen resource).
         /// </summary>
         protected void HandleWebserviceLoadSuccess(AMWebservice webService)
         {
-            HandleResult(webService.DataSet.TableDeserialize<CMSList>() ?? new CMSList());
+            var rows = webService.DataSet.TableDeserialize<CMSList>() ?? new CMSList();
+            var handedOn = ApplicationItem == null ? new List<CMSListContent>() : ApplicationItem.Argument.Values.OfType<CMSListContent>().Where(c => c["Id"] != null).ToList();
+            foreach (var row in rows)
+                foreach (var referred in handedOn)
+                    if (row.FieldNames.Any(f => f != "Id" && Equals(Convert.ToString(row[f]), Convert.ToString(referred["Id"]))))
+                        row.References.Add(referred);
+            BeginInvokeOnMainThread(() =>
+            {
+                if (DataSource == null)
+                {
+                    HandleResult(rows);
+                    return;
+                }
+                DataSource.SetDataSource(rows);
+                RefreshDataSource();
+            });
         }
 
         /// <summary>

@@ -398,6 +398,13 @@ namespace Pelvedor.Widgets.Appointments
 			// pushes.
 			widget.View = new UIView(new CoreGraphics.CGRect(new CoreGraphics.CGPoint(0f, 0f), new CoreGraphics.CGSize(1000f, 1000f)));
 
+			// The time step lies over the booking step: it reads the choices through it (its previous
+			// crumb) and goes back to it with the slot chosen.
+			var scheduleController = (ScheduleAppointmentController)this.ApplicationItem.GetWidgetsByName(WidgetIDs.Appointments.ScheduleAppointmentWidget)[0].GetWidgetController();
+			scheduleController.PreviousCrumb = new Crumb { Controller = this };
+			widget.PreviousCrumb = new Crumb { Controller = scheduleController };
+			navigationController.PushViewController(scheduleController, false);
+
 			navigationController.PushViewController(calendarController, false);
 
 		}

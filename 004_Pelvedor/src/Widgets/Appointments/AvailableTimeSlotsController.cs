@@ -51,7 +51,7 @@ namespace Pelvedor.Widgets.Appointments
 
         protected override void AMSetupControls()
         {
-
+            SetupWebService();
         }
 
         /// <summary>

@@ -35,6 +35,10 @@ namespace Pelvedor.Widgets.DataList
 			if (list == null)
 				return;
 			Title = list.Title;
+			// A list handed a bare view of its own before it loaded one has not set up its screen: it
+			// does so here, as it would have on loading.
+			if (list.View.Subviews.Length == 0)
+				list.ViewDidLoad();
 			AddChildViewController(list);
 			list.View.Frame = View.Bounds;
 			View.AddSubview(list.View);
