@@ -291,10 +291,10 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// The image of the navigation bar's background (NavbarBackgroundImage), else the bundled one.
+		/// The image of the navigation bar's background (the theme's NavbarBackgroundImage); "" when it has none.
 		/// </summary>
 		public string navbarBackgroundImage {
-			get { var value = Value ("NavbarBackgroundImage"); return value != "" ? value : "navigationbackground.png"; }
+			get { return Value ("NavbarBackgroundImage"); }
 		}
 
 		/// <summary>
@@ -305,10 +305,10 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// The image shown as the title of a page without a title.
+		/// The image shown as the title of a page without a title (the theme's NavbarTitleImage); "" when it has none.
 		/// </summary>
 		public string navbarTitleImage {
-			get { var value = Value ("NavbarTitleImage"); return value != "" ? value : "logonavbar.png"; }
+			get { return Value ("NavbarTitleImage"); }
 		}
 	}
 }

@@ -19,7 +19,7 @@ namespace Pelvedor.Tests
             var messages = screens.Substring(screens.LastIndexOf("> tap Messages", StringComparison.Ordinal));
             Assert.Contains("Log in to see your messages.", messages);
             Assert.IsType<MSGController>(Root.TopViewController);
-            Assert.Null(Root.TopViewController.NavigationItem.RightBarButtonItem);
+            Assert.IsType<UIImageView>(Root.TopViewController.NavigationItem.RightBarButtonItem.CustomView);
         }
 
         [Fact]

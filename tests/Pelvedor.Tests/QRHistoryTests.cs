@@ -17,7 +17,7 @@ namespace Pelvedor.Tests
             Assert.Contains("title=\"Scan history\"", history);
             Assert.Contains("UITableView", history);
             Assert.DoesNotContain("harbour-1", history);
-            Assert.DoesNotContain("UILabel", history);
+            Assert.DoesNotContain("UILabel", history.Substring(0, history.IndexOf("UINavigationBar")));
         }
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in of the iOS SDK: a navigation controller keeps its stack of controllers; its view holds the
 // navigation bar and the top controller's view. Push and Pop call the appearance methods as iOS does
 // (the leaving controller's WillDisappear, the coming one's WillAppear, then DidDisappear and DidAppear).
-// Its delegate hears WillShowViewController once the stack holds the coming controller, and DidShowViewController after it appeared.
+// Its delegate hears WillShowViewController once the stack holds the coming controller and its view is
+// loaded (after its ViewWillAppear, as on iOS), and DidShowViewController after it appeared.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -101,14 +102,14 @@ namespace UIKit
 			}
 			changeStack ();
 			var navigationDelegate = Delegate as UINavigationControllerDelegate;
-			if (visible && from != to && to != null)
-				navigationDelegate?.WillShowViewController (this, to, animated);
 			if (IsViewLoaded && from != to) {
 				if (to != null)
 					Show (to);
 				if (from != null && from.IsViewLoaded && from != to)
 					from.View.RemoveFromSuperview ();
 			}
+			if (visible && from != to && to != null)
+				navigationDelegate?.WillShowViewController (this, to, animated);
 			if (IsViewLoaded)
 				SyncBar ();
 			if (visible && from != to) {
