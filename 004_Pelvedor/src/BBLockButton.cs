@@ -16,5 +16,10 @@ namespace Pelvedor
 		/// The view the button is laid out in.
 		/// </summary>
 		internal new UIView Layout { get; set; }
+
+		public BBLockButton()
+		{
+			SetTitle("Unlock", UIControlState.Normal);
+		}
 	}
 }

@@ -354,11 +354,23 @@ namespace Pelvedor
 		/// &lt;label field='..'/&gt;) in a new instance that shows the default field values.
 		/// </summary>
 		/// <summary>
-		/// The slot of the layout with the content id; null when it has none.
+		/// The slot of the layout with the content id: a view over the layout's control whose id
+		/// is that number; null when the layout has none.
 		/// </summary>
 		internal LayoutView ForContentId(int contentId)
 		{
-			return visualRoot == null ? null : System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<LayoutView>(visualRoot.Subviews), v => v.ContentId == contentId);
+			ControlProxy proxy;
+			var view = Controls.TryGetValue(contentId.ToString(), out proxy) ? proxy.View as UIView : null;
+			if (view == null)
+				return null;
+			var slot = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<LayoutView>(view.Subviews));
+			if (slot == null)
+			{
+				slot = new LayoutView { ContentId = contentId };
+				view.AddSubview(slot);
+			}
+			slot.Frame = view.Frame;
+			return slot;
 		}
 
 		public LayoutTemplate Build(string layout)

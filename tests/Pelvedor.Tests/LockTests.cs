@@ -46,5 +46,17 @@ namespace Pelvedor.Tests
             // The demo user's level is 1; the staff page asks for 20.
             Assert.Contains("LCAuthorizationControl", screens[10]);
         }
+    
+        [Fact]
+        public void A_password_lock_sends_a_wrong_password_back_and_opens_on_the_right_one()
+        {
+            var screens = Screens(Start(input: "tap Locked pages\ntap Password page\ntype Password=wrong\ntap Unlock\ntap Password page\ntype Password=open sesame\ntap Unlock\n"));
+
+            Assert.Contains("LCPasswordControl", screens[2]);
+            Assert.Contains("title=\"Locked pages\"", screens[4]);
+            Assert.Contains("LCPasswordControl", screens[5]);
+            Assert.DoesNotContain("LCPasswordControl", screens[7]);
+            Assert.Contains("The secret behind the password", screens[7]);
+        }
     }
 }

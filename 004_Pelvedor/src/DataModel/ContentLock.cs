@@ -192,6 +192,9 @@ namespace Pelvedor.DataModel
                 case Environment.ContentLockType.QRCode:
                     userBoundLock = new QRCodeLock(instance);
                     break;
+                case Environment.ContentLockType.Password:
+                    userBoundLock = new PasswordLock(instance);
+                    break;
                 default:
                     break;
             }

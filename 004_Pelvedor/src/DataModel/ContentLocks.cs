@@ -317,4 +317,46 @@ namespace Pelvedor.DataModel
             return !string.IsNullOrEmpty(code);
         }
     }
+
+    sealed partial class PasswordLock : UserBoundContentLock
+    {
+        string password;
+
+        /// <summary>
+        /// Password locks learn their password before the first unlock.
+        /// </summary>
+        internal override bool RequiredInitialUserSetup
+        {
+            get { return true; }
+        }
+
+        public PasswordLock(ApplicationItem item)
+        {
+            LockedApplicationItem = item;
+        }
+
+        internal override bool IsLocked()
+        {
+            return !unlocked;
+        }
+
+        /// <summary>
+        /// Unlocks when PASSWORD is the lock's password.
+        /// </summary>
+        internal override bool TryToUnlock(ArgumentStore arguments)
+        {
+            var entered = arguments != null ? arguments["Password"] as string : null;
+            unlocked = !string.IsNullOrEmpty(password) && entered == password;
+            return unlocked;
+        }
+
+        /// <summary>
+        /// Takes PINCODE, the lock's code, as its password.
+        /// </summary>
+        internal override bool PerformInitialSetup(ArgumentStore arguments)
+        {
+            password = arguments != null ? arguments["PinCode"] as string : null;
+            return !string.IsNullOrEmpty(password);
+        }
+    }
 }

@@ -165,7 +165,7 @@ namespace Pelvedor.Widgets
 
 		#region Helpers
 		/// <summary>
-		/// PIN, QR, authorization-level and user-group locks get an input control; for any other
+		/// PIN, QR, password, authorization-level and user-group locks get an input control; for any other
 		/// kind nothing is added and no Unlocked handler is attached.
 		/// </summary>
 		void CreateUnlockControl()
@@ -182,6 +182,14 @@ namespace Pelvedor.Widgets
 			else if (ContentLock.InstanceOf == DataModel.ContentLock.ContentLockKind.QRCode)
 			{
 				unlockControl = new LCQRCodeScannerControl()
+				{
+					unlockController = this,
+					ContentLock = this.ContentLock
+				};
+			}
+			else if (ContentLock.InstanceOf == DataModel.ContentLock.ContentLockKind.Password)
+			{
+				unlockControl = new LCPasswordControl()
 				{
 					unlockController = this,
 					ContentLock = this.ContentLock
