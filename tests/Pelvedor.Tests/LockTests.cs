@@ -58,5 +58,25 @@ namespace Pelvedor.Tests
             Assert.DoesNotContain("LCPasswordControl", screens[7]);
             Assert.Contains("The secret behind the password", screens[7]);
         }
+    
+        [Fact]
+        public void A_location_lock_stays_locked_elsewhere_and_opens_at_its_place()
+        {
+            string[] screens;
+            try
+            {
+                screens = Screens(Start(input: "tap Locked pages\ntap Harbour page\nlocation 52.50,4.70\nlocation 52.3701,4.8901\ntap OK\n"));
+            }
+            finally
+            {
+                CoreLocation.CLLocationManager.SetDeviceLocation(null);
+            }
+
+            Assert.Contains("LCLocationControl", screens[3]);
+            Assert.DoesNotContain("UIAlertView", screens[3]);
+            Assert.Contains("You are at the place of this page", screens[4]);
+            Assert.DoesNotContain("LCLocationControl", screens[5]);
+            Assert.Contains("The secret of the harbour", screens[5]);
+        }
     }
 }

@@ -334,7 +334,7 @@ namespace Pelvedor.Services{
                 Environment.ContentLockType type;
                 if (!Enum.TryParse(lockItem["LockType"], out type))
                     continue;
-                foreach (var name in new[] { "LockCode", "LockDescription", "LockImage" })
+                foreach (var name in new[] { "LockCode", "LockDescription", "LockImage", "Latitude", "Longitude", "Radius" })
                     locked[name] = lockItem[name];
                 locked.ContentLockType = type;
                 locked.ContentLockCipherHash = Convert.ToBase64String(new CoffeeEncryption(locked.Id.ToString()).Encrypt(((int)type).ToString()));

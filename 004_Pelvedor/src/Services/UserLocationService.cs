@@ -108,6 +108,7 @@ namespace Pelvedor.Services
             var name = "circle-" + System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(circle);
             lock(this.synchronizationToken)
                 circles[name] = circle;
+            locationManager.StartUpdatingLocation();
             StartMonitoringForRegion(circle.Coordinate.Latitude, circle.Coordinate.Longitude, circle.Radius, name);
         }
 

@@ -41,6 +41,9 @@ namespace Pelvedor.Widgets
 
         internal override void Initialize()
         {
+            Latitude = GetWidgetAttribute<double>("Latitude");
+            Longitude = GetWidgetAttribute<double>("Longitude");
+            Radius = GetWidgetAttribute<double>("Radius");
             if (Environment.ApplicationItem.IsMapViewEnabled(Item) && Latitude != 0 && Longitude != 0)
             {
                 this.showMap = true;

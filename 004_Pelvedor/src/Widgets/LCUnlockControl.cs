@@ -92,11 +92,24 @@ namespace Pelvedor.Widgets
 		}
 
 		/// <summary>
-		/// The locked item's layout ("TemplateLayout"), built; the awaiter gives it when it is ready.
+		/// The locked item's layout ("TemplateLayout"), built and shown in the control; the awaiter
+		/// gives it when it is ready.
 		/// </summary>
 		protected System.Runtime.CompilerServices.TaskAwaiter<LayoutTemplate> ResolveLayout(string layout)
 		{
-			return System.Threading.Tasks.Task.FromResult(new LayoutTemplate().Build(layout ?? LayoutTemplate.EmptyDefinition)).GetAwaiter();
+			var template = new LayoutTemplate().Build(layout ?? LayoutTemplate.EmptyDefinition);
+			foreach (var proxy in template.Controls.Values)
+			{
+				var view = proxy.View as UIView;
+				while (view != null && view.Superview != null)
+					view = view.Superview;
+				if (view != null && view != this)
+				{
+					AddSubview(view);
+					break;
+				}
+			}
+			return System.Threading.Tasks.Task.FromResult(template).GetAwaiter();
 		}
 
 		/// <summary>

@@ -165,7 +165,7 @@ namespace Pelvedor.Widgets
 
 		#region Helpers
 		/// <summary>
-		/// PIN, QR, password, authorization-level and user-group locks get an input control; for any other
+		/// PIN, QR, password, location, authorization-level and user-group locks get an input control; for any other
 		/// kind nothing is added and no Unlocked handler is attached.
 		/// </summary>
 		void CreateUnlockControl()
@@ -190,6 +190,14 @@ namespace Pelvedor.Widgets
 			else if (ContentLock.InstanceOf == DataModel.ContentLock.ContentLockKind.Password)
 			{
 				unlockControl = new LCPasswordControl()
+				{
+					unlockController = this,
+					ContentLock = this.ContentLock
+				};
+			}
+			else if (ContentLock.InstanceOf == DataModel.ContentLock.ContentLockKind.GpsLocation)
+			{
+				unlockControl = new LCLocationControl()
 				{
 					unlockController = this,
 					ContentLock = this.ContentLock

@@ -66,6 +66,12 @@ namespace Pelvedor.Widgets
 		/// </summary>
 		internal void UnlockContent()
 		{
+			var coordinate = IoC.ServiceLocator.Get<Services.IUserLocationService>()?.GetCoordinate();
+			if (coordinate != null)
+			{
+				Settings.Arguments["Latitude"] = coordinate.Value.Latitude;
+				Settings.Arguments["Longitude"] = coordinate.Value.Longitude;
+			}
 			ContentLock.Unlock(Settings.Arguments);
 		}
 
