@@ -351,6 +351,14 @@ namespace Pelvedor
         /// <summary>
         /// The items become those the content's rows open.
         /// </summary>
+        /// <summary>
+        /// The first of the content's items that matches; null when none does or it has none.
+        /// </summary>
+        internal ApplicationItem FindApplicationItem(Predicate<ApplicationItem> match)
+        {
+            return ApplicationItems == null ? null : ApplicationItems.Find(match);
+        }
+
         internal void ResolveApplicationItems(List<ApplicationItem> items)
         {
             ApplicationItems = items;

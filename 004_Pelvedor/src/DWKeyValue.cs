@@ -11,5 +11,13 @@ namespace Pelvedor
 		{
 			return new DWKeyValue { Value = keyValue };
 		}
+
+		/// <summary>
+		/// The key value of the item (its KeyValue, else its ID).
+		/// </summary>
+		internal static string ToKeyValue(ApplicationItem item)
+		{
+			return item == null ? null : item.KeyValue ?? item.ID;
+		}
 	}
 }

@@ -22,6 +22,23 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The record's detail form: a line for each field of the prompt (its name and the record's
+		/// value), the width given, inside the padding.
+		/// </summary>
+		internal PromptView(PromptLayout layout, nfloat width, nfloat padding, CMSListContent item)
+			: base(new CGRect(padding, padding, width - 2 * padding, 0))
+		{
+			this.item = item;
+			var fields = (layout as GenericPromptLayout)?.PromptFields ?? new System.Collections.Generic.List<string>();
+			nfloat top = 0;
+			foreach (var field in fields) {
+				AddSubview(new UILabel(new CGRect(0, top, Frame.Width, 22)) { Text = field + ": " + item?[field] });
+				top += 22;
+			}
+			Frame = new CGRect(Frame.X, Frame.Y, Frame.Width, top);
+		}
+
+		/// <summary>
 		/// Lays out a label for each field, one under the other, and sets the view's height to them.
 		/// </summary>
 		internal void UpdateLayout()

@@ -49,6 +49,12 @@ namespace Pelvedor
 		{
 			CreateOrUpdateChild(item);
 			AppDelegate.Current.Context.MainController.NavigationController.PushController(ApplicationItem.ID, child.CreateController(item) as UIViewController, false);
+			// The detail steps through the list's records from the one tapped.
+			var detail = AppDelegate.Current.Context.MainController.NavigationController.TopViewController as SFObjectDetailController;
+			if (detail != null) {
+				detail.CurrentCollection = new System.Collections.ObjectModel.ReadOnlyCollection<CMSListContent>(DataSource);
+				detail.CurrentItem = item;
+			}
 		}
 		
 		internal override void CleanUp() 
@@ -199,6 +205,8 @@ namespace Pelvedor
 				content.SetProperties(config);
 				
 				child = new ApplicationItem(ApplicationItem) { ID = ApplicationItem.ID + "_CHILD", Source = content, Parent = ApplicationItem, Prompt = content.Prompt };
+				// It opens the screen of the item's child the prompt was cloned from: the record's detail.
+				child.Widget = ApplicationItem.Children.First(i => i.Prompt != null && i.Prompt.LocationType == LocationType.List).Widget;
 				var source = new List<ApplicationItem>(ApplicationItem.Children);
 				
 				source.Add(child);

@@ -26,7 +26,7 @@ namespace Pelvedor
 			}
 		}
 		
-		internal PromptLayout Layout { get; private set; }
+		internal PromptView Layout { get; private set; }
 		
 		protected override void UpdateForm() 
 		{
@@ -59,8 +59,9 @@ namespace Pelvedor
 				ApplicationItem.Prompt = clone;
 			}
 
-			// Each item set adds another layout view. The existing ones are not removed here.
-			Layout = new PromptLayout(ApplicationItem.Prompt, 640, Padding);
+			// Each item set shows its own layout view in place of the one before.
+			Layout?.RemoveFromSuperview();
+			Layout = new PromptView(ApplicationItem.Prompt, 640, Padding, currentItem);
 			
 			View.AddSubview(Layout);
 			

@@ -40,6 +40,21 @@ namespace Pelvedor
                 }
         }
 
+        extension(UIViewController controller)
+        {
+            /// <summary>
+            /// The screen in front: the top screen of the navigation, else the controller itself.
+            /// </summary>
+            internal UIViewController ActiveController
+            {
+                get
+                {
+                    var navigation = controller as UINavigationController ?? controller.NavigationController;
+                    return navigation != null && navigation.TopViewController != null ? navigation.TopViewController : controller;
+                }
+            }
+        }
+
         extension(UINavigationController navigation)
         {
             /// <summary>

@@ -42,13 +42,18 @@ namespace Pelvedor.Tests
                 Assert.DoesNotContain("YOU NEED TO LOG INTO SALESFORCE", describe);
                 Assert.False(string.IsNullOrEmpty(Settings.Get<string>("Salesforce.access_token")));
 
-                // A row opens the record's detail, which is not built here: the screen stays, and the
-                // item made for the rows is given the record tapped.
+                // A row opens the record's detail with its fields; a swipe left shows the next record.
                 var first = Foundation.NSIndexPath.FromRowSection(0, 0);
                 screen.TableView.Source.RowSelected(screen.TableView, first);
-                screen.TableView.Source.RowSelected(screen.TableView, first);
-                Assert.Same(screen, Root.TopViewController);
-                Assert.Equal(connector.Data.Body.Records[0].Id, screen.ApplicationItem.Source.ApplicationItems.Last().Source.sfRecord.Id);
+                UIApplication.RunUntilDone();
+                var detail = Assert.IsType<SFObjectDetailController>(Root.TopViewController);
+                Assert.Contains("text=\"Phone: +31 10 555 0101\"", UIApplication.DescribeScreen());
+                var pan = detail.View.GestureRecognizers.OfType<UIPanGestureRecognizer>().Single();
+                pan.SetTranslation(new CoreGraphics.CGPoint(-120, 0), detail.View);
+                pan.State = UIGestureRecognizerState.Ended;
+                UIApplication.RunUntilDone();
+                Assert.Contains("text=\"Name: Northern Road Records\"", UIApplication.DescribeScreen());
+                Assert.DoesNotContain("Name: Harbour Ferries", UIApplication.DescribeScreen());
             }
             finally
             {
