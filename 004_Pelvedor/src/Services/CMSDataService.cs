@@ -325,6 +325,8 @@ class CMSDataService: ICMSDataService
 					foreach (System.Data.DataColumn column in result.Tables[ 0 ].Columns) {
 						content[ column.ColumnName ] = row[ column ] is DBNull ? null : row[ column ];
 					}
+					// A row's Name column is the content's name, which a list shows.
+					content.Name = content[ "Name" ] as string;
 					rows.Add (content);
 				}
 			}

@@ -51,6 +51,9 @@ namespace Pelvedor.Widgets
 			// Register for user creation
 			ApplicationMain.Instance.MainUserInterface.WidgetCompletedExternalAction += HandleWidgetCompletedExternalAction;
 
+			// The user picker the compose button opens: the item of the available users' widget
+			selectUserApplicationItem = ApplicationItem.GetWidgetsByName(Chat.AvailableUsersController.WidgetName).Select(w => w.ApplicationItem).FirstOrDefault();
+
 			// Setup compose button
 			var btnComposeMessage = ApplicationMain.Instance.MainUserInterface.GetComposeButton(HandleComposeButtonClicked);
 

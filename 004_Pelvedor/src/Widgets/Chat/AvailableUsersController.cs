@@ -1,5 +1,6 @@
 using Pelvedor.DataModel;
 using System;
+using System.Collections.Generic;
 
 namespace Pelvedor.Widgets.Chat
 {
@@ -14,6 +15,25 @@ namespace Pelvedor.Widgets.Chat
 		/// Argument name under which the selection callback is passed to this controller.
 		/// </summary>
 		internal const string HandleUserSelectedCallbackArgument = "Callback";
+		internal const string WidgetName = "Chat__AvailableUsers";
+
+		/// <summary>
+		/// Told the user picked (the screen that opened the picker handles it).
+		/// </summary>
+		internal EventHandler<WidgetSelectedEventArgs> HandleCompletedExternalAction { get; set; }
+
+		/// <summary>
+		/// The picker lists the users given.
+		/// </summary>
+		internal void OpenWithData(IList<CMSListContent> data, ref bool suppressCompletionHandleResult)
+		{
+			var users = new CMSList();
+			foreach (var user in data)
+				users.Add(user);
+			DataSource.SetDataSource(users);
+			if (IsViewLoaded)
+				RefreshDataSource();
+		}
 		public AvailableUsersController() : base()
 		{
 		}
@@ -30,6 +50,11 @@ namespace Pelvedor.Widgets.Chat
 
 		protected override void HandleItemSelected(CMSListContent selectedItem)
 		{
+			// The picker closes and hands the user picked on.
+			DismissViewController(true, null);
+			var handler = HandleCompletedExternalAction;
+			if (handler != null)
+				handler(this, new WidgetSelectedEventArgs(selectedItem));
 		}
 
 		protected AvailableUsersController(nint ptr) : base(ptr)
@@ -38,6 +63,7 @@ namespace Pelvedor.Widgets.Chat
 
 		public override void ViewDidLoad()
 		{
+			base.ViewDidLoad();
 		}
 	}
 }
