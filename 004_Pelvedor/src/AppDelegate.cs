@@ -1027,6 +1027,14 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// Opens the app's screens.
+        /// </summary>
+        internal Navigator Navigator
+        {
+            get { return Navigator.Current; }
+        }
+
+        /// <summary>
         /// The controller in front (see ActionController.CurrentController).
         /// </summary>
         internal UIViewController CurrentController

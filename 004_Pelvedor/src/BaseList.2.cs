@@ -396,6 +396,10 @@ namespace Pelvedor
 		public override void ViewDidLayoutSubviews ()
 		{  
 			AdvSize = new CGRect (0, 0, View.Bounds.Width, View.Bounds.Height);
+			if (View.Bounds.Width != laidOutWidth) {
+				laidOutWidth = View.Bounds.Width;
+				DidChangeWidth?.Invoke ();
+			}
 
 			if (showTopContent && topImage != null) {
 				//set color of topcontainer to this...
@@ -1665,6 +1669,47 @@ namespace Pelvedor
 		/// </summary>
 		protected Pelvedor.DetailController DetailController {
 			get { return new Pelvedor.DetailController (Scene != null ? Scene.WidgetController : null); }
+		}
+
+		/// <summary>
+		/// The data source of the list's connector (its own, else its parent's).
+		/// </summary>
+		protected IDataSource source {
+			get { return ActiveDataConnector.DataSource; }
+		}
+
+		/// <summary>
+		/// The rows the source updated to become the list's (on the main thread).
+		/// </summary>
+		protected void SetupWithItems (object sender, EventArgs e)
+		{
+			var rows = (source.Result as IEnumerable<TObject> ?? new List<TObject> ()).ToList ();
+			InvokeOnMainThread (() => ShowListData (rows, null, null));
+		}
+
+		/// <summary>
+		/// A failed update: the busy view goes and the user is told what went wrong.
+		/// </summary>
+		protected void HandleUpdateFailed (Exception ex)
+		{
+			InvokeOnMainThread (() => {
+				HideBusyView ();
+				ShowMessageToUser ("Oeps!", ex != null ? ex.Message : null);
+			});
+		}
+
+		nfloat laidOutWidth;
+
+		/// <summary>
+		/// Raised when the list is laid out at another width.
+		/// </summary>
+		protected event Action DidChangeWidth;
+
+		/// <summary>
+		/// The app's channel (setting "channel").
+		/// </summary>
+		protected string Channel {
+			get { return XAppSettings.Instance.GetSetting ("channel"); }
 		}
 	}
 }

@@ -58,6 +58,32 @@ namespace Pelvedor
 			}
 		}
 
+		object imageSource;
+
+		/// <summary>
+		/// What the button shows: an image address (loaded) or an image.
+		/// </summary>
+		public object ImageSource
+		{
+			get { return imageSource; }
+			set
+			{
+				imageSource = value;
+				if (value is UIImage)
+					imageView.Image = (UIImage)value;
+				else if (value is string)
+					SetImageUrl ((string)value);
+			}
+		}
+
+		/// <summary>
+		/// The button's size; it keeps its place.
+		/// </summary>
+		public System.Drawing.SizeF Size
+		{
+			set { Frame = new CoreGraphics.CGRect (Frame.X, Frame.Y, value.Width, value.Height); }
+		}
+
 		public DWImageButton ()
 		{
 			Initialize ();

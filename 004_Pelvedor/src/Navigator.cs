@@ -11,6 +11,14 @@ namespace Pelvedor
 	{
 		internal static Navigator Current { get; } = new Navigator();
 
+		/// <summary>
+		/// Shows the screen in front, in the app's navigation.
+		/// </summary>
+		internal void Set(UIKit.UIViewController controller)
+		{
+			AppDelegate.NavigationController?.PushViewController(controller, true);
+		}
+
 		internal void Navigate(Uri route)
 		{
 			var parts = route.OriginalString.Split('?')[0].Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);

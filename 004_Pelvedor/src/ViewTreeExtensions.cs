@@ -142,12 +142,47 @@ namespace Pelvedor
         /// <summary>
         /// Adds the view to the parent and the children to the view; returns the view.
         /// </summary>
-        internal static UIView AddTo(this UIView view, UIView parent, params UIView[] children)
+        internal static T AddTo<T>(this T view, UIView parent, params UIView[] children) where T : UIView
         {
             parent.AddSubview(view);
             foreach (var child in children)
                 view.AddSubview(child);
             return view;
+        }
+
+        /// <summary>
+        /// The view is as wide as the other and keeps so when the other's width changes.
+        /// </summary>
+        internal static void ConstrainWidthToWidth(this UIView view, UIView other)
+        {
+            view.Frame = new CoreGraphics.CGRect(view.Frame.X, view.Frame.Y, other.Bounds.Width, view.Frame.Height);
+            view.AutoresizingMask |= UIViewAutoresizing.FlexibleWidth;
+        }
+
+        /// <summary>
+        /// Binds the view's property to the value the row gives.
+        /// </summary>
+        internal static void Bind<TView, TRow, TValue>(this TView view, System.Linq.Expressions.Expression<Func<TView, object>> property, TRow row, Func<TRow, TValue> value) where TView : UIView
+        {
+            SetBound(view, property, value(row), false);
+        }
+
+        /// <summary>
+        /// Binds the view's property to the value as a fallback: it applies while an earlier
+        /// binding left the property empty.
+        /// </summary>
+        internal static void Bind<TView, TValue>(this TView view, System.Linq.Expressions.Expression<Func<TView, object>> property, Func<TValue> value) where TView : UIView
+        {
+            SetBound(view, property, value(), true);
+        }
+
+        static void SetBound<TView>(TView view, System.Linq.Expressions.Expression<Func<TView, object>> property, object value, bool fallback)
+        {
+            var body = property.Body is System.Linq.Expressions.UnaryExpression ? ((System.Linq.Expressions.UnaryExpression)property.Body).Operand : property.Body;
+            var member = (System.Reflection.PropertyInfo)((System.Linq.Expressions.MemberExpression)body).Member;
+            if (value == null || (fallback && member.GetValue(view) != null))
+                return;
+            member.SetValue(view, value);
         }
 
         /// <summary>

@@ -163,6 +163,31 @@ namespace Pelvedor.Widgets
 				Unlocked(this, EventArgs.Empty);
 		}
 
+		/// <summary>
+		/// The unlock screen of a page row: it takes the page's item.
+		/// </summary>
+		internal void InitializeWithOwner(Page owner)
+		{
+			ApplicationItem = owner.ParentCMSItem;
+		}
+
+		/// <summary>
+		/// Builds the screen's lock views now rather than when it appears.
+		/// </summary>
+		internal void ExecuteCommands()
+		{
+			CallDelayedViewDidStartIfNeeded();
+		}
+
+		/// <summary>
+		/// Forgets what was entered.
+		/// </summary>
+		internal void Reset()
+		{
+			State["pincode.input"] = null;
+			State["qrcode.input"] = null;
+		}
+
 		#region Helpers
 		/// <summary>
 		/// PIN, QR, authorization-level and user-group locks get an input control; for any other

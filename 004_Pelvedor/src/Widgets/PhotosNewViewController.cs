@@ -1,17 +1,12 @@
 using System;
 using System.Drawing;
-using Pelvedor.XamarinComponent.IOS;
 using UIKit;
 using Foundation;
-using Pelvedor.Widgets.Shared;
-using Pelvedor.CC.iOS;
 using Pelvedor.Widgets.DataList;
 using CoreGraphics;
 using ObjCRuntime;
-using Pelvedor.ImageResizing.IOS;
 using Pelvedor.StaticResources;
-using Pelvedor.Media.IOS;
-using Pelvedor.Widgets.Rewards;
+using App = Pelvedor.AppDelegate;
 
 namespace Pelvedor.Widgets
 {
@@ -50,9 +45,9 @@ namespace Pelvedor.Widgets
 			base.ViewWillDisappear(animated);
 		}
 
-		void InternalHandleDataSourceUpdateFailed(object sender, UnhandledExceptionEventArgs e)
+		void InternalHandleDataSourceUpdateFailed(object sender, EventArgs e)
 		{
-			var ex = e.ExceptionObject as Exception;
+			var ex = (e as UnhandledExceptionEventArgs)?.ExceptionObject as Exception;
 			HandleUpdateFailed(ex);
 		}
 
@@ -92,11 +87,11 @@ namespace Pelvedor.Widgets
 			var photoCell = (DWPhotoCell)cell;
 			var newView = new DWImageButton().AddTo(cell.ContentView);
 			newView.ConstrainWidthToWidth(cell);
-			newView.Padding = new UIEdgeInsets (2, 2, 2, 2);
+			newView.Padding = new DWPadding (2, 2, 2, 2);
 
 			Func<CMSListContent, string> imgSource = (_item) => {
-				if (_item is Item) {
-					return ((Item)_item).LargeImage;
+				if (_item is CMSListContent) {
+					return _item.LargestImage;
 				} else if (_item is Page) {
 					return ((Page)_item).Image;
 				}
@@ -112,8 +107,8 @@ namespace Pelvedor.Widgets
 			// width 320 and 3 columns give 106 - 4 = 102.
 			Action bindSize = () => {
 				nfloat imageMargin = 4;
-				newView.Size = new SizeF(NMath.Floor(this.TableView.Bounds.Size.Width / Columns) - imageMargin,
-					NMath.Floor(this.TableView.Bounds.Size.Width / Columns) - imageMargin);
+				newView.Size = new SizeF((float)(NMath.Floor(this.TableView.Bounds.Size.Width / Columns) - imageMargin),
+					(float)(NMath.Floor(this.TableView.Bounds.Size.Width / Columns) - imageMargin));
 			};
 			bindSize();
 			// The handler is added on every draw and never removed, so it keeps resizing buttons
