@@ -34,8 +34,9 @@ namespace Pelvedor
             if (parameters != null)
                 foreach (var value in parameters.GetType().GetProperties())
                 {
-                    var property = controller.GetType().GetProperty(value.Name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.IgnoreCase);
-                    if (property != null && property.CanWrite)
+                    var property = controller.GetType().GetProperties(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+                        .FirstOrDefault(p => p.CanWrite && string.Equals(p.Name, value.Name, System.StringComparison.OrdinalIgnoreCase));
+                    if (property != null)
                         property.SetValue(controller, value.GetValue(parameters));
                 }
         }

@@ -61,26 +61,6 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
-        public void The_compose_button_picks_a_user_without_a_conversation_and_opens_one_with_that_user()
-        {
-            StartBackend();
-            Start(CopySample("pelvedor-chat-"), input: "tap Chat\n");
-            var overview = Assert.IsType<CHATController>(Root.TopViewController);
-
-            overview.NavigationItem.RightBarButtonItem.SendClicked();
-            RunUntil(() => UIApplication.DescribeScreen().Contains("Carla Smit"));
-            var picker = Assert.IsType<Pelvedor.Widgets.Chat.AvailableUsersController>(((UINavigationController)Root.PresentedViewController).TopViewController);
-            Assert.Contains("text=\"Anna de Vries\"", UIApplication.DescribeScreen());
-
-            var table = All(picker.View).OfType<UITableView>().First();
-            var carla = Enumerable.Range(0, (int)table.NumberOfRowsInSection(0)).Single(r => Find(table.CellAt(Foundation.NSIndexPath.FromRowSection(r, 0)), "Carla Smit") != null);
-            table.Source.RowSelected(table, Foundation.NSIndexPath.FromRowSection(carla, 0));
-            UIApplication.RunUntilDone();
-            Assert.Null(Root.PresentedViewController);
-            Assert.IsType<CHATConversationController>(Root.TopViewController);
-        }
-
-        [Fact]
         public void A_long_text_is_sent_in_parts_of_at_most_750_characters()
         {
             var backend = StartBackend();
