@@ -959,6 +959,17 @@ namespace Pelvedor
         /// <summary>
         /// The app's delegate; null before launch.
         /// </summary>
+        /// <summary>
+        /// Opens the row's detail from the screen: the screen of the item's detail for the row.
+        /// </summary>
+        internal void OpenDetailView(Guid applicationId, UIViewController from, CMSListContent row, System.Collections.Generic.ICollection<CMSListContent> rows)
+        {
+            var item = CommandHandler.FindApplicationItem(i => i.Id == applicationId);
+            var detail = item == null ? null : item.CreateController(row) as UIViewController;
+            if (detail != null && from.NavigationController != null)
+                from.NavigationController.PushViewController(detail, true);
+        }
+
         internal static AppDelegate Instance
         {
             get { return UIApplication.SharedApplication == null ? null : UIApplication.SharedApplication.Delegate as AppDelegate; }

@@ -1560,6 +1560,20 @@ namespace Pelvedor
 		internal ApplicationItemDataManager DataManager { get { return dataManager ?? (dataManager = new ApplicationItemDataManager(this)); } }
 
 		/// <summary>
+		/// Hands the item's data of the name (a list of rows, from its data source) to done each
+		/// time it arrives, first now; disposing the result stops it.
+		/// </summary>
+		internal IDisposable AddTrigger(string name, int retryPolicy, EventHandler<CompletedEventArgs> done)
+		{
+			var active = true;
+			DataManager.UpdateValues(() => {
+				if (active)
+					done(this, new CompletedEventArgs(null, false) { Results = new object[] { new CMSList { Children = DataManager.ContentItems } } });
+			});
+			return new Disposable(() => active = false);
+		}
+
+		/// <summary>
 		/// The app's resources the item names.
 		/// </summary>
 		internal AppResources GetAppResources()

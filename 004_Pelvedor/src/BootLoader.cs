@@ -77,6 +77,13 @@ namespace Pelvedor
         internal static bool Initializing { get; private set; } = true;
 
         /// <summary>
+        /// True while the boot loader's work runs (the app is starting); the id of that run.
+        /// </summary>
+        internal static bool Executing { get { return Initializing; } }
+
+        internal static Guid ProcessGuid { get; } = Guid.NewGuid();
+
+        /// <summary>
         /// The controller shown by StartActivity when the type asked for is not a controller.
         /// </summary>
         Type placeholder;

@@ -13,6 +13,32 @@ namespace Pelvedor
 	internal class CMSList : CMSList<CMSListContent>
 	{
 		/// <summary>
+		/// The rows of the list (the list itself); set, they replace its rows.
+		/// </summary>
+		internal List<CMSListContent> Children
+		{
+			get { return this; }
+			set { if (!ReferenceEquals(value, this)) { Clear(); AddRange(value); } }
+		}
+
+		/// <summary>
+		/// Keeps only the rows that match.
+		/// </summary>
+		internal void FilterChildren(System.Func<CMSListContent, bool> keep)
+		{
+			RemoveAll(row => !keep(row));
+		}
+
+		/// <summary>
+		/// Moves the rows without a name (empty in their scope) out of the list into the given one.
+		/// </summary>
+		internal void FilterRemoveEmptyScopedItems(List<CMSListContent> removed)
+		{
+			removed.AddRange(this.Where(row => string.IsNullOrEmpty(row.Name) && string.IsNullOrEmpty(row["name"] as string)));
+			RemoveAll(removed.Contains);
+		}
+
+		/// <summary>
 		/// The rows of the document (a data set's XML) at the path or file address; none when it
 		/// is missing.
 		/// </summary>

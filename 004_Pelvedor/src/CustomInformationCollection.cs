@@ -31,6 +31,15 @@ namespace Pelvedor
 		/// Whether the value of the key is true (a bool, or text that reads "true").
 		/// </summary>
 		/// <summary>
+		/// The value of the key as text; null when it has none.
+		/// </summary>
+		internal string GetString(string key)
+		{
+			var value = this[key];
+			return value == null ? null : value.ToString();
+		}
+
+		/// <summary>
 		/// The value of the key, as kept.
 		/// </summary>
 		internal object GetObject(string key)

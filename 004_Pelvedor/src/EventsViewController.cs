@@ -25,9 +25,68 @@ namespace Pelvedor
 		{
 		}
 
+		/// <summary>
+		/// The id of the screen's item, whose detail a row opens.
+		/// </summary>
+		Guid ApplicationId { get { return ApplicationItem.Id; } }
+
+		/// <summary>
+		/// The place the events are asked for (the item's Subject).
+		/// </summary>
+		string BSubject { get { return ApplicationItem.CustomInformation.GetString("Subject"); } }
+
+		/// <summary>
+		/// The navigation bar's refresh button; its tap refreshes the rows.
+		/// </summary>
+		UIButton navigationBarButton = new UIButton();
+
+		event EventHandler RefreshButtonClicked;
+
+		/// <summary>
+		/// The rows taken out for being empty, the subscriptions the screen ends when it goes, and
+		/// the last answer of Last.fm.
+		/// </summary>
+		List<CMSListContent> emptyScopedList = new List<CMSListContent>();
+
+		List<IDisposable> unloadable = new List<IDisposable>();
+
+		LastFMModel LastModel { get; set; }
+
+		const int ResourceTypeHtml = 1;
+
+		/// <summary>
+		/// The rows shown last.
+		/// </summary>
+		ICollection<CMSListContent> CachedDataSource { get { return eventData; } }
+
+		/// <summary>
+		/// The app's layouts.
+		/// </summary>
+		LayoutManager LayoutManager { get { return LayoutManager.Current; } }
+
+		/// <summary>
+		/// Runs the changes, then the table shows the rows again.
+		/// </summary>
+		void PerformUpdates(System.Action changes)
+		{
+			changes();
+			TableView.ReloadData();
+		}
+
+		/// <summary>
+		/// The next step once the events are read: the rows show, or the error is told.
+		/// </summary>
+		void invokeNext(string[] status, params object[] values)
+		{
+			if (status[0] != null)
+				Log.Debug("Events not read: " + status[0]);
+			else
+				SetDataSource(eventData);
+		}
+
 		internal override void DidSelectRow (CMSListContent item, NSIndexPath indexPath)
 		{
-				PelvedorAppDelegate.Instance.OpenDetailView (ApplicationId, this, item, eventData);
+				AppDelegate.Instance.OpenDetailView (ApplicationId, this, item, eventData);
 				TableView.DeselectRow (indexPath, true);
 		}
     
@@ -76,7 +135,7 @@ namespace Pelvedor
 			{
 				// Keeps events whose end time is no earlier than now minus BootLoader.Timeout
 				// seconds.
-				newList.FilterChildren(item => ((FacebookModel.Event)item).end_time >= (System.DateTime.Now - TimeSpan.FromSeconds(BootLoader.Timeout)));
+				newList.FilterChildren(item => DateTime.Parse(((FacebookModel.Event)item).end_time) >= (System.DateTime.Now - TimeSpan.FromSeconds(BootLoader.Timeout)));
 
 				newList.FilterRemoveEmptyScopedItems(emptyScopedList);
 
@@ -209,11 +268,11 @@ namespace Pelvedor
 			item.CustomInformation["appaccount"] = value;
 		}
 
-		void DoProcess(User user, string error)
+		void DoProcess(FacebookModel.User user, string error)
 		{
 			if(error != null)
 			{
-				invokeNext(new string[] { error, BootLoader.Thread.ProcessGuid.ToString() });
+				invokeNext(new string[] { error, BootLoader.ProcessGuid.ToString() });
 				return;
 			}
 
@@ -225,7 +284,7 @@ namespace Pelvedor
 			{
 				// Stops at the first expired event, which assumes the events are sorted by end
 				// time.
-				if(item.end_time >= (System.DateTime.Now - TimeSpan.FromSeconds(BootLoader.Timeout)))
+				if(DateTime.Parse(item.end_time) >= (System.DateTime.Now - TimeSpan.FromSeconds(BootLoader.Timeout)))
 				{
 					// Ids are numbered from 1 in the order the events are kept.
 					item.ResourceId = ++i;
@@ -248,7 +307,7 @@ namespace Pelvedor
 					break;
 			}
 
-			invokeNext(new string[] { null, BootLoader.Thread.ProcessGuid.ToString() }, user, error);
+			invokeNext(new string[] { null, BootLoader.ProcessGuid.ToString() }, user, error);
 		}
 	}
 }

@@ -283,6 +283,14 @@ namespace Pelvedor
 		/// <summary>
 		/// The value converted (or cast) to the type.
 		/// </summary>
+		/// <summary>
+		/// The value read as a T (through its JSON form).
+		/// </summary>
+		internal static T ToObject<T>(this object value)
+		{
+			return Newtonsoft.Json.Linq.JToken.FromObject(value).ToObject<T>();
+		}
+
 		internal static TResult To<T, TResult>(this T value, Func<T, TResult> map)
 		{
 			return map(value);

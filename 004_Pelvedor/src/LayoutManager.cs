@@ -22,6 +22,14 @@ namespace Pelvedor
     {
         public static LayoutManager Current = new LayoutManager();
 
+        /// <summary>
+        /// The app's resources the layouts show.
+        /// </summary>
+        internal AppResources getAppResources()
+        {
+            return new AppResources();
+        }
+
         private static Dictionary<string, LayoutDefinition> _templateStore;
         private StringLookup<LayoutDefinition> templates;
 

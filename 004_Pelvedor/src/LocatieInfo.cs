@@ -27,6 +27,19 @@ namespace Pelvedor
 		public string Website { set { website = value; } }
 
 		/// <summary>
+		/// The image of the location's marker on a map.
+		/// </summary>
+		internal string markerImage;
+
+		/// <summary>
+		/// The location the JSON gives (Naam, Latitude, Longtitude ...); none for no JSON.
+		/// </summary>
+		internal static LocatieInfo Deserialize(string json)
+		{
+			return string.IsNullOrEmpty(json) ? null : Newtonsoft.Json.JsonConvert.DeserializeObject<LocatieInfo>(json);
+		}
+
+		/// <summary>
 		/// An item that shows the location on a map (widget Locaties), under its name.
 		/// </summary>
 		internal ApplicationItem DetailMap

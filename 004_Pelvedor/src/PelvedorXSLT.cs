@@ -24,5 +24,13 @@ namespace Pelvedor
 			}
 			return text.ToString();
 		}
+
+		/// <summary>
+		/// The user (none: an empty user) with the settings data, as JSON.
+		/// </summary>
+		internal static string FormatFacebookUserToJson(FacebookModel.User user, string settingsData)
+		{
+			return Newtonsoft.Json.JsonConvert.SerializeObject(new { user = user == null ? null : user.name, settings = settingsData });
+		}
 	}
 }

@@ -8,7 +8,7 @@ namespace FacebookModel
 	/// only through the setters, by name, when a response is read into this type.
 	/// </summary>
 	[Preserve(AllMembers = true), System.Reflection.Obfuscation(Exclude = true)]
-	internal class Event
+	internal class Event : Pelvedor.CMSListContent
 	{
 		string _id;
 		User _owner;
@@ -55,6 +55,7 @@ namespace FacebookModel
 
 		public string end_time
 		{
+			get { return _endTime; }
 			set {
 				_endTime = value;
 			}
@@ -80,6 +81,20 @@ namespace FacebookModel
 				_picture = value;
 			}
 		}
+
+		/// <summary>
+		/// The event's id at its source, its place's name, the place as the app shows it (and as
+		/// its source gave it, JSON) and its number among the events shown.
+		/// </summary>
+		public string facebookeid { get; set; }
+
+		public string location { get; set; }
+
+		internal Pelvedor.LocatieInfo location_obj { get; set; }
+
+		public string location_obj_raw { get; set; }
+
+		internal int ResourceId { get; set; }
 
 		public Place place
 		{

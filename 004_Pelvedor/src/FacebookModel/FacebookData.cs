@@ -18,6 +18,12 @@ namespace FacebookModel
 		/// </summary>
 		[DataMember]
 		public string name { get { return _name; } set { _name = value; } }
+
+		/// <summary>
+		/// The user's events (their first page).
+		/// </summary>
+		[DataMember]
+		public EventsPage events { get; set; }
 		
 		string _id;
 		[DataMember]
