@@ -174,6 +174,25 @@ namespace Pelvedor
                 this.style=style;
             }
 
+        /// <summary>
+        /// A button of the frame with the title in the system font of the size and weight, its
+        /// colour, alignment, lines and line breaks, image (none when null), whether it is shown
+        /// as selected, and its background colour, for the screen given.
+        /// </summary>
+        public DWButton(CGRect rect, string title, float size, UIFontWeight weight, UIColor color, UITextAlignment alignment, int lines, UILineBreakMode lineBreak, UIImage image, bool selected, UIColor background, object widget) : this(rect)
+        {
+            SetTitle(title, UIControlState.Normal);
+            SetTitleColor(color, UIControlState.Normal);
+            TitleLabel.Font = UIFont.SystemFontOfSize(size, weight);
+            TitleLabel.TextAlignment = alignment;
+            TitleLabel.Lines = lines;
+            TitleLabel.LineBreakMode = lineBreak;
+            if (image != null)
+                SetImage(image, UIControlState.Normal);
+            Selected = selected;
+            BackgroundColor = background;
+        }
+
         public DWButton(CGRect rect) : base(rect)
             {
             }

@@ -315,6 +315,44 @@ namespace Pelvedor
 		public DWImageView (IntPtr ptr) : base (ptr) { this.Initialize (); }
 		public DWImageView (CGRect frame) : base (frame) { this.Initialize (); }
 		public DWImageView (CGRect frame, string imageUrl) : base (frame) { this.Initialize (); ImageUrl = imageUrl; }
+
+		/// <summary>
+		/// An image view of the frame showing the image (of the bundle, else at the address), for
+		/// the screen given.
+		/// </summary>
+		internal DWImageView (CGRect frame, string imageUrl, object widget) : base (frame)
+		{
+			this.Initialize ();
+			var bundled = string.IsNullOrEmpty (imageUrl) ? null : UIImage.FromBundle (imageUrl);
+			if (bundled != null)
+				Image = bundled;
+			else
+				ImageUrl = imageUrl;
+		}
+
+		EventHandler touchUpInside;
+
+		/// <summary>
+		/// What a tap on the image does; set, the image takes taps.
+		/// </summary>
+		internal EventHandler TouchUpInside {
+			get { return touchUpInside; }
+			set {
+				if (touchUpInside == null)
+					AddGestureRecognizer (new UITapGestureRecognizer (() => touchUpInside?.Invoke (this, EventArgs.Empty)));
+				touchUpInside = value;
+				UserInteractionEnabled = true;
+			}
+		}
+
+		/// <summary>
+		/// The view takes the height given and the width its image has at that height.
+		/// </summary>
+		internal void ScaleImageToSize (nfloat height)
+		{
+			var size = Image == null || Image.Size.Height <= 0 ? new CGSize (height, height) : new CGSize (Image.Size.Width * height / Image.Size.Height, height);
+			Frame = new CGRect (Frame.Location, size);
+		}
 		internal DWImageView (CMSListContent item) : base () { this.Initialize (); ImageUrl = item.ImageId; }
 		/// <summary>
 		/// A view that loads the image at once; onImageChanged hears of it before the load starts.

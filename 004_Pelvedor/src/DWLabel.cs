@@ -34,6 +34,35 @@ namespace Pelvedor
 			base.Text = text;
 		}
 
+		/// <summary>
+		/// A label of the text in the system font of the size and weight, colour, alignment,
+		/// number of lines (0: as many as needed) and line breaks given.
+		/// </summary>
+		public DWLabel (CGRect rect, string text, float size, UIFontWeight weight, UIColor color, UITextAlignment alignment, int lines, UILineBreakMode lineBreak) : this (rect)
+		{
+			Text = text;
+			Font = UIFont.SystemFontOfSize (size, weight);
+			TextColor = color;
+			TextAlignment = alignment;
+			Lines = lines;
+			LineBreakMode = lineBreak;
+		}
+
+		EventHandler touchUpInside;
+
+		/// <summary>
+		/// What a tap on the label does; set, the label takes taps.
+		/// </summary>
+		internal EventHandler TouchUpInside {
+			get { return touchUpInside; }
+			set {
+				if (touchUpInside == null)
+					AddGestureRecognizer (new UITapGestureRecognizer (() => touchUpInside?.Invoke (this, EventArgs.Empty)));
+				touchUpInside = value;
+				UserInteractionEnabled = true;
+			}
+		}
+
 		// Called when created from code.
 		public DWLabel (CGRect rect) : base (rect)
 		{

@@ -27,6 +27,19 @@ namespace Pelvedor
 		}
 
 		System.nfloat wrapSize;
+        /// <summary>
+        /// Lays the children out now and takes the height they need.
+        /// </summary>
+        internal void LayoutVertical()
+        {
+            LayoutControls();
+            nfloat bottom = 0;
+            foreach (var child in Subviews)
+                bottom = (nfloat)Math.Max((double)bottom, (double)child.Frame.Bottom);
+            if (bottom > Frame.Height)
+                Frame = new CoreGraphics.CGRect(Frame.X, Frame.Y, Frame.Width, bottom);
+        }
+
         public override void LayoutControls()
         {
 			if (layout == null)

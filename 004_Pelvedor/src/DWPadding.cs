@@ -113,6 +113,13 @@ namespace Pelvedor
 
         public DWPadding() { }
 
+        /// <summary>
+        /// The horizontal padding left and right, the vertical one at top and bottom.
+        /// </summary>
+        public DWPadding(float horizontal, float vertical) : this(vertical, horizontal, vertical, horizontal)
+        {
+        }
+
         public DWPadding(nfloat all)
         {
             SetAll(all);

@@ -51,10 +51,11 @@ namespace Pelvedor
 		public override void ViewDidLoad()
 		{
 			base.ViewDidLoad();
+			ReadItem();
 
-			var poweredFullView = new DWLinearLayout(new CGRect(0, 0, View.Frame.Width, PELVEDOR_LOGO_HEIGHT), LinearLayout.Orientation.Horizontal);
+			var poweredFullView = new DWLinearLayout(new CGRect(0, 0, View.Frame.Width, PELVEDOR_LOGO_HEIGHT), Orientation.Horizontal);
 
-			var poweredTextView = new DWLinearLayout(new CGRect(0, 0, 0, PELVEDOR_LOGO_HEIGHT), LinearLayout.Orientation.Vertical);
+			var poweredTextView = new DWLinearLayout(new CGRect(0, 0, 0, PELVEDOR_LOGO_HEIGHT), Orientation.Vertical);
 
 			var poweredLabel = new DWLabel(new CGRect(0, 21, 130, 20), "Powered by PELVEDOR", 13, UIFontWeight.Medium, UIColor.White, UITextAlignment.Left, 0, UILineBreakMode.WordWrap);
 
@@ -93,7 +94,7 @@ namespace Pelvedor
 			else
 				pelvedorLogoView.ScaleImageToSize(44);
 
-			var settings = new DWLinearLayout(new CGRect(0, 0, View.Frame.Width, BUTTONHEIGHT * 6), LinearLayout.Orientation.Vertical);
+			var settings = new DWLinearLayout(new CGRect(0, 0, View.Frame.Width, BUTTONHEIGHT * 6), Orientation.Vertical);
 
 			var settingsLabel = new DWLabel(new CGRect(0, 0, View.Frame.Width, 44), "Instellingen", 18, UIFontWeight.Medium, UIColor.Black, UITextAlignment.Left, 0, UILineBreakMode.WordWrap);
 
@@ -253,7 +254,7 @@ namespace Pelvedor
 				foreach(var file in dirs)
 				{
 
-					Log.AppendTempLog((System.RCData)Json.CreateFromFileName(Top.Folders.Data.Log.CombineFile(file))).HandleErrors();
+					Log.AppendTempLog((RCData)Json.CreateFromFileName(Top.Folders.Data.Log.CombineFile(file))).HandleErrors();
 					var global = file;
 					logTextView.InvokeOnMainThread(delegate {logTextView.Text = "Verwerken van logbestand " + global;} );
 				}
@@ -313,6 +314,43 @@ namespace Pelvedor
 
 		
 		
+		/// <summary>
+		/// The customer's texts, site and logo from the screen's item (the vendor's logo when it
+		/// names none); a site that is no web address is not opened.
+		/// </summary>
+		void ReadItem()
+		{
+			headerText = Item?["HeaderText"];
+			overSollevanText = Item?["Text"];
+			klantUrl = Item?["KlantUrl"];
+			validKlantUrl = Uri.IsWellFormedUriString(klantUrl, UriKind.Absolute) ? klantUrl : null;
+			klantLogo = Item?["KlantLogo"] ?? "pelvedor_logo.png";
+			isWhitelabel = string.Equals(Item?["Whitelabel"], "true", StringComparison.OrdinalIgnoreCase);
+		}
+
+		/// <summary>
+		/// The screen, as the views it makes know it.
+		/// </summary>
+		WidgetBase Widget { get { return this; } }
+
+		/// <summary>
+		/// The bar over the screen: the navigation bar, else the screen's view.
+		/// </summary>
+		UIView navigationBar { get { return (UIView)NavigationController?.NavigationBar ?? View; } }
+
+		/// <summary>
+		/// What the screen follows while it lives (ended when it goes).
+		/// </summary>
+		List<IDisposable> LifeTime { get; } = new List<IDisposable>();
+
+		/// <summary>
+		/// Opens the address outside the app (in the device's browser).
+		/// </summary>
+		void TryOpenURLExternal(string url, bool inApp)
+		{
+			IOSOpenUrl.Open(url);
+		}
+
 		void KeyboardStateChange (int s)
 		{
 			

@@ -44,6 +44,30 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// The text as a format with the values filled in.
+        /// </summary>
+        internal static string Build(this string format, params object[] values)
+        {
+            return string.Format(format, values);
+        }
+
+        /// <summary>
+        /// The path of the file in the folder.
+        /// </summary>
+        internal static string CombineFile(this string folder, string file)
+        {
+            return System.IO.Path.Combine(folder, file);
+        }
+
+        /// <summary>
+        /// The names without the one given.
+        /// </summary>
+        internal static string[] Subtract(this string[] names, string name)
+        {
+            return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(names, n => n != name));
+        }
+
+        /// <summary>
         /// The text as a format with the values filled in (string.Format).
         /// </summary>
         internal static string Fmt(this string format, params object[] values)

@@ -3,14 +3,28 @@ using System.Threading.Tasks;
 
 namespace Pelvedor
 {
-	internal static class TaskExtensions
+	/// <summary>
+	/// Work that follows a task, and the errors of a task told in the log.
+	/// </summary>
+	static class TaskExtensions
 	{
 		/// <summary>
-		/// Runs the continuation on the main thread once the task has ended.
+		/// Runs the continuation with the task's result on the main loop once the task is done.
 		/// </summary>
-		internal static void WithContinuation<T>(this Task<T> task, Action<Task<T>> continuation)
+		internal static Task WithContinuation<T>(this Task<T> task, Action<Task<T>> continuation)
 		{
-			task.ContinueWith(t => UtilityMethods.RunOnMainThread(() => continuation(t)));
+			return task.ContinueWith(t => UIKit.UIApplication.SharedApplication.InvokeOnMainThread(() => continuation(t)));
+		}
+
+		/// <summary>
+		/// A failure of the task goes to the log instead of being lost.
+		/// </summary>
+		internal static Task HandleErrors(this Task task)
+		{
+			return task.ContinueWith(t => {
+				if (t.Exception != null)
+					Log.Error(t.Exception.GetBaseException().Message);
+			});
 		}
 	}
 }

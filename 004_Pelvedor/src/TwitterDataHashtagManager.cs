@@ -38,6 +38,9 @@ namespace Pelvedor
         [DataMember(Name = "name")]
         [Preserve]
         public string Name { get; set; }
+        [DataMember(Name = "id_str")]
+        [Preserve]
+        public string Id { get; set; }
         [DataMember(Name = "description")]
         [Preserve]
         public string Description { get; set; }

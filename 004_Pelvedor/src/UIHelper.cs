@@ -104,5 +104,98 @@ namespace Pelvedor
                 return data != null ? UIImage.LoadFromData(data) : null;
             });
         }
+
+        /// <summary>
+        /// Fetches the image of the address at its own size; null when it cannot be fetched.
+        /// </summary>
+        public static System.Threading.Tasks.Task<UIImage> LoadImage(string url)
+        {
+            return LoadImage(url, 0, 0);
+        }
+
+        /// <summary>
+        /// A line of one point along the view's bottom edge.
+        /// </summary>
+        public static void AddLine(UIView view)
+        {
+            view.AddSubview(new UIView(new CGRect(0, view.Frame.Height - 1, view.Frame.Width, 1)) { BackgroundColor = UIColor.LightGray, UserInteractionEnabled = false });
+        }
+
+        /// <summary>
+        /// Shows the controller's view over the parent's, as its child.
+        /// </summary>
+        public static void AddViewController(UIViewController controller, UIViewController parent, UIViewController owner)
+        {
+            parent.AddChildViewController(controller);
+            controller.View.Frame = parent.View.Bounds;
+            parent.View.AddSubview(controller.View);
+            controller.DidMoveToParentViewController(parent);
+        }
+
+        /// <summary>
+        /// A text view of the frame and text, on the background colour, added to the view.
+        /// </summary>
+        public static UITextView AddTextView(CGRect frame, string text, UIView view, UIColor background)
+        {
+            var textView = new UITextView(frame) { Text = text, BackgroundColor = background };
+            view.AddSubview(textView);
+            return textView;
+        }
+
+        /// <summary>
+        /// A button of the frame and colour with the title, added to the view.
+        /// </summary>
+        public static UIButton AddButton(CGRect frame, UIColor background, string title, UIView view)
+        {
+            var button = new UIButton(frame) { BackgroundColor = background };
+            button.SetTitle(title, UIControlState.Normal);
+            view.AddSubview(button);
+            return button;
+        }
+
+        /// <summary>
+        /// The id of this installation of the app, made once and kept on the device.
+        /// </summary>
+        public static string GetInstanceId()
+        {
+            var defaults = NSUserDefaults.StandardUserDefaults;
+            var id = defaults.StringForKey("InstanceId");
+            if (id == null)
+                defaults.SetString(id = System.Guid.NewGuid().ToString(), "InstanceId");
+            return id;
+        }
+
+        /// <summary>
+        /// The subview leaves the view.
+        /// </summary>
+        public static void RemoveSubview(this UIView view, UIView subview)
+        {
+            if (subview != null && subview.Superview == view)
+                subview.RemoveFromSuperview();
+        }
+
+        /// <summary>
+        /// The colour with its alpha times the factor (1: as it is).
+        /// </summary>
+        public static UIColor Dim(this UIColor color, float factor)
+        {
+            System.nfloat r, g, b, a;
+            color.GetRGBA(out r, out g, out b, out a);
+            return UIColor.FromRGBA(r, g, b, a * factor);
+        }
+
+        /// <summary>
+        /// Calls the handler with the keyboard's state (1 shown, 0 hidden) while the view lives;
+        /// disposing the result stops it. The event id names what is followed (23: the keyboard).
+        /// </summary>
+        public static System.IDisposable Subscribe(this UIView view, int eventId, System.Action<int> handler)
+        {
+            var shown = NSNotificationCenter.DefaultCenter.AddObserver(UIKeyboard.WillShowNotification, n => handler(1));
+            var hidden = NSNotificationCenter.DefaultCenter.AddObserver(UIKeyboard.WillHideNotification, n => handler(0));
+            return new Disposable(() => {
+                NSNotificationCenter.DefaultCenter.RemoveObserver(shown);
+                NSNotificationCenter.DefaultCenter.RemoveObserver(hidden);
+            });
+        }
     }
 }

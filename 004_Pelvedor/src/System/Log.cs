@@ -19,7 +19,34 @@ namespace System
             Info,
             Warning,
             Error,
-            Critical
+            Critical,
+            Complaint
+        }
+
+        /// <summary>
+        /// The log kept on the device: mailed to the app's makers and deleted.
+        /// </summary>
+        internal static LogDeviceMemory DeviceMemory { get; } = new LogDeviceMemory();
+
+        /// <summary>
+        /// Writes this session's log to the device's log folder (a file of the session).
+        /// </summary>
+        internal static void FlushLogsOnMainThread()
+        {
+            var folder = Top.Folders.Data.Log;
+            IO.Directory.CreateDirectory(folder);
+            IO.File.AppendAllLines(IO.Path.Combine(folder, "session.log"), (CurrentLog ?? new List<LogItem>()).Select(entry => entry.Message));
+        }
+
+        /// <summary>
+        /// Adds the entries of an earlier session (kept as data) to the log; done when added.
+        /// </summary>
+        internal static System.Threading.Tasks.Task AppendTempLog(Valvonix.Lib.Base.RCData data)
+        {
+            return System.Threading.Tasks.Task.Run(() => {
+                if (data != null)
+                    Info(data.Format());
+            });
         }
 
         [Serializable]

@@ -30,6 +30,7 @@ namespace UIKit
 
 		public static UIFont FromName (string name, nfloat size) => string.IsNullOrEmpty (name) ? null : new UIFont (name, size);
 		public static UIFont SystemFontOfSize (nfloat size) => new UIFont (".SFUI-Regular", size);
+		public static UIFont SystemFontOfSize (nfloat size, UIFontWeight weight) => new UIFont (weight >= UIFontWeight.Semibold ? ".SFUI-Bold" : weight == UIFontWeight.Medium ? ".SFUI-Medium" : ".SFUI-Regular", size);
 		public static UIFont BoldSystemFontOfSize (nfloat size) => new UIFont (".SFUI-Bold", size);
 		public static UIFont PreferredHeadline => new UIFont (".SFUI-Semibold", 17);
 		public static UIFont ItalicSystemFontOfSize (nfloat size) => new UIFont (".SFUI-Italic", size);
@@ -38,5 +39,14 @@ namespace UIKit
 		public override bool Equals (object obj) => obj is UIFont f && f.Name == Name && f.PointSize == PointSize;
 		public override int GetHashCode () => (Name ?? "").GetHashCode () ^ PointSize.GetHashCode ();
 		public override string ToString () => Name + " " + PointSize;
+	}
+}
+
+namespace UIKit
+{
+	// Stand-in of the iOS SDK: the weights of the system font.
+	public enum UIFontWeight
+	{
+		UltraLight, Thin, Light, Regular, Medium, Semibold, Bold, Heavy, Black
 	}
 }

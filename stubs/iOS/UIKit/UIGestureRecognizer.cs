@@ -156,6 +156,8 @@ namespace UIKit
 		public UILongPressGestureRecognizer (NSObject target, Selector action) : base (target, action) { }
 
 		public virtual double MinimumPressDuration { get; set; } = 0.5;
+		public virtual nfloat AllowableMovement { get; set; } = 10;
+		public virtual nuint NumberOfTapsRequired { get; set; }
 		public virtual nuint NumberOfTouchesRequired { get; set; } = 1;
 	}
 

@@ -17,6 +17,25 @@ namespace Valvonix.Lib.Base
 		internal static RCData Empty => new RCData();
 
 		/// <summary>
+		/// A new data object holding nothing.
+		/// </summary>
+		internal static RCData New => new RCData();
+
+		internal object this[string name]
+		{
+			get { object value; return values.TryGetValue(name, out value) ? value : null; }
+			set { values[name] = value; }
+		}
+
+		/// <summary>
+		/// The values as indented JSON.
+		/// </summary>
+		internal string Format()
+		{
+			return Newtonsoft.Json.JsonConvert.SerializeObject(values, Newtonsoft.Json.Formatting.Indented);
+		}
+
+		/// <summary>
 		/// The value under the setting's name as text, else the user's setting.
 		/// </summary>
 		internal string GetString(UserSettings.Settings setting)

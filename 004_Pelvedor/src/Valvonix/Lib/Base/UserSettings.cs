@@ -21,6 +21,11 @@ namespace Valvonix.Lib.Base
 		/// <summary>
 		/// The value of the setting; null when the application has none.
 		/// </summary>
+		/// <summary>
+		/// The user signed in; null for none.
+		/// </summary>
+		internal static User User { get; set; }
+
 		internal static string Get(Settings setting)
 		{
 			string value = null;
