@@ -1,0 +1,50 @@
+using System;
+using Xunit;
+using static Pelvedor.Tests.ProgramHost;
+
+namespace Pelvedor.Tests
+{
+    public class ContentScreensTests
+    {
+        static string After(string output, string command) => output.Substring(output.LastIndexOf("> " + command, StringComparison.Ordinal));
+
+        [Fact]
+        public void News_lists_the_backends_rows_and_a_row_opens_its_detail_which_swipes_to_the_next()
+        {
+            StartBackend();
+            var output = Start(input: "tap Content and app screens\ntap News list\ntap The men's eight took the title by half a length.\nswipe left\n");
+
+            Assert.Contains("The old swing bridge carries traffic again from Monday.", After(output, "tap News list"));
+            var detail = After(output, "tap The men's");
+            Assert.Contains("City rowing club wins regional final", detail.Substring(0, detail.IndexOf("> swipe", StringComparison.Ordinal)));
+            Assert.Contains("Library extends its opening hours", After(output, "swipe left"));
+        }
+
+        [Fact]
+        public void Settings_shows_the_users_and_the_apps_rows()
+        {
+            var output = After(Start(input: "tap Content and app screens\ntap Settings\n"), "tap Settings");
+
+            Assert.Contains("text=\"Gebruiker\"", output);
+            Assert.Contains("text=\"Versie\"", output);
+        }
+
+        [Fact]
+        public void App_info_shows_its_buttons_and_opens_the_terms_page()
+        {
+            var output = Start(input: "tap Content and app screens\ntap App info\ntap Gebruiksvoorwaarden\n");
+
+            Assert.Contains("text=\"Powered by PELVEDOR\"", After(output, "tap App info"));
+            Assert.Contains("url=\"https://www.vendor.example/terms\"", After(output, "tap Gebruiksvoorwaarden"));
+        }
+
+        [Fact]
+        public void Contact_shows_the_items_contact_details()
+        {
+            var output = After(Start(input: "tap Content and app screens\ntap Contact details\n"), "tap Contact details");
+
+            Assert.Contains("text=\"Quay 12, Harbour Town\"", output);
+            Assert.Contains("text=\"info@example.com\"", output);
+        }
+    }
+}
