@@ -48,6 +48,29 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The item of the screen in front.
+		/// </summary>
+		internal static ApplicationItem CurrentContainer {
+			get { return CurrentWidget?.Item; }
+		}
+
+		/// <summary>
+		/// The open screen of the item of the name (its widget when made); null when none is open.
+		/// </summary>
+		internal static WidgetBase SmartFindWidget (object name)
+		{
+			return GetWidgetByName (name as string)?.ObjectInstance as WidgetBase;
+		}
+
+		/// <summary>
+		/// Runs the screen in front's event of the name (e.g. OnSelect) in the item's script.
+		/// </summary>
+		internal static void PerformTrigger (string name)
+		{
+			CurrentWidget?.Perform (name);
+		}
+
+		/// <summary>
 		/// The screen in front.
 		/// </summary>
 		internal static WidgetBase CurrentWidget {

@@ -1574,6 +1574,33 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The item's settings by name (its custom information).
+		/// </summary>
+		internal CustomInformationCollection Attributes { get { return CustomInformation; } }
+
+		/// <summary>
+		/// The fields of the row the item shows (its Source).
+		/// </summary>
+		internal List<DataModel.AMDataField> DataFields { get { return Source.DataFields; } }
+
+		/// <summary>
+		/// The id of the item, and the value (the row's name) it stands for.
+		/// </summary>
+		internal Guid ApplicationItemId { get { return Id; } }
+
+		internal object Wrapped { get { return Source.Name; } }
+
+		/// <summary>
+		/// The image of the row's field of the name (an image of the bundle or the cache); null
+		/// when it has none.
+		/// </summary>
+		internal UIKit.UIImage GetApplicationItemImage(string fieldName)
+		{
+			var name = Source[fieldName] as string;
+			return string.IsNullOrEmpty(name) ? null : UIKit.UIImage.FromBundle(name);
+		}
+
+		/// <summary>
 		/// The app's resources the item names.
 		/// </summary>
 		internal AppResources GetAppResources()

@@ -5,10 +5,8 @@ using System.Text;
 using Foundation;
 using UIKit;
 using System.Collections.ObjectModel;
-using Pelvedor.BaristaResourceAccess;
 using System.Drawing;
 using Pelvedor.Controls;
-using Pelvedor.Controls.ObjectOfInterest;
 using System.IO;
 using Pelvedor.DataModel;
 using Microsoft.Xrm.Sdk.Query;
@@ -18,7 +16,6 @@ using CoreGraphics;
 using EventKitUI;
 using Pelvedor.iOS.Controls;
 using System.Runtime.CompilerServices;
-using Pelvedor.Controls.Delegates;
 using Pelvedor.Controls.Likebar;
 using Pelvedor.Controls.MapItems;
 
@@ -37,7 +34,7 @@ namespace Pelvedor
 		internal const string DefaultDetailTemplate = @"<container direction=""vertical"" height=""wrap_content"" padding=""10""><container width=""fill_parent"" height=""wrap_content"" direction=""vertical"" margin=""0,0,5,0""><label textcolor=""TitleColor"" textalignment=""center"" field=""Name"" fontsize=""16"" bold=""1""></label><label textcolor=""TitleColor"" textalignment=""center"" maxlines=""1"" field=""Category"" fontsize=""15""></label></container><container direction=""vertical"" flex=""1"" width=""fill_parent"" height=""wrap_content"" margin=""0,0,5,0"">{0}</container><grid columns=""3"" width=""fill_parent"">{1}</grid></container>";
 
 		private ReadOnlyCollection<CMSListContent> currentCollection;
-		private CMSList currentCmsList;
+		private CMSListContent currentCmsList;
 		private System.Collections.Generic.List<AMDataField> layoutDataFields;
 		private LayoutTemplate layout;
 		private StringBuilder templateBuilderButtons;
@@ -58,9 +55,9 @@ namespace Pelvedor
 
 			InvokeOnMainThread(() =>
 			{
-				MainView.BackgroundColor = Theme.Current.GeneralBackgroundColor.ToUIColor();
+				MainView.BackgroundColor = Pelvedor.Theme.Current.GeneralBackgroundColor.ToUIColor();
 				if(Controller != null)
-				Controller.Scroller.BackgroundColor = Theme.Current.GeneralBackgroundColor.ToUIColor();
+				Controller.Scroller.BackgroundColor = Pelvedor.Theme.Current.GeneralBackgroundColor.ToUIColor();
 			});
 			CreateTemplate();
 
@@ -221,13 +218,13 @@ namespace Pelvedor
 		private void UpdateForm()
 		{
 			ApplicationItem cmsListContent;
-			cmsListContent = CurrentItem as CMSListContent;
+			cmsListContent = new ApplicationItem { Source = CurrentItem as CMSListContent };
 
 			if (MainView.AttachedViewController == null)
 				return;
 
 			// When no property bag is available, previewUpdate is treated as false.
-			var previewUpdate = (WidgetPropertyBag = Application.CurrentWidget.GetProperty("CurrentDataSource") as PropertyBag) != null ? (bool?)WidgetPropertyBag["previewUpdate"] : null;
+			var previewUpdate = (WidgetPropertyBag = Application.CurrentWidget.GetProperty("CurrentDataSource") as PropertyBag) != null ? (bool?)(WidgetPropertyBag.GetValueOrDefault("previewUpdate") == bool.TrueString) : null;
 			previewUpdate = previewUpdate ?? false;
 			MainView.BackgroundColor = UIColor.FromRGB(240, 240, 240);
 
@@ -350,7 +347,7 @@ namespace Pelvedor
 			// is only sent once.
 			if (previewUpdate == true)
 			{
-				WidgetPropertyBag["previewUpdate"] = false;
+				WidgetPropertyBag["previewUpdate"] = bool.FalseString;
 				var listWidget = Application.SmartFindWidget(Application.CurrentWidget.Attributes["ListWidgetName"]);
 
 				InvokeOnMainThread(() =>
@@ -386,13 +383,13 @@ namespace Pelvedor
 			{
 				if (e.PropertyName == "AMChildrenLength")
 				{
-					Button b = null;
+					DWButton b = null;
 
 					// b is always null at this point, so a new TouchUpInside handler is added on
 					// every AMChildrenLength change.
 					if (MainView.FindViewById(buttonName + "-Button") != null && b == null)
 					{
-						b = MainView.FindViewById(buttonName + "-Button") as Button;
+						b = MainView.FindViewById(buttonName + "-Button") as DWButton;
 
 						b.TouchUpInside += (s2, e2) =>
 						{
@@ -421,6 +418,50 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The detail of the row among the rows of its list (as the list's row tap opens it).
+		/// </summary>
+		internal CMSDetailViewController(CMSListContent row, System.Collections.IList rows) : base()
+		{
+			CurrentItem = row;
+			CurrentCollection = rows;
+		}
+
+		/// <summary>
+		/// The layout the detail is built from, the screen that holds its scroller, whether the
+		/// layout follows the data, and the list screen's settings.
+		/// </summary>
+		string Template { get; set; }
+
+		CMSDetailViewController Controller { get { return MainView == null ? null : this; } }
+
+		UIScrollView Scroller { get { return MainView; } }
+
+		bool SynchronizeLayout { get; set; }
+
+		PropertyBag WidgetPropertyBag { get; set; }
+
+		public event EventHandler DidFinishFetchingItems;
+
+		public void Initialize(ApplicationItem item)
+		{
+			UpdateFromApplicationItem(item);
+			DidFinishFetchingItems?.Invoke(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// An item of the row after (or before) the shown one; null at either end.
+		/// </summary>
+		ApplicationItem Sibling(int step)
+		{
+			var index = CurrentCollection == null ? -1 : CurrentCollection.IndexOf(CurrentItem) + step;
+			return index < 0 || CurrentCollection == null || index >= CurrentCollection.Count ? null : new ApplicationItem { Source = (CMSListContent)CurrentCollection[index] };
+		}
+
+		public ApplicationItem Next { get { return Sibling(1); } }
+
+		public ApplicationItem Previous { get { return Sibling(-1); } }
+
+		/// <summary>
 		/// Content items refresh straight away; other items refresh only when previewUpdate is set.
 		/// </summary>
 		public void UpdateFromApplicationItem(ApplicationItem newItem)
@@ -439,7 +480,7 @@ namespace Pelvedor
 			shoppingCartApplicationItem = newItem;
 
 			WidgetPropertyBag = Application.CurrentWidget.GetProperty("CurrentDataSource") as PropertyBag;
-			var previewUpdate = WidgetPropertyBag != null ? (bool?)WidgetPropertyBag["previewUpdate"] : null;
+			var previewUpdate = WidgetPropertyBag != null ? (bool?)(WidgetPropertyBag.GetValueOrDefault("previewUpdate") == bool.TrueString) : null;
 			previewUpdate = previewUpdate != null ? previewUpdate.Value : false;
 
 			if (false == previewUpdate.Value)

@@ -287,6 +287,18 @@ namespace Pelvedor
             get { return new List<CMSListContentItem> { new CMSListContentItem { Type = this["Type"] as string, Tag = this["Tag"] as string, Location = Url, WebLocation = this["Target"] as string } }; }
         }
 
+        /// <summary>
+        /// The row's fields, one a value it holds.
+        /// </summary>
+        internal List<Pelvedor.DataModel.AMDataField> DataFields {
+            get { return FieldNames.Select(name => new Pelvedor.DataModel.AMDataField(name, this[name])).ToList(); }
+        }
+
+        /// <summary>
+        /// Where the row came from: the data source of the widget that listed it.
+        /// </summary>
+        internal RowDataProvider DataProvider { get { return new RowDataProvider(ParentCMSItem); } }
+
         public string Title { get { return this["Title"] as string ?? Name; } }
         public string Subtitle { get { return this["Subtitle"] as string; } }
         public string ImageUrl { get { return this["ImageUrl"] as string ?? ImageId; } }

@@ -33,6 +33,10 @@ namespace Pelvedor
 			get { return new AppearanceColor ("ChannelVideosTitleColor", UIColor.Black.ColorWithAlpha (0.6f)); }
 		}
 
+		internal AppearanceColor GeneralBackgroundColor {
+			get { return new AppearanceColor ("GeneralBackgroundColor", UIColor.White); }
+		}
+
 		internal AppearanceColor LineStroke {
 			get { return new AppearanceColor ("LineStroke", UIColor.LightGray); }
 		}

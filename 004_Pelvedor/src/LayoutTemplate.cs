@@ -353,6 +353,23 @@ namespace Pelvedor
 		string templateDefinition;
 
 		/// <summary>
+		/// The data fields the template shows, the images of its image fields by name, the item it
+		/// shows and the layouts built in it.
+		/// </summary>
+		internal List<DataModel.AMDataField> DataFields { get; set; } = new List<DataModel.AMDataField>();
+
+		internal Dictionary<string, UIImage> FieldImages { get; } = new Dictionary<string, UIImage>();
+
+		internal ApplicationItem CMSApplicationItem { get; set; }
+
+		internal List<LayoutTemplate> AMChildren { get; } = new List<LayoutTemplate>();
+
+		/// <summary>
+		/// The values the template shows, by field name.
+		/// </summary>
+		internal Dictionary<string, string> FieldValues { get { return DefaultFieldValues ?? new Dictionary<string, string>(); } }
+
+		/// <summary>
 		/// A template of the width that shows its data in the parent view, built from the layout
 		/// string (DataList elements) each time its data is set.
 		/// </summary>

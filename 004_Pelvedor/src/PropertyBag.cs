@@ -13,6 +13,15 @@ namespace Pelvedor
 	{
 		public static readonly PropertyBag Empty = new PropertyBag();
 
+		/// <summary>
+		/// The value of the key; null when the bag has none.
+		/// </summary>
+		internal string GetValueOrDefault(string key)
+		{
+			string value;
+			return TryGetValue(key, out value) ? value : null;
+		}
+
 		public PropertyBag()
 		{
 			

@@ -52,6 +52,33 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// The place of the first occurrence of the text; -1 when there is none.
+        /// </summary>
+        internal static int NextIndexOf(this string value, string text)
+        {
+            return value.IndexOf(text, System.StringComparison.Ordinal);
+        }
+
+        /// <summary>
+        /// Builds the layout (DataList elements) in the main view: the template's views, bound by
+        /// bind to their data, become the view's layout.
+        /// </summary>
+        internal static void Build(this string layout, MainView view, LayoutTemplate template, System.Action<LayoutTemplate> bind)
+        {
+            var built = new LayoutTemplate((float)view.Bounds.Width, view, false, "<container direction=\"vertical\">" + layout + "</container>");
+            built.DataFields = template.DataFields;
+            built.CMSApplicationItem = template.CMSApplicationItem;
+            template.AMChildren.Clear();
+            template.AMChildren.Add(built);
+            view.AMChildren.Clear();
+            view.AMChildren.Add(template);
+            if (bind != null)
+                bind(built);
+            built.UpdateDataSource(new object[] { new CMSListContent(built.DefaultFieldValues ?? new System.Collections.Generic.Dictionary<string, string>()) });
+            view.RaisePropertyChanged("AMChildrenLength");
+        }
+
+        /// <summary>
         /// The path of the file in the folder.
         /// </summary>
         internal static string CombineFile(this string folder, string file)

@@ -1190,6 +1190,7 @@ namespace Pelvedor.DataModel
 		/// </summary>
 		public string DisplayName
 		{
+			get { return _displayName; }
 		    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)] set
 			{ SetProperty(ref _displayName, value); }
 		}
