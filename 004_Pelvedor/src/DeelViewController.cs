@@ -10,6 +10,7 @@ using Foundation;
 
 namespace Pelvedor
 {
+	[Widget("Deel")]
 	class DeelViewController : WidgetBase
 	{
 

@@ -39,6 +39,16 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void Share_opens_the_share_sheet_with_the_items_text_and_link()
+        {
+            Start(input: "tap Content and app screens\ntap Share this app\ntap Twitter\n");
+
+            var sheet = (UIKit.UIActivityViewController)Root.PresentedViewController;
+            Assert.Contains(sheet.ActivityItems, i => i.ToString() == "Try the Harbour Town app");
+            Assert.Contains(sheet.ActivityItems, i => (i as Foundation.NSUrl)?.AbsoluteString == "https://apps.example.com/harbour-town");
+        }
+
+        [Fact]
         public void Contact_shows_the_items_contact_details()
         {
             var output = After(Start(input: "tap Content and app screens\ntap Contact details\n"), "tap Contact details");
