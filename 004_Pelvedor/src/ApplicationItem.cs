@@ -1676,6 +1676,45 @@ namespace Pelvedor
 		internal ApplicationItemDataManager DataManager { get { return dataManager ?? (dataManager = new ApplicationItemDataManager(this)); } }
 
 		/// <summary>
+		/// Hands the item's data of the name (a list of rows, from its data source) to done each
+		/// time it arrives, first now; disposing the result stops it.
+		/// </summary>
+		internal IDisposable AddTrigger(string name, int retryPolicy, EventHandler<CompletedEventArgs> done)
+		{
+			var active = true;
+			DataManager.UpdateValues(() => {
+				if (active)
+					done(this, new CompletedEventArgs(null, false) { Results = new object[] { new CMSList { Children = DataManager.ContentItems } } });
+			});
+			return new Disposable(() => active = false);
+		}
+
+		/// <summary>
+		/// The item's settings by name (its custom information).
+		/// </summary>
+		internal CustomInformationCollection Attributes { get { return CustomInformation; } }
+
+		/// <summary>
+		/// The fields of the row the item shows (its Source).
+		/// </summary>
+		internal List<DataModel.AMDataField> DataFields { get { return Source.DataFields; } }
+
+		/// <summary>
+		/// The value (the row's name) the item stands for.
+		/// </summary>
+		internal object Wrapped { get { return Source.Name; } }
+
+		/// <summary>
+		/// The image of the row's field of the name (an image of the bundle or the cache); null
+		/// when it has none.
+		/// </summary>
+		internal UIKit.UIImage GetApplicationItemImage(string fieldName)
+		{
+			var name = Source[fieldName] as string;
+			return string.IsNullOrEmpty(name) ? null : UIKit.UIImage.FromBundle(name);
+		}
+
+		/// <summary>
 		/// The app's resources the item names.
 		/// </summary>
 		internal AppResources GetAppResources()

@@ -351,6 +351,18 @@ namespace Pelvedor
         /// </summary>
         public object IdAsObject { get { return this["Id"]?.ToString() ?? Id.ToString(); } }
 
+        /// <summary>
+        /// The row's fields, one a value it holds.
+        /// </summary>
+        internal List<Pelvedor.DataModel.AMDataField> DataFields {
+            get { return FieldNames.Select(name => new Pelvedor.DataModel.AMDataField(name, this[name])).ToList(); }
+        }
+
+        /// <summary>
+        /// Where the row came from: the data source of the widget that listed it.
+        /// </summary>
+        internal RowDataProvider DataProvider { get { return new RowDataProvider(ParentCMSItem); } }
+
         public string Subtitle { get { return this["Subtitle"] as string; } }
         public int Likes { get { return this["Likes"] != null ? Convert.ToInt32(this["Likes"]) : 0; } }
         public int Comments { get { return this["Comments"] != null ? Convert.ToInt32(this["Comments"]) : 0; } }
