@@ -849,6 +849,14 @@ namespace Pelvedor
 			}
 		}
 
+		/// <summary>
+		/// A row of a list, made as the list makes its cells (style and reuse identifier).
+		/// </summary>
+		public TwitterCustomCell (UITableViewCellStyle cellStyle, NSString reuseidentifier)
+			: this (cellStyle, (string)reuseidentifier)
+		{
+		}
+
 		private void RetweetedByTapped (object sender, EventArgs e)
 		{
 			if (retweetNameClick != null)
