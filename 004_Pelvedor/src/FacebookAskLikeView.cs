@@ -25,7 +25,7 @@ namespace Pelvedor
 
 		static NSTimer dismissTimer;
 
-		Action dismissView;
+		System.Action dismissView;
 
 		/// <summary>
 		/// Weak so the static handle never keeps a removed overlay alive; ForceClose reaches the
@@ -47,7 +47,7 @@ namespace Pelvedor
 			}
 		}
 
-		public FacebookAskLikeView (CGRect rect, User user, string tekst) : base (rect)
+		public FacebookAskLikeView (CGRect rect, FacebookModel.User user, string tekst) : base (rect)
 		{
 			loadInBox = true;
 
@@ -357,7 +357,7 @@ namespace Pelvedor
 		/// Adds an extra handler next to the built-in Cancel; both run on TouchDown, in the order
 		/// they were added.
 		/// </summary>
-		public void SetAnnulerenActie (Action annuleren)
+		public void SetAnnulerenActie (System.Action annuleren)
 		{
 			if (noThanks != null) {
 				noThanks.TouchDown += (sender, e) => {

@@ -17,6 +17,11 @@ namespace Pelvedor
 			get { return UIApplication.SharedApplication.KeyWindow; }
 		}
 
+		internal void DispatchOnUIThread (Action action)
+		{
+			RunAsyncOnMainThread (action);
+		}
+
 		internal void RunAsyncOnMainThread (Action action)
 		{
 			UIApplication.SharedApplication.BeginInvokeOnMainThread (() => action ());

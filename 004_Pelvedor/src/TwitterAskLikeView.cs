@@ -22,6 +22,13 @@ namespace Pelvedor
 
 		static WeakReference theView;
 
+		/// <summary>
+		/// What runs the overlay's work on the main thread.
+		/// </summary>
+		TaskAgent engine {
+			get { return TaskAgent.Instance; }
+		}
+
 		public static void ForceClose ()
 		{
 			if (theView != null && theView.IsAlive) {

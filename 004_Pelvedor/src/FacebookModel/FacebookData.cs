@@ -19,6 +19,12 @@ namespace FacebookModel
 		[DataMember]
 		public string name { get { return _name; } set { _name = value; } }
 		
+		/// <summary>
+		/// The page's own request to like it, shown by the like overlay in place of the default text.
+		/// </summary>
+		[DataMember]
+		public string fanpageMessage { get; set; }
+
 		string _id;
 		[DataMember]
 		public string id
