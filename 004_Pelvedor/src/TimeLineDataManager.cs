@@ -26,11 +26,10 @@ namespace Pelvedor
 		private int resultsPerPage;
 		public TwitterDataUserManager (string userName, int resultsPerPage = 40)
 		{
-			// The provider is requested before Setup stores the user name and page size, so if
-			// LoadProvider calls back synchronously and no delay is configured, Update runs with
-			// username still null and resultsPerPage at zero.
-			GetProvider(ProviderCallback);
+			// Setup stores the user name and page size before the provider is requested, so the
+			// first Update (from the provider's callback) has them.
 			Setup (userName, resultsPerPage);
+			GetProvider(ProviderCallback);
 		}
 
 		/// <summary>
