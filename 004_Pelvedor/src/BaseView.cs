@@ -255,6 +255,7 @@ namespace Pelvedor
         public BaseView(CGRect frame, bool enableScrollView = true)
             : base(frame)
         {
+            padding = new DWPadding();
             this.enableScrollView = enableScrollView;
             this.AutoresizingMask = UIViewAutoresizing.FlexibleDimensions;
             this.Setup();

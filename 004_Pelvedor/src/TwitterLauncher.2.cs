@@ -14,5 +14,19 @@ namespace Pelvedor
 		{
 			ShowsAsList = asList;
 		}
+
+		/// <summary>
+		/// Opened, the launcher shows the timeline of its item's account (its User).
+		/// </summary>
+		protected override void AMSetupControls ()
+		{
+			base.AMSetupControls ();
+			var timeline = new TwitterTimeLineViewController ();
+			timeline.BindApplicationItem (Item, false);
+			AddChildViewController (timeline);
+			timeline.View.Frame = View.Bounds;
+			View.AddSubview (timeline.View);
+			timeline.DidMoveToParentViewController (this);
+		}
 	}
 }

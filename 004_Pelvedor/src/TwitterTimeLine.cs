@@ -894,7 +894,7 @@ namespace Pelvedor
 				return;
 			usernameTextLabel.Text = item.Name;
 			datumTextLabel.Text = item.CreatedAt;
-			userImageView.ImageUrl = item.user?.ProfileImageUrl;
+			userImageView.ImageUrl = ((ITweet)item).UserIcon;
 			retweetedByTextLabel.Text = string.IsNullOrEmpty (item.RetweetedByUsername) ? null : "Retweeted by " + item.RetweetedByUsername;
 		}
 

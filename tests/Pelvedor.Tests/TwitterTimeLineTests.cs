@@ -8,6 +8,27 @@ namespace Pelvedor.Tests
     public class TwitterTimeLineTests
     {
         [Fact]
+        public void The_twitter_launcher_shows_its_accounts_timeline_newest_first()
+        {
+            var backend = StartBackend();
+            System.Environment.SetEnvironmentVariable("PELVEDOR_TWITTER_URL", backend.BaseAddress.TrimEnd('/'));
+            try
+            {
+                Start(input: "tap More screens\ntap Twitter\n");
+                RunUntil(() => UIKit.UIApplication.DescribeScreen().Contains("Welcome to the new #pelvedor app"));
+
+                var screen = UIKit.UIApplication.DescribeScreen();
+                Assert.IsType<TwitterLauncher>(Root.TopViewController);
+                Assert.True(screen.IndexOf("Our team at the harbour") < screen.IndexOf("Version 2 is out") && screen.IndexOf("Version 2 is out") < screen.IndexOf("Welcome to the new"));
+                Assert.DoesNotContain("harbourcafe", screen);
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("PELVEDOR_TWITTER_URL", null);
+            }
+        }
+
+        [Fact]
         public void The_timeline_connector_loads_the_items_user_timeline_newest_first()
         {
             var backend = StartBackend();
