@@ -275,6 +275,7 @@ namespace Pelvedor
 			});
 
 			base.AMSetupControls ();
+			PullToRefreshControl.ValueChanged += DidPullDown;
 			ProgressShade.BackgroundColor = ColorAppearance.Current.TwitterShadeColor.ToUIColor ();
 			// Called here and again in ViewWillAppear, so LoadDataIfNeeded must handle repeat
 			// calls.

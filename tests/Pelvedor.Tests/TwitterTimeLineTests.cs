@@ -21,6 +21,17 @@ namespace Pelvedor.Tests
                 Assert.IsType<TwitterLauncher>(Root.TopViewController);
                 Assert.True(screen.IndexOf("Our team at the harbour") < screen.IndexOf("Version 2 is out") && screen.IndexOf("Version 2 is out") < screen.IndexOf("Welcome to the new"));
                 Assert.DoesNotContain("harbourcafe", screen);
+
+                // A newer tweet comes with a pull.
+                var tweets = System.Xml.Linq.XElement.Load(System.IO.Path.Combine(backend.DataFolder, "twitter", "tweets.xml"));
+                tweets.Add(new System.Xml.Linq.XElement("tweet", new System.Xml.Linq.XAttribute("id", 6001), new System.Xml.Linq.XAttribute("user", "pelvedor"),
+                    new System.Xml.Linq.XAttribute("created_at", "2026-12-05T10:00:00Z"), new System.Xml.Linq.XElement("text", "Fresh from the harbour")));
+                tweets.Save(System.IO.Path.Combine(backend.DataFolder, "twitter", "tweets.xml"));
+                var pull = All(Root.View).OfType<UIKit.UIRefreshControl>().First();
+                pull.SendActionForControlEvents(UIKit.UIControlEvent.ValueChanged);
+                RunUntil(() => UIKit.UIApplication.DescribeScreen().Contains("Fresh from the harbour"));
+                screen = UIKit.UIApplication.DescribeScreen();
+                Assert.True(screen.IndexOf("Fresh from the harbour") >= 0 && screen.IndexOf("Fresh from the harbour") < screen.IndexOf("Our team at the harbour"));
             }
             finally
             {
