@@ -275,6 +275,7 @@ namespace Pelvedor
 			});
 
 			base.AMSetupControls ();
+			PullToRefreshControl.ValueChanged += DidPullDown;
 			ProgressShade.BackgroundColor = ColorAppearance.Current.TwitterShadeColor.ToUIColor ();
 			// Called here and again in ViewWillAppear, so LoadDataIfNeeded must handle repeat
 			// calls.
@@ -849,6 +850,14 @@ namespace Pelvedor
 			}
 		}
 
+		/// <summary>
+		/// A row of a list, made as the list makes its cells (style and reuse identifier).
+		/// </summary>
+		public TwitterCustomCell (UITableViewCellStyle cellStyle, NSString reuseidentifier)
+			: this (cellStyle, (string)reuseidentifier)
+		{
+		}
+
 		private void RetweetedByTapped (object sender, EventArgs e)
 		{
 			if (retweetNameClick != null)
@@ -886,7 +895,7 @@ namespace Pelvedor
 				return;
 			usernameTextLabel.Text = item.Name;
 			datumTextLabel.Text = item.CreatedAt;
-			userImageView.ImageUrl = item.user?.ProfileImageUrl;
+			userImageView.ImageUrl = ((ITweet)item).UserIcon;
 			retweetedByTextLabel.Text = string.IsNullOrEmpty (item.RetweetedByUsername) ? null : "Retweeted by " + item.RetweetedByUsername;
 		}
 

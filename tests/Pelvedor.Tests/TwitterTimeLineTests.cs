@@ -8,6 +8,38 @@ namespace Pelvedor.Tests
     public class TwitterTimeLineTests
     {
         [Fact]
+        public void The_twitter_launcher_shows_its_accounts_timeline_newest_first()
+        {
+            var backend = StartBackend();
+            System.Environment.SetEnvironmentVariable("PELVEDOR_TWITTER_URL", backend.BaseAddress.TrimEnd('/'));
+            try
+            {
+                Start(input: "tap More screens\ntap Twitter\n");
+                RunUntil(() => UIKit.UIApplication.DescribeScreen().Contains("Welcome to the new #pelvedor app"));
+
+                var screen = UIKit.UIApplication.DescribeScreen();
+                Assert.IsType<TwitterLauncher>(Root.TopViewController);
+                Assert.True(screen.IndexOf("Our team at the harbour") < screen.IndexOf("Version 2 is out") && screen.IndexOf("Version 2 is out") < screen.IndexOf("Welcome to the new"));
+                Assert.DoesNotContain("harbourcafe", screen);
+
+                // A newer tweet comes with a pull.
+                var tweets = System.Xml.Linq.XElement.Load(System.IO.Path.Combine(backend.DataFolder, "twitter", "tweets.xml"));
+                tweets.Add(new System.Xml.Linq.XElement("tweet", new System.Xml.Linq.XAttribute("id", 6001), new System.Xml.Linq.XAttribute("user", "pelvedor"),
+                    new System.Xml.Linq.XAttribute("created_at", "2026-12-05T10:00:00Z"), new System.Xml.Linq.XElement("text", "Fresh from the harbour")));
+                tweets.Save(System.IO.Path.Combine(backend.DataFolder, "twitter", "tweets.xml"));
+                var pull = All(Root.View).OfType<UIKit.UIRefreshControl>().First();
+                pull.SendActionForControlEvents(UIKit.UIControlEvent.ValueChanged);
+                RunUntil(() => UIKit.UIApplication.DescribeScreen().Contains("Fresh from the harbour"));
+                screen = UIKit.UIApplication.DescribeScreen();
+                Assert.True(screen.IndexOf("Fresh from the harbour") >= 0 && screen.IndexOf("Fresh from the harbour") < screen.IndexOf("Our team at the harbour"));
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("PELVEDOR_TWITTER_URL", null);
+            }
+        }
+
+        [Fact]
         public void The_timeline_connector_loads_the_items_user_timeline_newest_first()
         {
             var backend = StartBackend();
