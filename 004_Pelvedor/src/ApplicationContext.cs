@@ -21,6 +21,11 @@ namespace Pelvedor
         internal const string OpenedEvent = "Opened";
 
         /// <summary>
+        /// The user the context works for.
+        /// </summary>
+        internal DataModel.ApplicationUser ActiveUser { get; set; }
+
+        /// <summary>
         /// The service that keeps the CMS lists.
         /// </summary>
         internal static Services.ICMSDataService CMSDataService

@@ -254,6 +254,11 @@ namespace Pelvedor
 		internal List<ApplicationItem> ApplicationItems { get { return Items ?? new List<ApplicationItem>(); } }
 
 		/// <summary>
+		/// The items the application knows (ApplicationItems).
+		/// </summary>
+		internal List<ApplicationItem> KnownItems { get { return ApplicationItems; } }
+
+		/// <summary>
 		/// The feature providers of the application, prepared: one new instance of every concrete
 		/// provider class that can be made without arguments and whose FeatureProvider attributes
 		/// name a block (a widget's PelvedorID) that one of the application's items uses.

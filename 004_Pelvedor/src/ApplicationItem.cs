@@ -933,6 +933,18 @@ namespace Pelvedor
 		internal Guid ApplicationItemId { get { return Id; } }
 
 		/// <summary>
+		/// The item this one is in.
+		/// </summary>
+		internal ApplicationItem UIParent { get { return Parent as ApplicationItem; } }
+
+		internal string DisplayName { get { return Caption; } }
+
+		/// <summary>
+		/// The name of the screen the item links to (property UILink, e.g. InternalRewardDetails).
+		/// </summary>
+		internal string UILink { get { return this["UILink"]; } }
+
+		/// <summary>
 		/// Gives the values of items' properties in the app's language.
 		/// </summary>
 		internal static ApplicationItemLocalizer Localizer { get; } = new ApplicationItemLocalizer();

@@ -37,6 +37,17 @@ namespace Pelvedor
 
 		internal ApplicationItem Owner { get; private set; }
 
+		/// <summary>
+		/// The id, value (e.g. a reward's cost), kind and origin of the content the item shows.
+		/// </summary>
+		internal System.Guid Id { get { return Owner != null ? Owner.Source.Id : System.Guid.Empty; } }
+
+		internal string Value { get { return Owner != null ? System.Convert.ToString(Owner.Source["Value"]) : null; } }
+
+		internal CMSListContent.CMSType CMSType { get { return CMSListContent.CMSType.CMSList; } }
+
+		internal CMSListContent.CMSType Source { get { return Owner != null ? Owner.Source.Source : CMSListContent.CMSType.CMSList; } }
+
 		internal List<DataModel.AMDataField> Fields { get; private set; }
 
 		/// <summary>

@@ -8,6 +8,11 @@ namespace Pelvedor
     partial class BaseView : UIView, IDWLayoutHost
     {
         protected UIScrollView scrollView;
+
+        /// <summary>
+        /// The size of the view's frame.
+        /// </summary>
+        internal CoreGraphics.CGSize FrameSize { get { return Frame.Size; } }
         protected UIView headerView;
         protected UIView containerView;
 

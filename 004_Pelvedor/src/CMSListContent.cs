@@ -313,6 +313,37 @@ namespace Pelvedor
         /// </summary>
         internal ContentFields Fields { get { return new ContentFields(this); } }
 
+        /// <summary>
+        /// The kinds of loyalty campaign a content item can be.
+        /// </summary>
+        internal enum CMSCampaignType { RedeemReward, BalanceAccount, SelfCheckIn }
+
+        /// <summary>
+        /// Where content comes from.
+        /// </summary>
+        internal enum CMSType { CMSList, ContentfulList }
+
+        /// <summary>
+        /// Where the content comes from (the app's CMS lists unless set).
+        /// </summary>
+        internal CMSType Source { get; set; } = CMSType.CMSList;
+
+        /// <summary>
+        /// The content items this one holds.
+        /// </summary>
+        internal System.Collections.ObjectModel.ReadOnlyCollection<CMSListContent> CMSChildObjects
+        {
+            get { return Content.OfType<CMSListContent>().ToList().AsReadOnly(); }
+        }
+
+        /// <summary>
+        /// The value a layout bound to this content shows for the name.
+        /// </summary>
+        internal object ResolveDataSource(string name)
+        {
+            return this[name];
+        }
+
         internal Dictionary<string, string> CMSDictionary
         {
             get { return FieldNames.ToDictionary(n => n, n => this[n]?.ToString()); }

@@ -10,6 +10,15 @@ namespace Pelvedor
 {
     partial class DWButton : UIButton, ICanUnwireEvents, ILayoutTemplateControl
     {
+        /// <summary>
+        /// The room kept around the button's title and image together.
+        /// </summary>
+        internal UIEdgeInsets CompoundEdgeInsets
+        {
+            get { return ContentEdgeInsets; }
+            set { ContentEdgeInsets = value; }
+        }
+
         DWButtonType           type;
         CALayer[]              layers;
         Style                  style;

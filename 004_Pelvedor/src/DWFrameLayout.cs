@@ -81,6 +81,11 @@ namespace Pelvedor
         public AMSize ExpandSize { get; set; }
 
         /// <summary>
+        /// The least size of the content inside this layout.
+        /// </summary>
+        public AMSize MinSize { get; set; }
+
+        /// <summary>
         /// The area of this layout that holds a rich text: its top and its sides.
         /// </summary>
         public LayoutArea RichTextArea { get { return new LayoutArea(this); } }

@@ -84,6 +84,15 @@ namespace Pelvedor
 		/// <summary>
 		/// Called with the tap when the label is tapped; a handler makes the label take taps.
 		/// </summary>
+		/// <summary>
+		/// How much the label keeps to its text's width.
+		/// </summary>
+		internal UILayoutPriority ContentHugging
+		{
+			get { return (UILayoutPriority)(int)ContentHuggingPriority (UILayoutConstraintAxis.Horizontal); }
+			set { SetContentHuggingPriority ((float)value, UILayoutConstraintAxis.Horizontal); }
+		}
+
 		internal Action<UITapGestureRecognizer> PressedAction
 		{
 			set

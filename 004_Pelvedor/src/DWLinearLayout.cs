@@ -174,6 +174,15 @@ namespace Pelvedor
 		}
 
 		public Orientation Orientation { get { return orientation; } set { orientation = value; } }
+
+		/// <summary>
+		/// The margins a child gets unless it sets its own: none when DoNotSetDefaultMargins.
+		/// </summary>
+		internal bool DoNotSetDefaultMargins { get; set; }
+
+		internal nfloat DefaultMarginLeft { get { return DoNotSetDefaultMargins ? 0 : 10; } }
+
+		internal nfloat DefaultMarginRight { get { return DoNotSetDefaultMargins ? 0 : 10; } }
 	
 		public DWLinearLayout(PointF location, UIViewController owner) : base(new CGRect(location.X, location.Y, 0, 0))
 		{

@@ -124,6 +124,45 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The layout XML the template is made from (see LoadContent).
+		/// </summary>
+		internal string SourceXml { get; set; }
+
+		/// <summary>
+		/// Gives the value of a name the layout shows.
+		/// </summary>
+		internal event Func<string, object> ResolveDataSource;
+
+		/// <summary>
+		/// The view of the layout: built from its XML when the layout manager reads it, else empty.
+		/// </summary>
+		internal UIKit.UIView LoadContent()
+		{
+			var view = new SubviewPlaceholder();
+			if (SourceXml != null)
+			{
+				try
+				{
+					LayoutManager.Current.Build(this, LayoutDefinition.Parse(SourceXml), view);
+				}
+				catch (Exception ex)
+				{
+					Console.WriteLine("layout not read: " + ex.Message);
+				}
+			}
+			return view;
+		}
+
+		/// <summary>
+		/// The layout shows the values its data source gives (bound without a row).
+		/// </summary>
+		internal void UpdateElementsFromDataSource(ApplicationContext context)
+		{
+			if (ResolveDataSource != null)
+				DataBind(null);
+		}
+
+		/// <summary>
 		/// A template of the named kind (e.g. "sfc_feed_collection_cell"), whose views Apply builds.
 		/// </summary>
 		public LayoutTemplate(string name)

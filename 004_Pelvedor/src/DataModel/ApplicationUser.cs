@@ -47,6 +47,7 @@ namespace Pelvedor.DataModel {
         }
 
         public int AuthorizationLevel {
+            get { return authorizationLevel; }
             set {
                 authorizationLevel = value;
             }
@@ -251,6 +252,39 @@ namespace Pelvedor.DataModel {
         /// Set when coupons came in that the card screen has not shown yet.
         /// </summary>
         internal bool CouponsAreDirty { get; set; }
+
+        /// <summary>
+        /// The kinds of users of the loyalty card.
+        /// </summary>
+        internal enum UserType { Customer, Employee }
+
+        /// <summary>
+        /// The user's kind: an employee or a manager account is an employee.
+        /// </summary>
+        internal UserType Type {
+            get { return UserAccountLevel == Pelvedor.CSLA.DataModel.AccessMode.CUSTOMER ? UserType.Customer : UserType.Employee; }
+        }
+
+        /// <summary>
+        /// The user's standing in the loyalty programme; null until the card was read.
+        /// </summary>
+        internal CustomerInfo CustomerInfo { get; set; }
+
+        /// <summary>
+        /// The items of the app the user sees.
+        /// </summary>
+        internal List<ApplicationItem> ApplicationItems {
+            get { return ContextService.Context.Application.ApplicationItems; }
+        }
+
+        /// <summary>
+        /// Whether a change of the user's campaigns of the type waits to be applied.
+        /// </summary>
+        internal bool IsCampaignAppItemUpdated(CMSListContent.CMSCampaignType type) {
+            return PendingCampaignUpdates.Contains(type);
+        }
+
+        internal HashSet<CMSListContent.CMSCampaignType> PendingCampaignUpdates { get; } = new HashSet<CMSListContent.CMSCampaignType>();
 
         /// <summary>
         /// The user of the application in front; the null user when no application is.

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UIKit;
 
@@ -14,6 +15,26 @@ namespace Environment
 			foreach (var view in views)
 				view.TranslatesAutoresizingMaskIntoConstraints = false;
 			return views;
+		}
+
+		/// <summary>
+		/// The constraint with the priority.
+		/// </summary>
+		public static NSLayoutConstraint SetPriority(this NSLayoutConstraint constraint, int priority)
+		{
+			constraint.Priority = priority;
+			return constraint;
+		}
+
+		/// <summary>
+		/// A constraint of the dimension to the constant, as its least, most or exact size
+		/// (the attribute it is read beside is kept by the anchor).
+		/// </summary>
+		public static NSLayoutConstraint ConstraintEqualTo(this NSLayoutDimension dimension, NSLayoutRelation relation, nfloat constant, NSLayoutAttribute attribute, IAConstraintType type)
+		{
+			var constraint = dimension.ConstraintEqualTo(constant);
+			constraint.Identifier = type + " " + relation + " " + attribute;
+			return constraint;
 		}
 
 		/// <summary>

@@ -1029,6 +1029,10 @@ namespace Pelvedor.Services{
         /// <summary>
         /// The signed-in user (a device without one: the null user).
         /// </summary>
+        public void InvalidateAllCaches(string environment){
+            MarkAsUpdated(environment);
+        }
+
         public System.Threading.Tasks.Task<bool> UpdateRegisteredUser(ApplicationUser user){
             return System.Threading.Tasks.Task.Run(() => {
                 string cardId;

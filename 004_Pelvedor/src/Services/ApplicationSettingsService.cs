@@ -35,6 +35,27 @@ class ApplicationSettingsService: IApplicationSettingsService
 
 	public ApplicationInfo CurrentApplication => currentApplication ?? ApplicationInfo.Empty;
 
+	public List<DataModel.ApplicationUser> GetUsersForApplication (string[] roles, string environment)
+	{
+		var user = ContextService.Context.GetCurrentUser ();
+		var users = new List<DataModel.ApplicationUser> ();
+		if (user != null && Array.IndexOf (roles, user.UserAccountLevel) >= 0)
+			users.Add (user);
+		return users;
+	}
+
+	public void DeleteAppUpdate (Guid userId, Guid contentId, string value, CMSListContent.CMSCampaignType type, string environment)
+	{
+		var user = ContextService.Context.GetCurrentUser ();
+		if (user != null && user.ApplicationUserId == userId)
+			user.PendingCampaignUpdates.Remove (type);
+	}
+
+	public void InvalidateClientEnvironmentCaches (string environment)
+	{
+		Reset ();
+	}
+
 	/// <summary>
 	/// Set only on an application change and cleared by Reset.
 	/// </summary>

@@ -85,6 +85,11 @@ namespace Pelvedor.Services
 		Task<bool> UpdateRegisteredUser(Pelvedor.DataModel.ApplicationUser user);
 
 		/// <summary>
+		/// Everything kept of the environment's applications is read again when next asked for.
+		/// </summary>
+		void InvalidateAllCaches(string environment);
+
+		/// <summary>
 		/// Signs the user in; the signed-in user, or null when the sign-in fails.
 		/// </summary>
 		Task<DataModel.ApplicationUser> LoginExistingUser(string email, string password);

@@ -22,6 +22,21 @@ namespace Pelvedor.Services
         /// </summary>
         ApplicationInfo CurrentApplication { get; }
 
+        /// <summary>
+        /// The users of the application in the environment that have one of the roles.
+        /// </summary>
+        List<DataModel.ApplicationUser> GetUsersForApplication(string[] roles, string environment);
+
+        /// <summary>
+        /// The user's waiting change of the campaign (content and value) is done with.
+        /// </summary>
+        void DeleteAppUpdate(System.Guid userId, System.Guid contentId, string value, CMSListContent.CMSCampaignType type, string environment);
+
+        /// <summary>
+        /// The settings kept for the environment are read again when next asked for.
+        /// </summary>
+        void InvalidateClientEnvironmentCaches(string environment);
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         Dictionary<string, object> GetSettingsForApplicationItem(ApplicationItem applicationItem);
 

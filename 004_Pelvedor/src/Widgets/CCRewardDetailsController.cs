@@ -21,8 +21,8 @@ namespace Pelvedor.Widgets
 	internal class CCRewardDetailsController : WidgetBase,IAMNextPrevious,IAMUpdateable
 	{
 		private UIView rewardInfoView;
-		private UIButton btnDeduct;
-		private UIButton btnRedeem;
+		private DWButton btnDeduct;
+		private DWButton btnRedeem;
 		private DWLabel lblFullName;
 		private DWLabel lblEmail;
 		private DWLabel lblValue;
@@ -101,6 +101,48 @@ namespace Pelvedor.Widgets
 		}
 
 		object IAMNextPrevious.CurrentItem{get{ return currentItem;}}
+
+		/// <summary>
+		/// Raised when the rewards to move through are known.
+		/// </summary>
+		public event EventHandler DidFinishFetchingItems;
+
+		/// <summary>
+		/// The screen shows the item (its reward) among its siblings.
+		/// </summary>
+		public void Initialize(ApplicationItem item)
+		{
+			UpdateFromApplicationItem(item);
+			DidFinishFetchingItems?.Invoke(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// The sibling items after and before the shown one; null at the ends.
+		/// </summary>
+		public ApplicationItem Next { get { return Sibling(1); } }
+
+		public ApplicationItem Previous { get { return Sibling(-1); } }
+
+		ApplicationItem Sibling(int step)
+		{
+			var items = redeemApplicationItem?.UIParent?.Children;
+			var at = items == null ? -1 : items.IndexOf(redeemApplicationItem);
+			return at < 0 || at + step < 0 || at + step >= items.Count ? null : items[at + step];
+		}
+
+		/// <summary>
+		/// The shown reward is redeemed at the portal for the customer's card (RedeemReward); true
+		/// when the portal took it (enough points and stock).
+		/// </summary>
+		bool HandleRedeemCampaignParameters()
+		{
+			string card;
+			ApplicationUser.Properties.TryGetValue("CardId", out card);
+			var call = new ExternalWebCall(LaunchHelper.PortalUrl + "RedeemReward", Pelvedor.Environment.DataProviderMethod.POST) {
+				Body = "CardId=" + Uri.EscapeDataString(card ?? string.Empty) + "&CampaignId=" + Uri.EscapeDataString(Convert.ToString(currentItem["ID"]) ?? string.Empty)
+			};
+			return Pelvedor.IoC.ServiceLocator.Get<IWebWorkerService>().Execute(call).StatusCode == 200;
+		}
 		#endregion
 		/// <summary>
 		/// Updates from the call parameters.
@@ -110,10 +152,10 @@ namespace Pelvedor.Widgets
 		{
 			// Services are resolved first because UpdateForm and later handlers use them.
 			InitializeServices();
-			CurrentItem=((CMSListContent)newItem.Content);
+			CurrentItem=(newItem.Source);
 			// The sibling list comes from the parent item's content and is what next/previous
 			// navigation walks.
-			currentCollection=((CMSListContent)newItem.UIParent.Content).CMSChildObjects;
+			currentCollection=(newItem.UIParent.Source).CMSChildObjects;
 			SetTitle(newItem.DisplayName);
 			UpdateForm();
 		}
@@ -338,7 +380,7 @@ namespace Pelvedor.Widgets
 
 		void CreateRedeemButton()
 		{
-			btnRedeem = new UIButton ();
+			btnRedeem = new DWButton ();
 			btnRedeem.Font = NativeStyleContext.Current.DefaultFont;
 			btnRedeem.SetTitleColor (NativeStyleContext.Current.DefaultColorText, UIControlState.Normal);
 			btnRedeem.SetTitle (AMCommunication.Resources.CCRedeemText, UIControlState.Normal);
@@ -380,11 +422,11 @@ namespace Pelvedor.Widgets
 				TextAlignment=UITextAlignment.Center, Lines=0};
 			lblValue=new DWLabel{ Font = NativeStyleContext.Current.DefaultFont, TextColor=NativeStyleContext.Current.DefaultColorText, 
 				TextAlignment=UITextAlignment.Center, Lines=1, AdjustsFontSizeToFitWidth=true, ContentHugging=UILayoutPriority.DefaultHigh};
-			btnDeduct = new UIButton {Hidden=true};
+			btnDeduct = new DWButton {Hidden=true};
 			btnDeduct.SetTitle (AMCommunication.Resources.CCDeductText, UIControlState.Normal);
 			btnDeduct.TouchUpInside += HandleDeductButtonClicked;
 			rewardInfoView = new DWLinearLayout { Orientation = Orientation.Vertical, DoNotSetDefaultMargins=true,
-				Subviews = new[]{ lblFullName, lblEmail, lblValue, btnDeduct }.AssignTranslatesConstraints() };
+				Subviews = new UIView[]{ lblFullName, lblEmail, lblValue, btnDeduct }.AssignTranslatesConstraints() };
 		}
 
 		private void HandleDeductButtonClicked(object sender, EventArgs e)

@@ -64,5 +64,10 @@ namespace Pelvedor.Widgets
 		/// </summary>
 		protected string RedeemCode { get { return currentItem.CMSDictionary[VariablesText]; } }
 		protected string HeaderText { get { return currentItem.CMSDictionary[RichTextText]; } }
+
+		/// <summary>
+		/// Runs when the screen's button is tapped.
+		/// </summary>
+		internal Action HandleButtonClick { get; set; }
 	}
 }

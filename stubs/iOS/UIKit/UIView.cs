@@ -354,6 +354,12 @@ namespace UIKit
 			Frame = new CGRect (Frame.X, Frame.Y, s.Width, s.Height);
 		}
 		public virtual CGSize IntrinsicContentSize => new CGSize (-1, -1);
+		readonly Dictionary<UILayoutConstraintAxis, float> hugging = new Dictionary<UILayoutConstraintAxis, float> ();
+		readonly Dictionary<UILayoutConstraintAxis, float> compressionResistance = new Dictionary<UILayoutConstraintAxis, float> ();
+		public virtual void SetContentHuggingPriority (float priority, UILayoutConstraintAxis axis) => hugging [axis] = priority;
+		public virtual float ContentHuggingPriority (UILayoutConstraintAxis axis) => hugging.TryGetValue (axis, out var p) ? p : 250;
+		public virtual void SetContentCompressionResistancePriority (float priority, UILayoutConstraintAxis axis) => compressionResistance [axis] = priority;
+		public virtual float ContentCompressionResistancePriority (UILayoutConstraintAxis axis) => compressionResistance.TryGetValue (axis, out var p) ? p : 750;
 		public virtual void InvalidateIntrinsicContentSize () => SetNeedsLayout ();
 
 		/// <summary>This view's origin in the coordinates of its window (or of its topmost superview).</summary>

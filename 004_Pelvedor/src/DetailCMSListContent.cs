@@ -1,0 +1,10 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// The content of a detail item: the layout XML of its detail.
+	/// </summary>
+	internal class DetailCMSListContent : ApplicationItemContent
+	{
+		internal string XMLContent { get; set; }
+	}
+}
