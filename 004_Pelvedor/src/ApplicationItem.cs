@@ -937,6 +937,11 @@ namespace Pelvedor
 		/// </summary>
 		internal ApplicationItem UIParent { get { return Parent as ApplicationItem; } }
 
+		/// <summary>
+		/// The fields of the content the item shows, as text by name.
+		/// </summary>
+		internal Dictionary<string, string> CMSDictionary { get { return Source.CMSDictionary; } }
+
 		internal string DisplayName { get { return Caption; } }
 
 		/// <summary>

@@ -344,6 +344,42 @@ namespace Pelvedor
             return this[name];
         }
 
+        /// <summary>
+        /// The kind of user the content is for (field UserType; customers when it names none).
+        /// </summary>
+        internal Pelvedor.DataModel.ApplicationUser.UserType UserType
+        {
+            get
+            {
+                Pelvedor.DataModel.ApplicationUser.UserType type;
+                return Enum.TryParse(Convert.ToString(this["UserType"]), true, out type) ? type : Pelvedor.DataModel.ApplicationUser.UserType.Customer;
+            }
+        }
+
+        /// <summary>
+        /// The menu the content is listed under (field ParentMenu).
+        /// </summary>
+        internal string ParentMenu { get { return this["ParentMenu"] as string; } }
+
+        /// <summary>
+        /// What the CMS keeps of the content (its tags, field Tags).
+        /// </summary>
+        internal CMSContentInfo CMSContent { get { return new CMSContentInfo(this["Tags"] as string); } }
+
+        /// <summary>
+        /// The campaign type the tags name (the first tag that is one); a reward to redeem when none is.
+        /// </summary>
+        internal static CMSCampaignType GetCampaignTypeByTags(string tags)
+        {
+            foreach (var tag in (tags ?? string.Empty).Split(','))
+            {
+                CMSCampaignType type;
+                if (Enum.TryParse(tag.Trim(), true, out type))
+                    return type;
+            }
+            return CMSCampaignType.RedeemReward;
+        }
+
         internal Dictionary<string, string> CMSDictionary
         {
             get { return FieldNames.ToDictionary(n => n, n => this[n]?.ToString()); }

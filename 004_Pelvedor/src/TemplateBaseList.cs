@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UIKit;
 using Foundation;
 using ObjCRuntime;
@@ -71,6 +72,55 @@ namespace Pelvedor
 				ds = value;
 				BindData();
 			}
+		}
+
+		object initialRequest;
+		Func<TObject, bool> dataForApp;
+		Func<TObject, object> groupBy;
+
+		/// <summary>
+		/// How many placeholder rows show while the rows load.
+		/// </summary>
+		protected int placeholderRenderingCount;
+
+		/// <summary>
+		/// The rows shown, by group (e.g. campaign type).
+		/// </summary>
+		protected Dictionary<object, List<TObject>> dictionaryContent = new Dictionary<object, List<TObject>>();
+
+		/// <summary>
+		/// The list shows the rows of its item's connector that the request picks, grouped as it
+		/// says; the rows are loaded now.
+		/// </summary>
+		protected void ConfigureInitialDataSetup<TContent, TResult>(ReferenceCMSListContent<TContent, TObject> reference, DataSourceRequest<TResult, TObject> request)
+		{
+			initialRequest = request;
+			dataForApp = request.DataForApp;
+			groupBy = request.GroupBy;
+			UpdateData();
+		}
+
+		/// <summary>
+		/// Loads the rows of the item's connector again and shows those the request picks.
+		/// </summary>
+		protected void UpdateData()
+		{
+			var connector = ActiveDataConnector;
+			if (connector == null)
+				return;
+			connector.InitializeDataSource();
+			var source = connector.DataSource;
+			DataSourceUpdateCompletedEventHandler completed = null;
+			completed = (sender, e) => {
+				source.UpdateCompleted -= completed;
+				var rows = (source.Result as IEnumerable<TObject> ?? new List<TObject>()).Where(r => dataForApp == null || dataForApp(r)).ToList();
+				BeginInvokeOnMainThread(() => {
+					dictionaryContent = groupBy == null ? new Dictionary<object, List<TObject>>() : rows.GroupBy(groupBy).ToDictionary(g => g.Key, g => g.ToList());
+					ShowListData(rows, null, null);
+				});
+			};
+			source.UpdateCompleted += completed;
+			source.Update();
 		}
 
 		/// <summary>

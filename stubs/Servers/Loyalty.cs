@@ -202,8 +202,27 @@ namespace Pelvedor.Servers
         {
             lock (server.Sync)
             {
+                // The app reads a campaign's ID as a Guid and lists the campaigns of its reward menu
+                // (ParentMenu) for customers.
+                var stored = Load().Tables["Campaign"];
+                var campaigns = new DataTable("Campaign");
+                foreach (DataColumn column in stored.Columns)
+                {
+                    campaigns.Columns.Add(column.ColumnName, column.ColumnName == "ID" ? typeof(Guid) : column.DataType);
+                }
+                campaigns.Columns.Add("ParentMenu", typeof(string));
+                foreach (DataRow row in stored.Rows)
+                {
+                    var copy = campaigns.NewRow();
+                    foreach (DataColumn column in stored.Columns)
+                    {
+                        copy[column.ColumnName] = column.ColumnName == "ID" ? (object)new Guid(row["ID"].ToString()) : row[column];
+                    }
+                    copy["ParentMenu"] = "RewardCampaigns";
+                    campaigns.Rows.Add(copy);
+                }
                 var result = new DataSet("Loyalty");
-                result.Tables.Add(Load().Tables["Campaign"].Copy());
+                result.Tables.Add(campaigns);
                 exchange.Xml(200, result);
             }
         }

@@ -23,6 +23,21 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void Rewards_list_the_campaigns_with_cost_and_stock()
+        {
+            StartBackend();
+            var output = Start(CopySample("pelvedor-loyalty-"), input: "tap Loyalty card\ntap Rewards\n");
+            var list = Assert.IsType<CCRewardsController>(Root.TopViewController);
+            Assert.Equal(3, list.TableView.NumberOfRowsInSection(0));
+
+            var screen = output.Substring(output.IndexOf("> tap Rewards", StringComparison.Ordinal));
+            var coffee = screen.IndexOf("text=\"Free coffee\"", StringComparison.Ordinal);
+            Assert.True(coffee > 0);
+            Assert.Contains("text=\"50\"", screen.Substring(coffee, 400));
+            Assert.Contains("text=\"5\"", screen.Substring(coffee, 400));
+        }
+
+        [Fact]
         public void Administration_lists_the_registered_customers_highest_value_first_and_exports_them()
         {
             StartBackend();

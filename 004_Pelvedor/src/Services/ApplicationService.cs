@@ -1029,6 +1029,11 @@ namespace Pelvedor.Services{
         /// <summary>
         /// The signed-in user (a device without one: the null user).
         /// </summary>
+        public IEnumerable<CampaignCMSListContent> GetChildContent(Guid pageId, object state){
+            var page = (ContextService.Context.Application.ApplicationItems).FirstOrDefault(item => item.Id == pageId);
+            return page == null ? Enumerable.Empty<CampaignCMSListContent>() : page.Source.CMSChildObjects.OfType<CampaignCMSListContent>().ToList();
+        }
+
         public void InvalidateAllCaches(string environment){
             MarkAsUpdated(environment);
         }

@@ -90,6 +90,11 @@ namespace Pelvedor.Services
 		void InvalidateAllCaches(string environment);
 
 		/// <summary>
+		/// The contents the page of the id holds (its item's rows).
+		/// </summary>
+		System.Collections.Generic.IEnumerable<CampaignCMSListContent> GetChildContent(Guid pageId, object state);
+
+		/// <summary>
 		/// Signs the user in; the signed-in user, or null when the sign-in fails.
 		/// </summary>
 		Task<DataModel.ApplicationUser> LoginExistingUser(string email, string password);

@@ -4,6 +4,7 @@ using Foundation;
 using System.Collections.Generic;
 using UIKit;
 using Pelvedor.DataModel;
+using Pelvedor.Services;
 using System.Linq;
 
 namespace Pelvedor.Widgets
@@ -86,6 +87,33 @@ namespace Pelvedor.Widgets
 				InvokeOnMainThread(()=> { UpdateData();});
 			});
 		}
+
+		/// <summary>
+		/// ItemTemplate's row in the layout XML the lists read: the reward's name, then its cost
+		/// (value) in points and the rewards left.
+		/// </summary>
+		const string RowTemplate =
+			"<container direction=\"horizontal\" padding=\"10\">" +
+			"	<label field=\"Name\" width=\"fill_parent\" max-lines=\"1\" height=\"wrap_content\" />" +
+			"	<container direction=\"vertical\" width=\"wrap_content\" valign=\"center\">" +
+			"		<label field=\"Cost\" max-lines=\"1\" height=\"wrap_content\" halign=\"center\" />" +
+			"		<label field=\"Stock\" max-lines=\"1\" height=\"wrap_content\" halign=\"center\" />" +
+			"	</container>" +
+			"</container>";
+
+		/// <summary>
+		/// The list is set up (Initialize) once its view is loaded.
+		/// </summary>
+		public override void ViewDidLoad()
+		{
+			base.ViewDidLoad();
+			Template = RowTemplate;
+			Initialize();
+		}
+
+		protected ApplicationUser ApplicationUser { get { return ApplicationCache.ApplicationUser; } }
+
+		IApplicationService applicationService { get { return Pelvedor.IoC.ServiceLocator.Get<IApplicationService>(); } }
 
 		void ShowCampaignDetails(CMSListContent item)
 		{
