@@ -175,6 +175,21 @@ namespace Pelvedor.Servers
         void Card(Exchange exchange)
         {
             string code = (exchange.Query["code"] ?? "").Trim();
+            string email = (exchange.Query["email"] ?? "").Trim();
+            if (code.Length == 0 && email.Length > 0)
+            {
+                // A signed-in user's own card is asked for by the user's e-mail address.
+                lock (server.Sync)
+                {
+                    var own = Find(Load().Tables["Cards"], "Email", email);
+                    code = own == null ? "" : own["CardId"].ToString();
+                }
+                if (code.Length == 0)
+                {
+                    exchange.Text(404, "No card of " + email);
+                    return;
+                }
+            }
             if (!CardFormat.IsMatch(code))
             {
                 exchange.Text(400, "Not a card code: " + code);

@@ -10,16 +10,28 @@ namespace Pelvedor.Tests
     public class LoyaltyTests
     {
         [Fact]
+        public void The_card_screen_shows_the_signed_in_users_card()
+        {
+            StartBackend();
+            var output = Start(CopySample("pelvedor-loyalty-"), input: "tap Log in\ntype name@example.com=demo@example.com\ntype Password=demo123\ntap Login\ntap Loyalty card\ntap My card\n");
+
+            var screen = output.Substring(output.IndexOf("> tap My card", StringComparison.Ordinal));
+            Assert.Contains("text=\"120 points\"", screen);
+            Assert.Contains("image=\"CRD-1001\"", screen);
+            Assert.DoesNotContain("Login or register", screen);
+        }
+
+        [Fact]
         public void The_card_screen_shows_a_scanned_card_with_its_holder_points_and_qr_code()
         {
             StartBackend();
-            var output = Start(CopySample("pelvedor-loyalty-"), input: "tap Loyalty card\ntap My card\nscan CRD-1001\n");
+            var output = Start(CopySample("pelvedor-loyalty-"), input: "tap Loyalty card\ntap My card\nscan CRD-1002\n");
             Assert.IsType<CCCardController>(Root.TopViewController);
 
-            var screen = output.Substring(output.IndexOf("> scan CRD-1001", StringComparison.Ordinal));
-            Assert.Contains("text=\"Demo User\"", screen);
-            Assert.Contains("text=\"120 points\"", screen);
-            Assert.Contains("image=\"CRD-1001\"", screen);
+            var screen = output.Substring(output.IndexOf("> scan CRD-1002", StringComparison.Ordinal));
+            Assert.Contains("text=\"Blocked User\"", screen);
+            Assert.Contains("text=\"10 points\"", screen);
+            Assert.Contains("image=\"CRD-1002\"", screen);
         }
 
         [Fact]

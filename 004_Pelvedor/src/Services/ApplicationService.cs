@@ -1040,8 +1040,7 @@ namespace Pelvedor.Services{
 
         public System.Threading.Tasks.Task<bool> UpdateRegisteredUser(ApplicationUser user){
             return System.Threading.Tasks.Task.Run(() => {
-                string cardId;
-                var card = Pelvedor.Widgets.CCCardView.LoadCard(user.Properties.TryGetValue("CardId", out cardId) ? cardId : null);
+                var card = Pelvedor.Widgets.CCCardView.LoadCard(user.IsLoggedIn ? user.Email : null);
                 if (card == null)
                     return false;
                 user.Coupons = card.Coupons;

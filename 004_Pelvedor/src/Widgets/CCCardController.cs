@@ -271,15 +271,12 @@ namespace Pelvedor.Widgets
 		private const string LayoutName = "vertical padding:10,10,10,10 margins:0,0,0,0 height:200";
 
 		/// <summary>
-		/// The number of the card shown: the one scanned last, else the signed-in user's.
+		/// The card shown: the number scanned last, else the signed-in user's card (asked for by the
+		/// user's e-mail address); none for a guest.
 		/// </summary>
 		internal string CustomerCard
 		{
-			get
-			{
-				string card;
-				return customerCard ?? (ApplicationUser.Properties.TryGetValue("CardId", out card) ? card : null);
-			}
+			get { return customerCard ?? (ApplicationUser.IsLoggedIn ? ApplicationUser.Email : null); }
 			set { customerCard = value; }
 		}
 

@@ -126,11 +126,13 @@ namespace Pelvedor.Widgets
 			InvokeOnMainThread(() => {
 				lblFullName.Text = info.Name;
 				lblPoints.Text = info.Points + " points";
-				if (linContent.Superview == null)
+				var firstBinding = linContent.Superview == null;
+				if (firstBinding)
 					AddSubview(linContent);
 				linContent.Measure(Bounds.Width, false);
 				linContent.Arrange(Bounds);
-				if (LayoutBindingService != null)
+				// The layout is bound once, when it first shows a card.
+				if (firstBinding && LayoutBindingService != null)
 					LayoutBindingService.Completed();
 			});
 			var barcode = new ZXing.Mobile.BarcodeWriter {

@@ -131,13 +131,12 @@ namespace Pelvedor.Widgets
 		}
 
 		/// <summary>
-		/// The shown reward is redeemed at the portal for the customer's card (RedeemReward); true
+		/// The shown reward is redeemed at the portal for the signed-in customer's card (RedeemReward); true
 		/// when the portal took it (enough points and stock).
 		/// </summary>
 		bool HandleRedeemCampaignParameters()
 		{
-			string card;
-			ApplicationUser.Properties.TryGetValue("CardId", out card);
+			var card = ApplicationUser.IsLoggedIn ? CCCardView.LoadCard(ApplicationUser.Email)?.CardId : null;
 			var call = new ExternalWebCall(LaunchHelper.PortalUrl + "RedeemReward", Pelvedor.Environment.DataProviderMethod.POST) {
 				Body = "CardId=" + Uri.EscapeDataString(card ?? string.Empty) + "&CampaignId=" + Uri.EscapeDataString(Convert.ToString(currentItem["ID"]) ?? string.Empty)
 			};

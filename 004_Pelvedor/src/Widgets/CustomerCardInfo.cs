@@ -22,16 +22,17 @@ namespace Pelvedor.Widgets
 		internal List<string> Coupons { get; private set; } = new List<string>();
 
 		/// <summary>
-		/// The card of the code ("CRD-1001", or its number alone); null when the portal has none or
-		/// cannot be reached.
+		/// The card of the code ("CRD-1001", or its number alone), or of the holder's e-mail address;
+		/// null when the portal has none or cannot be reached.
 		/// </summary>
 		internal static CustomerCardInfo Load(string code)
 		{
 			if (string.IsNullOrEmpty(code))
 				return null;
-			if (!code.StartsWith("CRD-", StringComparison.Ordinal))
+			var byEmail = code.Contains("@");
+			if (!byEmail && !code.StartsWith("CRD-", StringComparison.Ordinal))
 				code = "CRD-" + code;
-			var call = new ExternalWebCall(LaunchHelper.PortalUrl + "CustomerCard?code=" + Uri.EscapeDataString(code), Pelvedor.Environment.DataProviderMethod.GET);
+			var call = new ExternalWebCall(LaunchHelper.PortalUrl + "CustomerCard?" + (byEmail ? "email=" : "code=") + Uri.EscapeDataString(code), Pelvedor.Environment.DataProviderMethod.GET);
 			var result = IoC.ServiceLocator.Get<IWebWorkerService>().Execute(call);
 			if (result.StatusCode != 200 || string.IsNullOrEmpty(result.Result))
 				return null;
