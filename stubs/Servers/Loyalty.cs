@@ -175,6 +175,21 @@ namespace Pelvedor.Servers
         void Card(Exchange exchange)
         {
             string code = (exchange.Query["code"] ?? "").Trim();
+            string email = (exchange.Query["email"] ?? "").Trim();
+            if (code.Length == 0 && email.Length > 0)
+            {
+                // A signed-in user's own card is asked for by the user's e-mail address.
+                lock (server.Sync)
+                {
+                    var own = Find(Load().Tables["Cards"], "Email", email);
+                    code = own == null ? "" : own["CardId"].ToString();
+                }
+                if (code.Length == 0)
+                {
+                    exchange.Text(404, "No card of " + email);
+                    return;
+                }
+            }
             if (!CardFormat.IsMatch(code))
             {
                 exchange.Text(400, "Not a card code: " + code);
@@ -202,8 +217,27 @@ namespace Pelvedor.Servers
         {
             lock (server.Sync)
             {
+                // The app reads a campaign's ID as a Guid and lists the campaigns of its reward menu
+                // (ParentMenu) for customers.
+                var stored = Load().Tables["Campaign"];
+                var campaigns = new DataTable("Campaign");
+                foreach (DataColumn column in stored.Columns)
+                {
+                    campaigns.Columns.Add(column.ColumnName, column.ColumnName == "ID" ? typeof(Guid) : column.DataType);
+                }
+                campaigns.Columns.Add("ParentMenu", typeof(string));
+                foreach (DataRow row in stored.Rows)
+                {
+                    var copy = campaigns.NewRow();
+                    foreach (DataColumn column in stored.Columns)
+                    {
+                        copy[column.ColumnName] = column.ColumnName == "ID" ? (object)new Guid(row["ID"].ToString()) : row[column];
+                    }
+                    copy["ParentMenu"] = "RewardCampaigns";
+                    campaigns.Rows.Add(copy);
+                }
                 var result = new DataSet("Loyalty");
-                result.Tables.Add(Load().Tables["Campaign"].Copy());
+                result.Tables.Add(campaigns);
                 exchange.Xml(200, result);
             }
         }

@@ -1053,10 +1053,18 @@ namespace Pelvedor.Services{
         /// <summary>
         /// The signed-in user (a device without one: the null user).
         /// </summary>
+        public IEnumerable<CampaignCMSListContent> GetChildContent(Guid pageId, object state){
+            var page = (ContextService.Context.Application.ApplicationItems).FirstOrDefault(item => item.Id == pageId);
+            return page == null ? Enumerable.Empty<CampaignCMSListContent>() : page.Source.CMSChildObjects.OfType<CampaignCMSListContent>().ToList();
+        }
+
+        public void InvalidateAllCaches(string environment){
+            MarkAsUpdated(environment);
+        }
+
         public System.Threading.Tasks.Task<bool> UpdateRegisteredUser(ApplicationUser user){
             return System.Threading.Tasks.Task.Run(() => {
-                string cardId;
-                var card = Pelvedor.Widgets.CCCardView.LoadCard(user.Properties.TryGetValue("CardId", out cardId) ? cardId : null);
+                var card = Pelvedor.Widgets.CCCardView.LoadCard(user.IsLoggedIn ? user.Email : null);
                 if (card == null)
                     return false;
                 user.Coupons = card.Coupons;
