@@ -21,6 +21,15 @@ namespace Pelvedor
 			base.ViewDidLoad();
 		}
 
+		/// <summary>
+		/// The received messages (the connector's rows) become the list's rows.
+		/// </summary>
+		protected override void SetupDatasource()
+		{
+			CmsListObjects = DatasourceItems.Cast<CMSListContent>().ToList();
+			Datasource = new ManagedTableSource(CmsListObjects, "Pushbericht");
+		}
+
 		internal override void DrawCell(CMSListContent item, UITableViewCell cell, NSIndexPath indexPath)
 		{
 			var itemramp = (DWDoubleListItemWithImage)cell;

@@ -49,6 +49,16 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void The_push_inbox_lists_the_messages_the_device_received()
+        {
+            var output = Start(CopySample("push-inbox-"), input: "push {\"data\":{\"alert\":\"Ferry times changed\"}}\npush {\"data\":{\"alert\":\"Market moved to the quay\"}}\ntap Content and app screens\ntap Push inbox\n");
+
+            var inbox = After(output, "tap Push inbox");
+            Assert.Contains("text=\"laden_meer\"", inbox);
+            Assert.Contains("text=\"Ferry times changed\"", inbox);
+        }
+
+        [Fact]
         public void Contact_shows_the_items_contact_details()
         {
             var output = After(Start(input: "tap Content and app screens\ntap Contact details\n"), "tap Contact details");

@@ -94,7 +94,10 @@ namespace Pelvedor.Services
                 this.notificationService.ProcessLocalNotification(id: userInfo[CoreReference.UserInfoKey.AsNSString()].ToString(),
                                                                    arguments: new ArgumentStore(location: ArgumentLocation.BackgroundMessage));
             else if (userInfo != null)
+            {
+                PushMessages.Add(userInfo);
                 ProcessNotification(userInfo, false);
+            }
             if (completionHandler != null)
                 completionHandler();
         }
