@@ -16,5 +16,15 @@ namespace Pelvedor
 		internal static void UpdateMessageCenterIcon()
 		{
 		}
-	}
+	
+		/// <summary>
+		/// The number the message center's icon shows (e.g. the lines of the cart).
+		/// </summary>
+		internal static int MessageCenterCount { get; private set; }
+
+		internal static void UpdateMessageCenterIcon(int count)
+		{
+			MessageCenterCount = count;
+		}
+}
 }

@@ -48,6 +48,13 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The context of the running application.
+		/// </summary>
+		internal static ApplicationContext Context {
+			get { return ApplicationContext.Current; }
+		}
+
+		/// <summary>
 		/// The screen in front.
 		/// </summary>
 		internal static WidgetBase CurrentWidget {

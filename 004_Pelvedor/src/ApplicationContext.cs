@@ -37,6 +37,19 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// The currency the shop's prices are shown and paid in: EUR, as the checkout pays.
+        /// </summary>
+        internal ShopCurrency CurrentCurrency
+        {
+            get { return new ShopCurrency { CurrencyShopId = GetCurrentCurrencyCode() }; }
+        }
+
+        internal string GetCurrentCurrencyCode()
+        {
+            return Environment.Currency.EUR.ToString();
+        }
+
+        /// <summary>
         /// The item or the nearest of the items it is in that is a T; null when none is.
         /// </summary>
         internal T SearchParentForItemTypeAssignableTo<T>(ApplicationItem start) where T : class

@@ -171,6 +171,19 @@ namespace Pelvedor
         /// </summary>
         public CMSListContent(CMSListContent source)
         {
+            name = source.name;
+            description = source.description;
+            imageid = source.imageid;
+            if (source.extraFields != null)
+                extraFields = new Dictionary<string, object>(source.extraFields);
+        }
+
+        /// <summary>
+        /// A new item with this item's values.
+        /// </summary>
+        internal CMSListContent Copy()
+        {
+            return new CMSListContent(this);
         }
 
         /// <summary>

@@ -49,5 +49,38 @@ namespace Pelvedor
 		/// The row's shop fields.
 		/// </summary>
 		internal ShopContentFields ShopFields { get { return new ShopContentFields(content); } }
+
+		internal void AddOrUpdateExtraData(string key, string value)
+		{
+			content[key] = value;
+		}
+
+		internal string GetMetadataValueByKey(string key)
+		{
+			return content[key]?.ToString();
+		}
+
+		/// <summary>
+		/// The values as text, by field name.
+		/// </summary>
+		internal Dictionary<string, string> GetMetadataFieldValues()
+		{
+			return content.FieldNames.ToDictionary(n => n, n => content[n]?.ToString());
+		}
+
+		/// <summary>
+		/// The product's price (its Price field, a number with a dot) in its currency (its Currency
+		/// field, else the shop's).
+		/// </summary>
+		internal List<PriceValue> PriceValues
+		{
+			get
+			{
+				var prices = new List<PriceValue>();
+				if (content["Price"] != null)
+					prices.Add(new PriceValue { CurrencyShopId = content["Currency"]?.ToString() ?? Application.Context.GetCurrentCurrencyCode(), Amount = decimal.Parse(content["Price"].ToString(), System.Globalization.CultureInfo.InvariantCulture) });
+				return prices;
+			}
+		}
 	}
 }

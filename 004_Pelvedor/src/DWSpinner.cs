@@ -17,6 +17,46 @@ namespace Pelvedor
         /// </summary>
         int         lastValue    = Int32.MaxValue;
 
+        public DWSpinner()
+            {
+                Initialize();
+            }
+
+        /// <summary>
+        /// The spinner is drawn on a light background or a dark one; with a white border or none.
+        /// </summary>
+        public bool UseLightBackground { get; set; }
+
+        public bool UseWhiteBorder
+            {
+                get { return Layer.BorderWidth > 0; }
+                set { Layer.BorderWidth = value ? 1 : 0; Layer.BorderColor = UIColor.White.CGColor; }
+            }
+
+        /// <summary>
+        /// Raised when the spinner's bounds change.
+        /// </summary>
+        public event EventHandler BoundsChanged;
+
+        public override CGRect Bounds
+            {
+                get { return base.Bounds; }
+                set { base.Bounds = value; BoundsChanged?.Invoke(this, EventArgs.Empty); }
+            }
+
+        /// <summary>
+        /// Takes its place in the layout the control was built in: under its views, as wide as it.
+        /// </summary>
+        public void AdoptLayoutSettings(UIView control)
+            {
+                var bottom = (nfloat)0;
+                foreach (var view in control.Subviews)
+                    bottom = (nfloat)Math.Max((float)bottom, (float)view.Frame.Bottom);
+                control.AddSubview(this);
+                Frame = new CGRect(0, bottom, control.Bounds.Width, 44);
+                Bounds = new CGRect(0, 0, control.Bounds.Width, 44);
+            }
+
         public DWLabel Label
         {
             get

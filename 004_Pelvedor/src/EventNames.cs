@@ -10,5 +10,6 @@ namespace Pelvedor
 		internal const string ManageCustomerCards = "ManageCustomerCards";
 		internal const string RegisterSuccess = "RegisterSuccess";
 		internal const string RegisterFailed = "RegisterFailed";
+		internal const string CheckoutDetails = "CheckoutDetails";
 	}
 }

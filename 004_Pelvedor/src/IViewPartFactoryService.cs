@@ -13,6 +13,8 @@ namespace Pelvedor
 
 		WidgetServices ServiceLocator { get; set; }
 
+		CMSTemplate TemplateType { get; set; }
+
 		UIView CreateView();
 	}
 }

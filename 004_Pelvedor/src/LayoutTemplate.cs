@@ -290,6 +290,14 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The values (by field name) the template's fields show where the bound item has none.
+		/// </summary>
+		public void Substitute(Dictionary<string, string> values)
+		{
+			DefaultFieldValues = values;
+		}
+
+		/// <summary>
 		/// The value each field shows where the bound item has none.
 		/// </summary>
 		public Dictionary<string, string> DefaultFieldValues { get; set; }

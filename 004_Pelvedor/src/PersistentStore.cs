@@ -1,23 +1,21 @@
-using Foundation;
-
 namespace Pelvedor
 {
 	/// <summary>
-	/// Values the app keeps across its runs, by key, in the user's defaults.
+	/// Values kept by key between runs, in the app's settings.
 	/// </summary>
 	internal static class PersistentStore
 	{
+		internal static void SetValue(string key, string value)
+		{
+			IoC.ServiceLocator.Get<Services.IApplicationSettingsService>().SaveValue(key, value);
+		}
+
 		/// <summary>
-		/// The kept value; null when none is kept.
+		/// The value kept under the key; null when none is.
 		/// </summary>
 		internal static string GetValue(string key)
 		{
-			return NSUserDefaults.StandardUserDefaults.StringForKey(key);
-		}
-
-		internal static void SetValue(string key, string value)
-		{
-			NSUserDefaults.StandardUserDefaults.SetString(value, key);
+			return IoC.ServiceLocator.Get<Services.IApplicationSettingsService>().LoadValue(key, null) as string;
 		}
 	}
 }

@@ -23,5 +23,25 @@ namespace Pelvedor
 			else if (part.SourceControl != null)
 				part.SourceControl.AddSubview(view);
 		}
+
+		/// <summary>
+		/// Builds the template's layout in the part's source control, bound to the part's data;
+		/// gives the view it was built in.
+		/// </summary>
+		internal UIView ApplyLayout(LayoutTemplate template, IViewPartFactoryService part)
+		{
+			var target = part.SourceControl ?? WidgetView;
+			template.Apply(target, template.StringRepresentation);
+			template.DataBind(part.Data);
+			return target;
+		}
+
+		/// <summary>
+		/// Builds the named layout (empty when the app has no such file) for the part's data.
+		/// </summary>
+		internal UIView ApplyLayout(string layoutName, IViewPartFactoryService part)
+		{
+			return ApplyLayout(new LayoutTemplate(layoutName) { StringRepresentation = LayoutTemplate.EmptyDefinition }, part);
+		}
 	}
 }

@@ -1,6 +1,5 @@
 using Pelvedor.DataModel;
 using Pelvedor.Services;
-using Pelvedor.UI;
 using Foundation;
 using Newtonsoft.Json;
 using System;
@@ -55,6 +54,10 @@ namespace Pelvedor.Widgets
                 "<image value=\"\" backgroundColor=\"SupportColor\" height=\"1\" width=\"fill_parent\" gravity=\"bottom\" padding=\"0\"></image>" +
             "</container>";
 
+        private UIVisualEffectView pnlButtonWrap = new UIVisualEffectView();
+        private UIView pnlHeader = new UIView();
+        private int availableButtonCount;
+        private Services.IUIService service { get { return IoC.ServiceLocator.Get<Services.IUIService>(); } }
         private LayoutTemplate detailLayout;
         private DWLinearLayout linContent;
         #endregion
@@ -115,6 +118,45 @@ namespace Pelvedor.Widgets
 		{
 			get;
 			private set;
+		}
+
+		/// <summary>
+		/// The layout the product is shown in: the item's Layout, else PC_Detail_F.xml.
+		/// </summary>
+		protected string LayoutName
+		{
+			get { return ApplicationItem != null && !string.IsNullOrEmpty(ApplicationItem["Layout"]) ? ApplicationItem["Layout"] : "PC_Detail_F.xml"; }
+		}
+		#endregion
+
+		#region Cart
+		internal const string CartFeedName = "ShoppingCart";
+		internal const string CartStoreKey = "CMSListContent:ShoppingCart";
+
+		/// <summary>
+		/// Keeps the cart: the lines' values, by position, under the cart's key.
+		/// </summary>
+		internal static void PersistActiveCart(List<CMSListContent> cart)
+		{
+			PersistentStore.SetValue(CartStoreKey, Enumerable.Range(0, cart.Count).ToDictionary(i => i, i => cart[i].CMSDictionary).ToJSONString());
+		}
+
+		/// <summary>
+		/// The cart of the running app (the global ShoppingCart feed), filled from the kept cart.
+		/// </summary>
+		internal static List<CMSListContent> DeserializeAndApplyCart()
+		{
+			var cart = ContextProvider.Instance("global").GetFeed(CartFeedName);
+			var json = PersistentStore.GetValue(CartStoreKey);
+			cart.Clear();
+			if (!string.IsNullOrEmpty(json))
+				cart.AddRange(JsonConvert.DeserializeObject<SortedDictionary<int, Dictionary<string, string>>>(json).Values.Select(v => new CMSListContent(v)));
+			return cart;
+		}
+
+		private void Close()
+		{
+			NavigationController?.PopViewController(true);
 		}
 		#endregion
 
@@ -238,7 +280,7 @@ namespace Pelvedor.Widgets
             if (LayoutName == "PC_Detail_F.xml")
             {
                 if (detailLayout == null) {
-                    detailLayout = this.ParseLayout (DetailTemplate);
+                    detailLayout = new LayoutTemplate { StringRepresentation = DetailTemplate };
 
                     var metadata = templateProduct.Fields.GetMetadataFieldValues();
 
