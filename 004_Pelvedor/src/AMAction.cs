@@ -163,5 +163,19 @@ namespace Pelvedor
 				Visible = true
 			};
 		}
-	}
+	
+		/// <summary>
+		/// The action's text: its name, and the title of its bar button when it has one.
+		/// </summary>
+		internal string Text
+		{
+			get { return Label; }
+			set
+			{
+				displayName = value;
+				if (buttonView != null)
+					buttonView.Title = value;
+			}
+		}
+}
 }

@@ -1444,6 +1444,27 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The value of the item's configuration setting as text, else the default.
+		/// </summary>
+		internal string GetConfigurationSetting(string key, string defaultValue)
+		{
+			return Configuration.GetSetting(key) ?? defaultValue;
+		}
+
+		/// <summary>
+		/// The ids of the application and the project the item belongs to, as set for its work.
+		/// </summary>
+		internal Guid ApplicationId { get; set; }
+		internal Guid ProjectId { get; set; }
+
+		internal string ApplicationItemIdentifier { get { return Id.ToString(); } }
+
+		/// <summary>
+		/// The title of the checkout (property CheckoutTitle), else the item's caption.
+		/// </summary>
+		internal string CheckoutTitle { get { return this["CheckoutTitle"] ?? Caption; } }
+
+		/// <summary>
 		/// The item's configuration as JSON (its property "Configuration").
 		/// </summary>
 		internal string ConfigurationAsString

@@ -40,5 +40,13 @@ namespace Pelvedor
 			object value;
 			return values.TryGetValue(key, out value) && value != null ? new PropertyValue(value).Cast<T>() : defaultValue;
 		}
-	}
+	
+		/// <summary>
+		/// The value of the setting as text; null when it is not set.
+		/// </summary>
+		internal string GetSetting(string key)
+		{
+			return ContainsKey(key) ? this[key].Cast<string>() : null;
+		}
+}
 }

@@ -69,5 +69,15 @@ namespace Pelvedor
 		/// The user interface the screens are made and shown in.
 		/// </summary>
 		internal UI MainUserInterface { get { return UI.Instance; } }
+
+		/// <summary>
+		/// The service the screens read the app's content and items through.
+		/// </summary>
+		internal Services.CMSDataService Engine { get { return WidgetBase.Engine; } }
+
+		/// <summary>
+		/// The texts the widgets show, in the app's language.
+		/// </summary>
+		internal StandardLinkingTexts StandardLinkingTexts { get; } = new StandardLinkingTexts();
 }
 }

@@ -364,6 +364,24 @@ namespace Pelvedor
         /// </summary>
         public object IdAsObject { get { return this["Id"]?.ToString() ?? Id.ToString(); } }
 
+        /// <summary>
+        /// A cart line's values: its currency (field Currency, else the euro), whether it is a
+        /// comparison line (field Comparison), its order amount, unit price (field Price), amount
+        /// (field Amount, else 1), cost price and sales price (price times amount).
+        /// </summary>
+        public Environment.Currency Currency { get { Environment.Currency c; return Enum.TryParse(this["Currency"] as string, out c) ? c : Environment.Currency.EUR; } }
+        public bool Comparison { get { return string.Equals(this["Comparison"]?.ToString(), "true", StringComparison.OrdinalIgnoreCase); } }
+        public decimal OrderAmount { get { return Number("OrderAmount", 0); } }
+        public decimal UnitSalesPrice { get { return Number("Price", 0); } }
+        public decimal Amount { get { return Number("Amount", 1); } }
+        public double CostPrice { get { return (double)Number("CostPrice", 0); } }
+        public double SalesPrice { get { return (double)(UnitSalesPrice * Amount); } }
+
+        decimal Number(string field, decimal defaultValue)
+        {
+            return this[field] != null ? Convert.ToDecimal(this[field], System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
+        }
+
         public string Subtitle { get { return this["Subtitle"] as string; } }
         public int Likes { get { return this["Likes"] != null ? Convert.ToInt32(this["Likes"]) : 0; } }
         public int Comments { get { return this["Comments"] != null ? Convert.ToInt32(this["Comments"]) : 0; } }

@@ -75,5 +75,22 @@ namespace Pelvedor
         /// The separator between a chat message's date and its text.
         /// </summary>
         internal const string UTF8Dashes = " \u2014 ";
-    }
+    
+        /// <summary>
+        /// Whether the app runs against the production services (PELVEDOR_PRODUCTION=1), else
+        /// against their test (exploitation) services.
+        /// </summary>
+        internal static bool ProductionEnvironment { get { return System.Environment.GetEnvironmentVariable("PELVEDOR_PRODUCTION") == "1"; } }
+
+        /// <summary>
+        /// The names of the app and of its store, as the installed app gives them.
+        /// </summary>
+        internal static string AppName { get { return Services.ContextService.Context.GetApplicationOrNull()?.Name ?? string.Empty; } }
+        internal static string StoreName { get { return AppName; } }
+
+        /// <summary>
+        /// The address of the product's server that the payment services return to.
+        /// </summary>
+        internal static string AgendaServer { get { return LaunchHelper.PortalUrl.TrimEnd('/'); } }
+}
 }

@@ -213,5 +213,26 @@ namespace Pelvedor
 			}
 		}
 		#endregion
-	}
+	
+		/// <summary>
+		/// The feed of the name (e.g. ShoppingCart) that the app keeps while it runs; when empty,
+		/// filled from the rows kept under "CMSListContent:" and its name.
+		/// </summary>
+		internal static List<CMSListContent> GetFeed(string name)
+		{
+			var feed = ContextProvider.Instance("global").GetFeed(name);
+			if (feed.Count == 0)
+				LoadFeed(name, feed);
+			return feed;
+		}
+
+		internal static void LoadFeed(string name, List<CMSListContent> feed)
+		{
+			var json = PersistentStore.GetValue("CMSListContent:" + name);
+			feed.Clear();
+			if (!string.IsNullOrEmpty(json))
+				foreach (var row in Newtonsoft.Json.JsonConvert.DeserializeObject<SortedDictionary<int, Dictionary<string, string>>>(json).Values)
+					feed.Add(new CMSListContent(row));
+		}
+}
 }

@@ -133,6 +133,71 @@ namespace Pelvedor
 
 		internal string TemplateName { get; private set; }
 
+		/// <summary>
+		/// A template of the layout markup, with the name it is kept under.
+		/// </summary>
+		public LayoutTemplate(string template, string name)
+		{
+			StringRepresentation = template;
+			TemplateName = name;
+		}
+
+		Action<LayoutDefinition> initializer;
+		CoreGraphics.CGRect bounds;
+
+		/// <summary>
+		/// Sets how the template is made again (the initializer) and the bounds it is shown in.
+		/// </summary>
+		internal void Initialize(Action<LayoutDefinition> initializer, CoreGraphics.CGRect bounds)
+		{
+			this.initializer = initializer;
+			this.bounds = bounds;
+		}
+
+		internal void Initialize(Action<LayoutDefinition> initializer)
+		{
+			this.initializer = initializer;
+		}
+
+		/// <summary>
+		/// The element the template is evaluated for.
+		/// </summary>
+		internal LayoutElement Element { get; set; }
+
+		/// <summary>
+		/// The view of the template for its element: a label for each {element:name} place whose
+		/// value is text (a value that is a script is not shown); null when nothing is shown.
+		/// </summary>
+		internal UIView Evaluate()
+		{
+			if (Element == null || StringRepresentation == null)
+				return null;
+			var view = new UIView(new CoreGraphics.CGRect(0, 0, bounds.Width > 0 ? bounds.Width : UIScreen.MainScreen.Bounds.Width, 0));
+			foreach (Match place in Regex.Matches(StringRepresentation, @"\{element:(\w+)\}"))
+			{
+				string value;
+				if (!Element.Attributes.TryGetValue(place.Groups[1].Value, out value) || string.IsNullOrEmpty(value) || value.StartsWith("Script:", StringComparison.Ordinal))
+					continue;
+				var frame = view.Frame;
+				view.AddSubview(new DWLabel(new CoreGraphics.CGRect(5, frame.Height, frame.Width - 10, 30)) { Text = value });
+				view.Frame = new CoreGraphics.CGRect(frame.X, frame.Y, frame.Width, frame.Height + 30);
+			}
+			return view.Subviews.Length > 0 ? view : null;
+		}
+
+		/// <summary>
+		/// Shows the evaluated view in the target, in place of what it showed.
+		/// </summary>
+		internal void AttachLayout(UIView target, UIView layout)
+		{
+			if (target == null)
+				return;
+			foreach (var view in target.Subviews)
+				view.RemoveFromSuperview();
+			target.Frame = new CoreGraphics.CGRect(target.Frame.X, target.Frame.Y, layout.Frame.Width, layout.Frame.Height);
+			target.AddSubview(layout);
+		}
+
 		List<int> viewTags = new List<int>();
 
 		/// <summary>

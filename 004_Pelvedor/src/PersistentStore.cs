@@ -1,21 +1,23 @@
+using Foundation;
+
 namespace Pelvedor
 {
 	/// <summary>
-	/// Values kept by key between runs, in the app's settings.
+	/// Values the app keeps across its runs, by key, in the user's defaults.
 	/// </summary>
 	internal static class PersistentStore
 	{
-		internal static void SetValue(string key, string value)
-		{
-			IoC.ServiceLocator.Get<Services.IApplicationSettingsService>().SaveValue(key, value);
-		}
-
 		/// <summary>
-		/// The value kept under the key; null when none is.
+		/// The kept value; null when none is kept.
 		/// </summary>
 		internal static string GetValue(string key)
 		{
-			return IoC.ServiceLocator.Get<Services.IApplicationSettingsService>().LoadValue(key, null) as string;
+			return NSUserDefaults.StandardUserDefaults.StringForKey(key);
+		}
+
+		internal static void SetValue(string key, string value)
+		{
+			NSUserDefaults.StandardUserDefaults.SetString(value, key);
 		}
 	}
 }

@@ -22,5 +22,10 @@ namespace Pelvedor
 		{
 			get { return LocalizedStrings.Instance.GetString("qr_viewHistory_buttonText"); }
 		}
-	}
+	
+		internal static string checkout_buttonText
+		{
+			get { return LocalizedStrings.Instance.GetString("checkout_buttonText"); }
+		}
+}
 }

@@ -21,5 +21,12 @@ namespace Pelvedor
 			var parameter = new XElement(parameterName, parameterValue);
 			parent.Add(parameter);
 		}
-	}
+	
+		/// <summary>
+		/// The attributes of the element (its XML), by name.
+		/// </summary>
+		internal static System.Collections.Generic.Dictionary<string, string> ParseAttributes(string xml) {
+			return XElement.Parse(xml).Attributes().ToDictionary(a => a.Name.LocalName, a => a.Value);
+		}
+}
 }

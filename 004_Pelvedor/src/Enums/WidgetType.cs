@@ -7,5 +7,7 @@ namespace Pelvedor.Enums
 	{
 		internal const int Chat = 1001;
 		internal const int InternalChatConversation = 1002;
+		internal const int Checkout = 1003;
+		internal const int PaymentProvider = 1004;
 	}
 }

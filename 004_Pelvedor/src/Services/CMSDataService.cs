@@ -348,6 +348,26 @@ class CMSDataService: ICMSDataService
 		}, cancellationToken);
 	}
 
+	internal ServicesContext GetServicesContext (Pelvedor.Enums.ServicesContextOption option)
+	{
+		return GetServicesContext (option, null);
+	}
+
+	/// <summary>
+	/// The ids of the application's items whose widget is of the type (Enums.WidgetType).
+	/// </summary>
+	internal string[] ApplicationItemIdentifiers (Guid projectIdentifier, int widgetType)
+	{
+		var items = ContextService.Context.GetApplicationOrNull ()?.Items;
+		var name = typeof (Pelvedor.Enums.WidgetType).GetFields (System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).FirstOrDefault (f => (int)f.GetValue (null) == widgetType)?.Name;
+		return items == null ? new string[0] : ApplicationItem.FindApplicationItems (items, item => item.Widget == name).Select (item => item.Id.ToString ()).ToArray ();
+	}
+
+	/// <summary>
+	/// The values the screens count (e.g. the step of the checkout shown), by item and name.
+	/// </summary>
+	internal StatisticsStore StatisticsStore { get; } = new StatisticsStore ();
+
 	/// <summary>
 	/// The item of the application with the id (as text); null when there is none.
 	/// </summary>

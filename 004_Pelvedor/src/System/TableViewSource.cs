@@ -211,9 +211,20 @@ namespace System
             }
         }
 
+        /// <summary>
+        /// The view under the rows (e.g. a total), as the owner sets it.
+        /// </summary>
+        public UIView FooterView { get; set; }
+
+        /// <summary>
+        /// The rows the source shows.
+        /// </summary>
+        public IList<T> ItemsSource { get { return _list ?? new List<T>(); } }
+
         [ObsoleteAttribute("Use tableviewheader property")]
         public UIView HeaderView
         {
+            get { return _headerView; }
             set
             {
                 // The header is only stored here together with the flag; the flag stays true even

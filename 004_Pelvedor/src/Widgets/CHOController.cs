@@ -9,7 +9,6 @@ using UIKit;
 using Environment;
 
 using Pelvedor.Enums;
-using Pelvedor.ApplicationItemProperties;
 using Environment.Endpoints;
 
 using StringBuilder = System.Text.StringBuilder;
@@ -123,7 +122,7 @@ namespace Pelvedor.Widgets
 		/// Builds the configured provider, "unknown" if none is set, and gives it the configuration
 		/// of the project's first payment-provider item. Throws when the project has no such item.
 		/// </summary>
-		protected virtual Environment.PaymentProvider PaymentProvider
+		protected virtual PaymentProviderService PaymentProvider
 		{
 			get 
 			{
@@ -214,7 +213,7 @@ namespace Pelvedor.Widgets
           paymentProvider.TotalSalesPrice = 0.0;
           // We need this information for the payment provider url's to execute correctly.
           var currentApplicationUser = ApplicationUser.CurrentApplicationUser;
-          var accountReference = currentApplicationUser != null ? currentApplicationUser.Identifier : string.Empty;
+          var accountReference = currentApplicationUser != null ? currentApplicationUser.Identifier.ToString() : string.Empty;
           paymentProvider.AccountReference = accountReference;
           // Set email references
           var emailReferences = new List<string>();
@@ -235,7 +234,7 @@ namespace Pelvedor.Widgets
 
           // Get services from internal services context
           using (var services = ApplicationMain.Instance.Engine.GetServicesContext(ServicesContextOption.AllowUIThreadFallback))
-              paymentProvider.Pay(ApplicationItemInstance.Identifier, Constants.AgendaServer + "/CHOController", services.HttpService);
+              paymentProvider.Pay(ApplicationItemInstance.ApplicationItemIdentifier, Constants.AgendaServer + "/CHOController", services.HttpService);
 				});
 
 				UIApplication.SharedApplication.EndIgnoringInteractionEvents();
@@ -306,9 +305,9 @@ namespace Pelvedor.Widgets
 		{
 			if (tableViewSource.ItemsSource.Count > 0)
 			{
-				var cmsListContent = (dynamic)(ApplicationContext)tableViewSource.ItemsSource[0];
+				var cmsListContent = (dynamic)tableViewSource.ItemsSource[0];
 
-				Currency currency = cmsListContent.Currency;
+				Environment.Currency currency = cmsListContent.Currency;
 
 				var footerElement = footerLayout.Element;
 
@@ -401,9 +400,9 @@ namespace Pelvedor.Widgets
 			// Set body value
 			if (tableViewSource.ItemsSource.Count > 0)
 			{
-				var cmsListContent = ((dynamic)(ApplicationContext)tableViewSource.ItemsSource[0]);
+				var cmsListContent = ((dynamic)tableViewSource.ItemsSource[0]);
 
-				Currency currency = cmsListContent.Currency;
+				Environment.Currency currency = cmsListContent.Currency;
 
 				decimal totalSalesPrice = 0, result=0;
 
@@ -446,6 +445,63 @@ namespace Pelvedor.Widgets
 		{
 			footerLayout.Initialize(InitializeFooter);
 			footerLayout.Initialize(InitializeFooter, tableViewSource.FooterView.Bounds);
+		}
+		#endregion
+
+		#region Screen
+		/// <summary>
+		/// The source of the table: the cart's rows, bound when first asked for.
+		/// </summary>
+		private TableViewSource<CMSListContent, DWViewHolderCell> tableViewSource
+		{
+			get
+			{
+				if (currentTableSource == null)
+					BindData();
+				return currentTableSource;
+			}
+		}
+
+		private TableViewSource<CMSListContent, DWViewHolderCell> GetSource()
+		{
+			return tableViewSource;
+		}
+
+		/// <summary>
+		/// The list shows the cart (its feed, ApplicationFeedId).
+		/// </summary>
+		internal override void BindData()
+		{
+			DataSource = CartContent;
+			base.BindData();
+		}
+
+		private ApplicationItem applicationItemInstance { get { return ApplicationItem; } }
+		private ApplicationItem ApplicationItemInstance { get { return ApplicationItem; } }
+		private ApplicationItem appDefinition { get { return ApplicationItem; } }
+
+		private string headerValue;
+
+		private void SetHeaderValue(string value)
+		{
+			headerValue = value;
+		}
+
+		private void SetTitle(string title)
+		{
+			Title = title;
+		}
+
+		/// <summary>
+		/// The checkout button (the total to pay) on the right of the navigation bar; it pays.
+		/// </summary>
+		private void ConfigureNavigationItem()
+		{
+			var button = new UIButton(UIButtonType.Custom);
+			button.TouchUpInside += (sender, e) => Checkout();
+			btnCheckoutAction = new AMAction { Action = Checkout, ButtonView = new UIBarButtonItem(button) };
+			btnCheckoutAction.Text = WidgetLinkingText.checkout_buttonText;
+			NavigationItem.RightBarButtonItem = btnCheckoutAction.ButtonView;
 		}
 		#endregion
 

@@ -147,10 +147,7 @@ namespace Pelvedor.Widgets
 		internal static List<CMSListContent> DeserializeAndApplyCart()
 		{
 			var cart = ContextProvider.Instance("global").GetFeed(CartFeedName);
-			var json = PersistentStore.GetValue(CartStoreKey);
-			cart.Clear();
-			if (!string.IsNullOrEmpty(json))
-				cart.AddRange(JsonConvert.DeserializeObject<SortedDictionary<int, Dictionary<string, string>>>(json).Values.Select(v => new CMSListContent(v)));
+			DataManager.LoadFeed(CartFeedName, cart);
 			return cart;
 		}
 

@@ -68,6 +68,8 @@ namespace Pelvedor.Services.IOS
 			{ "BookingFailedTitle", "Booking failed" },
 			{ "BookingFailedMessage", "The appointment could not be booked. Please choose another time." },
 			{ "BookingSuccessMessage", "Your appointment is booked." },
+			{ "checkout_buttonText", "Pay" },
+			{ "checkout_paymentForItemFromStoreInApp", "Payment for items from {1} in {0}" },
 		};
 
 		internal static LocalizedStrings Instance {
