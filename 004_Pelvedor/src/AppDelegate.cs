@@ -325,6 +325,9 @@ namespace Pelvedor
 
             Console.WriteLine("AppId: "+LaunchHelper.AppInternalId);
             ServiceLocator.Default.RegisterInstance(typeof(ApplicationContext), new ApplicationContext { Application = app }, null, null);
+            // The screens lay their parts out through a view service, each part made anew.
+            ServiceLocator.Default.RegisterType<ViewService, ViewService>(null, RegistrationType.PerCall);
+            ServiceLocator.Default.RegisterType<IViewPartFactoryService, ViewPartFactoryService>(null, RegistrationType.PerCall);
             RegisterForPushNotifications(app);
             // The app's own theme (its definition's <theme>) styles the screens built from here on; a
             // running app has no designer theme to record before it.

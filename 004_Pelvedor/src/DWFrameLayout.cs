@@ -142,7 +142,8 @@ namespace Pelvedor
         /// </summary>
         protected void Notify(string property)
         {
-            var info = GetType().GetProperty(property);
+            // The most derived property of the name (a subclass may hide one, e.g. DWSpinner.Value).
+            var info = dataBinding == null ? null : System.Linq.Enumerable.FirstOrDefault(GetType().GetProperties(), p => p.Name == property);
             if (dataBinding != null && info != null)
                 dataBinding.Value = info.GetValue(this);
         }

@@ -124,6 +124,7 @@ namespace Pelvedor
         public float MaxValue = Single.MaxValue;
 
         PulseTimer timer;
+        bool stepUp;
         float rawValue;
 
         float velocity     = 1;
@@ -136,12 +137,11 @@ namespace Pelvedor
         //Called to increase/decrease
         void UpdateValue()
             {
-                // A velocity below 0.35 steps upward and anything else steps downward, so the step
-                // does not depend on which button was pressed.
-                if (velocity<.35f)
-                    Value=(int)Math.Min(MaxValue, Math.Ceiling(rawValue+velocity));
+                // The increase button steps upward and the decrease button downward, by at least 1.
+                if (stepUp)
+                    Value=(int)Math.Min(MaxValue, Math.Ceiling(rawValue+Math.Max(1f, velocity)));
                 else
-                    Value=(int)Math.Max(MinValue, Math.Floor(rawValue-velocity));
+                    Value=(int)Math.Max(MinValue, Math.Floor(rawValue-Math.Max(1f, velocity)));
             }
 
         void TimerGo()
@@ -173,6 +173,7 @@ namespace Pelvedor
             {
                 velocity=0f;
                 acceleration=0f;
+                stepUp=sender==increase;
 
                 // A new timer is created on each press; the previous one is released only on
                 // TouchUp.
@@ -209,7 +210,7 @@ namespace Pelvedor
 
                 // Layout.Checksum selects the arrow images and 38-point buttons; otherwise plus
                 // and minus images at 44 points are used.
-                if(Layout.Checksum == "storebarcodesdk")//NEW DESIGN
+                if(Layout?.Checksum == "storebarcodesdk")//NEW DESIGN
                 {
                     decrease.BackgroundColor = UIColor.Clear;
                     decrease.SetImage(UIImage.FromFile("media/arrowdown.png"), UIControlState.Normal);
@@ -241,7 +242,7 @@ namespace Pelvedor
                 AddView(label);
                 AddView(increase, layoutParams);
 
-                if(Layout.Checksum == "storebarcodesdk")//NEW DESIGN
+                if(Layout?.Checksum == "storebarcodesdk")//NEW DESIGN
                 {
                     increase.BackgroundColor = UIColor.Clear;
                     increase.SetImage(UIImage.FromFile("media/arrowup.png"), UIControlState.Normal);

@@ -31,7 +31,8 @@ namespace Pelvedor
 		internal UIView ApplyLayout(LayoutTemplate template, IViewPartFactoryService part)
 		{
 			var target = part.SourceControl ?? WidgetView;
-			template.Apply(target, template.StringRepresentation);
+			// The template's data-field names the field a view shows, as a DataList layout's field does.
+			template.Apply(target, Widgets.DataList.DataListLayoutTemplate.ToLayoutXml(template.StringRepresentation.Replace("data-field=", "field=")));
 			template.DataBind(part.Data);
 			return target;
 		}

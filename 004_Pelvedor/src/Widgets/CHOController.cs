@@ -245,6 +245,7 @@ namespace Pelvedor.Widgets
 		#region Core Methods
 		private void ShowDetails(CMSListContent item)
 		{
+			checkoutProductDetailsApplicationItem = DetailsItemFor(item);
 			dynamic checkoutDetailController = ApplicationMain.Instance.MainUserInterface.InstantiateController(checkoutProductDetailsApplicationItem);
 
 			if (checkoutDetailController != null) 
@@ -479,6 +480,17 @@ namespace Pelvedor.Widgets
 		private ApplicationItem applicationItemInstance { get { return ApplicationItem; } }
 		private ApplicationItem ApplicationItemInstance { get { return ApplicationItem; } }
 		private ApplicationItem appDefinition { get { return ApplicationItem; } }
+
+		/// <summary>
+		/// The item that opens a cart line's details: the InternalCheckoutDetails widget, passed
+		/// the line (its Payload).
+		/// </summary>
+		private static ApplicationItem DetailsItemFor(CMSListContent line)
+		{
+			var item = new ApplicationItem { Widget = "InternalCheckoutDetails", Caption = line.Name };
+			item.Set(Constants.PAYLOAD_NAME, line);
+			return item;
+		}
 
 		private string headerValue;
 

@@ -84,6 +84,43 @@ namespace Pelvedor.Widgets
 			this.pnlButtonWrap.Hidden = true;
         }
 
+		/// <summary>
+		/// The product is the row the item passes (its Payload), else the item itself; the content
+		/// and the buttons are placed in the view, the form is built, the stepper shows the line's
+		/// amount, and the stepper and buttons act.
+		/// </summary>
+		protected override void AMSetupControls()
+		{
+			base.AMSetupControls();
+			Product = ApplicationItem?.ChildrenForKey(Constants.PAYLOAD_NAME) as CMSListContent ?? ProductOf(ApplicationItem);
+			linContent = new DWLinearLayout(new CoreGraphics.CGRect(0, 0, View.Bounds.Width, 200), Orientation.vertical);
+			pnlHeader.Frame = new CoreGraphics.CGRect(0, 200, View.Bounds.Width, 100);
+			View.AddSubviews(linContent, pnlHeader);
+			BuildForm();
+			if (stepper == null)
+				return;
+			var line = Cart.FirstOrDefault((e) => string.Equals(e.Fields.ShopFields.ShopId, Product.Fields.ShopFields.ShopId, StringComparison.InvariantCultureIgnoreCase));
+			stepper.MinValue = 0;
+			stepper.Value = line != null ? (int)line.Amount : 1;
+			stepper.OnValueChanged += HandleStepperValueChanged;
+			btnContinueShopping.SetTitle("Continue shopping", UIControlState.Normal);
+			btnRemoveFromCart.SetTitle("Remove", UIControlState.Normal);
+			btnContinueShopping.TouchUpInside += ContinueShopping;
+			btnRemoveFromCart.TouchUpInside += RemoveProduct;
+		}
+
+		/// <summary>
+		/// A product row of the item: its caption, and its Description, ShopId, Price, Currency and ImageId.
+		/// </summary>
+		static CMSListContent ProductOf(ApplicationItem item)
+		{
+			var product = new CMSListContent { Name = item.Caption, Description = item["Description"], ImageId = item["ImageId"] };
+			foreach (var key in new[] { "ShopId", "Price", "Currency" })
+				if (item[key] != null)
+					product[key] = item[key];
+			return product;
+		}
+
 		private void HandleStepperValueChanged()
 		{
 			UpdateAmount((int)stepper.Value);

@@ -163,6 +163,8 @@ namespace UIKit
 				}
 				var control = v as UIControl;
 				if (control != null && control.Enabled) {
+					// A tap touches the control down, then lifts inside it.
+					control.SendActionForControlEvents (UIControlEvent.TouchDown);
 					control.SendActionForControlEvents (UIControlEvent.TouchUpInside);
 					return true;
 				}

@@ -19,14 +19,16 @@ namespace UIKit
 			Opaque = false;
 		}
 
-		public virtual string Text { get; set; }
+		public virtual string Text { get { return text; } set { text = value; } }
+		string text;
 
 		/// <summary>Setting it sets Text to its string, as on iOS.</summary>
 		public virtual NSAttributedString AttributedText {
 			get => attributedText ?? (Text == null ? null : new NSAttributedString (Text));
 			set {
 				attributedText = value;
-				Text = value?.Value;
+				// The label's own text, not a subclass's setter (which may set AttributedText).
+				text = value?.Value;
 			}
 		}
 		NSAttributedString attributedText;
