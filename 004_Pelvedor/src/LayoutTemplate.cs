@@ -160,9 +160,15 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// The element the template is evaluated for.
+		/// The element the template is evaluated for; one with no attributes until one is set.
 		/// </summary>
-		internal LayoutElement Element { get; set; }
+		internal LayoutElement Element
+		{
+			get { return element ?? (element = new LayoutElement(LayoutElement.TemplateLayoutKey, new Dictionary<string, string>())); }
+			set { element = value; }
+		}
+
+		LayoutElement element;
 
 		/// <summary>
 		/// The view of the template for its element: a label for each {element:name} place whose
@@ -170,7 +176,7 @@ namespace Pelvedor
 		/// </summary>
 		internal UIView Evaluate()
 		{
-			if (Element == null || StringRepresentation == null)
+			if (StringRepresentation == null)
 				return null;
 			var view = new UIView(new CoreGraphics.CGRect(0, 0, bounds.Width > 0 ? bounds.Width : UIScreen.MainScreen.Bounds.Width, 0));
 			foreach (Match place in Regex.Matches(StringRepresentation, @"\{element:(\w+)\}"))

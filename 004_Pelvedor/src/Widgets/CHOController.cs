@@ -27,7 +27,7 @@ namespace Pelvedor.Widgets
 	internal class CHOController : TemplateBaseList<CMSListContent>
 	{
 		#region layout members
-		private AMAction btnCheckoutAction;
+		private AMAction btnCheckoutAction = new AMAction();
 		private LayoutTemplate headerLayout;
 		private LayoutTemplate footerLayout;
 		#endregion
@@ -268,6 +268,10 @@ namespace Pelvedor.Widgets
 		/// </summary>
 		public override void RefreshData ()
 		{
+			// The header and footer templates are loaded on the first refresh.
+			if (footerLayout == null)
+				LoadTemplates();
+
 			var manualValue ="{$url{product}p|shopping cart}";
 		
 			SetHeaderValue(manualValue);
@@ -509,10 +513,8 @@ namespace Pelvedor.Widgets
 		/// </summary>
 		private void ConfigureNavigationItem()
 		{
-			var button = new UIButton(UIButtonType.Custom);
-			button.TouchUpInside += (sender, e) => Checkout();
-			btnCheckoutAction = new AMAction { Action = Checkout, ButtonView = new UIBarButtonItem(button) };
-			btnCheckoutAction.Text = WidgetLinkingText.checkout_buttonText;
+			btnCheckoutAction.Action = Checkout;
+			btnCheckoutAction.ButtonView = new UIBarButtonItem(btnCheckoutAction.Text ?? WidgetLinkingText.checkout_buttonText, UIBarButtonItemStyle.Plain, (sender, e) => Checkout());
 			NavigationItem.RightBarButtonItem = btnCheckoutAction.ButtonView;
 		}
 		#endregion
