@@ -477,8 +477,18 @@ namespace Pelvedor.Widgets
 		/// </summary>
 		internal override void BindData()
 		{
+			Template = ApplicationItem?["Template"];
 			DataSource = CartContent;
 			base.BindData();
+		}
+
+		/// <summary>
+		/// The navigation shows each screen with its own buttons; the checkout's is its button.
+		/// </summary>
+		public override void ViewDidAppear(bool animated)
+		{
+			base.ViewDidAppear(animated);
+			NavigationItem.RightBarButtonItem = btnCheckoutAction.ButtonView;
 		}
 
 		private ApplicationItem applicationItemInstance { get { return ApplicationItem; } }
