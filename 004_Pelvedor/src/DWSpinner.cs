@@ -81,7 +81,7 @@ namespace Pelvedor
                         }
                         catch(Exception e)
                         {
-                            Log.Current.Exception(e);
+                            Log.Current?.Exception(e);
                         }
                     }
                 }
@@ -165,7 +165,7 @@ namespace Pelvedor
                 else
                 {
                     velocity=100;
-                    Log.Current.Info("Speed: #{0}", (int) (velocity));
+                    Log.Current?.Info("Speed: #{0}", (int) (velocity));
                 }
             }
 
@@ -194,7 +194,7 @@ namespace Pelvedor
                 velocity=0f;
                 acceleration=0f;
 
-                Log.Current.Info("Value: " + (int)rawValue);
+                Log.Current?.Info("Value: " + (int)rawValue);
             }
 
         void Initialize()
