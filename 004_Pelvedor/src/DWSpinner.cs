@@ -17,6 +17,46 @@ namespace Pelvedor
         /// </summary>
         int         lastValue    = Int32.MaxValue;
 
+        public DWSpinner()
+            {
+                Initialize();
+            }
+
+        /// <summary>
+        /// The spinner is drawn on a light background or a dark one; with a white border or none.
+        /// </summary>
+        public bool UseLightBackground { get; set; }
+
+        public bool UseWhiteBorder
+            {
+                get { return Layer.BorderWidth > 0; }
+                set { Layer.BorderWidth = value ? 1 : 0; Layer.BorderColor = UIColor.White.CGColor; }
+            }
+
+        /// <summary>
+        /// Raised when the spinner's bounds change.
+        /// </summary>
+        public event EventHandler BoundsChanged;
+
+        public override CGRect Bounds
+            {
+                get { return base.Bounds; }
+                set { base.Bounds = value; BoundsChanged?.Invoke(this, EventArgs.Empty); }
+            }
+
+        /// <summary>
+        /// Takes its place in the layout the control was built in: under its views, as wide as it.
+        /// </summary>
+        public void AdoptLayoutSettings(UIView control)
+            {
+                var bottom = (nfloat)0;
+                foreach (var view in control.Subviews)
+                    bottom = (nfloat)Math.Max((float)bottom, (float)view.Frame.Bottom);
+                control.AddSubview(this);
+                Frame = new CGRect(0, bottom, control.Bounds.Width, 44);
+                Bounds = new CGRect(0, 0, control.Bounds.Width, 44);
+            }
+
         public DWLabel Label
         {
             get
@@ -41,7 +81,7 @@ namespace Pelvedor
                         }
                         catch(Exception e)
                         {
-                            Log.Current.Exception(e);
+                            Log.Current?.Exception(e);
                         }
                     }
                 }
@@ -84,6 +124,7 @@ namespace Pelvedor
         public float MaxValue = Single.MaxValue;
 
         PulseTimer timer;
+        bool stepUp;
         float rawValue;
 
         float velocity     = 1;
@@ -96,12 +137,11 @@ namespace Pelvedor
         //Called to increase/decrease
         void UpdateValue()
             {
-                // A velocity below 0.35 steps upward and anything else steps downward, so the step
-                // does not depend on which button was pressed.
-                if (velocity<.35f)
-                    Value=(int)Math.Min(MaxValue, Math.Ceiling(rawValue+velocity));
+                // The increase button steps upward and the decrease button downward, by at least 1.
+                if (stepUp)
+                    Value=(int)Math.Min(MaxValue, Math.Ceiling(rawValue+Math.Max(1f, velocity)));
                 else
-                    Value=(int)Math.Max(MinValue, Math.Floor(rawValue-velocity));
+                    Value=(int)Math.Max(MinValue, Math.Floor(rawValue-Math.Max(1f, velocity)));
             }
 
         void TimerGo()
@@ -125,7 +165,7 @@ namespace Pelvedor
                 else
                 {
                     velocity=100;
-                    Log.Current.Info("Speed: #{0}", (int) (velocity));
+                    Log.Current?.Info("Speed: #{0}", (int) (velocity));
                 }
             }
 
@@ -133,6 +173,7 @@ namespace Pelvedor
             {
                 velocity=0f;
                 acceleration=0f;
+                stepUp=sender==increase;
 
                 // A new timer is created on each press; the previous one is released only on
                 // TouchUp.
@@ -153,7 +194,7 @@ namespace Pelvedor
                 velocity=0f;
                 acceleration=0f;
 
-                Log.Current.Info("Value: " + (int)rawValue);
+                Log.Current?.Info("Value: " + (int)rawValue);
             }
 
         void Initialize()
@@ -169,7 +210,7 @@ namespace Pelvedor
 
                 // Layout.Checksum selects the arrow images and 38-point buttons; otherwise plus
                 // and minus images at 44 points are used.
-                if(Layout.Checksum == "storebarcodesdk")//NEW DESIGN
+                if(Layout?.Checksum == "storebarcodesdk")//NEW DESIGN
                 {
                     decrease.BackgroundColor = UIColor.Clear;
                     decrease.SetImage(UIImage.FromFile("media/arrowdown.png"), UIControlState.Normal);
@@ -201,7 +242,7 @@ namespace Pelvedor
                 AddView(label);
                 AddView(increase, layoutParams);
 
-                if(Layout.Checksum == "storebarcodesdk")//NEW DESIGN
+                if(Layout?.Checksum == "storebarcodesdk")//NEW DESIGN
                 {
                     increase.BackgroundColor = UIColor.Clear;
                     increase.SetImage(UIImage.FromFile("media/arrowup.png"), UIControlState.Normal);

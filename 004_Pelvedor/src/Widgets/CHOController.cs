@@ -9,7 +9,6 @@ using UIKit;
 using Environment;
 
 using Pelvedor.Enums;
-using Pelvedor.ApplicationItemProperties;
 using Environment.Endpoints;
 
 using StringBuilder = System.Text.StringBuilder;
@@ -28,7 +27,7 @@ namespace Pelvedor.Widgets
 	internal class CHOController : TemplateBaseList<CMSListContent>
 	{
 		#region layout members
-		private AMAction btnCheckoutAction;
+		private AMAction btnCheckoutAction = new AMAction();
 		private LayoutTemplate headerLayout;
 		private LayoutTemplate footerLayout;
 		#endregion
@@ -123,7 +122,7 @@ namespace Pelvedor.Widgets
 		/// Builds the configured provider, "unknown" if none is set, and gives it the configuration
 		/// of the project's first payment-provider item. Throws when the project has no such item.
 		/// </summary>
-		protected virtual Environment.PaymentProvider PaymentProvider
+		protected virtual PaymentProviderService PaymentProvider
 		{
 			get 
 			{
@@ -214,7 +213,7 @@ namespace Pelvedor.Widgets
           paymentProvider.TotalSalesPrice = 0.0;
           // We need this information for the payment provider url's to execute correctly.
           var currentApplicationUser = ApplicationUser.CurrentApplicationUser;
-          var accountReference = currentApplicationUser != null ? currentApplicationUser.Identifier : string.Empty;
+          var accountReference = currentApplicationUser != null ? currentApplicationUser.Identifier.ToString() : string.Empty;
           paymentProvider.AccountReference = accountReference;
           // Set email references
           var emailReferences = new List<string>();
@@ -235,7 +234,7 @@ namespace Pelvedor.Widgets
 
           // Get services from internal services context
           using (var services = ApplicationMain.Instance.Engine.GetServicesContext(ServicesContextOption.AllowUIThreadFallback))
-              paymentProvider.Pay(ApplicationItemInstance.Identifier, Constants.AgendaServer + "/CHOController", services.HttpService);
+              paymentProvider.Pay(ApplicationItemInstance.ApplicationItemIdentifier, Constants.AgendaServer + "/CHOController", services.HttpService);
 				});
 
 				UIApplication.SharedApplication.EndIgnoringInteractionEvents();
@@ -246,6 +245,7 @@ namespace Pelvedor.Widgets
 		#region Core Methods
 		private void ShowDetails(CMSListContent item)
 		{
+			checkoutProductDetailsApplicationItem = DetailsItemFor(item);
 			dynamic checkoutDetailController = ApplicationMain.Instance.MainUserInterface.InstantiateController(checkoutProductDetailsApplicationItem);
 
 			if (checkoutDetailController != null) 
@@ -268,6 +268,10 @@ namespace Pelvedor.Widgets
 		/// </summary>
 		public override void RefreshData ()
 		{
+			// The header and footer templates are loaded on the first refresh.
+			if (footerLayout == null)
+				LoadTemplates();
+
 			var manualValue ="{$url{product}p|shopping cart}";
 		
 			SetHeaderValue(manualValue);
@@ -306,9 +310,9 @@ namespace Pelvedor.Widgets
 		{
 			if (tableViewSource.ItemsSource.Count > 0)
 			{
-				var cmsListContent = (dynamic)(ApplicationContext)tableViewSource.ItemsSource[0];
+				var cmsListContent = (dynamic)tableViewSource.ItemsSource[0];
 
-				Currency currency = cmsListContent.Currency;
+				Environment.Currency currency = cmsListContent.Currency;
 
 				var footerElement = footerLayout.Element;
 
@@ -401,9 +405,9 @@ namespace Pelvedor.Widgets
 			// Set body value
 			if (tableViewSource.ItemsSource.Count > 0)
 			{
-				var cmsListContent = ((dynamic)(ApplicationContext)tableViewSource.ItemsSource[0]);
+				var cmsListContent = ((dynamic)tableViewSource.ItemsSource[0]);
 
-				Currency currency = cmsListContent.Currency;
+				Environment.Currency currency = cmsListContent.Currency;
 
 				decimal totalSalesPrice = 0, result=0;
 
@@ -446,6 +450,82 @@ namespace Pelvedor.Widgets
 		{
 			footerLayout.Initialize(InitializeFooter);
 			footerLayout.Initialize(InitializeFooter, tableViewSource.FooterView.Bounds);
+		}
+		#endregion
+
+		#region Screen
+		/// <summary>
+		/// The source of the table: the cart's rows, bound when first asked for.
+		/// </summary>
+		private TableViewSource<CMSListContent, DWViewHolderCell> tableViewSource
+		{
+			get
+			{
+				if (currentTableSource == null)
+					BindData();
+				return currentTableSource;
+			}
+		}
+
+		private TableViewSource<CMSListContent, DWViewHolderCell> GetSource()
+		{
+			return tableViewSource;
+		}
+
+		/// <summary>
+		/// The list shows the cart (its feed, ApplicationFeedId).
+		/// </summary>
+		internal override void BindData()
+		{
+			Template = ApplicationItem?["Template"];
+			DataSource = CartContent;
+			base.BindData();
+		}
+
+		/// <summary>
+		/// The navigation shows each screen with its own buttons; the checkout's is its button.
+		/// </summary>
+		public override void ViewDidAppear(bool animated)
+		{
+			base.ViewDidAppear(animated);
+			NavigationItem.RightBarButtonItem = btnCheckoutAction.ButtonView;
+		}
+
+		private ApplicationItem applicationItemInstance { get { return ApplicationItem; } }
+		private ApplicationItem ApplicationItemInstance { get { return ApplicationItem; } }
+		private ApplicationItem appDefinition { get { return ApplicationItem; } }
+
+		/// <summary>
+		/// The item that opens a cart line's details: the InternalCheckoutDetails widget, passed
+		/// the line (its Payload).
+		/// </summary>
+		private static ApplicationItem DetailsItemFor(CMSListContent line)
+		{
+			var item = new ApplicationItem { Widget = "InternalCheckoutDetails", Caption = line.Name };
+			item.Set(Constants.PAYLOAD_NAME, line);
+			return item;
+		}
+
+		private string headerValue;
+
+		private void SetHeaderValue(string value)
+		{
+			headerValue = value;
+		}
+
+		private void SetTitle(string title)
+		{
+			Title = title;
+		}
+
+		/// <summary>
+		/// The checkout button (the total to pay) on the right of the navigation bar; it pays.
+		/// </summary>
+		private void ConfigureNavigationItem()
+		{
+			btnCheckoutAction.Action = Checkout;
+			btnCheckoutAction.ButtonView = new UIBarButtonItem(btnCheckoutAction.Text ?? WidgetLinkingText.checkout_buttonText, UIBarButtonItemStyle.Plain, (sender, e) => Checkout());
+			NavigationItem.RightBarButtonItem = btnCheckoutAction.ButtonView;
 		}
 		#endregion
 

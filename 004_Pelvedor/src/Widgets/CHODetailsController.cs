@@ -1,6 +1,5 @@
 using Pelvedor.DataModel;
 using Pelvedor.Services;
-using Pelvedor.UI;
 using Foundation;
 using Newtonsoft.Json;
 using System;
@@ -55,6 +54,10 @@ namespace Pelvedor.Widgets
                 "<image value=\"\" backgroundColor=\"SupportColor\" height=\"1\" width=\"fill_parent\" gravity=\"bottom\" padding=\"0\"></image>" +
             "</container>";
 
+        private UIVisualEffectView pnlButtonWrap = new UIVisualEffectView();
+        private UIView pnlHeader = new UIView();
+        private int availableButtonCount;
+        private Services.IUIService service { get { return IoC.ServiceLocator.Get<Services.IUIService>(); } }
         private LayoutTemplate detailLayout;
         private DWLinearLayout linContent;
         #endregion
@@ -80,6 +83,43 @@ namespace Pelvedor.Widgets
 			this.pnlButtonWrap.Alpha = 0f;
 			this.pnlButtonWrap.Hidden = true;
         }
+
+		/// <summary>
+		/// The product is the row the item passes (its Payload), else the item itself; the content
+		/// and the buttons are placed in the view, the form is built, the stepper shows the line's
+		/// amount, and the stepper and buttons act.
+		/// </summary>
+		protected override void AMSetupControls()
+		{
+			base.AMSetupControls();
+			Product = ApplicationItem?.ChildrenForKey(Constants.PAYLOAD_NAME) as CMSListContent ?? ProductOf(ApplicationItem);
+			linContent = new DWLinearLayout(new CoreGraphics.CGRect(0, 0, View.Bounds.Width, 200), Orientation.vertical);
+			pnlHeader.Frame = new CoreGraphics.CGRect(0, 200, View.Bounds.Width, 100);
+			View.AddSubviews(linContent, pnlHeader);
+			BuildForm();
+			if (stepper == null)
+				return;
+			var line = Cart.FirstOrDefault((e) => string.Equals(e.Fields.ShopFields.ShopId, Product.Fields.ShopFields.ShopId, StringComparison.InvariantCultureIgnoreCase));
+			stepper.MinValue = 0;
+			stepper.Value = line != null ? (int)line.Amount : 1;
+			stepper.OnValueChanged += HandleStepperValueChanged;
+			btnContinueShopping.SetTitle("Continue shopping", UIControlState.Normal);
+			btnRemoveFromCart.SetTitle("Remove", UIControlState.Normal);
+			btnContinueShopping.TouchUpInside += ContinueShopping;
+			btnRemoveFromCart.TouchUpInside += RemoveProduct;
+		}
+
+		/// <summary>
+		/// A product row of the item: its caption, and its Description, ShopId, Price, Currency and ImageId.
+		/// </summary>
+		static CMSListContent ProductOf(ApplicationItem item)
+		{
+			var product = new CMSListContent { Name = item.Caption, Description = item["Description"], ImageId = item["ImageId"] };
+			foreach (var key in new[] { "ShopId", "Price", "Currency" })
+				if (item[key] != null)
+					product[key] = item[key];
+			return product;
+		}
 
 		private void HandleStepperValueChanged()
 		{
@@ -115,6 +155,42 @@ namespace Pelvedor.Widgets
 		{
 			get;
 			private set;
+		}
+
+		/// <summary>
+		/// The layout the product is shown in: the item's Layout, else PC_Detail_F.xml.
+		/// </summary>
+		protected string LayoutName
+		{
+			get { return ApplicationItem != null && !string.IsNullOrEmpty(ApplicationItem["Layout"]) ? ApplicationItem["Layout"] : "PC_Detail_F.xml"; }
+		}
+		#endregion
+
+		#region Cart
+		internal const string CartFeedName = "ShoppingCart";
+		internal const string CartStoreKey = "CMSListContent:ShoppingCart";
+
+		/// <summary>
+		/// Keeps the cart: the lines' values, by position, under the cart's key.
+		/// </summary>
+		internal static void PersistActiveCart(List<CMSListContent> cart)
+		{
+			PersistentStore.SetValue(CartStoreKey, Enumerable.Range(0, cart.Count).ToDictionary(i => i, i => cart[i].CMSDictionary).ToJSONString());
+		}
+
+		/// <summary>
+		/// The cart of the running app (the global ShoppingCart feed), filled from the kept cart.
+		/// </summary>
+		internal static List<CMSListContent> DeserializeAndApplyCart()
+		{
+			var cart = ContextProvider.Instance("global").GetFeed(CartFeedName);
+			DataManager.LoadFeed(CartFeedName, cart);
+			return cart;
+		}
+
+		private void Close()
+		{
+			NavigationController?.PopViewController(true);
 		}
 		#endregion
 
@@ -238,7 +314,7 @@ namespace Pelvedor.Widgets
             if (LayoutName == "PC_Detail_F.xml")
             {
                 if (detailLayout == null) {
-                    detailLayout = this.ParseLayout (DetailTemplate);
+                    detailLayout = new LayoutTemplate { StringRepresentation = DetailTemplate };
 
                     var metadata = templateProduct.Fields.GetMetadataFieldValues();
 
