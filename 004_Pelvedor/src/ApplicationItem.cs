@@ -701,7 +701,8 @@ namespace Pelvedor
 		/// </summary>
 		internal ApplicationItemContent Content
 		{
-			get { return content ?? (content = new ApplicationItemContent(this, null)); }
+			// An item with a detail layout (XMLContent) holds it as detail content.
+			get { return content ?? (content = this["XMLContent"] != null ? new DetailCMSListContent { XMLContent = this["XMLContent"] } : new ApplicationItemContent(this, null)); }
 		}
 
 		ApplicationItemContent content;

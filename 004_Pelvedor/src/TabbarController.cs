@@ -387,5 +387,46 @@ namespace Pelvedor {
 			if (index != null)
 				SelectItem (index);
 		}
+
+		/// <summary>
+		/// A new screen of the type, set up by the action, is pushed in the page's navigation.
+		/// </summary>
+		internal T PushController<T> (Action<T> setup) where T : UIViewController, new()
+		{
+			var controller = new T ();
+			if (setup != null)
+				setup (controller);
+			NavigationController.PushViewController (controller, true);
+			return controller;
+		}
+
+		/// <summary>
+		/// The camera's layout is shown over the page; a device without a camera shows it without
+		/// a picture.
+		/// </summary>
+		internal void PushCameraLayout (CameraLayout layout)
+		{
+			if (layout.OnInitialize != null)
+				layout.OnInitialize (layout);
+			PushController<CameraLayoutController> (c => c.Layout = layout);
+		}
+
+		/// <summary>
+		/// The navigation that shows the tab's screens (the tabs share the page's navigation).
+		/// </summary>
+		internal T ActivePage<T> (int tabIndex = 0) where T : UINavigationController
+		{
+			return NavigationController as T;
+		}
+
+		/// <summary>
+		/// The tab whose screen is of the type becomes the selected one.
+		/// </summary>
+		internal void SetActivePage<T> () where T : UIViewController
+		{
+			var tab = Tabs == null ? null : Tabs.FirstOrDefault (t => t.AppItem != null && t.AppItem.LoadViewController (NavigationController) is T);
+			if (tab != null)
+				SelectItem (tab);
+		}
 	}
 }

@@ -218,7 +218,7 @@ namespace Pelvedor.Servers
             lock (server.Sync)
             {
                 // The app reads a campaign's ID as a Guid and lists the campaigns of its reward menu
-                // (ParentMenu) for customers.
+                // (ParentMenu) for customers; its cost also as Variables (the redeem code the app checks).
                 var stored = Load().Tables["Campaign"];
                 var campaigns = new DataTable("Campaign");
                 foreach (DataColumn column in stored.Columns)
@@ -226,6 +226,7 @@ namespace Pelvedor.Servers
                     campaigns.Columns.Add(column.ColumnName, column.ColumnName == "ID" ? typeof(Guid) : column.DataType);
                 }
                 campaigns.Columns.Add("ParentMenu", typeof(string));
+                campaigns.Columns.Add("Variables", typeof(string));
                 foreach (DataRow row in stored.Rows)
                 {
                     var copy = campaigns.NewRow();
@@ -234,6 +235,7 @@ namespace Pelvedor.Servers
                         copy[column.ColumnName] = column.ColumnName == "ID" ? (object)new Guid(row["ID"].ToString()) : row[column];
                     }
                     copy["ParentMenu"] = "RewardCampaigns";
+                    copy["Variables"] = row["Cost"];
                     campaigns.Rows.Add(copy);
                 }
                 var result = new DataSet("Loyalty");

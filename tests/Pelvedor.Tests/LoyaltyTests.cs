@@ -9,6 +9,9 @@ namespace Pelvedor.Tests
 {
     public class LoyaltyTests
     {
+        // The loyalty page is a tab page: the screen of the tab shown.
+        static UIViewController Tab => ((TabbarController)Root.TopViewController).CurrentActiveViewController;
+
         [Fact]
         public void The_card_screen_shows_the_signed_in_users_card()
         {
@@ -26,7 +29,7 @@ namespace Pelvedor.Tests
         {
             StartBackend();
             var output = Start(CopySample("pelvedor-loyalty-"), input: "tap Loyalty card\ntap My card\nscan CRD-1002\n");
-            Assert.IsType<CCCardController>(Root.TopViewController);
+            Assert.IsType<CCCardController>(Tab);
 
             var screen = output.Substring(output.IndexOf("> scan CRD-1002", StringComparison.Ordinal));
             Assert.Contains("text=\"Blocked User\"", screen);
@@ -39,7 +42,7 @@ namespace Pelvedor.Tests
         {
             StartBackend();
             var output = Start(CopySample("pelvedor-loyalty-"), input: "tap Loyalty card\ntap Rewards\n");
-            var list = Assert.IsType<CCRewardsController>(Root.TopViewController);
+            var list = Assert.IsType<CCRewardsController>(Tab);
             Assert.Equal(3, list.TableView.NumberOfRowsInSection(0));
 
             var screen = output.Substring(output.IndexOf("> tap Rewards", StringComparison.Ordinal));
@@ -54,7 +57,7 @@ namespace Pelvedor.Tests
         {
             StartBackend();
             var output = Start(CopySample("pelvedor-loyalty-"), input: "tap Loyalty card\ntap Registered customers\ntap Export\ntap Yes\n");
-            var list = Assert.IsType<CCAdministrationController>(Root.TopViewController);
+            var list = Assert.IsType<CCAdministrationController>(Tab);
             Assert.Equal(2, list.TableView.NumberOfRowsInSection(0));
 
             var screen = output.Substring(output.IndexOf("> tap Registered customers", StringComparison.Ordinal));
@@ -63,6 +66,23 @@ namespace Pelvedor.Tests
             // The export is fetched, then handed to the device's mail (a device without a mail account: a mailto: link).
             RunUntil(() => UIApplication.SharedApplication.OpenedUrls.Any(u => u.AbsoluteString.StartsWith("mailto:")));
             Assert.Contains(UIApplication.SharedApplication.OpenedUrls, u => u.AbsoluteString.StartsWith("mailto:"));
+        }
+
+        [Fact]
+        public void Redeeming_a_reward_shows_its_qr_code_and_lowers_points_and_stock_without_enough_points_it_is_refused()
+        {
+            var backend = StartBackend();
+            var signIn = "tap Log in\ntype name@example.com=demo@example.com\ntype Password=demo123\ntap Login\ntap Loyalty card\ntap Rewards\n";
+            var output = Start(CopySample("pelvedor-loyalty-"), input: signIn + "tap Free coffee\ntap Redeem\n");
+            Assert.IsType<CCRewardQRCodeController>(Root.TopViewController);
+            Assert.Contains("image=\"50\"", output.Substring(output.IndexOf("> tap Redeem", StringComparison.Ordinal)));
+            var data = System.IO.File.ReadAllText(System.IO.Path.Combine(backend.DataFolder, "loyalty", "Loyalty.xml"));
+            Assert.Contains("<Points>70</Points>", data);
+            Assert.Contains("<Stock>4</Stock>", data);
+
+            output = Start(CopySample("pelvedor-loyalty-"), input: signIn + "tap Lunch for two\ntap Redeem\n");
+            Assert.IsType<CCRewardDetailsController>(Root.TopViewController);
+            Assert.Contains("text=\"Not enough points\"", output.Substring(output.IndexOf("> tap Redeem", StringComparison.Ordinal)));
         }
     }
 }

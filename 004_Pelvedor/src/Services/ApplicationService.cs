@@ -1069,6 +1069,7 @@ namespace Pelvedor.Services{
                     return false;
                 user.Coupons = card.Coupons;
                 user.CouponsAreDirty = true;
+                user.CustomerInfo = new CustomerInfo { TotalPoints = card.Points };
                 return true;
             });
         }

@@ -123,6 +123,10 @@ namespace Pelvedor.Widgets
 			if (info == null)
 				return;
 			CustomerCard = info.CardId;
+			// The signed-in user's own card gives the user's standing (the points rewards are redeemed with).
+			var user = ApplicationCache.ApplicationUser;
+			if (user.IsLoggedIn && string.Equals(info.Email, user.Email, StringComparison.OrdinalIgnoreCase))
+				user.CustomerInfo = new Pelvedor.DataModel.CustomerInfo { TotalPoints = info.Points };
 			InvokeOnMainThread(() => {
 				lblFullName.Text = info.Name;
 				lblPoints.Text = info.Points + " points";

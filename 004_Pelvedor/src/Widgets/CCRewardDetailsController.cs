@@ -74,6 +74,9 @@ namespace Pelvedor.Widgets
 		/// </summary>
 		public CCRewardDetailsController()
 		{
+			// The item's setter shows or hides the buttons, so they are made with the screen.
+			CreateRedeemButton ();
+			CreateUserInfoView ();
 		}
 
 		public CCRewardDetailsController (IntPtr ptr) : base (ptr)
@@ -140,7 +143,10 @@ namespace Pelvedor.Widgets
 			var call = new ExternalWebCall(LaunchHelper.PortalUrl + "RedeemReward", Pelvedor.Environment.DataProviderMethod.POST) {
 				Body = "CardId=" + Uri.EscapeDataString(card ?? string.Empty) + "&CampaignId=" + Uri.EscapeDataString(Convert.ToString(currentItem["ID"]) ?? string.Empty)
 			};
-			return Pelvedor.IoC.ServiceLocator.Get<IWebWorkerService>().Execute(call).StatusCode == 200;
+			var result = Pelvedor.IoC.ServiceLocator.Get<IWebWorkerService>().Execute(call);
+			if (result.StatusCode != 200)
+				InvokeOnMainThread(() => ShowMessage(AMCommunication.Resources.CCRedeemCampaignTitle, result.Result));
+			return result.StatusCode == 200;
 		}
 		#endregion
 		/// <summary>
@@ -151,6 +157,7 @@ namespace Pelvedor.Widgets
 		{
 			// Services are resolved first because UpdateForm and later handlers use them.
 			InitializeServices();
+			redeemApplicationItem=newItem;
 			CurrentItem=(newItem.Source);
 			// The sibling list comes from the parent item's content and is what next/previous
 			// navigation walks.
@@ -244,12 +251,15 @@ namespace Pelvedor.Widgets
 					}
 				});
 			}else{
+				// The customer's redemption is taken by the portal first; a refusal is shown there.
+				if (!HandleRedeemCampaignParameters())
+					return;
 				// Contentful rewards and rewards with the QR code off go straight to the confirm
 				// alert. Otherwise the QR screen is pushed and its button starts the camera flow.
 				if (!showQrCode||currentItem.Source==CMSListContent.CMSType.ContentfulList)
 					ShowRedeemController ();
 				else
-					ParentInNavigationController.PushController<CCRewardQRCodeController>(ctr=>ctr.HandleButtonClick=InternalShowRedeemController);
+					ParentInNavigationController.PushController<CCRewardQRCodeController>(ctr=>{ctr.SelectedItem=currentItem;ctr.HandleButtonClick=InternalShowRedeemController;});
 			}
 		}
 
@@ -276,7 +286,7 @@ namespace Pelvedor.Widgets
 		private void InternalShowRedeemController()
 		{
 			// Zoom above 3 is reduced by 0.5 on each change. Example: 3.5 becomes 3.0.
-			ParentControllerOfType<AMPageController>().PushCameraLayout(new CameraLayout{
+			ParentControllerOfType<TabbarController>().PushCameraLayout(new CameraLayout{
 				ZoomFactor=1,
 				OnInitialize=t=>t.Device.SetFlash(false,true),
 				OnTapToFocus=(c,p)=> { c.AutoFocus(p);},
@@ -304,7 +314,7 @@ namespace Pelvedor.Widgets
 		/// </summary>
 		private void UpdateCustomerInfo()
 		{
-			ParentControllerOfType<AMPageController>().SetActivePage<CCContactsController>();
+			ParentControllerOfType<TabbarController>().SetActivePage<CCContactsController>();
 			ApplicationCache.Instance.SaveLocalCustomerInfo (ApplicationCache.CachedCampaignCustomerInfoStoreKey, ApplicationCache.CachedCampaignCustomerInfoCollectionKey);
 			var usersForApp=applicationSettingsService.GetUsersForApplication(new []{ ApplicationUserBase<ApplicationUser>.CustomerRole},ApplicationCache.ApplicationEnvironment);
 			// Users with authorization level 0 are skipped.
@@ -483,7 +493,7 @@ namespace Pelvedor.Widgets
 							InvokeOnMainThread(() =>
 							{
 								if (!ParentController<AMBaseController>().GetType().Equals(act)
-									&& ParentController<NavigationBarController>().ParentControllerOfType<AMPageController>().ActivePage<AMNavigationController>(tabIndex:1).VisibleViewController.GetType().FullName == act.FullName)
+									&& ParentController<NavigationBarController>().ParentControllerOfType<TabbarController>().ActivePage<AMNavigationController>(tabIndex:1).VisibleViewController.GetType().FullName == act.FullName)
 									ApplicationCache.Instance.FetchUserInfoAsync(AMCommunication.Resources.NoticeText,
 										AMCommunication.Resources.NoticeFetchUserRewardInfo, true);
 							});

@@ -125,7 +125,7 @@ namespace Pelvedor.Widgets
 			// along with the details item and its parent.
 			ApplicationCache.Instance.InternalRewards.Where (itm => itm.CMSDictionary.GetValueOrDefault (szCampaignTypeText) == 
 				item.CMSDictionary.GetValueOrDefault(szCampaignTypeText)).ForEach (itm =>  ApplicationCache.Instance.UpdateAppItemFromCMS (itm, item));
-			ParentControllerOfType<AMPageController>().PushController<CCRewardDetailsController>(dt=>dt.UpdateFromApplicationItem(content));
+			ParentControllerOfType<TabbarController>().PushController<CCRewardDetailsController>(dt=>dt.UpdateFromApplicationItem(content));
 		}
 		#endregion
 	}

@@ -265,7 +265,7 @@ namespace Pelvedor.Widgets
 					if (UIApplication.SharedApplication.ApplicationState == UIApplicationState.Active) {
 						InvokeOnMainThread(()=>{
 							if (!ParentController<AMBaseController>().GetType().Equals(controller)
-								&& ParentController<NavigationBarController>().ParentControllerOfType<AMPageController>().ActivePage<AMNavigationController>(tabIndex: 2).VisibleViewController.GetType().FullName == controller.FullName)
+								&& ParentController<NavigationBarController>().ParentControllerOfType<TabbarController>().ActivePage<AMNavigationController>(tabIndex: 2).VisibleViewController.GetType().FullName == controller.FullName)
 								ApplicationCache.Instance.FetchUserInfoAsync (AMCommunication.Resources.NoticeText, AMCommunication.Resources.NoticeFetchUserInfo, true);
 						});
 					}

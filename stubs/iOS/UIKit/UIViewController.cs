@@ -131,7 +131,14 @@ namespace UIKit
 			children.Add (childController);
 			childController.ParentViewController = this;
 			childController.IsMovingToParentViewController = false;
+			// As on iOS, a child whose view is already in the window of a shown parent appears with it.
+			if (appeared && childController.IsViewLoaded && childController.view.Window != null) {
+				childController.BeginAppearance (true, false);
+				childController.EndAppearance (true, false);
+			}
 		}
+
+		bool appeared;
 
 		public virtual void RemoveFromParentViewController ()
 		{
@@ -173,6 +180,7 @@ namespace UIKit
 				ViewDidDisappear (animated);
 			foreach (var c in AppearanceChildren.ToArray ())
 				c.EndAppearance (appearing, animated);
+			appeared = appearing;
 		}
 
 		/// <summary>Runs the layout pass on the view, with ViewWillLayoutSubviews/ViewDidLayoutSubviews around it.</summary>
