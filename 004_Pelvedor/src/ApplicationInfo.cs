@@ -484,6 +484,10 @@ namespace Pelvedor
 			if (item.Theme != null)
 				item.SetStyle(new Style(item));
 			item.Visible = (string)element.Attribute("visible") != "false";
+			// The well-known property ControllerType names the item's screen class where no widget does.
+			var controllerType = (string)element.Attribute("ControllerType");
+			if (controllerType != null)
+				item.ControllerType = typeof(ApplicationInfo).Assembly.GetType(controllerType);
 			// Any other attribute is a property of the item (e.g. UsesSiblingNavigation on a menu).
 			foreach (var attribute in element.Attributes().Where(a => !new[] { "id", "name", "caption", "widget", "display", "visible" }.Contains(a.Name.LocalName)))
 				item[attribute.Name.LocalName] = attribute.Value;

@@ -98,6 +98,7 @@ namespace Pelvedor
                 {
                     Layout = new DWLayoutParam(cell) { NoHTML = !"true".Equals(cell["html"], StringComparison.OrdinalIgnoreCase) },
                     Lines = LinesOf(cell),
+                    AccessibilityValue = cell["accessibilityvalue"],
                 }
             },
             {"Divider", (layout, cell)=> new DWTextView(){
@@ -124,6 +125,7 @@ namespace Pelvedor
             {"MapView", (layout, cell)=> new DWMapView()},
             {"TextView", (layout, cell)=> new DWTextView()},
             {"PickerWheel", (layout, cell)=> new Controls.DWPickerWheelView()},
+            {"Switch", (layout, cell)=> new Controls.DWSwitch(layout.Style, true)},
         };
 
         /// <summary>

@@ -84,5 +84,40 @@ namespace Pelvedor.Tests
             Assert.IsType<CCRewardDetailsController>(Root.TopViewController);
             Assert.Contains("text=\"Not enough points\"", output.Substring(output.IndexOf("> tap Redeem", StringComparison.Ordinal)));
         }
+
+        [Fact]
+        public void Registration_with_the_terms_is_confirmed_by_the_mailed_code_and_a_wrong_code_is_refused()
+        {
+            var backend = StartBackend();
+            var mail = System.IO.Path.Combine(backend.DataFolder, "loyalty", "mail", "new@example.com.txt");
+            var register = "tap Log in\ntap Register\ntap I accept the terms and conditions\nback\ntype Full name=New Customer\n"
+                + "type E-mail address=new@example.com\ntype Password=secret123\ntoggle\ntap Next\n";
+            var output = Start(CopySample("pelvedor-loyalty-"), input: register + "type Confirmation code=000000\ntap Next\n");
+            Assert.Contains("text=\"Points are personal", output.Substring(output.IndexOf("> tap I accept", StringComparison.Ordinal)));
+            Assert.Contains("text=\"The confirmation code is not right.\"", output.Substring(output.LastIndexOf("> tap Next", StringComparison.Ordinal)));
+
+            // The code is read from the mail once the registration has sent it.
+            var lines = (register + "type Confirmation code={code}\ntap Next\n").Split('\n');
+            Start(CopySample("pelvedor-loyalty-"), reader: new MailReader(lines, mail));
+            RunUntil(() => System.IO.File.ReadAllText(System.IO.Path.Combine(backend.DataFolder, "loyalty", "Loyalty.xml")).Contains("new@example.com"));
+            Assert.Contains("<Email>new@example.com</Email>", System.IO.File.ReadAllText(System.IO.Path.Combine(backend.DataFolder, "loyalty", "Loyalty.xml")));
+        }
+
+        sealed class MailReader : System.IO.TextReader
+        {
+            readonly string[] lines;
+            readonly string mail;
+            int next;
+
+            public MailReader(string[] lines, string mail) { this.lines = lines; this.mail = mail; }
+
+            public override string ReadLine()
+            {
+                if (next >= lines.Length)
+                    return null;
+                var line = lines[next++];
+                return line.Contains("{code}") ? line.Replace("{code}", System.IO.File.ReadAllText(mail).Split(':')[1].Trim()) : line;
+            }
+        }
     }
 }

@@ -102,9 +102,10 @@ namespace Pelvedor.Tests
         }
 
         /// <summary>
-        /// Runs the program; the input is what a user types at the host, one command a line (none by default).
+        /// Runs the program; the input is what a user types at the host, one command a line (none by default);
+        /// a reader gives it line by line as the run asks (a line may depend on what the run did before).
         /// </summary>
-        internal static string Start(string installation = null, int idleMilliseconds = 200, string input = null)
+        internal static string Start(string installation = null, int idleMilliseconds = 200, string input = null, TextReader reader = null)
         {
             ContextService.Context.InstallationPath = installation ?? SampleInstallation;
             ContextService.Context.DrawingNumber = "";
@@ -113,7 +114,7 @@ namespace Pelvedor.Tests
             var console = Console.Out;
             var keyboard = Console.In;
             Console.SetOut(output);
-            Console.SetIn(new StringReader(input ?? ""));
+            Console.SetIn(reader ?? new StringReader(input ?? ""));
             try
             {
                 typeof(AppDelegate).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });

@@ -54,6 +54,12 @@ namespace Pelvedor.Widgets
         /// </summary>
         public CCRegistrationController ()
         {
+            InitializeServices ();
+            PlaceHolderFullNameText = Context.CreateTextRule ("AC_fullName");
+            PlaceHolderEmailText = Context.CreateTextRule ("AC_email");
+            PlaceHolderPhoneText = Context.CreateTextRule ("AC_phone");
+            PlaceHolderPassword = Context.CreateTextRule ("AC_password");
+            PlaceHolderTOCText = Context.CreateTextRule (TermsAndConditions);
         }
 
         /// <summary>
@@ -110,6 +116,9 @@ namespace Pelvedor.Widgets
 
         protected override void AMSetupControls ()
         {
+            // The registration's next steps are the item's children: the confirmation of the mailed code and the terms.
+            completeRegistrationAppItem = ApplicationItem.FindApplicationItem (ApplicationItem.Children, (item) => item.ControllerType == typeof (CCRegistrationConfirmationController));
+            termsAndConditionsAppItem = ApplicationItem.FindApplicationItem (ApplicationItem.Children, (item) => item.ControllerType == typeof (CCTermsAndConditionsController));
             this.txtUserEmail.Placeholder = PlaceHolderEmailText;
             this.txtUserFullName.Placeholder = PlaceHolderFullNameText;
             this.txtPassword.Placeholder = PlaceHolderPassword;
@@ -193,6 +202,7 @@ namespace Pelvedor.Widgets
             {
                 var termController = ServiceLocator.Get<IUIService> ().CreateWidgetController<CCTermsAndConditionsController> ("Widgets/CustomerCard");
                 termController.WidgetService = this.WidgetService;
+                termController.SelectedItem = new CMSListContent { [RichTextText] = termsAndConditionsAppItem[RichTextText], [szHeadingText] = termsAndConditionsAppItem[szHeadingText] };
                 PushController (termController);
             }
         }

@@ -25,6 +25,7 @@ namespace Pelvedor.Widgets
 		{
 			base.ViewDidStart ();
 			linFrameLayout.SizeChanged = UpdateHeight;
+			BuildForm ();
 		}
 
 		private void UpdateHeight(AMSize obj)

@@ -17,6 +17,18 @@ namespace Pelvedor.Services.IOS
 		/// </summary>
 		static readonly Dictionary<string, string> defaults = new Dictionary<string, string> {
 			{ "Ok", "OK" },
+			{ "AC_fullName", "Full name" },
+			{ "AC_email", "E-mail address" },
+			{ "AC_phone", "Phone" },
+			{ "AC_password", "Password" },
+			{ "AC_TermsAndConditions", "I accept the terms and conditions" },
+			{ "AC_unableToRegister", "Registration failed" },
+			{ "AC_termsAndConditionsNotAccepted", "Accept the terms and conditions to register." },
+			{ "AC_invalidInformation", "Invalid information" },
+			{ "AC_invalidInformationMessage", "Check the information you entered." },
+			{ "AC_confirmationCode", "Confirmation code" },
+			{ "AC_unableToConfirmRegisterTitle", "Registration not confirmed" },
+			{ "AC_unableToConfirmRegisterMessage", "The confirmation code is not right." },
 			{ "Cancel", "Cancel" },
 			{ "DefaultLoginDescriptionText", "Log in with your account." },
 			{ "LoginUsernameCaption", "Email address" },
