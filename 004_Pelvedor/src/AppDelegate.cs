@@ -54,6 +54,11 @@ namespace Pelvedor
         private Services.INotificationServiceIOS iosNotificationService;
 
 
+        /// <summary>
+        /// The tags of a customer's campaign history content.
+        /// </summary>
+        internal static readonly System.Collections.Generic.KeyValuePair<string, object>[] CampaignHistoryTag = { new System.Collections.Generic.KeyValuePair<string, object>("type", "CampaignHistory") };
+
         internal static UIViewController RootViewController
         {
             get

@@ -27,10 +27,33 @@ namespace Pelvedor
 		/// <summary>
 		/// The environment the caches are of: the portal's address.
 		/// </summary>
-		internal static string ApplicationEnvironment
+		internal static ApplicationEnvironment ApplicationEnvironment
 		{
-			get { return LaunchHelper.PortalUrl; }
+			get { return new ApplicationEnvironment { Url = LaunchHelper.PortalUrl, LocationId = ApplicationLocation.LocationId }; }
 		}
+
+		/// <summary>
+		/// The location (shop) the device serves: the app's own.
+		/// </summary>
+		internal static ApplicationLocation ApplicationLocation
+		{
+			get
+			{
+				var app = ContextService.Context.GetApplicationOrNull();
+				return new ApplicationLocation { LocationId = app == null ? Guid.Empty : app.Id, Name = app == null ? null : app.Name };
+			}
+		}
+
+		/// <summary>
+		/// Whom the device serves now: an employee at the counter unless a customer checked in
+		/// on it.
+		/// </summary>
+		internal static ApplicationStatusType ApplicationStatus { get; set; } = ApplicationStatusType.Employee;
+
+		/// <summary>
+		/// Whether the device receives push messages.
+		/// </summary>
+		internal bool IsPushEnabled { get; set; } = true;
 
 		readonly Dictionary<CMSListContent.CMSCampaignType, List<Action>> notifications = new Dictionary<CMSListContent.CMSCampaignType, List<Action>>();
 		readonly Dictionary<string, string> savedCustomerInfo = new Dictionary<string, string>();
@@ -70,6 +93,15 @@ namespace Pelvedor
 			var user = ApplicationUser;
 			if (user.ApplicationUserId == userId && update != null)
 				update(user);
+		}
+
+		/// <summary>
+		/// The update is made to the user of the id when it is the signed-in one, for the app item and
+		/// content of the campaign (kind, source, single item, tags).
+		/// </summary>
+		internal void UpdateCachedUserAccount(string key, Guid userId, Action<ApplicationUser> update, string appItemId, string cmsAppItemId, CMSListContent.CMSType type, CMSListContent.CMSSource source, bool isSingleItem, params string[] tags)
+		{
+			UpdateCachedUserAccount(key, userId, update, cmsAppItemId, type, CMSListContent.CMSType.ContentfulList);
 		}
 
 		/// <summary>

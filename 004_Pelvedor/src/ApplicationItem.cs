@@ -703,6 +703,7 @@ namespace Pelvedor
 		{
 			// An item with a detail layout (XMLContent) holds it as detail content.
 			get { return content ?? (content = this["XMLContent"] != null ? new DetailCMSListContent { XMLContent = this["XMLContent"] } : new ApplicationItemContent(this, null)); }
+			set { content = value; }
 		}
 
 		ApplicationItemContent content;
@@ -973,12 +974,33 @@ namespace Pelvedor
 		/// </summary>
 		internal Dictionary<string, string> CMSDictionary { get { return Source.CMSDictionary; } }
 
-		internal string DisplayName { get { return Caption; } }
+		internal string DisplayName { get { return Caption; } set { Caption = value; } }
 
 		/// <summary>
 		/// The name of the screen the item links to (property UILink, e.g. InternalRewardDetails).
 		/// </summary>
-		internal string UILink { get { return this["UILink"]; } }
+		internal string UILink { get { return this["UILink"]; } set { this["UILink"] = value; } }
+
+		/// <summary>
+		/// The link of the details screen that shows fixed content.
+		/// </summary>
+		internal const string UILinkStaticDetails = "StaticDetails";
+
+		/// <summary>
+		/// The user the item stands for (a customer's card) and that user's role; null when it
+		/// stands for none.
+		/// </summary>
+		internal Guid? ApplicationUserId { get; set; }
+
+		internal string ApplicationUserRole { get; set; }
+
+		/// <summary>
+		/// An item standing for the user.
+		/// </summary>
+		internal ApplicationItem(DataModel.ApplicationUser user) : this()
+		{
+			ApplicationUserId = user.ApplicationUserId;
+		}
 
 		/// <summary>
 		/// Gives the values of items' properties in the app's language.

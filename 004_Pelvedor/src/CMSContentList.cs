@@ -10,6 +10,11 @@ namespace Pelvedor
 	{
 		internal string Text { get; private set; }
 
+		/// <summary>
+		/// Where the contents come from (the CMS's lists or Contentful).
+		/// </summary>
+		internal CMSListContent.CMSType CMSType { get; set; }
+
 		public static implicit operator CMSContentList(string text)
 		{
 			return new CMSContentList() { Text = text };

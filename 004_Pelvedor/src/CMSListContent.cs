@@ -219,6 +219,11 @@ namespace Pelvedor
         /// <summary>
         /// Values by field name; a name never written reads as null.
         /// </summary>
+        /// <summary>
+        /// The code the content is known by when scanned (its QRCode field); null without one.
+        /// </summary>
+        internal string QRCode { get { return this["QRCode"]?.ToString(); } }
+
         public object this[string key]
         {
             get
@@ -414,6 +419,19 @@ namespace Pelvedor
         /// Where content comes from.
         /// </summary>
         internal enum CMSType { CMSList, ContentfulList }
+
+        /// <summary>
+        /// Where a content was made (its source system).
+        /// </summary>
+        internal enum CMSSource { CMS, Contentful }
+
+        /// <summary>
+        /// The ids of the app items of the child contents, in the children's order (field AppItemId of each).
+        /// </summary>
+        internal System.Collections.Generic.IEnumerable<Guid> CMSAppItemIdChildObjects
+        {
+            get { return System.Linq.Enumerable.Select(CMSChildObjects, c => { Guid id; Guid.TryParse(c["AppItemId"]?.ToString(), out id); return id; }); }
+        }
 
         /// <summary>
         /// Where the content comes from (the app's CMS lists unless set).

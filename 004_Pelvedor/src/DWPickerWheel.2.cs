@@ -52,6 +52,46 @@ namespace Pelvedor
 		UIButton button;
 
 		UIGestureRecognizer removeGesture;
+
+		/// <summary>
+		/// A wheel of the numbers of its data source (DataSource), the first selected.
+		/// </summary>
+		public DWPickerWheel()
+		{
+			keyList = new List<T> ();
+			picker = new UIPickerView();
+		}
+
+		/// <summary>
+		/// The numbers the wheel offers; DataProvider gives the number of a row.
+		/// </summary>
+		internal IntDataSource DataSource { get; set; }
+
+		internal IntDataSource DataProvider { get { return DataSource; } }
+
+		/// <summary>
+		/// The rows selected (one a component).
+		/// </summary>
+		internal IEnumerable<int> SelectedIndexes { get { yield return selectedIndex; } }
+
+		int selectedIndex;
+
+		/// <summary>
+		/// The row is selected.
+		/// </summary>
+		internal void SelectIndex(int index)
+		{
+			selectedIndex = index;
+		}
+
+		/// <summary>
+		/// The view behind the wheel.
+		/// </summary>
+		internal void SetBackgroundView(UIView backgroundView)
+		{
+			view = backgroundView;
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public DWPickerWheel(Dictionary<T, string> options, Action<T, string> OnSelect, T selected)
 		{

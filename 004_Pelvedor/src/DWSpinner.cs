@@ -17,6 +17,40 @@ namespace Pelvedor
         /// </summary>
         int         lastValue    = Int32.MaxValue;
 
+        /// <summary>
+        /// A spinner starting at the value, its width held by the constraint.
+        /// </summary>
+        public DWSpinner(int value, NSLayoutConstraint widthConstraint)
+        {
+            Initialize();
+            Value = value;
+            if (widthConstraint != null)
+                AddConstraint(widthConstraint);
+        }
+
+        /// <summary>
+        /// Whether its buttons change the value.
+        /// </summary>
+        public bool Enabled
+        {
+            get { return increase == null || increase.Enabled; }
+            set
+            {
+                if (increase != null)
+                    increase.Enabled = value;
+                if (decrease != null)
+                    decrease.Enabled = value;
+            }
+        }
+
+        /// <summary>
+        /// The value as the spinner shows it.
+        /// </summary>
+        public string Text
+        {
+            get { return String.Format(amountFormat, Value); }
+        }
+
         public DWLabel Label
         {
             get

@@ -6,5 +6,11 @@ namespace Pelvedor
 	internal class DetailCMSListContent : ApplicationItemContent
 	{
 		internal string XMLContent { get; set; }
+
+		internal string Title { get; set; }
+
+		internal string RichTextContent { get; set; }
+
+		internal Symphony.Core.ContentfulTag ContentfulTags { get; set; }
 	}
 }

@@ -2281,6 +2281,13 @@ namespace Pelvedor
 			{
 			}
 
+			/// <summary>
+			/// The signs of taking points off and adding them (the bundle's images; null when it has none).
+			/// </summary>
+			public static UIKit.UIImage Decrement { get { return UIKit.UIImage.FromBundle("decrement.png"); } }
+
+			public static UIKit.UIImage Increment { get { return UIKit.UIImage.FromBundle("increment.png"); } }
+
             public static class Constants
             {
                 public const string Twitter = "484189c3-3c24-45fd-bd59-563d24199bba";

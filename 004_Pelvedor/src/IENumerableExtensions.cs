@@ -7,14 +7,15 @@ namespace Pelvedor
     {
         /// <summary>
         /// A null sequence is a no-op rather than an exception; a null mapFunction still throws on
-        /// the first item.
+        /// the first item. Gives the sequence back (callers use it as a value).
         /// </summary>
-        public static void ForEach<T>(this IEnumerable<T> @enum, Action<T> mapFunction)
+        public static IEnumerable<T> ForEach<T>(this IEnumerable<T> @enum, Action<T> mapFunction)
         {
             if (@enum == null)
-                return;
+                return @enum;
             foreach (T obj in @enum)
                 mapFunction(obj);
+            return @enum;
         }
 
         /// <summary>

@@ -21,6 +21,8 @@ namespace Environment
 			internal static string CCRedeemText => "Redeem";
 			internal static string CCReducedPoints => "Points deducted: ";
 			internal static string CCSelfCheckIn => "Check in";
+			internal static string EmployeeText => "Employee";
+			internal static string CCTransactionDetails => "Card type: #cc_type#\nPoints: #s_amount#";
 			internal static string CCSelfRewardConfirmationText => "Show this code at the counter.";
 			internal static string CCUpdateOptinSuccess => "Your preferences are saved.";
 			internal static string LocalSaveAllLocation => "Saved for all locations";

@@ -57,6 +57,14 @@ class ApplicationSettingsService: IApplicationSettingsService
 	}
 
 	/// <summary>
+	/// The user's notification setting is kept off.
+	/// </summary>
+	public void UnregisterNotificationSettings (Guid userId)
+	{
+		SaveValue ("NotificationsEnabled_" + userId, false);
+	}
+
+	/// <summary>
 	/// Set only on an application change and cleared by Reset.
 	/// </summary>
 	bool didInvalidate = false;

@@ -37,6 +37,11 @@ namespace Pelvedor.Services
         /// </summary>
         void InvalidateClientEnvironmentCaches(string environment);
 
+        /// <summary>
+        /// The user's device no longer gets push messages.
+        /// </summary>
+        void UnregisterNotificationSettings(System.Guid userId);
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         Dictionary<string, object> GetSettingsForApplicationItem(ApplicationItem applicationItem);
 

@@ -14,5 +14,20 @@ namespace Pelvedor.Widgets
 		public CCDetailsController(IntPtr ptr) : base(ptr)
 		{
 		}
+
+		/// <summary>
+		/// The content shown: the item's.
+		/// </summary>
+		internal object CurrentItem { get; private set; }
+
+		/// <summary>
+		/// The screen shows the item (with the row, when one is given).
+		/// </summary>
+		internal void UpdateFromApplicationItem(ApplicationItem item, CMSListContent row)
+		{
+			ApplicationItem = item;
+			CurrentItem = row ?? item.Source;
+			SetTitle(item.DisplayName);
+		}
 	}
 }

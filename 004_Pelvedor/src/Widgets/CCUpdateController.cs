@@ -56,8 +56,8 @@ namespace Pelvedor.Widgets
 			};
 			btnRedeem.SetContentHuggingPriority ((float)UILayoutPriority.Required, UILayoutConstraintAxis.Horizontal);
 			btnRedeem.SetContentCompressionResistancePriority ((float)UILayoutPriority.Required, UILayoutConstraintAxis.Horizontal);
-			btnRedeem.SetImage (Images.Decrement, UIControlState.Normal);
-			btnRedeem.SetImage (Images.Increment, UIControlState.Selected);
+			btnRedeem.SetImage (Environment.Images.Decrement, UIControlState.Normal);
+			btnRedeem.SetImage (Environment.Images.Increment, UIControlState.Selected);
 			btnRedeem.TitleLabel.LineBreakMode = UILineBreakMode.WordWrap;
 			btnRedeem.TitleLabel.TextAlignment = UITextAlignment.Center;
 			btnConfirm = new UIButton { Layer = { BorderColor = UIColor.Black.CGColor, BorderWidth = 2f },	ContentEdgeInsets = new UIEdgeInsets (2, 10, 6, 10),
@@ -136,7 +136,7 @@ namespace Pelvedor.Widgets
 			// Runs whether or not the history action sheet was shown. The subject is "#amount -
 			// name".
 			using (var controller=GetEmailActionSheetController($"#{stepper.Text} - {userFullName}",
-				Resources.CCTransactionDetails.Replace("#cc_type#",btnChangeAuthorizationLevel.Title(UIControlState.Normal)).Replace("#s_amount#",stepper.Text),
+				AMCommunication.Resources.CCTransactionDetails.Replace("#cc_type#",btnChangeAuthorizationLevel.Title(UIControlState.Normal)).Replace("#s_amount#",stepper.Text),
 				new[]{customerCardAppItem.ApplicationUserId.GetValueOrDefault(),ApplicationCache.ApplicationUser.ApplicationUserId}))
 			{
 				if (controller != null)
@@ -162,7 +162,7 @@ namespace Pelvedor.Widgets
 						ParentController<AMMainController>().SecondaryAuthentication(ent.Value,authorizationLevel>10000?()=>{
 							switch(authorizationLevel){
 								case CustomerExpAuth.AuthorizationLevelEmployeeEntry:
-									btnChangeAuthorizationLevel.SetTitle(Resources.EmployeeText,UIControlState.Normal);
+									btnChangeAuthorizationLevel.SetTitle(AMCommunication.Resources.EmployeeText,UIControlState.Normal);
 									btnChangeAuthorizationLevel.UserInteractionEnabled=true;
 									LoadMenuItems(ApplicationCache.ApplicationStatus==ApplicationStatusType.Employee?Menus.Employee:Menus.Customer, 
 										stepper.Enabled = true);
@@ -185,7 +185,7 @@ namespace Pelvedor.Widgets
 					using (var alert = UIAlertController.Create (AMCommunication.Resources.NoticeText, AMCommunication.Resources.CCSelfRewardConfirmationText, UIAlertControllerStyle.Alert)) {
 						alert.AddAction(UIAlertAction.Create(AMCommunication.Resources.No,UIAlertActionStyle.Cancel,null));
 						alert.AddAction (UIAlertAction.Create (AMCommunication.Resources.Agree, UIAlertActionStyle.Default, (obj) => {
-							btnChangeAuthorizationLevel.SetTitle(Resources.CCSelfCheckIn,UIControlState.Normal);
+							btnChangeAuthorizationLevel.SetTitle(AMCommunication.Resources.CCSelfCheckIn,UIControlState.Normal);
 							oldLevel=stepper.Value;
 							btnChangeAuthorizationLevel.UserInteractionEnabled = false;
 							// Self check-in unregisters push settings, switches to the customer
@@ -230,7 +230,7 @@ namespace Pelvedor.Widgets
 							alert.AddAction (UIAlertAction.Create (AMCommunication.Resources.Ok, UIAlertActionStyle.Default, (obj) => {
 								// After opt-in the user drops to customer-entry level, confirm and
 								// push are hidden, and history is shown.
-								AuthorizationLevel = ApplicationCache.Instance.ApplicationUser.AuthorizationLevel = UserAuth.AuthorizationLevelCustomerEntry;
+								AuthorizationLevel = ApplicationCache.ApplicationUser.AuthorizationLevel = UserAuth.AuthorizationLevelCustomerEntry;
 								btnChangeAuthorizationLevel.SetTitle (AMCommunication.Resources.CCEntryLevelChange, UIControlState.Normal);
 								btnPushMessage.Hidden=btnConfirm.Hidden = true;
 								btnHistory.Hidden=false;
@@ -274,6 +274,38 @@ namespace Pelvedor.Widgets
 		}
 		#endregion
 		#region Service request methods
+		protected ApplicationUser ApplicationUser { get { return ApplicationCache.ApplicationUser; } }
+
+		/// <summary>
+		/// The card (customer) of the item is shown; the flag is whether the change is animated.
+		/// </summary>
+		internal void UpdateFromApplicationItem(ApplicationItem item, bool animated)
+		{
+			ApplicationItem = item;
+			if (item.ApplicationUserId.HasValue)
+				ApplicationUserId = item.ApplicationUserId.Value;
+			UpdateCustomerInfo();
+		}
+
+		/// <summary>
+		/// The value is taken off the shown customer's points at the portal (added when subtract is
+		/// false); a refusal (a balance that does not cover it) is shown with the portal's message.
+		/// </summary>
+		void SubtractPoint(int value, string title, bool subtract = true)
+		{
+			var call = new ExternalWebCall(LaunchHelper.PortalUrl + "UpdatePoints", Pelvedor.Environment.DataProviderMethod.POST) {
+				Body = "CardId=" + Uri.EscapeDataString(ApplicationItem?["CardId"] ?? string.Empty) + "&Change=" + (subtract ? -value : value) + "&Reason=" + Uri.EscapeDataString(title ?? string.Empty)
+			};
+			var result = Pelvedor.IoC.ServiceLocator.Get<IWebWorkerService>().Execute(call);
+			int points;
+			InvokeOnMainThread(() => {
+				if (result.StatusCode == 200 && int.TryParse(result.Result, out points))
+					Value = points;
+				else
+					Alert(title, result.Result);
+			});
+		}
+
 		protected Guid ApplicationUserId{set{
 				// Reuses the user's item for that id, or else creates a customer-role placeholder
 				// item.
@@ -334,7 +366,7 @@ namespace Pelvedor.Widgets
 					applController.LoadMenuItems (MenusController.StaticDetailMenus, new MenuContext {
 						MenuArguments = type => type == typeof(CCDetailsController) ? (applController.CurrentItem as CMSListContent)
 							.CMSChildObjects.Select ((arg, index) => new { arg, index }).Where (itm => itm.arg.Content.CMSType == CMSListContent.CMSType.ContentfulList &&
-							App.CampaignHistoryTag.All (itm.arg.Tags.Contains)).Select (itm => new {
+							AppDelegate.CampaignHistoryTag.All (itm.arg.Tags.Contains)).Select (itm => new {
 								index=itm.index, cmsAppItemId=itm.arg.Id.ToString(),appItemId=(applController.CurrentItem as CMSListContent)
 								.CMSAppItemIdChildObjects.ElementAt(itm.index).ToString(),isSingleItem=false}).ForEach(
 							result=>ApplicationCache.Instance.UpdateCachedUserAccount(

@@ -47,6 +47,12 @@ namespace UIKit
 		public virtual UITextField [] TextFields => fields.Count == 0 ? null : fields.ToArray ();
 		public virtual UIAlertAction PreferredAction { get; set; }
 
+		UIPopoverPresentationController popover;
+
+		/// <summary>An action sheet has a popover presentation (where it points from on a large screen); an alert has none.</summary>
+		public virtual UIPopoverPresentationController PopoverPresentationController =>
+			PreferredStyle != UIAlertControllerStyle.ActionSheet ? null : popover ?? (popover = new UIPopoverPresentationController (this));
+
 		public virtual void AddAction (UIAlertAction action)
 		{
 			if (action != null)

@@ -1,0 +1,10 @@
+namespace Symphony.Core
+{
+	/// <summary>
+	/// The tags of content by the app it is made for.
+	/// </summary>
+	internal enum ContentfulTag
+	{
+		ReceptionistApp
+	}
+}
