@@ -32,6 +32,7 @@ namespace Pelvedor.Servers
             router.Map("POST", Prefix + "RequestConfirmationCode", RequestCode);
             router.Map("GET", Prefix + "CustomerCard", Card);
             router.Map("GET", Prefix + "InternalRewards", Campaigns);
+            router.Map("GET", Prefix + "LoyaltyStore", Store);
             router.Map("POST", Prefix + "RedeemReward", Redeem);
             router.Map("POST", Prefix + "UpdatePoints", UpdatePoints);
             router.Map("GET", Prefix + "InternalCCAccountHistory", History);
@@ -240,6 +241,52 @@ namespace Pelvedor.Servers
                 }
                 var result = new DataSet("Loyalty");
                 result.Tables.Add(campaigns);
+                exchange.Xml(200, result);
+            }
+        }
+
+        /// <summary>
+        /// What a shop's device keeps of the programme (its store): the campaigns (ID as a Guid), the
+        /// campaigns' stock at the location (one row a campaign, its redeem count the stock) and one
+        /// reward row for each unit in stock there. The location (a Guid) is asked for.
+        /// </summary>
+        void Store(Exchange exchange)
+        {
+            Guid location;
+            if (!Guid.TryParse(exchange.Query["location"] ?? "", out location))
+            {
+                exchange.Text(400, "No location");
+                return;
+            }
+            lock (server.Sync)
+            {
+                var campaigns = new DataTable("Campaign");
+                campaigns.Columns.Add("ID", typeof(Guid));
+                campaigns.Columns.Add("Name", typeof(string));
+                campaigns.Columns.Add("Cost", typeof(int));
+                campaigns.Columns.Add("AvailableCount", typeof(int));
+                var stock = new DataTable("AvailableStockItemsForCampaigns");
+                stock.Columns.Add("RelatedCampaignId", typeof(Guid));
+                stock.Columns.Add("RelatedLocationId", typeof(Guid));
+                stock.Columns.Add("RedeemCount", typeof(int));
+                var rewards = new DataTable("CampaignRewardsForLocation");
+                rewards.Columns.Add("RelatedCampaignId", typeof(Guid));
+                rewards.Columns.Add("RelatedLocationId", typeof(Guid));
+                foreach (DataRow row in Load().Tables["Campaign"].Rows)
+                {
+                    var id = new Guid(row["ID"].ToString());
+                    int units = Number(row["Stock"]);
+                    campaigns.Rows.Add(id, row["Name"], Number(row["Cost"]), 0);
+                    stock.Rows.Add(id, location, units);
+                    for (int i = 0; i < units; i++)
+                    {
+                        rewards.Rows.Add(id, location);
+                    }
+                }
+                var result = new DataSet("Loyalty");
+                result.Tables.Add(campaigns);
+                result.Tables.Add(stock);
+                result.Tables.Add(rewards);
                 exchange.Xml(200, result);
             }
         }

@@ -103,6 +103,18 @@ namespace Pelvedor.Tests
             Assert.Contains("<Email>new@example.com</Email>", System.IO.File.ReadAllText(System.IO.Path.Combine(backend.DataFolder, "loyalty", "Loyalty.xml")));
         }
 
+        [Fact]
+        public void The_shop_stock_list_fills_the_devices_loyalty_store_which_the_rewards_recount()
+        {
+            StartBackend();
+            Start(CopySample("pelvedor-loyalty-"), input: "tap Loyalty card\ntap Shop stock\ntap Rewards\n");
+            var store = new System.Data.DataSet();
+            store.ReadXml(System.IO.Path.Combine(Pelvedor.Services.ContextService.Context.CacheLocation, "Storage.xml"), System.Data.XmlReadMode.ReadSchema);
+            Assert.Equal(7, store.Tables["CampaignRewardsForLocation"].Rows.Count);
+            var coffee = store.Tables["Campaign"].Rows.Cast<System.Data.DataRow>().Single(r => (string)r["Name"] == "Free coffee");
+            Assert.Equal(5, coffee["AvailableCount"]);
+        }
+
         sealed class MailReader : System.IO.TextReader
         {
             readonly string[] lines;

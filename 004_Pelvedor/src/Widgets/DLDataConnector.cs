@@ -60,11 +60,18 @@ namespace Pelvedor.Widgets
 		}
 
 		/// <summary>
-		/// The list's rows come from the web service of the item's data list settings.
+		/// The list's rows come from the web service of the item's data list settings; an item that
+		/// names its data table (DataTableId) keeps the service's answers in the device's store and
+		/// lists that table's rows from it.
 		/// </summary>
 		protected override IDataSource MakeDataSource(ApplicationItem properties)
 		{
-			return new DLDataContainer(new DLSettings(properties).WebService, properties);
+			var webService = new DLSettings(properties).WebService;
+			var source = webService == null || properties.DataSources == null ? null : properties.DataSources.Find(s => s.Name == webService.Name);
+			Guid dataTableId;
+			if (source != null && Guid.TryParse(properties[DataTableIdProperty], out dataTableId))
+				return properties.DataSource = new DLDataSource(source.Id, dataTableId);
+			return new DLDataContainer(webService, properties);
 		}
 	}
 }
