@@ -1008,8 +1008,16 @@ namespace Pelvedor
         internal void OpenDetailView(Guid applicationId, UIViewController from, CMSListContent row, System.Collections.Generic.ICollection<CMSListContent> rows)
         {
             var item = CommandHandler.FindApplicationItem(i => i.Id == applicationId);
-            var detail = item == null ? null : item.CreateController(row) as UIViewController;
-            if (detail != null && from.NavigationController != null)
+            if (item == null || from.NavigationController == null)
+                return;
+            // The row opens in the app's detail screen, which steps through the rows shown with it.
+            var detailItem = ApplicationItem.Create(item, Application.Configuration.DetailWidget, Constants.DATASET_CONFIG_TYPE);
+            detailItem.DataManager.ContentItems = rows != null && rows.Contains(row) ? rows.ToList() : new List<CMSListContent> { row };
+            ApplicationItem.MakeNotSingleton(detailItem);
+            detailItem.Title = row.Title;
+            detailItem.ExplicitDetailItem = row;
+            var detail = ActivityResults.InstantiateWidget(detailItem) as UIViewController;
+            if (detail != null)
                 from.NavigationController.PushViewController(detail, true);
         }
 

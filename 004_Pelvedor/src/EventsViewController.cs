@@ -21,6 +21,18 @@ namespace Pelvedor
 
 		bool showTimeInsteadOfDate;
 
+		/// <summary>
+		/// The rows show the event's title, and its date and place; the segment header is the
+		/// list's, whose changes SelectedSegmentChanged takes.
+		/// </summary>
+		public EventsViewController ()
+		{
+			resolveTitle = item => item.Title;
+			resolveDetail = item => item.Description;
+			segmentHeader = new UISegmentedControl ();
+			segmentHeader.ValueChanged += SelectedSegmentChanged;
+		}
+
 		internal override void CleanUp ()
 		{
 		}
@@ -70,7 +82,7 @@ namespace Pelvedor
 		void PerformUpdates(System.Action changes)
 		{
 			changes();
-			TableView.ReloadData();
+			RebindData();
 		}
 
 		/// <summary>
@@ -123,6 +135,8 @@ namespace Pelvedor
 				RefreshButtonClicked += PullToRefreshForLastFM;
 
 			Log.Debug("Setting hasher of lastFMDataSource for " + ApplicationItem.ResourceId);
+
+			Bind();
 		}
 
 		void DataUpdated(object sender, EventArgs e)

@@ -66,5 +66,17 @@ namespace Pelvedor.Tests
             Assert.Contains("text=\"Quay 12, Harbour Town\"", output);
             Assert.Contains("text=\"info@example.com\"", output);
         }
+
+        [Fact]
+        public void Events_lists_the_places_events_from_last_fm_and_a_row_opens_one()
+        {
+            System.Environment.SetEnvironmentVariable("PELVEDOR_LASTFM_URL", StartBackend().BaseAddress + "2.0/");
+            var output = Start(input: "tap Content and app screens\ntap Events\ntap Canal Organ Concert\n");
+
+            var list = After(output, "tap Events");
+            Assert.Contains("text=\"Harbour Jazz Night\"", list);
+            Assert.DoesNotContain("Maas Festival", list);
+            Assert.Contains("Organ music in the old church.", After(output, "tap Canal Organ Concert"));
+        }
     }
 }

@@ -56,6 +56,8 @@ namespace Pelvedor.Dataconnectors
 					var events = JObject.Parse(text)["events"]?["event"] as JArray;
 					foreach (var entry in events ?? new JArray()) {
 						var row = new FacebookModel.Event { id = (string)entry["id"], name = (string)entry["title"], start_time = (string)entry["startDate"], end_time = (string)entry["endDate"] ?? (string)entry["startDate"], description = (string)entry["description"] };
+						row.Name = (string)entry["title"];
+						row.Description = (string)entry["startDate"] + ", " + (string)entry["venue"]?["name"] + "\n" + (string)entry["description"];
 						row.facebookeid = (string)entry["id"];
 						row.location = (string)entry["venue"]?["name"];
 						list.Add(row);

@@ -65,7 +65,7 @@ namespace System
         {
             TCell cell = enableCellReusing ? tableView.DequeueReusableCell(_reusableCellIdentifier) as TCell : null;
             if (cell == null)
-                cell = (TCell)Activator.CreateInstance(typeof(TCell), UITableViewCellStyle.Subtitle, new NSString(_reusableCellIdentifier));
+                cell = (TCell)Activator.CreateInstance(typeof(TCell), UITableViewCellStyle.Subtitle, typeof(TCell).GetConstructor(new[] { typeof(UITableViewCellStyle), typeof(string) }) != null ? (object)_reusableCellIdentifier : new NSString(_reusableCellIdentifier));
 
             if (owner != null)
                 owner.BindCell(_list[(int)indexPath.Row], cell);
