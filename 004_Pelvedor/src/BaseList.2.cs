@@ -319,7 +319,8 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// Opens the item: an application item opens its own page.
+		/// Opens the item: an application item opens its own page, a content row the app's detail
+		/// screen among the list's rows.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected virtual void PerformSegue (string identifier, TObject item)
@@ -328,6 +329,8 @@ namespace Pelvedor
 
 			if (child != null) {
 				ShowChild (child);
+			} else if (item is CMSListContent && ApplicationItem != null) {
+				AppDelegate.Instance.OpenDetailView (ApplicationItem.Id, this, item as CMSListContent, (ds ?? DataSource)?.OfType<CMSListContent> ().ToList ());
 			}
 		}
 

@@ -78,5 +78,13 @@ namespace Pelvedor.Tests
             Assert.DoesNotContain("Maas Festival", list);
             Assert.Contains("Organ music in the old church.", After(output, "tap Canal Organ Concert"));
         }
+
+        [Fact]
+        public void A_push_inbox_row_opens_its_message()
+        {
+            var output = Start(CopySample("push-open-"), input: "push {\"data\":{\"alert\":\"Ferry times changed\"}}\npush {\"data\":{\"alert\":\"Market moved\"}}\ntap Content and app screens\ntap Push inbox\ntap Ferry times changed\n");
+
+            Assert.Contains("DWLabel (10, 10, 355, 21) text=\"Ferry times changed\"", After(output, "tap Ferry times changed"));
+        }
     }
 }
