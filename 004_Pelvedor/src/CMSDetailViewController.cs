@@ -90,6 +90,7 @@ namespace Pelvedor
 		private void CreateTemplate()
 		{
 			layoutDataFields = new List<AMDataField>();
+			layout = new LayoutTemplate(CurrentItem as CMSListContent) { DataFields = layoutDataFields };
 			{
 				// A shopping cart item's own detail template takes precedence over the current
 				// container's template.

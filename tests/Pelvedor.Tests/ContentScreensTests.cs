@@ -86,5 +86,15 @@ namespace Pelvedor.Tests
 
             Assert.Contains("DWLabel (10, 10, 355, 21) text=\"Ferry times changed\"", After(output, "tap Ferry times changed"));
         }
+
+        [Fact]
+        public void A_cms_list_row_opens_the_cms_detail_with_its_fields()
+        {
+            StartBackend();
+            var output = Start(input: "tap Content and app screens\ntap CMS list\ntap How do I sign in?\n");
+
+            Assert.IsType<CMSDetailViewController>(Root.TopViewController);
+            Assert.Contains("text=\"Open Log in from the start page and enter your e-mail address and password.\"", After(output, "tap How do I sign in?"));
+        }
     }
 }

@@ -217,7 +217,7 @@ namespace Pelvedor.Widgets.PelveDorCMS
 				.Where(content => content.Key == "ApplicationItem").Select(content => content.Value).OfType<ApplicationItem>().FirstOrDefault();
 			if (detail == null)
 			{
-				base.HandleItemSelected(selectedItem, arguments, animated);
+				ShowDetail(selectedItem, animated);
 				return;
 			}
 
@@ -248,7 +248,7 @@ namespace Pelvedor.Widgets.PelveDorCMS
 			}
 			if (item.ControllerType == null)
 			{
-				base.HandleItemSelected(selectedItem, arguments, animated);
+				ShowDetail(selectedItem, animated);
 				return;
 			}
 
@@ -259,6 +259,28 @@ namespace Pelvedor.Widgets.PelveDorCMS
 				item.Arguments[argument.Key] = argument.Value;
 			}
 			ShowChild(item, animated);
+		}
+
+		/// <summary>
+		/// Opens the row's fields in the CMS detail screen, among the list's rows; a row the list
+		/// does not know (or none) opens the list's own way.
+		/// </summary>
+		void ShowDetail(CMSListContent selectedItem, bool animated)
+		{
+			if (selectedItem == null)
+			{
+				base.HandleItemSelected(selectedItem, Settings.Arguments, animated);
+				return;
+			}
+			PushViewControllerDW(new CMSDetailViewController(selectedItem, CurrentDataSource), animated, null, Item);
+		}
+
+		/// <summary>
+		/// The rows the list shows, which its detail screen steps through.
+		/// </summary>
+		internal List<CMSListContent> CurrentDataSource
+		{
+			get { return Settings.VisibleData.ToList(); }
 		}
 
 		/// <summary>
