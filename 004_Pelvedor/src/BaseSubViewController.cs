@@ -340,7 +340,7 @@ namespace Pelvedor
                                 ctrl = new VideoDetailViewController();
                                 break;
                             default:
-                                ctrl = new DLDetailController();
+                                ctrl = new CMSDetailViewController(item, detailContent.ContentItems);
                             break;
                         }
                     }
@@ -445,9 +445,9 @@ namespace Pelvedor
                     this.PresentViewController(ctrl, true, delegate { });
                 else
                 {
-                    if (ctrl is DLDetailController)
+                    if (ctrl is CMSDetailViewController)
                     {
-                        Console.WriteLine("ctrl is DLDetailController:");
+                        Console.WriteLine("ctrl is CMSDetailViewController:");
                         // A detail controller is only embedded when the requested item is still
                         // the active one, so a late activation for another item is not shown.
                         if (this.activeItem == appItem)
