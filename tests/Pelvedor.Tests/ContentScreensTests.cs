@@ -66,5 +66,35 @@ namespace Pelvedor.Tests
             Assert.Contains("text=\"Quay 12, Harbour Town\"", output);
             Assert.Contains("text=\"info@example.com\"", output);
         }
+
+        [Fact]
+        public void Events_lists_the_places_events_from_last_fm_and_a_row_opens_one()
+        {
+            System.Environment.SetEnvironmentVariable("PELVEDOR_LASTFM_URL", StartBackend().BaseAddress + "2.0/");
+            var output = Start(input: "tap Content and app screens\ntap Events\ntap Canal Organ Concert\n");
+
+            var list = After(output, "tap Events");
+            Assert.Contains("text=\"Harbour Jazz Night\"", list);
+            Assert.DoesNotContain("Maas Festival", list);
+            Assert.Contains("Organ music in the old church.", After(output, "tap Canal Organ Concert"));
+        }
+
+        [Fact]
+        public void A_push_inbox_row_opens_its_message()
+        {
+            var output = Start(CopySample("push-open-"), input: "push {\"data\":{\"alert\":\"Ferry times changed\"}}\npush {\"data\":{\"alert\":\"Market moved\"}}\ntap Content and app screens\ntap Push inbox\ntap Ferry times changed\n");
+
+            Assert.Contains("DWLabel (10, 10, 355, 21) text=\"Ferry times changed\"", After(output, "tap Ferry times changed"));
+        }
+
+        [Fact]
+        public void A_cms_list_row_opens_the_cms_detail_with_its_fields()
+        {
+            StartBackend();
+            var output = Start(input: "tap Content and app screens\ntap CMS list\ntap How do I sign in?\n");
+
+            Assert.IsType<CMSDetailViewController>(Root.TopViewController);
+            Assert.Contains("text=\"Open Log in from the start page and enter your e-mail address and password.\"", After(output, "tap How do I sign in?"));
+        }
     }
 }
