@@ -555,6 +555,11 @@ namespace Pelvedor
 		[XmlIgnore]
 		internal ApplicationItem VisualRoot { get; set; }
 
+		/// <summary>
+		/// The item the app's tree starts from: the visual root, else its first item.
+		/// </summary>
+		internal ApplicationItem Root => VisualRoot ?? Items?.FirstOrDefault();
+
 		[XmlIgnore]
 		internal ApplicationItem MainMenu => Items?.FirstOrDefault(item => item.Module == ModuleType.Ui && item.Name == "MainMenu");
 

@@ -1860,6 +1860,71 @@ namespace Pelvedor
 			return step;
 		}
 
+		string tag;
+		Options runOptions;
+
+		/// <summary>
+		/// The tag the item is found by: the one set, else its "Tag" property, else its name.
+		/// </summary>
+		internal string Tag { get { return tag ?? this["Tag"] ?? Name; } set { tag = value; } }
+
+		/// <summary>
+		/// The tag of the item that running this one opens (none: it opens itself).
+		/// </summary>
+		internal string TargetTag { get; set; }
+
+		/// <summary>
+		/// The logic action run with the item: the arguments it hands to the item it opens.
+		/// </summary>
+		internal Logic.Actions.Action Action { get; set; }
+
+		/// <summary>
+		/// Why the last run failed; null when it did not.
+		/// </summary>
+		internal string Error { get; private set; }
+
+		/// <summary>
+		/// The item of the tag in the item's tree or the application; null when there is none.
+		/// </summary>
+		internal ApplicationItem GetChildByTag(string tag)
+		{
+			var items = TreeItems().Concat(Stories.CurrentStory()?.FlattenedForEach() ?? Enumerable.Empty<ApplicationItem>());
+			return items.FirstOrDefault(i => i.Tag == tag);
+		}
+
+		/// <summary>
+		/// Sets the options of the item's next run (its string arguments) from the widget that runs it.
+		/// </summary>
+		internal void Do(System.Action<Options> configure, WidgetBase instance)
+		{
+			runOptions = new Options();
+			configure(runOptions);
+		}
+
+		/// <summary>
+		/// Runs the item's logic action: opens the item of its TargetTag (itself when it names none) and
+		/// hands on the action's arguments and the options' string arguments under their names. A target
+		/// that is not there is the run's Error.
+		/// </summary>
+		internal void Run()
+		{
+			var target = string.IsNullOrEmpty(TargetTag) ? this : GetChildByTag(TargetTag);
+			if (target == null)
+			{
+				Error = "There is no item tagged " + TargetTag;
+				return;
+			}
+			Error = null;
+			var values = target.Argument;
+			if (Action != null && Action.Args != null)
+				foreach (var arg in Action.Args)
+					values[arg.Name] = arg.Value;
+			if (runOptions != null && runOptions.StringArgs != null)
+				foreach (var arg in runOptions.StringArgs)
+					values[arg.Key] = arg.Value();
+			ApplicationContext.NavigateOrPushItem(target);
+		}
+
 		/// <summary>
 		/// A value the code set on the item (Set), else its property of that name; null when neither.
 		/// </summary>

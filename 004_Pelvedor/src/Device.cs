@@ -24,5 +24,13 @@ namespace Pelvedor
 		/// The root screen's paged menu (its page control).
 		/// </summary>
 		public RootPages RootVc { get; } = new RootPages();
+
+		/// <summary>
+		/// Whether the device can call a number.
+		/// </summary>
+		public static bool PhoneIsSupported()
+		{
+			return UIApplication.SharedApplication.CanOpenUrl(new Foundation.NSUrl("tel:"));
+		}
 	}
 }

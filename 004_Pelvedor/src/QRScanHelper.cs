@@ -14,7 +14,7 @@ using System.Text.RegularExpressions;
 
 namespace Pelvedor
 {
-	public static partial class QRScanHelper
+	internal static partial class QRScanHelper
 	{
 		private static Regex UrlRegex;
 		private static Regex PhoneRegex;
@@ -155,7 +155,7 @@ namespace Pelvedor
 				// Try Email
 				else if (plainResult.ToLower ().StartsWith ("smtp:"))
 				{
-					var resultEmail = ZXing.Client.Result.ResultParser.ParseResult (new ZXing.Result (plainResult, new Byte[]{ }, new ResultPoint[]{ }, BarcodeFormat.QR_CODE)) as ZXing.Client.Result.EmailAddressParsedResult;
+					var resultEmail = ZXing.Client.Result.ResultParser.parseResult (new ZXing.Result (plainResult, new Byte[]{ }, new ResultPoint[]{ }, BarcodeFormat.QR_CODE)) as ZXing.Client.Result.EmailAddressParsedResult;
 					OpenResultEmail (
 						resultEmail.Tos.FirstOrDefault (),
 						resultEmail.Subject,
@@ -163,7 +163,7 @@ namespace Pelvedor
 				} 
 				else if (plainResult.ToLower().Contains("sms:") || plainResult.ToLower().Contains("smsto:"))
 				{
-					var result2 = (ZXing.Client.Result.ResultParser.ParseResult (new ZXing.Result (plainResult, new Byte[]{ }, new ResultPoint[]{ }, BarcodeFormat.QR_CODE)) as ZXing.Client.Result.SMSParsedResult);
+					var result2 = (ZXing.Client.Result.ResultParser.parseResult (new ZXing.Result (plainResult, new Byte[]{ }, new ResultPoint[]{ }, BarcodeFormat.QR_CODE)) as ZXing.Client.Result.SMSParsedResult);
 					var smsuri = plainResult.ToLower().Contains("smsto:") ? "sms://" : "sms:";
 					OpenResultSms(smsuri, result2.Numbers, result2.Body);
 				}
@@ -239,7 +239,7 @@ namespace Pelvedor
 								Tag=tag,
 								TargetTag=selectedApp.PageTag,
 								Type="Application",
-								Action=new Action{
+								Action=new Logic.Actions.Action{
 									Args= new List<MemberInit>{new MemberInit(selectedApp.ScanField, ActionArgType.String).WithValue(value)}
 								}
 							};

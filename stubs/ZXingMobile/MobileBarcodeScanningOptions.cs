@@ -10,5 +10,6 @@ namespace ZXing.Mobile
 		public bool? UseFrontCameraIfAvailable { get; set; }
 		public int DelayBetweenAnalyzingFrames { get; set; } = 150;
 		public bool? AutoRotate { get; set; }
+		public int DelayBetweenContinuousScans { get; set; } = 1000;
 	}
 }

@@ -26,6 +26,25 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void The_helpers_scanner_hands_the_code_to_the_page_the_app_names()
+        {
+            Start(input: "tap Device features\n");
+            var home = (WidgetBase)Root.TopViewController;
+            QRScanHelper.ExecuteQrCodescan(home, out _, null);
+            UIKit.UIApplication.RunUntilDone();
+            Assert.IsType<ZXing.Mobile.MobileBarcodeScanner>(Root.PresentedViewController);
+
+            // The host's "scan ticket-4711".
+            typeof(AVFoundation.HostCamera).GetMethod("Scan", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { "ticket-4711" });
+            UIKit.UIApplication.RunUntilDone();
+
+            Assert.Null(Root.PresentedViewController);
+            var page = Assert.IsAssignableFrom<WidgetBase>(Root.TopViewController);
+            Assert.Equal("About", page.ApplicationItem.Name);
+            Assert.Equal("ticket-4711", page.GetArgument("qr-data"));
+        }
+
+        [Fact]
         public void A_code_that_cannot_be_checked_says_so()
         {
             StartBackend().Stop();
