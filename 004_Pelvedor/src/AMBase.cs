@@ -41,5 +41,37 @@ namespace Pelvedor
 		{
 			get { return DataModel.ApplicationUser.CurrentApplicationUser; }
 		}
+
+		/// <summary>
+		/// Runs the action on a worker thread; it gets no state.
+		/// </summary>
+		internal static void RunOnBackgroundThread(Action<object> action)
+		{
+			System.Threading.ThreadPool.QueueUserWorkItem(state => action(null));
+		}
+
+		/// <summary>
+		/// Runs the action on the main (UI) thread, after what is queued there.
+		/// </summary>
+		internal static void RunOnUIThread(Action action)
+		{
+			UIApplication.SharedApplication.BeginInvokeOnMainThread(action);
+		}
+
+		/// <summary>
+		/// Runs the method on the main (UI) thread with the arguments.
+		/// </summary>
+		internal static void RunOnUIThread(Action<UIViewController> action, object[] arguments)
+		{
+			UIApplication.SharedApplication.BeginInvokeOnMainThread(() => action((UIViewController)arguments[0]));
+		}
+
+		/// <summary>
+		/// The app's watch on the server's reachability.
+		/// </summary>
+		internal static ServerAvailability NetworkManager
+		{
+			get { return ServerAvailability.Instance; }
+		}
 }
 }

@@ -1810,6 +1810,84 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The address of the app's server (the portal's).
+		/// </summary>
+		internal string ApplicationUrl
+		{
+			get { return LaunchHelper.PortalUrl; }
+		}
+
+		/// <summary>
+		/// The authorization the app's calls to its server send: the app's id.
+		/// </summary>
+		internal string ApplicationCredentials
+		{
+			get
+			{
+				var application = IoC.ServiceLocator.Get<ApplicationContext>()?.Application;
+				return application == null ? null : "App " + application.AppInternalId;
+			}
+		}
+
+		/// <summary>
+		/// The key of the item's name in the app's texts.
+		/// </summary>
+		internal string LocalizedItemName
+		{
+			get { return Name; }
+		}
+
+		/// <summary>
+		/// The identifier the customer gave the item (its "CustomerIdentifier" property), else its name.
+		/// </summary>
+		internal string CustomerIdentifier
+		{
+			get { return this["CustomerIdentifier"] ?? Name; }
+		}
+
+		/// <summary>
+		/// Whether the data of the item's children is to be read again.
+		/// </summary>
+		internal bool NeedsToLoadChildItemData { get; set; }
+
+		/// <summary>
+		/// The item of the tree whose widget is of the name (the item a data source is known by); null when none.
+		/// </summary>
+		internal ApplicationItem GetDataSourceByIdentifier(string identifier)
+		{
+			return TreeItems().FirstOrDefault(i => i.Widget == identifier || i.Name == identifier);
+		}
+
+		/// <summary>
+		/// The tab bar controller the app's screens are shown in; null when they are in none.
+		/// </summary>
+		internal TabbarController GetTabbarController()
+		{
+			UIKit.UIViewController controller = GetRootController();
+			while (controller != null && !(controller is TabbarController))
+				controller = controller is UIKit.UINavigationController navigation ? navigation.TopViewController : controller.PresentedViewController;
+			return controller as TabbarController;
+		}
+
+		/// <summary>
+		/// The service of the type the item keeps (e.g. its chat presence); null when it keeps none.
+		/// </summary>
+		internal T GetChild<T>() where T : class
+		{
+			object value;
+			return Properties.TryGetValue(typeof(T).Name, out value) ? value as T : null;
+		}
+
+		/// <summary>
+		/// The arguments the items of the tree whose screen is of the type were made with, those the condition
+		/// takes.
+		/// </summary>
+		internal List<Dictionary<string, object>> GetDependecyCreatedArguments(Type controllerType, Func<Dictionary<string, object>, bool> condition)
+		{
+			return GetDependecyCreatedArguments(controllerType).Where(condition).ToList();
+		}
+
+		/// <summary>
 		/// The controller at the root of the app's window.
 		/// </summary>
 		internal UIKit.UIViewController GetRootController()

@@ -14,5 +14,19 @@ namespace Pelvedor
 		{
 			navigationController.PushViewController(controller, true);
 		}
-	}
+	
+		/// <summary>
+		/// What a screen loads when it is initialized for its item.
+		/// </summary>
+		[System.Flags]
+		internal enum LogFlags
+		{
+			Initial = 1,
+			LoadPropertySources = 2,
+			LoadDataSourceChildItemTemplates = 4,
+			ChildItemTemplates = 8,
+			DisplayDetails = 16,
+			Search = 32
+		}
+}
 }

@@ -235,5 +235,14 @@ namespace Pelvedor
 				return lists;
 			}
 		}
-	}
+	
+		/// <summary>
+		/// Stores each row at the portal.
+		/// </summary>
+		internal void Save()
+		{
+			foreach (var content in this)
+				content.Save();
+		}
+}
 }

@@ -728,6 +728,20 @@ namespace Pelvedor
         /// </summary>
         internal void Save()
         {
+            SaveRow();
+        }
+
+        /// <summary>
+        /// The id of the record the content relates to (e.g. the attendee's user); null when none.
+        /// </summary>
+        internal string RelatedEntityID
+        {
+            get { return this["RelatedEntityID"] == null ? null : System.Convert.ToString(this["RelatedEntityID"], System.Globalization.CultureInfo.InvariantCulture); }
+            set { this["RelatedEntityID"] = value; }
+        }
+
+        void SaveRow()
+        {
             var item = ParentCMSItem;
             var source = item == null || item.DataSources == null ? null : item.DataSources.FirstOrDefault();
             var table = source == null ? null : source["Url"];

@@ -305,5 +305,33 @@ namespace Pelvedor
 		{
 			
 		}
-	}
+	
+		/// <summary>
+		/// What the tab stands for besides its item (e.g. an inline controller); null when nothing.
+		/// </summary>
+		internal object Item { get; set; }
+
+		/// <summary>
+		/// The screen the tab shows once made; null before.
+		/// </summary>
+		internal UIViewController Controller { get; set; }
+
+		/// <summary>
+		/// The navigation item of the tab's screen (its bar buttons).
+		/// </summary>
+		internal UINavigationItem NavigationItem
+		{
+			get { return Controller != null ? Controller.NavigationItem : (navigationItem ?? (navigationItem = new UINavigationItem())); }
+		}
+
+		UINavigationItem navigationItem;
+
+		/// <summary>
+		/// The tab's view on the bar.
+		/// </summary>
+		internal UIView View
+		{
+			get { return this; }
+		}
+}
 }

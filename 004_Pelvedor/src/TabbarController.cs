@@ -171,6 +171,7 @@ namespace Pelvedor {
 			}
 
 			CurrentActiveViewController = newController;
+			item.Controller = newController;
 			Selected = item;
 		}
 
@@ -296,6 +297,9 @@ namespace Pelvedor {
 				// Tags follow creation order, starting from the current tabItemCount.
 				dws.Tag = tabItemCount++;
 				Tabs.Add (dws);
+				((DWTabbar)tabbar).BarItems.Add (dws);
+				TabbarItems [child.Name ?? segmentText] = dws;
+				TabbarItems [segmentText] = dws;
 				return;
 			});
 
@@ -329,7 +333,7 @@ namespace Pelvedor {
 				return;
 			}
 			
-			tabbar = new DWLinearLayout (Orientation.horizontal);
+			tabbar = new DWTabbar (Orientation.horizontal);
 			// Up to five tabs in TABBAR mode are centred at 64 points each plus 10-point gaps. For
 			// example, 3 tabs give 212 points. Otherwise the bar spans the full width.
 			tabbar.Frame = new RectangleF ((Children.Count > 5 || IsInfinity ? 0.0f : (float)(View.Bounds.Width - ((Children.Count * 64.0f) + ((Children.Count - 1) * 10.0f))) / 2.0f), (float)(View.Bounds.Height - TabbarHeight), !IsInfinity && Children.Count <= 5 ? (Children.Count * 64.0f) + ((Children.Count - 1) * 10.0f) : (float)View.Bounds.Width, (float)TabbarHeight);
@@ -387,5 +391,32 @@ namespace Pelvedor {
 			if (index != null)
 				SelectItem (index);
 		}
-	}
+	
+		/// <summary>
+		/// The tabs by their item's name and by their title.
+		/// </summary>
+		internal Dictionary<string, DWTabbarItem> TabbarItems { get; } = new Dictionary<string, DWTabbarItem> ();
+
+		/// <summary>
+		/// The screen of the tab selected.
+		/// </summary>
+		internal UIViewController SelectedViewController {
+			get { return CurrentActiveViewController; }
+		}
+
+		/// <summary>
+		/// The bar of the tabs.
+		/// </summary>
+		internal override UIView WidgetView {
+			get { return (UIView)tabbar ?? View; }
+		}
+
+		/// <summary>
+		/// The tab that shows the controller (as its item or its screen); null when none does.
+		/// </summary>
+		internal DWTabbarItem TabFor (UIViewController controller)
+		{
+			return Tabs == null ? null : Tabs.FirstOrDefault (tab => tab.Item == controller || tab.Controller == controller);
+		}
+}
 }

@@ -111,5 +111,40 @@ namespace Pelvedor
             if (navigation != null)
                 navigation.PopViewController(animated);
         }
+    
+        /// <summary>
+        /// The controller at the root of the screen's window (the key window's when it is in none).
+        /// </summary>
+        internal static UIViewController GetRootController(this UIViewController controller)
+        {
+            var window = controller.IsViewLoaded && controller.View.Window != null ? controller.View.Window : UIApplication.SharedApplication.KeyWindow;
+            return window == null ? null : window.RootViewController;
+        }
+
+        /// <summary>
+        /// Shows the screen over this one.
+        /// </summary>
+        internal static void ShowModalController(this UIViewController controller, UIViewController modal, bool animated)
+        {
+            controller.PresentViewController(modal, animated, null);
+        }
+
+        /// <summary>
+        /// Has a widget read its data again; other screens have none.
+        /// </summary>
+        internal static void RefreshDataSource(this UIViewController controller)
+        {
+            var widget = controller as WidgetBase;
+            if (widget != null)
+                widget.RefreshDataSource();
+        }
+
+        /// <summary>
+        /// Sets the right bar buttons of the navigation items' buttons (their own items, for app navigation items).
+        /// </summary>
+        internal static void SetRightBarButtonItems(this UINavigationItem navigationItem, UINavigationItem[] items, bool animated)
+        {
+            navigationItem.SetRightBarButtonItems(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(items, i => (i as DWUINavigationItem)?.Button ?? i.RightBarButtonItem)), animated);
+        }
     }
 }

@@ -28,6 +28,23 @@ namespace Pelvedor
 				kept[id] = new WeakReference(value);
 		}
 
+		/// <summary>
+		/// The item the cache belongs to.
+		/// </summary>
+		internal ApplicationItem ApplicationItem
+		{
+			get { return owner; }
+		}
+
+		/// <summary>
+		/// Hands the cache to the function once what is kept under the id is loaded.
+		/// </summary>
+		internal void Load(string id, Func<WeakCache, object> loaded, bool handOnCache = true)
+		{
+			LoadAsSync(id);
+			loaded(this);
+		}
+
 		internal void Load(string id, Func<string, object, object> loaded)
 		{
 			LoadAsSync(id, loaded);

@@ -1,7 +1,8 @@
 // Replacement of the product's messaging server (the chat's conversation controller) for this
 // project's runs and tests: a posted message (plain text, at most 750 characters) from user to
 // id is kept in data/tables/InternalChatConversation.xml, once for each side of the
-// conversation (User is the other side as that side sees it), where the portal serves it.
+// conversation (User is the other side as that side sees it), where the portal serves it; it also tells
+// whether a user has messages from others not marked read.
 using System;
 using System.Data;
 using System.Linq;
@@ -19,6 +20,29 @@ namespace Pelvedor.Servers
         {
             this.server = server;
             router.Map("POST", "/webservice.svc/CHATConversationController", Send);
+            router.Map("GET", "/webservice.svc/UnreadMessages", Unread);
+        }
+
+        /// <summary>
+        /// "true" when the user's side of a conversation holds a message another user sent that is not
+        /// marked read (a Read column of "true"), else "false"; 400 without a user.
+        /// </summary>
+        void Unread(Exchange exchange)
+        {
+            var user = exchange.Query["user"];
+            if (string.IsNullOrWhiteSpace(user))
+            {
+                exchange.Text(400, "Unread messages need a user");
+                return;
+            }
+            bool unread;
+            lock (server.Sync)
+            {
+                var table = server.LoadTable(Table);
+                unread = table != null && table.Rows.Cast<DataRow>().Any(r => Equals(r["User"], user) && !Equals(r["Sender"], user)
+                    && !(table.Columns.Contains("Read") && Equals(r["Read"], "true")));
+            }
+            exchange.Text(200, unread ? "true" : "false");
         }
 
         /// <summary>

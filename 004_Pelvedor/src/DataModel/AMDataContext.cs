@@ -16,6 +16,14 @@ namespace Pelvedor.DataModel
             this.container = container;
         }
 
+        /// <summary>
+        /// A query of the rows of the screen's list.
+        /// </summary>
+        internal CMSListContentQuery CreateCMSListContentQuery()
+        {
+            return new CMSListContentQuery(container == null ? null : container.CMSList);
+        }
+
         internal CMSListQuery CreateCMSListQuery(string tableName)
         {
             return new CMSListQuery(tableName);

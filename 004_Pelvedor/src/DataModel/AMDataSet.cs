@@ -18,6 +18,11 @@ namespace Pelvedor.DataModel
 
         internal virtual CMSListContent Content { get; set; }
 
+        /// <summary>
+        /// The set the provider reads its content from: this one.
+        /// </summary>
+        internal AMDataSet DataSource { get { return this; } }
+
         internal CMSListContent this[string name]
         {
             get { return name == "Content" ? Content : Content == null ? null : Content[name] as CMSListContent; }

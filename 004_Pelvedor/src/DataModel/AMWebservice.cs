@@ -882,5 +882,90 @@ namespace Pelvedor.DataModel {
         internal void Requery() {
             ExecuteAsync(ParameterValues ?? new Dictionary<string, object>());
         }
-    }
+    
+        /// <summary>
+        /// A service of the address, for the item (none: the app's own).
+        /// </summary>
+        public AMWebservice(ApplicationItem applicationItem, string url) : this() {
+            ApplicationItem = applicationItem;
+            Url = url;
+        }
+
+        Dictionary<string, string> headers = new Dictionary<string, string>();
+
+        /// <summary>
+        /// The headers sent with each post (e.g. Authorization).
+        /// </summary>
+        internal Dictionary<string, string> Headers {
+            get { return headers; }
+        }
+
+        /// <summary>
+        /// The property of the answer the service reads; empty: the whole answer.
+        /// </summary>
+        internal string PropertyName { get; set; }
+
+        /// <summary>
+        /// The function of the server the service calls (posted as "f").
+        /// </summary>
+        internal string FunctionName { get; set; }
+
+        /// <summary>
+        /// A copy with the same address, headers, parameters and handlers.
+        /// </summary>
+        internal object Clone() {
+            var copy = (AMWebservice)MemberwiseClone();
+            copy.headers = new Dictionary<string, string>(headers);
+            copy.ParameterValues = ParameterValues == null ? null : new Dictionary<string, object>(ParameterValues);
+            return copy;
+        }
+
+        /// <summary>
+        /// Adds the values to those posted.
+        /// </summary>
+        internal void AddParameters(Dictionary<string, object> parameters) {
+            ParameterValues = ParameterValues ?? new Dictionary<string, object>();
+            foreach(var parameter in parameters)
+                ParameterValues[parameter.Key] = parameter.Value;
+        }
+
+        /// <summary>
+        /// Posts the function and the values as a form on a worker thread (or this one); the JSON
+        /// object answered is the success's one-row table, a failure raises OnFailure.
+        /// </summary>
+        internal void PostAsync(bool background) {
+            System.Action post = () => {
+                try {
+                    using(var client = new WebClient()) {
+                        foreach(var header in headers)
+                            client.Headers[header.Key] = header.Value;
+                        var form = new System.Collections.Specialized.NameValueCollection();
+                        if(!string.IsNullOrEmpty(FunctionName))
+                            form["f"] = FunctionName;
+                        if(ParameterValues != null)
+                            foreach(var value in ParameterValues)
+                                form[value.Key] = Convert.ToString(value.Value);
+                        var answer = Encoding.UTF8.GetString(client.UploadValues(Url, "POST", form));
+                        var table = new DataTable("Result");
+                        var json = Newtonsoft.Json.Linq.JObject.Parse(answer);
+                        var row = new List<object>();
+                        foreach(var property in json.Properties()) {
+                            table.Columns.Add(property.Name);
+                            row.Add(property.Value.ToString());
+                        }
+                        table.Rows.Add(row.ToArray());
+                        var set = new DataSet();
+                        set.Tables.Add(table);
+                        FireOnSuccess(set);
+                    }
+                } catch(Exception ex) {
+                    OnFailure?.Invoke(this, new AMWebserviceOnFailedEventArgs(ex));
+                }
+            };
+            if(background)
+                System.Threading.ThreadPool.QueueUserWorkItem(state => post());
+            else
+                post();
+        }
+}
 }

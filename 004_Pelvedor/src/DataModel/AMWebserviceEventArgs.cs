@@ -12,6 +12,11 @@ namespace Pelvedor.DataModel
 		/// </summary>
 		internal DataSet ResultData { get; private set; } 
 
+		/// <summary>
+		/// The service's answer.
+		/// </summary>
+		internal AMWebserviceResult Result { get { return new AMWebserviceResult(ResultData); } }
+
 		internal AMWebserviceOnSuccessEventArgs(DataSet resultData)
 		{
 			this.ResultData = resultData;

@@ -21,6 +21,20 @@ namespace Pelvedor.Widgets
 	internal partial class CHATController : TemplateBaseList<CMSListContent>
 	{
 		/// <summary>
+		/// The cache id the chat's state (whether chat is enabled) is kept under.
+		/// </summary>
+		internal const string CreateCacheID = "CHATController";
+
+		/// <summary>
+		/// Shows the chat's general screen: the list of conversations.
+		/// </summary>
+		internal void NavigateToGeneral()
+		{
+			if (NavigationController != null && NavigationController.ViewControllers.Contains(this))
+				NavigationController.PopToViewController(this, true);
+		}
+
+		/// <summary>
 		/// Each row shows a placeholder avatar with the profile image drawn over it, then the full
 		/// name and the time since the last message.
 		/// </summary>

@@ -470,6 +470,17 @@ namespace Pelvedor.Widgets
             );
         }
 
+        /// <summary>
+        /// Shows the list's search bar (in the navigation bar) and starts a search.
+        /// </summary>
+        internal void ShowSearchBar()
+        {
+            ShouldEnableSearching = true;
+            if (searchBar == null)
+                SetSearchbar(new DWSearchBar());
+            searchBar.Hidden = false;
+        }
+
         private void SetSearchbar(DWSearchBar searchBar)
         {
             this.searchBar = searchBar;
@@ -1304,6 +1315,32 @@ namespace Pelvedor.Widgets
         }
 
         /// <summary>
+        /// Whether the list reads its data on first show when the app is online and nothing is cached.
+        /// </summary>
+        internal bool DownloadWhenApplicationIsOnlineAndNoCacheExists { get; set; }
+
+        bool shouldEnableSearching;
+
+        /// <summary>
+        /// Whether the list shows its search bar.
+        /// </summary>
+        internal bool ShouldEnableSearching
+        {
+            get { return shouldEnableSearching; }
+            set { shouldEnableSearching = value; IsSearchEnabled = value; }
+        }
+
+        readonly List<ChildItemTemplate> childItemTemplates = new List<ChildItemTemplate>();
+
+        /// <summary>
+        /// Shows the rows of the item's child of the template's name in cells of its type.
+        /// </summary>
+        protected void AddChildItemTemplate(ChildItemTemplate template)
+        {
+            childItemTemplates.Add(template);
+        }
+
+        /// <summary>
         /// How many rows can be chosen at a time.
         /// </summary>
         internal AMSelectMode SelectMode { get; set; }
@@ -1314,8 +1351,13 @@ namespace Pelvedor.Widgets
         /// Rows whose fields hold one of the values given are not shown (SetFilter replaces the
         /// values given before).
         /// </summary>
-        internal void Filter(AMFilterMode mode, Dictionary<string, object> values)
+        internal void Filter(AMFilterMode mode, Dictionary<string, object> values = null)
         {
+            if (mode == AMFilterMode.ClearAll)
+            {
+                ResetVisibility();
+                return;
+            }
             hiddenValues = new Dictionary<string, object>(values);
             if (DataSource != null)
                 DataSource.AdditionalFilter = row => !hiddenValues.Any(hidden => IsSameValue(row[hidden.Key], hidden.Value));

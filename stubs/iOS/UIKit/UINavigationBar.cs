@@ -201,6 +201,8 @@ namespace UIKit
 		public UIBarButtonItem (string title, UIBarButtonItemStyle style, NSObject target, ObjCRuntime.Selector action) { Title = title; Style = style; }
 		public UIBarButtonItem (UIImage image, UIBarButtonItemStyle style, NSObject target, ObjCRuntime.Selector action) { Image = image; Style = style; }
 		public UIBarButtonItem (UIBarButtonSystemItem systemItem, NSObject target, ObjCRuntime.Selector action) : this (systemItem) { }
+		/// <summary>An item whose title is an icon font's glyph in the font and colour (the app's icon buttons).</summary>
+		public UIBarButtonItem (string title, UIFont font, EventHandler handler, UIColor color) { Title = title; TintColor = color; Clicked += handler; SetTitleTextAttributes (new UITextAttributes { Font = font, TextColor = color }, UIControlState.Normal); }
 
 		public UIBarButtonSystemItem? SystemItem { get; }
 		public virtual UIView CustomView { get; set; }

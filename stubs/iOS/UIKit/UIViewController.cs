@@ -72,6 +72,8 @@ namespace UIKit
 		public virtual void DidReceiveMemoryWarning () { }
 		public virtual void UpdateViewConstraints () { }
 
+		public virtual string RestorationIdentifier { get; set; }
+
 		public virtual string Title {
 			get => title;
 			set {

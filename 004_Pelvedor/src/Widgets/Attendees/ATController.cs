@@ -7,7 +7,6 @@ using Pelvedor.Widgets.Profile;
 using Pelvedor.Services;
 using Pelvedor.DataModel;
 using CoreGraphics;
-using Pelvedor.Utils;
 using System.Linq;
 using Pelvedor.Widgets.Chat;
 
@@ -143,7 +142,7 @@ namespace Pelvedor.Widgets.Attendees
 			var service = new AMWebservice(null, CMSServerHelper.GetServiceUrlFromApplicationUrl(applicationItem.ApplicationUrl, urlData));
 			service.Headers.Add("Authorization", applicationItem.ApplicationCredentials);
 			service.OnSuccess += this.HandleRegistrationCompleted;
-			service.OnFailed += this.HandleRegistrationFailure;
+			service.OnFailure += this.HandleRegistrationFailure;
 
 			this._markAsAttendeeWebService = (AMWebservice)service.Clone();
 			this._getAttendeesWebService = (AMWebservice)service.Clone();
@@ -267,5 +266,13 @@ namespace Pelvedor.Widgets.Attendees
 
 			});
 		}
-	}
+	
+		/// <summary>
+		/// The group the app's attendees register in: the app's id.
+		/// </summary>
+		static string CreateGroupID()
+		{
+			return IoC.ServiceLocator.Get<ApplicationContext>()?.Application?.AppInternalId;
+		}
+}
 }

@@ -2,7 +2,6 @@ using System;
 using System.Reflection;
 using Pelvedor.Scripting;
 using Pelvedor.Services;
-using Pelvedor.Utils;
 using Pelvedor.Widgets;
 using Foundation;
 using UIKit;
@@ -98,11 +97,11 @@ namespace Pelvedor.Widgets.Attendees
 				{
 					var profileWidget = AMBase.Dependency.Resolve<ApplicationItem>().GetWidgetsByName("Logic__Profile")[0];
 
-					var profileController = (PRController)profileWidget.GetWidgetController();
+					var profileController = (Profile.PRController)profileWidget.GetWidgetController();
 
 					profileController.IsSearching = false;
 
-					NavigateTo(this, profileWidget, true);
+					NavigateTo(this, profileWidget.ApplicationItem, true);
 
 				}, fontColor), "Logic__Profile", this);
 
@@ -123,7 +122,7 @@ namespace Pelvedor.Widgets.Attendees
 				{
                     var chatNavigationItem = new DWUINavigationItem(new UIBarButtonItem(AMIcon.Chat, fontProfileIcon, delegate
                     {
-						var chatController = (CHController)this._chatApplicationitem.Widgets[0].WidgetController;
+						var chatController = (CHATController)this._chatApplicationitem.Widgets[0].WidgetController;
 
 						if(chatController != null)
 						{
@@ -196,7 +195,7 @@ namespace Pelvedor.Widgets.Attendees
 
 			var item = tabbarItem == null ? controller : tabbarItem.ExternalController;
 
-			var applicationItemController = item as ApplicationItemController;
+			var applicationItemController = item as WidgetBase;
 
 			base.PlaceChildViewController(controller);
 
@@ -217,7 +216,7 @@ namespace Pelvedor.Widgets.Attendees
 			// Signed-in users also get DisplayDetails in the initialization flags.
 			logFlag = hasUser ? logFlag | ApplicationItemController.LogFlags.DisplayDetails : logFlag;
 
-			(controller as ApplicationItemController).Initialize(logFlag);
+			(controller as WidgetBase).Initialize(logFlag);
 
 			base.SelectItem(item);
 
@@ -227,7 +226,7 @@ namespace Pelvedor.Widgets.Attendees
 			{
 				AMBase.RunOnMainThread(delegate
 				{
-					var item2 = this._chatApplicationitem.WeakCache.LoadAsSync(Widgets.Chat.CHController.CreateCacheID);
+					var item2 = this._chatApplicationitem.WeakCache.LoadAsSync(Widgets.CHATController.CreateCacheID);
                     var tabBar = (DWTabbar)this.WidgetView;
 
 					// Assumes the chat tab is the third bar item and highlights it when the cached
@@ -358,8 +357,8 @@ namespace Pelvedor.Widgets.Attendees
 
                         string receiverId = e.Message.ReceiverID;
                         string senderId = e.Message.SenderID;
-                        string userIdExternal = content["GarlaZaExternalUserID"];
-                        string userIdFull = content["GarlaZaFullName"];
+                        string userIdExternal = s.ApplicationItem.DataSource.GetPropertyValue("GarlaZaExternalUserID") as string;
+                        string userIdFull = s.ApplicationItem.DataSource.GetPropertyValue("GarlaZaFullName") as string;
 
                         // A message from the signed-in user's own ID, in either form, clears the
                         // unread indicator.

@@ -5,6 +5,7 @@ namespace Pelvedor.Widgets.DataList
 	/// </summary>
 	internal enum AMFilterMode
 	{
-		SetFilter
+		SetFilter,
+		ClearAll
 	}
 }

@@ -53,6 +53,15 @@ namespace Pelvedor.Widgets.DataList
 			}
 		}
 
+		/// <summary>
+		/// Has the list read again (forced: its cache is dropped first).
+		/// </summary>
+		internal void LoadContent(bool force)
+		{
+			if (force)
+				ClearCache();
+		}
+
 		internal CMSList CMSList
 		{
 			get
