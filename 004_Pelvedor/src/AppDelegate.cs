@@ -166,6 +166,7 @@ namespace Pelvedor
             services.RegisterType<IUserLocationService, UserLocationService>(null, RegistrationType.Single, true);
             services.RegisterInstance(typeof(CommandHandler), new CommandHandler("Logic", typeof(CommandMethodAttribute)), null, null);
             services.RegisterType<Scripting.AMScriptingContext, Scripting.AMScriptingContext>(null, RegistrationType.Single, true);
+            services.RegisterType<Scripting.ApplicationItemScriptingProvider, Scripting.ApplicationItemScriptingProvider>(null, RegistrationType.Single, true);
             services.RegisterType<IValidationService, ValidationService>(null, RegistrationType.Single, true);
             services.RegisterType<IMessageService, MessageService>(null, RegistrationType.Single, true);
             services.RegisterType<IDispatcherService, DispatcherService>(null, RegistrationType.Single, true);

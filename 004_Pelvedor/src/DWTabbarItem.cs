@@ -312,9 +312,15 @@ namespace Pelvedor
 		internal object Item { get; set; }
 
 		/// <summary>
-		/// The screen the tab shows once made; null before.
+		/// The screen the tab shows (made on first use); null for a tab without an item.
 		/// </summary>
-		internal UIViewController Controller { get; set; }
+		internal UIViewController Controller
+		{
+			get { return controller ?? (controller = AppItem == null ? null : AppItem.LoadViewController()); }
+			set { controller = value; }
+		}
+
+		UIViewController controller;
 
 		/// <summary>
 		/// The navigation item of the tab's screen (its bar buttons).

@@ -132,7 +132,7 @@ namespace Pelvedor {
 
 			// A tab whose page was made before reuses that page instead of creating a new one.
 			var hasBounced = CurrentActiveViewController != null;
-			var newController = hasBounced? CurrentActiveViewController: Children[index].LoadViewController (NavigationController);
+			var newController = hasBounced? CurrentActiveViewController: item.Controller ?? Children[index].LoadViewController (NavigationController);
 			// A tab without a page leaves the page shown before active.
 			if (newController == null) {
 				ActiveItem = selected != null ? selected.AppItem : null;

@@ -6,7 +6,7 @@ namespace Pelvedor
 	/// <summary>
 	/// What an item keeps by cache id without holding it alive: a kept object is given while it
 	/// lives; the item's list (CMSList's id; none before it is given) and its current row (CMSListContent's id, an empty row before
-	/// one is chosen) are read from the item when they are not kept.
+	/// one is chosen) and the chat's state (CHATController's id) are read from the item when they are not kept.
 	/// </summary>
 	internal class WeakCache
 	{
@@ -73,6 +73,8 @@ namespace Pelvedor
 					value = owner.DataSource != null ? owner.DataSource.CMSList : null;
 				else if (id == CMSListContent.CreateCacheId())
 					value = owner.DataSource != null && owner.DataSource.Current != null ? owner.DataSource.Current : new CMSListContent();
+				else if (id == Widgets.CHATController.CreateCacheID)
+					value = new Widgets.ChatState { IsEnabled = IoC.ServiceLocator.Get<ApplicationContext>()?.Application?.IsChatEnabled ?? false };
 			}
 			if (value != null && loaded != null)
 				loaded(id, value);

@@ -23,11 +23,14 @@ namespace Pelvedor.Tests
             Assert.Contains("title=\"Log out\"", intro);
             Assert.True(Pelvedor.DataModel.ApplicationUser.CurrentApplicationUser.IsLoggedIn);
 
-            // Login sends the ATTabController event to the app's logic, which opens the attendees' page.
+            // Login sends the ATTabController event to the app's logic, which opens the attendees' tabs on
+            // the replacement's attendees.
             var afterLogin = output.Substring(output.IndexOf("> tap Login", output.IndexOf("> tap Attendees", StringComparison.Ordinal), StringComparison.Ordinal));
             Assert.Contains("text=\"Chat with attendees\"", afterLogin);
+            Assert.Contains("text=\"Anna de Vries\"", afterLogin);
 
-            var notes = Assert.IsType<ATNotesController>(Root.TopViewController);
+            var tabs = Assert.IsType<ATTabController>(Root.TopViewController);
+            var notes = Assert.IsType<ATNotesController>(tabs.SelectedViewController);
             Assert.Single(ProgramHost.All(notes.View).OfType<DWTextView>());
         }
     }

@@ -13,6 +13,7 @@ namespace Pelvedor.Widgets
 	/// </summary>
 	[DataConnector("Lijst", 0)]
 	[DataConnector("DataList")]
+	[DataConnector("AttendeesList")]
 	[DataConnector("Comments")]
 	[DataConnector("LookupField")]
 	[DataConnector("FoodOrdering")]

@@ -12,6 +12,7 @@ using Pelvedor.Widgets.Chat;
 
 namespace Pelvedor.Widgets.Attendees
 {
+	[Widget("AttendeesList")]
 	[Preserve(AllMembers = true)]
 	class ATController : DLController
 	{

@@ -8,6 +8,7 @@ using UIKit;
 
 namespace Pelvedor.Widgets.Attendees
 {
+	[Widget("AttendeesTabs")]
 	[Preserve(AllMembers = true)]
 	class ATTabController : TabbarController, ISplitMaster
 	{
@@ -63,6 +64,29 @@ namespace Pelvedor.Widgets.Attendees
 			}
 		}
 		#endregion
+
+		/// <summary>
+		/// Builds the tab area: its tabs, then the attendees' list (the tab of the list's widget) and the chat
+		/// item (the tab that refers to the chat) are taken from them and the tabs' bar buttons are made.
+		/// </summary>
+		public override void InitializeItems()
+		{
+			base.InitializeItems();
+
+			var children = this.ApplicationItem.Children ?? new System.Collections.Generic.List<ApplicationItem>();
+			this._attendeesApplicationItem = children.Find(c => c.Widget == "AttendeesList");
+			this._chatApplicationitem = children.Find(c => c.Widget == Environment.WidgetNames.Chat || c["Reference"] == "Chat") ?? this.ApplicationItem;
+
+			if (this._attendeesApplicationItem == null)
+			{
+				return;
+			}
+
+			this._attendeesController = (ATController)this.TabbarItems[this._attendeesApplicationItem.Name].Controller;
+			this._favoriteTab = new SelectedInlineController<UITabBarAppearance, UIBarButtonItem>(this, this._attendeesController, new UITabBarAppearance(), null, null, 0, 0);
+
+			this.CreateTabs();
+		}
 
 		void CreateTabs()
 		{
