@@ -227,7 +227,7 @@ namespace Pelvedor
                 if (extraFields != null && extraFields.TryGetValue(key, out value))
                     return value;
                 // The name and description are fields of the content as well.
-                return key == "Name" ? name : key == "Description" ? description : null;
+                return key == "Name" ? name : key == "Description" ? description : key == "RelatedEntity" ? RelatedEntity : null;
             }
             set
             {
@@ -738,6 +738,19 @@ namespace Pelvedor
         {
             get { return this["RelatedEntityID"] == null ? null : System.Convert.ToString(this["RelatedEntityID"], System.Globalization.CultureInfo.InvariantCulture); }
             set { this["RelatedEntityID"] = value; }
+        }
+
+        /// <summary>
+        /// The user the content stands for (an attendee): known by its related entity's id, else its own,
+        /// under its name.
+        /// </summary>
+        internal Pelvedor.DataModel.ApplicationUser RelatedEntity
+        {
+            get
+            {
+                Guid id;
+                return Guid.TryParse(RelatedEntityID ?? System.Convert.ToString(this["Id"], System.Globalization.CultureInfo.InvariantCulture), out id) ? new Pelvedor.DataModel.ApplicationUser { AccountId = id, FullName = Name } : null;
+            }
         }
 
         void SaveRow()

@@ -351,6 +351,9 @@ namespace Pelvedor
             // The animation controller is created on first start only; Budge, the default, slides.
             if (animationController == null)
             {
+                // The first sibling is this screen's child, so it finds the navigation it is in.
+                if (this.vc.ParentViewController == null)
+                    this.AddChildViewController(this.vc);
                 // first time!
                 if (this.NavigationTransition == NavigationTransition.Fold)                                  
                     animationController = new FoldNavigationViewController(containerView, browser, DidNavigate);

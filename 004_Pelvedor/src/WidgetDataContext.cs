@@ -23,7 +23,7 @@ namespace Pelvedor
 				object value;
 				if (values.TryGetValue(name, out value))
 					return value;
-				return name == "Entity" ? screen.SelectedItem : null;
+				return name == "Entity" ? screen.SelectedItem : name == "Content" ? screen.ApplicationItem?.DataObject : null;
 			}
 			set { values[name] = value; }
 		}

@@ -33,5 +33,16 @@ namespace Pelvedor.Tests
             var notes = Assert.IsType<ATNotesController>(tabs.SelectedViewController);
             Assert.Single(ProgramHost.All(notes.View).OfType<DWTextView>());
         }
+            [Fact]
+        public void An_attendee_row_opens_the_attendees_detail_whose_notes_button_opens_the_notes()
+        {
+            StartBackend();
+            var output = Start(CopySample("pelvedor-attendees-"), idleMilliseconds: 1500, input: LogIn + "tap Attendees\ntap Stay logged in\ntap Login\ntap Bram Jansen\ntap Notes\n");
+
+            var detail = output.Substring(output.IndexOf("> tap Bram Jansen", StringComparison.Ordinal));
+            Assert.Contains("title=\"Bram Jansen\"", detail);
+            Assert.Contains("title=\"Notes\"", detail);
+            Assert.IsType<ATNotesController>(Root.TopViewController);
+        }
     }
 }

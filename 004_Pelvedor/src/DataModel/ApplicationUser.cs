@@ -302,6 +302,8 @@ namespace Pelvedor.DataModel {
                     { "FullName", FullName },
                     { "EmailAddress", EmailAddress },
                     { "PhoneNumber", PhoneNumber },
+                    { "GarlaZaFullName", FullName },
+                    { "GarlaZaExternalUserID", Identifier.ToString() },
                 };
             }
         }

@@ -8,6 +8,8 @@ using Pelvedor.DataModel;
 
 namespace Pelvedor.Widgets.Attendees
 {
+	[Widget("AttendeesDetail")]
+	[WidgetLayout("Widgets/Attendees/Templates/ATDetailController.xml")]
 	[Foundation.Preserve(AllMembers = true)]
 	class ATDetailController : DLDetailController
 	{

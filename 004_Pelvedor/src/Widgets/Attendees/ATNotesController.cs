@@ -9,7 +9,7 @@ namespace Pelvedor.Widgets.Attendees
 	[Widget("__AttendeesNotes")]
 	[WidgetLayout("Widgets/Attendees/Templates/ATNotesController.xml")]
 	[Foundation.Preserve(AllMembers = true)]
-	class ATNotesController : WidgetBase
+	class ATNotesController : Notes.NoteController
 	{
 		private DWTextView _txtNotes;
 		private ControlProxy _txtNotesProxy;

@@ -735,7 +735,7 @@ namespace Pelvedor.Widgets.DataList
 		{
 			var content = new CMSList { row };
 			content.DetailTemplate = list[DLController.DetailTemplateProperty];
-			var item = new ApplicationItem(Guid.NewGuid(), row.Name, list.Id) { Name = row.Name, Widget = "LijstDetail", Visible = true, Parent = list };
+			var item = new ApplicationItem(Guid.NewGuid(), row.Name, list.Id) { Name = row.Name, Widget = list["DetailWidget"] ?? "LijstDetail", Visible = true, Parent = list };
 			item.SetStyle(list.Style);
 			item.DataObject = row;
 			item.DataSource = new DLDataContainer(null, item) { DataObject = content };
