@@ -16,7 +16,7 @@ namespace Pelvedor
 		{
 			return UIImage.FromBundle(key);
 		}
-	
+
 		/// <summary>
 		/// The text of the key in the app's language.
 		/// </summary>
@@ -56,5 +56,5 @@ namespace Pelvedor
 		{
 			return GetImageForKey(key);
 		}
-}
+	}
 }

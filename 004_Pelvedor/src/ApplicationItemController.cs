@@ -14,7 +14,7 @@ namespace Pelvedor
 		{
 			navigationController.PushViewController(controller, true);
 		}
-	
+
 		/// <summary>
 		/// What a screen loads when it is initialized for its item.
 		/// </summary>
@@ -28,5 +28,5 @@ namespace Pelvedor
 			DisplayDetails = 16,
 			Search = 32
 		}
-}
+	}
 }

@@ -235,7 +235,7 @@ namespace Pelvedor
 				return lists;
 			}
 		}
-	
+
 		/// <summary>
 		/// Stores each row at the portal.
 		/// </summary>
@@ -244,5 +244,5 @@ namespace Pelvedor
 			foreach (var content in this)
 				content.Save();
 		}
-}
+	}
 }

@@ -305,7 +305,7 @@ namespace Pelvedor
 		{
 			
 		}
-	
+
 		/// <summary>
 		/// What the tab stands for besides its item (e.g. an inline controller); null when nothing.
 		/// </summary>
@@ -339,5 +339,5 @@ namespace Pelvedor
 		{
 			get { return this; }
 		}
-}
+	}
 }

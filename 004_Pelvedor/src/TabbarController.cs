@@ -391,7 +391,7 @@ namespace Pelvedor {
 			if (index != null)
 				SelectItem (index);
 		}
-	
+
 		/// <summary>
 		/// The tabs by their item's name and by their title.
 		/// </summary>
@@ -418,5 +418,5 @@ namespace Pelvedor {
 		{
 			return Tabs == null ? null : Tabs.FirstOrDefault (tab => tab.Item == controller || tab.Controller == controller);
 		}
-}
+	}
 }

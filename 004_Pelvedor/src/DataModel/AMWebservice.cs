@@ -882,7 +882,7 @@ namespace Pelvedor.DataModel {
         internal void Requery() {
             ExecuteAsync(ParameterValues ?? new Dictionary<string, object>());
         }
-    
+
         /// <summary>
         /// A service of the address, for the item (none: the app's own).
         /// </summary>
@@ -967,5 +967,5 @@ namespace Pelvedor.DataModel {
             else
                 post();
         }
-}
+    }
 }

@@ -267,7 +267,7 @@ namespace Pelvedor.Widgets.Attendees
 
 			});
 		}
-	
+
 		/// <summary>
 		/// The group the app's attendees register in: the app's id.
 		/// </summary>
@@ -275,5 +275,5 @@ namespace Pelvedor.Widgets.Attendees
 		{
 			return IoC.ServiceLocator.Get<ApplicationContext>()?.Application?.AppInternalId;
 		}
-}
+	}
 }
