@@ -1910,6 +1910,84 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The address of the app's server (the portal's).
+		/// </summary>
+		internal string ApplicationUrl
+		{
+			get { return LaunchHelper.PortalUrl; }
+		}
+
+		/// <summary>
+		/// The authorization the app's calls to its server send: the app's id.
+		/// </summary>
+		internal string ApplicationCredentials
+		{
+			get
+			{
+				var application = IoC.ServiceLocator.Get<ApplicationContext>()?.Application;
+				return application == null ? null : "App " + application.AppInternalId;
+			}
+		}
+
+		/// <summary>
+		/// The key of the item's name in the app's texts.
+		/// </summary>
+		internal string LocalizedItemName
+		{
+			get { return Name; }
+		}
+
+		/// <summary>
+		/// The identifier the customer gave the item (its "CustomerIdentifier" property), else its name.
+		/// </summary>
+		internal string CustomerIdentifier
+		{
+			get { return this["CustomerIdentifier"] ?? Name; }
+		}
+
+		/// <summary>
+		/// Whether the data of the item's children is to be read again.
+		/// </summary>
+		internal bool NeedsToLoadChildItemData { get; set; }
+
+		/// <summary>
+		/// The item of the tree whose widget is of the name (the item a data source is known by); null when none.
+		/// </summary>
+		internal ApplicationItem GetDataSourceByIdentifier(string identifier)
+		{
+			return TreeItems().FirstOrDefault(i => i.Widget == identifier || i.Name == identifier);
+		}
+
+		/// <summary>
+		/// The tab bar controller the app's screens are shown in; null when they are in none.
+		/// </summary>
+		internal TabbarController GetTabbarController()
+		{
+			UIKit.UIViewController controller = GetRootController();
+			while (controller != null && !(controller is TabbarController))
+				controller = controller is UIKit.UINavigationController navigation ? navigation.TopViewController : controller.PresentedViewController;
+			return controller as TabbarController;
+		}
+
+		/// <summary>
+		/// The service of the type the item keeps (e.g. its chat presence); null when it keeps none.
+		/// </summary>
+		internal T GetChild<T>() where T : class
+		{
+			object value;
+			return Properties.TryGetValue(typeof(T).Name, out value) ? value as T : null;
+		}
+
+		/// <summary>
+		/// The arguments the items of the tree whose screen is of the type were made with, those the condition
+		/// takes.
+		/// </summary>
+		internal List<Dictionary<string, object>> GetDependecyCreatedArguments(Type controllerType, Func<Dictionary<string, object>, bool> condition)
+		{
+			return GetDependecyCreatedArguments(controllerType).Where(condition).ToList();
+		}
+
+		/// <summary>
 		/// The controller at the root of the app's window.
 		/// </summary>
 		internal UIKit.UIViewController GetRootController()
@@ -1958,6 +2036,71 @@ namespace Pelvedor
 		internal Scripting.ItemAddingOrRemovingScriptingInfo Do(Scripting.ItemAddingOrRemovingScriptingInfo step)
 		{
 			return step;
+		}
+
+		string tag;
+		Options runOptions;
+
+		/// <summary>
+		/// The tag the item is found by: the one set, else its "Tag" property, else its name.
+		/// </summary>
+		internal string Tag { get { return tag ?? this["Tag"] ?? Name; } set { tag = value; } }
+
+		/// <summary>
+		/// The tag of the item that running this one opens (none: it opens itself).
+		/// </summary>
+		internal string TargetTag { get; set; }
+
+		/// <summary>
+		/// The logic action run with the item: the arguments it hands to the item it opens.
+		/// </summary>
+		internal Logic.Actions.Action Action { get; set; }
+
+		/// <summary>
+		/// Why the last run failed; null when it did not.
+		/// </summary>
+		internal string Error { get; private set; }
+
+		/// <summary>
+		/// The item of the tag in the item's tree or the application; null when there is none.
+		/// </summary>
+		internal ApplicationItem GetChildByTag(string tag)
+		{
+			var items = TreeItems().Concat(Stories.CurrentStory()?.FlattenedForEach() ?? Enumerable.Empty<ApplicationItem>());
+			return items.FirstOrDefault(i => i.Tag == tag);
+		}
+
+		/// <summary>
+		/// Sets the options of the item's next run (its string arguments) from the widget that runs it.
+		/// </summary>
+		internal void Do(System.Action<Options> configure, WidgetBase instance)
+		{
+			runOptions = new Options();
+			configure(runOptions);
+		}
+
+		/// <summary>
+		/// Runs the item's logic action: opens the item of its TargetTag (itself when it names none) and
+		/// hands on the action's arguments and the options' string arguments under their names. A target
+		/// that is not there is the run's Error.
+		/// </summary>
+		internal void Run()
+		{
+			var target = string.IsNullOrEmpty(TargetTag) ? this : GetChildByTag(TargetTag);
+			if (target == null)
+			{
+				Error = "There is no item tagged " + TargetTag;
+				return;
+			}
+			Error = null;
+			var values = target.Argument;
+			if (Action != null && Action.Args != null)
+				foreach (var arg in Action.Args)
+					values[arg.Name] = arg.Value;
+			if (runOptions != null && runOptions.StringArgs != null)
+				foreach (var arg in runOptions.StringArgs)
+					values[arg.Key] = arg.Value();
+			ApplicationContext.NavigateOrPushItem(target);
 		}
 
 		/// <summary>

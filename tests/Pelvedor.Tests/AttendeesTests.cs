@@ -23,12 +23,26 @@ namespace Pelvedor.Tests
             Assert.Contains("title=\"Log out\"", intro);
             Assert.True(Pelvedor.DataModel.ApplicationUser.CurrentApplicationUser.IsLoggedIn);
 
-            // Login sends the ATTabController event to the app's logic, which opens the attendees' page.
+            // Login sends the ATTabController event to the app's logic, which opens the attendees' tabs on
+            // the replacement's attendees.
             var afterLogin = output.Substring(output.IndexOf("> tap Login", output.IndexOf("> tap Attendees", StringComparison.Ordinal), StringComparison.Ordinal));
             Assert.Contains("text=\"Chat with attendees\"", afterLogin);
+            Assert.Contains("text=\"Anna de Vries\"", afterLogin);
 
-            var notes = Assert.IsType<ATNotesController>(Root.TopViewController);
+            var tabs = Assert.IsType<ATTabController>(Root.TopViewController);
+            var notes = Assert.IsType<ATNotesController>(tabs.SelectedViewController);
             Assert.Single(ProgramHost.All(notes.View).OfType<DWTextView>());
+        }
+            [Fact]
+        public void An_attendee_row_opens_the_attendees_detail_whose_notes_button_opens_the_notes()
+        {
+            StartBackend();
+            var output = Start(CopySample("pelvedor-attendees-"), idleMilliseconds: 1500, input: LogIn + "tap Attendees\ntap Stay logged in\ntap Login\ntap Bram Jansen\ntap Notes\n");
+
+            var detail = output.Substring(output.IndexOf("> tap Bram Jansen", StringComparison.Ordinal));
+            Assert.Contains("title=\"Bram Jansen\"", detail);
+            Assert.Contains("title=\"Notes\"", detail);
+            Assert.IsType<ATNotesController>(Root.TopViewController);
         }
     }
 }

@@ -336,6 +336,8 @@ namespace Pelvedor.DataModel {
                     { "FullName", FullName },
                     { "EmailAddress", EmailAddress },
                     { "PhoneNumber", PhoneNumber },
+                    { "GarlaZaFullName", FullName },
+                    { "GarlaZaExternalUserID", Identifier.ToString() },
                 };
             }
         }

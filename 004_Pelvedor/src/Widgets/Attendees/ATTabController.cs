@@ -2,13 +2,13 @@ using System;
 using System.Reflection;
 using Pelvedor.Scripting;
 using Pelvedor.Services;
-using Pelvedor.Utils;
 using Pelvedor.Widgets;
 using Foundation;
 using UIKit;
 
 namespace Pelvedor.Widgets.Attendees
 {
+	[Widget("AttendeesTabs")]
 	[Preserve(AllMembers = true)]
 	class ATTabController : TabbarController, ISplitMaster
 	{
@@ -65,6 +65,29 @@ namespace Pelvedor.Widgets.Attendees
 		}
 		#endregion
 
+		/// <summary>
+		/// Builds the tab area: its tabs, then the attendees' list (the tab of the list's widget) and the chat
+		/// item (the tab that refers to the chat) are taken from them and the tabs' bar buttons are made.
+		/// </summary>
+		public override void InitializeItems()
+		{
+			base.InitializeItems();
+
+			var children = this.ApplicationItem.Children ?? new System.Collections.Generic.List<ApplicationItem>();
+			this._attendeesApplicationItem = children.Find(c => c.Widget == "AttendeesList");
+			this._chatApplicationitem = children.Find(c => c.Widget == Environment.WidgetNames.Chat || c["Reference"] == "Chat") ?? this.ApplicationItem;
+
+			if (this._attendeesApplicationItem == null)
+			{
+				return;
+			}
+
+			this._attendeesController = (ATController)this.TabbarItems[this._attendeesApplicationItem.Name].Controller;
+			this._favoriteTab = new SelectedInlineController<UITabBarAppearance, UIBarButtonItem>(this, this._attendeesController, new UITabBarAppearance(), null, null, 0, 0);
+
+			this.CreateTabs();
+		}
+
 		void CreateTabs()
 		{
 			// The attendees tab is selected first, before the background setup builds bar buttons.
@@ -98,11 +121,11 @@ namespace Pelvedor.Widgets.Attendees
 				{
 					var profileWidget = AMBase.Dependency.Resolve<ApplicationItem>().GetWidgetsByName("Logic__Profile")[0];
 
-					var profileController = (PRController)profileWidget.GetWidgetController();
+					var profileController = (Profile.PRController)profileWidget.GetWidgetController();
 
 					profileController.IsSearching = false;
 
-					NavigateTo(this, profileWidget, true);
+					NavigateTo(this, profileWidget.ApplicationItem, true);
 
 				}, fontColor), "Logic__Profile", this);
 
@@ -123,7 +146,7 @@ namespace Pelvedor.Widgets.Attendees
 				{
                     var chatNavigationItem = new DWUINavigationItem(new UIBarButtonItem(AMIcon.Chat, fontProfileIcon, delegate
                     {
-						var chatController = (CHController)this._chatApplicationitem.Widgets[0].WidgetController;
+						var chatController = (CHATController)this._chatApplicationitem.Widgets[0].WidgetController;
 
 						if(chatController != null)
 						{
@@ -196,7 +219,7 @@ namespace Pelvedor.Widgets.Attendees
 
 			var item = tabbarItem == null ? controller : tabbarItem.ExternalController;
 
-			var applicationItemController = item as ApplicationItemController;
+			var applicationItemController = item as WidgetBase;
 
 			base.PlaceChildViewController(controller);
 
@@ -217,7 +240,7 @@ namespace Pelvedor.Widgets.Attendees
 			// Signed-in users also get DisplayDetails in the initialization flags.
 			logFlag = hasUser ? logFlag | ApplicationItemController.LogFlags.DisplayDetails : logFlag;
 
-			(controller as ApplicationItemController).Initialize(logFlag);
+			(controller as WidgetBase).Initialize(logFlag);
 
 			base.SelectItem(item);
 
@@ -227,7 +250,7 @@ namespace Pelvedor.Widgets.Attendees
 			{
 				AMBase.RunOnMainThread(delegate
 				{
-					var item2 = this._chatApplicationitem.WeakCache.LoadAsSync(Widgets.Chat.CHController.CreateCacheID);
+					var item2 = this._chatApplicationitem.WeakCache.LoadAsSync(Widgets.CHATController.CreateCacheID);
                     var tabBar = (DWTabbar)this.WidgetView;
 
 					// Assumes the chat tab is the third bar item and highlights it when the cached
@@ -358,8 +381,8 @@ namespace Pelvedor.Widgets.Attendees
 
                         string receiverId = e.Message.ReceiverID;
                         string senderId = e.Message.SenderID;
-                        string userIdExternal = content["GarlaZaExternalUserID"];
-                        string userIdFull = content["GarlaZaFullName"];
+                        string userIdExternal = s.ApplicationItem.DataSource.GetPropertyValue("GarlaZaExternalUserID") as string;
+                        string userIdFull = s.ApplicationItem.DataSource.GetPropertyValue("GarlaZaFullName") as string;
 
                         // A message from the signed-in user's own ID, in either form, clears the
                         // unread indicator.
