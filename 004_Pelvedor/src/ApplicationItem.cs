@@ -1526,6 +1526,59 @@ namespace Pelvedor
 		internal object WidgetData { get; set; }
 
 		/// <summary>
+		/// A page made from a template of the app definition, opened from the caller.
+		/// </summary>
+		internal ApplicationItem(ApplicationItem caller, ApplicationItem template, JsonSource source, Guid id, int index)
+		{
+			Id = Guid.NewGuid();
+			Widget = template.Widget;
+			Parent = caller;
+		}
+
+		/// <summary>
+		/// The page this item opens next (set before CallMethod).
+		/// </summary>
+		[XmlIgnore]
+		internal ApplicationItem CalledByItem { get; set; }
+
+		/// <summary>
+		/// The texts of a document page: its header, body and footer.
+		/// </summary>
+		[XmlIgnore]
+		internal string txtHeader { get { return Name; } }
+		[XmlIgnore]
+		internal string txtBody { get { return Description; } }
+		[XmlIgnore]
+		internal string txtFooter { get { return null; } }
+
+		/// <summary>
+		/// Runs the selector on the item's screen: DisplayDocument opens the called page, its
+		/// LinksTo (the 4th argument) as its User.
+		/// </summary>
+		internal void CallMethod(string selector, string[] arguments)
+		{
+			var page = CalledByItem;
+			if (page == null || !selector.StartsWith("DisplayDocument", StringComparison.Ordinal))
+				return;
+			page["User"] = arguments[3];
+			Pelvedor.Application.CurrentWidget?.ShowChild(page);
+		}
+
+		/// <summary>
+		/// The item whose list this item was opened from.
+		/// </summary>
+		internal ApplicationItem FindApplicationItem()
+		{
+			return Parent;
+		}
+
+		/// <summary>
+		/// The rows the item's screen lists (set by the list when they load).
+		/// </summary>
+		[XmlIgnore]
+		internal System.Collections.IList CollectionAsGenericList { get; set; }
+
+		/// <summary>
 		/// The item's kind of display as a number (for a container, an EntryStyle).
 		/// </summary>
 		internal int Enum { get; set; }

@@ -16,12 +16,15 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// Opens the link (a web address) outside the app.
+		/// Opens the page the screen in front links to, as its child.
 		/// </summary>
-		internal void Startup (string link)
+		internal void Startup (ApplicationItem link)
 		{
-			if (!string.IsNullOrEmpty (link))
-				UIApplication.SharedApplication.OpenUrl (new NSUrl (link));
+			var screen = Application.CurrentWidget;
+			if (link == null || screen == null)
+				return;
+			link.Parent = screen.Item;
+			screen.ShowChild (link);
 		}
 	}
 }

@@ -7,6 +7,20 @@ namespace Pelvedor
 	/// </summary>
 	internal static class BaseApplication
 	{
+		internal static bool IsPad {
+			get { return UIDevice.CurrentDevice.UserInterfaceIdiom == UIUserInterfaceIdiom.Pad; }
+		}
+
+		/// <summary>
+		/// The item a page opened next is called by.
+		/// </summary>
+		internal static ApplicationItem CalledByItem { get; private set; }
+
+		internal static void SetCalledByItem (ApplicationItem item)
+		{
+			CalledByItem = item;
+		}
+
 		/// <summary>
 		/// The icon of the image in the app's bundle; a colored icon is drawn in the tint color of
 		/// the view showing it (a template image). Null when the bundle has no such image.

@@ -29,5 +29,17 @@ namespace Pelvedor
         TwitterEntity Entitie { get; }
 
         TwitterExtendedEntity ExtendedEntities { get; }
+
+        User user { get; }
+
+        bool favorited { get; set; }
+
+        string created_at { get; }
+
+        string text { get; }
+
+        TwitterExtendedEntity extended_entities { get; }
+
+        string id_str { get; }
     }
 }

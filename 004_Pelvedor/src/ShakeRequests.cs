@@ -495,6 +495,15 @@ namespace Pelvedor
 				_videoInfo = value;
 			}
 		}
+
+		/// <summary>
+		/// The video's variants; a photo has none.
+		/// </summary>
+		public VideoInfo video_info {
+			get {
+				return _videoInfo ?? new VideoInfo ();
+			}
+		}
 	}
 
 	/// <summary>
@@ -535,6 +544,12 @@ namespace Pelvedor
 				_variants = value;
 			}
 		}
+
+		public System.Collections.Generic.List<VideoVariant> variants {
+			get {
+				return _variants ?? new System.Collections.Generic.List<VideoVariant> ();
+			}
+		}
 	}
 
 	/// <summary>
@@ -570,6 +585,18 @@ namespace Pelvedor
 		public string Url {
 			set {
 				_url = value;
+			}
+		}
+
+		public int bitrate {
+			get {
+				return _bitrate;
+			}
+		}
+
+		public string url {
+			get {
+				return _url;
 			}
 		}
 	}

@@ -427,13 +427,13 @@ namespace Pelvedor
         }
 
         /// <summary>
-        /// Where the tweet is on the web.
+        /// The page the tweet opens: its detail.
         /// </summary>
-        public string LinkTo
+        public ApplicationItem LinkTo
         {
             get
             {
-                return PermaLink;
+                return new ApplicationItem { Name = Name, Widget = "TwitterDetail", WidgetData = this };
             }
         }
 
@@ -466,6 +466,45 @@ namespace Pelvedor
             get
             {
                 return idValue;
+            }
+        }
+
+        public bool favorited
+        {
+            get
+            {
+                return favoriteBool;
+            }
+            set
+            {
+                favoriteBool = value;
+            }
+        }
+
+        public string created_at
+        {
+            get
+            {
+                return dateString;
+            }
+        }
+
+        /// <summary>
+        /// The media of the tweet, of a retweet the original's.
+        /// </summary>
+        public TwitterExtendedEntity extended_entities
+        {
+            get
+            {
+                return (IsRetweet ? retweetStatus.extended_entities : extendedentitiesValue) ?? new TweetExtendedEntities { media = new List<ExtendedMediaEntity> () };
+            }
+        }
+
+        public string id_str
+        {
+            get
+            {
+                return idValue.ToString ();
             }
         }
     }

@@ -65,9 +65,8 @@ namespace Pelvedor
 
 		public override void ViewDidLayoutSubviews ()
 		{
-			// Runs on every layout pass and reads userIcon, the labels and favoriteButton, which
-			// are only created in ViewDidStart, so a layout pass before that throws.
-			ZetAllesOpZijnPositie ();
+			// Runs on every layout pass once ViewDidStart has made the views it places.
+			if (favoriteButton != null) ZetAllesOpZijnPositie ();
 		}
 
 		public override void ViewDidLoad ()
@@ -86,6 +85,11 @@ namespace Pelvedor
 			theRealContainerView.Add (containerView);
 
 			View.AddSubview (theRealContainerView);
+
+			// A swipe to the left shows the next tweet, to the right the one before.
+			UIPanGestureRecognizer pan = null;
+			pan = new UIPanGestureRecognizer (() => { if (pan.State == UIGestureRecognizerState.Ended) Initialize (pan.TranslationInView (View).X <= 0 ? Next : Previous); });
+			View.AddGestureRecognizer (pan);
 		}
 
 		protected override void ViewDidStart ()
@@ -278,9 +282,9 @@ namespace Pelvedor
 				// above -1 are used.
 				foreach( int mediaType in Enumerable.Range(0,3) )
 				{
-					if (((ITweet)containingItem.WidgetData).extended_entities.media.Any (i => i.type == mediaType))
+					if (((ITweet)containingItem.WidgetData).extended_entities.media.Any (i => i.type == Types[mediaType]))
 					{
-						foreach( string source in ((ITweet)containingItem.WidgetData).extended_entities.media.Where(t=>t.type == mediaType)
+						foreach( string source in ((ITweet)containingItem.WidgetData).extended_entities.media.Where(t=>t.type == Types[mediaType])
 							.SelectMany(t=>t.video_info.variants).Where(t=>t.bitrate > -1).Select(t=>t.url))
 						{
 							if (lbl == null)
@@ -415,5 +419,102 @@ namespace Pelvedor
 		{
 			base.CleanUp ();
 		}
+
+		/// <summary>
+		/// The item the screen shows: its WidgetData is the tweet, its list the timeline it came from.
+		/// </summary>
+		ApplicationItem containingItem {
+			get { return shownItem ?? Item; }
+			set { shownItem = value; }
+		}
+
+		ApplicationItem shownItem;
+
+		/// <summary>
+		/// The media types in the order the tweet's media are looked at.
+		/// </summary>
+		static readonly string[] Types = { "photo", "video", "animated_gif" };
+
+		Guid Id {
+			get { return containingItem.Id; }
+		}
+
+		/// <summary>
+		/// The player of the tweet's video; made when a video is found.
+		/// </summary>
+		AVPlayerViewController lbl;
+
+		/// <summary>
+		/// The tweet's text, made with its date label in the top band on first use.
+		/// </summary>
+		UITextView detailLabel {
+			get {
+				if (textView == null) {
+					textView = new UITextView { Text = Tweet.text, Editable = false, BackgroundColor = UIColor.Clear, TextColor = UIColor.White };
+					topView.AddSubview (datumLabel);
+					topView.AddSubview (textView);
+				}
+				return textView;
+			}
+		}
+
+		UITextView textView;
+
+		/// <summary>
+		/// Places the video player under the tweet's text.
+		/// </summary>
+		void BouwGifOp ()
+		{
+			lbl = new AVPlayerViewController { Player = new AVPlayer () };
+			lbl.View.Frame = new CGRect (10, detailLabel.Frame.Y + detailLabel.Frame.Height, View.Bounds.Width - 20, 180);
+			topView.AddSubview (lbl.View);
+		}
+
+		void OnMediaClicked (string url)
+		{
+			OnWebSiteEntryClicked (url);
+		}
+
+		void OnWebSiteEntryClicked (string url)
+		{
+			ShowLink (url);
+		}
+
+		public event EventHandler DidFinishFetchingItems;
+
+		/// <summary>
+		/// Shows the item's tweet, built anew, and tells that its neighbours are known.
+		/// </summary>
+		public void Initialize (ApplicationItem item)
+		{
+			if (item == null)
+				return;
+			containingItem = item;
+			tweet = Tweet;
+			if (topView != null) {
+				foreach (var view in containerView.Subviews)
+					view.RemoveFromSuperview ();
+				lbl = null;
+				textView = null;
+				ViewDidStart ();
+			}
+			DidFinishFetchingItems?.Invoke (this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// An item showing the tweet after (or before) the shown one in its list; null at either end.
+		/// </summary>
+		ApplicationItem Sibling (int step)
+		{
+			var list = containingItem?.Parent == null ? null : CurrentCollection;
+			var index = list == null ? -1 : list.IndexOf (Tweet);
+			if (index < 0 || index + step < 0 || index + step >= list.Count)
+				return null;
+			return new ApplicationItem { Name = containingItem.Name, Widget = containingItem.Widget, Parent = containingItem.Parent, WidgetData = list [index + step] };
+		}
+
+		public ApplicationItem Next { get { return Sibling (1); } }
+
+		public ApplicationItem Previous { get { return Sibling (-1); } }
 	}
 }

@@ -374,6 +374,7 @@ namespace Pelvedor
 					// throws on the next line.
 					twitterDatasource=sender as TwitterDataUserManager;
 					Data = twitterDatasource.Data.Cast<Tweet>().ToList();
+					Item.CollectionAsGenericList = (System.Collections.IList)Data;
 
 					ApplySearchString();
 

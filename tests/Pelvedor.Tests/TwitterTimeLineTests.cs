@@ -40,6 +40,36 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void A_tweet_row_opens_its_detail_and_a_swipe_goes_to_the_next_tweet()
+        {
+            var backend = StartBackend();
+            System.Environment.SetEnvironmentVariable("PELVEDOR_TWITTER_URL", backend.BaseAddress.TrimEnd('/'));
+            try
+            {
+                Start(input: "tap More screens\ntap Twitter\n");
+                RunUntil(() => UIKit.UIApplication.DescribeScreen().Contains("Welcome to the new #pelvedor app"));
+                var table = All(Root.View).OfType<UIKit.UITableView>().First();
+                table.Source.RowSelected(table, Foundation.NSIndexPath.FromRowSection(0, 0));
+                RunUntil(() => Root.TopViewController is TwitterDetailView);
+
+                var screen = UIKit.UIApplication.DescribeScreen();
+                Assert.Contains("Our team at the harbour, watch the video", screen);
+                Assert.Contains("@pelvedor", screen);
+                Assert.DoesNotContain("Version 2 is out", screen);
+
+                var pan = Root.TopViewController.View.GestureRecognizers.OfType<UIKit.UIPanGestureRecognizer>().Single();
+                pan.SetTranslation(new CoreGraphics.CGPoint(-120, 0), pan.View);
+                pan.State = UIKit.UIGestureRecognizerState.Ended;
+                RunUntil(() => UIKit.UIApplication.DescribeScreen().Contains("Version 2 is out"));
+                Assert.DoesNotContain("Our team at the harbour", UIKit.UIApplication.DescribeScreen());
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("PELVEDOR_TWITTER_URL", null);
+            }
+        }
+
+        [Fact]
         public void The_timeline_connector_loads_the_items_user_timeline_newest_first()
         {
             var backend = StartBackend();

@@ -24,6 +24,7 @@ namespace AVFoundation
 	public class AVPlayerItem : NSObject
 	{
 		public AVPlayerItem (NSUrl url) { Url = url; }
+		public AVPlayerItem (AVAsset asset) { Url = (asset as AVUrlAsset)?.Url; }
 
 		public static AVPlayerItem FromUrl (NSUrl url) => new AVPlayerItem (url);
 
