@@ -1019,6 +1019,35 @@ namespace Pelvedor
         }
 
         /// <summary>
+        /// The main window, where sheets are shown.
+        /// </summary>
+        internal UIWindow window
+        {
+            get { return mainWindow; }
+        }
+
+        internal void DispatchOnUIThread(Action action)
+        {
+            RunAsyncOnMainThread(action);
+        }
+
+        /// <summary>
+        /// Runs work on the main thread for code that may be called back on another one.
+        /// </summary>
+        internal void RunAsyncOnMainThread(Action action)
+        {
+            UIApplication.SharedApplication.BeginInvokeOnMainThread(() => action());
+        }
+
+        /// <summary>
+        /// Runs the action on the main thread after what is queued there now.
+        /// </summary>
+        internal void RunDelayedOnMainThread(Action action)
+        {
+            UIApplication.SharedApplication.BeginInvokeOnMainThread(() => UIApplication.SharedApplication.BeginInvokeOnMainThread(() => action()));
+        }
+
+        /// <summary>
         /// Density-independent points to screen points: on iOS both are the same unit.
         /// </summary>
         internal int DPToPixels(int dp)

@@ -6,6 +6,7 @@ using CoreAnimation;
 using Foundation;
 using Consument.iOS;
 
+using TaskAgent = Pelvedor.AppDelegate;
 namespace Pelvedor
 {
 	/// <summary>

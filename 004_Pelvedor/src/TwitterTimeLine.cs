@@ -6,6 +6,7 @@ using System.Linq;
 using CoreGraphics;
 using Newtonsoft.Json.Linq;
 
+using TaskAgent = Pelvedor.AppDelegate;
 namespace Pelvedor
 {
 	/// <summary>
