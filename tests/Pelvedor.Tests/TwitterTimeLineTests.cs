@@ -70,6 +70,45 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void The_follow_button_follows_the_account_with_the_devices_account_and_says_when_there_is_none()
+        {
+            var backend = StartBackend();
+            System.Environment.SetEnvironmentVariable("PELVEDOR_TWITTER_URL", backend.BaseAddress.TrimEnd('/'));
+            try
+            {
+                string FollowFrom(string account)
+                {
+                    Accounts.ACAccountStore.AddAccount("twitter", account);
+                    Start(input: "tap More screens\ntap Twitter\n");
+                    RunUntil(() => UIKit.UIApplication.DescribeScreen().Contains("Welcome to the new #pelvedor app"));
+                    var table = All(Root.View).OfType<UIKit.UITableView>().First();
+                    table.Source.RowSelected(table, Foundation.NSIndexPath.FromRowSection(0, 0));
+                    All(Root.View).OfType<UIKit.UIButton>().Last(b => b.Title(UIKit.UIControlState.Normal) == "Volg Pelvedor").SendActionForControlEvents(UIKit.UIControlEvent.TouchUpInside);
+                    RunUntil(() => UIKit.UIApplication.DescribeScreen().Contains("Wilt u volgen?") || UIKit.UIApplication.DescribeScreen().Contains("Account toegang"));
+                    var yes = All(Root.View.Window).OfType<UIKit.UIButton>().LastOrDefault(b => b.Title(UIKit.UIControlState.Normal) == "Ja, volg ik");
+                    yes?.SendActionForControlEvents(UIKit.UIControlEvent.TouchUpInside);
+                    // The device's accounts are offered in a sheet: the first is chosen.
+                    RunUntil(() => yes == null || All(Root.View.Window).OfType<UIKit.UIActionSheet>().Any());
+                    All(Root.View.Window).OfType<UIKit.UIActionSheet>().FirstOrDefault()?.DismissWithClickedButtonIndex(0, false);
+                    RunUntil(() => UIKit.UIApplication.DescribeScreen().Contains("Volgen is gelukt!") || yes == null);
+                    return UIKit.UIApplication.DescribeScreen();
+                }
+
+                Assert.Contains("geen toegang tot het Twitter account", FollowFrom(null));
+                Assert.DoesNotContain("Volgen is gelukt!", UIKit.UIApplication.DescribeScreen());
+
+                Assert.Contains("Volgen is gelukt!", FollowFrom("quietuser"));
+                var follows = System.Xml.Linq.XElement.Load(System.IO.Path.Combine(backend.DataFolder, "twitter", "follows.xml"));
+                Assert.Contains(follows.Elements("follow"), f => (string)f.Attribute("source") == "quietuser" && (string)f.Attribute("target") == "pelvedor");
+            }
+            finally
+            {
+                Accounts.ACAccountStore.AddAccount("twitter", null);
+                System.Environment.SetEnvironmentVariable("PELVEDOR_TWITTER_URL", null);
+            }
+        }
+
+        [Fact]
         public void The_timeline_connector_loads_the_items_user_timeline_newest_first()
         {
             var backend = StartBackend();

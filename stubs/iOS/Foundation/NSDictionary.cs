@@ -14,9 +14,9 @@ namespace Foundation
 
 		public NSDictionary (NSObject first, NSObject second, params NSObject [] args)
 		{
-			items [second] = first;
+			items [first] = second;
 			for (int i = 0; i + 1 < args.Length; i += 2)
-				items [args [i + 1]] = args [i];
+				items [args [i]] = args [i + 1];
 		}
 
 		public NSDictionary (object first, object second, params object [] args) : this (FromObject (first), FromObject (second), args.Select (FromObject).ToArray ()) { }
