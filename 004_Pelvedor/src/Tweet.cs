@@ -481,11 +481,15 @@ namespace Pelvedor
             }
         }
 
+        /// <summary>
+        /// When the tweet was made, in a form DateTime.Parse reads (Twitter's own form is not).
+        /// </summary>
         public string created_at
         {
             get
             {
-                return dateString;
+                DateTime date;
+                return DateTime.TryParseExact(dateString, "ddd MMM dd HH:mm:ss zzz yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal, out date) ? date.ToString("o") : dateString;
             }
         }
 

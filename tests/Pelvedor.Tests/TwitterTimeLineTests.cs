@@ -55,6 +55,7 @@ namespace Pelvedor.Tests
                 var screen = UIKit.UIApplication.DescribeScreen();
                 Assert.Contains("Our team at the harbour, watch the video", screen);
                 Assert.Contains("@pelvedor", screen);
+                Assert.Contains("03-12-2026", screen);
                 Assert.DoesNotContain("Version 2 is out", screen);
 
                 var pan = Root.TopViewController.View.GestureRecognizers.OfType<UIKit.UIPanGestureRecognizer>().Single();
