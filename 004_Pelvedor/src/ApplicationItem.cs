@@ -1528,11 +1528,83 @@ namespace Pelvedor
 		/// <summary>
 		/// A page made from a template of the app definition, opened from the caller.
 		/// </summary>
-		internal ApplicationItem(ApplicationItem caller, ApplicationItem template, JsonSource source, Guid id, int index)
+		internal ApplicationItem(object caller, ApplicationItem template, JsonSource source, object id, int index)
 		{
 			Id = Guid.NewGuid();
 			Widget = template.Widget;
-			Parent = caller;
+			Parent = caller as ApplicationItem;
+		}
+
+		/// <summary>
+		/// The item's app-definition source (its options).
+		/// </summary>
+		[XmlIgnore]
+		internal JsonSource jsonSource { get { return new JsonSource(this); } }
+
+		/// <summary>
+		/// The entries the item holds (its children).
+		/// </summary>
+		[XmlIgnore]
+		internal List<ApplicationItem> OpswerktItemsCollection { get { return Children ?? new List<ApplicationItem>(); } }
+
+		/// <summary>
+		/// The entry's name in the app definition.
+		/// </summary>
+		[XmlIgnore]
+		internal string GetElementName { get { return Name; } }
+
+		/// <summary>
+		/// The entry's kind (its Enum) as its style.
+		/// </summary>
+		[XmlIgnore]
+		internal int EnumOfKindFromArg2 { get { return Enum; } }
+
+		/// <summary>
+		/// The entry's right-hand values: its Count setting (the page size).
+		/// </summary>
+		[XmlIgnore]
+		internal List<ItemValue> ValueRight { get { return new List<ItemValue> { new ItemValue { Value = this["Count"] } }; } }
+
+		/// <summary>
+		/// The item's value of the name.
+		/// </summary>
+		internal string getValueNamed(string name)
+		{
+			return this[name];
+		}
+
+		/// <summary>
+		/// The item's page of the item's kind whose setting of the name is the value; null when there
+		/// is none.
+		/// </summary>
+		internal ApplicationItem FetchApplicationItemFromTypeOperator(string typeOperator, string name = null, string value = null)
+		{
+			return FindApplicationItem(new[] { this }, i => i["TypeOperator"] == typeOperator && (name == null || i[name] == value));
+		}
+
+		/// <summary>
+		/// The item's entry of the operandi whose response type is the type.
+		/// </summary>
+		internal ApplicationItem FindApplicationItemByOperandi(string operandi, string responseEntityType)
+		{
+			return FetchApplicationItemFromTypeOperator(operandi, "ResponseEntityType", responseEntityType);
+		}
+
+		/// <summary>
+		/// The element the item was read from.
+		/// </summary>
+		[XmlIgnore]
+		internal NamePlate NamePlate { get { return new NamePlate { elm = Widget }; } }
+
+		/// <summary>
+		/// The top page the item is under.
+		/// </summary>
+		internal ApplicationItem FindMainCatalog()
+		{
+			var item = this;
+			while (item.Parent != null)
+				item = item.Parent;
+			return item;
 		}
 
 		/// <summary>

@@ -88,7 +88,7 @@ namespace Pelvedor
 
 		protected int TopContainerHeight;
 
-		UITableView tableView;
+		protected UITableView tableView;
 		IList<TObject> dataSource;
 
 		// Size left for the content, set on every layout

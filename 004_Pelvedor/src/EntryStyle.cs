@@ -5,6 +5,14 @@ namespace Pelvedor
 	/// </summary>
 	internal enum EntryStyle
 	{
-		ShowAsList = 1
+		ShowAsList = 1,
+		/// <summary>
+		/// A Twitter list of several accounts' tweets kept to a filter word.
+		/// </summary>
+		AddLink = 2,
+		/// <summary>
+		/// A Twitter list of accounts' timelines.
+		/// </summary>
+		AddLinks = 3
 	}
 }

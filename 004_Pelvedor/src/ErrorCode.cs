@@ -6,6 +6,10 @@ namespace Pelvedor
 	enum ErrorCode
 	{
 		NONE,
-		ACTION_NOT_AVAILABLE
+		ACTION_NOT_AVAILABLE,
+		/// <summary>
+		/// A failure reported by Twitter.
+		/// </summary>
+		ErrorCodeTwitter
 	}
 }

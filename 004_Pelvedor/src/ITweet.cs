@@ -41,5 +41,33 @@ namespace Pelvedor
         TwitterExtendedEntity extended_entities { get; }
 
         string id_str { get; }
+
+        /// <summary>
+        /// The tweet as the type the list's scripts see it as.
+        /// </summary>
+        T AsJavaScript<T>() where T : class;
+
+        string IdString { get; }
+
+        /// <summary>
+        /// When the tweet was made, in seconds since 1970.
+        /// </summary>
+        long createdlong { get; }
+
+        /// <summary>
+        /// The tweet's prepared document (its rich preview); null when it has none.
+        /// </summary>
+        object predoc { get; }
+
+        /// <summary>
+        /// The kind of answer the tweet came in (e.g. "tweet").
+        /// </summary>
+        string ResponseEntityType { get; }
+
+        TwitterEntity entities { get; }
+
+        string UrlsAsString { get; }
+
+        string MediaAsString { get; }
     }
 }

@@ -13,5 +13,10 @@ namespace Pelvedor
         bool CanRefresh { get; }
 
         void Update(bool forceUpdate = false);
+
+        /// <summary>
+        /// Loads the tweets anew.
+        /// </summary>
+        void RefreshData();
     }
 }

@@ -511,5 +511,70 @@ namespace Pelvedor
                 return idValue.ToString ();
             }
         }
+
+        public T AsJavaScript<T>() where T : class
+        {
+            return this as T;
+        }
+
+        public string IdString
+        {
+            get
+            {
+                return id_str;
+            }
+        }
+
+        public long createdlong
+        {
+            get
+            {
+                DateTime date;
+                return DateTime.TryParse(created_at, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal, out date) ? (long)(date - new DateTime(1970, 1, 1)).TotalSeconds : 0;
+            }
+        }
+
+        public object predoc
+        {
+            get
+            {
+                return null;
+            }
+        }
+
+        public string ResponseEntityType
+        {
+            get
+            {
+                return "tweet";
+            }
+        }
+
+        public TwitterEntity entities
+        {
+            get
+            {
+                return entitiesValue ?? new TweetEntities();
+            }
+        }
+
+        /// <summary>
+        /// How many links and media the tweet has, as the row's link panel shows them.
+        /// </summary>
+        public string UrlsAsString
+        {
+            get
+            {
+                return (entities.urls == null ? 0 : entities.urls.Count) + " links";
+            }
+        }
+
+        public string MediaAsString
+        {
+            get
+            {
+                return (entities.media == null ? 0 : entities.media.Count) + " media";
+            }
+        }
     }
 }

@@ -25,6 +25,7 @@ namespace Pelvedor
         [DataMember]
         public override List<UrlsEntity> urls
         {
+            get { return urlsEntityArray; }
             set
             {
                 urlsEntityArray = value;
@@ -43,6 +44,7 @@ namespace Pelvedor
         [DataMember]
         public override List<MediaEntity> media
         {
+            get { return mediaEntityArray; }
             set
             {
                 mediaEntityArray = value;

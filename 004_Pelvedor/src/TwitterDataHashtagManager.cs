@@ -324,6 +324,14 @@ namespace Pelvedor
             Request = new NetworkDataRequest(wService.compositeURLString);
         }
         [Preserve]
+        /// <summary>
+        /// Searches anew.
+        /// </summary>
+        public void RefreshData()
+        {
+            Update(true);
+        }
+
         public void Update(bool forceUpdate = false)
         {
             // make sure we aren't already updating

@@ -30,6 +30,7 @@ namespace Pelvedor
 		}
 
 		public virtual List<UrlsEntity> urls {
+			get { return urlsEntityArray; }
 			set {
 				urlsEntityArray = value;
 			}
@@ -48,6 +49,7 @@ namespace Pelvedor
 		}
 
 		public virtual List<MediaEntity> media {
+			get { return mediaArray; }
 			set {
 				mediaArray = value;
 			}

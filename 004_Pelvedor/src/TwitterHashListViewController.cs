@@ -44,7 +44,7 @@ namespace Pelvedor
 				// Hashtags take priority; screen names are used only when no hashtag is
 				// configured.
 				if (hashtags != null && hashtags.Count > 0) {
-					twitterDatasource = new TwitterDataHashtagManager (hashtags);
+					twitterDatasource = new TwitterDataHashtagManager (string.Join (" ", hashtags));
 				} else if (screenNames != null && screenNames.Count > 0) {
 					// A value can never be both below AddLink and above AddLinks unless AddLinks
 					// is the smaller of the two.
@@ -159,7 +159,7 @@ namespace Pelvedor
             
 			twitterCell.Prepare();
 			// Sets the cell's date from the tweet's createdlong value.
-			twitterCell.UpdateData(new NSDate(item.createdlong));
+			twitterCell.UpdateData(NSDate.FromTimeIntervalSince1970(item.createdlong));
 			twitterCell.IsAccessibilityElement = true;
 			twitterCell.Enabled = true;
 			twitterCell.UserInteractionEnabled = true;
@@ -324,6 +324,59 @@ namespace Pelvedor
 				var isMV = userManager != null && string.Compare (userManager.Username, "samplechannel", true)==0;
 				noItemsLabel.Text = isMV ? TWITTER_HAS_ITEMS_MV : TWITTER_HAS_ITEMS;
 			}
+		}
+
+		/// <summary>
+		/// The tweets the list shows.
+		/// </summary>
+		System.Collections.Generic.IList<ITweet> items {
+			get { return DataSource ?? new System.Collections.Generic.List<ITweet> (); }
+		}
+
+		/// <summary>
+		/// The ids of the tweets drawn so far.
+		/// </summary>
+		readonly System.Collections.Generic.List<string> currentlyDrawn = new System.Collections.Generic.List<string> ();
+
+		/// <summary>
+		/// The screen's item, or its entry, of the type operator (e.g. TWITTER_TIMELINE_SEARCH):
+		/// the one whose TypeOperator setting names it; null when there is none.
+		/// </summary>
+		ApplicationItem ApplicationItemFromTypeOperator_OfType (string typeOperator)
+		{
+			return CurrentApplicationView.CurrentApplicationItem?.FetchApplicationItemFromTypeOperator (typeOperator);
+		}
+
+		nint Tag {
+			get { return View.Tag; }
+		}
+
+		bool applicationForceLayout_OfBool (bool force)
+		{
+			return force;
+		}
+
+		/// <summary>
+		/// Lays the list out again; forced, at once.
+		/// </summary>
+		void SetNeedsViewDidLayout (nint tag, bool force)
+		{
+			View.SetNeedsLayout ();
+			if (force)
+				View.LayoutIfNeeded ();
+		}
+
+		ApplicationView applicationView ()
+		{
+			return ApplicationView.Current;
+		}
+
+		/// <summary>
+		/// The toolbar of the list's navigation; null without one.
+		/// </summary>
+		UIToolbar ToolBar ()
+		{
+			return NavigationController?.Toolbar;
 		}
 	}
 }

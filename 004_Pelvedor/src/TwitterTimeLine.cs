@@ -886,6 +886,68 @@ namespace Pelvedor
 		}
 
 		/// <summary>
+		/// The row's panels as a list of tweets shows them: text, name, screen name and links.
+		/// </summary>
+		public List<TwitterCellPanel> Panels { get; private set; }
+
+		/// <summary>
+		/// The tweet's rich preview, shown in place of the text panel.
+		/// </summary>
+		public TweetPreview tweetPreview { get; private set; }
+
+		/// <summary>
+		/// The tweet's prepared document; null when it has none.
+		/// </summary>
+		public object Document { get; set; }
+
+		public bool Enabled { get; set; }
+
+		public UITableViewCellAccessory AccessoryType {
+			get { return Accessory; }
+			set { Accessory = value; }
+		}
+
+		/// <summary>
+		/// Makes the panels of a list of tweets, once.
+		/// </summary>
+		public void Prepare ()
+		{
+			if (Panels != null)
+				return;
+			Panels = new List<TwitterCellPanel> ();
+			for (int i = 0; i < 4; i++) {
+				var panel = new TwitterCellPanel ();
+				Panels.Add (panel);
+				ContentView.AddSubview (panel);
+			}
+			tweetPreview = new TweetPreview ();
+			ContentView.AddSubview (tweetPreview);
+		}
+
+		/// <summary>
+		/// Shows the time the tweet was made.
+		/// </summary>
+		public void UpdateData (NSDate date)
+		{
+			if (datumTextLabel != null)
+				datumTextLabel.Text = ((DateTime)date).ToLocalTime ().ToString ("dd-MM-yyyy HH:mm");
+		}
+
+		/// <summary>
+		/// Lays the panels out one under the other across the width, the gap between them.
+		/// </summary>
+		public void UpscaleContent (nfloat width, int gap)
+		{
+			nfloat y = gap;
+			foreach (var panel in Panels) {
+				if (panel.Hidden)
+					continue;
+				panel.Frame = new CGRect (gap, y, width - 2 * gap, 20);
+				y += 20 + gap;
+			}
+		}
+
+		/// <summary>
 		/// Shows the tweet: its author's picture, name and screen name, its text and time, and who
 		/// retweeted it. measure: only the text is set, to measure the row.
 		/// </summary>

@@ -1,0 +1,10 @@
+namespace Pelvedor
+{
+	/// <summary>
+	/// The kinds of data object the app keeps.
+	/// </summary>
+	internal enum DataType
+	{
+		Tweet
+	}
+}
