@@ -1,4 +1,4 @@
-// Stand-in of the iOS SDK: an action sheet keeps its buttons; shown, it sits on top of the window until a
+// Stand-in of the iOS SDK: an action sheet keeps its buttons; shown (title and buttons), it sits on top of the window until a
 // button index is chosen (DismissWithClickedButtonIndex), which raises Clicked and Dismissed (events and Delegate).
 using System;
 using System.Collections.Generic;
@@ -77,6 +77,22 @@ namespace UIKit
 			if (host == null)
 				return;
 			Frame = host.Bounds;
+			// The title and the buttons are shown (as a label and buttons), so a user can choose one.
+			foreach (var v in Subviews)
+				v.RemoveFromSuperview ();
+			nfloat y = host.Bounds.Height - 44 * buttons.Count - (string.IsNullOrEmpty (Title) ? 0 : 26);
+			if (!string.IsNullOrEmpty (Title)) {
+				AddSubview (new UILabel (new CGRect (16, y, host.Bounds.Width - 32, 22)) { Text = Title, TextAlignment = UITextAlignment.Center });
+				y += 26;
+			}
+			for (int i = 0; i < buttons.Count; i++) {
+				var index = i;
+				var b = new UIButton (new CGRect (0, y, host.Bounds.Width, 44));
+				b.SetTitle (buttons [i], UIControlState.Normal);
+				b.TouchUpInside += (s, e) => DismissWithClickedButtonIndex (index, true);
+				AddSubview (b);
+				y += 44;
+			}
 			host.AddSubview (this);
 			Presented?.Invoke (this, EventArgs.Empty);
 		}
