@@ -88,9 +88,9 @@ namespace Pelvedor.Tests
                     RunUntil(() => UIKit.UIApplication.DescribeScreen().Contains("Wilt u volgen?") || UIKit.UIApplication.DescribeScreen().Contains("Account toegang"));
                     var yes = All(Root.View.Window).OfType<UIKit.UIButton>().LastOrDefault(b => b.Title(UIKit.UIControlState.Normal) == "Ja, volg ik");
                     yes?.SendActionForControlEvents(UIKit.UIControlEvent.TouchUpInside);
-                    // The device's accounts are offered in a sheet: the first is chosen.
+                    // The device's accounts are offered in a sheet: the account is chosen.
                     RunUntil(() => yes == null || All(Root.View.Window).OfType<UIKit.UIActionSheet>().Any());
-                    All(Root.View.Window).OfType<UIKit.UIActionSheet>().FirstOrDefault()?.DismissWithClickedButtonIndex(0, false);
+                    All(Root.View.Window).OfType<UIKit.UIButton>().FirstOrDefault(b => yes != null && b.Title(UIKit.UIControlState.Normal) == account)?.SendActionForControlEvents(UIKit.UIControlEvent.TouchUpInside);
                     RunUntil(() => UIKit.UIApplication.DescribeScreen().Contains("Volgen is gelukt!") || yes == null);
                     return UIKit.UIApplication.DescribeScreen();
                 }
