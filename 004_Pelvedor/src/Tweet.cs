@@ -427,13 +427,13 @@ namespace Pelvedor
         }
 
         /// <summary>
-        /// Where the tweet is on the web.
+        /// The page the tweet opens: its detail.
         /// </summary>
-        public string LinkTo
+        public ApplicationItem LinkTo
         {
             get
             {
-                return PermaLink;
+                return new ApplicationItem { Name = Name, Widget = "TwitterDetail", WidgetData = this };
             }
         }
 
@@ -466,6 +466,114 @@ namespace Pelvedor
             get
             {
                 return idValue;
+            }
+        }
+
+        public bool favorited
+        {
+            get
+            {
+                return favoriteBool;
+            }
+            set
+            {
+                favoriteBool = value;
+            }
+        }
+
+        /// <summary>
+        /// When the tweet was made, in a form DateTime.Parse reads (Twitter's own form is not).
+        /// </summary>
+        public string created_at
+        {
+            get
+            {
+                DateTime date;
+                return DateTime.TryParseExact(dateString, "ddd MMM dd HH:mm:ss zzz yyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal, out date) ? date.ToString("o") : dateString;
+            }
+        }
+
+        /// <summary>
+        /// The media of the tweet, of a retweet the original's.
+        /// </summary>
+        public TwitterExtendedEntity extended_entities
+        {
+            get
+            {
+                return (IsRetweet ? retweetStatus.extended_entities : extendedentitiesValue) ?? new TweetExtendedEntities { media = new List<ExtendedMediaEntity> () };
+            }
+        }
+
+        public string id_str
+        {
+            get
+            {
+                return idValue.ToString ();
+            }
+        }
+
+        public T AsJavaScript<T>() where T : class
+        {
+            return this as T;
+        }
+
+        public string IdString
+        {
+            get
+            {
+                return id_str;
+            }
+        }
+
+        public long createdlong
+        {
+            get
+            {
+                DateTime date;
+                return DateTime.TryParse(created_at, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal, out date) ? (long)(date - new DateTime(1970, 1, 1)).TotalSeconds : 0;
+            }
+        }
+
+        public object predoc
+        {
+            get
+            {
+                return null;
+            }
+        }
+
+        public string ResponseEntityType
+        {
+            get
+            {
+                return "tweet";
+            }
+        }
+
+        public TwitterEntity entities
+        {
+            get
+            {
+                return entitiesValue ?? new TweetEntities();
+            }
+        }
+
+        /// <summary>
+        /// How many links and media the tweet has, as the row's link panel shows them.
+        /// </summary>
+        public string UrlsAsString
+        {
+            get
+            {
+                return (entities.urls == null ? 0 : entities.urls.Count) + " links";
+            }
+        }
+
+        public string MediaAsString
+        {
+            get
+            {
+                return (entities.media == null ? 0 : entities.media.Count) + " media";
             }
         }
     }

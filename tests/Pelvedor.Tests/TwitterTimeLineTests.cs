@@ -40,6 +40,76 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void A_tweet_row_opens_its_detail_and_a_swipe_goes_to_the_next_tweet()
+        {
+            var backend = StartBackend();
+            System.Environment.SetEnvironmentVariable("PELVEDOR_TWITTER_URL", backend.BaseAddress.TrimEnd('/'));
+            try
+            {
+                Start(input: "tap More screens\ntap Twitter\n");
+                RunUntil(() => UIKit.UIApplication.DescribeScreen().Contains("Welcome to the new #pelvedor app"));
+                var table = All(Root.View).OfType<UIKit.UITableView>().First();
+                table.Source.RowSelected(table, Foundation.NSIndexPath.FromRowSection(0, 0));
+                RunUntil(() => Root.TopViewController is TwitterDetailView);
+
+                var screen = UIKit.UIApplication.DescribeScreen();
+                Assert.Contains("Our team at the harbour, watch the video", screen);
+                Assert.Contains("@pelvedor", screen);
+                Assert.Contains("03-12-2026", screen);
+                Assert.DoesNotContain("Version 2 is out", screen);
+
+                var pan = Root.TopViewController.View.GestureRecognizers.OfType<UIKit.UIPanGestureRecognizer>().Single();
+                pan.SetTranslation(new CoreGraphics.CGPoint(-120, 0), pan.View);
+                pan.State = UIKit.UIGestureRecognizerState.Ended;
+                RunUntil(() => UIKit.UIApplication.DescribeScreen().Contains("Version 2 is out"));
+                Assert.DoesNotContain("Our team at the harbour", UIKit.UIApplication.DescribeScreen());
+            }
+            finally
+            {
+                System.Environment.SetEnvironmentVariable("PELVEDOR_TWITTER_URL", null);
+            }
+        }
+
+        [Fact]
+        public void The_follow_button_follows_the_account_with_the_devices_account_and_says_when_there_is_none()
+        {
+            var backend = StartBackend();
+            System.Environment.SetEnvironmentVariable("PELVEDOR_TWITTER_URL", backend.BaseAddress.TrimEnd('/'));
+            try
+            {
+                string FollowFrom(string account)
+                {
+                    Accounts.ACAccountStore.AddAccount("twitter", account);
+                    Start(input: "tap More screens\ntap Twitter\n");
+                    RunUntil(() => UIKit.UIApplication.DescribeScreen().Contains("Welcome to the new #pelvedor app"));
+                    var table = All(Root.View).OfType<UIKit.UITableView>().First();
+                    table.Source.RowSelected(table, Foundation.NSIndexPath.FromRowSection(0, 0));
+                    All(Root.View).OfType<UIKit.UIButton>().Last(b => b.Title(UIKit.UIControlState.Normal) == "Volg Pelvedor").SendActionForControlEvents(UIKit.UIControlEvent.TouchUpInside);
+                    RunUntil(() => UIKit.UIApplication.DescribeScreen().Contains("Wilt u volgen?") || UIKit.UIApplication.DescribeScreen().Contains("Account toegang"));
+                    var yes = All(Root.View.Window).OfType<UIKit.UIButton>().LastOrDefault(b => b.Title(UIKit.UIControlState.Normal) == "Ja, volg ik");
+                    yes?.SendActionForControlEvents(UIKit.UIControlEvent.TouchUpInside);
+                    // The device's accounts are offered in a sheet: the account is chosen.
+                    RunUntil(() => yes == null || All(Root.View.Window).OfType<UIKit.UIActionSheet>().Any());
+                    All(Root.View.Window).OfType<UIKit.UIButton>().FirstOrDefault(b => yes != null && b.Title(UIKit.UIControlState.Normal) == account)?.SendActionForControlEvents(UIKit.UIControlEvent.TouchUpInside);
+                    RunUntil(() => UIKit.UIApplication.DescribeScreen().Contains("Volgen is gelukt!") || yes == null);
+                    return UIKit.UIApplication.DescribeScreen();
+                }
+
+                Assert.Contains("geen toegang tot het Twitter account", FollowFrom(null));
+                Assert.DoesNotContain("Volgen is gelukt!", UIKit.UIApplication.DescribeScreen());
+
+                Assert.Contains("Volgen is gelukt!", FollowFrom("quietuser"));
+                var follows = System.Xml.Linq.XElement.Load(System.IO.Path.Combine(backend.DataFolder, "twitter", "follows.xml"));
+                Assert.Contains(follows.Elements("follow"), f => (string)f.Attribute("source") == "quietuser" && (string)f.Attribute("target") == "pelvedor");
+            }
+            finally
+            {
+                Accounts.ACAccountStore.AddAccount("twitter", null);
+                System.Environment.SetEnvironmentVariable("PELVEDOR_TWITTER_URL", null);
+            }
+        }
+
+        [Fact]
         public void The_timeline_connector_loads_the_items_user_timeline_newest_first()
         {
             var backend = StartBackend();
