@@ -331,6 +331,8 @@ namespace Pelvedor
 
             Console.WriteLine("AppId: "+LaunchHelper.AppInternalId);
             ServiceLocator.Default.RegisterInstance(typeof(ApplicationContext), new ApplicationContext { Application = app }, null, null);
+            // The environment's folder of the user's own files (the log-in, for one, is shown only once it exists).
+            System.IO.Directory.CreateDirectory(ContextService.Context.CurrentApplicationUserFolder);
             // The screens lay their parts out through a view service, each part made anew.
             ServiceLocator.Default.RegisterType<ViewService, ViewService>(null, RegistrationType.PerCall);
             ServiceLocator.Default.RegisterType<IViewPartFactoryService, ViewPartFactoryService>(null, RegistrationType.PerCall);

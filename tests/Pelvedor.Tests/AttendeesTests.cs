@@ -33,6 +33,17 @@ namespace Pelvedor.Tests
             var notes = Assert.IsType<ATNotesController>(tabs.SelectedViewController);
             Assert.Single(ProgramHost.All(notes.View).OfType<DWTextView>());
         }
+        [Fact]
+        public void A_guests_login_opens_the_log_in_and_once_signed_in_the_attendees_tabs()
+        {
+            StartBackend();
+            var output = Start(CopySample("pelvedor-attendees-"), idleMilliseconds: 1500, input: "tap Attendees\ntap Login\ntype name@example.com=demo@example.com\ntype Password=demo123\ntap Login\n");
+
+            Assert.Contains("title=\"Login\"", output.Substring(output.IndexOf("> tap Login", StringComparison.Ordinal)));
+            Assert.True(Pelvedor.DataModel.ApplicationUser.CurrentApplicationUser.IsLoggedIn);
+            Assert.IsType<ATTabController>(Root.TopViewController);
+            Assert.Null(Root.PresentedViewController);
+        }
             [Fact]
         public void An_attendee_row_opens_the_attendees_detail_whose_notes_button_opens_the_notes()
         {

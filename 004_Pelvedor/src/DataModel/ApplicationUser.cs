@@ -411,16 +411,17 @@ namespace Pelvedor.DataModel {
         }
 
         /// <summary>
-        /// True when the user is signed in; otherwise the log-in screen opens (the user signs in
-        /// there) and the answer is false.
+        /// True when the user is signed in; otherwise the log-in screen opens and the answer is
+        /// whether the user signs in there.
         /// </summary>
-        internal System.Threading.Tasks.Task<bool> Authenticate(Type loginProviderType) {
+        internal async System.Threading.Tasks.Task<bool> Authenticate(Type loginProviderType) {
             var service = IoC.ServiceLocator.Get<IApplicationUserAccountService>();
             if (IsLoggedIn || service == null) {
-                return System.Threading.Tasks.Task.FromResult(IsLoggedIn);
+                return IsLoggedIn;
             }
 
-            return service.IsInRoleAsync(Environment.AuthorizationLevel.Authorized);
+            return await service.IsInRoleAsync(Environment.AuthorizationLevel.Authorized)
+                || await ((service as ApplicationUserAccountService)?.LoginPopupResult ?? System.Threading.Tasks.Task.FromResult(false));
         }
 
         /// <summary>

@@ -127,7 +127,28 @@ class ApplicationUserAccountService: IApplicationUserAccountService
 			Debug.Print ("Current environment not yet initialized.");
 			return;
 		}
+
+		// The app's log-in screen is shown over the screen in front (with a close button when the user may
+		// cancel); it tells whether the user signed in there.
+		var item = System.Linq.Enumerable.FirstOrDefault (IoC.ServiceLocator.Get<ApplicationContext> ()?.Application?.FlattenedForEach () ?? new ApplicationItem[0], i => i.Widget == "UserLogin");
+		if (!(item?.LoadViewController () is Pelvedor.Widgets.Login.UserLoginController login))
+			return;
+		var result = loginPopup = new TaskCompletionSource<bool> ();
+		UIManager.PresentViewControllerDW (null, login, true, true, (s, e) => result.TrySetResult (false));
+		if (!allowUserToCancelLogin)
+			login.NavigationItem.LeftBarButtonItem = null;
+		login.LoginCompleteHandler = () => {
+			if (HasRequiredAuthorizationLevel (Environment.AuthorizationLevel.Authorized))
+				result.TrySetResult (true);
+		};
 	}
+
+	TaskCompletionSource<bool>? loginPopup;
+
+	/// <summary>
+	/// Whether the user signed in at the log-in shown last; false when it was closed without, or none was shown.
+	/// </summary>
+	internal Task<bool> LoginPopupResult => loginPopup?.Task ?? Task.FromResult (false);
 
 	void ShowLoginPopup (ApplicationInfo? application, bool allowUserToCancelLogin, string? loginContext = null)
 	{
