@@ -122,18 +122,21 @@ class ApplicationUserAccountService: IApplicationUserAccountService
 
 	void ShowUserLoginControllerPopup (ApplicationInfo? application, bool allowUserToCancelLogin, string? loginContext = null)
 	{
+		var result = loginPopup ??= new TaskCompletionSource<bool> ();
 		// Only show if the current environment has already created a directory that the user may use to persist data that we store
 		if (!Directory.Exists (ContextService.Context.CurrentApplicationUserFolder)) {
 			Debug.Print ("Current environment not yet initialized.");
+			result.TrySetResult (false);
 			return;
 		}
 
 		// The app's log-in screen is shown over the screen in front (with a close button when the user may
 		// cancel); it tells whether the user signed in there.
 		var item = System.Linq.Enumerable.FirstOrDefault (IoC.ServiceLocator.Get<ApplicationContext> ()?.Application?.FlattenedForEach () ?? new ApplicationItem[0], i => i.Widget == "UserLogin");
-		if (!(item?.LoadViewController () is Pelvedor.Widgets.Login.UserLoginController login))
+		if (!(item?.LoadViewController () is Pelvedor.Widgets.Login.UserLoginController login)) {
+			result.TrySetResult (false);
 			return;
-		var result = loginPopup = new TaskCompletionSource<bool> ();
+		}
 		UIManager.PresentViewControllerDW (null, login, true, true, (s, e) => result.TrySetResult (false));
 		if (!allowUserToCancelLogin)
 			login.NavigationItem.LeftBarButtonItem = null;
@@ -146,13 +149,15 @@ class ApplicationUserAccountService: IApplicationUserAccountService
 	TaskCompletionSource<bool>? loginPopup;
 
 	/// <summary>
-	/// Whether the user signed in at the log-in shown last; false when it was closed without, or none was shown.
+	/// Whether the user signed in at the log-in asked for last (made when it is asked for, as it is shown on the main
+	/// thread later); false when it was closed without, could not be shown, or none was asked for.
 	/// </summary>
 	internal Task<bool> LoginPopupResult => loginPopup?.Task ?? Task.FromResult (false);
 
 	void ShowLoginPopup (ApplicationInfo? application, bool allowUserToCancelLogin, string? loginContext = null)
 	{
 		Debug.Print ("ApplicationUserAccountService.ShowLoginPopup ({0} (Threaded: {1})", application!.Id, NSThread.Current.IsMainThread ? "No" : "Yes");
+		loginPopup = new TaskCompletionSource<bool> ();
 
 		if (NSThread.Current.IsMainThread)
 			ShowUserLoginControllerPopup (application, allowUserToCancelLogin, loginContext);
