@@ -314,5 +314,12 @@ namespace Pelvedor
 				loadingView.Frame = new CGRect (0, 0, View.Frame.Width, View.Frame.Height - (_toolbar != null ? _toolbar.Frame.Height : 0));
 		}
 
+		/// <summary>
+		/// Shows the page over the screen in front, with its own navigation bar.
+		/// </summary>
+		internal void LaunchAsWindow()
+		{
+			UIHelper.Present(new UINavigationController(this));
+		}
 	}
 }

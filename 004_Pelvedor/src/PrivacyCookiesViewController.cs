@@ -1,5 +1,3 @@
-using UIKit;
-
 namespace Pelvedor
 {
 	/// <summary>
@@ -11,14 +9,6 @@ namespace Pelvedor
 		internal PrivacyCookiesViewController(WidgetBase widget) : base(widget.Item?["PrivacyUrl"] ?? "https://www.vendor.example/privacy")
 		{
 			Title = "Privacybeleid";
-		}
-
-		/// <summary>
-		/// Shows the page over the screen in front, with its own navigation bar.
-		/// </summary>
-		internal void LaunchAsWindow()
-		{
-			UIHelper.Present(new UINavigationController(this));
 		}
 	}
 }

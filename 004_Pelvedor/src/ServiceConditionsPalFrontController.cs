@@ -1,5 +1,3 @@
-using UIKit;
-
 namespace Pelvedor
 {
 	/// <summary>
@@ -10,14 +8,6 @@ namespace Pelvedor
 		internal ServiceConditionsPalFrontController(WidgetBase widget) : base(widget.Item?["TermsUrl"] ?? "https://www.vendor.example/terms")
 		{
 			Title = "Gebruiksvoorwaarden";
-		}
-
-		/// <summary>
-		/// Shows the page over the screen in front, with its own navigation bar.
-		/// </summary>
-		internal void LaunchAsWindow()
-		{
-			UIHelper.Present(new UINavigationController(this));
 		}
 	}
 }

@@ -190,10 +190,10 @@ namespace Pelvedor.DataModel
                     userBoundLock = new UserGroupLock(instance);
                     break;
                 case Environment.ContentLockType.QRCode:
-                    userBoundLock = new QRCodeLock(instance);
+                    userBoundLock = new EnteredCodeLock(instance, "QRCode");
                     break;
                 case Environment.ContentLockType.Password:
-                    userBoundLock = new PasswordLock(instance);
+                    userBoundLock = new EnteredCodeLock(instance, "Password");
                     break;
                 default:
                     break;

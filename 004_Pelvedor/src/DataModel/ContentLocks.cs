@@ -276,21 +276,25 @@ namespace Pelvedor.DataModel
         }
     }
 
-    sealed partial class QRCodeLock : UserBoundContentLock
+    /// <summary>
+    /// A lock that learns its code (PINCODE, the lock's code) before the first unlock and opens
+    /// when the argument of its kind holds that code: the scanned QRCODE of a QR lock, the entered
+    /// PASSWORD of a password lock.
+    /// </summary>
+    sealed class EnteredCodeLock : UserBoundContentLock
     {
+        readonly string argumentName;
         string code;
 
-        /// <summary>
-        /// QR locks learn the code a scan must hold before the first unlock.
-        /// </summary>
         internal override bool RequiredInitialUserSetup
         {
             get { return true; }
         }
 
-        public QRCodeLock(ApplicationItem item)
+        public EnteredCodeLock(ApplicationItem item, string argumentName)
         {
             LockedApplicationItem = item;
+            this.argumentName = argumentName;
         }
 
         internal override bool IsLocked()
@@ -298,65 +302,17 @@ namespace Pelvedor.DataModel
             return !unlocked;
         }
 
-        /// <summary>
-        /// Unlocks when the scanned QRCODE holds the lock's code.
-        /// </summary>
         internal override bool TryToUnlock(ArgumentStore arguments)
         {
-            var scanned = arguments != null ? arguments["QRCode"] as string : null;
-            unlocked = !string.IsNullOrEmpty(code) && scanned == code;
+            var entered = arguments != null ? arguments[argumentName] as string : null;
+            unlocked = !string.IsNullOrEmpty(code) && entered == code;
             return unlocked;
         }
 
-        /// <summary>
-        /// Takes PINCODE, the lock's code, as the code a scan must hold.
-        /// </summary>
         internal override bool PerformInitialSetup(ArgumentStore arguments)
         {
             code = arguments != null ? arguments["PinCode"] as string : null;
             return !string.IsNullOrEmpty(code);
-        }
-    }
-
-    sealed partial class PasswordLock : UserBoundContentLock
-    {
-        string password;
-
-        /// <summary>
-        /// Password locks learn their password before the first unlock.
-        /// </summary>
-        internal override bool RequiredInitialUserSetup
-        {
-            get { return true; }
-        }
-
-        public PasswordLock(ApplicationItem item)
-        {
-            LockedApplicationItem = item;
-        }
-
-        internal override bool IsLocked()
-        {
-            return !unlocked;
-        }
-
-        /// <summary>
-        /// Unlocks when PASSWORD is the lock's password.
-        /// </summary>
-        internal override bool TryToUnlock(ArgumentStore arguments)
-        {
-            var entered = arguments != null ? arguments["Password"] as string : null;
-            unlocked = !string.IsNullOrEmpty(password) && entered == password;
-            return unlocked;
-        }
-
-        /// <summary>
-        /// Takes PINCODE, the lock's code, as its password.
-        /// </summary>
-        internal override bool PerformInitialSetup(ArgumentStore arguments)
-        {
-            password = arguments != null ? arguments["PinCode"] as string : null;
-            return !string.IsNullOrEmpty(password);
         }
     }
 }

@@ -99,12 +99,7 @@ namespace Foundation
 					return false;
 				next = queue.Dequeue ();
 			}
-			Interlocked.Increment (ref running);
-			try {
-				next ();
-			} finally {
-				Interlocked.Decrement (ref running);
-			}
+			Run (next);
 			return true;
 		}
 
@@ -117,21 +112,37 @@ namespace Foundation
 				var oneShot = timers.Where (t => !t.Repeats).OrderBy (t => t.FireTime).FirstOrDefault ();
 				if (oneShot == null)
 					return false;
-				next = timers.Where (t => t.FireTime <= oneShot.FireTime).OrderBy (t => t.FireTime).First ();
-				if (next.FireTime > Now)
-					Now = next.FireTime;
-				if (next.Repeats)
-					next.FireTime = Now + Math.Max (next.TimeInterval, 0.001);
-				else
-					timers.Remove (next);
+				next = TakeTimerDueBy (oneShot.FireTime);
 			}
+			Run (next.Fire);
+			return true;
+		}
+
+		/// <summary>Takes the earliest timer due by the time (the caller holds the gate), moving the clock to
+		/// it: a repeating one is set to its next time, a one-shot one leaves the loop; null when none is due.</summary>
+		NSTimer TakeTimerDueBy (double time)
+		{
+			var next = timers.Where (t => t.FireTime <= time).OrderBy (t => t.FireTime).FirstOrDefault ();
+			if (next == null)
+				return null;
+			if (next.FireTime > Now)
+				Now = next.FireTime;
+			if (next.Repeats)
+				next.FireTime = Now + Math.Max (next.TimeInterval, 0.001);
+			else
+				timers.Remove (next);
+			return next;
+		}
+
+		/// <summary>Runs the work, counted as running while it does.</summary>
+		void Run (Action work)
+		{
 			Interlocked.Increment (ref running);
 			try {
-				next.Fire ();
+				work ();
 			} finally {
 				Interlocked.Decrement (ref running);
 			}
-			return true;
 		}
 
 		/// <summary>Lets the seconds pass on the loop's clock: every timer due in that time fires in its order
@@ -142,23 +153,11 @@ namespace Foundation
 			while (true) {
 				RunUntilIdle ();
 				NSTimer next;
-				lock (gate) {
-					next = timers.Where (t => t.FireTime <= end).OrderBy (t => t.FireTime).FirstOrDefault ();
-					if (next == null)
-						break;
-					if (next.FireTime > Now)
-						Now = next.FireTime;
-					if (next.Repeats)
-						next.FireTime = Now + Math.Max (next.TimeInterval, 0.001);
-					else
-						timers.Remove (next);
-				}
-				Interlocked.Increment (ref running);
-				try {
-					next.Fire ();
-				} finally {
-					Interlocked.Decrement (ref running);
-				}
+				lock (gate)
+					next = TakeTimerDueBy (end);
+				if (next == null)
+					break;
+				Run (next.Fire);
 			}
 			lock (gate)
 				if (end > Now)
