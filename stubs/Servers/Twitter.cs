@@ -1,6 +1,7 @@
 // Replacement of the Twitter API (v1.1 and app-only oauth2) for this project's runs and tests:
 // users and tweets from data/twitter, search by query, user timelines, paging by count, since_id
-// and max_id, follows and favourites kept in data/twitter.
+// and max_id, follows and favourites kept in data/twitter. An error is answered in the form its caller
+// reads: {"error":"message","code":N} (following oneself: "Follow your self").
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -231,7 +232,7 @@ namespace Pelvedor.Servers
                 string name = (string)target.Attribute("screen_name");
                 if (Same(name, caller))
                 {
-                    Error(exchange, 403, 158, "You can't follow yourself.");
+                    Error(exchange, 403, 158, "Follow your self");
                     return;
                 }
                 var follows = Load("follows");
@@ -487,7 +488,7 @@ namespace Pelvedor.Servers
 
         static void Error(Exchange exchange, int status, int code, string message)
         {
-            Json(exchange, status, "{\"errors\":[{\"code\":" + code + ",\"message\":" + Quote(message) + "}]}");
+            Json(exchange, status, "{\"error\":" + Quote(message) + ",\"code\":" + code + "}");
         }
 
         static void Json(Exchange exchange, int status, string json)

@@ -69,19 +69,23 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
-        public async Task A_slot_booked_on_the_time_step_is_kept_by_the_backend_and_no_longer_offered()
+        public async Task A_slot_booked_on_the_time_step_is_kept_by_the_backend_no_longer_offered_and_its_event_added_to_the_calendar()
         {
             var backend = StartBackend();
             Assert.Equal(3, await OfferedSlots());
+            var title = "Consultation " + System.Guid.NewGuid().ToString("N");
 
             var output = Start(CopySample("pelvedor-appointments-"), input: "tap Appointments\ntap Harbour office\ntap Consultation\ntap Anna Jansen\n"
-                + "tap 09:30 - 10:00\ntype Name=Ann\ntype E-mail=ann@example.com\ntype Phone=0612345678\ntap Schedule appointment\n");
+                + "tap 09:30 - 10:00\ntype Name=Ann\ntype E-mail=ann@example.com\ntype Phone=0612345678\ntap Schedule appointment\ntype Title=" + title + "\ntap Add\n");
 
             Assert.Contains("text=\"09:30 - 10:00\"", ScreenAfter(output, "tap Anna Jansen"));
             Assert.Contains("title=\"Book\"", ScreenAfter(output, "tap 09:30 - 10:00"));
             RunUntil(() => File.ReadAllText(Path.Combine(backend.DataFolder, "tables", "AppointmentTimeSlots.xml")).Contains("ann@example.com"));
             Assert.Equal(2, await OfferedSlots());
             Assert.Contains("<CustomerEmail>ann@example.com</CustomerEmail>", File.ReadAllText(Path.Combine(backend.DataFolder, "tables", "AppointmentTimeSlots.xml")));
+            // After the booking the event editor opens (access granted); Add keeps the event in the device's calendar.
+            Assert.Contains("title=\"New Event\"", ScreenAfter(output, "tap Schedule appointment"));
+            Assert.Contains("<Title>" + title + "</Title>", File.ReadAllText(EventKit.EKEventStore.EventsFile));
         }
 
         [Fact]

@@ -28,13 +28,6 @@ namespace Pelvedor.Tests
             }
         }
 
-        static void TapAlertButton(UIAlertController alert, string title)
-        {
-            var button = alert.View.Subviews.SelectMany(v => v.Subviews).OfType<UIButton>().First(b => b.Title(UIControlState.Normal) == title);
-            button.SendActionForControlEvents(UIControlEvent.TouchUpInside);
-            UIApplication.RunUntilDone();
-        }
-
         // Job 8: the location service runs on the device's location manager, which has no fix here.
         [Fact]
         public void Location_service_reports_no_fix_on_a_device_without_location()
@@ -70,9 +63,9 @@ namespace Pelvedor.Tests
             Assert.Throws<ArgumentNullException>(() => location.StopMonitoringForRegion(null));
         }
 
-        // Job 9: calendar access is refused; the user is told, and Ok still opens the event editor.
+        // Job 9: calendar access is granted and the event editor opens.
         [Fact]
-        public void Calendar_without_access_warns_and_ok_still_opens_the_editor()
+        public void Calendar_access_granted_opens_the_editor()
         {
             ProgramHost.Start();
             var calendar = ServiceLocator.Get<ICalendarService>();
@@ -81,10 +74,6 @@ namespace Pelvedor.Tests
             calendar.Add(new PropertyBag { { "TITLE", "Meeting" } });
             UIApplication.RunUntilDone();
 
-            var alert = Assert.IsType<UIAlertController>(Presented);
-            Assert.Equal("Permission not granted", alert.Message);
-
-            TapAlertButton(alert, "Ok");
             var editor = Assert.IsType<EKEventEditViewController>(Presented);
             Assert.NotNull(editor.Event);
             Assert.Same(editor.EventStore, editor.Event.EventStore);

@@ -71,7 +71,7 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
-        public void The_follow_button_follows_the_account_with_the_devices_account_and_says_when_there_is_none()
+        public void The_follow_button_follows_the_account_with_the_devices_account_and_says_when_there_is_none_or_it_is_the_same()
         {
             var backend = StartBackend();
             System.Environment.SetEnvironmentVariable("PELVEDOR_TWITTER_URL", backend.BaseAddress.TrimEnd('/'));
@@ -91,7 +91,7 @@ namespace Pelvedor.Tests
                     // The device's accounts are offered in a sheet: the account is chosen.
                     RunUntil(() => yes == null || All(Root.View.Window).OfType<UIKit.UIActionSheet>().Any());
                     All(Root.View.Window).OfType<UIKit.UIButton>().FirstOrDefault(b => yes != null && b.Title(UIKit.UIControlState.Normal) == account)?.SendActionForControlEvents(UIKit.UIControlEvent.TouchUpInside);
-                    RunUntil(() => UIKit.UIApplication.DescribeScreen().Contains("Volgen is gelukt!") || yes == null);
+                    RunUntil(() => All(Root.View.Window).OfType<UIKit.UIAlertView>().Any() || yes == null);
                     return UIKit.UIApplication.DescribeScreen();
                 }
 
@@ -101,6 +101,9 @@ namespace Pelvedor.Tests
                 Assert.Contains("Volgen is gelukt!", FollowFrom("quietuser"));
                 var follows = System.Xml.Linq.XElement.Load(System.IO.Path.Combine(backend.DataFolder, "twitter", "follows.xml"));
                 Assert.Contains(follows.Elements("follow"), f => (string)f.Attribute("source") == "quietuser" && (string)f.Attribute("target") == "pelvedor");
+
+                // Following oneself is refused with the code's own message.
+                Assert.Contains("U kunt niet uw eigen accounts volgen", FollowFrom("pelvedor"));
             }
             finally
             {
