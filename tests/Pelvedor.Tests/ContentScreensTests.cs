@@ -39,13 +39,15 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
-        public void Share_opens_the_share_sheet_with_the_items_text_and_link()
+        public void Share_opens_the_share_sheet_showing_the_items_text_and_link_and_cancel_closes_it()
         {
-            Start(input: "tap Content and app screens\ntap Share this app\ntap Twitter\n");
+            var output = Start(input: "tap Content and app screens\ntap Share this app\ntap Twitter\ntap Cancel\n");
 
-            var sheet = (UIKit.UIActivityViewController)Root.PresentedViewController;
-            Assert.Contains(sheet.ActivityItems, i => i.ToString() == "Try the Harbour Town app");
-            Assert.Contains(sheet.ActivityItems, i => (i as Foundation.NSUrl)?.AbsoluteString == "https://apps.example.com/harbour-town");
+            var sheet = After(output, "tap Twitter");
+            Assert.Contains("text=\"Try the Harbour Town app\"", sheet);
+            Assert.Contains("text=\"https://apps.example.com/harbour-town\"", sheet);
+            Assert.DoesNotContain("Harbour Town app", After(output, "tap Cancel"));
+            Assert.Null(Root.PresentedViewController);
         }
 
         [Fact]
