@@ -53,6 +53,12 @@ namespace Pelvedor
         internal const string OrderNumberJsonKey = "orderNumber";
 
         /// <summary>
+        /// The key under which the device keeps the scanner's history: a JSON array of scans, each
+        /// { "ScannedAt": date, "SafeText": text }.
+        /// </summary>
+        internal const string ScanningHistoryKey = "QRScanner:ScanningHistory";
+
+        /// <summary>
         /// The font of the polaroid photos' captions.
         /// </summary>
         internal const string PELVEDOR_FONT = "HelveticaNeue";

@@ -27,6 +27,7 @@ namespace Pelvedor.Expressions
             ["DegreesToDecimal"] = DegreesToDecimal,
             ["FormatDegrees"] = FormatDegrees,
             ["FormatDateTimeLocal"] = FormatDateTimeLocal,
+            ["FormatDateTime"] = FormatDateTimeLocal,
         };
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Pelvedor.DataModel;
 using Pelvedor.Widgets;
 using Newtonsoft.Json.Linq;
@@ -20,23 +21,43 @@ namespace Pelvedor.Widgets
 												"\t    <label value=\"AM:FormatDateTime([{data:ScannedAt}])\" bold=\"1\" width=\"fill_parent\" height=\"wrap_content\" maxlines=\"1\" padding=\"10,10,0,10\" /> " +
 												"    <label field=\"SafeText\" width=\"fill_parent\" height=\"wrap_content\" padding=\"10\" /></container>";
 
-		private List<CMSListContent> data;
+		private List<CMSListContent> data = new List<CMSListContent>();
 		private JArray scanningHistory;
 
 		internal JArray ScanningHistory
 		{
-			// The setter body is empty, so assigning this property has no effect here.
+			// The kept scans become the rows the list shows (its date and its text).
 			set
 			{
+				scanningHistory = value;
+				data.Clear();
+				data.AddRange(value.Select(scan => new CMSListContent { ["ScannedAt"] = scan["ScannedAt"].ToObject<DateTime>(), ["SafeText"] = (string)scan["SafeText"] }));
+				TableView.ReloadData();
 			}
 		}
 
+		/// <summary>
+		/// The list shows the rows, a row swiped away is deleted, and the Export button above the
+		/// list mails the history.
+		/// </summary>
 		protected virtual void Setup()
 		{
+			base.data = data;
+			var source = currentTableSource;
+			source.DeleteWithIndexPathDelegate = (item, indexPath) => HandleDeleteAction(item, indexPath, source);
+
+			var export = new UIKit.UIButton(new CoreGraphics.CGRect(0, 0, View.Bounds.Width, 44));
+			export.SetTitle("Export", UIKit.UIControlState.Normal);
+			export.TouchUpInside += (sender, e) => ExportClick();
+			View.AddSubview(export);
 		}
 
+		/// <summary>
+		/// The scans the scanner kept on the device (none kept: an empty list).
+		/// </summary>
 		protected virtual void GetQRHistory()
 		{
+			ScanningHistory = JArray.Parse(PersistentStore.GetValue(Constants.ScanningHistoryKey) ?? "[]");
 		}
 
 		public QRHistoryController()
@@ -57,8 +78,12 @@ namespace Pelvedor.Widgets
 			GetQRHistory();
 		}
 
+		/// <summary>
+		/// The history (its JSON) goes to the device's mail; a device without a mail account says so.
+		/// </summary>
 		private void ExportClick()
 		{
+			MailHandler.Send("", Title, scanningHistory.ToString(), this, false, onError: error => Alert(Title, Services.IOS.LocalizedStrings.BT("MailNotAvailableMessage")));
 		}
 
 		/// <summary>
@@ -67,10 +92,18 @@ namespace Pelvedor.Widgets
 		/// </summary>
 		private void HandleDeleteAction(CMSListContent itemToRemove, Foundation.NSIndexPath indexPath, System.TableViewSource<CMSListContent> tableViewSource)
 		{
+			tableViewSource.Data.Remove(itemToRemove);
+			scanningHistory.RemoveAt((int)indexPath.Row);
+			PersistentStore.SetValue(Constants.ScanningHistoryKey, scanningHistory.ToString());
+			TableView.ReloadData();
 		}
 
+		/// <summary>
+		/// A scan tapped is handled again as the scanner handles it (a code is checked at the backend).
+		/// </summary>
 		internal override void DidSelectRow(CMSListContent item, Foundation.NSIndexPath indexPath)
 		{
+			new QRScannerController().HandleResult(item["SafeText"] as string, out _, out _);
 		}
 	}
 }

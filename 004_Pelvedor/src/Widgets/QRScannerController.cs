@@ -133,7 +133,7 @@ namespace Pelvedor.Widgets
 		/// Only JSON input is considered. Text that does not parse returns unrecognised, and the
 		/// out values stay at false and Unknown.
 		/// </summary>
-		protected virtual void HandleResult (string result, out bool resultWasRecognized, out QRResultType resultType, Action OnResume = null)
+		protected internal virtual void HandleResult (string result, out bool resultWasRecognized, out QRResultType resultType, Action OnResume = null)
 		{
 			resultWasRecognized = false;
 			resultType = QRResultType.Unknown;
@@ -157,6 +157,7 @@ namespace Pelvedor.Widgets
 			{
 				signature = possibleJObject[Constants.SignatureJsonKey].ToString();
 				address = possibleJObject[Constants.AddressJsonKey].ToString();
+				resultWasRecognized = true;
 
 				if (possibleJObject[Constants.AVideoIdentifierKey] != null)
 				{
@@ -170,12 +171,14 @@ namespace Pelvedor.Widgets
 		}
 
 		/// <summary>
-		/// Base implementation keeps nothing, so subclasses must override this to build a real
-		/// history.
+		/// Appends the scan (its moment and text) to the history the device keeps, which the
+		/// history screen (QRHistory) lists.
 		/// </summary>
 		protected virtual void StoreScanResult (QRResultType resultType, string result)
 		{
-			// Do nothing by default
+			var history = JArray.Parse (PersistentStore.GetValue (Constants.ScanningHistoryKey) ?? "[]");
+			history.Add (new JObject { { "ScannedAt", DateTime.UtcNow }, { "SafeText", result } });
+			PersistentStore.SetValue (Constants.ScanningHistoryKey, history.ToString ());
 		}
 
 		/// <summary>
