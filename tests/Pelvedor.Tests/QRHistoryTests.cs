@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Xunit;
 using static Pelvedor.Tests.ProgramHost;
 
@@ -6,18 +7,60 @@ namespace Pelvedor.Tests
 {
     public class QRHistoryTests
     {
+        const string Harbour = "{\"address\":\"harbour-1\",\"signature\":\"7d2c91\"}";
+        const string Quay = "{\"address\":\"quay-2\",\"signature\":\"aa11\"}";
+
         static string[] Screens(string output) => output.Split(new[] { "\n> " }, StringSplitOptions.None);
 
-        [Fact]
-        public void The_scan_history_opens_and_holds_no_scans_since_the_scanner_keeps_none()
+        /// <summary>
+        /// The device keeps the scans (as the scanner keeps them); the program starts and opens the scan history.
+        /// </summary>
+        static string[] OpenHistoryOf(string more, params string[] codes)
         {
-            var screens = Screens(Start(input: "tap Device features\ntap QR scanner\nscan {\"address\":\"harbour-1\",\"signature\":\"7d2c91\"}\nback\ntap Scan history\n"));
+            Foundation.NSUserDefaults.StandardUserDefaults.SetString(new Newtonsoft.Json.Linq.JArray(Array.ConvertAll(codes, c => new Newtonsoft.Json.Linq.JObject { { "ScannedAt", DateTime.UtcNow }, { "SafeText", c } })).ToString(), Constants.ScanningHistoryKey);
+            return Screens(Start(input: "tap Device features\ntap Scan history\n" + more));
+        }
 
-            var history = screens[5];
+        [Fact]
+        public void The_scan_history_lists_each_kept_scan_with_its_date_and_text()
+        {
+            Foundation.NSUserDefaults.StandardUserDefaults.RemoveObject(Constants.ScanningHistoryKey);
+            var history = Screens(Start(input: "tap Device features\ntap QR scanner\nscan " + Harbour + "\nscan " + Quay + "\nback\ntap Scan history\n"))[6];
+
             Assert.Contains("title=\"Scan history\"", history);
-            Assert.Contains("UITableView", history);
-            Assert.DoesNotContain("harbour-1", history);
-            Assert.DoesNotContain("UILabel", history.Substring(0, history.IndexOf("UINavigationBar")));
+            Assert.Contains("text=\"" + Harbour + "\"", history);
+            Assert.Contains("text=\"" + Quay + "\"", history);
+            Assert.Contains("text=\"" + DateTime.Now.ToString("d", CultureInfo.CurrentCulture) + " ", history);
+        }
+
+        [Fact]
+        public void A_deleted_scan_is_gone_from_the_history_also_after_the_next_start()
+        {
+            var deleted = OpenHistoryOf("delete " + Quay + "\n", Harbour, Quay)[3];
+            var next = Screens(Start(input: "tap Device features\ntap Scan history\n"))[2];
+
+            Assert.DoesNotContain("text=\"" + Quay, deleted);
+            Assert.Contains("text=\"" + Harbour, next);
+            Assert.DoesNotContain("text=\"" + Quay, next);
+        }
+
+        [Fact]
+        public void An_empty_history_is_an_empty_list_and_its_export_goes_to_the_mail_which_has_no_account()
+        {
+            var screens = OpenHistoryOf("tap Export\n");
+
+            Assert.DoesNotContain("DWLabel", screens[2]);
+            Assert.Contains("text=\"This device cannot send mail: no mail account is set up.\"", screens[3]);
+        }
+
+        [Fact]
+        public void A_tapped_scan_is_checked_at_the_backend_again()
+        {
+            StartBackend();
+            const string issued = "{\"address\":\"harbour-1\",\"signature\":\"7d2c91\",\"videoId\":\"harbour-tour\"}";
+            var screens = OpenHistoryOf("tap " + issued + "\n", issued);
+
+            Assert.Contains("This code is valid.", screens[3]);
         }
     }
 }

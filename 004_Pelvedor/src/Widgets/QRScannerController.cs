@@ -70,6 +70,7 @@ namespace Pelvedor.Widgets
 		public override void ViewWillDisappear (bool animated)
 		{
 			base.ViewWillDisappear (animated);
+			scanner?.StopScanner ();
 		}
 		#endregion
 
