@@ -143,7 +143,8 @@ namespace Pelvedor
 			{
 				try
 				{
-					LayoutManager.Current.Build(this, LayoutDefinition.Parse(SourceXml), view);
+					LayoutManager.Current.Build(this, LayoutDefinition.Parse(Widgets.DataList.DataListLayoutTemplate.ToLayoutXml(SourceXml)), view);
+					UpdateElementsFromDataSource(null);
 				}
 				catch (Exception ex)
 				{
@@ -159,7 +160,7 @@ namespace Pelvedor
 		internal void UpdateElementsFromDataSource(ApplicationContext context)
 		{
 			if (ResolveDataSource != null)
-				DataBind(null);
+				DataBind(ResolveDataSource);
 		}
 
 		/// <summary>

@@ -119,8 +119,8 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// Reads a field, or a dotted path of fields, from a content item, a dictionary, a JSON
-		/// object or a plain object's property; null when any step is missing.
+		/// Reads a field, or a dotted path of fields, from a content item, a dictionary, a name's
+		/// resolver, a JSON object or a plain object's property; null when any step is missing.
 		/// </summary>
 		static object ReadField (object data, string path)
 		{
@@ -139,7 +139,9 @@ namespace Pelvedor
 				} else if (current is IDictionary<string, string>) {
 					string value;
 					current = ((IDictionary<string, string>)current).TryGetValue (key, out value) ? value : null;
-				} else if (current is JObject) {
+				} else if (current is Func<string, object>)
+					current = ((Func<string, object>)current) (key);
+				else if (current is JObject) {
 					var token = ((JObject)current) [key];
 					current = token is JValue ? ((JValue)token).Value : token;
 				} else {

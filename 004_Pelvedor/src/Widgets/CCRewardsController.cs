@@ -67,6 +67,13 @@ namespace Pelvedor.Widgets
 			base.DidSelectRow (item, indexPath);
 			ShowCampaignDetails (item);
 		}
+
+		/// <summary>
+		/// A reward opens its own details (ShowCampaignDetails), not the app's detail screen.
+		/// </summary>
+		protected override void PerformSegue(string identifier, CMSListContent item)
+		{
+		}
 		#endregion
 		#region Service request methods
 		protected override void Initialize()
