@@ -63,6 +63,33 @@ namespace Pelvedor.Widgets
         internal AMWebservice Webservice { get; private set; }
         internal bool IsUpdating { get; private set; }
 
+        /// <summary>
+        /// The rows the list shows: those of the primary table in the data object, one content item
+        /// a row with the row's values as its fields.
+        /// </summary>
+        internal override System.Collections.Generic.IList<CMSListContent> UnGroupedResult
+        {
+            get
+            {
+                var rows = new System.Collections.Generic.List<CMSListContent>();
+                foreach (var table in dataObject == null ? new System.Collections.Generic.Dictionary<string, object>() : ((DataObject)dataObject).Elements)
+                {
+                    if (new StoredDataTable(table.Key).Id != PrimaryDataTableId)
+                        continue;
+                    foreach (var dataRow in (System.Collections.Generic.List<DataObjectItem>)table.Value)
+                    {
+                        var row = new CMSListContent();
+                        foreach (var column in ((DataObject)dataRow.ItemValue).Elements)
+                            if (!(column.Value is DBNull))
+                                row[column.Key] = column.Value;
+                        row.Name = row["Name"] as string;
+                        rows.Add(row);
+                    }
+                }
+                return rows;
+            }
+        }
+
         internal DLDataSource(Guid webserviceId, Guid primaryDataTableId)
         {
             PrimaryDataTableId = primaryDataTableId;
