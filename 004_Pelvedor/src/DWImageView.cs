@@ -544,13 +544,14 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// Asks the image cache for the image (the rewritten request URL when there is one); a
+		/// A file on the device (e.g. the program's Images/QR.png) is read from its path; else asks
+		/// the image cache for the image (the rewritten request URL when there is one); a
 		/// cached image is shown at once, one still loading is shown when it arrives.
 		/// </summary>
 		internal void LoadImage (string url)
 		{
 			CancelCurrentImage ();
-			var image = AppDelegate.AppImageCache [imageRequestUrl ?? url];
+			var image = System.IO.File.Exists (url) ? ImageUtil.GetCacheOrDefaultImage (url) : AppDelegate.AppImageCache [imageRequestUrl ?? url];
 			var loading = image as UIImageProxy;
 			if (loading == null) {
 				if (image != null)
