@@ -35,7 +35,7 @@ namespace Pelvedor.Widgets
                 "<container direction=\"horizontal\" padding=\"0\" height=\"content_wrap\">" +
                     "<image data-field=\"ImageId\" width=\"80\" height=\"80\" gravity=\"Top\" scaletype=\"ScaleAspectFit\" padding=\"11,0,0,11\"></image>" +
                     "<container direction=\"vertical\" padding=\"11\" gravity=\"top\">" +
-                        "<label data-field=\"name\" fontSize=\"17\" bold=\"1\" TextColor=\"TitleColor\" contentAlignment=\"left\" maxlines=\"2\" padding=\"0,0,5,0\"/>" +
+                        "<label data-field=\"Name\" fontSize=\"17\" bold=\"1\" TextColor=\"TitleColor\" contentAlignment=\"left\" maxlines=\"2\" padding=\"0,0,5,0\"/>" +
                         "<label value=\"AM:TruncateWithDots([{data:Description}],[70])\" fontSize=\"15\" TextColor=\"BodyColor\" ContentAlignment=\"left\" padding=\"0\" maxlines=\"3\"/>" +
                     "</container>" +
                 "</container>" +
@@ -245,6 +245,8 @@ namespace Pelvedor.Widgets
             }
 
 			PersistActiveCart(Cart);
+			// The form shows the line's new amount and subtotal.
+			detailLayout?.DataBind(templateProduct);
 		}
 
 		/// <summary>
