@@ -6,11 +6,11 @@ namespace Pelvedor
 	internal static class AppFilePath
 	{
 		/// <summary>
-		/// The folder of the program.
+		/// The folder of the program: its bundle, where its files are shipped (not a copy of its assembly).
 		/// </summary>
 		internal static string ExecutablePath
 		{
-			get { return System.IO.Path.GetDirectoryName(typeof(AppFilePath).Assembly.Location); }
+			get { return Foundation.NSBundle.MainBundle.BundlePath; }
 		}
 	}
 }

@@ -86,6 +86,9 @@ namespace Pelvedor.Tests
 
             Assert.Contains("title=\"Pay (€ 18,15)\"", screens[5]);
             Assert.Contains("text=\"3\"", screens[7]);
+            // The line's page: its name, and the summary following the stepper (3 x 7.50).
+            Assert.Matches("DWLabel \\([^)]*\\) text=\"Coffee beans\"", screens[7]);
+            Assert.Contains("text=\"€ 22,50\"", screens[7]);
             Assert.Contains("title=\"Pay (€ 27,22)\"", screens[8]);
         }
 

@@ -27,6 +27,8 @@ namespace Pelvedor.Tests
         {
             var screens = Screens(Start(input: "tap Locked pages\ntap QR page\nscan wrong\ntap Scan the QR code to unlock this page. Tap here to scan again.\nscan harbour-gate\n"));
 
+            Assert.Contains("image=\"QR.png\"", screens[2]);
+            Assert.DoesNotContain("UIAlertView", screens[2]);
             Assert.Contains("LCQRCodeScannerControl", screens[3]);
             Assert.DoesNotContain("LCQRCodeScannerControl", screens[5]);
             Assert.Contains("The secret behind the QR code", screens[5]);

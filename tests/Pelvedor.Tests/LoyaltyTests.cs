@@ -53,6 +53,20 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void A_reward_opens_one_detail_with_its_name_and_cost()
+        {
+            StartBackend();
+            var output = Start(CopySample("pelvedor-loyalty-"), input: "tap Loyalty card\ntap Rewards\ntap Free coffee\nback\n");
+
+            var start = output.IndexOf("> tap Free coffee", StringComparison.Ordinal);
+            var detail = output.Substring(start, output.IndexOf("> back", StringComparison.Ordinal) - start);
+            Assert.Contains("text=\"Free coffee\"", detail);
+            Assert.Contains("text=\"50\"", detail);
+            // Back from the detail is the list again, not a second screen of the row.
+            Assert.IsType<CCRewardsController>(Tab);
+        }
+
+        [Fact]
         public void Administration_lists_the_registered_customers_highest_value_first_and_exports_them()
         {
             StartBackend();
@@ -104,10 +118,12 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
-        public void The_shop_stock_list_fills_the_devices_loyalty_store_which_the_rewards_recount()
+        public void The_shop_stock_lists_and_fills_the_devices_loyalty_store_which_the_rewards_recount()
         {
             StartBackend();
-            Start(CopySample("pelvedor-loyalty-"), input: "tap Loyalty card\ntap Shop stock\ntap Rewards\n");
+            var output = Start(CopySample("pelvedor-loyalty-"), input: "tap Loyalty card\ntap Shop stock\ntap Rewards\n");
+            var stock = output.Substring(output.IndexOf("> tap Shop stock", StringComparison.Ordinal));
+            Assert.Contains("text=\"Tote bag\"", stock.Substring(0, stock.IndexOf("> tap Rewards", StringComparison.Ordinal)));
             var store = new System.Data.DataSet();
             store.ReadXml(System.IO.Path.Combine(Pelvedor.Services.ContextService.Context.CacheLocation, "Storage.xml"), System.Data.XmlReadMode.ReadSchema);
             Assert.Equal(7, store.Tables["CampaignRewardsForLocation"].Rows.Count);
