@@ -230,6 +230,7 @@ namespace Pelvedor
 
         public override bool FinishedLaunching(UIApplication application, NSDictionary launchOptions)
         {
+            Log.Current = new Log();
             LaunchHelper.LaunchOptions = launchOptions;
             LaunchHelper.MivoRioDesigner = LaunchHelper.DesignerPreview;
             if (launchOptions != null)

@@ -39,6 +39,17 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void App_infos_Informatie_shows_the_debug_info_and_closes()
+        {
+            System.Log.Current = null; // as in a fresh process: the start sets it
+            StartBackend();
+            var output = Start(input: "tap Content and app screens\ntap App info\ntap Informatie\ntap SLUITEN\n");
+
+            Assert.Contains("\"$Device\": \"iPhone\"", After(output, "tap Informatie"));
+            Assert.DoesNotContain("\"$Device\"", After(output, "tap SLUITEN"));
+        }
+
+        [Fact]
         public void Share_opens_the_share_sheet_with_the_items_text_and_link()
         {
             Start(input: "tap Content and app screens\ntap Share this app\ntap Twitter\n");
