@@ -90,7 +90,7 @@ namespace Pelvedor {
 			// Scans at most the first five tab views backwards. It selects the one tagged 0 and
 			// records its position.
 			for (int i = Math.Min (this.tabbar.Subviews.Length, 5) - 1; i >= 0; --i) {
-				if (this.tabbar.Subviews[i].Tag == 0) {
+				if (this.tabbar.Subviews[i].Tag == 0 && tabbar.Subviews [i] is DWTabbarItem) {
 					((DWTabbarItem)tabbar.Subviews [i]).IsSelected = true;
 					tag = i;
 				}

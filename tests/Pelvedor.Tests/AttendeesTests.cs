@@ -55,5 +55,16 @@ namespace Pelvedor.Tests
             Assert.Contains("title=\"Notes\"", detail);
             Assert.IsType<ATNotesController>(Root.TopViewController);
         }
+
+        [Fact]
+        public void The_chat_tab_shows_the_chat_under_the_tabs_and_back_returns_to_the_intro()
+        {
+            StartBackend();
+            var output = Start(CopySample("pelvedor-attendees-"), idleMilliseconds: 1500, input: "tap Attendees\ntap Login\ntype name@example.com=demo@example.com\ntype Password=demo123\ntap Login\ntap Chat with attendees\nback\n");
+
+            var chat = output.Substring(output.IndexOf("> tap Chat with attendees", StringComparison.Ordinal));
+            Assert.Contains("text=\"Last message:\"", chat.Substring(0, chat.IndexOf("> back", StringComparison.Ordinal)));
+            Assert.IsType<ATIntroductionController>(Root.TopViewController);
+        }
     }
 }
