@@ -1789,11 +1789,11 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// The items under this one as widgets.
+		/// The items under this one, then this one itself, as widgets.
 		/// </summary>
 		internal List<ApplicationItemWidget> Widgets
 		{
-			get { return (Children ?? new List<ApplicationItem>()).Select(child => new ApplicationItemWidget(child)).ToList(); }
+			get { return (Children ?? new List<ApplicationItem>()).Concat(new[] { this }).Select(child => new ApplicationItemWidget(child)).ToList(); }
 		}
 
 		/// <summary>
@@ -1818,7 +1818,7 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// The items of the app's tree (this item's, from its top) whose widget has the name.
+		/// The items of the app's tree (this item's, from its top) whose widget, or which itself, has the name.
 		/// </summary>
 		internal List<ApplicationItemWidget> GetWidgetsByName(string widgetName)
 		{
@@ -1831,7 +1831,7 @@ namespace Pelvedor
 			while (pending.Count > 0)
 			{
 				var item = pending.Pop();
-				if (string.Equals(item.Widget, widgetName, StringComparison.OrdinalIgnoreCase))
+				if (string.Equals(item.Widget, widgetName, StringComparison.OrdinalIgnoreCase) || item.Name == widgetName)
 					found.Add(new ApplicationItemWidget(item));
 				if (item.Children != null)
 					for (int i = item.Children.Count - 1; i >= 0; i--)

@@ -15,11 +15,11 @@ namespace Pelvedor
 		internal ApplicationItem ApplicationItem { get; private set; }
 
 		/// <summary>
-		/// The name of the item's widget.
+		/// The name of the widget: its item's name.
 		/// </summary>
 		internal string Name
 		{
-			get { return ApplicationItem.Widget; }
+			get { return ApplicationItem.Name; }
 		}
 
 		internal ApplicationItem GetApplicationItem()

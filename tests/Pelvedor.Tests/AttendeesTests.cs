@@ -66,5 +66,16 @@ namespace Pelvedor.Tests
             Assert.Contains("text=\"Last message:\"", chat.Substring(0, chat.IndexOf("> back", StringComparison.Ordinal)));
             Assert.IsType<ATIntroductionController>(Root.TopViewController);
         }
+
+        [Fact]
+        public void An_attendees_chat_opens_the_conversation_with_that_attendee()
+        {
+            StartBackend();
+            var output = Start(CopySample("pelvedor-attendees-"), idleMilliseconds: 1500, input: LogIn + "tap Attendees\ntap Stay logged in\ntap Login\ntap Bram Jansen\ntap Chat\nback\nback\n");
+
+            var chat = output.Substring(output.IndexOf("> tap Chat", StringComparison.Ordinal));
+            Assert.Contains("text=\"The slides are in the shared folder.\"", chat.Substring(0, chat.IndexOf("> back", StringComparison.Ordinal)));
+            Assert.Contains("UINavigationBar (0, 20, 375, 44) title=\"Bram Jansen\"", output.Substring(output.LastIndexOf("> back", StringComparison.Ordinal)));
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Pelvedor.Widgets.DataList;
 using Pelvedor.Scripting;
 using UIKit;
@@ -138,13 +139,21 @@ namespace Pelvedor.Widgets.Attendees
 			this.StartChat();
 		}
 
-		private void StartChat()
+		private async void StartChat()
 		{
 			var chatRoom = (AMBase.Dependency.Resolve<ApplicationItem>().GetWidgetByName("Logic__Chat") as ApplicationItem);
 
 			var widget = chatRoom.Widgets.Find(w => w.Name == "Logic__Chat");
             
 			var controller = widget.GetWidgetController() as CHATController;
+
+			// The attendee's account among the app's users opens the conversation with them, as a row of the chat does.
+			var attendee = (this.DataContext["RelatedEntity"] ?? this.DataContext["Content"]["RelatedEntity"]) as ApplicationUser;
+			var users = await Engine.GetCMSContentAsync("ApplicationUsers", "Path=ApplicationUser", default(System.Threading.CancellationToken), 60);
+			var user = users.FirstOrDefault(u => u.Name == attendee.FullName);
+
+			if (controller != null && user != null)
+				controller.DidSelectRow(user, null);
 		}
 
 		private void HandleNotesButtonClicked(object sender, EventArgs e)
