@@ -77,5 +77,15 @@ namespace Pelvedor.Tests
             Assert.Contains("text=\"The slides are in the shared folder.\"", chat.Substring(0, chat.IndexOf("> back", StringComparison.Ordinal)));
             Assert.Contains("UINavigationBar (0, 20, 375, 44) title=\"Bram Jansen\"", output.Substring(output.LastIndexOf("> back", StringComparison.Ordinal)));
         }
+
+        [Fact]
+        public void A_wrong_password_at_the_attendees_login_signs_in_once_and_shows_one_alert()
+        {
+            StartBackend();
+            var output = Start(CopySample("pelvedor-attendees-"), idleMilliseconds: 1500, input: "tap Attendees\ntap Login\ntype name@example.com=demo@example.com\ntype Password=wrong\ntap Login\n");
+
+            var alerts = output.Substring(output.LastIndexOf("> tap Login", StringComparison.Ordinal)).Split(new[] { "text=\"Log in failed\"" }, StringSplitOptions.None);
+            Assert.Equal(2, alerts.Length);
+        }
     }
 }

@@ -94,7 +94,8 @@ namespace Pelvedor.Widgets.Login
 		
 		/// <summary>
 		/// The completion callback runs only when the sign-in returns without throwing,
-		/// whatever the login status; a throw is logged and the callback is skipped.
+		/// whatever the login status; a throw is logged and the callback is skipped. This sign-in
+		/// takes the place of the button's own, so a tap signs in once.
 		/// </summary>
 		internal virtual Action LoginCompleteHandler {
 			[MethodImpl (MethodImplOptions.NoInlining)]
@@ -114,6 +115,7 @@ namespace Pelvedor.Widgets.Login
 				};
 
 				if (btnLogin != null) {
+					btnLogin.TouchUpInside -= HandleLoginButtonClicked;
 					btnLogin.TouchUpInside += (s, e) => loginAction ();
 				} else {
 					txtPassword.EditingDidEndOnExit += (sender, e) => loginAction ();
