@@ -87,5 +87,16 @@ namespace Pelvedor.Tests
             var alerts = output.Substring(output.LastIndexOf("> tap Login", StringComparison.Ordinal)).Split(new[] { "text=\"Log in failed\"" }, StringSplitOptions.None);
             Assert.Equal(2, alerts.Length);
         }
+
+        [Fact]
+        public void Each_attendees_notes_show_the_note_kept_for_that_attendee_only()
+        {
+            StartBackend();
+            var output = Start(CopySample("pelvedor-attendees-"), idleMilliseconds: 1500, input: LogIn + "tap Attendees\ntap Stay logged in\ntap Login\ntap Carla Smit\ntap Notes\ntype =Met at the ferry\nback\nback\ntap Anna de Vries\ntap Notes\nback\nback\ntap Carla Smit\ntap Notes\n");
+
+            var anna = output.Substring(output.IndexOf("> tap Anna de Vries", StringComparison.Ordinal));
+            Assert.DoesNotContain("Met at the ferry", anna.Substring(0, anna.IndexOf("> tap Carla Smit", StringComparison.Ordinal)));
+            Assert.Contains("text=\"Met at the ferry\"", output.Substring(output.LastIndexOf("> tap Notes", StringComparison.Ordinal)));
+        }
     }
 }

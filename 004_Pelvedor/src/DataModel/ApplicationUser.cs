@@ -362,9 +362,11 @@ namespace Pelvedor.DataModel {
         }
 
         /// <summary>
-        /// The user's notes record; null while the user has none.
+        /// The user's notes record: the row of the attendees' notes list related to the user; null while the user has none.
         /// </summary>
-        internal CMSListContent Notes { get; set; }
+        internal CMSListContent Notes {
+            get { return System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.FirstOrDefault(IoC.ServiceLocator.Get<ApplicationContext>()?.Application?.FlattenedForEach() ?? new ApplicationItem[0], i => i.Widget == "__AttendeesNotes")?.DataSource?.ObjectList ?? new CMSListContent[0], note => note.RelatedEntityID == Entity.Identity.ID); }
+        }
 
         /// <summary>
         /// The name of the content structure users are kept under.

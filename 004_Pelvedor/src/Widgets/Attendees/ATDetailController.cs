@@ -178,7 +178,7 @@ namespace Pelvedor.Widgets.Attendees
 			// new note instead of filtering.
 			if (notes != null)
 			{
-                entityId = notes.Entity.Identity.ID;
+                entityId = item.Entity.Identity.ID;
 			}
 
 			var notesWidget = AMBase.Dependency.Resolve<ApplicationItem>().GetWidgetsByName("__AttendeesNotes");

@@ -23,6 +23,7 @@ namespace Pelvedor.Widgets.Attendees
 		{
 			base.ViewDidAppear(animated);
 			this.WidgetView.SetGradient();
+			this._txtNotes.Text = (this.DataContext["Entity"] as CMSListContent)?["Text"] as string;
 
             // Observers are added on every appearance; here they restore the full screen height on
             // keyboard hide.
@@ -80,6 +81,10 @@ namespace Pelvedor.Widgets.Attendees
 
 				return false;
 			};
+
+			// The list the notes are kept in (each attendee's, see ApplicationUser.Notes) is made with the first notes screen.
+			if (this.DataSource.ObjectList == null)
+				this.DataSource.Update();
 		}
 
 		void Save()
@@ -93,6 +98,7 @@ namespace Pelvedor.Widgets.Attendees
 
                 if(cmsListContent != null)
 				{
+					cmsListContent["Text"] = this._txtNotes.Text;
 					cmsListContent.Save();
 				}
 			}

@@ -20,7 +20,7 @@ namespace Pelvedor.Widgets.Notes
 		}
 
 		/// <summary>
-		/// A new note of the item's list, related to the entity through the field named.
+		/// A new note, kept in the item's list, related to the entity through the field named.
 		/// </summary>
 		internal void CreateNewNoteForRelatedEntity(string relationName, Entity entity)
 		{
@@ -29,6 +29,7 @@ namespace Pelvedor.Widgets.Notes
 				note.ApplicationItemId = this.ApplicationItem.Identifier;
 			note["Id"] = Guid.NewGuid().ToString();
 			note[relationName + "ID"] = entity.Identity.ID;
+			this.ApplicationItem?.DataSource?.ObjectList?.Add(note);
 			this.DataContext["Entity"] = note;
 		}
 
