@@ -30,15 +30,6 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
-        public void App_info_shows_its_buttons_and_opens_the_terms_page()
-        {
-            var output = Start(input: "tap Content and app screens\ntap App info\ntap Gebruiksvoorwaarden\n");
-
-            Assert.Contains("text=\"Powered by PELVEDOR\"", After(output, "tap App info"));
-            Assert.Contains("url=\"https://www.vendor.example/terms\"", After(output, "tap Gebruiksvoorwaarden"));
-        }
-
-        [Fact]
         public void App_infos_Informatie_shows_the_debug_info_and_closes()
         {
             System.Log.Current = null; // as in a fresh process: the start sets it
@@ -47,6 +38,15 @@ namespace Pelvedor.Tests
 
             Assert.Contains("\"$Device\": \"iPhone\"", After(output, "tap Informatie"));
             Assert.DoesNotContain("\"$Device\"", After(output, "tap SLUITEN"));
+        }
+
+        [Fact]
+        public void App_info_shows_its_buttons_and_opens_the_terms_page()
+        {
+            var output = Start(input: "tap Content and app screens\ntap App info\ntap Gebruiksvoorwaarden\n");
+
+            Assert.Contains("text=\"Powered by PELVEDOR\"", After(output, "tap App info"));
+            Assert.Contains("url=\"https://www.vendor.example/terms\"", After(output, "tap Gebruiksvoorwaarden"));
         }
 
         [Fact]
