@@ -55,5 +55,48 @@ namespace Pelvedor.Tests
             Assert.Contains("title=\"Notes\"", detail);
             Assert.IsType<ATNotesController>(Root.TopViewController);
         }
+
+        [Fact]
+        public void The_chat_tab_shows_the_chat_under_the_tabs_and_back_returns_to_the_intro()
+        {
+            StartBackend();
+            var output = Start(CopySample("pelvedor-attendees-"), idleMilliseconds: 1500, input: "tap Attendees\ntap Login\ntype name@example.com=demo@example.com\ntype Password=demo123\ntap Login\ntap Chat with attendees\nback\n");
+
+            var chat = output.Substring(output.IndexOf("> tap Chat with attendees", StringComparison.Ordinal));
+            Assert.Contains("text=\"Last message:\"", chat.Substring(0, chat.IndexOf("> back", StringComparison.Ordinal)));
+            Assert.IsType<ATIntroductionController>(Root.TopViewController);
+        }
+
+        [Fact]
+        public void An_attendees_chat_opens_the_conversation_with_that_attendee()
+        {
+            StartBackend();
+            var output = Start(CopySample("pelvedor-attendees-"), idleMilliseconds: 1500, input: LogIn + "tap Attendees\ntap Stay logged in\ntap Login\ntap Bram Jansen\ntap Chat\nback\nback\n");
+
+            var chat = output.Substring(output.IndexOf("> tap Chat", StringComparison.Ordinal));
+            Assert.Contains("text=\"The slides are in the shared folder.\"", chat.Substring(0, chat.IndexOf("> back", StringComparison.Ordinal)));
+            Assert.Contains("UINavigationBar (0, 20, 375, 44) title=\"Bram Jansen\"", output.Substring(output.LastIndexOf("> back", StringComparison.Ordinal)));
+        }
+
+        [Fact]
+        public void A_wrong_password_at_the_attendees_login_signs_in_once_and_shows_one_alert()
+        {
+            StartBackend();
+            var output = Start(CopySample("pelvedor-attendees-"), idleMilliseconds: 1500, input: "tap Attendees\ntap Login\ntype name@example.com=demo@example.com\ntype Password=wrong\ntap Login\n");
+
+            var alerts = output.Substring(output.LastIndexOf("> tap Login", StringComparison.Ordinal)).Split(new[] { "text=\"Log in failed\"" }, StringSplitOptions.None);
+            Assert.Equal(2, alerts.Length);
+        }
+
+        [Fact]
+        public void Each_attendees_notes_show_the_note_kept_for_that_attendee_only()
+        {
+            StartBackend();
+            var output = Start(CopySample("pelvedor-attendees-"), idleMilliseconds: 1500, input: LogIn + "tap Attendees\ntap Stay logged in\ntap Login\ntap Carla Smit\ntap Notes\ntype =Met at the ferry\nback\nback\ntap Anna de Vries\ntap Notes\nback\nback\ntap Carla Smit\ntap Notes\n");
+
+            var anna = output.Substring(output.IndexOf("> tap Anna de Vries", StringComparison.Ordinal));
+            Assert.DoesNotContain("Met at the ferry", anna.Substring(0, anna.IndexOf("> tap Carla Smit", StringComparison.Ordinal)));
+            Assert.Contains("text=\"Met at the ferry\"", output.Substring(output.LastIndexOf("> tap Notes", StringComparison.Ordinal)));
+        }
     }
 }

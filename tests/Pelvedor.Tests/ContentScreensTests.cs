@@ -30,6 +30,17 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void App_infos_Informatie_shows_the_debug_info_and_closes()
+        {
+            System.Log.Current = null; // as in a fresh process: the start sets it
+            StartBackend();
+            var output = Start(input: "tap Content and app screens\ntap App info\ntap Informatie\ntap SLUITEN\n");
+
+            Assert.Contains("\"$Device\": \"iPhone\"", After(output, "tap Informatie"));
+            Assert.DoesNotContain("\"$Device\"", After(output, "tap SLUITEN"));
+        }
+
+        [Fact]
         public void App_info_shows_its_buttons_and_opens_the_terms_page()
         {
             var output = Start(input: "tap Content and app screens\ntap App info\ntap Gebruiksvoorwaarden\n");
