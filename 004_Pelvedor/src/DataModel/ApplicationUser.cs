@@ -365,7 +365,11 @@ namespace Pelvedor.DataModel {
         /// The user's notes record: the row of the attendees' notes list related to the user; null while the user has none.
         /// </summary>
         internal CMSListContent Notes {
-            get { return System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.FirstOrDefault(IoC.ServiceLocator.Get<ApplicationContext>()?.Application?.FlattenedForEach() ?? new ApplicationItem[0], i => i.Widget == "__AttendeesNotes")?.DataSource?.ObjectList ?? new CMSListContent[0], note => note.RelatedEntityID == Entity.Identity.ID); }
+            get {
+                var notesWidgets = AMBase.Dependency.Resolve<ApplicationItem>().GetWidgetsByName("__AttendeesNotes");
+                var notes = notesWidgets.Count > 0 ? notesWidgets[0].ApplicationItem.DataSource?.ObjectList : null;
+                return notes == null ? null : System.Linq.Enumerable.FirstOrDefault(notes, note => note.RelatedEntityID == Entity.Identity.ID);
+            }
         }
 
         /// <summary>
