@@ -26,12 +26,27 @@ namespace Pelvedor.Widgets.DataList
 		}
 
 		/// <summary>
-		/// The device has no calendar to save the row's event in; the user is told so.
+		/// The row's event goes to the calendar: its title, description, start, end, location and address
+		/// are the row's values under the fields named.
 		/// </summary>
 		internal void SaveEvent(CMSListContent row)
 		{
-			if (IsEnabled)
-				UserMessage.ShowWarning(@"Pelvedor", @"The event '" + row.Name + @"' cannot be saved on this device.");
+			if (!IsEnabled)
+				return;
+			var record = new PropertyBag();
+			record["TITLE"] = Value(row, EventNameField);
+			record["DESCRIPTION"] = Value(row, EventDescriptionField);
+			record["STARTDATE"] = Value(row, EventStartDateField);
+			record["ENDDATE"] = Value(row, EventEndDateField);
+			record["LOCATION"] = Value(row, EventLocationField);
+			record["URL"] = Value(row, EventUrlField);
+			IoC.ServiceLocator.Get<Services.ICalendarService>().Add(record);
+		}
+
+		static string Value(CMSListContent row, string field)
+		{
+			var value = field == null ? null : row[field];
+			return value is System.DateTime date ? date.ToString("o") : System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 }
