@@ -1,5 +1,7 @@
 using System;
+using System.Diagnostics;
 using System.Globalization;
+using System.IO;
 using Xunit;
 using static Pelvedor.Tests.ProgramHost;
 
@@ -61,6 +63,41 @@ namespace Pelvedor.Tests
             var screens = OpenHistoryOf("tap " + issued + "\n", issued);
 
             Assert.Contains("This code is valid.", screens[3]);
+        }
+
+        /// <summary>
+        /// Runs the program as its own process (mono Pelvedor.exe in the output folder) with the home folder and the input; returns what it printed.
+        /// </summary>
+        static string RunProgram(string home, string input)
+        {
+            var start = new ProcessStartInfo("mono", "Pelvedor.exe") { WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory, UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true };
+            start.EnvironmentVariables["HOME"] = home;
+            using (var program = Process.Start(start))
+            {
+                program.StandardInput.Write(input);
+                program.StandardInput.Close();
+                var output = program.StandardOutput.ReadToEnd();
+                program.WaitForExit();
+                return output;
+            }
+        }
+
+        [Fact]
+        public void A_scan_kept_in_one_run_is_listed_after_a_new_start_of_the_program()
+        {
+            const string code = "{\"address\":\"quay-4\",\"signature\":\"9f00aa\"}";
+            var home = Path.Combine(Path.GetTempPath(), "pelvedor-home-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                RunProgram(home, "tap Device features\ntap QR scanner\nscan " + code + "\n");
+                var history = Screens(RunProgram(home, "tap Device features\ntap Scan history\n"))[2];
+
+                Assert.Contains("text=\"" + code + "\"", history);
+            }
+            finally
+            {
+                Directory.Delete(home, true);
+            }
         }
     }
 }
