@@ -4,7 +4,6 @@
 // defaults start empty.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -21,32 +20,30 @@ namespace Foundation
 			this.file = file;
 			if (File.Exists (file))
 				foreach (var value in XDocument.Load (file).Root.Elements ())
-					values [(string) value.Attribute ("Key")] = Read (value.Name.LocalName, value.Value);
+					values [(string) value.Attribute ("Key")] = Read (value);
 		}
 
-		/// <summary>The file in the app's data folder that keeps the defaults.</summary>
-		public static string DefaultsFile => Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.Personal), "Preferences", "UserDefaults.xml");
+		public static NSUserDefaults StandardUserDefaults { get; } = new NSUserDefaults (Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.Personal), "Preferences", "UserDefaults.xml"));
 
-		public static NSUserDefaults StandardUserDefaults { get; } = new NSUserDefaults (DefaultsFile);
-
-		static object Read (string kind, string text)
+		// A value is kept as an element named after its kind; XElement's own conversions write and read it.
+		static object Read (XElement value)
 		{
-			switch (kind) {
-			case "Bool": return bool.Parse (text);
-			case "Int": return (nint) long.Parse (text, CultureInfo.InvariantCulture);
-			case "Float": return float.Parse (text, CultureInfo.InvariantCulture);
-			case "Double": return double.Parse (text, CultureInfo.InvariantCulture);
-			default: return text;
+			switch (value.Name.LocalName) {
+			case "Bool": return (bool) value;
+			case "Int": return (nint) (long) value;
+			case "Float": return (float) value;
+			case "Double": return (double) value;
+			default: return value.Value;
 			}
 		}
 
 		static XElement Write (string key, object value)
 		{
 			switch (value) {
-			case bool b: return new XElement ("Bool", new XAttribute ("Key", key), b);
-			case nint i: return new XElement ("Int", new XAttribute ("Key", key), ((long) i).ToString (CultureInfo.InvariantCulture));
-			case float f: return new XElement ("Float", new XAttribute ("Key", key), f.ToString ("R", CultureInfo.InvariantCulture));
-			case double d: return new XElement ("Double", new XAttribute ("Key", key), d.ToString ("R", CultureInfo.InvariantCulture));
+			case bool _: return new XElement ("Bool", new XAttribute ("Key", key), value);
+			case nint i: return new XElement ("Int", new XAttribute ("Key", key), (long) i);
+			case float _: return new XElement ("Float", new XAttribute ("Key", key), value);
+			case double _: return new XElement ("Double", new XAttribute ("Key", key), value);
 			default: return new XElement ("String", new XAttribute ("Key", key), value.ToString ());
 			}
 		}
