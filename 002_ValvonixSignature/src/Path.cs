@@ -266,10 +266,9 @@ namespace Valvonix.Signature
                         for (j = 1; j != count; ++j) {
                             double currentLength = current.Length;
                             double itemLength = halfWidth * j * 2.0;
-                            // diviser is (distance - width) / (2 * width * j): with distance 30
-                            // and width 3, j = 1 gives 4.5, so the first point lies beyond x on
-                            // the extension of the line.
-                            double diviser = (currentLength - halfWidth) / itemLength;
+                            // diviser is j / count: with distance 30 and width 3, j = 1 gives
+                            // 0.05, so every point lies between the last point and x.
+                            double diviser = (double)j / count;
                             double reverse = 1 - diviser;
 
                             stroke.Add (new Point (
