@@ -87,16 +87,15 @@ namespace Valvonix.Signature.Touch
         }
 
         /// <summary>
-        /// While the ink is no larger than three stroke widths in either direction (or nothing has
-        /// been drawn, since the bounds are then inverted), path is replaced with a new path
-        /// holding only a radius-1 dot at the centre.
+        /// While nothing has been drawn (the bounds are then inverted) or path has been cleared,
+        /// path is replaced with a new path holding only a radius-1 dot at the centre.
         /// </summary>
         public override void Draw(CGRect rect)
         {
             nfloat left, top, right, bottom;
             this.signature.ComputeBounds(out left, out top, out right, out bottom);
             var minSize = this.strokeWidth * 3;
-            if (path == null || right - left <= minSize || bottom - top <= minSize)
+            if (path == null || right < left)
             {
                 path = new Path2(this);
                 path.AddCircle(Bounds.GetMidX(), Bounds.GetMidY(), 1);
@@ -146,14 +145,15 @@ namespace Valvonix.Signature.Touch
         }
 
         /// <summary>
-        /// The loaded strokes are replayed into a new local path that is never assigned to the path
-        /// field, so Draw does not show them.
+        /// The loaded strokes are replayed into a new path that becomes the path field, so Draw
+        /// shows them.
         /// </summary>
         public void LoadAsBase64(string data)
         {
             signature.LoadAsBase64(data);
             var path2 = new Path2(this);
             signature.Replay(path2);
+            this.path = path2;
             path2.RefreshView();
         }
 
@@ -167,8 +167,7 @@ namespace Valvonix.Signature.Touch
 
         void OnTouchEvent(ITouchEvent te)
         {
-            // Touch strokes go to the path field, so they stay on screen until Clear or the
-            // small-ink reset in Draw replaces it.
+            // Touch strokes go to the path field, so they stay on screen until Clear replaces it.
             signature.OnTouch(te, path);
         }
 
