@@ -76,6 +76,7 @@ namespace Pelvedor
             this.originalValue = copy.originalValue;
             this.field = copy.field;
             this.DataField = copy.DataField;
+            Update(copy.originalValue);
         }
 
         public AMFieldFilter(CMSList listDef, string field, AMFilter.Operator filterType, object value)
