@@ -74,7 +74,7 @@ namespace Pelvedor
     internal class AMRelationFilter : IAMFilter
     {
         /// <summary>
-        /// Ids of foreign rows that passed foreignFilter, built when the filter is constructed.
+        /// Ids of foreign rows that passed foreignFilter, built when the filter is constructed or its foreign filter is set.
         /// </summary>
         HashSet<string> filterValues;
 
@@ -102,6 +102,7 @@ namespace Pelvedor
             set
             {
                 this.foreignFilter = value;
+                UpdateHashSet();
             }
         }
         
@@ -111,9 +112,8 @@ namespace Pelvedor
         public AMRelationFilter(Pelvedor.DataModel.AMForeignKey relation, IAMFilter foreignFilter)
         {
             this.relation = relation;
-            // Setting ForeignFilter later does not call UpdateHashSet, so the ids stay as built
-            // here.
-            this.ForeignFilter = foreignFilter;    
+            // Setting ForeignFilter later calls UpdateHashSet, so the ids are rebuilt then.
+            this.foreignFilter = foreignFilter;    
 
             UpdateHashSet();
         }
@@ -128,9 +128,9 @@ namespace Pelvedor
                 parentPage.ApplicationItem.LoadListData(this.foreignFilter.ListDefinition);
             }
 
-            // Rows come from the relation list's data table but are tested with the foreign
+            // Rows come from the foreign list's data source and are tested with the foreign
             // filter; the ordering is lost once the ids go into a HashSet.
-            var filtered = DataTable.Where(this.foreignFilter.Function);
+            var filtered = this.foreignFilter.ListDefinition.GetDataSource().Where(this.foreignFilter.Function);
             var ids = from listItem in filtered
                 orderby listItem.Id descending
                 select listItem.Id.ToString();
