@@ -189,6 +189,7 @@ namespace Pelvedor
 			// Screens titled "Main" never receive a banner.
 			if(host.Title == "Main")
 				return;
+			Prepare();
 			if(provider != null)
 				InjectInHost(provider.BannerView, host);
 		}
