@@ -944,6 +944,9 @@ namespace Pelvedor
 			Description = other.Description;
 			Version = other.Version;
 			AppSiteName = other.AppSiteName;
+			UserId = other.UserId;
+			DrawingNo = other.DrawingNo;
+			DeploymentId = other.DeploymentId;
 			Ticket = other.Ticket;
 			Server = other.Server;
 			Icon = other.Icon;
