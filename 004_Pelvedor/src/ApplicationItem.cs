@@ -558,12 +558,12 @@ namespace Pelvedor
 		 /// <param name="value">The value.</param>
 		public void SetProperty(string name, object value)
 		{
-			// Any string value goes to CustomProperties, even when the name starts with '@'. Only
-			// non-string values reach the bridged properties below.
+			// String values go to CustomProperties unless the name starts with '@'. Bridged names
+			// and non-string values reach the bridged properties below.
 			string svalue = value as string;
 
 			// All string values can be stored as NameValueCollection items in CustomProperties, simple well known names. Any app (first found) with the property name will be changed.
-			if (svalue != null)
+			if (svalue != null && !name.StartsWith(@"@"))
 			{
 				// "$PARENT$" is 8 characters long, so "$PARENT$Color" is stored under the key
 				// "Color". Only a prefix at the start is removed, and only for string values.
@@ -592,8 +592,8 @@ namespace Pelvedor
 			switch (name)
 			{
 				case @"@Key":
-					// This is reached only for non-string values, so the 'as string' casts in
-					// these cases always yield null and clear the target property.
+					// The 'as string' casts in these cases yield null for non-string values and
+					// clear the target property.
 					KeyValue = value as string;
 					break;
 				case @"@VariableName":
