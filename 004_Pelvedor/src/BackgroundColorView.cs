@@ -55,6 +55,8 @@ namespace Pelvedor
 		{
 			AnimationHelper.AnimateWithBounce (1, () => {
 			});
+			if (onGone != null)
+				onGone ();
 		}
 	}
 }
