@@ -130,8 +130,7 @@ namespace Pelvedor
 
 		public override void Disappear(bool animated, Action onGone)
 		{
-			// The animation group is never added to a layer, so onGone may never be called; only
-			// the gyro stop is certain.
+			// The animation group is added to the view's layer, so onGone is called when it finishes.
 			AnimationHelper.AnimateWithBounce (1, () => {
 				CAAnimationGroup animGroup = new CAAnimationGroup();
 				animGroup.AnimationStopped += delegate(object s, CAAnimationStateEventArgs e) {
@@ -139,6 +138,7 @@ namespace Pelvedor
 						onGone();
 					}
 				};
+				view.Layer.AddAnimation (animGroup, "disappear");
 
 				StopGyro();
 			});
