@@ -62,11 +62,12 @@ namespace Pelvedor
             // as well.
             IEnumerable<CMSContent> data = ((CMSListContent)this.DataObject).Content;
 
+            this.Content.Clear();
+
             // Loop over every DataItem of the CMSList
             foreach (var cmsContent in data)
             {
-                // One row per CMS data item is added to Content, so Content grows on each call
-                // unless it is emptied elsewhere.
+                // One row per CMS data item is added to Content, which is emptied before this loop.
                 var content = new List<List<DLContent>>();
                 this.Content.Add(content);
 
