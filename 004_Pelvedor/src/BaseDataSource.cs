@@ -43,7 +43,7 @@ namespace Pelvedor
 
 		public ParseDataAsListDelegate ParseDataAsListHandler {
 			set {
-				this.ParsedDataObjectToList = false;
+				this.ParsedDataObjectToList = value != null;
 			}
 		}
 		
@@ -155,9 +155,9 @@ namespace Pelvedor
 
 			var queue = new PelvedorThreadQueue();
 
-			// Without forceRefresh nothing is queued, and the empty queue still runs the
-			// completion below, so UpdateCompleted fires without any fetch.
-			if (forceRefresh) {
+			// Without forceRefresh the fetch is queued only when the key is not cached yet;
+			// the completion below runs either way.
+			if (forceRefresh || !this.cacheInstance.Contains(key)) {
 				queue.Add(delegate (Action<ProgressCallback, object> progress, Action completed) {
 					AppData.Services.IApplicationService.MarkAsUpdated(request.Url);
 
@@ -199,7 +199,7 @@ namespace Pelvedor
 						if (obj == null) {
 							return;
 						}
-						DataObject = this;
+						DataObject = obj;
 					});
 				});
 			}
