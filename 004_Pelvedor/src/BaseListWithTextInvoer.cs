@@ -25,11 +25,30 @@ namespace Pelvedor
 
 		Action<T> onCommentAdded;
 
+		NSObject keyboardWillShowObserver;
+		NSObject keyboardWillHideObserver;
+
 		internal class TextViewDelegate : UITextViewDelegate
 		{
 			public delegate bool ShouldBeginEdit (UITextView textView);
 
 			public ShouldBeginEdit HandleShouldBeginEditing;
+
+			bool beginning;
+
+			// The handler makes the view first responder itself; that inner call is refused, so
+			// it does not call the handler again, and the outer one goes on.
+			public override bool ShouldBeginEditing (UITextView textView)
+			{
+				if (beginning)
+					return false;
+				beginning = true;
+				try {
+					return HandleShouldBeginEditing == null || HandleShouldBeginEditing (textView);
+				} finally {
+					beginning = false;
+				}
+			}
 
 			public delegate bool ShouldEndEdit (UITextView textView);
 
@@ -47,13 +66,39 @@ namespace Pelvedor
 		public override void ViewDidLoad ()
 		{
 			Initialise ();
+			AddKeyboardObservers ();
+		}
+
+		public override void ViewWillAppear (bool animated)
+		{
+			base.ViewWillAppear (animated);
+			AddKeyboardObservers ();
+		}
+
+		public override void ViewDidDisappear (bool animated)
+		{
+			base.ViewDidDisappear (animated);
+			if (keyboardWillShowObserver != null) {
+				NSNotificationCenter.DefaultCenter.RemoveObserver (keyboardWillShowObserver);
+				keyboardWillShowObserver = null;
+			}
+			if (keyboardWillHideObserver != null) {
+				NSNotificationCenter.DefaultCenter.RemoveObserver (keyboardWillHideObserver);
+				keyboardWillHideObserver = null;
+			}
+		}
+
+		private void AddKeyboardObservers ()
+		{
+			if (keyboardWillShowObserver != null)
+				return;
 
 			// keyboard will show
-			UIKeyboard.Notifications.ObserveWillShow (HandleKeyboardWillShow);
+			keyboardWillShowObserver = UIKeyboard.Notifications.ObserveWillShow (HandleKeyboardWillShow);
 
 			// On hide the table takes back the full view height and scrolls to the newest comment
 			// if there is one.
-			NSNotificationCenter.DefaultCenter.AddObserver (UIKeyboard.WillHideNotification, (e) => {
+			keyboardWillHideObserver = NSNotificationCenter.DefaultCenter.AddObserver (UIKeyboard.WillHideNotification, (e) => {
 				TableView.Frame = this.View.Bounds;
 
 				if (Manager.Data != null && (int)(Manager.Data as ICollection).Count > 0) {
@@ -67,8 +112,8 @@ namespace Pelvedor
 			var keyboardScreenEndFrame = (e.Notification.UserInfo.ObjectForKey (UIKeyboard.FrameEndUserInfoKey) as NSValue).CGRectValue;
 
 			// Table height is whatever remains above the keyboard and input bar; for example 600 -
-			// 500 - 216 - padding is negative, so the keyboard frame decides the usable space.
-			var keyboardHeight = (int)(this.View.Bounds.Size.Height - containerView.Frame.Y - keyboardScreenEndFrame.Height - padding);
+			// 50 - 216 - padding, so the keyboard frame decides the usable space.
+			var keyboardHeight = (int)(this.View.Bounds.Size.Height - containerView.Frame.Height - keyboardScreenEndFrame.Height - padding);
 			// On layouts with a top bar, a further 20 points is removed for the status bar.
 			if (MainView.SubtractTopBarHeight()) {
 				keyboardHeight -= 20;
