@@ -19,8 +19,7 @@ namespace Pelvedor
 		private List<BeaconService> lists;                                         // Registered lists
 		private List<BeaconScan> lastScan;		         // last scan
 		/// <summary>
-		/// Beacons are keyed by the plain concatenation of UUID, major and minor, with no
-		/// separator, so distinct triples can share a key.
+		/// Beacons are keyed by UUID, major and minor joined with a separator.
 		/// </summary>
 		private ConcurrentDictionary<string, Beacon> beacons = new ConcurrentDictionary<string, Beacon>();
 		private int lastGeneration = 0;
@@ -91,10 +90,10 @@ namespace Pelvedor
 			var regions = lists.SelectMany(service => service.Content.OfType<CMSListContent>().Select(beacon =>
 			{
 				Beacon b;
-				if (!this.beacons.TryGetValue(beacon.ProximityUuid + beacon.Major + beacon.Minor, out b))
+				if (!this.beacons.TryGetValue(BeaconKey(beacon.ProximityUuid, beacon.Major, beacon.Minor), out b))
 				{
 					b = new Beacon(beacon.ProximityUuid, beacon.Major, beacon.Minor);
-					this.beacons.TryAdd(b.ProximityUuid + b.Major + b.Minor, b);
+					this.beacons.TryAdd(BeaconKey(b.ProximityUuid, b.Major, b.Minor), b);
 				}
 
 				// OnDisplay is stored as the transmit power; when both OnEntry and OnExit are set,
@@ -137,7 +136,7 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// Ranging and event handlers started in Startup are left in place here.
+		/// Ranging and event handlers started in Startup are stopped and detached here.
 		/// </summary>
 		public override void Shutdown()
 		{
@@ -145,7 +144,17 @@ namespace Pelvedor
 			this.locationMgr.StopMonitoring(this.amRegion);
 			this.locationMgr.StopMonitoring(this.dhRegion);
 
+			this.locationMgr.DidRangeBeacons -= HandleDidRangeBeacons;
+			this.locationMgr.RangingBeaconsDidFailForRegion -= this.HandleRangingBeaconsDidFailForRegion;
+			if (CLLocationManager.IsRangingAvailable)
+			{
+				this.locationMgr.StopRangingBeacons(this.myRegion);
+				this.locationMgr.StopRangingBeacons(this.amRegion);
+				this.locationMgr.StopRangingBeacons(this.dhRegion);
+			}
+
 			this.lists.ForEach(service => service.UnwireEvents());
+			this.lists.Clear();
 
 			base.Shutdown();
 		}
@@ -169,8 +178,8 @@ namespace Pelvedor
 			foreach (var scan in scanned)
 			{
 				Beacon beacon;
-				if (!this.beacons.TryGetValue(scan.ProximityUuid + scan.Major + scan.Minor, out beacon))
-					this.beacons.TryAdd(scan.ProximityUuid + scan.Major + scan.Minor, beacon = new Beacon(scan.ProximityUuid, scan.Major, scan.Minor));
+				if (!this.beacons.TryGetValue(BeaconKey(scan.ProximityUuid, scan.Major, scan.Minor), out beacon))
+					this.beacons.TryAdd(BeaconKey(scan.ProximityUuid, scan.Major, scan.Minor), beacon = new Beacon(scan.ProximityUuid, scan.Major, scan.Minor));
 
 				if (scan.Rssi == 0) continue;
 
@@ -194,6 +203,11 @@ namespace Pelvedor
 		{
 			this.Update(scanned.AsEnumerable());
 			this.lastScan = null;
+		}
+
+		private static string BeaconKey(object proximityUuid, object major, object minor)
+		{
+			return proximityUuid + "|" + major + "|" + minor;
 		}
         private Dictionary<CLRegion, BeaconRegion> _regions;
 
@@ -228,9 +242,9 @@ namespace Pelvedor
 				this.Advertisers.Remove(serviceType);
 			}
 
-			// FirstOrDefault returns null when no list has this Id, and reading Id from it then
-			// throws.
-			string uuidString = lists.Where(bl => bl.Id == serviceType).FirstOrDefault().Id;
+			// No list with this Id gives a null UUID.
+			var match = lists.FirstOrDefault(bl => bl.Id == serviceType);
+			string uuidString = match != null ? match.ProximityUuid : null;
 			this.Advertisers[serviceType] = new Advertiser(uuidString, serviceType, browserInfo, this);
 		
 		}
@@ -420,7 +434,7 @@ namespace Pelvedor
 				{
 					// Uses the static Current instance rather than this one, so Current must be
 					// set before ranging events arrive.
-					var beacon = BeaconProvider.Current.beacons.GetOrAdd(content.ProximityUuid + content.Major + content.Minor, new Beacon(content.ProximityUuid, content.Major, content.Minor));
+					var beacon = BeaconProvider.Current.beacons.GetOrAdd(BeaconKey(content.ProximityUuid, content.Major, content.Minor), new Beacon(content.ProximityUuid, content.Major, content.Minor));
 					foreach (var beaconDevice in e.Beacons)
 					{
 						if (string.Equals(beacon.ProximityUuid, beaconDevice.ProximityUuid.AsString(), StringComparison.OrdinalIgnoreCase))
@@ -598,7 +612,7 @@ namespace Pelvedor
 				// match used when ranging.
 				foreach (var item in this.lists.OfType<BeaconService>().Where(bl => bl.ProximityUuid == uuid))
 				{
-					var region = this._regions.Values.FirstOrDefault(x => x.Name == item.Id && x.Uuid == uuid);
+					var region = this._regions.Values.FirstOrDefault(x => item.Content.OfType<CMSListContent>().Any(c => x.Name == item.Id + c.Uuid) && x.Uuid == uuid);
 					if (region != null)
 						region.Trigger(true);
 				}
@@ -612,7 +626,7 @@ namespace Pelvedor
 				var uuid = ((CLBeaconRegion)e.Region).ProximityUuid.AsString();
 				foreach (var item in this.lists.OfType<BeaconService>().Where(bl => bl.ProximityUuid == uuid))
 				{
-					var region = this._regions.Values.FirstOrDefault(x => x.Name == item.Id && x.Uuid == uuid);
+					var region = this._regions.Values.FirstOrDefault(x => item.Content.OfType<CMSListContent>().Any(c => x.Name == item.Id + c.Uuid) && x.Uuid == uuid);
 					if (region != null)
 						region.Trigger(false);
 				}
