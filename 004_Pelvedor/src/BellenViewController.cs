@@ -28,9 +28,9 @@ namespace Pelvedor
 			var number = RCData.Empty.GetString(UserSettings.Settings.Bellen);
 			UIHelper.ShowMessageToUser("Bevestigen", "Wilt u het volgende nummer bellen: " + number, "Nee", this, (index) =>
 						 {
-							 // Index 0 is the "Nee" button, yet that is the choice that dials;
-							 // "Ja" pops back.
-							 if(index == 0)
+							 // Index 0 is the "Nee" button, which pops back;
+							 // "Ja" dials.
+							 if(index == 1)
 							 {
 								 UIApplication.SharedApplication.OpenUrl(("tel:" + number).ToUri());
 							 } else

@@ -12,7 +12,7 @@ namespace Pelvedor.Tests
         [Fact]
         public void Call_asks_for_the_number_of_the_setting_and_dials_it_on_a_device_that_cannot_call()
         {
-            var output = ProgramHost.Start(input: "tap Call us\ntap Nee\n");
+            var output = ProgramHost.Start(input: "tap Call us\ntap Ja\n");
 
             Assert.Contains("Wilt u het volgende nummer bellen: +31201234567", output);
             var dialled = UIApplication.SharedApplication.OpenedUrls.Last();
@@ -21,12 +21,12 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
-        public void Call_declined_with_Ja_goes_back_without_dialling()
+        public void Call_declined_with_Nee_goes_back_without_dialling()
         {
-            var output = ProgramHost.Start(input: "tap Call us\ntap Ja\n");
+            var output = ProgramHost.Start(input: "tap Call us\ntap Nee\n");
 
             Assert.DoesNotContain(UIApplication.SharedApplication.OpenedUrls, u => u.Scheme == "tel");
-            Assert.Contains("text=\"Call us\"", output.Substring(output.LastIndexOf("> tap Ja", StringComparison.Ordinal)));
+            Assert.Contains("text=\"Call us\"", output.Substring(output.LastIndexOf("> tap Nee", StringComparison.Ordinal)));
             Assert.Single(Root.ViewControllers);
         }
 
