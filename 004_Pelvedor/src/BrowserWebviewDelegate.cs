@@ -49,10 +49,10 @@ namespace Pelvedor
 					// only appears when no handler is set or the handler returns false.
 					if (onOpenAlternativeWay == null || !onOpenAlternativeWay (new NSUrlRequest (url))) {
 						if (new ExternUrlOptionPopup (url.AbsoluteString).Show ())
-							new NSUrlRequest (url);
+							UIApplication.SharedApplication.OpenUrl (url);
 					}
 				} else
-					new NSUrlRequest (url);
+					UIApplication.SharedApplication.OpenUrl (url);
 			});
 		}
 
