@@ -133,7 +133,14 @@ namespace Pelvedor
 							{
 								lock(fileLock)
 								{
-									byte[] buffer = File.ReadAllBytes(filePath);
+									byte[] buffer;
+									try {
+										buffer = File.ReadAllBytes(filePath);
+									} catch (Exception) {
+										knownFiles.Remove(filePath);
+										BeginRequest(request);
+										return defaultValue;
+									}
 									
 									Exception exception = null;
 									
@@ -531,10 +538,14 @@ namespace Pelvedor
 							});
 
 							if (useMemoryCache) {
-								cache[request.ID] = item;
+								lock (cache) {
+									cache[request.ID] = item;
+								}
 							}
 
-							knownFiles.Add (filePath);
+							lock (fileLock) {
+								knownFiles.Add (filePath);
+							}
 
 							if (request.SaveEncrypted == true)
 							{
@@ -831,7 +842,7 @@ namespace Pelvedor
 									lastCachedWriteTime = datedCachedResponse.CacheTimeStamp;
 								}
 								else if (response.Headers.TryGetValue ("Last-Modified", out oOLastChanged)) {
-									lastCachedWriteTime = (DateTime)oOLastChanged;
+									lastCachedWriteTime = Convert.ToDateTime (oOLastChanged);
 								}
 								else {
 									lastCachedWriteTime = DateTime.MinValue;
@@ -933,7 +944,7 @@ namespace Pelvedor
 							FirePending (request.URL);
 						}
 						else {
-							ProcessResponse(request, buffer);
+							ProcessResponse(request, HttpResponseMessage.IsSuccessStatusCode ? buffer : null);
 						}
 
 						if (response != null) {
@@ -966,13 +977,14 @@ namespace Pelvedor
 								if (field != null && response != null) {
 									response.Headers [pair.Key] = field.GetValue (request.WebHeaderCollection);
 								}
-								else {
+								else if (response != null) {
 									response.Headers [pair.Key] = value;
 								}
 
 								// A same-host or absolute redirect on a pre_query request is not
 								// followed again, which prevents endless redirect chains.
 								if (pair.Key.ToLowerInvariant().Contains ("location")
+								    && response != null
 								    && !String.IsNullOrWhiteSpace (response.OutputPath)
 								    && !"pre_query".Equals (response.History, StringComparison.OrdinalIgnoreCase)
 								    && !response.URL.Equals (value)
@@ -1172,6 +1184,8 @@ namespace Pelvedor
 						{
 							this.running.Remove ( request.URL );
 						}
+
+						HttpClientHandler.Dispose ();
 					}
 				}
 			}
