@@ -18,6 +18,7 @@ namespace Pelvedor.Controls
 		private LookupResult _result;
 		private WeakReference _lookupController = null;
         private string _providerName;
+		private CGRect _narrowedFrame = CGRect.Empty;
 		
 		public DWLookupField() : base()
 		{
@@ -74,9 +75,12 @@ namespace Pelvedor.Controls
 			// The lookup button is hidden whenever the field is disabled.
 			_btnLookup.Hidden = !Enabled;
 			base.LayoutSubviews();
-			// The field narrows by the button width on every layout pass, so repeated passes keep
-			// shrinking it.
-			this.Frame = new CGRect(this.Frame.X, this.Frame.Y, this.Frame.Width - _btnLookup.Frame.Width, this.Frame.Height);			
+			// The field narrows by the button width once for each width it is given.
+			if (this.Frame.Width != _narrowedFrame.Width)
+			{
+				_narrowedFrame = new CGRect(this.Frame.X, this.Frame.Y, this.Frame.Width - _btnLookup.Frame.Width, this.Frame.Height);
+				this.Frame = _narrowedFrame;
+			}
 		}
 		
 		
