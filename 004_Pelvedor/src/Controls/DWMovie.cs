@@ -61,14 +61,14 @@ namespace Pelvedor.Controls
 		internal virtual bool ShowPlaybackControls {
 			set {
 				_showPlaybackControls = value;
-				_player.ControlStyle = MPMovieControlStyle.Embedded;
+				_player.ControlStyle = value ? MPMovieControlStyle.Embedded : MPMovieControlStyle.None;
 			}
 		}
 
 		internal virtual bool ShowFullScreen {
 			set { 
 				_showFullScreen = value;
-				_player.ControlStyle = MPMovieControlStyle.Fullscreen;
+				_player.ControlStyle = value ? MPMovieControlStyle.Fullscreen : (_showPlaybackControls ? MPMovieControlStyle.Embedded : MPMovieControlStyle.None);
 			}
 		}
 
