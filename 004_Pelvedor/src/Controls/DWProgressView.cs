@@ -139,6 +139,8 @@ namespace Pelvedor.Controls
 		public void Reset ()
 		{
 			this.value = null;
+			_progressView.ProgressTintColor = Theme.Colors.Get ("ProgressBarColor");
+			_progressView.SetProgress (0f, false);
 			ResetInternal ();
 		}
 		
