@@ -143,8 +143,8 @@ namespace Pelvedor.Controls
 	
         public void UpdateControl ()
         {
-            // An unboxing cast: a null value or a value that is not Boolean throws here.
-            Boolean value = (Boolean) this.value;
+            // An Int value is on when non-zero; a null value or any other that is not Boolean reads as off.
+            Boolean value = this.value is int ? (int) this.value != 0 : this.value is Boolean && (Boolean) this.value;
             base.On = value;
         }
 
@@ -200,7 +200,7 @@ namespace Pelvedor.Controls
             Object v = this.value;
             if (v != null)
             {
-                if (this.dataType == "Int")
+                if (this.dataType == "Int" && v is int)
                 {
                     int intValue = (int)v;
                     if (this.parameterBinding == null || intValue >= this.parameterBinding.MinValue) 
