@@ -38,8 +38,10 @@ namespace Pelvedor.Controls.Likebar
 		private void likeButton_TouchUpInside(object sender, EventArgs e)
 		{
 			// Created lazily for taps that arrive before Update.
-			if (liker == null)
+			if (liker == null) {
 				liker = LikeAndCommentFactory.CreateLikeAndComment();
+				liker.InitWithApplicationItem (applicationItem, s2 => { }, o2 => { });
+			}
 			
 			// On success the persistent store is saved before listeners are told, so handlers see
 			// the stored like.
