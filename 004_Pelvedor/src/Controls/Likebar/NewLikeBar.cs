@@ -66,8 +66,8 @@ namespace Pelvedor.Controls.Likebar
 		{
 			set
 			{
-				// Both branches do the same thing; a value that is not an
-				// ApplicationItemCoreDataWrapper hands null to every control that takes an item.
+				// A value that is not an ApplicationItemCoreDataWrapper gives every control that
+				// takes an item the parent item instead.
 				if (value is ApplicationItemCoreDataWrapper)
 				{
 					likeBarControls.ForEach(control =>
@@ -85,7 +85,7 @@ namespace Pelvedor.Controls.Likebar
 						{
 							if (!(control is ISupportsApplicationItem))
 								return;
-							(control as ISupportsApplicationItem).ApplicationItem = value as ApplicationItemCoreDataWrapper;
+							(control as ISupportsApplicationItem).ApplicationItem = ParentItem;
 						});
 				}
 			}
@@ -249,9 +249,8 @@ namespace Pelvedor.Controls.Likebar
 
 		public void RemoveAllControls()
 		{
-			// Remove edits likeBarControls while this walks it, so the enumeration may fail or
-			// skip entries.
-			likeBarControls.ApplyAll(control => Remove(control));
+			// Walks a copy, since Remove edits likeBarControls.
+			new List<ILikeBarControl>(likeBarControls).ApplyAll(control => Remove(control));
 		}
 
 		#region Show / Hide
@@ -334,6 +333,7 @@ namespace Pelvedor.Controls.Likebar
 			else
 			{
 				Frame = newFrame;
+				AdvertisementHelperIOS.RemoveAd(animated);
 			}
 		}
 		
@@ -434,6 +434,7 @@ namespace Pelvedor.Controls.Likebar
 				// alerts only during presentation.
 				if (mtpvc != null && mtpvc.PopoverController != null) 
 				{
+					mtpvc.PopoverController.ContentViewController = activityViewController;
 					mtpvc.PopoverController.PopoverContentSize = new CGSize(320, 300);
 					AppDelegate.Instance.NoAlertBecauseIPad = true;
 					mtpvc.PopoverController.PresentFromBarButtonItem (parentVC.NavigationItem.RightBarButtonItem, UIPopoverArrowDirection.Any, true);
@@ -445,8 +446,8 @@ namespace Pelvedor.Controls.Likebar
 			{			
 				if(parentVC != null && UIDevice.CurrentDevice.UserInterfaceIdiom == UIUserInterfaceIdiom.Phone)
 				{
-					// Throws if parentVC has no navigation controller.
-					parentVC.NavigationController.PresentViewController(activityViewController, true, null);
+					// Uses parentVC itself when it has no navigation controller.
+					(parentVC.NavigationController ?? parentVC).PresentViewController(activityViewController, true, null);
 				}
 				else
 				{
