@@ -135,7 +135,9 @@ namespace Pelvedor.Controls
 		public void Update(CMSListContent content = null) 
 		{
 			if (content == null) {
-				this.ShowDetail (this.activeItem, true);
+				CMSListContent current = this.activeItem;
+				this.activeItem = null;
+				this.ShowDetail (current, true);
 			}
 			else
 			{
