@@ -376,6 +376,7 @@ namespace Pelvedor
                 return str.slice(0, -1);
             },
             httpRequest: function (url, callback) {
+                var xhr;
                 if (window.XMLHttpRequest) { // code for IE7+, Firefox, Chrome, Opera, Safari
                     xhr = new XMLHttpRequest();
                 } else { // code for IE6, IE5
