@@ -321,8 +321,8 @@ namespace Pelvedor {
 				FireBackButtonClicked();
 			});
 			NavigationItem.LeftBarButtonItem = backButton;
-			// The items array is emptied after the single back button is set.
-			NavigationItem.LeftBarButtonItems = new UIBarButtonItem [0];
+			// The items array holds only the single back button.
+			NavigationItem.LeftBarButtonItems = new UIBarButtonItem [] { backButton };
 
 
 		}
