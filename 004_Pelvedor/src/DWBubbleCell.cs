@@ -44,13 +44,13 @@ namespace Pelvedor
 			container.ForEachSubview<UIView>(v =>
 			{
 				if(v is UILabel)
-					v.Size(v.StringSize("b").Height, v.Frame.Width);
+					v.Size(v.Frame.Width, v.StringSize("b").Height);
 
 				// Every subview is shortened by 20 points after the label sizing.
 				v.Size(null, v.Frame.Height - 20);
 
 				if(v is UIImageView)
-					View.AddSubview(v);
+					container.SendSubviewToBack(v);
 			});
 
 			View = container;
