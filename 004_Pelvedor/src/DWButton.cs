@@ -399,10 +399,11 @@ namespace Pelvedor
                                 ImageColor.SetFill();
                                 context.TranslateCTM(0, image.Size.Height);
                                 context.ScaleCTM(1.0f, -1.0f);
-                                context.SetBlendMode(CGBlendMode.SourceIn);
 
                                 var imageRect = new CGRect(0, 0, image.Size.Width, image.Size.Height);
                                 context.DrawImage(imageRect, image.CGImage);
+                                context.SetBlendMode(CGBlendMode.SourceIn);
+                                context.FillRect(imageRect);
 
                                 var coloredImage = UIGraphics.GetImageFromCurrentImageContext();
                                 UIGraphics.EndImageContext();
@@ -445,6 +446,8 @@ namespace Pelvedor
                 {
                     buttonClickType=value;
                     RemoveAllClickEvents();
+                    TouchDown-=HandleTouchUpInside;
+                    TouchUpInside-=HandleTouchUpInside;
 
                     // Only TouchDown and TouchUpInside are wired; other values leave the button
                     // with no click handler.

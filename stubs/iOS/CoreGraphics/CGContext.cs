@@ -44,6 +44,7 @@ namespace CoreGraphics
 		public void SetBlendMode (CGBlendMode mode) => BlendMode = mode;
 		public CGBlendMode BlendMode { get; private set; }
 		public void DrawImage (CGRect rect, CGImage image) { }
+		public void FillRect (CGRect rect) { }
 		public void DrawLinearGradient (CGGradient gradient, CGPoint startPoint, CGPoint endPoint, CGGradientDrawingOptions options) { }
 		public void SetLineWidth (nfloat w) => state.LineWidth = w;
 		public void SetStrokeColor (CGColor color) => state.StrokeColor = color;
