@@ -195,11 +195,10 @@ namespace Pelvedor
 			if (!imageProxies.ContainsKey (coverflow.GetCoverAt (index).ImageName))
 				imageProxies.Add (coverflow.GetCoverAt (index).ImageName, new UIImageProxy ());
 			var proxy = imageProxies [coverflow.GetCoverAt (index).ImageName];
-			// An already loaded image is reused without a new request, but only applied when the
-			// cover itself reports loaded.
+			// An already loaded image is reused without a new request and applied to the cover.
 			if (proxy.State == ProxyState.Loaded)
 			{
-				if (coverflow != null && coverflow.GetCoverAt (index) != null && coverflow.GetCoverAt (index).IsLoaded)
+				if (coverflow != null && coverflow.GetCoverAt (index) != null)
 					UpdateCoverflowForIndex (index, proxy.Image);
 				return;
 			}
