@@ -179,9 +179,10 @@ namespace Pelvedor
 				EditingDidBegin -= OnBeginEdit;
 			};
 
-			// When the picker already has a date, hasValue becomes true and UpdateValue will write
-			// that date to the binding.
-			if (datePicker.Date == null)
+			// hasValue stays false until a date is set or picked, so UpdateValue writes null for an
+			// untouched field.
+			datePicker.ValueChanged += (sender, args) => hasValue = true;
+			if (!hasValue)
 			{
 				OnTextChanged(this, null);
 			}
