@@ -293,10 +293,13 @@ namespace Pelvedor
         
         protected override void Dispose(bool disposing)
         {
-			// Copies the subview list first, because disposing children changes it.
-			foreach (var v in this.Subviews.ToArray())
-				v.DisposeWhenInactive ();
-			this.ClearSubviews ();
+			if (disposing)
+			{
+				// Copies the subview list first, because disposing children changes it.
+				foreach (var v in this.Subviews.ToArray())
+					v.DisposeWhenInactive ();
+				this.ClearSubviews ();
+			}
         	base.Dispose (disposing);
         }
 
