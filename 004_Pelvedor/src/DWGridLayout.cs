@@ -64,6 +64,7 @@ namespace Pelvedor
 			var rows = layoutChildren.Count / _columns;
 			if (layoutChildren.Count % _columns > 0)
 				rows++;
+			rowHeights.Clear();
 			for (int i = 0; i < rows; i++)
 			{
 				rowHeights.Add(0);
