@@ -32,12 +32,13 @@ namespace Pelvedor
                     IntroduceAnimation();
                     if (value == true)
                     {
-                        Hidden = true;
+                        oldImage = Image;
+                        Image = null;
                         highlightImage.Hidden = false;
                     }
                     else
                     {
-                        Hidden = false;
+                        Image = oldImage;
                         highlightImage.Hidden = true;
                     }
                     _highlighted = value;
