@@ -135,6 +135,7 @@ namespace Pelvedor
 			//force the binding check to recognize the value is incorrect.
 			if (this.parameterBinding != null && this.parameterBinding.Mapping != null) {
 				this.parameterBinding.ForceBindingCheckOnValidationChange = true;
+				this.Value = null;
 			}
 			SetValid ();
 		}
