@@ -432,7 +432,11 @@ namespace Pelvedor
 			if (!showDefaultImage) {
 				InternalSetImage (null);
 			} else {
-				Task.Delay (1).ContinueWith (_ => InternalSetImage (null));
+				var shown = this.Image;
+				Task.Delay (1).ContinueWith (_ => BeginInvokeOnMainThread (() => {
+					if (this.Image == shown && imageUrl == null && defaultImage == null)
+						InternalSetImage (null);
+				}));
 			}
 		}
 
