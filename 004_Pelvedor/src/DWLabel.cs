@@ -181,8 +181,9 @@ namespace Pelvedor
 						break;
 					case UIControlContentVerticalAlignment.Bottom:
 						// Bottom alignment moves the origin down by the whole spare space and
-						// keeps the full rect height.
-						adjRect.Y = delta;
+						// uses the text height.
+						adjRect.Y += delta;
+						adjRect.Height = textSize.Height;
 						break;
 				}
 
