@@ -134,7 +134,7 @@ namespace Pelvedor
             var total = parentLayout.ForceMeasure ? parentLayout.MaxClientSize.Height : parentLayout.MaxSize.Height;
             var v = margin.Top + margin.Bottom;
             // Same as width: parent height less vertical margins, at least MinSize.
-            ClientSize = new AMSize(-1, Math.Max(MinSize.Height, total - v));
+            ClientSize = new AMSize(ClientSize.Width, Math.Max(MinSize.Height, total - v));
             if (LayoutControl != null)
                 LayoutControl.Layout.CalcFillHeight(parentLayout);
         }
@@ -187,7 +187,7 @@ namespace Pelvedor
             if (control.Bounds == CGRect.Empty && control != null && !widthSizing.IsWrapSize && ClientSize.Width >= 0)
             {
                 control.Hidden = false;
-                control.Transform = CGAffineTransform.MakeScale((float)ClientSize.Width / control.Bounds.Width, (float)ClientSize.Height / control.Bounds.Height);
+                control.Transform = CGAffineTransform.MakeIdentity();
             }
 
             // When the control is itself a layout, its own size replaces ClientSize before the
