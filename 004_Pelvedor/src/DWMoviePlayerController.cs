@@ -202,7 +202,7 @@ namespace Pelvedor
 				// Initial update
 				if (CurrentPlaybackTime > 0 && CurrentPlaybackTime != lastPlaybackTime) {
 					lastPlaybackTime = CurrentPlaybackTime;
-					CurrentPlaybackTimeChanged?.Invoke (this, new DurationChangedEventArgs (Duration));
+					CurrentPlaybackTimeChanged?.Invoke (this, new DurationChangedEventArgs (lastPlaybackTime));
 				}
 
 				// With a known duration, the current position is reported. Once it reaches or
@@ -226,8 +226,8 @@ namespace Pelvedor
 		#endregion
 		#region IDispousable implementation
 		/// <summary>
-		/// The item's KVO registrations are removed once for each non-null observer, so the count
-		/// of removals depends on how many observers exist.
+		/// The item's KVO registrations are removed once when any observer is set, so the count
+		/// of removals does not depend on how many observers exist.
 		/// </summary>
 		protected override void Dispose (bool disposing)
 		{
@@ -235,14 +235,18 @@ namespace Pelvedor
 			{
 				timeObserver, statusObserver
 			};
+			bool kvoRemoved = false;
 
 			foreach (var observer in observers) {
 				if (observer != null) {
 					avAsset = null;
-					avPlayerItem.RemoveObserver (this, "status");
-					avPlayerItem.RemoveObserver (this, "playbackLikelyToKeepUp");
-					avPlayerItem.RemoveObserver (this, "playbackBufferEmpty");
-					avPlayerItem.RemoveObserver (this, "loadedTimeRanges");
+					if (!kvoRemoved && avPlayerItem != null) {
+						avPlayerItem.RemoveObserver (this, "status");
+						avPlayerItem.RemoveObserver (this, "playbackLikelyToKeepUp");
+						avPlayerItem.RemoveObserver (this, "playbackBufferEmpty");
+						avPlayerItem.RemoveObserver (this, "loadedTimeRanges");
+						kvoRemoved = true;
+					}
 					NSNotificationCenter.DefaultCenter.RemoveObserver (observer);
 				}
 			}
