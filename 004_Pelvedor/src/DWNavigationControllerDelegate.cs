@@ -144,12 +144,12 @@ namespace Pelvedor
         }
 
 		/// <summary>
-		/// Turns the hidden home button into a large tap area across the bar, leaving 180 pt of the
+		/// Turns the home button into a large tap area across the bar, leaving 180 pt of the
 		/// width free for other buttons.
 		/// </summary>
 		public void HookNavbarTouch (EventHandler touchEvent)
 		{
-			homeButton.Hidden = true;
+			homeButton.Hidden = false;
 			homeButton.Frame = new CGRect (0, 0, Device.DEVICE_WIDTH - 180, 64);
 			homeButton.BackgroundColor = UIColor.FromPatternImage (new UIImage ("images/empty.png"));
 			homeButton.TouchDown += touchEvent;
