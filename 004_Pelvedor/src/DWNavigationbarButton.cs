@@ -9,6 +9,7 @@ namespace Pelvedor
     class DWNavigationBarButton : DWButton
     {
         readonly BarButtonPosition  _position;
+        CGRect? _nudgedFrame;
 
         public DWNavigationBarButton(BarButtonPosition buttonPostion)
             {
@@ -40,17 +41,18 @@ namespace Pelvedor
                 CGRect frame=Frame;
                 CGRect screenFrame=UIScreen.MainScreen.Bounds;
 
+                if(_nudgedFrame!=frame)
                 switch(_position)
                 {
                     case BarButtonPosition.Left:
 
                         // Applies when the button sits within 10 points of the left edge.
                         if(frame.Left-10<0)//Move a button more to the left
-                            Frame=new CGRect(new CGPoint(frame.X-5, frame.Y), frame.Size);
+                            _nudgedFrame=Frame=new CGRect(new CGPoint(frame.X-5, frame.Y), frame.Size);
                         break;
                     case BarButtonPosition.Right:
                         if(frame.Right+10>screenFrame.Right)//Move a button more to the right
-                            Frame=new CGRect(new CGPoint(frame.X+10, frame.Y), frame.Size);
+                            _nudgedFrame=Frame=new CGRect(new CGPoint(frame.X+10, frame.Y), frame.Size);
                         break;
                 }
 
