@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Threading;
+using System.Threading.Tasks;
 using CoreGraphics;
 using Foundation;
 using UIKit;
@@ -12,6 +13,7 @@ internal class DWNormalImageCell : DWDoubleListItemWithImage, IImageDateNameText
 	{
 		public UILabel UserNameLabel;
 		public UIView borderView;
+		private string currentImage;
 
 		protected override void BindHolder(LayoutTemplate layout)
 		{
@@ -37,6 +39,7 @@ internal class DWNormalImageCell : DWDoubleListItemWithImage, IImageDateNameText
 
 		public void SetData(string image, DateTime date, string name, string text)
 		{
+			currentImage = image;
 			DateLabel.Text = date.DateTimeString();
 			UserNameLabel.Text = name;
 			TextView.Text = text;
@@ -46,20 +49,31 @@ internal class DWNormalImageCell : DWDoubleListItemWithImage, IImageDateNameText
 				if(imageView.RelativeToImageCell)
 				{
 					imageView.TransformOrigin(DWAnchor.MiddleCenter);
-					// Scales the image so it fills the content view; an image of zero width or
-					// height gives an infinite scale.
-					imageView.Transform = CGAffineTransform.MakeScale(
-						ContentView.Frame.Width / imageView.Image.Size.Width,
-						ContentView.Bounds.Height / imageView.Image.Size.Height
-					);
 
 					imageView.RelativeImageHorizontal = imageView.RelativeImageHorizontal;
 					imageView.RelativeImageVertical = imageView.RelativeImageVertical;
 
 					try { Thread.Sleep(35); } catch { }
 
-					// NSData.FromUrl loads synchronously on the calling thread.
-					imageView.Image = UIImage.LoadFromData(NSData.FromUrl(NSUrl.FromString(image)));
+					var url = NSUrl.FromString(image);
+					Task.Run(() =>
+					{
+						// NSData.FromUrl loads synchronously on the calling thread.
+						var data = url == null ? null : NSData.FromUrl(url);
+						InvokeOnMainThread(() =>
+						{
+							if (data == null || currentImage != image) return;
+							var loaded = UIImage.LoadFromData(data);
+							if (loaded == null) return;
+							imageView.Image = loaded;
+							// Scales the image so it fills the content view; an image of zero width or
+							// height gives an infinite scale.
+							imageView.Transform = CGAffineTransform.MakeScale(
+								ContentView.Frame.Width / loaded.Size.Width,
+								ContentView.Bounds.Height / loaded.Size.Height
+							);
+						});
+					});
 				}
 			});
 		}
