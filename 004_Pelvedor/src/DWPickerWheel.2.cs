@@ -129,9 +129,9 @@ namespace Pelvedor
 			picker.Model = model;
 
 			if(selected != null) {
-				// Passes the index minus one; a selected value that is missing from the keys gives
-				// an index of -2.
-				var n = keyList.IndexOf (selected) - 1; //Select will select one too much
+				// Passes the index; a selected value that is missing from the keys gives
+				// an index of -1.
+				var n = keyList.IndexOf (selected);
 				picker.Select(n, 0, true);
 			}
 			removeGesture = new UITapGestureRecognizer(el =>
@@ -250,7 +250,10 @@ namespace Pelvedor
 
 			vc.View.AddSubview (view);
 			vc.View.AddSubview(picker);
-			vc.View.AddGestureRecognizer(removeGesture);
+			if (touchToGoAway)
+				vc.View.AddGestureRecognizer(removeGesture);
+			else if (removeGesture.View != null)
+				removeGesture.View.RemoveGestureRecognizer(removeGesture);
 
 			var w = 50f;
 			// The button's initial frame is replaced by SizeToFit once its title and font are set.
