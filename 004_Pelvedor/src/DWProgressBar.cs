@@ -204,6 +204,7 @@ namespace Pelvedor
 
 			UIImageView backgroundImageView = new UIImageView(new CGRect(0, 0, containerView.Bounds.Width, containerView.Bounds.Height));
 			backgroundImageView.ClipsToBounds = true;
+			backgroundImageView.AutoresizingMask = UIViewAutoresizing.FlexibleWidth | UIViewAutoresizing.FlexibleHeight;
 			backgroundImageView.Image = backgroundImage;
 
             // The background image is added at zero opacity when VoiceOver is on, then set back to
