@@ -185,8 +185,10 @@ namespace Pelvedor
 				// A touch past half the star width shows a full star; otherwise a half star.
 				if ((currentPosition - (starIndex * starAndMarginSize)) > starWidth/2)
 					this.showHalfStar = false;
-				else if ((currentPosition - (starIndex * starAndMarginSize)) <= starWidth/2)
-					this.showHalfStar = true;	
+				else if ((currentPosition - (starIndex * starAndMarginSize)) <= starWidth/2) {
+					this.showHalfStar = true;
+					newRating = starIndex + 0.5f;
+				}
 			}else {
 				DWImageView foundView = null;
 				for (nuint ii = 0; ii < this.starViews.Count; ii++) {
