@@ -58,12 +58,12 @@ namespace Pelvedor {
 		public event EventHandler ValueChangedDW;
 
 		/// <summary>
-		/// A "valueChanged:" selector is rerouted to "SelectButton:" for the given target; all
+		/// A "valueChanged:" selector is rerouted to "SelectButton:" on this control; all
 		/// other selectors pass through unchanged.
 		/// </summary>
 		public override void AddTarget(Foundation.NSObject target, ObjCRuntime.Selector sel, UIKit.UIControlEvent events) {
 			if(sel.ToString() == "valueChanged:") {
-				base.AddTarget(target, new Selector("SelectButton:"), events);
+				base.AddTarget(this, new Selector("SelectButton:"), events);
 			} else {
 				base.AddTarget(target, sel, events);
 			}
@@ -78,6 +78,14 @@ namespace Pelvedor {
 
 		public void SetButtonCount(int count) {
 			SetButtonCount((nint)count);
+		}
+
+		[Export("SelectButton:")]
+		private void SelectButtonNative(NSObject sender) {
+			selectedSegment = SelectedSegment;
+			if(ValueChangedDW != null) {
+				ValueChangedDW(this, EventArgs.Empty);
+			}
 		}
 
 		/// <summary>
