@@ -118,6 +118,7 @@ namespace Pelvedor
 						viewController.View.AddSubview (recognizeView);
 					}
 				} else {
+					this.View.AddSubview (content.View);
 					return;
 				}
 
@@ -150,6 +151,7 @@ namespace Pelvedor
 			UIView.SetAnimationDelegate (animations);
 			this.slidingView.Frame = new CGRect (this.slidingView.Frame.Width - menuWidth, 0f, menuWidth, this.slidingView.Frame.Height);
 			this.recognizeView.UserInteractionEnabled = false;
+			open = true;
 
 			UIView.CommitAnimations ();
 		}
@@ -162,13 +164,14 @@ namespace Pelvedor
 			UIView.SetAnimationDelegate (animations);
 			this.slidingView.Frame = new CGRect (UIApplication.SharedApplication.StatusBarFrame.Height == 40 ? 110 : 90, 0, menuWidth, this.View.Frame.Height);
 			this.recognizeView.UserInteractionEnabled = true;
+			open = false;
 			UIView.CommitAnimations ();
 		}
 
 		public void ToggleMenu ()
 		{
 			if (ApplicationInfo.Current.SearchableItems == null) {
-				if (this.View.Frame.Location.X == 0) {                   
+				if (!open) {                   
 					ShowMenu ();
 				} else {               
 					HideMenu ();
