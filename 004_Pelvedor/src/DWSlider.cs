@@ -336,7 +336,10 @@ namespace Pelvedor
 			// The default is applied only when it parses; otherwise the slider keeps its starting
 			// value.
 			if (ok3)
+			{
+				_defaultValue = defaultIs;
 				Bar.SetValue(defaultIs);
+			}
 
 			// The step value is read from the "defaultValue" attribute, and a failed parse leaves
 			// it at 0.
