@@ -99,6 +99,7 @@ namespace Pelvedor
 					// hide after x sec if no new message was set
 					if (!hideAsap) {
 						timer.WaitFor(MessageTimeOut);
+						messageQueue.Remove (message);
 					} else {
 						messageQueue.Remove (message);
 						timer.StopTimer();
@@ -137,12 +138,12 @@ namespace Pelvedor
 
 			AddSubview (newLabel);
 			
-			// Polls every 600 ms until the queue empties or Hide is called, then tops up so the
+			// Polls every 600 ms until this message is first in the queue or Hide is called, then tops up so the
 			// message waits at least 1000 ms in total. Example: one poll of 600 leaves 400 more;
 			// after two polls the argument is negative.
 			timer.RunInBackground("DWStatusBarQueuedMessage", () => {
 				var waitTime = 0;
-				while (messageQueue.Count > 0 && !hideAsap) {
+				while (messageQueue.IndexOf (message) > 0 && !hideAsap) {
 					waitTime += timer.WaitFor (600);
 				}
 
@@ -150,9 +151,7 @@ namespace Pelvedor
 					timer.WaitFor(1000 - (int) waitTime);
 				}
 
-				if (hideAsap) {
-					messageQueue.Remove (message);
-				}
+				messageQueue.Remove (message);
 
 
 				// UIKit views may only be touched on the main thread, so removal and the slide-in
@@ -233,7 +232,10 @@ namespace Pelvedor
 
 			var removeLabel = label;
 
-			removeLabel.AnimateStatusBarOut (() => removeLabel.RemoveFromSuperview ());
+			removeLabel.AnimateStatusBarOut (() => {
+				removeLabel.RemoveFromSuperview ();
+				newLabel.RemoveFromSuperview ();
+			});
 		}
 
 
