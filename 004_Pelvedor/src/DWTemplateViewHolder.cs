@@ -99,7 +99,7 @@ namespace Pelvedor
             {
                 container.LayoutSubviews();
                 var h = container.Frame.Height;
-                if (h == height)
+                if (h == height || (float.IsNaN((float)h) && float.IsNaN((float)height)))
                     heightSameCount++;
                 else
                     heightSameCount = 0;
