@@ -194,9 +194,8 @@ namespace Pelvedor
         {
             set
             {
-                // State only changes when BackgroundColor is already set; with a null
-                // BackgroundColor the value is stored but base.Editable is left unchanged.
-                var isEditableChanged = BackgroundColor != null && isEditable != value;
+                // State only changes when the value differs from the stored one.
+                var isEditableChanged = isEditable != value;
                 isEditable = value;
                 if (isEditableChanged)
                 {
