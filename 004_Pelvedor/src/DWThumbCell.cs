@@ -20,8 +20,9 @@ internal partial class DWThumbCell : UITableViewCell, IImageDateNameTextCell
 			TextView = new UITextView { Font = DWStyle.LightWTFont, DataDetectorTypes = UIDataDetectorType.Link, TranslatesAutoresizingMaskIntoConstraints = true };
 			DateLabel = new DWLabel { Font = DWStyle.WLightFont, AdjustsFontSizeToFitWidth = true, TextColor = UIColor.Gray, TranslatesAutoresizingMaskIntoConstraints = true };
 			UserNameLabel = new DWLabel { Font = DWStyle.LightWTFont, TextColor = UIColor.White };
+			Image = new DWImageView();
 
-			// Image is not assigned before this line, so a null view is passed along with the
+			// Image is assigned before this line, so a valid view is passed along with the
 			// others.
 			ContentView.AddSubviews(Image, DateLabel, TextView);
 		}
