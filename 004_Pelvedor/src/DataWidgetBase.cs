@@ -320,14 +320,15 @@ namespace Pelvedor
                 }
 
                 // Groups are keyed by the expression's string result. A group's start is the index
-                // of its first item, and its items are assumed to be contiguous from there. With a
+                // of its first item, and its items are gathered from there by their own key. With a
                 // key sequence of A,A,B,A, group A gets start 0 and count 3, so it picks up
-                // indices 0,1,2 and the B item lands under A.
+                // indices 0,1,3 and the B item stays under B.
                 if (groupByExpression != null)
                 {
                     Debug.TraceUnformatted("Grouping List");
 
                     IList<DataGroup> rawGroup = new List<DataGroup>();
+                    IList<DataGroup> itemGroups = new List<DataGroup>();
 
                     int dsCount = ds.Count;
                     for (int i = 0; i < dsCount; i++)
@@ -357,6 +358,7 @@ namespace Pelvedor
                             rawGroup.Add(dataGroup);
                         }
                         ++dataGroup.groupCount;
+                        itemGroups.Add(dataGroup);
                     }
 
                     // Adding Groups as listviewdatacell
@@ -375,9 +377,9 @@ namespace Pelvedor
                         newOrderedDs.Add(tgroupItem);
 
                         uint start = groupItem.start;
-                        for (int k = 0; k < groupItem.groupCount; ++k)
+                        for (int k = (int)start; k < dsCount; ++k)
                         {
-                            newOrderedDs.Add(ds[(int)start + k]);
+                            if (itemGroups[k] == groupItem) newOrderedDs.Add(ds[k]);
                         }
                     }
 
@@ -390,7 +392,7 @@ namespace Pelvedor
                 {
                     // For mirrored layouts the frame width is negated and the row order reversed,
                     // so [a,b,c] becomes [c,b,a].
-                    frame.Width *= -1;
+                    if (frame.Width > 0) frame.Width *= -1;
                     IList<TObject> dataSource = new List<TObject>();
 
                     for (int i = ds.Count - 1; i >= 0; i--)
