@@ -155,6 +155,7 @@ namespace Pelvedor
 			storeButton.SetTitleColor(UIColor.White, UIControlState.Highlighted);
 
 			CenterButtonAndImageWithSpacing(storeButton);
+			storeButton.TouchUpInside += (sender, e) => UIApplication.SharedApplication.OpenUrl(NSUrl.FromString(appUrl ?? ""));
 
 			returnActivity.AppStore(appUrl);
 
