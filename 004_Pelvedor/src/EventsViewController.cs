@@ -19,6 +19,8 @@ namespace Pelvedor
     
 		public int DataSourceID { get; private set; }
 
+		NSObject lastModelNotification, modelUpdatedNotification;
+
 		bool showTimeInsteadOfDate;
 
 		/// <summary>
@@ -35,6 +37,12 @@ namespace Pelvedor
 
 		internal override void CleanUp ()
 		{
+			if(modelUpdatedNotification != null)
+				NSNotificationCenter.DefaultCenter.RemoveObserver(modelUpdatedNotification);
+			modelUpdatedNotification = null;
+			if(lastModelNotification != null)
+				NSNotificationCenter.DefaultCenter.RemoveObserver(lastModelNotification);
+			lastModelNotification = null;
 		}
 
 		/// <summary>
@@ -188,7 +196,8 @@ namespace Pelvedor
 				DataUpdated(evts.Results.First(), evts);
 			}));
 
-			NSObject lastModelNotification = null, modelUpdatedNotification = null;
+			lastModelNotification = null;
+			modelUpdatedNotification = null;
 
 			LastModel = lastFMDataSource.RequestData(
 			(newList, error) =>
@@ -223,7 +232,8 @@ namespace Pelvedor
 							NSNotificationCenter.DefaultCenter.RemoveObserver(lastModelNotification);
 						lastModelNotification = NSNotificationCenter.DefaultCenter.AddObserver(LastModel.ModelNotificationNameKey, un =>
 						{
-							BInvokeOnMainThread(() => LastModel.Dispose());
+							var oldModel = LastModel;
+							BInvokeOnMainThread(() => oldModel.Dispose());
 							// Switches to the latest model for this resource whose notification
 							// name differs from the one just received.
 							LastModel = LastFMDataSource.Instances.Last(
