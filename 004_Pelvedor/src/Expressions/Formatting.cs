@@ -118,13 +118,15 @@ namespace Pelvedor.Expressions
                 return false;
 
             var i = 0;
-            // double.Parse throws on an empty or non-numeric part, for example "12°.5'", rather
-            // than returning false.
-            var degValue = double.Parse(degree[i], provider);
+            // An empty or non-numeric part, for example "12°.5'", makes the method return false.
+            if (!double.TryParse(degree[i], NumberStyles.Float | NumberStyles.AllowThousands, provider, out var degValue))
+                return false;
             i++;
-            var minValue = double.Parse(degree[i], provider);
+            if (!double.TryParse(degree[i], NumberStyles.Float | NumberStyles.AllowThousands, provider, out var minValue))
+                return false;
             i++;
-            var secValue = double.Parse(degree[i], provider);
+            if (!double.TryParse(degree[i], NumberStyles.Float | NumberStyles.AllowThousands, provider, out var secValue))
+                return false;
 
             result = degValue + minValue / 60 + secValue / 3600;
             return true;
