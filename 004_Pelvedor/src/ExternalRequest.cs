@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 
 namespace Pelvedor
 {
@@ -39,7 +40,7 @@ namespace Pelvedor
             if (string.IsNullOrEmpty(filename)) { throw new ArgumentNullException("filename"); }
 
             _url = url;
-            OutputPath = filename;
+            OutputPath = string.IsNullOrEmpty(folder) ? filename : Path.Combine(folder, filename);
         }
 
         /// <summary>
@@ -51,7 +52,7 @@ namespace Pelvedor
             if (string.IsNullOrEmpty(filename)) { throw new ArgumentNullException("filename"); }
 
             _url = url;
-            OutputPath = filename;
+            OutputPath = string.IsNullOrEmpty(folder) ? filename : Path.Combine(folder, filename);
 
             _performRequestHandler = performRequestHandler;
             _saveHandler = saveHandler;
