@@ -212,6 +212,7 @@ namespace Pelvedor {
             };
 
             dataSource.DataSourceParseHandler = (s, network) => {
+                SaveAccessToken(s);
                 return s; 
             };
             // The continuation runs on the caller's synchronization context, so onDone can touch
