@@ -193,6 +193,9 @@ namespace Pelvedor
 					if (result.Item3 == "DIALOG") {
 						App.StayPaused = true;
 
+						if (dismissTimer != null)
+							dismissTimer.Invalidate ();
+
 						topOffset = label.Frame.Bottom + Margin + 10;
 
 						width = Frame.Width - (2 * Margin) - 20;
@@ -217,9 +220,9 @@ namespace Pelvedor
 						
 						whiteBackground.AddSubview (messageLabel);
 
-						// Assigned rather than added, so the text view is placed just under the
-						// message label; with Margin 12, a 17-high label gives 17 + 24 = 41.
-						topOffset = messageLabel.Frame.Height + 2 * Margin;
+						// Taken from the message label's bottom, so the text view is placed just
+						// under the message label.
+						topOffset = messageLabel.Frame.Bottom + 2 * Margin;
 
 						UITextView msgContent = new UITextView (new CGRect (20+Margin, topOffset, width - 30, 200));
 
@@ -264,6 +267,8 @@ namespace Pelvedor
 						// time with this branch's offset.
 						return;
 					}
+					topOffset = noThanks.Frame.Bottom + Margin;
+
 					UILabel errorTextLabel = new UILabel (new CGRect (follow.Frame.X, topOffset, label.Frame.Width, 80));
 
 					errorTextLabel.Text = result.Item2;
@@ -287,6 +292,8 @@ namespace Pelvedor
 					// The follow button moves below the error text so the user can retry; the
 					// decline button keeps its original position.
 					follow.Frame = new CGRect (follow.Frame.X, topOffset, follow.Frame.Width, follow.Frame.Height);
+
+					topOffset += follow.Frame.Height;
 
 					follow.Enabled = true;
 				}
