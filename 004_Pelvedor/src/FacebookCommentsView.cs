@@ -40,6 +40,8 @@ namespace Pelvedor
 			cell = new FacebookTableCell (UITableViewCellStyle.Default, null);
 			cell.IsCommentViewHeaderCell = true;
 			cell.Data = message;
+			if (IsViewLoaded)
+				SetTableViewHeader (cell);
 			
 				
 		}
