@@ -9,7 +9,7 @@ namespace Pelvedor
 	class FacebookLikePageButton : UIView
 	{
 		/// <summary>
-		/// Shows the given request in a web view inside a bare controller, added straight to the
+		/// Shows the given request in a web view inside a navigation controller, added straight to the
 		/// key window. OnReady is only invoked after a load error once the alert is dismissed,
 		/// always with true.
 		/// </summary>
@@ -17,17 +17,18 @@ namespace Pelvedor
 		{
 			var close = false;
 			var vc = new UIViewController();
+			var nav = new UINavigationController(vc);
 			var op = new CGSize(ApplicationContext.ApplicationView.ArtBoardFrame.Width, ApplicationContext.ApplicationView.ArtBoardFrame.Height);
 			var wv = new UIWebView { ScalesPageToFit = true, ContentMode = UIViewContentMode.ScaleAspectFit, AutosizesSubviews = false, AutoresizingMask = UIViewAutoresizing.FlexibleDimensions | UIViewAutoresizing.FlexibleWidth | UIViewAutoresizing.FlexibleTopMargin | UIViewAutoresizing.FlexibleBottomMargin, Bounds = new CGRect(new CGPoint(), op), ScrollView = { Bounces = false, ScrollIndicatorInsets = new UIEdgeInsets(-25, 0, 0, 0) } };
 			vc.NavigationItem.LeftBarButtonItem = new UIBarButtonItem("Abbrechen", UIBarButtonItemStyle.Bordered, (s, e) =>
 				{
 					wv.StopLoading();
-					vc.NavigationController.PopViewController(true);
+					nav.View.RemoveFromSuperview();
 				});
 			vc.NavigationItem.RightBarButtonItem = new UIBarButtonItem("Fertig", UIBarButtonItemStyle.Done, (s, e) =>
 				{
 					wv.StopLoading();
-					vc.NavigationController.PopViewController(true);
+					nav.View.RemoveFromSuperview();
 				});
 			// close is always false here, so the two buttons keep their "Abbrechen" and "Fertig"
 			// titles.
@@ -45,7 +46,7 @@ namespace Pelvedor
 			vc.View.AddSubview(v);
 			vc.View.AddSubview(wv);
 			wv.LoadRequest(request);
-			UIApplication.SharedApplication.KeyWindow.AddSubview(vc.View);
+			UIApplication.SharedApplication.KeyWindow.AddSubview(nav.View);
 
 			// Handlers are attached after LoadRequest. This works because the events for that
 			// request arrive later, on the main run loop.
@@ -78,7 +79,7 @@ namespace Pelvedor
 					var alert = new UIAlertView("No internet connection", "Please reconnect before", null, "OK", null);
 					alert.Clicked += (s, ez) =>
 						{
-							vc.NavigationController.PopViewController(true);
+							nav.View.RemoveFromSuperview();
 							if (OnReady != null)
 							{
 								OnReady(true);
