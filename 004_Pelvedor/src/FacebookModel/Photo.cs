@@ -42,12 +42,12 @@ namespace FacebookModel
 			}
 		}
 		/// <summary>
-		/// Zero when no likes object was set. A likes object whose summary is null still fails
-		/// here, because only _likes is checked.
+		/// Zero when no likes object was set. A likes object whose summary is null also
+		/// gives zero.
 		/// </summary>
 		public int LikeCount {
 			get {
-				if (_likes == null) {
+				if (_likes == null || _likes.summary == null) {
 					return 0;
 				}
 				return _likes.summary.total_count;
