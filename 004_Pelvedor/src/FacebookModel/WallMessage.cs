@@ -147,7 +147,7 @@ namespace FacebookModel
 
 		public int LikeCount {
 			get {
-				if (_likes == null) {
+				if (_likes == null || _likes.summary == null) {
 					return 0;
 				}
 				return _likes.summary.total_count;
@@ -157,7 +157,7 @@ namespace FacebookModel
 		public int CommentCount
 		{
 			get {
-				if (_comments == null) {
+				if (_comments == null || _comments.summary == null) {
 					return 0;
 				}
 				return _comments.summary.total_count;
