@@ -129,7 +129,7 @@ namespace Pelvedor
 			var margin = 10;
 			
 			var PROFILE_PIC_WIDTH = 100;
-			infoView = template.FrameLayout (width:rect.Width);
+			infoView = parentView.FrameLayout (width: (int)rect.Width);
 
 			user.Size = new AMSize() {Height = (int)PROFILE_PIC_WIDTH, Width = (int)PROFILE_PIC_WIDTH};
 			// Y = -50 + 10 = -40, so the 100-point picture rises 40 points above the info view.
@@ -244,7 +244,7 @@ namespace Pelvedor
 			
 			
 			
-			AddFacebookAcountInfo (user, infoView, rect);
+			AddFacebookAcountInfo (user, superview, rect);
 			
 			addFacebookButton(infoView);
 			
@@ -258,7 +258,7 @@ namespace Pelvedor
 			
 			containerView = infoView.FrameLayout(width: (int)View.Bounds.Size.Width-115, top: 21, height: 25, left: 116);
 			var touchView = containerView.TouchView(
-				width: (int)View.Bounds.Size.Width-115, top: 21, height: 25, left: 116);
+				width: (int)View.Bounds.Size.Width-115, top: 0, height: 25, left: 0);
 			
 			var touchHandler = new TouchHandler();
 			touchHandler.WhenItIsNotCancelled = (h,t,e, isDown) => {
