@@ -231,6 +231,7 @@ namespace Pelvedor
 
 		private void HandleRequestFailed (object sender, CacheRequestCompletedEventArgs<TKey> e)
 		{
+			this.FireUpdateFailed (e.Exception, this.cacheRequest);
 		}
 
 		[Obsolete ("This request goes along with the old cache, and should not be used in this datasource.", true)]
