@@ -50,10 +50,10 @@ namespace Pelvedor
 		}
 
 		//see if a web url is a file request
-		static Regex guidAndColor = new Regex("^https[?]://(?<filename>([0-9]+))[?](colorId=(?<imageid>([0-9A-Fa-f]+))[&])");
+		static Regex guidAndColor = new Regex("^https?://(?<filename>([0-9]+))[?](colorId=(?<imageid>([0-9A-Fa-f]+))[&])");
 
 		//see if a simple url is a file request
-		static Regex guidAndSize = new Regex("^https[?]://(?<filename>([0-9]+))[?](sizeId=(?<imageid>([0-9]+))[&])");
+		static Regex guidAndSize = new Regex("^https?://(?<filename>([0-9]+))[?](sizeId=(?<imageid>([0-9]+))[&])");
 
 		//answer whether the given url is a file request
 		[MethodImpl(MethodImplOptions.NoInlining)]
