@@ -124,12 +124,15 @@ namespace Pelvedor
                     }
                     else
                     {
-                        IndicatorHandler.hideProgress(false);
-                        panel.touchCount = 0;
-                        onTouch = false;
-                        timer.Stop();
-                        timer = null;
-                        ShowPanel(panel, 5.0f);
+                        panel.InvokeOnMainThread(() =>
+                            {
+                                IndicatorHandler.hideProgress(false);
+                                panel.touchCount = 0;
+                                onTouch = false;
+                                timer.Stop();
+                                timer = null;
+                                ShowPanel(panel, 5.0f);
+                            });
                     }
 
                 };
