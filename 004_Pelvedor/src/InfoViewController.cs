@@ -233,7 +233,7 @@ namespace Pelvedor
 
 			var btnSend = UIHelper.AddButton (new CGRect(10, Statusbar.Height+10+44, 70, 44), UIColor.DarkGray.Dim(1), "VERWERK", layoutView);
 
-			btnClose.TouchUpInside += (sender1, e1) => layoutView.RemoveSubview(logTextView);
+			btnClose.TouchUpInside += (sender1, e1) => { layoutView.RemoveSubview(logTextView); btnSave.RemoveFromSuperview(); btnClear.RemoveFromSuperview(); btnSend.RemoveFromSuperview(); btnClose.RemoveFromSuperview(); };
 			
 			btnClear.TouchUpInside += (s, ea) => { Log.DeviceMemory.DeleteAllLogs(); InvokeOnMainThread(() => ((UIButton)s).BackgroundColor = UIColor.Red.Dim(0.5f)); };
 
