@@ -142,8 +142,8 @@ namespace Pelvedor
 			this.AlignFullyWithSuperview (scrollview);
 			
 			// The backspace and switch buttons are only created on the numeric layout. The letter
-			// branch reuses the switch button from the previous layout, which
-			// SwitchAlphabeticKeyboard has already removed.
+			// branch adds back the switch button from the previous layout, which
+			// SwitchAlphabeticKeyboard has removed.
 			if (typeOfKeyboard == TypeOfKeyboard.Numeric) {
 				backspaceButton = new UIButton ();
 				backspaceButton.HorizontalAlignment = UIControlContentHorizontalAlignment.Center;
@@ -153,7 +153,7 @@ namespace Pelvedor
 				backspaceButton.Layer.BorderWidth = -1;
 				backspaceButton.Layer.BorderColor = DesignerTheme.TextMiddleLight.CGColor;
 				// Placed from this view's width and height, which puts it at the bottom edge.
-				backspaceButton.Frame = new CGRect (this.GetWidth () - 172, this.GetHeight () - 10, 172, 58);
+				backspaceButton.Frame = new CGRect (this.GetWidth () - 172, this.GetHeight () - 10 - 58, 172, 58);
 				backspaceButton.TouchUpInside += (sender, e) =>
 					{
 						DeleteText (sender, e);
@@ -177,6 +177,7 @@ namespace Pelvedor
 				this.AddSubview (switchKeyboardButton);
 			} else {
 				switchKeyboardButton.SetTitle ("123", UIControlState.Normal);
+				this.AddSubview (switchKeyboardButton);
 			}
 
 			switchKeyboardButton.TitleLabel.TextColor = DesignerTheme.TextMiddleLight;
@@ -219,11 +220,12 @@ namespace Pelvedor
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public void SwitchAlphabeticKeyboard ()
 		{
-			// Every subview is removed and disposed, including the switch button that
-			// PlaatsButtons still references afterwards.
+			// Every subview is removed and all but the switch button are disposed, since
+			// PlaatsButtons still references the switch button afterwards.
 			foreach (UIView view in Subviews) {
 				view.RemoveFromSuperview ();
-				view.Dispose ();
+				if (view != switchKeyboardButton)
+					view.Dispose ();
 			}
 			typeOfKeyboard = TypeOfKeyboard.Alphabetic;
 			SetNeedsLayout ();

@@ -11,7 +11,12 @@ namespace Pelvedor.Tests
         static void Enter(PasswordView view, string pin)
         {
             foreach (var key in pin)
-                All(view).OfType<UIButton>().First(b => b.Title(UIControlState.Normal) == key.ToString()).SendActionForControlEvents(UIControlEvent.TouchUpInside);
+                Tap(view, key.ToString());
+        }
+
+        static void Tap(PasswordView view, string title)
+        {
+            All(view).OfType<UIButton>().First(b => b.Title(UIControlState.Normal) == title).SendActionForControlEvents(UIControlEvent.TouchUpInside);
             UIApplication.RunUntilDone();
         }
 
@@ -51,6 +56,18 @@ namespace Pelvedor.Tests
             Enter(view, "1234");
             Enter(view, "1234");
             Assert.Equal("1234", set);
+        }
+
+        [Fact]
+        public void The_letter_keys_keep_the_key_back_to_the_digits()
+        {
+            Start();
+            var view = new PasswordView("1234", 3, new CGRect(0, 0, 320, 568));
+
+            Tap(view, "ABC");
+            Assert.Contains(All(view).OfType<UIButton>(), b => b.Title(UIControlState.Normal) == "a");
+            Tap(view, "123");
+            Assert.Contains(All(view).OfType<UIButton>(), b => b.Title(UIControlState.Normal) == "ABC");
         }
     }
 }
