@@ -59,7 +59,10 @@ namespace Pelvedor
 		public void Restart()
 		{
 			Stop ();
-			Initialize ();
+			if (files == null)
+				Initialize ();
+			else
+				StartListener ();
 		}
 
 		public void Stop()
@@ -166,6 +169,12 @@ namespace Pelvedor
 				else
 					queryString += ("&"+body);
 
+				if(commandHandler == null){
+					context.Response.StatusCode = 404;
+					context.Response.OutputStream.Close ();
+					return;
+				}
+
 				commandHandler.InvokeCommand(path,queryString, Ret=>{
 
 					if(path.StartsWith("/table/")||path.StartsWith("/otask/")||path.StartsWith("/sql/"))
@@ -180,8 +189,8 @@ namespace Pelvedor
 					}
 					if(Ret!=null){
 						context.Response.OutputStream.Write (Ret, 0, Ret.Length);
-						context.Response.OutputStream.Close ();
 					}
+					context.Response.OutputStream.Close ();
 				});
 				return;
 			}
