@@ -90,7 +90,7 @@ namespace Pelvedor
 					// Every choice except Apple Maps gets the name as query and the coordinate as
 					// center, for example "&q=Home&center=52.1,4.3".
 					if (!sorted [bi].Key.Equals ("Apple Maps"))
-						url = url + "&q=" + naam + "&center=" + location.Coordinate.Latitude + "," + location.Coordinate.Longitude;
+						url = url + "&q=" + Uri.EscapeDataString (naam ?? "") + "&center=" + location.Coordinate.Latitude.ToString (System.Globalization.CultureInfo.InvariantCulture) + "," + location.Coordinate.Longitude.ToString (System.Globalization.CultureInfo.InvariantCulture);
 
 					UIApplication.SharedApplication.OpenUrl (new Foundation.NSUrl (url));
 				} else {
