@@ -44,11 +44,14 @@ namespace Pelvedor.Logic
             }
             else
             {
-                evaluation.Evaluate(scope);
-                evaluation.EvaluationCompleted += (sender, e) =>
+                EventHandler<ResultEventArgs> handler = null;
+                handler = (sender, e) =>
                 {
+                    evaluation.EvaluationCompleted -= handler;
                     if (!isnull) callback(e.Result);
                 };
+                evaluation.EvaluationCompleted += handler;
+                evaluation.Evaluate(scope);
             }
         }
     }
