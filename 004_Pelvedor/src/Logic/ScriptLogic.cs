@@ -15,7 +15,7 @@ namespace Pelvedor.Logic
         public ScriptLogic(XElement xml)
             : base(xml)
         {
-            // A script element with no children leaves Script null, and Execute would then throw.
+            // A script element with no children leaves Script null, and Execute then runs nothing.
             AMLogger.Assert(xml, AMExceptionType.WorkflowError, AssignmentTags.Script);
             if (xml.Elements().Count() < 1)
             {
@@ -29,6 +29,11 @@ namespace Pelvedor.Logic
 
         public override void Execute(Scope scope, Action<object> callback)
         {
+            if (Script == null)
+            {
+                callback?.Invoke(null);
+                return;
+            }
             Script.Execute(scope, callback);
         }
     }
