@@ -33,6 +33,10 @@ namespace Pelvedor.Logic
                 {
                     errorTree.Execute(scope, callback);
                 }
+                else
+                {
+                    callback(null);
+                }
             });
         }
     }
