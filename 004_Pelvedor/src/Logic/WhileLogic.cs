@@ -14,6 +14,11 @@ namespace Pelvedor.Logic
         private Statement @true;
         private Statement done;
 
+        [ThreadStatic]
+        private static Action<object> pendingCallback;
+        [ThreadStatic]
+        private static Dictionary<string, object> pendingParameters;
+
         public WhileLogic(XElement xml)
             : base(xml)
         {
@@ -24,18 +29,54 @@ namespace Pelvedor.Logic
 
         public override void ExecuteWithParameters(Scope scope, Action<object> callback, Dictionary<string, object> parameterValues)
         {
+            if (pendingCallback != null && callback == pendingCallback)
+            {
+                pendingParameters = parameterValues;
+                return;
+            }
+
             object callResult = null;
 
             if ((Boolean)parameterValues["condition"] == true)
             {
                 // Each pass re-resolves every parameter, so "condition" is evaluated again before
-                // the next iteration. The loop recurses through callbacks and never returns to a
-                // plain loop.
-                @true.Execute(scope, (r) =>
+                // the next iteration. Passes that complete synchronously run in a plain loop;
+                // asynchronous passes continue through callbacks.
+                do
                 {
-                    callResult = r;
-                    this.ExecuteParameterResolvement(scope, callback);
-                });
+                    bool running = true;
+                    bool finished = false;
+                    @true.Execute(scope, (r) =>
+                    {
+                        callResult = r;
+                        if (running)
+                            finished = true;
+                        else
+                            this.ExecuteParameterResolvement(scope, callback);
+                    });
+                    running = false;
+                    if (!finished)
+                        return;
+
+                    Action<object> outerCallback = pendingCallback;
+                    Dictionary<string, object> outerParameters = pendingParameters;
+                    pendingCallback = callback;
+                    pendingParameters = null;
+                    try
+                    {
+                        this.ExecuteParameterResolvement(scope, callback);
+                        parameterValues = pendingParameters;
+                    }
+                    finally
+                    {
+                        pendingCallback = outerCallback;
+                        pendingParameters = outerParameters;
+                    }
+                    if (parameterValues == null)
+                        return;
+                } while ((Boolean)parameterValues["condition"] == true);
+
+                ExecuteWithParameters(scope, callback, parameterValues);
             }
             else
             {
