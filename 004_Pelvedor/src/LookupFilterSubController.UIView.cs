@@ -111,9 +111,9 @@ namespace Pelvedor
             cell.SelectedBackgroundView = selectedBackgroundView;
 
             if (this.LookupFor.AttributeText != null) {
-                cell.TextLabel.AttributedText = this.LookupFor.AttributeText;
+                cell.TextLabel.Text = item[this.LookupField.Name]?.ToString();
             } else {
-                cell.TextLabel.Text = this.LookupFor.Text;
+                cell.TextLabel.Text = item[this.LookupField.Name]?.ToString();
             }
         }
 
