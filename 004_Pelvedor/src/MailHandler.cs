@@ -12,18 +12,21 @@ namespace Pelvedor
 		string mime;
 		string filename;
 		public NSData Attachment {
+			get { return data; }
 			set {
 				data = value;
 			} 
 		}  
 
 		public string MimeType {
+			get { return mime; }
 			set {
 				mime = value;
 			} 
 		}
 
 		public string Filename {
+			get { return filename; }
 			set {
 				filename = value;
 			} 
@@ -55,6 +58,11 @@ namespace Pelvedor
 			var device = UIDevice.CurrentDevice;
 			var ios8 = device.CheckSystemVersion (8, 0);
          
+			if (!MFMailComposeViewController.CanSendMail) {
+				onError?.Invoke (ErrorCode.ACTION_NOT_AVAILABLE);
+				return;
+			}
+
 			var mailVC = new MFMailComposeViewController ();
 
 			// The marker "%%%ERROR%%%" in the subject or recipients is replaced by the
@@ -99,10 +107,14 @@ namespace Pelvedor
 			if (onComplete != null) {
 				EventHandler<MFComposeResultEventArgs> hndlr = (s, e) => onComplete (e);
 				mailVC.Finished += hndlr;
-			}
+			} else
+				mailVC.Finished += (s, e) => e.Controller.DismissViewController (true, null);
          
 			if (bcc != null)
 				mailVC.SetBccRecipients (bcc);
+
+			if (attachment != null && attachment.Attachment != null)
+				mailVC.AddAttachmentData (attachment.Attachment, attachment.MimeType, attachment.Filename);
          
 			// When mail can't be sent, nothing is presented, composerRef is left unchanged, and
 			// onError receives ACTION_NOT_AVAILABLE.
