@@ -124,7 +124,7 @@ namespace Pelvedor
 		}
 		
 		/// <summary>
-		/// Built on first access and cached afterwards, so it is not rebuilt when Item is replaced.
+		/// Built on first access and cached until Item is replaced.
 		/// The list comes from the package resource if it exists. Otherwise it is the content items
 		/// capped at Quantity: "5" with 12 items gives 5, and a non-numeric Quantity falls back to
 		/// the whole list.
@@ -157,6 +157,7 @@ namespace Pelvedor
 		public void UpdateFromApplicationItem (ApplicationItem newItem)
 		{
 			Item = newItem;
+			currentCollection = null;
 			UpdateForm();
 		}
 		
@@ -181,7 +182,10 @@ namespace Pelvedor
                 }
                 content = Item.DataManager.ContentItems[Item.CurrentDetailIndex];
                 
-				layout.UpdateDataSource(new object[]{content});
+				if (layout != null)
+				{
+					layout.UpdateDataSource(new object[]{content});
+				}
 			}
 			else
 			{
@@ -221,6 +225,11 @@ namespace Pelvedor
 			
 			// Wraps around at the end. If the current item is not found, IndexOf gives -1, so this
 			// becomes 0 and the first item is shown.
+			if (CurrentCollection.Count == 0)
+			{
+                return;
+			}
+			
 			int activeIndex = CurrentCollection.IndexOf(Item.CurrentListItem) + 1;
 			
 			if (activeIndex > CurrentCollection.Count - 1)
