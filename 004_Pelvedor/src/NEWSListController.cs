@@ -105,7 +105,7 @@ namespace Pelvedor
 										string id = (string)x.IdAsObject;
 										try{
 											int idAsInt = Int32.Parse(id);
-											return idAsInt == idOfLastItem;
+											return idAsInt > idOfLastItem;
 										}catch{
 											return false;
 										}
@@ -191,7 +191,7 @@ namespace Pelvedor
 		    // reattached each time.
 		    if (detailChild == null)
 		    {
-		        detailChild = ApplicationItem.Create(Item, Application.Configuration.DetailWidget, Constants.DATASET_CONFIG_TYPE);
+		        detailChild = ApplicationItem.Create(Item, Item.StorageObject.DetailWidget, Constants.DATASET_CONFIG_TYPE);
 		    }
 		    else
 		    {
