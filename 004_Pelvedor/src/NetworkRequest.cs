@@ -50,7 +50,7 @@ namespace Pelvedor
             if (string.IsNullOrEmpty(filename)) { throw new ArgumentNullException("filename"); }
 
             _url = url;
-            OutputPath = filename;
+            OutputPath = string.IsNullOrEmpty(folder) ? filename : System.IO.Path.Combine(folder, filename);
 
             Credential = credential;
             Headers = headers;
