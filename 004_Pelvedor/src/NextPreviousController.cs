@@ -91,6 +91,7 @@ namespace Pelvedor
             UpdateCurrentItem();
             if (CurrentItem != null)
                 CurrentItem = CurrentCollection[(CurrentCollection.IndexOf(CurrentItem) + 1) % CurrentCollection.Count];
+            UpdateNextPreviousControls();
         }
 
         private void UpdateCurrentItem()
@@ -111,6 +112,7 @@ namespace Pelvedor
             if (CurrentItem != null)
                 CurrentItem = CurrentCollection[(CurrentCollection.IndexOf(CurrentItem) + CurrentCollection.Count - 1)%
                                                 CurrentCollection.Count];
+            UpdateNextPreviousControls();
         }
 
         private void SetupNextPreviousControls()
