@@ -41,7 +41,7 @@ namespace Pelvedor
 			webView.LoadRequest(initialRequest);
 		}
 
-        protected override void ViewDidStart()
+        protected override async void ViewDidStart()
 	    {
 			base.ViewDidStart();
 			
@@ -49,8 +49,8 @@ namespace Pelvedor
 			{
 				var request = new NSMutableUrlRequest(new NSUrl(this.ServiceProvider.RequestTokenUrl));
 				Signer signer = new HmacSigner (this.ServiceProvider.ConsumerKey.Token.Trim(), this.ServiceProvider.ConsumerSecret.Token.Trim());
-				// Blocks until the request-token call completes, before the web view is created.
-				var requestTokenResult = new OAuthController().SubmitOAuthRequest(request, this.ServiceProvider.RequestToken, signer).Result;
+				// Awaits the request-token call before the web view is created.
+				var requestTokenResult = await new OAuthController().SubmitOAuthRequest(request, this.ServiceProvider.RequestToken, signer);
 				
 				var callbackUrl = Uri.EscapeUriString("exampleapp://dispatch/requestToken");
 				// The authorisation page is opened with the fresh token, and the app callback
@@ -110,7 +110,8 @@ namespace Pelvedor
 
 		internal override void CleanUp ()
 		{
-			UnwireWebviewEvents();
+			if (webView != null)
+				UnwireWebviewEvents();
 		}
 		
 	    public override void ApplyTheme()
