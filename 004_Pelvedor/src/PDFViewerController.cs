@@ -327,7 +327,7 @@ namespace Pelvedor
 			var signSet = this.datasource = this.datasource.Coalesce().FindDataSource(Settings.TagId + ".pdfviewer");
 			if (signSet != null) signSet.HookEvents(false, new DataSourceUpdateFailedEventHandler((sender, ex) =>
 					Dialogs.Dialog.Popup("Error", ex.ToString(), "OK")),
-					()=>this.UpdateData(!this.datasource.Loaded ? "" : (string)this.datasource.Data),
+					()=>this.UpdateData(string.IsNullOrEmpty(this.datasource.Data) ? "" : this.datasource.Data.GetJObjectPropertyValue(Settings.Current.Properties.TagUrl)),
 					UpdateShareButton);
 		}
 
@@ -354,6 +354,7 @@ namespace Pelvedor
 		{
 			if(String.IsNullOrWhiteSpace(filePath))
 			{
+				this.documentInteractionController = null;
 				this.ShowEmptyView();
 			}else
 			{
