@@ -26,13 +26,14 @@ namespace Pelvedor
                 if (animated)
                 {
                     int count = 0;
-                    // Fades over 15 ticks at 30 per second, about half a second, but the loop
-                    // stops after 14 decrements of 1/15 each.
+                    // Fades over 15 ticks at 30 per second, about half a second; the last
+                    // tick clears the overlay fully.
                     NSTimer timer = NSTimer.CreateRepeatingScheduledTimer(1f / 30f, (t) =>
                     {
                         count++;
                         if (count >= 15)
                         {
+                            viewOverlay.Alpha = 0.0f;
                             t.Invalidate();
                             return;
                         }
