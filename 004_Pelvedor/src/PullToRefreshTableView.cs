@@ -199,20 +199,20 @@ namespace Pelvedor
 
 			// Interface (Activity indicator + Arrow Image + Text
 			if(statusActivity != null) {
-				statusActivity.Frame = new CoreGraphics.CGRect (Frame.Width / 2 - 20, Frame.Height - 65, 20, 20);
+				statusActivity.Frame = new CoreGraphics.CGRect (Frame.Width / 2 - 20, refreshControl.Frame.Height - 65, 20, 20);
 				statusActivity.AutoresizingMask = UIViewAutoresizing.FlexibleLeftMargin | UIViewAutoresizing.FlexibleRightMargin | UIViewAutoresizing.FlexibleTopMargin | UIViewAutoresizing.FlexibleBottomMargin;
 			}
 
 			if(arrowUpImageView != null) {
-				arrowUpImageView.Frame = new CoreGraphics.CGRect (Frame.Width / 2 - 20, Frame.Height - 55, 20, 20);
+				arrowUpImageView.Frame = new CoreGraphics.CGRect (Frame.Width / 2 - 20, refreshControl.Frame.Height - 55, 20, 20);
 				arrowUpImageView.AutoresizingMask = UIViewAutoresizing.FlexibleLeftMargin | UIViewAutoresizing.FlexibleRightMargin | UIViewAutoresizing.FlexibleTopMargin | UIViewAutoresizing.FlexibleBottomMargin;
 			}
 
-			statusLabel.Frame = new CoreGraphics.CGRect (Frame.Width / 2 - 125, Frame.Height - 65, 250, 20);
+			statusLabel.Frame = new CoreGraphics.CGRect (Frame.Width / 2 - 125, refreshControl.Frame.Height - 65, 250, 20);
 			statusLabel.AutoresizingMask = UIViewAutoresizing.FlexibleLeftMargin | UIViewAutoresizing.FlexibleRightMargin | UIViewAutoresizing.FlexibleTopMargin | UIViewAutoresizing.FlexibleBottomMargin;
 			// Setting the layer position after the frame moves the label centre to 15 points above
 			// the bottom, overriding the frame's y.
-			statusLabel.Layer.Position = new CoreGraphics.CGPoint (Frame.Width/2, Frame.Height - 15);
+			statusLabel.Layer.Position = new CoreGraphics.CGPoint (Frame.Width/2, refreshControl.Frame.Height - 15);
 
 			// The time label is only positioned once a date exists, so it stays unplaced before
 			// the first update.
@@ -222,7 +222,7 @@ namespace Pelvedor
 				};
 
 				lastUpdateTimeLabel.Text = PullToRefreshLastUpdateString + " " + formatter.ToString (lastUpdateDate);
-				lastUpdateTimeLabel.Frame = new CoreGraphics.CGRect (Frame.Width / 2 - 125, Frame.Height - 80, 250, 20);
+				lastUpdateTimeLabel.Frame = new CoreGraphics.CGRect (Frame.Width / 2 - 125, refreshControl.Frame.Height - 80, 250, 20);
 				lastUpdateTimeLabel.AutoresizingMask = UIViewAutoresizing.FlexibleLeftMargin | UIViewAutoresizing.FlexibleRightMargin | UIViewAutoresizing.FlexibleTopMargin | UIViewAutoresizing.FlexibleBottomMargin;
 			}
 
