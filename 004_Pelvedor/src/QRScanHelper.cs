@@ -60,6 +60,7 @@ namespace Pelvedor
 						null);
 					if(result == string.Empty)
 						result = StoryboardLanguageEngine.ItemPlaceholderValue("ERROR", "Canceled", "");
+					parent.UnlockSwipes();
 					if (OnResume != null)
 						OnResume();
 				});
@@ -142,7 +143,9 @@ namespace Pelvedor
 					ImageArgs = new KeyValuePair<string, Func<UIImage>>[]{},
 				};
 
-				while (int.TryParse(value.Split('/')[value.Split('/').Length-1].Split('.')[index], out index));
+				var parts = value.Split('/')[value.Split('/').Length-1].Split('.');
+				int next;
+				while (int.TryParse(parts[index], out next) && next > index && next < parts.Length) index = next;
 			}
 			else
 			{
@@ -165,7 +168,8 @@ namespace Pelvedor
 				{
 					var result2 = (ZXing.Client.Result.ResultParser.parseResult (new ZXing.Result (plainResult, new Byte[]{ }, new ResultPoint[]{ }, BarcodeFormat.QR_CODE)) as ZXing.Client.Result.SMSParsedResult);
 					var smsuri = plainResult.ToLower().Contains("smsto:") ? "sms://" : "sms:";
-					OpenResultSms(smsuri, result2.Numbers, result2.Body);
+					if (result2 != null)
+						OpenResultSms(smsuri, result2.Numbers, result2.Body);
 				}
 
 
@@ -199,7 +203,9 @@ namespace Pelvedor
 						ImageArgs = new KeyValuePair<string, Func<UIImage>>[]{},
 					};
 
-					while (int.TryParse(value.Split('/')[value.Split('/').Length-1].Split('.')[index], out index));
+					var parts = value.Split('/')[value.Split('/').Length-1].Split('.');
+					int next;
+					while (int.TryParse(parts[index], out next) && next > index && next < parts.Length) index = next;
 				}
 
 			}//Not Actions
@@ -331,7 +337,7 @@ namespace Pelvedor
 						if(!String.IsNullOrEmpty(message))
 						{
 							urlSms.Append("?body=");
-							urlSms.Append(message);
+							urlSms.Append(Uri.EscapeDataString(message));
 						}
 						UIApplication.SharedApplication.OpenUrl(new NSUrl(urlSms.ToString()));
 					}
