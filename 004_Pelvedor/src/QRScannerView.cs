@@ -79,7 +79,7 @@ namespace Pelvedor
 
             // The overlay is a fixed 400 by 200 placed at this view's origin, and does not follow
             // the frame size.
-            this.overlayView = new QRScanOverlay(new CGRect(this.Frame.Location,
+            this.overlayView = new QRScanOverlay(new CGRect(CGPoint.Empty,
                                                             new CGSize(400,
                                                                        200)));
 
