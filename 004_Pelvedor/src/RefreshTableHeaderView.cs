@@ -253,15 +253,15 @@ namespace Pelvedor
 			}
 
 			arrowImageView.Layer.Transform = CATransform3D.MakeRotation (
-				animated && !isFlipped ? 
-				(float)(Math.PI * 2.0f) : 
-				(float)Math.PI, 0.0f, 0.0f, 1.0f);
+				animated ? 
+				(float)Math.PI : 
+				(float)(Math.PI * 2.0f), 0.0f, 0.0f, 1.0f);
 
 			if (animated) {
 				UIView.CommitAnimations (); 
 			}
 
-			isFlipped = !isFlipped;
+			isFlipped = animated;
 		}
 		#endregion
 	}
