@@ -204,10 +204,10 @@ namespace Pelvedor
 
             if (distToCurrent > 0)
             {
-                whichWayToMove = -1;
+                whichWayToMove = 0;
 
-                // Moving forward needs over a quarter of an item width; smaller moves step back a
-                // page.
+                // Moving forward needs over a quarter of an item width; smaller moves stay on the
+                // current page.
                 if (itemWidth * .25f < distToCurrent)
                 {
                     doit = true;
@@ -216,9 +216,9 @@ namespace Pelvedor
             }
             else if (distToCurrent < 0)
             {
-                whichWayToMove = -1;
+                whichWayToMove = 0;
 
-                if (this.itemWidth * .25f < -distToCurrent) doit = true;
+                if (this.itemWidth * .25f < -distToCurrent) { doit = true; whichWayToMove = -1; }
             }
 
 
