@@ -5,12 +5,14 @@ using System.IO;
 using UIKit;
 using CoreGraphics;
 using System.Web;
+using System.Collections.Generic;
 
 namespace Pelvedor
 {
 	partial class RssHelper
 	{
 		internal delegate void DownloadImageToCacheDelegate(string url, System.Action<string,string> onDone);
+		private static readonly Dictionary<CMSListContent,int> parsHtmlRetries = new Dictionary<CMSListContent,int>();
 		internal enum RssImageTypes{
 		None = 0,
 		NormalImage,
@@ -38,7 +40,7 @@ namespace Pelvedor
 			var imageUrl = string.Empty;
 			var iframeMediaVideo = string.Empty;
 			if(html.Contains("<img")){
-				imageUrl = html.Split(new string[] { "<img src=\"" }, StringSplitOptions.RemoveEmptyEntries).Last().Replace("\" /></a></div>",string.Empty).Replace("\" alt=\"",string.Empty).Replace("\" style=\"max-width:1024px;\"","");
+				imageUrl = html.Split(new string[] { "<img src=\"" }, StringSplitOptions.RemoveEmptyEntries).Last().Split('"')[0].Replace("\" /></a></div>",string.Empty).Replace("\" alt=\"",string.Empty).Replace("\" style=\"max-width:1024px;\"","");
 				html = html.Replace (imageUrl, string.Empty).Replace("<img src=\"",string.Empty).Replace("/>",string.Empty);
 				Console.WriteLine ("["+imageUrl +"]");
 				Console.WriteLine ("["+html+"]");
@@ -94,7 +96,9 @@ namespace Pelvedor
 					
 			}
 
-			var teller =0;
+			int teller;
+			parsHtmlRetries.TryGetValue (activeItem, out teller);
+			parsHtmlRetries.Remove (activeItem);
 			TordalixXMLDataSource ds = activeItem.ParentDataSource as TordalixXMLDataSource;
 			if(ds != null)
 			{
@@ -106,19 +110,18 @@ namespace Pelvedor
 					var html2 = html.Substring(posMedia);
 					while (!string.IsNullOrEmpty(html2))
 					{
-						html2 = html2.Substring(1);
 						Console.WriteLine("Looking for more...");
 						Console.WriteLine(html2);
 						if ( html2.IndexOf ("tordalixmedia=")!=-1)
 						{
-							var media = html2.Split (new string[]{"tordalixmedia="}, StringSplitOptions.RemoveEmptyEntries)[1];
+							var media = html2.Split (new string[]{"tordalixmedia="}, StringSplitOptions.RemoveEmptyEntries)[0];
 							media = media.Split (' ') [0];
 							
 							media = media.Replace ("&quot;", "\"");
 							var split = media.Split ('|');
 
-							var type = split [0].Trim();
-							var id = split [1].Trim();
+							var type = split [0].Trim().Trim('"');
+							var id = split [1].Trim().Trim('"');
 							
 							var dsm = ds.AudioAndImageGroups.Where (a => a.Type == type && a.Id == id).FirstOrDefault ();
 							if (dsm != null)
@@ -134,6 +137,7 @@ namespace Pelvedor
 							break;
 							
 						}
+						html2 = html2.Substring(1);
 					}
 				}
 
@@ -162,14 +166,15 @@ namespace Pelvedor
 					replace = replace.Replace ("&quot;", "\"");
 					var split2 = replace.Split ('|');
 
-					var type = split2 [0].Trim();
-					var id = split2 [1].Trim();
+					var type = split2 [0].Trim().Trim('"');
+					var id = split2 [1].Trim().Trim('"');
 					if(string.IsNullOrEmpty(id))
 					{
 					    if(teller > 20)
 							break;
 						else
 						{
+							parsHtmlRetries[activeItem] = teller;
 							Task.Run(async ()=>{
 								await Task.Delay(100);
 								UIApplication.SharedApplication.InvokeOnMainThread(()=>{
@@ -181,13 +186,14 @@ namespace Pelvedor
 
 					}
 					Console.WriteLine ("[" + teller + "][" + type + "][" + id + "]");
-					if (!html.Contains ("tordalixmedia=\\&quot;" + type + "|" + id + "\\&quot;"))
+					if (!html.Contains ("tordalixmedia=&quot;" + type + "|" + id + "&quot;"))
 					{
 						
 						if (teller > 20)
 							break;
 
 						Console.WriteLine("WILL REPLACE AUTO LOADED");
+						parsHtmlRetries[activeItem] = teller;
 						Task.Run(async ()=>{
 							await Task.Delay(100);
 							UIApplication.SharedApplication.InvokeOnMainThread(()=>{
