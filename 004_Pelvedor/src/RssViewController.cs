@@ -33,6 +33,7 @@ namespace Pelvedor {
 		protected override void ViewDidStart()
 		{
 			CmsListObjects = CurrentDataWidget.CurrentCollection.SafeConvert();
+			weergave = string.Equals(CurrentDataWidget.ApplicationItem?.itemWidgetName, "badge", StringComparison.InvariantCultureIgnoreCase) ? Weergave.Badge : Weergave.Rss;
 			this.HasLeftRightSwiping = true;
 			Setup ();
 		}
