@@ -362,6 +362,8 @@ namespace Pelvedor
 					}
 				}
 
+			} else if (RuntimeBase.instance != this) {
+				throw new ApplicationException ("Bootloader Missing, there was more than one RuntimeBase created. Make Sure this block is the only one on the map.");
 			}
 
 			if (IsHosted == true)
@@ -676,7 +678,7 @@ namespace Pelvedor
 
 								if (comparison.Result.Result == CompareResult.Newer) {
 
-									StartApplication(application, true, autoRestart);
+									MyInstance.UpdateApplication(autoRestart, true);
 									return;
 								}
 
@@ -714,18 +716,21 @@ namespace Pelvedor
 													workspace = Workspace.Load(FileManager.GetAbsoluteFilePath(RuntimeProperties.InitializationXMLPath), backupApp);
 													FileManager.DeleteDirectory(FileManager.GetAbsoluteFilePath(RuntimeProperties.AppUpdatePath));
 													MyInstance.ActiveApplication = backupApp;
-												});
+												}).Wait();
 											}
 											// reload the current app, and apply updates...
 											(MyInstance._active).Load(workspace, false);
 											(MyInstance._active).Update(workspace);
 										} catch (Exception ex) {
 											Debug.WriteLine(ex.ToString());
+											workspace = null;
 										}
 									}).ContinueWith((t) => {
 										if (workspace != null) {
 											MyInstance._active.Workspace = workspace;
 											MyInstance.HandleApplicationLaunched(MyInstance._active);
+										} else {
+											MyInstance.HandleApplicationLaunchFailed(application, MyInstance.drawingNo);
 										}
 									});
 								});
