@@ -26,7 +26,11 @@ namespace Pelvedor
 		/// </summary>
 		protected override void ViewDidStart() 
 		{
+			if (salesforceServiceProvider != null) {
+				salesforceServiceProvider.LoginCallback -= HandleOAuthLoginCallback;
+			}
 			salesforceServiceProvider = ((SFCModuleConfiguration)ApplicationItem.ModuleConfiguration).Connection.Provider;
+			salesforceServiceProvider.LoginCallback -= HandleOAuthLoginCallback;
 			salesforceServiceProvider.LoginCallback += HandleOAuthLoginCallback;
 			salesforceServiceProvider.UpdateURI = URI;
 			
