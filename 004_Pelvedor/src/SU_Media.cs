@@ -82,10 +82,12 @@ namespace Pelvedor
                     return int.Parse("0");
                 
                 // Colon forms go through TimeSpan.Parse, so "1:02:03" gives 3723 seconds; a
-                // two-part value like "45:30" is read as hours and minutes, giving 163800, not
-                // 2730.
+                // two-part value like "45:30" is read as minutes and seconds, giving 2730.
                 if (trimmed.Contains(":"))
                 {
+                    var parts = trimmed.Split(':');
+                    if (parts.Length == 2)
+                        return int.Parse(parts[0]) * 60 + (int)TimeSpan.Parse("0:0:" + parts[1]).TotalSeconds;
                     // The cast drops fractional seconds, and a malformed value such as "1::2"
                     // makes TimeSpan.Parse throw from this getter.
                     return (int)TimeSpan.Parse(trimmed).TotalSeconds;
