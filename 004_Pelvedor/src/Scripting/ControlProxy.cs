@@ -158,11 +158,19 @@ namespace Pelvedor.Scripting
                 {
                     var uiControl = (UIView)View;
                     uiControl.Hidden = !value;
+                    if (value)
+                    {
+                        uiControl.Alpha = 1;
+                    }
                     if (viewLabelWrapper != null)
                     {
                         if (viewLabelWrapper is UIView)
                         {
                             ((UIView)viewLabelWrapper).Hidden = !value;
+                            if (value)
+                            {
+                                ((UIView)viewLabelWrapper).Alpha = 1;
+                            }
                         }
                     }
                     if (Label != null)
@@ -170,6 +178,10 @@ namespace Pelvedor.Scripting
                         if (Label is UIView)
                         {
                             ((UIView)Label).Hidden = !value;
+                            if (value)
+                            {
+                                ((UIView)Label).Alpha = 1;
+                            }
                         }
                     }
                 }
@@ -238,7 +250,10 @@ namespace Pelvedor.Scripting
                 var uiControl = (UIView)View;
                 uiControl.AnimateWithDuration(Constants.fadeAnimationDurationInSeconds, () => { uiControl.Alpha = 0; }, () =>
                 {
-                    this.SetVisible(false);
+                    if (!visible)
+                    {
+                        this.SetVisible(false);
+                    }
                 });
                 if (viewLabelWrapper != null)
                 {
