@@ -24,8 +24,10 @@ namespace Pelvedor.Scripting.Expressions
         /// </summary>
         public override void Evaluate(Scope scope)
         {
-            _left.EvaluationCompleted += delegate(object s, ResultEventArgs e)
+            EventHandler<ResultEventArgs> leftHandler = null;
+            leftHandler = delegate(object s, ResultEventArgs e)
             {
+                _left.EvaluationCompleted -= leftHandler;
                 if (e.Exception != null) {
                     if (EvaluationCompleted != null) EvaluationCompleted(this, e);
                     return;
@@ -33,8 +35,10 @@ namespace Pelvedor.Scripting.Expressions
                 object v2;
                 object v1 = e.Result;
 
-                _right.EvaluationCompleted += delegate(object s2, ResultEventArgs e2)
+                EventHandler<ResultEventArgs> rightHandler = null;
+                rightHandler = delegate(object s2, ResultEventArgs e2)
                 {
+                    _right.EvaluationCompleted -= rightHandler;
                     if (e2.Exception != null) {
                         if (EvaluationCompleted != null) EvaluationCompleted(this, e2);
                         return;
@@ -103,8 +107,10 @@ namespace Pelvedor.Scripting.Expressions
                     }
                     if (EvaluationCompleted != null) EvaluationCompleted(this, new ResultEventArgs(ce.Result));
                 };
+                _right.EvaluationCompleted += rightHandler;
                 _right.Evaluate(scope);
             };
+            _left.EvaluationCompleted += leftHandler;
             _left.Evaluate(scope);
         }
     }
