@@ -23,7 +23,9 @@ namespace Pelvedor.Scripting.Statements
 
         public override void Execute(Scope scope)
         {
-            _expression.EvaluationCompleted+=delegate(object sender, ResultEventArgs e) {
+            EventHandler<ResultEventArgs> handler=null;
+            handler=delegate(object sender, ResultEventArgs e) {
+                _expression.EvaluationCompleted-=handler;
                 if (e.Exception!=null) {
                     if (ExecutionCompleted!=null) ExecutionCompleted(this, e);
                     return;
@@ -32,11 +34,13 @@ namespace Pelvedor.Scripting.Statements
                 _writeAction(e.Result==null ? "null" : e.Result.ToString());
                 if (ExecutionCompleted!=null) ExecutionCompleted(this, new ResultEventArgs(e.Result));
             };
+            _expression.EvaluationCompleted+=handler;
 
             try {
                 _expression.Evaluate(scope);
             }
             catch (Exception e) {
+                _expression.EvaluationCompleted-=handler;
                 if (ExecutionCompleted!=null) ExecutionCompleted(this, new ResultEventArgs(e));
             }
         }
