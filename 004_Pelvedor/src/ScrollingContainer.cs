@@ -51,6 +51,7 @@ namespace Pelvedor
         public ScrollingContainer(CGRect rect, Func<T, UIView> getViewFunc)
             : base( rect )
         {
+            this.getViewFunc = getViewFunc;
         }
 
         [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]
