@@ -131,10 +131,10 @@ namespace Pelvedor.Services {
                         new[] { affn.amSerializadoServidor,
                             affn.amSerializadoCarpetaEstructura+affn.amSerializadoPlantilla,
                             affn.amSerializadoTemp});
-                    // Second, full wipe: this also removes the USERSPACE entries that the first
-                    // pass kept. The folder is then recreated empty.
+                    // Second wipe: like the first pass, it keeps the USERSPACE entries. The folder
+                    // is then recreated if it is missing.
                     if (Directory.Exists(application.WorkFolder))
-                        Directory.Delete(application.WorkFolder, true);
+                        DeleteWorkFolderKeepingUserSpace(application.WorkFolder);
                     workFolder = ResourceUtilities.GetWorkFolder(application);
                     if (!Directory.Exists(application.WorkFolder))
                         Directory.CreateDirectory(application.WorkFolder);
@@ -142,11 +142,11 @@ namespace Pelvedor.Services {
                     // split the update (dsCurrent (in memory))data set into parts
                     //daetaset is loaded.
                     DataSet dsData = new DataSet();
-                    // Reads back the data just written with its schema, so dsData has the
-                    // structure and rows of the saved table.
-                    dsData.ReadXml(affn.amSerializadoTemp, XmlReadMode.ReadSchema);
+                    // Takes the full update data with its schema, so dsData has the structure and
+                    // rows of every table.
+                    dsData.Merge(updateData.DataSet);
                     if(Directory.Exists(workFolder))
-                        Directory.Delete(workFolder, true);
+                        DeleteWorkFolderKeepingUserSpace(workFolder);
                         
                     if (!Directory.Exists(workFolder))
                         Directory.CreateDirectory(workFolder);
@@ -300,6 +300,16 @@ namespace Pelvedor.Services {
 
         void HandleRequiredRuntimeUpdate(ApplicationInfo application, ref bool restartRequired, ref bool forceRestart)
         {
+        }
+
+        internal static void DeleteWorkFolderKeepingUserSpace(string folder)
+        {
+            foreach (var entry in Directory.GetDirectories(folder))
+                if (!entry.ToUpper().Contains("USERSPACE"))
+                    Directory.Delete(entry, true);
+            foreach (var entry in Directory.GetFiles(folder))
+                if (!entry.ToUpper().Contains("USERSPACE"))
+                    File.Delete(entry);
         }
 
         /// <summary>
