@@ -34,7 +34,7 @@ namespace Pelvedor.Services
 					{
 						// The grant callback may come off the UI thread, so the alert is pushed
 						// back onto it.
-						if (granted) addAction(); else ExecuteDeferredUIAction(() =>
+						if (granted) ExecuteDeferredUIAction(() => addAction()); else ExecuteDeferredUIAction(() =>
 						{
                             UIAlertController alert = UIAlertController.Create("Warning", "Permission not granted", UIAlertControllerStyle.Alert);
                             // Pressing Ok still runs the add, even with access refused.
