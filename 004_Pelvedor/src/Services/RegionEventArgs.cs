@@ -5,31 +5,31 @@ namespace Pelvedor.Services
 	internal class RegionEventArgs :  EventArgs
 	{
 		/// <summary>
-		/// These setters are public to the assembly but reads are private, so only this class can
+		/// These setters and reads are public to the assembly, so subscribers can
 		/// use the values.
 		/// </summary>
 		internal double Latitude
 		{
 			set;
-			private get;
+			get;
 		}
 
 		internal double Longitude
 		{
 			set;
-			private get;
+			get;
 		}
 
 		internal double Radius
 		{
 			set;
-			private get;
+			get;
 		}
 
 		internal string Name
 		{
 			set;
-			private get;
+			get;
 		}
 
 		/// <summary>
