@@ -23,7 +23,7 @@ namespace Pelvedor.Services
 
         public bool LocationServiceIsAvailable
         {
-            get;
+            get { return notified; }
         }
 
         public event EventHandler<RegionEventArgs> DidEnterRegion;
@@ -79,9 +79,9 @@ namespace Pelvedor.Services
 
         private void HandleLocationServiceAuthorizationChanged(object sender, CLAuthorizationChangedEventArgs e)
         {
-            // Only the Authorized status sets the flag. Every other status clears it, and the
-            // availability event fires in all cases.
-            if(e.Status == CLAuthorizationStatus.Authorized)
+            // Only the Authorized and AuthorizedWhenInUse statuses set the flag. Every other status
+            // clears it, and the availability event fires in all cases.
+            if(e.Status == CLAuthorizationStatus.Authorized || e.Status == CLAuthorizationStatus.AuthorizedWhenInUse)
                 notified = true;
             else
                 notified = false;
