@@ -185,10 +185,10 @@ namespace Pelvedor
 					}
 				}
 
-				// A false result from Click stops the press before any highlight is shown.
+				// A missing click action stops the press before any highlight is shown.
 				void TouchDown(object sender, EventArgs e)
 				{
-					if (!Click())
+					if (Click == null)
 						return;
 					
 					isActiveEvent = true;
