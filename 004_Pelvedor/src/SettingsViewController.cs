@@ -70,8 +70,7 @@ namespace Pelvedor
         }
 
         /// <summary>
-        /// cardCtrl.Widget is only set on the modal path; the push path shows cardCtrl with
-        /// whatever widget it already had.
+        /// Sets cardCtrl.Widget to the chosen item, then pushes or presents cardCtrl.
         /// </summary>
         void StartDetailAction(ApplicationItem appItem)
         {
@@ -87,6 +86,7 @@ namespace Pelvedor
             {
                 action = delegate
                 {
+                    cardCtrl.Widget = appItem;
                     NavigationController.PushViewController(cardCtrl, true);
                 };
             }
