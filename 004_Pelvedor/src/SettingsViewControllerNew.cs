@@ -45,7 +45,8 @@ namespace Pelvedor
 		{
 			base.CleanUp();
 
-			CleanUpRows();
+			if (lastRows != null)
+				CleanUpRows();
 		}
 
 		public override void ViewDidAppear(bool animated)
@@ -201,11 +202,11 @@ namespace Pelvedor
 				var settingsWidget = Application.GetWidgetByName("Settings");
 				// Reload is looked up by reflection on the registered Settings widget, so renaming
 				// it breaks this call at run time.
-				var methodInstance = settingsWidget.ObjectInstance.GetType().GetMethod("Reload");
+				var methodInstance = settingsWidget.ObjectInstance.GetType().GetMethod("Reload", BindingFlags.Instance | BindingFlags.NonPublic);
 				methodInstance.Invoke(settingsWidget.ObjectInstance, new Object[] { });
 
-				// Reflection sets a non-public instance field named Rebuild on the widget.
-				var invValue = settingsWidget.ObjectInstance.GetType().GetField("Rebuild", BindingFlags.Instance | BindingFlags.NonPublic);
+				// Reflection sets the non-public instance field pendingUpdate on the widget.
+				var invValue = settingsWidget.ObjectInstance.GetType().GetField("pendingUpdate", BindingFlags.Instance | BindingFlags.NonPublic);
 				invValue.SetValue(settingsWidget.ObjectInstance, true);
 			}
 			else
