@@ -28,6 +28,7 @@ namespace Pelvedor
 		*/
 		DWImageView imgPlayerBackgroundImage;
 		DWImageView imgCdCase;
+		bool playPauseImageRequested;
 
 		/*
 		 * Interface implementation
@@ -387,6 +388,7 @@ namespace Pelvedor
 			// This call also queues a load of btnplay.png, alongside the image requested just
 			// below.
 			CenterButtonAndImageWithSpacing(btnPlayPause);
+			playPauseImageRequested = true;
 			if(isPlaying == true)
 				Assign("btnpaus.png", SetPauseImage);
 			else
@@ -433,6 +435,7 @@ namespace Pelvedor
 			// The image callback is marshalled onto the main thread before any UIKit state is
 			// touched.
 			UIApplication.SharedApplication.InvokeOnMainThread(() => {
+				if (playPauseImageRequested) return;
 				btnPlayPause.SetImage(result.SetSize(49,45), UIControlState.Normal);
 				btnPlayPause.SetTitle("", UIControlState.Normal);
 				btnPlayPause.SetTitle("", UIControlState.Selected);
