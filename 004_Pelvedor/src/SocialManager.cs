@@ -22,12 +22,16 @@ namespace Pelvedor
 		{
 			SocialManager.AccountStore.RequestAccess (TwitterAccountType, (granted, error) => {
 
-				// On denial, onCompleted is never called. The alert expects error to be non-null
-				// with at least one recovery option.
+				// On denial, an alert is shown when error carries at least one recovery option,
+				// then onCompleted is called.
 				if(!granted)
 				{
-					UIAlertView alert = new UIAlertView(error.LocalizedRecoveryOptions[0], error.LocalizedRecoverySuggestion, null, "Cancel", "OK");
-					alert.Show();
+					if (error != null && error.LocalizedRecoveryOptions != null && error.LocalizedRecoveryOptions.Length > 0)
+					{
+						UIAlertView alert = new UIAlertView(error.LocalizedRecoveryOptions[0], error.LocalizedRecoverySuggestion, null, "Cancel", "OK");
+						alert.Show();
+					}
+					onCompleted(granted, error);
 					return;
 				}
 
