@@ -39,7 +39,11 @@ namespace Pelvedor.SollevanUsage
 	
 	    internal void FireProgress(int perc, string msg)
 	    {
-	        Progress(perc, msg);
+	        ProgressCallback handler = Progress;
+	        if (handler != null)
+	        {
+	            handler(perc, msg);
+	        }
 	    }
 	
 		public UsageWebService() : this(Services.ContextService.Context.ApplicationUsageUrl)
