@@ -63,17 +63,17 @@ namespace Pelvedor
 		{	
 			cleanedUp = true;
 
-			for(var i = 0; i < ChildViewControllers.Length; i++)
+			for(var i = ChildViewControllers.Length - 1; i >= 0; i--)
 			{
-				// Children are removed by index while the child list changes, so some may be
-				// skipped.
-				ChildViewControllers[i].RemoveFromParentViewController();
-				ChildViewControllers[i].Dispose();
+				// Children are removed from the end so the remaining indices stay valid.
+				var child = ChildViewControllers[i];
+				child.RemoveFromParentViewController();
+				child.Dispose();
 			}
 
 			View.RemoveAllSubviewsRecurse();
-			splashScreenImage.Dispose();
 			splashScreenImage.ClearImages();
+			splashScreenImage.Dispose();
 			defaultSplashScreen.Dispose ();
 			View.Dispose();
 			RemoveFromParentViewController();
@@ -146,7 +146,8 @@ namespace Pelvedor
 				UIHelper.LoadImage(imageUrl, 320, 568).WithContinuation(s => { 
 					splashScreenImage.BackgroundColor = UIColor.Clear;
 					splashScreenImage.Image = s.Result;
-					continueWith();
+					if (continueWith != null)
+						continueWith();
 					continueWith = null;
 			                timer = new PulseTimer ((Func<bool>)delegate
 				         {
