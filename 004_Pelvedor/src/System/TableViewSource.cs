@@ -409,7 +409,7 @@ namespace System
             if (startSelectDelegate)
                 RowSelected(_tableView ?? table, indexPath);
             else
-                _tableView.SelectRow(indexPath, true, UITableViewScrollPosition.Top);
+                (_tableView ?? table).SelectRow(indexPath, true, UITableViewScrollPosition.Top);
         }
 
         public override void RowSelected(UITableView tableView, NSIndexPath indexPath)
