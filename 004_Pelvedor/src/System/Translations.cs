@@ -471,10 +471,9 @@ namespace System
                             }
                         }
 
-                        // Requires a "*."-prefixed entry for this source key; without one the
-                        // indexer throws.
-                        if (!saved)
-                            strings[source] = strings["*." + source];
+                        // Uses a "*."-prefixed entry for this source key when one exists.
+                        if (!saved && strings.TryGetValue("*." + source, out var starred))
+                            strings[source] = starred;
 
                         continue;
                     }
@@ -493,8 +492,8 @@ namespace System
             }
 
             /// <summary>
-            /// The first pass tries langCode; a later pass runs only if an earlier one loaded
-            /// something, and then retries the same code.
+            /// The first pass tries langCode, falling back to "en" when that resource is missing;
+            /// the loop stops once a resource has been loaded.
             /// </summary>
             public void LoadEmbedded(string langCode)
             {
@@ -515,11 +514,11 @@ namespace System
 
                     if(embedded == null)
                     {
-                        if(current == null)
+                        if(i > 0)
                             break;
 
-                        // Never true, because the loop ends after i reaches 2.
-                        if(i == 2)
+                        // Only the first pass falls back to English.
+                        if(i == 0)
                             xliff = "en";                        // TRY TO LOAD UK (ENGLISH)
 
                         asm = Assembly.GetExecutingAssembly();
@@ -561,7 +560,7 @@ namespace System
                                         strings[source.Substring(source.IndexOf(".") + 1)] = translation;
                                     }
                                 });
-                } while(++i < 2);
+                } while(current == null && ++i < 2);
             }
 
             /// <summary>
@@ -579,9 +578,8 @@ namespace System
 
                 var path = Dirs.Application.Combine(backup.ToString());
 
-                // Requires the backup file to exist and hold a JSON object; Parse never returns
-                // null, so the else branch cannot run.
-                var translationsFile = JObject.Parse(Dirs.GetFileAsText(path));
+                // Parses the backup file when it exists; otherwise the else branch reads it.
+                var translationsFile = File.Exists(path) ? JObject.Parse(Dirs.GetFileAsText(path)) : null;
 
                 if(translationsFile != null)
                 {
@@ -646,9 +644,9 @@ namespace System
                 if(content.Count > 0)
                 {
                     Log.Debug(L.S["writing-backup"], backup);
-                    // The backup name already starts with "cms_", so the name written here is
-                    // "cms_cms_…".
-                    new DataModelUpdater(appInfo).WriteCache(content, "cms_" + backup);
+                    // The backup name already starts with "cms_", so it is written as is, where
+                    // the read above looks for it.
+                    Dirs.Application.WriteFileAsJson(backup, Lang.File, content);
                 }
             }
 
