@@ -18,10 +18,12 @@ namespace Pelvedor
 			// yields null if the key is absent.
 			AppVersion = NSBundle.MainBundle.InfoDictionary["CFBundleShortVersionString"] as NSString;
 			AppSimulator_DesignerName = NSBundle.MainBundle.InfoDictionary["CFBundleName"] as NSString;
+			AppName = (string)(NSBundle.MainBundle.InfoDictionary["CFBundleDisplayName"] as NSString) ?? AppSimulator_DesignerName;
 			DeviceName = DeviceHardware.DeviceVersion ?? UIDevice.CurrentDevice.Model;
 			IOSVersion = UIDevice.CurrentDevice.SystemVersion;
 			// Any system from 7.0 upward reports 7, and everything older reports 6.
 			IOSVersionMajor = UIDevice.CurrentDevice.CheckSystemVersion (7, 0) ? 7 : 6;
+			Summary = string.Format (SUMMARIZE, AppName, AppVersion, DeviceName, IOSVersion, NSLocale.CurrentLocale.Identifier, NSBundle.MainBundle.BundleIdentifier, AppSimulator_DesignerName);
 		}
 
 		internal static string AppVersion { [MethodImpl (MethodImplOptions.NoInlining)] get; }
