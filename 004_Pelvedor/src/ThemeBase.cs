@@ -192,7 +192,9 @@ namespace Pelvedor
 					if (!string.IsNullOrEmpty(item.Value.Theme)) {
 						// Constructing a ThemeBase from an item reloads that item's theme into the
 						// shared static maps before the key is removed again.
-						ThemeBase theme = new ThemeBase(item.Value);
+						ThemeBase theme = new ThemeBase();
+						theme.UpdateCurrentAppItem(item.Value);
+						theme.Load(item.Value.Theme, true);
 						lock (allItems) {
 							allItems.Remove(key);
 							colors.Remove(key);
@@ -324,7 +326,7 @@ namespace Pelvedor
 			}
 
 			//find all with Widget prefix
-			string widkey = CurrentItemKey.Substring(0, CurrentItemKey.IndexOf(""))+ "_";
+			string widkey = CurrentItemKey.Substring(0, CurrentItemKey.IndexOf("_"))+ "_";
 			k1 = widkey + colorkey;
 			k2 = widkey + imagekey;
 			lock (allItems) {
