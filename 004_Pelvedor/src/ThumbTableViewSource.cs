@@ -144,9 +144,10 @@ namespace Pelvedor
 			var source = this.source;
 
 			// The shared view list is emptied on every bind, so views from the previously bound
-			// row are detached from their parents first.
+			// row that sit in this cell's columns are detached from their parents first.
 			foreach(var uiView in source.view)
-				uiView.RemoveFromSuperview();
+				if(uiView.Superview != null && cell.Columns.Contains(uiView.Superview))
+					uiView.RemoveFromSuperview();
 
 			source.view.Clear();
 			
