@@ -154,6 +154,8 @@ namespace Pelvedor
 				
 					topOffset += (float)msgContent.Frame.Height + Margin;
 
+					follow.Frame = new CGRect(follow.Frame.X, topOffset, follow.Frame.Width, follow.Frame.Height);
+
 					// The image callback can arrive off the main thread, so the view work is
 					// dispatched to the UI thread.
 					AFHTwitter.TwitterProfileImageUrl (result.Item3, delegate(string url, bool success, bool fromFile) {
