@@ -165,10 +165,12 @@ namespace Pelvedor
 				Font = UIFont.SystemFontOfSize ((nfloat)11.0)
 			};
 
-			// A gesture recognizer belongs to one view at a time, so this moves the tap off
-			// userRealNameLabel; userNameLabel also keeps user interaction disabled, so the tap
-			// fires on neither label.
-			userNameLabel.AddGestureRecognizer (userRealnameTap);
+			// A gesture recognizer belongs to one view at a time, so userNameLabel gets its own
+			// tap and has user interaction enabled.
+			userNameLabel.UserInteractionEnabled = true;
+			userNameLabel.AddGestureRecognizer (new UITapGestureRecognizer ((i)=>{
+				OpenUser();
+			}));
 
 			topView.AddSubview (userIcon);
 			topView.AddSubview (userRealNameLabel);
