@@ -31,9 +31,10 @@ namespace Pelvedor
 
 			if (timeline != null) {
 
-				// If neither a user nor a hashtag child exists, FindIndex returns -1 and the
-				// indexer below throws.
+				// If neither a user nor a hashtag child exists, FindIndex returns -1 and no
+				// data source is created.
 				var idx = timeline.OpswerktItemsCollection.FindIndex(t=>t.GetElementName.UnCappedString()=="user" || t.GetElementName.UnCappedString()=="hashtag");
+				if (idx >= 0) {
 
 				tweetChild = timeline.OpswerktItemsCollection[idx];
 				var style = (EntryStyle)tweetChild.EnumOfKindFromArg2;
@@ -59,7 +60,7 @@ namespace Pelvedor
 					case EntryStyle.AddLink: 
 						{
 							// A missing or non-numeric page size falls back to 12.
-							twitterDatasource = new TwitterDataUseUsersAsFilterManager (screenNames.ToArray (), filterWord.ToArray (), tweetChild.ValueRight[0].ValueOrDefault().To<int?>() ?? 12);
+							twitterDatasource = new TwitterDataUseUsersAsFilterManager (screenNames.ToArray (), filterWord != null ? filterWord.ToArray () : screenNames.Take (0).ToArray (), tweetChild.ValueRight[0].ValueOrDefault().To<int?>() ?? 12);
 							break;
 						}
 					case EntryStyle.AddLinks:
@@ -79,12 +80,15 @@ namespace Pelvedor
 						}
 					}
 				}
+				}
 			}
 
 			// twitterDatasource stays null if no item, hashtag or screen name is found, or if the
-			// style matches neither case, and subscribing then throws.
-			twitterDatasource.OnUpdateCompleted += UpdateComplete;
-			twitterDatasource.OnUpdateFailed += DataManagerUpdateFailed;
+			// style matches neither case, and then no handlers are subscribed.
+			if (twitterDatasource != null) {
+				twitterDatasource.OnUpdateCompleted += UpdateComplete;
+				twitterDatasource.OnUpdateFailed += DataManagerUpdateFailed;
+			}
 
 			noItemsLabel = new UILabel(new CGRect(new CGPoint(tableView.Bounds.Width / 3,  tableView.Bounds.Height / 16), 
 				new CGSize(tableView.Bounds.Width, tableView.Bounds.Height / 16)))
