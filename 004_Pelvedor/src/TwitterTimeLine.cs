@@ -142,10 +142,14 @@ namespace Pelvedor
 										onResult (false, null);
 									});
 								} else {
-									// A body that isn't JSON makes Parse throw inside the request
-									// callback, so onResult is not called.
-									var ji =  Newtonsoft.Json.Linq.JObject.Parse(dataString);
-									var error = ji.GetValue ("error")?.Value<String>();
+									// A body that isn't JSON is reported without error text.
+									String error = null;
+									try {
+										var ji =  Newtonsoft.Json.Linq.JObject.Parse(dataString);
+										error = ji.GetValue ("error")?.Value<String>();
+									} catch (Newtonsoft.Json.JsonReaderException) {
+										error = null;
+									}
 									TaskAgent.Instance.RunAsyncOnMainThread (() => {
 										onResult (false, error);
 									});
@@ -339,8 +343,8 @@ namespace Pelvedor
 
 			}));
 
-			// RefreshControls takes infoView.Subviews[0] as the pager, so the info view has to be
-			// filled first, and the cast fails when the label layout is used.
+			// RefreshControls covers infoView.Subviews[0] with its overlay, so the info view has to
+			// be filled first.
 			RefreshInfoView ();
 			RefreshControls ();
 		}
@@ -588,11 +592,10 @@ namespace Pelvedor
                 UIApplication.SharedApplication.OpenUrl(new NSUrl(handle));
 			};
 
-			// The retweet link is built as TWITTER_USER_URL + name with no "." separator, unlike
-			// the profile link above.
+			// The retweet link is built the same way as the profile link above.
 			if (item.RetweetedByUsername.IsNullOrWhiteSpace () == false) {
 				currentCell.RetweetNameClick = () => {
-					var url = new NSUrl (TWITTER_USER_URL + item.RetweetedByScreenName);
+					var url = new NSUrl (TWITTER_USER_URL + "." + item.RetweetedByScreenName + ".v" + ApplicationContext.Instance.ConfigInfo.ApiVersion);
 					UIApplication.SharedApplication.OpenUrl (url);
 				};
 				currentCell.retweetIcon.Hidden = false;
@@ -688,7 +691,7 @@ namespace Pelvedor
             btnFollow.SetTitle ("Volg account", UIControlState.Normal);
             btnFollow.SetTitleColor (ColorAppearance.Current.ButtonLabel.ToUIColor (), UIControlState.Normal);
 
-            DWHorizontalScrollViewWithPages scroller = (DWHorizontalScrollViewWithPages) infoView.Subviews[0];
+            UIView scroller = infoView.Subviews[0];
             var disable = new UIView(new CGRect(0, scroller.Frame.Y, scroller.Frame.Width, scroller.Frame.Height));
             var tap = new UITapGestureRecognizer((x) =>
             {
