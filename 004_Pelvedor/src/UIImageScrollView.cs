@@ -264,7 +264,7 @@ namespace Pelvedor
 
 			// Container taller than the image: oversized images are first shrunk to fit, then
 			// scaled to fill. Example: 2000x1000 in 400x800 shrinks by 0.2 to 400x200.
-			if (containerRatio > AspectRatio) {
+			if (containerRatio > 1 / AspectRatio) {
 				if (actualImageWidth > screenWidth || actualImageHeight > screenHeight) {
 					var scaleWidth = (screenWidth / actualImageWidth);
 					var scaleHeight = (screenHeight / actualImageHeight);
@@ -300,6 +300,9 @@ namespace Pelvedor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void OnDidZoom (object sender, EventArgs e)
 		{
+			if (ImageView.Image == null)
+				return;
+
 			var offsetX = (ImageView.LayoutPosition (NSLayoutAttribute.CenterX).Constant > 1) ? ImageView.LayoutPosition (NSLayoutAttribute.CenterX).Constant : 0;
 			var offsetY = (ImageView.LayoutPosition (NSLayoutAttribute.CenterY).Constant > 1) ? ImageView.LayoutPosition (NSLayoutAttribute.CenterY).Constant : 0;
 
