@@ -111,10 +111,9 @@ namespace Pelvedor
 
             if (sizedThumb == null)
             {
-                // Max throws when no thumbnail lies in that width range, and the constructor
-                // fails.
-                var previewImageSize = item.Thumbnails.Where(t => t.Width > 190 && t.Width <= 320).Max(t => t.Width);
-                _previewImageUrl = item.Thumbnails.FirstOrDefault(t => t.Width == previewImageSize).Uri;
+                // When no thumbnail lies in that width range, the preview URL stays null.
+                var previewImageSize = item.Thumbnails.Where(t => t.Width > 190 && t.Width <= 320).Select(t => (int?)t.Width).Max();
+                _previewImageUrl = item.Thumbnails.FirstOrDefault(t => t.Width == previewImageSize)?.Uri;
             }
             else
             {
@@ -123,11 +122,11 @@ namespace Pelvedor
 
             var largeImageSize = item.Thumbnails.Max(t => t.Width);
             _largeImgUri = item.Thumbnails.FirstOrDefault(t => t.Width == largeImageSize).Uri;
-            // The file with the highest Quality becomes the player URL; with no files, .Uri on
-            // null throws.
+            // The file with the highest Quality becomes the player URL; with no files, it stays
+            // null.
             _playerUrl = item.Files.OrderByDescending(f => f.Quality)
                                    .FirstOrDefault()
-                                   .Uri;
+                                   ?.Uri;
             _title = item.name;
             _description = item.description;
             // The creation time is parsed with the current culture and written back out in that
