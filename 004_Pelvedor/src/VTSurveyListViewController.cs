@@ -41,10 +41,12 @@ namespace Pelvedor
             var vt = item.DynamicObject as VTSurvey;
 			// A survey without an image clears the reused cell's image. An async load replaces the
 			// image only when it returns one.
+			var row = indexPath.Row;
+			cell2.Tag = row;
 			if (vt.Image != null) {
                 var imageView = cell2.ImageView;
                 vt.Image.ToUIImage((image) => {
-                    if (image != null)
+                    if (image != null && cell2.Tag == row)
                     {
 					    imageView.Image = image;}
 				});
@@ -61,7 +63,7 @@ namespace Pelvedor
             this.child = (Item as ApplicationItem).MenuItem.Route;
             if (child != null)
             {
-                child.Data = (Item as ApplicationItem).GetContainedItem<VTSurvey>() ;
+                child.Data = item;
                 (Renderer as AppDelegate).OpenIn(child, this);
             } else {
                 applicationItem.Children.Insert (0, Item as ApplicationItem);
