@@ -183,7 +183,7 @@ namespace Pelvedor
         void InitData()
         {
             data = (List<IVideo>)ApplicationItem.GetData(PassthroughWidget.PassedArgument);
-            page = (int)ApplicationItem.GetData(PassthroughWidget.PageDataKey);
+            page = (ApplicationItem.GetData(PassthroughWidget.PageDataKey) as int?) ?? 0;
             if (page == null)
                 page = 0;
 
@@ -218,6 +218,10 @@ namespace Pelvedor
 
             // Cancels any image request still pending for this video before a new one starts.
             CleanUp();
+            foreach (var v in containedViews)
+                v.RemoveFromSuperview();
+            containedViews.Clear();
+            usedWidth = 0;
 
             // The callback compares the returned url with the one requested, so a late result for
             // another image is ignored.
@@ -286,6 +290,8 @@ namespace Pelvedor
 						// CDN is preferred.
 						CallUp.Send("video" + HttpUtility.UrlEncode(lastVideo.VimeoId), (r, e) =>{
 
+							if (string.IsNullOrEmpty(r))
+								return;
 							var resp = JsonConvert.DeserializeObject<VimeoVideoResponseContainer>(r);
 							string bestUrl = null;
                             try{
@@ -298,10 +304,12 @@ namespace Pelvedor
                                    files.Hls.Cdns[files.Hls.DefaultCdn] != null &&
                                    files.Hls.Cdns[files.Hls.DefaultCdn].Url != null) {
                                     bestUrl = files.Hls.Cdns[files.Hls.DefaultCdn].Url;
+                                } else {
+                                    throw new InvalidOperationException();
                                 }
 
                             }catch(Exception ex){
-                            // If the HLS lookup throws, the last DASH stream is used instead. If
+                            // If no HLS URL is found, the last DASH stream is used instead. If
                             // that is missing too, nothing is played.
                             if (resp.Request == null || resp.Request.Files == null 
 								|| resp.Request.Files.Dash == null || resp.Request.Files.Dash.Streams.LastOrDefault() == null
@@ -320,12 +328,16 @@ namespace Pelvedor
 								{
 									ShouldAutoplay = true
 								};
+								moviePlayer = mpc;
+								mpc.View.Frame = View.Bounds;
+								View.AddSubview(mpc.View);
 								mpc.SetFullscreen(true, true);
 								// Leaving full screen stops playback and exits full screen mode.
 								mpc.DidExitFullscreen += (sender, dea) =>
 								{
 									mpc.Stop();
 									mpc.SetFullscreen(false, true);
+									mpc.View.RemoveFromSuperview();
 								};
 							});           	
 						}, "com.ml.pl.VideoDetailViewController", Pelvedor.New.EncryptionType.AES);
@@ -370,6 +382,7 @@ namespace Pelvedor
             view.BackgroundColor = color;
             view.Layer.CornerRadius = padding;
             containerView.AddSubview(view);
+            containedViews.Add(view);
 			// Grows the container to the view's bottom plus 30 points plus a tenth of the view
 			// width.
 			SetContainerSize((float)(view.Frame.Y + view.Frame.Height + ((imgsInRow * 2) * padding) + (View.Frame.Width / 10)));
@@ -383,6 +396,8 @@ namespace Pelvedor
         /// A running x offset, kept across calls to AddInContainer.
         /// </summary>
         nfloat usedWidth = 0f;
+        readonly List<UIView> containedViews = new List<UIView>();
+        MPMoviePlayerController moviePlayer;
         #endregion
     }
 }
