@@ -106,7 +106,7 @@ namespace Pelvedor
 			// subview.
 			AddSubview(_likeIcon);
 
-			this.clockIcon = new DWImageView ();
+			ClockIcon = new DWImageView ();
 			clockIcon.Frame = new CGRect (12f, 2f, 16f, 16f);
 			clockIcon.BackgroundColor = UIColor.Clear;
 			clockIcon.Tint (currentAppearance.SubHeadDateLabel.ToUIColor());
