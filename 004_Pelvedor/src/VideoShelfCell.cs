@@ -103,11 +103,12 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// SizeChanged is not called from here.
+		/// SizeChanged is called from here.
 		/// </summary>
 		public override void LayoutSubviews ()
 		{
 			base.LayoutSubviews ();
+			SizeChanged ();
 		}
 	}
 
