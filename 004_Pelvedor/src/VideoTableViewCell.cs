@@ -75,8 +75,8 @@ namespace Pelvedor
 			FontAppearance currentFontAppearance = FontAppearance.Current;
 			ColorAppearance currentAppearance = ColorAppearance.Current;
 
-			// Labels live in a zero-size container used as SelectedBackgroundView, so they are
-			// shown only while the cell is selected.
+			// A zero-size container is used as SelectedBackgroundView; the labels are added to
+			// the cell itself.
 			var tmpContainer = new UIView (new CGRect (0f, 0f, 0f, 0f));
 			tmpContainer.BackgroundColor = currentAppearance.ChannelVideosCell.ToUIColor ();
 
@@ -89,7 +89,7 @@ namespace Pelvedor
 			nameLabel.Font=currentFontAppearance.ChannelVideosTitleGrid.ToUIFont();
 			nameLabel.Lines = 2;
 
-			tmpContainer.Add (nameLabel);
+			this.AddSubview (nameLabel);
 
 			timeLabel = new UILabel ();
 			timeLabel.Font = currentFontAppearance.ChannelVideosCellDate.ToUIFont ();
@@ -98,7 +98,7 @@ namespace Pelvedor
 			timeLabel.AdjustsFontSizeToFitWidth = true;
 			timeLabel.Lines = 1;
 
-			tmpContainer.Add (timeLabel);
+			this.AddSubview (timeLabel);
 
 			dateLabel = new UILabel ();
 			dateLabel.TextAlignment = UITextAlignment.Right;
@@ -107,7 +107,7 @@ namespace Pelvedor
 			dateLabel.TextColor = currentAppearance.ChannelVideosCellDate.ToUIColor ();
 			dateLabel.Lines = 1;
 
-			tmpContainer.Add (dateLabel);
+			this.AddSubview (dateLabel);
 
 			viewsLabel = new UILabel ();
 			viewsLabel.Font = currentFontAppearance.ChannelVideosCellDate.ToUIFont ();
@@ -116,7 +116,7 @@ namespace Pelvedor
 			viewsLabel.AdjustsFontSizeToFitWidth = true;
 			viewsLabel.Lines = 1;
 
-			tmpContainer.Add(viewsLabel);
+			this.AddSubview (viewsLabel);
 
 			// TextLabel is nameLabel here, so dummy measures with the title font; it has to come
 			// after nameLabel is created.
