@@ -72,14 +72,11 @@ namespace Pelvedor
                 var imageview = (UIImageView)cell.ContentView.ViewWithTag (18);
 
                 var url = item.Image;                             
-                                      
+                imageview.Image = null;
                 UIImage.LoadFromUrl (url, (img) => {
-                    if (imageview.Image != null)
-                        return;
-
                     AsyncUpdateOrQueue(() =>
                         {
-                            if (img == null)
+                            if (img == null || imageview.Image != null)
                                 return;
                             
                             imageview.Image = img;                                                                      
@@ -210,8 +207,9 @@ namespace Pelvedor
                     
                     BeginInvokeOnMainThread(() => {                    
 						var vidUrl = obj.Data.Last().Url ?? obj.Data.First().Url;
-						if (vidUrl != null)
-							vidUrl = vidUrl.Replace("&feature=share", "");
+						if (vidUrl == null)
+							return;
+						vidUrl = vidUrl.Replace("&feature=share", "");
 						vidUser = vidUrl.Substring(vidUrl.LastIndexOf("/") + 1); 
                         if (DataSource == null) {
                             DataSource = new ListDataSource<IVideo>(this) {
