@@ -294,7 +294,7 @@ namespace Pelvedor.Widgets.Appointments
 							}
 
 							// Compare minutes to ensure resourceID has enough time for the requested service
-							if ((end - begin) >= serviceId)
+							if ((end - begin) >= minutes)
 							{
 								return false;
 							}
