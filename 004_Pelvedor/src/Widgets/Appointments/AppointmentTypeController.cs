@@ -139,7 +139,12 @@ namespace Pelvedor.Widgets.Appointments
 
 			var resourceServicesCacheId = default(string);
 			// ResourceServices runs a query on every read, here twice per setup.
-			resourceServicesCacheId = this.ResourceServices.CreateCacheId();
+			var services = this.ResourceServices;
+			if (services == null)
+			{
+				return;
+			}
+			resourceServicesCacheId = services.CreateCacheId();
 			var cachedResourceServices = (CMSList)AMBase.Dependency.Resolve<ApplicationItem>().WeakCache.LoadAsSync(resourceServicesCacheId);
 			
 			// When the cached list loads, it replaces the data source and its data set uses the
