@@ -13,6 +13,8 @@ namespace Pelvedor.Widgets.Attendees
 	{
 		private DWTextView _txtNotes;
 		private ControlProxy _txtNotesProxy;
+		private Foundation.NSObject _keyboardHideObserver;
+		private Foundation.NSObject _keyboardShowObserver;
 
 		public ATNotesController(IntPtr ptr) : base(ptr)
 		{
@@ -27,7 +29,7 @@ namespace Pelvedor.Widgets.Attendees
 
             // Observers are added on every appearance; here they restore the full screen height on
             // keyboard hide.
-            XamarinCommon.AddObserver(UIKeyboard.WillHideNotification, (ret) =>
+            this._keyboardHideObserver = Foundation.NSNotificationCenter.DefaultCenter.AddObserver(UIKeyboard.WillHideNotification, (ret) =>
             {
                 this.View.Frame = new CGRect(
                                              new CGPoint(0, 0),
@@ -36,7 +38,7 @@ namespace Pelvedor.Widgets.Attendees
                                              );
             });
 
-            XamarinCommon.AddObserver(UIKeyboard.WillShowNotification, (ret) =>
+            this._keyboardShowObserver = Foundation.NSNotificationCenter.DefaultCenter.AddObserver(UIKeyboard.WillShowNotification, (ret) =>
             {
                 // On keyboard show the view shrinks by 216 + 50 = 266 points, a fixed keyboard
                 // height plus a bar.
@@ -51,6 +53,17 @@ namespace Pelvedor.Widgets.Attendees
 		public override void ViewWillDisappear(bool animated)
 		{
 			base.ViewWillDisappear(animated);
+
+			if (this._keyboardHideObserver != null)
+			{
+				Foundation.NSNotificationCenter.DefaultCenter.RemoveObserver(this._keyboardHideObserver);
+				this._keyboardHideObserver = null;
+			}
+			if (this._keyboardShowObserver != null)
+			{
+				Foundation.NSNotificationCenter.DefaultCenter.RemoveObserver(this._keyboardShowObserver);
+				this._keyboardShowObserver = null;
+			}
 
 			this.Save();
 		}
