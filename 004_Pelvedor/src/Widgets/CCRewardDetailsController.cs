@@ -215,12 +215,12 @@ namespace Pelvedor.Widgets
 		}
 
 		/// <summary>
-		/// Customers get a fresh user info view here, replacing any built earlier, and the layout
-		/// is then resized for the current frame.
+		/// The user info view is built here only when none exists yet, and the layout is then
+		/// resized for the current frame.
 		/// </summary>
 		void GetCampaign()
 		{
-			if (!IsEmployee)
+			if (rewardInfoView == null)
 				CreateUserInfoView();
 			HandleFrameLayoutSizeChanged(linFrameLayout.Size);
 		}
@@ -509,10 +509,11 @@ namespace Pelvedor.Widgets
 		/// </summary>
 		protected void UpdateForm()
 		{
-			// The data work runs off the main thread. Layout creation is marshalled back to the
-			// main thread afterwards.
+			// The data work runs off the main thread. Layout creation is marshalled to the main
+			// thread first.
 			new TaskFactory().StartNew(()=>
 			{
+				InvokeOnMainThread(CreateLayout);
 				ApplicationContext context=new ApplicationContext{ ActiveUser=ApplicationUser };
 				if (IsEmployee)
 					GetCampaign ();
@@ -520,10 +521,8 @@ namespace Pelvedor.Widgets
 				detailLayout.UpdateElementsFromDataSource (context);
 			}).ContinueWith((state)=>
 			{
-				InvokeOnMainThread(CreateLayout);
-				// Runs on the continuation thread and may start before CreateLayout has finished
-				// on the main thread.
-				if(!IsEmployee)GetCampaign();
+				// Marshalled to the main thread, after the layout was created.
+				InvokeOnMainThread(()=>{ if(!IsEmployee)GetCampaign(); });
 			});
 		}
 		/// <summary>
