@@ -340,16 +340,10 @@ namespace Pelvedor.Widgets
 				}
 			}
 
-			// Sorts by LastMessage ascending, so the oldest conversation comes first. Every chat
-			// must already have a LastMessage property.
-			chats = chats.OrderBy(p => p.Properties["LastMessage"].Cast<DateTime>()).ToList();
-
-			Splash.CurrentSplash.ConversationItems = chats.ToList();
-
 			var conversations = chats.Where(p => !p.ContentStructure.Name.Equals(ApplicationUser.ItemTypeName)).ToList();
 
-			// Dates are copied onto conversations on a background task after the list has been
-			// sorted and published, so the order shown can lag behind these values.
+			// Dates are copied onto conversations on a background task, which completes before
+			// the list is sorted and published.
 			Task.Run(() =>
 			         {
 			         	foreach (var conversation in conversations)
@@ -362,7 +356,9 @@ namespace Pelvedor.Widgets
 			         		
 			         			if (conversation.Properties.ContainsKey("LastMessage"))
 			         			{
-			         				conversation.Properties["LastMessage"].Cast<DateTime> ().UpdateTo (lastMessage);
+			         				conversation.Properties.Remove ("LastMessage");
+			         				conversation.Properties.Add ("LastMessage", lastMessage);
+			         				conversation.Properties.Sort ();
 			         			}
 			         			else
 			         			{
@@ -385,7 +381,13 @@ namespace Pelvedor.Widgets
 			                         		AlertHelper.Error("common_standardUnknownError", p1.Exception.Message);
 			                         	}
 			                         });
-			                         });
+			                         }).Wait();
+
+			// Sorts by LastMessage descending, so the newest conversation comes first. Chats
+			// without a LastMessage property come last.
+			chats = chats.OrderByDescending(p => p.Properties["LastMessage"].Cast<DateTime>()).ToList();
+
+			Splash.CurrentSplash.ConversationItems = chats.ToList();
 		}
 		#endregion
 
