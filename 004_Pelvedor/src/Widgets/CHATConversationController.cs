@@ -170,6 +170,7 @@ namespace Pelvedor.Widgets
 					catch (Exception exception)
 					{
 						Debug.Error("{0}: {1}, {2}", "Unable to sent message", exception.GetType().Name, exception.StackTrace);
+						AlertHelper.ExecuteOnMainThreadAsync(() => AlertHelper.WarningYesNo("Unable to send your message", "Resend now?", (flag) => ApplicationMain.Instance.MainUserInterface.GetExecutingController().BeginInvokeOnMainThread(() => { if (flag) Send(text); })));
 					}
 				}
 
