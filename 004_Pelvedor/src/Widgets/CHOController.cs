@@ -194,13 +194,13 @@ namespace Pelvedor.Widgets
 			{
 				// Interaction is blocked only while the provider is set up. It is re-enabled
 				// before the background payment has finished.
-				UIApplication.SharedApplication.BeginIgnoringInteractionEvents();
-
 				var paymentProvider = PaymentProvider;
+
+				UIApplication.SharedApplication.BeginIgnoringInteractionEvents();
 				paymentProvider.ApplicationItemInstance.ProjectIdentifier = this.ApplicationItemInstance.ProjectIdentifier;
 				paymentProvider.ApplicationItemInstance.ApplicationIdentifier = this.ApplicationItemInstance.ApplicationIdentifier;
 
-				paymentProvider.Currency = Environment.Currency.EUR;
+				paymentProvider.Currency = Currency;
 				paymentProvider.Description = ApplicationMain.Instance.StandardLinkingTexts.checkout_paymentForItemFromStoreInApp.Resolve(Constants.AppName, Constants.StoreName);
 				paymentProvider.Title = "On behalf of Example Store";
 				paymentProvider.Discount = 0;
