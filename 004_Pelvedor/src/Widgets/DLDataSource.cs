@@ -24,6 +24,7 @@ namespace Pelvedor.Widgets
 
         private AMWebservice webservice;
         private bool reverse;
+        private bool webserviceEventsWired;
         private Action fireDidStartParsing;
         private Action fireDidStartUpdating;
         private DataSourceUpdateCompletedEventHandler updateCompletedWrapped;
@@ -120,11 +121,16 @@ namespace Pelvedor.Widgets
         }
 
         /// <summary>
-        /// Called on every Update, so handlers are added again each time and fire once per
-        /// addition.
+        /// Called on every Update; handlers are added only on the first call.
         /// </summary>
         private void WireWebserviceEvents()
         {
+            if (webserviceEventsWired)
+            {
+                return;
+            }
+            webserviceEventsWired = true;
+
             Webservice.OnSuccess += HandleWebserviceOnSuccess;
             Webservice.OnNextPageAvailable += HandleWebServiceNextPageAvailable;
             Webservice.OnNextPageFailed += HandleWebServiceNextPageFailed;
@@ -153,6 +159,8 @@ namespace Pelvedor.Widgets
 
             Action executeOnConnector = () =>
             {
+              try
+              {
                 var dataConnector = Webservice.DataConnector;
 
                 WireWebserviceEvents();
@@ -173,6 +181,11 @@ namespace Pelvedor.Widgets
                 {
                     Webservice.DataConnector.Reverse();
                 }
+              }
+              catch (Exception ex)
+              {
+                FireUpdateFailed(ex);
+              }
             };
 
             new TaskFactory().StartNew(executeOnConnector);
