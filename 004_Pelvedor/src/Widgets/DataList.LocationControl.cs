@@ -76,14 +76,17 @@ namespace Pelvedor.Widgets
             {
                 // The content ids here are fixed layout ids for the map slot and the unlock slot.
                 LayoutView mapLayoutView = layout.ForContentId(1193772029);
-                UIView.Animate(1, () =>
-                               {
-                    mapView.Frame = mapLayoutView.Frame;
-                    mapLayoutView.AddSubview(mapView);
-                    mapLayoutView.Frame = mapLayoutView.Frame;
-                    mapLayoutView.Text = null;
+                if (mapLayoutView != null)
+                {
+                    UIView.Animate(1, () =>
+                                   {
+                        mapView.Frame = mapLayoutView.Frame;
+                        mapLayoutView.AddSubview(mapView);
+                        mapLayoutView.Frame = mapLayoutView.Frame;
+                        mapLayoutView.Text = null;
+                    }
+                                  );
                 }
-                              );
             }
 
             LayoutView unlockLayoutView = layout.ForContentId(1141393030);
@@ -184,7 +187,7 @@ namespace Pelvedor.Widgets
             // Blocks the calling thread until the template is resolved again, then closes the
             // notification.
             this.ForceTemplateResolution().Wait();
-            this.notificationService.CloseCurrentNoticiation();
+            this.notificationService?.CloseCurrentNoticiation();
         }
 
         private class MyDelegate : MKMapViewDelegate
