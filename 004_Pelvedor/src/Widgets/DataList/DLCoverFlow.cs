@@ -281,8 +281,8 @@ namespace Pelvedor.Widgets.DataList
 				return;
 			}
 			UIImageProxy proxy;
-			// Loading goes ahead only when a proxy already exists under this id.
-			if (ImageProxies.TryGetValue(imageId, out proxy))
+			// Looks up any proxy already stored under this id.
+			ImageProxies.TryGetValue(imageId, out proxy);
 			{
 				if (index >= 0 && index < activeData.Count)
 				{
