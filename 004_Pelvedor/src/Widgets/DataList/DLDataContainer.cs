@@ -134,12 +134,14 @@ namespace Pelvedor.Widgets.DataList
 		{
 			set
 			{
-				// Favorites are not part of the cache key, so switching this flag does not clear
+				// Favorites are not part of the cache key, so switching this flag clears
 				// the cached filters.
 				if (showOnlyFavorites == value)
 					return;
 
 				showOnlyFavorites = value;
+
+				cachedFilters = null; // clear cached filters
 			}
 		}
 
