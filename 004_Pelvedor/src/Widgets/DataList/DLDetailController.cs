@@ -138,10 +138,14 @@ namespace Pelvedor.Widgets.DataList
 							// The downloaded file at location is temporary to the callback, so it
 							// is copied into the cache folder before this block returns.
 							System.IO.File.Copy(location.Path, targetPath);
-							dataSource.CMSList.DetailTemplate = System.IO.File.ReadAllText(targetPath);
-							UpdateForm(false);
-							if (btnShare != null)
-								btnShare.Hidden = !IsSharingEnabled;
+							var detailTemplate = System.IO.File.ReadAllText(targetPath);
+							InvokeOnMainThread(() =>
+							{
+								dataSource.CMSList.DetailTemplate = detailTemplate;
+								UpdateForm(false);
+								if (btnShare != null)
+									btnShare.Hidden = !IsSharingEnabled;
+							});
 						}
 					});
 				client.Resume();
