@@ -55,6 +55,15 @@ namespace UIKit
 			LoadFinished?.Invoke (this, EventArgs.Empty);
 		}
 
+		/// <summary>Loads the page it holds again.</summary>
+		public virtual void Reload ()
+		{
+			if (Request != null)
+				LoadRequest (Request);
+			else if (LoadedHtml != null)
+				Finish ();
+		}
+
 		/// <summary>Loading ends at once here, so there is nothing left to stop.</summary>
 		public virtual void StopLoading ()
 		{

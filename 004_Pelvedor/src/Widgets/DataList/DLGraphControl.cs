@@ -26,9 +26,9 @@ namespace Pelvedor.Widgets.DataList
 		UIButton btnSwitchGraphs;
 
 		Action<JObject>	onWebLoadComplete;
-		object syncRoot;
+		object syncRoot = new object();
 
-		List<DLGraphDataPoint> dataPoints;
+		List<DLGraphDataPoint> dataPoints = new List<DLGraphDataPoint>();
 		string labelField;
 		string dataFieldOne;
 
@@ -87,9 +87,10 @@ namespace Pelvedor.Widgets.DataList
 					// The chosen index becomes the chart type, so reordering chartTypeStrings
 					// changes which chart is chosen.
 					currentChartType = (Environment.ChartType)index;
-					// Passing null clears onWebLoadComplete, so InjectJavascript skips every
-					// script until a new callback is set.
-					SetupControlInternal(null);
+					// The current callback is passed back in so InjectJavascript keeps running
+					// scripts after the page reloads.
+					SetupControlInternal(onWebLoadComplete);
+					WebView.Reload();
 				}));
 			}
 			NavigationController?.TopViewController?.PresentViewController(sheet, true, null);
