@@ -66,7 +66,10 @@ namespace Pelvedor
 			Remove(animated);
 
 			vc.View.AddSubview(picker);
-			vc.View.AddGestureRecognizer(removeGesture);
+			if (touchToGoAway)
+				vc.View.AddGestureRecognizer(removeGesture);
+			else if (removeGesture.View != null)
+				removeGesture.View.RemoveGestureRecognizer(removeGesture);
 
 			if (animated)
 			{

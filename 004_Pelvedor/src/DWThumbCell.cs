@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Threading.Tasks;
 using CoreGraphics;
 using Foundation;
 using UIKit;
@@ -11,6 +12,7 @@ internal partial class DWThumbCell : UITableViewCell, IImageDateNameTextCell
 		public DWImageView Image;
 		public UITextView TextView;
 		public UILabel UserNameLabel;
+		private string currentImage;
 
 		protected bool geflipped;
 		protected UIView bubbleView;
@@ -35,6 +37,7 @@ internal partial class DWThumbCell : UITableViewCell, IImageDateNameTextCell
 
 		public void SetData(string image, DateTime date, string name, string text)
 		{
+			currentImage = image;
 			DateLabel.Text = date.DateTimeString();
 			UserNameLabel.Text = name;
 			TextView.Text = text;
@@ -44,16 +47,28 @@ internal partial class DWThumbCell : UITableViewCell, IImageDateNameTextCell
 				if(imageView.RelativeToImageCell)
 				{
 					imageView.TransformOrigin(DWAnchor.MiddleCenter);
-					imageView.Transform = CGAffineTransform.MakeScale(
-						ContentView.Frame.Width / imageView.Image.Size.Width,
-						ContentView.Bounds.Height / imageView.Image.Size.Height
-					);
 
 					imageView.RelativeImageHorizontal = imageView.RelativeImageHorizontal;
 					imageView.RelativeImageVertical = imageView.RelativeImageVertical;
 
-					// Loads the image synchronously from the URL every time data is set.
-					imageView.Image = UIImage.LoadFromData(NSData.FromUrl(NSUrl.FromString(image)));
+					// Loads the image from the URL off the UI thread every time data is set; the
+					// scale comes from the loaded image.
+					var url = NSUrl.FromString(image);
+					Task.Run(() =>
+					{
+						var data = url == null ? null : NSData.FromUrl(url);
+						InvokeOnMainThread(() =>
+						{
+							if (data == null || currentImage != image) return;
+							var loaded = UIImage.LoadFromData(data);
+							if (loaded == null) return;
+							imageView.Image = loaded;
+							imageView.Transform = CGAffineTransform.MakeScale(
+								ContentView.Frame.Width / loaded.Size.Width,
+								ContentView.Bounds.Height / loaded.Size.Height
+							);
+						});
+					});
 				}
 			});
 		}

@@ -43,17 +43,22 @@ namespace Pelvedor
                 return;
             }
 
+            var theme = new ThemeBase();
+            theme.UpdateCurrentAppItem(item);
             switch (name)
             {
                 case "images/actionbar_background_portrait":
                 case "images/actionbar_background_portrait.jpg":
                     // The item's own theme decides, scoped to the item first; a missing value is
-                    // empty, as on the global path.
-                    new ThemeBase(item).PickExactPair(THEME_HEADER_P, THEME_HEADER_P, out color, out image);
+                    // empty, as on the global path. The theme is appended, so the shared maps
+                    // keep their other values.
+                    theme.Load(item.Theme, true);
+                    theme.PickExactPair(THEME_HEADER_P, THEME_HEADER_P, out color, out image);
                     return;
                 case "images/actionbar_background_landscape":
                 case "images/actionbar_background_landscape.jpg":
-                    new ThemeBase(item).PickExactPair(THEME_HEADER_L, THEME_HEADER_L, out color, out image);
+                    theme.Load(item.Theme, true);
+                    theme.PickExactPair(THEME_HEADER_L, THEME_HEADER_L, out color, out image);
                     return;
             }
             BackgroundThemeGlobal(name, out color, out image);

@@ -25,7 +25,11 @@ namespace Pelvedor
 		/// </summary>
 		protected override void ViewDidStart() 
 		{	
+			if (salesforceServiceProvider != null) {
+				salesforceServiceProvider.LoginCallback -= HandleOAuthLoginCallback;
+			}
 			salesforceServiceProvider = ((SFModuleConfiguration)ApplicationItem.ModuleConfiguration).Connection.Provider;
+			salesforceServiceProvider.LoginCallback -= HandleOAuthLoginCallback;
 			salesforceServiceProvider.LoginCallback += HandleOAuthLoginCallback;
 			salesforceServiceProvider.UpdateURI = URI;
 			

@@ -56,7 +56,7 @@ namespace FacebookModel
 
 		public int CommentCount {
 			get {
-				if (_comments == null) {
+				if (_comments == null || _comments.summary == null) {
 					return 0;
 				}
 				return _comments.summary.total_count;

@@ -58,7 +58,11 @@ namespace Pelvedor.IxvoVo
 
 	    internal void FireProgress(int perc, string msg)
 	    {
-	        Progress(perc, msg);
+	        ProgressCallback handler = Progress;
+	        if (handler != null)
+	        {
+	            handler(perc, msg);
+	        }
 	    }
 	
 		public MobileWebService() 

@@ -451,10 +451,10 @@ namespace Pelvedor.Services {
                         new[] { affn.amSerializadoServidor,
                             affn.amSerializadoCarpetaEstructura + affn.amSerializadoPlantilla,
                             affn.amSerializadoTemp});
-                    // The work folder is removed entirely and recreated before the temp file is
-                    // read back.
+                    // The work folder is cleared, keeping the USERSPACE entries, and recreated
+                    // if missing before the temp file is read back.
                     if (Directory.Exists(appIn.WorkFolder))
-                        Directory.Delete(appIn.WorkFolder, true);
+                        ApplicationDeploymentService.DeleteWorkFolderKeepingUserSpace(appIn.WorkFolder);
                     workFolder = ResourceUtilities.GetWorkFolder(appIn);
                     if (!Directory.Exists(appIn.WorkFolder))
                         Directory.CreateDirectory(appIn.WorkFolder);

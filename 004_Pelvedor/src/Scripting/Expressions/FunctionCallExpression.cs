@@ -35,7 +35,9 @@ namespace Pelvedor.Scripting.Expressions
                 Call(scope);
                 return;
             }
-            _arguments[i].EvaluationCompleted+=delegate(object sender, ResultEventArgs e) {
+            EventHandler<ResultEventArgs> handler=null;
+            handler=delegate(object sender, ResultEventArgs e) {
+                _arguments[i].EvaluationCompleted-=handler;
                 if (e.Exception!=null) {
                     Complete(e);
                     return;
@@ -43,6 +45,7 @@ namespace Pelvedor.Scripting.Expressions
                 args.Add(e.Result);
                 LoadArgument(scope, i+1);
             };
+            _arguments[i].EvaluationCompleted+=handler;
             _arguments[i].Evaluate(scope);
         }
 

@@ -32,8 +32,10 @@ namespace Pelvedor.Scripting.Statements
 			public override void Execute (Scope scope)
 			{
 				// Commits when EvaluationCompleted reports the value; an error is passed on.
-				_expression.EvaluationCompleted += (sender, e) =>
+				EventHandler<ResultEventArgs> handler = null;
+				handler = (sender, e) =>
 				{
+					_expression.EvaluationCompleted -= handler;
 					if (e.Exception != null)
 					{
 						ExecutionCompleted?.Invoke(this, e);
@@ -41,6 +43,7 @@ namespace Pelvedor.Scripting.Statements
 					}
 					Commit(scope, e.Result);
 				};
+				_expression.EvaluationCompleted += handler;
 				_expression.Evaluate(scope);
 			}
 

@@ -23,8 +23,10 @@ namespace Pelvedor.Scripting.Statements
 			#region Methods.
 			public override void Execute(Scope scope)
 			{
-				_expression.EvaluationCompleted += (sender, e) =>
+				EventHandler<ResultEventArgs> handler = null;
+				handler = (sender, e) =>
 				{
+					_expression.EvaluationCompleted -= handler;
 					if (e.Exception != null)
 					{
 						ExecutionCompleted?.Invoke(this, e);
@@ -32,6 +34,7 @@ namespace Pelvedor.Scripting.Statements
 					}
 					Commit(scope, e.Result);
 				};
+				_expression.EvaluationCompleted += handler;
 				_expression.Evaluate(scope);
 			}
 			

@@ -21,9 +21,12 @@ namespace Pelvedor.Scripting.Statements
 
         public override void Execute(Scope scope)
         {
-            _expression.EvaluationCompleted+=delegate(object sender, ResultEventArgs e) {
+            EventHandler<ResultEventArgs> handler=null;
+            handler=delegate(object sender, ResultEventArgs e) {
+                _expression.EvaluationCompleted-=handler;
                 if (ExecutionCompleted!=null) ExecutionCompleted(this, e);
             };
+            _expression.EvaluationCompleted+=handler;
             _expression.Evaluate(scope);
         }
     }

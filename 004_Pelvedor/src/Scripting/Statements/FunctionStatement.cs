@@ -152,7 +152,9 @@ namespace Pelvedor.Scripting.Statements
 
             // The handler is attached before Execute, because synchronous statements raise the
             // event during the call.
-            statement.ExecutionCompleted += delegate(object sender, ResultEventArgs e) {
+            EventHandler<ResultEventArgs> handler = null;
+            handler = delegate(object sender, ResultEventArgs e) {
+                statement.ExecutionCompleted -= handler;
                 i++;
 
                 if (e.Exception!=null) {
@@ -179,11 +181,13 @@ namespace Pelvedor.Scripting.Statements
                     ExecuteStatements(scope, i);
                 }
             };
+            statement.ExecutionCompleted += handler;
 
             try {
                 statement.Execute(scope);
             }
             catch (Exception e) {
+                statement.ExecutionCompleted -= handler;
                 // A ReturnException thrown synchronously is handled like one reported through the
                 // event.
                 ReturnException re=e as ReturnException;

@@ -57,7 +57,9 @@ namespace Pelvedor.Scripting.Statements
             Scope newScope=new Scope(scope);
 
             // Convert.ToBoolean throws on values it cannot convert, such as a non-boolean string.
-            _expression.EvaluationCompleted+=delegate(object sender, ResultEventArgs e) {
+            EventHandler<ResultEventArgs> handler=null;
+            handler=delegate(object sender, ResultEventArgs e) {
+                _expression.EvaluationCompleted-=handler;
                 if (e.Exception!=null) {
                     if (ExecutionCompleted!=null) ExecutionCompleted(this, e);
                     return;
@@ -75,11 +77,13 @@ namespace Pelvedor.Scripting.Statements
                     else if (ExecutionCompleted!=null) ExecutionCompleted(this, new ResultEventArgs(evaluation));
                 }
             };
+            _expression.EvaluationCompleted+=handler;
 
             try {
                 _expression.Evaluate(newScope);
             }
             catch (Exception e) {
+                _expression.EvaluationCompleted-=handler;
                 if (ExecutionCompleted!=null) ExecutionCompleted(this, new ResultEventArgs(e));
             }
         }
@@ -101,7 +105,9 @@ namespace Pelvedor.Scripting.Statements
 
             // Same chaining as in FunctionStatement: the next statement starts inside the previous
             // one's completion.
-            statement.ExecutionCompleted+=delegate(object sender, ResultEventArgs e) {
+            EventHandler<ResultEventArgs> handler=null;
+            handler=delegate(object sender, ResultEventArgs e) {
+                statement.ExecutionCompleted-=handler;
                 i++;
 
                 // An error, or a return, ends the branch and is passed on to the enclosing runner, so
@@ -121,11 +127,13 @@ namespace Pelvedor.Scripting.Statements
                     ExecuteStatements(scope, statements, i);
                 }
             };
+            statement.ExecutionCompleted+=handler;
 
             try {
                 statement.Execute(scope);
             }
             catch (Exception e) {
+                    statement.ExecutionCompleted-=handler;
                     if (ExecutionCompleted!=null) ExecutionCompleted(this, new ResultEventArgs(e));
             }
         }

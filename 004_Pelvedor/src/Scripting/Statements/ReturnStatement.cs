@@ -27,7 +27,9 @@ namespace Pelvedor.Scripting.Statements
         public override void Execute(Scope scope)
         {
             // An error reported by the expression is passed on as the statement's error.
-            _expression.EvaluationCompleted+=delegate(object sender, ResultEventArgs e) {
+            EventHandler<ResultEventArgs> handler=null;
+            handler=delegate(object sender, ResultEventArgs e) {
+                _expression.EvaluationCompleted-=handler;
                 if (e.Exception!=null) {
                     if (ExecutionCompleted!=null) ExecutionCompleted(this, e);
                     return;
@@ -35,11 +37,13 @@ namespace Pelvedor.Scripting.Statements
                 // The value is reported as a ReturnException, which ends the function it stands in.
                 if (ExecutionCompleted!=null) ExecutionCompleted(this, new ResultEventArgs(new ReturnException(new ConstantExpression(e.Result))));
             };
+            _expression.EvaluationCompleted+=handler;
 
             try {
                 _expression.Evaluate(scope);
             }
             catch (Exception exception) {
+                _expression.EvaluationCompleted-=handler;
                 // Any synchronous evaluation failure becomes a ReturnException with no expression.
                 throw new ReturnException(null);
             }

@@ -27,11 +27,14 @@ namespace Pelvedor.Scripting.Statements
         public override void Execute(Scope scope)
         {
             var target=scope ?? _scope;
-            _statement.ExecutionCompleted+=delegate(object sender, ResultEventArgs e) {
+            EventHandler<ResultEventArgs> handler=null;
+            handler=delegate(object sender, ResultEventArgs e) {
+                _statement.ExecutionCompleted-=handler;
                 if (e.Exception==null)
                     target.Declare(_name, e.Result);
                 if (ExecutionCompleted!=null) ExecutionCompleted(this, e);
             };
+            _statement.ExecutionCompleted+=handler;
             _statement.Execute(target);
         }
     }
