@@ -795,5 +795,28 @@ namespace Pelvedor
 			get { return Frame.Y; }
 			set { Frame = new CGRect (Frame.X, value, Frame.Width, Frame.Height); }
 		}
+
+		/// <summary>
+		/// Loads the image at the address off the UI thread; back on the main thread, while
+		/// stillWanted says so, it is shown scaled to fill the view given (an image of zero width
+		/// or height gives an infinite scale). A failed load or decode leaves the view as it is.
+		/// </summary>
+		internal void LoadScaledToFill (string address, UIView fill, Func<bool> stillWanted)
+		{
+			var url = NSUrl.FromString (address);
+			Task.Run (() => {
+				// NSData.FromUrl loads synchronously on the calling thread.
+				var data = url == null ? null : NSData.FromUrl (url);
+				InvokeOnMainThread (() => {
+					if (data == null || !stillWanted ())
+						return;
+					var loaded = UIImage.LoadFromData (data);
+					if (loaded == null)
+						return;
+					Image = loaded;
+					Transform = CGAffineTransform.MakeScale (fill.Frame.Width / loaded.Size.Width, fill.Bounds.Height / loaded.Size.Height);
+				});
+			});
+		}
 	}
 }

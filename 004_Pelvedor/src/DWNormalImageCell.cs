@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Threading;
-using System.Threading.Tasks;
 using CoreGraphics;
 using Foundation;
 using UIKit;
@@ -55,25 +54,7 @@ internal class DWNormalImageCell : DWDoubleListItemWithImage, IImageDateNameText
 
 					try { Thread.Sleep(35); } catch { }
 
-					var url = NSUrl.FromString(image);
-					Task.Run(() =>
-					{
-						// NSData.FromUrl loads synchronously on the calling thread.
-						var data = url == null ? null : NSData.FromUrl(url);
-						InvokeOnMainThread(() =>
-						{
-							if (data == null || currentImage != image) return;
-							var loaded = UIImage.LoadFromData(data);
-							if (loaded == null) return;
-							imageView.Image = loaded;
-							// Scales the image so it fills the content view; an image of zero width or
-							// height gives an infinite scale.
-							imageView.Transform = CGAffineTransform.MakeScale(
-								ContentView.Frame.Width / loaded.Size.Width,
-								ContentView.Bounds.Height / loaded.Size.Height
-							);
-						});
-					});
+					imageView.LoadScaledToFill(image, ContentView, () => currentImage == image);
 				}
 			});
 		}

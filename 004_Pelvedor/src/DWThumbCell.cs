@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using System.Threading.Tasks;
 using CoreGraphics;
 using Foundation;
 using UIKit;
@@ -53,22 +52,7 @@ internal partial class DWThumbCell : UITableViewCell, IImageDateNameTextCell
 
 					// Loads the image from the URL off the UI thread every time data is set; the
 					// scale comes from the loaded image.
-					var url = NSUrl.FromString(image);
-					Task.Run(() =>
-					{
-						var data = url == null ? null : NSData.FromUrl(url);
-						InvokeOnMainThread(() =>
-						{
-							if (data == null || currentImage != image) return;
-							var loaded = UIImage.LoadFromData(data);
-							if (loaded == null) return;
-							imageView.Image = loaded;
-							imageView.Transform = CGAffineTransform.MakeScale(
-								ContentView.Frame.Width / loaded.Size.Width,
-								ContentView.Bounds.Height / loaded.Size.Height
-							);
-						});
-					});
+					imageView.LoadScaledToFill(image, ContentView, () => currentImage == image);
 				}
 			});
 		}

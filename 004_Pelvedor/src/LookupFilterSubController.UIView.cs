@@ -110,11 +110,7 @@ namespace Pelvedor
             selectedBackgroundView.BackgroundColor = UIColor.White ;
             cell.SelectedBackgroundView = selectedBackgroundView;
 
-            if (this.LookupFor.AttributeText != null) {
-                cell.TextLabel.Text = item[this.LookupField.Name]?.ToString();
-            } else {
-                cell.TextLabel.Text = item[this.LookupField.Name]?.ToString();
-            }
+            cell.TextLabel.Text = item[this.LookupField.Name]?.ToString();
         }
 
         internal override void DidSelectRow(CMSListContent item, NSIndexPath indexPath)
