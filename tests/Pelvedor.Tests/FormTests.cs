@@ -46,5 +46,14 @@ namespace Pelvedor.Tests
             Assert.Contains("placeholder=\"Name\"", screens[6]);
             Assert.DoesNotContain("Ann", screens[6]);
         }
+
+        [Fact]
+        public void A_form_that_could_not_be_sent_can_be_sent_again_as_it_stands()
+        {
+            StartBackend().Stop();
+            var output = Start(CopySample("pelvedor-formagain-"), input: "tap Contact form\ntype Name=Ann\ntype Email=ann@example.com\ntap Send\ntap OK\ntap Send\n");
+
+            Assert.Contains("the server cannot be reached", Screens(output)[6]);
+        }
     }
 }

@@ -138,6 +138,7 @@ namespace Pelvedor.Widgets.Form
 			
 				// Reuses the pre-execute cleanup to remove the progress bar after a failure.
 				HandleWebServicePreExecuteInternal ();
+				UpdateSubmitButtonState (true);
 				
 			}catch(Exception exc){
 				Environment.LogError(logger, "HandleWebServiceFailure", exc.Message);
@@ -186,6 +187,7 @@ namespace Pelvedor.Widgets.Form
 		{	
 			DetachEvents ();
 			HandleWebServicePreExecuteInternal ();
+			UpdateSubmitButtonState (true);
 		}
 		
 		[MethodImpl (MethodImplOptions.NoInlining)]
@@ -197,7 +199,7 @@ namespace Pelvedor.Widgets.Form
 					((DWDatePickerView)item.data["editText"]).Date = DateTime.Now.ToUniversalTime();
 				}else if(item.DataType == DataType.Bool){
 					((DWSwitch)item.data["editText"]).SetState(false, false);
-				}else{
+				}else if(item.data.ContainsKey("editText")){
 					((DWTextField)item.data["editText"]).Text = "";			
 				}
 			}
@@ -240,6 +242,7 @@ namespace Pelvedor.Widgets.Form
 			
 				DetachEvents ();
 				HandleWebServicePreExecuteInternal ();
+				UpdateSubmitButtonState (true);
 
 				var invalidParametersText = GetPropertyMultilingual("InvalidParameters");
 				if(string.IsNullOrWhiteSpace(invalidParametersText)){
@@ -292,8 +295,8 @@ namespace Pelvedor.Widgets.Form
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		void HandleWebServicePreExecuteInternal ()
 		{	
-			// The submit button is disabled here, both before a request and after a failure or
-			// cancel.
+			// The submit button is disabled here before a request; after a failure, a cancel or
+			// refused parameters the caller enables it again.
 			UpdateSubmitButtonState (false);
 			
 			if(progressBar != null){
