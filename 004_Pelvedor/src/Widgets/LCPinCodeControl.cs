@@ -66,9 +66,9 @@ namespace Pelvedor.Widgets
 			// Default height leaves one padding above and below; it is cut back below so a
 			// description never pushes the entry view past the bottom.
 			var passwordHeight = (Frame.Height - (UIConstants.PADDING * 2));
-			// Example: frame 400, padding 10, description 50 high, so passCodeY is 70; 380 + 70 -
-			// 50 = 400 does not exceed 400, so the height stays 380.
-			if (passwordHeight + passCodeY - descriptionHeight > Frame.Height)
+			// Example: frame 400, padding 10, description 50 high, so passCodeY is 70; 380 + 70 =
+			// 450 exceeds 400, so the height becomes 330.
+			if (passwordHeight + passCodeY > Frame.Height)
 			{
 				passwordHeight = Frame.Height - passCodeY;
 			}
