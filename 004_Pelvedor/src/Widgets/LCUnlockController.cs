@@ -85,7 +85,8 @@ namespace Pelvedor.Widgets
 
 		internal override void CleanUp()
 		{
-			unlockControl.CleanUp();
+			if (unlockControl != null)
+				unlockControl.CleanUp();
 		}
 
 		/// <summary>
