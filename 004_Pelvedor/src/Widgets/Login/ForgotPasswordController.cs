@@ -79,7 +79,12 @@ namespace Pelvedor.Widgets.Login
 							EmailAddress = txtEmailAddress.Text
 						};
 						
-						var result = await Environment.ForgotPasswordAsync(applicationUser, this.showLoadingIndicator);
+						try{
+							var result = await Environment.ForgotPasswordAsync(applicationUser, this.showLoadingIndicator);
+						}
+						catch(Exception exc2){
+							Environment.LogError(logger, "HandleForgotPasswordButtonClicked", exc2.Message);
+						}
 
 					}
 				};
