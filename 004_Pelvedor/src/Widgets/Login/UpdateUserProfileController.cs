@@ -110,7 +110,7 @@ namespace Pelvedor.Widgets.Login
 			try{
 
 				// Disabled while saving to block repeat submits; it is re-enabled on both result
-				// paths but stays disabled if an exception is thrown.
+				// paths and when an exception is thrown.
 				btnSave.Enabled = false;
 				
 				ApplicationUser applicationUser = new ApplicationUser {
@@ -149,6 +149,9 @@ namespace Pelvedor.Widgets.Login
 				
 			}catch(Exception ex){
 				Environment.LogError(logger, "HandleSaveButtonClicked", ex.Message);
+				btnSave.Enabled = true;
+				UIAlertView errorAlert = new UIAlertView("", LocalizedStrings.Instance.GetString("EditUserAlertFailureMessage"), null, LocalizedStrings.Instance.GetString("Ok"));
+				errorAlert.Show();
 			}
 		}
 		#endregion
