@@ -76,8 +76,10 @@ namespace Pelvedor.Widgets.PelveDorCMS
 
         static void SetupDiscography(ApplicationItem applicationItem)
         {
-            // FirstOrDefault can return null, and the next line then dereferences it.
+            // FirstOrDefault can return null; the setup is then skipped.
             var topApplication = ApplicationTypeProvider.GetApp().GetApplications<ApplicationInfo>().FirstOrDefault(app => app.Controller is Pelvedor.Widgets.FlexProduct.FlexProductController);
+            if (topApplication == null)
+                return;
             // The indexer throws if the key is missing; a value of another type becomes null and
             // skips the setup.
             var targetApplicationItem = topApplication.VisualRoot.Properties["TargetApplicationItem"] as ApplicationItem;
