@@ -18,6 +18,7 @@ namespace Pelvedor.Widgets.Photos
         DWImageView _KaderView;
         UILabel _DatumLabel;
         UILabel _AdditionalInfoLabel;
+        DWImageView _overlayView;
 
         public DWDoubleListItemWithImageAndShadow(UITableViewCellStyle style, Foundation.NSString reuseIdentifier) : base(style, reuseIdentifier)
         {
@@ -142,6 +143,7 @@ namespace Pelvedor.Widgets.Photos
             // moves that share of the way toward white, e.g. R 0.5 with brightness 0.3: 0.5 + 0.5
             // * 0.2 = 0.6.
             var colorFac = (float)(1 - Math.Max(CellColor.GetBrightness(), 0.8f));
+            KaderView?.RemoveFromSuperview();
             KaderView = new DWImageView("Photo_Kader", resizeMethod: ResizeMethod.Fill);
             KaderView.Frame = ImageView.Frame;
             
@@ -158,9 +160,11 @@ namespace Pelvedor.Widgets.Photos
 
             AddSubview(KaderView);
 
-            // A faint gray overlay at alpha 0.1 sits above the photo; it is not kept in a field,
-            // so later layouts leave it as it is.
+            // A faint gray overlay at alpha 0.1 sits above the photo; it is kept only so a later
+            // bind can replace it, and later layouts leave it as it is.
+            _overlayView?.RemoveFromSuperview();
             var markView2 = new DWImageView("Photo_overlay");
+            _overlayView = markView2;
             markView2.Frame = ImageView.Frame;
             markView2.TintColor = UIColor.Gray;
             markView2.Alpha = .1f;
@@ -190,8 +194,8 @@ namespace Pelvedor.Widgets.Photos
                 TitleLabel.Frame = new CGRect(point.X, DatumLabel.Frame.GetMaxY() + 5, size.Width - 10, size.Height);
 
                 // This second assignment overrides the frame set just above, pinning the title to
-                // the bottom of the date at a height of 30.
-                TitleLabel.Frame = new CGRect(point.X, DatumLabel.Frame.GetMaxY(), size.Width, 30);
+                // the bottom of the date, or to its top when the date is hidden, at a height of 30.
+                TitleLabel.Frame = new CGRect(point.X, hideDate ? DatumLabel.Frame.Y : DatumLabel.Frame.GetMaxY(), size.Width, 30);
 
                 TitleLabel.AdjustHeightToFit(Frame.Width);
 
