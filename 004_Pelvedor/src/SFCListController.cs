@@ -30,7 +30,6 @@ namespace Pelvedor
 				salesforceServiceProvider.LoginCallback -= HandleOAuthLoginCallback;
 			}
 			salesforceServiceProvider = ((SFCModuleConfiguration)ApplicationItem.ModuleConfiguration).Connection.Provider;
-			salesforceServiceProvider.LoginCallback -= HandleOAuthLoginCallback;
 			salesforceServiceProvider.LoginCallback += HandleOAuthLoginCallback;
 			salesforceServiceProvider.UpdateURI = URI;
 			

@@ -29,7 +29,6 @@ namespace Pelvedor
 				salesforceServiceProvider.LoginCallback -= HandleOAuthLoginCallback;
 			}
 			salesforceServiceProvider = ((SFModuleConfiguration)ApplicationItem.ModuleConfiguration).Connection.Provider;
-			salesforceServiceProvider.LoginCallback -= HandleOAuthLoginCallback;
 			salesforceServiceProvider.LoginCallback += HandleOAuthLoginCallback;
 			salesforceServiceProvider.UpdateURI = URI;
 			

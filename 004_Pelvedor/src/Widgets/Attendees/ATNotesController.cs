@@ -29,7 +29,7 @@ namespace Pelvedor.Widgets.Attendees
 
             // Observers are added on every appearance; here they restore the full screen height on
             // keyboard hide.
-            this._keyboardHideObserver = Foundation.NSNotificationCenter.DefaultCenter.AddObserver(UIKeyboard.WillHideNotification, (ret) =>
+            this._keyboardHideObserver = XamarinCommon.AddObserver(UIKeyboard.WillHideNotification, (ret) =>
             {
                 this.View.Frame = new CGRect(
                                              new CGPoint(0, 0),
@@ -38,7 +38,7 @@ namespace Pelvedor.Widgets.Attendees
                                              );
             });
 
-            this._keyboardShowObserver = Foundation.NSNotificationCenter.DefaultCenter.AddObserver(UIKeyboard.WillShowNotification, (ret) =>
+            this._keyboardShowObserver = XamarinCommon.AddObserver(UIKeyboard.WillShowNotification, (ret) =>
             {
                 // On keyboard show the view shrinks by 216 + 50 = 266 points, a fixed keyboard
                 // height plus a bar.
