@@ -26,6 +26,7 @@ namespace Pelvedor.Tests
         {
             var oauth = StartProvider(out var backend);
             ProgramHost.Start(input: "tap OAuth log-in\n");
+            ProgramHost.RunUntil(() => All(ProgramHost.Root.TopViewController.View).OfType<UIWebView>().Any());
 
             var web = All(ProgramHost.Root.TopViewController.View).OfType<UIWebView>().Single();
             var tokens = XElement.Load(Path.Combine(backend.DataFolder, "oauth", "request_tokens.xml")).Elements("token").ToList();
