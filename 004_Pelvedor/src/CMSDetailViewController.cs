@@ -64,14 +64,13 @@ namespace Pelvedor
 			var cl = (IEnumerable<CMSListContent>)Application.CurrentWidget.GetProperty("CurrentDataSource");
 			currentCollection = new ReadOnlyCollection<CMSListContent>(cl.ToList());
 
-			// AS-87 Issue - 1
 			var noUpdate = Application.CurrentWidget.GetProperty("noUpdate") as bool?;
 
 			// The form is refreshed unless noUpdate is exactly true.
 			if (noUpdate == null || noUpdate.HasValue == false || (noUpdate.HasValue && noUpdate == false))
 				UpdateForm();
 
-			// AS-1000: Assure that the Controllers scrollview is scrolled to top
+			// Assure that the Controllers scrollview is scrolled to top
 			Controller.Scroller.ScrollRectToVisible(new CoreGraphics.CGRect()
 			{
 				X = 0,
@@ -259,7 +258,6 @@ namespace Pelvedor
 						}
 					});
 
-				// AS-77
 				var dataFieldImage = newLayout.DataFields.Where(dc => dc.AttributeType == Microsoft.Xrm.Sdk.Metadata.AttributeTypeCode.File ||
 													   dc.AttributeType == Microsoft.Xrm.Sdk.Metadata.AttributeTypeCode.PartyList ||
 													   dc.AttributeType == Microsoft.Xrm.Sdk.Metadata.AttributeTypeCode.Image)
