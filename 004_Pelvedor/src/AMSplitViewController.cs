@@ -27,7 +27,7 @@ namespace Pelvedor
 		/// </summary>
 		internal void SwitchDetailController()
 		{
-			UIManager.Pop((ISupportsApplicationItem)null, true);
+			UIManager.Pop(null, true);
 		}
 	}
 }

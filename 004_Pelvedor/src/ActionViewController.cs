@@ -70,7 +70,7 @@ namespace Pelvedor
 					timer.Cancel();
 				}
 				if(slider != null) {
-					slider.SlideToPosition(slider.Content.View, (nfloat)slider.Content.View.Frame.Width,0.5, true);                
+					slider.SlideToPosition(slider.Content.View, slider.Content.View.Frame.Width,0.5, true);                
 				}
 
 				NSTimer.CreateScheduledTimer(0.5, (t) =>{

@@ -67,7 +67,7 @@ namespace Pelvedor
 				ContentView.ClipsToBounds = ClipsToBounds = tableView.ClipsToBounds = true;
 				// The x offset grows with key times height; with key 60 and height 60 it is -1800,
 				// so the ad is drawn far to the left.
-				ad.Frame = new CGRect(-(nfloat)(key / 2f * heights[key]), 4f, 320f, heights[key]);
+				ad.Frame = new CGRect(-(key / 2f * heights[key]), 4f, 320f, heights[key]);
 				// Decrementing i after a removal keeps the loop from skipping the subview that
 				// shifts into the freed index.
 				for(var i = 0; i < cell.ContentView.Subviews.Length; ++i) 
@@ -129,7 +129,7 @@ namespace Pelvedor
 				if(ContentView.Subviews.Length == 0)
 					return;
 				ContentView.Superview.Bounds = new CGRect (0, 3.7f, 320f, heights[key]);
-				ContentView.Subviews[0].Frame = new CGRect(-(nfloat)(key / 2f * heights[key]), 4f, 320f, heights[key]);
+				ContentView.Subviews[0].Frame = new CGRect(-(key / 2f * heights[key]), 4f, 320f, heights[key]);
 			}
 			public override void LayoutSubviews() {
 				base.LayoutSubviews ();

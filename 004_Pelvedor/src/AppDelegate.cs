@@ -426,7 +426,7 @@ namespace Pelvedor
 
                             foreach (var view in vwcl.GetOrDefaultBy(ViewControllerType.Root, () => null).ChildViewControllers.OfType<Pelvedor.WidgetBase>()){
                               if(view is Pelvedor.WidgetBase)
-                                    ((Pelvedor.WidgetBase)view).DataTaskCompleted();
+                                    view.DataTaskCompleted();
                             }
 
                             app.Pages.OfType<PageItem>().ForEach(p =>

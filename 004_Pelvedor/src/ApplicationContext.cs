@@ -59,7 +59,7 @@ namespace Pelvedor
         /// </summary>
         internal T SearchParentForItemTypeAssignableTo<T>(ApplicationItem start) where T : class
         {
-            for (var item = start; item != null; item = item.Parent as ApplicationItem)
+            for (var item = start; item != null; item = item.Parent)
                 if (item is T)
                     return item as T;
             return null;

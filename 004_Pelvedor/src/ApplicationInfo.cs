@@ -651,7 +651,7 @@ namespace Pelvedor
 			get
 			{
 				var checkout = Checkout as Checkout;
-				var purchase = checkout?.GiftCard as PurchaseGiftCard;
+				var purchase = checkout?.GiftCard;
 				return purchase?.WhiteLabelingActive == true;
 			}
 		}
@@ -662,8 +662,8 @@ namespace Pelvedor
 			get
 			{
 				var purchaseSetup = Checkout as Checkout;
-				var giftCard = purchaseSetup?.GiftCard as PurchaseGiftCard;
-				var saveV2 = giftCard?.CommandSaveV2 as CommandSaveV2;
+				var giftCard = purchaseSetup?.GiftCard;
+				var saveV2 = giftCard?.CommandSaveV2;
 				var option = saveV2?.UserLoginOption;
 				return option == AccountOption.Required;
 
@@ -676,8 +676,8 @@ namespace Pelvedor
 			get
 			{
 				var purchaseSetup = Checkout as Checkout;
-				var giftCard = purchaseSetup?.GiftCard as PurchaseGiftCard;
-				var saveV2 = giftCard?.CommandSaveV2 as CommandSaveV2;
+				var giftCard = purchaseSetup?.GiftCard;
+				var saveV2 = giftCard?.CommandSaveV2;
 				var option = saveV2?.UserLoginOption;
 				return option != AccountOption.Never;
 
@@ -690,8 +690,8 @@ namespace Pelvedor
 		  get
 		  {
 			var purchaseSetup = Checkout as Checkout;
-			var giftCard = purchaseSetup?.GiftCard as PurchaseGiftCard;
-			var saveV2 = giftCard?.CommandSaveV2 as CommandSaveV2;
+			var giftCard = purchaseSetup?.GiftCard;
+			var saveV2 = giftCard?.CommandSaveV2;
 			var option = saveV2?.UserLoginOption;
 			return option != AccountOption.Never;
 

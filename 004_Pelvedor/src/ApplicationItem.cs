@@ -228,7 +228,7 @@ namespace Pelvedor
 			get
 			{
 				TickerTypes layout;
-				return System.Enum.TryParse(this["ScrollerLayout"], true, out layout) ? layout : (TickerTypes?)null;
+				return System.Enum.TryParse(this["ScrollerLayout"], true, out layout) ? layout : null;
 			}
 		}
 
@@ -967,7 +967,7 @@ namespace Pelvedor
 		/// <summary>
 		/// The item this one is in.
 		/// </summary>
-		internal ApplicationItem UIParent { get { return Parent as ApplicationItem; } }
+		internal ApplicationItem UIParent { get { return Parent; } }
 
 		/// <summary>
 		/// The fields of the content the item shows, as text by name.
@@ -1141,7 +1141,7 @@ namespace Pelvedor
 			get
 			{
 				Guid id;
-				return Guid.TryParse(this["LinkId"], out id) ? id : (Guid?)null;
+				return Guid.TryParse(this["LinkId"], out id) ? id : null;
 			}
 		}
 
@@ -1743,8 +1743,8 @@ namespace Pelvedor
 		internal List<AMAction> GetMappedOperations(out Action left, out Action right)
 		{
 			var operations = actions ?? new List<AMAction>();
-			left = operations.Count > 0 ? (Action)operations[0].Execute : null;
-			right = operations.Count > 0 ? (Action)operations[operations.Count - 1].Execute : null;
+			left = operations.Count > 0 ? operations[0].Execute : null;
+			right = operations.Count > 0 ? operations[operations.Count - 1].Execute : null;
 			return operations;
 		}
 

@@ -21,7 +21,7 @@ namespace Pelvedor
 		/// </summary>
 		internal object FindInstance(Guid id)
 		{
-			for (var current = item; current != null; current = current.Parent as ApplicationItem)
+			for (var current = item; current != null; current = current.Parent)
 			{
 				var source = (current.DataSources ?? Enumerable.Empty<ApplicationItem>().ToList()).FirstOrDefault(s => s.Id == id);
 				if (source != null)

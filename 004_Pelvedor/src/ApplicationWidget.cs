@@ -49,7 +49,7 @@ namespace Pelvedor
 		/// </summary>
 		internal static void PopFromStackAndLaunch(string name)
 		{
-			UIManager.Pop((ISupportsApplicationItem)null, true);
+			UIManager.Pop(null, true);
 			if (!string.IsNullOrEmpty(name))
 				UIManager.NavigateTo(name);
 		}

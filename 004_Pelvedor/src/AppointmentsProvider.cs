@@ -63,7 +63,7 @@ namespace Pelvedor
 			DateTime time;
 			if (value is DateTime)
 				return (DateTime)value;
-			return DateTime.TryParse(Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.RoundtripKind, out time) ? time : (DateTime?)null;
+			return DateTime.TryParse(Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.RoundtripKind, out time) ? time : null;
 		}
 
 		/// <summary>

@@ -84,7 +84,7 @@ namespace Pelvedor
                             Content = contentCopy,
                             DataContainer = this,
                             Data = cmsContent,
-                            Type = (ContentType)contentCopy.ITF.ContentType,
+                            Type = contentCopy.ITF.ContentType,
                             Index = 0,
                         });
 
@@ -94,7 +94,7 @@ namespace Pelvedor
                         var parentContent = cmsContent.Content[i];
                         // A child supplies a cell only when one of its templates has the same
                         // ContentType as the column's template; at most the first match is used.
-                        var template = parentContent.Content.FirstOrDefault(c => (ContentType)c.Template.ITF.ContentType == contentCopy.ITF.ContentType);
+                        var template = parentContent.Content.FirstOrDefault(c => c.Template.ITF.ContentType == contentCopy.ITF.ContentType);
 
                         if (template != null)
                         {
@@ -106,7 +106,7 @@ namespace Pelvedor
                                     Content = template.CloneWithoutResolve(),
                                     DataContainer = this,
                                     Data = parentContent,
-                                    Type = (ContentType)template.ITF.ContentType,
+                                    Type = template.ITF.ContentType,
                                     Index = i,
                                 });
                         }

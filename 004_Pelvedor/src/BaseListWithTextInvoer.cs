@@ -101,7 +101,7 @@ namespace Pelvedor
 			keyboardWillHideObserver = NSNotificationCenter.DefaultCenter.AddObserver (UIKeyboard.WillHideNotification, (e) => {
 				TableView.Frame = this.View.Bounds;
 
-				if (Manager.Data != null && (int)(Manager.Data as ICollection).Count > 0) {
+				if (Manager.Data != null && (Manager.Data as ICollection).Count > 0) {
 					ScrollToLastItem ();
 				}
 			});
@@ -120,14 +120,14 @@ namespace Pelvedor
 			}
 			TableView.Frame = new RectangleF (0, 0, (float)TableView.Frame.Width, keyboardHeight);
 
-			if (Manager.Data != null && (int)(Manager.Data as ICollection).Count > 0) {
+			if (Manager.Data != null && (Manager.Data as ICollection).Count > 0) {
 				ScrollToLastItem ();
 			}
 		}
 
 		void ScrollToLastItem ()
 		{
-			var vw = commentBox.InputAccessoryView as UIView;
+			var vw = commentBox.InputAccessoryView;
 			if (null != vw) {
 				(vw.Subviews [0] as UISegmentedControl).Hidden = true;
 				(vw.InputViewController.ParentViewController.View.Subviews [1] as UIImageView).Hidden = true;

@@ -485,7 +485,7 @@ namespace Pelvedor
 
 			CMSListContent listItem =  item as CMSListContent;
 
-			cell.SelectionStyle = (UITableViewCellSelectionStyle)UIFontAppearance.AppearanceFor<TCell> ().TouchHighlight;
+			cell.SelectionStyle = UIFontAppearance.AppearanceFor<TCell> ().TouchHighlight;
 
 
 			// User enriched datatypes
@@ -775,7 +775,7 @@ namespace Pelvedor
 			} else {
 				Analytics.Mark (Analytics.ActionGroups.InApp, Analytics.Actions.Unknown, ApplicationItem?.Id, "ListSegmentClicked");
 
-				ds = DataSource as IList<TObject>;
+				ds = DataSource;
 			}
 
 			BindData ();
@@ -852,7 +852,7 @@ namespace Pelvedor
 		{
 			switch (enumToHide) {
 			default:
-				ds = DataSource as IList<TObject>;
+				ds = DataSource;
 				break;
 			}
 		}
@@ -874,7 +874,7 @@ namespace Pelvedor
 				// Selecting the first tab resets the filter to all items.
 				segmentHeader.SelectedSegment = 0;
 
-				ds = (DataSource as IList<TObject>);
+				ds = DataSource;
 			}
 
 			UpdateSegmentButtons ();

@@ -454,7 +454,7 @@ namespace Pelvedor
                             this.PlaceChildViewController(ctrl);
                     }
                     else
-                        this.PlaceChildViewController(ctrl as UIViewController);
+                        this.PlaceChildViewController(ctrl);
                 }
 
 

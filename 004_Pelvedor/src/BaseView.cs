@@ -460,7 +460,7 @@ namespace Pelvedor
         internal void AddDockedView(UIView view, DockSlot slot = DockSlot.Top)
         {
             // The first docked view becomes the trigger that cleaner delegates compare against.
-            if(this is BaseView && ((BaseView)this).cleanerTrigger == null)
+            if(this is BaseView && this.cleanerTrigger == null)
             {
                 this.cleanerTrigger = view;
             }

@@ -201,7 +201,7 @@ namespace Pelvedor
             // mailed.
             dtResults.Rows.Add(newRow);
 
-			new SimpleMailer(RecipientEmailAddress, ApplicationItem.Name + " contact form", PelvedorXSLT.FormatDataTableToPlainText(dtResults), (float?)BootLoader.Timeout).Send();
+			new SimpleMailer(RecipientEmailAddress, ApplicationItem.Name + " contact form", PelvedorXSLT.FormatDataTableToPlainText(dtResults), BootLoader.Timeout).Send();
 		}
 
 		private void SaveForm()
@@ -245,7 +245,7 @@ namespace Pelvedor
                     // Make a label
                     CreateLabel(out labels[controlPairIndex], label);
                         
-                    linWrapper.DWAppend(labels[controlPairIndex], (float)Padding);
+                    linWrapper.DWAppend(labels[controlPairIndex], Padding);
                         
                     linWrapper.DWAppend((UIView)controls[controlPairIndex]);
 

@@ -312,7 +312,7 @@ namespace Pelvedor
 							return item.ObjectWidgetSettingsBag.HasApplicationItemImageAttribute;
 						};
 
-						item.ItemWidgetSettingsBag.LikeBarControl.BindData(cmsListContent as ApplicationItem);
+						item.ItemWidgetSettingsBag.LikeBarControl.BindData(cmsListContent);
 					}
 				}
 
@@ -332,7 +332,7 @@ namespace Pelvedor
 			}
 			else
 			{
-				var layoutToUpdate = MainView.AMChildren[0].AMChildren[0] as LayoutTemplate;
+				var layoutToUpdate = MainView.AMChildren[0].AMChildren[0];
 
 				layoutToUpdate.CMSApplicationItem = cmsListContent;
 
@@ -394,7 +394,7 @@ namespace Pelvedor
 						{
 							InvokeOnMainThread(() =>
 							{
-								var layout = MainView.AMChildren[0].AMChildren[0] as LayoutTemplate;
+								var layout = MainView.AMChildren[0].AMChildren[0];
 								Application.CurrentWidget.SetProperty("Value", layout.FieldValues[buttonName]);
 								Application.PerformTrigger("OnSelect");
 							});
@@ -470,7 +470,7 @@ namespace Pelvedor
 
 			if (newItem is CMSListContent)
 			{
-				currentCmsList = (currentCollection as ReadOnlyCollection<CMSListContent>).FirstOrDefault((c) => c.Name == newItem.Wrapped.ToString());
+				currentCmsList = currentCollection.FirstOrDefault((c) => c.Name == newItem.Wrapped.ToString());
 				UpdateForm();
 
 				return;

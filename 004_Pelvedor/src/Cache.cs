@@ -686,7 +686,7 @@ namespace Pelvedor
 								if (DownloadedFile.IsBufferAFile (buffer)) {
 									if (useMemoryCache) {
 										lock (cache) {
-											cache[request.ID] = (TData)(Object)DownloadedFile.Cached;
+											cache[request.ID] = (TData)DownloadedFile.Cached;
 										}
 									}
 								}
@@ -870,7 +870,7 @@ namespace Pelvedor
 
 										if (DownloadedFile.IsBufferAFile (fileBuffer)) {
 											lock (cache) {
-												cache[request.ID] = (TData)(Object)DownloadedFile.Cached;
+												cache[request.ID] = (TData)DownloadedFile.Cached;
 											}
 										}
 										else {
@@ -1041,7 +1041,7 @@ namespace Pelvedor
 										                                  .Invoke (
 											null,
 											new object[] {
-												wsCreator as ICacheRequest<string>
+												wsCreator
 											}
 										                                      );
 										request2.GetType ()

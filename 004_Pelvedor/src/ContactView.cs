@@ -88,7 +88,7 @@ namespace Pelvedor
             {
                 var value = Item == null ? null : Item.CustomInformation[key] as string;
                 if (!string.IsNullOrEmpty(value))
-                    section.Add(new ContactCell(title, value, link == null ? (Action)null : () => OpenWeburl(link(value))));
+                    section.Add(new ContactCell(title, value, link == null ? null : () => OpenWeburl(link(value))));
             };
             add(address, "Naam", "Name", null);
             add(address, "Adres", "Address", null);
@@ -247,7 +247,7 @@ namespace Pelvedor
 			contentViewHeight = (
                 (TitleLabel == null ? 0 : TitleLabel.StringSize("J").Height) +
                 ContentLabel.BreakStringSize("J", ContentView.Frame.Width - div * 2).Height
-            ) * 1.5f + view.To(v => v is UIView ? ((UIView)v).StringSize("J", screenSizeCategory: -1f).Height / 2 : 0)
+            ) * 1.5f + view.To(v => v is UIView ? v.StringSize("J", screenSizeCategory: -1f).Height / 2 : 0)
             .To(h => h + ContactView.SegmentHeight + html / 4);
         }
 
@@ -256,7 +256,7 @@ namespace Pelvedor
             CalculateContentHeight(Frame.Width - heightOffset);
 
             // Refreshes TranslateY
-            ContentLabel.Frame = new CGRect(ContentLabel.Frame.X, heightOffset, ContentLabel.Frame.Width, contentViewHeight + view.To(v => v is UIView ? ((UIView)v).StringSize("J").Height / v.Bounds.Height : 0f));
+            ContentLabel.Frame = new CGRect(ContentLabel.Frame.X, heightOffset, ContentLabel.Frame.Width, contentViewHeight + view.To(v => v is UIView ? v.StringSize("J").Height / v.Bounds.Height : 0f));
             if (TitleLabel != null)
             {
                 TitleLabel.Frame = new CGRect(TitleLabel.Frame.X, 0, TitleLabel.Frame.Width, TitleLabel.Frame.Height);

@@ -310,7 +310,7 @@ namespace Pelvedor {
 
 			webview.UIDelegate = new CSJUIDelegate { host = jsHost };
 
-			webview.AddObserver ((NSString)"title", (NSKeyValueObservingOptions)(NSKeyValueObservingOptions.Old | NSKeyValueObservingOptions.New), delegate(NSObservedChange change) {
+			webview.AddObserver ((NSString)"title", NSKeyValueObservingOptions.Old | NSKeyValueObservingOptions.New, delegate(NSObservedChange change) {
 				
 			});
 

@@ -220,8 +220,8 @@ namespace Pelvedor
             {
                 return (item is AMFieldFilter && 
                     (((AMFieldFilter)item).FieldName == ConnectedFilter.OwnListDefinition.OwnDataConnector.TimestampField
-                    || item.ListDefinition.OwnDataConnector as ConnectorBase != null
-                    && ((AMFieldFilter)item).FieldName == ((ConnectorBase)item.ListDefinition.OwnDataConnector).TimestampField))
+                    || item.ListDefinition.OwnDataConnector != null
+                    && ((AMFieldFilter)item).FieldName == item.ListDefinition.OwnDataConnector.TimestampField))
                     || item is AMFilter || item is AMRelationFilter; // remove all complex filters
             });
 

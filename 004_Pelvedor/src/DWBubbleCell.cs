@@ -57,7 +57,7 @@ namespace Pelvedor
 
 			bubbleView.TransformOrigin(DWAnchor.BottomLeft).Transform = CGAffineTransform.MakeScale(
 				1,
-				((UIImage)(turnAround ? bubbleImageRight : bubbleImageLeft)).Size.Height / bubbleView.Frame.Height
+				(turnAround ? bubbleImageRight : bubbleImageLeft).Size.Height / bubbleView.Frame.Height
 			);
 
 			// Shifts the container vertically by the height difference so the bubble stays aligned

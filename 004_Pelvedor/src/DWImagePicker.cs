@@ -154,14 +154,14 @@ namespace Pelvedor
 			}
 			this.AddGestureRecognizer (tg);
 			this.UserInteractionEnabled = true;
-			var img = image as UIImage;
+			var img = image;
 			this.SetImage (image);
 			this.SetValid ();
 			nint minSize;
 			if (this.width > this.height) {
-				minSize = (nint)this.height;
+				minSize = this.height;
 			} else {
-				minSize = (nint)this.width;
+				minSize = this.width;
 			}
 			UIGraphics.BeginImageContext (new CGSize (minSize, minSize));
 			//determain crop size.

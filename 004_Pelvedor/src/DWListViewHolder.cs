@@ -24,7 +24,7 @@ namespace Pelvedor {
 		/// </summary>
 		public void CreateView (DWViewHolderCell instance) {
 			instance.ViewHolder = this;
-			this.cell = (DWViewHolderCell)instance;
+			this.cell = instance;
 			// A zero-size separator, so no separator is drawn.
 			this.cell.Seperator = new DWImageView(new System.Drawing.RectangleF(0, 0, 0, 0));
 

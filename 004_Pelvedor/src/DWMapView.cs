@@ -77,7 +77,7 @@ namespace Pelvedor
             }
             if (childDetailMap is MapController)
             {
-                (childDetailMap as MapController).OpenMap(coord.Latitude, coord.Longitude, new MKCoordinateSpan(0.3, 0.3));
+                childDetailMap.OpenMap(coord.Latitude, coord.Longitude, new MKCoordinateSpan(0.3, 0.3));
             }
         }
 
@@ -197,7 +197,7 @@ namespace Pelvedor
                                                               // A dequeued view keeps its old annotation until
                                                               // MapKit rebinds it. The cast assumes every view
                                                               // stored under "marker" is a pin view.
-                                                              if ((aView = (MKAnnotationView)this.DequeueReusableAnnotation(id)) == null)
+                                                              if ((aView = this.DequeueReusableAnnotation(id)) == null)
                                                               {
                                                                   aView = new MKPinAnnotationView(customAnnotation, id);
                                                               }
@@ -261,7 +261,7 @@ namespace Pelvedor
             }
             if (childDetailMap is MapController)
             {
-                var controller = (childDetailMap as MapController);
+                var controller = childDetailMap;
                 if (controller.enabled)
                 {
                     if (ShowsUserLocation && MapType == MKMapType.Standard)

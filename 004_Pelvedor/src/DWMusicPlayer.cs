@@ -749,16 +749,16 @@ namespace Pelvedor
         /// </summary>
         void UpdateLikeButton(int additional = 0)
         {
-            var track = audioService.ActiveTrack as DWTrack;
+            var track = audioService.ActiveTrack;
             if (track != null)
             {
-                var count = ((track.CustomDataCollection as global::Foundation.NSDictionary).ValueForKey(new NSString("LikeCounter")) as NSNumber).Int32Value;
+                var count = (track.CustomDataCollection.ValueForKey(new NSString("LikeCounter")) as NSNumber).Int32Value;
                 controlCollection.LikeButton.SetTitle(string.Format("Like ({0})", count + additional),
                     UIControlState.Normal);
 
-                if ((track.CustomDataCollection as global::Foundation.NSDictionary).ValueForKey(new NSString("Liked")) != null)
+                if (track.CustomDataCollection.ValueForKey(new NSString("Liked")) != null)
                 {
-                    var liked = ((track.CustomDataCollection as global::Foundation.NSDictionary).ValueForKey(new NSString("Liked")) as NSNumber).BoolValue;
+                    var liked = (track.CustomDataCollection.ValueForKey(new NSString("Liked")) as NSNumber).BoolValue;
                     controlCollection.LikeButton.UserInteractionEnabled = liked == false;
                     if (liked == true)
                     {
@@ -861,7 +861,7 @@ namespace Pelvedor
 
         void btnLikeClicked(object sender, EventArgs e)
         {
-            var track = audioService.ActiveTrack as DWTrack;
+            var track = audioService.ActiveTrack;
             if (track != null)
             {
                 // The count shown is raised by one at once, before the server result arrives in
@@ -881,16 +881,16 @@ namespace Pelvedor
 
         void btnBuyClicked(object sender, EventArgs e)
         {
-            var track = audioService.ActiveTrack as DWTrack;
+            var track = audioService.ActiveTrack;
             if (track != null)
             {
                 track.LogActivity("student.drataren.mopmusic.buyinfomation");
 
                 // The purchase mail is only prepared when the track data has no "ILike" key. In
                 // that case "ILikeCounter" is incremented, starting at 1 when it is missing.
-                if (!(track.CustomDataCollection as global::Foundation.NSDictionary).ContainsKey(new NSString("ILike")))
+                if (!track.CustomDataCollection.ContainsKey(new NSString("ILike")))
                 {
-                    var value = (track.CustomDataCollection as global::Foundation.NSDictionary).ContainsKey(new NSString("ILikeCounter")) ? ((track.CustomDataCollection as global::Foundation.NSDictionary).ValueForKey(new NSString("ILikeCounter")) as NSNumber).Int32Value + 1 : 1;
+                    var value = track.CustomDataCollection.ContainsKey(new NSString("ILikeCounter")) ? (track.CustomDataCollection.ValueForKey(new NSString("ILikeCounter")) as NSNumber).Int32Value + 1 : 1;
 
                     (track.CustomDataCollection as global::Foundation.NSDictionary).SetValueForKey(new NSNumber(value), new NSString("ILikeCounter"));
                     MessageUI.MFMailComposeViewController mailController = new MessageUI.MFMailComposeViewController();
@@ -1097,10 +1097,10 @@ namespace Pelvedor
         /// </summary>
         void LikeCompleted(object sender, CompletedEventArgs e)
         {
-            var track = audioService.ActiveTrack as DWTrack;
+            var track = audioService.ActiveTrack;
             if (track != null)
             {
-                var liked = ((track.CustomDataCollection as global::Foundation.NSDictionary).ValueForKey(new NSString("Liked")) != null) ? ((track.CustomDataCollection as global::Foundation.NSDictionary).ValueForKey(new NSString("Liked")) as NSNumber).BoolValue : false;
+                var liked = (track.CustomDataCollection.ValueForKey(new NSString("Liked")) != null) ? (track.CustomDataCollection.ValueForKey(new NSString("Liked")) as NSNumber).BoolValue : false;
                 if (!liked)
                 {
                     var like = track.SuperContentOfThisType<Like>();

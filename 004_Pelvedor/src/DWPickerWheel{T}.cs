@@ -225,7 +225,7 @@ namespace Pelvedor
 
 			// Popup always registers a new observer; the Remove call just above drops the previous
 			// one, so only one is active at a time.
-			keyboardWillShowNotification = NSNotificationCenter.DefaultCenter.AddObserver((NSString)UIKeyboard.WillShowNotification, HandleKeyboardWillShowNotification);
+			keyboardWillShowNotification = NSNotificationCenter.DefaultCenter.AddObserver(UIKeyboard.WillShowNotification, HandleKeyboardWillShowNotification);
 			var padding = 7f;
 			var menubarheight = 30f;
 			var screenHeight = UIScreen.MainScreen.Bounds.Height;

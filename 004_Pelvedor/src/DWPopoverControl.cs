@@ -254,7 +254,7 @@ namespace Pelvedor
 			{
 				UIFont fontLabel;
 
-				switch ((ActionStyle)action.Style)
+				switch (action.Style)
 				{
 					case ActionStyle.Information:
 						fontLabel = App.Font(FontSize.Normal);

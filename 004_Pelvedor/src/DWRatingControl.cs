@@ -129,13 +129,13 @@ namespace Pelvedor
 
 	        // Width is split between stars after the left margin and one mid margin per star; with
 	        // width 200 and 5 stars: (200-5-25)/5 = 34.
-	        buttonWidth = (nfloat)((width - this.leftMargin - this._maxRating * this.midMargin) / this._maxRating);
+	        buttonWidth = (width - this.leftMargin - this._maxRating * this.midMargin) / this._maxRating;
 
 	        buttonSize = new CGSize(buttonWidth, buttonWidth);
 
 	        for(int ii = 0; ii < this._maxRating; ii++)
 	        {
-				buttonRect = new CGRect((nfloat)(this.leftMargin + ii * buttonSize.Width + ii * this.midMargin), 5,
+				buttonRect = new CGRect(this.leftMargin + ii * buttonSize.Width + ii * this.midMargin, 5,
 	                                buttonSize.Width,
 	                                buttonSize.Height);
 
@@ -203,7 +203,7 @@ namespace Pelvedor
 					return;
 				}
 	
-				newRating = (float)foundView.Tag;
+				newRating = foundView.Tag;
 			}
 			// Touches change the rating only when the control is editable; the bound parameter
 			// then receives the clamped value.
@@ -250,7 +250,7 @@ namespace Pelvedor
 		}
 		internal int MaxRating { 
 			set {
-				this._maxRating = (float)value;
+				this._maxRating = value;
 			} 
 		}
 		public bool IsRequired { 
@@ -293,7 +293,7 @@ namespace Pelvedor
 		private void RefreshStars() {
 			var starsFullCount = (int)Math.Floor(this._rating);
 	        for(var ii = 0; ii < (int)this.starViews.Count; ii++) {
-	            var starView = (DWImageView)this.starViews.GetItem<DWImageView>((nuint)ii);
+	            var starView = this.starViews.GetItem<DWImageView>((nuint)ii);
 
 				if(starView != null) {
 					if (starsFullCount > ii) {

@@ -94,7 +94,7 @@ namespace Pelvedor {
 		/// </summary>
 		public void SelectButton(object sender, EventArgs e) {
 			UIButton btn = (UIButton)sender;
-			SelectedSegment = (nint)btn.Tag;
+			SelectedSegment = btn.Tag;
 
 			if(ValueChangedDW != null) {
 				ValueChangedDW(this, e);
@@ -121,7 +121,7 @@ namespace Pelvedor {
 			base.LayoutSubviews();
 			// Handles at most four buttons; each gets a quarter of the width at x = 0, e.g. a
 			// 320-point-wide control gives 80-point buttons.
-			for (int i = 0; i < (int)4; i++) {
+			for (int i = 0; i < 4; i++) {
 				if(buttons != null && i < buttons.Count) {
 					buttons[i].Frame = new RectangleF(0, 0, Frame.Width / 4, Frame.Height);
 				}

@@ -181,7 +181,7 @@ namespace Pelvedor
 
 		private void PanAction ()
 		{
-			var width = (nfloat)this.View.Frame.Width;
+			var width = this.View.Frame.Width;
 
 			if (panRecognizer.State == UIGestureRecognizerState.Began) {
 				beganX = content.View.Frame.Location.X;

@@ -148,7 +148,7 @@ namespace Pelvedor
 				}
 
 				if (!hideAsap) {
-					timer.WaitFor(1000 - (int) waitTime);
+					timer.WaitFor(1000 - waitTime);
 				}
 
 				messageQueue.Remove (message);

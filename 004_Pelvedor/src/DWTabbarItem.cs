@@ -239,7 +239,7 @@ namespace Pelvedor
 
 			// Both layers are null when ShineOnBackground is false, so the highlighter gets no
 			// layers.
-			highlighter = new ControlHighlighter((UIView)this)
+			highlighter = new ControlHighlighter(this)
 			{
 				HighlightLayer = highlightLayer,
 				TopHighlightLayer = topHighlightLayer

@@ -56,7 +56,7 @@ namespace Pelvedor
                     label.Font = UIFont.FromName( "Helvetica-Bold", ( System.nfloat )17f );
                 label.SizeToFit();
                 // The label is centred horizontally, 30 points from the top.
-                label.Center = new CGPoint( ( System.nfloat )View.Bounds.Width / ( System.nfloat )2f, ( System.nfloat )30f );
+                label.Center = new CGPoint( View.Bounds.Width / ( System.nfloat )2f, ( System.nfloat )30f );
             }
             var view = new DWFrameLayout();
             view.BackgroundColor = UIColor.White;
@@ -64,7 +64,7 @@ namespace Pelvedor
             this.View.ContentView = view;
             nfloat y = ( nfloat )0.0;
             nfloat height = this.View.Bounds.Height;
-            ScrollingContainer<T> scroller = new ScrollingContainer<T>( new CGRect( ( nfloat )0, y, ( System.nfloat )UIScreen.MainScreen.Bounds.Width, height ), getViewFunc );
+            ScrollingContainer<T> scroller = new ScrollingContainer<T>( new CGRect( ( nfloat )0, y, UIScreen.MainScreen.Bounds.Width, height ), getViewFunc );
             // Paging and auto scroll are off on screens where those types can be shown.
             scroller.PagingEnabled = false == AppDelegate.IsAppDisplayableForScreenSize( typeof( CMSListContent ) );
             scroller.AutoScroll = false == AppDelegate.IsAppDisplayableForScreenSize( typeof( DWTopContainer ) );
@@ -91,7 +91,7 @@ namespace Pelvedor
                 UIColor.White.SetColor();
                 label.BackgroundColor = new UIColor( 0f / 255f, 192f / 255f, 190f / 255f, 1f );
                 label.SizeToFit();
-                label.Center = new CGPoint( ( System.nfloat )View.Bounds.Width / ( System.nfloat )2f, ( System.nfloat )30f );
+                label.Center = new CGPoint( View.Bounds.Width / ( System.nfloat )2f, ( System.nfloat )30f );
             }
             // All subviews are removed first so calling it again does not stack old content.
             if (this.View.Subviews != null)

@@ -194,7 +194,7 @@ namespace Pelvedor
 
 				if (val == null)
 				{
-					var iitem = ApplicationContext.Current.SearchParentForItemTypeAssignableTo<ApplicationItem>(instance.Parent as ApplicationItem);
+					var iitem = ApplicationContext.Current.SearchParentForItemTypeAssignableTo<ApplicationItem>(instance.Parent);
 					if (iitem != null)
 					{
 						val = ApplicationItem.Localizer.TranslatePropertyValue(iitem, dfilter.PropertyName);

@@ -745,7 +745,7 @@ namespace Pelvedor
                             TObject source;
                             try
                             {
-                                source = (TObject)item;
+                                source = item;
                             }
                             catch (Exception e)
                             {

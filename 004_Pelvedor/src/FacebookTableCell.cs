@@ -323,15 +323,15 @@ namespace Pelvedor
 
 		public void SetStyle(Style style) {
 			if (style.Id == "HeaderFacebookCell") {
-				(this as UIView).AddConstraint("22");
+				this.AddConstraint("22");
 				return;
 			}
 			if (style.Id == "FacebookCell") {
-				(this as UIView).AddConstraint("23");
+				this.AddConstraint("23");
 				return;
 			}
 			
-			SetDefaultStyle (style, (this as UIView));
+			SetDefaultStyle (style, this);
 		}
 		#endregion
 

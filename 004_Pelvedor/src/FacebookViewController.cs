@@ -131,14 +131,14 @@ namespace Pelvedor
 			var PROFILE_PIC_WIDTH = 100;
 			infoView = parentView.FrameLayout (width: (int)rect.Width);
 
-			user.Size = new AMSize() {Height = (int)PROFILE_PIC_WIDTH, Width = (int)PROFILE_PIC_WIDTH};
+			user.Size = new AMSize() {Height = PROFILE_PIC_WIDTH, Width = PROFILE_PIC_WIDTH};
 			// Y = -50 + 10 = -40, so the 100-point picture rises 40 points above the info view.
 			user.Point = new AMPoint() {X=margin, Y=PROFILE_PIC_WIDTH * -0.5f +margin};
 			
-			var picture_url = String.Format ("http://graph.facebook.com/{0}/picture?width={1}&height={1}", user.id, (int)PROFILE_PIC_WIDTH);
+			var picture_url = String.Format ("http://graph.facebook.com/{0}/picture?width={1}&height={1}", user.id, PROFILE_PIC_WIDTH);
 			userImage = infoView.Image (user.Size.Width, user.Size.Height, left: user.Point.X, top: (int)user.Point.Y, imageURL: picture_url, loadingImageName: "occaslogojuli16.png");
 			// Name starts at 100 + 10 + 10 = 120, right of the profile picture.
-			var viewOfUserName = infoView.FrameLayout (width: 130, height: 35, top: 4, left: (int)PROFILE_PIC_WIDTH + margin + 10);
+			var viewOfUserName = infoView.FrameLayout (width: 130, height: 35, top: 4, left: PROFILE_PIC_WIDTH + margin + 10);
 			var labelOfUserName = viewOfUserName.Text (width: "100%", height: "100%", text: user.name);
 			
 			

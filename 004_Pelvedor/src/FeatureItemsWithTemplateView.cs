@@ -23,7 +23,7 @@ namespace Pelvedor
         public Action<CMSListContent> SelectItem { [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]set { selectItem = value; } }
         [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]
         public FeatureItemsWithTemplateView(string template, Style style)
-            : base( new CGRect( ( System.nfloat )( UIScreen.MainScreen.Bounds.Width ), ( System.nfloat )0f, ( System.nfloat )190f, ( System.nfloat )105f ) )
+            : base( new CGRect( UIScreen.MainScreen.Bounds.Width, ( System.nfloat )0f, ( System.nfloat )190f, ( System.nfloat )105f ) )
         {
         }
 

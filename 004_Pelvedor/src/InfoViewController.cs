@@ -254,7 +254,7 @@ namespace Pelvedor
 				foreach(var file in dirs)
 				{
 
-					Log.AppendTempLog((RCData)Json.CreateFromFileName(Top.Folders.Data.Log.CombineFile(file))).HandleErrors();
+					Log.AppendTempLog(Json.CreateFromFileName(Top.Folders.Data.Log.CombineFile(file))).HandleErrors();
 					var global = file;
 					logTextView.InvokeOnMainThread(delegate {logTextView.Text = "Verwerken van logbestand " + global;} );
 				}

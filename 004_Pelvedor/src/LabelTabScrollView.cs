@@ -371,7 +371,7 @@ namespace Pelvedor
             Task.Factory.StartNew(() =>
                 {
                     // Remove previous style of earlier selected button
-                    UIButton button = ((UIButton)sender), selected = (selectedButton != null) ? (UIButton)selectedButton : (UIButton)sender;
+                    UIButton button = ((UIButton)sender), selected = (selectedButton != null) ? selectedButton : (UIButton)sender;
                     selected.Layer.RemoveAllAnimations();
                     this.InvokeOnMainThread(() =>
                         {
@@ -493,7 +493,7 @@ namespace Pelvedor
         {
             // The right arrow fades once the offset reaches the start of the last tab, estimated
             // from the first tab's width.
-            if ((nfloat)scroll.ContentOffset.X >= (float)(this.buttons.Count - 1) * ((this.buttons[0].Bounds.Width + ButtonMargin)))
+            if (scroll.ContentOffset.X >= (float)(this.buttons.Count - 1) * ((this.buttons[0].Bounds.Width + ButtonMargin)))
             {
                 if (this.RightArrow.Alpha == 1.0)
                 {
@@ -505,7 +505,7 @@ namespace Pelvedor
                 this.RightArrow.Alpha = 1.0f;
             }
 
-            if ((nfloat)scroll.ContentOffset.X == 0f)
+            if (scroll.ContentOffset.X == 0f)
             {
                 if (this.LeftArrow.Alpha == 1.0)
                 {

@@ -465,7 +465,7 @@ namespace Pelvedor
 		{
 			if (values != null)
 				DefaultFieldValues = values.DefaultFieldValues;
-			Update((CMSListContent)null, instance => built?.Invoke(instance, instance.Root));
+			Update(null, instance => built?.Invoke(instance, instance.Root));
 		}
 
 		UIView parentView;

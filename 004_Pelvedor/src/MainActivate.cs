@@ -158,7 +158,7 @@ namespace Pelvedor
             get
             {
                 if (currentViewController is IAMNextPrevious)
-                    return ((currentViewController as IAMNextPrevious).CurrentItem as System.Object);
+                    return (currentViewController as IAMNextPrevious).CurrentItem;
                 else
                     return null;
             }

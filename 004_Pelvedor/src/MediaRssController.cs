@@ -44,7 +44,7 @@ namespace Pelvedor
         {
             // Each album kind needs the same four template views and throws a WidgetException
             // naming the missing one. An unlisted type leaves rssAlbum unset, which later throws.
-            switch ((int)this.MasterDetailType)
+            switch (this.MasterDetailType)
             {
                 case 30201:  // Plaat
                     #region

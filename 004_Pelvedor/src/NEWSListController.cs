@@ -100,7 +100,7 @@ namespace Pelvedor
 					if (Int32.TryParse(lastItemDate, out idOfLastItem))
 					{	
 						var resolver =  ResolveDataSource<List<CMSListContent>, CMSListContent>("Id", GetType().GetProperty("CurrentCollection"));
-						var element = DataManager.ContentItems as List<CMSListContent>;
+						var element = DataManager.ContentItems;
 						if (MatchesAnyItem(resolver , element, (CMSListContent x) => {
 										string id = (string)x.IdAsObject;
 										try{

@@ -24,7 +24,7 @@ namespace Pelvedor
 				foreach (var imageView in Subviews) {
 					if (imageView is DWImageView) {
 						if ((imageView as DWImageView).Image is UIImage) {
-							var size = ((imageView as DWImageView).Image as UIImage).Size;
+							var size = (imageView as DWImageView).Image.Size;
 							var scaleRatio = this.Frame.Height / size.Height;
 							var scaledSize = new CGSize (size.Width / 2 * scaleRatio, size.Height / 2 * scaleRatio);
 							imageView.Frame = new CGRect ((this.Frame.Width / 2) - (scaledSize.Width / 2), 0, scaledSize.Width, scaledSize.Height);

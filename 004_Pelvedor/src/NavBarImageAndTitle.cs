@@ -27,7 +27,7 @@ namespace Pelvedor
 					if (imageView is DWImageView) {
 						if ((imageView as DWImageView).Image is UIImage) {
 							var maxHeight = this.Frame.Height - 10;
-							var size = ((imageView as DWImageView).Image as UIImage).Size;
+							var size = (imageView as DWImageView).Image.Size;
 							var scaleRatio = maxHeight / size.Height;
 							var scaledSize = new CGSize (size.Width / 2 * scaleRatio, size.Height / 2 * scaleRatio);
 							var imgY = (this.Frame.Height / 2) - (scaledSize.Height / 2);

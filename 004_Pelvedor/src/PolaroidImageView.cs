@@ -88,7 +88,7 @@ namespace Pelvedor {
 			this.Frame = new CGRect (location.X, location.Y, width, height);
 
 			//smal
-			nfloat yPos = (nfloat)fotoSizeConstraints.Height + 20;
+			nfloat yPos = fotoSizeConstraints.Height + 20;
 
 			//big
 			this.label = new UILabel (new CGRect (10, yPos + 18, fotoSizeConstraints.Width, 18));

@@ -116,7 +116,7 @@ namespace Pelvedor
 				}
 
 				ApplicationItem photo = new ApplicationItem ().Add (photoSet[i]);
-                CMSListContent listContent = (CMSListContent)photo.ExplicitDetailItem;
+                CMSListContent listContent = photo.ExplicitDetailItem;
 				var imageItem = listContent.Items.Where((x) => x.Type.Equals("image")).First();
                 f.Quote = listContent.Description;
                 f.Caption = listContent.Title;

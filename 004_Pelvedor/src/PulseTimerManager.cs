@@ -45,7 +45,7 @@ namespace Pelvedor
         /// disposing it stops it and tells stopped whether it never ticked (a short press).
         /// </summary>
         public PulseTimer(Action tick, int interval, Action<bool> stopped)
-            : this((double)interval)
+            : this(interval)
         {
             onStop = stopped;
             Elapsed += (sender, e) => UtilityMethods.RunOnMainThread(() =>
@@ -298,7 +298,7 @@ namespace Pelvedor
         /// until tick returns false.
         /// </summary>
         public PulseTimer(Func<bool> tick, ulong interval)
-            : this((double)interval)
+            : this(interval)
         {
             Elapsed += (sender, e) => UtilityMethods.RunOnMainThread(() =>
             {

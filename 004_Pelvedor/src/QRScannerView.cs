@@ -123,7 +123,7 @@ namespace Pelvedor
 
             // ToList takes a copy first, so disposing subviews does not change the sequence being
             // walked.
-            foreach (var view in Subviews.Where(v => v as IDisposable != null)
+            foreach (var view in Subviews.Where(v => v != null)
                                          .ToList())
             {
                 (view as IDisposable).Dispose();

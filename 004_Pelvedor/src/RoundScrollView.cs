@@ -176,18 +176,18 @@ namespace Pelvedor
             // progress.
             var stepAdjust = (float)(this.ContentOffset.X - xActivePosition * this.Bounds.Width);
             xPosition = (float)(xPosition * this.Bounds.Width + stepAdjust);
-            ((UIView)this.views[index]).Frame = new CGRect(xPosition, ((UIView)this.views[index]).Frame.Y, this.itemWidth, this.Bounds.Height);
+            this.views[index].Frame = new CGRect(xPosition, this.views[index].Frame.Y, this.itemWidth, this.Bounds.Height);
 
             // Alterneer zichtbaarheid van schermen
-            if (this.activeIndex == (int)xNonPhysical)
+            if (this.activeIndex == xNonPhysical)
             {
-                ((UIView)this.views[index]).BecomeFirstResponder();
-                ((UIView)this.views[index]).Hidden = false;
+                this.views[index].BecomeFirstResponder();
+                this.views[index].Hidden = false;
             }
 
             else
             {
-                ((UIView)this.views[index]).Hidden = true;
+                this.views[index].Hidden = true;
             }
         }
 

@@ -211,7 +211,7 @@ namespace Pelvedor
 					if (dsm != null) {
 						html = html.Replace ("tordalixmedia=&quot;" + type + "|" + id + "&quot;","");
 						
-						var imageUrlAr = dsm.Images.Where (d => d.Width == (int)UIScreen.MainScreen.CalcHeight());
+						var imageUrlAr = dsm.Images.Where (d => d.Width == UIScreen.MainScreen.CalcHeight());
 						if (imageUrlAr.Any()) {
 							imageUrl = imageUrlAr.FirstOrDefault ().Src;
 						} else {

@@ -87,7 +87,7 @@ namespace Pelvedor
         {
             // No image
             if (currentItem != null && !currentItem.CreatedBy.HasImage()) {
-                var item = (SFCItem)currentItem;
+                var item = currentItem;
                 item.template = "sfc_feed_item_template_no_image";
 
                 currentItem = item;

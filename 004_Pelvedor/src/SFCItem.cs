@@ -112,7 +112,7 @@ namespace Pelvedor
 		internal System.DateTime? PlacedAt {
 			get {
 				System.DateTime time;
-				return System.DateTime.TryParse(_CreatedDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal | System.Globalization.DateTimeStyles.AssumeUniversal, out time) ? time : (System.DateTime?)null;
+				return System.DateTime.TryParse(_CreatedDate, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal | System.Globalization.DateTimeStyles.AssumeUniversal, out time) ? time : null;
 			}
 		}
 

@@ -132,7 +132,7 @@ namespace Pelvedor
 		/// Stands apart from any app item: the Salesforce screens make it themselves and give it the token.
 		/// </summary>
 		internal SFServiceProvider()
-			: base(new ServiceProvider((ApplicationItem)null))
+			: base(new ServiceProvider(null))
 		{
 			// A sign-in kept on the device from before holds.
 			OAuthAccessToken = Settings.Get<string>(SavedKey + "access_token");

@@ -82,7 +82,7 @@ namespace Pelvedor
 			var rows = settings.GenerateRows(false, null);
 
 			lastRows = rows;
-			CurrentDataSource = new List<object>(rows as IList<SettingsRows>);
+			CurrentDataSource = new List<object>(rows);
 		}
 
 		/// <summary>

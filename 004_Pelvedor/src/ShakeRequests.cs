@@ -209,7 +209,7 @@ namespace Pelvedor
 			// Visible cells are relaid with their cached data after each bind, so rows already on
 			// screen pick up check-mark changes.
 			foreach(DWViewHolderCell cell in TableView.VisibleCells) {
-				UpdateCellLayout(template, (CMSListContent)cell.CurrentHolder.CachedData, (DWViewHolderCell)cell);
+				UpdateCellLayout(template, (CMSListContent)cell.CurrentHolder.CachedData, cell);
 			}
 		}
 		

@@ -124,7 +124,7 @@ namespace Pelvedor
 		{
 			// The callback runs at most once because continueWith is cleared, and returning false
 			// stops the timer after the first tick.
-			timer = new PulseTimer ((Func<bool>)delegate {
+			timer = new PulseTimer (delegate {
 				if (continueWith != null) {
 					continueWith();
 					continueWith = null;
@@ -149,7 +149,7 @@ namespace Pelvedor
 					if (continueWith != null)
 						continueWith();
 					continueWith = null;
-			                timer = new PulseTimer ((Func<bool>)delegate
+			                timer = new PulseTimer (delegate
 				         {
 					       if (continueWith != null) {
 						     continueWith ();

@@ -115,7 +115,7 @@ namespace Pelvedor
 		{
 			// Clearing a key means saving a null string for it; an empty key list does nothing.
 			foreach (string key in keys)
-				SaveSetting(key, (string)null);
+				SaveSetting(key, null);
 		}
 
 		internal static void SaveSetting(string name, System.Guid value)

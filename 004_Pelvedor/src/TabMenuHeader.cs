@@ -608,11 +608,11 @@ namespace Pelvedor
 		public int Index {
 			// Index and Count require the segmented header to exist. With fewer than two children
 			// they throw.
-			get { return (int)segmentContainer.SelectedIndex; }
+			get { return segmentContainer.SelectedIndex; }
 		}
 
 		public int Count {
-			get { return (int)segmentContainer.SegmentCount; }
+			get { return segmentContainer.SegmentCount; }
 		}
 
 		internal static void PopChild (UIViewController controller, ApplicationItem item, bool animated)
@@ -641,7 +641,7 @@ namespace Pelvedor
 		{
 			var child = item != null && item.Children != null? item.Children.FirstOrDefault (): null;
 			int id;
-			return child != null && child.Widget == "Menu" && int.TryParse (child.WidgetId, out id)? id: (int?)null;
+			return child != null && child.Widget == "Menu" && int.TryParse (child.WidgetId, out id)? id: null;
 		}
 
 		static bool IndicatorsEnabledOf (ApplicationItem item)

@@ -81,7 +81,7 @@ namespace Pelvedor {
 			ctrl.View.Frame = new RectangleF ((float)View.Bounds.X, (float)View.Bounds.Y, (float)View.Bounds.Width, (float)View.Bounds.Height - (float)TabbarHeight);
 			ctrl.View.AutoresizingMask = UIViewAutoresizing.FlexibleMargins | UIViewAutoresizing.FlexibleWidth | UIViewAutoresizing.FlexibleHeight;
 			ctrl.View.ClipsToBounds = true;
-			View.InsertSubviewAbove (ctrl.View, (UIView)null);
+			View.InsertSubviewAbove (ctrl.View, null);
 			AddChildViewController (ctrl);
 
 			//set after children are added
@@ -165,7 +165,7 @@ namespace Pelvedor {
 
 				if (hasBounced) {
 					newController.View.Frame = new RectangleF ((float)View.Bounds.X, (float)View.Bounds.Y, (float)View.Bounds.Width, (float)View.Bounds.Height - (float)TabbarHeight);
-					View.InsertSubviewAbove (newController.View, (UIView)null);
+					View.InsertSubviewAbove (newController.View, null);
 				} else
 					PlaceChildViewController (newController);
 			}
@@ -223,7 +223,7 @@ namespace Pelvedor {
 
 				if (hasBounced) {
 					controller.View.Frame = new RectangleF ((float)View.Bounds.X, (float)View.Bounds.Y, (float)View.Bounds.Width, (float)View.Bounds.Height - (float)TabbarHeight);
-					View.InsertSubviewAbove (controller.View, (UIView)null);
+					View.InsertSubviewAbove (controller.View, null);
 				} else
 					PlaceChildViewController (controller);
 			} else {

@@ -153,7 +153,7 @@ namespace Pelvedor
         {
             // When inverted the superviews are highlighted in place of the views.
             var theList = inverted ? views.Select(v => v.Superview).ToList() : views;
-            var temp = (UIView)clickedOn.Superview;
+            var temp = clickedOn.Superview;
             theList?.Where(m => m != null).ToList().ForEach(view =>
             {
                 // Views other than the touched one and its superview are switched to their mask

@@ -95,7 +95,7 @@ namespace Pelvedor
 							sheet.WillDismiss += (obj, args) => TaskAgent.Instance.RunDelayedOnMainThread( ()=>{
 								// Indexes at or past the account count are non-account buttons,
 								// which keep the default choice.
-								if(btnSelected < (nint)accountsList.Count ){
+								if(btnSelected < accountsList.Count ){
 									selectedIndex = btnSelected;
 								}
 								var account = arrayOfAccounts [selectedIndex];
@@ -391,7 +391,7 @@ namespace Pelvedor
 		private void DataManagerUpdateFailed(ITwitterDataSource sender,object exceptionObject,IDataRequest request)
 		{
 			TaskAgent.Instance.RunAsyncOnMainThread (() => {
-				ITwitterDataSource dataManager = (ITwitterDataSource) sender;
+				ITwitterDataSource dataManager = sender;
 				bool useExisting=false;
 				// Old data is kept only when this was not a search, an update happened less than 7
 				// days ago and items exist.

@@ -22,7 +22,7 @@ namespace Pelvedor
             if (text != null)
             {
                 decimal result;
-                return decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out result) ? result : (decimal?)null;
+                return decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out result) ? result : null;
             }
             if (value is decimal || value is double || value is float || value is int || value is long || value is short || value is byte || value is uint || value is ulong || value is ushort || value is sbyte)
             {

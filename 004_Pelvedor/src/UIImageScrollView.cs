@@ -144,7 +144,7 @@ namespace Pelvedor
 				}
 
 	
-				this.AspectRatio = (nfloat)aspectRatio;
+				this.AspectRatio = aspectRatio;
 
 				// Zoom is reset before fitting so the fit starts from the minimum scale.
 				ResetZoom ();

@@ -335,7 +335,7 @@ namespace Pelvedor
 		{
 			if (child == null)
 			{
-				Pop((ISupportsApplicationItem)null, true);
+				Pop(null, true);
 				return;
 			}
 			var controller = FindViewController(child.Id);

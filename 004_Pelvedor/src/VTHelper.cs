@@ -59,7 +59,7 @@ namespace Pelvedor
                         // Options are rebuilt from their list content, and Order comes from the
                         // counter. For example, three options get Order 1, 2 and 3 in LocalId
                         // order.
-                        question.Options = answerOptions.Select(item => new VTAnswerOption(item.ToCMSListContent()) { Order = order++ } as VTAnswerOption).ToList();
+                        question.Options = answerOptions.Select(item => new VTAnswerOption(item.ToCMSListContent()) { Order = order++ }).ToList();
 
                         // Navigates only if this survey is still the current item and this is its
                         // first question. A late callback for another question or another survey

@@ -60,14 +60,14 @@ namespace Pelvedor
         {
             // If the menu item has a route, that route opens with the survey data. Otherwise this
             // item is inserted first among the children and reopened in this view.
-            this.child = (Item as ApplicationItem).MenuItem.Route;
+            this.child = Item.MenuItem.Route;
             if (child != null)
             {
                 child.Data = item;
-                (Renderer as AppDelegate).OpenIn(child, this);
+                Renderer.OpenIn(child, this);
             } else {
-                applicationItem.Children.Insert (0, Item as ApplicationItem);
-                (Renderer as AppDelegate).OpenInThisView(applicationItem, this);
+                applicationItem.Children.Insert (0, Item);
+                Renderer.OpenInThisView(applicationItem, this);
             }
         }
 

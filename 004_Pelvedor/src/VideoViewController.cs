@@ -109,7 +109,7 @@ namespace Pelvedor
                 DataFetch = weergave == Weergave.Youtube ? 
 					GetYouTubeVideosForChannelNew :
 					weergave == Weergave.Boekenplank ? 
-                    (ResolveDataSource<List<IVideo>, IVideo>)(l => VideoViewController.FillBoekenplank(GetYouTubeVideosForChannelNew(l), vidUser)) : 
+                    (l => VideoViewController.FillBoekenplank(GetYouTubeVideosForChannelNew(l), vidUser)) : 
 					(l => GetYouTubeVideosForChannelNew(l))
             };
         }
@@ -201,7 +201,7 @@ namespace Pelvedor
 				BeginInvokeOnMainThread(new Action(() => this.pullActionView.EndRefreshing()));
                 var convert = FirebaseAnalyticsConverter.PrepareFirebaseData(res);
                 if (convert != null)
-                    FirebaseAnalytics.Analytics.LogEvent((NSString)"3MediaProjectGekozen", (NSDictionary)convert);
+                    FirebaseAnalytics.Analytics.LogEvent((NSString)"3MediaProjectGekozen", convert);
                 try {					
                     var obj = Newtonsoft.Json.JsonConvert.DeserializeObject<ConfigurationResponse> (res);
                     

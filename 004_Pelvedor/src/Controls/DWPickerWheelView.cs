@@ -82,7 +82,7 @@ namespace Pelvedor.Controls
 			this.BorderStyle = UITextBorderStyle.RoundedRect;
 			this.BackgroundColor = DWApp.AppTheme.BlockBackgroundColor;
 		    this.TextColor = DWApp.AppTheme.BlockTextColor;
-		    this.Font = (UIFont)DWApp.AppTheme.BlockFont;
+		    this.Font = DWApp.AppTheme.BlockFont;
 		}
 
 		// ========================================

@@ -115,7 +115,7 @@ namespace Pelvedor.Controls
         private void HandleValueChanged(object sender, EventArgs e)
         {
             // The new state goes to the binding in its data type: an Int binding gets 1 or 0.
-            this.value = this.dataType == "Int" ? (object)(this.On ? 1 : 0) : this.On;
+            this.value = this.dataType == "Int" ? (this.On ? 1 : 0) : this.On;
             if (this.binding != null)
                 this.binding.Value = this.value;
         }

@@ -435,7 +435,7 @@ namespace Pelvedor.DataModel {
         /// </summary>
         internal System.Threading.Tasks.Task Logout(Type loginProviderType) {
             var service = IoC.ServiceLocator.Get<IApplicationUserAccountService>();
-            return service == null ? System.Threading.Tasks.Task.FromResult(0) : (System.Threading.Tasks.Task)service.LogOffAsync();
+            return service == null ? System.Threading.Tasks.Task.FromResult(0) : service.LogOffAsync();
         }
 }
 }

@@ -58,7 +58,7 @@ namespace Pelvedor.DataModel
 				return null;
 			if (value is double || value is decimal || value is float)
 				return System.Convert.ToDouble(value);
-			return double.TryParse(System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out coordinate) ? coordinate : (double?)null;
+			return double.TryParse(System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out coordinate) ? coordinate : null;
 		}
 
 		/// <summary>

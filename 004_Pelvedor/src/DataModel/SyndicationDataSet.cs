@@ -62,11 +62,11 @@ namespace Pelvedor.DataModel
 				row["Description"] = (object)summary ?? DBNull.Value;
 				row["Value"] = (object)(content != null ? content.Text : summary) ?? DBNull.Value;
 				var link = item.Links.FirstOrDefault(l => string.IsNullOrEmpty(l.RelationshipType) || l.RelationshipType == "alternate");
-				row["Url"] = link != null ? (object)link.Uri.ToString() : DBNull.Value;
+				row["Url"] = link != null ? link.Uri.ToString() : DBNull.Value;
 				var date = item.PublishDate != DateTimeOffset.MinValue ? item.PublishDate : item.LastUpdatedTime;
-				row["Date"] = date != DateTimeOffset.MinValue ? (object)date.UtcDateTime : DBNull.Value;
+				row["Date"] = date != DateTimeOffset.MinValue ? date.UtcDateTime : DBNull.Value;
 				var image = item.Links.FirstOrDefault(l => l.RelationshipType == "enclosure" && l.MediaType != null && l.MediaType.StartsWith("image/", StringComparison.OrdinalIgnoreCase));
-				row["ImageId"] = image != null ? (object)image.Uri.ToString() : DBNull.Value;
+				row["ImageId"] = image != null ? image.Uri.ToString() : DBNull.Value;
 				row["Author"] = item.Authors.Count > 0 ? (object)(item.Authors[0].Name ?? item.Authors[0].Email) ?? DBNull.Value : DBNull.Value;
 				row["ExternId"] = (object)item.Id ?? DBNull.Value;
 				row["HeadlineIndex"] = index++;

@@ -202,7 +202,7 @@ namespace Pelvedor.IoC
 		private void CalculateHashCode()
 		{
 			var cs = this.Tag as IComparable;
-			_hashCode = this.Type.GetHashCode() * 7 + (cs == null ? (this.Tag ?? (object)0).GetHashCode() : cs.CompareTo(this.Tag));
+			_hashCode = this.Type.GetHashCode() * 7 + (cs == null ? (this.Tag ?? 0).GetHashCode() : cs.CompareTo(this.Tag));
 		}
 
 		#endregion

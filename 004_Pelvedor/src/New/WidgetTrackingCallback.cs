@@ -9,7 +9,7 @@ namespace Pelvedor.New
 
 		internal void Tracked(ApplicationItem item)
 		{
-			Analytics.Mark(Analytics.ActionGroups.InApp, Analytics.Actions.AppItemLeave, item != null ? item.Id : (System.Guid?)null);
+			Analytics.Mark(Analytics.ActionGroups.InApp, Analytics.Actions.AppItemLeave, item != null ? item.Id : null);
 		}
 	}
 }

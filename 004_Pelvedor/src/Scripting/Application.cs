@@ -295,7 +295,7 @@ namespace Pelvedor
 						{
 							Result = new Pelvedor.Scripting.DataItem[1]
 							{
-								new Pelvedor.Scripting.DataItem((object)image)
+								new Pelvedor.Scripting.DataItem(image)
 							},
 							Completed = true
 						};
@@ -310,7 +310,7 @@ namespace Pelvedor
 							{
 								Result = new DataItem[1]
 								{
-									(DataItem)new JpegFile (new AccessPath ("Pelvedor.Core/extern/Temp/App.jpg"))
+									new JpegFile (new AccessPath ("Pelvedor.Core/extern/Temp/App.jpg"))
 								},
 								Completed = true
 							});

@@ -748,7 +748,7 @@ namespace Pelvedor.Services{
                             // change with an equal hash is detected but not installed here.
                             if (serverUpdate && mustUpdate && info.Version != null){
                                 ApplicationInfo updatedApp;
-                                ((IApplicationUpdateService)ContextService.Context.ApplicationUpdateService).UpdateApplicationInfo(app, out updatedApp);
+                                ContextService.Context.ApplicationUpdateService.UpdateApplicationInfo(app, out updatedApp);
                                 app.AmFirstGenerationHash = app.GetBaseHashGuid();
                             }
                         }

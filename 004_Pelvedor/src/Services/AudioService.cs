@@ -226,11 +226,11 @@ namespace Pelvedor.Services
             }
 
             // The casts create delegates equal to those added at registration, so -= removes them.
-            CurrentPlaybackTimeChanged -= (EventHandler<DurationChangedEventArgs>)audioSourceInstance.HandleCurrentPlaybackTimeChanged;
-            AlbumChanged -= (Action<DWAlbum>)audioSourceInstance.HandleAlbumChanged;
-            TrackChanged -= (Action<DWTrack>)audioSourceInstance.HandleTrackChanged;
-            DurationChanged -= (EventHandler<DurationChangedEventArgs>)audioSourceInstance.HandleDurationChanged;
-            DurationBecameAvailable -= (EventHandler<DurationAvailableEventArgs>)audioSourceInstance.HandleDurationBecameAvailable;
+            CurrentPlaybackTimeChanged -= audioSourceInstance.HandleCurrentPlaybackTimeChanged;
+            AlbumChanged -= audioSourceInstance.HandleAlbumChanged;
+            TrackChanged -= audioSourceInstance.HandleTrackChanged;
+            DurationChanged -= audioSourceInstance.HandleDurationChanged;
+            DurationBecameAvailable -= audioSourceInstance.HandleDurationBecameAvailable;
         }
 
         #region Properties

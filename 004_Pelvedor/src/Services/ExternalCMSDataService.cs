@@ -250,7 +250,7 @@ namespace Pelvedor.Services
 					{
 						if (!table.Columns.Contains(property.Name))
 							table.Columns.Add(property.Name, typeof(string));
-						row[property.Name] = property.Value.Type == JTokenType.Null ? (object)DBNull.Value
+						row[property.Name] = property.Value.Type == JTokenType.Null ? DBNull.Value
 							: property.Value is JValue ? ((JValue)property.Value).ToString(System.Globalization.CultureInfo.InvariantCulture)
 							: property.Value.ToString(Formatting.None);
 					}

@@ -43,7 +43,7 @@ namespace Pelvedor.Services
         /// </summary>
         internal void SendAsync(string method, object state, Action<bool, string> completed)
         {
-            SendAsync(method, (string)null, null, completed);
+            SendAsync(method, null, null, completed);
         }
 
         internal void SendAsync(string method, string path, string body, Action<bool, string> completed)

@@ -361,7 +361,7 @@ namespace Pelvedor.Services
                         BaseApplicationBackground.IsTriggeringShake = false; 
                     }
 
-                    UIManager.Pop((ApplicationItem)null); 
+                    UIManager.Pop(null); 
                     PelveDorProvider.Instance.Suspended = false;
                 })
             );
@@ -776,7 +776,7 @@ namespace Pelvedor.Services
         private void CloseIntroduction(object sender = null, EventArgs e = null)
         {
             PelveDorProvider.Instance.PreferenceBag["Shaker_IntroductionDisplayed"] = true;
-            UIManager.Pop((ApplicationItem)null);
+            UIManager.Pop(null);
             introOnScreen = false;
         }
 
@@ -815,7 +815,7 @@ namespace Pelvedor.Services
             var progress = _applicationItem.View.GetImage("attendeerequestProgress");
             _applicationItem.View.GetLabel("buttonTapLabel").Text = progress.AnimationImages != null && progress.AnimationImages.Length > 0 ? string.Empty : "Sending";
             progress.Hidden = false;
-            progress.AnimationDuration = (double)timeout / 1000.0;
+            progress.AnimationDuration = timeout / 1000.0;
             progress.StartAnimating();
         }
 
@@ -882,7 +882,7 @@ namespace Pelvedor.Services
             HideMessage();
             _applicationItem.View.GetContainer("attendeeListContainer").Hidden = true;
             if (showBoard) 
-                UIManager.Pop((ApplicationItem)null); 
+                UIManager.Pop(null); 
         }
 
         private void DataSource_GoPrev(object sender, EventArgs e)

@@ -158,7 +158,7 @@ namespace Pelvedor.Services
         public void ShowModalView(ApplicationItem applicationItem)
         {
             UIViewController viewController = ContextService.Context.GetViewController(applicationItem);
-            UIViewController topController = ContextService.Context.GetTopController() as UIViewController;
+            UIViewController topController = ContextService.Context.GetTopController();
 
             if(viewController == null)
             {
@@ -192,7 +192,7 @@ namespace Pelvedor.Services
         public void ShowModalView(ApplicationItem applicationItem, ModalViewOptions options)
         {
             UIViewController viewController = ContextService.Context.GetViewController(applicationItem);
-            UIViewController topController = ContextService.Context.GetTopController() as UIViewController;
+            UIViewController topController = ContextService.Context.GetTopController();
 
             if(viewController == null)
             {
@@ -220,7 +220,7 @@ namespace Pelvedor.Services
         public void ShowModalView(object controllerInstance)
         {
             UIViewController viewController = controllerInstance as UIViewController;
-            UIViewController topController = ContextService.Context.GetTopController() as UIViewController;
+            UIViewController topController = ContextService.Context.GetTopController();
 
             if(viewController == null)
             {
@@ -272,7 +272,7 @@ namespace Pelvedor.Services
         private void ShowModalViewWithFlipHorizontalTransition(UIViewController controllerInstance, ModalViewOptions options)
         {
             UIViewController viewController = controllerInstance;
-            UIViewController topController = ContextService.Context.GetTopController() as UIViewController;
+            UIViewController topController = ContextService.Context.GetTopController();
 
             if(viewController == null)
             {
@@ -308,7 +308,7 @@ namespace Pelvedor.Services
         private void ShowModalViewWithCoverVirticalTransition(UIViewController controllerInstance, ModalViewOptions options)
         {
             UIViewController viewController = controllerInstance;
-            UIViewController topController = ContextService.Context.GetTopController() as UIViewController;
+            UIViewController topController = ContextService.Context.GetTopController();
 
             if(viewController == null)
             {
@@ -344,7 +344,7 @@ namespace Pelvedor.Services
         private void ShowModalViewAsPopUp(UIViewController controllerInstance, ModalViewOptions options)
         {
             UIViewController viewController = controllerInstance;
-            UIViewController topController = ContextService.Context.GetTopController() as UIViewController;
+            UIViewController topController = ContextService.Context.GetTopController();
 
             if(viewController == null)
             {
@@ -405,7 +405,7 @@ namespace Pelvedor.Services
             UIModalTransitionStyle transition = UIModalTransitionStyle.CoverVertical,
             UIModalPresentationStyle presentationStyle = UIModalPresentationStyle.FullScreen)
         {
-            UIViewController presenter = topController ?? ContextService.Context.GetTopController() as UIViewController;
+            UIViewController presenter = topController ?? ContextService.Context.GetTopController();
             if(presenter == null)
             {
                 Log.Error("no controller to present \n{0}", controllerToPresent);

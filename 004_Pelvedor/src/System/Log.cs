@@ -511,7 +511,7 @@ namespace System
         {
             // Each writer is tried on its own, so a failure in one still lets the other run.
             new[] {
-                (Action)(() => Console.WriteLine(msg)),
+                () => Console.WriteLine(msg),
                 () => System.Diagnostics.Debug.WriteLine(msg)
             }.ForEach(x =>
                     {

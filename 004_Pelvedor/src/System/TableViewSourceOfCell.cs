@@ -36,7 +36,7 @@ namespace System
             set { heightForHeader = value; }
         }
 
-        public TableViewSource() : base((IList<T>)null)
+        public TableViewSource() : base(null)
         {
             _reusableCellIdentifier = typeof(TCell).Name;
         }
@@ -132,7 +132,7 @@ namespace System
                 owner.DidSelectDisclosureButton(_list[index], indexPath);
         }
 
-        public TableViewSource(DrawCellDelegate drawCell, string reusableCellIdentifier) : base((IList<T>)null)
+        public TableViewSource(DrawCellDelegate drawCell, string reusableCellIdentifier) : base(null)
         {
             _drawCell = drawCell;
             _reusableCellIdentifier = reusableCellIdentifier;
@@ -177,7 +177,7 @@ namespace System
             };
             source.UpdateFailed += (sender, e) => {
                 var args = e as DataSourceUpdateFailedEventArgs;
-                UpdateFailed?.Invoke(this, new UnhandledExceptionEventArgs(args != null ? args.Exception : (object)e, false));
+                UpdateFailed?.Invoke(this, new UnhandledExceptionEventArgs(args != null ? args.Exception : e, false));
             };
             if (source is TRequest)
                 request = (TRequest)(object)source;

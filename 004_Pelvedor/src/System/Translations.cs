@@ -244,7 +244,7 @@ namespace System
                 Log.Debug("PROPERTY TRANSLATE: " + property.Name + ", " + id);
 
                 // The cast requires Value to be a string or null; any other type throws.
-                maps[(int)Lang.Cms].Add(id, "value", (string)property.Value);
+                maps[(int)Lang.Cms].Add(id, "value", property.Value);
                 maps[(int)Lang.Cms].Add(id, "description", property.Description);
                 maps[(int)Lang.Cms].Add(id, "name", property.Name);
 

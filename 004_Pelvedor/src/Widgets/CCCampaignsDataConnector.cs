@@ -75,7 +75,7 @@ namespace Pelvedor.Widgets
 						var highestRedeemCount = locationWithAvaliableCount.Max(x => x.RedeemCount);
 
 						if (storage.CampaignRewardsForLocation.FirstOrDefault(x => x.RelatedCampaignId == campaign.BackEndId && x.RelatedLocationId.Value == locationWithAvaliableCount.Key) != null) {
-							highestRedeemCount = (int)storage.CampaignRewardsForLocation
+							highestRedeemCount = storage.CampaignRewardsForLocation
 								.Where(x => x.RelatedCampaignId == campaign.BackEndId).Count(x => x.RelatedLocationId.Value == locationWithAvaliableCount.Key);
 						}
 

@@ -207,7 +207,7 @@ namespace Pelvedor.Widgets
 		{
 			// oldLevel only ever rises, so it keeps the highest stepper value reached.
 			if (oldLevel <= stepper.Value)
-				oldLevel = (int) stepper.Value;
+				oldLevel = stepper.Value;
 		}
 
 		private void HandleConfirmButtonClicked(object sender, EventArgs e)

@@ -123,7 +123,7 @@ namespace Pelvedor.Widgets
 
 		private void HandleStepperValueChanged()
 		{
-			UpdateAmount((int)stepper.Value);
+			UpdateAmount(stepper.Value);
 		}
 
 		private void RemoveProduct(object sender, EventArgs e)

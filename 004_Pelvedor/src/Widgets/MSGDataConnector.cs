@@ -37,7 +37,7 @@ namespace Pelvedor.Widgets
 		{
 			Task.Run(async () => {
 				using (var storageStack = StorageStack.ForWriting()) {
-					var provider = (WebcallDataSource)datasource;
+					var provider = datasource;
 					// Dashes of the ID are removed from the folder name.
 					var folderName = String.Format("MSG{0}{1}", "BIG", applicationItem.BackEndId);
 					folderName = folderName.Replace("-", "");

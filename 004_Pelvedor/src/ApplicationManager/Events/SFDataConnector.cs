@@ -91,7 +91,7 @@ namespace Pelvedor.ApplicationManager.Events
 		protected override IDataSource MakeDataSource(ApplicationItem properties)
 		{
 			var item = properties ?? tempItem;
-			var objectName = item != null ? item["Query"] as string : null;
+			var objectName = item != null ? item["Query"] : null;
 			var query = objectName == "Lead" ? LeadsQuery : objectName == "Contact" ? ContactsQuery : AccountsQuery;
 			var configuration = item != null ? item.ModuleConfiguration as SFModuleConfiguration : null;
 			var provider = salesforceServiceProvider ?? (configuration != null ? configuration.Connection.Provider : null) ?? new SFServiceProvider();

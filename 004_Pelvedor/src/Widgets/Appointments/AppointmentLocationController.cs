@@ -62,7 +62,7 @@ namespace Pelvedor.Widgets.Appointments
 		{
 			// The selection is read from the first data set's Content, not from the selectedItem
 			// parameter.
-			this.selectAppointmentTypeApplicationItem.Argument[SelectedAppointmentLocationArgument] = ((IEnumerable<AMDataSet>)DataContext).First()["Content"];
+			this.selectAppointmentTypeApplicationItem.Argument[SelectedAppointmentLocationArgument] = DataContext.First()["Content"];
 			this.selectAppointmentTypeApplicationItem.LoadChildItem("Content");
 
 			var navigationController = this.NavigationController;

@@ -377,7 +377,7 @@ namespace Pelvedor.Widgets.Appointments
 
 		protected override void HandleItemSelected(CMSListContent selectedItem)
 		{
-			this.selectTimeSlotApplicationItem.Argument[SelectedAppointmentResourceArgument] = ((IEnumerable<AMDataSet>)DataContext).First()["Content"];
+			this.selectTimeSlotApplicationItem.Argument[SelectedAppointmentResourceArgument] = DataContext.First()["Content"];
 
 
 			var navigationController = this.NavigationController;

@@ -174,7 +174,7 @@ namespace Pelvedor.Widgets.Appointments
 		protected override void HandleItemSelected(CMSListContent selectedItem)
 		{
 			// Captured before popping so later callbacks still refer to the chosen type.
-			var appointmentType = (CMSListContent)((IEnumerable<AMDataSet>)DataContext).First()["Content"];
+			var appointmentType = DataContext.First()["Content"];
 
 			this.Depenencies(() =>
 			{

@@ -38,7 +38,7 @@ namespace Pelvedor.Widgets.Appointments
         /// <summary>
         /// Takes the first dependency holding a CMSList; First throws when no dependency has one.
         /// </summary>
-        internal virtual CMSList Resources { get { return (CMSList)ApplicationTypeProvider.Appointments.Dependencies.First(d => d.GetResource<CMSList>() != null).GetResource<CMSList>(); } } 
+        internal virtual CMSList Resources { get { return ApplicationTypeProvider.Appointments.Dependencies.First(d => d.GetResource<CMSList>() != null).GetResource<CMSList>(); } } 
 
         /// <summary>
         /// Location and type come from arguments on the previous crumb's controller, keyed by the

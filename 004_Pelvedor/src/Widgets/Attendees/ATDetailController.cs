@@ -141,7 +141,7 @@ namespace Pelvedor.Widgets.Attendees
 
 		private async void StartChat()
 		{
-			var chatRoom = (AMBase.Dependency.Resolve<ApplicationItem>().GetWidgetByName("Logic__Chat") as ApplicationItem);
+			var chatRoom = AMBase.Dependency.Resolve<ApplicationItem>().GetWidgetByName("Logic__Chat");
 
 			var widget = chatRoom.Widgets.Find(w => w.Name == "Logic__Chat");
             

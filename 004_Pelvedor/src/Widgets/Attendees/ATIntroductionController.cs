@@ -65,7 +65,7 @@ namespace Pelvedor.Widgets.Attendees
 				return;
 			}
 
-			var loginProvider = (ApplicationUserAccountLoginProvider)AMBase.ApplicationUser.LoginProvider.FirstOrDefault(lp => lp is ApplicationUserAccountLoginProvider);
+			var loginProvider = AMBase.ApplicationUser.LoginProvider.FirstOrDefault(lp => lp is ApplicationUserAccountLoginProvider);
 
 			// The credential is removed from the keychain after a successful sign-in, so the next
 			// start asks again.

@@ -73,7 +73,7 @@ namespace Pelvedor.Widgets.DataList
 			if (DataContainer == null)
 				return;
 			DataContainer.AdditionalFilter = days == null || days.Length == 0
-				? (Func<CMSListContent, bool>)null
+				? null
 				: item => StartOf(item).HasValue && days.Contains(StartOf(item).Value.Date);
 			DataContainer.Update(true);
 		}
@@ -81,7 +81,7 @@ namespace Pelvedor.Widgets.DataList
 		static DateTime? StartOf(CMSListContent item)
 		{
 			DateTime start;
-			return item != null && DateTime.TryParse(item.ValidFrom, out start) ? start : (DateTime?)null;
+			return item != null && DateTime.TryParse(item.ValidFrom, out start) ? start : null;
 		}
 
 		/// <summary>

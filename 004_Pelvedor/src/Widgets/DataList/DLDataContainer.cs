@@ -311,7 +311,7 @@ namespace Pelvedor.Widgets.DataList
 					DataObject = data.TableDeserialize<CMSList>() ?? new CMSList();
 				}
 				rows = cmsList != null
-					? (IList<CMSListContent>)cmsList.ToList()
+					? cmsList.ToList()
 					: (applicationItem != null ? DLSettings.LoadData(applicationItem) : new List<CMSListContent>());
 				DidStartParsing?.Invoke();
 				UnGroupedResult = ApplyOrdering(rows.Where(r => filterExpression == null || filterExpression(r))).ToList();

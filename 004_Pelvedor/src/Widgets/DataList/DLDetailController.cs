@@ -104,7 +104,7 @@ namespace Pelvedor.Widgets.DataList
 			    CurrentCollection.Count > 0 && 
 			    !(CurrentCollection[0] as CMSListContent).StatusOfContent.HasFlag(CMSListContent.ContentStatus.HasDetailTemplate))
 			{
-				var dataSource = ApplicationItem.DataSource as DLDataContainer;
+				var dataSource = ApplicationItem.DataSource;
 				var currentItem = CurrentCollection[0] as CMSListContent;
 				if (dataSource == null || dataSource.CMSList == null
 					|| currentItem == null)
@@ -342,7 +342,7 @@ namespace Pelvedor.Widgets.DataList
 				// completely remove touch up inside
 				btnAddToCart.RemoveTarget(null, null, UIControlEvent.TouchUpInside);
 				btnAddToCart.TouchUpInside += HandleAddToCartButtonClicked;
-				DLDataContainer container = ApplicationItem.DataSource as DLDataContainer ;
+				DLDataContainer container = ApplicationItem.DataSource ;
 				// Menu item details always allow the cart when checkout is enabled; other entries
 				// need a list entry whose list has checkout turned on.
 				var cartEnabled = productDetailController.Value.IsEnabled && container != null 
@@ -489,7 +489,7 @@ namespace Pelvedor.Widgets.DataList
 			}
 			else
 			{
-				detailSource = newItem.DataSource as DLDataContainer ?? new DLDataContainer { DataObject = new CMSList() };
+				detailSource = newItem.DataSource ?? new DLDataContainer { DataObject = new CMSList() };
 				detailSource.Update();
 			}
 
@@ -529,7 +529,7 @@ namespace Pelvedor.Widgets.DataList
 			// Expects a collection with at least one item; an empty or null collection throws
 			// here.
 			var lItem = CurrentCollection[0] as CMSListContent;
-			var ds = ApplicationItem.DataSource as DLDataContainer;
+			var ds = ApplicationItem.DataSource;
 			if (lItem != null && ds != null && ds.CMSList != null)
 			{
 				// track event sent (by detail page)

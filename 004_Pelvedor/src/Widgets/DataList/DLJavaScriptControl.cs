@@ -115,7 +115,7 @@ namespace Pelvedor.Widgets.DataList
 			controller.StartWidget();
 			
 			// Move the newly created subviews to our local view:
-			Add((UIView)controller.View);
+			Add(controller.View);
 		}
 
 		protected override void HandleDataChanged()

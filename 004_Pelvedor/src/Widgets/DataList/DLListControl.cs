@@ -364,17 +364,17 @@ namespace Pelvedor.Widgets.DataList {
 				}
 				if (NavigationController.TopViewController is IBaseListViewController && (NavigationController.TopViewController as IBaseListViewController).CurrentView == this) {
 					if (UIDevice.CurrentDevice.UserInterfaceIdiom == UIUserInterfaceIdiom.Pad) {
-						if (detail as UIViewController == null || UIInterfaceOrientation.Portrait == UIApplication.SharedApplication.StatusBarOrientation || UIInterfaceOrientation.PortraitUpsideDown == UIApplication.SharedApplication.StatusBarOrientation) {
-							if (detail as UIViewController == null || UIInterfaceOrientation.Portrait == UIApplication.SharedApplication.StatusBarOrientation || UIInterfaceOrientation.PortraitUpsideDown == UIApplication.SharedApplication.StatusBarOrientation) {
-								if (detail as UIViewController == null || UIInterfaceOrientation.Portrait == UIApplication.SharedApplication.StatusBarOrientation || UIInterfaceOrientation.PortraitUpsideDown == UIApplication.SharedApplication.StatusBarOrientation) {
+						if (detail == null || UIInterfaceOrientation.Portrait == UIApplication.SharedApplication.StatusBarOrientation || UIInterfaceOrientation.PortraitUpsideDown == UIApplication.SharedApplication.StatusBarOrientation) {
+							if (detail == null || UIInterfaceOrientation.Portrait == UIApplication.SharedApplication.StatusBarOrientation || UIInterfaceOrientation.PortraitUpsideDown == UIApplication.SharedApplication.StatusBarOrientation) {
+								if (detail == null || UIInterfaceOrientation.Portrait == UIApplication.SharedApplication.StatusBarOrientation || UIInterfaceOrientation.PortraitUpsideDown == UIApplication.SharedApplication.StatusBarOrientation) {
 									return;
-								} else if ((NavigationController.TopViewController as UIViewController).PresentedViewController != null) {
+								} else if (NavigationController.TopViewController.PresentedViewController != null) {
 									return;
 								}
-							} else if ((NavigationController.TopViewController as UIViewController).PresentedViewController != null) {
+							} else if (NavigationController.TopViewController.PresentedViewController != null) {
 								return;
 							}
-						} else if ((NavigationController.TopViewController as UIViewController).PresentedViewController != null) {
+						} else if (NavigationController.TopViewController.PresentedViewController != null) {
 							return;
 						}
 					}
@@ -388,7 +388,7 @@ namespace Pelvedor.Widgets.DataList {
 					if (firstIndex == null) {
 						SelectItem (firstItem);
 					}
-					if (detail as UIViewController == null || UIInterfaceOrientation.Portrait == UIApplication.SharedApplication.StatusBarOrientation || UIInterfaceOrientation.PortraitUpsideDown == UIApplication.SharedApplication.StatusBarOrientation) {
+					if (detail == null || UIInterfaceOrientation.Portrait == UIApplication.SharedApplication.StatusBarOrientation || UIInterfaceOrientation.PortraitUpsideDown == UIApplication.SharedApplication.StatusBarOrientation) {
 					} else {
 						return;
 					}
@@ -404,7 +404,7 @@ namespace Pelvedor.Widgets.DataList {
 				var item = DataContainer.ObjectList [0];
 				detail = ShowDetailPage (item);
 				SelectItem (item);
-				if (detail as UIViewController == null || UIInterfaceOrientation.Portrait == UIApplication.SharedApplication.StatusBarOrientation || UIInterfaceOrientation.PortraitUpsideDown == UIApplication.SharedApplication.StatusBarOrientation) {
+				if (detail == null || UIInterfaceOrientation.Portrait == UIApplication.SharedApplication.StatusBarOrientation || UIInterfaceOrientation.PortraitUpsideDown == UIApplication.SharedApplication.StatusBarOrientation) {
 				} else {
 					return;
 				}

@@ -325,7 +325,7 @@ namespace Pelvedor.Widgets.DataList
 										{
 											if (!this.mapView.Annotations.Contains(annotationView.Annotation))
 												return; // the annotation was removed in the meantime while it was loading
-											var annotation = annotationView as MKAnnotationView;
+											var annotation = annotationView;
 											if (annotation != null)
 												LocationHelper.SetImage(annotation, this.pinImages[markerImageUrl]);
 										}

@@ -228,7 +228,7 @@ namespace Pelvedor.Widgets.Form
 			try{
 			
 				// Percentage arrives as 0 to 100 and the bar takes 0 to 1, so 45 becomes 0.45.
-				HandleWebServiceProgressInternal ((float)(e.Percentage / 100));
+				HandleWebServiceProgressInternal (e.Percentage / 100);
 				
 			}catch(Exception exc){
 				Environment.LogError(logger, "HandleWebServiceProgress", exc.Message);

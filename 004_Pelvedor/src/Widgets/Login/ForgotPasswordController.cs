@@ -69,7 +69,7 @@ namespace Pelvedor.Widgets.Login
 			
 				actionAlert.Clicked += async (sender2, e2) => 
 				{								 								 
-					int buttonIndex = (int) e2.ActionIndex;
+					int buttonIndex = e2.ActionIndex;
 					
 					// Index 1 is "Yes", the second entry in buttonNames.
 					if(buttonIndex == 1){

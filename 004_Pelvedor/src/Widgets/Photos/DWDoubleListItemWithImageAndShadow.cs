@@ -105,11 +105,11 @@ namespace Pelvedor.Widgets.Photos
 
        void SizeChanged(AMSize obj)
         {
-            CGRect newFrameText = new CGRect(0, 0, ((CGSize)widgetSize).Width, 50); //Datum
+            CGRect newFrameText = new CGRect(0, 0, widgetSize.Width, 50); //Datum
             DatumLabel.Frame = newFrameText;
-            CGRect newFrameTopHeadingLabel = new CGRect(0, 0, ((CGSize)widgetSize).Width, 30);   //Titel
+            CGRect newFrameTopHeadingLabel = new CGRect(0, 0, widgetSize.Width, 30);   //Titel
             TitleLabel.Frame = newFrameTopHeadingLabel;
-            CGRect newFrameSubheadingLabel = new CGRect(0, 0, ((CGSize)widgetSize).Width, 40); //Informatie
+            CGRect newFrameSubheadingLabel = new CGRect(0, 0, widgetSize.Width, 40); //Informatie
             AdditionalInfoLabel.Frame = newFrameSubheadingLabel;
         }
 
@@ -124,16 +124,16 @@ namespace Pelvedor.Widgets.Photos
             // making a new one.
             DatumLabel = DatumLabel ?? U.CreateWidgetTitleLabel(20, FontWeight.LIGHT, false);
             DatumLabel.TextColor = UIColor.FromWhiteAlpha(0.2f, 1);
-            DatumLabel.AdjustHeightToFit(((CGSize)widgetSize).Width);
-            DatumLabel.Frame = new CGRect(0, 0, ((CGSize)widgetSize).Width, 50); 
+            DatumLabel.AdjustHeightToFit(widgetSize.Width);
+            DatumLabel.Frame = new CGRect(0, 0, widgetSize.Width, 50); 
             AddSubview(DatumLabel);
 
             TitleLabel.FadeIn(0.2f);
            
             AdditionalInfoLabel = AdditionalInfoLabel ?? U.CreateWidgetDescriptionLabel(14);
             AdditionalInfoLabel.TextAlignment = UITextAlignment.Left;
-            AdditionalInfoLabel.Frame = new CGRect(0, ((CGSize)widgetSize).Height, ((CGSize)widgetSize).Width, 40);
-            AdditionalInfoLabel.AdjustHeightToFit(((CGSize)widgetSize).Width);
+            AdditionalInfoLabel.Frame = new CGRect(0, widgetSize.Height, widgetSize.Width, 40);
+            AdditionalInfoLabel.AdjustHeightToFit(widgetSize.Width);
             AdditionalInfoLabel.NumberOfLines = 2;
             AdditionalInfoLabel.LineBreakMode = UILineBreakMode.Clip;
 

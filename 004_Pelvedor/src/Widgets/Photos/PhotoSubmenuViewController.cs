@@ -35,7 +35,7 @@ namespace Pelvedor.Widgets.Photos
         {
             base.DrawCell(item, cell, indexPath);
 
-            var czTemplate = new DWDoubleListItemWithImageAndShadow(item, new CGSize(((CGSize)widgetSize).Width, 4 * (((CGSize)widgetSize).Height / 5) - 44), item.HasValue(ElementKeys.DatafieldInformatie) ? 50 : 0);
+            var czTemplate = new DWDoubleListItemWithImageAndShadow(item, new CGSize(widgetSize.Width, 4 * (widgetSize.Height / 5) - 44), item.HasValue(ElementKeys.DatafieldInformatie) ? 50 : 0);
             czTemplate.ShowAdditionalInfo = false;
             cell.ContentView.AddSubview(czTemplate);
             var lj = new UITapGestureRecognizer(() => DidSelectRow(item, indexPath));

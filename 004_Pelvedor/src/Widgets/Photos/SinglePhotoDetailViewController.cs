@@ -84,7 +84,7 @@ namespace Pelvedor.Widgets.Photos
 
         void Setup()
         {
-            var pictureSize = (CGSize)widgetSize;
+            var pictureSize = widgetSize;
             // A PADDING of 10 on each side, e.g. a 320x480 widget gives a 300x460 picture at
             // (10,10).
             picture = new DWImageViewLarge(imageUrl, FadeOptions.Never, new CGRect(PADDING, PADDING, pictureSize.Width - 2 * PADDING, pictureSize.Height - 2 * PADDING));

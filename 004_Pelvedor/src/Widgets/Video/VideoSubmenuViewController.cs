@@ -114,8 +114,8 @@ namespace Pelvedor.Widgets.Video
             // Every item after the first in its section is drawn at half width; the first one
             // keeps the full widget size.
             var twoCellSetup = group.ElementAt(0) != item;
-            var halfSize = new CGSize(((CGSize)widgetSize).Width / 2, ((CGSize)widgetSize).Height);
-            var czTemplate = new DWSingleListItemWithImage(item, twoCellSetup ? halfSize : (CGSize)widgetSize);
+            var halfSize = new CGSize(widgetSize.Width / 2, widgetSize.Height);
+            var czTemplate = new DWSingleListItemWithImage(item, twoCellSetup ? halfSize : widgetSize);
 
             // Without its own image, the thumbnail comes from the matching CMS entry: a
             // PreviewImage Url is taken first, otherwise the first Thumbnail found.
