@@ -1047,8 +1047,7 @@ namespace Pelvedor
 						};
 
 
-						var str = JsonConvert.SerializeObject(a);
-						return str;
+						return JsonConvert.SerializeObject(a);
 					}
 				return null;
 			}

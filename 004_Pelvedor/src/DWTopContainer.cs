@@ -166,8 +166,7 @@ namespace Pelvedor
             else
                 dummy = null;
 
-            var imageView = new DWImageView { DefaultImage = dummy, ImageUrl = imagePath };
-            return imageView;
+            return new DWImageView { DefaultImage = dummy, ImageUrl = imagePath };
         }
 
         [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]

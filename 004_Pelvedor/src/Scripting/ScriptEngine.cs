@@ -42,8 +42,7 @@ namespace Pelvedor.Scripting
         {
             get
             {
-                var webservice = new WebServiceScope(_scope);
-                return webservice;
+                return new WebServiceScope(_scope);
             }
         }
 

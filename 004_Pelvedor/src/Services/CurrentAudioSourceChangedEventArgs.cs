@@ -15,8 +15,7 @@ namespace Pelvedor.Services
 		internal AudioSource NewAudioSource {
 			get
 			{
-				var result = AudioService.FindById(id);
-				return result;
+				return AudioService.FindById(id);
 			}
 			set
 			{

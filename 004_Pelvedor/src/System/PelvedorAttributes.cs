@@ -161,8 +161,7 @@ namespace System
         {
             get
             {
-                var g = Guid.Parse(_guid);
-                return g;
+                return Guid.Parse(_guid);
             }
             private set { _guid = value.ToString(); }
         }

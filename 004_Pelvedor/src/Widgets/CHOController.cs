@@ -170,9 +170,7 @@ namespace Pelvedor.Widgets
 		{
 			get 
 			{
-				var cmsListContentCollection = DataManager.GetFeed("ShoppingCart");
-
-				return cmsListContentCollection;
+				return DataManager.GetFeed("ShoppingCart");
 			}
 		}
 
