@@ -19,7 +19,7 @@ namespace Foundation
 
 		public static NSNumber FromInt32 (int value) => new NSNumber (value);
 		public static NSNumber FromInt64 (long value) => new NSNumber (value);
-		public static NSNumber FromNInt (nint value) => new NSNumber ((long) value);
+		public static NSNumber FromNInt (nint value) => new NSNumber (value);
 		public static NSNumber FromFloat (float value) => new NSNumber (value);
 		public static NSNumber FromDouble (double value) => new NSNumber (value);
 		public static NSNumber FromNFloat (nfloat value) => new NSNumber (value);

@@ -24,7 +24,7 @@ namespace System
 		public static implicit operator nfloat (float value) => new nfloat (value);
 		public static implicit operator nfloat (int value) => new nfloat (value);
 		public static implicit operator nfloat (long value) => new nfloat (value);
-		public static implicit operator nfloat (nint value) => new nfloat ((long) value);
+		public static implicit operator nfloat (nint value) => new nfloat (value);
 		public static explicit operator nfloat (double value) => new nfloat (value);
 		public static explicit operator nfloat (decimal value) => new nfloat ((double) value);
 		public static implicit operator double (nfloat value) => value.v;

@@ -122,7 +122,7 @@ namespace UIKit
 			} catch (UnauthorizedAccessException) {
 				return null;
 			}
-			var size = ReadSize (bytes) ?? (bytes.Length > 0 && !IsText (bytes) ? new CGSize (NominalSize.Width * scale, NominalSize.Height * scale) : (CGSize?) null);
+			var size = ReadSize (bytes) ?? (bytes.Length > 0 && !IsText (bytes) ? new CGSize (NominalSize.Width * scale, NominalSize.Height * scale) : null);
 			if (size == null)
 				return null;
 			return new UIImage { Size = new CGSize (size.Value.Width / scale, size.Value.Height / scale), Name = name, CurrentScale = scale, data = bytes };
@@ -194,7 +194,7 @@ namespace UIKit
 		/// <summary>The image of the bitmap at the scale (it keeps the name of the image the bitmap came from).</summary>
 		public UIImage (CGImage cgImage, nfloat scale, UIImageOrientation orientation)
 		{
-			Size = new CGSize ((double) cgImage.Width / (double) scale, (double) cgImage.Height / (double) scale);
+			Size = new CGSize (cgImage.Width / (double) scale, cgImage.Height / (double) scale);
 			Name = cgImage.Name;
 			CurrentScale = scale;
 			Orientation = orientation;

@@ -17,7 +17,7 @@ namespace UIKit
 		public virtual nint Pages { get; set; }
 		public virtual nint CurrentPage {
 			get => currentPage;
-			set => currentPage = Pages <= 0 ? 0 : (nint) Math.Max (0, Math.Min ((long) value, (long) Pages - 1));
+			set => currentPage = Pages <= 0 ? 0 : (nint) Math.Max (0, Math.Min (value, (long) Pages - 1));
 		}
 		public virtual bool HidesForSinglePage { get; set; }
 		public virtual bool DefersCurrentPageDisplay { get; set; }

@@ -39,7 +39,7 @@ namespace UIKit
 
 		public virtual void InsertSegment (string title, nint pos, bool animated)
 		{
-			var index = (int) Math.Max (0, Math.Min ((long) pos, titles.Count));
+			var index = (int) Math.Max (0, Math.Min (pos, titles.Count));
 			titles.Insert (index, title);
 			widths.Insert (index, 0);
 		}

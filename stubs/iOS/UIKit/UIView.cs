@@ -454,7 +454,7 @@ namespace UIKit
 		public static void Animate (double duration, Action animation) => Animate (duration, 0, UIViewAnimationOptions.CurveEaseInOut, animation, null);
 		public static void Animate (double duration, Action animation, Action completion) => Animate (duration, 0, UIViewAnimationOptions.CurveEaseInOut, animation, completion);
 		public static void Animate (double duration, double delay, UIViewAnimationOptions options, Action animation, Action completion) =>
-			AnimateNotify (duration, delay, options, animation, completion == null ? (UICompletionHandler) null : finished => completion ());
+			AnimateNotify (duration, delay, options, animation, completion == null ? null : finished => completion ());
 
 		public static void AnimateNotify (double duration, Action animation, UICompletionHandler completion) => AnimateNotify (duration, 0, UIViewAnimationOptions.CurveEaseInOut, animation, completion);
 
