@@ -118,19 +118,19 @@ namespace Pelvedor.Services {
                     // Writes the amserializado table to the temp file with its schema, then
                     // encrypts it into the server file. Later steps read the temp file back, so
                     // this call must come before them.
-                    SaveEncryptedDataSet(updateData.DataSet, affn.amSerializadoTemp, crypto, application);
+                    SaveEncryptedDataSet(updateData.DataSet, UpdateFileNames.amSerializadoTemp, crypto, application);
                     // Integer division truncates, so 1,572,864 bytes (1.5 MB) is logged as 1M and
                     // anything under 1 MB as 0M.
-                    var filesizeMB = new FileInfo(affn.amSerializadoTemp).Length / (1024 * 1024);
+                    var filesizeMB = new FileInfo(UpdateFileNames.amSerializadoTemp).Length / (1024 * 1024);
                     Debug.Log(MessageType.AMUpdate, "Extracting update to '{0}' | file size: {1}M", application.WorkFolder, filesizeMB);
                     
                     // These are the paths removed after loading. The work folder and apps.Path are
                     // appended later. Only paths that exist as files are deleted, so directory
                     // entries in this list are skipped.
                     List<String> missingInstallationFiles = new List<string>(
-                        new[] { affn.amSerializadoServidor,
-                            affn.amSerializadoCarpetaEstructura+affn.amSerializadoPlantilla,
-                            affn.amSerializadoTemp});
+                        new[] { UpdateFileNames.amSerializadoServidor,
+                            UpdateFileNames.amSerializadoCarpetaEstructura+UpdateFileNames.amSerializadoPlantilla,
+                            UpdateFileNames.amSerializadoTemp});
                     // Second wipe: like the first pass, it keeps the USERSPACE entries. The folder
                     // is then recreated if it is missing.
                     if (Directory.Exists(application.WorkFolder))
@@ -172,8 +172,8 @@ namespace Pelvedor.Services {
                         // A row is kept when its work-folder column equals the drawing number, is
                         // NULL, or equals 0. Tables without that column get no filter and stay
                         // empty in dsUpdate.
-                        if (table.Columns.Contains(affn.xmlmexportacion_WorkFolder))
-                            filter = affn.xmlmexportacion_WorkFolder + "='" + escapedDrawingNumber + "' OR " + affn.xmlmexportacion_WorkFolder + " IS NULL OR (" + affn.xmlmexportacion_WorkFolder + " IS NOT NULL AND " + affn.xmlmexportacion_WorkFolder + "=0)"; ;
+                        if (table.Columns.Contains(UpdateFileNames.xmlmexportacion_WorkFolder))
+                            filter = UpdateFileNames.xmlmexportacion_WorkFolder + "='" + escapedDrawingNumber + "' OR " + UpdateFileNames.xmlmexportacion_WorkFolder + " IS NULL OR (" + UpdateFileNames.xmlmexportacion_WorkFolder + " IS NOT NULL AND " + UpdateFileNames.xmlmexportacion_WorkFolder + "=0)"; ;
                         if (!string.IsNullOrEmpty(filter))
                         {
                             DataRow[] rows = table.Select(filter);
@@ -185,7 +185,7 @@ namespace Pelvedor.Services {
                     DataSet dsCurrentStructure = null;
                     // Overwrites the temp file again, this time encrypting the full reloaded set
                     // rather than only the amserializado table.
-                    SaveEncryptedDataSet(dsData, affn.amSerializadoTemp, crypto, application);
+                    SaveEncryptedDataSet(dsData, UpdateFileNames.amSerializadoTemp, crypto, application);
                     
                     //Start with the update!
                     AM_state.Current.WriteFlag(MessageType.Service, "Updating application...", AMFlagType.AMUpdate);
@@ -328,9 +328,9 @@ namespace Pelvedor.Services {
             string customKeyPath = ContextService.Context.PersonalizationFolder + application.DrawingNumber + "_customKey.key";
             string masterKeyPath = ContextService.Context.PersonalizationFolder + application.DrawingNumber + "_masterKey.key";
             if (File.Exists(customKeyPath))
-                coffeeEncryption.EncryptAndWriteToTargetFile(masterKeyPath, filename + afApp.TempEncryptedExtension, affn.amSerializadoServidor);
+                coffeeEncryption.EncryptAndWriteToTargetFile(masterKeyPath, filename + afApp.TempEncryptedExtension, UpdateFileNames.amSerializadoServidor);
             else
-                coffeeEncryption.EncryptAndWriteToTargetFile(customKeyPath, filename + afApp.TempEncryptedExtension, affn.amSerializadoServidor);
+                coffeeEncryption.EncryptAndWriteToTargetFile(customKeyPath, filename + afApp.TempEncryptedExtension, UpdateFileNames.amSerializadoServidor);
             Debug.Log(MessageType.AMUpdate, "Encryption complete.");
         }
         

@@ -824,7 +824,7 @@ namespace Pelvedor.Services{
             var gate = new Db3Gateway();
             loaded = null;
             var workFolder = ResourceUtilities.GetWorkFolder(current);
-            var tempDBPath = affn.sqlliteTemporalLoadDB + affn.sqlliteExtension;
+            var tempDBPath = UpdateFileNames.sqlliteTemporalLoadDB + UpdateFileNames.sqlliteExtension;
             if (!Directory.Exists(workFolder))
                 Directory.CreateDirectory(workFolder);
             // Without runtime data yet, the package's structure gives the tables.
@@ -865,7 +865,7 @@ namespace Pelvedor.Services{
             MoveCustomWidgets(current);
             Debug.Log(MessageType.Service, "Started {0}", current.DrawingNumber);
             loaded = current;
-            dsData.WriteXml(Path.Combine(ResourceUtilities.GetWorkFolder(current), affn.amSerializadoTemp), XmlWriteMode.WriteSchema);
+            dsData.WriteXml(Path.Combine(ResourceUtilities.GetWorkFolder(current), UpdateFileNames.amSerializadoTemp), XmlWriteMode.WriteSchema);
             dsData.Clear();
             dsData.Dispose();
             Debug.Log(MessageType.Service, "Completed {0}", loaded.DrawingNumber);

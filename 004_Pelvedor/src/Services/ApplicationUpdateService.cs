@@ -159,10 +159,10 @@ namespace Pelvedor.Services {
         static void LimitDataSet(string drawingNumber, DataSet dsUpdate, ref bool fullData) {
             fullData = true;
             foreach (DataTable table in dsUpdate.Tables) {
-                if (!table.Columns.Contains(affn.xmlmexportacion_WorkFolder))
+                if (!table.Columns.Contains(UpdateFileNames.xmlmexportacion_WorkFolder))
                     continue;
-                foreach (var row in table.Select().Where(r => !r.IsNull(affn.xmlmexportacion_WorkFolder))) {
-                    var folder = row[affn.xmlmexportacion_WorkFolder].ToString();
+                foreach (var row in table.Select().Where(r => !r.IsNull(UpdateFileNames.xmlmexportacion_WorkFolder))) {
+                    var folder = row[UpdateFileNames.xmlmexportacion_WorkFolder].ToString();
                     if (folder != drawingNumber && folder != "0" && folder != string.Empty) {
                         table.Rows.Remove(row);
                         fullData = false;
@@ -195,7 +195,7 @@ namespace Pelvedor.Services {
         }
         
         static void ValidateApplicationState(List<string> updateLog, DataTable dtApplicationInfo) {
-            updateLog.Add(Comp.OrderValidation);
+            updateLog.Add(UpdateLog.OrderValidation);
             Debug.Log(MessageType.Service, "Validating application state");
             if (dtApplicationInfo != null) {
                 Debug.Log(MessageType.Service, "{0} definition rows",dtApplicationInfo.Rows.Count);
@@ -220,9 +220,9 @@ namespace Pelvedor.Services {
             DateTime applicationStart = DateTime.Now;
             string drawingNumber = appIn.DrawingNumber;
             string workFolder = ResourceUtilities.GetWorkFolder(appIn);
-            var logfile = Path.Combine(workFolder, Comp.LogFile);
+            var logfile = Path.Combine(workFolder, UpdateLog.LogFile);
             List<string>stats = new List<string> {  };
-            var updateLog = new List<string>(new[] { Comp.Init });
+            var updateLog = new List<string>(new[] { UpdateLog.Init });
             bool halt = false;
             bool fullData = false;
             try {
@@ -270,8 +270,8 @@ namespace Pelvedor.Services {
                     var tagserializado = (from DataColumn tagfield in versionserializado.Table.Columns
                         where tagfield.ColumnName.Contains(deployinformation.aaNTAGS) || tagfield.ColumnName.Contains(deployinformation.aaMTAGS)
                         select versionserializado[tagfield].ToString()).ToList();
-                    if (File.Exists(affn.amSerializadoServidor)) {
-                        var amSerializadoServidor = affn.amSerializadoServidor;
+                    if (File.Exists(UpdateFileNames.amSerializadoServidor)) {
+                        var amSerializadoServidor = UpdateFileNames.amSerializadoServidor;
                         var memUpdate = new MemoryStream(File.ReadAllBytes(amSerializadoServidor));
                         var memSerial = new MemoryStream();
                         // Decrypts the server file into memory to read its tags. The first
@@ -348,13 +348,13 @@ namespace Pelvedor.Services {
                     if (dnws != null && dnws.Table.Columns.Contains(deployinformation.appsAppPriority))
                         dnws.Sort = deployinformation.appsAppPriority;
                     
-                    newSaveSet.WriteXml(affn.amSerializadoTemp, XmlWriteMode.WriteSchema);
-                    var filesizeMB = new FileInfo(affn.amSerializadoTemp).Length / (1024 * 1024);
+                    newSaveSet.WriteXml(UpdateFileNames.amSerializadoTemp, XmlWriteMode.WriteSchema);
+                    var filesizeMB = new FileInfo(UpdateFileNames.amSerializadoTemp).Length / (1024 * 1024);
                     // Encrypts the plain temp file into the server copy, which the next update
                     // reads back for its tags; the temp file is read again by the install below.
                     // The size logged is the plaintext size, truncated to MB.
-                    using (var plain = File.OpenRead(affn.amSerializadoTemp))
-                    using (var cypher = File.Create(affn.amSerializadoServidor)) {
+                    using (var plain = File.OpenRead(UpdateFileNames.amSerializadoTemp))
+                    using (var cypher = File.Create(UpdateFileNames.amSerializadoServidor)) {
                         new CoffeeEncryption(drawingNumber).EncryptStream(plain, cypher);
                         cypher.Flush();
                     }
@@ -372,7 +372,7 @@ namespace Pelvedor.Services {
                         return;
                     }
                     var PROGRESS = 0f;
-                    updateLog.Add(Comp.Drash);
+                    updateLog.Add(UpdateLog.RemoveOld);
                     // Deletes a file or directory only when it lies inside the work folder. Other
                     // paths are logged and skipped.
                     Action<string> trashFunction = path =>{
@@ -388,8 +388,8 @@ namespace Pelvedor.Services {
                     };
                     Action trashScript = () =>{
                         var ib = DateTime.Now;
-                        if (Directory.Exists(Path.Combine(workFolder, affn.amUpdateDIR)))
-                            Directory.Delete(Path.Combine(workFolder, affn.amUpdateDIR), true);
+                        if (Directory.Exists(Path.Combine(workFolder, UpdateFileNames.amUpdateDIR)))
+                            Directory.Delete(Path.Combine(workFolder, UpdateFileNames.amUpdateDIR), true);
                         var erro = from killable in Directory.GetFiles(appIn.WorkFolder) // remove the old hash values.
                                    where killable.EndsWith(ConstantData.EXTENSION_HASH)
                                    select killable;
@@ -435,7 +435,7 @@ namespace Pelvedor.Services {
                     if (isvalid && (DateTime.Now - lastDeletedUpdateContent) > new TimeSpan(12, 0, 0)) {
                         lastDeletedUpdateContent = DateTime.Now;
                         PROGRESS = 0f;
-                        updateLog.Add(Comp.DeleteExisting);
+                        updateLog.Add(UpdateLog.DeleteExisting);
                         if (Directory.Exists(workFolder)) {
                             trashScript();
                         }
@@ -445,12 +445,12 @@ namespace Pelvedor.Services {
                     }
                                      
                     Debug.Log(MessageType.AMUpdate, "Installing {0}", appIn.DrawingNumber);
-                    updateLog.Add(Comp.UpdateRunning);
+                    updateLog.Add(UpdateLog.UpdateRunning);
                     halt = false;
                     var missingInstallationFiles = new List<string>(
-                        new[] { affn.amSerializadoServidor,
-                            affn.amSerializadoCarpetaEstructura + affn.amSerializadoPlantilla,
-                            affn.amSerializadoTemp});
+                        new[] { UpdateFileNames.amSerializadoServidor,
+                            UpdateFileNames.amSerializadoCarpetaEstructura + UpdateFileNames.amSerializadoPlantilla,
+                            UpdateFileNames.amSerializadoTemp});
                     // The work folder is cleared, keeping the USERSPACE entries, and recreated
                     // if missing before the temp file is read back.
                     if (Directory.Exists(appIn.WorkFolder))
@@ -465,7 +465,7 @@ namespace Pelvedor.Services {
                         dsCurrent = appIn.RuntimeData.Clone();
                     // split the update (dsCurrent (in memory))data set into parts
                     //daetaset is loaded.
-                    dsData.ReadXml(affn.amSerializadoTemp, XmlReadMode.ReadSchema);
+                    dsData.ReadXml(UpdateFileNames.amSerializadoTemp, XmlReadMode.ReadSchema);
                     
                     //deleted filed to be deleted
                     foreach (DataTable table in dsData.Tables)
@@ -484,9 +484,9 @@ namespace Pelvedor.Services {
                         string filter = string.Empty;
                         // A row is kept when its work folder equals the drawing number, is NULL,
                         // or equals 0. Tables without that column contribute no rows.
-                        if (table.Columns.Contains(affn.xmlmexportacion_WorkFolder))
-                            filter = affn.xmlmexportacion_WorkFolder + "='" + escapedDrawingNumber + "' OR " + affn.xmlmexportacion_WorkFolder + " IS NULL OR (" + affn.xmlmexportacion_WorkFolder + " IS NOT NULL AND "
-                                + affn.xmlmexportacion_WorkFolder + "=0)"
+                        if (table.Columns.Contains(UpdateFileNames.xmlmexportacion_WorkFolder))
+                            filter = UpdateFileNames.xmlmexportacion_WorkFolder + "='" + escapedDrawingNumber + "' OR " + UpdateFileNames.xmlmexportacion_WorkFolder + " IS NULL OR (" + UpdateFileNames.xmlmexportacion_WorkFolder + " IS NOT NULL AND "
+                                + UpdateFileNames.xmlmexportacion_WorkFolder + "=0)"
                                 ;
                         if (!string.IsNullOrEmpty(filter)) {
                             DataRow[] rows = table.Select(filter);
@@ -561,7 +561,7 @@ namespace Pelvedor.Services {
                 } else
                     Debug.Log(MessageType.AMUpdate, "Update disabled...");
                 Debug.Log(MessageType.AMUpdate, "Update took {0}", DateTime.Now - applicationStart);
-                updateLog.Add(Comp.Finish);
+                updateLog.Add(UpdateLog.Finish);
             } catch (StackOverflowException ex) {
                 Debug.LogError(MessageType.AMUpdate, "Application update SO: {0}", ex.Message);
                 appOut = null;
@@ -575,9 +575,9 @@ namespace Pelvedor.Services {
                 if (appOut != null)
                     appOut.Updating = false;
                 var log = new List<string>();
-                log.Add(Comp.Console);
+                log.Add(UpdateLog.Console);
                 log.AddRange(updateLog);
-                log.Add(Comp.Fin);
+                log.Add(UpdateLog.Fin);
                 File.WriteAllLines(logfile, log.ToArray());
                 AM_state.Current.ClearFlag(MessageType.Service);
             }

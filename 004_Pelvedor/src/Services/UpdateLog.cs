@@ -3,7 +3,7 @@ namespace Pelvedor.Services
 	/// <summary>
 	/// The steps of an application update as written to its update log in the work folder.
 	/// </summary>
-	internal static class Comp
+	internal static class UpdateLog
 	{
 		internal const string LogFile = "update.log";
 
@@ -13,7 +13,7 @@ namespace Pelvedor.Services
 
 		internal const string OrderValidation = "Validating application state";
 
-		internal const string Drash = "Removing old update content";
+		internal const string RemoveOld = "Removing old update content";
 
 		internal const string DeleteExisting = "Deleting installed content";
 

@@ -3,7 +3,7 @@ namespace Pelvedor.Services.REST.Pelvedor
 	/// <summary>
 	/// File names the update process reads and writes.
 	/// </summary>
-	internal static class affn
+	internal static class UpdateFileNames
 	{
 		/// <summary>
 		/// The database an application is loaded into, less its extension.
