@@ -248,7 +248,7 @@ namespace Pelvedor
 			}
 
 			if (context.Request.HttpMethod == "OPTIONS") {
-				context.Response.AddHeader ("Access-Control-Allow-Origin", "*");
+				context.Response.AddHeader ("Access-Control-Allow-Origin", string.Format ("http://localhost:{0}", port));
 				//only really need this for local browsing but it doesn't hurt anyrhing
 				context.Response.AddHeader ("Access-Control-Allow-Headers", "GData-Version,Origin,Content-Type,Accept,Slug,Authorization");
 				//only really need this for local browsing but it doesn't hurt anyrhing

@@ -57,6 +57,20 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void A_preflight_allows_only_the_servers_own_pages()
+        {
+            var server = new LocalWebServer(0, true);
+            try {
+                var request = WebRequest.CreateHttp("http://localhost:" + server.Port + "/table/Orders");
+                request.Method = "OPTIONS";
+                using (var response = (HttpWebResponse)request.GetResponse())
+                    Assert.Equal("http://localhost:" + server.Port, response.Headers["Access-Control-Allow-Origin"]);
+            } finally {
+                server.Stop();
+            }
+        }
+
+        [Fact]
         public void A_post_without_content_is_refused_in_the_answer()
         {
             var server = new LocalWebServer(0, true);
