@@ -122,15 +122,13 @@ namespace Pelvedor
                     } else if (this.filterType == AMFilter.Operator.NotEquals) {
                         this.Function = item => !item[this.field].Equals(val);
                     } else if (this.filterType == AMFilter.Operator.Greater) {
-                        // The comparison is reversed: Greater keeps rows whose value sorts before
-                        // val; for val "m", "c" passes and "x" fails.
-                        this.Function = item => Convert.ToString(item[this.field]).CompareTo(val) < 0;
-                    } else if (this.filterType == AMFilter.Operator.GreaterOrEqual) {
-                        this.Function = item => Convert.ToString(item[this.field]).CompareTo(val) <= 0;
-                    } else if (this.filterType == AMFilter.Operator.Smaller) {
                         this.Function = item => Convert.ToString(item[this.field]).CompareTo(val) > 0;
-                    } else if (this.filterType == AMFilter.Operator.SmallerOrEqual) {
+                    } else if (this.filterType == AMFilter.Operator.GreaterOrEqual) {
                         this.Function = item => Convert.ToString(item[this.field]).CompareTo(val) >= 0;
+                    } else if (this.filterType == AMFilter.Operator.Smaller) {
+                        this.Function = item => Convert.ToString(item[this.field]).CompareTo(val) < 0;
+                    } else if (this.filterType == AMFilter.Operator.SmallerOrEqual) {
+                        this.Function = item => Convert.ToString(item[this.field]).CompareTo(val) <= 0;
                     }
                 }
             }

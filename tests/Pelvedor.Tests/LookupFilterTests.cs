@@ -88,5 +88,18 @@ namespace Pelvedor.Tests
             Assert.Equal("Name", copy.FilterOn);
             Assert.Equal("H", copy.FilterValue);
         }
+
+        [Fact]
+        public void A_name_filter_keeps_the_rows_that_sort_after_or_before_its_value_as_its_operator_says()
+        {
+            var rows = new[] { "c", "m", "x" }.Select(n => new CMSListContent { Name = n }).ToList();
+            System.Func<AMFilter.Operator, string> kept = op =>
+                string.Join(",", rows.Where(new AMFieldFilter("Name", op, "m").Function).Select(r => r.Name));
+
+            Assert.Equal("x", kept(AMFilter.Operator.Greater));
+            Assert.Equal("m,x", kept(AMFilter.Operator.GreaterOrEqual));
+            Assert.Equal("c", kept(AMFilter.Operator.Smaller));
+            Assert.Equal("c,m", kept(AMFilter.Operator.SmallerOrEqual));
+        }
     }
 }
