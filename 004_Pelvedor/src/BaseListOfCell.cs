@@ -603,9 +603,9 @@ namespace Pelvedor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		internal void InternalDidSelectRow (TObject item, NSIndexPath indexPath)
 		{
-			// When either flag is set the row opens the detail view instead of running the normal
+			// When both flags are set the row opens the detail view instead of running the normal
 			// selection.
-			if (masterMode || selectDetail) { // on ipad in landscape mode will both be true
+			if (masterMode && selectDetail) { // on ipad in landscape mode will both be true
 				SelectDetail ();
 
 				return;
