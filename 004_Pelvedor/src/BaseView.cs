@@ -802,18 +802,18 @@ namespace Pelvedor
                     var currentItemHeight = inputControl.Frame.Height;
                     var contHeight = containerView.Frame.Height;
                     var contBottom = containerView.Frame.Bottom;                
-                    // Both branches below overwrite this value, and they read KeyBoardHeight,
-                    // which calls back into this property when no height is cached.
+                    // Both branches below overwrite this value, and they read the keyboard height
+                    // stored when the keyboard showed.
                     height = contHeight - (contBottom - currentItemHeight) - currentItemHeight;
 
                     if(enableScrollView == false)
-                        height = (this.KeyBoardHeight + (contBottom - (UIScreen.MainScreen.Bounds.Height - KeyBoardHeight)));
+                        height = ((nfloat)currentKeyBoardHeight + (contBottom - (UIScreen.MainScreen.Bounds.Height - (nfloat)currentKeyBoardHeight)));
                     else
-                        height = (this.KeyBoardHeight + (contBottom - (UIScreen.MainScreen.Bounds.Height - KeyBoardHeight)));
+                        height = ((nfloat)currentKeyBoardHeight + (contBottom - (UIScreen.MainScreen.Bounds.Height - (nfloat)currentKeyBoardHeight)));
 
                     Console.WriteLine("contHeight {0}", contHeight);
                     Console.WriteLine("contBottom {0}", contBottom);
-                    Console.WriteLine("KeyBoardHeight {0}", this.KeyBoardHeight);
+                    Console.WriteLine("KeyBoardHeight {0}", currentKeyBoardHeight);
                     Console.WriteLine("containerView.Frame.Width {0}", containerView.Frame.Width);
                     Console.WriteLine("inputControl.Frame {0}", inputControl.Frame);
                     Console.WriteLine("height {0}", height);
@@ -974,9 +974,8 @@ namespace Pelvedor
             var keyboardScreenEndFrame = (notification.UserInfo.ObjectForKey(UIKeyboard.FrameEndUserInfoKey) as Foundation.NSValue).CGRectValue;
 
             Console.WriteLine("\nheight:{0}", keyboardScreenEndFrame.Height);
-            // The height is stored before the minimum inset is set, so the inset and the scroll
-            // below use one value.
-            this.currentKeyBoardHeight = (double)KeyBoardHeight;
+            // The keyboard's height is stored first, so the inset below is worked out from it.
+            this.currentKeyBoardHeight = (double)keyboardScreenEndFrame.Height;
             this.MinimalBottomContentInset = KeyBoardHeight;
 
             this.ScrollControlInView(this.inputControl);
