@@ -190,6 +190,10 @@ namespace Pelvedor
 
                     if (this.advancedFilter.Count > 0)
                     {
+                        // The relation and Name filters of the setup are built again for the typed
+                        // phrase.
+                        if (this.advancedFilter.RemoveAll(filter => filter is AMRelationFilter || (filter as AMFieldFilter)?.FieldName == "Name") > 0)
+                            SetupAdvancedSearch();
                         SetFilter(text, this.advancedFilter);
                     } else {
                         // The old client-side Name filter is removed first so the parsed filter
