@@ -59,11 +59,12 @@ namespace Pelvedor {
 			lock( singletonLock )
 			{
 				if (instance != null && instance.player != null) {
-					// The player is captured before the fields are cleared, because the
-					// main-thread callback runs later and must still dispose the same object.
+					// The player and its owner are captured before the fields are cleared, because
+					// the main-thread callback runs later and must still reach the same objects.
 					var playerInstance = instance.player;
+					var closingInstance = instance;
 					DWCacheObjectService.Instance.PerformActionOnMainThread (delegate {
-						instance.UnwireAudio ();
+						closingInstance.UnwireAudio ();
 						playerInstance.Dispose ();
 					});
 					// The fields are cleared at once while the unwire and dispose steps wait for
