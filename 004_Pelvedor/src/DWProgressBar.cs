@@ -253,9 +253,9 @@ namespace Pelvedor
 				progressView.Layer.Opacity = progress;
 			} else {
 
-				// Progress 0 gets a full-width, rounded image rather than an empty one.
+				// Progress 0 gets an empty, rounded image.
 				if (progress == 0.0f) {
-					progressView.Frame = new CGRect(0, 0, innerWidth, innerHeight);
+					progressView.Frame = new CGRect(0, 0, 0, innerHeight);
 					progressView.Layer.CornerRadius = cornerRadius;
 				} else if (progress == maximumValue) {
 					progressView.Frame = new CGRect(0, 0, containerView.Bounds.Width, containerView.Bounds.Height);
