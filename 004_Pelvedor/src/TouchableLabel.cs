@@ -255,10 +255,12 @@ namespace Pelvedor
         {
             ResetLabelHighlights();
 
-            // Feedback layers are removed and the lists emptied, so a second call does nothing.
+            // Feedback layers lose their highlight and fade, and the lists are emptied, so a second
+            // call does nothing.
             foreach (var layer in feedbackLayers)
             {
-                layer.RemoveFromSuperLayer();
+                layer.RemoveAnimation("backgroundColor");
+                layer.Opacity = 1f;
             }
             feedbackLayers.Clear();
 
