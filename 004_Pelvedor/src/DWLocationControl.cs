@@ -231,7 +231,8 @@ namespace Pelvedor
                 case LocationMode.Coordinate:
                     {
                         // The stored value must hold exactly one separator, for example "8.5,47.3"
-                        // with ','; any other count is handled as an address instead.
+                        // with ',', longitude first as this control writes it; any other count is
+                        // handled as an address instead.
                         var coordinates = value.Split(_separator);
 
                         if (coordinates.Length != 2)
@@ -247,8 +248,8 @@ namespace Pelvedor
                         // Both parts are parsed with the invariant culture, so '.' is the decimal
                         // mark whatever the device language; text that is not a number throws
                         // here.
-                        var latitude = double.Parse(coordinates[0].Trim(), System.Globalization.CultureInfo.InvariantCulture);
-                        var longitude = double.Parse(coordinates[1].Trim(), System.Globalization.CultureInfo.InvariantCulture);
+                        var latitude = double.Parse(coordinates[1].Trim(), System.Globalization.CultureInfo.InvariantCulture);
+                        var longitude = double.Parse(coordinates[0].Trim(), System.Globalization.CultureInfo.InvariantCulture);
 
                         AddAnnotationToMapview(latitude,
                                                longitude,

@@ -74,5 +74,43 @@ namespace Pelvedor.Tests
             control.Bind();
             Assert.False(control.On);
         }
+
+        [Fact]
+        public void A_location_control_reads_a_bound_coordinate_longitude_first_as_it_writes_it()
+        {
+            var parameter = new WSInputParameter { Value = "8.5,47.3" };
+            var control = new DWLocationControl { IsEditable = true };
+            control.ParameterBinding = parameter;
+
+            var pin = (MapKit.MKPointAnnotation)All(control).OfType<MapKit.MKMapView>().Single().Annotations.Single();
+            Assert.Equal(47.3, pin.Coordinate.Latitude);
+            Assert.Equal(8.5, pin.Coordinate.Longitude);
+            Assert.Equal("8.5,47.3", parameter.Value);
+        }
+
+        [Fact]
+        public void A_progress_bar_at_zero_shows_no_progress()
+        {
+            var bar = new DWProgressBar(new CoreGraphics.CGRect(0, 0, 100, 20), new UIImage()) { Progress = 0 };
+            bar.LayoutSubviews();
+            Assert.Equal(0, (double)All(bar).OfType<UIImageView>().Single().Frame.Width);
+        }
+
+        [Fact]
+        public void A_highlighted_image_keeps_its_place_and_look_when_the_highlight_is_taken_away()
+        {
+            var parent = new UIView();
+            var image = new DWImageView();
+            parent.AddSubview(image);
+            var highlighter = new ControlHighlighter(image) { HighLightColor = UIColor.Red };
+
+            highlighter.OnTouchStart(image, null);
+            highlighter.OnTouchCancelled(image, null);
+            UIApplication.RunUntilDone();
+
+            Assert.Same(parent, image.Superview);
+            Assert.Equal(1f, image.Layer.Opacity);
+            Assert.Null(image.Layer.AnimationKeys);
+        }
     }
 }
