@@ -72,10 +72,10 @@ namespace Pelvedor.DataModels
         public string Description { set; get; }
 
         /// <summary>
-        /// Each image element becomes a LastFMImages item, reading its size attribute and any
-        /// nested image element as Url.
+        /// Each image element becomes a LastFMImages item, reading its size attribute and its
+        /// text as Url.
         /// </summary>
-        [XmlArray("image")]
+        [XmlElement("image")]
         public List<LastFMImages> Images { set; get; }
 
         /// <summary>
@@ -168,7 +168,7 @@ namespace Pelvedor.DataModels
     [Preserve(AllMembers = true)]
     public class LastFMImages
     {
-        [XmlElement("image")]
+        [XmlText]
         public string Url { set; get; }
 
         [XmlAttribute("size")]
