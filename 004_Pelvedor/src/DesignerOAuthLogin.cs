@@ -84,13 +84,13 @@ namespace Pelvedor
 			if (withoutHash.StartsWith ("?"))
 				withoutHash = withoutHash.Substring (1, withoutHash.Length-1);
 
-			var parameters = withoutHash.Split ('&');
+			var parameters = withoutHash.Split (new[] { '&' }, StringSplitOptions.RemoveEmptyEntries);
 			if (onResultExtended != null) {
 				Dictionary<string, string> dictionary = new Dictionary<string, string> ();
 				foreach (var param in parameters) {
 					var kv = param.Split ('=');
 					var str = kv [0];
-					var value = kv [1];
+					var value = kv.Length > 1 ? kv [1] : string.Empty;
 					dictionary [str] = value;
 				}
 				onResultExtended (dictionary);
