@@ -31,14 +31,16 @@ namespace Pelvedor
 		public override void ViewDidLoad ()
 		{
 			base.ViewDidLoad ();
-			// Observers are added here and removed in ViewDidDisappear, so a controller that
-			// reappears without reloading has no observers.
+			// Observers are added here and removed in ViewDidDisappear; ViewWillAppear adds them
+			// again when the controller reappears without reloading.
 			this.RegisterForKeyboardNotifications ();
 		}
 		
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public override void ViewWillAppear (bool animated)
 		{
+			if (this._keyboardObserverWillShow == null)
+				this.RegisterForKeyboardNotifications ();
 		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)]
