@@ -442,9 +442,9 @@ namespace Pelvedor
                                 }
                                 buttons[selectedIndex].Layer.AddAnimation(transition, CATransition.TransitionFade);
                             }
-                            // Runs after the selection styling, so every button, the new one
-                            // included, ends in the not-selected style.
-                            buttons.ForEach(StyleButtonNotSelected);
+                            // Runs after the selection styling, so every button but the new one
+                            // ends in the not-selected style.
+                            buttons.ForEach(b => { if (b != button) StyleButtonNotSelected(b); });
                         });
 
                     CallChanged();

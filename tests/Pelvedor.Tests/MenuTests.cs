@@ -140,8 +140,10 @@ namespace Pelvedor.Tests
 
             Assert.Equal(new[] { "About us", "My account" }, All(menu.View).OfType<UIButton>().Select(b => b.Title(UIControlState.Normal)).Where(t => t != null).OrderBy(t => t));
             var first = Assert.IsType<InformationViewController>(menu.CurrentActiveViewController);
-            All(menu.View).OfType<UIButton>().Single(b => b.Title(UIControlState.Normal) == "My account").SendActionForControlEvents(UIControlEvent.TouchUpInside);
+            var account = All(menu.View).OfType<UIButton>().Single(b => b.Title(UIControlState.Normal) == "My account");
+            account.SendActionForControlEvents(UIControlEvent.TouchUpInside);
             UIApplication.RunUntilDone();
+            Assert.Equal(1f, (float)account.Alpha);
 
             var shown = Assert.IsType<UserLoginController>(menu.CurrentActiveViewController);
             Assert.Same(Item("HeaderAccount"), shown.ApplicationItem);
