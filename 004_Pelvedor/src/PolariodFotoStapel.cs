@@ -107,12 +107,12 @@ namespace Pelvedor
 			Action action = this.Remove;
 
 			if (index == this.Count) {
-				// Elapsed on System.Timers.Timer is raised on a thread-pool thread, not the main
-				// UI thread.
+				// Elapsed on System.Timers.Timer is raised on a thread-pool thread, so the removal
+				// is handed to the main UI thread.
 				var timer = new Timer ();
 				timer.Interval = 4000;
 				timer.Elapsed += (o, e) => {
-					action ();
+					InvokeOnMainThread (action);
 					timer.Stop ();
 				};
 				timer.Start ();
