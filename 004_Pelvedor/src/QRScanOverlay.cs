@@ -22,6 +22,10 @@ namespace Pelvedor
                 {
                     laserImg.ImageUrl = laserImgUrl;
                 }
+                else
+                {
+                    AddAnimationIfNeeded();
+                }
             }
         }
 
@@ -97,7 +101,7 @@ namespace Pelvedor
             this.AddSubview(container);
 
             // laserImgUrl is set only after the constructor runs, so during setup it is still
-            // empty and no laser image is made here.
+            // empty and the laser image is made when the address is set.
             if (!string.IsNullOrEmpty(laserImgUrl))
             {
                 laserImg = new DWImageView(container.Bounds)
