@@ -86,7 +86,7 @@ namespace Pelvedor
             this.ResetAnimation();
             this.AnimateLabel();
             if (this.tmr != null) tmr.Stop();
-            // Polls every 100 milliseconds, then every 1/30 second, until the view's own layer has
+            // Polls every 100 milliseconds, then every 1/30 second, until the label's layer has
             // no animations, then waits 2 seconds and restarts the scroll.
             this.tmr = new PulseTimer(TimeSpan.FromSeconds(0.1));
 
@@ -96,7 +96,7 @@ namespace Pelvedor
                 InvokeOnMainThread(() =>
                 {
                     //niet in thread vanwege mogelijke exception?
-                    if (this.Layer.AnimationKeys == null) //als animation stopt
+                    if (this.label.Layer.AnimationKeys == null) //als animation stopt
                     {
                         this.label.Hidden = false;
                         if (this.hasFadeAnimation) this.labelClone.Hidden = true;
@@ -177,7 +177,7 @@ namespace Pelvedor
                         InvokeOnMainThread(() =>
                         {
                             //niet in thread vanwege mogelijke exception?
-                            if (this.Layer.AnimationKeys == null) //als animation stopt
+                            if (this.label.Layer.AnimationKeys == null) //als animation stopt
                             {
                                 this.label.Hidden = false;
                                 if (this.hasFadeAnimation) this.labelClone.Hidden = true;
