@@ -76,6 +76,7 @@ namespace Pelvedor.Tests
                 janitor.EnqueueTask(new JanitorTask("wake", null));
                 Assert.True(server.WaitFor(1, TimeSpan.FromSeconds(20)));
                 Assert.Equal("/api/retry", server.Requests[0].Path);
+                Assert.Equal("{\"order\":7}", server.Requests[0].Body);
                 Assert.Equal(PelveDorProvider.Instance.DeviceId, server.Requests[0].Session);
                 Assert.StartsWith("application/json", server.Requests[0].ContentType);
                 // The janitor may delete its file between a look and a read.

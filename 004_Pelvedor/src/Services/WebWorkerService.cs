@@ -137,9 +137,8 @@ namespace Pelvedor.Services
                 switch (call.DataType)
                 {
                     case DataType.Json:
-                        // The JSON body is URI-escaped as a whole before sending, unlike the
-                        // report path, which sends the payload as is.
-                        content = new StringContent(Uri.EscapeUriString(call.Body));
+                        // The JSON body is sent as is, like the report path does.
+                        content = new StringContent(call.Body);
                         content.Headers.ContentType.MediaType = "application/json";  
                         break;
                     default: // DataType.Url
