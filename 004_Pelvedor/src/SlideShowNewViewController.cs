@@ -530,8 +530,8 @@ namespace Pelvedor
 					var descFrame = descriptionScrollView.Frame;
 					// Moves the box up by its growth and enlarges it, so it ends 10 points above
 					// the caption.
-					var newDescY = captionLabel.Frame.Y - 10 - descFrame.Height - (desc.Frame.Height - DESCRIPTION_SCROLLVIEW_HEIGHT);
-					descriptionScrollView.Frame = new CGRect (descFrame.X, newDescY, descFrame.Width, descFrame.Height + (desc.Frame.Height - DESCRIPTION_SCROLLVIEW_HEIGHT));
+					var newDescY = captionLabel.Frame.Y - 10 - DESCRIPTION_SCROLLVIEW_HEIGHT - (desc.Frame.Height - DESCRIPTION_SCROLLVIEW_HEIGHT);
+					descriptionScrollView.Frame = new CGRect (descFrame.X, newDescY, descFrame.Width, DESCRIPTION_SCROLLVIEW_HEIGHT + (desc.Frame.Height - DESCRIPTION_SCROLLVIEW_HEIGHT));
 				}
 
 				if (Pelvedor.ThemeContext.Configuration.GetValue(Pelvedor.ThemeVarNames.ThemeType) == "Fashion")
