@@ -528,10 +528,9 @@ namespace Pelvedor
 				if (newDescBottom >= captionLabel.Frame.Y - 10)
 				{
 					var descFrame = descriptionScrollView.Frame;
-					// Moves the box up by its growth and enlarges it, so it ends 10 points above
-					// the caption.
-					var newDescY = captionLabel.Frame.Y - 10 - DESCRIPTION_SCROLLVIEW_HEIGHT - (desc.Frame.Height - DESCRIPTION_SCROLLVIEW_HEIGHT);
-					descriptionScrollView.Frame = new CGRect (descFrame.X, newDescY, descFrame.Width, DESCRIPTION_SCROLLVIEW_HEIGHT + (desc.Frame.Height - DESCRIPTION_SCROLLVIEW_HEIGHT));
+					// The box takes the description's height and ends 10 points above the caption.
+					var newDescY = captionLabel.Frame.Y - 10 - desc.Frame.Height;
+					descriptionScrollView.Frame = new CGRect (descFrame.X, newDescY, descFrame.Width, desc.Frame.Height);
 				}
 
 				if (Pelvedor.ThemeContext.Configuration.GetValue(Pelvedor.ThemeVarNames.ThemeType) == "Fashion")
