@@ -241,10 +241,11 @@ namespace Pelvedor.Widgets
 				}
 			}));
 			actionSheet.AddAction (UIAlertAction.Create (AMCommunication.Resources.Cancel, UIAlertActionStyle.Cancel, null));
-			// Sets the popover anchor. PopoverPresentationController can be null on iPhone, and
-			// this line does not check it.
-			actionSheet.PopoverPresentationController.SourceView = View;
-			actionSheet.PopoverPresentationController.SourceRect = new RectangleF ((float)(View.Frame.GetMaxX ()-View.Frame.Width/4),(float) View.Frame.Bottom-50,20,20);
+			// Sets the popover anchor; PopoverPresentationController is null on iPhone.
+			if (actionSheet.PopoverPresentationController != null) {
+				actionSheet.PopoverPresentationController.SourceView = View;
+				actionSheet.PopoverPresentationController.SourceRect = new RectangleF ((float)(View.Frame.GetMaxX ()-View.Frame.Width/4),(float) View.Frame.Bottom-50,20,20);
+			}
 			PresentViewController (actionSheet, true, null);
 		}
 		private void HandlePushMessageButtonClicked(object sender, EventArgs e)
