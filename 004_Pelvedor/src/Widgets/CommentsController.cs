@@ -49,10 +49,10 @@ namespace Pelvedor.Widgets
 				// the second (UIYes); each index posts its own notification trigger.
 				switch (e.ButtonIndex)
 				{
-				case 1:
+				case 0:
 					PostNotificationTrigger((ulong)NotificationTrigger.NoThanks);
 					break;
-				case 0:
+				case 1:
 					PostNotificationTrigger((ulong)NotificationTrigger.MaybeJaYes);
 					break;
 				default:
