@@ -424,7 +424,6 @@ namespace Pelvedor.Widgets.DataList
 			this.imageField = FieldNamed ("MarkerImage");
 			// The list's MarkerImage setting is the default marker.
 			string markerImageUrl = Settings != null ? Settings.GetValueOrDefault<string> ("MarkerImage") : null;
-			this.CalculateCoordinatesForMarkers(annotations);
 			var newAnnotations = new List<DLMapsAnnotation>();
 			foreach (CMSListContent item in activeData) {
 				DLMapsAnnotation annotation;
@@ -446,6 +445,7 @@ namespace Pelvedor.Widgets.DataList
 					this.UpdatePinWithMarkerImage (markerImageUrl);
 				newAnnotations.Add (annotation);
 			}
+			this.CalculateCoordinatesForMarkers(newAnnotations);
 
 			// The map is rebuilt only when the annotation list differs. All pins except the
 			// user-location pin are removed before the new ones are added.
