@@ -136,8 +136,8 @@ namespace Pelvedor.Widgets.Login
 		async void HandleUpdateUserProfileButtonClicked (object sender, EventArgs e)
 		{			
 			try{
-				// Navigation happens only when no user is signed in.
-				if(ContextService.Context.ApplicationUser==null){
+				// Navigation happens only when a user is signed in.
+				if(ContextService.Context.ApplicationUser!=null){
 					await AMSplitViewController.ShowViewController(currentView.ReferenceKey, TagList.ProfilePage);
 				}
 					
