@@ -731,8 +731,9 @@ namespace Pelvedor
 		public void NewSession()
 		{
 			// Usage and the content item are paused before the flush, so their time is written
-			// into the old session.
-			PauseUsage();
+			// into the old session. This runs on the thread pool; the lock keeps the UI's marks
+			// off the usage stack meanwhile.
+			lock (usage) PauseUsage();
 			PauseItem("InAppContent", CurrentItemId.ToString());
 
 			Flush(true);
@@ -768,7 +769,7 @@ namespace Pelvedor
 
 			// Timers restart only after the session switch, so the time spent switching is not
 			// counted.
-			ResumeUsage();
+			lock (usage) ResumeUsage();
 			ResumeItem("InAppContent", CurrentItemId.ToString());
 		}
 
@@ -982,6 +983,7 @@ namespace Pelvedor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void Add(Guid? ApplicationItemId, ActionGroups group, Actions action, string Extra, string KeyValue, Guid? src = null, Guid? popToId = null)
 		{
+			lock (usage)
 			switch(action)
 			{
 			case Actions.AppItemEnter:
