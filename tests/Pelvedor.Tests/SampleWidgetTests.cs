@@ -106,6 +106,19 @@ namespace Pelvedor.Tests
 
             Assert.Contains("pins=\"52.3731,4.8922|52.4633,4.5563|52.36,4.8852\"", UIApplication.DescribeScreen());
             Assert.IsType<Widgets.DLController>(Root.TopViewController);
+
+            // With a distance set, each pin stands that far (distance / 1000 radians) north of its row.
+            Foundation.NSUserDefaults.StandardUserDefaults.SetFloat(10, "DistanceFromLocation");
+            try
+            {
+                Start(CopySample("pelvedor-placesmapdistance-"), input: "tap More screens\ntap Places on a map\n");
+                RunUntil(() => Shown<MapKit.MKMapView>()?.Annotations.Length == 3);
+                Assert.Equal(52.3731 + 0.01 * 180 / Math.PI, ((MapKit.MKAnnotation)Shown<MapKit.MKMapView>().Annotations[0]).Coordinate.Latitude, 4);
+            }
+            finally
+            {
+                Foundation.NSUserDefaults.StandardUserDefaults.RemoveObject("DistanceFromLocation");
+            }
         }
 
         [Fact]
