@@ -435,12 +435,10 @@ namespace Pelvedor
 
 			if (DataSource != null) {
 				if (segmentFilter != null) {
-					// Counting needs the data source to be an ObservableCollection; any other type
-					// makes the cast null.
-					count = (from t in (DataSource as ObservableCollection<TObject>) where segmentFilter (t)
+					count = (from t in DataSource where segmentFilter (t)
                     select t).Count ();
 				} else {
-					count = (DataSource as ObservableCollection<TObject>).Count ();
+					count = DataSource.Count ();
 				}
 			}
 
@@ -765,7 +763,7 @@ namespace Pelvedor
 
 					if (resolveSegment != null) {
 						// Filtering uses resolveSegment, not the tab's own filter.
-						var segmentData = (DataSource as ObservableCollection<TObject>).Where (resolveSegment);
+						var segmentData = DataSource.Where (resolveSegment);
 
 						ds = segmentData.ToList ();
 					}
