@@ -714,7 +714,7 @@ namespace Pelvedor
 
         void UpdateContainerHeight()
         {
-            if (this.scrollView != null)
+            if (this.scrollView != null || this.containerView == null)
                 return;
             // Without a scroll view the container is resized to the height left over after
             // docking.
