@@ -459,9 +459,10 @@ namespace Pelvedor {
 		}
 
 		internal void Release () {
+			var releasing = player;
 			DWCacheObjectService.Instance.PerformActionOnMainThread (delegate {
 				UnwireAudio ();
-				player.Dispose ();
+				releasing.Dispose ();
 			});
 			player = null;
 		}
