@@ -11,14 +11,14 @@ namespace Pelvedor
 	internal static class DWGZipHelper
 	{
 		/// <summary>
-		/// The gzip-compressed data as Base64 text, given as its ASCII bytes.
+		/// The gzip-compressed data, ready for its caller to write as Base64.
 		/// </summary>
 		internal static byte[] CompressDataToBase64 (byte[] data)
 		{
 			using (var output = new MemoryStream ()) {
 				using (var zip = new GZipStream (output, CompressionMode.Compress))
 					zip.Write (data, 0, data.Length);
-				return Encoding.ASCII.GetBytes (Convert.ToBase64String (output.ToArray ()));
+				return output.ToArray ();
 			}
 		}
 	}

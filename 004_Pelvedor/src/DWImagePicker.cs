@@ -254,7 +254,6 @@ namespace Pelvedor
 
 		void SetValueWithGZipCompression (string extension, byte[] imageBytes)
 		{
-			// The helper's result is Base64-encoded again here before it is stored.
 			var gZipBuffer = DWGZipHelper.CompressDataToBase64 (imageBytes);
 			Value = new Dictionary<string, object>{
 				{ "type", extension },
