@@ -210,7 +210,7 @@ namespace Pelvedor
 					SetImage(this.Image);
 					return;
 				}
-                fixedContentFirst = layout.Control != null && !wantWrapSize ? layout.Control.Frame : CGRect.Empty;
+                fixedContentFirst = layout != null && layout.Control != null && !wantWrapSize ? layout.Control.Frame : CGRect.Empty;
                 wantWrapSize = fixedContentFirst is CGRect && ((CGRect)fixedContentFirst).IsEmpty;
 				imageToResizeNotifyFinished = false;
                 // A zero width or height would make the aspect ratio undefined, so nothing is
@@ -220,7 +220,7 @@ namespace Pelvedor
                     return;
                 }
 				var _size = default(System.Drawing.SizeF);
-                if (layout.Control == null)
+                if (layout == null || layout.Control == null)
                 {
 					Debug.Log("DoImageChanged requires layout.Control != null");
                     return;
