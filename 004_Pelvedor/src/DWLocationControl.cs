@@ -179,6 +179,8 @@ namespace Pelvedor
             }
 
             Mode = LocationMode.Address;
+            if (parameterBinding != null)
+                parameterBinding.Value = location;
             UpdateControlFromBinding();
         }
 
