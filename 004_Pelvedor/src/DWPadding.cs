@@ -165,7 +165,7 @@ namespace Pelvedor
 
         /// <summary>
         /// Comma list in CSS shorthand: "8" sets all four sides, "4,10" gives top/bottom 4 and
-        /// left/right 10, "1,2,3,4" gives top 1, left 2, right 3, bottom 4.
+        /// left/right 10, "1,2,3,4" gives top 1, right 2, bottom 3, left 4.
         /// </summary>
         public DWPadding(string value, Func<int, nfloat> conversion)
         {
@@ -189,9 +189,9 @@ namespace Pelvedor
                     break;
                 case 4:
                     this.Top = conversion(Int32.Parse(margin[0]));
-                    this.Left = conversion(Int32.Parse(margin[1]));
-                    this.Right = conversion(Int32.Parse(margin[2]));
-                    this.Bottom = conversion(Int32.Parse(margin[3]));
+                    this.Right = conversion(Int32.Parse(margin[1]));
+                    this.Bottom = conversion(Int32.Parse(margin[2]));
+                    this.Left = conversion(Int32.Parse(margin[3]));
                     break;
                 // Three parts or more than four fall back to 5 on every side instead of throwing.
                 default:

@@ -458,6 +458,13 @@ namespace Pelvedor.Tests
             LayoutManager.RecalcLayoutSize(fixedField);
             Assert.Equal(lineHeight, wrap.Frame.Y);
             Assert.Equal(rootHeight - 48, template.Root.Frame.Height);
+
+            // A padding of four values is in CSS order, as margins are: top 1, right 2, bottom 3, left 4.
+            var padded = new LayoutTemplate();
+            LayoutManager.Current.Build(padded, LayoutDefinition.Parse("<template xmlns='http://android.schemas.com'><FrameLayout layout_width='match_parent' layout_height='wrap_content' padding='1,2,3,4'><Label id='lblIn' text='x' layout_width='match_parent' /></FrameLayout></template>"), new UIView(new CGRect(0, 0, 320, 480)));
+            padded.DataBind(null);
+            var inner = Control<UIView>(padded, "lblIn").Frame;
+            Assert.Equal((4.0, 1.0, 314.0), ((double)inner.X, (double)inner.Y, (double)inner.Width));
         }
     }
 }
