@@ -180,13 +180,13 @@ namespace Pelvedor
         void TimerGo()
             {
                 // Acceleration grows about 0.0156 per tick, so it takes around 64 ticks to reach
-                // 1; velocity only ever multiplies by 1.
+                // 1; from then on velocity grows by 1 a tick.
                 if (acceleration<1f)
                     acceleration+=.015618f;
                 else
                 {
                     acceleration=1f;
-                    velocity*=acceleration;
+                    velocity+=acceleration;
                 }
 
                 UpdateValue();
