@@ -30,6 +30,7 @@ namespace Pelvedor
         [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]
         public DWTopContainer()
         {
+            View = new DWTopContainerView();
         }
 
         [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]
