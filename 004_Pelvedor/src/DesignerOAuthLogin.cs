@@ -102,7 +102,7 @@ namespace Pelvedor
 					if (parameters [0].Contains ("&")) {
 						onResult (parameters [0].Split ('&') [0].Split ('=')[1]);
 					} else {
-						onResult (parameters [0].Split ('=')[1]);
+						onResult (parameters [0].Split ('=').ElementAtOrDefault (1));
 					}
 					Hide ();
 				});
