@@ -943,16 +943,15 @@ namespace Pelvedor
             {
                 case UIGestureRecognizerState.Began:
                     {
-                        CGPoint point = panRecognizer.LocationInView(View);
-                        beganX = point.X;
+                        beganX = internalContentController.View.Frame.X;
 
                         break;
                     }
                 case UIGestureRecognizerState.Changed:
                     {
-                        // diff is the drag translation minus the x where the drag began, so the
-                        // frame x below works out as twice the translation minus the start point.
-                        nfloat diff = panRecognizer.TranslationInView(View).X - beganX;
+                        // diff is the content's x where the drag began, so the frame x below is that
+                        // x moved by the drag's translation.
+                        nfloat diff = beganX;
 
                         // The content only follows the finger while the new x stays below
                         // menuWidth, so a drag can never push it past the fully open position.

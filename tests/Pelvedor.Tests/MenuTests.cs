@@ -98,6 +98,15 @@ namespace Pelvedor.Tests
             menu.NavigationItem.LeftBarButtonItem.SendClicked();
             UIApplication.RunUntilDone();
             Assert.Equal(x, page.View.Frame.X);
+
+            // A drag moves the page from where it stands by the drag's translation, wherever the finger began.
+            var pan = menu.View.GestureRecognizers.OfType<UIPanGestureRecognizer>().Single();
+            pan.Location = new CoreGraphics.CGPoint(100, 200);
+            pan.State = UIGestureRecognizerState.Began;
+            pan.SetTranslation(new CoreGraphics.CGPoint(-30, 0), menu.View);
+            pan.State = UIGestureRecognizerState.Changed;
+            UIApplication.RunUntilDone();
+            Assert.Equal(x - 30, page.View.Frame.X);
         }
 
         [Fact]
