@@ -44,15 +44,14 @@ namespace Pelvedor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public IconSet(CGSize? iconsize = null, UIImage bron = null)
 		{
-			// Size is applied before Source, so passing both reads source before SetSource has
-			// assigned it.
-			if (iconsize != null)
-			{
-				Size = (CGSize)iconsize;
-			}
+			// Source is applied before Size, which counts the icons in it.
 			if (bron != null)
 			{
 				Source = bron;
+			}
+			if (iconsize != null)
+			{
+				Size = (CGSize)iconsize;
 			}
 		}
 
@@ -64,6 +63,7 @@ namespace Pelvedor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void SetSource(UIImage image)
 		{
+			source = image;
 		}
 	}
 }
