@@ -217,7 +217,8 @@ namespace Pelvedor
 							//evict this file for this color from the cache
 							RemoveImageFromCacheByUrl(imageId, color);
 
-							//enable the image
+							//enable the coloured image
+							proxy.Image = result;
 							proxy.Notify();
 						});
 					}

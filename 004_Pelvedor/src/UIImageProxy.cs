@@ -74,12 +74,13 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// The request's file has arrived: its image goes to the listener, on the main thread.
+		/// The request's file has arrived: its image (or the image made of it, when one is set) goes
+		/// to the listener, on the main thread.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Notify()
 		{
-			var image = request == null || request.Result == null ? null : LoadFromData(Foundation.NSData.FromUrl(new Foundation.NSUrl(request.Result)));
+			var image = Image ?? (request == null || request.Result == null ? null : LoadFromData(Foundation.NSData.FromUrl(new Foundation.NSUrl(request.Result))));
 			if (image == null)
 				return;
 			BeginInvokeOnMainThread(() =>
