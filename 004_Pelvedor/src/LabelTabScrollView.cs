@@ -251,6 +251,7 @@ namespace Pelvedor
                 button.Layer.ShadowOpacity = 0;
                 button.Layer.CornerRadius = 0;
                 button.Alpha = 0.6f;
+                button.SizeToFit();
 
             }
             else if (Theme == LabelTabStyle.Lines || Theme == LabelTabStyle.Rond)
