@@ -81,9 +81,11 @@ namespace Pelvedor
                             relationFilter = new AMRelationFilter(new AMForeignKey(fKey.ForeignList, fKey.Field), subFilter);
                         }
 
-                        // this is just an empty string filter, to remove the old filter
+                        // this is just an empty string filter, to remove the old filter; the relation
+                        // filter of the search goes in it
                         this.filter = fKeys.FirstOrDefault().List.Filters.ParseFilterFor(fKeys.FirstOrDefault().List.OwnDataConnector)
                             .GetFilter("");
+                        ((AMFilter)this.filter).Add(relationFilter);
                     } else {
                         // Without a related list, the search is a case-insensitive Contains on the
                         // Name field.
