@@ -63,7 +63,7 @@ namespace Pelvedor
 			Layout?.RemoveFromSuperview();
 			Layout = new PromptView(ApplicationItem.Prompt, 640, Padding, currentItem);
 			
-			View.AddSubview(Layout);
+			scrViewMain.AddSubview(Layout);
 			
 			// The scroll frame and content size are set only while this controller is active.
 			// Bouncing is enabled only when the content is taller than the frame.

@@ -48,6 +48,7 @@ namespace Pelvedor.Tests
                 UIApplication.RunUntilDone();
                 var detail = Assert.IsType<SFObjectDetailController>(Root.TopViewController);
                 Assert.Contains("text=\"Phone: +31 10 555 0101\"", UIApplication.DescribeScreen());
+                Assert.IsType<UIScrollView>(detail.Layout.Superview);
                 var pan = detail.View.GestureRecognizers.OfType<UIPanGestureRecognizer>().Single();
                 pan.SetTranslation(new CoreGraphics.CGPoint(-120, 0), detail.View);
                 pan.State = UIGestureRecognizerState.Ended;
