@@ -305,16 +305,16 @@ namespace Pelvedor
                         CABasicAnimation animationClone2 = CABasicAnimation.FromKeyPath("opacity");
                         animationClone2.To = NSNumber.FromNFloat(1);
                         animationClone2.AutoReverses = false;
-                        // The fade covers the last third of the scroll; without scrolling it
-                        // starts at once.
-                        if (this.hasScrollAnimation) animationClone2.BeginTime = time - (time / 3);
+                        // The fade covers the last third of the scroll, counted from now; without
+                        // scrolling it starts at once.
+                        if (this.hasScrollAnimation) animationClone2.BeginTime = CAAnimation.CurrentMediaTime() + time - (time / 3);
                         animationClone2.Duration = time / 3;
                         this.labelClone.Layer.AddAnimation(animationClone2, null);
 
                         CABasicAnimation animation_2 = CABasicAnimation.FromKeyPath("opacity");
                         animation_2.To = NSNumber.FromNFloat(0);
                         animation_2.AutoReverses = false;
-                        if (this.hasScrollAnimation) animation_2.BeginTime = time - time / 3;
+                        if (this.hasScrollAnimation) animation_2.BeginTime = CAAnimation.CurrentMediaTime() + time - time / 3;
                         animation_2.Duration = time / 3;
                         this.label.Layer.AddAnimation(animation_2, null);
                     }

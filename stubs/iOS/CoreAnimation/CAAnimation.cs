@@ -10,6 +10,11 @@ namespace CoreAnimation
 
 		public static CAAnimation CreateAnimation () => new CAAnimation ();
 
+		static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew ();
+
+		/// <summary>The seconds the animation clock has run.</summary>
+		public static double CurrentMediaTime () => clock.Elapsed.TotalSeconds;
+
 		public virtual double Duration { get; set; }
 		public virtual double BeginTime { get; set; }
 		public virtual float RepeatCount { get; set; }
