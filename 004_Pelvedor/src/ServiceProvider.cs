@@ -43,7 +43,7 @@ namespace Pelvedor
         internal ReadOnlyCollection<WSInputParameter> DataProviderAuthorizationParameters =>
             this.dataProviderAuthorizationParameters ?? (this.dataProviderAuthorizationParameters =
                 this.ApplicationItem.ListAuthorizationParameter.
-                    Where(w => w.InputParameterKind == InputParameterKind.AuthorizationParameter).ToList().AsReadOnly());
+                    ToList().AsReadOnly());
 
         internal string PelveDorServiceUrl
         {
