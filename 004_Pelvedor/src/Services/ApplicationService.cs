@@ -383,7 +383,7 @@ namespace Pelvedor.Services{
         /// root only walks the subtree.
         /// </summary>
         void RemoveFromApplicationHierarchy(ApplicationItem root, ApplicationItem applicationItem){
-            for (int i = 0; i < applicationItem.Children.Count; i++)
+            for (int i = applicationItem.Children.Count - 1; i >= 0; i--)
                 RemoveFromApplicationHierarchy(applicationItem, applicationItem.Children[i]);
             if (root == null)
                 return;
