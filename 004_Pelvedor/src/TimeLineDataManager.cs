@@ -276,7 +276,7 @@ namespace Pelvedor
 
 				// Request is cast with as, so a request of another type makes requestAsNetwork
 				// null and the property access throws.
-				WebDataController.SharedController.DownloadDataFromUrl (serviceProvider.TwitterUrl, this, requestAsNetwork.Header, requestAsNetwork.Body);
+				WebDataController.SharedController.DownloadDataFromUrl (serviceProvider.TwitterUrl, this, requestAsNetwork.Header, requestAsNetwork.Body, onCompleted);
 
 		}
 	}

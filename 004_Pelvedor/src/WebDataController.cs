@@ -7,7 +7,8 @@ namespace Pelvedor
 {
     /// <summary>
     /// Sends the data sources' network requests on a worker and hands each answer (null when the
-    /// call failed) to the callback the request was started with, one answer at a time.
+    /// call failed) to the callback the request was started with, or the one it is sent again
+    /// with, one answer at a time.
     /// </summary>
     internal class WebDataController
     {
@@ -37,14 +38,16 @@ namespace Pelvedor
         }
 
         /// <summary>
-        /// Sends again the started request with this address line, unless it is still running.
+        /// Sends again the started request with this address line, unless it is still running;
+        /// onCompleted, when given, gets the answer (null, with the error, when the call failed)
+        /// in place of the request's callback.
         /// </summary>
-        internal void DownloadDataFromUrl(string url, IUrlDataUpdated<string> target, string header, string body)
+        internal void DownloadDataFromUrl(string url, IUrlDataUpdated<string> target, string header, string body, Action<string, Exception> onCompleted = null)
         {
-            Send(header);
+            Send(header, onCompleted);
         }
 
-        void Send(string header)
+        void Send(string header, Action<string, Exception> onCompleted = null)
         {
             NetworkRequest request;
             Action<string> onData;
@@ -57,6 +60,7 @@ namespace Pelvedor
             Task.Run(() =>
             {
                 string answer = null;
+                Exception error = null;
                 try
                 {
                     using (var client = new WebClient())
@@ -75,6 +79,7 @@ namespace Pelvedor
                 }
                 catch (Exception ex)
                 {
+                    error = ex;
                     Log.Debug("Request {0} failed: {1}", request.Header, ex.Message);
                 }
                 lock (requests)
@@ -83,7 +88,10 @@ namespace Pelvedor
                 }
                 lock (delivering)
                 {
-                    onData(answer);
+                    if (onCompleted != null)
+                        onCompleted(answer, error);
+                    else
+                        onData(answer);
                 }
             });
         }

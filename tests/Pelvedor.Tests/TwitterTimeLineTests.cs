@@ -136,6 +136,14 @@ namespace Pelvedor.Tests
                 manager.RefreshData();
                 RunUntil(() => completions > 0);
                 Assert.Equal(3, manager.TimeLine.Count);
+
+                // Without the backend a refresh reports the failure, not an empty timeline.
+                backend.Stop();
+                object failure = null;
+                manager.OnUpdateFailed += (sender, error, request) => failure = error;
+                manager.RefreshData();
+                RunUntil(() => failure != null || completions > 1);
+                Assert.NotNull(failure);
             }
             finally
             {
