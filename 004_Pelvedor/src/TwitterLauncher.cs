@@ -34,14 +34,14 @@ namespace Pelvedor
 		[ScriptProperty ("HashTags", true)]
 		public static void SetHashTags(ApplicationItem item, string value)
 		{
-			// Before a widget exists the value is stored in Description; once a widget exists the
-			// value itself is not stored and only the icon is redrawn.
+			// The value is stored in Description; once a widget exists its icon is redrawn as well.
 			if ( item.WidgetData == null)
 			{
 				item.Description = value;
 			}
 			else
 			{
+				item.Description = value;
 				((TwitterLauncher)item.WidgetData).RedesignIcon ( (EntryStyle)(item.AssociatedContainer.Enum) == EntryStyle.ShowAsList);	
 			}
         }
