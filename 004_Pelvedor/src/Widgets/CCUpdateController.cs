@@ -216,16 +216,18 @@ namespace Pelvedor.Widgets
 			// The value is captured when the sheet opens, so later picker changes are not used.
 			var value = picker.DataProvider.Get (picker.SelectedIndexes.First ());
 			actionSheet.AddAction (UIAlertAction.Create (btnRedeem.SelectedTitle(),UIAlertActionStyle.Destructive, (result) => {
+				// The redeem title is read here, on the main thread, for the background subtraction.
+				var redeemTitle = btnRedeem.Title (UIControlState.Normal);
 				if (authorizationLevel != UserAuth.UserOptinEnabled) {
 					// Without opt-in, points are subtracted only when the redeem button is
 					// selected. Otherwise the re-authentication gets no action.
 					ParentController<AMMainController> ().SecondaryAuthentication (btnChangeAuthorizationLevel.Title (UIControlState.Normal), btnRedeem.Selected ? 
                         () => {
-                            Task.Factory.StartNew (() => SubtractPoint (value, btnRedeem.Title (UIControlState.Normal)), TaskCreationOptions.LongRunning);
+                            Task.Factory.StartNew (() => SubtractPoint (value, redeemTitle), TaskCreationOptions.LongRunning);
 						} : default(Action));
 				} else {
 					ParentController<AMMainController> ().SecondaryAuthentication (btnChangeAuthorizationLevel.Title (UIControlState.Normal), () => {
-						Task.Factory.StartNew (() => SubtractPoint (value, btnRedeem.Title (UIControlState.Normal), false), TaskCreationOptions.LongRunning);
+						Task.Factory.StartNew (() => SubtractPoint (value, redeemTitle, false), TaskCreationOptions.LongRunning);
 						using (var alert = UIAlertController.Create (AMCommunication.Resources.NoticeText, AMCommunication.Resources.CCUpdateOptinSuccess, UIAlertControllerStyle.Alert)) {
 							alert.AddAction (UIAlertAction.Create (AMCommunication.Resources.Ok, UIAlertActionStyle.Default, (obj) => {
 								// After opt-in the user drops to customer-entry level, confirm and
