@@ -57,5 +57,18 @@ namespace Pelvedor.Tests
             Assert.Null(((IAMNextPrevious)Shown(siblings)).Next);
             Assert.Contains("Tennis club opens its courts for the season", Texts(Shown(siblings).View));
         }
+
+        [Fact]
+        public void A_detail_page_without_rows_opens_empty()
+        {
+            StartBackend();
+            var installation = CopySample("pelvedor-emptydetail-");
+            var definition = System.IO.Path.Combine(installation, "SAMPLE", "application.xml");
+            System.IO.File.WriteAllText(definition, System.IO.File.ReadAllText(definition).Replace("<item name=\"AppSettings\"", "<item name=\"EmptyScreen\" caption=\"Empty screen\" widget=\"Screen\" /><item name=\"AppSettings\""));
+            Start(installation, input: "tap Content and app screens\ntap Empty screen\n");
+
+            var detail = Assert.IsType<DLDetailController>(Root.TopViewController);
+            Assert.Null(detail.CurrentItem);
+        }
     }
 }

@@ -494,8 +494,9 @@ namespace Pelvedor.Widgets.DataList
 			}
 
 			// With more than one entry, the one shown is the entry whose name equals the title of
-			// the top page in the navigation stack; First throws if none matches.
-			if (detailSource.CMSList.AsReadOnly().Count == 1)
+			// the top page in the navigation stack; First throws if none matches. An empty list
+			// is shown empty.
+			if (detailSource.CMSList.AsReadOnly().Count <= 1)
 				collection = detailSource.CMSList.AsReadOnly();
 			else
 			{
@@ -526,9 +527,7 @@ namespace Pelvedor.Widgets.DataList
 			if (header != null)
 				AnalyticsTracker.TrackForApplicationItem(ApplicationItem);
 
-			// Expects a collection with at least one item; an empty or null collection throws
-			// here.
-			var lItem = CurrentCollection[0] as CMSListContent;
+			var lItem = CurrentItem as CMSListContent;
 			var ds = ApplicationItem.DataSource;
 			if (lItem != null && ds != null && ds.CMSList != null)
 			{
@@ -544,7 +543,7 @@ namespace Pelvedor.Widgets.DataList
 		void PulseAnalyticsStart()
 		{
 			// track element action
-			var lItem = CurrentCollection[0] as CMSListContent;
+			var lItem = CurrentItem as CMSListContent;
 			if (lItem != null)
 				AnalyticsTracker.TrackEntityElementAction("detail", lItem.Id, UIGestureRecognizerState.Began);
 		}
@@ -555,7 +554,7 @@ namespace Pelvedor.Widgets.DataList
 		internal override void Share()
 		{
 			// track element action
-			var lItem = CurrentCollection[0] as CMSListContent;
+			var lItem = CurrentItem as CMSListContent;
 			if (lItem != null)
 				AnalyticsTracker.TrackEntityElementAction("detailShare", lItem.Id, UIGestureRecognizerState.Ended);
 
