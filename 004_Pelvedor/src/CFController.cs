@@ -153,10 +153,12 @@ namespace Pelvedor
 			DataRow newRow = dtResults.NewRow();
 		    try
 		    {
-                // Walks the seven slots in order, so column i and newRow[i] stay aligned with
-                // field i + 1.
+                // Walks the seven slots in order; each slot with a control adds its column and
+                // fills it, and a slot without one is passed over.
                 for (int i = 0; i < 7; ++i)
                 {
+                    if (controls[i] == null)
+                        continue;
                     // Parses "1".."7" back into the enum; with i from 0 to 6 this always gives One
                     // to Seven.
                     CFFieldIndex currentField = (CFFieldIndex) Convert.ToInt32(Enum.Parse(typeof (CFFieldIndex), (i + 1).ToString()));
@@ -165,31 +167,31 @@ namespace Pelvedor
                     {
                         case CFFieldIndex.One:
                             CreateColumnPair(1, dtResults);
-                            newRow[0] = controls[i].Value;
+                            newRow[dtResults.Columns.Count - 1] = currentValue;
                             break;
                         case CFFieldIndex.Two:
                             CreateColumnPair(2, dtResults);
-                            newRow[1] = controls[i].Value;
+                            newRow[dtResults.Columns.Count - 1] = currentValue;
                             break;
                         case CFFieldIndex.Three:
                             CreateColumnPair(3, dtResults);
-                            newRow[2] = controls[i].Value;
+                            newRow[dtResults.Columns.Count - 1] = currentValue;
                             break;
                         case CFFieldIndex.Four:
                             CreateColumnPair(4, dtResults);
-                            newRow[3] = controls[i].Value;
+                            newRow[dtResults.Columns.Count - 1] = currentValue;
                             break;
                         case CFFieldIndex.Five:
                             CreateColumnPair(5, dtResults);
-                            newRow[4] = controls[i].Value;
+                            newRow[dtResults.Columns.Count - 1] = currentValue;
                             break;
                         case CFFieldIndex.Six:
                             CreateColumnPair(6, dtResults);
-                            newRow[5] = controls[i].Value;
+                            newRow[dtResults.Columns.Count - 1] = currentValue;
                             break;
                         case CFFieldIndex.Seven:
                             CreateColumnPair(7, dtResults);
-                            newRow[6] = controls[i].Value;
+                            newRow[dtResults.Columns.Count - 1] = currentValue;
                             break;
                     }
                 }

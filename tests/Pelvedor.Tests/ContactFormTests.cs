@@ -37,6 +37,20 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void A_field_after_a_slot_left_unset_is_mailed_too()
+        {
+            var backend = StartBackend();
+            var mailed = Path.Combine(backend.DataFolder, "posted", "SendMail.log");
+            var installation = CopySample("pelvedor-cfgap-");
+            var definition = Path.Combine(installation, "SAMPLE", "application.xml");
+            File.WriteAllText(definition, File.ReadAllText(definition).Replace("ColumnValue2=\"Your e-mail\" ColumnLabel2=\"Email\" ", ""));
+            Start(installation, input: "tap Write to us\ntype Your name=Ann\ntype =Hello there\ntap Send\n");
+            RunUntil(() => File.Exists(mailed));
+
+            Assert.Contains("Name%3A%20Ann%0AMessage%3A%20Hello%20there", File.ReadAllText(mailed));
+        }
+
+        [Fact]
         public void An_empty_form_is_not_sent()
         {
             var backend = StartBackend();
