@@ -217,12 +217,11 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// A failed download also reports completion here, so UpdateCompleted can fire twice, once
-		/// from here and once when the queue finishes.
+		/// A failed download is reported as a failure of the request.
 		/// </summary>
 		protected virtual void GetDataErrorHandler (object ex) {
 			UserMessage.ShowWarning (null, TheApp.Strings ("fetching_data_failed"));
-			this.DoUpdateCompleted ();
+			this.UpdateFailedHandler (ex, request);
 		}
 
 		protected virtual void UpdateFailedHandler (object ex, IDataRequest request) {

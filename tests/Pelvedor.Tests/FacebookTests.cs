@@ -74,6 +74,34 @@ namespace Pelvedor.Tests
         }
 
         [Fact]
+        public void A_feed_that_cannot_be_fetched_reports_the_failure_and_completes_once()
+        {
+            var backend = StartBackend();
+            System.Environment.SetEnvironmentVariable("PELVEDOR_FACEBOOK_URL", backend.BaseAddress + "facebook/");
+            Start();
+            try
+            {
+                backend.Stop();
+                object failure = null;
+                int completions = 0;
+                var source = new FacebookDataSource<string>();
+                source.SetNewRequest(new NetworkRequest(FacebookSetup.GraphUrl + "1234567890/feed?limit=2", "facebook-feed-" + Guid.NewGuid().ToString("N") + ".json"));
+                source.ParseHandler = (data, onError) => data;
+                source.UpdateCompleted += (sender, e) => completions++;
+                source.UpdateFailed += (sender, e) => failure = e;
+                source.Update(true);
+                RunUntil(() => failure != null && completions > 0);
+
+                Assert.NotNull(failure);
+                Assert.Equal(1, completions);
+            }
+            finally
+            {
+                TheApp.ClearInstance();
+            }
+        }
+
+        [Fact]
         public void A_request_carries_the_kept_token_once_in_place_of_the_one_it_had()
         {
             NSUserDefaults.StandardUserDefaults.SetString("kept", "FacebookAccessToken");
