@@ -761,8 +761,9 @@ namespace Pelvedor
 				default:
 					Analytics.Mark (Analytics.ActionGroups.InApp, Analytics.Actions.Unknown, ApplicationItem?.Id, "ListSegmentClicked", s[0].Name + "=" + s[0].Value);
 
+					// The chosen tab's own filter picks its rows.
+					resolveSegment = segment.Filter;
 					if (resolveSegment != null) {
-						// Filtering uses resolveSegment, not the tab's own filter.
 						var segmentData = DataSource.Where (resolveSegment);
 
 						ds = segmentData.ToList ();
