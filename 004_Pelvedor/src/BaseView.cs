@@ -666,6 +666,12 @@ namespace Pelvedor
                         inset.Bottom = 0;
                     }
                 }
+                // Without a bottom dock the container's room is worked out from nothing, so a
+                // layout pass does not add it onto the last pass's inset.
+                else if (containerView != null)
+                {
+                    inset.Bottom = 0;
+                }
                 if (containerView != null)
                 {
                     // Adds at least the container's bottom edge. For example, with the container
