@@ -523,7 +523,7 @@ namespace Pelvedor
 			Log.Warning("HandleSubmissionError middenin contact form");
 
 			BInvokeOnMainThread(delegate {
-				((UIButton)base.View).Enabled = true;
+				base.View.Subviews.DWForEachView<UIButton>(button => button.Enabled = true);
 			});
 
 			base.LayoutManager.ShowText(base.View, Toast.ErrorMessageForException(new ApplicationItem.VariousException(message)), new EventHandler((object innerSender, EventArgs e) =>
