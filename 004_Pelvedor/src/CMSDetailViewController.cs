@@ -114,9 +114,9 @@ namespace Pelvedor
 				while (Template[start++] == '{')
 					distance++;
 
-				int templateStart = start;
 				// start has moved one past the first character after the braces, so the field name
-				// loses that character.
+				// starts one before it.
+				int templateStart = start - 1;
 				int end = Template.IndexOf(new string('}', distance), start);
 
 				if (end <= 0)
@@ -163,16 +163,17 @@ namespace Pelvedor
 					layoutDataFields.Add(field);
 				}
 
-				// field is dereferenced here even when no data field matched the name.
+				// The placeholder's controls are bound by its name, whether or not the item has
+				// such a data field.
 				Template = Template.Remove(start - distance - 1, end - start + (distance << 1) + 1)
 					.Insert(start - distance - 1,
-						string.Format(@"<label field=""{0}"" margin=""0,0,10,0""/>", field.Name)
-						+ string.Format(@"<image adatafield=""{0}"" />", field.Name)
-						+ string.Format(@"<like field=""{0}"" storageview=""{1}"" margin=""20,0,0,0"" />", field.Name,
+						string.Format(@"<label field=""{0}"" margin=""0,0,10,0""/>", fieldName)
+						+ string.Format(@"<image adatafield=""{0}"" />", fieldName)
+						+ string.Format(@"<like field=""{0}"" storageview=""{1}"" margin=""20,0,0,0"" />", fieldName,
 							new Uri(((CMSListContent)CurrentItem).DataProvider.NextProvider.OwningWidget.DataSource).AbsolutePath.Substring(1))
-						+ string.Format(@"<map field=""{0}"" zoomfactor=""{1}"" margin=""0,0,10,0""/>", field.Name, 
+						+ string.Format(@"<map field=""{0}"" zoomfactor=""{1}"" margin=""0,0,10,0""/>", fieldName, 
 							styles.Where(p => p.Key == "zoomfactor").Select(p => int.Parse(p.Value)).FirstOrDefault())
-						+ string.Format(@"<stocktickergraph  field=""{0}"" width=""fill_parent"" padding=""10"" margin=""0,10,0,10""/>", field.Name));
+						+ string.Format(@"<stocktickergraph  field=""{0}"" width=""fill_parent"" padding=""10"" margin=""0,10,0,10""/>", fieldName));
 						
 			}
 

@@ -109,5 +109,17 @@ namespace Pelvedor.Tests
             Assert.IsType<CMSDetailViewController>(Root.TopViewController);
             Assert.Contains("text=\"Open Log in from the start page and enter your e-mail address and password.\"", After(output, "tap How do I sign in?"));
         }
+
+        [Fact]
+        public void A_placeholder_in_the_cms_detail_template_shows_the_rows_field_of_that_name()
+        {
+            StartBackend();
+            var installation = CopySample("pelvedor-cmsplaceholder-");
+            var definition = System.IO.Path.Combine(installation, "SAMPLE", "application.xml");
+            System.IO.File.WriteAllText(definition, System.IO.File.ReadAllText(definition).Replace("&lt;label field=&quot;Answer&quot; /&gt;", "{Answer}"));
+            var output = Start(installation, input: "tap Content and app screens\ntap CMS list\ntap How do I sign in?\n");
+
+            Assert.Contains("text=\"Open Log in from the start page and enter your e-mail address and password.\"", After(output, "tap How do I sign in?"));
+        }
     }
 }
