@@ -110,9 +110,10 @@ namespace Pelvedor
 
         protected override void HeightChangedOfTopImageView(DWTopContainer container, nfloat height)
         {
-            // Keeps the map directly below the top image container when the container's height
-            // changes.
-            mapView.Frame = new CGRect(0, height, mapView.Frame.Width, mapView.Frame.Height);
+            // Keeps the map, when there is one, directly below the top image container when the
+            // container's height changes.
+            if (mapView != null)
+                mapView.Frame = new CGRect(0, height, mapView.Frame.Width, mapView.Frame.Height);
         }
 
         protected void ShowEmptyView()
