@@ -232,12 +232,12 @@ namespace Pelvedor
             {
                 case LocationMode.Coordinate:
                     {
-                        // The stored value must hold exactly one separator, for example "8.5,47.3"
-                        // with ',', longitude first as this control writes it; any other count is
-                        // handled as an address instead.
+                        // The stored value must hold exactly one separator between two numbers, for
+                        // example "8.5,47.3" with ',', longitude first as this control writes it;
+                        // anything else is handled as an address instead.
                         var coordinates = value.Split(_separator);
 
-                        if (coordinates.Length != 2)
+                        if (coordinates.Length != 2 || !coordinates.All(c => double.TryParse(c.Trim(), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out _)))
                         {
                             Debug.WriteLine(@"[Location control] Incompatible value for binding /w coordinate mode. Format: ""<latitude><SEPARATOR><longitude>"". Separator: '{0}'");
                             Mode = LocationMode.Address;
@@ -248,8 +248,7 @@ namespace Pelvedor
                         }
 
                         // Both parts are parsed with the invariant culture, so '.' is the decimal
-                        // mark whatever the device language; text that is not a number throws
-                        // here.
+                        // mark whatever the device language.
                         var latitude = double.Parse(coordinates[1].Trim(), System.Globalization.CultureInfo.InvariantCulture);
                         var longitude = double.Parse(coordinates[0].Trim(), System.Globalization.CultureInfo.InvariantCulture);
 

@@ -86,6 +86,11 @@ namespace Pelvedor.Tests
             Assert.Equal(47.3, pin.Coordinate.Latitude);
             Assert.Equal(8.5, pin.Coordinate.Longitude);
             Assert.Equal("8.5,47.3", parameter.Value);
+
+            // An address with one comma in it is read as an address.
+            var address = new DWLocationControl { IsEditable = true };
+            address.ParameterBinding = new WSInputParameter { Value = "Quay 12, Harbour Town" };
+            Assert.Equal(DWLocationControl.LocationMode.Address, address.Mode);
         }
 
         [Fact]
