@@ -226,7 +226,7 @@ namespace Pelvedor
 			if (showTitle)
 			{
 				// The title covers the top half of the button, inset by one point at the top.
-				label = new UILabel(new CGRect(rect.X, 1, rect.Width, (rect.Height / 2) - 1))
+				label = new UILabel(new CGRect(0, 1, rect.Width, (rect.Height / 2) - 1))
 				{
 					Font = font,
 					BackgroundColor = UIColor.Clear,
