@@ -72,6 +72,8 @@ namespace Pelvedor
 			var urlToOpen = currentURI.AbsoluteString;
 			var bits = urlToOpen.Split (new string[]{ "#" }, StringSplitOptions.RemoveEmptyEntries);
 			if (bits.Length == 1) {
+				// A page without a result (the log-in form itself) is shown to the user.
+				HideLoadingScreen ();
 				//when nothing after the hash we need to see if an error occured
 				if (urlToOpen.Contains ("error")) {
 					if (onResult != null) {
