@@ -666,14 +666,12 @@ namespace Pelvedor
                         inset.Bottom = 0;
                     }
                 }
-                // Without a bottom dock the container's room is worked out from nothing, so a
-                // layout pass does not add it onto the last pass's inset.
-                else if (containerView != null)
-                {
-                    inset.Bottom = 0;
-                }
                 if (containerView != null)
                 {
+                    // Without a bottom dock the container's room is worked out from nothing, so a
+                    // layout pass does not add it onto the last pass's inset.
+                    if (slot == null)
+                        inset.Bottom = 0;
                     // Adds at least the container's bottom edge. For example, with the container
                     // bottom at 300, a minimum of 400 and an inset of 50, max(300, 350) = 350 is
                     // added, for a bottom inset of 400.
