@@ -782,12 +782,12 @@ namespace Pelvedor.Services{
         /// A <see cref="System.Boolean"/>
         /// </param>
         public void IsApplicationUpdateAvailable(Action onUpdateAvailable, bool force){
-            // This overload does not change NextUpdateCheck. The foreground test does not depend
-            // on app, so one true result skips every application.
+            // This overload does not change NextUpdateCheck. The foreground application is
+            // skipped.
             Debug.Log(MessageType.Service,"Checking for update for {0} installed applications", installedApplications.Count);
             string foregroundapp = ContextService.Context.DrawingNumber;
             foreach (ApplicationInfo app in installedApplications.Values){
-                if (foregroundapp.Equals(ContextService.Context.ApplicationIdentification, StringComparison.InvariantCultureIgnoreCase))
+                if (foregroundapp.Equals(app.DrawingNumber, StringComparison.InvariantCultureIgnoreCase))
                     continue;
                 if (app.NextUpdateCheck.AddMilliseconds(app.NextUpdateCheckInterval.TotalMilliseconds) < DateTime.Now || force){
                     var info = app.CheckDeploymentInfo();
