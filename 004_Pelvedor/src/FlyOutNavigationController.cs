@@ -494,6 +494,8 @@ namespace Pelvedor
                     Publics.AppMain.TypeProvider.XStateManager.HasState(title))
                     {
                         currentItem = (ApplicationItem)Publics.AppMain.XDeepCopy(CurrentNode[Publics.AppMain.TypeProvider.XStateManager.GetState(title)].Items.FirstOrDefault());
+                        SetNavigationItemInView(currentItem);
+                        contentController = currentItem.LoadViewController(navigationController);
                     }
                     else
                     {
