@@ -633,6 +633,8 @@ namespace Pelvedor
                     selectedIndex = 0;
                 }
             }
+            else if (index < selectedIndex)
+                selectedIndex--;
 
             // Skips the content-size reset on the next layout pass.
             addedNew = true;
