@@ -116,7 +116,7 @@ namespace Pelvedor
                                 //Wacht 2 seconden
                                 Thread.Sleep(2000);
 
-                                this.ResetAnimation();
+                                InvokeOnMainThread(() => this.ResetAnimation());
                                 this.AnimateLabel();
 
                                 //start timertje en bekijk wanneer het is afgelopen en herstart weer
@@ -195,7 +195,7 @@ namespace Pelvedor
                                         //Wacht 2 seconden
                                         Thread.Sleep(2000);
 
-                                        this.ResetAnimation();
+                                        InvokeOnMainThread(() => this.ResetAnimation());
                                         this.AnimateLabel();
 
                                         //start timertje en bekijk wanneer het is afgelopen en herstart weer
