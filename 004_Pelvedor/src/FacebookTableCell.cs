@@ -280,8 +280,7 @@ namespace Pelvedor
 		}
 
 		/// <summary>
-		/// Setting Data rebuilds the whole layout immediately; it is the only place _message is
-		/// assigned in this file.
+		/// Setting Data rebuilds the whole layout immediately.
 		/// </summary>
 		public WallMessage Data {
 			set {
@@ -448,6 +447,7 @@ namespace Pelvedor
 		
 		public void BindData (WallMessage item, bool measure)
 		{
+			_message = item;
 			CommentTheShizzle ();
 		}
 
