@@ -185,7 +185,8 @@ namespace Pelvedor.Tests
             {
                 server.LastModified = DateTime.UtcNow.AddDays(-1).ToString("R");
                 Assert.Equal("<news>stored</news>", Load(TextCache(folder), server.Url + "news.xml"));
-                Assert.True(SpinWait.SpinUntil(() => File.Exists(Path.Combine(folder, "news", "feeds", "news.xml")), TimeSpan.FromSeconds(10)));
+                var stored = Path.Combine(folder, "news", "feeds", "news.xml");
+                Assert.True(SpinWait.SpinUntil(() => File.Exists(stored) && File.ReadAllText(stored) == "<news>stored</news>", TimeSpan.FromSeconds(10)));
 
                 // A new session knows no files yet: it asks the server whether the stored copy changed.
                 Assert.Equal("<news>stored</news>", Load(TextCache(folder), server.Url + "news.xml"));
